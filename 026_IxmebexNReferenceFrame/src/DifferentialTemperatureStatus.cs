@@ -1,0 +1,21 @@
+namespace Ixmebex.NReferenceFrame
+{
+    /// <summary>
+    /// Option values describing the temperature status.
+    /// </summary>
+    public enum DifferentialTemperatureStatus
+    {
+        /// <summary>
+        /// Temperature status is unknown.
+        /// </summary>
+        Unknown,
+        /// <summary>
+        /// This value indictaes that the temperature status is correct.
+        /// </summary>
+        Inside,
+        /// <summary>
+        /// This value indictaes that the temperature status is incorrect.
+        /// </summary>
+        Outside
+    }
+}

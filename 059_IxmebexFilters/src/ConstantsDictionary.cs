@@ -1,0 +1,16 @@
+/*
+ * A NodeSymbolDictionary subtype that adds no members or behaviour of its own.
+ */
+using Ixmebex.MathExpr;
+using Ixmebex.UID;
+
+namespace Ixmebex.Filters
+{
+    public class ConstantsDictionary : NodeSymbolDictionary
+    {
+        public ConstantsDictionary()
+        {
+        }
+
+    }
+}

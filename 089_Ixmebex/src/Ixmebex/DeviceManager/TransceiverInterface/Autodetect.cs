@@ -1,0 +1,15 @@
+/*
+ * Serializable type whose explicit Dispose does nothing and holds no state.
+ */
+using System;
+
+namespace Ixmebex.DeviceManager.TransceiverInterface
+{
+	[Serializable]
+	public class Autodetect : IDisposable
+	{
+		void IDisposable.Dispose()
+		{
+		}
+	}
+}

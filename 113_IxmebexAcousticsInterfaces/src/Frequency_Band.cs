@@ -1,0 +1,26 @@
+/*
+ * Lists the frequency bands an IChannel reports through its Band property, each carrying a
+ * Description attribute with its display text.
+ */
+namespace Ixmebex.Acoustics.Interfaces
+{
+    public enum Frequency_Band
+    {
+        /// <summary>
+        /// Unknown is first and so equals zero, which makes it the value of any unset
+        /// Frequency_Band field.
+        /// </summary>
+        [System.ComponentModel.Description("Unknown")]
+        Unknown,
+        [System.ComponentModel.Description("MF")]
+        MF,
+        [System.ComponentModel.Description("LMF")]
+        LMF,
+        [System.ComponentModel.Description("HMF")]
+        HMF,
+        [System.ComponentModel.Description("HF")]
+        HF,
+        [System.ComponentModel.Description("LF")]
+        LF
+    }
+}

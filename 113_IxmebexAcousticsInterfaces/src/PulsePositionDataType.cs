@@ -1,0 +1,13 @@
+/*
+ * Chooses which data channels GetPulsePositionDataChannelsForChannel returns; None is last, so
+ * Riser, being zero, is the default.
+ */
+namespace Ixmebex.Acoustics.Interfaces
+{
+    public enum PulsePositionDataType
+    {
+        Riser,
+        Depth,
+        None
+    }
+}

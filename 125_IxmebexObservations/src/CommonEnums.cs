@@ -1,0 +1,45 @@
+/*
+ * Defines enumerations for the log replay mode, the filter identity and the real or imaginary
+ * part, each tagged with Description attribute text.
+ */
+using System.ComponentModel;
+
+namespace Ixmebex.Observations
+{
+    /// <summary>
+    /// Preferences for replaying log data.
+    /// Defines whether the code retrieves the full dataset or a time slice or a multi-dimensional decimation.
+    /// </summary>
+    public enum eDataRetrievalMethod
+    {
+        Full,                   // Retrieve Full Set Between Limits
+        TimeSliced,             // Retrieve Only a Time Slice
+        TimeInterleaved         // Retrieve Evenly Time Measurementd Data across Observed Time
+    }
+
+    /// <summary>
+    /// Filter Identifier
+    /// </summary>
+    public enum eFilterID
+    {
+        /// <summary>
+        /// Numbering starts at one, so a default zero value matches no named filter.
+        /// </summary>
+        [Description("L")] LeastSquares = 1,
+        [Description("K")] Kalman = 2,
+        [Description("I")] INSPassthrough = 3,
+        [Description("S")] SprintFilter = 4,
+    }
+
+    /// <summary>
+    /// The byte backing type keeps each value to one byte.
+    /// </summary>
+    public enum QuadType : byte
+    {
+        [Description("Real")]
+        Real = 0,
+
+        [Description("Imaginary")]
+        Imaginary = 1
+    }
+}

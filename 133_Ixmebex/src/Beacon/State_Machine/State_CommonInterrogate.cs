@@ -1,0 +1,71 @@
+/*
+ * Represents a beacon in common interrogate mode. A request for this mode succeeds at once with no
+ * traffic. A request for individual interrogate sends one NM_Command, and only if it executes does
+ * Compatt.CurrentState change to a new individual interrogate state. Casius and fast simultaneous
+ * requests are refused.
+ */
+using System;
+using System.Collections.Generic;
+using Ixmebex.DeviceManager.TransceiverInterface;
+using Ixmebex.DeviceManager.BeaconInterface;
+using Ixmebex.Helpers;
+
+namespace Beacon.State_Machine
+{
+    internal class State_CommonInterrogate : CompattState
+    {
+        public State_CommonInterrogate()
+        {
+            m_BeaconMode = BeaconModes.CommonInterrogate;
+        }
+
+        public override bool CommonInterrogateMode(ITransceiver TelemetryDevice, DPT Compatt)
+        {
+            return true;
+        }
+
+        public override bool IndividualInterrogateMode(ITransceiver TelemetryDevice, DPT Compatt)
+        {
+            bool retval = false;
+
+            try
+            {
+                // The command run and the CurrentState swap both happen inside the write section
+                // of m_BeaconStateLock, so they complete as one step for any other caller that
+                // also takes that lock.
+                using (m_BeaconStateLock.EnterWrite(-1))
+                {
+                    List<Command> mCommands = new List<Command>();
+
+                    mCommands.Add(new NM_Command(TelemetryDevice, Compatt));
+                    if (ExecuteCommands(mCommands, Compatt))
+                    {
+                        Compatt.CurrentState = CreateInstance(typeof(State_IndividualInterrogate));
+                        retval = true;
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                WindowsEvent.Log(e);
+            }
+
+            return retval;
+        }
+
+        public override bool CasisusMode(ITransceiver TelemetryDevice, DPT Compatt)
+        {
+            return false;
+        }
+
+        public override bool FastSimultaneousMode(ITransceiver TelemetryDevice, DPT Compatt)
+        {
+            return false;
+        }
+
+        public override System.String ToString()
+        {
+            return String.Format("Common Interrogate");
+        }
+    }
+}

@@ -1,0 +1,69 @@
+/*
+ * Configures a DPT_6G transponder when it is constructed, after the Compatt6 base constructor has
+ * filled in its default settings and capabilities. It removes the pitch/roll sensor from the
+ * current settings and drops the pitch/roll observables that go with it. It then rewrites six
+ * capability entries: the four external hardware ones and pitch/roll become Unsupported, while
+ * gyro is left NotSet.
+ */
+namespace Ixmebex.DeviceManager.Devices.Compatt6
+{
+    using System;
+    using System.Collections.Generic;
+
+    using Ixmebex.Acoustics.BroadCasting.Packets;
+    using Ixmebex.Acoustics.DataTypes.Parameters.Compatt6;
+    using Ixmebex.Acoustics.Protocols.Compatt6MessageServer;
+    using Ixmebex.Acoustics.Protocols.Compatt6ParameterServer;
+    using Ixmebex.Communication;
+    using Ixmebex.DataManagers;
+    using Ixmebex.DeviceManager.BeaconInterface;
+    using Ixmebex.DeviceManager.Devices.DTO;
+    using Ixmebex.DeviceManager.Interface;
+    using Ixmebex.DeviceManager.Interface.DeviceCapabilityInterfaces;
+    using Ixmebex.DeviceManager.Sensors;
+    using Ixmebex.Generic.DataTypes.Primitives;
+    using Ixmebex.Generic.DataTypes.VesselReferencePoint;
+    using Ixmebex.Logger;
+    using Ixmebex.Observations;
+    using Ixmebex.Time;
+    using Ixmebex.UID;
+
+    /// <summary>
+    /// Describes the CATT device
+    /// </summary>
+    [Serializable]
+    public class DPT_6G : Compatt6
+    {
+        /// <summary>
+        /// The body runs after the base constructor, so CurrentSettings.Sensors and the capability
+        /// list are already filled in when they are edited here.
+        /// </summary>
+        public DPT_6G(Device device, DeviceUID DeviceUID, ICommunicationDevice iCommsDevice, SuperDelegate PropertyUpdatedDelegate, SuperDelegate commandSequenceStateChangedDelegate, SuperDelegate operationalStatusChangedDelegate, ITimeProvider itp) : base(device, DeviceUID, iCommsDevice, PropertyUpdatedDelegate, commandSequenceStateChangedDelegate, operationalStatusChangedDelegate, itp)
+        {
+            // Remove any Ixmebex sensors that do not belong to a DPT
+            foreach (var sensor in CurrentSettings.Sensors)
+            {
+                // Only the first PitchRoll entry is removed. The break stops the foreach right
+                // after Remove, so the loop never resumes over a collection it has just changed.
+                if (sensor.Sensor == SensorType.PitchRoll)
+                {
+                    CurrentSettings.Sensors.Remove(sensor);
+                    break;
+                }
+            }
+
+            // Remove any associated observables from the current capability device list
+            RemoveDeviceObservables(typeof(IPitchRollObs));
+
+            // Update the default list of device capabilities. Depending on these will determine what broadcasts and configurations are available
+            SetDeviceCapabilityAndStatus(DeviceCapability.ExternalHardware, CapabilityStatus.Unsupported);
+            SetDeviceCapabilityAndStatus(DeviceCapability.ExternalHardwareDataWrite, CapabilityStatus.Unsupported);
+            SetDeviceCapabilityAndStatus(DeviceCapability.ExternalHardwareFirmware, CapabilityStatus.Unsupported);
+            SetDeviceCapabilityAndStatus(DeviceCapability.ExternalHardwareIdentification, CapabilityStatus.Unsupported);
+            // Gyro is the only entry here set to NotSet rather than Unsupported, so unlike the
+            // others it is not ruled out for this model.
+            SetDeviceCapabilityAndStatus(DeviceCapability.Gyro, CapabilityStatus.NotSet);
+            SetDeviceCapabilityAndStatus(DeviceCapability.PitchRoll, CapabilityStatus.Unsupported);
+        }
+    }
+}

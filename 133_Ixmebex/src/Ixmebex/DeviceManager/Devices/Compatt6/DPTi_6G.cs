@@ -1,0 +1,56 @@
+/*
+ * Configures a DPTi_6G transponder when it is constructed, after the Compatt6 base constructor has
+ * run. It replaces the desired settings with a clone of the current ones and then switches only
+ * the desired beacon style to DPT. It also sets six capability entries: the external hardware
+ * ones, gyro and pitch/roll become Unsupported, while external hardware identification is left
+ * NotSet. Sensors and observables are not changed here.
+ */
+namespace Ixmebex.DeviceManager.Devices.Compatt6
+{
+    using System;
+
+    using Ixmebex.Acoustics.BroadCasting.Packets;
+    using Ixmebex.Acoustics.DataTypes.Parameters.Compatt6;
+    using Ixmebex.Acoustics.Protocols.Compatt6MessageServer;
+    using Ixmebex.Acoustics.Protocols.Compatt6ParameterServer;
+    using Ixmebex.Communication;
+    using Ixmebex.DataManagers;
+    using Ixmebex.DeviceManager.BeaconInterface;
+    using Ixmebex.DeviceManager.Devices.DTO;
+    using Ixmebex.DeviceManager.Interface;
+    using Ixmebex.DeviceManager.Interface.DeviceCapabilityInterfaces;
+    using Ixmebex.DeviceManager.Sensors;
+    using Ixmebex.Generic.DataTypes.Primitives;
+    using Ixmebex.Generic.DataTypes.VesselReferencePoint;
+    using Ixmebex.Logger;
+    using Ixmebex.Observations;
+    using Ixmebex.Time;
+    using Ixmebex.UID;
+
+    /// <summary>
+    /// Describes the CATT device
+    /// </summary>
+    [Serializable]
+    public class DPTi_6G : Compatt6
+    {
+        public DPTi_6G(Device device, DeviceUID DeviceUID, ICommunicationDevice iCommsDevice, SuperDelegate PropertyUpdatedDelegate, SuperDelegate commandSequenceStateChangedDelegate, SuperDelegate operationalStatusChangedDelegate, ITimeProvider itp) : base(device, DeviceUID, iCommsDevice, PropertyUpdatedDelegate, commandSequenceStateChangedDelegate, operationalStatusChangedDelegate, itp)
+        {
+            
+            // The clone must come first, because the beacon style line below would be overwritten
+            // if it ran before it. The as cast gives null if the clone is not a BeaconProperties.
+            DesiredSettings = CurrentSettings.Clone() as BeaconProperties;
+            
+            DesiredSettings.BeaconStyle = BeaconStyle.DPT;
+
+            // Update the default list of device capabilities. Depending on these will determine what broadcasts and configurations are available
+            SetDeviceCapabilityAndStatus(DeviceCapability.ExternalHardware, CapabilityStatus.Unsupported);
+            SetDeviceCapabilityAndStatus(DeviceCapability.ExternalHardwareDataWrite, CapabilityStatus.Unsupported);
+            SetDeviceCapabilityAndStatus(DeviceCapability.ExternalHardwareFirmware, CapabilityStatus.Unsupported);
+            // Identification is the only entry left NotSet instead of Unsupported, which is the
+            // reverse of the DPT_6G choice, where gyro is the one left NotSet.
+            SetDeviceCapabilityAndStatus(DeviceCapability.ExternalHardwareIdentification, CapabilityStatus.NotSet);
+            SetDeviceCapabilityAndStatus(DeviceCapability.Gyro, CapabilityStatus.Unsupported);
+            SetDeviceCapabilityAndStatus(DeviceCapability.PitchRoll, CapabilityStatus.Unsupported);
+        }
+    }
+}

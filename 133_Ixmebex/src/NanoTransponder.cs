@@ -1,0 +1,73 @@
+/*
+ * Turns a WSM6Plus into a small transponder. After the base constructor runs, it rewrites the
+ * identity flags, telemetry, functionality, sensors, capabilities and default power and gain, so
+ * the device no longer presents itself as WSM6Plus. Unlike NanoTransponderV2, it adds both Ranging
+ * and Nano to its functionality.
+ */
+using Ixmebex.DeviceManager.BeaconInterface;
+using Ixmebex.UID;
+using Ixmebex.Communication;
+using Ixmebex.DeviceManager;
+using Ixmebex.DeviceManager.Interface;
+using Ixmebex.DeviceManager.Sensors;
+using Ixmebex.DeviceManager.TransceiverInterface;
+using Ixmebex.Generic.DataTypes.Primitives;
+using Ixmebex.Observations;
+using Ixmebex.Time;
+using Ixmebex.DeviceInterfaces;
+using System.Collections.Generic;
+using Ixmebex.DeviceManager.RealTimeMessages.Ranging;
+using Ixmebex.MathsHelper;
+using Ixmebex.Acoustics.Messaging.Transceiver.Requests;
+
+/// <summary>
+/// An interface class which defines behaviours for Tape's including Compatt's.
+/// </summary>
+public class NanoTransponder : WSM6Plus
+{
+    #region Constructor
+    /// <summary>
+    /// Constructor
+    /// </summary>
+    public NanoTransponder( Device device, DeviceUID DeviceUID, ICommunicationDevice iCommsDevice,
+        SuperDelegate PropertyUpdatedDelegate, SuperDelegate commandSequenceStateChangedDelegate, SuperDelegate operationalStatusChangedDelegate, ITimeProvider itp )
+        : base( device, DeviceUID, iCommsDevice, PropertyUpdatedDelegate, commandSequenceStateChangedDelegate, operationalStatusChangedDelegate, itp )
+    {
+        // Replaces the base telemetry capabilities with only the payload and status bits.
+        m_telemetryCapabilities = TelemetryCapabilities.bPayload | TelemetryCapabilities.bStatus;
+
+        // Reset the device settings (these must be done at this point)
+        CurrentSettings.IsNanoTransponder = true;
+        // Each flag is set on both settings objects so that the current and desired settings
+        // agree.
+        DesiredSettings.IsNanoTransponder = true;
+        CurrentSettings.HasTelemetry = true;
+        DesiredSettings.HasTelemetry = true;
+        CurrentSettings.IsWSM6Plus = false;
+        DesiredSettings.IsWSM6Plus = false;
+        // AddRange appends to the list the base constructor filled, so any base entries, possibly
+        // including an existing Ranging, stay in place.
+        CurrentSettings.Functionality.AddRange( new List<Functionality> { Functionality.Ranging, Functionality.Nano } );
+        DesiredSettings.Functionality.AddRange( new List<Functionality> { Functionality.Ranging, Functionality.Nano } );
+
+        // Reset the sensors
+        CurrentSettings.Sensors.Clear();
+        // Only the current settings end up with a single depth sensor. The pitch and roll
+        // observables are removed to match, while DesiredSettings keeps its sensor list.
+        CurrentSettings.Sensors.Add( new SensorData( SensorType.depthSensor ) );
+        this.RemoveDeviceObservables( typeof( IPitchRollObs ) );
+
+        SetDeviceCapabilityAndStatus( DeviceCapability.Level_Rang, CapabilityStatus.Normal );
+        SetDeviceCapabilityAndStatus( DeviceCapability.Level_Sensor, CapabilityStatus.InUse );
+
+        // Default power and gain are applied last, for a GEN_2 directional transducer, after the
+        // identity flags have been set.
+        CurrentSettings.SetDefaultPowerAndGain(true, DeviceGeneration.GEN_2, TransducerType.directional);
+    }
+    #endregion Constructor
+
+    /// <summary>
+    /// Plain auto-property override with no logic, starting at zero until set.
+    /// </summary>
+    public override int NanoTranponderBadRangeCountInPpm { get; set; }
+}
