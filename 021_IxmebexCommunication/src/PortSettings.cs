@@ -9,7 +9,7 @@ namespace Ixmebex.Communication
     using System.IO.Ports;
 
     [Serializable()]
-    public class PortSettings
+    public partial class PortSettings
 	{
         static public object[] Baudrates = new Object[]{110, 300, 1200, 2400, 4800, 
                                                         9600, 19200, 38400, 57600, 

@@ -15,7 +15,7 @@ namespace Ixmebex.Communication
     /// Each inherited constructor also builds the callbacks and timers, so no instance exists
     /// without them.
     /// </summary>
-    public class Serialport : SerialPort
+    public partial class Serialport : SerialPort
     {
 
         #region public members

@@ -12,8 +12,9 @@
 using System;
 using System.Globalization;
 using System.Xml;
+using Ixmebex.UI;
 
-namespace Ixmebex.UI
+namespace Ixmebex.Helpers
 {
     /// <summary>
     /// Project Specific class for future modification.

@@ -25,7 +25,7 @@ namespace Ixmebex.Observations
         /// coordinate and flag property dereferences it, so it must not be replaced with null
         /// through Vector.
         /// </summary>
-        private Primitives.LatLong m_LatLong;
+        private LatLong m_LatLong;
 
         // Position depth aiding related if depth aiding information is available
         private DepthAidingModes m_DepthAidingMode;
@@ -58,7 +58,7 @@ namespace Ixmebex.Observations
         {
             // Each instance gets its own LatLong, so the property copies in Clone write into the
             // clone's holder rather than into the original's.
-            m_LatLong = new Primitives.LatLong();
+            m_LatLong = new LatLong();
         }
 
         /// <summary>
@@ -77,7 +77,7 @@ namespace Ixmebex.Observations
                           bool altitudeValid)
             : base(ObsUID, SrcUID, ParentUID, AssocUID, timestamp)
         {
-            m_LatLong = new Primitives.LatLong(dLatitude, dLongitude, dAltitude);
+            m_LatLong = new LatLong(dLatitude, dLongitude, dAltitude);
 
             // The LatLong is built from the three values, and the flags are then set one by one. A
             // coordinate whose flag is false is still stored, and only its validity reports it as
@@ -94,7 +94,7 @@ namespace Ixmebex.Observations
         /// <summary>
         /// LatLong Value
         /// </summary>
-        public virtual Primitives.LatLong Vector
+        public virtual LatLong Vector
         {
             // Returns the live holder, not a copy, so changing its fields changes this
             // observation. The setter replaces the holder, and every coordinate and validity

@@ -82,7 +82,7 @@ namespace Ixmebex.Environmental
             XX *= XX;
 
             double H = (((1.0052405 * (1.0 + (0.00528 * XX))) * dDepth) + (0.00000236 * dDepth * dDepth));
-            double G = 9.780318 * (1.0 + (0.0052788 * XX) + (0.000023600 * Math.Pow(XX, 4.0)));
+            double G = 9.780318 * (1.0 + (0.0052788 * XX) + (0.000023600 * Math.Pow(XX, 2.0)));
             double Depth = 0.0D;
 
             // pressure = (g /10) * depth - (k/ 2) * depth^2 + (h/3)*depth^3 - (m/4)*depth^4

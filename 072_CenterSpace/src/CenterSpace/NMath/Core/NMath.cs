@@ -17,7 +17,7 @@ using MathNet.Numerics.LinearAlgebra.Storage;
 
 namespace CenterSpace.NMath.Core
 {
-    public class DoubleMatrix
+    public partial class DoubleMatrix
     {
         /// <summary>
         /// Storage shared by every view taken from this matrix. It is null when the matrix was
@@ -234,13 +234,13 @@ namespace CenterSpace.NMath.Core
         }
 
         /// <summary>
-        /// SubMatrix copies the top-left m by n block of the full storage, ignoring any slice, so m
-        /// and n cannot exceed the stored size. The copy no longer shares storage with earlier
-        /// views, and both slices are cleared.
+        /// ResizedCopy keeps the overlap of the visible view and zero-fills any new rows and
+        /// columns. The copy no longer shares storage with earlier views, and both slices are
+        /// cleared.
         /// </summary>
         public void Resize(int m, int n)
         {
-            m_matrix = m_matrix.SubMatrix(0, m, 0, n); //resize does not work
+            m_matrix = ResizedCopy(m, n);
             m_rows = m;
             m_cols = n;
             m_rowSlice = CenterSpace.NMath.Core.Slice.All;
@@ -385,7 +385,7 @@ namespace CenterSpace.NMath.Core
         }
     }
 
-    public class DoubleVector : DoubleMatrix
+    public partial class DoubleVector : DoubleMatrix
     {
         public DoubleVector(SerializationInfo si, StreamingContext context)
         {
@@ -567,7 +567,7 @@ namespace CenterSpace.NMath.Core
         }
     }
 
-    public class NMathFunctions
+    public partial class NMathFunctions
     {
         public static DoubleMatrix Product(DoubleMatrix A, DoubleMatrix B)
         {
@@ -704,7 +704,7 @@ namespace CenterSpace.NMath.Core
     /// <summary>
     /// Adds only a parameterless constructor, which calls Slice's.
     /// </summary>
-    public class Range : Slice
+    public partial class Range : Slice
     {
         public Range() : base()
         { }

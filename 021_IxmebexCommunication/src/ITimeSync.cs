@@ -1,0 +1,10 @@
+/*
+ * A time source behind a port that reports its synchronisation offset.
+ */
+namespace Ixmebex.Communication
+{
+    public interface ITimeSync
+    {
+        int GetSyncOffset();
+    }
+}

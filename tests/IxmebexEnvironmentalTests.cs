@@ -1,0 +1,85 @@
+/*
+ * Tests of the environmental helpers against published check values (Mackenzie 1981, UNESCO 1983
+ * sound speed and depth), the formula limits, the depth-to-pressure solver as the inverse of the
+ * depth formula, and the atlas depth levels (the atlas lookups need SoSdata*.dat grids, not in the tree).
+ */
+using System.Collections.Generic;
+using EnvironmentalHelpers;
+using Ixmebex.Environmental;
+using Microsoft.VisualStudio.TestTools.UnitTesting;
+
+namespace Tests
+{
+    [TestClass]
+    public class IxmebexEnvironmentalTests
+    {
+        private double m_savedLatitude;
+        private double m_savedAtmosphere;
+
+        [TestInitialize]
+        public void SaveStatics()
+        {
+            m_savedLatitude = Converters.Latitude;
+            m_savedAtmosphere = Converters.AtmosphericPressureInKPa;
+        }
+
+        [TestCleanup]
+        public void RestoreStatics()
+        {
+            Converters.Latitude = m_savedLatitude;
+            Converters.AtmosphericPressureInKPa = m_savedAtmosphere;
+        }
+
+        [DataTestMethod]
+        [DataRow(SoundSpeedComputationFormula.Mackenzie, 35.0, 1000.0, 25.0, 0.0, 1550.744, 0.001)]
+        [DataRow(SoundSpeedComputationFormula.ChenAndMillero, 40.0, 9712.653, 40.0, 30.0, 1731.995, 0.005)]
+        [DataRow(SoundSpeedComputationFormula.Medwin, 35.0, 100.0, 10.0, 0.0, 1491.59, 1e-6)]
+        public void ComputeSoundSpeed_MatchesFormulaCheckValues(SoundSpeedComputationFormula formula,
+            double salinity, double depth, double temperature, double latitude, double expected, double tolerance)
+        {
+            Assert.AreEqual(expected, SoundVelocityComputations.ComputeSoundSpeed(formula, salinity, depth, temperature, latitude), tolerance);
+        }
+
+        [TestMethod]
+        public void ComputeSoundSpeed_OutsideFormulaLimitsOrMissingInputIsNaN()
+        {
+            Assert.IsTrue(double.IsNaN(SoundVelocityComputations.ComputeSoundSpeed(SoundSpeedComputationFormula.Medwin, 35, 1001, 10, 0)));
+            Assert.IsTrue(double.IsNaN(SoundVelocityComputations.ComputeSoundSpeed(SoundSpeedComputationFormula.ChenAndMillero, 4.9, 100, 10, 0)));
+            Assert.IsTrue(double.IsNaN(SoundVelocityComputations.ComputeSoundSpeed(SoundSpeedComputationFormula.Mackenzie, 35, 100, double.NaN, 0)));
+        }
+
+        [DataTestMethod]
+        [DataRow(10000.0, Converters.PressureUnit.DBar, false)]
+        [DataRow(1000.0, Converters.PressureUnit.Bar, false)]
+        [DataRow(100100.0, Converters.PressureUnit.kPa, true)]
+        public void ConvertPressureToDepth_MatchesUnescoCheckValue(double pressure, Converters.PressureUnit unit, bool deductAtmosphere)
+        {
+            Converters.Latitude = 30.0;
+            Converters.AtmosphericPressureInKPa = 100.0;
+
+            Assert.AreEqual(9712.653, Converters.ConvertPressureToDepth(pressure, unit, deductAtmosphere), 0.001);
+        }
+
+        [TestMethod]
+        public void DepthToBar_IsInverseOfConvertPressureToDepth()
+        {
+            Converters.Latitude = 45.0;
+
+            double bar = Converters.DepthToBar(5000.0, 45.0);
+
+            Assert.AreEqual(5000.0, Converters.ConvertPressureToDepth(bar, Converters.PressureUnit.Bar, false), 0.001);
+        }
+
+        [TestMethod]
+        public void GetSspDepths_AreWorldOceanAtlasStandardLevels()
+        {
+            var expected = new List<double>();
+            for (double d = 0; d <= 100; d += 5) expected.Add(d);
+            for (double d = 125; d <= 500; d += 25) expected.Add(d);
+            for (double d = 550; d <= 2000; d += 50) expected.Add(d);
+            for (double d = 2100; d <= 5500; d += 100) expected.Add(d);
+
+            CollectionAssert.AreEqual(expected, WoA.WoA.getSspDepths());
+        }
+    }
+}
