@@ -16,7 +16,7 @@ using System.Net.Sockets;
 using System.Threading;
 using System.IO.Ports;
 using Ixmebex.Helpers;
-using ApplicationSettings;
+using Ixmebex.ApplicationSettings;
 using Ixmebex.Time;
 using System.Net.NetworkInformation;
 using Ixmebex.NSH;

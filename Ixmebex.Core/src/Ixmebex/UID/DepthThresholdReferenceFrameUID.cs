@@ -1,0 +1,12 @@
+/*
+ * Names a depth threshold (depth alarm) frame.
+ */
+using System;
+
+namespace Ixmebex.UID
+{
+    [Serializable]
+    public class DepthThresholdReferenceFrameUID : ReferenceFrameUID
+    {
+    }
+}

@@ -1,0 +1,12 @@
+/*
+ * Names a remotely operated vehicle frame.
+ */
+using System;
+
+namespace Ixmebex.UID
+{
+    [Serializable]
+    public class ROVReferenceFrameUID : VehicleReferenceFrameUID
+    {
+    }
+}

@@ -1,0 +1,12 @@
+/*
+ * Names a rig frame.
+ */
+using System;
+
+namespace Ixmebex.UID
+{
+    [Serializable]
+    public class RigReferenceFrameUID : SurfaceVesselReferenceFrameUID
+    {
+    }
+}

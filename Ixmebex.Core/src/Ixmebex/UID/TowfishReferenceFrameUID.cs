@@ -1,0 +1,12 @@
+/*
+ * Names a towfish frame.
+ */
+using System;
+
+namespace Ixmebex.UID
+{
+    [Serializable]
+    public class TowfishReferenceFrameUID : VehicleReferenceFrameUID
+    {
+    }
+}

@@ -1,0 +1,12 @@
+/*
+ * Names an unmanned surface vehicle frame.
+ */
+using System;
+
+namespace Ixmebex.UID
+{
+    [Serializable]
+    public class USVReferenceFrameUID : SurfaceVesselReferenceFrameUID
+    {
+    }
+}

@@ -1,0 +1,12 @@
+/*
+ * Names a vehicle frame; the surface vessel and subsea vehicle kinds derive from it.
+ */
+using System;
+
+namespace Ixmebex.UID
+{
+    [Serializable]
+    public class VehicleReferenceFrameUID : ReferenceFrameUID
+    {
+    }
+}

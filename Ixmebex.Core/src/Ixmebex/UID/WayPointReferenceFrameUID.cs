@@ -1,0 +1,12 @@
+/*
+ * Names a waypoint frame.
+ */
+using System;
+
+namespace Ixmebex.UID
+{
+    [Serializable]
+    public class WayPointReferenceFrameUID : ReferenceFrameUID
+    {
+    }
+}

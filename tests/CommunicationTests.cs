@@ -1,0 +1,247 @@
+/*
+ * Communication ports over loopback: a serial pair made by socat, UDP and SNTP on 127.0.0.1, TCP
+ * client and server streams, and the RC data frame with its CRC.
+ */
+namespace Tests
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Diagnostics;
+    using System.IO;
+    using System.IO.Ports;
+    using System.Net;
+    using System.Net.Sockets;
+    using System.Text;
+    using System.Threading;
+    using Ixmebex.Communication;
+    using Microsoft.VisualStudio.TestTools.UnitTesting;
+
+    [TestClass]
+    public class CommunicationTests
+    {
+        [TestMethod]
+        public void RCDataFrameRoundTripsAndRejectsCorruption()
+        {
+            byte[] frame = RCDataFrame.CreateFrame("GET STATUS");
+            CollectionAssert.AreEqual(new List<string> { "GET STATUS" }, new RCDataFrame().DecodeFrame(frame));
+
+            frame[4] ^= 0x01;
+            Assert.AreEqual(0, new RCDataFrame().DecodeFrame(frame).Count);
+        }
+
+        [TestMethod]
+        public void TcpClientAndServerStreamsExchangeData()
+        {
+            int nPort = FreeTcpPort();
+            NetServerConfig serverConfig = new NetServerConfig { IpAddress = IPAddress.Loopback, SocketId = (uint)nPort };
+            NetClientConfig clientConfig = new NetClientConfig { IpAddress = IPAddress.Loopback, SocketId = (uint)nPort };
+            ServerStream server = new ServerStream(serverConfig);
+            ClientStream client = new ClientStream(clientConfig);
+            var toServer = new Received();
+            var toClient = new Received();
+            server.AddListener(toServer.Add);
+            client.AddListener(toClient.Add);
+            try
+            {
+                server.Open();
+                client.Open();
+                Assert.IsTrue(SpinWait.SpinUntil(() => server.m_Connected == ConnectionStatus.Connected && client.m_Connected == ConnectionStatus.Connected, 5000));
+
+                client.Write(Encoding.ASCII.GetBytes("ping"));
+                Assert.AreEqual("ping", toServer.WaitFor(4));
+                server.Write(Encoding.ASCII.GetBytes("pong"));
+                Assert.AreEqual("pong", toClient.WaitFor(4));
+            }
+            finally
+            {
+                client.Close();
+                server.Close();
+            }
+        }
+
+        [TestMethod]
+        public void UdpPortSendsAndReceivesOnLoopback()
+        {
+            int nPortA = FreeUdpPort();
+            int nPortB = FreeUdpPort();
+            UDPPort a = new UDPPort(UDPTransferMode.Unicast, "127.0.0.1", nPortB, UDPTransferMode.Unicast, "127.0.0.1", nPortA, null);
+            UDPPort b = new UDPPort(UDPTransferMode.Unicast, "127.0.0.1", nPortA, UDPTransferMode.Unicast, "127.0.0.1", nPortB, null);
+            var atB = new List<DataPacket>();
+            var atA = new List<DataPacket>();
+            b.SubscribeForReception((s, e) => { lock (atB) atB.Add(e.DataPkt); });
+            a.SubscribeForReception((s, e) => { lock (atA) atA.Add(e.DataPkt); });
+            try
+            {
+                a.Transmit(Encoding.ASCII.GetBytes("hello"));
+                Assert.IsTrue(SpinWait.SpinUntil(() => { lock (atB) return atB.Count > 0; }, 5000));
+                Assert.AreEqual("hello", Encoding.ASCII.GetString(atB[0].GetBytes()));
+
+                b.Transmit(Encoding.ASCII.GetBytes("back"));
+                Assert.IsTrue(SpinWait.SpinUntil(() => { lock (atA) return atA.Count > 0; }, 5000));
+                Assert.AreEqual("back", Encoding.ASCII.GetString(atA[0].GetBytes()));
+            }
+            finally
+            {
+                a.Close();
+                b.Close();
+            }
+        }
+
+        [TestMethod]
+        public void SntpPortSyncsAgainstLoopbackServer()
+        {
+            // The port always talks to port 123, so the test serves one SNTP answer there.
+            DateTime serverTime = new DateTime(2020, 1, 2, 3, 4, 5, DateTimeKind.Utc);
+            using (UdpClient server = new UdpClient(new IPEndPoint(IPAddress.Loopback, 123)))
+            {
+                server.Client.ReceiveTimeout = 5000;
+                Thread serverThread = new Thread(() =>
+                {
+                    IPEndPoint from = null;
+                    byte[] request = server.Receive(ref from);
+                    byte[] reply = new byte[48];
+                    reply[0] = 0x24; // LI 0, version 4, mode 4 (server)
+                    reply[1] = 1;
+                    Array.Copy(request, 40, reply, 24, 8); // originate = client's transmit time
+                    byte[] stamp = NtpTimestamp(serverTime);
+                    stamp.CopyTo(reply, 32);
+                    stamp.CopyTo(reply, 40);
+                    server.Send(reply, reply.Length, from);
+                });
+                serverThread.Start();
+
+                SNTPPort port = new SNTPPort("127.0.0.1", null);
+                var replies = new List<DataPacket>();
+                port.SubscribeForReception((s, e) => { lock (replies) replies.Add(e.DataPkt); });
+                byte[] requestPacket = new byte[48];
+                requestPacket[0] = 0x23; // version 4, mode 3 (client)
+                try
+                {
+                    Assert.IsTrue(port.Transmit(requestPacket));
+                    Assert.IsTrue(SpinWait.SpinUntil(() => { lock (replies) return replies.Count > 0; }, 5000));
+                    byte[] reply = replies[0].GetBytes();
+                    Assert.AreEqual(48, reply.Length);
+                    Assert.AreEqual(4, reply[0] & 0x07);
+                    Assert.AreEqual(serverTime, FromNtpTimestamp(reply, 40));
+                }
+                finally
+                {
+                    ((ICommunicationDevice)port).Close();
+                    serverThread.Join(6000);
+                }
+            }
+        }
+
+        [TestMethod]
+        public void StandardSerialDeliversTimeStampedBytesAcrossPseudoTerminalPair()
+        {
+            if (!File.Exists("/usr/bin/socat"))
+            {
+                Assert.Inconclusive("socat is not installed");
+            }
+            string dir = Path.Combine(Path.GetTempPath(), "ptypair" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string sEndA = Path.Combine(dir, "a");
+            string sEndB = Path.Combine(dir, "b");
+            Process socat = Process.Start(new ProcessStartInfo("/usr/bin/socat",
+                String.Format("pty,raw,echo=0,link={0} pty,raw,echo=0,link={1}", sEndA, sEndB)) { UseShellExecute = false });
+            StandardSerial sender = null;
+            StandardSerial receiver = null;
+            try
+            {
+                Assert.IsTrue(SpinWait.SpinUntil(() => File.Exists(sEndA) && File.Exists(sEndB), 5000));
+                sender = new StandardSerial(sEndA, null);
+                receiver = new StandardSerial(sEndB, null);
+                var bytes = new List<DataByte>();
+                receiver.SubscribeForReception((s, e) => { lock (bytes) bytes.AddRange(e.DataPkt.RawData); });
+
+                DateTime before = DateTime.UtcNow;
+                if (!sender.Transmit(Encoding.ASCII.GetBytes("$GPZDA\r\n")))
+                {
+                    // Mono's SerialPort sets DTR while opening, which a pseudo-terminal refuses.
+                    Assert.Inconclusive("the serial port could not be opened on a pseudo-terminal");
+                }
+                Assert.IsTrue(SpinWait.SpinUntil(() => { lock (bytes) return bytes.Count >= 8; }, 5000));
+
+                lock (bytes)
+                {
+                    Assert.AreEqual("$GPZDA\r\n", Encoding.ASCII.GetString(bytes.ConvertAll(b => b.Data).ToArray()));
+                    for (int i = 0; i < bytes.Count; i++)
+                    {
+                        Assert.IsTrue(bytes[i].TimeStamp.Ticks > before.AddSeconds(-1).Ticks);
+                        Assert.IsTrue(i == 0 || bytes[i].TimeStamp.Ticks > bytes[i - 1].TimeStamp.Ticks);
+                    }
+                }
+            }
+            finally
+            {
+                sender?.Close();
+                receiver?.Close();
+                if (!socat.HasExited)
+                {
+                    socat.Kill();
+                }
+                socat.WaitForExit(2000);
+                Directory.Delete(dir, true);
+            }
+        }
+
+        private class Received
+        {
+            private readonly StringBuilder m_Text = new StringBuilder();
+
+            public bool Add(ref byte[] data)
+            {
+                lock (m_Text)
+                {
+                    m_Text.Append(Encoding.ASCII.GetString(data));
+                }
+                return true;
+            }
+
+            public string WaitFor(int nChars)
+            {
+                SpinWait.SpinUntil(() => { lock (m_Text) return m_Text.Length >= nChars; }, 5000);
+                lock (m_Text)
+                {
+                    return m_Text.ToString();
+                }
+            }
+        }
+
+        private static int FreeTcpPort()
+        {
+            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int nPort = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return nPort;
+        }
+
+        private static int FreeUdpPort()
+        {
+            using (UdpClient u = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
+            {
+                return ((IPEndPoint)u.Client.LocalEndPoint).Port;
+            }
+        }
+
+        private static readonly DateTime s_NtpEpoch = new DateTime(1900, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+
+        private static byte[] NtpTimestamp(DateTime t)
+        {
+            ulong seconds = (ulong)(t - s_NtpEpoch).TotalSeconds;
+            byte[] b = BitConverter.GetBytes((seconds << 32));
+            Array.Reverse(b);
+            return b;
+        }
+
+        private static DateTime FromNtpTimestamp(byte[] data, int nOffset)
+        {
+            byte[] b = new byte[8];
+            Array.Copy(data, nOffset, b, 0, 8);
+            Array.Reverse(b);
+            return s_NtpEpoch.AddSeconds(BitConverter.ToUInt64(b, 0) >> 32);
+        }
+    }
+}
