@@ -11,7 +11,7 @@ using System.Collections.Generic;
 using System.Reflection;
 
 using Ixmebex.Acoustics.Interfaces;
-using ApplicationSettings;
+using Ixmebex.ApplicationSettings;
 
 namespace Ixmebex.Acoustics
 {

@@ -5,7 +5,7 @@
 using System;
 
 using Ixmebex.Acoustics.Interfaces;
-using ApplicationSettings;
+using Ixmebex.ApplicationSettings;
 
 namespace Ixmebex.Acoustics
 {

@@ -218,7 +218,7 @@ namespace Ixmebex.Acoustics
     {
       IChannel obcChannel = null;
       List<int> frequency = new List<int>();
-      List<IChannel> OBCChannels = GetChannelsOfType( new Type[] { typeof( OBCInterrogateChannel ) }, Frequency_Band.HF );
+      List<IChannel> OBCChannels = GetChannelsOfType( new Type[] { typeof( OBCInterrogateChannel ) }, Frequency_Band.LF );
 
       foreach(int frequencyId in frequencyIds)
       {

@@ -7,7 +7,7 @@ using System;
 using System.Collections.Generic;
 
 using Ixmebex.Acoustics.Interfaces;
-using ApplicationSettings;
+using Ixmebex.ApplicationSettings;
 
 namespace Ixmebex.Acoustics
 {

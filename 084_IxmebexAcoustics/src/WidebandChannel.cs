@@ -9,7 +9,7 @@ using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using Ixmebex.Acoustics.Interfaces;
-using ApplicationSettings;
+using Ixmebex.ApplicationSettings;
 
 
 namespace Ixmebex.Acoustics

@@ -21,6 +21,28 @@ namespace Ixmebex.Acoustics.Interfaces
         [System.ComponentModel.Description("HF")]
         HF,
         [System.ComponentModel.Description("LF")]
-        LF
+        LF,
+        [System.ComponentModel.Description("B")]
+        FB_B,
+        [System.ComponentModel.Description("S")]
+        FB_S,
+        [System.ComponentModel.Description("Unknown")]
+        FB_Undefined = Unknown,
+        [System.ComponentModel.Description("Unknown")]
+        NotSet = Unknown,
+        [System.ComponentModel.Description("Unknown")]
+        Unspecified = Unknown,
+        [System.ComponentModel.Description("MF")]
+        FB_V = MF,
+        [System.ComponentModel.Description("MF")]
+        LOW_BAND = MF,
+        [System.ComponentModel.Description("LMF")]
+        FB_LMF = LMF,
+        [System.ComponentModel.Description("LMF")]
+        HIGH_BAND = LMF,
+        [System.ComponentModel.Description("HF")]
+        High = HF,
+        [System.ComponentModel.Description("LF")]
+        OBC_BAND = LF
     }
 }

@@ -8,6 +8,8 @@ namespace Ixmebex.Acoustics.Interfaces
     {
         Riser,
         Depth,
-        None
+        None,
+        WidebandIndividualRangeOnly,
+        WidebandIndividualPositionAndTelemetry
     }
 }

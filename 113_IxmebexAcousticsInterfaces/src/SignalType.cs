@@ -50,6 +50,48 @@ namespace Ixmebex.Acoustics.Interfaces
         /// overlapping.
         /// </summary>
         [System.ComponentModel.Description("Nodal Channel (WB2)")]
-        Nodal         = 0x1000
+        Nodal         = 0x1000,
+        [System.ComponentModel.Description("HPR 300/400")]
+        HPR300 = HPR,
+        [System.ComponentModel.Description("Ixmebex Tone")]
+        SRS = Tone,
+        [System.ComponentModel.Description("CIS")]
+        CIS = 0x2000,
+        [System.ComponentModel.Description("IIS")]
+        IIS = 0x4000,
+        [System.ComponentModel.Description("IRS")]
+        IRS = 0x8000,
+        [System.ComponentModel.Description("OBC")]
+        OBC = 0x10000,
+        [System.ComponentModel.Description("Generic Wideband")]
+        GenericWideband = 0x20000,
+        [System.ComponentModel.Description("WSM")]
+        WSM = 0x40000,
+        [System.ComponentModel.Description("WSM6")]
+        WSM6 = 0x80000,
+        [System.ComponentModel.Description("Navigation CIS")]
+        IFMNCIS = 0x100000,
+        [System.ComponentModel.Description("Navigation IRS")]
+        IFMNIRS = 0x200000,
+        [System.ComponentModel.Description("Advanced")]
+        Advanced = 0x400000,
+        [System.ComponentModel.Description("Mixed")]
+        Mixed = 0x800000,
+        [System.ComponentModel.Description("CDMA")]
+        CDMA = 0x1000000,
+        [System.ComponentModel.Description("Dual")]
+        Dual = 0x2000000,
+        [System.ComponentModel.Description("Turnaround")]
+        Turnaround = 0x4000000,
+        [System.ComponentModel.Description("Quiescent")]
+        Acoustic_Quiescent = 0x8000000,
+        [System.ComponentModel.Description("Clock Setting (CDMA)")]
+        CoarseClockSettingCDMA = 0x10000000,
+        [System.ComponentModel.Description("Clock Setting (Dual)")]
+        CoarseClockSettingDual = 0x20000000,
+        [System.ComponentModel.Description("Clock Setting (SST)")]
+        CoarseClockSettingSST = 0x40000000,
+        [System.ComponentModel.Description("None")]
+        TransmitloNF = None
     }
 }

@@ -96,7 +96,7 @@ namespace Ixmebex.Helpers
             if (ds != null)
             {
                 ds.AddAccessRule(new FileSystemAccessRule(account, FileSystemRights.FullControl, InheritanceFlags.None,
-                    PropagationFlags.InheritOnly, AccessControlType.Allow));
+                    PropagationFlags.None, AccessControlType.Allow));
                 ds.AddAccessRule(new FileSystemAccessRule(account, FileSystemRights.FullControl, InheritanceFlags.ContainerInherit,
                     PropagationFlags.InheritOnly, AccessControlType.Allow));
                 ds.AddAccessRule(new FileSystemAccessRule(account, FileSystemRights.FullControl, InheritanceFlags.ObjectInherit,

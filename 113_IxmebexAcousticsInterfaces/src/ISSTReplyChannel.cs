@@ -1,0 +1,9 @@
+/*
+ * Marks a single-frequency SST reply channel.
+ */
+namespace Ixmebex.Acoustics.Interfaces
+{
+    public interface ISSTReplyChannel : IChannel
+    {
+    }
+}
