@@ -1,0 +1,50 @@
+/*
+ * The log highlighter (P5) through its own form: lines coloured by their first key
+ * and find-next walking the matches.
+ */
+using System.Collections.Generic;
+using System.Reflection;
+using System.Windows.Forms;
+using Ixmebex.UIControls;
+using Microsoft.VisualStudio.TestTools.UnitTesting;
+
+namespace Tests
+{
+    [TestClass]
+    public class CommsHighlightTests
+    {
+        static object Field(object o, string name)
+        {
+            return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
+        }
+
+        static void Call(object o, string name, params object[] args)
+        {
+            o.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(o, args);
+        }
+
+        [TestMethod]
+        public void LinesColouredByKeyAndFindNextWalksMatches()
+        {
+            using (CommsHighlight.Form1 form = new CommsHighlight.Form1())
+            {
+                List<string> lines = (List<string>)Field(form, "m_Lines");
+                lines.AddRange(new[] { "EVT12 ping", "EVT7 reply", "EVT12 FAILED", "no key" });
+                Call(form, "PopulateRichTextBox");
+
+                Dictionary<string, RtfColor> colours = (Dictionary<string, RtfColor>)Field(form, "m_ColorMap");
+                Assert.AreEqual(RtfColor.Yellow, colours["EVT12"]);
+                Assert.AreEqual(RtfColor.Lime, colours["EVT7"]);
+
+                ExRichTextBox box = (ExRichTextBox)Field(form, "m_RichTextBox");
+                StringAssert.StartsWith(box.Text, "EVT12 ping\nEVT7 reply\nEVT12 FAILED");
+
+                form.GetType().GetField("m_SearchText", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, "EVT12");
+                Call(form, "m_FindNextButton_Click", null, null);
+                Assert.AreEqual(1, Field(form, "m_nLastFindStartPosition"));
+                Call(form, "m_FindNextButton_Click", null, null);
+                Assert.AreEqual(box.Text.IndexOf("EVT12 FAILED") + 1, Field(form, "m_nLastFindStartPosition"));
+            }
+        }
+    }
+}
