@@ -139,12 +139,12 @@ namespace CASIUS
 						// transceiver-to-ship corrections are applied next, and the result is
 						// scaled by the range to give the x, y and z offsets.
 						GARLATIXUtils.PitchRollHeading(-record.Pitch, -record.Roll, 0.0, l, m, n, true,
-							ref xTransceiver, ref yTransceiver, ref zTransceiver);
+							out xTransceiver, out yTransceiver, out zTransceiver);
 						GARLATIXUtils.PitchRollHeading(settings.TransceiverToShipPitchCorrection,
 							settings.TransceiverToShipRollCorrection,
 							settings.TransceiverToShipHeadingCorrection,
 							xTransceiver, yTransceiver, zTransceiver, false,
-							ref xShip, ref yShip, ref zShip);
+							out xShip, out yShip, out zShip);
 						// The floor keeps the error term at or above about 0.0035 times the range.
 						// Range 750 and QbSum 0.0001 give 0.5*750*0.01 = 3.75.
 						double qbsum = Math.Max(record.QbSum, 5e-05);

@@ -2194,7 +2194,7 @@ namespace CASIUS
       int index = m_settings.TransceiverIndex;
       // The stored index is passed by reference as the starting value while the selected combo
       // text is looked up in the registry.
-      m_Transceivers.GetTransceiverIndex( TransceiverIndex.Text, ref index);
+      m_Transceivers.GetTransceiverIndex( TransceiverIndex.Text, out index);
       m_settings.TransceiverIndex = index;
 
       // With no transceiver resolved (-1) and exactly one registered, that one is used, so a
@@ -2204,7 +2204,7 @@ namespace CASIUS
       }
 
       index = m_settings.BeaconIndex;
-      m_Beacons.GetBeaconIndex( BeaconIndex.Text, ref index);
+      m_Beacons.GetBeaconIndex( BeaconIndex.Text, out index);
       m_settings.BeaconIndex = index;
 
       // Same fallback for beacons: one registered beacon is taken automatically when nothing is
