@@ -650,7 +650,7 @@ namespace Ixmebex.EventModel
                 m_EventRecords = new List<ILoggerDataItem>();
                 // The blocked retrieval method with buffer size 1000 makes the logger deliver
                 // results to ReadEventsHandler, while this thread waits for the completion signal.
-                m_ILogger.ReadEvents(Sources, Parents, Associations, limits, eDataRetrievalMethod.blocked, 1000, ReadEventsHandler);
+                m_ILogger.ReadEvents(Sources, Parents, Associations, limits, eDataRetrievalMethod.Full, 1000, ReadEventsHandler);
                 // The wait lasts up to 300000 ms, that is five minutes. On timeout the partly
                 // filled list is dropped and null is returned.
                 if (!m_ReadEventsCompleteEvent.WaitOne(300000, false))
@@ -1112,7 +1112,7 @@ namespace Ixmebex.EventModel
 
             // Passes three name-value pairs, all typed as strings (event type, event ID and the
             // cleaned message), to the Event counter category with an increment of 1.
-            UsageCounterManager.IncrementCounter(Category.Event, new List<UsageCounters.NameValue>() { new UsageCounters.NameValue("EventType", evt.EventType.ToString(), UsageCounters.Type.String), new UsageCounters.NameValue("EventID", evt.EventID.ToString(), UsageCounters.Type.String), new UsageCounters.NameValue("Message", output, UsageCounters.Type.String) }, 1, false);
+            UsageCounterManager.IncrementCounter(Category.Events, new List<Ixmebex.UsageCounters.NameValue>() { new Ixmebex.UsageCounters.NameValue("EventType", evt.EventType.ToString(), Ixmebex.UsageCounters.Type.String), new Ixmebex.UsageCounters.NameValue("EventID", evt.EventID.ToString(), Ixmebex.UsageCounters.Type.String), new Ixmebex.UsageCounters.NameValue("Message", output, Ixmebex.UsageCounters.Type.String) }, 1, false);
         }
 
         /// <summary>

@@ -63,11 +63,11 @@ namespace Ixmebex.NLogger.Repository
         /// ReadEvents, ReadAlarms and ReadAlarmStateChanges methods for these record kinds.
         /// </summary>
         [Description("Events")]
-        Events,
+        Event,
         [Description("Alarms")]
-        Alarms,
+        Alarm,
         [Description("Alarm State Changes")]
-        AlarmStateChanges,
+        AlarmStateChange,
         [Description("PRH Correction Data Obs")]
         PRHCorrectionData,
         [Description("Casius Acoustic Data")]

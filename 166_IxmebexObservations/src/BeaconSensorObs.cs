@@ -41,7 +41,7 @@ namespace Ixmebex.Observations
             SoundSpeedRequested = false;
             // Attitude source starts as AHRS, not as an unset value, so a fresh record already
             // names a source.
-            AttitudeType = Observations.AttitudeType.AHRS;
+            AttitudeType = Observations.AttitudeType.LodestarAHRS;
         }
 
 
@@ -71,7 +71,7 @@ namespace Ixmebex.Observations
             HeadingRequested = false;
             TemperatureRequested = false;
             SoundSpeedRequested = false;
-            AttitudeType = Observations.AttitudeType.AHRS;
+            AttitudeType = Observations.AttitudeType.LodestarAHRS;
         }
 
         public int BeaconAddress { get; set; }

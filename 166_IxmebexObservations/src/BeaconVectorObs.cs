@@ -9,7 +9,6 @@ using System;
 
 using System.Text;
 using Ixmebex.Helpers;
-using Ixmebex.Observations.HardwareDataTypes;
 
 
 namespace Ixmebex.Observations

@@ -41,7 +41,7 @@ namespace Ixmebex.Observations
             ObsUID = new GPSLatLongObsUID();
             // The parameterless base constructor has already run, so the position holder exists by
             // this point. The GPS fields start at NoFix, zero and DateTime.MinValue.
-            m_Quality = GPSFixQuality.NoFix;
+            m_Quality = GPSFixQuality.Invalid;
             m_dHDOPVal = 0;
             m_uSatellitesVal = 0;
             m_UTCTimeVal = DateTime.MinValue;

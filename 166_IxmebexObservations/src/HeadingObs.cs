@@ -17,7 +17,7 @@ namespace Ixmebex.Observations
     {
         double m_dHeading;
         bool m_bHeadingValid;
-        HeadingType m_HeadingType = HeadingType.NOT_SET;
+        HeadingType m_HeadingType = HeadingType.Unknown;
         double m_HeadingSD = 0.1;
 
         #region Constructors
@@ -27,7 +27,7 @@ namespace Ixmebex.Observations
             // A default instance starts at 0 degrees, invalid, with type NOT_SET.
             m_dHeading = 0.0;
             m_bHeadingValid = false;
-            m_HeadingType = HeadingType.NOT_SET;
+            m_HeadingType = HeadingType.Unknown;
         }
 
         public HeadingObs(HeadingObsUID ObsUID, BaseUID SrcUID, ReferenceFrameUID ParentUID, AssociationUID AssocUID,

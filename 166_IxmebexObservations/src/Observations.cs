@@ -12,7 +12,6 @@ using System;
 using System.Collections.Generic;
 
 using Ixmebex.Helpers;
-using Ixmebex.Primitives;
 using Ixmebex.UID;
 using Ixmebex.Generic.DataTypes.Primitives;
 
@@ -1099,7 +1098,7 @@ namespace Ixmebex.Observations
         /// Defaults to unknown; neither constructor sets it, so callers must assign AttitudeType
         /// themselves.
         /// </summary>
-        private AttitudeType m_AttitudeType = AttitudeType.AttitudeType_Unknown;
+        private AttitudeType m_AttitudeType = AttitudeType.Unknown;
 
         
         #endregion

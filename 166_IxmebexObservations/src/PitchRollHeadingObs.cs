@@ -21,8 +21,8 @@ namespace Ixmebex.Observations
         /// delegates here, so replacing it through Vector swaps all six values at once.
         /// </summary>
         PitchRollHeading m_PitchRollHeading;
-        HeadingType m_HeadingType = HeadingType.NOT_SET;
-        AttitudeType m_AttitudeType = AttitudeType.NOT_SET;
+        HeadingType m_HeadingType = HeadingType.Unknown;
+        AttitudeType m_AttitudeType = AttitudeType.Unknown;
         double m_HeadingSD = 0.1;
         double m_AttitudeSD = 0.1;
 
@@ -36,7 +36,7 @@ namespace Ixmebex.Observations
             : base(new PitchRollHeadingObsUID())
         {
             m_PitchRollHeading = new PitchRollHeading();
-            m_HeadingType = HeadingType.NOT_SET;
+            m_HeadingType = HeadingType.Unknown;
         }
 
         public PitchRollHeadingObs(PitchRollHeadingObsUID ObsUID, BaseUID SrcUID, ReferenceFrameUID ParentUID, AssociationUID AssocUID, InstrumentTime timestamp,

@@ -21,7 +21,7 @@ namespace Ixmebex.Observations
         /// </summary>
         PitchRollHeading m_PitchRoll;
         double m_AttitudeSD = 0.1;
-        AttitudeType m_AttitudeType = AttitudeType.NOT_SET;
+        AttitudeType m_AttitudeType = AttitudeType.Unknown;
 
         #region Constructors
         public PitchRollObs()

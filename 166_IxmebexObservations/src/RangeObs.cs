@@ -20,7 +20,7 @@ namespace Ixmebex.Observations
 	/// null through Nodes.
 	/// </summary>
 	[Serializable()]
-	public class RangeObs : DataItem, IRangeObs
+	public class RangeObs : DataItem, IRangeObs, IDiagnostics
 	{
 		/// <summary>
 		/// Creates an empty record with a fresh RangeObsUID, no relay nodes and an invalid zero

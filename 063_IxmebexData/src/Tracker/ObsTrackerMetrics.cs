@@ -147,7 +147,7 @@ namespace Ixmebex.Data.Tracker
         {
             // Placeholder values: Trakker type, null identifiers and 0.0 numbers, with Innovation
             // 0.0 rather than NaN.
-            ObservationType = DataItemType.Trakker;
+            ObservationType = DataItemType.UnknownDataItemType;
             ObservationUID = null;
             FilterUID = null;
             MeasurementError = 0.0;

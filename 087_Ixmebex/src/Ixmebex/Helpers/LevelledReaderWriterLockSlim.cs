@@ -28,7 +28,7 @@ namespace Ixmebex.Helpers
         private readonly double m_Level;
         private readonly string m_Name;
 
-        public LevelledReaderWriterLockSlim(double level, string name)
+        public LevelledReaderWriterLockSlim(double level, string name = "")
         {
             m_Level = level;
             m_Name = name;

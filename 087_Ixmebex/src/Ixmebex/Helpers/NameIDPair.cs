@@ -6,7 +6,7 @@ namespace Ixmebex.Helpers
 {
     public class NameIDPair
     {
-        public NameIDPair(string name, int id)
+        public NameIDPair(string name, long id)
         {
             Name = name;
             ID = id;
@@ -14,7 +14,7 @@ namespace Ixmebex.Helpers
 
         public string Name { get; set; }
 
-        public int ID { get; set; }
+        public long ID { get; set; }
 
         public override string ToString()
         {

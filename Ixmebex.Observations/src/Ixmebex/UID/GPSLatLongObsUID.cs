@@ -1,14 +1,14 @@
 /*
- * Identifies one GNSS latitude/longitude observation. It is an ObservationUID of its own type, so a GNSS latitude/longitude
- * observation's UID can be told from other observations' UIDs. A new one takes a fresh value; one
- * rebuilt from the logger keeps the stored value.
+ * Identifies one GNSS latitude/longitude observation. It is a LatLongObsUID of its own type, as a
+ * GNSS observation is a latitude/longitude observation. A new one takes a fresh value; one rebuilt
+ * from the logger keeps the stored value.
  */
 using System;
 
 namespace Ixmebex.UID
 {
     [Serializable]
-    public class GPSLatLongObsUID : ObservationUID
+    public class GPSLatLongObsUID : LatLongObsUID
     {
         public GPSLatLongObsUID() : base()
         {

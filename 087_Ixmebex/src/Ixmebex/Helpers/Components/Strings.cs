@@ -5,6 +5,7 @@ namespace Ixmebex.Helpers.Components
 {
     public static class Strings
     {
+        public const string LevelName = "ObservationStore";
         public const string LevelNamePositionSubscriptions = "PositionSubscriptions";
     }
 }
