@@ -291,11 +291,11 @@ namespace Ixmebex.UIControls
         {
             if (ea != null)
             {
-                if (ea.Reason == ScaleChangeReason.Set ||
-                    ea.Reason == ScaleChangeReason.SetLogStyle ||
-                    ea.Reason == ScaleChangeReason.SetLinearStyle ||
-                    ea.Reason == ScaleChangeReason.SetStartAndSpan ||
-                    ea.Reason == ScaleChangeReason.SetSpan
+                if (ea.Reason == ScaleChangeReason.StartChanged ||
+                    ea.Reason == ScaleChangeReason.SpanChanged ||
+                    ea.Reason == ScaleChangeReason.StartAndSpanChanged ||
+                    ea.Reason == ScaleChangeReason.SizeChanged ||
+                    ea.Reason == ScaleChangeReason.Reversed
                    )
                 {
                     this.Invalidate();
@@ -310,11 +310,11 @@ namespace Ixmebex.UIControls
         {
             if (ea != null)
             {
-                if (ea.Reason == ScaleChangeReason.Set ||
-                    ea.Reason == ScaleChangeReason.SetLogStyle ||
-                    ea.Reason == ScaleChangeReason.SetLinearStyle ||
-                    ea.Reason == ScaleChangeReason.SetStartAndSpan ||
-                    ea.Reason == ScaleChangeReason.SetSpan
+                if (ea.Reason == ScaleChangeReason.StartChanged ||
+                    ea.Reason == ScaleChangeReason.SpanChanged ||
+                    ea.Reason == ScaleChangeReason.StartAndSpanChanged ||
+                    ea.Reason == ScaleChangeReason.SizeChanged ||
+                    ea.Reason == ScaleChangeReason.Reversed
                    )
                 {
                     this.Invalidate();
@@ -2049,7 +2049,7 @@ namespace Ixmebex.UIControls
                                             graphics.DrawLine(semiGridPen, pt1, pt2);
                                         }
                                     }
-                                    foreach (MarkerInfo_Base10 markerInfo in gch.YScale.MarkerInfo)
+                                    foreach (MarkerInfo_Base10Legend markerInfo in gch.YScale.MarkerInfo)
                                     {
                                         double newDistance = ConvertYPixelForDisplay(gch.YScale, markerInfo.Pixels);
                                         float yPixels = (float)newDistance;

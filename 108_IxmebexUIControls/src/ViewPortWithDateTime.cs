@@ -1960,7 +1960,7 @@ namespace Ixmebex.UIControls
                         }
                     }
                 }
-                if (gch.MarkerStyle == GraphingChannelWithDateTime.MarkerShape.Plus)
+                if (gch.MarkerStyle == GraphingChannelWithDateTime.MarkerShape.Cross)
                 {
                     using (Pen p = new Pen(gch.GraphColor, gch.LineWidth))
                     {

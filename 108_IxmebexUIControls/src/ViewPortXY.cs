@@ -339,11 +339,11 @@ namespace Ixmebex.UIControls
                         double preferredHeightUnits = (span / (double)r.Width) * r.Height;
                         Scale_Base10.ZoomReferencePoint zoomRef = g.YScale.ZoomReference;
 
-                        if (zoomRef == Scale_Base10.ZoomReferencePoint.Left)
+                        if (zoomRef == Scale_Base10.ZoomReferencePoint.EndPoint)
                         {
                             g.YScale.StartUnits += heightUnits - preferredHeightUnits;
                         }
-                        else if (zoomRef == Scale_Base10.ZoomReferencePoint.Center)
+                        else if (zoomRef == Scale_Base10.ZoomReferencePoint.MidPoint)
                         {
                             g.YScale.StartUnits += (heightUnits - preferredHeightUnits) / 2.0;
                         }
@@ -379,11 +379,11 @@ namespace Ixmebex.UIControls
                         double preferredWidthUnits = (span / (double)r.Height) * r.Width;
                         Scale_Base10.ZoomReferencePoint zoomRef = g.XScale.ZoomReference;
 
-                        if (zoomRef == Scale_Base10.ZoomReferencePoint.Left)
+                        if (zoomRef == Scale_Base10.ZoomReferencePoint.EndPoint)
                         {
                             g.XScale.StartUnits += widthUnits - preferredWidthUnits;
                         }
-                        else if (zoomRef == Scale_Base10.ZoomReferencePoint.Center)
+                        else if (zoomRef == Scale_Base10.ZoomReferencePoint.MidPoint)
                         {
                             g.XScale.StartUnits += (widthUnits - preferredWidthUnits) / 2.0;
                         }
@@ -2045,7 +2045,7 @@ namespace Ixmebex.UIControls
                         }
                     }
                 }
-                if (gch.MarkerStyle == GraphingChannelXY.MarkerShape.T)
+                if (gch.MarkerStyle == GraphingChannelXY.MarkerShape.Cross)
                 {
                     using (Pen p = new Pen(gch.GraphColor, gch.LineWidth))
                     {

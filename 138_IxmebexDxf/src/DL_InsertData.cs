@@ -74,6 +74,7 @@ namespace Ixmebex.Dxf
         public int NumberOfRows;
         public double ColumnSpacing;
         public double RowSpacing;
+        public DL_BlockData Block;
 
         public override void Offset(double ox, double oy, double oz)
         {
