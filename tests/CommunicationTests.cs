@@ -1,14 +1,13 @@
 /*
- * Communication ports over loopback: a serial pair made by socat, UDP and SNTP on 127.0.0.1, TCP
- * client and server streams, and the RC data frame with its CRC.
+ * Communication ports over loopback: UDP and SNTP on 127.0.0.1, TCP client and server streams,
+ * and the RC data frame with its CRC. (No serial test: Mono 6.8's SerialPort.Open always sets DTR
+ * through TIOCMGET/TIOCMSET, which a pseudo-terminal refuses on Linux 5.13 and later.)
  */
 namespace Tests
 {
     using System;
     using System.Collections.Generic;
-    using System.Diagnostics;
-    using System.IO;
-    using System.IO.Ports;
+    using System.Linq;
     using System.Net;
     using System.Net.Sockets;
     using System.Text;
@@ -72,11 +71,11 @@ namespace Tests
             a.SubscribeForReception((s, e) => { lock (atA) atA.Add(e.DataPkt); });
             try
             {
-                a.Transmit(Encoding.ASCII.GetBytes("hello"));
+                Assert.IsTrue(a.Transmit(Encoding.ASCII.GetBytes("hello")));
                 Assert.IsTrue(SpinWait.SpinUntil(() => { lock (atB) return atB.Count > 0; }, 5000));
                 Assert.AreEqual("hello", Encoding.ASCII.GetString(atB[0].GetBytes()));
 
-                b.Transmit(Encoding.ASCII.GetBytes("back"));
+                Assert.IsTrue(b.Transmit(Encoding.ASCII.GetBytes("back")));
                 Assert.IsTrue(SpinWait.SpinUntil(() => { lock (atA) return atA.Count > 0; }, 5000));
                 Assert.AreEqual("back", Encoding.ASCII.GetString(atA[0].GetBytes()));
             }
@@ -133,57 +132,53 @@ namespace Tests
         }
 
         [TestMethod]
-        public void StandardSerialDeliversTimeStampedBytesAcrossPseudoTerminalPair()
+        public void DataFormattersFrameAcrossChunksAndCheckNmea()
         {
-            if (!File.Exists("/usr/bin/socat"))
-            {
-                Assert.Inconclusive("socat is not installed");
-            }
-            string dir = Path.Combine(Path.GetTempPath(), "ptypair" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            string sEndA = Path.Combine(dir, "a");
-            string sEndB = Path.Combine(dir, "b");
-            Process socat = Process.Start(new ProcessStartInfo("/usr/bin/socat",
-                String.Format("pty,raw,echo=0,link={0} pty,raw,echo=0,link={1}", sEndA, sEndB)) { UseShellExecute = false });
-            StandardSerial sender = null;
-            StandardSerial receiver = null;
-            try
-            {
-                Assert.IsTrue(SpinWait.SpinUntil(() => File.Exists(sEndA) && File.Exists(sEndB), 5000));
-                sender = new StandardSerial(sEndA, null);
-                receiver = new StandardSerial(sEndB, null);
-                var bytes = new List<DataByte>();
-                receiver.SubscribeForReception((s, e) => { lock (bytes) bytes.AddRange(e.DataPkt.RawData); });
+            List<byte> frame = new DataFormatters().ByteStuffNoCrLf(new List<byte> { 0x01, 0x10, 0x41 }, true);
+            DataByte[] bytes = frame.ConvertAll(b => new DataByte(b, Ixmebex.Helpers.InstrumentTime.MinValue)).ToArray();
+            DataFormatters receiver = new DataFormatters();
+            Assert.AreEqual(0, receiver.UnByteStuffEx(bytes.Take(4).ToArray()).Length);
+            DataByte[][] frames = receiver.UnByteStuffEx(bytes.Skip(4).ToArray());
+            Assert.AreEqual(1, frames.Length);
+            CollectionAssert.AreEqual(new byte[] { 0x01, 0x10, 0x41, 0x01 ^ 0x10 ^ 0x41 }, frames[0].Select(b => b.Data).ToArray());
 
-                DateTime before = DateTime.UtcNow;
-                if (!sender.Transmit(Encoding.ASCII.GetBytes("$GPZDA\r\n")))
-                {
-                    // Mono's SerialPort sets DTR while opening, which a pseudo-terminal refuses.
-                    Assert.Inconclusive("the serial port could not be opened on a pseudo-terminal");
-                }
-                Assert.IsTrue(SpinWait.SpinUntil(() => { lock (bytes) return bytes.Count >= 8; }, 5000));
+            Assert.AreEqual("*47", DataFormatters.GetNMEAChecksumString("$GPGGA,123519,4807.038,N,01131.000,E,1,08,0.9,545.4,M,46.9,M,,"));
+            Assert.IsTrue(DataFormatters.CheckNMEAChecksum("$GPGGA,123519,4807.038,N,01131.000,E,1,08,0.9,545.4,M,46.9,M,,*47", "47"));
+            Assert.IsFalse(DataFormatters.CheckNMEAChecksum("$GPGGA,123519,4807.038,N,01131.000,E,1,08,0.9,545.4,M,46.9,M,,*47", "46"));
+        }
 
-                lock (bytes)
-                {
-                    Assert.AreEqual("$GPZDA\r\n", Encoding.ASCII.GetString(bytes.ConvertAll(b => b.Data).ToArray()));
-                    for (int i = 0; i < bytes.Count; i++)
-                    {
-                        Assert.IsTrue(bytes[i].TimeStamp.Ticks > before.AddSeconds(-1).Ticks);
-                        Assert.IsTrue(i == 0 || bytes[i].TimeStamp.Ticks > bytes[i - 1].TimeStamp.Ticks);
-                    }
-                }
-            }
-            finally
-            {
-                sender?.Close();
-                receiver?.Close();
-                if (!socat.HasExited)
-                {
-                    socat.Kill();
-                }
-                socat.WaitForExit(2000);
-                Directory.Delete(dir, true);
-            }
+        [TestMethod]
+        public void DataPacketCutsMessagesAtTerminatorAndPopsInOrder()
+        {
+            Func<string, List<DataByte>> bytes = s => Encoding.ASCII.GetBytes(s).Select(b => new DataByte(b, Ixmebex.Helpers.InstrumentTime.MinValue)).ToList();
+            DataPacket buffer = new DataPacket();
+            Assert.AreEqual(0, buffer.GetDataPacketFromBytes(bytes("AB\r"), new byte[] { 13, 10 }).Count);
+            List<DataPacket> lines = buffer.GetDataPacketFromBytes(bytes("\nCD\r\nE"), new byte[] { 13, 10 });
+            CollectionAssert.AreEqual(new[] { "AB\r\n", "CD\r\n" }, lines.Select(p => Encoding.ASCII.GetString(p.GetBytes())).ToArray());
+            Assert.AreEqual("E", Encoding.ASCII.GetString(buffer.GetBytes()));
+
+            DataPacket two = new DataPacket(bytes("AB\r\nCD\r\n"));
+            Assert.AreEqual(4, two.PopData(0, 4).Count);
+            Assert.AreEqual("CD\r\n", Encoding.ASCII.GetString(two.PopData(4, 8).Select(b => b.Data).ToArray()));
+            Assert.AreEqual(0, two.Count);
+        }
+
+        [TestMethod]
+        public void FactoryOpensPortsThroughControllersAndCountsUsers()
+        {
+            CommunicationFactory factory = new CommunicationFactory(null, false);
+            Assert.IsTrue(factory.AddController(ControllerType.Secondary, new Ixmebex.UID.DeviceUID()));
+            string sName = EthernetHelpers.FormatUDPSettings(UDPTransferMode.Unicast, "127.0.0.1", FreeUdpPort(),
+                                                             UDPTransferMode.Unicast, "127.0.0.1", FreeUdpPort());
+            Assert.IsNull(factory.GetDeviceAddRef("NET:127.0.0.1", false));
+            ICommunicationDevice port = factory.GetDeviceAddRef(sName, false);
+            Assert.IsInstanceOfType(port, typeof(UDPPort));
+            Assert.AreSame(port, factory.GetDeviceAddRef(sName, false));
+            Assert.IsTrue(factory.ReleaseDevice(sName));
+            Assert.IsTrue(factory.ReleaseDevice(sName));
+            Assert.IsFalse(factory.ReleaseDevice(sName));
+            factory.Close();
+            Assert.AreEqual(0, factory.GetControllers().Count);
         }
 
         private class Received

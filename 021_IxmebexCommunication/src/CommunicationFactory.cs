@@ -1,22 +1,34 @@
 /*
- * Hands out communication ports by name and keeps one open port per name, reference counted.
- * A UDP settings name opens a UDPPort, a "NET:" name an SNTPPort, and any other name a PC serial
- * port. GetDeviceAddRef counts a user in; ReleaseDevice counts one out and closes the port when no
- * user is left. GetCommunicationDevices lists the open ports.
+ * Hands out communication ports by name and keeps one open port per name, reference counted. The
+ * ports come from communications controllers held under UIDs: the PC's serial, UDP and network
+ * time ports (Primary, Secondary, Tertiary) and navigation sensor hubs. A name is opened by the
+ * first controller that owns it, hubs being asked before the PC's ports. Devices that pass data on
+ * (an INS) are offered as ports named by their port type. GetDeviceAddRef counts a user in;
+ * ReleaseDevice counts one out and closes the port when no user is left, ReleaseDeviceDontClose
+ * only forgets it. Property changes of every navigation controller are relayed to subscribers.
+ * Save writes the navigation controllers under an "NSHs" element; marked as a template, the layer
+ * also gives that section as template data.
  */
 namespace Ixmebex.Communication
 {
     using System;
     using System.Collections.Generic;
     using System.Linq;
+    using System.Xml;
+    using Ixmebex.Generic.DataTypes.Primitives;
     using Ixmebex.Time;
+    using Ixmebex.UID;
 
     public class CommunicationFactory
     {
         private readonly ITimeProvider m_TimeProvider;
         private readonly bool m_bIsESH;
         private readonly Dictionary<string, ICommunicationDevice> m_Devices = new Dictionary<string, ICommunicationDevice>();
+        private readonly List<KeyValuePair<DeviceUID, ICommunicationsController>> m_Controllers = new List<KeyValuePair<DeviceUID, ICommunicationsController>>();
+        private readonly List<ICommunicationDevice> m_PassThroughDevices = new List<ICommunicationDevice>();
+        private readonly SuperDelegate m_NavControllerPropertyChanged = new SuperDelegate("m_NavControllerPropertyChanged");
         private readonly object m_Lock = new object();
+        private bool m_bTemplate;
 
         public CommunicationFactory(ITimeProvider itp, bool bIsESH)
         {
@@ -24,8 +36,217 @@ namespace Ixmebex.Communication
             m_bIsESH = bIsESH;
         }
 
+        #region Controllers
+
+        public bool AddController(ControllerType eType, DeviceUID uid)
+        {
+            switch (eType)
+            {
+                case ControllerType.Primary:
+                case ControllerType.Secondary:
+                case ControllerType.Tertiary:
+                    return AddController(new LocalPortController(eType, m_TimeProvider), uid);
+                default:
+                    return false;
+            }
+        }
+
         /// <summary>
-        /// The open port of that name, opened now if needed, without counting a user.
+        /// False when a controller is already held under that UID.
+        /// </summary>
+        public bool AddController(ICommunicationsController controller, DeviceUID uid)
+        {
+            lock (m_Lock)
+            {
+                if (controller == null || m_Controllers.Any(c => c.Key == uid))
+                {
+                    return false;
+                }
+                m_Controllers.Add(new KeyValuePair<DeviceUID, ICommunicationsController>(uid, controller));
+            }
+            INavigationController nav = controller as INavigationController;
+            if (nav != null)
+            {
+                nav.SubscribeTo_NavControllerPropertyChanged(NavControllerPropertyChangedRelay);
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Forgets the controller without closing it; its owner uninitialises it.
+        /// </summary>
+        public bool RemoveController(DeviceUID uid)
+        {
+            ICommunicationsController controller;
+            lock (m_Lock)
+            {
+                int nIndex = m_Controllers.FindIndex(c => c.Key == uid);
+                if (nIndex < 0)
+                {
+                    return false;
+                }
+                controller = m_Controllers[nIndex].Value;
+                m_Controllers.RemoveAt(nIndex);
+            }
+            INavigationController nav = controller as INavigationController;
+            if (nav != null)
+            {
+                nav.UnSubscribeTo_NavControllerPropertyChanged(NavControllerPropertyChangedRelay);
+            }
+            return true;
+        }
+
+        public List<ICommunicationsController> GetControllers()
+        {
+            lock (m_Lock)
+            {
+                return m_Controllers.Select(c => c.Value).ToList();
+            }
+        }
+
+        public ICommunicationsController GetCommunicatonsController(DeviceUID uid)
+        {
+            lock (m_Lock)
+            {
+                return m_Controllers.FirstOrDefault(c => c.Key == uid).Value;
+            }
+        }
+
+        public INavigationController GetFirstNavigationController()
+        {
+            return GetAllNavigationControllers().FirstOrDefault();
+        }
+
+        public List<INavigationController> GetAllNavigationControllers()
+        {
+            return GetControllers().OfType<INavigationController>().ToList();
+        }
+
+        public List<NavControllerDeviceUID> GetNavControllerDeviceUIDs()
+        {
+            lock (m_Lock)
+            {
+                return m_Controllers.Select(c => c.Key).OfType<NavControllerDeviceUID>().ToList();
+            }
+        }
+
+        public bool SubscribeTo_NavControllerPropertyChanged(BaseSuperDelegate del, int nMaxNotifyRateMs)
+        {
+            m_NavControllerPropertyChanged.SubscribeTo(del, nMaxNotifyRateMs);
+            return true;
+        }
+
+        private void NavControllerPropertyChangedRelay(object sender, IList<EventArgs> eaList)
+        {
+            m_NavControllerPropertyChanged.Fire(sender, eaList);
+        }
+
+        /// <summary>
+        /// The names of the ports offered, by port type (null for all): each controller's, hubs
+        /// first, then the pass-through devices whose port type matches.
+        /// </summary>
+        public List<string> GetAvailablePorts(string sPortType, bool bIncludePCPorts)
+        {
+            List<string> ports = new List<string>();
+            foreach (ICommunicationsController controller in OrderedControllers())
+            {
+                ports.AddRange(controller.GetAvailablePorts(sPortType, bIncludePCPorts).Where(p => !ports.Contains(p)));
+            }
+            lock (m_Lock)
+            {
+                ports.AddRange(m_PassThroughDevices.Select(d => d.GetPortType())
+                               .Where(p => (sPortType == null || p == sPortType) && !ports.Contains(p)));
+            }
+            return ports;
+        }
+
+        public List<string> GetAvailablePorts(bool bIncludePCPorts)
+        {
+            return GetAvailablePorts(null, bIncludePCPorts);
+        }
+
+        private List<ICommunicationsController> OrderedControllers()
+        {
+            List<ICommunicationsController> controllers = GetControllers();
+            return controllers.OfType<INavigationController>().Cast<ICommunicationsController>()
+                              .Concat(controllers.Where(c => !(c is INavigationController))).ToList();
+        }
+
+        #endregion
+
+        public bool Save(XmlDocument doc, XmlElement root)
+        {
+            XmlElement nshs = doc.CreateElement("NSHs");
+            root.AppendChild(nshs);
+            foreach (INavigationController nav in GetAllNavigationControllers())
+            {
+                nav.Save(doc, nshs);
+            }
+            return true;
+        }
+
+        public void SetAsTemplate(bool bTemplate)
+        {
+            m_bTemplate = bTemplate;
+        }
+
+        public bool ContainsTemplateData()
+        {
+            return m_bTemplate;
+        }
+
+        public bool GetTemplateData(XmlDocument doc, XmlElement root)
+        {
+            return m_bTemplate && Save(doc, root);
+        }
+
+        #region Pass-through devices
+
+        public void AddLodestarpassThroughCommunications(ICommunicationDevice device)
+        {
+            lock (m_Lock)
+            {
+                if (device != null && !m_PassThroughDevices.Contains(device))
+                {
+                    m_PassThroughDevices.Add(device);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The device stops being offered and is forgotten by every name it was handed out under,
+        /// without being closed.
+        /// </summary>
+        public void RemoveLodestarPassthroughCommunications(ICommunicationDevice device)
+        {
+            lock (m_Lock)
+            {
+                m_PassThroughDevices.Remove(device);
+                foreach (string sName in m_Devices.Where(kv => kv.Value == device).Select(kv => kv.Key).ToList())
+                {
+                    m_Devices.Remove(sName);
+                }
+            }
+        }
+
+        public void ClearLodestarPassthroughCommunications()
+        {
+            lock (m_Lock)
+            {
+                foreach (ICommunicationDevice device in m_PassThroughDevices.ToList())
+                {
+                    RemoveLodestarPassthroughCommunications(device);
+                }
+            }
+        }
+
+        #endregion
+
+        #region Ports
+
+        /// <summary>
+        /// The open port of that name, opened now if needed, without counting a user. Null when no
+        /// controller or pass-through device owns the name.
         /// </summary>
         public ICommunicationDevice GetDevice(string sName, bool bHighPriority)
         {
@@ -38,8 +259,16 @@ namespace Ixmebex.Communication
                 ICommunicationDevice device;
                 if (!m_Devices.TryGetValue(sName, out device))
                 {
-                    device = CreateDevice(sName);
-                    m_Devices.Add(sName, device);
+                    device = m_PassThroughDevices.FirstOrDefault(d => d.GetPortType() == sName);
+                    if (device == null)
+                    {
+                        ICommunicationsController controller = OrderedControllers().FirstOrDefault(c => c.OwnsPort(sName));
+                        device = controller != null ? controller.CreateDevice(sName, bHighPriority) : null;
+                    }
+                    if (device != null)
+                    {
+                        m_Devices.Add(sName, device);
+                    }
                 }
                 return device;
             }
@@ -64,6 +293,20 @@ namespace Ixmebex.Communication
         /// </summary>
         public bool ReleaseDevice(string sName)
         {
+            return Release(sName, true);
+        }
+
+        /// <summary>
+        /// As ReleaseDevice, but the port is only forgotten, not closed: for a device that passes
+        /// data on and lives on as a device of its own.
+        /// </summary>
+        public bool ReleaseDeviceDontClose(string sName)
+        {
+            return Release(sName, false);
+        }
+
+        private bool Release(string sName, bool bClose)
+        {
             lock (m_Lock)
             {
                 ICommunicationDevice device;
@@ -74,7 +317,10 @@ namespace Ixmebex.Communication
                 if (--device.ReferenceCount <= 0)
                 {
                     m_Devices.Remove(sName);
-                    device.Close();
+                    if (bClose)
+                    {
+                        device.Close();
+                    }
                 }
                 return true;
             }
@@ -88,19 +334,31 @@ namespace Ixmebex.Communication
             }
         }
 
-        private ICommunicationDevice CreateDevice(string sName)
+        /// <summary>
+        /// Closes every open port except pass-through devices, then every controller, and forgets
+        /// them all.
+        /// </summary>
+        public void Close()
         {
-            UDPSettings udp = EthernetHelpers.DecodeUDPString(sName);
-            if (udp != null)
+            List<ICommunicationDevice> devices;
+            List<KeyValuePair<DeviceUID, ICommunicationsController>> controllers;
+            lock (m_Lock)
             {
-                return new UDPPort(udp.TransmitMode, udp.TransmitIPAddress, udp.TxPort, udp.ReceiveMode,
-                                   udp.ReceiveIPAddress, udp.RxPort, m_TimeProvider, udp.NSHPowerPort);
+                devices = m_Devices.Values.Distinct().Where(d => !m_PassThroughDevices.Contains(d)).ToList();
+                controllers = m_Controllers.ToList();
+                m_Devices.Clear();
             }
-            if (EthernetHelpers.IsNetworkAddress(sName))
+            foreach (ICommunicationDevice device in devices)
             {
-                return new SNTPPort(EthernetHelpers.DecodeNetworkAddress(sName), m_TimeProvider);
+                device.Close();
             }
-            return new StandardSerial(sName, m_TimeProvider);
+            foreach (KeyValuePair<DeviceUID, ICommunicationsController> controller in controllers)
+            {
+                RemoveController(controller.Key);
+                controller.Value.Close();
+            }
         }
+
+        #endregion
     }
 }

@@ -1,7 +1,7 @@
 /*
  * An ordered run of time-stamped bytes. Ports deliver one per receive; drivers also use one as a
- * buffer, pushing received bytes on the end and popping complete messages off the front. The
- * packet's time is that of its first byte.
+ * buffer, pushing received bytes on the end and popping complete messages off the front, or
+ * cutting them at a terminator. The packet's time is that of its first byte.
  */
 namespace Ixmebex.Communication
 {
@@ -50,15 +50,42 @@ namespace Ixmebex.Communication
         }
 
         /// <summary>
-        /// Returns the bytes from nStart up to, not including, nEnd, and removes every byte before
-        /// nEnd, so anything ahead of nStart is dropped.
+        /// Removes and returns the nEnd - nStart bytes at the front. The positions are those of
+        /// the buffer before the caller's first pop, so a caller cutting several messages out of
+        /// one buffer passes each message's start and end as found there.
         /// </summary>
         public List<DataByte> PopData(int nStart, int nEnd)
         {
-            nEnd = Math.Min(nEnd, RawData.Count);
-            List<DataByte> popped = RawData.GetRange(nStart, Math.Max(0, nEnd - nStart));
-            RawData.RemoveRange(0, nEnd);
+            int nCount = Math.Min(Math.Max(0, nEnd - nStart), RawData.Count);
+            List<DataByte> popped = RawData.GetRange(0, nCount);
+            RawData.RemoveRange(0, nCount);
             return popped;
+        }
+
+        /// <summary>
+        /// Adds the bytes to this buffer and cuts off every complete message, each ending with the
+        /// terminator; the bytes after the last terminator stay for the next call.
+        /// </summary>
+        public List<DataPacket> GetDataPacketFromBytes(List<DataByte> dataBytes, byte[] terminator)
+        {
+            PushData(dataBytes);
+            List<DataPacket> packets = new List<DataPacket>();
+            int nStart = 0;
+            for (int i = terminator.Length - 1; i < RawData.Count; i++)
+            {
+                int n = 0;
+                while (n < terminator.Length && RawData[i - n].Data == terminator[terminator.Length - 1 - n])
+                {
+                    n++;
+                }
+                if (n == terminator.Length && i + 1 - terminator.Length >= nStart)
+                {
+                    packets.Add(new DataPacket(RawData.GetRange(nStart, i + 1 - nStart)));
+                    nStart = i + 1;
+                }
+            }
+            RawData.RemoveRange(0, nStart);
+            return packets;
         }
 
         public void Clear()

@@ -31,11 +31,14 @@ namespace Ixmebex.Communication
             @"^UDP Tx (?<TxMode>\w+) (?<TxIp>[^\s:]+):(?<TxPort>\d+) Rx (?<RxMode>\w+) (?<RxIp>[^\s:]+):(?<RxPort>\d+)( Power (?<Power>.+))?$",
             RegexOptions.Compiled | RegexOptions.CultureInvariant);
 
+        private static readonly string[] s_ModeNames = { "Unicast", "Broadcast", "Multicast" };
+
         public static string FormatUDPSettings(UDPTransferMode eTxMode, string sTxIpAddress, int nTxPort,
             UDPTransferMode eRxMode, string sRxIpAddress, int nRxPort, string sPowerPort = "")
         {
+            // Modes are written by their first names; their other names share the values.
             string sName = String.Format(CultureInfo.InvariantCulture, "{0} Tx {1} {2}:{3} Rx {4} {5}:{6}",
-                s__UDPPrefix, eTxMode, sTxIpAddress, nTxPort, eRxMode, sRxIpAddress, nRxPort);
+                s__UDPPrefix, s_ModeNames[(int)eTxMode], sTxIpAddress, nTxPort, s_ModeNames[(int)eRxMode], sRxIpAddress, nRxPort);
             return String.IsNullOrEmpty(sPowerPort) ? sName : sName + " Power " + sPowerPort;
         }
 

@@ -494,6 +494,7 @@ namespace Ixmebex.Communication
                             udpClient.Send(bData, bData.Length, destEndpoint);
                             udpClient.Client.Shutdown(SocketShutdown.Both);
                             udpClient.Close();
+                            bSuccess = true;
                         }
                         break;
                     // The group address sent to is ReceiveIPAddress, not the destination address.
@@ -509,6 +510,7 @@ namespace Ixmebex.Communication
                             udpClient.DropMulticastGroup(m_IPSourceAddress);
                             udpClient.Client.Shutdown(SocketShutdown.Both);
                             udpClient.Close();
+                            bSuccess = true;
                         }
                         break;
                     // The local end point must share a /24 with the destination; if none does,
@@ -533,6 +535,7 @@ namespace Ixmebex.Communication
                                     udpClient1.Send(bData, bData.Length, destEndpoint);
                                     udpClient1.Close();
                                 }
+                                bSuccess = true;
                             }
                         }
                         break;
