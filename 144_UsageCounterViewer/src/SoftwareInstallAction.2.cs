@@ -6,14 +6,8 @@ using System;
 
 namespace UsageCounterViewer
 {
-    public class SoftwareInstallAction
+    public partial class SoftwareInstallAction
     {
-        public  string      Product         { get; set; }
-        public  string      Version         { get; set; }
-        public  DateTime    DateTime        { get; set; }
-        public  string      Action          { get; set; }
-        public  long        UID             { get; set; }
-
         /// <summary>
         /// ToLocalTime treats a value of Unspecified kind as UTC, and the "/" in the format becomes
         /// the current culture's date separator.
@@ -27,7 +21,6 @@ namespace UsageCounterViewer
             Version  = string.Empty;
             DateTime = new DateTime();
             Action   = string.Empty;
-            UID      = 0;
         }
     }
 }

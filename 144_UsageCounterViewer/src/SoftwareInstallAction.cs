@@ -7,7 +7,7 @@ using System;
 
 namespace UsageCounterViewer
 {
-	public class SoftwareInstallAction
+	public partial class SoftwareInstallAction
 	{
 		public SoftwareInstallAction(DateTime dt, string sAction, string sProduct, string sVersion)
 		{

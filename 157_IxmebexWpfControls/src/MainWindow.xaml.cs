@@ -20,7 +20,6 @@ using System.Windows.Input;
 using System.Windows.Interop;
 using System.Windows.Media.Effects;
 using System.Windows.Threading;
-using WpfControls;
 using WpfShaderEffectLibrary;
 namespace Ixmebex.WpfControls
 {

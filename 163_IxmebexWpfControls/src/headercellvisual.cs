@@ -15,7 +15,6 @@ using Ixmebex.Helpers;
 using System.Linq;
 using System.Reflection;
 using System.IO;
-using BaseForm;
 
 
 namespace Ixmebex.WpfControls

@@ -227,6 +227,11 @@ namespace Ixmebex.UIControls
                 Background = Brushes.WhiteSmoke;
                 Foreground = Brushes.Black;
             }
+            else if (m_ColorScheme == ColorSchemeId.Orange)
+            {
+                Background = Brushes.Black;
+                Foreground = Brushes.Orange;
+            }
             else
             {
                 Background = Brushes.Black;

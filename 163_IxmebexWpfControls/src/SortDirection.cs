@@ -1,0 +1,11 @@
+/*
+ * The direction a table column is sorted in.
+ */
+namespace Ixmebex.WpfControls
+{
+    public enum SortDirection
+    {
+        Ascending,
+        Descending
+    }
+}
