@@ -73,8 +73,8 @@ namespace Ixmebex
 
             // Reason is tested as a set of flags, so a trip carrying either severe flag, alone or
             // with other flags, gets the stronger wording and the icon.
-            if ((m_TripInfo.Reason.HasFlag(SystemManager.CounterTripReason.SevereWarningClear)) ||
-                (m_TripInfo.Reason.HasFlag(SystemManager.CounterTripReason.SevereWarningTrip)))
+            if ((m_TripInfo.Reason.HasFlag(SystemManager.CounterTripReason.SevereSustainedThresholdExceeded)) ||
+                (m_TripInfo.Reason.HasFlag(SystemManager.CounterTripReason.SeverePeakThresholdExceeded)))
             {
                 m_RestartDownCountLabel.Visible = false;
                 m_GeneralDescriptionLabel.ForeColor = System.Drawing.Color.Yellow;
@@ -111,8 +111,8 @@ namespace Ixmebex
             // and only refresh the reason label, so the countdown and the alarm keep running.
             if (!m_bSevereTripHasOccurred)
             {
-                if ((m_TripInfo.Reason.HasFlag(SystemManager.CounterTripReason.SevereWarningClear)) ||
-                    (m_TripInfo.Reason.HasFlag(SystemManager.CounterTripReason.SevereWarningTrip)))
+                if ((m_TripInfo.Reason.HasFlag(SystemManager.CounterTripReason.SevereSustainedThresholdExceeded)) ||
+                    (m_TripInfo.Reason.HasFlag(SystemManager.CounterTripReason.SeverePeakThresholdExceeded)))
                 {
                     // Now this form needs to automatically restart us
                     m_bSevereTripHasOccurred = true;

@@ -420,8 +420,8 @@ namespace Ixmebex
             }
             // Severity only changes the log wording: a committed or private delta trip is "SEVERE"
             // and any other reason is "WARNING", and both are written as Warning entries.
-            bool severeTrip = pti.Reason.HasFlag( CounterTripReason.Committed_Delta_Exceeded_Trip_limit ) ||
-                    pti.Reason.HasFlag( CounterTripReason.Private_Delta_Exceeded_Trip_limit );
+            bool severeTrip = pti.Reason.HasFlag( CounterTripReason.SevereSustainedThresholdExceeded ) ||
+                    pti.Reason.HasFlag( CounterTripReason.SeverePeakThresholdExceeded );
 
             WindowsEvent.Log( m_ThisProcessName + " : " + ( severeTrip ? "SEVERE" : "WARNING" ) + " Resource Trip Event \r\n" +
                 pti.ToString(), EventLogEntryType.Warning );

@@ -502,7 +502,7 @@ namespace Ixmebex.SystemManager
                 {
                     ret = new List<string>();
 
-                    if (m_Plm.ArchivePerfLogType == eArchiveByType.Days)
+                    if (m_Plm.ArchivePerfLogType == eArchiveByType.Day)
                     {
                         // Days mode compares calendar days only. A file qualifies if it was last
                         // written on a day before today, so files written today are not archived.
@@ -584,7 +584,7 @@ namespace Ixmebex.SystemManager
                         DateTime dtToday = new DateTime(DateTime.UtcNow.Year, DateTime.UtcNow.Month, DateTime.UtcNow.Day, 0, 0, 0);
                         foreach (string sFilePath in arch_files)
                         {
-                            if (m_Plm.ManageArchiveType == eArchiveByType.Days)
+                            if (m_Plm.ManageArchiveType == eArchiveByType.Day)
                             {
                                 FileInfo fileinfo = new FileInfo(sFilePath);
                                 // In Days mode the walk stops at the first archive created within

@@ -209,7 +209,7 @@ namespace Ixmebex.SystemManager
             if (ds != null)
             {
                 ds.AddAccessRule(new FileSystemAccessRule(iAccount, rights, InheritanceFlags.None,
-                    PropagationFlags.InheritOnly, controltype));
+                    PropagationFlags.None, controltype));
                 ds.AddAccessRule(new FileSystemAccessRule(iAccount, rights, InheritanceFlags.ContainerInherit,
                     PropagationFlags.InheritOnly, controltype));
                 ds.AddAccessRule(new FileSystemAccessRule(iAccount, rights, InheritanceFlags.ObjectInherit,

@@ -13,7 +13,7 @@ using System.Security.AccessControl;
 
 namespace Ixmebex
 {
-    public class Utilities
+    internal class Utilities
     {
         public static string GetPublicFolderPath()
         {
@@ -23,7 +23,7 @@ namespace Ixmebex
             string sCommonAppDataPath = Environment.SystemDirectory;
             // Keeps the text before the first backslash of the system directory, so
             // C:\Windows\System32 yields C:, and every path below is built on that drive.
-            string sTargetedParentFolder = sCommonAppDataPath.Substring(0, sCommonAppDataPath.IndexOf('\\'));
+            string sTargetedParentFolder = sCommonAppDataPath.Substring(0, Math.Max(0, sCommonAppDataPath.IndexOf('\\')));
 
             //Windows 8 & Windows Server 2012
             if (os.Version.Major == 6 && os.Version.Minor == 2)
@@ -62,7 +62,7 @@ namespace Ixmebex
             // propagation.
             if (ds != null)
             {
-                ds.AddAccessRule(new FileSystemAccessRule(iAccount, rights, InheritanceFlags.None, PropagationFlags.InheritOnly, controltype));
+                ds.AddAccessRule(new FileSystemAccessRule(iAccount, rights, InheritanceFlags.None, PropagationFlags.None, controltype));
                 ds.AddAccessRule(new FileSystemAccessRule(iAccount, rights, InheritanceFlags.ContainerInherit, PropagationFlags.InheritOnly, controltype));
                 ds.AddAccessRule(new FileSystemAccessRule(iAccount, rights, InheritanceFlags.ObjectInherit, PropagationFlags.InheritOnly, controltype));
             }
