@@ -6,6 +6,8 @@
  * on a zone having been set first, either by those conversions or by SetUTMZoneAndConvergence.
  */
 using System;
+using Ixmebex.Generic.DataTypes.Primitives;
+using Ixmebex.Observations;
 
 // used for geodesy manager
 namespace Ixmebex.Geodesy
@@ -61,7 +63,7 @@ namespace Ixmebex.Geodesy
         /// <summary>
         /// The current UTM Zone
         /// </summary>
-        string CurrentUTMZone { get; }
+        string CurrentUTMZone { get; set; }
 
         /// <summary>
         /// Returns whether two zone names count as the same zone. The matching rule is left to the
@@ -78,6 +80,24 @@ namespace Ixmebex.Geodesy
         /// Returns a bool so that callers can tell whether the current zone was actually reset.
         /// </summary>
         bool ResetZone();
+
+        double Convergence { get; set; }
+
+        HeadingType HeadingMode { get; set; }
+
+        string GetUTMZone(ILatLongObs LatLongPosition);
+
+        double CalculateConvergence(ILatLongObs LatLongPosition, string sUTMZone);
+
+        IGridPositionObs ConvertToTrackerGeodesy(ILatLongObs LatLongPosition, string sUTMZone);
+
+        IGridPositionObs ConvertToTrackerGeodesy(ILatLongObs LatLongPosition, string sUTMZone, ref double dConvergence);
+
+        ILatLongObs ConvertFromTrackerGeodesy(IGridPositionObs GridPosition);
+
+        void SubscribeTo_ZoneAndConvergence(BaseSuperDelegate del);
+
+        void UnSubscribeTo_ZoneAndConvergence(BaseSuperDelegate del);
 
 
     }

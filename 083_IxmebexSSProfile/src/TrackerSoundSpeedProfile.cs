@@ -712,7 +712,7 @@ namespace Ixmebex.SSProfile
                             }
                             else if (dRequiredDepth > next.Depth * 1.05)
                             {
-                                m_EventAndAlarm.RaiseAlarm(SourceUIDForTooDeepAlarm, eTrackerAlarms.SoundSpeedCalculationOutsideProfileAlarm, eSeverity.Information, new List<string> { "5", "5" });
+                                m_EventAndAlarm.RaiseAlarm(SourceUIDForTooDeepAlarm, eTrackerAlarms.SoundSpeedCalculationOutsideProfileAlarm, eSeverity.INFO, new List<string> { "5", "5" });
 
                                 m_InterpolatingSVAlarmTimer.Interval = 10 * 1000;
                                 m_InterpolatingSVAlarmTimer.Start();

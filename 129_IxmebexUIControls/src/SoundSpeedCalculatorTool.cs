@@ -218,7 +218,7 @@ namespace Ixmebex.UIControls
         private void m_CalculateButton_Click(object sender, EventArgs e)
         {
             // Get Sound speed using chosen formula within here
-            double computedSoundSpeed = Ixmebex.EnvironmentalHelpers.SoundVelocityComputations.ComputeSoundSpeed(m_iEnvironmentalManager.SoundSpeedComputationFormula,
+            double computedSoundSpeed = EnvironmentalHelpers.SoundVelocityComputations.ComputeSoundSpeed(m_iEnvironmentalManager.SoundSpeedComputationFormula,
                 m_SalinityTextBox.Value, m_DepthTextBox.Value, m_TemperatureTextBox.Value,
                 m_iEnvironmentalManager.AutoLatitude);
 

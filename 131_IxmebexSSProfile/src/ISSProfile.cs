@@ -4,7 +4,6 @@
  * ITrackerSoundSpeedProfile repeats those members, exposes an ISoundSpeedProfile property, and
  * adds XML exchange and sound-speed queries by depth.
  */
-using CSVFileHelper;
 using System;
 using System.Collections.Generic;
 

@@ -20,6 +20,9 @@ namespace Ixmebex.SSProfile
     // line 5 has version information
     public static int   LINES_IN_HEADER     = 5;
 
+    // extension of profile files (without the dot)
+    public static string FileExtension = "cc";
+
     // Speed of sound uCam works with SVP, Salinity and residue
     public static int   COLS_IN_DATA_PROFILE = 4;
     /// <summary>

@@ -8,11 +8,8 @@
 using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using GeneralUI;
 using Ixmebex.SSProfile;
-using TrackerSSPHelper;
 
-using Helpers;
 
 
 namespace Ixmebex.UIControls

@@ -9,7 +9,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using Ixmebex.SSProfile;
-using GeneralUI;
 
 namespace Ixmebex.UIControls
 {
