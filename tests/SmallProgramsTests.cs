@@ -1,10 +1,12 @@
 /*
  * Tests of the small programs: the performance-log viewer opens a perf log and an event log it is
- * given and zooms to fit, and the debug log viewer loads *.del logs written by WindowsEvent and
- * filters them. Both drive the forms' own handlers, so they run under a display (xvfb).
+ * given and zooms to fit, and the debug log viewer loads *.del logs written by WindowsEvent,
+ * filters them and finds text in them; both drive the forms' own handlers, so they run under a
+ * display (xvfb). The attitude-sensor driver asks a sensor played on a 127.0.0.1 port for its id.
  */
 using System;
 using System.Collections;
+using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
@@ -60,6 +62,110 @@ namespace Tests
                 form.Close();
             }
             Directory.Delete(dir, true);
+        }
+
+        [TestMethod]
+        public void DebugLogViewer_LoadsWindowsEventLogs_FiltersAndFinds()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "debuglog_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            const BindingFlags PrivateStatic = BindingFlags.Static | BindingFlags.NonPublic;
+            MethodInfo buildLine = typeof(Ixmebex.Helpers.WindowsEvent).GetMethod("BuildLine", PrivateStatic);
+            MethodInfo appendLine = typeof(Ixmebex.Helpers.WindowsEvent).GetMethod("AppendLine", PrivateStatic);
+            Exception thrown;
+            try
+            {
+                throw new InvalidOperationException("socket closed");
+            }
+            catch (Exception ex)
+            {
+                thrown = ex;
+            }
+            object[][] entries =
+            {
+                new object[] { EventLogEntryType.Information, "Started", 0, null },
+                new object[] { EventLogEntryType.Warning, "Link lost", 5, null },
+                new object[] { EventLogEntryType.Error, "Port failed", 7, thrown },
+            };
+            foreach (object[] entry in entries)
+            {
+                string line = (string)buildLine.Invoke(null, new object[] { entry[0], entry[1], entry[2], entry[3], new StackTrace(true) });
+                appendLine.Invoke(null, new object[] { dir + Path.DirectorySeparatorChar, line });
+                System.Threading.Thread.Sleep(5);
+            }
+
+            Type formType = typeof(Ixmebex.Debug.MainForm);
+            using (Ixmebex.Debug.MainForm form = new Ixmebex.Debug.MainForm())
+            {
+                ListView view = (ListView)formType.GetField("m_DELView", Private).GetValue(form);
+                formType.GetField("m_CurrentLogFilesDirectory", Private).SetValue(form, dir);
+                formType.GetMethod("OpenLogFiles", Private).Invoke(form, new object[] { dir });
+                Assert.AreEqual(3, view.Items.Count);
+                Assert.AreEqual("Exception", view.Items[0].Text, "newest first; an error with exception text shows as an exception");
+                Assert.AreEqual("Information", view.Items[2].Text);
+
+                ((TextBox)formType.GetField("m_FilterTextBox", Private).GetValue(form)).Text = "link";
+                ((CheckBox)formType.GetField("m_FilterSummaryCheckBox", Private).GetValue(form)).Checked = true;
+                formType.GetMethod("m_ApplyFilterButton_Click", Private).Invoke(form, new object[] { null, EventArgs.Empty });
+                Assert.AreEqual(1, view.Items.Count);
+                Assert.AreEqual("Link lost", ((Ixmebex.Debug.DE)view.Items[0].Tag).Summary);
+
+                ((TextBox)formType.GetField("m_FilterTextBox", Private).GetValue(form)).Text = "";
+                formType.GetMethod("m_ApplyFilterButton_Click", Private).Invoke(form, new object[] { null, EventArgs.Empty });
+                Assert.AreEqual(3, view.Items.Count);
+
+                formType.GetField("m_SearchText", Private).SetValue(form, "socket closed");
+                formType.GetField("m_bInSummaryOnly", Private).SetValue(form, false);
+                formType.GetMethod("FindSearchText", Private).Invoke(form, null);
+                int hit = (int)formType.GetField("m_LastFoundListViewItemIndex", Private).GetValue(form);
+                Assert.IsTrue(view.Items[hit].Selected);
+                Ixmebex.Debug.DE found = (Ixmebex.Debug.DE)view.Items[hit].Tag;
+                Assert.AreEqual("Port failed", found.Summary);
+                StringAssert.Contains(found.Exception, "InvalidOperationException");
+                Assert.AreEqual("7", found.ID);
+            }
+            Directory.Delete(dir, true);
+        }
+
+        [TestMethod]
+        public void AttitudeSensorComms_RequestsDeviceIdOverTcp_DecodesReply()
+        {
+            System.Net.Sockets.TcpListener sensor = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            sensor.Start();
+            int port = ((System.Net.IPEndPoint)sensor.LocalEndpoint).Port;
+            XSensMTComms.MTComms comms = new XSensMTComms.MTComms();
+            try
+            {
+                System.Threading.Tasks.Task<System.Net.Sockets.TcpClient> accepted = sensor.AcceptTcpClientAsync();
+                Assert.IsTrue(comms.ConnectToEthernet("127.0.0.1", port));
+                using (System.Net.Sockets.TcpClient link = accepted.Result)
+                {
+                    System.Net.Sockets.NetworkStream stream = link.GetStream();
+                    string status = null;
+                    System.Threading.Tasks.Task<bool> request = System.Threading.Tasks.Task.Run(() => comms.ReqDID(out status));
+
+                    byte[] frame = new byte[5];
+                    int read = 0;
+                    while (read < frame.Length)
+                    {
+                        read += stream.Read(frame, read, frame.Length - read);
+                    }
+                    CollectionAssert.AreEqual(new byte[] { 0xFA, 0xFF, 0x00, 0x00, 0x01 }, frame, "request id: preamble, address, id, length, checksum");
+                    Assert.AreEqual(0, (frame[1] + frame[2] + frame[3] + frame[4]) % 256, "address to checksum sum to zero");
+
+                    byte[] reply = { 0xFA, 0xFF, XSensMTComms.Mtimessages.DID_REPLY, 0x04, 0x03, 0x70, 0x12, 0xAB, 0x00 };
+                    reply[reply.Length - 1] = XSensMTComms.Mtimessages.CalcCheckSum(reply);
+                    stream.Write(reply, 0, reply.Length);
+
+                    Assert.IsTrue(request.Result);
+                    Assert.AreEqual("Device returned serial number: 037012AB", status);
+                }
+            }
+            finally
+            {
+                comms.Uninitialise();
+                sensor.Stop();
+            }
         }
     }
 }

@@ -5,7 +5,6 @@
  * cancel set from another thread stops the loop at the next database. Each database gets its own
  * SMO connection. Failures are logged, and the loop moves on to the next database.
  */
-using DetachRepositoryDetails;
 using Microsoft.SqlServer.Management.Common;
 using Microsoft.SqlServer.Management.Smo;
 using Ixmebex.Helpers;

@@ -261,7 +261,7 @@ namespace Ixmebex.Debug
       if (ds != null)
       {
         ds.AddAccessRule(new FileSystemAccessRule(iAccount, rights, InheritanceFlags.None,
-          PropagationFlags.InheritOnly, controltype));
+          PropagationFlags.None, controltype));
         ds.AddAccessRule(new FileSystemAccessRule(iAccount, rights, InheritanceFlags.ContainerInherit,
           PropagationFlags.InheritOnly, controltype));
         ds.AddAccessRule(new FileSystemAccessRule(iAccount, rights, InheritanceFlags.ObjectInherit,
@@ -278,7 +278,7 @@ namespace Ixmebex.Debug
       string sCommonFiles = "";
       OperatingSystem os = Environment.OSVersion;
       // For "C:\Windows\System32" this takes everything before the first backslash, giving "C:".
-      string drive = (Environment.SystemDirectory.Substring(0, Environment.SystemDirectory.IndexOf('\\')));
+      string drive = (Environment.SystemDirectory.Substring(0, Math.Max(0, Environment.SystemDirectory.IndexOf('\\'))));
 
       // Windows 7, Windows 8, Vista, Server 2008
       if ((os.Version.Major >= 6) && (os.Version.Minor >= 0))

@@ -9,7 +9,6 @@
  * .bin to the device, and closing the form restores the saved report settings, with display
  * methods re-posting themselves to the UI thread when called from elsewhere.
  */
-using Extras.XSens.AdvancedConfigurations;
 using MagFieldMapper;
 using Ixmebex.Helpers;
 using Ixmebex.UIControls;
@@ -229,7 +228,7 @@ namespace XSensUI
                 {
                     // Captures the device's report types and rate while in config mode, before
                     // Start overwrites them with PRDID at 10 Hz.
-                    MtComms.GetDeviceCurrentReportTypes(ref m_nReporTypes, ref m_FrequencyHz, ref sOtherInfo);
+                    MtComms.GetDeviceCurrentReportTypes(out m_nReporTypes, out m_FrequencyHz, out sOtherInfo);
                     DisplayMessage("Device detected.\n\nPlease note, the device will not output Pitch, Roll and Heading data whilst this tool is running.\n\nPress Start to begin calibration.");
                     // m_bConnected only becomes true here; if config mode is not reached it keeps
                     // its previous value, which is false after a reconnect, leaving Start, Stop
@@ -522,7 +521,7 @@ namespace XSensUI
                 {
                     DisplayMessage("Settings device To factory default settings");
                     string sMessage = string.Empty;
-                    MtComms.RestoreFactorySettings(ref sMessage);
+                    MtComms.RestoreFactorySettings(out sMessage);
                     DisplayMessage(sMessage);
 
                     sMessage = string.Empty;
@@ -532,7 +531,7 @@ namespace XSensUI
                     DisplayMessage(sMessage);
 
                     sMessage = string.Empty;
-                    MtComms.SetDeviceBaudRate(0, ref sMessage, MTComms.OutputMode.eBaudRate);
+                    MtComms.SetDeviceBaudRate(0, out sMessage, MTComms.OutputMode.eBaudRate);
                     DisplayMessage(sMessage);
 
                     GetSettingsAndGoToMeasurementsMode();
@@ -541,7 +540,7 @@ namespace XSensUI
                     if (MtComms.Protocol == XSensConfigMsgDecoder.XSensProtocol.MTSW)
                     {
                         sMessage = string.Empty;
-                        MtComms.ResetDevice(ref sMessage);
+                        MtComms.ResetDevice(out sMessage);
                     }
                 }
             }
@@ -586,26 +585,26 @@ namespace XSensUI
                 string sMessage = string.Empty;
 
                 DisplayMessage("Requesting device Serial Number");
-                bool bSuccess = MtComms.ReqDID(ref sMessage);
+                bool bSuccess = MtComms.ReqDID(out sMessage);
                 DisplayMessage(sMessage);
 
                 if (bSuccess)
                 {
                     DisplayMessage("Requesting device Product Code");
-                    bSuccess = MtComms.ReqProductCode(ref sMessage);
+                    bSuccess = MtComms.ReqProductCode(out sMessage);
                     DisplayMessage(sMessage);
                 }
                 if (bSuccess)
                 {
                     DisplayMessage("Requesting device FW Version");
-                    bSuccess = MtComms.ReqFWRev(ref sMessage);
+                    bSuccess = MtComms.ReqFWRev(out sMessage);
                     DisplayMessage(sMessage);
                 }
 
                 if (bSuccess)
                 {
                     DisplayMessage("Requesting device Report Type");
-                    bSuccess = MtComms.ReqReportTypeAndFrequency(ref sMessage);
+                    bSuccess = MtComms.ReqReportTypeAndFrequency(out sMessage);
                     DisplayMessage(sMessage);
                 }
 
@@ -613,7 +612,7 @@ namespace XSensUI
                 {
                     DisplayMessage("Requesting device Baud Rate");
                     int nBaudRate = -1;
-                    MtComms.GetXSensBaudRate(ref nBaudRate, ref sMessage);
+                    MtComms.GetXSensBaudRate(out nBaudRate, out sMessage);
                     DisplayMessage(sMessage);
                 }
 
@@ -631,7 +630,7 @@ namespace XSensUI
             {
                 DisplayMessage("Setting device to measurements mode");
                 string sMessage = string.Empty;
-                MtComms.GoToMeasurementMode(ref sMessage);
+                MtComms.GoToMeasurementMode(out sMessage);
                 DisplayMessage(sMessage);
             }
             catch (Exception ex)

@@ -366,30 +366,30 @@ namespace XSensUI
                 UpdateStatusMsgListBox("Requesting device Serial Number");
                 // sResult is passed by ref and overwritten by every request, so each status line
                 // shows only the latest reply.
-                bool bOk = m_MTComms.ReqDID(ref sResult);
+                bool bOk = m_MTComms.ReqDID(out sResult);
                 UpdateStatusMsgListBox(sResult);
                 if (bOk)
                 {
                     UpdateStatusMsgListBox("Requesting device Product Code");
-                    bOk = m_MTComms.ReqProductCode(ref sResult);
+                    bOk = m_MTComms.ReqProductCode(out sResult);
                     UpdateStatusMsgListBox(sResult);
                 }
                 if (bOk)
                 {
                     UpdateStatusMsgListBox("Setting LatLong");
-                    bOk = m_MTComms.ReqLatLong(ref sResult);
+                    bOk = m_MTComms.ReqLatLong(out sResult);
                     UpdateStatusMsgListBox(sResult);
                 }
                 if (bOk)
                 {
                     UpdateStatusMsgListBox("Requesting device FW Version");
-                    bOk = m_MTComms.ReqFWRev(ref sResult);
+                    bOk = m_MTComms.ReqFWRev(out sResult);
                     UpdateStatusMsgListBox(sResult);
                 }
                 if (bOk)
                 {
                     UpdateStatusMsgListBox("Requesting device Report Type");
-                    bOk = m_MTComms.ReqReportTypeAndFrequency(ref sResult);
+                    bOk = m_MTComms.ReqReportTypeAndFrequency(out sResult);
                     UpdateStatusMsgListBox(sResult);
                 }
                 if (bOk)
@@ -398,7 +398,7 @@ namespace XSensUI
                     int nBaudRate = -1;
                     // The success of the baud-rate request is not checked, since it is the last
                     // request before measurement mode.
-                    m_MTComms.GetXSensBaudRate(ref nBaudRate, ref sResult);
+                    m_MTComms.GetXSensBaudRate(out nBaudRate, out sResult);
                     UpdateStatusMsgListBox(sResult);
                 }
                 GoToMeasurementMode();
@@ -423,7 +423,7 @@ namespace XSensUI
                 {
                     UpdateStatusMsgListBox("Settings device To factory default settings");
                     string sResult = string.Empty;
-                    m_MTComms.RestoreFactorySettings(ref sResult);
+                    m_MTComms.RestoreFactorySettings(out sResult);
                     UpdateStatusMsgListBox(sResult);
 
                     // These two status lines describe the call on the next line before it is made.
@@ -436,13 +436,13 @@ namespace XSensUI
                     m_MTComms.SetReportsOutputTypeAndFrequency(16u, 10, out sResult);
                     UpdateStatusMsgListBox(sResult);
 
-                    m_MTComms.SetDeviceBaudRate(0, ref sResult);
+                    m_MTComms.SetDeviceBaudRate(0, out sResult);
                     UpdateStatusMsgListBox(sResult);
 
                     GetSettingsAndGoToMeasurementsMode();
                     // The reset is the final step, after the read-back, and its result string is
                     // not added to the status list.
-                    m_MTComms.ResetDevice(ref sResult);
+                    m_MTComms.ResetDevice(out sResult);
                 }
             }
             catch (Exception exception)
@@ -461,7 +461,7 @@ namespace XSensUI
             {
                 UpdateStatusMsgListBox("Setting device to measurements mode");
                 string sResult = string.Empty;
-                m_MTComms.GoToMeasurementMode(ref sResult);
+                m_MTComms.GoToMeasurementMode(out sResult);
                 UpdateStatusMsgListBox(sResult);
             }
             catch (Exception exception)
@@ -507,10 +507,10 @@ namespace XSensUI
 
                 if (selectedTypes > 0)
                 {
-                    m_MTComms.SetDeviceBaudRate(0, ref sResult);
+                    m_MTComms.SetDeviceBaudRate(0, out sResult);
                     UpdateStatusMsgListBox(sResult);
 
-                    m_MTComms.ResetDevice(ref sResult);
+                    m_MTComms.ResetDevice(out sResult);
                     UpdateStatusMsgListBox(sResult);
                 }
             }
@@ -609,12 +609,12 @@ namespace XSensUI
             {
                 UpdateStatusMsgListBox("Setting device baud rate");
                 string sResult = string.Empty;
-                bool bOk = m_MTComms.SetDeviceBaudRate(nBaudRate, ref sResult);
+                bool bOk = m_MTComms.SetDeviceBaudRate(nBaudRate, out sResult);
                 if (bOk)
                 {
                     UpdateStatusMsgListBox(sResult);
                     UpdateStatusMsgListBox("Resetting device following baud rate change");
-                    bOk = m_MTComms.ResetDevice(ref sResult);
+                    bOk = m_MTComms.ResetDevice(out sResult);
                     if (bOk)
                     {
                         UpdateStatusMsgListBox(sResult);

@@ -95,11 +95,11 @@ namespace XSensUI
             {
                 string sDeviceID = string.Empty;
 
-                m_MTComms.ReqDID(ref sDeviceID);
+                m_MTComms.ReqDID(out sDeviceID);
 
-                m_MTComms.ReqProductCode(ref sDeviceID);
+                m_MTComms.ReqProductCode(out sDeviceID);
 
-                m_MTComms.ReqFWRev(ref sDeviceID);
+                m_MTComms.ReqFWRev(out sDeviceID);
             }
             catch (Exception ex)
             {

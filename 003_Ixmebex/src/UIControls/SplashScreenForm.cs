@@ -2,12 +2,8 @@ using System;
 using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
-using Ixmebex.ConfigFile;
-using Ixmebex.Devices;
-using Ixmebex.Logger;
 using Ixmebex.Colours;
 using Ixmebex.UIControls;
-using Ixmebex.Linq;
 
 namespace Ixmebex.UIControls
 {

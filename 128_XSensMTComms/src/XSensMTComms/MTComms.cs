@@ -1346,7 +1346,8 @@ namespace XSensMTComms
         {
             UNCHANGED = -1,
             XBUS = 1,
-            NMEA = 5
+            NMEA = 5,
+            eBaudRate = UNCHANGED
         }
 
         #endregion

@@ -67,6 +67,7 @@ namespace XSensMTComms
             Unknown,
             Original,     // MTi and MTi-G-700 (without GNSS/INS) = Original MTi Protocol
             Series600,    // MTi 100 Series = Series 600 Protocol
+            MTSW
         }
 
         #region MTi 100 Series specific actions

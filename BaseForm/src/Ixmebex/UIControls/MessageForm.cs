@@ -69,6 +69,11 @@ namespace Ixmebex.UIControls
             ClientSize = new Size(Math.Max(text.Width, buttonsWidth) + 40, text.Height + 45 + 12 + 40);
         }
 
+        public static DialogResult ShowDialog(string message)
+        {
+            return ShowDialog(message, MessageBoxButtons.OK);
+        }
+
         public static DialogResult ShowDialog(string message, MessageBoxButtons buttons)
         {
             return ShowDialog(message, buttons, false, FormStartPosition.CenterScreen, Point.Empty, Size.Empty);
