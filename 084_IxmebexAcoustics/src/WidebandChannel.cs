@@ -7,6 +7,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Ixmebex.Acoustics.Interfaces;
 using Ixmebex.ApplicationSettings;
@@ -88,7 +89,8 @@ namespace Ixmebex.Acoustics
 		{
 			int nFrequency = Int32.MinValue;
 
-			string channelEnumName = Enum.GetName( typeof( ChannelEnumerate ), channelEnum );
+			// Several names share a value; the one that carries family and code is wanted.
+			string channelEnumName = PatternNames.TryGetValue( channelEnum, out string patternName ) ? patternName : Enum.GetName( typeof( ChannelEnumerate ), channelEnum );
             if (!string.IsNullOrEmpty(channelEnumName))
             {
                 // The name must match the IXMEBEX pattern with a two-digit family and a two-digit
@@ -219,6 +221,7 @@ namespace Ixmebex.Acoustics
 		/// Captures two-digit Family and ChannelCode groups from names such as IXMEBEX_IRS5203.
 		/// </summary>
 		private static readonly Regex ChannelMatch = new Regex(@"IXMEBEX_(?<ChannelType>CIS|IIS|CRS|IRS)(?<Family>\d\d)(?<ChannelCode>\d\d)", RegexOptions.IgnorePatternWhitespace | RegexOptions.Compiled | RegexOptions.CultureInvariant);
+		private static readonly Dictionary<ChannelEnumerate, string> PatternNames = Enum.GetNames( typeof( ChannelEnumerate ) ).Where( n => ChannelMatch.IsMatch( n ) ).GroupBy( n => (ChannelEnumerate)Enum.Parse( typeof( ChannelEnumerate ), n ) ).ToDictionary( g => g.Key, g => g.First() );
 
 		/// <summary>
 		/// Both values are in Hz, because CalculateFrequency adds index × 250 Hz to them.
