@@ -132,8 +132,8 @@ namespace CASIUS6
                     // zone the user entered. The resulting latitude and longitude update both the
                     // record and the controls.
                     m_sUtmZone = m_UtmZoneTextBox.Text;
-                    double lat, lon;
-                    GeodesyLib.GeodesyLib.ConvertUTMtoLL(Ellipsoids.WGS84, m_EastingsNorthings.Northings, m_EastingsNorthings.Eastings, m_sUtmZone, out lat, out lon);
+                    double lat = double.NaN, lon = double.NaN;
+                    GeodesyLib.GeodesyLib.ConvertUTMtoLL(Ellipsoids.WGS84, m_EastingsNorthings.Northings, m_EastingsNorthings.Eastings, m_sUtmZone, ref lat, ref lon);
                     beacon.Latitude = lat;
                     beacon.Longitude = lon;
                     m_Latitude.DecimalDegrees = lat;

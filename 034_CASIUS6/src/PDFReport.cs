@@ -972,7 +972,7 @@ namespace CASIUS6
 
                 // The library returns northing before easting, which is why the out arguments
                 // appear in that order.
-                GeodesyLib.GeodesyLib.ConvertLLtoUTM(GeodesyLib.Ellipsoids.ellipWGS84, dLat, dLong, out dNorthing, out dEasting, m_sZone);
+                GeodesyLib.GeodesyLib.ConvertLLtoUTM(GeodesyLib.Ellipsoids.WGS84, dLat, dLong, out dNorthing, out dEasting, m_sZone);
             }
             catch (Exception ex)
             {

@@ -2,7 +2,7 @@
  * An empty window whose code-behind only loads its markup; the grid holds no content.
  */
 using System.Windows;
-using DeviceColourGenerator;
+using Ixmebex.UITools;
 
 namespace CASIUS6
 {

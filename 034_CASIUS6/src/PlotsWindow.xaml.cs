@@ -776,7 +776,7 @@ namespace CASIUS6
                     {
                         // Every fix is converted in the one zone passed in, so all the points of
                         // all the datasets share one grid.
-                        GeodesyLib.GeodesyLib.ConvertLLtoUTM(GeodesyLib.Ellipsoids.wgs84, dataSet.GNSSDataList[i].Latitude, dataSet.GNSSDataList[i].Longitude, out double Northings, out double Eastings, utmZone);
+                        GeodesyLib.GeodesyLib.ConvertLLtoUTM(GeodesyLib.Ellipsoids.WGS84, dataSet.GNSSDataList[i].Latitude, dataSet.GNSSDataList[i].Longitude, out double Northings, out double Eastings, utmZone);
                         points[point].X = Eastings;
                         points[point].Y = Northings;
 

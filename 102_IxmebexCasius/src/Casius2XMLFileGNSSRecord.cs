@@ -186,11 +186,11 @@ namespace Ixmebex.Casius
                             // and GPS plus any value not listed gives 5.0.
                             switch (GNSSRecord.m_FixQuality)
                             {
-                                case GPSFixQuality.DifferentialGPS:
-                                case GPSFixQuality.Floating_RTK:
+                                case GPSFixQuality.DGPS:
+                                case GPSFixQuality.RTKfl:
                                 case GPSFixQuality.Unknown:
                                     { GNSSRecord.m_dSigma = 1.0d; break; }
-                                case GPSFixQuality.RTK:
+                                case GPSFixQuality.RTKfi:
                                     { GNSSRecord.m_dSigma = 0.05d; break; }
                                 case GPSFixQuality.GPS:
                                 default:

@@ -423,6 +423,123 @@ namespace Ixmebex.Helpers
         }
         #endregion
 
+        #region Elements
+
+        /// <summary>
+        /// The element forms store one value as the text of a child element named sName, written
+        /// with the same invariant formats as the attribute savers. The loaders read the first
+        /// element of that name at any depth under e (document order) and return the default when
+        /// there is none or its text does not parse.
+        /// </summary>
+        private static XmlElement FindElement(XmlElement e, string sName)
+        {
+            XmlNodeList list = e.GetElementsByTagName(sName);
+            return list.Count > 0 ? list[0] as XmlElement : null;
+        }
+
+        private static void SaveElementText(XmlDocument doc, XmlElement e, string sName, string text)
+        {
+            XmlElement child = doc.CreateElement(sName);
+            child.InnerText = text;
+            e.AppendChild(child);
+        }
+
+        public static void SaveElement(ref XmlDocument doc, ref XmlElement e, string sName, double value)
+        {
+            SaveElementText(doc, e, sName, value.ToString("R", CultureInfo.InvariantCulture));
+        }
+
+        public static void SaveElement(ref XmlDocument doc, ref XmlElement e, string sName, long value)
+        {
+            SaveElementText(doc, e, sName, value.ToString("D", CultureInfo.InvariantCulture));
+        }
+
+        public static void SaveElement(ref XmlDocument doc, ref XmlElement e, string sName, bool value)
+        {
+            SaveElementText(doc, e, sName, value.ToString(CultureInfo.InvariantCulture).ToLowerInvariant());
+        }
+
+        public static void SaveElement(ref XmlDocument doc, ref XmlElement e, string sName, string value)
+        {
+            SaveElementText(doc, e, sName, value);
+        }
+
+        public static void SaveElement(ref XmlDocument doc, ref XmlElement e, string sName, DateTime value)
+        {
+            SaveElementText(doc, e, sName, value.ToString("o"));
+        }
+
+        public static void SaveEnumElement<T>(ref XmlDocument doc, ref XmlElement e, string sName, T value) where T : struct
+        {
+            SaveElementText(doc, e, sName, value.ToString());
+        }
+
+        public static double LoadElement(XmlElement e, string sName, double dDefault, bool logEventIfNotPresent)
+        {
+            double value;
+            XmlElement child = FindElement(e, sName);
+            if (child == null || !double.TryParse(child.InnerText, NumberStyles.Any, CultureInfo.InvariantCulture, out value))
+                value = dDefault;
+            return value;
+        }
+
+        public static double LoadElement(XmlElement e, string sName, double dDefault)
+        {
+            return LoadElement(e, sName, dDefault, true);
+        }
+
+        public static long LoadElement(XmlElement e, string sName, long nDefault, bool logEventIfNotPresent)
+        {
+            long value;
+            XmlElement child = FindElement(e, sName);
+            if (child == null || !long.TryParse(child.InnerText, NumberStyles.Any, CultureInfo.InvariantCulture, out value))
+                value = nDefault;
+            return value;
+        }
+
+        public static long LoadElement(XmlElement e, string sName, long nDefault)
+        {
+            return LoadElement(e, sName, nDefault, true);
+        }
+
+        public static bool LoadElement(XmlElement e, string sName, bool bDefault, bool logEventIfNotPresent)
+        {
+            bool value;
+            XmlElement child = FindElement(e, sName);
+            if (child == null || !bool.TryParse(child.InnerText, out value))
+                value = bDefault;
+            return value;
+        }
+
+        /// <summary>
+        /// An element that is present but empty returns an empty string, not the default.
+        /// </summary>
+        public static string LoadElement(XmlElement e, string sName, string sDefault, bool logEventIfNotPresent)
+        {
+            XmlElement child = FindElement(e, sName);
+            return child != null ? child.InnerText : sDefault;
+        }
+
+        public static DateTime LoadElement(XmlElement e, string sName, DateTime nDefault, bool logEventIfNotPresent)
+        {
+            DateTime value;
+            XmlElement child = FindElement(e, sName);
+            if (child == null || !DateTime.TryParse(child.InnerText, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out value))
+                value = nDefault;
+            return value;
+        }
+
+        public static T LoadEnumElement<T>(XmlElement e, string sName, T Default, bool logEventIfNotPresent) where T : struct
+        {
+            T value;
+            XmlElement child = FindElement(e, sName);
+            if (child == null || !EnumSupport.TryParse(child.InnerText, out value))
+                value = Default;
+            return value;
+        }
+
+        #endregion
+
         #region Size
 
         /// <summary>
