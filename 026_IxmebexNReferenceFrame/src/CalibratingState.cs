@@ -1,5 +1,6 @@
 /*
- * Names four calibration states: the X, Y and Z offsets and the heading offset.
+ * Names the calibration states: the X, Y and Z offsets and the heading offset, and the sources a
+ * calibrating beacon is given (nearest, a-priori and backup).
  */
 namespace Ixmebex.NReferenceFrame
 {
@@ -11,6 +12,9 @@ namespace Ixmebex.NReferenceFrame
         X_OFFSET,
         Y_OFFSET,
         Z_OFFSET,
-        HEADING_OFFSET
+        HEADING_OFFSET,
+        Nearest,
+        Apriori,
+        Backup
     }
 }

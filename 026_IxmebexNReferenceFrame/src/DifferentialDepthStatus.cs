@@ -16,6 +16,9 @@ namespace Ixmebex.NReferenceFrame
 		/// <summary>
 		/// This value indictaes that the depth status is incorrect.
 		/// </summary>
-        Outside
+        Outside,
+        eDifferentialDepthNoStatus = Unknown,
+        eDifferentialDepthWarning = Inside,
+        eDifferentialDepthError = Outside
     }
 }

@@ -16,6 +16,9 @@ namespace Ixmebex.NReferenceFrame
         /// <summary>
         /// This value indictaes that the sound speed status is incorrect.
         /// </summary>
-        Outside
+        Outside,
+        eDifferentialSoundSpeedNoStatus = Unknown,
+        eDifferentialSoundSpeedWarning = Inside,
+        eDifferentialSoundSpeedError = Outside
     }
 }

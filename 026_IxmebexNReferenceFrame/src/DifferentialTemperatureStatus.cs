@@ -16,6 +16,9 @@ namespace Ixmebex.NReferenceFrame
         /// <summary>
         /// This value indictaes that the temperature status is incorrect.
         /// </summary>
-        Outside
+        Outside,
+        eDifferentialTemperatureNoStatus = Unknown,
+        eDifferentialTemperatureWarning = Inside,
+        eDifferentialTemperatureError = Outside
     }
 }

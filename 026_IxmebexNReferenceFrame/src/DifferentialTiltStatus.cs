@@ -16,6 +16,10 @@ namespace Ixmebex.NReferenceFrame
         /// <summary>
         /// This value indictaes that the tilt status is incorrect.
         /// </summary>
-        Outside
+        Outside,
+        eDifferentialTiltNoStatus = Unknown,
+        eDifferentialTiltWarning = Inside,
+        eDifferentialTiltError = Outside,
+        Normal = Unknown
     }
 }

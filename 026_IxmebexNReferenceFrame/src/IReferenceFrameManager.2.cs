@@ -428,11 +428,29 @@ namespace Ixmebex.NReferenceFrame
         /// RiserProfilingPitchRollOffset and RiserProfilingManuaDepth, so a new flag is part of All
         /// only if added to this list.
         /// </summary>
+        RefreshList = 1099511627776,
+        ChildReferenceFrameUIDs = 2199023255552,
+        // Other names the callers use for the fields above
+        eNAME = Name,
+        eENABLED = TrackingState,
+        IsActive = TrackingState,
+        Cloaked = Cloak,
+        UpdateRateSeconds = UpdateRate,
+        AvailableAndSelectedAttitudeDevices = PitchRollHeadingSelection,
+        AvailableAndSelectedDepthDevices = DepthSelection,
+        RiserProfilingNodeType = MonitoringConfig,
+        RiserProfilingPRHOffset = RiserProfilingPitchRollOffset,
+        eOBSERVABLES = Observables,
+        RiserProfilingManualDepth = RiserProfilingManuaDepth,
+        BSMSoundSpeed = BeaconSensorMonitoringSoundSpeed,
+        BSMHeading = BeaconSensorMonitoringHeading,
+        ERAMonitoringOffsets = ERAOffset,
         All = Name | DistanceFromParent | Spare1 | Orientation | TrackingState | StateQualifier | BeaconCalibrationState | ConfigDataItem | EditorData | OperationalStatus | Cloak | UpdateRate | Variance | PitchRollHeadingSelection | WatchCircle |
               // Monitoring fields
               MonitoringConfig | RiserProfilingPitchRoll | RiserProfilingDepth | RiserProfilingTemperature | RiserProfilingWaterCurrent | Observables |
               RiserProfilingPitchRollTiltStatus | SensorUpdateRate | ManualDepth | ManualHeading | BeaconSensorMonitoringSoundSpeed | KeyColor | BeaconSensorMonitoringHeading | IsOnTrackingBar | IsOnTextDisplay | IsArrayPlannerWaypoint |
-              DepthSelection | UICategory | ERAOffset | DepthThreshold
+              DepthSelection | UICategory | ERAOffset | DepthThreshold,
+        Any = All
     }
 
     /// <summary>
@@ -468,6 +486,17 @@ namespace Ixmebex.NReferenceFrame
         /// <summary>
         /// The highest bit, 2^24, fits the uint backing type with room for seven more flags.
         /// </summary>
+        // Other names the callers use for the fields above
+        RemoteNodes = MonitoringConfig,
+        RFM_PF_LFJCHANGED = MonitoringConfig,
+        RiserProfilingReferenceFrameManagerSettingsRefreshUI = MonitoringConfig,
+        MonitoringAlarms = MonitoringResult,
+        RiserProfilingReferenceFrameManagerAlarms = MonitoringResult,
+        EditorDataBackdropFilename = Backdrop,
+        EditorDataBackdropOffset = BackdropOffset,
+        UICategoryAdd = UICategoryNameAdded,
+        UICategoryRemove = UICategoryNameRemoved,
+        SuspendAcousticTracking = SystemTrackingAcousticallyChanged,
         All = MonitoringConfig | MonitoringResult | Backdrop | BackdropOffset | UICategoryName | UICategorySharedRangeGate | UICategoryNameAdded | UICategoryNameRemoved | UserDefinedUICategoryEnabled | SystemTrackingAcousticallyChanged
     }
 
@@ -483,6 +512,10 @@ namespace Ixmebex.NReferenceFrame
         GroupInterrogateUpdateRate = 128,
         GroupInterrogateRangePower = 256,
         GroupInterrogateRxGain = 512,
+        TrackedState = GroupInterrogateTracked,
+        UpdateRate_Seconds = GroupInterrogateUpdateRate,
+        TransceiverRangePower = GroupInterrogateRangePower,
+        TransceiverRxGain = GroupInterrogateRxGain,
         All = GroupInterrogateTracked | GroupInterrogateUpdateRate | GroupInterrogateRangePower | GroupInterrogateRxGain
     }
 
@@ -497,7 +530,15 @@ namespace Ixmebex.NReferenceFrame
         [Description("Manual")]
         Manual = 0,
         [Description("Auto")]
-        Auto = 1
+        Auto = 1,
+        Riser = 2,
+        All = 3,
+        NotSet = Off,
+        Not_Started = Off,
+        Disabled = Off,
+        Riser_Profiling_Interactive = Manual,
+        Riser_Profiling_Automatic = Auto,
+        Automatic = Auto
     }
 
     /// <summary>
@@ -508,7 +549,9 @@ namespace Ixmebex.NReferenceFrame
     {
         None = -1,
         PulsePositionRanging,
-        Telemetry
+        Telemetry,
+        Scheduled = PulsePositionRanging,
+        Opportunistic = Telemetry
     }
 
     /// <summary>
@@ -518,7 +561,8 @@ namespace Ixmebex.NReferenceFrame
     {
         NotApplicable,
         GyroUsbl,
-        GyroWithSeparateUsbl
+        GyroWithSeparateUsbl,
+        ESM = NotApplicable
     }
 
     /// <summary>
@@ -537,7 +581,20 @@ namespace Ixmebex.NReferenceFrame
         LFJ = 0,
 
         [Description("Riser")]
-        Riser = 1
+        Riser = 1,
+
+        SingleSensor = 2,
+        Compatt = 3,
+        Unknown = None,
+        NotInit = None,
+        NotBSM = None,
+        Disabled = None,
+        eNotRiserProfilingNode = None,
+        BOPProfilingNodeBeacon = BOP,
+        BOPConvergence = BOP,
+        LowerFlexJointProfilingNodeBeacon = LFJ,
+        RiserJointProfilingNodeBeacon = Riser,
+        eRiserProfilingNode = Riser
     }
 
     /// <summary>

@@ -71,7 +71,7 @@ namespace Ixmebex.NReferenceFrame
             // must run to undo it, or the provider keeps calling this frame's handler.
             if (m_ReferenceFrameManager?.m_IDeviceProvider != null)
             {
-                m_ReferenceFrameManager.m_IDeviceProvider.SubscribeTo_DevicePropertyChanged(DevicePropertyUpdateHandler);
+                m_ReferenceFrameManager.m_IDeviceProvider.SubscribeTo_DevicePropertyChanged(DevicePropertyUpdateHandler, 0);
             }
         }
 
@@ -84,7 +84,7 @@ namespace Ixmebex.NReferenceFrame
         {
             if (m_ReferenceFrameManager?.m_IDeviceProvider != null)
             {
-                m_ReferenceFrameManager.m_IDeviceProvider.SubscribeTo_DevicePropertyChanged(DevicePropertyUpdateHandler);
+                m_ReferenceFrameManager.m_IDeviceProvider.SubscribeTo_DevicePropertyChanged(DevicePropertyUpdateHandler, 0);
             }
         }
         #region Destructor
@@ -1001,7 +1001,7 @@ namespace Ixmebex.NReferenceFrame
                 {
                     if (bea.IsEnabled == false)
                     {
-                        bea.Enable(enable: true);
+                        bea.Enable(true);
                     }
                 }
             }
@@ -1067,30 +1067,30 @@ namespace Ixmebex.NReferenceFrame
 
                     if (Data.RiserProfilingDepthLastUpdateTime != CommonTime.MinValue)
                     {
-                        tmpDepth = m_ReferenceFrameManager.Tracker.GetLastSQLDatabaseRecord(DataItemType.BeaconDepthObservation, Data.RiserProfilingDepthLastUpdateTime, (PhysicalObjectUID)GetUID()) as IDepthObs;
+                        tmpDepth = m_ReferenceFrameManager.Tracker.GetLastSQLDatabaseRecord(DataItemType.DepthObs, Data.RiserProfilingDepthLastUpdateTime, (PhysicalObjectUID)GetUID()) as IDepthObs;
                     }
 
                     if (Data.RiserProfilingPitchRollLastUpdateTime != CommonTime.MinValue)
                     {
-                        tmpPitchRoll = m_ReferenceFrameManager.Tracker.GetLastSQLDatabaseRecord(DataItemType.BeaconPitchRollObservation, Data.RiserProfilingPitchRollLastUpdateTime, (PhysicalObjectUID)GetUID()) as IPitchRollObs;
+                        tmpPitchRoll = m_ReferenceFrameManager.Tracker.GetLastSQLDatabaseRecord(DataItemType.PitchRollObs, Data.RiserProfilingPitchRollLastUpdateTime, (PhysicalObjectUID)GetUID()) as IPitchRollObs;
                     }
 
                     if (Data.RiserProfilingTemperatureLastUpdateTime != CommonTime.MinValue)
                     {
-                        tmpTemperature = m_ReferenceFrameManager.Tracker.GetLastSQLDatabaseRecord(DataItemType.BeaconTemperatureObservation, Data.RiserProfilingTemperatureLastUpdateTime, (PhysicalObjectUID)GetUID()) as ITemperatureObs;
+                        tmpTemperature = m_ReferenceFrameManager.Tracker.GetLastSQLDatabaseRecord(DataItemType.TemperatureObs, Data.RiserProfilingTemperatureLastUpdateTime, (PhysicalObjectUID)GetUID()) as ITemperatureObs;
                     }
                     if (Data.RiserProfilingWaterCurrentLastUpdateTime != CommonTime.MinValue)
                     {
-                        tmpWaterCurrent = m_ReferenceFrameManager.Tracker.GetLastSQLDatabaseRecord(DataItemType.WaterCurrentObservation, Data.RiserProfilingWaterCurrentLastUpdateTime, (PhysicalObjectUID)GetUID()) as IWaterCurrentObs;
+                        tmpWaterCurrent = m_ReferenceFrameManager.Tracker.GetLastSQLDatabaseRecord(DataItemType.WaterCurrentObs, Data.RiserProfilingWaterCurrentLastUpdateTime, (PhysicalObjectUID)GetUID()) as IWaterCurrentObs;
                     }
                     if (Data.BeaconSensorMonitoringSoundSpeedLastUpdateTime != CommonTime.MinValue)
                     {
-                        tmpSoundSpeed = m_ReferenceFrameManager.Tracker.GetLastSQLDatabaseRecord(DataItemType.BeaconSoundSpeedObservation, Data.BeaconSensorMonitoringSoundSpeedLastUpdateTime, (PhysicalObjectUID)GetUID()) as ISoundSpeedObs;
+                        tmpSoundSpeed = m_ReferenceFrameManager.Tracker.GetLastSQLDatabaseRecord(DataItemType.SoundSpeedObs, Data.BeaconSensorMonitoringSoundSpeedLastUpdateTime, (PhysicalObjectUID)GetUID()) as ISoundSpeedObs;
                     }
 
                     if (Data.BeaconSensorMonitoringHeadingLastUpdateTime != CommonTime.MinValue)
                     {
-                        tmpPitchRollHeading = m_ReferenceFrameManager.Tracker.GetLastSQLDatabaseRecord(DataItemType.BeaconPitchRollHeadingObservation, Data.BeaconSensorMonitoringHeadingLastUpdateTime, (PhysicalObjectUID)GetUID()) as IPitchRollHeadingObs;
+                        tmpPitchRollHeading = m_ReferenceFrameManager.Tracker.GetLastSQLDatabaseRecord(DataItemType.PitchRollHeadingObs, Data.BeaconSensorMonitoringHeadingLastUpdateTime, (PhysicalObjectUID)GetUID()) as IPitchRollHeadingObs;
                     }
 
                     // Each value and its timestamp are replaced from the record, so the time in
@@ -1138,7 +1138,7 @@ namespace Ixmebex.NReferenceFrame
                     // Without a water-current record, the status becomes int.MinValue cast to the
                     // status enum and all three resolved values become NaN, replacing what was
                     // stored before.
-                    AquadoppResolver.Status status = (AquadoppResolver.Status)int.MinValue;
+                    AquadoppResolver.Status status = AquadoppResolver.Status.Unknown;
                     double velX = double.NaN, velY = double.NaN, velZ = double.NaN;
                     if ((tmpWaterCurrent != null) && (Data != null))
                     {
@@ -1521,14 +1521,14 @@ namespace Ixmebex.NReferenceFrame
         /// </summary>
         private void LoadERAMonitoring(XmlElement e)
         {
-            Data.ERABlueStackPOffset = XMLHelper.LoadAttribute(e, "ERABlueStackPOffset", 0.0, ignoreMissing: false);
-            Data.ERABlueStackQOffset = XMLHelper.LoadAttribute(e, "ERABlueStackQOffset", 0.0, ignoreMissing: false);
-            Data.ERABlueRiserPOffset = XMLHelper.LoadAttribute(e, "ERABlueRiserPOffset", 0.0, ignoreMissing: false);
-            Data.ERABlueRiserQOffset = XMLHelper.LoadAttribute(e, "ERABlueRiserQOffset", 0.0, ignoreMissing: false);
-            Data.ERAYellowStackPOffset = XMLHelper.LoadAttribute(e, "ERAYellowStackPOffset", 0.0, ignoreMissing: false);
-            Data.ERAYellowStackQOffset = XMLHelper.LoadAttribute(e, "ERAYellowStackQOffset", 0.0, ignoreMissing: false);
-            Data.ERAYellowRiserPOffset = XMLHelper.LoadAttribute(e, "ERAYellowRiserPOffset", 0.0, ignoreMissing: false);
-            Data.ERAYellowRiserQOffset = XMLHelper.LoadAttribute(e, "ERAYellowRiserQOffset", 0.0, ignoreMissing: false);
+            Data.ERABlueStackPOffset = XMLHelper.LoadAttribute(e, "ERABlueStackPOffset", 0.0, logEventIfNotPresent: true);
+            Data.ERABlueStackQOffset = XMLHelper.LoadAttribute(e, "ERABlueStackQOffset", 0.0, logEventIfNotPresent: true);
+            Data.ERABlueRiserPOffset = XMLHelper.LoadAttribute(e, "ERABlueRiserPOffset", 0.0, logEventIfNotPresent: true);
+            Data.ERABlueRiserQOffset = XMLHelper.LoadAttribute(e, "ERABlueRiserQOffset", 0.0, logEventIfNotPresent: true);
+            Data.ERAYellowStackPOffset = XMLHelper.LoadAttribute(e, "ERAYellowStackPOffset", 0.0, logEventIfNotPresent: true);
+            Data.ERAYellowStackQOffset = XMLHelper.LoadAttribute(e, "ERAYellowStackQOffset", 0.0, logEventIfNotPresent: true);
+            Data.ERAYellowRiserPOffset = XMLHelper.LoadAttribute(e, "ERAYellowRiserPOffset", 0.0, logEventIfNotPresent: true);
+            Data.ERAYellowRiserQOffset = XMLHelper.LoadAttribute(e, "ERAYellowRiserQOffset", 0.0, logEventIfNotPresent: true);
         }
 
         /// <summary>

@@ -145,7 +145,7 @@ namespace Ixmebex.NReferenceFrame
         /// </summary>
         public void ReferenceFrameChangedHandler(object sender, IList<EventArgs> eaList)
         {
-            EReferenceFrameFieldMask mask;
+            ReferenceFramePropertyField mask;
 
             var bForceRebuild = false;
 
@@ -163,12 +163,12 @@ namespace Ixmebex.NReferenceFrame
 
                     mask = rfcea.ModifiedField;
 
-                    if ((mask & EReferenceFrameFieldMask.RF_CLOAK) != 0)
+                    if ((mask & ReferenceFramePropertyField.Cloak) != 0)
                     {
                         m_bBatchBuildTreeRequired = true;
                     }
 
-                    if ((mask & EReferenceFrameFieldMask.TREE_PARENT_UID) != 0)
+                    if ((mask & ReferenceFramePropertyField.ChildReferenceFrameUIDs) != 0)
                     {
                         m_bBatchBuildTreeRequired = true;
                     }

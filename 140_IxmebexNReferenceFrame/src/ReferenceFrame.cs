@@ -2017,7 +2017,7 @@ namespace Ixmebex.NReferenceFrame
                     list.Add(arrayName);
                     list.Add(transitionName);
                     list.Add(Data.Name);
-                    RaiseAlarm(eTrackerAlarms.WatchCircleConfigured, eSeverity.Red, list, null);
+                    RaiseAlarm(eTrackerAlarms.WatchCircleConfigured, eSeverity.Error, list, null);
 
                     FireReferenceFrameChanged(new ReferenceFrameChangedEventArgs(Data.UID, ReferenceFramePropertyField.WatchCircle), true);
                 }
@@ -2047,7 +2047,7 @@ namespace Ixmebex.NReferenceFrame
                     list.Add(transitionName);
                     list.Add(Data.DepthThreshold.ToString("F1"));
                     list.Add(Data.Name);
-                    RaiseAlarm(eTrackerAlarms.DepthThresholdCrossing, eSeverity.Red, list, null);
+                    RaiseAlarm(eTrackerAlarms.DepthThresholdCrossing, eSeverity.Error, list, null);
 
                     FireReferenceFrameChanged(new ReferenceFrameChangedEventArgs(Data.UID, ReferenceFramePropertyField.DepthThreshold), true);
                 }
@@ -2177,7 +2177,7 @@ namespace Ixmebex.NReferenceFrame
                 list.Add(Data.Name);
                 list.Add(Data.Name);
 
-                RaiseAlarm(eTrackerAlarms.NoHeading, eSeverity.Red, list, null);
+                RaiseAlarm(eTrackerAlarms.NoHeading, eSeverity.Error, list, null);
             }
         }
 
@@ -2204,7 +2204,7 @@ namespace Ixmebex.NReferenceFrame
                 list.Add(Data.Name);
                 list.Add(Data.Name);
 
-                RaiseAlarm(eTrackerAlarms.NotTrackingMissingPitchRoll, eSeverity.Red, list, null);
+                RaiseAlarm(eTrackerAlarms.NotTrackingMissingPitchRoll, eSeverity.Error, list, null);
             }
         }
 
@@ -2235,7 +2235,7 @@ namespace Ixmebex.NReferenceFrame
                 list.Add(Data.Name);
                 list.Add(Data.Name);
 
-                RaiseAlarm(eTrackerAlarms.NoPitchRoll, eSeverity.Red, list, null);
+                RaiseAlarm(eTrackerAlarms.NoPitchRoll, eSeverity.Error, list, null);
             }
         }
 
@@ -2257,7 +2257,7 @@ namespace Ixmebex.NReferenceFrame
                 list.Add(Data.Name);
                 list.Add(sDeviceName);
 
-                RaiseAlarm(eTrackerAlarms.PitchRollSourceAlternative, eSeverity.Red, list, AlternativeDevice);
+                RaiseAlarm(eTrackerAlarms.PitchRollSourceAlternative, eSeverity.Error, list, AlternativeDevice);
             }
         }
 
@@ -2279,7 +2279,7 @@ namespace Ixmebex.NReferenceFrame
                 list.Add(Data.Name);
                 list.Add(sDeviceName);
 
-                RaiseAlarm(eTrackerAlarms.HeadingSourceAlternative, eSeverity.Red, list, AlternativeDevice);
+                RaiseAlarm(eTrackerAlarms.HeadingSourceAlternative, eSeverity.Error, list, AlternativeDevice);
             }
         }
 
@@ -2299,7 +2299,7 @@ namespace Ixmebex.NReferenceFrame
                 list.Add(Data.Name);
                 list.Add(Data.Name);
 
-                RaiseAlarm(eTrackerAlarms.HeadingSourceComputed, eSeverity.Red, list, null);
+                RaiseAlarm(eTrackerAlarms.HeadingSourceComputed, eSeverity.Error, list, null);
             }
         }
 
@@ -3662,7 +3662,7 @@ namespace Ixmebex.NReferenceFrame
         {
             // Falls back to NotSet when the text does not parse as a State.
             State ret = State.NotSet;
-            if (!EnumSupport.TryParse<State>(Str, ref ret))
+            if (!EnumSupport.TryParse<State>(Str, out ret))
             {
                 ret = State.NotSet;
             }
@@ -3675,7 +3675,7 @@ namespace Ixmebex.NReferenceFrame
         private BeaconCalibrationState TrackingBeaconCalibrationStateFromString(string Str)
         {
             BeaconCalibrationState ret = BeaconCalibrationState.ProvisionalPosition;
-            if (!EnumSupport.TryParse<BeaconCalibrationState>(Str, ref ret))
+            if (!EnumSupport.TryParse<BeaconCalibrationState>(Str, out ret))
             {
                 ret = BeaconCalibrationState.ProvisionalPosition;
             }
@@ -4579,11 +4579,11 @@ namespace Ixmebex.NReferenceFrame
         /// argument false, and the manager, which receives bLogSavedJob. Offset changes pass false
         /// for bLogSavedJob.
         /// </summary>
-        public void FireReferenceFrameChanged(ReferenceFrameChangedEventArgs ea, bool bLogSavedJob = true)
+        public void FireReferenceFrameChanged(ReferenceFrameChangedEventArgs ea, bool fireFromMonitor = true)
         {
             m_ReferenceFrameChangedEvent.Fire(this, ea);
             m_ReferenceFrameManager.FireJobSave(false, "FireReferenceFrameChanged");
-            m_ReferenceFrameManager.OnReferenceFrameChanged(this, new List<EventArgs>() { ea }, bLogSavedJob);
+            m_ReferenceFrameManager.OnReferenceFrameChanged(this, new List<EventArgs>() { ea }, fireFromMonitor);
         }
 
         /// <summary>
@@ -4750,7 +4750,7 @@ namespace Ixmebex.NReferenceFrame
                         list.Add(arrayName);
                         list.Add(transitionName);
                         list.Add(Data.Name);
-                        RaiseAlarm(eTrackerAlarms.WatchCircleWarning, eSeverity.Red, list, null);
+                        RaiseAlarm(eTrackerAlarms.WatchCircleWarning, eSeverity.Error, list, null);
 
                         FireReferenceFrameChanged(new ReferenceFrameChangedEventArgs(Data.UID, ReferenceFramePropertyField.WatchCircle), true);
                     }

@@ -16,32 +16,16 @@ using System.Drawing;
 
 using Ixmebex.DeviceManager;
 using Ixmebex.DeviceManager.Interface;
-using Ixmebex.DeviceManager.InstancedDevice;
-using Ixmebex.DeviceManager.SystemDevice;
-using Ixmebex.DeviceManager.BridgeDevice;
-using Ixmebex.DeviceManager.BeaconDevice;
-using Ixmebex.DeviceManager.CommandUnitInterface;
-using Ixmebex.DeviceManager.BridgeInterface;
 using Ixmebex.DeviceManager.BeaconInterface;
-using Ixmebex.DeviceManager.NonIxmebexDeviceInterface;
-using Ixmebex.LFJ;
-using Ixmebex.Observation;
 using Ixmebex.NTracker;
 
 using Ixmebex.Acoustics;
 using Ixmebex.AlarmModel;
 using Ixmebex.Communication;
-using Ixmebex.FileDetails;
 using Ixmebex.Filters;
-using Ixmebex.GeodesyManager;
 using Ixmebex.Helpers;
-using Ixmebex.Logging;
-using Ixmebex.MathsHelper;
 using Ixmebex.Observations;
-using Ixmebex.ObservationManager;
-using Ixmebex.ReferenceFrame;
 using Ixmebex.UID;
-using Ixmebex.Utils;
 
 namespace Ixmebex.NReferenceFrame
 {
@@ -165,7 +149,7 @@ namespace Ixmebex.NReferenceFrame
 
                     // The flag is set only after the alarm is raised, and the change event fires
                     // last, so listeners see the frame already marked as in alarm.
-                    iDRF.RaiseAlarm(eTrackerAlarms.beaconSensorMonitoringAngle, eSeverity.high, alParams, null);
+                    iDRF.RaiseAlarm(eTrackerAlarms.beaconSensorMonitoringAngle, eSeverity.High, alParams, null);
                     iDRF.SetBeaconSensorMonitoringAngleAlarmSet(true);
 
                     ReferenceFrameManagerChangedEventArgs eSingle = new ReferenceFrameManagerChangedEventArgs(ReferenceFrameManagerPropertyField.RemoteNodes);
@@ -235,7 +219,7 @@ namespace Ixmebex.NReferenceFrame
                     alParams.Add(sAlarm);
                     alParams.Add(sBState);
 
-                    iDRF.RaiseAlarm(eTrackerAlarms.beaconSensorMonitoringDepth, eSeverity.high, alParams, null);
+                    iDRF.RaiseAlarm(eTrackerAlarms.beaconSensorMonitoringDepth, eSeverity.High, alParams, null);
                     // The flag is set after raising, and it is what blocks later calls until
                     // ClearBeaconSensorMonitoringDepthAlarm resets it.
                     iDRF.SetBeaconSensorMonitoringDepthAlarmSet(true);
@@ -305,7 +289,7 @@ namespace Ixmebex.NReferenceFrame
                     alParams.Add(sAlarm);
                     alParams.Add(sBState);
 
-                    iDRF.RaiseAlarm(eTrackerAlarms.beaconSensorMonitoringTemperature, eSeverity.high, alParams, null);
+                    iDRF.RaiseAlarm(eTrackerAlarms.beaconSensorMonitoringTemperature, eSeverity.High, alParams, null);
                     iDRF.SetBeaconSensorMonitoringTemperatureAlarmSet(true);
 
                     ReferenceFrameManagerChangedEventArgs eSingle = new ReferenceFrameManagerChangedEventArgs(ReferenceFrameManagerPropertyField.RemoteNodes);
@@ -372,7 +356,7 @@ namespace Ixmebex.NReferenceFrame
                     alParams.Add(sAlarm);
                     alParams.Add(sBState);
 
-                    iDRF.RaiseAlarm(eTrackerAlarms.beaconSensorMonitoringSoundSpeed, eSeverity.high, alParams, null);
+                    iDRF.RaiseAlarm(eTrackerAlarms.beaconSensorMonitoringSoundSpeed, eSeverity.High, alParams, null);
                     iDRF.SetBeaconSensorMonitoringSoundSpeedAlarmSet(true);
 
                     ReferenceFrameManagerChangedEventArgs eSingle = new ReferenceFrameManagerChangedEventArgs(ReferenceFrameManagerPropertyField.RemoteNodes);
@@ -439,7 +423,7 @@ namespace Ixmebex.NReferenceFrame
 
                     // Raised under the beaconProfilingAngle alarm id and tracked by the frame's
                     // own riser profiling flag, which blocks re-raising.
-                    iDRF.RaiseAlarm(eTrackerAlarms.beaconProfilingAngle, eSeverity.high, alParams, null);
+                    iDRF.RaiseAlarm(eTrackerAlarms.beaconProfilingAngle, eSeverity.High, alParams, null);
                     iDRF.SetRiserProfilingAngleAlarmSet(true);
 
                     ReferenceFrameManagerChangedEventArgs eSingle = new ReferenceFrameManagerChangedEventArgs(ReferenceFrameManagerPropertyField.RemoteNodes);
@@ -517,7 +501,7 @@ namespace Ixmebex.NReferenceFrame
                     alParams.Add(sAlarm);
                     alParams.Add(sBState);
 
-                    RaiseAlarm(iBOP.GetUID(), eTrackerAlarms.differentialTiltWarningAlarm, eSeverity.critical, alParams);
+                    RaiseAlarm(iBOP.GetUID(), eTrackerAlarms.differentialTiltWarningAlarm, eSeverity.Critical, alParams);
                     // This flag lives in RFMData, not on a frame, so the manager has exactly one
                     // warning state.
                     RFMData.BOPToLFJWarningAlarmSet = true;
@@ -586,7 +570,7 @@ namespace Ixmebex.NReferenceFrame
                     alParams.Add(sAlarm);
                     alParams.Add(sBState);
 
-                    RaiseAlarm(iBOP.GetUID(), eTrackerAlarms.differentialTiltCriticalAlarm, eSeverity.info, alParams);
+                    RaiseAlarm(iBOP.GetUID(), eTrackerAlarms.differentialTiltCriticalAlarm, eSeverity.INFO, alParams);
                     RFMData.BOPToLFJCriticalAlarmSet = true;
 
                     ReferenceFrameManagerChangedEventArgs eSingle = new ReferenceFrameManagerChangedEventArgs(ReferenceFrameManagerPropertyField.RemoteNodes);
@@ -810,7 +794,7 @@ namespace Ixmebex.NReferenceFrame
                                 // No set flag is checked here, so RaiseAlarm or ClearAlarm is
                                 // called on every pass while the switch is on, and no change event
                                 // is fired.
-                                iDRF.RaiseAlarm(eTrackerAlarms.gyroCompattWithoutBSM, eSeverity.high, alParams, null);
+                                iDRF.RaiseAlarm(eTrackerAlarms.gyroCompattWithoutBSM, eSeverity.High, alParams, null);
                             }
                             else
                             {

@@ -13,8 +13,6 @@ using System.Xml;
 
 using Ixmebex.Aquadopp;
 using Ixmebex.Helpers;
-using Ixmebex.NCommunication;
-using Ixmebex.NObservation;
 using Ixmebex.NTracker;
 using Ixmebex.Observations;
 using Ixmebex.UID;
@@ -658,7 +656,7 @@ namespace Ixmebex.NReferenceFrame
                         double offsetStdDev = 0.0;
                         double offsetDirection = 0.0;
                         WaterCurrentSensorDataCollection dataCollections = null;
-                        AquadoppResolver.Status waterCurrentStatus = AquadoppResolver.Status.OK_IWG1;
+                        AquadoppResolver.Status waterCurrentStatus = AquadoppResolver.Status.Good;
                         // The initial values are overwritten by the out parameters.
                         referenceFrame.GetRiserProfilingWaterCurrent(out offsetSpeed, out offsetStdDev, out offsetDirection, out waterCurrentStatus, out dataCollections);
 

@@ -46,7 +46,7 @@ namespace Ixmebex.NReferenceFrame
         /// </summary>
         private BeaconProperties CreateBeacon(DM_BeaconSetupInformation dmBSI, DM_BeaconAddressInfo addressInfo, bool bSkipTelemetry,
             out bool bDeviceListNeedsUpdating,
-            Range_Power defaultTcvrPower = Range_Power.P8dB, int defaultTcvrGain = 0, bool bRemoteControlDefinesPowerAndGain = false, 
+            Range_Power defaultTcvrPower = Range_Power.High, int defaultTcvrGain = 0, bool bRemoteControlDefinesPowerAndGain = false, 
             IChannel specifiedInterrogateChannel = null, IChannel specifiedReplyChannel = null, double dSpecifiedTurnAroundTimeMS = -1, 
             long nUICategory = long.MaxValue, bool bOnTrackingBar = true, bool bOnTextDisplay = true, bool bAutoCreatedNodalBeacon = false)
         {
@@ -463,8 +463,8 @@ namespace Ixmebex.NReferenceFrame
                                 // For the three gyro transceiver models the device gets a callback
                                 // into the new frame, through which it can set the gyro
                                 // transceiver offset.
-                                if (iDevice.DeviceType == typeof(GyroHPT) || iDevice.DeviceType == typeof(HPT2000) ||
-                                    iDevice.DeviceType == typeof(HPT3000))
+                                if (iDevice.DeviceType == typeof(GyroHPT) || iDevice.DeviceType == typeof(Ixmebex.DeviceManager.Impl.Devices.HPT2000) ||
+                                    iDevice.DeviceType == typeof(Ixmebex.DeviceManager.Impl.Devices.HPT3000))
                                 {
                                     (iDevice as ITransceiver).SetGyroUsblOffsetCallback = newRF.SetGyroTransceiverOffset;
                                 }

@@ -138,7 +138,7 @@ namespace Ixmebex.NReferenceFrame
                 try
                 {
                     DeviceEventEventArgs devArgs = ea as DeviceEventEventArgs;
-                    if (m_DevicesToDelete.Contains(devArgs.UID) && devArgs.CommandSequenceState == CommandSequenceState.Disabled)
+                    if (m_DevicesToDelete.Contains(devArgs.UID) && devArgs.CommandSequenceState == (int)CommandSequenceState.Disabled)
                     {
                         IBeacon device = m_IDeviceProvider.GetDevice(devArgs.UID) as IBeacon;
                         if (device != null)
@@ -816,7 +816,7 @@ namespace Ixmebex.NReferenceFrame
                 {
                     IReferenceFrame referenceFrame = GetReferenceFrame(uid);
                     IDevice dev = m_IDeviceProvider.GetDevice(uid as DeviceUID);
-                    if ((dev != null) && (referenceFrame != null) && !referenceFrame.GetCloak() && dev.GetDeviceOperationalStatus().ContainsKey(DeviceCapability.PositionDevice))
+                    if ((dev != null) && (referenceFrame != null) && !referenceFrame.GetCloak() && dev.GetDeviceOperationalStatus().ContainsKey(DeviceCapability.Position))
                     {
                         nrPositionDevices++;
                     }
@@ -838,7 +838,7 @@ namespace Ixmebex.NReferenceFrame
                 {
                     IReferenceFrame referenceFrame = GetReferenceFrame(uid);
                     IDevice dev = m_IDeviceProvider.GetDevice(uid as DeviceUID);
-                    if ((dev != null) && (referenceFrame != null) && !referenceFrame.GetCloak() && dev.GetDeviceOperationalStatus().ContainsKey(DeviceCapability.PositionDevice) && (dev.GetDeviceOperationalStatus()[DeviceCapability.PositionDevice].CurrentStatus == CapabilityStatus.Available))
+                    if ((dev != null) && (referenceFrame != null) && !referenceFrame.GetCloak() && dev.GetDeviceOperationalStatus().ContainsKey(DeviceCapability.Position) && (dev.GetDeviceOperationalStatus()[DeviceCapability.Position].CurrentStatus == CapabilityStatus.Available))
                     {
                         nrPositionDevicesAvailable++;
                     }

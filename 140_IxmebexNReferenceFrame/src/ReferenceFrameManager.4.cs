@@ -8,7 +8,6 @@
  * listeners. UpdateFromXML merges a document into the live tree; the template methods mark and
  * export configuration frames, and the tracker handlers pass events on.
  */
-using Ixmebex.NReferenceFrame.ROV;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -20,28 +19,20 @@ using System.Xml;
 using Ixmebex.Helpers;
 using Ixmebex.Generic.DataTypes;
 using Ixmebex.Generic.DataTypes.Primitives;
-using Ixmebex.IFilterTypeInformation;
-using Ixmebex.DevicesReferenceFrameConverter;
 using Ixmebex.NTracker;
 using Ixmebex.TrackerObservations;
 using Ixmebex.UID;
 using Ixmebex.Acoustics;
 using Ixmebex.Observations;
-using Ixmebex.NGeodesy;
-using Ixmebex.NAlarmManager;
 using Ixmebex.TypeInformation;
 using Ixmebex.AlarmModel;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.DeviceManager.TransceiverInterface;
 using Ixmebex.DeviceManager.ReportsInterface;
-using Ixmebex.DeviceManager.TSVInterface;
 using Ixmebex.DeviceManager.BeaconInterface;
 using Ixmebex.Tracking;
-using Ixmebex.Device.Interface;
 using Ixmebex.ApplicationSettings;
 using Ixmebex.Acoustics.Interfaces;
-using Ixmebex.NGNSSDevices;
-using Ixmebex.NDeploymentMachine;
 
 namespace Ixmebex.NReferenceFrame
 {
@@ -79,9 +70,9 @@ namespace Ixmebex.NReferenceFrame
                             positionCapability = ea2.OperationalStatusCollection[DeviceCapability.Position].CurrentStatus;
                         }
 
-                        if (ea2.OperationalStatusCollection.ContainsKey(DeviceCapability.Transceiver))
+                        if (ea2.OperationalStatusCollection.ContainsKey(DeviceCapability.Ranging))
                         {
-                            transceiverCapability = ea2.OperationalStatusCollection[DeviceCapability.Transceiver].CurrentStatus;
+                            transceiverCapability = ea2.OperationalStatusCollection[DeviceCapability.Ranging].CurrentStatus;
                         }
 
                         // Only a position device UID with a position status other than
@@ -109,7 +100,7 @@ namespace Ixmebex.NReferenceFrame
                             // Records the UID that raised the alarm so the clear calls below pass
                             // the same UID, whichever device later triggers the clear.
                             m_alarmRfid = ea2.UID;
-                            RaiseAlarm(ea2.UID, eTrackerAlarms.TA_NO_POSITION_DEVICES_NOW_AVAILABLE, eSeverity.Info, new List<string>());
+                            RaiseAlarm(ea2.UID, eTrackerAlarms.TA_NO_POSITION_DEVICES_NOW_AVAILABLE, eSeverity.INFO, new List<string>());
                         }
                         else if (bLastUpdatedState == true && m_alarmRfid != null)
                         {
@@ -319,7 +310,7 @@ namespace Ixmebex.NReferenceFrame
 													IDevice d = GetDevice(refFrame.GetUID() as DeviceUID);
 													if (d != null)
 													{
-														if (d.DeviceType == typeof (global::GyroHPT) || d.DeviceType == typeof (global::HPT3000) || d.DeviceType == typeof (global::HPT2000))
+														if (d.DeviceType == typeof (global::GyroHPT) || d.DeviceType == typeof (Ixmebex.DeviceManager.Impl.Devices.HPT3000) || d.DeviceType == typeof (Ixmebex.DeviceManager.Impl.Devices.HPT2000))
 														{
 															ITransceiver t = d as ITransceiver;
 															if (t != null)
@@ -931,7 +922,7 @@ namespace Ixmebex.NReferenceFrame
         /// and listeners in one call each. An item that is not ReferenceFrameChangedEventArgs
         /// returns at once, so none of those forwards happen for that list. Exceptions are logged.
         /// </summary>
-        public void OnReferenceFrameChanged(object sender, IList<EventArgs> eaList, bool bLogSavedJob = true)
+        public void OnReferenceFrameChanged(object sender, IList<EventArgs> eaList, bool fireFromMonitor = true)
         {
             try
             {
@@ -946,14 +937,14 @@ namespace Ixmebex.NReferenceFrame
                     // ModifiedField is a bit mask. Example: with only the updatedTracked bit set,
                     // the device list event fires but the report update below is skipped. The
                     // event fires once for each matching item.
-                    if ((rfChanged.ModifiedField & (long)eUpdatedField.updatedState) != 0
-                        || (rfChanged.ModifiedField & (long)eUpdatedField.updatedEnabled) != 0
-                        || (rfChanged.ModifiedField & (long)eUpdatedField.updatedTracked) != 0)
+                    if ((rfChanged.ModifiedField & ReferenceFramePropertyField.TrackingState) != 0
+                        || (rfChanged.ModifiedField & ReferenceFramePropertyField.OperationalStatus) != 0
+                        || (rfChanged.ModifiedField & ReferenceFramePropertyField.IsOnTrackingBar) != 0)
                     {
                         FireDeviceListChangedEvent();
                     }
 
-                    if ((rfChanged.ModifiedField & (long)eUpdatedField.updatedState) != 0)
+                    if ((rfChanged.ModifiedField & ReferenceFramePropertyField.TrackingState) != 0)
                     {
                         // Report updates apply to beacons and to vehicles other than surface
                         // vessels, and a vehicle also sends the status of its beacon children.
@@ -983,7 +974,7 @@ namespace Ixmebex.NReferenceFrame
                                                 // State.Tracked maps to enabled and every other
                                                 // state to disabled; each report device receives
                                                 // every UID in the list.
-                                                ReportTrackingStatus enabledResult = GetReferenceFrame(uid).GetState() == State.Tracked ? ReportTrackingStatus.enabled : ReportTrackingStatus.disabled;
+                                                ReportTrackingStatus enabledResult = GetReferenceFrame(uid).GetState() == State.Tracked ? ReportTrackingStatus.Tracked : ReportTrackingStatus.NotTracked;
                                                 report.SetReportTrackingStatus(uid, enabledResult);
                                             }
                                         }
@@ -995,7 +986,7 @@ namespace Ixmebex.NReferenceFrame
                 }
                 // Runs once for the whole list, after every item has been handled.
                 Invoke_Tracker_JobUIDTree_ReferenceFrameChanged(eaList);
-                FireReferenceFrameChanged(eaList, bLogSavedJob);
+                FireReferenceFrameChanged(eaList, fireFromMonitor);
             }
             catch (Exception e)
             {
@@ -1033,7 +1024,7 @@ namespace Ixmebex.NReferenceFrame
                 return false;
             }
 
-            if (rfuid != uid && obsManager.HeadingMode == HeadingType.Map_or_UTM)
+            if (rfuid != uid && obsManager.HeadingMode == HeadingType.Grid)
             {
                 RotatePosition(ref x, ref y, -obsManager.Convergence);
             }

@@ -12,7 +12,6 @@
 using Ixmebex.Acoustics;
 using Ixmebex.Acoustics.Interfaces;
 using Ixmebex.AlarmModel;
-using Ixmebex.AlarmTable;
 using Ixmebex.Communication;
 using Ixmebex.DeviceInterfaces;
 using Ixmebex.DeviceManager;
@@ -27,7 +26,6 @@ using Ixmebex.Helpers;
 using Ixmebex.INS.Interface;
 using Ixmebex.NTracker;
 using Ixmebex.Observations;
-using Ixmebex.OCR;
 using Ixmebex.SystemManager;
 using Ixmebex.Tracking;
 using Ixmebex.TrackerObservations;
@@ -71,7 +69,7 @@ namespace Ixmebex.NReferenceFrame
                 return false;
             }
 
-            if(rfuid != wfuid && obsmgrInterface.HeadingMode == HeadingType.eConverge)
+            if(rfuid != wfuid && obsmgrInterface.HeadingMode == HeadingType.Grid)
             {
                 //apply convergence to x and y
                 
@@ -196,7 +194,7 @@ namespace Ixmebex.NReferenceFrame
                             // missing still raises the alarm but does not count as a breach.
                             RaiseAlarm( m_Wideband2AlarmUID,
                                         eTrackerAlarms.eALARM_WIDEBAND2_CO_EXISTENCE_FIX,
-                                        eSeverity.SEVERITY_MAJOR,
+                                        eSeverity.Error,
                                         sAlarmStrs);
                             IReferenceFrame highBand6GBeacon = GetReferenceFrame(rfUID);
 
@@ -290,14 +288,14 @@ namespace Ixmebex.NReferenceFrame
                     if (device != null)
                     {
                         //have we seen a new band yet? Need to evaluate
-                        if (m_frequencyBandInUse == Frequency_Band.FREQUENCY_BAND_NONE)
+                        if (m_frequencyBandInUse == Frequency_Band.Unknown)
                         {
                             m_frequencyBandInUse = device.GetCurrentSettings().FrequencyBand;
                         }
 
                         // A device reporting FREQUENCY_BAND_NONE never conflicts. It lands in the
                         // uncloak list, which only clears its alarm.
-                        if (m_frequencyBandInUse != device.GetCurrentSettings().FrequencyBand && device.GetCurrentSettings().FrequencyBand != Frequency_Band.FREQUENCY_BAND_NONE)
+                        if (m_frequencyBandInUse != device.GetCurrentSettings().FrequencyBand && device.GetCurrentSettings().FrequencyBand != Frequency_Band.Unknown)
                         {
                             // The frame is cloaked immediately, so later 5G/6G passes, which look
                             // only at uncloaked transceivers, no longer count it.
@@ -328,7 +326,7 @@ namespace Ixmebex.NReferenceFrame
                         // use.
                         RaiseAlarm( rfToCloak.GetUID(),
                                     eTrackerAlarms.eALARM_FREQUENCY_BAND_CONFLICT,
-                                    eSeverity.SEVERITY_MINOR,
+                                    eSeverity.Warning,
                                     new List<String> { rfToCloak.GetName(), cloakedDevice.GetCurrentSettings().FrequencyBand.ToString(), m_frequencyBandInUse.ToString(), rfToCloak.GetName(), cloakedDevice.GetCurrentSettings().FrequencyBand.ToString(), m_frequencyBandInUse.ToString() });
                     }
                 }
@@ -360,7 +358,7 @@ namespace Ixmebex.NReferenceFrame
 
                     ClearAlarm(rfToTest.GetUID(), eTrackerAlarms.eALARM_FREQUENCY_BAND_CONFLICT);
 
-                    m_frequencyBandInUse = Frequency_Band.FREQUENCY_BAND_NONE;
+                    m_frequencyBandInUse = Frequency_Band.Unknown;
                 }
             }
         }
@@ -914,7 +912,7 @@ namespace Ixmebex.NReferenceFrame
                         double remoteRotation = Double.NaN;
 
                         //cut to te chase add the INS LodestarLeverArm
-                        AddLodestarLeverArm(props, devUID, lodestarVehicleRef, LeverArmType.LTYPE_VEHICLE_INS, ref localTranslation, ref localTranslationThreshold, ref localRotation, ref localRotationThreshold, ref remoteTranslationThreshold, ref remoteRotationThreshold, ref remoteRotation);
+                        AddLodestarLeverArm(props, devUID, lodestarVehicleRef, LeverArmType.Lodestar, ref localTranslation, ref localTranslationThreshold, ref localRotation, ref localRotationThreshold, ref remoteTranslationThreshold, ref remoteRotationThreshold, ref remoteRotation);
 
                         //all other devices and how they relate to the lodestar vehicle
                         //each unique device seen
@@ -950,13 +948,13 @@ namespace Ixmebex.NReferenceFrame
                                     // type implementing it by name. Grid and lat/long positions
                                     // share one else-if chain, so a type offering both adds only
                                     // one position lever arm.
-                                    AddLodestarLeverArm(props, deviceUID, lodestarVehicleRef, LeverArmType.LTYPE_POSITION, ref localTranslation, ref localTranslationThreshold, ref localRotation, ref localRotationThreshold, ref remoteTranslationThreshold, ref remoteRotationThreshold, ref remoteRotation);
+                                    AddLodestarLeverArm(props, deviceUID, lodestarVehicleRef, LeverArmType.Position3D, ref localTranslation, ref localTranslationThreshold, ref localRotation, ref localRotationThreshold, ref remoteTranslationThreshold, ref remoteRotationThreshold, ref remoteRotation);
                                 }
                                 else if (observableType.IsSubclassOf(typeof(ILatLongObs)) ||
                                     observableType.GetInterface(typeof(ILatLongObs).Name) != null ||
                                     observableType == typeof(ILatLongObs))
                                 {
-                                    AddLodestarLeverArm(props, deviceUID, lodestarVehicleRef, LeverArmType.LTYPE_POSITION, ref localTranslation, ref localTranslationThreshold, ref localRotation, ref localRotationThreshold, ref remoteTranslationThreshold, ref remoteRotationThreshold, ref remoteRotation);
+                                    AddLodestarLeverArm(props, deviceUID, lodestarVehicleRef, LeverArmType.Position3D, ref localTranslation, ref localTranslationThreshold, ref localRotation, ref localRotationThreshold, ref remoteTranslationThreshold, ref remoteRotationThreshold, ref remoteRotation);
                                 }
 
                                 //Depth observables
@@ -967,7 +965,7 @@ namespace Ixmebex.NReferenceFrame
                                     // The depth and range tests are independent of the position
                                     // chain, so a single observable type may add several lever
                                     // arms.
-                                    AddLodestarLeverArm(props, deviceUID, lodestarVehicleRef, LeverArmType.LTYPE_DEPTH, ref localTranslation, ref localTranslationThreshold, ref localRotation, ref localRotationThreshold, ref remoteTranslationThreshold, ref remoteRotationThreshold, ref remoteRotation);
+                                    AddLodestarLeverArm(props, deviceUID, lodestarVehicleRef, LeverArmType.Depth, ref localTranslation, ref localTranslationThreshold, ref localRotation, ref localRotationThreshold, ref remoteTranslationThreshold, ref remoteRotationThreshold, ref remoteRotation);
                                 }
 
                                 //Range observables
@@ -982,11 +980,11 @@ namespace Ixmebex.NReferenceFrame
                                     {
                                         // USBL range observables give LTYPE_RANGE; any other range
                                         // observable is recorded as LTYPE_RANGE_RATE.
-                                        AddLodestarLeverArm(props, deviceUID, lodestarVehicleRef, LeverArmType.LTYPE_RANGE, ref localTranslation, ref localTranslationThreshold, ref localRotation, ref localRotationThreshold, ref remoteTranslationThreshold, ref remoteRotationThreshold, ref remoteRotation);
+                                        AddLodestarLeverArm(props, deviceUID, lodestarVehicleRef, LeverArmType.USBLRange, ref localTranslation, ref localTranslationThreshold, ref localRotation, ref localRotationThreshold, ref remoteTranslationThreshold, ref remoteRotationThreshold, ref remoteRotation);
                                     }
                                     else
                                     {
-                                        AddLodestarLeverArm(props, deviceUID, lodestarVehicleRef, LeverArmType.LTYPE_RANGE_RATE, ref localTranslation, ref localTranslationThreshold, ref localRotation, ref localRotationThreshold, ref remoteTranslationThreshold, ref remoteRotationThreshold, ref remoteRotation);
+                                        AddLodestarLeverArm(props, deviceUID, lodestarVehicleRef, LeverArmType.Range, ref localTranslation, ref localTranslationThreshold, ref localRotation, ref localRotationThreshold, ref remoteTranslationThreshold, ref remoteRotationThreshold, ref remoteRotation);
                                     }
                                 }
                             }
@@ -1025,7 +1023,7 @@ namespace Ixmebex.NReferenceFrame
                         //get the navigation controller UID
                         ReferenceFrameUID navUID = nvEA.UpdatedDeviceUID;
 
-                        if((nvEA.ModifiedField & NavControllerPropertyModified.eNAME) != 0)
+                        if((nvEA.ModifiedField & NavControllerPropertyField.Id) != 0)
                         {
                             IReferenceFrame refFrame = GetReferenceFrame(navUID);
                             if(refFrame != null)

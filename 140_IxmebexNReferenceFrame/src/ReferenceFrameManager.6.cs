@@ -22,8 +22,6 @@ using Ixmebex.Observations;
 using Ixmebex.Geodesy;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.DeviceManager.BeaconInterface;
-using Ixmebex.DeviceManager.DepthGaugeInterface;
-using Ixmebex.DeviceManager.GPSTimerInterface;
 using Ixmebex.NTracker;
 using Ixmebex.DeviceManager.ReportsInterface;
 using Ixmebex.Tracking;
@@ -137,7 +135,7 @@ namespace Ixmebex.NReferenceFrame
                         // found.
                         if (porkyRF != null)
                         {
-                            ReportTrackingStatus status = porkyRF.GetState() == State.Active ? ReportTrackingStatus.Active : ReportTrackingStatus.NotActive;
+                            ReportTrackingStatus status = porkyRF.GetState() == State.Active ? ReportTrackingStatus.Tracked : ReportTrackingStatus.NotTracked;
                             iReport.SetReportTrackingStatus(uid, status);
                         }
 
@@ -278,7 +276,7 @@ namespace Ixmebex.NReferenceFrame
                 {
                     TransformationHomogeneous tnew;
                     GetTransformation(deviceUID, top, out tnew);
-                    tnew.UnPitchRollHeading(ref dPitch, ref dRoll, ref dHeading);
+                    tnew.UnPitchRollHeading(out dPitch, out dRoll, out dHeading);
                     tnew.GetXYZOffset(out dX, out dY, out dZ);
                     bUnset = true;
                 }

@@ -11,26 +11,16 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using Ixmebex.ApplicationSettings.User;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.DeviceManager.TransceiverInterface;
 using Ixmebex.Filters;
-using Ixmebex.Generic.DataTypes.Acoustics;
-using Ixmebex.Generic.DataTypes.Events;
 using Ixmebex.Generic.DataTypes.Primitives;
-using Ixmebex.Generic.DataTypes.ReferenceFrames;
-using Ixmebex.GeodesyManager;
 using Ixmebex.Helpers;
-using Ixmebex.IFileDetails;
-using Ixmebex.ILoggableData;
-using Ixmebex.IMathsHelper;
-using Ixmebex.IObservationManager;
 using Ixmebex.Observations;
 using Ixmebex.SystemManager;
 using Ixmebex.Tracking;
 using Ixmebex.UID;
 using Ixmebex.NTracker;
-using VehicleData = Ixmebex.Identifiers.VehicleDatabase.VehicleData;
 
 namespace Ixmebex.NReferenceFrame
 {

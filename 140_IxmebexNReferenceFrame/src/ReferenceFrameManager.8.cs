@@ -12,16 +12,11 @@
 using Ixmebex.Acoustics;
 using Ixmebex.ApplicationSettings;
 using Ixmebex.Aquadopp;
-using Ixmebex.DeviceColourGenerator;
-using Ixmebex.DeviceManager.Device;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.DeviceManager.ReportsInterface;
-using Ixmebex.FilterManager;
 using Ixmebex.Geodesy;
 using Ixmebex.Helpers;
-using Ixmebex.Maths;
 using Ixmebex.NTracker;
-using Ixmebex.ObservationManager.Interface;
 using Ixmebex.Observations;
 using Ixmebex.Tracking;
 using Ixmebex.UID;
@@ -210,7 +205,7 @@ namespace Ixmebex.NReferenceFrame
             // For each user category, the scan over all frames stops at the first frame whose
             // GetUICategory matches. Only categories that no frame points to are removed. In the
             // worst case the cost is the number of categories times the number of frames.
-            List<long> categories = GetAllUserDefinedUICategories();
+            IEnumerable<long> categories = GetAllUserDefinedUICategories();
             foreach (long category in categories)
             {
                 bool isEmpty = true;

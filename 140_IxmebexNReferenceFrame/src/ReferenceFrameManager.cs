@@ -22,35 +22,19 @@ using Ixmebex.ApplicationSettings;
 using Ixmebex.Communication;
 using Ixmebex.DeviceManager;
 using Ixmebex.DeviceManager.BeaconInterface;
-using Ixmebex.DeviceManager.DispersedMonitorInterface;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.DeviceManager.ReportsInterface;
 using Ixmebex.DeviceManager.TransceiverInterface;
-using Ixmebex.DxfReader;
-using Ixmebex.DxfReader.DxfDotNet;
-using Ixmebex.Generic.DataTypes.Enums;
 using Ixmebex.Generic.DataTypes.Primitives;
-using Ixmebex.Generic.DataTypes.Unions;
-using Ixmebex.GNSS;
 using Ixmebex.Helpers;
-using Ixmebex.IFilterManager;
-using Ixmebex.NLogging;
-using Ixmebex.NMathsHelper;
-using Ixmebex.NMatrix;
-using Ixmebex.NReferenceFrame.PositionProviders;
-using Ixmebex.NReferenceFrame.Serialisers;
+using Ixmebex.FilterMgr;
 using Ixmebex.NTracker;
 using Ixmebex.Observations;
-using Ixmebex.PCTime;
-using Ixmebex.Primitives;
 using Ixmebex.Security;
 using Ixmebex.Time;
 using Ixmebex.UID;
-using RangingDisseminator = global::RangingDisseminator;
+using RangingDisseminator = Ixmebex.Devices.Transceivers.RangingDisseminator.RangingDisseminator;
 using CreateNewDeviceInformation = global::DeviceManager.Interface.CreateNewDeviceInformation;
-using Ixmebex.NAlarm;
-using Ixmebex.Helpers.Parsing;
-using Ixmebex.NReferenceFrame.PositionProviders.GPGGA;
 
 namespace Ixmebex.NReferenceFrame
 {
@@ -247,7 +231,7 @@ namespace Ixmebex.NReferenceFrame
         List<ITransceiver> Tcvrs = m_IDeviceProvider.GetDeviceListByType<ITransceiver>();
         DM_BeaconSetupInformation dmBSI = new DM_BeaconSetupInformation();
 
-        dmBSI.BeaconType = typeof(SST6);
+        dmBSI.BeaconType = typeof(Compatt6.SST6);
         dmBSI.BeaconTypeName = "SST 6";
         dmBSI.WhatToGetAfterBeaconCreation = global::CommandMode.AllExtraInfo;
         dmBSI.OperatingScenario = DM_BeaconScenario.FixedChannelLocal;
@@ -266,7 +250,7 @@ namespace Ixmebex.NReferenceFrame
 
         // The constructor receives the channel's signal type, but the address info is then always
         // set to CompattPlusPlus before creation.
-        dmBAI.SignalType = SignalType.CompattPlusPlus;
+        dmBAI.SignalType = SignalType.SST;
 
         bool bSkipTelemetry = true;
 
@@ -501,16 +485,16 @@ namespace Ixmebex.NReferenceFrame
 
         // The default is HPT3000 at the HPT address. StdTracker switches to HPT2000 at the same
         // address, and the two Ranger variants switch to MRT at the micro-ranger address.
-        Type positionSensType = typeof(global::HPT3000);
+        Type positionSensType = typeof(Ixmebex.DeviceManager.Impl.Devices.HPT3000);
         string tcvrIpAddress = EthernetHelpers.s__sHPTIpAddress;
         if (eType == eDeNovoProductType.StdTracker)
         {
-          positionSensType = typeof(global::HPT2000);
+          positionSensType = typeof(Ixmebex.DeviceManager.Impl.Devices.HPT2000);
         }
         else if (eType == eDeNovoProductType.RangerMicroCat ||
                  eType == eDeNovoProductType.RangerPinpoint)
         {
-          positionSensType = typeof(global::MRT);
+          positionSensType = typeof(Ixmebex.DeviceManager.Impl.Devices.MRT);
           tcvrIpAddress = EthernetHelpers.s__sMicroRangerIpAddress;
         }
         // The transceiver sends single-destination to its own address and receives multicast on
@@ -533,7 +517,7 @@ namespace Ixmebex.NReferenceFrame
         if (ProductSettings.IsRanger2MiniWithESH())
         {
           // The GPGGA sensor gets the comms string "ESH\\5A" and no second setting.
-          newDeviceInfo = new CreateNewDeviceInformation(typeof(GPGGA), "ESH\\5A", "", false, false, null);
+          newDeviceInfo = new CreateNewDeviceInformation(typeof(Ixmebex.Devices.GPGGA), "ESH\\5A", "", false, false, null);
           if (ships[0] != null)
           {
             DeviceUID uid = Create(ships[0], typeof(PositionDeviceUID), newDeviceInfo) as DeviceUID;
@@ -702,7 +686,7 @@ namespace Ixmebex.NReferenceFrame
                                                  global::Ixmebex.DeviceManager.TransceiverInterface.Range_Power
                                                      defaultTcvrPower =
                                                      global::Ixmebex.DeviceManager.TransceiverInterface.Range_Power
-                                                     .Standard3MetreLevel,
+                                                     .High,
                                                  int defaultTcvrGain = 0,
                                                  bool bRemoteControlDefinesPowerAndGain = false,
                                                  IChannel specifiedInterrogateChannel = null,

@@ -1,0 +1,22 @@
+/*
+ * Whether a reference frame is being tracked. Tracked, Active, ENABLED and Operational are the
+ * other names callers use for Tracking; LOCATION_UPDATE_PENDING is a new frame's state before its
+ * first update.
+ */
+using System;
+
+namespace Ixmebex.Tracking
+{
+    [Serializable]
+    public enum State
+    {
+        NotSet,
+        NotTracking,
+        Tracking,
+        Tracked = Tracking,
+        Active = Tracking,
+        ENABLED = Tracking,
+        Operational = Tracking,
+        LOCATION_UPDATE_PENDING
+    }
+}

@@ -1,0 +1,197 @@
+/*
+ * Reference-frame manager through the first commit's code, given a mocked tracker (its filter,
+ * observation and geodesy managers mocked too) and a mocked device provider with no devices: a
+ * job's frame tree is created (world, DP reference waypoint, vessel); a waypoint is added,
+ * reparented and deleted with the matching events; the transformation between two frames gives
+ * the offset and heading that were set; the job UID tree holds the new frame; the tree saved to
+ * job XML loads back equal; a depth threshold raises its tracker alarm when the monitored object
+ * crosses it and clears it only past the hysteresis band.
+ */
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Ixmebex;
+using Ixmebex.AlarmModel;
+using Ixmebex.DeviceManager.Interface;
+using Ixmebex.Filters;
+using Ixmebex.Helpers;
+using Ixmebex.NReferenceFrame;
+using Ixmebex.NTracker;
+using Ixmebex.Observations;
+using Ixmebex.Tracking;
+using Ixmebex.Time;
+using Ixmebex.UID;
+using Microsoft.VisualStudio.TestTools.UnitTesting;
+using Moq;
+
+namespace Tests
+{
+    [TestClass]
+    public class ReferenceFrameTests
+    {
+        private static ReferenceFrameManager NewManager()
+        {
+            return NewManager(new Mock<ITracker> { DefaultValue = DefaultValue.Mock });
+        }
+
+        private static ReferenceFrameManager NewManager(Mock<ITracker> tracker)
+        {
+            tracker.Setup(t => t.NMathRWLock).Returns(new LevelledReaderWriterLockSlim(1.0, "NMath"));
+            ReferenceFrameManager rfm = new ReferenceFrameManager(tracker.Object, new TimeProvider());
+            rfm.DeviceProviderInterface = new Mock<IDeviceProvider> { DefaultValue = DefaultValue.Mock }.Object;
+            return rfm;
+        }
+
+        private static ReferenceFrameManager NewJob()
+        {
+            ReferenceFrameManager rfm = NewManager();
+            rfm.New();
+            return rfm;
+        }
+
+        // Events are delivered on a pool thread after Fire returns.
+        private static bool WaitFor(Func<bool> condition)
+        {
+            for (int i = 0; i < 100 && !condition(); i++)
+            {
+                System.Threading.Thread.Sleep(50);
+            }
+            return condition();
+        }
+
+        private static ReferenceFrameUID World(ReferenceFrameManager rfm)
+        {
+            return rfm.GetAllReferenceFrames().First(uid => uid is WorldReferenceFrameUID);
+        }
+
+        [TestMethod]
+        public void NewJobHasWorldWaypointAndVessel()
+        {
+            ReferenceFrameManager rfm = NewJob();
+            List<ReferenceFrameUID> all = rfm.GetAllReferenceFrames();
+            Assert.IsTrue(all.Any(uid => uid is WorldReferenceFrameUID));
+            Assert.IsTrue(all.Any(uid => uid is DPRefWayPointReferenceFrameUID));
+            Assert.IsTrue(all.Any(uid => uid is ShipReferenceFrameUID));
+        }
+
+        [TestMethod]
+        public void WaypointIsAddedReparentedAndDeletedWithEvents()
+        {
+            ReferenceFrameManager rfm = NewJob();
+            List<EventArgs> added = new List<EventArgs>(), parented = new List<EventArgs>(), deleted = new List<EventArgs>();
+            rfm.SubscribeTo_ReferenceFrameAdded((s, l) => { lock (added) added.AddRange(l); }, 0);
+            rfm.SubscribeTo_ReferenceFrameParentChanged((s, l) => { lock (parented) parented.AddRange(l); }, 0);
+            rfm.SubscribeTo_ReferenceFrameDeleted((s, l) => { lock (deleted) deleted.AddRange(l); }, 0);
+
+            ReferenceFrameUID world = World(rfm);
+            ReferenceFrameUID vessel = rfm.GetAllReferenceFrames().First(uid => uid is ShipReferenceFrameUID);
+            ReferenceFrameUID wp = rfm.Create(world, typeof(WayPointReferenceFrameUID));
+            Assert.IsNotNull(rfm.GetReferenceFrame(wp));
+            Assert.IsTrue(WaitFor(() => { lock (added) return added.OfType<ReferenceFrameAddedEventArgs>().Any(a => a.UID == wp); }));
+
+            rfm.SetParent(true, wp, vessel);
+            Assert.AreEqual(vessel, rfm.GetReferenceFrame(wp).GetParentUID());
+            Assert.IsTrue(WaitFor(() => { lock (parented) return parented.OfType<ReferenceFrameParentChangedEventArgs>().Any(); }));
+
+            rfm.Delete(new List<ReferenceFrameUID> { wp });
+            Assert.IsNull(rfm.GetReferenceFrame(wp));
+            Assert.IsTrue(WaitFor(() => { lock (deleted) return deleted.OfType<ReferenceFrameDeletedEventArgs>().Any(d => d.UIDs.Contains(wp)); }));
+        }
+
+        [TestMethod]
+        public void TransformationGivesOffsetAndHeading()
+        {
+            ReferenceFrameManager rfm = NewJob();
+            ReferenceFrameUID world = World(rfm);
+            ReferenceFrameUID wp = rfm.Create(world, typeof(WayPointReferenceFrameUID));
+            IReferenceFrame rf = rfm.GetReferenceFrame(wp);
+            rf.SetDistanceFromParent(10.0, -5.0, 2.0);
+            rf.SetOrientation(0.0, 0.0, 90.0);
+
+            Assert.IsTrue(rfm.GetTransformation(wp, world, out TransformationHomogeneous t));
+            t.GetXYZOffset(out double x, out double y, out double z);
+            Assert.AreEqual(10.0, x, 1e-9);
+            Assert.AreEqual(-5.0, y, 1e-9);
+            Assert.AreEqual(2.0, z, 1e-9);
+            // The child-to-parent matrix decomposes to the angles with their signs reversed (the
+            // lever-arm code mirrors them back): a heading of 90 reads as 270.
+            t.UnPitchRollHeading(out double pitch, out double roll, out double heading);
+            Assert.AreEqual(0.0, pitch, 1e-6);
+            Assert.AreEqual(0.0, roll, 1e-6);
+            Assert.AreEqual(270.0, heading, 1e-6);
+        }
+
+        [TestMethod]
+        public void TreeSavesToXmlAndLoadsBackEqual()
+        {
+            ReferenceFrameManager rfm = NewJob();
+            ReferenceFrameUID wp = rfm.Create(World(rfm), typeof(WayPointReferenceFrameUID));
+            rfm.GetReferenceFrame(wp).SetName("Target");
+            rfm.GetReferenceFrame(wp).SetDistanceFromParent(1.0, 2.0, 3.0);
+            string xml = rfm.SaveToXML();
+
+            ReferenceFrameManager loaded = NewManager();
+            loaded.LoadFromXML(xml);
+            CollectionAssert.AreEquivalent(rfm.GetAllReferenceFrames(), loaded.GetAllReferenceFrames());
+            IReferenceFrame back = loaded.GetReferenceFrame(wp);
+            Assert.AreEqual("Target", back.GetName());
+            Assert.AreEqual(xml, loaded.SaveToXML());
+        }
+
+        [TestMethod]
+        public void JobUIDTreeHoldsNewFrame()
+        {
+            ReferenceFrameManager rfm = NewJob();
+            ReferenceFrameUID wp = rfm.Create(World(rfm), typeof(WayPointReferenceFrameUID));
+            rfm.GetReferenceFrame(wp).SetName("Target");
+            BaseUIDTree tree = rfm.GetJobUIDTreeWithObservables();
+            BaseUIDNode node = tree.FindNodeByTreeUID(wp);
+            Assert.IsNotNull(node);
+            Assert.AreEqual("Target", node.Name);
+        }
+
+        [TestMethod]
+        public void DepthThresholdRaisesAndClearsWithHysteresis()
+        {
+            Mock<ITracker> tracker = new Mock<ITracker> { DefaultValue = DefaultValue.Mock };
+            ReferenceFrameManager rfm = NewManager(tracker);
+            rfm.New();
+            ReferenceFrameUID world = World(rfm);
+            ReferenceFrameUID vessel = rfm.GetAllReferenceFrames().First(uid => uid is ShipReferenceFrameUID);
+            ReferenceFrameUID monitored = rfm.Create(world, typeof(WayPointReferenceFrameUID));
+            ReferenceFrameUID thresholdUID = rfm.Create(world, typeof(WayPointReferenceFrameUID));
+            ReferenceFrame threshold = (ReferenceFrame)rfm.GetReferenceFrame(thresholdUID);
+            threshold.SetDepthThresholdAlarmEnabled(true);
+            threshold.SetDepthThresholdMonitoredObjectUID(monitored);
+            threshold.SetDepthThreshold(40.0);
+            threshold.SetDepthThresholdHysteresis(1.0);
+            threshold.SetDepthThresholdTransition(DepthThresholdTransition.Falling);
+
+            Action<double> depth = d => threshold.DepthThresholdMonitoredObjectReferenceFramePositionChanged(rfm, new List<EventArgs>
+            {
+                new ReferenceFramePositionChangedEventArgs(new GridPositionObs { ParentUID = monitored, Z = -d, ZValid = true }, vessel, false, false, null)
+            });
+            Func<Times, bool> raised = times =>
+            {
+                try { tracker.Verify(t => t.RaiseAlarm(thresholdUID, eTrackerAlarms.DepthThresholdCrossing, It.IsAny<eSeverity>(), It.IsAny<List<string>>()), times); return true; }
+                catch (MockException) { return false; }
+            };
+            Func<Times, bool> cleared = times =>
+            {
+                try { tracker.Verify(t => t.ClearAlarm(thresholdUID, eTrackerAlarms.DepthThresholdCrossing), times); return true; }
+                catch (MockException) { return false; }
+            };
+
+            depth(30.0);
+            Assert.IsTrue(raised(Times.Never()));
+            depth(40.5);
+            Assert.IsTrue(raised(Times.Once()));
+            Assert.IsTrue(threshold.GetDepthThresholdAlarmSet());
+            depth(39.5);
+            Assert.IsTrue(cleared(Times.Never()));
+            depth(38.5);
+            Assert.IsTrue(cleared(Times.Once()));
+            Assert.IsFalse(threshold.GetDepthThresholdAlarmSet());
+        }
+    }
+}
