@@ -12,10 +12,8 @@ using System.Collections.Generic;
 using CenterSpace.NMath.Core;
 using Ixmebex.ApplicationSettings;
 using Ixmebex.EventModel;
-using Ixmebex.Generic.DataTypes.Observations;
 using Ixmebex.Helpers;
 using Ixmebex.NTracker;
-using Ixmebex.NTracker.ObservationManager;
 using Ixmebex.UID;
 
 namespace Ixmebex.FilterMgr {

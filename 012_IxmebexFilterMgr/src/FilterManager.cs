@@ -22,7 +22,6 @@ namespace Ixmebex.FilterMgr
     using Ixmebex.Geodesy;
     using Ixmebex.Helpers;
     using Ixmebex.NLogger;
-    using Ixmebex.NMath;
     using Ixmebex.NReferenceFrame;
     using Ixmebex.NTracker;
     using Ixmebex.Observations;

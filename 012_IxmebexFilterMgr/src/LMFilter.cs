@@ -6,7 +6,6 @@
 using System.Globalization;
 using Ixmebex.ApplicationSettings;
 using Ixmebex.FilterMgr;
-using Ixmebex.Generic.DataTypes.Observations;
 using Ixmebex.Helpers;
 using Ixmebex.UID;
 using Ixmebex.NTracker;

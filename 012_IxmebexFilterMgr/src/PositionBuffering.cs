@@ -9,8 +9,6 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using Ixmebex.Filters;
-using Ixmebex.Generic.DataTypes.DRData;
-using Ixmebex.Generic.DataTypes.Observations;
 using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Helpers;
 using Ixmebex.Observations;

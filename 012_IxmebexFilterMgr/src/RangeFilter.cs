@@ -7,7 +7,6 @@
 using System;
 using Ixmebex.ApplicationSettings;
 using Ixmebex.EventModel;
-using Ixmebex.Generic.DataTypes.Observations;
 using Ixmebex.Helpers;
 using Ixmebex.UID;
 using CenterSpace.NMath.Core;

@@ -9,7 +9,6 @@ using Ixmebex.Observations;
 using Ixmebex.Time;
 using Ixmebex.TrackerObservations;
 using Ixmebex.UID;
-using Ixmebex.UID.ExtensionMethods;
 
 namespace Ixmebex.Filters
 {

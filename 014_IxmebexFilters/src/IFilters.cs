@@ -14,7 +14,6 @@ using Ixmebex.UID;
 using Ixmebex.Helpers;
 using Ixmebex.Observations;
 using Ixmebex.Time;
-using Ixmebex.UID.ExtensionMethods;
 using Ixmebex.NReferenceFrame;
 using Ixmebex.NLogger;
 

@@ -4,7 +4,6 @@
  * objects keyed by reference frame.
  */
 using Ixmebex.UID;
-using Ixmebex.UID.ExtensionMethods;
 
 using Ixmebex.Observations;
 

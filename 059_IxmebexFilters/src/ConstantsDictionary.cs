@@ -1,7 +1,7 @@
 /*
  * A NodeSymbolDictionary subtype that adds no members or behaviour of its own.
  */
-using Ixmebex.MathExpr;
+using MathExpr;
 using Ixmebex.UID;
 
 namespace Ixmebex.Filters

@@ -62,7 +62,7 @@ namespace Ixmebex.Filters
             // Every single filter gets OnFilterStatesChanged as its callback and the shared
             // m_filterChangeLock, so state changes from all filters are re-fired through this one
             // object.
-            return new KalmanFilter(irfm, itracker, this, sName, observationEquationTemplates, OnFilterStatesChanged, m_bCanUpdateCalibration, m_filterChangeLock);
+            return new SingleKalmanFilter(irfm, itracker, this, sName, observationEquationTemplates, OnFilterStatesChanged, m_bCanUpdateCalibration, m_filterChangeLock);
         }
 
         /// <summary>

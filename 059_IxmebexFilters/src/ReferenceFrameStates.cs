@@ -172,7 +172,7 @@ namespace Ixmebex.Filters
         {
             // Any TimeDependency other than CONSTANT or VELOCITY changes nothing, but the swap
             // still runs.
-            if (stateInfo.TimeDependency == StateTimeDependency.CONSTANT)
+            if (stateInfo.TimeDependency == StateTimeDependency.SCALAR)
             {
                 if(stateInfo.Type == StateTypes.EASTING )
                 {

@@ -28,6 +28,7 @@ using Data.Tracker;
 using FilterMgr;
 using Helpers;
 using MathExpr;
+using Node = MathExpr.Node;
 using NReferenceFrame;
 using NTracker;
 using Observations;
@@ -275,7 +276,7 @@ public abstract class SingleFilterBase
     /// Writes the two nominal SDs as attributes of filterElement, under the same names the
     /// constructor reads from settings.
     /// </summary>
-    internal virtual void SetFilterParameters(ref XmlDocument xmlDoc, ref XmlElement filterElement)
+    internal virtual void SaveSettings(ref XmlDocument xmlDoc, ref XmlElement filterElement)
     {
         XMLHelper.SaveAttribute(ref xmlDoc, ref filterElement, "NominalObsSDMetres", m_fltObsNominalSDMetres);
         XMLHelper.SaveAttribute(ref xmlDoc, ref filterElement, "NominalObsSDDegrees", m_fltObsNominalSDDegrees);
@@ -360,7 +361,7 @@ public abstract class SingleFilterBase
 
         return bReturn;
     }
-    internal abstract void SetReferenceFrameStates(ref ConcurrentDictionary<ReferenceFrameUID, ReferenceFrameStates> LatestStates);
+    internal abstract void ProcessData(ref ConcurrentDictionary<ReferenceFrameUID, ReferenceFrameStates> LatestStates);
     /// <summary>
     /// Folds each frame's estimated X/Y/Z offset states into its distance from parent, zeroes those
     /// states, optionally sends the covariance to the redundant unit, and logs the new offsets so
@@ -882,6 +883,14 @@ public abstract class SingleFilterBase
             m_FilterHeading.Clear();
             m_FilterDepth.Clear();
         }
+    }
+    /// <summary>
+    /// After an update the processed batch is stale: its equations and buffered observations are
+    /// dropped so the next cycle starts from new data.
+    /// </summary>
+    internal virtual void RemoveStalePositions(ITimeConverter timeConverter)
+    {
+        ResetFilter(timeConverter);
     }
     /// <summary>
     /// Array.Resize allocates a new array and copies the kept elements, so the caller's reference

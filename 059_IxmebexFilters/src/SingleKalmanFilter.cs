@@ -627,7 +627,7 @@ namespace Ixmebex.Filters
                         StateInfo info = m_StateInfo[i];
                         if (info.Type == StateTypes.HEADING)
                         {
-                            if (StateTimeDependency.Constant == info.TimeDependency)
+                            if (StateTimeDependency.SCALAR == info.TimeDependency)
                             {
                                 m_x[i] = Filters.FilterBase.HeadingMod2PI(m_x[i]);
                             }
@@ -748,7 +748,7 @@ namespace Ixmebex.Filters
                     {
                         if (si.referenceFrameUID == rfUid)
                         {
-                            if (StateTimeDependency.Constant == si.TimeDependency)
+                            if (StateTimeDependency.SCALAR == si.TimeDependency)
                             {
                                 // A cycle counts when the distance grew by more than 0.01 since
                                 // the last cycle and is above both half the a priori rate and 1.0;
@@ -819,7 +819,7 @@ namespace Ixmebex.Filters
 
                 if (si.referenceFrameUID == rfUid)
                 {
-                    if (StateTimeDependency.Constant == si.TimeDependency)
+                    if (StateTimeDependency.SCALAR == si.TimeDependency)
                     {
                         si.Status = -1;
                         setInvalid = true;
@@ -856,7 +856,7 @@ namespace Ixmebex.Filters
             {
                 StateInfo si = m_StateInfo[i];
 
-                if ((si.referenceFrameUID == rfUid) && (StateTimeDependency.Constant == si.TimeDependency))
+                if ((si.referenceFrameUID == rfUid) && (StateTimeDependency.SCALAR == si.TimeDependency))
                 {
                     si.Status = -1;
                     setInvalid = true;
@@ -888,7 +888,7 @@ namespace Ixmebex.Filters
             {
                 StateInfo info = m_StateInfo[i];
 
-                if (StateTimeDependency.Constant == info.TimeDependency)
+                if (StateTimeDependency.SCALAR == info.TimeDependency)
                 {
                     ReferenceFrameUID wrtUid = info.WRTReferenceFrameUID;
                     PosVel posVel = null;
@@ -1088,7 +1088,7 @@ namespace Ixmebex.Filters
                 StateInfo info = m_StateInfo[i];
                 if (info.WRTReferenceFrameUID is WorldReferenceFrameUID)
                 {
-                    if (StateTimeDependency.Constant == info.TimeDependency)
+                    if (StateTimeDependency.SCALAR == info.TimeDependency)
                     {
                         if ((StateTypes.EASTING == info.Type) || (StateTypes.NORTHING == info.Type))
                         {
@@ -1543,7 +1543,7 @@ namespace Ixmebex.Filters
                     StateTypes.Y_OFFSET == state.Type ||
                     StateTypes.Z_OFFSET == state.Type)
                 {
-                    if (StateTimeDependency.Constant == state.TimeDependency)
+                    if (StateTimeDependency.SCALAR == state.TimeDependency)
                     {
                         defaultUncertainty = 10;
                         if (uid != null)
@@ -1575,7 +1575,7 @@ namespace Ixmebex.Filters
 
             // This rule applies for any uid; it covers types other than the offsets, so it never
             // overrides the beacon rule.
-            if (StateTimeDependency.Constant == state.TimeDependency)
+            if (StateTimeDependency.SCALAR == state.TimeDependency)
             {
                 if (StateTypes.HEADING == state.Type)
                 {

@@ -21,6 +21,16 @@ namespace Ixmebex.Filters
 	public class StateInfo
 	{
         /// <summary>
+        /// Status values: an original state is good to publish; a reseeding state (-1) waits for
+        /// the next cycle to seed it again and is not published meanwhile.
+        /// </summary>
+        public static class STATETRACKINGSTATUS
+        {
+            public const int ORIGINAL = 0;
+            public const int RESEEDING = -1;
+        }
+
+        /// <summary>
         /// Store the Reference Frame / Type pair within the state info
         /// </summary>
         private RefFrameStateTypePair m_RefFrameStateType = new RefFrameStateTypePair();

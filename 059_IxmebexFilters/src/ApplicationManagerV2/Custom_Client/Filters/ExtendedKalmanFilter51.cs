@@ -11,9 +11,6 @@
 using Ixmebex.Filters;
 using Ixmebex.NReferenceFrame;
 using Ixmebex.NTracker;
-using Ixmebex.ILoggerCore;
-using Ixmebex.NGeodesyManager;
-using Ixmebex.ILoggerCore.Data;
 using Ixmebex.UID;
 
 using System;
@@ -24,7 +21,6 @@ using System.Collections.Concurrent;
 using System.Runtime.CompilerServices;
 
 using CenterSpace.NMath.Core;
-using CenterSpace.NMath.Matrix;
 using System.Xml.Linq;
 
 namespace ApplicationManagerV2.Custom_Client.Filters
@@ -76,7 +72,7 @@ namespace ApplicationManagerV2.Custom_Client.Filters
         private static int m_nMaximumNumberOfIterations = 30;
 
         // Function to remove any stale observations, anything more than X seconds old
-        internal override void RemoveOldObservations(Ixmebex.Time.ITimeConverter instrumentTime)
+        internal override void RemoveStalePositions(Ixmebex.Time.ITimeConverter instrumentTime)
         {
             // Pruning takes the same write lock as the solve, so it cannot interleave with an
             // update.
@@ -272,7 +268,7 @@ namespace ApplicationManagerV2.Custom_Client.Filters
         /// Entry point for one update; the result feeds the pruning choice of the next
         /// RemoveOldObservations call.
         /// </summary>
-        internal override void CalculateFilterState(ref ConcurrentDictionary<ReferenceFrameUID, ReferenceFrameStates> outputJustOneInstrumentReferenceFrameState)
+        internal override void ProcessData(ref ConcurrentDictionary<ReferenceFrameUID, ReferenceFrameStates> outputJustOneInstrumentReferenceFrameState)
         {
             bool bRet = CalculateFilterState_Impl(ref outputJustOneInstrumentReferenceFrameState);
 
@@ -501,7 +497,7 @@ namespace ApplicationManagerV2.Custom_Client.Filters
                     StateInfo si = m_StateInfo[j];
                     if (si.Type == StateTypes.HEADING)
                     {
-                        if (si.TimeDependency == TimeDependencyType.PointInTime)
+                        if (si.TimeDependency == StateTimeDependency.SCALAR)
                         {
                             m_x[j] = HeadingMod2PI(m_x[j]);
                         }
