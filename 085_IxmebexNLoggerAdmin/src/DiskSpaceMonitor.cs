@@ -303,7 +303,7 @@ namespace Ixmebex.NLogger.Admin
 
           // The parameter order is threshold, drive, time, threshold. The returned id is kept so
           // that ClearMinimumThresholdAlarm can clear this exact alarm.
-          m_MinimumDiskSpaceThresholdAlarm = (DataObjectUID)m_AlarmEventMgrs.RaiseAlarm(null, m_DriveUID, null, eSeverity.eWARNING, nAlarmPeriod, Params);
+          m_MinimumDiskSpaceThresholdAlarm = (DataObjectUID)m_AlarmEventMgrs.RaiseAlarm(null, m_DriveUID, null, eSeverity.Warning, nAlarmPeriod, Params);
         } // if (m_AlarmEventMgrs != null && m_MinimumDiskSpaceThresholdAlarm == null)
       } // End of try.
       catch (Exception ex)
@@ -342,7 +342,7 @@ namespace Ixmebex.NLogger.Admin
           // Repeat the threshold param again.
           Params.Add(format);
 
-          m_WarningDiskSpaceThresholdAlarm = (DataObjectUID)m_AlarmEventMgrs.RaiseAlarm(null, m_DriveUID, null, eSeverity.eWARNING, nAlarmPeriod, Params);
+          m_WarningDiskSpaceThresholdAlarm = (DataObjectUID)m_AlarmEventMgrs.RaiseAlarm(null, m_DriveUID, null, eSeverity.Warning, nAlarmPeriod, Params);
         } // if (m_AlarmEventMgrs != null && m_WarningDiskSpaceThresholdAlarm == null)
       } // End of try.
       catch (Exception ex)
@@ -384,7 +384,7 @@ namespace Ixmebex.NLogger.Admin
 
           // The critical alarm is raised with the same severity value as the other two; its own
           // alarm period value is what sets it apart.
-          m_CriticalDiskSpaceThresholdAlarm = (DataObjectUID)m_AlarmEventMgrs.RaiseAlarm(null, m_DriveUID, null, eSeverity.eWARNING, nAlarmPeriod, Params);
+          m_CriticalDiskSpaceThresholdAlarm = (DataObjectUID)m_AlarmEventMgrs.RaiseAlarm(null, m_DriveUID, null, eSeverity.Warning, nAlarmPeriod, Params);
         } // if (m_AlarmEventMgrs != null && m_CriticalDiskSpaceThresholdAlarm == null)
       } // End of try.
       catch (Exception ex)
@@ -764,7 +764,7 @@ namespace Ixmebex.NLogger.Admin
           {
             // Housekeeping subscribers are told at once that space is low, as the critical set
             // handler would tell them.
-            m_HouseKeepingDelegate.Fire(this, new MonitoredDiskEventArgs(eMonitoredDiskEvent.monitored_low_space, m_MonitoredDiskDrive));
+            m_HouseKeepingDelegate.Fire(this, new MonitoredDiskEventArgs(eMonitoredDiskEvent.CriticalThresholdSet, m_MonitoredDiskDrive));
           } // if (m_HouseKeepingDelegate != null && m_HouseKeepingDelegate.SubscriberCount > 0)
           
           bResult = true;
@@ -1013,7 +1013,7 @@ namespace Ixmebex.NLogger.Admin
         if (m_HouseKeepingDelegate != null && m_HouseKeepingDelegate.SubscriberCount > 0)
         {
           // Subscribers may be in other application domains; the event carries the drive text.
-          m_HouseKeepingDelegate.Fire(this, new MonitoredDiskEventArgs(eMonitoredDiskEvent.monitored_minimum_space, m_MonitoredDiskDrive));
+          m_HouseKeepingDelegate.Fire(this, new MonitoredDiskEventArgs(eMonitoredDiskEvent.MinimumThresholdSet, m_MonitoredDiskDrive));
         } // if (m_HouseKeepingDelegate != null && m_HouseKeepingDelegate.SubscriberCount > 0)
       } // End of try.
       catch (Exception ex)
@@ -1045,7 +1045,7 @@ namespace Ixmebex.NLogger.Admin
         if (m_HouseKeepingDelegate != null && m_HouseKeepingDelegate.SubscriberCount > 0)
         {
           // The normal event tells subscribers the drive is back above every threshold.
-          m_HouseKeepingDelegate.Fire(this, new MonitoredDiskEventArgs(eMonitoredDiskEvent.normal, m_MonitoredDiskDrive));
+          m_HouseKeepingDelegate.Fire(this, new MonitoredDiskEventArgs(eMonitoredDiskEvent.MinimumThresholdClear, m_MonitoredDiskDrive));
         } // if (m_HouseKeepingDelegate != null && m_HouseKeepingDelegate.SubscriberCount > 0)
       } // End of try.
       catch (Exception ex)
@@ -1076,7 +1076,7 @@ namespace Ixmebex.NLogger.Admin
         // Send a notification event across any application domains.
         if (m_HouseKeepingDelegate != null && m_HouseKeepingDelegate.SubscriberCount > 0)
         {
-          m_HouseKeepingDelegate.Fire(this, new MonitoredDiskEventArgs(eMonitoredDiskEvent.monitored_warning_space, m_MonitoredDiskDrive));
+          m_HouseKeepingDelegate.Fire(this, new MonitoredDiskEventArgs(eMonitoredDiskEvent.WarningThresholdSet, m_MonitoredDiskDrive));
         } // if (m_HouseKeepingDelegate != null && m_HouseKeepingDelegate.SubscriberCount > 0)
       } // End of try.
       catch (Exception ex)
@@ -1104,7 +1104,7 @@ namespace Ixmebex.NLogger.Admin
         // Send a notification event across any application domains.
         if (m_HouseKeepingDelegate != null && m_HouseKeepingDelegate.SubscriberCount > 0)
         {
-          m_HouseKeepingDelegate.Fire(this, new MonitoredDiskEventArgs(eMonitoredDiskEvent.monitored_warning_space_normal, m_MonitoredDiskDrive));
+          m_HouseKeepingDelegate.Fire(this, new MonitoredDiskEventArgs(eMonitoredDiskEvent.WarningThresholdClear, m_MonitoredDiskDrive));
         } // if (m_HouseKeepingDelegate != null && m_HouseKeepingDelegate.SubscriberCount > 0)
       } // End of try.
       catch (Exception ex)
@@ -1132,7 +1132,7 @@ namespace Ixmebex.NLogger.Admin
         if (m_HouseKeepingDelegate != null && m_HouseKeepingDelegate.SubscriberCount > 0)
         {
           // The same low-space event StartMonitoring sends when it starts below critical.
-          m_HouseKeepingDelegate.Fire(this, new MonitoredDiskEventArgs(eMonitoredDiskEvent.monitored_low_space, m_MonitoredDiskDrive));
+          m_HouseKeepingDelegate.Fire(this, new MonitoredDiskEventArgs(eMonitoredDiskEvent.CriticalThresholdSet, m_MonitoredDiskDrive));
         } // if (m_HouseKeepingDelegate != null && m_HouseKeepingDelegate.SubscriberCount > 0)
       } // End of try.
       catch (Exception ex)
@@ -1160,7 +1160,7 @@ namespace Ixmebex.NLogger.Admin
         // Send a notification event across any application domains.
         if (m_HouseKeepingDelegate != null && m_HouseKeepingDelegate.SubscriberCount > 0)
         {
-          m_HouseKeepingDelegate.Fire(this, new MonitoredDiskEventArgs(eMonitoredDiskEvent.monitored_low_space_normal, m_MonitoredDiskDrive));
+          m_HouseKeepingDelegate.Fire(this, new MonitoredDiskEventArgs(eMonitoredDiskEvent.CriticalThresholdClear, m_MonitoredDiskDrive));
         } // if (m_HouseKeepingDelegate != null && m_HouseKeepingDelegate.SubscriberCount > 0)
       } // End of try.
       catch (Exception ex)

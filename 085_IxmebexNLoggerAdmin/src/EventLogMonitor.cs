@@ -62,20 +62,20 @@ namespace Ixmebex.NLogger.Admin
         /// request until Reset clears it.
         /// </summary>
         private bool m_bRequestedNewRepository;
-        private eLogType m_eLogType = eLogType.CSV;
+        private eLogType m_eLogType = eLogType.eEventLog;
 
         static long nMB = 1024 * 1024;
 
         public EventLogMonitor(ITimeProvider itp)
         {
             // Day-change switching is the default when no period or size is given.
-            AutoSwitchMethod = eAutoSwitchMethod.DayChange;
+            AutoSwitchMethod = eAutoSwitchMethod.Day;
             Initialise(null, null, itp);
         }
 
         public EventLogMonitor(IRepositoryDetails repository, BaseSuperDelegate LogEventDelegate, ITimeProvider itp)
         {
-            AutoSwitchMethod = eAutoSwitchMethod.DayChange;
+            AutoSwitchMethod = eAutoSwitchMethod.Day;
             Initialise(repository, LogEventDelegate, itp);
         }
 
@@ -87,7 +87,7 @@ namespace Ixmebex.NLogger.Admin
             // the next day.
             if (autoSwitchPeriod.TotalMilliseconds == (24 * 60 * 60 * 1000))
             {
-                AutoSwitchMethod = eAutoSwitchMethod.DayChange;
+                AutoSwitchMethod = eAutoSwitchMethod.Day;
             }
             else
             {
@@ -320,7 +320,7 @@ namespace Ixmebex.NLogger.Admin
                         if ((!m_bRequestedNewRepository) && (Percentage >= 100) && (m_LogEventDelegate.SubscriberCount > 0))
                         {
                             m_bRequestedNewRepository = true;
-                            m_LogEventDelegate.Fire(this, new LogEventArgs(eLogEvent.NewLogFile, LogRepository));
+                            m_LogEventDelegate.Fire(this, new LogEventArgs(eLogEvent.NewCsv, LogRepository));
                         }
                     }
                     catch (Exception e)
@@ -406,7 +406,7 @@ namespace Ixmebex.NLogger.Admin
                             // The latch is set before firing so the request is not repeated while
                             // the subscriber replaces the repository.
                             m_bRequestedNewRepository = true;
-                            m_LogEventDelegate.Fire(this, new LogEventArgs(eLogEvent.NewLogFile, LogRepository));
+                            m_LogEventDelegate.Fire(this, new LogEventArgs(eLogEvent.NewCsv, LogRepository));
                         }
                     }
                 }
@@ -491,7 +491,7 @@ namespace Ixmebex.NLogger.Admin
                             }
                             // As in the age check, the latch is set before the delegate fires.
                             m_bRequestedNewRepository = true;
-                            m_LogEventDelegate.Fire(this, new LogEventArgs(eLogEvent.NewLogFile, LogRepository));
+                            m_LogEventDelegate.Fire(this, new LogEventArgs(eLogEvent.NewCsv, LogRepository));
                         }
                     }
                 }
@@ -535,7 +535,7 @@ namespace Ixmebex.NLogger.Admin
         {
             try
             {
-                if (AutoSwitchMethod == eAutoSwitchMethod.DayChange)
+                if (AutoSwitchMethod == eAutoSwitchMethod.Day)
                 {
                     CheckLogFileDay();
                 }

@@ -82,7 +82,7 @@ namespace Ixmebex.NLogger.Admin
 
             // For the Time method the counts passed in are replaced by how many logs of length
             // LogAge fit in each lifespan, rounded up.
-            if (Method == eHouseKeepingMethod.Time )
+            if (Method == eHouseKeepingMethod.Lifespan )
             {
                 try
                 {
@@ -139,15 +139,15 @@ namespace Ixmebex.NLogger.Admin
                 // Holds one name for the three known log types and stays empty for any other type.
                 List<string> sList = new List<string>();
                 
-                if (m_HouseKeepingLogType == eLogType.DataLog)
+                if (m_HouseKeepingLogType == eLogType.eDataLog)
                 {
                     sList.Add("Data Log");
                 }
-                else if (m_HouseKeepingLogType == eLogType.EventLog)
+                else if (m_HouseKeepingLogType == eLogType.eEventLog)
                 {
                     sList.Add("Event Log");
                 }
-                else if (m_HouseKeepingLogType == eLogType.CalibrationLog)
+                else if (m_HouseKeepingLogType == eLogType.eCalEventLog)
                 {
                     sList.Add("Calibration Event Log");
                 }
@@ -218,21 +218,21 @@ namespace Ixmebex.NLogger.Admin
                         // The drive string is the only payload of the disk events raised below.
                         sList.Add(mdArgs.MonitoredDiskDrive);
 
-                        if (mdArgs.MonitoredDiskEvent == eMonitoredDiskEvent.DiskAvailable)
+                        if (mdArgs.MonitoredDiskEvent == eMonitoredDiskEvent.MinimumThresholdSet)
                         {
                             if (m_AlarmEventMgrs != null)
                             {
                                 m_AlarmEventMgrs.RaiseEvent(null, null, null, 50018, sList);
                             }
                         }
-                        else if (mdArgs.MonitoredDiskEvent == eMonitoredDiskEvent.DiskUnAvailable)
+                        else if (mdArgs.MonitoredDiskEvent == eMonitoredDiskEvent.MinimumThresholdClear)
                         {
                             if (m_AlarmEventMgrs != null)
                             {
                                 m_AlarmEventMgrs.RaiseEvent(null, null, null, 50019, sList);
                             }
                         }
-                        else if (mdArgs.MonitoredDiskEvent == eMonitoredDiskEvent.WarningMark)
+                        else if (mdArgs.MonitoredDiskEvent == eMonitoredDiskEvent.WarningThresholdSet)
                         {
                             if (m_AlarmEventMgrs != null)
                             {
@@ -243,14 +243,14 @@ namespace Ixmebex.NLogger.Admin
 							// But only on the job log folders not the cal or event log folders.
                             WarningHouseKeepingSession(mdArgs.MonitoredDiskDrive);
                         }
-                        else if (mdArgs.MonitoredDiskEvent == eMonitoredDiskEvent.FullUp)
+                        else if (mdArgs.MonitoredDiskEvent == eMonitoredDiskEvent.WarningThresholdClear)
                         {
                             if (m_AlarmEventMgrs != null)
                             {
                                 m_AlarmEventMgrs.RaiseEvent(null, null, null, 50021, sList);
                             }
                         }
-                        else if (mdArgs.MonitoredDiskEvent == eMonitoredDiskEvent.CriticalMark)
+                        else if (mdArgs.MonitoredDiskEvent == eMonitoredDiskEvent.CriticalThresholdSet)
                         {
                             // Perform house keeping on data log repositories
 							// But only on the job log folders not the cal or event log folders.
@@ -338,7 +338,7 @@ namespace Ixmebex.NLogger.Admin
                     nextRepositoryDetails = LoggerInterface.LoggerRepositoryInterface.GetNextRepository(m_HouseKeepingLogType);
                 }
 
-                if (m_HouseKeepingLogsMethod == eHouseKeepingMethod.Time)
+                if (m_HouseKeepingLogsMethod == eHouseKeepingMethod.Lifespan)
                 {
                     CommonTime nowTime = m_TimeProvider.GetApproximateCommonTime();
                     // Counts down as stores go offline, so the loop stops taking stores once the
@@ -551,15 +551,15 @@ namespace Ixmebex.NLogger.Admin
                 {
                     List<string> sList = new List<string>();
 
-                    if (eHKLogType == eLogType.DataLog)
+                    if (eHKLogType == eLogType.eDataLog)
                     {
                         sList.Add("Data Log");
                     }
-                    else if (eHKLogType == eLogType.EventLog)
+                    else if (eHKLogType == eLogType.eEventLog)
                     {
                         sList.Add("Event Log");
                     }
-                    else if (eHKLogType == eLogType.CalibrationLog)
+                    else if (eHKLogType == eLogType.eCalEventLog)
                     {
                         sList.Add("Calibration Event Log");
                     }
@@ -672,7 +672,7 @@ namespace Ixmebex.NLogger.Admin
             // databases if there are a lot of attached DBs.
             try
             {
-                if (eRepType == eRepositoryType.RepositoryDeNovo)
+                if (eRepType == eRepositoryType.SQLServer)
                 {
                     // The order of entries must match the indices the thread method reads them
                     // back from.
@@ -716,9 +716,9 @@ namespace Ixmebex.NLogger.Admin
             string sUser = string.Empty;
             string sPwd = string.Empty;
             string sActiveJobName = string.Empty;
-            eConnectionStringType eConnect = eConnectionStringType.ConIntegrated;
+            eConnectionStringType eConnect = eConnectionStringType.eTrustedConnection;
             string sSysAdminPwd = string.Empty;
-            eRepositoryType eRepType = eRepositoryType.RepositoryDeNovo;
+            eRepositoryType eRepType = eRepositoryType.SQLServer;
 
             try
             {
@@ -756,11 +756,11 @@ namespace Ixmebex.NLogger.Admin
 
                     // SQL login uses the given user; the sa choice uses the sa login with the
                     // sysadmin password; anything else uses integrated security.
-                    if (eConnect == eConnectionStringType.ConSQLLogin)
+                    if (eConnect == eConnectionStringType.eUserConnection)
                     {
                         conDet = new ConnectionDetails(new Microsoft.SqlServer.Management.Common.ServerConnection(sServerName, sUser, sPwd));
                     }
-                    else if (eConnect == eConnectionStringType.ConSA)
+                    else if (eConnect == eConnectionStringType.eSysAdminConnection)
                     {
                         conDet = new ConnectionDetails(new Microsoft.SqlServer.Management.Common.ServerConnection(sServerName, "sa", sSysAdminPwd));
                     }

@@ -195,7 +195,7 @@ namespace Ixmebex.NLogger.Admin
         /// <summary>
         /// Repository being used.
         /// </summary>
-        private eRepositoryType m_eRepositoryType = eRepositoryType.SqlMDF;
+        private eRepositoryType m_eRepositoryType = eRepositoryType.SQLServer;
 
         /// <summary>
         /// Gets/Sets the RepositoryType being used
@@ -212,13 +212,13 @@ namespace Ixmebex.NLogger.Admin
         /// </summary>
         public LogMonitor(ITimeProvider itp)
         {
-            AutoSwitchMethod = eAutoSwitchMethod.SwitchBasedOnLogAge;
+            AutoSwitchMethod = eAutoSwitchMethod.Time;
             Initialise(null, null, itp);
         }
 
         public LogMonitor(IRepositoryDetails repository, BaseSuperDelegate LogEventDelegate, ITimeProvider itp)
         {
-            AutoSwitchMethod = eAutoSwitchMethod.SwitchBasedOnLogAge;
+            AutoSwitchMethod = eAutoSwitchMethod.Time;
             Initialise(repository, LogEventDelegate, itp);
         }
 
@@ -236,7 +236,7 @@ namespace Ixmebex.NLogger.Admin
         )
         {
             EnforcedMaxSizeThreshold = autoSwitchEnforcedMaxSize;
-            AutoSwitchMethod = eAutoSwitchMethod.SwitchBasedOnLogAge;
+            AutoSwitchMethod = eAutoSwitchMethod.Time;
             AutoSwitchPeriod = autoSwitchPeriod;
             Initialise(repository, LogEventDelegate, itp);
         }
@@ -253,7 +253,7 @@ namespace Ixmebex.NLogger.Admin
             ITimeProvider itp
         )
         {
-            AutoSwitchMethod = eAutoSwitchMethod.SwitchBasedOnLogSize;
+            AutoSwitchMethod = eAutoSwitchMethod.Size;
             AutoSwitchSize = autoSwitchSizeMB * nMB;
             Initialise(repository, LogEventDelegate, itp);
         }
@@ -476,7 +476,7 @@ namespace Ixmebex.NLogger.Admin
 
                 if (ra.RepositoryExists(LogRepository))
                 {
-                    ra.GetDatabaseSize(LogRepository, out dMaxSize, out dCurrentDBSize, out dMaxRecordsSize, out dMaxLogSize);
+                    ra.GetDatabaseSize(LogRepository, ref dMaxSize, ref dCurrentDBSize, ref dMaxRecordsSize, ref dMaxLogSize);
 
                     // Fill level as a percentage of the repository's own maximum, e.g. 9.5 GB used
                     // of 10 GB gives 95. A maximum of zero gives infinity or NaN, and a NaN fails
@@ -494,7 +494,7 @@ namespace Ixmebex.NLogger.Admin
                         {
                             m_bRequestedNewRepositoryCreation = true;
                             // Let the subscriber know.
-                            m_LogEventDelegate.Fire(this, new LogEventArgs(eLogEvent.NewRepositoryCreationRequested));
+                            m_LogEventDelegate.Fire(this, new LogEventArgs(eLogEvent.Create));
                         }
                     }
                     else if
@@ -513,7 +513,7 @@ namespace Ixmebex.NLogger.Admin
                         {
                             m_bRequestedSwitchToNewRepository = true;
                             // Let the subscriber know.
-                            m_LogEventDelegate.Fire(this, new LogEventArgs(eLogEvent.SwitchToNewRepositoryRequested));
+                            m_LogEventDelegate.Fire(this, new LogEventArgs(eLogEvent.Switch));
                         }
                     }
                 }
@@ -544,7 +544,7 @@ namespace Ixmebex.NLogger.Admin
                     double dCurrentDBSize = -1;
                     double dMaxRecordsSize = -1;
                     double dMaxLogSize = -1;
-                    ra.GetDatabaseSize(LogRepository, out dMaxSize, out dCurrentDBSize, out dMaxRecordsSize, out dMaxLogSize);
+                    ra.GetDatabaseSize(LogRepository, ref dMaxSize, ref dCurrentDBSize, ref dMaxRecordsSize, ref dMaxLogSize);
 
                     // If the enforced ceiling exceeds the repository maximum, it is lowered to 95%
                     // of that maximum and the stored property keeps the lower value, e.g. a
@@ -614,7 +614,7 @@ namespace Ixmebex.NLogger.Admin
                             // subscriber is called.
                             m_bRequestedNewRepositoryCreation = true;
                             // Let the subscriber know.
-                            m_LogEventDelegate.Fire(this, new LogEventArgs(eLogEvent.NewRepositoryCreationRequested));
+                            m_LogEventDelegate.Fire(this, new LogEventArgs(eLogEvent.Create));
                         }
                     }
                     else if
@@ -660,7 +660,7 @@ namespace Ixmebex.NLogger.Admin
 
                             m_bRequestedSwitchToNewRepository = true;
                             // Let the subscriber know.
-                            m_LogEventDelegate.Fire(this, new LogEventArgs(eLogEvent.SwitchToNewRepositoryRequested));
+                            m_LogEventDelegate.Fire(this, new LogEventArgs(eLogEvent.Switch));
                         }
                     }
                 }
@@ -689,7 +689,7 @@ namespace Ixmebex.NLogger.Admin
                     double dCurrentDBSize = -1;
                     double dMaxRecordsSize = -1;
                     double dMaxLogSize = -1;
-                    ra.GetDatabaseSize(LogRepository, out dMaxSize, out dCurrentDBSize, out dMaxRecordsSize, out dMaxLogSize);
+                    ra.GetDatabaseSize(LogRepository, ref dMaxSize, ref dCurrentDBSize, ref dMaxRecordsSize, ref dMaxLogSize);
 
                     // Same clamp as in CheckLogFileAge, which permanently lowers
                     // EnforcedMaxSizeThreshold when it exceeds the repository maximum.
@@ -768,7 +768,7 @@ namespace Ixmebex.NLogger.Admin
 
                             m_bRequestedNewRepositoryCreation = true;
                             // Let the subscriber know.
-                            m_LogEventDelegate.Fire(this, new LogEventArgs(eLogEvent.NewRepositoryCreationRequested));
+                            m_LogEventDelegate.Fire(this, new LogEventArgs(eLogEvent.Create));
                         }
                     }
                     else if
@@ -810,7 +810,7 @@ namespace Ixmebex.NLogger.Admin
 
                             m_bRequestedSwitchToNewRepository = true;
                             // Let the subscriber know.
-                            m_LogEventDelegate.Fire(this, new LogEventArgs(eLogEvent.SwitchToNewRepositoryRequested));
+                            m_LogEventDelegate.Fire(this, new LogEventArgs(eLogEvent.Switch));
                         }
                     }
                 }
@@ -865,11 +865,11 @@ namespace Ixmebex.NLogger.Admin
 
                 // Only the size and age methods are sent to a check here; any other
                 // AutoSwitchMethod value makes a tick do nothing.
-                if (AutoSwitchMethod == eAutoSwitchMethod.SwitchBasedOnLogSize)
+                if (AutoSwitchMethod == eAutoSwitchMethod.Size)
                 {
                     CheckLogFileSize();
                 }
-                else if (AutoSwitchMethod == eAutoSwitchMethod.SwitchBasedOnLogAge)
+                else if (AutoSwitchMethod == eAutoSwitchMethod.Time)
                 {
                     CheckLogFileAge();
                 }

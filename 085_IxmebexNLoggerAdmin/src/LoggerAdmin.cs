@@ -48,7 +48,7 @@ namespace Ixmebex.NLogger.Admin
 
             // Create redundant log data store housekeeping
             m_Housekeeper = new HouseKeeping(
-                Repository.eLogType.Data,
+                Repository.eLogType.eDataLog,
                 m_HouseKeepingCheckPeriodDefault,
                 m_HouseKeepingMethodDefault,
                 m_HouseKeepingLifespanDefault,
@@ -72,7 +72,7 @@ namespace Ixmebex.NLogger.Admin
 
             // Create event log data store housekeeping
             m_EventLogHousekeeper = new HouseKeeping(
-                Repository.eLogType.Event,
+                Repository.eLogType.eEventLog,
                 m_EventHouseKeepingCheckPeriodDefault,
                 m_EventHouseKeepingMethodDefault,
                 m_EventHouseKeepingLifespanDefault,
@@ -94,7 +94,7 @@ namespace Ixmebex.NLogger.Admin
 
             // Create calibration event log data store housekeeping
             m_CalibLogHousekeeper = new HouseKeeping(
-                Repository.eLogType.Calibration,
+                Repository.eLogType.eCalEventLog,
                 m_CalEventHouseKeepingCheckPeriodDefault,
                 m_CalEventHouseKeepingMethodDefault,
                 m_CalEventHouseKeepingLifespanDefault,
@@ -247,11 +247,11 @@ namespace Ixmebex.NLogger.Admin
                         if (!string.IsNullOrEmpty(strRepositoryType))
                             RepositoryType = (Repository.eRepositoryType)Convert.ToInt16(strRepositoryType);
                         else
-                            RepositoryType = Repository.eRepositoryType.SqlServer;
+                            RepositoryType = Repository.eRepositoryType.SQLServer;
                     }
                     catch (Exception)
                     {
-                        RepositoryType = Repository.eRepositoryType.SqlServer;
+                        RepositoryType = Repository.eRepositoryType.SQLServer;
                     }
 
                     // Server
@@ -296,11 +296,11 @@ namespace Ixmebex.NLogger.Admin
                         if (!string.IsNullOrEmpty(strConnStrType))
                             m_eConnectionStringType = (Repository.eConnectionStringType)Convert.ToInt16(strConnStrType);
                         else
-                            m_eConnectionStringType = Repository.eConnectionStringType.LocalWindowsAuth;
+                            m_eConnectionStringType = Repository.eConnectionStringType.eTrustedConnection;
                     }
                     catch (Exception)
                     {
-                        m_eConnectionStringType = Repository.eConnectionStringType.LocalWindowsAuth;
+                        m_eConnectionStringType = Repository.eConnectionStringType.eTrustedConnection;
                     }
 
                     // UserName/Password
@@ -347,7 +347,7 @@ namespace Ixmebex.NLogger.Admin
                         if (!string.IsNullOrEmpty(strSysAdminPwd))
                         {
                             m_SysAdminPwd = strSysAdminPwd;
-                            m_eConnectionStringType = Repository.eConnectionStringType.Custom;
+                            m_eConnectionStringType = Repository.eConnectionStringType.eSysAdminConnection;
                         }
                         else
                         {
@@ -381,7 +381,7 @@ namespace Ixmebex.NLogger.Admin
                     // event and calibration methods further down are cast from integer strings
                     // instead. An empty or unparsable value gives TimeOrSize.
                     if (!Helpers.EnumSupport.TryParse(strLogMonitorMethodDefault, out m_LogMonitorMethodDefault))
-                        m_LogMonitorMethodDefault = eAutoSwitchMethod.TimeOrSize;
+                        m_LogMonitorMethodDefault = eAutoSwitchMethod.Time;
                     m_SettingLMMethod = m_LogMonitorMethodDefault;
 
                     // Log monitoring: Period.
@@ -736,7 +736,7 @@ namespace Ixmebex.NLogger.Admin
                 {
                     int reg = 0;
 
-                    m_InstanceName = ra.GetDefaultInstance(ref reg);
+                    m_InstanceName = ra.GetDefaultInstance(out reg);
                     m_SysAdminPwd = ra.GetDefaultSAPassword(m_InstanceName, reg);
                 }
 
@@ -746,12 +746,12 @@ namespace Ixmebex.NLogger.Admin
                 m_JobFolder = Helpers.FolderHelper.GetPublicFolderPath() + @"\Ixmebex\" + ProductSettings.InstallName + @"\Jobs";
                 // The fallback uses SQL authentication with the built-in user. The settings path
                 // above picks LocalWindowsAuth when the setting is merely empty.
-                m_eConnectionStringType = Repository.eConnectionStringType.LocalSqlAuth;
+                m_eConnectionStringType = Repository.eConnectionStringType.eUserConnection;
                 m_User = "mm_user";
                 m_Password = "YOUR_DB_PASSWORD";
 
                 m_LogMonitorCheckPeriodDefault = new TimeSpan(0, 0, 30);
-                m_LogMonitorMethodDefault = eAutoSwitchMethod.TimeOrSize;
+                m_LogMonitorMethodDefault = eAutoSwitchMethod.Time;
                 m_LogMonitorPeriodDefault = new TimeSpan(1, 0, 0);
                 m_LogMonitorSizeDefault = 10 * nMB;
                 m_LogMonitorEnforcedSizeDefault = 20 * nMB;
@@ -811,11 +811,11 @@ namespace Ixmebex.NLogger.Admin
                 // gets no monitor. Every monitor reports to MonitoredRepositoryHandler.
                 if (!ReadOnly)
                 {
-                    if (repository.LogType == Repository.eLogType.Data)
+                    if (repository.LogType == Repository.eLogType.eDataLog)
                         m_Monitors.CreateLogMonitor(repository, m_LogMonitorPeriodDefault, m_LogMonitorMethodDefault, m_LogMonitorPeriodDefault, m_LogMonitorSizeDefault, m_LogMonitorEnforcedSizeDefault, MonitoredRepositoryHandler);
-                    else if (repository.LogType == Repository.eLogType.Event)
+                    else if (repository.LogType == Repository.eLogType.eEventLog)
                         m_Monitors.CreateLogMonitor(repository, m_EventLogMonitorPeriodDefault, m_EventLogMonitorMethodDefault, m_EventLogMonitorPeriodDefault, m_EventLogMonitorSizeDefault, m_EventLogMonitorEnforcedSizeDefault, MonitoredRepositoryHandler);
-                    else if (repository.LogType == Repository.eLogType.Calibration)
+                    else if (repository.LogType == Repository.eLogType.eCalEventLog)
                         m_Monitors.CreateLogMonitor(repository, m_CalEventLogMonitorPeriodDefault, m_CalEventLogMonitorMethodDefault, m_CalEventLogMonitorPeriodDefault, m_CalEventLogMonitorSizeDefault, m_CalEventLogMonitorEnforcedSizeDefault, MonitoredRepositoryHandler);
                 }
             }
@@ -855,13 +855,13 @@ namespace Ixmebex.NLogger.Admin
                 string strFileExt = "_Data.mdf";
                 Repository.eRepositoryType eRepType = RepositoryType;
 
-                if (eType == Repository.eLogType.Event)
+                if (eType == Repository.eLogType.eEventLog)
                 {
                     strRepType = "Events";
                     strFileExt = ".csv";
                     eRepType = Repository.eRepositoryType.Csv;
                 }
-                else if (eType == Repository.eLogType.Calibration)
+                else if (eType == Repository.eLogType.eCalEventLog)
                 {
                     strRepType = "CalibrationEvents";
                     strFileExt = ".csv";
@@ -928,7 +928,7 @@ namespace Ixmebex.NLogger.Admin
                     // Only data stores carry credentials and a schema version. The repository type
                     // is copied from the active store, replacing eRepType, and the version is a
                     // new RepositoryVersion built from m_SchemaVersion.
-                    if (eType == Repository.eLogType.Data)
+                    if (eType == Repository.eLogType.eDataLog)
                     {
                         repositorydetails.User = activeRepository.User;
                         repositorydetails.Password = activeRepository.Password;
@@ -958,7 +958,7 @@ namespace Ixmebex.NLogger.Admin
                     repositorydetails.LogType = eType;
                     repositorydetails.RepositoryType = eRepType;
 
-                    if (eType == Repository.eLogType.Data)
+                    if (eType == Repository.eLogType.eDataLog)
                     {
                         repositorydetails.eConnectionType = m_eConnectionStringType;
                         repositorydetails.User = m_User;
@@ -1009,7 +1009,7 @@ namespace Ixmebex.NLogger.Admin
                     LogEventArgs lea = (LogEventArgs)ea;
 
                     // everytime size reaches 100% we create a new log from the LoggerAdmin
-                    if (lea.LogEvent == eLogEvent.BeforeCreateNew)
+                    if (lea.LogEvent == eLogEvent.Create)
                     {
                         // Avoid first log start issues
                         if (m_LogCreatedEvent.WaitOne(1))
@@ -1018,12 +1018,12 @@ namespace Ixmebex.NLogger.Admin
                             CreateNewRepository();
                         }
                     }
-                    else if (lea.LogEvent == eLogEvent.CreateNew)
+                    else if (lea.LogEvent == eLogEvent.Switch)
                     {
                         // Switch to the newly created repository
                         SwitchToNewRepository();
                     }
-                    else if (lea.LogEvent == eLogEvent.CreateNewCsv)
+                    else if (lea.LogEvent == eLogEvent.NewCsv)
                     {
                         // The CSV type follows the store that raised the event, so the event and
                         // calibration monitors each roll over their own log.
@@ -1056,7 +1056,7 @@ namespace Ixmebex.NLogger.Admin
 
             if (!m_bDiskSpaceCritical)
             {
-                IRepositoryDetails repositorydetails = LoggerRepositoryInterface.GetNextRepository(Repository.eLogType.Data);
+                IRepositoryDetails repositorydetails = LoggerRepositoryInterface.GetNextRepository(Repository.eLogType.eDataLog);
 
                 // Do not touch RepositoryAdmin if you dont need to!!
                 RepositoryAdmin ra = new RepositoryAdmin(this.RepositoryType);
@@ -1077,7 +1077,7 @@ namespace Ixmebex.NLogger.Admin
                         m_LogCreatedEvent.Reset();
 
                         // Create a repository details structure
-                        Repository.IRepositoryDetails toCreate = CreateNextRepositoryDetails(Repository.eLogType.Data);
+                        Repository.IRepositoryDetails toCreate = CreateNextRepositoryDetails(Repository.eLogType.eDataLog);
                         try
                         {
                             object o = toCreate;
@@ -1256,7 +1256,7 @@ namespace Ixmebex.NLogger.Admin
             // The next store must be in the collection and present on the server. Otherwise an
             // event naming it is raised and nextRepository is cleared, so the code below resets
             // the active store's monitor instead of switching.
-            nextRepository = LoggerRepositoryInterface.GetNextRepository(Repository.eLogType.Data);
+            nextRepository = LoggerRepositoryInterface.GetNextRepository(Repository.eLogType.eDataLog);
 
             // Do not touch RepositoryAdmin if you dont need to!!
             RepositoryAdmin ra = new RepositoryAdmin(this.RepositoryType);
@@ -1317,7 +1317,7 @@ namespace Ixmebex.NLogger.Admin
                     // or permissions issues will result in switch failures since any attempts
                     // to attach orphaned datafiles will fail. In general a healable situation.
 
-                    IRepositoryDetails previousRepository = LoggerRepositoryInterface.GetActiveRepository(Repository.eLogType.Data);
+                    IRepositoryDetails previousRepository = LoggerRepositoryInterface.GetActiveRepository(Repository.eLogType.eDataLog);
 
                     // Stop logging.
                     bool bSuccessSuspended = StopLogging();
@@ -1437,7 +1437,7 @@ namespace Ixmebex.NLogger.Admin
             {
                 // With no usable next store, the active store's monitor is reset instead, and the
                 // active store stays in place.
-                IRepositoryDetails active = LoggerRepositoryInterface.GetActiveRepository(Repository.eLogType.Data);
+                IRepositoryDetails active = LoggerRepositoryInterface.GetActiveRepository(Repository.eLogType.eDataLog);
 
                 if (active != null)
                 {
@@ -1523,7 +1523,7 @@ namespace Ixmebex.NLogger.Admin
                 // = 81 MB.
                 IRepositoryDetails repository = (IRepositoryDetails)repositoryobj;
 
-                if (repository != null && RepositoryType == Repository.eRepositoryType.SqlServer)
+                if (repository != null && RepositoryType == Repository.eRepositoryType.SQLServer)
                 {
                     bool bShrank = false;
                     bool bDataFileExpand = false;
@@ -1772,7 +1772,7 @@ namespace Ixmebex.NLogger.Admin
                 else
                 {
                     // Without next details, the active data store's monitor is reset.
-                    IRepositoryDetails active = LoggerRepositoryInterface.GetActiveRepository(Repository.eLogType.Data);
+                    IRepositoryDetails active = LoggerRepositoryInterface.GetActiveRepository(Repository.eLogType.eDataLog);
 
                     if (active != null)
                     {
@@ -1787,9 +1787,9 @@ namespace Ixmebex.NLogger.Admin
                     List<string> lParams = new List<string>();
                     // The disk-full event names the log as "event" or "calibration event"; for any
                     // other type the parameter list goes out empty.
-                    if (eType == Repository.eLogType.Event)
+                    if (eType == Repository.eLogType.eEventLog)
                         lParams.Add("event");
-                    else if (eType == Repository.eLogType.Calibration)
+                    else if (eType == Repository.eLogType.eCalEventLog)
                         lParams.Add("calibration event");
 
                     m_AlarmEventMgrs.RaiseEvent(null, null, null, 50073, lParams);
@@ -1829,7 +1829,7 @@ namespace Ixmebex.NLogger.Admin
             {
                 try
                 {
-                    IRepositoryDetails idetails = m_ILoggerRepository.GetActiveRepository(Repository.eLogType.Data);
+                    IRepositoryDetails idetails = m_ILoggerRepository.GetActiveRepository(Repository.eLogType.eDataLog);
 
                     if (idetails != null)
                     {
@@ -1877,7 +1877,7 @@ namespace Ixmebex.NLogger.Admin
 
                         // UI manager will flag a critical disk space event.
 
-                        if (mdea.MonitoredDiskEvent == eMonitoredDiskEvent.CriticalDiskThreshold)
+                        if (mdea.MonitoredDiskEvent == eMonitoredDiskEvent.CriticalThresholdSet)
                         {
                             // The event and the alarm are raised only when an alarms manager is
                             // set, but the flag and the repository threshold below are set
@@ -1897,7 +1897,7 @@ namespace Ixmebex.NLogger.Admin
                             if (m_ILoggerRepository != null)
                                 m_ILoggerRepository.SetCriticalDiskSpaceThreshold();
                         }
-                        else if (mdea.MonitoredDiskEvent == eMonitoredDiskEvent.AboveDiskThreshold)
+                        else if (mdea.MonitoredDiskEvent == eMonitoredDiskEvent.CriticalThresholdClear)
                         {
                             // Clearing mirrors the critical branch. ClearStoppedLoggingAlarm does
                             // nothing if no alarm is held.
@@ -2021,7 +2021,7 @@ namespace Ixmebex.NLogger.Admin
         {
             // The status is Unavailable until both the logger and its repository interface are
             // set.
-            eLoggerStatus eResult = eLoggerStatus.Unavailable;
+            eLoggerStatus eResult = eLoggerStatus.LoggerUnknown;
 
             try
             {
@@ -2030,11 +2030,11 @@ namespace Ixmebex.NLogger.Admin
                     // Read-only takes precedence over a disk-full condition, so a read-only logger
                     // with critical disk space still reports ReadOnly.
                     if (m_bReadOnly)
-                        eResult = eLoggerStatus.ReadOnly;
+                        eResult = eLoggerStatus.LoggerRunningReadOnly;
                     else if (m_bDiskSpaceCritical)
-                        eResult = eLoggerStatus.DetectedDiskFullCondition;
+                        eResult = eLoggerStatus.LoggerStoppedCriticalDiskSpace;
                     else
-                        eResult = eLoggerStatus.Available;
+                        eResult = eLoggerStatus.LoggerRunning;
                 }
             }
             catch (Exception e)
@@ -2108,7 +2108,7 @@ namespace Ixmebex.NLogger.Admin
                     {
                         bool bDeleteResult = false;
 
-                        if (iRepositoryDetails.LogType == Repository.eLogType.Data)
+                        if (iRepositoryDetails.LogType == Repository.eLogType.eDataLog)
                         {
                             RepositoryAdmin ra = new RepositoryAdmin(this.RepositoryType);
 
@@ -2231,7 +2231,7 @@ namespace Ixmebex.NLogger.Admin
                         // Detaching happens only after the record has been updated, so a failed
                         // detach leaves a store that is recorded offline but still attached; the
                         // failure event ID reports it.
-                        if (iRepositoryDetails.LogType == Repository.eLogType.Data)
+                        if (iRepositoryDetails.LogType == Repository.eLogType.eDataLog)
                         {
                             RepositoryAdmin ra = new RepositoryAdmin(this.RepositoryType);
 
@@ -2324,7 +2324,7 @@ namespace Ixmebex.NLogger.Admin
                     {
                         bool bDetachSucceeded = false;
 
-                        if (iRepositoryDetails.LogType == Repository.eLogType.Data)
+                        if (iRepositoryDetails.LogType == Repository.eLogType.eDataLog)
                         {
                             RepositoryAdmin ra = new RepositoryAdmin(this.RepositoryType);
 
@@ -2532,7 +2532,7 @@ namespace Ixmebex.NLogger.Admin
             {
                 // This name is the root element name when saving, and the name LoadFromXML checks
                 // to recognise its own document.
-                return ComponentNames.LoggerAdminName;
+                return Helpers.ComponentNames.LoggerAdminName;
             }
         }
 
@@ -2665,7 +2665,7 @@ namespace Ixmebex.NLogger.Admin
                     // below use fixed values: the event log switches on Size at 5 MB with 10 MB
                     // enforced, and calibration switches on Time with a 24-hour period, 1 MB and 2
                     // MB.
-                    IRepositoryDetails dataActiveRepo = LoggerRepositoryInterface.GetActiveRepository(Repository.eLogType.Data);
+                    IRepositoryDetails dataActiveRepo = LoggerRepositoryInterface.GetActiveRepository(Repository.eLogType.eDataLog);
 
                     if (dataActiveRepo != null)
                     {
@@ -2674,7 +2674,7 @@ namespace Ixmebex.NLogger.Admin
                             m_Monitors.CreateLogMonitor(dataActiveRepo, m_LogMonitorCheckPeriodDefault, m_LogMonitorMethodDefault, m_LogMonitorPeriodDefault, m_LogMonitorSizeDefault, m_LogMonitorEnforcedSizeDefault, MonitoredRepositoryHandler);
                     }
 
-                    IRepositoryDetails eventActiveRepo = LoggerRepositoryInterface.GetActiveRepository(Repository.eLogType.Event);
+                    IRepositoryDetails eventActiveRepo = LoggerRepositoryInterface.GetActiveRepository(Repository.eLogType.eEventLog);
 
                     if (eventActiveRepo != null)
                     {
@@ -2683,7 +2683,7 @@ namespace Ixmebex.NLogger.Admin
                             m_Monitors.CreateLogMonitor(eventActiveRepo, m_LogMonitorCheckPeriodDefault, eAutoSwitchMethod.Size, new TimeSpan(24, 0, 0), 5 * nMB, 10 * nMB, MonitoredRepositoryHandler);
                     }
 
-                    IRepositoryDetails calibActiveRepo = LoggerRepositoryInterface.GetActiveRepository(Repository.eLogType.Calibration);
+                    IRepositoryDetails calibActiveRepo = LoggerRepositoryInterface.GetActiveRepository(Repository.eLogType.eCalEventLog);
 
                     if (calibActiveRepo != null)
                     {
@@ -2777,7 +2777,7 @@ namespace Ixmebex.NLogger.Admin
                             m_AlarmEventMgrs.RaiseEvent(null, null, null, iAlarmEventID, null);
                         }
 
-                        CreateNewCsvRepository(Repository.eLogType.Event);
+                        CreateNewCsvRepository(Repository.eLogType.eEventLog);
                     }
 
                     if (calibActiveRepo == null && !ReadOnly)
@@ -2789,7 +2789,7 @@ namespace Ixmebex.NLogger.Admin
                             m_AlarmEventMgrs.RaiseEvent(null, null, null, iAlarmEventID, null);
                         }
 
-                        CreateNewCsvRepository(Repository.eLogType.Calibration);
+                        CreateNewCsvRepository(Repository.eLogType.eCalEventLog);
                     }
 
                     // Purge the orphaned De Novo databases.
@@ -2798,7 +2798,7 @@ namespace Ixmebex.NLogger.Admin
                     // The purge uses the system administration password when the connection type
                     // is Custom, which InitialiseDefaultSettings selects whenever that password is
                     // configured, and the normal password otherwise.
-                    if (m_eConnectionStringType == Repository.eConnectionStringType.Custom)
+                    if (m_eConnectionStringType == Repository.eConnectionStringType.eSysAdminConnection)
                         strPwd = m_SysAdminPwd;
 
                     m_Housekeeper.CleanUpOrphanedDeNovoDatabases(m_Server, m_eConnectionStringType, m_User, strPwd, m_JobName, m_SysAdminPwd, m_eRepositoryType);
@@ -2833,7 +2833,7 @@ namespace Ixmebex.NLogger.Admin
         public virtual void New()
         {
             // Set the defaults
-            IRepositoryDetails dataActiveRepo = LoggerRepositoryInterface.GetActiveRepository(Repository.eLogType.Data);
+            IRepositoryDetails dataActiveRepo = LoggerRepositoryInterface.GetActiveRepository(Repository.eLogType.eDataLog);
 
             // Reapplies the defaults to whatever stores are active: log monitors with the values
             // LoadFromXML uses, the two disk monitors, an orphan purge using the active data
@@ -2843,12 +2843,12 @@ namespace Ixmebex.NLogger.Admin
                 m_Monitors.CreateLogMonitor(dataActiveRepo, m_LogMonitorCheckPeriodDefault, m_LogMonitorMethodDefault, m_LogMonitorPeriodDefault, m_LogMonitorSizeDefault, m_LogMonitorEnforcedSizeDefault, MonitoredRepositoryHandler);
 
             // Create a file monitor for the event repository
-            IRepositoryDetails eventActiveRepo = LoggerRepositoryInterface.GetActiveRepository(Repository.eLogType.Event);
+            IRepositoryDetails eventActiveRepo = LoggerRepositoryInterface.GetActiveRepository(Repository.eLogType.eEventLog);
 
             if (m_Monitors != null)
                 m_Monitors.CreateLogMonitor(eventActiveRepo, m_LogMonitorCheckPeriodDefault, eAutoSwitchMethod.Size, new TimeSpan(24, 0, 0), 5 * nMB, 10 * nMB, MonitoredRepositoryHandler);
 
-            IRepositoryDetails calibActiveRepo = LoggerRepositoryInterface.GetActiveRepository(Repository.eLogType.Calibration);
+            IRepositoryDetails calibActiveRepo = LoggerRepositoryInterface.GetActiveRepository(Repository.eLogType.eCalEventLog);
 
             if (m_Monitors != null)
                 m_Monitors.CreateLogMonitor(calibActiveRepo, new TimeSpan(1, 0, 0), eAutoSwitchMethod.Time, new TimeSpan(24, 0, 0), nMB, 2 * nMB, MonitoredRepositoryHandler);
@@ -3098,7 +3098,7 @@ namespace Ixmebex.NLogger.Admin
         {
             // Parses the enum name without regard to case, so "sqlserver" and "SqlServer" both
             // work. An unknown or null string is logged and gives SqlServer.
-            Repository.eRepositoryType eRepo = Repository.eRepositoryType.SqlServer;
+            Repository.eRepositoryType eRepo = Repository.eRepositoryType.SQLServer;
 
             try
             {
@@ -3185,13 +3185,13 @@ namespace Ixmebex.NLogger.Admin
                 {
                     m_DataRepositoryOptions = Repository.RepositoryOptions.None;
                 }
-                else if (value == Repository.eRepositoryType.SnakeDb)
+                else if (value == Repository.eRepositoryType.SQLite)
                 {
-                    m_DataRepositoryOptions = Repository.RepositoryOptions.WriteOnly;
+                    m_DataRepositoryOptions = Repository.RepositoryOptions.fSql;
                 }
-                else if (value == Repository.eRepositoryType.SqlServer)
+                else if (value == Repository.eRepositoryType.SQLServer)
                 {
-                    m_DataRepositoryOptions = Repository.RepositoryOptions.Backup | Repository.RepositoryOptions.Restore | Repository.RepositoryOptions.Create;
+                    m_DataRepositoryOptions = Repository.RepositoryOptions.fSql | Repository.RepositoryOptions.fStoredProcedures | Repository.RepositoryOptions.fXPath;
                 }
                 else
                 {

@@ -348,24 +348,24 @@ namespace Ixmebex.NLogger.Admin
                     // false.
                     if( asMethod == eAutoSwitchMethod.Size )
                     {
-                        if ( Log.LogType == NLogger.Repository.eLogType.DataLog )
+                        if ( Log.LogType == NLogger.Repository.eLogType.eDataLog )
                             LogMon = new LogMonitor( Log, asSizeMB, LogEventDel, m_TimeProvider );
                         else
                             LogEvtMondata = new EventLogMonitor( Log, asSizeMB, LogEventDel, m_TimeProvider );
                     }
-                    else if( asMethod == eAutoSwitchMethod.Period )
+                    else if( asMethod == eAutoSwitchMethod.Time )
                     {
-                        if ( Log.LogType == NLogger.Repository.eLogType.DataLog )
+                        if ( Log.LogType == NLogger.Repository.eLogType.eDataLog )
                             LogMon = new LogMonitor( Log, asPeriod, asEnforcedMaxSize, LogEventDel, m_TimeProvider );
                         else
                             LogEvtMondata = new EventLogMonitor( Log, asPeriod, asEnforcedMaxSize, LogEventDel, m_TimeProvider );
                     }
-                    else if( asMethod == eAutoSwitchMethod.Size_and_Period )
+                    else if( asMethod == eAutoSwitchMethod.Time )
                     {
                         // Size_and_Period uses the same period constructor as Period, passing
                         // asPeriod and asEnforcedMaxSize; asSizeMB is used only by the Size
                         // branch. MonitorPeriod is not passed to either monitor type.
-                        if ( Log.LogType == NLogger.Repository.eLogType.DataLog )
+                        if ( Log.LogType == NLogger.Repository.eLogType.eDataLog )
                             LogMon = new LogMonitor( Log, asPeriod, asEnforcedMaxSize, LogEventDel, m_TimeProvider );
                         else
                             LogEvtMondata = new EventLogMonitor( Log, asPeriod, asEnforcedMaxSize, LogEventDel, m_TimeProvider );
@@ -659,11 +659,11 @@ namespace Ixmebex.NLogger.Admin
                             // The cast is chosen by LogType: DataLog to LogMonitor, EventLog or
                             // CalibrationEventLog to EventLogMonitor; other types are left without
                             // the manager.
-                            if ( kp.Value.LogType == NLogger.Repository.eLogType.DataLog )
+                            if ( kp.Value.LogType == NLogger.Repository.eLogType.eDataLog )
                             {
                                 ((LogMonitor)kp.Value).LoggerAlarmAndEvents = value;
                             }
-                            else if( (kp.Value.LogType == NLogger.Repository.eLogType.EventLog ) || ( kp.Value.LogType == NLogger.Repository.eLogType.CalibrationEventLog ) )
+                            else if( (kp.Value.LogType == NLogger.Repository.eLogType.eEventLog ) || ( kp.Value.LogType == NLogger.Repository.eLogType.eCalEventLog ) )
                             {
                                 ((EventLogMonitor)kp.Value).LoggerAlarmAndEvents = value;
                             }

@@ -438,6 +438,7 @@ namespace Ixmebex.NLogger.Repository
     [Flags]
     public enum RepositoryOptions
     {
+        None = 0,
         /// <summary>
         /// If set this repository uses sql.
         /// </summary>

@@ -14,7 +14,8 @@ namespace Ixmebex.Observations
     {
         Full,                   // Retrieve Full Set Between Limits
         TimeSliced,             // Retrieve Only a Time Slice
-        TimeInterleaved         // Retrieve Evenly Time Measurementd Data across Observed Time
+        TimeInterleaved,        // Retrieve Evenly Time Measurementd Data across Observed Time
+        Buffered                // Retrieve Full Set, handed over in batches of the buffer size
     }
 
     /// <summary>

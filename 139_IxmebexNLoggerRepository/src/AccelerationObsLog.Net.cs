@@ -82,7 +82,7 @@ namespace Ixmebex.NLogger.Repository
             {
                 // Both branches take the same arguments, and RetrievedData is passed by ref so the
                 // reader can replace the caller's list after each batch.
-                if (RepositoryType == eRepositoryType.SqlServer)
+                if (RepositoryType == eRepositoryType.SQLServer)
                 {
                     nCount = ReadSQLServerData(sSQL,
                                                RetMethod,
@@ -239,15 +239,15 @@ namespace Ixmebex.NLogger.Repository
                                     //--------------------------------
                                     // extract the retrieved record data
                                     //--------------------------------
-                                    double dX = ExtractRecordsDataValue<double>("X", 0, bReducedSet, dictReaderColInfo);
-                                    double dY = ExtractRecordsDataValue<double>("Y", 0, bReducedSet, dictReaderColInfo);
-                                    double dZ = ExtractRecordsDataValue<double>("Z", 0, bReducedSet, dictReaderColInfo);
+                                    double dX = ExtractRecordsDataValue("X", (double)0, bReducedSet, dictReaderColInfo);
+                                    double dY = ExtractRecordsDataValue("Y", (double)0, bReducedSet, dictReaderColInfo);
+                                    double dZ = ExtractRecordsDataValue("Z", (double)0, bReducedSet, dictReaderColInfo);
                                     // Missing or reduced-set columns fall back to 0 for the axis
                                     // values and false for the validity flags, as given in these
                                     // calls.
-                                    bool bXValid = ExtractRecordsDataValue<bool>("XValid", false, bReducedSet, dictReaderColInfo);
-                                    bool bYValid = ExtractRecordsDataValue<bool>("YValid", false, bReducedSet, dictReaderColInfo);
-                                    bool bZValid = ExtractRecordsDataValue<bool>("ZValid", false, bReducedSet, dictReaderColInfo);
+                                    bool bXValid = ExtractRecordsDataValue("XValid", (bool)false, bReducedSet, dictReaderColInfo);
+                                    bool bYValid = ExtractRecordsDataValue("YValid", (bool)false, bReducedSet, dictReaderColInfo);
+                                    bool bZValid = ExtractRecordsDataValue("ZValid", (bool)false, bReducedSet, dictReaderColInfo);
 
                                     // A row carrying an ObsUID keeps its stored value; a row
                                     // without one gets an AccelerationObsUID made by the default
@@ -310,7 +310,7 @@ namespace Ixmebex.NLogger.Repository
                                 // Fires only in Step mode with a subscriber, and only when the
                                 // list size equals nBufferSize exactly. With a buffer of 10 and 3
                                 // items passed in, the first batch fires after 7 rows.
-                                if ((RxDataHandler != null) && (RetMethod == eDataRetrievalMethod.Step) && (RetrievedData.Count == nBufferSize))
+                                if ((RxDataHandler != null) && (RetMethod == eDataRetrievalMethod.Buffered) && (RetrievedData.Count == nBufferSize))
                                 {
                                     RxDataHandler.Fire(this, new ReceivedLoggerDataEventArgs(RetrievedData, DataTypesRead, false));
                                     // In that example, 10 minus 3 adds 7, so the 3 items from the
@@ -572,7 +572,7 @@ namespace Ixmebex.NLogger.Repository
             try
             {
                 // setup data reader
-                using (SQLiteCon = GetConnection(Repository, true, SQLiteDatabaseOptions.ReadOnly))
+                using (SQLiteCon = GetConnection(Repository, true, SQLiteDatabaseOptions.fReadOnly))
                 {
                     // The command is made from the connection returned by GetConnection, which the
                     // using block disposes when the read ends.
@@ -625,12 +625,12 @@ namespace Ixmebex.NLogger.Repository
                                     //--------------------------------
                                     // extract the retrieved record data
                                     //--------------------------------
-                                    double dX = ExtractSQLiteRecordsDataValue<double>("X", 0, bReducedSet, dictReaderColInfo);
-                                    double dY = ExtractSQLiteRecordsDataValue<double>("Y", 0, bReducedSet, dictReaderColInfo);
-                                    double dZ = ExtractSQLiteRecordsDataValue<double>("Z", 0, bReducedSet, dictReaderColInfo);
-                                    bool bXValid = ExtractSQLiteRecordsDataValue<bool>("XValid", false, bReducedSet, dictReaderColInfo);
-                                    bool bYValid = ExtractSQLiteRecordsDataValue<bool>("YValid", false, bReducedSet, dictReaderColInfo);
-                                    bool bZValid = ExtractSQLiteRecordsDataValue<bool>("ZValid", false, bReducedSet, dictReaderColInfo);
+                                    double dX = ExtractSQLiteRecordsDataValue("X", (double)0, bReducedSet, dictReaderColInfo);
+                                    double dY = ExtractSQLiteRecordsDataValue("Y", (double)0, bReducedSet, dictReaderColInfo);
+                                    double dZ = ExtractSQLiteRecordsDataValue("Z", (double)0, bReducedSet, dictReaderColInfo);
+                                    bool bXValid = ExtractSQLiteRecordsDataValue("XValid", (bool)false, bReducedSet, dictReaderColInfo);
+                                    bool bYValid = ExtractSQLiteRecordsDataValue("YValid", (bool)false, bReducedSet, dictReaderColInfo);
+                                    bool bZValid = ExtractSQLiteRecordsDataValue("ZValid", (bool)false, bReducedSet, dictReaderColInfo);
 
                                     //--------------------------------
                                     // create a new observation item
@@ -689,7 +689,7 @@ namespace Ixmebex.NLogger.Repository
 
                                 // Same batch rule as the server reader: Step mode, a subscriber,
                                 // and a list size exactly equal to nBufferSize.
-                                if ((RxDataHandler != null) && (RetMethod == eDataRetrievalMethod.Step) && (RetrievedData.Count == nBufferSize))
+                                if ((RxDataHandler != null) && (RetMethod == eDataRetrievalMethod.Buffered) && (RetrievedData.Count == nBufferSize))
                                 {
                                     RxDataHandler.Fire(this, new ReceivedLoggerDataEventArgs(RetrievedData, DataTypesRead, false));
                                     nCount += RetrievedData.Count - nCurrentBufferCount;

@@ -401,7 +401,7 @@ namespace Ixmebex.NLogger.Repository
                             {
                                 // Fills the common fields such as UIDs and timestamp, and returns
                                 // the row's insert time through InsertTime.
-                                ExtractRecordsDataItem(ObsCommonInfo, bReducedSet, ColInfo, out InsertTime, DataItemType.Null);
+                                ExtractRecordsDataItem(ObsCommonInfo, bReducedSet, ColInfo, out InsertTime, DataItemType.UnknownDataItemType);
                                 
                                 // A row that fails to convert is logged and skipped, and the batch
                                 // check below still runs for it.
@@ -443,7 +443,7 @@ namespace Ixmebex.NLogger.Repository
                                 }
 
                                 // Raise retrieved data event if we need to.
-                                if (RxDataHandler != null && RetMethod == eDataRetrievalMethod.Streamed && RetrievedData.Count == nBufferSize)
+                                if (RxDataHandler != null && RetMethod == eDataRetrievalMethod.Buffered && RetrievedData.Count == nBufferSize)
                                 {
                                     // The false flag marks this as an intermediate batch.
                                     RxDataHandler.Fire(this, new ReceivedLoggerDataEventArgs(RetrievedData, ReceivedDataItems, false));
@@ -697,7 +697,7 @@ namespace Ixmebex.NLogger.Repository
                 // Opens read-only through GetConnection and stores it in the shared SQLiteCon
                 // field. After the block, that field refers to a disposed connection, so a later
                 // SQLiteBulkInsert needs it set again.
-                using (SQLiteCon = GetConnection(Repository, true, SQLiteDatabaseOptions.ReadOnly))
+                using (SQLiteCon = GetConnection(Repository, true, SQLiteDatabaseOptions.fReadOnly))
                 {
                     // No command timeout is set, so the library default applies, unlike the 60
                     // seconds used for SQL Server.
@@ -726,7 +726,7 @@ namespace Ixmebex.NLogger.Repository
                             {
                                 // Unlike the server path, no insert time is returned, so every row
                                 // from SQLite gets CommonTime.MinValue as its insert time.
-                                ExtractSQLiteRecordsDataItem(ObsCommonInfo, bReducedSet, ColInfo, DataItemType.Null);
+                                ExtractSQLiteRecordsDataItem(ObsCommonInfo, bReducedSet, ColInfo, DataItemType.UnknownDataItemType);
 
                                 // A row that fails to convert is logged and skipped without
                                 // stopping the read.
@@ -766,7 +766,7 @@ namespace Ixmebex.NLogger.Repository
                                 }
 
                                 // Raise retrieved data event if we need to.
-                                if (RxDataHandler != null && RetMethod == eDataRetrievalMethod.Streamed && RetrievedData.Count == nBufferSize)
+                                if (RxDataHandler != null && RetMethod == eDataRetrievalMethod.Buffered && RetrievedData.Count == nBufferSize)
                                 {
                                     RxDataHandler.Fire(this, new ReceivedLoggerDataEventArgs(RetrievedData, ReceivedDataItems, false));
                                     nTotalRecordsRead += (RetrievedData.Count - nStartOfRetrievedData);

@@ -15,7 +15,6 @@ using System.Data.SQLite;
 using System.Data.SqlClient;
 using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Helpers;
-using Ixmebex.Integration;
 using Ixmebex.AlarmModel;
 using Ixmebex.Observations;
 using Ixmebex.UID;
@@ -203,7 +202,7 @@ namespace Ixmebex.NLogger.Repository
 							{
 								// ReceivedTime comes back as an out value and is stored with the
 								// alarm in the LoggerDataItem.
-								ExtractRecordsDataItem( item, bReducedSet, ColumnInfo, out ReceivedTime, DataItemType.Undefined );
+								ExtractRecordsDataItem( item, bReducedSet, ColumnInfo, out ReceivedTime, DataItemType.UnknownDataItemType );
 
 								// A row whose alarm fields fail to convert is logged and skipped,
 								// and the loop goes on to the next row.
@@ -244,7 +243,7 @@ namespace Ixmebex.NLogger.Repository
 
 								// If the buffer has reached its size we can fire the data event...
 
-								if ( ( RxDataHandler != null ) && ( RetMethod == eDataRetrievalMethod.ReturnUntilBufferFull )
+								if ( ( RxDataHandler != null ) && ( RetMethod == eDataRetrievalMethod.Buffered )
 								  && ( RetrievedData.Count == nBufferSize ) )
 								{
 									// Buffer full: handlers receive this list object with the
@@ -464,7 +463,7 @@ namespace Ixmebex.NLogger.Repository
 
 			try
 			{
-				using ( SQLiteCon = GetConnection( Repository, true, SQLiteDatabaseOptions.ReadOnlyCache ) )
+				using ( SQLiteCon = GetConnection( Repository, true, SQLiteDatabaseOptions.fReadOnly ) )
 				{
 					SQLiteCmd = SQLiteCon.CreateCommand();
 
@@ -496,7 +495,7 @@ namespace Ixmebex.NLogger.Repository
 
 							while ( SQLiteReader.Read() )
 							{
-								ExtractSQLiteRecordsDataItem( item, bReducedSet, ColumnInfo, DataItemType.Undefined );
+								ExtractSQLiteRecordsDataItem( item, bReducedSet, ColumnInfo, DataItemType.UnknownDataItemType );
 
 								try
 								{
@@ -535,7 +534,7 @@ namespace Ixmebex.NLogger.Repository
 
 								// If the buffer has reached its size we can fire the data event...
 
-								if ( ( RxDataHandler != null ) && ( RetMethod == eDataRetrievalMethod.ReturnUntilBufferFull ) && ( RetrievedData.Count == nBufferSize ) )
+								if ( ( RxDataHandler != null ) && ( RetMethod == eDataRetrievalMethod.Buffered ) && ( RetrievedData.Count == nBufferSize ) )
 								{
 									// Same exact-size flush as the SQL Server path: the full list
 									// goes to handlers with the final flag false, its new items
@@ -585,7 +584,6 @@ namespace Ixmebex.NLogger.Repository
 				List<string> sWhereClauses = new List<string>();
 
 				string sLIMIT = GetLIMIT( DataLimits );
-				string sNOCOUNT = "SET NOCOUNT ON ";
 				string sColumns = GetSelectedColumnsSQL( DataLimits );
 				string sSelect = "SELECT " + sColumns;
 				string sFrom = "FROM Alarms ";
@@ -605,7 +603,7 @@ namespace Ixmebex.NLogger.Repository
 				string sOrder = GetOrderBySQL( DataLimits );
 
 				// An explicit space separates the LIMIT text from the ORDER BY text.
-				sSQL = sNOCOUNT + sSelect + sFrom + sWhere + sOrder + " " + sLIMIT;
+				sSQL = sSelect + sFrom + sWhere + sOrder + " " + sLIMIT;
 			}
 			catch ( Exception ex )
 			{

@@ -12,8 +12,6 @@ using System.Collections.Generic;
 using System.Data;
 using Ixmebex;
 using Ixmebex.UID;
-using Ixmebex.WaterCurrent;
-using IObs = Ixmebex.IObservations;
 using Ixmebex.Observations;
 using Ixmebex.Helpers;
 

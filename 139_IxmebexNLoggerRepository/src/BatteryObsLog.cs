@@ -15,14 +15,10 @@ using System.Data.SQLite;
 using System.Data.SqlClient;
 using System.Diagnostics;
 
-using Ixmebex.NLogger.Helpers;
 using Ixmebex.Helpers;
-using Ixmebex.Generic.ApplicationSettings;
 using Ixmebex.Generic.DataTypes.Primitives;
-using Ixmebex.Generic.ProductSettings;
 using Ixmebex.Observations;
 using Ixmebex.UID;
-using SCon;
 
 namespace Ixmebex.NLogger.Repository
 {
@@ -197,7 +193,7 @@ namespace Ixmebex.NLogger.Repository
               while( Reader.Read() )
               {
                 // Extract base class DataItem information from the row of data...
-                ExtractRecordsDataItem( pcLogItem, bReducedSet, ColumnDictionary, out pcLoggedTime, DataItemType.Unknown );
+                ExtractRecordsDataItem( pcLogItem, bReducedSet, ColumnDictionary, out pcLoggedTime, DataItemType.UnknownDataItemType );
 
                 // Now extract the subclass specific DataItem information...
                 try
@@ -247,7 +243,7 @@ namespace Ixmebex.NLogger.Repository
                 // nBufferSize 100 and 30 caller items, it fires after 70 new rows and counts 70.
                 // If the list already holds more than nBufferSize items, equality is never reached
                 // and nothing fires mid-read.
-                if( RxDataHandler != null && RetMethod == eDataRetrievalMethod.BufferAtATime && RetrievedData.Count == nBufferSize )
+                if( RxDataHandler != null && RetMethod == eDataRetrievalMethod.Buffered && RetrievedData.Count == nBufferSize )
                 {
                   // The false flag marks this as an intermediate buffer; the final one is sent
                   // after the reader closes.
@@ -420,7 +416,7 @@ namespace Ixmebex.NLogger.Repository
       try
       {
         // Use any existing Write connection if available. If not, a new connecion will be instantiated by GetConnection(...)
-        using (this.SQLiteCon = GetConnection(this.Repository, true, SQLiteDatabaseOptions.ReadOnly))
+        using (this.SQLiteCon = GetConnection(this.Repository, true, SQLiteDatabaseOptions.fReadOnly))
         {
           this.SQLiteCmd = this.SQLiteCon.CreateCommand();
 
@@ -454,7 +450,7 @@ namespace Ixmebex.NLogger.Repository
               while (SQLiteReader.Read())
               {
                 // Extract base class DataItem information from the row of data...
-                ExtractSQLiteRecordsDataItem(pcLogItem, bReducedSet, ColumnDictionary, DataItemType.Unknown);
+                ExtractSQLiteRecordsDataItem(pcLogItem, bReducedSet, ColumnDictionary, DataItemType.UnknownDataItemType);
 
                 // Now extract the subclass specific DataItem information...
                 try
@@ -501,7 +497,7 @@ namespace Ixmebex.NLogger.Repository
 
                 // Same exact-size buffer rule as the SQL Server reader: an intermediate buffer
                 // fires when the list reaches nBufferSize.
-                if (RxDataHandler != null && RetMethod == eDataRetrievalMethod.BufferAtATime && RetrievedData.Count == nBufferSize)
+                if (RxDataHandler != null && RetMethod == eDataRetrievalMethod.Buffered && RetrievedData.Count == nBufferSize)
                 {
                   RxDataHandler.Fire(this, new ReceivedLoggerDataEventArgs(RetrievedData, DataTypeList, false));
 

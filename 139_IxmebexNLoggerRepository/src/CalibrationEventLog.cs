@@ -17,9 +17,7 @@ using System.Data.SQLite;
 using System.Diagnostics;
 using System.Globalization;
 using Ixmebex.Data.Calibration;
-using Ixmebex.Data.Generic;
 using Ixmebex.Generic.DataTypes.Primitives;
-using Ixmebex.Generic.Diagnostics;
 using Ixmebex.Helpers;
 using Ixmebex.Observations;
 using Ixmebex.UID;
@@ -71,7 +69,7 @@ namespace Ixmebex.NLogger.Repository
 			{
 				switch (RepositoryType)
 				{
-					case eRepositoryType.SQL:
+					case eRepositoryType.SQLServer:
 						nRecvdRecords = ReadSQLServerData(sSQL, RetMethod, nBufferSize, bLastRepository,
 							bReducedSet, ref RetrievedData);
 						break;
@@ -121,7 +119,7 @@ namespace Ixmebex.NLogger.Repository
 			{
 				switch (RepositoryType)
 				{
-					case eRepositoryType.SQL:
+					case eRepositoryType.SQLServer:
 						sSQL = GenerateTSQLStatement(CalibEventTypes, Sources, Parents,
 							Associations, DataLimits, CumulativeDataCount);
 						break;
@@ -218,14 +216,14 @@ namespace Ixmebex.NLogger.Repository
 					CommonTime.TryParseExact(sValues[7], "o",
 					  DateTimeFormatInfo.InvariantInfo,
 					  DateTimeStyles.NoCurrentDateDefault |
-					  DateTimeStyles.RoundtripKind, ref cTime);
+					  DateTimeStyles.RoundtripKind, out cTime);
 				}
 				else
 				{
 					CommonTime.TryParseExact(sValues[6], "o",
 					  DateTimeFormatInfo.InvariantInfo,
 					  DateTimeStyles.NoCurrentDateDefault |
-					  DateTimeStyles.RoundtripKind, ref cTime);
+					  DateTimeStyles.RoundtripKind, out cTime);
 				}
 
 
@@ -420,7 +418,7 @@ namespace Ixmebex.NLogger.Repository
 						Command.CommandTimeout = 60;
 
 						List<DataItemType> ReceivedDataTypes = new List<DataItemType>();
-						ReceivedDataTypes.Add(DataItemType.calibration_event);
+						ReceivedDataTypes.Add(DataItemType.CalibrationEvent);
 
 						Connection.Open();
 
@@ -483,7 +481,7 @@ namespace Ixmebex.NLogger.Repository
 								// nBufferSize items and is then replaced, which leaves the fired
 								// list with the handler. In synchronous mode every row stays in
 								// RetrievedData.
-								if (RxDataHandler != null && RetMethod == eDataRetrievalMethod.ASYNCHRONOUS &&
+								if (RxDataHandler != null && RetMethod == eDataRetrievalMethod.Buffered &&
 									(RetrievedData.Count == nBufferSize))
 								{
 									RxDataHandler.Fire(this, new ReceivedLoggerDataEventArgs(RetrievedData, ReceivedDataTypes, false));
@@ -697,7 +695,7 @@ namespace Ixmebex.NLogger.Repository
 
 			try
 			{
-				using (SQLiteCon = GetConnection(Repository, true, SQLiteDatabaseOptions.ReadOnly))
+				using (SQLiteCon = GetConnection(Repository, true, SQLiteDatabaseOptions.fReadOnly))
 				{
 					SQLiteCmd = SQLiteCon.CreateCommand();
 					if (SQLiteCon != null && SQLiteCmd != null)
@@ -706,7 +704,7 @@ namespace Ixmebex.NLogger.Repository
 						SQLiteCmd.CommandText = sSQL;
 
 						List<DataItemType> ReceivedDataTypes = new List<DataItemType>();
-						ReceivedDataTypes.Add(DataItemType.calibration_event);
+						ReceivedDataTypes.Add(DataItemType.CalibrationEvent);
 
 						SQLiteReader = SQLiteCmd.ExecuteReader();
 						if (SQLiteReader.HasRows)
@@ -765,7 +763,7 @@ namespace Ixmebex.NLogger.Repository
 									WindowsEvent.Log(ex, "[LOG]:[CEL] Unexpected exception thrown when extracting obs data.", 51453);
 								}
 
-								if (RxDataHandler != null && RetMethod == eDataRetrievalMethod.ASYNCHRONOUS &&
+								if (RxDataHandler != null && RetMethod == eDataRetrievalMethod.Buffered &&
 									(RetrievedData.Count == nBufferSize))
 								{
 									RxDataHandler.Fire(this, new ReceivedLoggerDataEventArgs(RetrievedData, ReceivedDataTypes, false));

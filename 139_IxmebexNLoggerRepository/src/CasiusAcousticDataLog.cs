@@ -14,9 +14,7 @@ using System.Data;
 using System.Data.SQLite;
 using System.Data.SqlClient;
 using Ixmebex.Data.Casius;
-using Ixmebex.Data.LBL;
 using Ixmebex.Observations;
-using Ixmebex.Comms;
 using Ixmebex.UID;
 using Ixmebex.Helpers;
 using Ixmebex.Generic.DataTypes;
@@ -34,7 +32,7 @@ namespace Ixmebex.NLogger.Repository
         /// Constructor for incoming data
         /// </summary>
         /// <param name="repository"></param>
-        public CasiusAcousticDataLog(IRepositoryDetails repository, Primitives.BaseSuperDelegate receivedDataHandler)
+        public CasiusAcousticDataLog(IRepositoryDetails repository, Ixmebex.Generic.DataTypes.Primitives.BaseSuperDelegate receivedDataHandler)
             : base(repository)
         {
             // A null handler is skipped, so this constructor subscribes nothing to the inherited
@@ -354,7 +352,7 @@ namespace Ixmebex.NLogger.Repository
                         List<DataItemType> enTypes = new List<DataItemType>();
                         // The same one-entry type list goes with every batch, so subscribers can
                         // tell that the items are Casius acoustic data.
-                        enTypes.Add(DataItemType.CasiusAcousticDataItem);
+                        enTypes.Add(DataItemType.CasiusAcousticData);
                         // Open Database and use Q to retrieve the data
                         Connection.Open();
                         Reader = Command.ExecuteReader();
@@ -640,14 +638,14 @@ namespace Ixmebex.NLogger.Repository
                     "JOIN RangeObs r ON u.ObsUID = r.ObsUID " +
                     "JOIN Nodes n ON u.ObsUID = n.ObsUID " +
                     "LEFT JOIN PitchRollHeadingObs rph ON n.RxAssocUID3 = rph.AssocUID " + sAttitudeJoin_rph + " AND" +
-                    " (rph.AttitudeType != " + ((int)PitchRollType.NACK).ToString() + ") " +
+                    " (rph.AttitudeType != " + ((int)AttitudeType.Unknown).ToString() + ") " +
                     " AND (rph.AttitudeType = (SELECT MAX([AttitudeType]) from PitchRollHeadingObs rph WHERE AssocUID = n.RxAssocUID3 " + sAttitudeJoin_rph + ")) " +
                     "LEFT JOIN PitchRollObs rp ON n.RxAssocUID3 = rp.AssocUID" + sAttitudeJoin_rp + " AND" +
-                    " (rp.AttitudeType != " + ((int)PitchRollType.NACK).ToString() + ") " +
+                    " (rp.AttitudeType != " + ((int)AttitudeType.Unknown).ToString() + ") " +
                     " AND (rp.AttitudeType = (SELECT MAX([AttitudeType]) from PitchRollObs rp WHERE AssocUID = n.RxAssocUID3 " + sAttitudeJoin_rp + ")) " +
                     "LEFT JOIN HeadingObs h ON n.RxAssocUID3 = h.AssocUID" + sAttitudeHeadingJoin + " " +
                     "LEFT JOIN PitchRollHeadingObs rphdg ON n.RxAssocUID3 = rphdg.AssocUID" + sAttitudeJoin_rphdg + " AND" +
-                    " (rphdg.AttitudeType != " + ((int)PitchRollType.NACK).ToString() + ") " +
+                    " (rphdg.AttitudeType != " + ((int)AttitudeType.Unknown).ToString() + ") " +
                      " AND (rphdg.AttitudeType = (SELECT MAX([AttitudeType]) from PitchRollHeadingObs rphdg WHERE AssocUID = n.RxAssocUID3 " + sAttitudeJoin_rphdg + ")) ";
 
                 // The fragments are collected in order: date window, transceiver sources, beacon
@@ -704,7 +702,7 @@ namespace Ixmebex.NLogger.Repository
             try {
                 // The repository is opened read-only. This read sets no command timeout, unlike
                 // the SQL Server path's 60 seconds.
-                this.SQLiteCon = this.GetConnection(this.Repository, true, SQLiteDatabaseOptions.ReadOnly);
+                this.SQLiteCon = this.GetConnection(this.Repository, true, SQLiteDatabaseOptions.fReadOnly);
                 using (this.SQLiteCon) {
                     // Instantiate the command object
                     this.SQLiteCmd = this.SQLiteCon.CreateCommand();
@@ -713,7 +711,7 @@ namespace Ixmebex.NLogger.Repository
                         SQLiteCmd.CommandText = sSQL;
                         // generate the data type list 
                         List<DataItemType> enTypes = new List<DataItemType>();
-                        enTypes.Add(DataItemType.CasiusAcousticDataItem);
+                        enTypes.Add(DataItemType.CasiusAcousticData);
                         // The query runs on a command created from the connection, so no separate
                         // Connection assignment is needed.
                         SQLiteReader = SQLiteCmd.ExecuteReader();
@@ -964,14 +962,14 @@ namespace Ixmebex.NLogger.Repository
                     "JOIN RangeObs r ON u.ObsUID = r.ObsUID " +
                     "JOIN Nodes n ON u.ObsUID = n.ObsUID " +
                     "LEFT JOIN PitchRollHeadingObs rph ON n.RxAssocUID3 = rph.AssocUID " + sAttitudeJoin_rph + " AND" +
-                    " (rph.AttitudeType != " + ((int)PitchRollType.NACK).ToString() + ") " +
+                    " (rph.AttitudeType != " + ((int)AttitudeType.Unknown).ToString() + ") " +
                     " AND (rph.AttitudeType = (SELECT MAX([AttitudeType]) from PitchRollHeadingObs rph WHERE AssocUID = n.RxAssocUID3 " + sAttitudeJoin_rph + ")) " +
                     "LEFT JOIN PitchRollObs rp ON n.RxAssocUID3 = rp.AssocUID" + sAttitudeJoin_rp + " AND" +
-                    " (rp.AttitudeType != " + ((int)PitchRollType.NACK).ToString() + ") " +
+                    " (rp.AttitudeType != " + ((int)AttitudeType.Unknown).ToString() + ") " +
                     " AND (rp.AttitudeType = (SELECT MAX([AttitudeType]) from PitchRollObs rp WHERE AssocUID = n.RxAssocUID3 " + sAttitudeJoin_rp + ")) " +
                     "LEFT JOIN HeadingObs h ON n.RxAssocUID3 = h.AssocUID" + sAttitudeHeadingJoin + " " +
                     "LEFT JOIN PitchRollHeadingObs rphdg ON n.RxAssocUID3 = rphdg.AssocUID" + sAttitudeJoin_rphdg + " AND" +
-                    " (rphdg.AttitudeType != " + ((int)PitchRollType.NACK).ToString() + ") " +
+                    " (rphdg.AttitudeType != " + ((int)AttitudeType.Unknown).ToString() + ") " +
                      " AND (rphdg.AttitudeType = (SELECT MAX([AttitudeType]) from PitchRollHeadingObs rphdg WHERE AssocUID = n.RxAssocUID3 " + sAttitudeJoin_rphdg + ")) ";
 
                 // The SQLite date clause builder takes only the table alias, unlike the T-SQL

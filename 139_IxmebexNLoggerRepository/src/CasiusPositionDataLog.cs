@@ -15,7 +15,6 @@ using System.Data.SQLite;
 using System.Data.SqlClient;
 using Ixmebex.Data.Casius;
 using Ixmebex.Generic.DataTypes.Primitives;
-using Ixmebex.Generic.Management.Settings;
 using Ixmebex.Helpers;
 using Ixmebex.Observations;
 using Ixmebex.UID;
@@ -73,7 +72,7 @@ namespace Ixmebex.NLogger.Repository
             {
                 switch (RepositoryType)
                 {
-                    case eRepositoryType.SqlServer: nDataCount = this.ReadSQLServerData(sSQL, RetMethod, nBufferSize, bLastRepository, bReducedSet, ref RetrievedData); break;
+                    case eRepositoryType.SQLServer: nDataCount = this.ReadSQLServerData(sSQL, RetMethod, nBufferSize, bLastRepository, bReducedSet, ref RetrievedData); break;
                     case eRepositoryType.SQLite: nDataCount = this.ReadSQLiteData(sSQL, RetMethod, nBufferSize, bLastRepository, bReducedSet, ref RetrievedData); break;
                 }
             }
@@ -101,7 +100,7 @@ namespace Ixmebex.NLogger.Repository
             {
                 switch (RepositoryType)
                 {
-                    case eRepositoryType.SqlServer: sSQL = GenerateTSQLStatement(Sources, Parents, Associations, DataLimits, CumulativeDataCount); break;
+                    case eRepositoryType.SQLServer: sSQL = GenerateTSQLStatement(Sources, Parents, Associations, DataLimits, CumulativeDataCount); break;
                     case eRepositoryType.SQLite: sSQL = GenerateSQLiteStatement(Sources, Parents, Associations, DataLimits, CumulativeDataCount); break;
                 }
             }
@@ -241,7 +240,7 @@ namespace Ixmebex.NLogger.Repository
                         List<DataItemType> DataTypes = new List<DataItemType>();
                         // This list is sent with every event so receivers know each batch holds
                         // only CasiusPositionDataItem entries.
-                        DataTypes.Add(DataItemType.CasiusPositionDataItem);
+                        DataTypes.Add(DataItemType.CasiusPositionData);
 
                         // Open the connection to the data store.
                         Connection.Open();
@@ -472,7 +471,7 @@ namespace Ixmebex.NLogger.Repository
             {
                 // The connection is disposed at the end of the using block. No Open call is made
                 // here; the connection is used as GetConnection returns it.
-                using (SQLiteCon = this.GetConnection(this.Repository, true, SQLiteDatabaseOptions.FileOnly))
+                using (SQLiteCon = this.GetConnection(this.Repository, true, SQLiteDatabaseOptions.fDefault))
                 {
                     SQLiteCmd = SQLiteCon.CreateCommand();
 
@@ -483,7 +482,7 @@ namespace Ixmebex.NLogger.Repository
 
                         // Describe the data we are about to return.
                         List<DataItemType> DataTypes = new List<DataItemType>();
-                        DataTypes.Add(DataItemType.CasiusPositionDataItem);
+                        DataTypes.Add(DataItemType.CasiusPositionData);
 
                         // Execute the SQL command and obtain the results as we go.
                         SQLiteReader = SQLiteCmd.ExecuteReader();

@@ -25,15 +25,15 @@ namespace Ixmebex.NLogger.Repository
 		/// <summary>
 		/// Starts as etMSSQL, so an object whose type is never set reports a server database.
 		/// </summary>
-		private eRepositoryType m_RepositoryType = eRepositoryType.etMSSQL;
+		private eRepositoryType m_RepositoryType = eRepositoryType.SQLServer;
 		
 		/// <summary>
 		/// Constructor for MSSQL log repository.
 		/// </summary>
 		/// <param name="eRepType"></param>
-		public ConnectionDetails(eRepositoryType eRepType = eRepositoryType.etMSSQL)
+		public ConnectionDetails(eRepositoryType eRepType = eRepositoryType.SQLServer)
 		{
-			RepositoryType = eRepositoryType.etMSSQL;
+			RepositoryType = eRepositoryType.SQLServer;
 		}
 		/// <summary>
 		/// Constructor for MSSQL log repository.
@@ -41,7 +41,7 @@ namespace Ixmebex.NLogger.Repository
 		/// <param name="svr"></param>
 		public ConnectionDetails(ServerConnection svr)
 		{
-			RepositoryType = eRepositoryType.etMSSQL;
+			RepositoryType = eRepositoryType.SQLServer;
 			// SvrCon holds the passed reference itself, so this object and the caller share one
 			// connection object.
 			SvrCon = svr;
@@ -53,7 +53,7 @@ namespace Ixmebex.NLogger.Repository
 		public ConnectionDetails(SQLiteConnection con)
 		{
 			// This is the only constructor that sets etSQLite; SvrCon stays null here.
-			RepositoryType = eRepositoryType.etSQLite;
+			RepositoryType = eRepositoryType.SQLite;
 			SQLiteCon = con;
 		}
 

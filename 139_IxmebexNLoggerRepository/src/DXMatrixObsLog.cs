@@ -75,10 +75,10 @@ namespace Ixmebex.NLogger.Repository
                 // 0 and leaves RetrievedData untouched.
                 switch (RepositoryType)
                 {
-                    case eRepositoryType.eSQLServerRepository:
+                    case eRepositoryType.SQLServer:
                         nData = ReadSQLServerData(sSQL, RetMethod, nBufferSize, bLastRepository, bReducedSet, ref RetrievedData);
                         break;
-                    case eRepositoryType.eSQLiteRepository:
+                    case eRepositoryType.SQLite:
                         nData = ReadSQLiteData(sSQL, RetMethod, nBufferSize, bLastRepository, bReducedSet, ref RetrievedData);
                         break;
                     default:
@@ -154,7 +154,7 @@ namespace Ixmebex.NLogger.Repository
                         // This one-entry type list goes with every event raised below, both the
                         // batch events and the final one.
                         List<DataItemType> DataBlockTypes = new List<DataItemType>();
-                        DataBlockTypes.Add(DataItemType.DataType_DXMatrixObs);
+                        DataBlockTypes.Add(DataItemType.DXMatrixObs);
 
                         // Open the connection and issue the SQL request
                         Connection.Open();
@@ -180,7 +180,7 @@ namespace Ixmebex.NLogger.Repository
                             while (Reader.Read())
                             {
                                 // Read content of Reader
-                                ExtractRecordsDataItem(dataItem, bReducedSet, dataCol, out timeStampNS, DataItemType.DataType_All);
+                                ExtractRecordsDataItem(dataItem, bReducedSet, dataCol, out timeStampNS, DataItemType.UnknownDataItemType);
 
                                 // A row that throws here is logged and skipped, and the loop moves
                                 // on to the next row, so one bad record does not end the read.
@@ -232,7 +232,7 @@ namespace Ixmebex.NLogger.Repository
                                 }
 
                                 // Check for the buffered read scenario that we have filled our buffer
-                                if (RxDataHandler != null && RetMethod == eDataRetrievalMethod.eBuffered && RetrievedData.Count == nBufferSize)
+                                if (RxDataHandler != null && RetMethod == eDataRetrievalMethod.Buffered && RetrievedData.Count == nBufferSize)
                                 {
                                     // Send what we have onto the caller
                                     ReceivedLoggerDataEventArgs e = new ReceivedLoggerDataEventArgs(RetrievedData, DataBlockTypes, false);
@@ -432,7 +432,7 @@ namespace Ixmebex.NLogger.Repository
                 // GetConnection supplies the connection for Repository. It is stored in the
                 // inherited SQLiteCon field, which the using block disposes on exit; SQLiteCmd and
                 // SQLiteReader are inherited fields as well.
-                using (SQLiteCon = GetConnection(Repository, true, SQLiteDatabaseOptions.CreateFileOnOpen))
+                using (SQLiteCon = GetConnection(Repository, true, SQLiteDatabaseOptions.fCreateNew))
                 {
                     SQLiteCmd = SQLiteCon.CreateCommand();
                     if (SQLiteCon != null && SQLiteCmd != null)
@@ -443,7 +443,7 @@ namespace Ixmebex.NLogger.Repository
                         SQLiteCmd.CommandText = sSQL;
 
                         List<DataItemType> DataBlockTypes = new List<DataItemType>();
-                        DataBlockTypes.Add(DataItemType.DataType_DXMatrixObs);
+                        DataBlockTypes.Add(DataItemType.DXMatrixObs);
 
                         // Issue the SQL request
                         SQLiteReader = SQLiteCmd.ExecuteReader();
@@ -463,7 +463,7 @@ namespace Ixmebex.NLogger.Repository
                             while (SQLiteReader.Read())
                             {
                                 // Read content of Reader
-                                ExtractSQLiteRecordsDataItem(dataItem, bReducedSet, dataCol, DataItemType.DataType_All);
+                                ExtractSQLiteRecordsDataItem(dataItem, bReducedSet, dataCol, DataItemType.UnknownDataItemType);
                                 
                                 try
                                 {
@@ -505,7 +505,7 @@ namespace Ixmebex.NLogger.Repository
                                 }
 
                                 // Check for the buffered read scenario that we have filled our buffer
-                                if (RxDataHandler != null && RetMethod == eDataRetrievalMethod.eBuffered && RetrievedData.Count == nBufferSize)
+                                if (RxDataHandler != null && RetMethod == eDataRetrievalMethod.Buffered && RetrievedData.Count == nBufferSize)
                                 {
                                     // Send what we have onto the caller
                                     ReceivedLoggerDataEventArgs e = new ReceivedLoggerDataEventArgs(RetrievedData, DataBlockTypes, false);

@@ -7,7 +7,6 @@ using Ixmebex.UID;
 using System.Data.SqlClient;
 using Ixmebex.Helpers;
 using Ixmebex.Generic.DataTypes.Primitives;
-using Ixmebex.NLogger.RepositoryHelpers;
 using System.Data.SQLite;
 using Ixmebex.AlarmModel;
 using System.Threading;
@@ -144,7 +143,7 @@ namespace Ixmebex.NLogger.Repository
         {
             SQLiteCon = sqliteCon;
             this.SQLiteTrans = sqliteTrans;
-            this.RepositoryType = eRepositoryType.SQLITE;
+            this.RepositoryType = eRepositoryType.SQLite;
         }
 
         #endregion
@@ -184,11 +183,11 @@ namespace Ixmebex.NLogger.Repository
             {
                 // Each branch opens and closes its own connection from ConnectionString, so no
                 // connection has to be open before this call.
-                if (RepositoryType == eRepositoryType.SQLSERVERTSQL)
+                if (RepositoryType == eRepositoryType.SQLServer)
                 {
                     nRecordCount = ReadSQLServerDataCount(sSQL);
                 }
-                else if (RepositoryType == eRepositoryType.SQLITE)
+                else if (RepositoryType == eRepositoryType.SQLite)
                 {
                     nRecordCount = ReadSQLiteDataCount(sSQL);
                 }
@@ -219,11 +218,11 @@ namespace Ixmebex.NLogger.Repository
                 // Both generators build the same WHERE fragments from the same helpers. The T-SQL
                 // form puts SET NOCOUNT ON and TOP n in front, and the SQLite form adds LIMIT n
                 // after ORDER BY.
-                if (RepositoryType == eRepositoryType.SQLSERVERTSQL)
+                if (RepositoryType == eRepositoryType.SQLServer)
                 {
                     sSQL = GenerateTSQLStatement(sTable, Sources, Parents, Associations, DataLimits, CumulativeRecordCount);
                 }
-                else if (RepositoryType == eRepositoryType.SQLITE)
+                else if (RepositoryType == eRepositoryType.SQLite)
                 {
                     sSQL = GenerateSQLiteSQLStatement(sTable, Sources, Parents, Associations, DataLimits, CumulativeRecordCount);
                 }
@@ -263,11 +262,11 @@ namespace Ixmebex.NLogger.Repository
                 // Count statements leave out TopN, ORDER BY and decimation, so the count covers
                 // every row that matches the filters, not the capped or sampled set that the read
                 // statement returns.
-                if (RepositoryType == eRepositoryType.SQLSERVERTSQL)
+                if (RepositoryType == eRepositoryType.SQLServer)
                 {
                     sSQL = GenerateCountTSQLStatement(sTable, Sources, Parents, Associations, DataLimits);
                 }
-                else if (RepositoryType == eRepositoryType.SQLITE)
+                else if (RepositoryType == eRepositoryType.SQLite)
                 {
                     sSQL = GenerateCountSQLiteSQLStatement(sTable, Sources, Parents, Associations, DataLimits);
                 }                
@@ -291,14 +290,14 @@ namespace Ixmebex.NLogger.Repository
 
             try
             {
-                if (RepositoryType == eRepositoryType.SQLSERVERTSQL)
+                if (RepositoryType == eRepositoryType.SQLServer)
                 {
                     // Passes the type lists through with the UID lists. Each non-empty one becomes
                     // its own AND group, so a row must match a listed source UID and also a listed
                     // source type.
                     sSQL = GenerateCountTSQLStatement(sTable, Sources, SourceTypes, Parents, ParentTypes, Associations, DataLimits);
                 }
-                else if (RepositoryType == eRepositoryType.SQLITE)
+                else if (RepositoryType == eRepositoryType.SQLite)
                 {
                     sSQL = GenerateCountSQLiteSQLStatement(sTable, Sources, SourceTypes, Parents, ParentTypes, Associations, DataLimits);
                 }
@@ -1234,7 +1233,7 @@ namespace Ixmebex.NLogger.Repository
         /// Extracts records from the Reader object and places those values into a new instance of the IDataItem returned to the caller.
         /// </summary>
         /// <returns>IDataItem</returns>
-        protected void ExtractRecordsDataItem(DataItem retDataItem, bool bReducedSet, Dictionary<string, string> ColumnNames, out CommonTime commonTime, DataItemType diType = DataItemType.None)
+        protected void ExtractRecordsDataItem(DataItem retDataItem, bool bReducedSet, Dictionary<string, string> ColumnNames, out CommonTime commonTime, DataItemType diType = DataItemType.UnknownDataItemType)
         {
             // commonTime starts at MinValue. It is replaced only when a nonzero common tick count
             // is read, or by the TimeStamp column if building a time object throws.
@@ -1263,11 +1262,11 @@ namespace Ixmebex.NLogger.Repository
                     // GenerateUIDFromHashCode. Any other diType leaves SourceUID null. If the type
                     // code yields a UID of a different class, the cast throws, and the outer catch
                     // stops extraction for this row with the later fields left at their defaults.
-                    if (diType == DataItemType.None)
+                    if (diType == DataItemType.UnknownDataItemType)
                     {
                         retDataItem.SourceUID = (PhysicalObjectUID)BaseUID.GenerateUIDFromHashCode(ExtractRecordsDataValue("SourceUIDType", 0), ExtractRecordsDataValue("SourceUID", 0L));
                     }
-                    else if (diType == DataItemType.Data)
+                    else if (diType == DataItemType.UnknownDataItemType)
                     {
                         retDataItem.SourceUID = (DataObjectUID)BaseUID.GenerateUIDFromHashCode(ExtractRecordsDataValue("SourceUIDType", 0), ExtractRecordsDataValue("SourceUID", 0L));
                     }
@@ -2479,7 +2478,7 @@ namespace Ixmebex.NLogger.Repository
                     bucket.BoundsCheckAlarm = AlarmEventMgrs.RaiseAlarm(new PhysicalObjectUID((long)((BaseUID)(bucket.ObsUID)).Value),
                                                                         null,
                                                                         null,                                                                     
-                                                                        eSeverity.WARNING,
+                                                                        eSeverity.Warning,
                                                                         alarmID,
                                                                         AlarmParams);
                 }
@@ -2492,7 +2491,7 @@ namespace Ixmebex.NLogger.Repository
 
         #region Connection
 
-        protected SQLiteConnection GetConnection(IRepositoryDetails rep, bool bOpenConnection = false, SQLiteDatabaseOptions DBOptions = SQLiteDatabaseOptions.NONE)
+        protected SQLiteConnection GetConnection(IRepositoryDetails rep, bool bOpenConnection = false, SQLiteDatabaseOptions DBOptions = SQLiteDatabaseOptions.fDefault)
         {
             SQLiteConnection Con = null;
 
@@ -2500,12 +2499,12 @@ namespace Ixmebex.NLogger.Repository
             // CREATE_NEW is tested first, so it wins when both flags are set. The suffix is added
             // without any check for a separator, so the repository's connection string must end
             // where a new key can start.
-            if ((DBOptions & SQLiteDatabaseOptions.CREATE_NEW) != 0)
+            if ((DBOptions & SQLiteDatabaseOptions.fCreateNew) != 0)
             {
                 //drop any existing sqlite DB in same place
                 sConnOptions = " New=True;";
             }
-            else if ((DBOptions & SQLiteDatabaseOptions.READ_ONLY) != 0)
+            else if ((DBOptions & SQLiteDatabaseOptions.fReadOnly) != 0)
             {
                 sConnOptions = " Read Only=True;";
             }
@@ -2516,12 +2515,12 @@ namespace Ixmebex.NLogger.Repository
                 // ignored on this path.
                 Con = rep.Connection.SQLiteCon;
             }
-            else if (rep.eConnectionType == eConnectionStringType.FROM_DIRECTORY)
+            else if (rep.eConnectionType == eConnectionStringType.eTrustedConnection)
             {
                 //open up from directory created by tank                
                 Con = new System.Data.SQLite.SQLiteConnection(rep.ConnectionString + sConnOptions);
             }
-            else if (rep.eConnectionType == eConnectionStringType.FROM_DATABASE)
+            else if (rep.eConnectionType == eConnectionStringType.eUserConnection)
             {                
                 // All three construction branches build the same string, so the connection type
                 // only matters when rep.Connection is null.
@@ -2568,7 +2567,7 @@ namespace Ixmebex.NLogger.Repository
         /// Extracts records from the Reader object and places those values into a new instance of the IDataItem returned to the caller.
         /// </summary>
         /// <returns>IDataItem</returns>
-        protected void ExtractSQLiteRecordsDataItem(DataItem retDataItem, bool bReducedSet, Dictionary<string, string> ColumnNames, DataItemType diType = DataItemType.None)
+        protected void ExtractSQLiteRecordsDataItem(DataItem retDataItem, bool bReducedSet, Dictionary<string, string> ColumnNames, DataItemType diType = DataItemType.UnknownDataItemType)
         {
             // Follows ExtractRecordsDataItem for SQLiteReader. Nulls are checked with IsDBNull on
             // the column ordinal, and there is no schema-version branch and no commonTime output.
@@ -2584,11 +2583,11 @@ namespace Ixmebex.NLogger.Repository
 
                 if (!bReducedSet || ColumnNames.ContainsKey("SourceUID"))
                 {
-                    if (diType == DataItemType.None)
+                    if (diType == DataItemType.UnknownDataItemType)
                     {
                         retDataItem.SourceUID = (PhysicalObjectUID)BaseUID.GenerateUIDFromHashCode(ExtractSQLiteRecordsDataValue("SourceUIDType", 0), ExtractSQLiteRecordsDataValue("SourceUID", 0L));
                     }
-                    else if (diType == DataItemType.Data)
+                    else if (diType == DataItemType.UnknownDataItemType)
                     {
                         retDataItem.SourceUID = (DataObjectUID)BaseUID.GenerateUIDFromHashCode(ExtractSQLiteRecordsDataValue("SourceUIDType", 0), ExtractSQLiteRecordsDataValue("SourceUID", 0L));
                     }

@@ -20,7 +20,6 @@ using Ixmebex.Observations;
 using Ixmebex.UID;
 
 using Ixmebex.NLogger;
-using Ixmebex.NLogger.Logger;
 
 namespace Ixmebex.NLogger.Repository
 {
@@ -65,11 +64,11 @@ namespace Ixmebex.NLogger.Repository
             int nReturn = 0;
             try
             {
-                if (this.RepositoryType == eRepositoryType.eSQLServer)
+                if (this.RepositoryType == eRepositoryType.SQLServer)
                 {
                     nReturn = this.ReadSQLServerData(sSQL, RetMethod, nBufferSize, bLastRepository, bReducedSet, ref RetrievedData);
                 }
-                else if (this.RepositoryType == eRepositoryType.eSQLite)
+                else if (this.RepositoryType == eRepositoryType.SQLite)
                 {
                     nReturn = this.ReadSQLiteData(sSQL, RetMethod, nBufferSize, bLastRepository, bReducedSet, ref RetrievedData);
                 }
@@ -140,7 +139,7 @@ namespace Ixmebex.NLogger.Repository
                     // This single-type list is sent with every event so that handlers know the
                     // items are depth observations.
                     List<DataItemType> DataType = new List<DataItemType>();
-                    DataType.Add(DataItemType.eDepthObs);
+                    DataType.Add(DataItemType.DepthObs);
 
                     // Set Command properties
                     if (Connection != null && Command != null)
@@ -224,7 +223,7 @@ namespace Ixmebex.NLogger.Repository
 
                                 // Fire the received event?
                                 if (this.RxDataHandler != null &&
-                                    RetMethod == eDataRetrievalMethod.eBuffered &&
+                                    RetMethod == eDataRetrievalMethod.Buffered &&
                                     RetrievedData.Count == nBufferSize)
                                 {
                                     // A batch fires only when the count exactly equals
@@ -393,12 +392,12 @@ namespace Ixmebex.NLogger.Repository
             try
             {
                 // Use base class method to create the connection
-                using (SQLiteConnection con = SQLiteCon = GetConnection(this.Repository, true, SQLiteDatabaseOptions.ReadOnly))
+                using (SQLiteConnection con = SQLiteCon = GetConnection(this.Repository, true, SQLiteDatabaseOptions.fReadOnly))
                 {
                     // Create the command for SQL queries
                     SQLiteCmd = new SQLiteCommand(SQLiteCon);
                     List<DataItemType> DataType = new List<DataItemType>();
-                    DataType.Add(DataItemType.eDepthObs);
+                    DataType.Add(DataItemType.DepthObs);
 
                     // Set Command properties
                     if (SQLiteCon != null && SQLiteCmd != null)
@@ -463,7 +462,7 @@ namespace Ixmebex.NLogger.Repository
 
                                 // Fire the received event?
                                 if (this.RxDataHandler != null &&
-                                    RetMethod == eDataRetrievalMethod.eBuffered &&
+                                    RetMethod == eDataRetrievalMethod.Buffered &&
                                     RetrievedData.Count == nBufferSize)
                                 {
                                     // Same exact-size batch rule as the server reader: fire the

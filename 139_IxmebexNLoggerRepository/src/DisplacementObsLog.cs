@@ -78,11 +78,11 @@ namespace Ixmebex.NLogger.Repository
             {
                 // RepositoryType comes from the base class, which derives it from the repository
                 // details given to the first constructor.
-                if (RepositoryType == eRepositoryType.SqlServer)
+                if (RepositoryType == eRepositoryType.SQLServer)
                 {
                     nCallbackCount = ReadSQLServerData(sSQL, RetMethod, nBufferSize, bLastRepository, bReducedSet, ref RetrievedData);
                 }
-                else if (RepositoryType == eRepositoryType.SQLite3)
+                else if (RepositoryType == eRepositoryType.SQLite)
                 {
                     nCallbackCount = ReadSQLiteData(sSQL, RetMethod, nBufferSize, bLastRepository, bReducedSet, ref RetrievedData);
                 }
@@ -245,7 +245,7 @@ namespace Ixmebex.NLogger.Repository
                                     // to fore/aft, heave to vertical and sway to port. Each axis
                                     // keeps its own validity flag.
                                     DisplacementObs dispObs = new DisplacementObs(dou, dataItem.SourceUID, dataItem.ParentUID, dataItem.AssocUID, dataItem.TimeStamp,
-                                                                        dFwdRev: dSurge, bFwdRevValid: bSurgeValid, dVert: dHeave, bVertValid: bHeaveValid, dPort: dSway, bPortValid: bSwayValid);
+                                                                        dSurge: dSurge, surgeValid: bSurgeValid, dHeave: dHeave, heaveValid: bHeaveValid, dSway: dSway, swayValid: bSwayValid);
 
                                     // Insert the modified fix number if we managed to create a new displacementobs object
                                     if (dispObs != null)
@@ -265,7 +265,7 @@ namespace Ixmebex.NLogger.Repository
                                 }
 
                                 // While we're in the loop, call back the callback if we've been given one and we're to call back in increments of our buffer size.
-                                if ((RxDataHandler != null) && (RetMethod == eDataRetrievalMethod.ByIncrements) && (RetrievedData.Count == nBufferSize))
+                                if ((RxDataHandler != null) && (RetMethod == eDataRetrievalMethod.Buffered) && (RetrievedData.Count == nBufferSize))
                                 {
                                     // The false flag marks an intermediate batch. The final batch,
                                     // sent after the reader closes, carries true.
@@ -551,7 +551,7 @@ namespace Ixmebex.NLogger.Repository
                                     // Surge maps to fore/aft, heave to vertical and sway to port,
                                     // matching the SQL Server read.
                                     DisplacementObs dispObs = new DisplacementObs(dou, dataItem.SourceUID, dataItem.ParentUID, dataItem.AssocUID, dataItem.TimeStamp,
-                                                                        dFwdRev: dSurge, bFwdRevValid: bSurgeValid, dVert: dHeave, bVertValid: bHeaveValid, dPort: dSway, bPortValid: bSwayValid);
+                                                                        dSurge: dSurge, surgeValid: bSurgeValid, dHeave: dHeave, heaveValid: bHeaveValid, dSway: dSway, swayValid: bSwayValid);
 
                                     // Insert the modified fix number if we managed to create a new displacementobs object
                                     if (dispObs != null)
@@ -571,7 +571,7 @@ namespace Ixmebex.NLogger.Repository
                                 }
 
                                 // While we're in the loop, call back the callback if we've been given one and we're to call back in increments of our buffer size.
-                                if ((RxDataHandler != null) && (RetMethod == eDataRetrievalMethod.ByIncrements) && (RetrievedData.Count == nBufferSize))
+                                if ((RxDataHandler != null) && (RetMethod == eDataRetrievalMethod.Buffered) && (RetrievedData.Count == nBufferSize))
                                 {
                                     // An intermediate batch, flagged false. The list is then
                                     // replaced, so handlers receive a separate list object for

@@ -188,7 +188,7 @@ namespace Ixmebex.NLogger.Repository
                                 // Checked after every row, so a batch is flushed as soon as the
                                 // list reaches exactly nBufferSize items while streaming with a
                                 // listener.
-                                if (RxDataHandler != null && RetMethod == eDataRetrievalMethod.StreamData && RetrievedData.Count == nBufferSize)
+                                if (RxDataHandler != null && RetMethod == eDataRetrievalMethod.Buffered && RetrievedData.Count == nBufferSize)
                                 {
                                     // The listener receives this list object itself. The fresh
                                     // list assigned next keeps later rows out of the batch already
@@ -418,7 +418,7 @@ namespace Ixmebex.NLogger.Repository
             {
                 // The connection from GetConnection is assigned to both the local and SQLiteCon,
                 // and the using block disposes it when reading ends.
-                using (SQLiteConnection connection = SQLiteCon = GetConnection(Repository, true, SQLiteDatabaseOptions.Read))
+                using (SQLiteConnection connection = SQLiteCon = GetConnection(Repository, true, SQLiteDatabaseOptions.fReadOnly))
                 {
                     // The command and reader go into inherited members SQLiteCmd and SQLiteReader
                     // rather than locals.
@@ -483,7 +483,7 @@ namespace Ixmebex.NLogger.Repository
                                 // Same batch rule as the server reader: flush at exactly
                                 // nBufferSize items, hand the list to the listener, then start a
                                 // new one.
-                                if (RxDataHandler != null && RetMethod == eDataRetrievalMethod.StreamData && RetrievedData.Count == nBufferSize)
+                                if (RxDataHandler != null && RetMethod == eDataRetrievalMethod.Buffered && RetrievedData.Count == nBufferSize)
                                 {
                                     RxDataHandler.Fire(this, new ReceivedLoggerDataEventArgs(RetrievedData, LoggedType, false));
                                     nTotalRecordCount += (RetrievedData.Count - nCountBefore);

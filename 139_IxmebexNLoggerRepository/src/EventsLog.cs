@@ -150,25 +150,25 @@ namespace Ixmebex.NLogger.Repository
 				// from base-64 into a 64-bit value before the UID is built.
 				if(!Columns[0].Equals("0"))
 				{
-					BaseUID.TryParse_Base64StringToInt64(Columns[0], out nUidValue);
+					BaseUID.TryParse_Base64StringToInt64(Columns[0], ref nUidValue);
 					sourceUID = new DataObjectUID(nUidValue);
 				}
 				nUidValue = 0;
 				if(!Columns[1].Equals("0"))
 				{
-					BaseUID.TryParse_Base64StringToInt64(Columns[1], out nUidValue);
+					BaseUID.TryParse_Base64StringToInt64(Columns[1], ref nUidValue);
 					parentUID = new DataObjectUID(nUidValue);
 				}
 				nUidValue = 0;
 				if(!Columns[3].Equals("0"))
 				{
-					BaseUID.TryParse_Base64StringToInt64(Columns[3], out nUidValue);
+					BaseUID.TryParse_Base64StringToInt64(Columns[3], ref nUidValue);
 					refFrameUID = new ReferenceFrameUID(nUidValue);
 				}
 				nUidValue = 0;
 				if(!Columns[5].Equals("0"))
 				{
-					BaseUID.TryParse_Base64StringToInt64(Columns[5], out nUidValue);
+					BaseUID.TryParse_Base64StringToInt64(Columns[5], ref nUidValue);
 					assocUID = new AssociationUID(nUidValue);
 				}
 
@@ -233,19 +233,19 @@ namespace Ixmebex.NLogger.Repository
 		{
 			// Exact, case-sensitive match on six names; any other text, including different casing
 			// or a number, returns SystemInformation without logging, unlike EventTypeFromString.
-			eEventType eType = eEventType.SystemInformation;
+			eEventType eType = eEventType.information;
 			if (strEvent == "SystemInformation")
-				eType = eEventType.SystemInformation;
+				eType = eEventType.information;
 			else if (strEvent == "SystemWarning")
-				eType = eEventType.SystemWarning;
+				eType = eEventType.warning;
 			else if (strEvent == "UserTransaction")
-				eType = eEventType.UserTransaction;
+				eType = eEventType.transaction;
 			else if (strEvent == "SystemAlarm")
-				eType = eEventType.SystemAlarm;
+				eType = eEventType.Error;
 			else if (strEvent == "DebugTrace")
-				eType = eEventType.DebugTrace;
+				eType = eEventType.Debug;
 			else if (strEvent == "AcousticInformation")
-				eType = eEventType.AcousticInformation;
+				eType = eEventType.acoustic;
 
 			return eType;
 		}
@@ -338,7 +338,7 @@ namespace Ixmebex.NLogger.Repository
 			//		DO NOT USE SWITCH HERE - the case sensitivity of the statement fails
 			//		when switching between resolution versions which are case insensitive.
 
-			eEventType eType = eEventType.SystemInformation;
+			eEventType eType = eEventType.information;
 
 			// Enum.Parse with ignoreCase true accepts any casing of a member name and also a
 			// numeric string; text matching neither throws, which is logged and leaves the
@@ -914,7 +914,7 @@ namespace Ixmebex.NLogger.Repository
 			try
 			{
 				//Connect to the database
-				using (SQLiteCon = GetConnection(this.Repository, true, SQLiteDatabaseOptions.ReadOnly))
+				using (SQLiteCon = GetConnection(this.Repository, true, SQLiteDatabaseOptions.fReadOnly))
 				{
 					SQLiteCmd = SQLiteCon.CreateCommand();
 					if((SQLiteCon != null) && (SQLiteCmd != null))

@@ -80,7 +80,7 @@ namespace Ixmebex.NLogger.Repository
                 // sSQL must come from GenerateSQLStatement for the same RepositoryType. The T-SQL
                 // output (SET NOCOUNT, TOP) and the SQLite output (trailing LIMIT) are not
                 // interchangeable.
-                if (RepositoryType == eRepositoryType.MicrosoftSql)
+                if (RepositoryType == eRepositoryType.SQLServer)
                 {
                     NumberRetrieved = ReadSQLServerData(sSQL, RetMethod, nBufferSize, bLastRepository, bReducedSet, ref RetrievedData);
                 }
@@ -118,7 +118,7 @@ namespace Ixmebex.NLogger.Repository
             String sSQL = "";
             try
             {
-                if (RepositoryType == eRepositoryType.MicrosoftSql)
+                if (RepositoryType == eRepositoryType.SQLServer)
                 {
                     sSQL = GenerateTSQLStatement(Sources, Parents, Associations, DataLimits, CumulativeDataCount);
                 }
@@ -233,7 +233,7 @@ namespace Ixmebex.NLogger.Repository
                             {
                                 // Must run before the field reads below, because comObject
                                 // supplies the keys and timestamps for the new object.
-                                ExtractRecordsDataItem(comObject, bReducedSet, RetrievedDataColumns, out ValueTimeStamp, DataItemType.None);
+                                ExtractRecordsDataItem(comObject, bReducedSet, RetrievedDataColumns, out ValueTimeStamp, DataItemType.UnknownDataItemType);
 
                                 // A failure in one row is caught here, so that row is skipped and
                                 // the loop moves on. The batch check below still runs for it.
@@ -312,7 +312,7 @@ namespace Ixmebex.NLogger.Repository
                                 }
 
                                 // If in streaming mode DataBuffer will have a count equal to DataBufferSize.
-                                if ((RxDataHandler != null) && (RetMethod == eDataRetrievalMethod.Streaming) && (RetrievedData.Count == nBufferSize))
+                                if ((RxDataHandler != null) && (RetMethod == eDataRetrievalMethod.Buffered) && (RetrievedData.Count == nBufferSize))
                                 {
                                     // false marks a mid-stream batch; the closing fire below
                                     // passes true.
@@ -748,7 +748,7 @@ namespace Ixmebex.NLogger.Repository
                 // disposes it when the block ends, replacing whatever that field held.
                 // SQLiteBulkInsert also works through SQLiteCon, so reads and writes on one
                 // instance must not overlap.
-                using (SQLiteCon = GetConnection(Repository, true, SQLiteDatabaseOptions.UniqueInMemoryCacheShared))
+                using (SQLiteCon = GetConnection(Repository, true, SQLiteDatabaseOptions.fDefault))
                 {
                     // SQLiteCmd and SQLiteReader are fields too. CreateCommand binds the command
                     // to the connection, so no Connection assignment is needed.
@@ -786,7 +786,7 @@ namespace Ixmebex.NLogger.Repository
 
                             while (SQLiteReader.Read())
                             {
-                                ExtractSQLiteRecordsDataItem(comObject, bReducedSet, RetrievedDataColumns, DataItemType.None);
+                                ExtractSQLiteRecordsDataItem(comObject, bReducedSet, RetrievedDataColumns, DataItemType.UnknownDataItemType);
 
                                 try
                                 {
@@ -845,7 +845,7 @@ namespace Ixmebex.NLogger.Repository
                                 }
 
                                 // If in streaming mode DataBuffer will have a count equal to DataBufferSize.
-                                if ((RxDataHandler != null) && (RetMethod == eDataRetrievalMethod.Streaming) && (RetrievedData.Count == nBufferSize))
+                                if ((RxDataHandler != null) && (RetMethod == eDataRetrievalMethod.Buffered) && (RetrievedData.Count == nBufferSize))
                                 {
                                     // Batches as ReadSQLServerData does: fire at exactly
                                     // nBufferSize items, add the batch's new items to the total,

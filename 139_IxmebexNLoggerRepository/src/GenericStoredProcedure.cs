@@ -52,10 +52,10 @@ namespace Ixmebex.NLogger.Repository
             {
                 switch (RepositoryType)
                 {
-                    case eRepositoryType.eSQLServerRepository:
+                    case eRepositoryType.SQLServer:
                         nData = ReadSQLServerData(SPData, bLastRepository, ref RetrievedData);
                         break;
-                    case eRepositoryType.eSQLiteRepository:
+                    case eRepositoryType.SQLite:
                         // Stored procedures run only on SQL Server; a SQLite repository yields 0
                         // and leaves RetrievedData untouched.
                         nData = 0; 

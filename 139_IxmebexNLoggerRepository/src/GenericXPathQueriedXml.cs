@@ -17,7 +17,6 @@ using Ixmebex.NLogger.Helper;
 using Ixmebex.Helpers;
 using Ixmebex.Generic.DataTypes.Primitives;
 
-using IObservations;
 
 namespace Ixmebex.NLogger.Repository
 {
@@ -84,11 +83,11 @@ namespace Ixmebex.NLogger.Repository
       int retDataCount = 0;
       try
       {
-        if (this.RepositoryType == eRepositoryType.eSQLServer)
+        if (this.RepositoryType == eRepositoryType.SQLServer)
         {
           retDataCount = ReadSQLServerData(XPathQueriedXmlData, bLastRepository, ref RetrievedData);
         }
-        else if (this.RepositoryType == eRepositoryType.eSQLite)
+        else if (this.RepositoryType == eRepositoryType.SQLite)
         {
           retDataCount = ReadSQLiteData(XPathQueriedXmlData, bLastRepository, ref RetrievedData);
         }
@@ -306,7 +305,7 @@ namespace Ixmebex.NLogger.Repository
         }
 
         // Requests a read-only connection for this repository through the base helper.
-        using (SQLiteCon = base.GetConnection(this.Repository, true, SQLiteDatabaseOptions.eReadOnly))
+        using (SQLiteCon = base.GetConnection(this.Repository, true, SQLiteDatabaseOptions.fReadOnly))
         {
           SQLiteCmd = SQLiteCon.CreateCommand();
 

@@ -77,13 +77,13 @@ namespace Ixmebex.NLogger.Repository
                 // Dispatches on the store type inherited from DataItemLog. The sSQL passed in must
                 // already be in the matching dialect, as built by GenerateSQLStatement on an
                 // instance of the same type.
-                if (RepositoryType == eRepositoryType.SqlServer2008)
+                if (RepositoryType == eRepositoryType.SQLServer)
                 {
                     nDataCount = ReadSQLServerData(sSQL, RetMethod, nBufferSize, bLastRepository, bReducedSet, ref RetrievedData);
                 }
                 else
                 {
-                    if (RepositoryType == eRepositoryType.Sqlite)
+                    if (RepositoryType == eRepositoryType.SQLite)
                     {
                         nDataCount = ReadSQLiteData(sSQL, RetMethod, nBufferSize, bLastRepository, bReducedSet, ref RetrievedData);
                     }
@@ -117,17 +117,17 @@ namespace Ixmebex.NLogger.Repository
 
             try
             {
-                if (RepositoryType == eRepositoryType.SqlServer2008)
+                if (RepositoryType == eRepositoryType.SQLServer)
                 {
                     // DataLimits is dereferenced here with no null test. A null value throws, the
                     // catch below logs it, and the method returns an empty statement.
-                    if (DataLimits.Query == IReadDataLimits.eRepoQueriesBy.Date)
+                    if (DataLimits.Query == (int)GridPositionQuery.DefaultQuery)
                     {
                         sSQL = GenerateTSQLStatement(Sources, Parents, Associations, DataLimits, CumulativeDataCount);
                     }
                     else
                     {
-                        if (DataLimits.Query == IReadDataLimits.eRepoQueriesBy.ResolvedBeaconObs)
+                        if (DataLimits.Query == (int)GridPositionQuery.ResolvedBeaconPosition)
                         {
                             // The resolved beacon query joins the table to itself so that a row
                             // can take its ParentUID from a matching parent row;
@@ -138,7 +138,7 @@ namespace Ixmebex.NLogger.Repository
                 }
                 else
                 {
-                    if (RepositoryType == eRepositoryType.Sqlite)
+                    if (RepositoryType == eRepositoryType.SQLite)
                     {
                         // SQLite has only one statement shape, so the Query mode of DataLimits is
                         // not consulted on this path.
@@ -172,13 +172,13 @@ namespace Ixmebex.NLogger.Repository
 
             try
             {
-                if (RepositoryType == eRepositoryType.SqlServer2008)
+                if (RepositoryType == eRepositoryType.SQLServer)
                 {
                     sSQL = GenerateCountTSQLStatement(Sources, Parents, Associations, DataLimits);
                 }
                 else
                 {
-                    if (RepositoryType == eRepositoryType.Sqlite)
+                    if (RepositoryType == eRepositoryType.SQLite)
                     {
                         sSQL = GenerateCountSQLiteStatement(Sources, Parents, Associations, DataLimits);
                     }
@@ -211,7 +211,7 @@ namespace Ixmebex.NLogger.Repository
             {
                 if (DataLimits != null)
                 {
-                    if (DataLimits.DataTypeRetrieval == eDataTypeRetrieval.GridPositionObs)
+                    if (DataLimits.DataTypeRetrieval == eDataTypeRetrieval.Raw)
                     {
                         // string.Format with no arguments returns the literal unchanged. The
                         // trailing space matches the other fragments in this file, which are
@@ -220,7 +220,7 @@ namespace Ixmebex.NLogger.Repository
                     }
                     else
                     {
-                        if (DataLimits.DataTypeRetrieval == eDataTypeRetrieval.GridPositionEstimate)
+                        if (DataLimits.DataTypeRetrieval == eDataTypeRetrieval.Estimates)
                         {
                             sSQL = string.Format("(FilterUID IS NOT NULL) ");
                         }
@@ -251,7 +251,7 @@ namespace Ixmebex.NLogger.Repository
 
             try
             {
-                if ((DataLimits != null) && (DataLimits.DataTypeRetrieval == eDataTypeRetrieval.GridPositionEstimate) && (DataLimits.EstimateFilterUID != 0))
+                if ((DataLimits != null) && (DataLimits.DataTypeRetrieval == eDataTypeRetrieval.Estimates) && (DataLimits.EstimateFilterUID != 0))
                 {
                     // Placeholder {1} is the alias and {0} is the filter id, so the alias is
                     // written directly in front of the column name.
@@ -309,7 +309,7 @@ namespace Ixmebex.NLogger.Repository
                         // Tags every buffer event as carrying grid position observations. The same
                         // list object is passed with every Fire.
                         List<DataItemType> DataItems = new List<DataItemType>();
-                        DataItems.Add(DataItemType.eGridPositionObs);
+                        DataItems.Add(DataItemType.GridPositionObs);
 
                         Connection.Open();
 
@@ -337,7 +337,7 @@ namespace Ixmebex.NLogger.Repository
                                 // The shared columns read later from dataItem (ObsUID, SourceUID,
                                 // ParentUID, AssocUID, TimeStamp, FilterUID, FixNumber) come from
                                 // this call, and the recording time comes back through logTime.
-                                ExtractRecordsDataItem(dataItem, bReducedSet, ColumnInfo, out logTime, unchecked((DataItemType)(~DataItemType.eAll)));
+                                ExtractRecordsDataItem(dataItem, bReducedSet, ColumnInfo, out logTime, DataItemType.UnknownDataItemType);
 
                                 // When one row fails, the error is logged and that row is dropped.
                                 // The loop carries on with the next row, and the stream check
@@ -405,7 +405,7 @@ namespace Ixmebex.NLogger.Repository
                                 if (RxDataHandler != null)
                                 {
                                     // Check to see if it's time to send this buffer back up to the level...
-                                    if ((RetMethod == eDataRetrievalMethod.Stream) && (RetrievedData.Count == nBufferSize))
+                                    if ((RetMethod == eDataRetrievalMethod.Buffered) && (RetrievedData.Count == nBufferSize))
                                     {
                                         // Fires with the completion flag false. This method then
                                         // stops using that list object instead of clearing it, so
@@ -863,7 +863,7 @@ namespace Ixmebex.NLogger.Repository
                 // GetConnection supplies a read-only connection for the repository and assigns it
                 // to the shared SQLiteCon field, the same field SQLiteBulkInsert uses. The using
                 // block disposes it when reading ends.
-                using (SQLiteCon = GetConnection(Repository, true, SQLiteDatabaseOptions.ReadOnly))
+                using (SQLiteCon = GetConnection(Repository, true, SQLiteDatabaseOptions.fReadOnly))
                 {
                     // SQLiteCmd and SQLiteReader are inherited members. Unlike the SQL Server
                     // path, no command timeout is set here.
@@ -874,7 +874,7 @@ namespace Ixmebex.NLogger.Repository
                         SQLiteCmd.CommandType = CommandType.Text;
                         SQLiteCmd.CommandText = sSQL;
                         List<DataItemType> DataItems = new List<DataItemType>();
-                        DataItems.Add(DataItemType.eGridPositionObs);
+                        DataItems.Add(DataItemType.GridPositionObs);
 
                         SQLiteReader = SQLiteCmd.ExecuteReader();
 
@@ -895,7 +895,7 @@ namespace Ixmebex.NLogger.Repository
                             {
                                 // This extractor has no out parameter for the log time, so logTime
                                 // stays CommonTime.MinValue for every item built on this path.
-                                ExtractSQLiteRecordsDataItem(dataItem, bReducedSet, ColumnInfo, unchecked((DataItemType)(~DataItemType.eAll)));
+                                ExtractSQLiteRecordsDataItem(dataItem, bReducedSet, ColumnInfo, DataItemType.UnknownDataItemType);
 
                                 try
                                 {
@@ -953,7 +953,7 @@ namespace Ixmebex.NLogger.Repository
                                 if (RxDataHandler != null)
                                 {
                                     // Check to see if it's time to send this buffer back up to the level...
-                                    if ((RetMethod == eDataRetrievalMethod.Stream) && (RetrievedData.Count == nBufferSize))
+                                    if ((RetMethod == eDataRetrievalMethod.Buffered) && (RetrievedData.Count == nBufferSize))
                                     {
                                         RxDataHandler.Fire(this, new ReceivedLoggerDataEventArgs(RetrievedData, DataItems, false));
 

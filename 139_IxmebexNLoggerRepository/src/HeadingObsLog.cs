@@ -83,11 +83,11 @@ namespace Ixmebex.NLogger.Repository
 
             try
             {
-                if (RepositoryType == eRepositoryType.SQLServerDB)
+                if (RepositoryType == eRepositoryType.SQLServer)
                 {
                     nDataRead = ReadSQLServerData(sSQL, RetMethod, nBufferSize, bLastRepository, bReducedSet, ref RetrievedData);
                 }
-                else if (RepositoryType == eRepositoryType.SQLiteDB)
+                else if (RepositoryType == eRepositoryType.SQLite)
                 {
                     nDataRead = ReadSQLiteData(sSQL, RetMethod, nBufferSize, bLastRepository, bReducedSet, ref RetrievedData);
                 }
@@ -118,11 +118,11 @@ namespace Ixmebex.NLogger.Repository
 
             try
             {
-                if (RepositoryType == eRepositoryType.SQLServerDB)
+                if (RepositoryType == eRepositoryType.SQLServer)
                 {
                     sSQL = GenerateTSQLStatement(Sources, Parents, Associations, DataLimits, CumulativeDataCount);
                 }
-                else if (RepositoryType == eRepositoryType.SQLiteDB)
+                else if (RepositoryType == eRepositoryType.SQLite)
                 {
                     sSQL = GenerateSQLiteStatement(Sources, Parents, Associations, DataLimits, CumulativeDataCount);
                 }
@@ -146,11 +146,11 @@ namespace Ixmebex.NLogger.Repository
 
             try
             {
-                if (RepositoryType == eRepositoryType.SQLServerDB)
+                if (RepositoryType == eRepositoryType.SQLServer)
                 {
                     sSQL = GenerateCountTSQLStatement(Sources, Parents, Associations, DataLimits);
                 }
-                else if (RepositoryType == eRepositoryType.SQLiteDB)
+                else if (RepositoryType == eRepositoryType.SQLite)
                 {
                     sSQL = GenerateCountSQLiteStatement(Sources, Parents, Associations, DataLimits);
                 }
@@ -177,11 +177,11 @@ namespace Ixmebex.NLogger.Repository
                 // RAW selects rows with no FilterUID and Estimate selects rows that have one. A
                 // null DataLimits or any other retrieval type leaves the clause empty, so both
                 // kinds are read.
-                if (DataLimits != null && DataLimits.DataTypeRetrieval == eDataTypeRetrieval.RAW)
+                if (DataLimits != null && DataLimits.DataTypeRetrieval == eDataTypeRetrieval.Raw)
                 {
                     sWhereClause = string.Format("(FilterUID IS NULL) ");
                 }
-                else if (DataLimits != null && DataLimits.DataTypeRetrieval == eDataTypeRetrieval.Estimate)
+                else if (DataLimits != null && DataLimits.DataTypeRetrieval == eDataTypeRetrieval.Estimates)
                 {
                     sWhereClause = string.Format("(FilterUID IS NOT NULL) ");
                 }
@@ -207,7 +207,7 @@ namespace Ixmebex.NLogger.Repository
                 // example, EstimateFilterUID 7 yields "(FilterUID = 7) ", which the statement
                 // builders combine with the "FilterUID IS NOT NULL" condition from
                 // GetSelectedHeadingDataType.
-                if (DataLimits != null && DataLimits.DataTypeRetrieval == eDataTypeRetrieval.Estimate && DataLimits.EstimateFilterUID != 0)
+                if (DataLimits != null && DataLimits.DataTypeRetrieval == eDataTypeRetrieval.Estimates && DataLimits.EstimateFilterUID != 0)
                 {
                     sWhereClause = string.Format("(FilterUID = {0}) ", DataLimits.EstimateFilterUID.ToString());
                 }
@@ -258,7 +258,7 @@ namespace Ixmebex.NLogger.Repository
                         // Sent with every fired batch so receivers can tell that the items are
                         // heading data.
                         List<DataItemType> eDataTypes = new List<DataItemType>();
-                        eDataTypes.Add(DataItemType.Heading);
+                        eDataTypes.Add(DataItemType.HeadingObs);
 
                         Connection.Open();
 
@@ -287,7 +287,7 @@ namespace Ixmebex.NLogger.Repository
 
                             while (Reader.Read())
                             {
-                                ExtractRecordsDataItem(PhysObsUIDArray, bReducedSet, RetrievedColumns, out ctTimeReLeapSec, DataItemType.Unknown);
+                                ExtractRecordsDataItem(PhysObsUIDArray, bReducedSet, RetrievedColumns, out ctTimeReLeapSec, DataItemType.UnknownDataItemType);
 
                                 #region Actual Values
                                 // Per-row guard: a row that fails to convert is logged under event
@@ -344,7 +344,7 @@ namespace Ixmebex.NLogger.Repository
                                 // Batching happens only in Practical mode with a handler present.
                                 // Otherwise every row builds up in one list that the caller
                                 // receives through the ref parameter.
-                                if (RxDataHandler != null && RetMethod == eDataRetrievalMethod.Practical)
+                                if (RxDataHandler != null && RetMethod == eDataRetrievalMethod.Buffered)
                                 {
                                     // Fires when the list reaches exactly nBufferSize items,
                                     // counting items that were already in the list when the call
@@ -715,7 +715,7 @@ namespace Ixmebex.NLogger.Repository
             {
                 // Opens a read-only connection into the shared SQLiteCon field, the same field the
                 // bulk insert uses, and disposes it at the end of the using block.
-                using (SQLiteCon = GetConnection(this.Repository, true, SQLiteDatabaseOptions.ReadOnly))
+                using (SQLiteCon = GetConnection(this.Repository, true, SQLiteDatabaseOptions.fReadOnly))
                 {
                     // The command comes from the connection, so it is already bound to it and
                     // needs no Connection assignment.
@@ -726,7 +726,7 @@ namespace Ixmebex.NLogger.Repository
                         SQLiteCmd.CommandText = sSQL;
 
                         List<DataItemType> eDataTypes = new List<DataItemType>();
-                        eDataTypes.Add(DataItemType.Heading);
+                        eDataTypes.Add(DataItemType.HeadingObs);
 
                         SQLiteReader = SQLiteCmd.ExecuteReader();
                         if (SQLiteReader.HasRows)
@@ -747,7 +747,7 @@ namespace Ixmebex.NLogger.Repository
                             {
                                 // Unlike the SQL Server path, this call has no out parameter for
                                 // the time.
-                                ExtractSQLiteRecordsDataItem(PhysObsUIDArray, bReducedSet, RetrievedColumns, DataItemType.Unknown);
+                                ExtractSQLiteRecordsDataItem(PhysObsUIDArray, bReducedSet, RetrievedColumns, DataItemType.UnknownDataItemType);
 
                                 #region Actual Values
                                 // Read out the Heading Obs results
@@ -799,7 +799,7 @@ namespace Ixmebex.NLogger.Repository
                                 // Same rule as the SQL Server path: in Practical mode with a
                                 // handler, a batch fires when the list holds exactly nBufferSize
                                 // items, and a new list is started.
-                                if (RxDataHandler != null && RetMethod == eDataRetrievalMethod.Practical)
+                                if (RxDataHandler != null && RetMethod == eDataRetrievalMethod.Buffered)
                                 {
                                     if (RetrievedData.Count == nBufferSize)
                                     {

@@ -70,7 +70,7 @@ namespace Ixmebex.NLogger.Repository
                 {
                     nTotalSent = ReadSQLServerData(sSQL, RetMethod, nBufferSize, bLastRepository, bReducedSet, ref RetrievedData);
                 }
-                else if(RepositoryType == eRepositoryType.SQLitePerSession)
+                else if(RepositoryType == eRepositoryType.SQLite)
                 {
                     nTotalSent = ReadSQLiteData(sSQL, RetMethod, nBufferSize, bLastRepository, bReducedSet, ref RetrievedData);
                 }
@@ -104,7 +104,7 @@ namespace Ixmebex.NLogger.Repository
                 {
                     sSQL = GenerateTSQLStatement(Sources, Parents, Associations, DataLimits, CumulativeDataCount);
                 }
-                else if(RepositoryType == eRepositoryType.SQLitePerSession)
+                else if(RepositoryType == eRepositoryType.SQLite)
                 {
                     sSQL = GenerateSQLiteStatement(Sources, Parents, Associations, DataLimits, CumulativeDataCount);
                 }
@@ -136,7 +136,7 @@ namespace Ixmebex.NLogger.Repository
                 {
                     sSQL = GenerateCountTSQLStatement(Sources, Parents, Associations, DataLimits);
                 }
-                else if(RepositoryType == eRepositoryType.SQLitePerSession)
+                else if(RepositoryType == eRepositoryType.SQLite)
                 {
                     sSQL = GenerateCountSQLiteStatement(Sources, Parents, Associations, DataLimits);
                 }
@@ -313,7 +313,7 @@ namespace Ixmebex.NLogger.Repository
                     // Create the list for notifications.
                     List<DataItemType> NotifyList = new List<DataItemType>();
                     // Tells receivers that every batch from this reader holds Job items only.
-                    NotifyList.Add(DataItemType.Job);
+                    NotifyList.Add(DataItemType.JobData);
 
                     if((Connection != null) && (Command != null))
                     {
@@ -418,7 +418,7 @@ namespace Ixmebex.NLogger.Repository
                                 }
 
                                 //Send Data when the buffer is full.
-                                if((RxDataHandler != null) && (RetMethod == eDataRetrievalMethod.BufferedDataSend) && (RetrievedData.Count == nBufferSize))
+                                if((RxDataHandler != null) && (RetMethod == eDataRetrievalMethod.Buffered) && (RetrievedData.Count == nBufferSize))
                                 {
                                     // Fires a batch that is not final when the list holds exactly
                                     // nBufferSize items. Example: with nBufferSize 100, an empty
@@ -762,7 +762,7 @@ namespace Ixmebex.NLogger.Repository
             {
                 // The read-only connection is stored in the inherited SQLiteCon member and
                 // disposed when the using block ends.
-                using(SQLiteCon = GetConnection(this.Repository, true, SQLiteDatabaseOptions.ReadOnly))
+                using(SQLiteCon = GetConnection(this.Repository, true, SQLiteDatabaseOptions.fReadOnly))
                 {
                     // The command comes from the connection, so it needs no separate connection
                     // assignment.
@@ -770,7 +770,7 @@ namespace Ixmebex.NLogger.Repository
 
                     // Create the list for notifications.
                     List<DataItemType> NotifyList = new List<DataItemType>();
-                    NotifyList.Add(DataItemType.Job);
+                    NotifyList.Add(DataItemType.JobData);
 
                     if((SQLiteCon != null) && (SQLiteCmd != null))
                     {
@@ -843,7 +843,7 @@ namespace Ixmebex.NLogger.Repository
                                 }
 
                                 //Send Data when the buffer is full.
-                                if((RxDataHandler != null) && (RetMethod == eDataRetrievalMethod.BufferedDataSend) && (RetrievedData.Count == nBufferSize))
+                                if((RxDataHandler != null) && (RetMethod == eDataRetrievalMethod.Buffered) && (RetrievedData.Count == nBufferSize))
                                 {
                                     // Fires when the list holds exactly nBufferSize items and then
                                     // starts a new list, following the same batching rule as

@@ -183,7 +183,7 @@ namespace Ixmebex.NLogger.Repository
                         // The event args carry this list with a single entry, marking every item
                         // in each batch as an LBL range.
                         List<DataItemType> itemTypeList = new List<DataItemType>();
-                        itemTypeList.Add(DataItemType.LBLRange);
+                        itemTypeList.Add(DataItemType.LBLRangeObs);
 
                         // The connection is opened only after the command is fully set up, and it
                         // must be open before ExecuteReader runs.
@@ -212,7 +212,7 @@ namespace Ixmebex.NLogger.Repository
                                 // therefore ends the whole read through the outer catch instead of
                                 // skipping one row. It also supplies ctFirstRecordTimeStamp for
                                 // the LoggerDataItem.
-                                ExtractRecordsDataItem(obsDataItem, bReducedSet, colInfo, out ctFirstRecordTimeStamp, DataItemType.Unknown);
+                                ExtractRecordsDataItem(obsDataItem, bReducedSet, colInfo, out ctFirstRecordTimeStamp, DataItemType.UnknownDataItemType);
                                 // Per-row guard: a row that fails to convert is logged with event
                                 // 51527 and not added, and reading moves on to the next row. The
                                 // buffer check after this block still runs on that pass.
@@ -223,22 +223,22 @@ namespace Ixmebex.NLogger.Repository
                                     // or the caller's own field list. SurfaceSV and ColumnSV use
                                     // NaN as their default instead of 0, so a missing sound speed
                                     // shows up as not-a-number rather than as zero.
-                                    double dDepth = ExtractRecordsDataValue<double>("Depth", 0.0, bReducedSet, colInfo);
-                                    double dTemp = ExtractRecordsDataValue<double>("Temperature", 0.0, bReducedSet, colInfo);
-                                    int nEventID = ExtractRecordsDataValue<int>("EventID", 0, bReducedSet, colInfo);
-                                    Int64 ntTravelTime = ExtractRecordsDataValue<Int64>("TravelTime", 0, bReducedSet, colInfo);
-                                    Boolean bTravelTimeValid = ExtractRecordsDataValue<Boolean>("TravelTimeValid", false, bReducedSet, colInfo);
-                                    double dLevel = ExtractRecordsDataValue<double>("SignalLevel", 0.0, bReducedSet, colInfo);
-                                    double dRatio = ExtractRecordsDataValue<double>("SignalNoiseRatio", 0.0, bReducedSet, colInfo);
-                                    double dDoppler = ExtractRecordsDataValue<double>("Doppler", 0.0, bReducedSet, colInfo);
-                                    Int64 ntPulseLength = ExtractRecordsDataValue<Int64>("PulseLength", 0, bReducedSet, colInfo);
-                                    Int64 ntRangeSD = ExtractRecordsDataValue<Int64>("RangeSD", 0, bReducedSet, colInfo);
-                                    int nCrossCorr = ExtractRecordsDataValue<int>("CrossCorrelation", 0, bReducedSet, colInfo);
-                                    int nDecibelVtg = ExtractRecordsDataValue<int>("DecibelVoltage", 0, bReducedSet, colInfo);
-                                    int nInterferenceLevel = ExtractRecordsDataValue<int>("InterferenceLevel", 0, bReducedSet, colInfo);
-                                    Int64 ntTimeOfTx = ExtractRecordsDataValue<Int64>("TimeOfTransmission", 0, bReducedSet, colInfo);
-                                    double SurfaceSV = ExtractRecordsDataValue<double>("SurfaceSV", double.NaN, bReducedSet, colInfo);
-                                    double ColumnSV = ExtractRecordsDataValue<double>("ColumnSV", double.NaN, bReducedSet, colInfo);
+                                    double dDepth = ExtractRecordsDataValue("Depth", (double)0.0, bReducedSet, colInfo);
+                                    double dTemp = ExtractRecordsDataValue("Temperature", (double)0.0, bReducedSet, colInfo);
+                                    int nEventID = ExtractRecordsDataValue("EventID", (int)0, bReducedSet, colInfo);
+                                    Int64 ntTravelTime = ExtractRecordsDataValue("TravelTime", (Int64)0, bReducedSet, colInfo);
+                                    Boolean bTravelTimeValid = ExtractRecordsDataValue("TravelTimeValid", (Boolean)false, bReducedSet, colInfo);
+                                    double dLevel = ExtractRecordsDataValue("SignalLevel", (double)0.0, bReducedSet, colInfo);
+                                    double dRatio = ExtractRecordsDataValue("SignalNoiseRatio", (double)0.0, bReducedSet, colInfo);
+                                    double dDoppler = ExtractRecordsDataValue("Doppler", (double)0.0, bReducedSet, colInfo);
+                                    Int64 ntPulseLength = ExtractRecordsDataValue("PulseLength", (Int64)0, bReducedSet, colInfo);
+                                    Int64 ntRangeSD = ExtractRecordsDataValue("RangeSD", (Int64)0, bReducedSet, colInfo);
+                                    int nCrossCorr = ExtractRecordsDataValue("CrossCorrelation", (int)0, bReducedSet, colInfo);
+                                    int nDecibelVtg = ExtractRecordsDataValue("DecibelVoltage", (int)0, bReducedSet, colInfo);
+                                    int nInterferenceLevel = ExtractRecordsDataValue("InterferenceLevel", (int)0, bReducedSet, colInfo);
+                                    Int64 ntTimeOfTx = ExtractRecordsDataValue("TimeOfTransmission", (Int64)0, bReducedSet, colInfo);
+                                    double SurfaceSV = ExtractRecordsDataValue("SurfaceSV", (double)double.NaN, bReducedSet, colInfo);
+                                    double ColumnSV = ExtractRecordsDataValue("ColumnSV", (double)double.NaN, bReducedSet, colInfo);
 
                                     // Travel time, pulse length and range SD are tick counts,
                                     // which is the unit SQLiteBulkInsert writes. For example,
@@ -276,30 +276,30 @@ namespace Ixmebex.NLogger.Repository
                                     nodeRxAssocUIDs.Add(ExtractNullableAssociationUID("RxAssocUID4", bReducedSet, colInfo));
                                     
                                     // 2017-08-21 ... BeaconVectorObs Data retrieval ...
-                                    int nCrossCorrV = ExtractRecordsDataValue<int>("BvoCrossCorrelation", 0, bReducedSet, colInfo);
-                                    int nDecibelVtgV = ExtractRecordsDataValue<int>("BvoDecibelVoltage", 0, bReducedSet, colInfo);
+                                    int nCrossCorrV = ExtractRecordsDataValue("BvoCrossCorrelation", (int)0, bReducedSet, colInfo);
+                                    int nDecibelVtgV = ExtractRecordsDataValue("BvoDecibelVoltage", (int)0, bReducedSet, colInfo);
                                     // The signal-to-noise default is NaN, and that value decides
                                     // below whether a beacon vector is attached. The LEFT OUTER
                                     // JOIN leaves the Bvo columns NULL for observations that have
                                     // no BeaconVectorObs row, and older schemas do not select them
                                     // at all.
-                                    double dRatioV = ExtractRecordsDataValue<double>("BvoSignalNoiseRatio", double.NaN, bReducedSet, colInfo);
-                                    int nInterferenceLevelV = ExtractRecordsDataValue<int>("BvoInterferenceLevel", 0, bReducedSet, colInfo);
-                                    double dJx = ExtractRecordsDataValue<double>("BvoKx", double.NaN, bReducedSet, colInfo);
-                                    double dJy = ExtractRecordsDataValue<double>("BvoKy", double.NaN, bReducedSet, colInfo);
-                                    double dJz = ExtractRecordsDataValue<double>("BvoKz", double.NaN, bReducedSet, colInfo);
-                                    Boolean bKxValid = ExtractRecordsDataValue<Boolean>("BvoKxValid", false, bReducedSet, colInfo);
-                                    Boolean bKyValid = ExtractRecordsDataValue<Boolean>("BvoKyValid", false, bReducedSet, colInfo);
-                                    Boolean bKzValid = ExtractRecordsDataValue<Boolean>("BvoKzValid", false, bReducedSet, colInfo);
-                                    Boolean bBvoValid = ExtractRecordsDataValue<Boolean>("BvoValid", false, bReducedSet, colInfo);
-                                    double dFrequency = ExtractRecordsDataValue<double>("BvoFrequencyHz", double.NaN, bReducedSet, colInfo);
-                                    double dQBSum = ExtractRecordsDataValue<double>("BvoQBSum", double.NaN, bReducedSet, colInfo);
+                                    double dRatioV = ExtractRecordsDataValue("BvoSignalNoiseRatio", (double)double.NaN, bReducedSet, colInfo);
+                                    int nInterferenceLevelV = ExtractRecordsDataValue("BvoInterferenceLevel", (int)0, bReducedSet, colInfo);
+                                    double dJx = ExtractRecordsDataValue("BvoKx", (double)double.NaN, bReducedSet, colInfo);
+                                    double dJy = ExtractRecordsDataValue("BvoKy", (double)double.NaN, bReducedSet, colInfo);
+                                    double dJz = ExtractRecordsDataValue("BvoKz", (double)double.NaN, bReducedSet, colInfo);
+                                    Boolean bKxValid = ExtractRecordsDataValue("BvoKxValid", (Boolean)false, bReducedSet, colInfo);
+                                    Boolean bKyValid = ExtractRecordsDataValue("BvoKyValid", (Boolean)false, bReducedSet, colInfo);
+                                    Boolean bKzValid = ExtractRecordsDataValue("BvoKzValid", (Boolean)false, bReducedSet, colInfo);
+                                    Boolean bBvoValid = ExtractRecordsDataValue("BvoValid", (Boolean)false, bReducedSet, colInfo);
+                                    double dFrequency = ExtractRecordsDataValue("BvoFrequencyHz", (double)double.NaN, bReducedSet, colInfo);
+                                    double dQBSum = ExtractRecordsDataValue("BvoQBSum", (double)double.NaN, bReducedSet, colInfo);
                                     // Read as a byte and widened to int, then cast back to byte
                                     // when stored, so the value stays within 0 to 255.
-                                    int nGoodSamples = ExtractRecordsDataValue<byte>("BvoGoodSamples", 0, bReducedSet, colInfo);
-                                    double dDirSD = ExtractRecordsDataValue<double>("BvoDirectionSD", double.NaN, bReducedSet, colInfo);
-                                    double dVoundVel = ExtractRecordsDataValue<double>("BvoSoundVelocity", double.NaN, bReducedSet, colInfo);
-                                    Boolean bBVOCali = ExtractRecordsDataValue<Boolean>("BvoCalibrated", false, bReducedSet, colInfo);
+                                    int nGoodSamples = ExtractRecordsDataValue("BvoGoodSamples", (byte)0, bReducedSet, colInfo);
+                                    double dDirSD = ExtractRecordsDataValue("BvoDirectionSD", (double)double.NaN, bReducedSet, colInfo);
+                                    double dVoundVel = ExtractRecordsDataValue("BvoSoundVelocity", (double)double.NaN, bReducedSet, colInfo);
+                                    Boolean bBVOCali = ExtractRecordsDataValue("BvoCalibrated", (Boolean)false, bReducedSet, colInfo);
 
                                     BeaconVectorObs beaconVectorObs = null;
                                     // A BeaconVectorObs is built only when the signal-to-noise
@@ -313,10 +313,10 @@ namespace Ixmebex.NLogger.Repository
                                         // Integer codes are cast straight into the diagnostic
                                         // enums. C# does not check that a number names a defined
                                         // member, so unknown codes pass through unchanged.
-                                        beaconVectorObs.Diagnostics.CrossCorrelationValue = (Ixmebex.Observations.BVOCrossCorrelation)nCrossCorrV;
+                                        beaconVectorObs.Diagnostics.CrossCorrelationValue = (int)nCrossCorrV;
                                         beaconVectorObs.Diagnostics.SignalToNoiseValue = dRatioV;
-                                        beaconVectorObs.Diagnostics.AmplitudeValue = (Ixmebex.Observations.BVOAmplitude)nDecibelVtgV;
-                                        beaconVectorObs.Diagnostics.InterferenceLevelValue = (Ixmebex.Observations.BVOInterferenceLevel)nInterferenceLevelV;
+                                        beaconVectorObs.Diagnostics.AmplitudeValue = (int)nDecibelVtgV;
+                                        beaconVectorObs.Diagnostics.InterferenceLevelValue = (int)nInterferenceLevelV;
                                         // The vector takes the row's time stamp, so it carries the
                                         // same time as the range observation built from this row.
                                         beaconVectorObs.Vector.TimeStamp = obsDataItem.TimeStamp;
@@ -373,9 +373,9 @@ namespace Ixmebex.NLogger.Repository
                                         obs.SurfaceSV = SurfaceSV;
                                         obs.ColumnSV = ColumnSV;
                                         obs.FixNumber = obsDataItem.FixNumber;
-                                        obs.CrossCorrelationValue = (BVOCrossCorrelation)nCrossCorr;
-                                        obs.AmplitudeValue = (BVOAmplitude)nDecibelVtg;
-                                        obs.InterferenceLevelValue = (BVOInterferenceLevel)nInterferenceLevel;
+                                        obs.CrossCorrelationValue = (int)nCrossCorr;
+                                        obs.AmplitudeValue = (int)nDecibelVtg;
+                                        obs.InterferenceLevelValue = (int)nInterferenceLevel;
                                         obs.BeaconVectorObs = beaconVectorObs;
                                         // A transmission time of 0 ticks is treated as not
                                         // recorded and leaves the RangeObs default in place. Any
@@ -413,7 +413,7 @@ namespace Ixmebex.NLogger.Repository
                                 // rows. The batch fires, the total grows by 10 - 3 = 7, and the
                                 // offset resets to 0. Because the test is for equality, the
                                 // caller's existing items count toward the first buffer.
-                                if (this.RxDataHandler != null && RetMethod == eDataRetrievalMethod.LimitedBufferSize)
+                                if (this.RxDataHandler != null && RetMethod == eDataRetrievalMethod.Buffered)
                                 {
                                     if (RetrievedData.Count == nBufferSize)
                                     {
@@ -921,7 +921,7 @@ namespace Ixmebex.NLogger.Repository
 
             try
             {
-                using (this.SQLiteCon = GetConnection(this.Repository, true, SQLiteDatabaseOptions.ReadOnlyJournal))
+                using (this.SQLiteCon = GetConnection(this.Repository, true, SQLiteDatabaseOptions.fReadOnly))
                 {
                     this.SQLiteCmd = this.SQLiteCon.CreateCommand();
                     // The command must exist before execution. The connection is not reopened,
@@ -931,7 +931,7 @@ namespace Ixmebex.NLogger.Repository
                         this.SQLiteCmd.CommandType = CommandType.Text;
                         this.SQLiteCmd.CommandText = sSQL;
                         List<DataItemType> itemTypeList = new List<DataItemType>();
-                        itemTypeList.Add(DataItemType.LBLRange);
+                        itemTypeList.Add(DataItemType.LBLRangeObs);
 
                         this.SQLiteReader = this.SQLiteCmd.ExecuteReader();
                         // As with SQL Server, a query with no rows leaves a null caller list null,
@@ -951,25 +951,25 @@ namespace Ixmebex.NLogger.Repository
                                 // Fills the shared obsDataItem outside the per-row try, so a
                                 // failure here ends the read through the outer catch instead of
                                 // skipping one row.
-                                ExtractSQLiteRecordsDataItem(obsDataItem, bReducedSet, colInfo, DataItemType.Unknown);
+                                ExtractSQLiteRecordsDataItem(obsDataItem, bReducedSet, colInfo, DataItemType.UnknownDataItemType);
                                 try
                                 {
                                     // Column names and defaults match the SQL Server reader, using
                                     // the SQLite extraction helpers.
-                                    double dDepth = ExtractSQLiteRecordsDataValue<double>("Depth", 0.0, bReducedSet, colInfo);
-                                    double dTemp = ExtractSQLiteRecordsDataValue<double>("Temperature", 0.0, bReducedSet, colInfo);
-                                    int nEventID = ExtractSQLiteRecordsDataValue<int>("EventID", 0, bReducedSet, colInfo);
-                                    Int64 ntTravelTime = ExtractSQLiteRecordsDataValue<Int64>("TravelTime", 0, bReducedSet, colInfo);
-                                    Boolean bTravelTimeValid = ExtractSQLiteRecordsDataValue<Boolean>("TravelTimeValid", false, bReducedSet, colInfo);
-                                    double dLevel = ExtractSQLiteRecordsDataValue<double>("SignalLevel", 0.0, bReducedSet, colInfo);
-                                    double dRatio = ExtractSQLiteRecordsDataValue<double>("SignalNoiseRatio", 0.0, bReducedSet, colInfo);
-                                    double dDoppler = ExtractSQLiteRecordsDataValue<double>("Doppler", 0.0, bReducedSet, colInfo);
-                                    Int64 ntPulseLength = ExtractSQLiteRecordsDataValue<Int64>("PulseLength", 0, bReducedSet, colInfo);
-                                    Int64 ntRangeSD = ExtractSQLiteRecordsDataValue<Int64>("RangeSD", 0, bReducedSet, colInfo);
-                                    int nCrossCorr = ExtractSQLiteRecordsDataValue<int>("CrossCorrelation", 0, bReducedSet, colInfo);
-                                    int nDecibelVtg = ExtractSQLiteRecordsDataValue<int>("DecibelVoltage", 0, bReducedSet, colInfo);
-                                    int nInterferenceLevel = ExtractSQLiteRecordsDataValue<int>("InterferenceLevel", 0, bReducedSet, colInfo);
-                                    Int64 ntTimeOfTx = ExtractSQLiteRecordsDataValue<Int64>("TimeOfTransmission", 0, bReducedSet, colInfo);
+                                    double dDepth = ExtractSQLiteRecordsDataValue("Depth", (double)0.0, bReducedSet, colInfo);
+                                    double dTemp = ExtractSQLiteRecordsDataValue("Temperature", (double)0.0, bReducedSet, colInfo);
+                                    int nEventID = ExtractSQLiteRecordsDataValue("EventID", (int)0, bReducedSet, colInfo);
+                                    Int64 ntTravelTime = ExtractSQLiteRecordsDataValue("TravelTime", (Int64)0, bReducedSet, colInfo);
+                                    Boolean bTravelTimeValid = ExtractSQLiteRecordsDataValue("TravelTimeValid", (Boolean)false, bReducedSet, colInfo);
+                                    double dLevel = ExtractSQLiteRecordsDataValue("SignalLevel", (double)0.0, bReducedSet, colInfo);
+                                    double dRatio = ExtractSQLiteRecordsDataValue("SignalNoiseRatio", (double)0.0, bReducedSet, colInfo);
+                                    double dDoppler = ExtractSQLiteRecordsDataValue("Doppler", (double)0.0, bReducedSet, colInfo);
+                                    Int64 ntPulseLength = ExtractSQLiteRecordsDataValue("PulseLength", (Int64)0, bReducedSet, colInfo);
+                                    Int64 ntRangeSD = ExtractSQLiteRecordsDataValue("RangeSD", (Int64)0, bReducedSet, colInfo);
+                                    int nCrossCorr = ExtractSQLiteRecordsDataValue("CrossCorrelation", (int)0, bReducedSet, colInfo);
+                                    int nDecibelVtg = ExtractSQLiteRecordsDataValue("DecibelVoltage", (int)0, bReducedSet, colInfo);
+                                    int nInterferenceLevel = ExtractSQLiteRecordsDataValue("InterferenceLevel", (int)0, bReducedSet, colInfo);
+                                    Int64 ntTimeOfTx = ExtractSQLiteRecordsDataValue("TimeOfTransmission", (Int64)0, bReducedSet, colInfo);
 
                                     // Tick counts become TimeSpans; for example, 2,500,000 ticks
                                     // gives 0.25 s.
@@ -1004,28 +1004,28 @@ namespace Ixmebex.NLogger.Repository
                                     nodeRxAssocUIDs.Add(ExtractSQLiteNullableAssociationUID("RxAssocUID4", bReducedSet, colInfo));
                                     
                                     // 2017-08-21 ... BeaconVectorObs Data retrieval ...
-                                    int nCrossCorrV = ExtractSQLiteRecordsDataValue<int>("BvoCrossCorrelation", 0, bReducedSet, colInfo);
-                                    int nDecibelVtgV = ExtractSQLiteRecordsDataValue<int>("BvoDecibelVoltage", 0, bReducedSet, colInfo);
+                                    int nCrossCorrV = ExtractSQLiteRecordsDataValue("BvoCrossCorrelation", (int)0, bReducedSet, colInfo);
+                                    int nDecibelVtgV = ExtractSQLiteRecordsDataValue("BvoDecibelVoltage", (int)0, bReducedSet, colInfo);
                                     // The NaN default decides whether a BeaconVectorObs is
                                     // attached. Rows with no joined beacon vector, or schemas
                                     // without those columns, get none.
-                                    double dRatioV = ExtractSQLiteRecordsDataValue<double>("BvoSignalNoiseRatio", double.NaN, bReducedSet, colInfo);
-                                    int nInterferenceLevelV = ExtractSQLiteRecordsDataValue<int>("BvoInterferenceLevel", 0, bReducedSet, colInfo);
-                                    double dJx = ExtractSQLiteRecordsDataValue<double>("BvoKx", double.NaN, bReducedSet, colInfo);
-                                    double dJy = ExtractSQLiteRecordsDataValue<double>("BvoKy", double.NaN, bReducedSet, colInfo);
-                                    double dJz = ExtractSQLiteRecordsDataValue<double>("BvoKz", double.NaN, bReducedSet, colInfo);
-                                    Boolean bKxValid = ExtractSQLiteRecordsDataValue<Boolean>("BvoKxValid", false, bReducedSet, colInfo);
-                                    Boolean bKyValid = ExtractSQLiteRecordsDataValue<Boolean>("BvoKyValid", false, bReducedSet, colInfo);
-                                    Boolean bKzValid = ExtractSQLiteRecordsDataValue<Boolean>("BvoKzValid", false, bReducedSet, colInfo);
-                                    Boolean bBvoValid = ExtractSQLiteRecordsDataValue<Boolean>("BvoValid", false, bReducedSet, colInfo);
-                                    double dFrequency = ExtractSQLiteRecordsDataValue<double>("BvoFrequencyHz", double.NaN, bReducedSet, colInfo);
-                                    double dQBSum = ExtractSQLiteRecordsDataValue<double>("BvoQBSum", double.NaN, bReducedSet, colInfo);
+                                    double dRatioV = ExtractSQLiteRecordsDataValue("BvoSignalNoiseRatio", (double)double.NaN, bReducedSet, colInfo);
+                                    int nInterferenceLevelV = ExtractSQLiteRecordsDataValue("BvoInterferenceLevel", (int)0, bReducedSet, colInfo);
+                                    double dJx = ExtractSQLiteRecordsDataValue("BvoKx", (double)double.NaN, bReducedSet, colInfo);
+                                    double dJy = ExtractSQLiteRecordsDataValue("BvoKy", (double)double.NaN, bReducedSet, colInfo);
+                                    double dJz = ExtractSQLiteRecordsDataValue("BvoKz", (double)double.NaN, bReducedSet, colInfo);
+                                    Boolean bKxValid = ExtractSQLiteRecordsDataValue("BvoKxValid", (Boolean)false, bReducedSet, colInfo);
+                                    Boolean bKyValid = ExtractSQLiteRecordsDataValue("BvoKyValid", (Boolean)false, bReducedSet, colInfo);
+                                    Boolean bKzValid = ExtractSQLiteRecordsDataValue("BvoKzValid", (Boolean)false, bReducedSet, colInfo);
+                                    Boolean bBvoValid = ExtractSQLiteRecordsDataValue("BvoValid", (Boolean)false, bReducedSet, colInfo);
+                                    double dFrequency = ExtractSQLiteRecordsDataValue("BvoFrequencyHz", (double)double.NaN, bReducedSet, colInfo);
+                                    double dQBSum = ExtractSQLiteRecordsDataValue("BvoQBSum", (double)double.NaN, bReducedSet, colInfo);
                                     // Read as a byte and widened to int, then cast back to byte
                                     // when stored in the vector.
-                                    int nGoodSamples = ExtractSQLiteRecordsDataValue<byte>("BvoGoodSamples", 0, bReducedSet, colInfo);
-                                    double dDirSD = ExtractSQLiteRecordsDataValue<double>("BvoDirectionSD", double.NaN, bReducedSet, colInfo);
-                                    double dVoundVel = ExtractSQLiteRecordsDataValue<double>("BvoSoundVelocity", double.NaN, bReducedSet, colInfo);
-                                    Boolean bBVOCali = ExtractSQLiteRecordsDataValue<Boolean>("BvoCalibrated", false, bReducedSet, colInfo);
+                                    int nGoodSamples = ExtractSQLiteRecordsDataValue("BvoGoodSamples", (byte)0, bReducedSet, colInfo);
+                                    double dDirSD = ExtractSQLiteRecordsDataValue("BvoDirectionSD", (double)double.NaN, bReducedSet, colInfo);
+                                    double dVoundVel = ExtractSQLiteRecordsDataValue("BvoSoundVelocity", (double)double.NaN, bReducedSet, colInfo);
+                                    Boolean bBVOCali = ExtractSQLiteRecordsDataValue("BvoCalibrated", (Boolean)false, bReducedSet, colInfo);
 
                                     BeaconVectorObs beaconVectorObs = null;
                                     // The beacon vector is built only when the signal-to-noise
@@ -1036,10 +1036,10 @@ namespace Ixmebex.NLogger.Repository
                                         beaconVectorObs = new BeaconVectorObs();
                                         // Codes are cast into the enums without checking, so
                                         // unknown numbers pass through unchanged.
-                                        beaconVectorObs.Diagnostics.CrossCorrelationValue = (Ixmebex.Observations.BVOCrossCorrelation)nCrossCorrV;
+                                        beaconVectorObs.Diagnostics.CrossCorrelationValue = (int)nCrossCorrV;
                                         beaconVectorObs.Diagnostics.SignalToNoiseValue = dRatioV;
-                                        beaconVectorObs.Diagnostics.AmplitudeValue = (Ixmebex.Observations.BVOAmplitude)nDecibelVtgV;
-                                        beaconVectorObs.Diagnostics.InterferenceLevelValue = (Ixmebex.Observations.BVOInterferenceLevel)nInterferenceLevelV;
+                                        beaconVectorObs.Diagnostics.AmplitudeValue = (int)nDecibelVtgV;
+                                        beaconVectorObs.Diagnostics.InterferenceLevelValue = (int)nInterferenceLevelV;
                                         beaconVectorObs.Vector.TimeStamp = obsDataItem.TimeStamp;
                                         beaconVectorObs.Vector.Jx = dJx;
                                         beaconVectorObs.Vector.Jy = dJy;
@@ -1084,9 +1084,9 @@ namespace Ixmebex.NLogger.Repository
                                     if (obs != null)
                                     {
                                         obs.FixNumber = obsDataItem.FixNumber;
-                                        obs.CrossCorrelationValue = (BVOCrossCorrelation)nCrossCorr;
-                                        obs.AmplitudeValue = (BVOAmplitude)nDecibelVtg;
-                                        obs.InterferenceLevelValue = (BVOInterferenceLevel)nInterferenceLevel;
+                                        obs.CrossCorrelationValue = (int)nCrossCorr;
+                                        obs.AmplitudeValue = (int)nDecibelVtg;
+                                        obs.InterferenceLevelValue = (int)nInterferenceLevel;
                                         obs.BeaconVectorObs = beaconVectorObs;
                                         // Zero ticks means no transmission time was recorded, and
                                         // the RangeObs default is left in place.
@@ -1117,7 +1117,7 @@ namespace Ixmebex.NLogger.Repository
                                 // Same flush rule as the SQL Server reader. For example, with
                                 // nBufferSize 4 and an empty starting list, batches fire after
                                 // rows 4, 8 and 12, each adding 4 to the total.
-                                if (this.RxDataHandler != null && RetMethod == eDataRetrievalMethod.LimitedBufferSize)
+                                if (this.RxDataHandler != null && RetMethod == eDataRetrievalMethod.Buffered)
                                 {
                                     if (RetrievedData.Count == nBufferSize)
                                     {

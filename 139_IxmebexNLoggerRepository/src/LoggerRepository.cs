@@ -6,7 +6,6 @@
 using System.Data.SqlTypes;
 
 using LoggerRepository;
-using Ixmebex.ServicesModel;
 using Microsoft.SqlServer.Management.Common;
 
 

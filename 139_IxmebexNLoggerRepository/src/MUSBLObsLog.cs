@@ -62,7 +62,7 @@ namespace Ixmebex.NLogger.Repository
                 {
                     rowCount = ReadSQLServerData(sSQL, RetMethod, nBufferSize, bLastRepository, bReducedSet, ref RetrievedData);
                 }
-                else if (RepositoryType == eRepositoryType.SQLiteServer)
+                else if (RepositoryType == eRepositoryType.SQLite)
                 {
                     rowCount = ReadSQLiteData(sSQL, RetMethod, nBufferSize, bLastRepository, bReducedSet, ref RetrievedData);
                 }
@@ -129,7 +129,7 @@ namespace Ixmebex.NLogger.Repository
                         Command.CommandTimeout = 60;
 
                         // Every batch fired from this method carries this one item type.
-                        List<DataItemType> RetrievedDataTypes = new List<DataItemType> { DataItemType.eMUSBLObs };
+                        List<DataItemType> RetrievedDataTypes = new List<DataItemType> { DataItemType.MUSBLObs };
 
                         Connection.Open();
 
@@ -152,7 +152,7 @@ namespace Ixmebex.NLogger.Repository
                             while (Reader.Read())
                             {
                                 // Read data from common columns
-                                ExtractRecordsDataItem(item, bReducedSet, dicColumns, out received, DataItemType.eUnknown);
+                                ExtractRecordsDataItem(item, bReducedSet, dicColumns, out received, DataItemType.UnknownDataItemType);
 
                                 // Only the type-specific part is guarded here. A failure is logged
                                 // and drops just this row, and the buffer check below still runs.
@@ -201,7 +201,7 @@ namespace Ixmebex.NLogger.Repository
                                 }
 
                                 // Data buffer size limit?
-                                if ((RxDataHandler != null) && (RetMethod == eDataRetrievalMethod.eBulk) && (RetrievedData.Count == nBufferSize))
+                                if ((RxDataHandler != null) && (RetMethod == eDataRetrievalMethod.Buffered) && (RetrievedData.Count == nBufferSize))
                                 {
                                     // A full list is sent with the end flag false and then
                                     // replaced, so the listener keeps the list it was given. The
@@ -350,7 +350,7 @@ namespace Ixmebex.NLogger.Repository
             {
                 // Stores a freshly opened read connection in the shared SQLiteCon field, the same
                 // field SQLiteBulkInsert uses. The using block disposes it when this read ends.
-                using (SQLiteCon = GetConnection(this.Repository, true, SQLiteDatabaseOptions.ReadPerformance))
+                using (SQLiteCon = GetConnection(this.Repository, true, SQLiteDatabaseOptions.fDefault))
                 {
                     SQLiteCmd = SQLiteCon.CreateCommand();
                     if ((SQLiteCon != null) && (SQLiteCmd != null))
@@ -358,7 +358,7 @@ namespace Ixmebex.NLogger.Repository
                         SQLiteCmd.CommandType = CommandType.Text;
                         SQLiteCmd.CommandText = sSQL;
 
-                        List<DataItemType> RetrievedDataTypes = new List<DataItemType> { DataItemType.eMUSBLObs };
+                        List<DataItemType> RetrievedDataTypes = new List<DataItemType> { DataItemType.MUSBLObs };
 
                         // Column info is fetched once below and reused for every row.
                         SQLiteReader = SQLiteCmd.ExecuteReader();
@@ -378,7 +378,7 @@ namespace Ixmebex.NLogger.Repository
                             while (SQLiteReader.Read())
                             {
                                 // Read data from common columns
-                                ExtractSQLiteRecordsDataItem(item, bReducedSet, dicColumns, DataItemType.eUnknown);
+                                ExtractSQLiteRecordsDataItem(item, bReducedSet, dicColumns, DataItemType.UnknownDataItemType);
 
                                 // As in the SQL Server reader, only the type-specific part is
                                 // guarded, so a failure in the common extraction ends the read
@@ -414,7 +414,7 @@ namespace Ixmebex.NLogger.Repository
                                 }
 
                                 // Data buffer size limit?
-                                if ((RxDataHandler != null) && (RetMethod == eDataRetrievalMethod.eBulk) && (RetrievedData.Count == nBufferSize))
+                                if ((RxDataHandler != null) && (RetMethod == eDataRetrievalMethod.Buffered) && (RetrievedData.Count == nBufferSize))
                                 {
                                     // Same flush rule as the SQL Server reader: a full list is
                                     // fired with the end flag false, its new rows are counted, and

@@ -64,7 +64,7 @@ namespace Ixmebex.NLogger.Repository
                     {
                         rowCount = ReadSQLServerData(sSQL, RetMethod, nBufferSize, bLastRepository, bReducedSet, ref RetrievedData);
                     }
-                    else if (RepositoryType == eRepositoryType.SQLiteServer)
+                    else if (RepositoryType == eRepositoryType.SQLite)
                     {
                         rowCount = ReadSQLiteData(sSQL, RetMethod, nBufferSize, bLastRepository, bReducedSet, ref RetrievedData);
                     }
@@ -135,7 +135,7 @@ namespace Ixmebex.NLogger.Repository
                             Command.CommandText = sSQL;
                             Command.CommandTimeout = 60;
 
-                            List<DataItemType> RetrievedDataTypes = new List<DataItemType> { DataItemType.eNameUIDMap };
+                            List<DataItemType> RetrievedDataTypes = new List<DataItemType> { DataItemType.NameUIDMap };
 
                             Connection.Open();
 
@@ -162,7 +162,7 @@ namespace Ixmebex.NLogger.Repository
                                     try
                                     {
                                         // Read data from common columns
-                                        ExtractRecordsDataItem(item, bReducedSet, dicColumns, out received, DataItemType.eUnknown);
+                                        ExtractRecordsDataItem(item, bReducedSet, dicColumns, out received, DataItemType.UnknownDataItemType);
 
                                         //The type specific data item for this item type
                                         string name = ExtractRecordsDataValue("Name", string.Empty, bReducedSet, dicColumns);
@@ -178,7 +178,7 @@ namespace Ixmebex.NLogger.Repository
                                     }
 
                                     // Data buffer size limit?
-                                    if ((RxDataHandler != null) && (RetMethod == eDataRetrievalMethod.eBulk) && (RetrievedData.Count == nBufferSize))
+                                    if ((RxDataHandler != null) && (RetMethod == eDataRetrievalMethod.Buffered) && (RetrievedData.Count == nBufferSize))
                                     {
                                         // A full list in bulk mode is fired with the end flag
                                         // false and replaced. With 5 items on entry and
@@ -319,7 +319,7 @@ namespace Ixmebex.NLogger.Repository
                     // The new read connection replaces the shared SQLiteCon field that
                     // SQLiteBulkInsert also uses, and the using block disposes it when this method
                     // leaves.
-                    using (SQLiteCon = GetConnection(this.Repository, true, SQLiteDatabaseOptions.ReadPerformance))
+                    using (SQLiteCon = GetConnection(this.Repository, true, SQLiteDatabaseOptions.fDefault))
                     {
                         SQLiteCmd = SQLiteCon.CreateCommand();
                         if ((SQLiteCon != null) && (SQLiteCmd != null))
@@ -327,7 +327,7 @@ namespace Ixmebex.NLogger.Repository
                             SQLiteCmd.CommandType = CommandType.Text;
                             SQLiteCmd.CommandText = sSQL;
 
-                            List<DataItemType> RetrievedDataTypes = new List<DataItemType> { DataItemType.eNameUIDMap };
+                            List<DataItemType> RetrievedDataTypes = new List<DataItemType> { DataItemType.NameUIDMap };
 
                             SQLiteReader = SQLiteCmd.ExecuteReader();
 
@@ -350,7 +350,7 @@ namespace Ixmebex.NLogger.Repository
                                     try
                                     {
                                         // Read data from common columns
-                                        ExtractSQLiteRecordsDataItem(item, bReducedSet, dicColumns, DataItemType.eUnknown);
+                                        ExtractSQLiteRecordsDataItem(item, bReducedSet, dicColumns, DataItemType.UnknownDataItemType);
 
                                         //The type specific data item for this item type
                                         string name = ExtractSQLiteRecordsDataValue("Name", string.Empty, bReducedSet, dicColumns);
@@ -366,7 +366,7 @@ namespace Ixmebex.NLogger.Repository
                                     }
 
                                     // Data buffer size limit?
-                                    if ((RxDataHandler != null) && (RetMethod == eDataRetrievalMethod.eBulk) && (RetrievedData.Count == nBufferSize))
+                                    if ((RxDataHandler != null) && (RetMethod == eDataRetrievalMethod.Buffered) && (RetrievedData.Count == nBufferSize))
                                     {
                                         // Same flush rule as the SQL Server reader: fire with the
                                         // end flag false, count this call's rows, and start a new

@@ -221,7 +221,7 @@ namespace Ixmebex.NLogger.Repository
                         while (Reader.Read())
                         {
                             // First: extract the very basic DataItem information
-                            ExtractRecordsDataItem(DataItemInfo, bReducedSet, RetrievedDataColumnInfo, out RecordedDataTimeStamp, DataItemType.MonitorProcessingStatusObs);
+                            ExtractRecordsDataItem(DataItemInfo, bReducedSet, RetrievedDataColumnInfo, out RecordedDataTimeStamp, DataItemType.UnknownDataItemType);
 
                             // Each row is guarded on its own: a failure while building one
                             // observation logs event 51700 and skips only that row, and the loop
@@ -592,7 +592,7 @@ namespace Ixmebex.NLogger.Repository
             {
                 // The connection comes from GetConnection in read-only mode and is stored in the
                 // shared SQLiteCon field, which the finally block disposes.
-                SQLiteCon = GetConnection(this.Repository, true, SQLiteDatabaseOptions.ReadOnly);
+                SQLiteCon = GetConnection(this.Repository, true, SQLiteDatabaseOptions.fReadOnly);
 
                 this.SQLiteCmd = this.SQLiteCon.CreateCommand();
 
@@ -631,7 +631,7 @@ namespace Ixmebex.NLogger.Repository
                         while (this.SQLiteReader.Read())
                         {
                             // First: extract the very basic DataItem information
-                            ExtractSQLiteRecordsDataItem(DataItemInfo, bReducedSet, RetrievedDataColumnInfo, DataItemType.MonitorProcessingStatusObs);
+                            ExtractSQLiteRecordsDataItem(DataItemInfo, bReducedSet, RetrievedDataColumnInfo, DataItemType.UnknownDataItemType);
 
                             // A failure while building one row is logged as event 51700 and only
                             // that row is skipped.

@@ -143,7 +143,7 @@ namespace Ixmebex.NLogger.Repository
                         // Every event raised by this read tags its data with this single channel
                         // type.
                         List<DataItemType> _DataItemType_ = new List<DataItemType>();
-                        _DataItemType_.Add(DataItemType.Channel_ObsTrackerMetrics);
+                        _DataItemType_.Add(DataItemType.ObsTrackerMetrics);
 
                         Connection.Open();
                         Reader = Command.ExecuteReader();
@@ -173,14 +173,14 @@ namespace Ixmebex.NLogger.Repository
                                 ExtractRecordsDataItem(CommonDataItem,
                                     bReducedSet, dRetrievedDataColumnInfo,
                                     out _DBLSTTimeStamp_,
-                                    DataItemType.Unknown);
+                                    DataItemType.UnknownDataItemType);
 
                                 // A row that fails to convert is logged with event id 51533 and
                                 // skipped, and the loop carries on with the next row.
                                 try
                                 {
                                     // Derived primitive data fields first. Missing fields will be set to default i.e. zero bytes passed in LoggerTableData object
-                                    DataItemType DESourceType = (DataItemType)ExtractRecordsDataValue("ObservationType", (Int32)DataItemType.Unknown, bReducedSet, dRetrievedDataColumnInfo);
+                                    DataItemType DESourceType = (DataItemType)ExtractRecordsDataValue("ObservationType", (Int32)DataItemType.UnknownDataItemType, bReducedSet, dRetrievedDataColumnInfo);
                                     ObservationUID OEUID = new ObservationUID(ExtractRecordsDataValue("ObservationUID", 0L, bReducedSet, dRetrievedDataColumnInfo));
                                     DataObjectUID OEFilterUID = new DataObjectUID(ExtractRecordsDataValue("FilterUID", 0L, bReducedSet, dRetrievedDataColumnInfo));
 
@@ -212,7 +212,7 @@ namespace Ixmebex.NLogger.Repository
                                 }
 
                                 // Only dispatch records if enabled..................................................
-                                if ((null != RxDataHandler) && (Observations.eDataRetrievalMethod.Streamed == RetMethod))
+                                if ((null != RxDataHandler) && (Observations.eDataRetrievalMethod.Buffered == RetMethod))
                                 {
                                     // The flush happens only when the count equals the buffer size
                                     // exactly. With size 100: 70 new rows fill a 30-item list and
@@ -416,7 +416,7 @@ namespace Ixmebex.NLogger.Repository
             try
             {
                 // Setup connection
-                using (SQLiteConnection myConnection = SQLiteCon = GetConnection(Repository, checkIfExists: true, SQLiteDatabaseOptions.Read))
+                using (SQLiteConnection myConnection = SQLiteCon = GetConnection(Repository, bOpenConnection: true, SQLiteDatabaseOptions.fReadOnly))
                 {
                     // The connection and command are kept in the SQLiteCon and SQLiteCmd fields,
                     // replacing any connection set by the bulk-insert constructor.
@@ -428,7 +428,7 @@ namespace Ixmebex.NLogger.Repository
                         SQLiteCmd.CommandText = sSQL;
 
                         // Create a temp list of data types that we may need to fire events for.....
-                        List<DataItemType> _DataItemType_ = new List<DataItemType> { DataItemType.Channel_ObsTrackerMetrics };
+                        List<DataItemType> _DataItemType_ = new List<DataItemType> { DataItemType.ObsTrackerMetrics };
 
                         // GO 
                         SQLiteReader = SQLiteCmd.ExecuteReader();
@@ -458,7 +458,7 @@ namespace Ixmebex.NLogger.Repository
                                 // Pass (&) on to the derived class
                                 ExtractSQLiteRecordsDataItem(CommonDataItem,
                                     bReducedSet, dRetrievedDataColumnInfo,
-                                    DataItemType.Unknown);
+                                    DataItemType.UnknownDataItemType);
 
                                 // Conversion errors are logged with event id 51533 and the row is
                                 // skipped; this path adds the wrapped item even when the null
@@ -466,7 +466,7 @@ namespace Ixmebex.NLogger.Repository
                                 try
                                 {
                                     // Derived primitive data fields first. Missing fields will be set to default i.e. zero bytes passed in LoggerTableData object
-                                    DataItemType DESourceType = (DataItemType)ExtractSQLiteRecordsDataValue("ObservationType", (Int32)DataItemType.Unknown, bReducedSet, dRetrievedDataColumnInfo);
+                                    DataItemType DESourceType = (DataItemType)ExtractSQLiteRecordsDataValue("ObservationType", (Int32)DataItemType.UnknownDataItemType, bReducedSet, dRetrievedDataColumnInfo);
                                     ObservationUID OEUID = new ObservationUID(ExtractSQLiteRecordsDataValue("ObservationUID", 0L, bReducedSet, dRetrievedDataColumnInfo));
                                     DataObjectUID OEFilterUID = new DataObjectUID(ExtractSQLiteRecordsDataValue("FilterUID", 0L, bReducedSet, dRetrievedDataColumnInfo));
 
@@ -495,7 +495,7 @@ namespace Ixmebex.NLogger.Repository
                                 }
 
                                 // Only dispatch records if enabled..................................................
-                                if ((null != RxDataHandler) && (Observations.eDataRetrievalMethod.Streamed == RetMethod))
+                                if ((null != RxDataHandler) && (Observations.eDataRetrievalMethod.Buffered == RetMethod))
                                 {
                                     // Flushes on exact equality with nBufferSize, the same as the
                                     // SQL Server reader.

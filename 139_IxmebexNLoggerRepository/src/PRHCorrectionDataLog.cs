@@ -175,7 +175,7 @@ namespace Ixmebex.NLogger.Repository
                         // The event arguments report which data type a batch holds; this list
                         // always names only PRH corrections.
                         List<DataItemType> DataItemTypes = new List<DataItemType> ();
-                        DataItemTypes.Add (DataItemType.PRHCorrectionsData);
+                        DataItemTypes.Add (DataItemType.PRHCorrectionData);
 
                         this.Connection.Open ();
                         this.Reader = this.Command.ExecuteReader ();
@@ -204,7 +204,7 @@ namespace Ixmebex.NLogger.Repository
                                 {
                                     // Fills the shared UIDs and timestamp and writes the row's
                                     // received time into timeReceived through the out parameter.
-                                    ExtractRecordsDataItem (Corrections, bReducedSet, ReadDataColumnInfo, out timeReceived, DataItemType.Unknown);
+                                    ExtractRecordsDataItem (Corrections, bReducedSet, ReadDataColumnInfo, out timeReceived, DataItemType.UnknownDataItemType);
 
                                     // double.NaN is passed as the fallback value for each angle.
                                     double Pitch =   ExtractRecordsDataValue ("Pitch"  , double.NaN, bReducedSet, ReadDataColumnInfo);
@@ -235,7 +235,7 @@ namespace Ixmebex.NLogger.Repository
                                 // Batches are only handed out for asynchronous requests with a
                                 // handler object present; otherwise every row stays in
                                 // RetrievedData.
-                                if (this.RxDataHandler != null && RetMethod == eDataRetrievalMethod.Asynchronous)
+                                if (this.RxDataHandler != null && RetMethod == eDataRetrievalMethod.Buffered)
                                 {
                                     // Example: with nBufferSize 100 and 30 items carried in, the
                                     // event fires after 70 more rows and 100 - 30 = 70 is counted.
@@ -444,7 +444,7 @@ namespace Ixmebex.NLogger.Repository
             try
             {
                 //Create a new connection everytime so the same connection isn't being used in a multi-threaded environment
-                this.SQLiteCon = base.GetConnection (this.Repository, true, SQLiteDatabaseOptions.FullOptimisations);
+                this.SQLiteCon = base.GetConnection (this.Repository, true, SQLiteDatabaseOptions.fDefault);
                 using (this.SQLiteCon)
                 {
                     // The command comes from the fresh connection just opened, so the reader and
@@ -456,7 +456,7 @@ namespace Ixmebex.NLogger.Repository
                         this.SQLiteCmd.CommandText = sSQL;
 
                         List<DataItemType> DataItemTypes = new List<DataItemType> ();
-                        DataItemTypes.Add (DataItemType.PRHCorrectionsData);
+                        DataItemTypes.Add (DataItemType.PRHCorrectionData);
 
                         // SQLite sets no command timeout here, unlike the 60 seconds used for SQL
                         // Server.
@@ -483,7 +483,7 @@ namespace Ixmebex.NLogger.Repository
                                     // Refills the shared DataItem from the current row; unlike the
                                     // SQL Server version, this call does not return a received
                                     // time.
-                                    ExtractSQLiteRecordsDataItem (Corrections, bReducedSet, ReadDataColumnInfo, DataItemType.Unknown);
+                                    ExtractSQLiteRecordsDataItem (Corrections, bReducedSet, ReadDataColumnInfo, DataItemType.UnknownDataItemType);
 
                                     double Pitch =   ExtractSQLiteRecordsDataValue ("Pitch"  , double.NaN, bReducedSet, ReadDataColumnInfo);
                                     double Roll =    ExtractSQLiteRecordsDataValue ("Roll"   , double.NaN, bReducedSet, ReadDataColumnInfo);
@@ -509,7 +509,7 @@ namespace Ixmebex.NLogger.Repository
                                 // Same batching rule as the SQL Server reader. A full batch fires
                                 // with false, is counted minus carried-in items, and is replaced
                                 // by a new list.
-                                if (this.RxDataHandler != null && RetMethod == eDataRetrievalMethod.Asynchronous)
+                                if (this.RxDataHandler != null && RetMethod == eDataRetrievalMethod.Buffered)
                                 {
                                     if (RetrievedData.Count == nBufferSize)
                                     {

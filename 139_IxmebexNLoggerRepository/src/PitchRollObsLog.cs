@@ -18,9 +18,7 @@ using System.Data.SQLite;
 using System.Data.Common;
 using System.Data.SqlClient;
 using Ixmebex.Generic.DataTypes;
-using Ixmebex.Generic.DataTypes.Enumerations;
 using Ixmebex.Generic.DataTypes.Primitives;
-using Ixmebex.Generic.Utilities;
 using Ixmebex.Helpers;
 using Ixmebex.Observations;
 using Ixmebex.UID;
@@ -76,11 +74,11 @@ namespace Ixmebex.NLogger.Repository
       int nTotal = 0;
       try
       {
-        if (RepositoryType == eRepositoryType.eSQLServerRepository)
+        if (RepositoryType == eRepositoryType.SQLServer)
         {
           nTotal = ReadSQLServerData (sSQL, RetMethod, nBufferSize, bLastRepository, bReducedSet, ref RetrievedData);
         }
-        else if (RepositoryType == eRepositoryType.eSQLiteRepository)
+        else if (RepositoryType == eRepositoryType.SQLite)
         {
           nTotal = ReadSQLiteData (sSQL, RetMethod, nBufferSize, bLastRepository, bReducedSet, ref RetrievedData);
         }
@@ -147,7 +145,7 @@ namespace Ixmebex.NLogger.Repository
 
             // The same one-entry type list goes with every event this reader fires.
             List<DataItemType> expectedTypes = new List<DataItemType> ();
-            expectedTypes.Add (DataItemType.eDatumFix);
+            expectedTypes.Add (DataItemType.PitchRollObs);
 
             Connection.Open ();
             Reader = Command.ExecuteReader ();
@@ -184,8 +182,8 @@ namespace Ixmebex.NLogger.Repository
                   AttitudeType attitudeType = (AttitudeType)ExtractRecordsDataValue ("AttitudeType", (byte)0xFF, bReducedSet, ColumnNames);
                   // A stored value equal to eLastAttitudeType is reported as eUnknownAttitudeType,
                   // so that value never reaches the observation.
-                  if (attitudeType == AttitudeType.eLastAttitudeType)
-                    attitudeType = AttitudeType.eUnknownAttitudeType;
+                  if (attitudeType == (AttitudeType)0xFF)
+                    attitudeType = AttitudeType.Unknown;
 
                   PitchRollObsUID Uid = null;
                   // A row without an ObsUID gets one from the parameterless PitchRollObsUID
@@ -215,7 +213,7 @@ namespace Ixmebex.NLogger.Repository
                 }
 
                 // Fire off any cumulative events, if configured to do so...
-                if ((null != RxDataHandler) && (eDataRetrievalMethod.eInitialiseThenStream == RetMethod))
+                if ((null != RxDataHandler) && (eDataRetrievalMethod.Buffered == RetMethod))
                 {
                   // Equality is tested after every row, so each event carries exactly nBufferSize
                   // items, counting any the caller passed in. The handler keeps the full list and
@@ -411,7 +409,7 @@ namespace Ixmebex.NLogger.Repository
             SQLiteCmd.CommandText = sSQL;
 
             List<DataItemType> expectedTypes = new List<DataItemType> ();
-            expectedTypes.Add (DataItemType.eDatumFix);
+            expectedTypes.Add (DataItemType.PitchRollObs);
 
             SQLiteReader = SQLiteCmd.ExecuteReader ();
             if (SQLiteReader.HasRows)
@@ -443,8 +441,8 @@ namespace Ixmebex.NLogger.Repository
                   AttitudeType attitudeType = (AttitudeType)ExtractSQLiteRecordsDataValue ("AttitudeType", (byte)0xFF, bReducedSet, ColumnNames);
                   // Same mapping as the SQL Server reader: eLastAttitudeType is reported as
                   // eUnknownAttitudeType.
-                  if (attitudeType == AttitudeType.eLastAttitudeType)
-                    attitudeType = AttitudeType.eUnknownAttitudeType;
+                  if (attitudeType == (AttitudeType)0xFF)
+                    attitudeType = AttitudeType.Unknown;
 
                   PitchRollObsUID Uid = null;
                   if (DataItemUnpacker.ObsUID != null)
@@ -472,7 +470,7 @@ namespace Ixmebex.NLogger.Repository
                 }
 
                 // Fire off any cumulative events, if configured to do so...
-                if ((null != RxDataHandler) && (eDataRetrievalMethod.eInitialiseThenStream == RetMethod))
+                if ((null != RxDataHandler) && (eDataRetrievalMethod.Buffered == RetMethod))
                 {
                   // Same batching as the SQL Server reader. A full list goes to the handler with
                   // the flag false and is replaced by an empty one, and nCumulativeCount is reset

@@ -59,9 +59,9 @@ namespace Ixmebex.NLogger.Repository
             try
             {
                 // What type of database are we dealing with?
-                if ( RepositoryType == eRepositoryType.SQLSERVER )
+                if ( RepositoryType == eRepositoryType.SQLServer )
                     iRetVal = ReadSQLServerData( sSQL, RetMethod, nBufferSize, bLastRepository, bReducedSet, ref RetrievedData ) ;
-                else if ( RepositoryType == eRepositoryType.SQLITE )
+                else if ( RepositoryType == eRepositoryType.SQLite )
                     iRetVal = ReadSQLiteData( sSQL, RetMethod, nBufferSize, bLastRepository, bReducedSet, ref RetrievedData ) ;
             }
             catch ( Exception ex )
@@ -131,7 +131,7 @@ namespace Ixmebex.NLogger.Repository
                         Command.CommandTimeout = 60 ;
 
                         // Store what the data items that are included in the loggerdataitem...
-                        List<DataItemType> lsDataTypesRetrieved = new List<DataItemType>() { DataItemType.POL } ;
+                        List<DataItemType> lsDataTypesRetrieved = new List<DataItemType>() { DataItemType.PressureObs } ;
 
                         // Opened only after the command is fully configured; the same connection
                         // then serves the reader until Close.
@@ -164,7 +164,7 @@ namespace Ixmebex.NLogger.Repository
                             while ( Reader.Read() )
                             {
                                 // Extract the data item info.
-                                ExtractRecordsDataItem( TempDataItem, bReducedSet, dColumnInfo, out TempIntTime, DataItemType.UNKNOWN ) ;
+                                ExtractRecordsDataItem( TempDataItem, bReducedSet, dColumnInfo, out TempIntTime, DataItemType.UnknownDataItemType ) ;
 
                                 // A row that fails to convert is logged with 51563 and skipped,
                                 // and the loop goes on; the buffer check below still runs after
@@ -205,7 +205,7 @@ namespace Ixmebex.NLogger.Repository
 
                                 // Check for buffer delegates...
                                 if ( ( RxDataHandler                    != null          ) && 
-                                     ( RetMethod                        == eDataRetrievalMethod.BUFFERED )   &&
+                                     ( RetMethod                        == eDataRetrievalMethod.Buffered )   &&
                                      ( RetrievedData.Count              == nBufferSize   )                     )
                                 {
                                     // Since we hare mimicking the Notebook functionality, we set out position in the database to be the timestamp 
@@ -396,7 +396,7 @@ namespace Ixmebex.NLogger.Repository
                 // Opened through GetConnection with READONLY, so this path only reads. It assigns
                 // the inherited SQLiteCon field that SQLiteBulkInsert also uses, and the
                 // connection is disposed at the end of the block.
-                using ( SQLiteCon = GetConnection( Repository, true, SQLiteDatabaseOptions.READONLY ) )
+                using ( SQLiteCon = GetConnection( Repository, true, SQLiteDatabaseOptions.fReadOnly ) )
                 {
                     // And the command we want to execute...
                     SQLiteCmd = SQLiteCon.CreateCommand() ;
@@ -409,7 +409,7 @@ namespace Ixmebex.NLogger.Repository
                         SQLiteCmd.CommandText     = sSQL ;
 
                         // Store what the data items that are included in the loggerdataitem...
-                        List<DataItemType> lsDataTypesRetrieved = new List<DataItemType>() { DataItemType.POL } ;
+                        List<DataItemType> lsDataTypesRetrieved = new List<DataItemType>() { DataItemType.PressureObs } ;
 
                         // Unlike the SQL Server path there is no explicit Open; the reader runs on
                         // the connection as GetConnection returned it.
@@ -438,7 +438,7 @@ namespace Ixmebex.NLogger.Repository
                             while ( SQLiteReader.Read() )
                             {
                                 // Extract the data item info.
-                                ExtractSQLiteRecordsDataItem( TempDataItem, bReducedSet, dColumnInfo, DataItemType.UNKNOWN ) ;
+                                ExtractSQLiteRecordsDataItem( TempDataItem, bReducedSet, dColumnInfo, DataItemType.UnknownDataItemType ) ;
 
                                 try
                                 {
@@ -472,7 +472,7 @@ namespace Ixmebex.NLogger.Repository
 
                                 // Check for buffer delegates...
                                 if ( ( RxDataHandler                    != null ) && 
-                                     ( RetMethod                        == eDataRetrievalMethod.BUFFERED )   &&
+                                     ( RetMethod                        == eDataRetrievalMethod.Buffered )   &&
                                      ( RetrievedData.Count              == nBufferSize   )                     )
                                 {
                                     // Since we are mimicking the Notebook functionality, we set out position in the database to be the timestamp 

@@ -62,9 +62,9 @@ namespace Ixmebex.NLogger.Repository
             {
                 // Only these two store types are handled; any other RepositoryType falls through,
                 // returns 0 and leaves RetrievedData untouched.
-                if (RepositoryType == eRepositoryType.eSQLServerRepository)
+                if (RepositoryType == eRepositoryType.SQLServer)
                     nRetrieved = ReadSQLServerData(sSQL, RetMethod, nBufferSize, bLastRepository, bReducedSet, ref RetrievedData);
-                else if (RepositoryType == eRepositoryType.eSQLiteRepository)
+                else if (RepositoryType == eRepositoryType.SQLite)
                     nRetrieved = ReadSQLiteData(sSQL, RetMethod, nBufferSize, bLastRepository, bReducedSet, ref RetrievedData);
             }
             catch (Exception appEx)
@@ -92,11 +92,11 @@ namespace Ixmebex.NLogger.Repository
                 // after ORDER BY.
                 switch (RepositoryType)
                 {
-                    case eRepositoryType.eSQLServerRepository:
+                    case eRepositoryType.SQLServer:
                         strRetSQLStatment = GenerateTSQLStatement(Sources, Parents, Associations, DataLimits, CumulativeDataCount);
                         break;
 
-                    case eRepositoryType.eSQLiteRepository:
+                    case eRepositoryType.SQLite:
                         strRetSQLStatment = GenerateSQLiteStatement(Sources, Parents, Associations, DataLimits, CumulativeDataCount);
                         break;
                 }
@@ -122,11 +122,11 @@ namespace Ixmebex.NLogger.Repository
             {
                 switch (RepositoryType)
                 {
-                    case eRepositoryType.eSQLServerRepository:
+                    case eRepositoryType.SQLServer:
                         strRetSQLStatment = GenerateCountTSQLStatement(Sources, Parents, Associations, DataLimits);
                         break;
 
-                    case eRepositoryType.eSQLiteRepository:
+                    case eRepositoryType.SQLite:
                         strRetSQLStatment = GenerateCountSQLiteStatement(Sources, Parents, Associations, DataLimits);
                         break;
                 }
@@ -204,7 +204,7 @@ namespace Ixmebex.NLogger.Repository
                             while (Reader.Read())
                             {
                                 //Read The Common bits
-                                ExtractRecordsDataItem(dataItem, bReducedSet, headerInfo, out creationTime, DataItemType.eMaxDataItemType);
+                                ExtractRecordsDataItem(dataItem, bReducedSet, headerInfo, out creationTime, DataItemType.UnknownDataItemType);
 
                                 #region One
                                 // A row that fails here is logged and skipped, yet the batch check
@@ -253,14 +253,14 @@ namespace Ixmebex.NLogger.Repository
 
                                 #region Call Back and Reset
                                 //Fire the recieved data event
-                                if ((RxDataHandler != null) && (RetMethod == eDataRetrievalMethod.eOnTheFly) && (RetrievedData.Count == nBufferSize))
+                                if ((RxDataHandler != null) && (RetMethod == eDataRetrievalMethod.Buffered) && (RetrievedData.Count == nBufferSize))
                                 {
                                     // A batch fires only in eOnTheFly mode, only with a handler,
                                     // and exactly when the list reaches nBufferSize. The test is
                                     // equality, so with a zero or negative size, or a caller list
                                     // already larger than the size, nothing fires mid-read and
                                     // every row waits for the final callback.
-                                    RxDataHandler.Fire(this, new ReceivedLoggerDataEventArgs(RetrievedData, dataItemTypes));
+                                    RxDataHandler.Fire(this, new ReceivedLoggerDataEventArgs(RetrievedData, dataItemTypes, false));
 
                                     nRetriveved += (RetrievedData.Count - nInitialCount);   //Only add on the amount added since the last read wa required
                                     // A new list replaces the delivered one instead of Clear()
@@ -575,7 +575,7 @@ namespace Ixmebex.NLogger.Repository
                 // Opens its own connection with eExclusiveReadWrite and stores it in the inherited
                 // SQLiteCon field; the using disposes it, so a connection given to the second
                 // constructor is replaced on this path.
-                using (SQLiteCon = GetConnection(Repository, true, SQLiteDatabaseOptions.eExclusiveReadWrite))
+                using (SQLiteCon = GetConnection(Repository, true, SQLiteDatabaseOptions.fDefault))
                 {
                     // No CommandTimeout is set here, so the provider's default applies.
                     SQLiteCmd = SQLiteCon.CreateCommand();
@@ -606,7 +606,7 @@ namespace Ixmebex.NLogger.Repository
                             while (SQLiteReader.Read())
                             {
                                 //Read The Common bits
-                                ExtractSQLiteRecordsDataItem(dataItem, bReducedSet, headerInfo, DataItemType.eMaxDataItemType);
+                                ExtractSQLiteRecordsDataItem(dataItem, bReducedSet, headerInfo, DataItemType.UnknownDataItemType);
 
                                 #region One
                                 // As on the SQL Server path, a row that throws is logged and
@@ -649,12 +649,12 @@ namespace Ixmebex.NLogger.Repository
                                 #endregion One
 
                                 //Fire the recieved data event
-                                if ((RxDataHandler != null) && (RetMethod == eDataRetrievalMethod.eOnTheFly) && (RetrievedData.Count == nBufferSize))
+                                if ((RxDataHandler != null) && (RetMethod == eDataRetrievalMethod.Buffered) && (RetrievedData.Count == nBufferSize))
                                 {
                                     // Fires each time the list reaches exactly nBufferSize rows,
                                     // then starts a new list, counting only rows added during this
                                     // call.
-                                    RxDataHandler.Fire(this, new ReceivedLoggerDataEventArgs(RetrievedData, dataItemTypes));
+                                    RxDataHandler.Fire(this, new ReceivedLoggerDataEventArgs(RetrievedData, dataItemTypes, false));
 
                                     nRetriveved += (RetrievedData.Count - nInitialCount);   //Only add on the amount added since the last read wa required
                                     RetrievedData = new List<ILoggerDataItem>();    //reset the list...

@@ -381,7 +381,7 @@ namespace Ixmebex.NLogger.Repository
                                 }
 
                                 // Once the buffer is full (when pushing), pass the data to the SubscribeTo Event and clear the buffer
-                                if ((this.RxDataHandler != null) && (RetMethod == eDataRetrievalMethod.PushToSubscribeTo) && (RetrievedData.Count == nBufferSize))
+                                if ((this.RxDataHandler != null) && (RetMethod == eDataRetrievalMethod.Buffered) && (RetrievedData.Count == nBufferSize))
                                 {
                                     // false marks an intermediate batch; the final push below
                                     // passes true.
@@ -992,7 +992,7 @@ namespace Ixmebex.NLogger.Repository
             if (RetrievedData != null) { numAlreadyRetrieved = RetrievedData.Count; }
             try
             {
-                using (SQLiteCon = GetConnection(this.Repository, true, SQLiteDatabaseOptions.ReadOnly))
+                using (SQLiteCon = GetConnection(this.Repository, true, SQLiteDatabaseOptions.fReadOnly))
                 {
                     SQLiteCmd = SQLiteCon.CreateCommand();
                     if ((SQLiteCon != null) && (SQLiteCmd != null))
@@ -1162,7 +1162,7 @@ namespace Ixmebex.NLogger.Repository
                                     WindowsEvent.Log(ex, "[LOG]:[ROL] Unexpected exception thrown when extracting obs data.", 51569);
                                 }
                                 // Once the buffer is full (when pushing), pass the data to the SubscribeTo Event and clear the buffer
-                                if ((this.RxDataHandler != null) && (RetMethod == eDataRetrievalMethod.PushToSubscribeTo) && (RetrievedData.Count == nBufferSize))
+                                if ((this.RxDataHandler != null) && (RetMethod == eDataRetrievalMethod.Buffered) && (RetrievedData.Count == nBufferSize))
                                 {
                                     this.RxDataHandler.Fire(this, new ReceivedLoggerDataEventArgs(RetrievedData, pushedObsTypes, false));
                                     numRetrieved = numRetrieved + (RetrievedData.Count - numAlreadyRetrieved);

@@ -170,7 +170,7 @@ namespace Ixmebex.NLogger.Repository
                 // rebuild that view's cache entry; all other counts run SQL count statements.
                 // DataLimits must be non-null here, or the exception is caught and logged and no
                 // thread starts.
-                if (dataItemType == DataItemType.enumEvent && DataLimits.InstanceUID != null)
+                if (dataItemType == DataItemType.Event && DataLimits.InstanceUID != null)
                 {
                     theThread = new Thread(new ParameterizedThreadStart(ReadCachedEventCountThread));
                     theThread.Name = "ReadCachedEventCountThread";
@@ -224,13 +224,13 @@ namespace Ixmebex.NLogger.Repository
                 // eType chooses the source: data log reads query SQL Server tables, and
                 // calibration reads parse CSV files. Only the database branch attaches offline
                 // repositories first.
-                if (DataLimits.eType == eLogType.enumDataLog)
+                if (DataLimits.eType == eLogType.eDataLog)
                 {
                     theThread = new Thread(new ParameterizedThreadStart(ReadDataSetThread));
                     theThread.Name = "ReadDataSetThread";
                     PrepareReadData(DataLimits);
                 }
-                else if (DataLimits.eType == eLogType.enumCalibration)
+                else if (DataLimits.eType == eLogType.eCalEventLog)
                 {
                     // Calibration reads go to the CSV files named after the calibration
                     // repositories' PathName, so nothing is attached here.
@@ -451,7 +451,7 @@ namespace Ixmebex.NLogger.Repository
 
                 // The generic read has no data item type. enumUnknown fills the slot, and the
                 // limits are set afterwards because this constructor overload does not take them.
-                ReadDataParameters rdp = new ReadDataParameters(threaduid, DataItemType.enumUnknown, default(eDataRetrievalMethod));
+                ReadDataParameters rdp = new ReadDataParameters(threaduid, DataItemType.UnknownDataItemType, default(eDataRetrievalMethod));
                 rdp.GenericDataOptions = GenData;
                 rdp.DataHandler = DataHandler;
                 rdp.ThreadStopObj = threadStopObj;
@@ -485,7 +485,7 @@ namespace Ixmebex.NLogger.Repository
             // Passes true for bIgnoreOnline, so every data log repository whose time span fits the
             // limits is chosen whether or not it is online. Offline ones are exactly the ones that
             // need attaching.
-            List<IRepositoryDetails> reposToQuery = DetermineRepositoriesToQuery(datalimits, eLogType.enumDataLog, true);
+            List<IRepositoryDetails> reposToQuery = DetermineRepositoriesToQuery(datalimits, eLogType.eDataLog, true);
             RepositoryAdmin repadmin = new RepositoryAdmin(RepositoryType);
 
             foreach (IRepositoryDetails repository in reposToQuery)
@@ -711,7 +711,7 @@ namespace Ixmebex.NLogger.Repository
                 {
                     // The selection ignores online state, the same as PrepareReadData, so offline
                     // repositories within the limits are counted once attached.
-                    List<IRepositoryDetails> reposToQuery = DetermineRepositoriesToQuery(DataRetrievalLimits, eLogType.enumDataLog, true);
+                    List<IRepositoryDetails> reposToQuery = DetermineRepositoriesToQuery(DataRetrievalLimits, eLogType.eDataLog, true);
                     // nCount only detects the last repository. The total is fired once after the
                     // loop, and only when that last repository was reached or the list was empty.
                     int nCount = 0;
@@ -864,10 +864,10 @@ namespace Ixmebex.NLogger.Repository
                             // A copy of the limits is made so that forcing ascending order here
                             // leaves the caller's limits untouched; the caller's limits object is
                             // the one stored with the cache entry.
-                            evendatalimits.Direction = eDirection.enumAscending;       // Set this to ascending so that we count/read events in the same order we add them into the cached data.
+                            evendatalimits.Direction = eDirection.Ascending;       // Set this to ascending so that we count/read events in the same order we add them into the cached data.
 
                             // Determine the repositories to query
-                            List<IRepositoryDetails> reposToQuery = DetermineRepositoriesToQuery(evendatalimits, eLogType.enumEvents);
+                            List<IRepositoryDetails> reposToQuery = DetermineRepositoriesToQuery(evendatalimits, eLogType.eEventLog);
                             // Event repositories are selected without bIgnoreOnline, so only
                             // online ones are read unless FullLoad is set. Ascending order walks
                             // the list from its end, because the newest repository sits at index
@@ -1081,7 +1081,7 @@ namespace Ixmebex.NLogger.Repository
                 {
                     // The selection ignores online state; each offline repository is attached
                     // inside the loop if PrepareReadData did not already do it.
-                    List<IRepositoryDetails> reposToQuery = DetermineRepositoriesToQuery(DataRetrievalLimits, eLogType.enumDataLog, true);
+                    List<IRepositoryDetails> reposToQuery = DetermineRepositoriesToQuery(DataRetrievalLimits, eLogType.eDataLog, true);
                     int nCount = 0;
                     bool bLastRepo = false;
                     // Set when the TopN budget runs out before the last repository, so the
@@ -1272,7 +1272,7 @@ namespace Ixmebex.NLogger.Repository
                 {
                     // Repositories are chosen once for all types, from the same limits, ignoring
                     // online state.
-                    List<IRepositoryDetails> reposToQuery = DetermineRepositoriesToQuery(DataRetrievalLimits, eLogType.enumDataLog, true);
+                    List<IRepositoryDetails> reposToQuery = DetermineRepositoriesToQuery(DataRetrievalLimits, eLogType.eDataLog, true);
 
                     // Loop through each data type
                     for (int dtCnt = 0; dtCnt < DataItemTypes.Count; dtCnt++)
@@ -1452,7 +1452,7 @@ namespace Ixmebex.NLogger.Repository
                 {
                     // Events are read from data log repositories, ignoring online state, not from
                     // the CSV event repository list.
-                    List<IRepositoryDetails> reposToQuery = DetermineRepositoriesToQuery(DataRetrievalLimits, eLogType.enumDataLog, true);
+                    List<IRepositoryDetails> reposToQuery = DetermineRepositoriesToQuery(DataRetrievalLimits, eLogType.eDataLog, true);
                     int nCount = 0;
                     bool bLastRepo = false;
                     bool bTopNFinished = false;
@@ -1568,7 +1568,7 @@ namespace Ixmebex.NLogger.Repository
                                 {
                                     SD.SubscribeTo(DataHandler);
                                     List<DataItemType> lstDITs = new List<DataItemType>();
-                                    lstDITs.Add(DataItemType.enumEvent);
+                                    lstDITs.Add(DataItemType.Event);
                                     SD.Fire(this, new ReceivedLoggerDataEventArgs(lstldis, lstDITs, true));       // bLastRecord is set to true here as this function target (the firing of SD) hasn't happened because we've jumped out of topN early.  Although we're not exactly finished, we don't care.
                                 }
                             }
@@ -1586,7 +1586,7 @@ namespace Ixmebex.NLogger.Repository
                             SD.SubscribeTo(DataHandler);
                             List<ILoggerDataItem> lstdataitems = new List<ILoggerDataItem>();
                             List<DataItemType> lstDITs = new List<DataItemType>();
-                            lstDITs.Add(DataItemType.enumEvent);
+                            lstDITs.Add(DataItemType.Event);
                             SD.Fire(this, new ReceivedLoggerDataEventArgs(lstdataitems, lstDITs, true));     // bLastRecord is set to true here as this function target (the firing of SD) will never happen because there were no repositories - we have a null read set to return to the GUI.
                         }
                     }
@@ -1629,10 +1629,10 @@ namespace Ixmebex.NLogger.Repository
 
                 if (!threadStopObj.CancelThread)
                 {
-                    List<IRepositoryDetails> reposToQuery = DetermineRepositoriesToQuery(DataRetrievalLimits, eLogType.enumDataLog, true);
+                    List<IRepositoryDetails> reposToQuery = DetermineRepositoriesToQuery(DataRetrievalLimits, eLogType.eDataLog, true);
                     // An EventsLog with no repository or handler is used only to build the count
                     // statement. That statement is built once and reused for every repository.
-                    EventsLog eventObj = new EventsLog(null, null);
+                    EventsLog eventObj = new EventsLog((System.Data.SQLite.SQLiteConnection)null, null);
                     // The count statement carries the same source, parent, association and limit
                     // filters as the read, so the counts match what a read would return.
                     string SQLCountStatement = eventObj.GenerateCountSQLStatement(Sources, Parents, Associations, DataRetrievalLimits);
@@ -1783,7 +1783,7 @@ namespace Ixmebex.NLogger.Repository
                                 {                                    
                                     SD.SubscribeTo(DataHandler);
                                     List<DataItemType> lstDIT = new List<DataItemType>();
-                                    lstDIT.Add(DataItemType.enumEvent);
+                                    lstDIT.Add(DataItemType.Event);
                                     SD.Fire(this, new ReceivedLoggerDataEventArgs(lstldis, lstDIT, true));       // bLastRecord is set to true here as this function target (the firing of SD) hasn't happened because we've jumped out of topN early.  Although we're not exactly finished, we don't care.
                                 }
                             }
@@ -1800,7 +1800,7 @@ namespace Ixmebex.NLogger.Repository
                             SD.SubscribeTo(DataHandler);
                             List<ILoggerDataItem> lstdataitems = new List<ILoggerDataItem>();
                             List<DataItemType> lstDIT = new List<DataItemType>();
-                            lstDIT.Add(DataItemType.enumEvent);
+                            lstDIT.Add(DataItemType.Event);
                             SD.Fire(this, new ReceivedLoggerDataEventArgs(lstdataitems, lstDIT, true));     // bLastRecord is set to true here as this function target (the firing of SD) will never happen because there were no repositories - we have a null read set to return to the GUI.
                         }
                     }
@@ -1857,7 +1857,7 @@ namespace Ixmebex.NLogger.Repository
                         int nRangeSize = DataRetrievalLimits.TopN;   // Can't trim this value without being stuck with a range of event items less than a full page (undesirable in the gui)
 
                         // If this is list is descending we need to flip our starting read a bit.                        
-                        if (DataRetrievalLimits.Direction == eDirection.enumDescending)
+                        if (DataRetrievalLimits.Direction == eDirection.Descending)
                         {
                             // Descending example: with 1000 cached items, Index 0 and size 25, the
                             // start is 975 and the slice covers items 975 to 999.
@@ -1901,7 +1901,7 @@ namespace Ixmebex.NLogger.Repository
                     if (SD != null && !threadStopObj.CancelThread)
                     {
                         List<DataItemType> DataItemTypes = new List<DataItemType>();
-                        DataItemTypes.Add(DataItemType.enumEvent);
+                        DataItemTypes.Add(DataItemType.Event);
                         SD.SubscribeTo(DataHandler);
                         // The page is always marked as the last record, because a cached page is
                         // delivered in a single fire.
@@ -1951,7 +1951,7 @@ namespace Ixmebex.NLogger.Repository
                 if (!threadStopObj.CancelThread)
                 {
                     // Alarms come from the data log repositories, chosen ignoring online state.
-                    List<IRepositoryDetails> reposToQuery = DetermineRepositoriesToQuery(DataRetrievalLimits, eLogType.enumDataLog, true);
+                    List<IRepositoryDetails> reposToQuery = DetermineRepositoriesToQuery(DataRetrievalLimits, eLogType.eDataLog, true);
                     int nCount = 0;
                     bool bLastRepo = false;
                     bool bTopNFinished = false;
@@ -2057,7 +2057,7 @@ namespace Ixmebex.NLogger.Repository
                                     List<DataItemType> lstDIT = new List<DataItemType>();
                                     // Results are tagged enumAlarm, since this read has no data
                                     // type list.
-                                    lstDIT.Add(DataItemType.enumAlarm);
+                                    lstDIT.Add(DataItemType.Alarm);
                                     SD.Fire(this, new ReceivedLoggerDataEventArgs(lstldis, lstDIT, true));       // bLastRecord is set to true here as this function target (the firing of SD) hasn't happened because we've jumped out of topN early.  Although we're not exactly finished, we don't care.
                                 }
                             }
@@ -2074,7 +2074,7 @@ namespace Ixmebex.NLogger.Repository
                             SD.SubscribeTo(DataHandler);
                             List<ILoggerDataItem> lstdataitems = new List<ILoggerDataItem>();
                             List<DataItemType> lstDIT = new List<DataItemType>();
-                            lstDIT.Add(DataItemType.enumAlarm);
+                            lstDIT.Add(DataItemType.Alarm);
                             SD.Fire(this, new ReceivedLoggerDataEventArgs(lstdataitems, lstDIT, true));     // bLastRecord is set to true here as this function target (the firing of SD) will never happen because there were no repositories - we have a null read set to return to the GUI.
                         }
                     }
@@ -2122,7 +2122,7 @@ namespace Ixmebex.NLogger.Repository
 
                 if (!threadStopObj.CancelThread)
                 {
-                    List<IRepositoryDetails> reposToQuery = DetermineRepositoriesToQuery(DataRetrievalLimits, eLogType.enumDataLog, true);
+                    List<IRepositoryDetails> reposToQuery = DetermineRepositoriesToQuery(DataRetrievalLimits, eLogType.eDataLog, true);
                     int nCount = 0;
                     bool bLastRepo = false;
                     bool bTopNFinished = false;
@@ -2221,7 +2221,7 @@ namespace Ixmebex.NLogger.Repository
                                     List<DataItemType> lstDIT = new List<DataItemType>();
                                     // The tag lets the handler tell state changes apart from alarm
                                     // results sharing the same args type.
-                                    lstDIT.Add(DataItemType.enumAlarmStateChange);
+                                    lstDIT.Add(DataItemType.AlarmStateChange);
                                     SD.Fire(this, new ReceivedLoggerDataEventArgs(lstldis, lstDIT, true));       // bLastRecord is set to true here as this function target (the firing of SD) hasn't happened because we've jumped out of topN early.  Although we're not exactly finished, we don't care.
                                 }
                             }
@@ -2238,7 +2238,7 @@ namespace Ixmebex.NLogger.Repository
                             SD.SubscribeTo(DataHandler);
                             List<ILoggerDataItem> lstdataitems = new List<ILoggerDataItem>();
                             List<DataItemType> lstDIT = new List<DataItemType>();
-                            lstDIT.Add(DataItemType.enumAlarmStateChange);
+                            lstDIT.Add(DataItemType.AlarmStateChange);
                             SD.Fire(this, new ReceivedLoggerDataEventArgs(lstdataitems, lstDIT, true));     // bLastRecord is set to true here as this function target (the firing of SD) will never happen because there were no repositories - we have a null read set to return to the GUI.
                         }
                     }
@@ -2286,7 +2286,7 @@ namespace Ixmebex.NLogger.Repository
                     if (!threadStopObj.CancelThread)
                     {
                         // Determine the repositories to query
-                        List<IRepositoryDetails> reposToQuery = DetermineRepositoriesToQuery(DataRetrievalLimits, eLogType.enumCalibration);
+                        List<IRepositoryDetails> reposToQuery = DetermineRepositoriesToQuery(DataRetrievalLimits, eLogType.eCalEventLog);
                         // Calibration repositories are selected without bIgnoreOnline, so offline
                         // ones are skipped unless FullLoad is set.
                         int nCount = 0;
@@ -2494,7 +2494,7 @@ namespace Ixmebex.NLogger.Repository
                 {
                     // Repositories are selected from the limits, ignoring online state; offline
                     // ones are attached in the loop.
-                    List<IRepositoryDetails> reposToQuery = DetermineRepositoriesToQuery(DataRetrievalLimits, eLogType.enumDataLog, true);
+                    List<IRepositoryDetails> reposToQuery = DetermineRepositoriesToQuery(DataRetrievalLimits, eLogType.eDataLog, true);
                     int nCount = 0;
                     bool bLastRepo = false;
 
@@ -2705,12 +2705,12 @@ namespace Ixmebex.NLogger.Repository
             {
                 // Each log type goes to its own list. A null repository or any other type is
                 // rejected and returns false.
-                if (aRepository != null && aRepository.LogType == eLogType.enumDataLog)
+                if (aRepository != null && aRepository.LogType == eLogType.eDataLog)
                 {
                     IRepositoryDetails repodonotcare = null;
                     // Names are unique per type. For example, "LogA" is refused a second data log
                     // entry but can still be added as an events repository.
-                    if (FindRepository(aRepository.Name, eLogType.enumDataLog, out repodonotcare) < 0 && m_Repositories != null)
+                    if (FindRepository(aRepository.Name, eLogType.eDataLog, out repodonotcare) < 0 && m_Repositories != null)
                     {
                         // Inserting at index 0 keeps the most recently added repository first.
                         // DetermineRepositoriesToQuery walks this order forward for descending
@@ -2719,19 +2719,19 @@ namespace Ixmebex.NLogger.Repository
                         bRes = true;
                     }
                 }
-                else if (aRepository != null && aRepository.LogType == eLogType.enumEvents)
+                else if (aRepository != null && aRepository.LogType == eLogType.eEventLog)
                 {
                     IRepositoryDetails repodonotcare = null;
-                    if (FindRepository(aRepository.Name, eLogType.enumEvents, out repodonotcare) < 0 && m_EventRepositories != null)
+                    if (FindRepository(aRepository.Name, eLogType.eEventLog, out repodonotcare) < 0 && m_EventRepositories != null)
                     {
                         m_EventRepositories.Insert(0, aRepository);
                         bRes = true;
                     }
                 }
-                else if (aRepository != null && aRepository.LogType == eLogType.enumCalibration)
+                else if (aRepository != null && aRepository.LogType == eLogType.eCalEventLog)
                 {
                     IRepositoryDetails repodonotcare = null;
-                    if (FindRepository(aRepository.Name, eLogType.enumCalibration, out repodonotcare) < 0 && m_CalibrationRepositories != null)
+                    if (FindRepository(aRepository.Name, eLogType.eCalEventLog, out repodonotcare) < 0 && m_CalibrationRepositories != null)
                     {
                         m_CalibrationRepositories.Insert(0, aRepository);
                         bRes = true;
@@ -2766,7 +2766,7 @@ namespace Ixmebex.NLogger.Repository
                     int nIndex = FindRepository(aRepository.Name, aRepository.LogType, out repodonotcare);
                     if (nIndex >= 0)
                     {
-                        if (aRepository.LogType == eLogType.enumDataLog)
+                        if (aRepository.LogType == eLogType.eDataLog)
                         {
                             if (m_Repositories != null)
                             {
@@ -2776,7 +2776,7 @@ namespace Ixmebex.NLogger.Repository
                                 bRes = true;
                             }
                         }
-                        else if (aRepository.LogType == eLogType.enumEvents)
+                        else if (aRepository.LogType == eLogType.eEventLog)
                         {
                             if (m_EventRepositories != null)
                             {
@@ -2784,7 +2784,7 @@ namespace Ixmebex.NLogger.Repository
                                 bRes = true;
                             }
                         }
-                        else if (aRepository.LogType == eLogType.enumCalibration)
+                        else if (aRepository.LogType == eLogType.eCalEventLog)
                         {
                             if (m_CalibrationRepositories != null)
                             {
@@ -2814,15 +2814,15 @@ namespace Ixmebex.NLogger.Repository
             bool bRes = false;
             try
             {
-                if (eType == eLogType.enumDataLog)
+                if (eType == eLogType.eDataLog)
                 {
                     if (m_Repositories != null) m_Repositories.Clear();
                 }
-                else if (eType == eLogType.enumEvents)
+                else if (eType == eLogType.eEventLog)
                 {
                     if (m_EventRepositories != null) m_EventRepositories.Clear();
                 }
-                else if (eType == eLogType.enumCalibration)
+                else if (eType == eLogType.eCalEventLog)
                 {
                     if (m_CalibrationRepositories != null) m_CalibrationRepositories.Clear();
                 }
@@ -3153,7 +3153,7 @@ namespace Ixmebex.NLogger.Repository
         /// <param name="dataItemType"></param>
         /// <param name="repository"></param>
         /// <returns></returns>
-        private DataItemLog GetDataItemLog(DataItemType dataItemType, IRepositoryDetails repository, BaseSuperDelegate RxDataHandler, eRepositoryType RepType = eRepositoryType.enumWithAutoMetaData)
+        private DataItemLog GetDataItemLog(DataItemType dataItemType, IRepositoryDetails repository, BaseSuperDelegate RxDataHandler, eRepositoryType RepType = eRepositoryType.Unknown)
         {
             // Maps a data item type to a log object bound to the repository and handler. Types
             // without a case return null, and callers skip them.
@@ -3163,117 +3163,117 @@ namespace Ixmebex.NLogger.Repository
                 //Observation datatypes:
                 switch (dataItemType)
                 {
-                    case DataItemType.enumAcceleration:
+                    case DataItemType.AccelerationObs:
                         tmpdatalog = new AccelerationObsLog(repository, RxDataHandler);
                         break;
-                    case DataItemType.enumAlarm:
+                    case DataItemType.Alarm:
                         tmpdatalog = new AlarmsLog(repository, RxDataHandler);
                         break;
-                    case DataItemType.enumAlarmStateChange:
+                    case DataItemType.AlarmStateChange:
                         tmpdatalog = new AlarmStateChangesLog(repository, RxDataHandler);
                         break;
-                    case DataItemType.enumDepth:
+                    case DataItemType.DepthObs:
                         tmpdatalog = new DepthObsLog(repository, RxDataHandler);
                         break;
-                    case DataItemType.enumDisplacement:
+                    case DataItemType.DisplacementObs:
                         tmpdatalog = new DisplacementObsLog(repository, RxDataHandler);
                         break;
-                    case DataItemType.enumEvent:
+                    case DataItemType.Event:
                         tmpdatalog = new EventsLog(repository, RxDataHandler);
                         break;
-                    case DataItemType.enumGPSLatLong:
+                    case DataItemType.GPSLatLongObs:
                         tmpdatalog = new GPSLatLongObsLog(repository, RxDataHandler);
                         break;
-                    case DataItemType.enumGridPosition:
+                    case DataItemType.GridPositionObs:
                         tmpdatalog = new GridPositionObsLog(repository, RxDataHandler);
                         break;
-                    case DataItemType.enumHeading:
+                    case DataItemType.HeadingObs:
                         tmpdatalog = new HeadingObsLog(repository, RxDataHandler);
                         break;
-                    case DataItemType.enumLatLong:
+                    case DataItemType.LatLongObs:
                         tmpdatalog = new LatLongObsLog(repository, RxDataHandler);
                         break;
-                    case DataItemType.enumLBLRange:
+                    case DataItemType.LBLRangeObs:
                         tmpdatalog = new LBLRangeObsLog(repository, RxDataHandler);
                         break;
-                    case DataItemType.enumPressure:
+                    case DataItemType.PressureObs:
                         tmpdatalog = new PressureObsLog(repository, RxDataHandler);
                         break;
-                    case DataItemType.enumRange:
+                    case DataItemType.RangeObs:
                         tmpdatalog = new RangeObsLog(repository, RxDataHandler);
                         break;
-                    case DataItemType.enumRollPitchHeading:
+                    case DataItemType.PitchRollHeadingObs:
                         tmpdatalog = new PitchRollHeadingObsLog(repository, RxDataHandler);
                         break;
-                    case DataItemType.enumRollPitch:
+                    case DataItemType.PitchRollObs:
                         tmpdatalog = new PitchRollObsLog(repository, RxDataHandler);
                         break;
-                    case DataItemType.enumSalinity:
+                    case DataItemType.SalinityObs:
                         tmpdatalog = new SalinityObsLog(repository, RxDataHandler);
                         break;
-                    case DataItemType.enumSoundSpeed:
+                    case DataItemType.SoundSpeedObs:
                         tmpdatalog = new SoundSpeedObsLog(repository, RxDataHandler);
                         break;
-                    case DataItemType.enumSpeed:
+                    case DataItemType.SpeedObs:
                         tmpdatalog = new SpeedObsLog(repository, RxDataHandler);
                         break;
-                    case DataItemType.enumTemperature:
+                    case DataItemType.TemperatureObs:
                         tmpdatalog = new TemperatureObsLog(repository, RxDataHandler);
                         break;
-                    case DataItemType.enumUSBLRange:
+                    case DataItemType.USBLRangeObs:
                         tmpdatalog = new USBLRangeObsLog(repository, RxDataHandler);
                         break;
-                    case DataItemType.enumUSBLVector:
+                    case DataItemType.USBLVectorObs:
                         tmpdatalog = new USBLVectorObsLog(repository, RxDataHandler);
                         break;
-                    case DataItemType.enumVelocity:
+                    case DataItemType.VelocityObs:
                         tmpdatalog = new VelocityObsLog(repository, RxDataHandler);
                         break;
-                    case DataItemType.enumPRHCorrectionData:
+                    case DataItemType.PRHCorrectionData:
                         tmpdatalog = new PRHCorrectionDataLog(repository, RxDataHandler);
                         break;
-                    case DataItemType.enumCasiusAcoustic:
+                    case DataItemType.CasiusAcousticData:
                         tmpdatalog = new CasiusAcousticDataLog(repository, RxDataHandler);
                         break;
-                    case DataItemType.enumCasiusPosition:
+                    case DataItemType.CasiusPositionData:
                         tmpdatalog = new CasiusPositionDataLog(repository, RxDataHandler);
                         break;
-                    case DataItemType.enumObsTrackerMetrics:
+                    case DataItemType.ObsTrackerMetrics:
                         tmpdatalog = new ObsTrackerMetricsLog(repository, RxDataHandler);
                         break;
-                    case DataItemType.enumEstimateTrackerMetrics:
+                    case DataItemType.EstimateTrackerMetrics:
                         tmpdatalog = new EstimateTrackerMetricsLog(repository, RxDataHandler);
                         break;
-                    case DataItemType.enumCalibrationEvent:
+                    case DataItemType.CalibrationEvent:
                         tmpdatalog = new CalibrationEventLog(repository, RxDataHandler);
                         break;
-                    case DataItemType.enumJobData:
+                    case DataItemType.JobData:
                         tmpdatalog = new JobDataLog(repository, RxDataHandler);
                         break;
-                    case DataItemType.enumRFMParentUpdate:
+                    case DataItemType.RFMParentOffsetUpdate:
                         tmpdatalog = new RFMParentOffsetUpdateLog(repository, RxDataHandler);
                         break;
-                    case DataItemType.enumNavigationQuality:
+                    case DataItemType.NavigationQualityObs:
                         tmpdatalog = new NavigationQualityObsLog(repository, RxDataHandler);
                         break;
-                    case DataItemType.enumDXMatrix:
+                    case DataItemType.DXMatrixObs:
                         tmpdatalog = new DXMatrixObsLog(repository, RxDataHandler);
                         break;
-                    case DataItemType.enumMUSBLRange:
+                    case DataItemType.MUSBLObs:
                         tmpdatalog = new MUSBLObsLog(repository, RxDataHandler);
                         break;
-                    case DataItemType.enumBattery:
+                    case DataItemType.BatteryObs:
                         tmpdatalog = new BatteryObsLog(repository, RxDataHandler);
                         break;
-                    case DataItemType.enumWaterCurrent:
+                    case DataItemType.WaterCurrentObs:
                         tmpdatalog = new WaterCurrentObsLog(repository, RxDataHandler);
                         break;
-                    case DataItemType.enumUSBLRangeExtAtt:
+                    case DataItemType.USBLRangeObsExternalAttitude:
                         tmpdatalog = new USBLRangeObsExternalAttitudeLog(repository, RxDataHandler);
                         break;
                     // There is no default case, so unknown types fall through and leave the result
                     // null.
-                    case DataItemType.enumNameUIDMap:
+                    case DataItemType.NameUIDMap:
                         tmpdatalog = new NameUIDMapLog(repository, RxDataHandler);
                         break;
                 }
@@ -3300,7 +3300,7 @@ namespace Ixmebex.NLogger.Repository
             repository = null;
             try
             {
-                if (eType == eLogType.enumDataLog && m_Repositories != null)
+                if (eType == eLogType.eDataLog && m_Repositories != null)
                 {
                     int nCount = m_Repositories.Count;
                     // The loop stops at the first match, so with duplicate names the earliest
@@ -3319,7 +3319,7 @@ namespace Ixmebex.NLogger.Repository
                         }
                     }
                 }
-                else if (eType == eLogType.enumEvents && m_EventRepositories != null)
+                else if (eType == eLogType.eEventLog && m_EventRepositories != null)
                 {
                     int nCount = m_EventRepositories.Count;
                     for (int n = 0; n < nCount && bContinue == -1; n++)
@@ -3335,7 +3335,7 @@ namespace Ixmebex.NLogger.Repository
                         }
                     }
                 }
-                else if (eType == eLogType.enumCalibration && m_CalibrationRepositories != null)
+                else if (eType == eLogType.eCalEventLog && m_CalibrationRepositories != null)
                 {
                     int nCount = m_CalibrationRepositories.Count;
                     for (int n = 0; n < nCount && bContinue == -1; n++)
@@ -3376,9 +3376,9 @@ namespace Ixmebex.NLogger.Repository
                 // Data log, events and calibration each have their own list; any other type falls
                 // back to the data log list.
                 List<IRepositoryDetails> repos = null;
-                if (eType == eLogType.enumEvents)
+                if (eType == eLogType.eEventLog)
                     repos = m_EventRepositories;
-                else if (eType == eLogType.enumCalibration) 
+                else if (eType == eLogType.eCalEventLog) 
                     repos = m_CalibrationRepositories;
                 else
                     repos = m_Repositories;
@@ -3393,7 +3393,7 @@ namespace Ixmebex.NLogger.Repository
                     int nStop = repos.Count;
                     int nStep = 1;
 
-                    if (DataLimits.Direction == eDirection.enumAscending)
+                    if (DataLimits.Direction == eDirection.Ascending)
                     {
                         nCount = nStop - 1;
                         nStop = 0;
@@ -3515,7 +3515,7 @@ namespace Ixmebex.NLogger.Repository
             bool bRes = false;
 
             // to continue the loop on an ascending sort (walking back from the end of the list)
-            if (direction == eDirection.enumAscending)
+            if (direction == eDirection.Ascending)
             {
                 if (nCount >= nFinish) bRes = true;
             }
@@ -3616,7 +3616,7 @@ namespace Ixmebex.NLogger.Repository
 
                             // Descending views get new items at the end of the list and the others
                             // at the start.
-                            if (rdl.Direction == eDirection.enumDescending)
+                            if (rdl.Direction == eDirection.Descending)
                             {
                                 // Clearing the flag selects the branch that appends at the end of
                                 // the list.
@@ -3883,7 +3883,7 @@ namespace Ixmebex.NLogger.Repository
         /// <summary>
         /// Both constructors overwrite this default with their argument.
         /// </summary>
-        private eRepositoryType m_eRepositoryType = eRepositoryType.enumWithAutoMetaData;
+        private eRepositoryType m_eRepositoryType = eRepositoryType.Unknown;
 
         private bool m_bReadOnly;                          // Read and logger device mode settings.
         /// <summary>

@@ -39,7 +39,7 @@ namespace Ixmebex.NLogger.Repository
         /// for which adminstration methods are to be called.
         /// </summary>
         /// <param name="eRepType">Identifies the repository type being managed.</param>
-        public RepositoryAdmin(eRepositoryType eRepType = eRepositoryType.SQLSERVER)
+        public RepositoryAdmin(eRepositoryType eRepType = eRepositoryType.SQLServer)
         {
             // With the default argument, an instance built without arguments manages SQL Server.
             m_eRepositoryType = eRepType;
@@ -48,13 +48,13 @@ namespace Ixmebex.NLogger.Repository
             // same back end. For a type that matches neither branch, ra stays null. Each later
             // call then throws NullReferenceException inside its own try block and takes the
             // logged-failure path, returning that method's default.
-            if (m_eRepositoryType == eRepositoryType.SQLSERVER)
+            if (m_eRepositoryType == eRepositoryType.SQLServer)
             {
                 // Both back ends are held only as IRepositoryAdmin, so this class uses nothing
                 // specific to either one beyond the interface methods it forwards.
                 ra = new RepositoryAdminSQLServer();
             }
-            else if (m_eRepositoryType == eRepositoryType.SQLITE)
+            else if (m_eRepositoryType == eRepositoryType.SQLite)
             {
                 ra = new RepositoryAdminSQLite();
             }

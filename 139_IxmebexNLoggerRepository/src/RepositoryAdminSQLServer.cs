@@ -9,10 +9,7 @@
  * and returns false, zero, null or empty instead of throwing.
  */
 using Microsoft.Win32;
-using Ixmebex.Alarm;
-using Ixmebex.Event;
 using Ixmebex.Helpers;
-using Ixmebex.NLogger.Observations;
 using Ixmebex.UID;
 using System;
 using System.Collections.Generic;
@@ -1186,7 +1183,7 @@ namespace Ixmebex.NLogger.Repository
             string sValidUIDs = string.Empty;
             try
             {
-                Type[] types = ReferenceFrameUID.GetDerivedTypes();
+                List<Type> types = ReferenceFrameUID.GetDerivedTypes();
                 foreach (Type t in types)
                 {
                     if (string.IsNullOrEmpty(sValidUIDs))
@@ -1321,7 +1318,7 @@ namespace Ixmebex.NLogger.Repository
             string sValidUIDs = string.Empty;
             try
             {
-                Type[] types = ReferenceFrameUID.GetDerivedTypes();
+                List<Type> types = ReferenceFrameUID.GetDerivedTypes();
                 foreach (Type t in types)
                 {
                     if (string.IsNullOrEmpty(sValidUIDs))
@@ -1855,11 +1852,11 @@ namespace Ixmebex.NLogger.Repository
                     // passes only the server name. The stored procedure call below uses
                     // repository.ConnectionString instead, so the two can authenticate
                     // differently.
-                    if (repository.eConnectionType == eConnectionStringType.User)
+                    if (repository.eConnectionType == eConnectionStringType.eUserConnection)
                     {
                         conn = new Microsoft.SqlServer.Management.Common.ServerConnection(repository.Server, repository.User, repository.Password);
                     }
-                    else if (repository.eConnectionType == eConnectionStringType.SA)
+                    else if (repository.eConnectionType == eConnectionStringType.eSysAdminConnection)
                     {
                         conn = new Microsoft.SqlServer.Management.Common.ServerConnection(repository.Server, "sa", repository.SysAdminPwd);
                     }
@@ -2242,11 +2239,11 @@ namespace Ixmebex.NLogger.Repository
                     // user and password, SA logs in as sa with SysAdminPwd, and any other type
                     // passes only the server name to ServerConnection. The public methods below
                     // repeat this three-way choice.
-                    if (Repository.eConnectionType == eConnectionStringType.User)
+                    if (Repository.eConnectionType == eConnectionStringType.eUserConnection)
                     {
                         svrCon = new Microsoft.SqlServer.Management.Common.ServerConnection(Repository.Server, Repository.User, Repository.Password);
                     }
-                    else if (Repository.eConnectionType == eConnectionStringType.SA)
+                    else if (Repository.eConnectionType == eConnectionStringType.eSysAdminConnection)
                     {
                         svrCon = new Microsoft.SqlServer.Management.Common.ServerConnection(Repository.Server, "sa", Repository.SysAdminPwd);
                     }
@@ -2414,11 +2411,11 @@ namespace Ixmebex.NLogger.Repository
             try
             {
                 Microsoft.SqlServer.Management.Common.ServerConnection svrCon = null;
-                if (Repository.eConnectionType == eConnectionStringType.User)
+                if (Repository.eConnectionType == eConnectionStringType.eUserConnection)
                 {
                     svrCon = new Microsoft.SqlServer.Management.Common.ServerConnection(Repository.Server, Repository.User, Repository.Password);
                 }
-                else if (Repository.eConnectionType == eConnectionStringType.SA)
+                else if (Repository.eConnectionType == eConnectionStringType.eSysAdminConnection)
                 {
                     svrCon = new Microsoft.SqlServer.Management.Common.ServerConnection(Repository.Server, "sa", Repository.SysAdminPwd);
                 }
@@ -2514,11 +2511,11 @@ namespace Ixmebex.NLogger.Repository
                     Int64 nMaxSize = aRepository.MaxSize;
 
                     Microsoft.SqlServer.Management.Common.ServerConnection svrCon = null;
-                    if (aRepository.eConnectionType == eConnectionStringType.User)
+                    if (aRepository.eConnectionType == eConnectionStringType.eUserConnection)
                     {
                         svrCon = new Microsoft.SqlServer.Management.Common.ServerConnection(aRepository.Server, aRepository.User, aRepository.Password);
                     }
-                    else if (aRepository.eConnectionType == eConnectionStringType.SA)
+                    else if (aRepository.eConnectionType == eConnectionStringType.eSysAdminConnection)
                     {
                         svrCon = new Microsoft.SqlServer.Management.Common.ServerConnection(aRepository.Server, "sa", aRepository.SysAdminPwd);
                     }
@@ -2602,11 +2599,11 @@ namespace Ixmebex.NLogger.Repository
                 if (Repository != null)
                 {
                     Microsoft.SqlServer.Management.Common.ServerConnection svrCon = null;
-                    if (Repository.eConnectionType == eConnectionStringType.User)
+                    if (Repository.eConnectionType == eConnectionStringType.eUserConnection)
                     {
                         svrCon = new Microsoft.SqlServer.Management.Common.ServerConnection(Repository.Server, Repository.User, Repository.Password);
                     }
-                    else if (Repository.eConnectionType == eConnectionStringType.SA)
+                    else if (Repository.eConnectionType == eConnectionStringType.eSysAdminConnection)
                     {
                         svrCon = new Microsoft.SqlServer.Management.Common.ServerConnection(Repository.Server, "sa", Repository.SysAdminPwd);
                     }
@@ -2715,11 +2712,11 @@ namespace Ixmebex.NLogger.Repository
                     {
 
                         Microsoft.SqlServer.Management.Common.ServerConnection svrCon = null;
-                        if (Repository.eConnectionType == eConnectionStringType.User)
+                        if (Repository.eConnectionType == eConnectionStringType.eUserConnection)
                         {
                             svrCon = new Microsoft.SqlServer.Management.Common.ServerConnection(Repository.Server, Repository.User, Repository.Password);
                         }
-                        else if (Repository.eConnectionType == eConnectionStringType.SA)
+                        else if (Repository.eConnectionType == eConnectionStringType.eSysAdminConnection)
                         {
                             svrCon = new Microsoft.SqlServer.Management.Common.ServerConnection(Repository.Server, "sa", Repository.SysAdminPwd);
                         }
@@ -3006,11 +3003,11 @@ namespace Ixmebex.NLogger.Repository
                 if (Repository != null)
                 {
                     Microsoft.SqlServer.Management.Common.ServerConnection svrCon = null;
-                    if (Repository.eConnectionType == eConnectionStringType.User)
+                    if (Repository.eConnectionType == eConnectionStringType.eUserConnection)
                     {
                         svrCon = new Microsoft.SqlServer.Management.Common.ServerConnection(Repository.Server, Repository.User, Repository.Password);
                     }
-                    else if (Repository.eConnectionType == eConnectionStringType.SA)
+                    else if (Repository.eConnectionType == eConnectionStringType.eSysAdminConnection)
                     {
                         svrCon = new Microsoft.SqlServer.Management.Common.ServerConnection(Repository.Server, "sa", Repository.SysAdminPwd);
                     }
@@ -3061,11 +3058,11 @@ namespace Ixmebex.NLogger.Repository
                 if (Repository != null)
                 {
                     Microsoft.SqlServer.Management.Common.ServerConnection svrCon = null;
-                    if (Repository.eConnectionType == eConnectionStringType.User)
+                    if (Repository.eConnectionType == eConnectionStringType.eUserConnection)
                     {
                         svrCon = new Microsoft.SqlServer.Management.Common.ServerConnection(Repository.Server, Repository.User, Repository.Password);
                     }
-                    else if (Repository.eConnectionType == eConnectionStringType.SA)
+                    else if (Repository.eConnectionType == eConnectionStringType.eSysAdminConnection)
                     {
                         svrCon = new Microsoft.SqlServer.Management.Common.ServerConnection(Repository.Server, "sa", Repository.SysAdminPwd);
                     }
@@ -3130,11 +3127,11 @@ namespace Ixmebex.NLogger.Repository
                     else
                     {
                         Microsoft.SqlServer.Management.Common.ServerConnection svrCon = null;
-                        if (Repository.eConnectionType == eConnectionStringType.User)
+                        if (Repository.eConnectionType == eConnectionStringType.eUserConnection)
                         {
                             svrCon = new Microsoft.SqlServer.Management.Common.ServerConnection(Repository.Server, Repository.User, Repository.Password);
                         }
-                        else if (Repository.eConnectionType == eConnectionStringType.SA)
+                        else if (Repository.eConnectionType == eConnectionStringType.eSysAdminConnection)
                         {
                             svrCon = new Microsoft.SqlServer.Management.Common.ServerConnection(Repository.Server, "sa", Repository.SysAdminPwd);
                         }
@@ -3188,11 +3185,11 @@ namespace Ixmebex.NLogger.Repository
                 if (Repository != null)
                 {
                     Microsoft.SqlServer.Management.Common.ServerConnection svrCon = null;
-                    if (Repository.eConnectionType == eConnectionStringType.User)
+                    if (Repository.eConnectionType == eConnectionStringType.eUserConnection)
                     {
                         svrCon = new Microsoft.SqlServer.Management.Common.ServerConnection(Repository.Server, Repository.User, Repository.Password);
                     }
-                    else if (Repository.eConnectionType == eConnectionStringType.SA)
+                    else if (Repository.eConnectionType == eConnectionStringType.eSysAdminConnection)
                     {
                         svrCon = new Microsoft.SqlServer.Management.Common.ServerConnection(Repository.Server, "sa", Repository.SysAdminPwd);
                     }
@@ -3248,7 +3245,7 @@ namespace Ixmebex.NLogger.Repository
                         // string and wrapped for SMO, so it authenticates the same way as the
                         // statistics query. The using block disposes it once the procedure list
                         // has been read.
-                        using (System.Data.SqlClient.SqlConnection sqlDataConnID = new System.Data.SqlClient.SqlConnection(repository.ConnectionString))
+                        using (Microsoft.Data.SqlClient.SqlConnection sqlDataConnID = new Microsoft.Data.SqlClient.SqlConnection(repository.ConnectionString))
                         {
                             Microsoft.SqlServer.Management.Common.ServerConnection svrCon = new Microsoft.SqlServer.Management.Common.ServerConnection(sqlDataConnID);
                             if (svrCon != null)
@@ -3434,11 +3431,11 @@ namespace Ixmebex.NLogger.Repository
                 if (!string.IsNullOrEmpty(sJobLogFilesFolder) && !string.IsNullOrEmpty(sJobName))
                 {
                     string sLogType = "";
-                    if (eType == eLogType.Event)
+                    if (eType == eLogType.eEventLog)
                     {
                         sLogType = "Events";
                     }
-                    else if (eType == eLogType.CalibEvent)
+                    else if (eType == eLogType.eCalEventLog)
                     {
                         sLogType = "CalibrationEvents";
                     }

@@ -734,7 +734,7 @@ namespace Ixmebex.NLogger.Repository
             }
 
             // GetConnection
-            SQLiteConnection Con = GetConnection(repository, true, SQLiteDatabaseOptions.ReadOnly);
+            SQLiteConnection Con = GetConnection(repository, true, SQLiteDatabaseOptions.fReadOnly);
 
             try
             {
@@ -891,7 +891,7 @@ namespace Ixmebex.NLogger.Repository
             {
                 if (repository != null)
                 {
-                    Con = GetConnection(repository, true, SQLiteDatabaseOptions.ReadOnly);
+                    Con = GetConnection(repository, true, SQLiteDatabaseOptions.fReadOnly);
 
                     if ((Con != null) && (Con.State == ConnectionState.Open))
                     {
@@ -1232,7 +1232,7 @@ namespace Ixmebex.NLogger.Repository
             {
                 if (repository != null)
                 {
-                    SQLiteConnection Con = GetConnection(repository, true, SQLiteDatabaseOptions.ReadOnly);
+                    SQLiteConnection Con = GetConnection(repository, true, SQLiteDatabaseOptions.fReadOnly);
 
                     if ((Con != null) && (Con.State == ConnectionState.Open))
                     {
@@ -1308,15 +1308,15 @@ namespace Ixmebex.NLogger.Repository
         /// open. Without it, a new connection comes back closed, and the private workers that need
         /// an open connection then return false.
         /// </summary>
-        private SQLiteConnection GetConnection(IRepositoryDetails rep, bool bOpen = false, SQLiteDatabaseOptions DBOptions = SQLiteDatabaseOptions.Normal)
+        private SQLiteConnection GetConnection(IRepositoryDetails rep, bool bOpen = false, SQLiteDatabaseOptions DBOptions = SQLiteDatabaseOptions.fDefault)
         {
             SQLiteConnection con = null;
             string sDBOptions = "";
-            if ((DBOptions & SQLiteDatabaseOptions.New) != 0)
+            if ((DBOptions & SQLiteDatabaseOptions.fCreateNew) != 0)
             {
                 sDBOptions = " New=True;"; // Used when creating the repository.
             }
-            else  if ((DBOptions & SQLiteDatabaseOptions.ReadOnly) != 0)
+            else  if ((DBOptions & SQLiteDatabaseOptions.fReadOnly) != 0)
             {
                 sDBOptions = " Read Only=True;"; // Used to open database for reading, this allows processing of .db3 files that occur within a read only location.
             }
@@ -1329,11 +1329,11 @@ namespace Ixmebex.NLogger.Repository
             {
                 con = rep.Connection.SQLiteCon;
             }
-            else if(rep.eConnectionType == eConnectionStringType.WindowsLogin)
+            else if(rep.eConnectionType == eConnectionStringType.eTrustedConnection)
             {
                 con = new SQLiteConnection(rep.ConnectionString + sDBOptions);
             }
-            else if(rep.eConnectionType == eConnectionStringType.ConnectionString)
+            else if(rep.eConnectionType == eConnectionStringType.eUserConnection)
             {
                 con = new SQLiteConnection(rep.ConnectionString + sDBOptions);
             }
@@ -1361,7 +1361,7 @@ namespace Ixmebex.NLogger.Repository
                 {
                     // The connection is opened so BackupDatabase can read main. It is left open
                     // afterward.
-                    SQLiteConnection Con = GetConnection(Repository, true, SQLiteDatabaseOptions.Normal);
+                    SQLiteConnection Con = GetConnection(Repository, true, SQLiteDatabaseOptions.fDefault);
 
                     bSuccess = BackupDatabase(Con, Repository.Name, sArchiveFileName);
                 }
@@ -1471,7 +1471,7 @@ namespace Ixmebex.NLogger.Repository
                 // and is logged as a delete failure. The connection is not opened here, and
                 // DeleteDatabase needs an open one. Deletion therefore happens only when the
                 // repository carries a shared Connection that is already open.
-                SQLiteConnection Con = GetConnection(Repository, false, SQLiteDatabaseOptions.Normal);
+                SQLiteConnection Con = GetConnection(Repository, false, SQLiteDatabaseOptions.fDefault);
 
                 if (Repository != null)
                 {
@@ -1535,7 +1535,7 @@ namespace Ixmebex.NLogger.Repository
                     // The New flag only changes the connection string of a freshly built
                     // connection. A repository that already has a Connection gets it back as it
                     // is.
-                    SQLiteConnection Con = GetConnection(aRepository, false, SQLiteDatabaseOptions.New);
+                    SQLiteConnection Con = GetConnection(aRepository, false, SQLiteDatabaseOptions.fCreateNew);
 
                     // Create directory, only occurs if it doesn't already exist
                     if (!Directory.Exists(sFolder))
@@ -1604,7 +1604,7 @@ namespace Ixmebex.NLogger.Repository
                     // The connection is not opened here, and IsDatabaseAttached answers false for
                     // a closed one. True is only possible when the repository's shared Connection
                     // is already open.
-                    SQLiteConnection Con = GetConnection(Repository, false, SQLiteDatabaseOptions.ReadOnly);
+                    SQLiteConnection Con = GetConnection(Repository, false, SQLiteDatabaseOptions.fReadOnly);
 
                     bResult = IsDatabaseAttached(Con, Repository.Name);
                 }
@@ -1670,7 +1670,7 @@ namespace Ixmebex.NLogger.Repository
             {
                 if (Repository != null)
                 {
-                    SQLiteConnection Con = GetConnection(Repository, false, SQLiteDatabaseOptions.Normal);
+                    SQLiteConnection Con = GetConnection(Repository, false, SQLiteDatabaseOptions.fDefault);
 
                     string sDatabaseName = Repository.Name;
                     string sDataFile = Repository.Path + @"\" + Repository.Name + ".db3";
@@ -1708,7 +1708,7 @@ namespace Ixmebex.NLogger.Repository
             {
                 if (Repository != null)
                 {
-                    SQLiteConnection Con = GetConnection(Repository, false, SQLiteDatabaseOptions.Normal);
+                    SQLiteConnection Con = GetConnection(Repository, false, SQLiteDatabaseOptions.fDefault);
 
                     // If Name refers to the main database, a true result means the shared
                     // connection was closed rather than a schema detached.
@@ -1754,7 +1754,7 @@ namespace Ixmebex.NLogger.Repository
             {
                 if (Repository != null)
                 {
-                    SQLiteConnection Con = GetConnection(Repository, false, SQLiteDatabaseOptions.Normal);
+                    SQLiteConnection Con = GetConnection(Repository, false, SQLiteDatabaseOptions.fDefault);
 
                     string sDatabaseName = Repository.Name;
                     string sDataFile = Repository.Path + @"\" + Repository.Name + ".db3";
@@ -1863,7 +1863,7 @@ namespace Ixmebex.NLogger.Repository
                 {
                     // The whole main database of the opened connection is vacuumed, whatever
                     // bDataFile and nSizeMB hold.
-                    SQLiteConnection Con = GetConnection(Repository, true, SQLiteDatabaseOptions.Normal);
+                    SQLiteConnection Con = GetConnection(Repository, true, SQLiteDatabaseOptions.fDefault);
 
                     bSuccess = CompressDatabaseFile(Con);
                 }
@@ -1885,7 +1885,7 @@ namespace Ixmebex.NLogger.Repository
             {
                 if (Repository != null)
                 {
-                    SQLiteConnection Con = GetConnection(Repository, true, SQLiteDatabaseOptions.Normal);
+                    SQLiteConnection Con = GetConnection(Repository, true, SQLiteDatabaseOptions.fDefault);
 
                     bGotSize = DatabaseSize(Con, Repository.Name, ref dSize, ref dSpaceUsed, ref dSpaceAvailable, ref dMaxSize);
                 }
@@ -1926,7 +1926,7 @@ namespace Ixmebex.NLogger.Repository
                     }
                     else
                     {
-                        SQLiteConnection Con = GetConnection(Repository, false, SQLiteDatabaseOptions.ReadOnly);
+                        SQLiteConnection Con = GetConnection(Repository, false, SQLiteDatabaseOptions.fReadOnly);
 
                         if(!DatabaseAge(Con, Repository.Name, ref tsAge))
                         {
@@ -1955,7 +1955,7 @@ namespace Ixmebex.NLogger.Repository
                     // The result is always false, because DatabaseAvailableSpace performs no
                     // lookup. The available-space outputs come back as -1 and the file-size
                     // outputs unchanged.
-                    SQLiteConnection Con = GetConnection(Repository, false, SQLiteDatabaseOptions.ReadOnly);
+                    SQLiteConnection Con = GetConnection(Repository, false, SQLiteDatabaseOptions.fReadOnly);
 
                     bGotSpace = DatabaseAvailableSpace(Con, Repository.Name, ref dDataAvailableSpace, ref dDataFileSize, ref dLogAvailableSpace, ref dLogFileSize);
                 }
@@ -1984,7 +1984,7 @@ namespace Ixmebex.NLogger.Repository
                         // object when the repository has a shared Connection, and closes it. This
                         // inner catch returns false without logging, so the outer log entry is
                         // reached only by an exception outside it.
-                        SQLiteConnection con = GetConnection(repository, true, SQLiteDatabaseOptions.ReadOnly);
+                        SQLiteConnection con = GetConnection(repository, true, SQLiteDatabaseOptions.fReadOnly);
                         if (con != null)
                         {
                             bGot = DatabaseObservationStatistics(ref repository);
@@ -2113,8 +2113,8 @@ namespace Ixmebex.NLogger.Repository
 	                string stRepType = "";
 			        switch(eType)
 			        {
-			        case eLogType.eEvent:			stRepType = "Events";				break;
-			        case eLogType.eCalibrationEvent:        stRepType = "CalibrationEvents";		break;
+			        case eLogType.eEventLog:			stRepType = "Events";				break;
+			        case eLogType.eCalEventLog:        stRepType = "CalibrationEvents";		break;
 			        } 
         			
                     if (Directory.Exists(sJobLogFilesFolder))
@@ -2188,7 +2188,7 @@ namespace Ixmebex.NLogger.Repository
             {
                 // SQLite has no server logins, so a SQLite connection simply gets true. Other
                 // repository types get false, and a null SvrCon throws into the catch.
-                if (SvrCon.RepositoryType == eRepositoryType.SQLiteRepository)  // SQlite
+                if (SvrCon.RepositoryType == eRepositoryType.SQLite)  // SQlite
                 {
                     bResult = true;
                 }
@@ -2216,7 +2216,7 @@ namespace Ixmebex.NLogger.Repository
             try
             {
                 // No action is taken for any repository type, and the result is always false.
-                if (SvrCon.RepositoryType == eRepositoryType.SQLiteRepository)  // SQlite
+                if (SvrCon.RepositoryType == eRepositoryType.SQLite)  // SQlite
                 {
                     
                 }
@@ -2245,7 +2245,7 @@ namespace Ixmebex.NLogger.Repository
             {
                 // Any login, password and role are accepted for a SQLite connection without being
                 // checked. Other repository types get false.
-                if (SvrCon.RepositoryType == eRepositoryType.SQLiteRepository)  // SQlite
+                if (SvrCon.RepositoryType == eRepositoryType.SQLite)  // SQlite
                 {
                     bResult = true;
                 }

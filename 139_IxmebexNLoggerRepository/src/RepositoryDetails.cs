@@ -238,17 +238,17 @@ namespace Ixmebex.NLogger.Repository
 
 				// When a new repository type is set, then set the use of triggers accordingly.
 				
-				if (value == eRepositoryType.etLogFile)
+				if (value == eRepositoryType.Csv)
 				{
 					m_RepositoryOptions = RepositoryOptions.None;
 				}
-				else if (value == eRepositoryType.etSQLite)
+				else if (value == eRepositoryType.SQLite)
 				{
-					m_RepositoryOptions = RepositoryOptions.UseTriggers;
+					m_RepositoryOptions = RepositoryOptions.fSql;
 				}
-				else if (value == eRepositoryType.etMSSQL)
+				else if (value == eRepositoryType.SQLServer)
 				{
-					m_RepositoryOptions = RepositoryOptions.UseTriggers | RepositoryOptions.Optimised | RepositoryOptions.UseReadTable;
+					m_RepositoryOptions = RepositoryOptions.fSql | RepositoryOptions.fStoredProcedures | RepositoryOptions.fXPath;
 				}
 				else
 				{
@@ -312,7 +312,7 @@ namespace Ixmebex.NLogger.Repository
 			{
 				// Only typeUser selects the user form; every other value, including typeTrusted,
 				// falls through to the trusted form.
-				if (m_eConnectStringType == eConnectionStringType.typeUser)
+				if (m_eConnectStringType == eConnectionStringType.eUserConnection)
 					return UserConnectionString;
 				else
 					return TrustedConnectionString;
@@ -330,12 +330,12 @@ namespace Ixmebex.NLogger.Repository
 				// A server string needs both Server and Name. For example, Server "Srv" and Name
 				// "Job1" give "Server=Srv;Database=Job1;Trusted_Connection=True;...". If either is
 				// empty, or the type is etLogFile, the result stays "".
-				if (RepositoryType == eRepositoryType.etMSSQL && !String.IsNullOrEmpty(m_Server) && !String.IsNullOrEmpty(m_Name))
+				if (RepositoryType == eRepositoryType.SQLServer && !String.IsNullOrEmpty(m_Server) && !String.IsNullOrEmpty(m_Name))
 					sConnectionString = string.Format("Server={0};Database={1};Trusted_Connection=True;Connection Timeout=30;Pooling=true;", m_Server, m_Name);
 
 				// A SQLite string needs only Name and appends ".db3" to PathName, so Path
 				// "C:\Logs" and Name "Job1" point at "C:\Logs\Job1.db3".
-				if (RepositoryType == eRepositoryType.etSQLite && !String.IsNullOrEmpty(m_Name))
+				if (RepositoryType == eRepositoryType.SQLite && !String.IsNullOrEmpty(m_Name))
 					sConnectionString = string.Format("Data Source={0}.db3;Version=3;Compress=True;", PathName);
 
 				return sConnectionString;
@@ -352,12 +352,12 @@ namespace Ixmebex.NLogger.Repository
 				string sConnectionString = "";
 				// User and Password are inserted as they stand; string.Format turns a null into an
 				// empty value rather than throwing.
-				if (RepositoryType == eRepositoryType.etMSSQL && !String.IsNullOrEmpty(m_Server) && !String.IsNullOrEmpty(m_Name))
+				if (RepositoryType == eRepositoryType.SQLServer && !String.IsNullOrEmpty(m_Server) && !String.IsNullOrEmpty(m_Name))
 					sConnectionString = string.Format("Server={0};Database={1};User ID={2};Password={3};Trusted_Connection=False;Connection Timeout=30;Pooling=true;", m_Server, m_Name, m_User, m_Password);
 
 				// The SQLite branch names the same data source as the trusted form and adds a
 				// Password key.
-				if (RepositoryType == eRepositoryType.etSQLite && !String.IsNullOrEmpty(m_Name))
+				if (RepositoryType == eRepositoryType.SQLite && !String.IsNullOrEmpty(m_Name))
 					sConnectionString = string.Format("Data Source={0}.db3;Version=3;Compress=True;Password=<SQLITE_PASSWORD>;", PathName);
 
 				return sConnectionString;
@@ -377,23 +377,23 @@ namespace Ixmebex.NLogger.Repository
 
 				// A server database maps to two files, for example "C:\Logs\Job1_Data.mdf" and
 				// "C:\Logs\Job1_Log.ldf".
-				if (LogType == eLogType.Database && RepositoryType == eRepositoryType.etMSSQL)
+				if (LogType == eLogType.eDataLog && RepositoryType == eRepositoryType.SQLServer)
 				{	
 					string sPathName = Path + "\\" + Name;
 					sRepFiles.Add(sPathName + "_Data.mdf");
 					sRepFiles.Add(sPathName + "_Log.ldf");
 				}
-				else if (LogType == eLogType.Database && RepositoryType == eRepositoryType.etSQLite)
+				else if (LogType == eLogType.eDataLog && RepositoryType == eRepositoryType.SQLite)
 				{
 					string sPathName = Path + "\\" + Name;
 					sRepFiles.Add(sPathName + ".db3");
 				}
-				else if (LogType == eLogType.CSV)
+				else if (LogType == eLogType.eEventLog)
 				{
 					string sPathName = Path + "\\" + Name;
 					sRepFiles.Add(sPathName + ".csv");
 				}
-				else if (LogType == eLogType.XML)
+				else if (LogType == eLogType.eCalEventLog)
 				{
 					string sPathName = Path + "\\" + Name;
 					sRepFiles.Add(sPathName + ".csv");
@@ -441,10 +441,10 @@ namespace Ixmebex.NLogger.Repository
 			MaxSize = Size + (100 * nMB); // default maximum database size
 			Index = 0;
 
-			LogType = eLogType.Database;
+			LogType = eLogType.eDataLog;
 			// This assignment goes through the setter, so it also sets the option flags for a
 			// server database.
-			RepositoryType = eRepositoryType.etMSSQL;
+			RepositoryType = eRepositoryType.SQLServer;
 
 			Online = true;
 			AttachedForRead = false;
@@ -453,7 +453,7 @@ namespace Ixmebex.NLogger.Repository
 			Version = null;
 			// Trusted is the default, so ConnectionString ignores User and Password until
 			// eConnectionType is set to typeUser.
-			eConnectionType = eConnectionStringType.typeTrusted;
+			eConnectionType = eConnectionStringType.eTrustedConnection;
 		}
 
 		/// <summary>
@@ -480,21 +480,21 @@ namespace Ixmebex.NLogger.Repository
 			MaxSize = Size + (100 * nMB); // default maximum database size
 			Index = 0;
 
-			LogType = eLogType.Database;
-			RepositoryType = eRepositoryType.etMSSQL;
+			LogType = eLogType.eDataLog;
+			RepositoryType = eRepositoryType.SQLServer;
 
 			Online = true;
 			AttachedForRead = false;
 			DTLastRead = CommonTime.MinValue;
 			Statistics = null;
 			Version = null;
-			eConnectionType = eConnectionStringType.typeTrusted;
+			eConnectionType = eConnectionStringType.eTrustedConnection;
 		}
 
 		/// <summary>
 		/// Constructor.
 		/// </summary>
-		public RepositoryDetails(string sJobName, string sName, string sPath, eLogType eLogType, eRepositoryType eRepType = eRepositoryType.etMSSQL)
+		public RepositoryDetails(string sJobName, string sName, string sPath, eLogType eLogType, eRepositoryType eRepType = eRepositoryType.SQLServer)
 		{
 			JobName = sJobName;
 			Name = sName;
@@ -522,7 +522,7 @@ namespace Ixmebex.NLogger.Repository
 			DTLastRead = CommonTime.MinValue;
 			Statistics = null;
 			Version = null;
-			eConnectionType = eConnectionStringType.typeTrusted;
+			eConnectionType = eConnectionStringType.eTrustedConnection;
 		}
 
 		/// <summary>

@@ -151,7 +151,7 @@ namespace Ixmebex.NLogger.Repository
 
                         // Every batch fired from this method reports only the Salinity data type.
                         List<DataItemType> RetrievedDataItemTypes = new List<DataItemType>();
-                        RetrievedDataItemTypes.Add(DataItemType.Salinity);
+                        RetrievedDataItemTypes.Add(DataItemType.SalinityObs);
 
                         Connection.Open();
 
@@ -176,7 +176,7 @@ namespace Ixmebex.NLogger.Repository
                             {
                                 // Also outputs the time stamp toggle that is stored with each
                                 // logger data item below.
-                                ExtractRecordsDataItem(dataItem, bReducedSet, dictRetrievedDataCols, out timeStampToggle, DataItemType.Unknown);
+                                ExtractRecordsDataItem(dataItem, bReducedSet, dictRetrievedDataCols, out timeStampToggle, DataItemType.UnknownDataItemType);
 
                                 // A row that fails to convert is logged and skipped, and the loop
                                 // goes on to the next row.
@@ -221,7 +221,7 @@ namespace Ixmebex.NLogger.Repository
                                 // every row, even one that failed to convert. Example: buffer size
                                 // 100 and 40 items passed in; the first batch fires after 60 new
                                 // rows.
-                                if ((RxDataHandler != null) && (RetMethod == eDataRetrievalMethod.B_ByBuffer) && (RetrievedData.Count == nBufferSize))
+                                if ((RxDataHandler != null) && (RetMethod == eDataRetrievalMethod.Buffered) && (RetrievedData.Count == nBufferSize))
                                 {
                                     RxDataHandler.Fire(this, new ReceivedLoggerDataEventArgs(RetrievedData, RetrievedDataItemTypes, false));
 
@@ -404,8 +404,8 @@ namespace Ixmebex.NLogger.Repository
             {
                 // The connection options are combined with a bitwise AND before being passed. The
                 // using block disposes the connection when reading ends.
-                using (SQLiteCon = GetConnection(Repository, true, SQLiteDatabaseOptions.JounralModeWAL &
-                                                                   SQLiteDatabaseOptions.SyncModeNormal))
+                using (SQLiteCon = GetConnection(Repository, true, SQLiteDatabaseOptions.fDefault &
+                                                                   SQLiteDatabaseOptions.fDefault))
                 {
                     SQLiteCmd = SQLiteCon.CreateCommand();
 
@@ -415,7 +415,7 @@ namespace Ixmebex.NLogger.Repository
                         SQLiteCmd.CommandText = sSQL;
 								
                         List<DataItemType> RetrievedDataItemTypes = new List<DataItemType>();
-                        RetrievedDataItemTypes.Add(DataItemType.Salinity);
+                        RetrievedDataItemTypes.Add(DataItemType.SalinityObs);
 
                         // No command timeout is set here, unlike the SQL Server reader.
                         SQLiteReader = SQLiteCmd.ExecuteReader();
@@ -436,7 +436,7 @@ namespace Ixmebex.NLogger.Repository
                                 // Unlike the SQL Server extractor, this call returns no toggle, so
                                 // every record gets CommonTime.MinValue as its toggle value.
                                 ExtractSQLiteRecordsDataItem(dataItem, bReducedSet, dictRetrievedDataCols, 
-                                                             DataItemType.Unknown);
+                                                             DataItemType.UnknownDataItemType);
 
                                 try
                                 {
@@ -472,7 +472,7 @@ namespace Ixmebex.NLogger.Repository
                                 // Same batching rule as the SQL Server reader: fire when the list
                                 // reaches the buffer size, count the new records, then start a
                                 // fresh list.
-                                if ((RxDataHandler != null) && (RetMethod == eDataRetrievalMethod.B_ByBuffer) && (RetrievedData.Count == nBufferSize))
+                                if ((RxDataHandler != null) && (RetMethod == eDataRetrievalMethod.Buffered) && (RetrievedData.Count == nBufferSize))
                                 {
                                     RxDataHandler.Fire(this, new ReceivedLoggerDataEventArgs(RetrievedData, RetrievedDataItemTypes, false));
 

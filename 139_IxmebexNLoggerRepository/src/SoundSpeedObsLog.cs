@@ -81,7 +81,7 @@ namespace Ixmebex.NLogger.Repository
             {
                 // Only two repository types are handled. Any other type returns 0 without touching
                 // RetrievedData.
-                if (this.RepositoryType == eRepositoryType.SQLserver)
+                if (this.RepositoryType == eRepositoryType.SQLServer)
                 {
                     //Reading from SQL server powering NLogger.
                     retVal = ReadSQLServerData(sSQL, RetMethod, nBufferSize, bLastRepository, bReducedSet, ref RetrievedData);
@@ -273,7 +273,7 @@ namespace Ixmebex.NLogger.Repository
                                 }
 
                                 //Check if progressive delivery enabled and data count has been hit. Only fire if not shutting down.
-                                if ((RxDataHandler != null) && (RetMethod == eDataRetrievalMethod.Progressive) && (RetrievedData.Count == nBufferSize))
+                                if ((RxDataHandler != null) && (RetMethod == eDataRetrievalMethod.Buffered) && (RetrievedData.Count == nBufferSize))
                                 {
                                     // Passing false marks this as an intermediate batch; only the
                                     // final Fire passes true.
@@ -500,7 +500,7 @@ namespace Ixmebex.NLogger.Repository
             {
                 // The connection is opened read-only and assigned to the shared SQLiteCon field.
                 // When the using ends, that field's connection is disposed.
-                using (SQLiteCon = GetConnection(Repository, true, SQLiteDatabaseOptions.OpenReadOnly))
+                using (SQLiteCon = GetConnection(Repository, true, SQLiteDatabaseOptions.fReadOnly))
                 {
                     // The command comes from the connection itself. Unlike the SQL Server path, no
                     // separate Connection assignment or Open call appears here.
@@ -590,7 +590,7 @@ namespace Ixmebex.NLogger.Repository
                                 }
 
                                 //Check if progressive delivery enabled and data count has been hit. Only fire if not shutting down.
-                                if ((RxDataHandler != null) && (RetMethod == eDataRetrievalMethod.Progressive) && (RetrievedData.Count == nBufferSize))
+                                if ((RxDataHandler != null) && (RetMethod == eDataRetrievalMethod.Buffered) && (RetrievedData.Count == nBufferSize))
                                 {
                                     // Intermediate batch, flagged false. It fires when the list
                                     // count reaches nBufferSize.

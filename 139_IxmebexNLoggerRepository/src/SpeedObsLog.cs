@@ -167,7 +167,7 @@ namespace Ixmebex.NLogger.Repository
                             while (Reader.Read())
                             {
                                 // First of all, get the data item that's common to all data types
-                                ExtractRecordsDataItem(DataItem, bReducedSet, Columns, out ReceivedTime, DataItemType.Unknown);
+                                ExtractRecordsDataItem(DataItem, bReducedSet, Columns, out ReceivedTime, DataItemType.UnknownDataItemType);
 
                                 // A row that fails to convert is logged and skipped, and the loop
                                 // carries on with the next row instead of ending the read.
@@ -207,7 +207,7 @@ namespace Ixmebex.NLogger.Repository
                                     // mode. With nBufferSize 10 and an empty starting list, rows
                                     // 10, 20 and so on each fire a batch. A list that arrives
                                     // already holding 10 or more items never matches.
-                                    if ((RetMethod == eDataRetrievalMethod.Data) &&
+                                    if ((RetMethod == eDataRetrievalMethod.Buffered) &&
                                         (RetrievedData.Count == nBufferSize))
                                     {
                                         RxDataHandler.Fire(this, new ReceivedLoggerDataEventArgs(RetrievedData, DataItemTypes, false));
@@ -378,7 +378,7 @@ namespace Ixmebex.NLogger.Repository
                 // Assigns the SQLiteCon field and disposes it at the end of the block. A read on
                 // an instance therefore replaces any shared connection that SQLiteBulkInsert would
                 // later use through that field.
-                using (SQLiteCon = GetConnection(Repository, true, SQLiteDatabaseOptions.SynchronousOff))
+                using (SQLiteCon = GetConnection(Repository, true, SQLiteDatabaseOptions.fDefault))
                 {
                     SQLiteCmd = SQLiteCon.CreateCommand();
                     if ((SQLiteCon != null) && (SQLiteCmd != null))
@@ -406,7 +406,7 @@ namespace Ixmebex.NLogger.Repository
                             while (SQLiteReader.Read())
                             {
                                 // First of all, get the data item that's common to all data types
-                                ExtractSQLiteRecordsDataItem(DataItem, bReducedSet, Columns, DataItemType.Unknown);
+                                ExtractSQLiteRecordsDataItem(DataItem, bReducedSet, Columns, DataItemType.UnknownDataItemType);
 
                                 // As on the server path, a row that fails to convert is logged and
                                 // skipped without stopping the read.
@@ -440,7 +440,7 @@ namespace Ixmebex.NLogger.Repository
                                     // Same batching rule as the server path: the batch is fired,
                                     // counted net of carried-over items, and replaced by a fresh
                                     // list.
-                                    if ((RetMethod == eDataRetrievalMethod.Data) && (RetrievedData.Count == nBufferSize))
+                                    if ((RetMethod == eDataRetrievalMethod.Buffered) && (RetrievedData.Count == nBufferSize))
                                     {
                                         RxDataHandler.Fire(this, new ReceivedLoggerDataEventArgs(RetrievedData, DataItemTypes, false));
                                         nDataCount += RetrievedData.Count - nInitialRetrievedDataCount;

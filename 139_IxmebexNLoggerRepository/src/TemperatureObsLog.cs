@@ -62,10 +62,10 @@ namespace Ixmebex.NLogger.Repository
       {
         switch (this.RepositoryType)
         {
-          case eRepositoryType.SQL_SERVER_EXPRESS:
+          case eRepositoryType.SQLServer:
             num = this.ReadSQLServerData(sSQL, RetMethod, nBufferSize, bLastRepository, bReducedSet, ref RetrievedData);
             break;
-          case eRepositoryType.SQLITE:
+          case eRepositoryType.SQLite:
             num = this.ReadSQLiteData(sSQL, RetMethod, nBufferSize, bLastRepository, bReducedSet, ref RetrievedData);
             break;
         }
@@ -140,7 +140,7 @@ namespace Ixmebex.NLogger.Repository
             // Sent with every batch so the listener knows the batch holds only temperature
             // observations.
             List<DataItemType> recDataItemTypes = new List<DataItemType>();
-            recDataItemTypes.Add(DataItemType.TemperatureObsType);
+            recDataItemTypes.Add(DataItemType.TemperatureObs);
             this.Connection.Open();
             this.Reader = this.Command.ExecuteReader();
             if (this.Reader.HasRows)
@@ -156,13 +156,13 @@ namespace Ixmebex.NLogger.Repository
               while (this.Reader.Read())
               {
                 CommonTime timeStamp;
-                this.ExtractRecordsDataItem(dataItem, bReducedSet, dictionary, out timeStamp, DataItemType.NoDataItem);
+                this.ExtractRecordsDataItem(dataItem, bReducedSet, dictionary, out timeStamp, DataItemType.UnknownDataItemType);
                 // A row whose temperature fields fail to convert is logged and skipped, and
                 // reading carries on with the next row.
                 try
                 {
-                  double recValue = this.ExtractRecordsDataValue<double>("Temperature", 0.0, bReducedSet, dictionary);
-                  bool recValid = this.ExtractRecordsDataValue<bool>("TemperatureValid", false, bReducedSet, dictionary);
+                  double recValue = this.ExtractRecordsDataValue("Temperature", (double)0.0, bReducedSet, dictionary);
+                  bool recValid = this.ExtractRecordsDataValue("TemperatureValid", (bool)false, bReducedSet, dictionary);
                   // A row with no ObsUID still gets an observation, with a default-constructed
                   // TemperatureObsUID.
                   TemperatureObsUID tempObsUID = dataItem.ObsUID == null ? new TemperatureObsUID() : new TemperatureObsUID(dataItem.ObsUID.Value);
@@ -179,9 +179,9 @@ namespace Ixmebex.NLogger.Repository
                 }
                 // Checked after every row, including skipped ones. Because it tests equality, an
                 // nBufferSize of zero or less never triggers a batch.
-                if (this.RxDataHandler != null && RetMethod == eDataRetrievalMethod.STREAM && RetrievedData.Count == nBufferSize)
+                if (this.RxDataHandler != null && RetMethod == eDataRetrievalMethod.Buffered && RetrievedData.Count == nBufferSize)
                 {
-                  this.RxDataHandler.Fire((object) this, (EventArgs) new ReceivedLoggerDataEventArgs(RetrievedData, recDataItemTypes));
+                  this.RxDataHandler.Fire((object) this, (EventArgs) new ReceivedLoggerDataEventArgs(RetrievedData, recDataItemTypes, false));
                   num1 += RetrievedData.Count - num2;
                   // A new list is created after firing, so the listener keeps the batch it
                   // received and later rows go into a fresh list.
@@ -316,7 +316,7 @@ namespace Ixmebex.NLogger.Repository
             this.SQLiteCmd.CommandType = CommandType.Text;
             this.SQLiteCmd.CommandText = sSQL;
             List<DataItemType> recDataItemTypes = new List<DataItemType>();
-            recDataItemTypes.Add(DataItemType.TemperatureObsType);
+            recDataItemTypes.Add(DataItemType.TemperatureObs);
             this.SQLiteReader = this.SQLiteCmd.ExecuteReader();
             if (this.SQLiteReader.HasRows)
             {
@@ -329,11 +329,11 @@ namespace Ixmebex.NLogger.Repository
                 // ExtractSQLiteRecordsDataItem has no timestamp out value, so every LoggerDataItem
                 // built here carries CommonTime.MinValue.
                 CommonTime timeStamp = CommonTime.MinValue;
-                this.ExtractSQLiteRecordsDataItem(dataItem, bReducedSet, dictionary, DataItemType.NoDataItem);
+                this.ExtractSQLiteRecordsDataItem(dataItem, bReducedSet, dictionary, DataItemType.UnknownDataItemType);
                 try
                 {
-                  double recValue = this.ExtractSQLiteRecordsDataValue<double>("Temperature", 0.0, bReducedSet, dictionary);
-                  bool recValid = this.ExtractSQLiteRecordsDataValue<bool>("TemperatureValid", false, bReducedSet, dictionary);
+                  double recValue = this.ExtractSQLiteRecordsDataValue("Temperature", (double)0.0, bReducedSet, dictionary);
+                  bool recValid = this.ExtractSQLiteRecordsDataValue("TemperatureValid", (bool)false, bReducedSet, dictionary);
                   TemperatureObsUID tempObsUID = dataItem.ObsUID == null ? new TemperatureObsUID() : new TemperatureObsUID(dataItem.ObsUID.Value);
                   TemperatureObs temperatureObs = new TemperatureObs(tempObsUID, dataItem.SourceUID, dataItem.ParentUID, dataItem.AssocUID, dataItem.TimeStamp, recValue, recValid);
                   if (temperatureObs != null)
@@ -348,9 +348,9 @@ namespace Ixmebex.NLogger.Repository
                 }
                 // Same equality test as the server reader; full batches are fired and the list
                 // restarted.
-                if (this.RxDataHandler != null && RetMethod == eDataRetrievalMethod.STREAM && RetrievedData.Count == nBufferSize)
+                if (this.RxDataHandler != null && RetMethod == eDataRetrievalMethod.Buffered && RetrievedData.Count == nBufferSize)
                 {
-                  this.RxDataHandler.Fire((object) this, (EventArgs) new ReceivedLoggerDataEventArgs(RetrievedData, recDataItemTypes));
+                  this.RxDataHandler.Fire((object) this, (EventArgs) new ReceivedLoggerDataEventArgs(RetrievedData, recDataItemTypes, false));
                   num1 += RetrievedData.Count - num2;
                   RetrievedData = new List<ILoggerDataItem>();
                   num2 = 0;

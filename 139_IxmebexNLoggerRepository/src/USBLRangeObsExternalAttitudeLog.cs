@@ -220,7 +220,7 @@ namespace Ixmebex.NLogger.Repository
                         // type list. Subscribers can therefore route the event by type without
                         // looking at its records.
                         List<DataItemType> receivedDataTypes = new List<DataItemType>();
-                        receivedDataTypes.Add(DataItemType.AttitudeObsExternal);
+                        receivedDataTypes.Add(DataItemType.USBLRangeObsExternalAttitude);
 
                         // The connection is opened only after the command is fully set up. Any
                         // exception from Open or ExecuteReader goes to the outer catch.
@@ -258,7 +258,7 @@ namespace Ixmebex.NLogger.Repository
                                 // columns fail to extract, the exception leaves the loop and ends
                                 // the whole read through the outer catch. A failure in the per-row
                                 // block only drops that one row.
-                                ExtractRecordsDataItem(objDataItem, bReducedSet, dictRetrievedDataColumnInfo, out RecTimeStamp, DataItemType.AttitudeExternalObsMask);
+                                ExtractRecordsDataItem(objDataItem, bReducedSet, dictRetrievedDataColumnInfo, out RecTimeStamp, DataItemType.USBLRangeObsExternalAttitude);
 
                                 // Add attitude obs external specifics into a new sequence.
 
@@ -269,11 +269,11 @@ namespace Ixmebex.NLogger.Repository
                                     AttitudeType iAttitudeType = (AttitudeType)ExtractRecordsDataValue("AttitudeType", (byte)255, bReducedSet, dictRetrievedDataColumnInfo);
                                     // The extractor returns its default of 255 when the
                                     // AttitudeType column is missing or not selected in a reduced
-                                    // set. That value is mapped to AttitudeType.Null, so such rows
+                                    // set. That value is mapped to AttitudeType.Unknown, so such rows
                                     // get a defined enum member instead of a raw cast value.
                                     if ((int)iAttitudeType == 255)
                                     {
-                                        iAttitudeType = AttitudeType.Null;
+                                        iAttitudeType = AttitudeType.Unknown;
                                     }
 
                                     PhysicalObjectUID AttitudeSrc = null;
@@ -632,7 +632,7 @@ namespace Ixmebex.NLogger.Repository
                                 // Fire the retrieved data to subscribers if using interim buffering.
 
                                 if (RxDataHandler != null &&
-                                    RetMethod == eDataRetrievalMethod.Interim &&
+                                    RetMethod == eDataRetrievalMethod.Buffered &&
                                     RetrievedData.Count == nBufferSize)
                                 {
                                     // In interim mode the batch is fired when the list reaches
@@ -1251,7 +1251,7 @@ namespace Ixmebex.NLogger.Repository
                                             USBLRangeObsExternalAttitude_TimeStampNanoSeconds.Value = usblRangeObsExternalAttitude.TimeStamp.Ticks;
                                             USBLRangeObsExternalAttitude_FixNumber.Value = usblRangeObsExternalAttitude.FixNumber;
                                             // The attitude type is written as its enum value. The
-                                            // readers map the value 255 back to AttitudeType.Null.
+                                            // readers map the value 255 back to AttitudeType.Unknown.
                                             USBLRangeObsExternalAttitude_AttitudeType.Value = usblRangeObsExternalAttitude.AttitudeType;
                                             USBLRangeObsExternalAttitude_INSTime.Value = usblRangeObsExternalAttitude.INSTime;
                                             // AttitudeSrcUID is read directly, so a record without
@@ -1591,7 +1591,7 @@ namespace Ixmebex.NLogger.Repository
                 // The read-only connection is stored both in the using variable and in the
                 // inherited SQLiteCon field. Any connection this instance held for snapshot
                 // writing is replaced, and the new one is disposed at the end of the block.
-                using (SQLiteConnection conn = SQLiteCon = GetConnection(Repository, true, SQLiteDatabaseOptions.ReadOnly))
+                using (SQLiteConnection conn = SQLiteCon = GetConnection(Repository, true, SQLiteDatabaseOptions.fReadOnly))
                 {
                     // The command is created from the connection, so it is already bound to it and
                     // needs no Connection assignment.
@@ -1604,7 +1604,7 @@ namespace Ixmebex.NLogger.Repository
                         // Every batch from this read is tagged with the same single type,
                         // AttitudeObsExternal, as in the SQL Server reader.
                         List<DataItemType> receivedDataTypes = new List<DataItemType>();
-                        receivedDataTypes.Add(DataItemType.AttitudeObsExternal);
+                        receivedDataTypes.Add(DataItemType.USBLRangeObsExternalAttitude);
 
                         // A statement that fails to prepare or execute throws here, and the outer
                         // catch logs it.
@@ -1635,7 +1635,7 @@ namespace Ixmebex.NLogger.Repository
                             {
                                 // This call runs outside the per-row try block, so a failure here
                                 // ends the whole read, not just one row.
-                                ExtractSQLiteRecordsDataItem(objDataItem, bReducedSet, dictRetrievedDataColumnInfo, DataItemType.AttitudeExternalObsMask);
+                                ExtractSQLiteRecordsDataItem(objDataItem, bReducedSet, dictRetrievedDataColumnInfo, DataItemType.USBLRangeObsExternalAttitude);
 
                                 // Add attitude obs external specifics into a new sequence.
 
@@ -1645,10 +1645,10 @@ namespace Ixmebex.NLogger.Repository
 
                                     AttitudeType iAttitudeType = (AttitudeType)ExtractSQLiteRecordsDataValue("AttitudeType", (byte)255, bReducedSet, dictRetrievedDataColumnInfo);
                                     // The default of 255 from a missing column is mapped to
-                                    // AttitudeType.Null, as in the SQL Server reader.
+                                    // AttitudeType.Unknown, as in the SQL Server reader.
                                     if ((int)iAttitudeType == 255)
                                     {
-                                        iAttitudeType = AttitudeType.Null;
+                                        iAttitudeType = AttitudeType.Unknown;
                                     }
                                     PhysicalObjectUID AttitudeSrc = null;
                                     // The attitude source is rebuilt only for a full set, or for a
@@ -1933,7 +1933,7 @@ namespace Ixmebex.NLogger.Repository
                                 // Fire the retrieved data to subscribers if using interim buffering.
 
                                 if (RxDataHandler != null &&
-                                    RetMethod == eDataRetrievalMethod.Interim &&
+                                    RetMethod == eDataRetrievalMethod.Buffered &&
                                     RetrievedData.Count == nBufferSize)
                                 {
                                     // In interim mode the list is fired when it reaches exactly

@@ -78,11 +78,11 @@ namespace Ixmebex.NLogger.Repository
             {
                 // Only two repository kinds are handled. Any other RepositoryType value falls
                 // through both branches, with no read and no error logged.
-                if (RepositoryType == eRepositoryType.eSqlServer)
+                if (RepositoryType == eRepositoryType.SQLServer)
                 {
                     nReadCount = ReadSQLServerData(sSQL, RetMethod, nBufferSize, bLastRepository, bReducedSet, ref RetrievedData);
                 }
-                else if (RepositoryType == eRepositoryType.eSqlite)
+                else if (RepositoryType == eRepositoryType.SQLite)
                 {
                     nReadCount = ReadSQLiteData(sSQL, RetMethod, nBufferSize, bLastRepository, bReducedSet, ref RetrievedData);
                 }
@@ -117,11 +117,11 @@ namespace Ixmebex.NLogger.Repository
                 // The dialects differ in how a row cap is written: SQL Server uses TOP after
                 // SELECT, and SQLite uses LIMIT at the end. This is why each repository type needs
                 // its own generator rather than one shared string.
-                if (RepositoryType == eRepositoryType.eSqlServer)
+                if (RepositoryType == eRepositoryType.SQLServer)
                 {
                     sSQL = GenerateTSQLStatement(Sources, Parents, Associations, DataLimits, CumulativeDataCount);
                 }
-                else if (RepositoryType == eRepositoryType.eSqlite)
+                else if (RepositoryType == eRepositoryType.SQLite)
                 {
                     sSQL = GenerateSQLiteStatement(Sources, Parents, Associations, DataLimits, CumulativeDataCount);
                 }
@@ -244,11 +244,11 @@ namespace Ixmebex.NLogger.Repository
                             // to parse.
                             while (Reader.Read())
                             {
-                                // The final DataItemType.Unknown argument is passed unchanged from
+                                // The final DataItemType.UnknownDataItemType argument is passed unchanged from
                                 // the start. This header read sits outside the per-row try, so a
                                 // failure here ends the whole loop and goes to the outer catch,
                                 // not just this row.
-                                ExtractRecordsDataItem(KxKyKzItem, bReducedSet, dicDataReaderColumnNames, out timeStamp, DataItemType.Unknown);
+                                ExtractRecordsDataItem(KxKyKzItem, bReducedSet, dicDataReaderColumnNames, out timeStamp, DataItemType.UnknownDataItemType);
 
                                 // Each row in the reader response contains blocks data from multiple sources
                                 // ensure that any issues with one block of data doesn't impact other blocks of data
@@ -526,7 +526,7 @@ namespace Ixmebex.NLogger.Repository
                                 // of 100, the 100th added item triggers a fire. A list that
                                 // arrives already holding more than nBufferSize never matches, so
                                 // it grows until the final fire.
-                                if ((RxDataHandler != null) && (RetMethod == eDataRetrievalMethod.eStream) && (RetrievedData.Count == nBufferSize))
+                                if ((RxDataHandler != null) && (RetMethod == eDataRetrievalMethod.Buffered) && (RetrievedData.Count == nBufferSize))
                                 {
                                     // The false flag marks a batch that is not the last one. The
                                     // list itself is handed to subscribers along with the
@@ -1600,7 +1600,7 @@ namespace Ixmebex.NLogger.Repository
                 // The read-only connection is assigned to the inherited SQLiteCon field, the same
                 // field SQLiteBulkInsert writes through. The using block disposes it at the end,
                 // so whatever SQLiteCon held before the call is replaced.
-                using (SQLiteCon = GetConnection(this.Repository, true, SQLiteDatabaseOptions.ReadOnly))
+                using (SQLiteCon = GetConnection(this.Repository, true, SQLiteDatabaseOptions.fReadOnly))
                 {
                     // The command is created from the connection, so it is already bound to it. No
                     // timeout is set here, unlike the SQL Server reader.
@@ -1639,7 +1639,7 @@ namespace Ixmebex.NLogger.Repository
                                 // This fills the reused DataItem from the SQLite reader. Like its
                                 // SQL Server counterpart, it sits outside the per-row try, so a
                                 // failure here ends the loop.
-                                ExtractSQLiteRecordsDataItem(KxKyKzItem, bReducedSet, dicDataReaderColumnNames, DataItemType.Unknown);
+                                ExtractSQLiteRecordsDataItem(KxKyKzItem, bReducedSet, dicDataReaderColumnNames, DataItemType.UnknownDataItemType);
 
                                 // Each row in the reader response contains blocks data from multiple sources
                                 // ensure that any issues with one block of data doesn't impact other blocks of data
@@ -1855,7 +1855,7 @@ namespace Ixmebex.NLogger.Repository
                                 // Batching works exactly as in the SQL Server reader: a fire when
                                 // the list size equals nBufferSize, then a count of the newly
                                 // added items and a reset of the list and baseline.
-                                if ((RxDataHandler != null) && (RetMethod == eDataRetrievalMethod.eStream) && (RetrievedData.Count == nBufferSize))
+                                if ((RxDataHandler != null) && (RetMethod == eDataRetrievalMethod.Buffered) && (RetrievedData.Count == nBufferSize))
                                 {
                                     RxDataHandler.Fire(this, new ReceivedLoggerDataEventArgs(RetrievedData, lIncludedObservations, false));
                                     nReadCount += RetrievedData.Count - nRetrievedDataCount;

@@ -17,10 +17,8 @@ namespace Ixmebex.NLogger.Repository
     using System.Data.SqlClient;
     using System.Data.SQLite;
     using System.Diagnostics;
-    using Ixmebex.Alarm;
     using Ixmebex.Generic.DataTypes.Primitives;
     using Ixmebex.Helpers;
-    using Ixmebex.LoggableData;
     using Ixmebex.Observations;
     using Ixmebex.UID;
 
@@ -82,11 +80,11 @@ namespace Ixmebex.NLogger.Repository
 
             try
             {
-                if (this.RepositoryType == eRepositoryType.SqlServer)
+                if (this.RepositoryType == eRepositoryType.SQLServer)
                 {
                     nRetrievedData = this.ReadSQLServerData(sSQL, RetMethod, nBufferSize, bLastRepository, bReducedSet, ref RetrievedData);
                 }
-                else if (this.RepositoryType == eRepositoryType.SqLite)
+                else if (this.RepositoryType == eRepositoryType.SQLite)
                 {
                     nRetrievedData = this.ReadSQLiteData(sSQL, RetMethod, nBufferSize, bLastRepository, bReducedSet, ref RetrievedData);
                 }
@@ -260,7 +258,7 @@ namespace Ixmebex.NLogger.Repository
                                 }
 
                                 // Do we need to raise the real-time handler due to the buffer size of data being requested?
-                                if (this.RxDataHandler != null && RetMethod == eDataRetrievalMethod.RealTime && RetrievedData.Count == nBufferSize)
+                                if (this.RxDataHandler != null && RetMethod == eDataRetrievalMethod.Buffered && RetrievedData.Count == nBufferSize)
                                 {
                                     // Fires only when the count equals nBufferSize exactly, and
                                     // only for real-time reads. A caller list already longer than
@@ -590,7 +588,7 @@ namespace Ixmebex.NLogger.Repository
                                 }
 
                                 // Do we need to raise the real-time handler due to the buffer size of data being requested?
-                                if (this.RxDataHandler != null && RetMethod == eDataRetrievalMethod.RealTime && RetrievedData.Count == nBufferSize)
+                                if (this.RxDataHandler != null && RetMethod == eDataRetrievalMethod.Buffered && RetrievedData.Count == nBufferSize)
                                 {
                                     // Fires only for real-time reads whose count equals
                                     // nBufferSize exactly, passing the same list object the

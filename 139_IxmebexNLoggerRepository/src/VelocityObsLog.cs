@@ -56,11 +56,11 @@ namespace Ixmebex.NLogger.Repository
 
             try
             {
-                if (RepositoryType == eRepositoryType.SQLSERVER)
+                if (RepositoryType == eRepositoryType.SQLServer)
                 {
                     nTotalRetrievedCount = this.ReadSQLServerData(sSQL, RetMethod, nBufferSize, bLastRepository, bReducedSet, ref RetrievedData);
                 }
-                else if (RepositoryType == eRepositoryType.SQLITE)
+                else if (RepositoryType == eRepositoryType.SQLite)
                 {
                     nTotalRetrievedCount = this.ReadSQLiteData(sSQL, RetMethod, nBufferSize, bLastRepository, bReducedSet, ref RetrievedData);
                 }
@@ -211,7 +211,7 @@ namespace Ixmebex.NLogger.Repository
                                 }
 
                                 //Needed as we may not have finished filling the buffer
-                                if (RxDataHandler != null && RetMethod == eDataRetrievalMethod.BUFFER_FULL && RetrievedData.Count == nBufferSize)
+                                if (RxDataHandler != null && RetMethod == eDataRetrievalMethod.Buffered && RetrievedData.Count == nBufferSize)
                                 {
                                     RxDataHandler.Fire(this, new ReceivedLoggerDataEventArgs(RetrievedData, DataItemTypes, false));
 
@@ -387,7 +387,7 @@ namespace Ixmebex.NLogger.Repository
             try
             {
                 // Create a new connection & command
-                SQLiteCon = base.GetConnection(this.Repository, true, SQLiteDatabaseOptions.READ_ONLY);
+                SQLiteCon = base.GetConnection(this.Repository, true, SQLiteDatabaseOptions.fReadOnly);
                 // GetConnection is asked for a READ_ONLY connection, which replaces the SQLiteCon
                 // field that SQLiteBulkInsert also writes through; the using block disposes it on
                 // exit.
@@ -468,7 +468,7 @@ namespace Ixmebex.NLogger.Repository
                                 }
 
                                 //Needed as we may not have finished filling the buffer
-                                if (RxDataHandler != null && RetMethod == eDataRetrievalMethod.BUFFER_FULL && RetrievedData.Count == nBufferSize)
+                                if (RxDataHandler != null && RetMethod == eDataRetrievalMethod.Buffered && RetrievedData.Count == nBufferSize)
                                 {
                                     // Batching works as in the SQL Server reader: fire at exactly
                                     // nBufferSize, add this call's share to the total, then start

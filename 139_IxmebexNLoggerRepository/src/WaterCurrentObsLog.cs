@@ -58,7 +58,7 @@ namespace Ixmebex.NLogger.Repository
             int nCount = 0;
             try
             {
-                if (RepositoryType == eRepositoryType.MSSQLServer)
+                if (RepositoryType == eRepositoryType.SQLServer)
                     nCount = ReadSQLServerData(sSQL, RetMethod, nBufferSize, bLastRepository, bReducedSet, ref RetrievedData);
                 else if (RepositoryType == eRepositoryType.SQLite)
                     nCount = ReadSQLiteData(sSQL, RetMethod, nBufferSize, bLastRepository, bReducedSet, ref RetrievedData); 
@@ -141,7 +141,7 @@ namespace Ixmebex.NLogger.Repository
                             {
                                 // Also yields TimeMark, which is stored beside the observation in
                                 // its LoggerDataItem.
-                                ExtractRecordsDataItem(DataItem, bReducedSet, ColumnInfo, out TimeMark, DataItemType.None);
+                                ExtractRecordsDataItem(DataItem, bReducedSet, ColumnInfo, out TimeMark, DataItemType.UnknownDataItemType);
 
                                 // A failure anywhere in this block is logged and that row is
                                 // skipped, so only fully built rows reach the list; the loop then
@@ -187,7 +187,7 @@ namespace Ixmebex.NLogger.Repository
                                                                                                                   new WaterCurrentSensorData(nAmplitude1, fVelocity1, fStdDev1),
                                                                                                                   new WaterCurrentSensorData(nAmplitude2, fVelocity2, fStdDev2),
                                                                                                                   new WaterCurrentSensorData(nAmplitude3, fVelocity3, fStdDev3)
-                                                                                                               }); 
+                                                                                                               }, bValid); 
                                         WaterCurrentSensorDataCollection.Available = bAvailble;
                                         WaterCurrentSensorDataCollection.Valid = bValid;
                                         WaterCurrentSensorDataCollection.NumberOfSamples = nNumberOfSamples;
@@ -206,7 +206,7 @@ namespace Ixmebex.NLogger.Repository
                                 // otherwise every row accumulates in a single list.
                                 if (RxDataHandler != null)
                                 {
-                                    if (RetMethod == eDataRetrievalMethod.StreamAsynch)
+                                    if (RetMethod == eDataRetrievalMethod.Buffered)
                                     {
                                         // A batch is sent only when the count exactly equals
                                         // nBufferSize. The check runs after every row, including
@@ -403,7 +403,7 @@ namespace Ixmebex.NLogger.Repository
             {
                 // Opens the repository read-only and stores the connection in the SQLiteCon field,
                 // which the using block disposes when reading ends.
-                using (SQLiteCon = (SQLiteConnection)GetConnection(this.Repository, true, SQLiteDatabaseOptions.ReadOnly))
+                using (SQLiteCon = (SQLiteConnection)GetConnection(this.Repository, true, SQLiteDatabaseOptions.fReadOnly))
                 {
                     SQLiteCmd = SQLiteCon.CreateCommand();
                     if (SQLiteCon != null && SQLiteCmd != null)
@@ -428,7 +428,7 @@ namespace Ixmebex.NLogger.Repository
                             CommonTime TimeMark = CommonTime.MinValue;
                             while (SQLiteReader.Read())
                             {
-                                ExtractSQLiteRecordsDataItem(DataItem, bReducedSet, ColumnInfo, DataItemType.None);
+                                ExtractSQLiteRecordsDataItem(DataItem, bReducedSet, ColumnInfo, DataItemType.UnknownDataItemType);
 
                                 // A failed row is logged and skipped, as in the SQL Server reader,
                                 // and the loop moves on to the batch check.
@@ -467,7 +467,7 @@ namespace Ixmebex.NLogger.Repository
                                                                                                                   new WaterCurrentSensorData(nAmplitude1, fVelocity1, fStdDev1),
                                                                                                                   new WaterCurrentSensorData(nAmplitude2, fVelocity2, fStdDev2),
                                                                                                                   new WaterCurrentSensorData(nAmplitude3, fVelocity3, fStdDev3)
-                                                                                                               }); 
+                                                                                                               }, bValid); 
                                         WaterCurrentSensorDataCollection.Available = bAvailble;
                                         WaterCurrentSensorDataCollection.Valid = bValid;
                                         WaterCurrentSensorDataCollection.NumberOfSamples = nNumberOfSamples;
@@ -484,7 +484,7 @@ namespace Ixmebex.NLogger.Repository
 
                                 if (RxDataHandler != null)
                                 {
-                                    if (RetMethod == eDataRetrievalMethod.StreamAsynch)
+                                    if (RetMethod == eDataRetrievalMethod.Buffered)
                                     {
                                         // Same batch rule as the SQL Server reader. Example: with
                                         // a buffer of 100 and an empty starting list, events fire

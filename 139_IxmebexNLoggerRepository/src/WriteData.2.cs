@@ -233,7 +233,7 @@ namespace Ixmebex.NLogger.Repository
 													if (m_AlarmEventMgrs != null)
 													{
 														//raise an event so that operators can view in the event pane.
-														m_AlarmEventMgrs.RaiseEvent(new Event(null, null, null, eEventType.OpsHighRisk, logMsg, false));
+														m_AlarmEventMgrs.RaiseEvent(new Event(null, null, null, eEventType.Error, logMsg, false));
 													}
 													// Restarts the 20-minute window so repeated bad
 													// batches do not rerun the row-by-row write on every
@@ -284,7 +284,7 @@ namespace Ixmebex.NLogger.Repository
 											if (m_AlarmEventMgrs != null)
 											{
 												//raise an event so that operators can view in the event pane.
-												m_AlarmEventMgrs.RaiseEvent(new Event(null, null, null, eEventType.OpsHighRisk, logMsg2, false));
+												m_AlarmEventMgrs.RaiseEvent(new Event(null, null, null, eEventType.Error, logMsg2, false));
 											}
 										}
 										catch (Exception clearEx)
@@ -310,13 +310,13 @@ namespace Ixmebex.NLogger.Repository
 										if (m_AlarmEventMgrs != null)
 										{
 											//raise an event so that operators can view in the event pane.
-											m_AlarmEventMgrs.RaiseEvent(new Event(null, null, null, eEventType.OpsHighRisk, err, false));
+											m_AlarmEventMgrs.RaiseEvent(new Event(null, null, null, eEventType.Error, err, false));
 										}
 										// raise and event containing the underlying exception message.
 										if (m_AlarmEventMgrs != null)
 										{
 											//raise an event so that operators can view in the event pane.
-											m_AlarmEventMgrs.RaiseEvent(new Event(null, null, null, eEventType.OpsHighRisk, ex.ToString(), false));
+											m_AlarmEventMgrs.RaiseEvent(new Event(null, null, null, eEventType.Error, ex.ToString(), false));
 										}
 
 										System.Diagnostics.Trace.Write("[LOG]:BulkInsertData WriteToServer Failed updating " + bucket.TableName + " table.  Info" + ex.ToString());
@@ -486,13 +486,13 @@ namespace Ixmebex.NLogger.Repository
 										if (m_AlarmEventMgrs != null)
 										{
 											//raise an event so that operators can view in the event pane.
-											m_AlarmEventMgrs.RaiseEvent(new Event(null, null, null, eEventType.OpsHighRisk, err, false));
+											m_AlarmEventMgrs.RaiseEvent(new Event(null, null, null, eEventType.Error, err, false));
 										}
 										// raise and event containing the underlying exception message.
 										if (m_AlarmEventMgrs != null)
 										{
 											//raise an event so that operators can view in the event pane.
-											m_AlarmEventMgrs.RaiseEvent(new Event(null, null, null, eEventType.OpsHighRisk, ex.ToString(), false));
+											m_AlarmEventMgrs.RaiseEvent(new Event(null, null, null, eEventType.Error, ex.ToString(), false));
 										}
 									}
 								}
@@ -570,8 +570,8 @@ namespace Ixmebex.NLogger.Repository
 			if (m_AlarmEventMgrs != null)
 			{
 				//raise an event so that operators can view in the event pane.
-				m_AlarmEventMgrs.RaiseEvent(new Event(null, null, null, eEventType.OpsHighRisk, logMsg, false));
-				m_AlarmEventMgrs.RaiseEvent(new Event(null, null, null, eEventType.OpsHighRisk, sb1.ToString(), false));
+				m_AlarmEventMgrs.RaiseEvent(new Event(null, null, null, eEventType.Error, logMsg, false));
+				m_AlarmEventMgrs.RaiseEvent(new Event(null, null, null, eEventType.Error, sb1.ToString(), false));
 			}
 
 			WindowsEvent.Log(ex, "[LOG]:[WD] Exception thrown by BulkInsertDataWithErrors.", 51336);
@@ -726,7 +726,7 @@ namespace Ixmebex.NLogger.Repository
 												// Blocks until the writer signals that its commit is
 												// complete, while both _SQLiteLock and the bucket
 												// lock are still held.
-												dataItemLog.CommitCompletionEvent.WaitOne();
+												dataItemLog.CommitCompletionEvent?.WaitOne();
 												dataItemLog.CommitCompletionEvent = null;
 											}
 											bucket.Empty();
@@ -802,7 +802,7 @@ namespace Ixmebex.NLogger.Repository
 										if (m_AlarmEventMgrs != null)
 										{
 											//raise an event so that operators can view in the event pane.
-											m_AlarmEventMgrs.RaiseEvent(new Event(null, null, null, eEventType.OpsHighRisk, logMsg, false));
+											m_AlarmEventMgrs.RaiseEvent(new Event(null, null, null, eEventType.Error, logMsg, false));
 										}
 									}
 									catch (Exception clearEx)
@@ -826,13 +826,13 @@ namespace Ixmebex.NLogger.Repository
 									if (m_AlarmEventMgrs != null)
 									{
 										//raise an event so that operators can view in the event pane.
-										m_AlarmEventMgrs.RaiseEvent(new Event(null, null, null, eEventType.OpsHighRisk, err, false));
+										m_AlarmEventMgrs.RaiseEvent(new Event(null, null, null, eEventType.Error, err, false));
 									}
 									// raise and event containing the underlying exception message.
 									if (m_AlarmEventMgrs != null)
 									{
 										//raise an event so that operators can view in the event pane.
-										m_AlarmEventMgrs.RaiseEvent(new Event(null, null, null, eEventType.OpsHighRisk, ex.ToString(), false));
+										m_AlarmEventMgrs.RaiseEvent(new Event(null, null, null, eEventType.Error, ex.ToString(), false));
 									}
 
 									System.Diagnostics.Trace.Write("[LOG]:SQLiteBulkInsertData WriteToServer Failed updating " + bucket.TableName + " table.  Info" + ex.ToString());

@@ -19,14 +19,12 @@ using System.Text;
 using System.Threading;
 using Ixmebex;
 using Ixmebex.AlarmModel;
-using Ixmebex.Auxiliary;
 using Ixmebex.Data;
 using Ixmebex.Data.Calibration;
 using Ixmebex.Data.Tracker;
 using Ixmebex.EventModel;
 using Ixmebex.Helpers;
 using Ixmebex.NLogger;
-using Ixmebex.NLogger.Repository.SqlLiteDB;
 using Ixmebex.Observations;
 using Ixmebex.Time;
 using Ixmebex.UID;
@@ -49,7 +47,7 @@ namespace Ixmebex.NLogger.Repository
       // Calibration-event repositories use their own event, so calibration CSV writes and all
       // other writes wait on different signals. A null repository falls through to the general
       // event, so wait is never null when the finally block calls Set.
-      if ((repository != null) && (repository.LogType == eLogType.CalibrationEvent))
+      if ((repository != null) && (repository.LogType == eLogType.eCalEventLog))
       {
         wait = m_CalEventUpdateEvent;
       }
@@ -618,7 +616,7 @@ namespace Ixmebex.NLogger.Repository
           {
             try
             {
-              if (RepositoryType == eRepositoryType.Database && applicationDataTable.DataTableBuffer != null)
+              if (RepositoryType == eRepositoryType.SQLServer && applicationDataTable.DataTableBuffer != null)
               {
                 System.Data.DataRow newRow = applicationDataTable.DataTableBuffer.NewRow();
 
@@ -648,7 +646,7 @@ namespace Ixmebex.NLogger.Repository
                 // is neither added nor counted.
                 ++applicationDataTable.RowCount;
               }
-              else if (RepositoryType == eRepositoryType.FlatFile && applicationDataTable.DataBuffer != null)
+              else if (RepositoryType == eRepositoryType.SQLite && applicationDataTable.DataBuffer != null)
               {
                 applicationDataTable.DataBuffer.Add(rFMParentOffsetUpdate);
                 ++applicationDataTable.RowCount;
@@ -695,7 +693,7 @@ namespace Ixmebex.NLogger.Repository
           {
             try
             {
-              if (RepositoryType == eRepositoryType.Database && applicationDataTable.DataTableBuffer != null)
+              if (RepositoryType == eRepositoryType.SQLServer && applicationDataTable.DataTableBuffer != null)
               {
                 System.Data.DataRow newRow = applicationDataTable.DataTableBuffer.NewRow();
 
@@ -717,12 +715,12 @@ namespace Ixmebex.NLogger.Repository
                   WindowsEvent.Log("WriteDataSetThread_JobData() unexpectedly asked to log an empty job file.");
                   // Raises the same alarm-manager event as the failure paths below, but with no
                   // argument list, and logs the empty job file as the reason for the job alarm.
-                  m_AlarmEventMgrs.RaiseEvent(null, null, null, 50061);
+                  m_AlarmEventMgrs.RaiseEvent(null, null, null, 50061, null);
                   sJobLogFileError = "WriteDataSetThread_JobData given empty job file string.";
                   bJobTableWriteSuccess = false;
                 }
               }
-              else if (RepositoryType == eRepositoryType.FlatFile && applicationDataTable.DataBuffer != null)
+              else if (RepositoryType == eRepositoryType.SQLite && applicationDataTable.DataBuffer != null)
               {
                 // The flat-file branch leaves bJobTableWriteSuccess false, so the code after the
                 // try calls RaiseLogJobAlarm when no job alarm is active.
@@ -806,7 +804,7 @@ namespace Ixmebex.NLogger.Repository
           {
             try
             {
-              if (RepositoryType == eRepositoryType.Database && applicationDataTable.DataTableBuffer != null)
+              if (RepositoryType == eRepositoryType.SQLServer && applicationDataTable.DataTableBuffer != null)
               {
                 System.Data.DataRow newRow = applicationDataTable.DataTableBuffer.NewRow();
                 
@@ -830,7 +828,7 @@ namespace Ixmebex.NLogger.Repository
                 applicationDataTable.DataTableBuffer.Rows.Add(newRow);
                 ++applicationDataTable.RowCount;
               }
-              else if (RepositoryType == eRepositoryType.FlatFile && applicationDataTable.DataBuffer != null)
+              else if (RepositoryType == eRepositoryType.SQLite && applicationDataTable.DataBuffer != null)
               {
                 applicationDataTable.DataBuffer.Add(nameUIDMap);
                 ++applicationDataTable.RowCount;
@@ -870,7 +868,7 @@ namespace Ixmebex.NLogger.Repository
           {
             try
             {
-              if (RepositoryType == eRepositoryType.Database && applicationDataTable.DataTableBuffer != null)
+              if (RepositoryType == eRepositoryType.SQLServer && applicationDataTable.DataTableBuffer != null)
               {
                 System.Data.DataRow newRow = applicationDataTable.DataTableBuffer.NewRow();
 
@@ -884,7 +882,7 @@ namespace Ixmebex.NLogger.Repository
 
                 bListDataItemProcessed = true;
               }
-              else if (RepositoryType == eRepositoryType.FlatFile && applicationDataTable.DataBuffer != null)
+              else if (RepositoryType == eRepositoryType.SQLite && applicationDataTable.DataBuffer != null)
               {
                 applicationDataTable.DataBuffer.Add(calibrationEvent);
                 ++applicationDataTable.RowCount;
@@ -950,7 +948,7 @@ namespace Ixmebex.NLogger.Repository
           {
             try
             {
-              if (RepositoryType == eRepositoryType.Database && applicationDataTable.DataTableBuffer != null)
+              if (RepositoryType == eRepositoryType.SQLServer && applicationDataTable.DataTableBuffer != null)
               {
                 System.Data.DataRow newRow = applicationDataTable.DataTableBuffer.NewRow();
 
@@ -965,7 +963,7 @@ namespace Ixmebex.NLogger.Repository
 
                 bListDataItemProcessed = true;
               }
-              else if (RepositoryType == eRepositoryType.FlatFile && applicationDataTable.DataBuffer != null)
+              else if (RepositoryType == eRepositoryType.SQLite && applicationDataTable.DataBuffer != null)
               {
                 applicationDataTable.DataBuffer.Add(pRHCorrectionData);
                 ++applicationDataTable.RowCount;
@@ -1015,7 +1013,7 @@ namespace Ixmebex.NLogger.Repository
           {
             try
             {
-              if (RepositoryType == eRepositoryType.Database && applicationDataTable.DataTableBuffer != null)
+              if (RepositoryType == eRepositoryType.SQLServer && applicationDataTable.DataTableBuffer != null)
               {
                 System.Data.DataRow newRow = applicationDataTable.DataTableBuffer.NewRow();
 
@@ -1040,7 +1038,7 @@ namespace Ixmebex.NLogger.Repository
 
                 bListDataItemProcessed = true;
               }
-              else if (RepositoryType == eRepositoryType.FlatFile && applicationDataTable.DataBuffer != null)
+              else if (RepositoryType == eRepositoryType.SQLite && applicationDataTable.DataBuffer != null)
               {
                 applicationDataTable.DataBuffer.Add(estimateTrackerMetrics);
                 ++applicationDataTable.RowCount;

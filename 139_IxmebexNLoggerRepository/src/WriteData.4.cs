@@ -15,24 +15,11 @@ using System.Collections.Generic;
 using System.Data;
 using System.Xml.Serialization;
 using Ixmebex.ApplicationSettings;
-using Ixmebex.BroadbandTideObs;
 using Ixmebex.EventModel;
 using Ixmebex.Helpers;
 using Ixmebex.NLogger;
 using Ixmebex.Observations;
-using Ixmebex.PositioningSolution;
-using Ixmebex.Primitives;
-using Ixmebex.ProductSettings;
-using Ixmebex.StackPublisher;
-using Ixmebex.StackStaticDataItems;
-using Ixmebex.ULS;
-using Ixmebex.UsblPosition;
 using Ixmebex.UID;
-using Ixmebex.USBModem;
-using Ixmebex.WaterCurrent;
-using Ixmebex.WuStateDataItem;
-using Ixmebex.Observations.Telemetry;
-using Ixmebex.AlarmModel.EventSchema;
 
 namespace Ixmebex.NLogger.Repository
 {
@@ -75,7 +62,7 @@ namespace Ixmebex.NLogger.Repository
                     // The write lock covers both the buffer change and the RowCount change, so the
                     // two always move together; the using block releases it before the alarm check
                     // runs.
-                    using (WriteLockEx l = adtGridPositionObs.Lock.EnterWrite())
+                    using (IReadWriteLock l = adtGridPositionObs.Lock.EnterWrite())
                     {
                         try
                         {
@@ -83,7 +70,7 @@ namespace Ixmebex.NLogger.Repository
                             // MARSHAL needs DataBuffer. If the needed buffer is null, or the mode
                             // is neither of these, nothing is written and the flag keeps the value
                             // passed in.
-                            if (RepositoryType == eRepositoryType.SQL && adtGridPositionObs.DataTableBuffer != null) // db writes mode
+                            if (RepositoryType == eRepositoryType.SQLServer && adtGridPositionObs.DataTableBuffer != null) // db writes mode
                             {
                                 // NewRow only creates a detached row that uses the table's schema
                                 // and defaults; the row joins the table at Rows.Add below, so an
@@ -131,7 +118,7 @@ namespace Ixmebex.NLogger.Repository
 
                                 bListDataItemProcessed = true;
                             }
-                            else if (RepositoryType == eRepositoryType.MARSHAL && adtGridPositionObs.DataBuffer != null)  // writing out streaming data
+                            else if (RepositoryType == eRepositoryType.SQLite && adtGridPositionObs.DataBuffer != null)  // writing out streaming data
                             {
                                 // Streaming mode keeps the observation object itself instead of a
                                 // row, so no Extract helper runs and the name list stays empty; in
@@ -197,12 +184,12 @@ namespace Ixmebex.NLogger.Repository
                 {
                     // While this lock is held, no other writer that takes the LatLongObs lock, the
                     // GPS writer included, can change this table's buffer or RowCount.
-                    using (WriteLockEx l = (adtLatLongObs.Lock.EnterWrite()))
+                    using (IReadWriteLock l = (adtLatLongObs.Lock.EnterWrite()))
                     {
                         // write to table buffer or data buffer depending on repository type
                         try
                         {
-                            if (RepositoryType == eRepositoryType.SQL && adtLatLongObs.DataTableBuffer != null) // db mode
+                            if (RepositoryType == eRepositoryType.SQLServer && adtLatLongObs.DataTableBuffer != null) // db mode
                             {
                                 DataRow drLatLongObs = adtLatLongObs.DataTableBuffer.NewRow();
                                 SetDataRowsDataItemData(ref drLatLongObs, loggerData, ApplicationTables.LatLongObs);
@@ -228,7 +215,7 @@ namespace Ixmebex.NLogger.Repository
                                 adtLatLongObs.RowCount++;
                                 bListDataItemProcessed = true;
                             }
-                            else if (RepositoryType == eRepositoryType.MARSHAL && adtLatLongObs.DataBuffer != null) // writing out streaming data 
+                            else if (RepositoryType == eRepositoryType.SQLite && adtLatLongObs.DataBuffer != null) // writing out streaming data 
                             {
                                 // In streaming mode the ILatLongObs object is buffered unchanged
                                 // and no property names are collected.
@@ -295,15 +282,15 @@ namespace Ixmebex.NLogger.Repository
                     // blocks release them in reverse order. Any other code that holds both must
                     // take them in this same order, or two threads could each wait for the lock
                     // the other holds.
-                    using (WriteLockEx lThis = (adtGPSLatLongObs.Lock.EnterWrite()))
-                    using (WriteLockEx lOther = (adtLatLongObs.Lock.EnterWrite()))
+                    using (IReadWriteLock lThis = (adtGPSLatLongObs.Lock.EnterWrite()))
+                    using (IReadWriteLock lOther = (adtLatLongObs.Lock.EnterWrite()))
                     {
                         // write to table buffer or data buffer depending on repository type
                         try
                         {
                             // SQL mode needs both DataTableBuffers, because every GPS fix produces
                             // one row in the GPS table and one in the LatLongObs table.
-                            if (RepositoryType == eRepositoryType.SQL && adtGPSLatLongObs.DataTableBuffer != null && adtLatLongObs.DataTableBuffer != null) // db mode
+                            if (RepositoryType == eRepositoryType.SQLServer && adtGPSLatLongObs.DataTableBuffer != null && adtLatLongObs.DataTableBuffer != null) // db mode
                             {
                                 // Both rows are created here and filled completely before either
                                 // one is added to its table.
@@ -368,7 +355,7 @@ namespace Ixmebex.NLogger.Repository
                                 adtLatLongObs.RowCount++;
                                 bListDataItemProcessed = true;
                             }
-                            else if (RepositoryType == eRepositoryType.MARSHAL && adtGPSLatLongObs.DataBuffer != null) // writing out streaming data 
+                            else if (RepositoryType == eRepositoryType.SQLite && adtGPSLatLongObs.DataBuffer != null) // writing out streaming data 
                             {
                                 // Streaming mode buffers the item in GPSLatLongObs only; the
                                 // LatLongObs DataBuffer is not touched, although its lock is held.
@@ -425,14 +412,14 @@ namespace Ixmebex.NLogger.Repository
                 {
                     // The lock is held only for the buffer write; the alarm check below runs after
                     // it has been released.
-                    using (WriteLockEx l = (adtHeadingObs.Lock.EnterWrite()))
+                    using (IReadWriteLock l = (adtHeadingObs.Lock.EnterWrite()))
                     {
                         // write to table buffer or data buffer depending on repository type
                         try
                         {
                             // Only the buffer that matches the mode is used; the other one is
                             // never touched.
-                            if (RepositoryType == eRepositoryType.SQL && adtHeadingObs.DataTableBuffer != null) // db mode
+                            if (RepositoryType == eRepositoryType.SQLServer && adtHeadingObs.DataTableBuffer != null) // db mode
                             {
                                 DataRow drHeadingObs = adtHeadingObs.DataTableBuffer.NewRow();
 
@@ -460,7 +447,7 @@ namespace Ixmebex.NLogger.Repository
                                 adtHeadingObs.RowCount++;
                                 bListDataItemProcessed = true;
                             }
-                            else if (RepositoryType == eRepositoryType.MARSHAL && adtHeadingObs.DataBuffer != null) // writing out streaming data 
+                            else if (RepositoryType == eRepositoryType.SQLite && adtHeadingObs.DataBuffer != null) // writing out streaming data 
                             {
                                 // In streaming mode the IHeadingObs object is buffered as it is.
                                 adtHeadingObs.DataBuffer.Add(headingObs);
@@ -511,12 +498,12 @@ namespace Ixmebex.NLogger.Repository
                 ApplicationDataTable adtPitchRollObs = GetApplicationDataTable(ApplicationTables.PitchRollObs);
                 if (adtPitchRollObs != null)
                 {
-                    using (WriteLockEx l = (adtPitchRollObs.Lock.EnterWrite()))
+                    using (IReadWriteLock l = (adtPitchRollObs.Lock.EnterWrite()))
                     {
                         // write to table buffer or data buffer depending on repository type
                         try
                         {
-                            if (RepositoryType == eRepositoryType.SQL && adtPitchRollObs.DataTableBuffer != null) // db mode
+                            if (RepositoryType == eRepositoryType.SQLServer && adtPitchRollObs.DataTableBuffer != null) // db mode
                             {
                                 DataRow drPitchRollObs = adtPitchRollObs.DataTableBuffer.NewRow();
 
@@ -539,7 +526,7 @@ namespace Ixmebex.NLogger.Repository
                                 adtPitchRollObs.RowCount++;
                                 bListDataItemProcessed = true;
                             }
-                            else if (RepositoryType == eRepositoryType.MARSHAL && adtPitchRollObs.DataBuffer != null) // writing out streaming data 
+                            else if (RepositoryType == eRepositoryType.SQLite && adtPitchRollObs.DataBuffer != null) // writing out streaming data 
                             {
                                 // In streaming mode the IPitchRollObs object is buffered
                                 // unchanged.
@@ -592,13 +579,13 @@ namespace Ixmebex.NLogger.Repository
                 ApplicationDataTable adtPitchRollHeadingObs = GetApplicationDataTable(ApplicationTables.PitchRollHeadingObs);
                 if (adtPitchRollHeadingObs != null)
                 {
-                    using (WriteLockEx l = (adtPitchRollHeadingObs.Lock.EnterWrite()))
+                    using (IReadWriteLock l = (adtPitchRollHeadingObs.Lock.EnterWrite()))
                     {
                         // write to table buffer or data buffer depending on repository type
                         try
                         {
                             // Only the buffer that matches the mode is used.
-                            if (RepositoryType == eRepositoryType.SQL && adtPitchRollHeadingObs.DataTableBuffer != null) // db mode
+                            if (RepositoryType == eRepositoryType.SQLServer && adtPitchRollHeadingObs.DataTableBuffer != null) // db mode
                             {
                                 DataRow drPitchRollHeadingObs = adtPitchRollHeadingObs.DataTableBuffer.NewRow();
 
@@ -641,7 +628,7 @@ namespace Ixmebex.NLogger.Repository
                                 adtPitchRollHeadingObs.RowCount++;
                                 bListDataItemProcessed = true;
                             }
-                            else if (RepositoryType == eRepositoryType.MARSHAL && adtPitchRollHeadingObs.DataBuffer != null) // writing out streaming data 
+                            else if (RepositoryType == eRepositoryType.SQLite && adtPitchRollHeadingObs.DataBuffer != null) // writing out streaming data 
                             {
                                 // In streaming mode the object is buffered unchanged, and no
                                 // source columns are replaced.
@@ -703,16 +690,16 @@ namespace Ixmebex.NLogger.Repository
                     // The locks are taken in the order RangeObs, Nodes, BeaconVectorObs and
                     // released in reverse; code that holds more than one of these must take them
                     // in the same order, or threads can deadlock.
-                    using (WriteLockEx l1 = (adtRangeObs.Lock.EnterWrite()))
-                    using (WriteLockEx l2 = (adtNodes.Lock.EnterWrite()))
-                    using (WriteLockEx l3 = (adtBvo.Lock.EnterWrite()))
+                    using (IReadWriteLock l1 = (adtRangeObs.Lock.EnterWrite()))
+                    using (IReadWriteLock l2 = (adtNodes.Lock.EnterWrite()))
+                    using (IReadWriteLock l3 = (adtBvo.Lock.EnterWrite()))
                     {
                         // write to adt buffer or data buffer depending on repository type
                         try
                         {
                             // SQL mode needs all three DataTableBuffers even when this item has no
                             // beacon vector.
-                            if (RepositoryType == eRepositoryType.SQL && adtRangeObs.DataTableBuffer != null && adtNodes.DataTableBuffer != null && adtBvo.DataTableBuffer != null) // db mode
+                            if (RepositoryType == eRepositoryType.SQLServer && adtRangeObs.DataTableBuffer != null && adtNodes.DataTableBuffer != null && adtBvo.DataTableBuffer != null) // db mode
                             {
                                 // RangeObs table entry
                                 DataRow drRangeObs = adtRangeObs.DataTableBuffer.NewRow();
@@ -784,7 +771,7 @@ namespace Ixmebex.NLogger.Repository
                                         // and the row is written either way.
                                         if( m_AlarmEventMgrs != null )
                                         {
-                                            m_AlarmEventMgrs.RaiseEvent(new Event(null, null, null, eEventType.USBL, strWarning, false));
+                                            m_AlarmEventMgrs.RaiseEvent(new Event(null, null, null, eEventType.acoustic, strWarning, false));
                                         }
                                     }
 
@@ -881,7 +868,7 @@ namespace Ixmebex.NLogger.Repository
                                 // The flag is set once every row for this item is in its buffer.
                                 bListDataItemProcessed = true;
                             }
-                            else if (RepositoryType == eRepositoryType.MARSHAL && adtRangeObs.DataBuffer != null) // writing out streaming data 
+                            else if (RepositoryType == eRepositoryType.SQLite && adtRangeObs.DataBuffer != null) // writing out streaming data 
                             {
                                 // Streaming mode buffers only the RangeObs object; the node and
                                 // beacon-vector data stay inside it, and the Nodes and

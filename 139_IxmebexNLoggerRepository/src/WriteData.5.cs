@@ -24,7 +24,6 @@ using Ixmebex;
 using Ixmebex.Helpers;
 using Ixmebex.NLogger;
 using Ixmebex.Observations;
-using Ixmebex.Primitives;
 
 #endregion
 
@@ -89,7 +88,7 @@ namespace Ixmebex.NLogger.Repository
                             // RepositoryType selects the target: Logger fills the DataTableBuffer
                             // tables, LiveNet fills DataBuffer, and any other value writes nothing
                             // and leaves the flag as given.
-                            if (this.RepositoryType == eRepositoryType.Logger)
+                            if (this.RepositoryType == eRepositoryType.SQLServer)
                             {
                                 // All four buffers must exist even though the beacon row is
                                 // optional, so a missing beacon buffer also stops the LBL, range
@@ -299,7 +298,7 @@ namespace Ixmebex.NLogger.Repository
                                     bListDataItemProcessed = true;
                                 }
                             }
-                            else if (this.RepositoryType == eRepositoryType.LiveNet)
+                            else if (this.RepositoryType == eRepositoryType.SQLite)
                             {
                                 // LiveNet mode stores the whole observation object in the primary
                                 // table's DataBuffer and touches no RangeObs, Nodes or beacon
@@ -369,7 +368,7 @@ namespace Ixmebex.NLogger.Repository
                     {
                         try
                         {
-                            if (this.RepositoryType == eRepositoryType.Logger)
+                            if (this.RepositoryType == eRepositoryType.SQLServer)
                             {
                                 if (appDataTable.DataTableBuffer != null)
                                 {
@@ -420,7 +419,7 @@ namespace Ixmebex.NLogger.Repository
                                     bListDataItemProcessed = true;
                                 }
                             }
-                            else if (this.RepositoryType == eRepositoryType.LiveNet)
+                            else if (this.RepositoryType == eRepositoryType.SQLite)
                             {
                                 // LiveNet mode appends the observation object itself instead of a
                                 // row; a null DataBuffer writes nothing and leaves the flag
@@ -503,7 +502,7 @@ namespace Ixmebex.NLogger.Repository
                     {
                         try
                         {
-                            if (this.RepositoryType == eRepositoryType.Logger)
+                            if (this.RepositoryType == eRepositoryType.SQLServer)
                             {
                                 // All five buffers must exist; if any is null nothing is written,
                                 // including when only the optional beacon buffer is missing.
@@ -704,7 +703,7 @@ namespace Ixmebex.NLogger.Repository
                                     bListDataItemProcessed = true;
                                 }
                             }
-                            else if (this.RepositoryType == eRepositoryType.LiveNet)
+                            else if (this.RepositoryType == eRepositoryType.SQLite)
                             {
                                 // LiveNet mode stores the whole observation in the USBLRangeObs
                                 // DataBuffer only; no RangeObs, Nodes, vector or beacon data is

@@ -95,7 +95,7 @@ namespace Ixmebex.NLogger.Repository
                             // Double check the buffers are allocated - this protects against an intervening close
                             // Exacerbate by use of lock to avoid calling Dispose() and allow buffering to continue
                             if (
-                                (RepositoryType == eRepositoryType.eBuffered_Direct) &&
+                                (RepositoryType == eRepositoryType.SQLServer) &&
                                 (externalAttitudeTable.DataTableBuffer != null) &&
                                 (usblTable.DataTableBuffer != null) &&
                                 (rangesTable.DataTableBuffer != null) &&
@@ -210,7 +210,7 @@ namespace Ixmebex.NLogger.Repository
                                         // unreported, but the node is still written below.
                                         if (m_AlarmEventMgrs != null)
                                         {
-                                            m_AlarmEventMgrs.RaiseEvent(new IxmebexEventModel.Event((IxmebexUID.BaseUID)null, (IxmebexUID.ReferenceFrameUID)null, (IxmebexUID.AssociationUID)null, IxmebexEventModel.eEventType.eDebug, eventMsg, false));
+                                            m_AlarmEventMgrs.RaiseEvent(new IxmebexEventModel.Event((IxmebexUID.BaseUID)null, (IxmebexUID.ReferenceFrameUID)null, (IxmebexUID.AssociationUID)null, IxmebexEventModel.eEventType.Debug, eventMsg, false));
                                         }
                                     }
 
@@ -352,7 +352,7 @@ namespace Ixmebex.NLogger.Repository
                                 // skips it and the caller's flag comes back unchanged.
                                 bListDataItemProcessed = true;
                             }
-                            else if ((RepositoryType == eRepositoryType.eBuffered_DataItems) && (externalAttitudeTable.DataBuffer != null))
+                            else if ((RepositoryType == eRepositoryType.SQLite) && (externalAttitudeTable.DataBuffer != null))
                             {
                                 // In item mode the whole observation goes into the external
                                 // attitude table's DataBuffer as one item, and only that table's
@@ -417,7 +417,7 @@ namespace Ixmebex.NLogger.Repository
                             // eBuffered_Direct builds a DataRow and eBuffered_DataItems stores the
                             // item itself. Any other repository type, or a null buffer for the
                             // chosen mode, writes nothing and leaves the flag as passed.
-                            if ((RepositoryType == eRepositoryType.eBuffered_Direct) && (navQualityTable.DataTableBuffer != null))
+                            if ((RepositoryType == eRepositoryType.SQLServer) && (navQualityTable.DataTableBuffer != null))
                             {
                                 DataRow sqlRow = navQualityTable.DataTableBuffer.NewRow();
                                 SetDataRowsDataItemData(ref sqlRow, loggerData, ApplicationTables.NavigationQualityObs, true);
@@ -442,7 +442,7 @@ namespace Ixmebex.NLogger.Repository
                                 navQualityTable.RowCount++;
                                 bListDataItemProcessed = true;
                             }
-                            else if ((RepositoryType == eRepositoryType.eBuffered_DataItems) && (navQualityTable.DataBuffer != null))
+                            else if ((RepositoryType == eRepositoryType.SQLite) && (navQualityTable.DataBuffer != null))
                             {
                                 navQualityTable.DataBuffer.Add(item);
                                 navQualityTable.RowCount++;
@@ -496,7 +496,7 @@ namespace Ixmebex.NLogger.Repository
                         {
                             // Mode dispatch as in the other writers; neither branch matching
                             // leaves bListDataItemProcessed as passed.
-                            if ((RepositoryType == eRepositoryType.eBuffered_Direct) && (dxMatrixTable.DataTableBuffer != null))
+                            if ((RepositoryType == eRepositoryType.SQLServer) && (dxMatrixTable.DataTableBuffer != null))
                             {
                                 DataRow sqlRow = dxMatrixTable.DataTableBuffer.NewRow();
                                 SetDataRowsDataItemData(ref sqlRow, loggerData, ApplicationTables.DXMatrixObs, true);
@@ -515,7 +515,7 @@ namespace Ixmebex.NLogger.Repository
                                 dxMatrixTable.RowCount++;
                                 bListDataItemProcessed = true;
                             }
-                            else if ((RepositoryType == eRepositoryType.eBuffered_DataItems) && (dxMatrixTable.DataBuffer != null))
+                            else if ((RepositoryType == eRepositoryType.SQLite) && (dxMatrixTable.DataBuffer != null))
                             {
                                 dxMatrixTable.DataBuffer.Add(item);
                                 dxMatrixTable.RowCount++;
@@ -564,7 +564,7 @@ namespace Ixmebex.NLogger.Repository
                     {
                         try // Lock in try block so a throw will never leave a permanent lock
                         {
-                            if ((RepositoryType == eRepositoryType.eBuffered_Direct) && (musblTable.DataTableBuffer != null))
+                            if ((RepositoryType == eRepositoryType.SQLServer) && (musblTable.DataTableBuffer != null))
                             {
                                 DataRow sqlRow = musblTable.DataTableBuffer.NewRow();
                                 SetDataRowsDataItemData(ref sqlRow, loggerData, ApplicationTables.MUSBLObs, true);
@@ -579,7 +579,7 @@ namespace Ixmebex.NLogger.Repository
                                 musblTable.RowCount++;
                                 bListDataItemProcessed = true;
                             }
-                            else if ((RepositoryType == eRepositoryType.eBuffered_DataItems) && (musblTable.DataBuffer != null))
+                            else if ((RepositoryType == eRepositoryType.SQLite) && (musblTable.DataBuffer != null))
                             {
                                 musblTable.DataBuffer.Add(item);
                                 musblTable.RowCount++;
@@ -624,7 +624,7 @@ namespace Ixmebex.NLogger.Repository
                     {
                         try // Lock in try block so a throw will never leave a permanent lock
                         {
-                            if ((RepositoryType == eRepositoryType.eBuffered_Direct) && (batteryTable.DataTableBuffer != null))
+                            if ((RepositoryType == eRepositoryType.SQLServer) && (batteryTable.DataTableBuffer != null))
                             {
                                 DataRow sqlRow = batteryTable.DataTableBuffer.NewRow();
                                 SetDataRowsDataItemData(ref sqlRow, loggerData, ApplicationTables.BatteryObs, true);
@@ -642,7 +642,7 @@ namespace Ixmebex.NLogger.Repository
                                 batteryTable.RowCount++;
                                 bListDataItemProcessed = true;
                             }
-                            else if ((RepositoryType == eRepositoryType.eBuffered_DataItems) && (batteryTable.DataBuffer != null))
+                            else if ((RepositoryType == eRepositoryType.SQLite) && (batteryTable.DataBuffer != null))
                             {
                                 batteryTable.DataBuffer.Add(item);
                                 batteryTable.RowCount++;
@@ -692,7 +692,7 @@ namespace Ixmebex.NLogger.Repository
                     {
                         try // Lock in try block so a throw will never leave a permanent lock
                         {
-                            if ((RepositoryType == eRepositoryType.eBuffered_Direct) && (waterCurrentTable.DataTableBuffer != null))
+                            if ((RepositoryType == eRepositoryType.SQLServer) && (waterCurrentTable.DataTableBuffer != null))
                             {
                                 DataRow sqlRow = waterCurrentTable.DataTableBuffer.NewRow();
                                 SetDataRowsDataItemData(ref sqlRow, loggerData, ApplicationTables.WaterCurrentObs, true);
@@ -728,7 +728,7 @@ namespace Ixmebex.NLogger.Repository
                                 waterCurrentTable.RowCount++;
                                 bListDataItemProcessed = true;
                             }
-                            else if ((RepositoryType == eRepositoryType.eBuffered_DataItems) && (waterCurrentTable.DataBuffer != null))
+                            else if ((RepositoryType == eRepositoryType.SQLite) && (waterCurrentTable.DataBuffer != null))
                             {
                                 waterCurrentTable.DataBuffer.Add(item);
                                 waterCurrentTable.RowCount++;
@@ -791,7 +791,7 @@ namespace Ixmebex.NLogger.Repository
                                     // Mode dispatch as in the observation writers, but with no
                                     // flag to set: the outcome is only visible through RowCount
                                     // and the log.
-                                    if ((RepositoryType == eRepositoryType.eBuffered_Direct) && (eventsTable.DataTableBuffer != null))
+                                    if ((RepositoryType == eRepositoryType.SQLServer) && (eventsTable.DataTableBuffer != null))
                                     {
                                         DataRow sqlRow = eventsTable.DataTableBuffer.NewRow();
                                         // Passes false where every observation writer passes true;
@@ -816,7 +816,7 @@ namespace Ixmebex.NLogger.Repository
                                         eventsTable.DataTableBuffer.Rows.Add(sqlRow);
                                         eventsTable.RowCount++;
                                     }
-                                    else if ((RepositoryType == eRepositoryType.eBuffered_DataItems) && (eventsTable.DataBuffer != null))
+                                    else if ((RepositoryType == eRepositoryType.SQLite) && (eventsTable.DataBuffer != null))
                                     {
                                         // In item mode the IEvent itself is stored, not the
                                         // ILoggerDataItem that wraps it.
@@ -845,7 +845,7 @@ namespace Ixmebex.NLogger.Repository
                     // also passed to WriteRecord with m_EventsRepository, whatever happened to the
                     // buffered write above, so this method sends debug events to the buffered
                     // table only.
-                    if (item.EventType != IxmebexEventModel.eEventType.eDebug)
+                    if (item.EventType != IxmebexEventModel.eEventType.Debug)
                     {
                         WriteRecord(item, m_EventsRepository);
                     }

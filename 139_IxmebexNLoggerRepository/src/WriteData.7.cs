@@ -84,7 +84,7 @@ namespace Ixmebex.NLogger.Repository
                                     // builds a DataRow in DataTableBuffer, and FOBS keeps the
                                     // IAlarm object in DataBuffer. Any other type, or a missing
                                     // buffer, adds nothing and leaves RowCount unchanged.
-                                    if (this.RepositoryType == eRepositoryType.EnhancedDB && bucket.DataTableBuffer != null)
+                                    if (this.RepositoryType == eRepositoryType.SQLServer && bucket.DataTableBuffer != null)
                                     {
                                         DataRow dr = bucket.DataTableBuffer.NewRow();
                                         // The helper receives the row by ref and fills it from
@@ -118,7 +118,7 @@ namespace Ixmebex.NLogger.Repository
                                         // storage form.
                                         bucket.RowCount++;
                                     }
-                                    else if (this.RepositoryType == eRepositoryType.FOBS && bucket.DataBuffer != null)
+                                    else if (this.RepositoryType == eRepositoryType.SQLite && bucket.DataBuffer != null)
                                     {
                                         bucket.DataBuffer.Add(alarm);
 
@@ -191,7 +191,7 @@ namespace Ixmebex.NLogger.Repository
                             {
                                 try
                                 {
-                                    if (this.RepositoryType == eRepositoryType.EnhancedDB && bucket.DataTableBuffer != null)
+                                    if (this.RepositoryType == eRepositoryType.SQLServer && bucket.DataTableBuffer != null)
                                     {
                                         DataRow dr = bucket.DataTableBuffer.NewRow();
                                         SetDataRowsDataItemData(ref dr, parmobj, ApplicationTables.AlarmStateChanges, false);
@@ -208,7 +208,7 @@ namespace Ixmebex.NLogger.Repository
 
                                         bucket.RowCount++;
                                     }
-                                    else if (this.RepositoryType == eRepositoryType.FOBS && bucket.DataBuffer != null)
+                                    else if (this.RepositoryType == eRepositoryType.SQLite && bucket.DataBuffer != null)
                                     {
                                         bucket.DataBuffer.Add(alarmstatechange);
 
@@ -271,7 +271,7 @@ namespace Ixmebex.NLogger.Repository
                             {
                                 try
                                 {
-                                    if (this.RepositoryType == eRepositoryType.EnhancedDB && bucket.DataTableBuffer != null)
+                                    if (this.RepositoryType == eRepositoryType.SQLServer && bucket.DataTableBuffer != null)
                                     {
                                         DataRow dr = bucket.DataTableBuffer.NewRow();
                                         // Job rows get only the time columns, not the full data
@@ -296,7 +296,7 @@ namespace Ixmebex.NLogger.Repository
                                             bWriteSuccessful = false;
                                         }
                                     }
-                                    else if (this.RepositoryType == eRepositoryType.FOBS && bucket.DataBuffer != null)
+                                    else if (this.RepositoryType == eRepositoryType.SQLite && bucket.DataBuffer != null)
                                     {
                                         // FOBS keeps the JobData object itself, and the empty-XML
                                         // check does not apply on this path.
@@ -414,7 +414,7 @@ namespace Ixmebex.NLogger.Repository
         {
             bool success = false;
 
-            if (repository != null && repository.LogType == eLogType.LoggerData)
+            if (repository != null && repository.LogType == eLogType.eDataLog)
             {
                 // Blocks until m_BatchUpdateEvent is signalled before the data repository and its
                 // connection string are swapped.
@@ -506,7 +506,7 @@ namespace Ixmebex.NLogger.Repository
                     WindowsEvent.Log(excpt, "[LOG]:[WD] Unexpected exception thrown setting active data log.", 51422);
                 }
             }
-            else if (repository != null && repository.LogType == eLogType.Event)
+            else if (repository != null && repository.LogType == eLogType.eEventLog)
             {
                 // Calling WaitOne and then Reset turns the event into a gate: other code waiting
                 // on it stays blocked while m_EventsRepository is replaced. The Set below reopens
@@ -551,7 +551,7 @@ namespace Ixmebex.NLogger.Repository
 
                 m_EventUpdateEvent.Set();
             }
-            else if (repository != null && repository.LogType == eLogType.Calibration)
+            else if (repository != null && repository.LogType == eLogType.eCalEventLog)
             {
                 // Uses the same gate pattern as the event log, with m_CalEventUpdateEvent around
                 // the calibration repository swap.
@@ -607,15 +607,15 @@ namespace Ixmebex.NLogger.Repository
         {
             IRepositoryDetails activeLog = null;
 
-            if ( eType == eLogType.LoggerData)
+            if ( eType == eLogType.eDataLog)
             {
                 activeLog = m_Repository;
             }
-            else if (eType == eLogType.Event)
+            else if (eType == eLogType.eEventLog)
             {
                 activeLog = m_EventsRepository;
             }
-            else if (eType == eLogType.Calibration)
+            else if (eType == eLogType.eCalEventLog)
             {
                 activeLog = m_CalibrationRepository;
             }
@@ -678,7 +678,7 @@ namespace Ixmebex.NLogger.Repository
                     arguments.Add(m_Repository.Name);   // Repository name to insert into alarm string
                     arguments.Add(m_ConnectionString);  // Connection string to be added to annotation list
 
-                    m_ConnectionAlarm = m_AlarmEventMgrs.RaiseAlarm(null, null, null, eSeverity.Fault, alarmID, arguments);
+                    m_ConnectionAlarm = m_AlarmEventMgrs.RaiseAlarm(null, null, null, eSeverity.Error, alarmID, arguments);
                 }
             }
             catch (Exception excpt)
@@ -717,7 +717,7 @@ namespace Ixmebex.NLogger.Repository
                     List<string> arguments = new List<string>();
                     arguments.Add(m_Repository.Name);   // Repository name to insert into alarm string
                     
-                    m_BatchUpdateAlarm = m_AlarmEventMgrs.RaiseAlarm(null, null, null, eSeverity.Fault, alarmID, arguments);
+                    m_BatchUpdateAlarm = m_AlarmEventMgrs.RaiseAlarm(null, null, null, eSeverity.Error, alarmID, arguments);
                 }
             }
             catch (Exception excpt)
@@ -758,7 +758,7 @@ namespace Ixmebex.NLogger.Repository
                     arguments.Add( bucket.TableName );              // Data Type's name to insert into alarm string
                     arguments.Add(m_Repository.Name);               // Repository name to insert into alarm string
                     arguments.Add(bucket.TableName);                 // Data type (table) name to add to annotations
-                    bucket.BatchUpdateInvalidDataAlarm = m_AlarmEventMgrs.RaiseAlarm(new PhysicalObjectUID(bucket.ObsUID.Value), null, null, eSeverity.Fault, alarmID, arguments);
+                    bucket.BatchUpdateInvalidDataAlarm = m_AlarmEventMgrs.RaiseAlarm(new PhysicalObjectUID(bucket.ObsUID.Value), null, null, eSeverity.Error, alarmID, arguments);
                 }
             }
             catch (Exception excpt)
@@ -817,7 +817,7 @@ namespace Ixmebex.NLogger.Repository
                     else
                         arguments.Add("(Unknown repository)");
                     
-                    m_InitBufferAlarm = m_AlarmEventMgrs.RaiseAlarm(null, null, null, eSeverity.Fault, alarmID, arguments);
+                    m_InitBufferAlarm = m_AlarmEventMgrs.RaiseAlarm(null, null, null, eSeverity.Error, alarmID, arguments);
                 }
             }
             catch (Exception excpt)
@@ -860,7 +860,7 @@ namespace Ixmebex.NLogger.Repository
                     arguments.Add(sDataName);
                     arguments.Add(sDataName);
 
-                    m_InvalidSrcUIDAlarm = m_AlarmEventMgrs.RaiseAlarm(null, null, null, eSeverity.Fault, alarmID, arguments);
+                    m_InvalidSrcUIDAlarm = m_AlarmEventMgrs.RaiseAlarm(null, null, null, eSeverity.Error, alarmID, arguments);
                 }
             }
             catch (Exception excpt)
@@ -901,7 +901,7 @@ namespace Ixmebex.NLogger.Repository
 
                     arguments.Add(sFurtherInfo);
 
-                    m_LogJobAlarm = m_AlarmEventMgrs.RaiseAlarm(null, null, null, eSeverity.Fault, alarmID, arguments);
+                    m_LogJobAlarm = m_AlarmEventMgrs.RaiseAlarm(null, null, null, eSeverity.Error, alarmID, arguments);
                 }
             }
             catch (Exception excpt)
@@ -984,7 +984,7 @@ namespace Ixmebex.NLogger.Repository
                     arguments.Add(bucket.TableName);              // Data type (table) name to add to annotations
                     arguments.Add(sFailedVariables);              // Failed variables to add to annotations
 
-                    bucket.BoundsCheckAlarm = m_AlarmEventMgrs.RaiseAlarm(new PhysicalObjectUID(bucket.ObsUID.Value), null, null, eSeverity.Fault, alarmID, arguments);
+                    bucket.BoundsCheckAlarm = m_AlarmEventMgrs.RaiseAlarm(new PhysicalObjectUID(bucket.ObsUID.Value), null, null, eSeverity.Error, alarmID, arguments);
                 }
             }
             catch (Exception excpt)
@@ -1049,7 +1049,7 @@ namespace Ixmebex.NLogger.Repository
                         arguments.Add(sTableName);              // Data type (table) name to add to annotations
                         arguments.Add(m_Repository.Name);  // Repository string to be added to annotation list
 
-                        alarmUID = m_AlarmEventMgrs.RaiseAlarm(tableUID, null, null, eSeverity.Fault, alarmID, arguments);
+                        alarmUID = m_AlarmEventMgrs.RaiseAlarm(tableUID, null, null, eSeverity.Error, alarmID, arguments);
                         if (alarmUID != null)
                         {
                             m_FailedDataTableCreationAlarm.Add(tableUID, alarmUID);

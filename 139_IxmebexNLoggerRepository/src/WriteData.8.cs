@@ -17,13 +17,9 @@ using System.Data.SqlTypes;
 using LoggerRepository;
 
 using Ixmebex.NLogger;
-using Ixmebex.ServicesModel;
-using Ixmebex.ApplicationSettingsHandling;
-using Ixmebex.ProductSettingsHandling;
 using Ixmebex.Helpers;
 using Ixmebex.Observations;
 using Ixmebex.EventModel;
-using Ixmebex.AlarmTable;
 using Ixmebex.UID;
 
 
@@ -107,7 +103,7 @@ namespace Ixmebex.NLogger.Repository
 
                if (this.m_AlarmEventMgrs != null)
                {
-                  this.m_AlarmEventMgrs.RaiseEvent(new Event(null, null, null, eEventType.FailedLogger, sMsg, false));
+                  this.m_AlarmEventMgrs.RaiseEvent(new Event(null, null, null, eEventType.Error, sMsg, false));
                }
             }
             else
@@ -134,7 +130,7 @@ namespace Ixmebex.NLogger.Repository
 
                if (this.m_AlarmEventMgrs != null)
                {
-                  this.m_AlarmEventMgrs.RaiseEvent(new Event(null, null, null, eEventType.FailedLogger, sMsg, false));
+                  this.m_AlarmEventMgrs.RaiseEvent(new Event(null, null, null, eEventType.Error, sMsg, false));
                }
             }
             else
@@ -161,7 +157,7 @@ namespace Ixmebex.NLogger.Repository
 
                if (this.m_AlarmEventMgrs != null)
                {
-                  this.m_AlarmEventMgrs.RaiseEvent(new Event(null, null, null, eEventType.FailedLogger, sMsg, false));
+                  this.m_AlarmEventMgrs.RaiseEvent(new Event(null, null, null, eEventType.Error, sMsg, false));
                }
             }
             else
@@ -187,7 +183,7 @@ namespace Ixmebex.NLogger.Repository
 
             if (this.m_AlarmEventMgrs != null)
             {
-               this.m_AlarmEventMgrs.RaiseEvent(new Event(null, null, null, eEventType.FailedLogger, sMsg, false));
+               this.m_AlarmEventMgrs.RaiseEvent(new Event(null, null, null, eEventType.Error, sMsg, false));
             }
          }
          else
@@ -221,7 +217,7 @@ namespace Ixmebex.NLogger.Repository
 
             if (this.m_AlarmEventMgrs != null)
             {
-               this.m_AlarmEventMgrs.RaiseEvent(new Event(null, null, null, eEventType.FailedLogger, sMsg, false));
+               this.m_AlarmEventMgrs.RaiseEvent(new Event(null, null, null, eEventType.Error, sMsg, false));
             }
          }
 

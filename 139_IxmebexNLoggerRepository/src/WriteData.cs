@@ -855,11 +855,11 @@ namespace Ixmebex.NLogger.Repository
                                         // Buffers are written only for SQLServer or SQLite; for
                                         // any other repository type the loop passes over them
                                         // without writing.
-                                        if (RepositoryType == NLogger.eRepositoryType.SQLServer)
+                                        if (RepositoryType == eRepositoryType.SQLServer)
                                         {
                                             BulkInsertData(dt, null);
                                         }
-                                        else if (RepositoryType == NLogger.eRepositoryType.SQLite)
+                                        else if (RepositoryType == eRepositoryType.SQLite)
                                         {
                                             SQLiteBulkInsertData(appTable, dt, null);
                                         }
@@ -879,7 +879,7 @@ namespace Ixmebex.NLogger.Repository
                     if (m_AlarmEventMgrs != null)
                     {
                         m_AlarmEventMgrs.RaiseEvent(new EventModel.Event(null, null, null,
-                            EventModel.eEventType.Service_Warning, "BatchDatabaseUpdate called whilst logging stopped/paused", false));
+                            EventModel.eEventType.warning, "BatchDatabaseUpdate called whilst logging stopped/paused", false));
                     }
                 }
             }
@@ -940,11 +940,11 @@ namespace Ixmebex.NLogger.Repository
                                     if (dt.RowCount > 0)
                                     {
                                         m_UpdateDatabaseEvent.WaitOne();
-                                        if (RepositoryType == NLogger.eRepositoryType.SQLServer)
+                                        if (RepositoryType == eRepositoryType.SQLServer)
                                         {
                                             BulkInsertData(dt, statechangehandler);
                                         }
-                                        else if (RepositoryType == NLogger.eRepositoryType.SQLite)
+                                        else if (RepositoryType == eRepositoryType.SQLite)
                                         {
                                             SQLiteBulkInsertData(appTable, dt, statechangehandler);
                                         }

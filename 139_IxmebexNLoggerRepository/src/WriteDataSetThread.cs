@@ -13,16 +13,11 @@ using System.Collections.Generic;
 using System.Data;
 using System.Threading;
 
-using Ixmebex.Alarm;
 using Ixmebex.AlarmModel;
 using Ixmebex.Data.Tracker;
-using Ixmebex.Event;
 using Ixmebex.EventModel;
 using Ixmebex.Helpers;
-using Ixmebex.Logger;
-using Ixmebex.LoggerData;
 using Ixmebex.Observations;
-using Ixmebex.Pappi.Constants;
 using Ixmebex.UID;
 using IObs = Ixmebex.Observations;
 
@@ -65,7 +60,7 @@ namespace Ixmebex.NLogger.Repository
 							// At most one branch runs; when RepositoryType matches neither case,
 							// or the matching buffer is null, the item is dropped without a log
 							// entry and the flag keeps its value.
-							if ((RepositoryType == eRepositoryType.Database) && (oDataTable.DataTableBuffer != null))
+							if ((RepositoryType == eRepositoryType.SQLServer) && (oDataTable.DataTableBuffer != null))
 							{
 								// NewRow gives a row with the buffer's schema, but the row is not
 								// in the table until Rows.Add, so a failure while filling columns
@@ -102,7 +97,7 @@ namespace Ixmebex.NLogger.Repository
 								bListDataItemProcessed = true;
 							}
 							else
-							if ((RepositoryType == eRepositoryType.Java) && (oDataTable.DataBuffer != null))
+							if ((RepositoryType == eRepositoryType.SQLite) && (oDataTable.DataBuffer != null))
 							{
 								// In this mode the interface object itself is kept and no extract
 								// helper runs, so the status list stays empty for the bounds
@@ -157,7 +152,7 @@ namespace Ixmebex.NLogger.Repository
 					{
 						try
 						{
-							if ((RepositoryType == eRepositoryType.Database) && (oDataTable.DataTableBuffer != null))
+							if ((RepositoryType == eRepositoryType.SQLServer) && (oDataTable.DataTableBuffer != null))
 							{
 								DataRow				oDataRow = oDataTable.DataTableBuffer.NewRow();
 
@@ -181,7 +176,7 @@ namespace Ixmebex.NLogger.Repository
 								bListDataItemProcessed = true;
 							}
 							else
-							if ((RepositoryType == eRepositoryType.Java) && (oDataTable.DataBuffer != null))
+							if ((RepositoryType == eRepositoryType.SQLite) && (oDataTable.DataBuffer != null))
 							{
 								// The stored object is the same reference the logger item carries.
 								oDataTable.DataBuffer.Add(oObs);
@@ -225,7 +220,7 @@ namespace Ixmebex.NLogger.Repository
 					{
 						try
 						{
-							if ((RepositoryType == eRepositoryType.Database) && (oDataTable.DataTableBuffer != null))
+							if ((RepositoryType == eRepositoryType.SQLServer) && (oDataTable.DataTableBuffer != null))
 							{
 								DataRow				oDataRow = oDataTable.DataTableBuffer.NewRow();
 
@@ -264,7 +259,7 @@ namespace Ixmebex.NLogger.Repository
 								bListDataItemProcessed = true;
 							}
 							else
-							if ((RepositoryType == eRepositoryType.Java) && (oDataTable.DataBuffer != null))
+							if ((RepositoryType == eRepositoryType.SQLite) && (oDataTable.DataBuffer != null))
 							{
 								oDataTable.DataBuffer.Add(oObs);
 								oDataTable.RowCount++;
@@ -310,7 +305,7 @@ namespace Ixmebex.NLogger.Repository
 					{
 						try
 						{
-							if ((RepositoryType == eRepositoryType.Database) && (oDataTable.DataTableBuffer != null))
+							if ((RepositoryType == eRepositoryType.SQLServer) && (oDataTable.DataTableBuffer != null))
 							{
 								DataRow				oDataRow = oDataTable.DataTableBuffer.NewRow();
 
@@ -339,7 +334,7 @@ namespace Ixmebex.NLogger.Repository
 								bListDataItemProcessed = true;
 							}
 							else
-							if ((RepositoryType == eRepositoryType.Java) && (oDataTable.DataBuffer != null))
+							if ((RepositoryType == eRepositoryType.SQLite) && (oDataTable.DataBuffer != null))
 							{
 								oDataTable.DataBuffer.Add(oObs);
 								oDataTable.RowCount++;
@@ -357,7 +352,7 @@ namespace Ixmebex.NLogger.Repository
 				// Every event except FilterResponsibilityChanged is also passed to WriteRecord
 				// with m_EventsRepository. This runs after the lock is released, and also when the
 				// events table was not found or the row could not be added.
-				if ((oObs != null) && (oObs.EventType != eEventType.FilterResponsibilityChanged))
+				if ((oObs != null) && (oObs.EventType != eEventType.information))
 				{
 					WriteRecord(oObs, m_EventsRepository);
 				}
@@ -401,7 +396,7 @@ namespace Ixmebex.NLogger.Repository
 					{
 						try
 						{
-							if ((RepositoryType == eRepositoryType.Database) && (oDataTable.DataTableBuffer != null))
+							if ((RepositoryType == eRepositoryType.SQLServer) && (oDataTable.DataTableBuffer != null))
 							{
 								DataRow				oDataRow = oDataTable.DataTableBuffer.NewRow();
 
@@ -424,7 +419,7 @@ namespace Ixmebex.NLogger.Repository
 								bListDataItemProcessed = true;
 							}
 							else
-							if ((RepositoryType == eRepositoryType.Java) && (oDataTable.DataBuffer != null))
+							if ((RepositoryType == eRepositoryType.SQLite) && (oDataTable.DataBuffer != null))
 							{
 								oDataTable.DataBuffer.Add(oObs);
 								oDataTable.RowCount++;
@@ -472,7 +467,7 @@ namespace Ixmebex.NLogger.Repository
 					{
 						try
 						{
-							if ((RepositoryType == eRepositoryType.Database) && (oDataTable.DataTableBuffer != null))
+							if ((RepositoryType == eRepositoryType.SQLServer) && (oDataTable.DataTableBuffer != null))
 							{
 								DataRow				oDataRow = oDataTable.DataTableBuffer.NewRow();
 
@@ -489,7 +484,7 @@ namespace Ixmebex.NLogger.Repository
 								bListDataItemProcessed = true;
 							}
 							else
-							if ((RepositoryType == eRepositoryType.Java) && (oDataTable.DataBuffer != null))
+							if ((RepositoryType == eRepositoryType.SQLite) && (oDataTable.DataBuffer != null))
 							{
 								oDataTable.DataBuffer.Add(oObs);
 								oDataTable.RowCount++;
@@ -537,7 +532,7 @@ namespace Ixmebex.NLogger.Repository
 					{
 						try
 						{
-							if ((RepositoryType == eRepositoryType.Database) && (oDataTable.DataTableBuffer != null))
+							if ((RepositoryType == eRepositoryType.SQLServer) && (oDataTable.DataTableBuffer != null))
 							{
 								DataRow				oDataRow = oDataTable.DataTableBuffer.NewRow();
 
@@ -555,7 +550,7 @@ namespace Ixmebex.NLogger.Repository
 								bListDataItemProcessed = true;
 							}
 							else
-							if ((RepositoryType == eRepositoryType.Java) && (oDataTable.DataBuffer != null))
+							if ((RepositoryType == eRepositoryType.SQLite) && (oDataTable.DataBuffer != null))
 							{
 								oDataTable.DataBuffer.Add(oObs);
 								oDataTable.RowCount++;
@@ -601,7 +596,7 @@ namespace Ixmebex.NLogger.Repository
 					{
 						try
 						{
-							if ((RepositoryType == eRepositoryType.Database) && (oDataTable.DataTableBuffer != null))
+							if ((RepositoryType == eRepositoryType.SQLServer) && (oDataTable.DataTableBuffer != null))
 							{
 								DataRow				oDataRow = oDataTable.DataTableBuffer.NewRow();
 
@@ -618,7 +613,7 @@ namespace Ixmebex.NLogger.Repository
 								bListDataItemProcessed = true;
 							}
 							else
-							if ((RepositoryType == eRepositoryType.Java) && (oDataTable.DataBuffer != null))
+							if ((RepositoryType == eRepositoryType.SQLite) && (oDataTable.DataBuffer != null))
 							{
 								oDataTable.DataBuffer.Add(oObs);
 								oDataTable.RowCount++;
@@ -664,7 +659,7 @@ namespace Ixmebex.NLogger.Repository
 					{
 						try
 						{
-							if ((RepositoryType == eRepositoryType.Database) && (oDataTable.DataTableBuffer != null))
+							if ((RepositoryType == eRepositoryType.SQLServer) && (oDataTable.DataTableBuffer != null))
 							{
 								DataRow				oDataRow = oDataTable.DataTableBuffer.NewRow();
 
@@ -681,7 +676,7 @@ namespace Ixmebex.NLogger.Repository
 								bListDataItemProcessed = true;
 							}
 							else
-							if ((RepositoryType == eRepositoryType.Java) && (oDataTable.DataBuffer != null))
+							if ((RepositoryType == eRepositoryType.SQLite) && (oDataTable.DataBuffer != null))
 							{
 								oDataTable.DataBuffer.Add(oObs);
 								oDataTable.RowCount++;
@@ -727,7 +722,7 @@ namespace Ixmebex.NLogger.Repository
 					{
 						try
 						{
-							if ((RepositoryType == eRepositoryType.Database) && (oDataTable.DataTableBuffer != null))
+							if ((RepositoryType == eRepositoryType.SQLServer) && (oDataTable.DataTableBuffer != null))
 							{
 								DataRow				oDataRow = oDataTable.DataTableBuffer.NewRow();
 
@@ -755,7 +750,7 @@ namespace Ixmebex.NLogger.Repository
 								bListDataItemProcessed = true;
 							}
 							else
-							if ((RepositoryType == eRepositoryType.Java) && (oDataTable.DataBuffer != null))
+							if ((RepositoryType == eRepositoryType.SQLite) && (oDataTable.DataBuffer != null))
 							{
 								oDataTable.DataBuffer.Add(oObs);
 								oDataTable.RowCount++;
@@ -801,7 +796,7 @@ namespace Ixmebex.NLogger.Repository
 					{
 						try
 						{
-							if ((RepositoryType == eRepositoryType.Database) && (oDataTable.DataTableBuffer != null))
+							if ((RepositoryType == eRepositoryType.SQLServer) && (oDataTable.DataTableBuffer != null))
 							{
 								DataRow				oDataRow = oDataTable.DataTableBuffer.NewRow();
 
@@ -827,7 +822,7 @@ namespace Ixmebex.NLogger.Repository
 								bListDataItemProcessed = true;
 							}
 							else
-							if ((RepositoryType == eRepositoryType.Java) && (oDataTable.DataBuffer != null))
+							if ((RepositoryType == eRepositoryType.SQLite) && (oDataTable.DataBuffer != null))
 							{
 								oDataTable.DataBuffer.Add(oObs);
 								oDataTable.RowCount++;
@@ -873,7 +868,7 @@ namespace Ixmebex.NLogger.Repository
 					{
 						try
 						{
-							if ((RepositoryType == eRepositoryType.Database) && (oDataTable.DataTableBuffer != null))
+							if ((RepositoryType == eRepositoryType.SQLServer) && (oDataTable.DataTableBuffer != null))
 							{
 								DataRow				oDataRow = oDataTable.DataTableBuffer.NewRow();
 
@@ -894,7 +889,7 @@ namespace Ixmebex.NLogger.Repository
 								bListDataItemProcessed = true;
 							}
 							else
-							if ((RepositoryType == eRepositoryType.Java) && (oDataTable.DataBuffer != null))
+							if ((RepositoryType == eRepositoryType.SQLite) && (oDataTable.DataBuffer != null))
 							{
 								oDataTable.DataBuffer.Add(oObs);
 								oDataTable.RowCount++;
@@ -940,7 +935,7 @@ namespace Ixmebex.NLogger.Repository
 					{
 						try
 						{
-							if ((RepositoryType == eRepositoryType.Database) && (oDataTable.DataTableBuffer != null))
+							if ((RepositoryType == eRepositoryType.SQLServer) && (oDataTable.DataTableBuffer != null))
 							{
 								DataRow				oDataRow = oDataTable.DataTableBuffer.NewRow();
 
@@ -961,7 +956,7 @@ namespace Ixmebex.NLogger.Repository
 								bListDataItemProcessed = true;
 							}
 							else
-							if ((RepositoryType == eRepositoryType.Java) && (oDataTable.DataBuffer != null))
+							if ((RepositoryType == eRepositoryType.SQLite) && (oDataTable.DataBuffer != null))
 							{
 								oDataTable.DataBuffer.Add(oObs);
 								oDataTable.RowCount++;

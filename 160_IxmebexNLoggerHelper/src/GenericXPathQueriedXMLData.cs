@@ -31,7 +31,7 @@ namespace Ixmebex.NLogger.Helper
         /// <summary>
         /// Decides how date literals are written and how the one-row limit is expressed in the SQL.
         /// </summary>
-        private eRepositoryType m_eRepositoryType = eRepositoryType.SQL_Server;
+        private eRepositoryType m_eRepositoryType = eRepositoryType.SQLServer;
         /// <summary>
         /// Null until the legs overload of AddXmlDataQuery or the setter assigns it.
         /// </summary>
@@ -134,10 +134,10 @@ namespace Ixmebex.NLogger.Helper
         /// quoted yyyyMMdd HH:mm:ss.FFF string, SQLite gets a Datetime() call on a yyyy-MM-dd
         /// HH:mm:ss.FFF string, and any other type gets an empty string.
         /// </summary>
-        private string GetDateTimeCompare(CommonTime fromto, eRepositoryType eRepType = eRepositoryType.SQL_Server)
+        private string GetDateTimeCompare(CommonTime fromto, eRepositoryType eRepType = eRepositoryType.SQLServer)
         {
             string sFromTo = "";
-            if (eRepType == eRepositoryType.SQL_Server)
+            if (eRepType == eRepositoryType.SQLServer)
             {
                 sFromTo = string.Format("'{0}'", fromto.ToString("yyyyMMdd HH:mm:ss.FFF"));
             }
@@ -233,7 +233,7 @@ namespace Ixmebex.NLogger.Helper
                 // Exactly one limit is filled: SQL Server gets TOP 1 before the column list ({5}),
                 // SQLite gets LIMIT 1 after ORDER BY ({6}), and the other placeholder becomes an
                 // empty string.
-                if (RepositoryType == eRepositoryType.SQL_Server)
+                if (RepositoryType == eRepositoryType.SQLServer)
                 {
                     sSQLServerTopN = "TOP 1 ";
                 }

@@ -42,7 +42,15 @@ namespace Ixmebex.Helpers
         public static void CheckAndSetFolderSecurity(string sFolder)
         {
             DirectoryInfo di = new DirectoryInfo(sFolder);
-            DirectorySecurity ds = di.GetAccessControl();
+            DirectorySecurity ds;
+            try
+            {
+                ds = di.GetAccessControl();
+            }
+            catch (PlatformNotSupportedException)
+            {
+                return; // no access-control lists on this platform: nothing to set
+            }
             if (!HasUsersFullControl(ds.GetAccessRules(true, true, typeof(SecurityIdentifier))))
             {
                 SetUserDirectorySecurity(ds);

@@ -4,6 +4,7 @@
  */
 using System.Collections.Generic;
 using Ixmebex.AlarmModel;
+using Ixmebex.EventModel;
 using Ixmebex.UID;
 
 namespace Ixmebex.NLogger
@@ -17,5 +18,7 @@ namespace Ixmebex.NLogger
         void ClearAlarm(DataObjectUID alarmUID, PhysicalObjectUID SourceUID, int AlarmTypeID);
 
         void RaiseEvent(PhysicalObjectUID SrcUID, ReferenceFrameUID ParentUID, AssociationUID AssocUID, int EventID, List<string> Params);
+
+        void RaiseEvent(IEvent evt);
     }
 }

@@ -10,6 +10,8 @@ namespace Ixmebex.UID
     [Serializable]
     public class AccelerationObsUID : ObservationUID
     {
+        public static string CategoryName => "AccelerationObsUID";
+
         public AccelerationObsUID() : base()
         {
         }

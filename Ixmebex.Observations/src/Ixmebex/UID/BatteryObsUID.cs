@@ -10,6 +10,8 @@ namespace Ixmebex.UID
     [Serializable]
     public class BatteryObsUID : ObservationUID
     {
+        public static string CategoryName => "BatteryObsUID";
+
         public BatteryObsUID() : base()
         {
         }

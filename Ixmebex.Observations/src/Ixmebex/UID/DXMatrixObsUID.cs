@@ -10,6 +10,8 @@ namespace Ixmebex.UID
     [Serializable]
     public class DXMatrixObsUID : ObservationUID
     {
+        public static string CategoryName => "DXMatrixObsUID";
+
         public DXMatrixObsUID() : base()
         {
         }

@@ -10,6 +10,8 @@ namespace Ixmebex.UID
     [Serializable]
     public class DepthObsUID : ObservationUID
     {
+        public static string CategoryName => "DepthObsUID";
+
         public DepthObsUID() : base()
         {
         }

@@ -10,6 +10,8 @@ namespace Ixmebex.UID
     [Serializable]
     public class DisplacementObsUID : ObservationUID
     {
+        public static string CategoryName => "DisplacementObsUID";
+
         public DisplacementObsUID() : base()
         {
         }

@@ -10,6 +10,8 @@ namespace Ixmebex.UID
     [Serializable]
     public class GPSLatLongObsUID : LatLongObsUID
     {
+        public static string CategoryName => "GPSLatLongObsUID";
+
         public GPSLatLongObsUID() : base()
         {
         }

@@ -10,6 +10,8 @@ namespace Ixmebex.UID
     [Serializable]
     public class GridPositionObsUID : ObservationUID
     {
+        public static string CategoryName => "GridPositionObsUID";
+
         public GridPositionObsUID() : base()
         {
         }

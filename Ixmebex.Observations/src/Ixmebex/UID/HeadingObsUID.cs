@@ -10,6 +10,8 @@ namespace Ixmebex.UID
     [Serializable]
     public class HeadingObsUID : ObservationUID
     {
+        public static string CategoryName => "HeadingObsUID";
+
         public HeadingObsUID() : base()
         {
         }

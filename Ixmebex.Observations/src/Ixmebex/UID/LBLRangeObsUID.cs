@@ -10,6 +10,8 @@ namespace Ixmebex.UID
     [Serializable]
     public class LBLRangeObsUID : ObservationUID
     {
+        public static string CategoryName => "LBLRangeObsUID";
+
         public LBLRangeObsUID() : base()
         {
         }

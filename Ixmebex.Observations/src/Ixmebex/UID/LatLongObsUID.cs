@@ -10,6 +10,8 @@ namespace Ixmebex.UID
     [Serializable]
     public class LatLongObsUID : ObservationUID
     {
+        public static string CategoryName => "LatLongObsUID";
+
         public LatLongObsUID() : base()
         {
         }

@@ -10,6 +10,8 @@ namespace Ixmebex.UID
     [Serializable]
     public class MUSBLObsUID : ObservationUID
     {
+        public static string CategoryName => "MUSBLObsUID";
+
         public MUSBLObsUID() : base()
         {
         }

@@ -10,6 +10,8 @@ namespace Ixmebex.UID
     [Serializable]
     public class PitchRollHeadingObsUID : ObservationUID
     {
+        public static string CategoryName => "PitchRollHeadingObsUID";
+
         public PitchRollHeadingObsUID() : base()
         {
         }

@@ -10,6 +10,8 @@ namespace Ixmebex.UID
     [Serializable]
     public class PitchRollObsUID : ObservationUID
     {
+        public static string CategoryName => "PitchRollObsUID";
+
         public PitchRollObsUID() : base()
         {
         }

@@ -10,6 +10,8 @@ namespace Ixmebex.UID
     [Serializable]
     public class PressureObsUID : ObservationUID
     {
+        public static string CategoryName => "PressureObsUID";
+
         public PressureObsUID() : base()
         {
         }

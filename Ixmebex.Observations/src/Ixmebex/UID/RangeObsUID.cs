@@ -10,6 +10,8 @@ namespace Ixmebex.UID
     [Serializable]
     public class RangeObsUID : ObservationUID
     {
+        public static string CategoryName => "RangeObsUID";
+
         public RangeObsUID() : base()
         {
         }

@@ -10,6 +10,8 @@ namespace Ixmebex.UID
     [Serializable]
     public class SalinityObsUID : ObservationUID
     {
+        public static string CategoryName => "SalinityObsUID";
+
         public SalinityObsUID() : base()
         {
         }

@@ -10,6 +10,8 @@ namespace Ixmebex.UID
     [Serializable]
     public class SoundSpeedObsUID : ObservationUID
     {
+        public static string CategoryName => "SoundSpeedObsUID";
+
         public SoundSpeedObsUID() : base()
         {
         }

@@ -10,6 +10,8 @@ namespace Ixmebex.UID
     [Serializable]
     public class SpeedObsUID : ObservationUID
     {
+        public static string CategoryName => "SpeedObsUID";
+
         public SpeedObsUID() : base()
         {
         }

@@ -10,6 +10,8 @@ namespace Ixmebex.UID
     [Serializable]
     public class TemperatureObsUID : ObservationUID
     {
+        public static string CategoryName => "TemperatureObsUID";
+
         public TemperatureObsUID() : base()
         {
         }

@@ -10,6 +10,8 @@ namespace Ixmebex.UID
     [Serializable]
     public class USBLRangeObsUID : ObservationUID
     {
+        public static string CategoryName => "USBLRangeObsUID";
+
         public USBLRangeObsUID() : base()
         {
         }

@@ -10,6 +10,8 @@ namespace Ixmebex.UID
     [Serializable]
     public class USBLVectorObsUID : ObservationUID
     {
+        public static string CategoryName => "USBLVectorObsUID";
+
         public USBLVectorObsUID() : base()
         {
         }

@@ -10,6 +10,8 @@ namespace Ixmebex.UID
     [Serializable]
     public class VelocityObsUID : ObservationUID
     {
+        public static string CategoryName => "VelocityObsUID";
+
         public VelocityObsUID() : base()
         {
         }

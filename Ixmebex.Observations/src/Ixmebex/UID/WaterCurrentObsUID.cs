@@ -10,6 +10,8 @@ namespace Ixmebex.UID
     [Serializable]
     public class WaterCurrentObsUID : ObservationUID
     {
+        public static string CategoryName => "WaterCurrentObsUID";
+
         public WaterCurrentObsUID() : base()
         {
         }

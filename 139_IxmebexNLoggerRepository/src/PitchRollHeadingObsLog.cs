@@ -1,0 +1,254 @@
+/*
+ * Turns pitch/roll/heading attitude rows from a SQL Server or SQLite repository into
+ * PitchRollHeadingObs items, and writes buckets of them to SQLite. Both readers walk their result
+ * set row by row, unpack the common data-item columns and then the attitude columns, and add a
+ * LoggerDataItem to the caller's list; in buffered mode the list goes to RxDataHandler each time
+ * it reaches the buffer size. An external-attitude observation is stored under its attitude
+ * source, as the SQL Server writer does.
+ */
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.SQLite;
+using System.Data.SqlClient;
+using System.Diagnostics;
+using System.Threading;
+using Ixmebex.Generic.DataTypes.Primitives;
+using Ixmebex.Helpers;
+using Ixmebex.Observations;
+using Ixmebex.UID;
+
+namespace Ixmebex.NLogger.Repository
+{
+    [Serializable]
+    class PitchRollHeadingObsLog : DataItemLog
+    {
+        private const string TableName = "PitchRollHeadingObs";
+
+        public PitchRollHeadingObsLog(IRepositoryDetails repository, BaseSuperDelegate receivedDataHandler)
+            : base(repository)
+        {
+            if (receivedDataHandler != null)
+                RxDataHandler.SubscribeTo(receivedDataHandler);
+        }
+
+        public PitchRollHeadingObsLog(SQLiteConnection sqliteCon, SQLiteTransaction sqliteTran)
+            : base(sqliteCon, sqliteTran)
+        {
+        }
+
+        public override int ReadData(string sSQL, eDataRetrievalMethod RetMethod, int nBufferSize, bool bLastRepository, bool bReducedSet,
+                                     ref List<ILoggerDataItem> RetrievedData)
+        {
+            int nTotal = 0;
+            try
+            {
+                if (RepositoryType == eRepositoryType.SQLServer)
+                {
+                    using (Connection = new SqlConnection(ConnectionString))
+                    {
+                        Command = new SqlCommand(sSQL, Connection);
+                        Command.CommandTimeout = 60;
+                        Connection.Open();
+                        Reader = Command.ExecuteReader();
+                        nTotal = ReadRows(Reader, false, RetMethod, nBufferSize, bLastRepository, bReducedSet, ref RetrievedData);
+                        Reader.Close();
+                        Connection.Close();
+                    }
+                }
+                else if (RepositoryType == eRepositoryType.SQLite)
+                {
+                    using (SQLiteCon = GetConnection(Repository, true))
+                    {
+                        SQLiteCmd = SQLiteCon.CreateCommand();
+                        SQLiteCmd.CommandText = sSQL;
+                        SQLiteReader = SQLiteCmd.ExecuteReader();
+                        nTotal = ReadRows(SQLiteReader, true, RetMethod, nBufferSize, bLastRepository, bReducedSet, ref RetrievedData);
+                        SQLiteReader.Close();
+                    }
+                }
+            }
+            catch (Exception Main)
+            {
+                WindowsEvent.Log(Main, "[LOG]:[RPHOL] Unexpected exception thrown when reading data.", 51589);
+            }
+            return nTotal;
+        }
+
+        public override string GenerateSQLStatement(List<PhysicalObjectUID> Sources, List<ReferenceFrameUID> Parents,
+            List<AssociationUID> Associations, IReadDataLimits DataLimits, int CumulativeDataCount)
+        {
+            return GenerateSQLStatement(TableName, Sources, Parents, Associations, DataLimits, CumulativeDataCount);
+        }
+
+        public override string GenerateCountSQLStatement(List<PhysicalObjectUID> Sources, List<ReferenceFrameUID> Parents,
+            List<AssociationUID> Associations, IReadDataLimits DataLimits)
+        {
+            return GenerateCountSQLStatement(TableName, Sources, Parents, Associations, DataLimits);
+        }
+
+        private int ReadRows(IDataReader rdr, bool bSQLite, eDataRetrievalMethod RetMethod, int nBufferSize, bool bLastRepository, bool bReducedSet,
+                             ref List<ILoggerDataItem> RetrievedData)
+        {
+            int nTotal = 0;
+            int nCumulativeCount = (RetrievedData != null) ? RetrievedData.Count : 0;
+            List<DataItemType> expectedTypes = new List<DataItemType> { DataItemType.PitchRollHeadingObs };
+
+            if (RetrievedData == null)
+                RetrievedData = new List<ILoggerDataItem>();
+
+            Dictionary<string, string> cols = GetRetrievedDataColumnInfo();
+            DataItem unpacker = new DataItem();
+            while (rdr.Read())
+            {
+                CommonTime timeOrSample = CommonTime.MinValue;
+                if (bSQLite)
+                    ExtractSQLiteRecordsDataItem(unpacker, bReducedSet, cols);
+                else
+                    ExtractRecordsDataItem(unpacker, bReducedSet, cols, out timeOrSample);
+
+                try
+                {
+                    PitchRollHeadingObsUID uid = (unpacker.ObsUID != null) ? new PitchRollHeadingObsUID(unpacker.ObsUID.Value) : new PitchRollHeadingObsUID();
+                    PitchRollHeadingObs obs = new PitchRollHeadingObs(uid, unpacker.SourceUID, unpacker.ParentUID, unpacker.AssocUID, unpacker.TimeStamp,
+                        Dbl(bSQLite, "Pitch", bReducedSet, cols), Bool(bSQLite, "PitchValid", bReducedSet, cols),
+                        Dbl(bSQLite, "Roll", bReducedSet, cols), Bool(bSQLite, "RollValid", bReducedSet, cols),
+                        Dbl(bSQLite, "Heading", bReducedSet, cols), Bool(bSQLite, "HeadingValid", bReducedSet, cols),
+                        (HeadingType)Byte(bSQLite, "HeadingType", 0, bReducedSet, cols));
+                    obs.HeadingSD = Dbl(bSQLite, "HeadingSD", bReducedSet, cols);
+                    obs.AttitudeSD = Dbl(bSQLite, "AttitudeSD", bReducedSet, cols);
+                    AttitudeType attitudeType = (AttitudeType)Byte(bSQLite, "AttitudeType", 0xFF, bReducedSet, cols);
+                    obs.AttitudeType = (attitudeType == (AttitudeType)0xFF) ? AttitudeType.Unknown : attitudeType;
+                    obs.FixNumber = unpacker.FixNumber;
+                    RetrievedData.Add(new LoggerDataItem(obs, timeOrSample));
+                }
+                catch (Exception Main)
+                {
+                    WindowsEvent.Log(Main, "[LOG]:[RPHOL] Unexpected exception thrown when extracting obs data.", 51588);
+                }
+
+                if ((RxDataHandler != null) && (RetMethod == eDataRetrievalMethod.Buffered) && (RetrievedData.Count == nBufferSize))
+                {
+                    RxDataHandler.Fire(this, new ReceivedLoggerDataEventArgs(RetrievedData, expectedTypes, false));
+                    nTotal += RetrievedData.Count - nCumulativeCount;
+                    RetrievedData = new List<ILoggerDataItem>();
+                    nCumulativeCount = 0;
+                }
+            }
+
+            if (RxDataHandler != null)
+            {
+                if (bLastRepository)
+                    RxDataHandler.Fire(this, new ReceivedLoggerDataEventArgs(RetrievedData, expectedTypes, true));
+                nTotal += RetrievedData.Count - nCumulativeCount;
+            }
+            return nTotal;
+        }
+
+        private double Dbl(bool bSQLite, string col, bool bReducedSet, Dictionary<string, string> cols)
+        {
+            return bSQLite ? ExtractSQLiteRecordsDataValue(col, 0.0, bReducedSet, cols) : ExtractRecordsDataValue(col, 0.0, bReducedSet, cols);
+        }
+
+        private bool Bool(bool bSQLite, string col, bool bReducedSet, Dictionary<string, string> cols)
+        {
+            return bSQLite ? ExtractSQLiteRecordsDataValue(col, false, bReducedSet, cols) : ExtractRecordsDataValue(col, false, bReducedSet, cols);
+        }
+
+        private byte Byte(bool bSQLite, string col, byte byDefault, bool bReducedSet, Dictionary<string, string> cols)
+        {
+            return bSQLite ? ExtractSQLiteRecordsDataValue(col, byDefault, bReducedSet, cols) : ExtractRecordsDataValue(col, byDefault, bReducedSet, cols);
+        }
+
+        public override bool SQLiteBulkInsert(ApplicationDataTable bucket)
+        {
+            bool retVal = false;
+            try
+            {
+                List<string> sCommands = new List<string>();
+                int rowsInserted = bucket.RowCount;
+                int totalRowsInserted = 0;
+
+                CommitCompletionEvent = new ManualResetEvent(false);
+                SQLiteCon.Commit += Con_Commit;
+                m_sCommitCaller = TableName;
+                m_nCommitHandled = 0;
+
+                using (SQLiteCommand cmd = new SQLiteCommand(SQLiteCon))
+                {
+                    cmd.CommandText = "INSERT INTO PitchRollHeadingObs " +
+                                      "(ObsUID, SourceUID, SourceUIDType, ParentUID, ParentUIDType, AssocUID, TimeStamp, TimeStampNanoSeconds, PtpTimeStampNanoSeconds, FixNumber, " +
+                                      "Roll, Pitch, Heading, HeadingType, RollValid, PitchValid, HeadingValid, HeadingSD, AttitudeType, AttitudeSD) " +
+                                      "VALUES (@ObsUID, @SourceUID, @SourceUIDType, @ParentUID, @ParentUIDType, @AssocUID, @TimeStamp, @TimeStampNanoSeconds, @PtpTimeStampNanoSeconds, @FixNumber, " +
+                                      "@Roll, @Pitch, @Heading, @HeadingType, @RollValid, @PitchValid, @HeadingValid, @HeadingSD, @AttitudeType, @AttitudeSD);";
+                    cmd.Transaction = SQLiteTrans;
+                    SQLiteParameter pObsUID = Param(cmd, "@ObsUID", DbType.Int64);
+                    SQLiteParameter pSourceUID = Param(cmd, "@SourceUID", DbType.Int64);
+                    SQLiteParameter pSourceUIDType = Param(cmd, "@SourceUIDType", DbType.Int64);
+                    SQLiteParameter pParentUID = Param(cmd, "@ParentUID", DbType.Int64);
+                    SQLiteParameter pParentUIDType = Param(cmd, "@ParentUIDType", DbType.Int64);
+                    SQLiteParameter pAssocUID = Param(cmd, "@AssocUID", DbType.Int64);
+                    Param(cmd, "@TimeStamp", DbType.DateTime2);
+                    SQLiteParameter pTimeStampNS = Param(cmd, "@TimeStampNanoSeconds", DbType.Int64);
+                    Param(cmd, "@PtpTimeStampNanoSeconds", DbType.Int64);
+                    SQLiteParameter pFixNumber = Param(cmd, "@FixNumber", DbType.UInt32);
+                    SQLiteParameter pRoll = Param(cmd, "@Roll", DbType.Double);
+                    SQLiteParameter pPitch = Param(cmd, "@Pitch", DbType.Double);
+                    SQLiteParameter pHeading = Param(cmd, "@Heading", DbType.Double);
+                    SQLiteParameter pHeadingType = Param(cmd, "@HeadingType", DbType.Int16);
+                    SQLiteParameter pRollValid = Param(cmd, "@RollValid", DbType.Boolean);
+                    SQLiteParameter pPitchValid = Param(cmd, "@PitchValid", DbType.Boolean);
+                    SQLiteParameter pHeadingValid = Param(cmd, "@HeadingValid", DbType.Boolean);
+                    SQLiteParameter pHeadingSD = Param(cmd, "@HeadingSD", DbType.Double);
+                    SQLiteParameter pAttitudeType = Param(cmd, "@AttitudeType", DbType.Int16);
+                    SQLiteParameter pAttitudeSD = Param(cmd, "@AttitudeSD", DbType.Double);
+
+                    foreach (PitchRollHeadingObs Obs in bucket.DataBuffer)
+                    {
+                        BaseUID source = (Obs is IUSBLRangeObsExternalAttitude) ? ((IUSBLRangeObsExternalAttitude)Obs).AttitudeSrcUID : Obs.SourceUID;
+                        pObsUID.Value = ExtractUIDValueNoNulls(Obs.ObsUID);
+                        pSourceUID.Value = ExtractUIDValueNoNulls(source);
+                        pSourceUIDType.Value = ExtractUIDTypeNoNulls(source);
+                        pParentUID.Value = ExtractUIDValueAllowingNulls(Obs.ParentUID);
+                        pParentUIDType.Value = ExtractUIDTypeAllowingNulls(Obs.ParentUID);
+                        pAssocUID.Value = ExtractUIDValueAllowingNulls(Obs.AssocUID);
+                        pTimeStampNS.Value = Obs.TimeStamp.Ticks;
+                        pFixNumber.Value = Obs.FixNumber;
+                        pRoll.Value = ExtractDoubleNoNulls(Obs.Roll, "Roll", sCommands);
+                        pPitch.Value = ExtractDoubleNoNulls(Obs.Pitch, "Pitch", sCommands);
+                        pHeading.Value = ExtractDoubleNoNulls(Obs.Heading, "Heading", sCommands);
+                        pHeadingType.Value = (byte)Obs.HeadingType;
+                        pRollValid.Value = Obs.RollValid;
+                        pPitchValid.Value = Obs.PitchValid;
+                        pHeadingValid.Value = Obs.HeadingValid;
+                        pHeadingSD.Value = ExtractDoubleNoNulls(Obs.HeadingSD, "HeadingSD", sCommands);
+                        pAttitudeType.Value = (byte)Obs.AttitudeType;
+                        pAttitudeSD.Value = ExtractDoubleNoNulls(Obs.AttitudeSD, "AttitudeSD", sCommands);
+                        totalRowsInserted += cmd.ExecuteNonQuery();
+                    }
+                    retVal = true;
+                }
+
+                if (rowsInserted != totalRowsInserted)
+                {
+                    string sMsg = String.Format("Inserted {0} PitchRollHeading observations, when the bucket contained {1}", totalRowsInserted, rowsInserted);
+                    Trace.WriteLine(sMsg);
+                    WindowsEvent.Log(sMsg, EventLogEntryType.Warning);
+                }
+                CheckWhetherToRaiseCheckBoundsAlarm(bucket, sCommands);
+            }
+            catch (SQLiteException SQLiteMain)
+            {
+                WindowsEvent.Log(SQLiteMain, "[LOG]:[WD] SQLiteException writing PitchRollHeadingObs.", 51342);
+            }
+            return retVal;
+        }
+
+        private SQLiteParameter Param(SQLiteCommand cmd, string sName, DbType dbType)
+        {
+            SQLiteParameter p = CreateSQLiteParamWithValues(cmd, sName, dbType);
+            cmd.Parameters.Add(p);
+            return p;
+        }
+    }
+}

@@ -1,0 +1,229 @@
+/*
+ * Tests of the logger's repository on its SQLite type: RepositoryAdmin makes a new repository
+ * file from the shipped schema; WriteData writes observations, events and alarms into it;
+ * ReadData reads them back by time range, returns nothing for an empty time range and stops a
+ * cancelled read before the next repository; lifespan housekeeping has the logger administrator
+ * remove an old, offline repository and keeps the active one.
+ */
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Ixmebex.AlarmModel;
+using Ixmebex.EventModel;
+using Ixmebex.Generic.DataTypes.Primitives;
+using Ixmebex.Helpers;
+using Ixmebex.NLogger;
+using Ixmebex.NLogger.Admin;
+using Ixmebex.NLogger.Repository;
+using Ixmebex.Observations;
+using Ixmebex.Time;
+using Ixmebex.UID;
+using Microsoft.VisualStudio.TestTools.UnitTesting;
+using Moq;
+using eSeverity = Ixmebex.AlarmModel.eSeverity;
+
+namespace Tests
+{
+    [TestClass]
+    public class LoggerTests
+    {
+        private const int RowsPerRepository = 2000;
+
+        private string m_Folder;
+
+        [TestInitialize]
+        public void Setup()
+        {
+            m_Folder = Path.Combine(Path.GetTempPath(), "LoggerTests_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(m_Folder);
+        }
+
+        [TestCleanup]
+        public void Cleanup()
+        {
+            try
+            {
+                Directory.Delete(m_Folder, true);
+            }
+            catch (IOException)
+            {
+            }
+        }
+
+        private IRepositoryDetails CreateRepository(string name)
+        {
+            IRepositoryDetails rep = new RepositoryDetails("Job", name, m_Folder, eLogType.eDataLog, eRepositoryType.SQLite);
+            Assert.IsTrue(new RepositoryAdmin(eRepositoryType.SQLite).CreateRepositoryFile(rep, true), "repository created");
+            Assert.IsTrue(File.Exists(Path.Combine(m_Folder, name + ".db3")));
+            // Each read disposes the connection the creation left on the details, so the details
+            // go on without it, as when they are loaded from the job's settings.
+            rep.Connection = null;
+            return rep;
+        }
+
+        /// <summary>
+        /// Waits for the write queue to hand the items to the table buffers, then writes them out.
+        /// </summary>
+        private static void Flush(WriteData writer)
+        {
+            Thread.Sleep(1000);
+            var written = new ManualResetEventSlim(false);
+            writer.AdhocBatchDatabaseUpdate(false, (sender, args) => written.Set());
+            Assert.IsTrue(written.Wait(30000), "batch written");
+        }
+
+        private static List<ILoggerDataItem> Read(Func<BaseSuperDelegate, DataObjectUID> start)
+        {
+            var items = new List<ILoggerDataItem>();
+            var done = new ManualResetEventSlim(false);
+            start((sender, args) =>
+            {
+                foreach (ReceivedLoggerDataEventArgs e in args.OfType<ReceivedLoggerDataEventArgs>())
+                {
+                    lock (items)
+                    {
+                        if (e.Data != null)
+                            items.AddRange(e.Data);
+                    }
+                    if (e.RetrievalComplete)
+                        done.Set();
+                }
+            });
+            Assert.IsTrue(done.Wait(30000), "read completed");
+            return items;
+        }
+
+        private static void WriteDepths(IRepositoryDetails rep, ITimeProvider itp, DateTime t0, int count)
+        {
+            var writer = new WriteData(new Mock<ILogger>().Object, itp, eRepositoryType.SQLite);
+            Assert.IsTrue(writer.SetActiveLog(rep));
+            var source = new DeviceUID();
+            var depths = new List<ILoggerDataItem>();
+            for (int i = 0; i < count; i++)
+            {
+                var obs = new DepthObs(new DepthObsUID(), source, null, null, new InstrumentTime(t0.AddSeconds(i).Ticks, 1), i, true);
+                depths.Add(new LoggerDataItem(obs, new CommonTime(t0.AddSeconds(i))));
+            }
+            Assert.IsTrue(writer.WriteDataSet(depths));
+            Flush(writer);
+        }
+
+        [TestMethod]
+        public void Read_Cancelled_StopsBeforeTheNextRepository()
+        {
+            var itp = new TimeProvider();
+            var t0 = new DateTime(2024, 5, 1, 12, 0, 0);
+            var reader = new ReadData(eRepositoryType.SQLite, itp);
+            foreach (string name in new[] { "Job_1", "Job_2", "Job_3" })
+            {
+                IRepositoryDetails rep = CreateRepository(name);
+                WriteDepths(rep, itp, t0, RowsPerRepository);
+                rep.DTOpened = new CommonTime(t0.AddMinutes(-1));
+                rep.Online = true;
+                Assert.IsTrue(reader.AddRepositoryLog(rep));
+            }
+
+            var received = new List<ILoggerDataItem>();
+            bool completed = false;
+            BaseSuperDelegate handler = (sender, args) =>
+            {
+                foreach (ReceivedLoggerDataEventArgs e in args.OfType<ReceivedLoggerDataEventArgs>())
+                {
+                    lock (received)
+                    {
+                        received.AddRange(e.Data);
+                    }
+                    completed |= e.RetrievalComplete;
+                }
+            };
+            var limits = new ReadDataLimits(new CommonTime(t0.AddMinutes(-1)), new CommonTime(t0.AddHours(2)));
+            DataObjectUID readUID = reader.ReadDataSet(DataItemType.DepthObs, null, null, null, limits, eDataRetrievalMethod.Buffered, 100, handler);
+            reader.ReadThreadCancel(readUID);
+
+            Thread.Sleep(5000);
+            Assert.IsFalse(completed, "a cancelled read does not complete");
+            Assert.IsTrue(received.Count < 3 * RowsPerRepository, "the read stopped before the last repository");
+        }
+
+        [TestMethod]
+        public void HouseKeeping_Lifespan_RemovesOldOfflineRepository()
+        {
+            var time = new Mock<ITimeProvider>();
+            time.Setup(t => t.GetApproximateCommonTime()).Returns(() => new CommonTime(DateTime.Now));
+            ITimeProvider itp = time.Object;
+            IRepositoryDetails oldRep = CreateRepository("Job_1");
+            IRepositoryDetails activeRep = CreateRepository("Job_2");
+            oldRep.Index = 1;
+            oldRep.Online = false;
+            oldRep.DTClosed = new CommonTime(DateTime.Now.AddDays(-10));
+            activeRep.Index = 2;
+            activeRep.Online = true;
+
+            var repositories = new Mock<ILoggerRepository>();
+            repositories.Setup(r => r.GetOnlineRepositoryDetails(eLogType.eDataLog)).Returns(new List<IRepositoryDetails> { activeRep });
+            repositories.Setup(r => r.GetOfflineRepositoryDetails(eLogType.eDataLog)).Returns(new List<IRepositoryDetails> { oldRep });
+            repositories.Setup(r => r.GetActiveRepository(eLogType.eDataLog)).Returns(activeRep);
+            repositories.Setup(r => r.GetRepositoryDetails(eLogType.eDataLog)).Returns(new List<IRepositoryDetails> { oldRep, activeRep });
+            repositories.Setup(r => r.RemoveRepository(oldRep)).Returns(true);
+            var logger = new Mock<ILogger>();
+            logger.SetupGet(l => l.LoggerRepositoryInterface).Returns(repositories.Object);
+            var admin = new LoggerAdmin(logger.Object, itp) { RepositoryType = eRepositoryType.SQLite };
+            logger.SetupGet(l => l.LoggerAdminInterface).Returns(admin);
+
+            // The housekeeper is internal to the logger: it is built as the administrator builds
+            // it, with a one-day lifespan online and offline and no count limits (no log age).
+            Type houseKeepingType = typeof(LoggerAdmin).Assembly.GetType("Ixmebex.NLogger.Admin.HouseKeeping");
+            object houseKeeping = Activator.CreateInstance(houseKeepingType, eLogType.eDataLog, TimeSpan.FromHours(1), eHouseKeepingMethod.Lifespan,
+                TimeSpan.FromDays(1), TimeSpan.FromDays(1), (short)0, (short)0, TimeSpan.Zero, m_Folder, itp);
+            houseKeepingType.GetProperty("LoggerInterface").SetValue(houseKeeping, logger.Object);
+            Assert.IsTrue((bool)houseKeepingType.GetMethod("AdhocHouseKeepingSessionImpl").Invoke(houseKeeping, null));
+
+            repositories.Verify(r => r.RemoveRepository(oldRep), Times.Once());
+            repositories.Verify(r => r.RemoveRepository(activeRep), Times.Never());
+        }
+
+        [TestMethod]
+        public void Repository_WriteObservationsEventsAlarms_ReadBackByTimeRange()
+        {
+            IRepositoryDetails rep = CreateRepository("Job_1");
+            var itp = new TimeProvider();
+            var writer = new WriteData(new Mock<ILogger>().Object, itp, eRepositoryType.SQLite);
+            Assert.IsTrue(writer.SetActiveLog(rep));
+
+            var t0 = new DateTime(2024, 5, 1, 12, 0, 0);
+            var source = new DeviceUID();
+            var depths = new List<ILoggerDataItem>();
+            for (int i = 0; i < 5; i++)
+            {
+                var obs = new DepthObs(new DepthObsUID(), source, null, null, new InstrumentTime(t0.AddSeconds(i).Ticks, 1), 10.0 + i, true);
+                depths.Add(new LoggerDataItem(obs, new CommonTime(t0.AddSeconds(i))));
+            }
+            Assert.IsTrue(writer.WriteDataSet(depths));
+            var evt = new Event(source, null, null, eEventType.warning, "Depth limit", false);
+            evt.TimeStamp = new InstrumentTime(t0.AddSeconds(2).Ticks, 1);
+            Assert.IsTrue(writer.WriteEvent(new LoggerDataItem(evt, new CommonTime(t0.AddSeconds(2)))));
+            var alarm = new Alarm(source, null, null, null, 7, new InstrumentTime(t0.AddSeconds(3).Ticks, 1), eSeverity.Critical, "Battery low", "Battery below limit", "");
+            Assert.IsTrue(writer.WriteAlarm(new LoggerDataItem(alarm, new CommonTime(t0.AddSeconds(3)))));
+            Flush(writer);
+
+            rep.DTOpened = new CommonTime(t0.AddMinutes(-1));
+            rep.Online = true;
+            var reader = new ReadData(eRepositoryType.SQLite, itp);
+            Assert.IsTrue(reader.AddRepositoryLog(rep));
+            var limits = new ReadDataLimits(new CommonTime(t0.AddSeconds(1)), new CommonTime(t0.AddSeconds(3)));
+            List<ILoggerDataItem> readDepths = Read(h => reader.ReadDataSet(DataItemType.DepthObs, null, null, null, limits, eDataRetrievalMethod.Full, 100, h));
+            CollectionAssert.AreEquivalent(new[] { 11.0, 12.0, 13.0 }, readDepths.Select(d => ((DepthObs)d.DataItem).Depth).ToArray());
+
+            List<ILoggerDataItem> events = Read(h => reader.ReadEvents(null, null, null, new ReadDataLimits(new CommonTime(t0), new CommonTime(t0.AddSeconds(5))), eDataRetrievalMethod.Full, 100, h));
+            Assert.AreEqual("Depth limit", ((IEvent)events.Single().DataItem).Message);
+
+            List<ILoggerDataItem> alarms = Read(h => reader.ReadAlarms(null, null, null, null, new ReadDataLimits(new CommonTime(t0), new CommonTime(t0.AddSeconds(5))), eDataRetrievalMethod.Full, 100, h));
+            Assert.AreEqual("Battery low", ((IAlarm)alarms.Single().DataItem).Summary);
+
+            var empty = new ReadDataLimits(new CommonTime(t0.AddHours(1)), new CommonTime(t0.AddHours(2)));
+            Assert.AreEqual(0, Read(h => reader.ReadDataSet(DataItemType.DepthObs, null, null, null, empty, eDataRetrievalMethod.Full, 100, h)).Count);
+        }
+    }
+}
