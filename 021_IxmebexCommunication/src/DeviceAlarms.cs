@@ -1,7 +1,8 @@
 /*
  * The alarms a device driver can raise, published with a DeviceAlarmState through the device's
  * PublishAlarm. Device_Base casts an alarm model AlarmTypeID to this type, so the alarm types
- * registered with the alarm model for devices use these numbers.
+ * registered with the alarm model for devices use these numbers; the alarms named with their alarm
+ * number keep that number.
  */
 namespace Ixmebex.Communication
 {
@@ -23,7 +24,6 @@ namespace Ixmebex.Communication
         BeaconIsTilted,
         BeaconTilt,
         BeaconTilted,
-        BeaconTilted_ALM_2118,
         CommsTimeoutAlarm,
         DA_WARNING_Heading,
         DA_WARNING_TSSAttitudeFlag,
@@ -71,7 +71,8 @@ namespace Ixmebex.Communication
         TransceiverTransmitNotAllowedWhenPassive,
         Transceiver_Firmware_Incompatible,
         UncalibratedGyroSensorFailure,
-        UnitTiltTooShallow_ALM_2115,
-        UnitTiltTooSteep_ALM_2114
+        UnitTiltTooSteep_ALM_2114 = 2114,
+        UnitTiltTooShallow_ALM_2115 = 2115,
+        BeaconTilted_ALM_2118 = 2118
     }
 }

@@ -8,9 +8,8 @@
 using System;
 using System.Xml.Serialization;
 using System.Collections.Generic;
-using DeviceInterfaces;
+using Ixmebex.DeviceInterfaces;
 using Ixmebex.Helpers;
-using Primitives;
 using Ixmebex.UID;
 using Ixmebex.Acoustics;
 using Ixmebex.Acoustics.Interfaces;

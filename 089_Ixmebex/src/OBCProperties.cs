@@ -6,7 +6,6 @@
 using System;
 using System.Xml.Serialization;
 using System.Collections.Generic;
-using Primitives;
 using Ixmebex.Acoustics;
 using Ixmebex.Acoustics.Interfaces;
 using Ixmebex.DeviceManager.Interface;

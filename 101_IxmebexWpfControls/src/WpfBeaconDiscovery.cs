@@ -38,7 +38,7 @@ namespace Ixmebex.WpfControls
         /// returns.
         /// </summary>
         DiscoveryProgressWindow                     m_DiscoveryProgressWindow;
-        DeviceInterfaces.Discovery.IDiscoveryPresenter m_Presenter;
+        IDiscoveryPresenter m_Presenter;
         /// <summary>
         /// Is read from settings in the constructor and used only in the text of the discovery
         /// dialog; it stays 0 if the setting is missing or cannot be parsed.
@@ -463,7 +463,7 @@ namespace Ixmebex.WpfControls
                                                                                             // Each chart item is keyed by the beacon's handle
                                                                                             // and labelled with its address padded to four
                                                                                             // digits, so 12 becomes 0012.
-                                                                                            m_WpfMiniChart.AddMobileBeacon((UInt64)discoveredBeacon.Handle, discoveredBeacon.Address.ToString("0000"), new Point(lateral, along));
+                                                                                            m_WpfMiniChart.AddMobileBeacon((long)discoveredBeacon.Handle, discoveredBeacon.Address.ToString("0000"), new Point(lateral, along));
                                                                                         }
 
                                                                                         m_WpfBeaconDiscoveryTable.AddBeacon(discoveredBeacon);

@@ -2513,6 +2513,9 @@ namespace Ixmebex.Acoustics.Interfaces
         Wb_S15_B1,
         eAMUInterrogateWBScan,
         e_INVALID_CHANNEL,
-        emLFMChannel0
+        emLFMChannel0,
+        DPTi_Tx_1,
+        DPTi_Tx_2,
+        DPTi_Tx_3
     }
 }

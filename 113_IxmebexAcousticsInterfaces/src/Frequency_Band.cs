@@ -26,6 +26,13 @@ namespace Ixmebex.Acoustics.Interfaces
         FB_B,
         [System.ComponentModel.Description("S")]
         FB_S,
+        /// <summary>
+        /// The MF1.05 transceiver band, on which the maximum-range transmit power is not reduced.
+        /// </summary>
+        [System.ComponentModel.Description("MF1.05")]
+        Mf105khz,
+        [System.ComponentModel.Description("Pinger")]
+        PINGER,
         [System.ComponentModel.Description("Unknown")]
         FB_Undefined = Unknown,
         [System.ComponentModel.Description("Unknown")]
@@ -43,6 +50,27 @@ namespace Ixmebex.Acoustics.Interfaces
         [System.ComponentModel.Description("HF")]
         High = HF,
         [System.ComponentModel.Description("LF")]
-        OBC_BAND = LF
+        OBC_BAND = LF,
+        [System.ComponentModel.Description("Unknown")]
+        e_BAND_UNKNOWN = Unknown,
+        [System.ComponentModel.Description("MF")]
+        Low = MF,
+        [System.ComponentModel.Description("MF")]
+        Low_Frequency = MF,
+        [System.ComponentModel.Description("MF")]
+        Bank_1 = MF,
+        [System.ComponentModel.Description("LMF")]
+        b2 = LMF,
+        [System.ComponentModel.Description("LMF")]
+        Band2 = LMF,
+        [System.ComponentModel.Description("HF")]
+        FrequencyInfo_53_7KHz = HF,
+        /// <summary>
+        /// The OBC channels sit in the LF band, so the names callers give the OBC band are LF.
+        /// </summary>
+        [System.ComponentModel.Description("LF")]
+        ExtraHigh = LF,
+        [System.ComponentModel.Description("LF")]
+        Full_Frequency = LF
     }
 }

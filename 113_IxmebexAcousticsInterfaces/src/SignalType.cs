@@ -3,11 +3,12 @@
  * text. Apart from None, every value is a distinct power of two, so values can be combined with
  * bitwise OR and tested with AND. For example, Wideband2 | Wideband2Quickset gives 0x0060, and
  * (value & Wideband2) != 0 then holds. The enum has no Flags attribute, so ToString on such a
- * combination gives the number, 96, not the names.
+ * combination gives the number, 96, not the names. The 32 bits of an int are all taken, so the
+ * enum is held in a long and further members use the bits above 0x40000000.
  */
 namespace Ixmebex.Acoustics.Interfaces
 {
-    public enum SignalType
+    public enum SignalType : long
     {
         /// <summary>
         /// Zero, so it is both the default and the empty combination; (x &amp; None) != 0 is always
@@ -92,6 +93,32 @@ namespace Ixmebex.Acoustics.Interfaces
         [System.ComponentModel.Description("Clock Setting (SST)")]
         CoarseClockSettingSST = 0x40000000,
         [System.ComponentModel.Description("None")]
-        TransmitloNF = None
+        TransmitloNF = None,
+        /// <summary>
+        /// The narrowband FSK signal of a nano responder.
+        /// </summary>
+        [System.ComponentModel.Description("M20 FSK")]
+        M20FSK = 0x80000000,
+        /// <summary>
+        /// Signal types a new beacon is given until the real ones are known.
+        /// </summary>
+        [System.ComponentModel.Description("None")]
+        Standard = None,
+        /// <summary>
+        /// The two navigation signal types whose interrogate channels the chart lists.
+        /// </summary>
+        [System.ComponentModel.Description("CDMA")]
+        Tracking = CDMA,
+        [System.ComponentModel.Description("Dual")]
+        Positioning = Dual,
+        [System.ComponentModel.Description("AODC")]
+        OPSK = AODC,
+        /// <summary>
+        /// The respond-type interrogate signals of the sub-mini quick-set channels.
+        /// </summary>
+        [System.ComponentModel.Description("WSM")]
+        LowFrequencyRespond = WSM,
+        [System.ComponentModel.Description("WSM6")]
+        HighFrequencyRespond = WSM6
     }
 }

@@ -27,6 +27,7 @@ using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Helpers;
 using Ixmebex.NReferenceFrame;
 using Ixmebex.UID;
+using DeviceManager.Interface;
 
 namespace IWandControls
 {
@@ -91,7 +92,7 @@ namespace IWandControls
 			{
 				m_iDeviceProvider = iDeviceProvider;
 				m_iReferenceFramemanager = iReferenceFrameManager;
-				m_iDeviceProvider.SubscribeTo_DeviceInstanceRemoved(DeviceInstanceRemovedHandler);
+				m_iDeviceProvider.SubscribeTo_DeviceInstanceRemoved(DeviceInstanceRemovedHandler, 0);
 				// Prefers the product's default type; if it is not among the 6G beacon types, the
 				// first available one is used instead, and the field stays null only when the list
 				// is empty.
@@ -472,11 +473,11 @@ namespace IWandControls
 			try
 			{
 				CreateNewDeviceInformation info = new CreateNewDeviceInformation(
-				m_iDeviceProvider.GetAvailableDeviceForType(typeof(TransceiverDeviceUID)).Find(t => t.Type.ToString().Contains("iWAND")).Type, m_sCommunicationPort);
+				m_iDeviceProvider.GetAvailableDeviceForType(typeof(TransceiverDeviceUID)).Find(t => t.Type.ToString().Contains("iWAND")).Type, m_sCommunicationPort, string.Empty, false);
 
 				m_iDeviceUID = m_iDeviceProvider.CreateDevice(typeof (TransceiverDeviceUID), info, "iWAND");
 				var device = m_iDeviceProvider.GetDevice(m_iDeviceUID) as IiWand;
-				device.SubscribeTo_DataImport(DataImportHandler);
+				device.SubscribeTo_DataImport(DataImportHandler, 0);
 			}
 			catch (Exception exc)
 			{
@@ -501,8 +502,8 @@ namespace IWandControls
 					}
 					IiWand iWand = m_iDeviceProvider.GetDevice(m_iDeviceUID) as IiWand;
 					iWand.UnSubscribeTo_ConnectionState(ConnectionStateHandler);
-					iWand.SubScribeTo_ConnectionState(ConnectionStateHandler);
-					m_iDeviceProvider.AssignDataChannel(m_iDeviceUID, m_sCommunicationPort);
+					iWand.SubScribeTo_ConnectionState(ConnectionStateHandler, 0);
+					m_iDeviceProvider.AssignDataChannel(m_iDeviceUID, m_sCommunicationPort, PortAllocation.Primary);
 				}
 			}
 			catch (Exception exc)

@@ -14,10 +14,7 @@ using Ixmebex.Observations;
 using Ixmebex.Time;
 using Ixmebex.Acoustics.Interfaces;
 using Ixmebex.DeviceManager.Interface;
-using Ixmebex.Devices;
 using Ixmebex.DeviceManager.TransceiverInterface;
-using Ixmebex.ShootTheSheep;
-using Ixmebex.Acoustics.DataTypes;
 
 namespace PingerTracking
 {

@@ -9,8 +9,6 @@
  * releasing also block or free related addresses by digit parity, driven by NumberOfHPRs and
  * ActiveHPRAddress, which callers must keep current before making those calls.
  */
-using Enums;
-using Helpers;
 using Ixmebex;
 using Ixmebex.Acoustics;
 using Ixmebex.Acoustics.Interfaces;
@@ -19,7 +17,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace DeviceInterfaces
+namespace Ixmebex.DeviceInterfaces
 {
 	/// <summary>
 	/// This class has an instance of all of Ixmebexs standard channels
@@ -95,7 +93,7 @@ namespace DeviceInterfaces
 			List<IChannel> allChannels = new List<IChannel>();
 
 			// include the quickset channels
-			IChannel[] QS_Channels;
+			List<IChannel> QS_Channels;
 			// Each GetChannelsOfType call asks the chart for one channel class in one band and
 			// appends the whole array; swapping two of these calls changes which address a family
 			// is offered first.
@@ -1150,9 +1148,9 @@ namespace DeviceInterfaces
 						// All four tests must hold for an entry to be listed; one with a ChannelID
 						// of 1515 or one of the three DPTi transmit channels is left out.
 						if (currentDPT.ChannelInformation.ChannelID <= maxAddressValue
-							&& currentDPT.ChannelInformation.ChannelEnum != Enums.ChannelEnum.DPTi_Tx_1
-							&& currentDPT.ChannelInformation.ChannelEnum != Enums.ChannelEnum.DPTi_Tx_2
-							&& currentDPT.ChannelInformation.ChannelEnum != Enums.ChannelEnum.DPTi_Tx_3)
+							&& currentDPT.ChannelInformation.ChannelEnum != ChannelEnumerate.DPTi_Tx_1
+							&& currentDPT.ChannelInformation.ChannelEnum != ChannelEnumerate.DPTi_Tx_2
+							&& currentDPT.ChannelInformation.ChannelEnum != ChannelEnumerate.DPTi_Tx_3)
 						{
 							addresses.Add(currentDPT);
 						}

@@ -1,4 +1,4 @@
-namespace DeviceInterfaces
+namespace Ixmebex.DeviceInterfaces
 {
     /// <summary>
     /// Represents the methods and properties of an AHRS device that is compatible with the 

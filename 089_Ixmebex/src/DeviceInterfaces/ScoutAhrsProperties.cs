@@ -7,7 +7,7 @@ using System;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.INS.Interface;
 
-namespace DeviceInterfaces
+namespace Ixmebex.DeviceInterfaces
 {
   /// <summary>
   /// Properties for a Scout AHRS.

@@ -8,7 +8,7 @@
 using System;
 using Ixmebex.Helpers;
 
-namespace DeviceInterfaces
+namespace Ixmebex.DeviceInterfaces
 {
   /// <summary>
   /// Provides properties about time offsets between local and remote time sources.

@@ -161,7 +161,7 @@ namespace DeviceManager.Discovery
                                                             "SST",
                                                             "VLCT",
                                                             "All" };
-                foreach (string Current in typeof(SignalType).GetDescriptionAttributesFromEnumTypeAndRemoveUnwanted(Unwanted))
+                foreach (string Current in EnumSupport.GetDescriptionAttributesFromEnumTypeAndRemoveUnwanted(typeof(SignalType), Unwanted))
                 {
                     Items.Add(Current);
                 }

@@ -356,7 +356,7 @@ namespace Ixmebex.DeviceManager
                                     // IsFullySet is left as the defaults had it. A null
                                     // interrogate counts as not common here, so it is marked fully
                                     // set.
-                                    if (beaconProperties.BeaconRangingPower == Beacon_Ranging_Power.NotSet || beaconProperties.BeaconReceiveGain == Gain_Levels.NotSet)
+                                    if (beaconProperties.BeaconRangingPower == Transmit_Power.Unknown || beaconProperties.BeaconReceiveGain == Gain_Levels.NotSet)
                                     {
                                         beaconProperties.IsFullySet = false;
                                     }

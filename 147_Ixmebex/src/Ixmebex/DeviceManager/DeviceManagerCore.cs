@@ -68,7 +68,7 @@ namespace Ixmebex.DeviceManager
         /// GetDevice, GetDeviceList and RemoveDevice all walk this map, so a device exists for this
         /// class only while its container holds it. It is filled once, in the constructor.
         /// </summary>
-        private ConcurrentDictionary<Type, FusionPlugin> m_DeviceList = new ConcurrentDictionary<Type, FusionPlugin>();
+        private IDictionary<Type, FusionPlugin> m_DeviceList = new ConcurrentDictionary<Type, FusionPlugin>();
         /// <summary>
         /// Shared empty argument list sent with every TOD alarm raise or clear.
         /// </summary>
@@ -194,7 +194,7 @@ namespace Ixmebex.DeviceManager
             // and every later device take it.
             m_TimeProvider = new Ixmebex.Time.TimeProvider();  
             
-            global::RangingDisseminator.Initialise(m_TimeProvider);
+            global::Ixmebex.Devices.Transceivers.RangingDisseminator.RangingDisseminator.Initialise(m_TimeProvider);
 
             // One container per UID type. CreateDevice, GetDevice and RemoveDevice find devices
             // only through these keys, so a new device category needs an entry here or in
@@ -243,7 +243,7 @@ namespace Ixmebex.DeviceManager
             // object is not kept after StartDiscovery.
             if (ProductSettings.IsRanger2MiniWithESH())
             {
-                global::DeviceDiscovery deviceDiscovery = new global::DeviceDiscovery(m_NSHLayer);
+                global::Ixmebex.Communication.DeviceDiscovery deviceDiscovery = new global::Ixmebex.Communication.DeviceDiscovery(m_NSHLayer);
                 deviceDiscovery.StartDiscovery();
             }
 
@@ -2599,7 +2599,7 @@ namespace Ixmebex.DeviceManager
                         // before the container drops it.
                         RemoveAssociatedDeviceUIDFromAll(device);
 
-                        global::RangingDisseminator.DeviceRemoved(InstanceUID);
+                        global::Ixmebex.Devices.Transceivers.RangingDisseminator.RangingDisseminator.DeviceRemoved(InstanceUID);
 
                         bool bRemoved = container.RemoveInstance(device.UID);
 
@@ -5138,7 +5138,7 @@ namespace Ixmebex.DeviceManager
                 // The wait is the command timeout in milliseconds for the operating range, divided
                 // by 1000, rounded up and cast to Telemetry_Wait. It is applied to the transceiver
                 // before the ping.
-                var ts = (TransceiverInterface.Telemetry_Wait)Math.Ceiling(Command.CalculateTimeoutMillisecsFromOperatingRange(iTransceiver.GetDesiredSettings().OperatingRange) / 1000);
+                var ts = (TransceiverInterface.Telemetry_Wait)Math.Ceiling(Command.CalculateTimeoutMillisecsFromOperatingRange(iTransceiver.GetDesiredSettings().OperatingRange) / 1000d);
                 bool b = iTransceiver.SetTelemetryWait(ts);
                 iTransceiver.ApplyProperties();
 
@@ -5193,7 +5193,7 @@ namespace Ixmebex.DeviceManager
                 iTransceiver.GetDesiredSettings().OperatingRange = operatingdepth;
             }
 
-            var ts1 = (TransceiverInterface.Telemetry_Wait)Math.Ceiling(Command.CalculateTimeoutMillisecsFromOperatingRange(iTransceiver.GetDesiredSettings().OperatingRange) / 1000);
+            var ts1 = (TransceiverInterface.Telemetry_Wait)Math.Ceiling(Command.CalculateTimeoutMillisecsFromOperatingRange(iTransceiver.GetDesiredSettings().OperatingRange) / 1000d);
             bool b1 = iTransceiver.SetTelemetryWait(ts1);
             bool b2 = iTransceiver.ApplyProperties();
 

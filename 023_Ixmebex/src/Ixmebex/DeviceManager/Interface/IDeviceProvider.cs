@@ -15,7 +15,6 @@ using Ixmebex.Communication;
 using Ixmebex.UID;
 using Ixmebex.DeviceManager.BeaconInterface;
 using Ixmebex.DeviceManager.TransceiverInterface;
-using Ixmebex.Devices;
 using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Generic;
 using Ixmebex.Observations;
@@ -43,12 +42,16 @@ namespace Ixmebex.DeviceManager.Interface
     {
         Good        = 0,
         Bad         = 1,
-        Problematic = 2
+        Problematic = 2,
+        Valid = Good,
+        Failed = Bad
     }
     public enum DM_BeaconScenario
     {
         SingleBeaconTracking, 
-        MultipleBeaconTracking
+        MultipleBeaconTracking,
+        eATTACHED,
+        eDETACHED
     };
 
     public enum DM_BeaconStatus
@@ -57,7 +60,8 @@ namespace Ixmebex.DeviceManager.Interface
         Unused,
         UsedByPulsePositionMode,
         Used,
-        Selected
+        Selected,
+        InUse = Used
     }
     public enum DM_WhatToGetAfterCreation
     {

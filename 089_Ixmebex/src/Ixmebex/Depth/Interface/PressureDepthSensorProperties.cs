@@ -10,7 +10,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Ixmebex.DeviceManager.Interface;
-using Ixmebex.Environmental.Converters;
+using static Ixmebex.Environmental.Converters;
 using Ixmebex.Helpers;
 
 namespace Ixmebex.Depth.Interface
@@ -69,7 +69,7 @@ namespace Ixmebex.Depth.Interface
     /// </summary>
     private bool m_bApplyAtmosphericPressure;
     private bool m_bManualErrorOverride;
-    private PressureUnit _mPressureDepthUnit = PressureUnit.dbar;
+    private PressureUnit _mPressureDepthUnit = PressureUnit.DBar;
     private double m_dManualErrorValue = 0.1;
     private CommonTime m_LastUpdateTime = CommonTime.MinValue;
     private List<PressureUnit> m_availableUnits = new List<PressureUnit>();

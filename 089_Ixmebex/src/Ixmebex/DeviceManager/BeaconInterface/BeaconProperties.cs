@@ -23,7 +23,7 @@ using Ixmebex.DeviceManager.Interface;
 using Ixmebex.DeviceManager.TransceiverInterface;
 using Ixmebex.ApplicationSettings;
 using System.Diagnostics;
-using DeviceInterfaces;
+using Ixmebex.DeviceInterfaces;
 
 namespace Ixmebex.DeviceManager.BeaconInterface
 {
@@ -923,11 +923,19 @@ namespace Ixmebex.DeviceManager.BeaconInterface
         }
 
         /// <summary>
-        /// Write only; reads go through BaseReplyChannel. At index zero and above every assignment
+        /// Above index zero the VirtualBeaconCollection entry is read. At index zero and above every assignment
         /// is flagged, while a negative index flags only when the channel reference changes.
         /// </summary>
         public IChannel ReplyChannel
         {
+            get
+            {
+                if (this.GetConnectionIndex() > 0)
+                {
+                    return this.VirtualBeaconCollection[this.GetConnectionIndex()].ReplyChannel;
+                }
+                return m_iReplyChannel;
+            }
             set
             {
                 if (this.GetConnectionIndex() == 0)

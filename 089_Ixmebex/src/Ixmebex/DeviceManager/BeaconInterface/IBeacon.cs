@@ -740,6 +740,12 @@ namespace Ixmebex.DeviceManager.BeaconInterface
 
         //Class is not supported
         None,
+
+        Yes = Fully,
+        YesConfigOK = Fully,
+        Ok = Fully,
+        OnlyForNavigation = Partial,
+        No = None,
     }
 
     /// <summary>
@@ -764,7 +770,8 @@ namespace Ixmebex.DeviceManager.BeaconInterface
         WMT,
         WSM,
         WSM6,
-        Nodal
+        Nodal,
+        eNoneD = Unknown
     }
 
     /// <summary>
@@ -844,6 +851,11 @@ namespace Ixmebex.DeviceManager.BeaconInterface
         EnablePPRACDifferentialLoRes = 0x09,
 
         Spare = 0x0A,
+
+        /// <summary>
+        /// The default reply type of a new beacon address: ordinary replies, without pulse position data.
+        /// </summary>
+        HighDataRate = DisablePPReplies,
     }
 
     /// <summary>

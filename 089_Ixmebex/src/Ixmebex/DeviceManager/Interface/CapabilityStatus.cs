@@ -53,6 +53,8 @@ namespace Ixmebex.DeviceManager.Interface
         /// The machine is out of tension, and still supports the weight of the OBS. The cable reels out. The gate is open. 
         /// There are 2 cables, one attached to the clamp at the weight and the other attached to the instrument.
         /// </summary>
-        DeploymentDownOpen
+        DeploymentDownOpen,
+        Uninitialised = Unknown,
+        Operational = Good
     }
 }

@@ -61,6 +61,7 @@ namespace Ixmebex.DeviceManager.Interface
         PulsePositionDepth = 13,
         PulsePositionAngle = 14,
         HeadingPitchRoll = 15,
+        Data_Comms = Communication
     }
 
     /// <summary>
@@ -124,7 +125,10 @@ namespace Ixmebex.DeviceManager.Interface
         Unknown,
         Five,
         Six,
-        iWand
+        iWand,
+        e5G = Five,
+        e6G = Six,
+        ix = iWand
     }
 
     /// <summary>
@@ -141,6 +145,10 @@ namespace Ixmebex.DeviceManager.Interface
         Finished_OK = 3,
         Finished_WithError_NoRetryRequired = 4,
         Finished_WithError_RetryIgnoreRequired = 5,
+        /// <summary>
+        /// The device has been removed; its command sequence ends with it.
+        /// </summary>
+        Deleted = 6
     }
 
     /// <summary>
@@ -155,7 +163,10 @@ namespace Ixmebex.DeviceManager.Interface
         [Description("NonOperational")]
         NonOperational = 0,
         [Description("Operational")]
-        Operational = 1
+        Operational = 1,
+        Fully_Operationsal = Operational,
+        Not_Operational = NonOperational,
+        Uninitialised = Unknown
     }
 
     #endregion
@@ -777,7 +788,11 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
         [Description("New")]
         New = 0,
         [Description("Exists")]
-        AlreadyExistsInJob = 1
+        AlreadyExistsInJob = 1,
+        [Description("New")]
+        None = New,
+        [Description("Exists")]
+        NotNeeded = AlreadyExistsInJob
     }
 
     public enum DiscoveredBeaconSupported
@@ -787,7 +802,11 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
         [Description("No")]
         No = 1,
         [Description("Yes")]
-        Yes = 2
+        Yes = 2,
+        [Description("Yes")]
+        Supported = Yes,
+        [Description("Unknown")]
+        Undecided = Unknown
     }
 
     /// <summary>
@@ -832,6 +851,7 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
         High = 3,
         [Description("Maximum")]
         Max = 4,
+        NotSet = Unknown
     }
 }
 

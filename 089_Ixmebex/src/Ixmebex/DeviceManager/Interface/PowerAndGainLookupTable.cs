@@ -13,7 +13,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Ixmebex.DeviceManager.TransceiverInterface;
 using Ixmebex.DeviceManager.BeaconInterface;
-using Ixmebex.Application;
 using Gain_Levels = Ixmebex.DeviceManager.TransceiverInterface.Gain_Levels;
 
 namespace Ixmebex.DeviceManager.Interface

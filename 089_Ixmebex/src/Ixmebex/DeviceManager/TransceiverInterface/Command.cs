@@ -7,7 +7,6 @@
  */
 using System;
 using Ixmebex.Observations;
-using Ixmebex.Observations.Commands;
 using Ixmebex.DeviceManager.Interface;
 namespace Ixmebex.DeviceManager.TransceiverInterface
 {

@@ -380,7 +380,9 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
         VeryFast = 16,
         //wideband is now a transmit speed in firmware versions >= 1.20, so now in the transmit telepgram speeds
         [System.ComponentModel.Description("Wideband")]
-        RPSK = 17        
+        RPSK = 17,
+        [System.ComponentModel.Description("200bps")]
+        eT200 = Scheme1        
     };
 
     /// <summary>
@@ -417,7 +419,9 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
         [System.ComponentModel.Description("Fast")]
         Fast = 12,
         [System.ComponentModel.Description("Wideband")] //wideband is now a transmit speed in firmware versions >= 1.20, so wideband can only be received [RPSK]
-        RPSK = 13,		
+        RPSK = 13,
+        [System.ComponentModel.Description("200bps")]
+        eR200 = Scheme1		
     };
 
     /// <summary>
@@ -485,7 +489,11 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
         [System.ComponentModel.Description("High")]
         High,
         [System.ComponentModel.Description("Maximum")]
-        Max
+        Max,
+        [System.ComponentModel.Description("Medium")]
+        Med = Medium,
+        [System.ComponentModel.Description("Medium")]
+        MED = Medium
     };
 
     /// <summary>
@@ -519,7 +527,9 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
         [System.ComponentModel.Description("11")]
         ElevenSeconds,
         [System.ComponentModel.Description("12")]
-        TwelveSeconds
+        TwelveSeconds,
+        [System.ComponentModel.Description("6")]
+        eTW6 = SixSeconds
     };
 
     /// <summary>
@@ -532,6 +542,7 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
         RxOnly,
         TxOnly,
         Disabled,
+        SlaveOnly = RxOnly
     }
 
 }

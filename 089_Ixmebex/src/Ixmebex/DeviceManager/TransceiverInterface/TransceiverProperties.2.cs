@@ -572,9 +572,9 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
 				// supporting HF and MF defaults to MF, one with only HF gets HF, and one with HF
 				// and LMF but not MF gets LMF. With none of the three it stays MF.
 				Frequency_Band defaultBand = Frequency_Band.MF;
-				defaultBand = Acoustics.ProductSettings.SupportsHF() ? Frequency_Band.HF : defaultBand;
-				defaultBand = Acoustics.ProductSettings.SupportsLMF() ? Frequency_Band.LMF : defaultBand;
-				defaultBand = Acoustics.ProductSettings.SupportsMF() ? Frequency_Band.MF : defaultBand;
+				defaultBand = ProductSettings.SupportsHF() ? Frequency_Band.HF : defaultBand;
+				defaultBand = ProductSettings.SupportsLMF() ? Frequency_Band.LMF : defaultBand;
+				defaultBand = ProductSettings.SupportsMF() ? Frequency_Band.MF : defaultBand;
 
 				// Must be loaded before the channel below, because the channel is resolved within
 				// this band.

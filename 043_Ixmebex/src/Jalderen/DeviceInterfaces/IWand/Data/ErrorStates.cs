@@ -39,6 +39,15 @@ namespace Jalderen.DeviceInterfaces.IWand.Data
         /// <summary>
         /// The beacon configuration is invalid (unspecified error) such as broadcasting invalid characters.
         /// </summary>
-        InvalidConfiguration
+        InvalidConfiguration,
+        /// <summary>
+        /// Configuration error - the beacon is supported but its type matches none the device manager offers.
+        /// </summary>
+        Unknown_Type,
+        Duplication_Address = AddressConflict,
+        Duplication_TurnaroundTime = TATConflict,
+        Not_Supported = NotSupported,
+        FrequencyBandReject = UnsupportedFrequencyBand,
+        Invalid_Response = InvalidConfiguration
     }
 }
