@@ -16,6 +16,12 @@ namespace Gios.Pdf
             Height = height * f;
         }
 
+        /// <summary>Area given in the document's scaled units (see PdfDocument.SetScaleFactor).</summary>
+        public PdfArea(PdfDocument document, double posX, double posY, double width, double height)
+            : this(document, posX, posY, width, height, true)
+        {
+        }
+
         internal PdfArea(double posX, double posY, double width, double height)
         {
             PosX = posX;

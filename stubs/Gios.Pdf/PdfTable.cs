@@ -13,7 +13,8 @@ namespace Gios.Pdf
     public enum BorderType
     {
         None,
-        CompleteGrid
+        CompleteGrid,
+        RowsAndColumns
     }
 
     public class PdfCell
@@ -40,6 +41,12 @@ namespace Gios.Pdf
         public void SetFont(Font font)
         {
             Font = font;
+        }
+
+        /// <summary>A number or other value as text, in the invariant culture.</summary>
+        public void SetContent(object content)
+        {
+            SetContent(Convert.ToString(content, System.Globalization.CultureInfo.InvariantCulture));
         }
 
         public void SetForegroundColor(Color colour)
@@ -74,6 +81,11 @@ namespace Gios.Pdf
         }
 
         public PdfCell this[int index] { get { return m_Cells[index]; } }
+
+        public void SetForegroundColor(Color colour)
+        {
+            m_Cells.ForEach(c => c.SetForegroundColor(colour));
+        }
 
         public void SetColors(Color foreground, Color background)
         {
@@ -133,6 +145,17 @@ namespace Gios.Pdf
         public PdfCellRange HeadersRow { get; }
         public PdfCellRange[] Columns { get; }
         public bool AllTablePagesCreated { get { return m_NextRow >= RowCount; } }
+
+        /// <summary>The body rows, each as a range of its cells.</summary>
+        public PdfCellRange[] Rows
+        {
+            get
+            {
+                PdfCellRange[] rows = new PdfCellRange[RowCount];
+                for (int r = 0; r < RowCount; r++) rows[r] = Range(r, 0, r, ColumnCount - 1);
+                return rows;
+            }
+        }
 
         /// <summary>Body cell; row -1 is the header row.</summary>
         public PdfCell Cell(int row, int column)
@@ -214,6 +237,12 @@ namespace Gios.Pdf
         }
 
         public int LastRow { get; }
+
+        /// <summary>Whether the body row is laid out on this page.</summary>
+        public bool ContainsRow(int row)
+        {
+            return row >= m_FirstRow && row <= LastRow;
+        }
 
         /// <summary>Area of a cell of this page in points; row -1 is the header row.</summary>
         public PdfArea CellArea(int row, int column)
