@@ -6,7 +6,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using IxmebexWpfControls;
 using Ixmebex.UIControls;
 using Ixmebex.UI;
 using Ixmebex.SystemManager;

@@ -24,6 +24,7 @@ using Ixmebex.WpfControls;
 
 using Size = System.Drawing.Size;
 using Point = System.Drawing.Point;
+using ColumnIdentifiers = Ixmebex.DiskCleanup.ColumnIdentifiers;
 
 namespace Ixmebex.UI
 {
