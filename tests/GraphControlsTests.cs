@@ -1,0 +1,88 @@
+/*
+ * The graph and legend controls (068) on the plotting stand-in: a time plot with legend takes
+ * readings on a stacked Y axis, keeps them as channel points and draws them in the channel's
+ * colour, and its legend rows follow the channels.
+ */
+using System;
+using System.Drawing;
+using System.Reflection;
+using System.Windows.Forms;
+using Iocomp.Types;
+using Ixmebex.Helpers;
+using Ixmebex.UIControls;
+using Microsoft.VisualStudio.TestTools.UnitTesting;
+
+namespace Tests
+{
+    [TestClass]
+    public class GraphControlsTests
+    {
+        static bool HasColour(Control c, Color colour)
+        {
+            using (Bitmap bmp = new Bitmap(c.Width, c.Height))
+            {
+                c.DrawToBitmap(bmp, new Rectangle(0, 0, c.Width, c.Height));
+                for (int x = 0; x < bmp.Width; x++)
+                    for (int y = 0; y < bmp.Height; y++)
+                        if (bmp.GetPixel(x, y).ToArgb() == colour.ToArgb())
+                            return true;
+            }
+            return false;
+        }
+
+        [TestMethod]
+        public void TimePlotTakesReadingsAsChannelPointsAndLegendFollows()
+        {
+            TimePlotWithLegendCtrl ctrl = new TimePlotWithLegendCtrl();
+            ctrl.CreateControl();
+            int depthAxis = ctrl.CreateYAxis("Depth", 0, 10);
+            int tempAxis = ctrl.CreateYAxis("Temp", 0, 30);
+            Assert.AreEqual(2, ctrl.YAxesCount);
+            Assert.AreEqual(0.5, ctrl.TimePlot.YAxes[0].DockPercentStart, 1e-9);
+
+            int depth = ctrl.AddChannelToYAxis(depthAxis, "Depth m", Color.Lime, PlotMarkerStyle.Square, 3);
+            int temp = ctrl.AddChannelToYAxis(tempAxis, "Temp C", Color.Red, PlotMarkerStyle.Circle, 3);
+
+            DateTime t0 = DateTime.UtcNow;
+            for (int i = 0; i < 5; i++)
+            {
+                Assert.AreEqual(i, ctrl.AddXY(depth, new CommonTime(t0.AddSeconds(i)), 2.0 + i));
+            }
+            ctrl.AddXY(temp, new CommonTime(t0), 12.5);
+            Assert.AreEqual(-1, ctrl.AddXY(7, new CommonTime(t0), 1.0));
+
+            Assert.AreEqual(5, ctrl.TimePlot.Channels[depth].Count);
+            Assert.AreEqual(1, ctrl.TimePlot.Channels[temp].Count);
+            Assert.AreEqual("Y-Axis 1", ctrl.TimePlot.Channels[depth].YAxisName);
+            Assert.IsTrue(HasColour(ctrl.TimePlot.Plot, Color.Lime));
+
+            PlotLegendCtrl legend = (PlotLegendCtrl)typeof(TimePlotWithLegendCtrl).GetField("m_LegendCtrl", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ctrl);
+            Assert.AreEqual(2, legend.Controls.Count);
+            LegendGroupCtrl tempGroup = (LegendGroupCtrl)legend.Controls[1];
+            Assert.AreEqual(tempAxis, tempGroup.YAxisIndex);
+            Assert.IsTrue(tempGroup.UpdateLegendDescription(temp, "Water temp C"));
+            Assert.AreEqual("Water temp C", ((LegendGroupItemCtrl)tempGroup.Controls[0]).Description);
+
+            legend.RemoveLegendItem(depth);
+            Assert.AreEqual(0, ((LegendGroupCtrl)legend.Controls[0]).Controls.Count);
+            Assert.AreEqual(temp - 1, ((LegendGroupItemCtrl)tempGroup.Controls[0]).ChannelIndex);
+            legend.YAxisRemoved(depthAxis);
+            Assert.AreEqual(1, legend.Controls.Count);
+            Assert.AreEqual(0, tempGroup.YAxisIndex);
+        }
+
+        [TestMethod]
+        public void LegendRowsStackAndCloseUpOnRemoval()
+        {
+            LegendGroupCtrl group = new LegendGroupCtrl(0);
+            group.AddLegendItem(0, "A", Color.Red, PlotMarkerStyle.Diamond);
+            group.AddLegendItem(1, "B", Color.Blue, PlotMarkerStyle.TriangleLeft);
+            group.AddLegendItem(2, "C", Color.Green, PlotMarkerStyle.Circle);
+            Assert.AreEqual(23, group.Controls[1].Top);
+            group.RemoveItem(1);
+            Assert.AreEqual(2, group.Controls.Count);
+            Assert.AreEqual(23, group.Controls[1].Top);
+            Assert.AreEqual(1, ((LegendGroupItemCtrl)group.Controls[1]).ChannelIndex);
+        }
+    }
+}
