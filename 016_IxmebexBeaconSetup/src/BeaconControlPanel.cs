@@ -11,7 +11,6 @@
 #region Using directives
 
 using iWANDTool;
-using ProductSettings;
 using Ixmebex;
 using Ixmebex.Calibration;
 using Ixmebex.Communication;

@@ -22,7 +22,6 @@ using Ixmebex.DeviceManager.Interface;
 using Ixmebex.DeviceManager.TransceiverInterface;
 using Ixmebex.DataManager;
 using Ixmebex.RecoverableExceptions;
-using Ixmebex.BaseUID;
 
 namespace Ixmebex.UIPropertyControls
 {

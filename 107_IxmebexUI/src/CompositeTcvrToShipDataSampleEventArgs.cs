@@ -8,7 +8,7 @@
 namespace Ixmebex.UI
 {
     using System;
-    using Helpers;
+    using Ixmebex.Helpers;
 
     [Serializable]
     public class CompositeTcvrToShipDataSampleEventArgs : EventArgs

@@ -11,7 +11,7 @@ namespace Ixmebex.UI
 {
     using System;
     using System.Threading;
-    using Helpers;
+    using Ixmebex.Helpers;
     using Generic.DataTypes.Primitives;
     using DeviceManager.Interface;
     using DeviceManager.TransceiverInterface;
