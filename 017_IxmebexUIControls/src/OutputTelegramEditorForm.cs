@@ -2100,16 +2100,16 @@ namespace Ixmebex.UIControls
         private void InitializeComponent()
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(OutputTelegramEditorForm));
-            m_CancelButton = new Ixmebex.UI.StandardButton();
-            m_OKButton = new Ixmebex.UI.StandardButton();
-            m_AddReportButton = new Ixmebex.UI.StandardButton();
+            m_CancelButton = new Ixmebex.UIControls.StandardButton();
+            m_OKButton = new Ixmebex.UIControls.StandardButton();
+            m_AddReportButton = new Ixmebex.UIControls.StandardButton();
             m_HiddenOKButton = new System.Windows.Forms.Button();
             m_HiddenCancelButton = new System.Windows.Forms.Button();
             m_ReportGrid = new SpecialTableLayoutPanelWithBorder();
             testColumnHeaderCell = new HeaderCell();
-            standardLabel12 = new Ixmebex.UI.StandardLabel();
-            standardLabel1 = new Ixmebex.UI.StandardLabel();
-            standardLabel2 = new Ixmebex.UI.StandardLabel();
+            standardLabel12 = new Ixmebex.UIControls.StandardLabel();
+            standardLabel1 = new Ixmebex.UIControls.StandardLabel();
+            standardLabel2 = new Ixmebex.UIControls.StandardLabel();
             testOutputTelegramCell = new OutputTelegramCell();
             m_ReportGrid.SuspendLayout();
             this.SuspendLayout();
@@ -2143,7 +2143,7 @@ namespace Ixmebex.UIControls
             this.m_CancelButton.Toggle = false;
             this.m_CancelButton.UseButtonPressedBorderColour = true;
             this.m_CancelButton.VerticalTextShift = 0;
-            this.m_CancelButton.Click += new Ixmebex.UI.StandardButton.StandardButtonDelegate(this.m_CancelButton_Click);
+            this.m_CancelButton.Click += new Ixmebex.UIControls.StandardButton.StandardButtonDelegate(this.m_CancelButton_Click);
             // 
             // m_OKButton
             // 
@@ -2174,7 +2174,7 @@ namespace Ixmebex.UIControls
             this.m_OKButton.Toggle = false;
             this.m_OKButton.UseButtonPressedBorderColour = true;
             this.m_OKButton.VerticalTextShift = 0;
-            this.m_OKButton.Click += new Ixmebex.UI.StandardButton.StandardButtonDelegate(this.m_OKButton_Click);
+            this.m_OKButton.Click += new Ixmebex.UIControls.StandardButton.StandardButtonDelegate(this.m_OKButton_Click);
             // 
             // m_AddReportButton
             // 
@@ -2205,7 +2205,7 @@ namespace Ixmebex.UIControls
             this.m_AddReportButton.Toggle = false;
             this.m_AddReportButton.UseButtonPressedBorderColour = true;
             this.m_AddReportButton.VerticalTextShift = 0;
-            this.m_AddReportButton.Click += new Ixmebex.UI.StandardButton.StandardButtonDelegate(this.m_AddReportButton_Click);
+            this.m_AddReportButton.Click += new Ixmebex.UIControls.StandardButton.StandardButtonDelegate(this.m_AddReportButton_Click);
             // 
             // m_HiddenOKButton
             // 
@@ -2369,13 +2369,13 @@ namespace Ixmebex.UIControls
         /// </summary>
         private Ixmebex.SystemManager.IJobFileManager m_JobFileManager;
         private System.ComponentModel.IContainer components;
-        private Ixmebex.UI.StandardButton m_CancelButton;
-        private Ixmebex.UI.StandardButton m_OKButton;
-        private Ixmebex.UI.StandardButton m_AddReportButton;
+        private Ixmebex.UIControls.StandardButton m_CancelButton;
+        private Ixmebex.UIControls.StandardButton m_OKButton;
+        private Ixmebex.UIControls.StandardButton m_AddReportButton;
         private Ixmebex.UIControls.SpecialTableLayoutPanelWithBorder m_ReportGrid;
-        protected Ixmebex.UI.StandardLabel standardLabel12;
-        protected Ixmebex.UI.StandardLabel standardLabel1;
-        protected Ixmebex.UI.StandardLabel standardLabel2;
+        protected Ixmebex.UIControls.StandardLabel standardLabel12;
+        protected Ixmebex.UIControls.StandardLabel standardLabel1;
+        protected Ixmebex.UIControls.StandardLabel standardLabel2;
         private Ixmebex.UIControls.OutputTelegramCell testOutputTelegramCell;
         private Ixmebex.UIControls.HeaderCell testColumnHeaderCell;
         /// <summary>

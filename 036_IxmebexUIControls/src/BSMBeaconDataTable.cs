@@ -851,7 +851,7 @@ namespace Ixmebex.UIControls
 				xxxStandardButton.Tag = beaconUID;
 				// The click handler finds the beacon through this button's Tag rather than through
 				// its row, so it keeps working after rebuilds move rows.
-				xxxStandardButton.Click += new Ixmebex.UI.StandardButton.StandardButtonDelegate(this.xxxGetSensorReadingButton_Click);
+				xxxStandardButton.Click += new Ixmebex.UIControls.StandardButton.StandardButtonDelegate(this.xxxGetSensorReadingButton_Click);
 
 				m_Table.Controls.Add(xxxBeaconTextBox,			BeaconColumn, iRowInControl);
 				m_Table.Controls.Add(xxxDepthNumericBox,		DepthColumn , iRowInControl);

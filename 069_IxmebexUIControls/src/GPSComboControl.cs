@@ -218,7 +218,7 @@ namespace Ixmebex.UIControls
             }
             catch (Exception ex)
             {
-                Helpers.WindowsEvent.Log(ex);
+                Ixmebex.Helpers.WindowsEvent.Log(ex);
             }
         }
 
@@ -261,7 +261,7 @@ namespace Ixmebex.UIControls
             }
             catch (Exception ex)
             {
-                Helpers.WindowsEvent.Log(ex);
+                Ixmebex.Helpers.WindowsEvent.Log(ex);
             }
         }
 
@@ -292,7 +292,7 @@ namespace Ixmebex.UIControls
             }
             catch (Exception ex)
             {
-                Helpers.WindowsEvent.Log(ex);
+                Ixmebex.Helpers.WindowsEvent.Log(ex);
             }
         }
         #endregion

@@ -311,7 +311,7 @@ namespace Ixmebex.UIControls
             }
             catch (Exception ex)
             {
-                Helpers.WindowsEvent.Log(ex);
+                Ixmebex.Helpers.WindowsEvent.Log(ex);
             }
         }
 
@@ -354,7 +354,7 @@ namespace Ixmebex.UIControls
             }
             catch (Exception ex)
             {
-                Helpers.WindowsEvent.Log(ex);
+                Ixmebex.Helpers.WindowsEvent.Log(ex);
             }
         }
 
@@ -388,7 +388,7 @@ namespace Ixmebex.UIControls
             }
             catch (Exception ex)
             {
-                Helpers.WindowsEvent.Log(ex);
+                Ixmebex.Helpers.WindowsEvent.Log(ex);
             }
         }
         #endregion

@@ -1,7 +1,7 @@
 namespace Ixmebex.UIControls
 {
     using Colours;
-    using Helpers;
+    using Ixmebex.Helpers;
     using System.ComponentModel;
     using System.Drawing;
     using System.Drawing.Drawing2D;

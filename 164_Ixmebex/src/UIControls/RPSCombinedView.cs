@@ -16,7 +16,7 @@ namespace Ixmebex.UIControls
     using DeviceManager.BeaconInterface;
     using DeviceManager.Interface;
     using Generic.DataTypes.Primitives;
-    using Helpers;
+    using Ixmebex.Helpers;
     using System;
     using System.Collections.Generic;
     using System.Drawing;
