@@ -15,10 +15,10 @@ using Ixmebex.Helpers;
 namespace Ixmebex.SystemManager
 {
     /// <summary>
-    /// Each call carries a CommonTime timestamp and the message text. Handlers of this shape are
+    /// Each call carries a PCInstrumentTime timestamp and the message text. Handlers of this shape are
     /// passed to SubscribeToDRSentComms and removed with UnSubscribeToDRSentComms.
     /// </summary>
-    public delegate void LogDualRedundantCommsDelgate(CommonTime dtTime, string sData);
+    public delegate void LogDualRedundantCommsDelgate(PCInstrumentTime pit, string msgSentOrReceived);
 
     /// <summary>
     /// Stored as a byte, and Unknown is the first member (0), so a default or uninitialised value

@@ -16,10 +16,6 @@ using Ixmebex.Time;
 
 namespace Ixmebex.SystemManager
 {
-    /// <summary>
-    /// Receives the approximate common time of a send together with the message text.
-    /// </summary>
-    public delegate void LogDualRedundantCommsDelgate(PCInstrumentTime pit, string msgSentOrReceived);
     internal class RemoteSystems : EverlastingMarshalByRefObject
     {
         #region Private variable

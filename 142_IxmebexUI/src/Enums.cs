@@ -26,6 +26,7 @@ namespace Ixmebex.UI
         DCRenderTarget = 0,
         BitmapRenderTargetOnPaint = 1,
         BitmapRenderTargetRealTime = 2,
-        HwndRenderTarget = 3
+        HwndRenderTarget = 3,
+        WindowsFormsGraphicsRenderTarget = 4
     }
 }

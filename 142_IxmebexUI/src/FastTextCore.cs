@@ -1884,7 +1884,7 @@ namespace Ixmebex.UI
             // and clears to the background color before drawing.
             renderTarget.Transform = Matrix3x2.Identity;
             renderTarget.AntialiasMode = AntialiasMode.Aliased;
-            renderTarget.TextAntialiasMode = TextAntialiasMode.Cleartype;
+            renderTarget.TextAntialiasMode = SharpDX.Direct2D1.TextAntialiasMode.Cleartype;
             renderTarget.Clear( m_BackgroundColor );
 
             // Drawn in this order, so the scroll bars paint over any text that reaches their area.

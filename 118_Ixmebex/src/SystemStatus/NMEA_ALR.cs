@@ -256,9 +256,9 @@ namespace SystemStatus
                     CommonTime ct = m_iTimeProvider.ConvertToCommonTime(iAlarm.TimeStampLastChange);
                     string sTime = ct.ToString("HHmmss.ff");
                     string sAck = HasAlarmBeenAcknowledged(iAlarm) ? "A" : "V";
-                    // Only eState.Normal maps to "V". Every other state, Acknowledged included, is
+                    // Only eState.Inactive maps to "V". Every other state, Acknowledged included, is
                     // reported as active "A".
-                    string sState = iAlarm.State == eState.Normal ? "V" : "A";
+                    string sState = iAlarm.State == eState.Inactive ? "V" : "A";
                     // A null summary throws on the length check below, which the catch turns into
                     // an empty sentence. Example: with a limit of 79, a 100-character summary
                     // keeps its first 79 characters.

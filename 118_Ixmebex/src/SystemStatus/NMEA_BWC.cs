@@ -244,7 +244,7 @@ namespace SystemStatus
                         // The haversine result is taken as metres, made non-negative, converted to
                         // nautical miles and later printed with five decimals.
                         double dDistanceNm = Utils.MetersToNauticalMiles(Math.Abs(
-                            Utils.Haversine(wpLat, wpLong, shipLat, shipLong)));
+                            Utils.Haversine(wpLat, wpLong, shipLat, shipLong, Utils.EarthRadius)));
                         
                         // NMEA status field is required for OpenCPN, which treats a status of V
                         // in BWC and RMB sentences as an alarm, so it is always set to 'A'

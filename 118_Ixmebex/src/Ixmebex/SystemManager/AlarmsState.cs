@@ -119,7 +119,7 @@ namespace Ixmebex.SystemManager
             {
                 foreach (AlarmModel.IAlarm alarm in lList)
                 {
-                    if (alarm.State != AlarmModel.eState.Clear)
+                    if (alarm.State != AlarmModel.eState.Inactive)
                     {
                         bOverallOK = false;
                         break;
@@ -146,15 +146,15 @@ namespace Ixmebex.SystemManager
             {
                 foreach (AlarmModel.IAlarm alarm in lList)
                 {
-                    if (alarm.State != AlarmModel.eState.Clear)
+                    if (alarm.State != AlarmModel.eState.Inactive)
                     {
                         bOverallOK = false;
 
                         if (alarm.Severity == AlarmModel.eSeverity.Critical)
                             nNumCritical++;
-                        else if (alarm.Severity == AlarmModel.eSeverity.Medium)
+                        else if (alarm.Severity == AlarmModel.eSeverity.High)
                             nNumHigh++;
-                        else if (alarm.Severity == AlarmModel.eSeverity.Medium)
+                        else if (alarm.Severity == AlarmModel.eSeverity.Low)
                             nNumLow++;
                     }
                 }
