@@ -12,6 +12,7 @@ using Ixmebex.Observations;
 using Ixmebex.UsageCounters;
 using System;
 using System.Text.RegularExpressions;
+using Ixmebex.DeviceManager.Devices.Signals;
 
 public class CLRS_Command : Compatt_Command
     {

@@ -15,6 +15,7 @@ using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Helpers;
 using Ixmebex.Time;
 using Ixmebex.UID;
+using Ixmebex.Devices.Transceivers.RangingDisseminator;
 
 [Serializable]
 public class GyroHPT : Transceiver_HPT, IType4Device, IManualCommand

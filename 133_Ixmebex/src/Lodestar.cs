@@ -37,6 +37,7 @@ using Ixmebex.Observations;
 using Ixmebex.UID;
 using Ixmebex.Time;
 using Timer = Multimedia.Timer;
+using Ixmebex;
 
 public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS, Ixmebex.DeviceManager.AttitudeInterface.IAttitude, ICommunicationDevice, IManualCommand
 {

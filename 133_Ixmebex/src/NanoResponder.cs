@@ -22,7 +22,6 @@ using Ixmebex;
 using Ixmebex.Acoustics.Interfaces;
 using Ixmebex.DeviceManager.TransceiverInterface;
 using Ixmebex.DeviceInterfaces;
-using Ixmebex.Acoustics.Messaging.Transceiver.Responses;
 using System.Collections.Generic;
 
 /// <summary>
@@ -37,7 +36,7 @@ public class NanoResponder : Beacon_Base
     /// <summary>
     /// Constructor
     /// </summary>
-    public NanoResponder( Ixmebex.DeviceManager.Device device, DeviceUID DeviceUID, ICommunicationDevice iCommsDevice,
+    public NanoResponder( Device device, DeviceUID DeviceUID, ICommunicationDevice iCommsDevice,
             SuperDelegate PropertyUpdatedDelegate, SuperDelegate commandSequenceStateChangedDelegate, SuperDelegate operationalStatusChangedDelegate,
             ITimeProvider itp )
         : base( device, DeviceUID, iCommsDevice, PropertyUpdatedDelegate, commandSequenceStateChangedDelegate, operationalStatusChangedDelegate, itp )

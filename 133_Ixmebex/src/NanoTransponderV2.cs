@@ -16,9 +16,6 @@ using Ixmebex.Observations;
 using Ixmebex.Time;
 using Ixmebex.DeviceInterfaces;
 using System.Collections.Generic;
-using Ixmebex.DeviceManager.RealTimeMessages.Ranging;
-using Ixmebex.MathsHelper;
-using Ixmebex.Acoustics.Messaging.Transceiver.Requests;
 
 /// <summary>
 /// An interface class which defines behaviours for Tape's including Compatt's.

@@ -29,7 +29,7 @@ public class RovNav6Beacon : Compatt6
     /// <param name="commandSequenceStateChangedDelegate"></param>
     /// <param name="operationalStatusChangedDelegate"></param>
     /// <param name="itp"></param>
-    public RovNav6Beacon( Ixmebex.DeviceManager.Device device, DeviceUID DeviceUID, ICommunicationDevice iCommsDevice,
+    public RovNav6Beacon( Device device, DeviceUID DeviceUID, ICommunicationDevice iCommsDevice,
         SuperDelegate PropertyUpdatedDelegate, SuperDelegate commandSequenceStateChangedDelegate, SuperDelegate operationalStatusChangedDelegate,
         ITimeProvider itp )
         : base( device, DeviceUID, iCommsDevice, PropertyUpdatedDelegate, commandSequenceStateChangedDelegate, operationalStatusChangedDelegate, itp )

@@ -27,7 +27,6 @@ using Ixmebex.UID;
 using Ixmebex.ApplicationSettings;
 using Ixmebex.Observations;
 using Ixmebex.Acoustics;
-using Devices.Transceivers.Protocols.Type_IV;
 using Ixmebex.DeviceManager.ManualCommand;
 using Ixmebex.UsageCounters;
 using System.Xml;
@@ -35,6 +34,8 @@ using System.Threading;
 using System.Text.RegularExpressions;
 using System.Runtime.Remoting.Messaging;
 using Bootloader;
+using Devices;
+using Ixmebex.Devices.Transceivers.RangingDisseminator;
 
 [Serializable]
 public class Transceiver_HPT : Transceiver_Base, IType4Device, IManualCommand

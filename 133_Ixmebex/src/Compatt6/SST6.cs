@@ -33,37 +33,15 @@ using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Helpers;
 using Ixmebex.Observations;
 using Ixmebex.Time;
-using Ixmebex.Assets;
-using Ixmebex.Identification;
-using Ixmebex.Generic.Interfaces;
-using Ixmebex.IODevice;
 using Ixmebex.AssetConversion;
-using Ixmebex.Binder;
 using Ixmebex.Generic;
 
-using Compatt6;
-using Compatt4;
-using Bell6;
-using Comsort5;
-using Gemini;
-using IcePro;
-using Nimbus;
-using NitrogenTypeIV;
-using ProSAS;
-using ProSAT;
-using Reliance;
-using Sentinel;
 using Ixmebex.DeviceManager;
 using TypeIVCommandSet;
-using Ixmebex.MatrixWrapper;
 
 
-using Ixmebex.Observations.Shared;
-using Ixmebex.IAcoustics;
-using Ixmebex.TransponderControl;
+using static Compatt6;
 
-namespace Compatt6
-{
     /// <summary>
     /// Represents the API level interface to a Ixmebex International Comatt 6 Beacon Unit.
     /// </summary>
@@ -912,4 +890,3 @@ namespace Compatt6
 
         #endregion
     }
-}

@@ -20,22 +20,18 @@ using Ixmebex.DeviceManager.BeaconInterface;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.DeviceManager.Sensors;
 using Ixmebex.DeviceManager.TransceiverInterface;
-using Ixmebex.DeviceManager.Type4;
-using Ixmebex.Equations;
 using Ixmebex.Observations;
 using Ixmebex.Helpers;
 using Ixmebex.Acoustics;
 using Ixmebex.Acoustics.Interfaces;
 using Ixmebex.Communication;
 using Ixmebex.DeviceInterfaces;
-using Ixmebex.Equations.Sensors;
 using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.UID;
 using Ixmebex.Time;
-using Ixmebex.Time.TimeComponents;
-namespace DeviceManager
-{
-	public class RT_6:Ixmebex.DeviceManager.BeaconInterface.Bellerophon_base, Ixmebex.DeviceManager.TransceiverInterface.IType4Device
+using Ixmebex.Devices.Transceivers.RangingDisseminator;
+using Ixmebex;
+	public class RT_6:Bellerophon_base, Ixmebex.DeviceManager.TransceiverInterface.IType4Device
 	{
 		/// <summary>
 		/// Flags enum in which every member is a distinct bit, so actions can be OR-ed together and
@@ -86,7 +82,7 @@ namespace DeviceManager
 		/// m_nSystemIndex is already set here because field initializers run before the constructor
 		/// body.
 		/// </summary>
-		public RT_6(Ixmebex.DeviceManager.Interface.Device device, 
+		public RT_6(Device device, 
 			Ixmebex.UID.DeviceUID DeviceUID,
 			Ixmebex.Communication.ICommunicationDevice iCommsDevice, 
 			Ixmebex.Generic.DataTypes.Primitives.SuperDelegate PropertyUpdatedDelegate, 
@@ -97,7 +93,7 @@ namespace DeviceManager
 		{
 			// Starts from factory defaults for this device and overrides them below. Everything
 			// set here also ends up in DesiredSettings, because the clone is taken last.
-			CurrentSettings = DeviceInterfaces.PropertyFactory.CreateDefaultProperties<LPTBeaconProperties>
+			CurrentSettings = PropertyFactory.CreateDefaultProperties<LPTBeaconProperties>
 				                    (DeviceUID);
 
 			CurrentSettings.AddressingType = AddressingType.RT;
@@ -2014,4 +2010,3 @@ namespace DeviceManager
 			return bRetVal;
 		}
 	}
-}

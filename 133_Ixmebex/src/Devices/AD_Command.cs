@@ -11,9 +11,9 @@ using System.Text.RegularExpressions;
 
 using Ixmebex.Communication;
 using Ixmebex.Helpers;
-using Ixmebex.Maths;
 using Ixmebex.Acoustics;
 using Ixmebex.DeviceManager.TransceiverInterface;
+using Ixmebex.TCVRs.GDT.FirmwareDownload;
 
 namespace Devices
 {

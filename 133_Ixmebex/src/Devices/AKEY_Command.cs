@@ -11,7 +11,6 @@ using System.Text;
 using System.Text.RegularExpressions;
 using Ixmebex.Communication;
 using Ixmebex.Helpers;
-using Ixmebex.Maths;
 using Ixmebex.Acoustics;
 using Ixmebex.DeviceManager.TransceiverInterface;
 

@@ -25,8 +25,6 @@ using Ixmebex.Observations;
 using Ixmebex.Time;
 using Ixmebex.UID;
 
-namespace Devices
-{
     /// <summary>
     /// Beacon driver that derives from Beacon_Base directly and replaces the base's settings with
     /// AODCProperties in its constructor.
@@ -412,4 +410,3 @@ namespace Devices
         }
         #endregion
     }
-}

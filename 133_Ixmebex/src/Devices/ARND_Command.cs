@@ -6,7 +6,6 @@
 using System;
 using System.Text.RegularExpressions;
 using Ixmebex.Helpers;
-using Ixmebex.Maths;
 using Ixmebex.Acoustics;
 using Ixmebex.DeviceManager.TransceiverInterface;
 using Ixmebex.Communication;

@@ -24,8 +24,6 @@ using Ixmebex.Observations;
 using Ixmebex.Time;
 using Ixmebex.UID;
 
-namespace Devices
-{
     /// <summary>
     ///     AvTrak2 class derived from WMT
     /// </summary>
@@ -181,4 +179,3 @@ namespace Devices
             return CurrentSettings.ReplyChannel;
         }
     }
-}

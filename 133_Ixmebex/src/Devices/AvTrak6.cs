@@ -17,8 +17,6 @@ using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Time;
 using Ixmebex.UID;
 
-namespace Devices
-{
     /// <summary>
     ///     AvTrak6 class derived from WMT
     /// </summary>
@@ -60,4 +58,3 @@ namespace Devices
             SetDeviceCapabilityAndStatus(DeviceCapability.IndividualReplies, CapabilityStatus.Active);
         }
     }
-}

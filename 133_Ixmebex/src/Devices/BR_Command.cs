@@ -5,7 +5,6 @@
  * FindBRCommandByEventID can pick this command out by event.
  */
 using System;
-using Ixmebex.Maths;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.Communication;
 using Ixmebex.DeviceManager.TransceiverInterface;

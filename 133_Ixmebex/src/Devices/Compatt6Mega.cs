@@ -10,8 +10,6 @@ using Ixmebex.UID;
 using Ixmebex.Time;
 using System;
 
-namespace Devices
-{
     /// <summary>
     /// SerializableAttribute is not inherited, so it must be repeated here for this type to be
     /// serializable like its base.
@@ -42,4 +40,3 @@ namespace Devices
         
         #endregion
     }
-}

@@ -17,9 +17,8 @@ using Ixmebex.DeviceManager.Sensors;
 using Ixmebex.DeviceManager.TransceiverInterface;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.Helpers;
+using Ixmebex;
 
-namespace Devices
-{
     /// <summary>
     /// The Interrogation state.
     /// </summary>
@@ -93,7 +92,7 @@ namespace Devices
                     // for an empty list.
                     if( Compatt.DesiredSettings.ReceiveTelemetrySpeed == Receive_Telemetry.RECEIVE_SPEED_HIGH )
                     {
-                        cmd.Add(new Ixmebex.DeviceManager.BeaconInterface.CPW_Command(TelemetryDevice, Compatt));
+                        cmd.Add(new CPW_Command(TelemetryDevice, Compatt));
                         cmd.Add(new EW_Command(TelemetryDevice, Compatt));
 
                         if (ExecuteCommands(cmd, Compatt))
@@ -315,4 +314,3 @@ namespace Devices
         }
     }
 
-}

@@ -29,11 +29,10 @@ using ICommunicationDevice = Ixmebex.Communication.ICommunicationDevice;
 
 using System.Threading;
 using Ixmebex;
+using Ixmebex.DeviceManager.Commands.xCompatt;
 
 
 
-namespace Devices
-{
     [Serializable]
     [Description("DPTi")]
     public class DPTi : DPT
@@ -200,4 +199,3 @@ namespace Devices
         #region Threaded Methods
         #endregion
     }
-}

@@ -19,21 +19,19 @@ using System.Text;
 using System.Threading;
 using System.Timers;
 using System.Xml;
-using Devices.Deployment_Machine.Protocol;
 
 using Ixmebex.ApplicationSettings;
 using Ixmebex.Communication;
-using Ixmebex.Communication.PortSetup;
 using Ixmebex.DeviceInterfaces;
 using Ixmebex.DeviceManager.DeploymentMachineInterface;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Helpers;
-using Ixmebex.MTCommsNative;
 using Ixmebex.Observations;
 using Ixmebex.Time;
 using Ixmebex.UID;
 using Ixmebex.UsageCounters;
+using Ixmebex.DeviceManager.TransceiverInterface;
 
 namespace Devices
 {
@@ -186,7 +184,7 @@ namespace Devices
       // Add polling commands
       m_pollingCommands.AddRange(new List<Command>()
                                   {
-                                    new Modbus_Command (this, ModbusFunctionCode.ReadDiscreteInputs, m_nPlcSlaveAddress, m_nStartAddress, m_nNumberOfBitsToRead, 0)
+                                    new Modbus_Command (this, ModbusFunctionCode.ReadInputStatus, m_nPlcSlaveAddress, m_nStartAddress, m_nNumberOfBitsToRead, 0)
                                   }
       );
       // A rate of 0.1 Hz asks for one update every 10 s.

@@ -4,6 +4,7 @@
  * returns false for a null command. An instance is built once per event ID and its IsMatch can
  * then be applied to any number of commands.
  */
+using Ixmebex.DeviceManager.Devices.Signals;
 namespace Devices
 {
     /// <summary>

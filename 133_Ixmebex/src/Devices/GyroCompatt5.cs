@@ -22,10 +22,10 @@ using Ixmebex.Helpers;
 using Ixmebex.Observations;
 using Ixmebex.Time;
 using Ixmebex.UID;
+using Ixmebex;
+using Ixmebex.DeviceManager.Commands.xCompatt;
 
 
-namespace Devices
-{
     [Serializable]
     [Description("Gyro Compatt Mk5")]
     public class GyroCompatt5 : Compatt5
@@ -188,4 +188,3 @@ namespace Devices
             return PropertyFactory.CreateDefaultProperties<GyroCompatt5Properties>(CurrentSettings.DeviceUID) as T;
         }
     }
-}

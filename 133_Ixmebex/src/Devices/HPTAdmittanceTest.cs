@@ -19,6 +19,7 @@ using Ixmebex.DeviceManager.TransceiverInterface;
 using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Helpers;
 using Ixmebex.Time;
+using Ixmebex;
 
 namespace Devices
 {

@@ -10,21 +10,14 @@ using Ixmebex.DeviceInterfaces;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.UID;
-using Ixmebex.DeviceManager.AcousticsInterface;
 using Ixmebex.DeviceManager.BeaconInterface;
 using Ixmebex.Helpers;
 using Ixmebex.Time;
-using Ixmebex.DeviceManager.ExternalCommandInterface;
 using Ixmebex.Acoustics;
-using Ixmebex.Generic.DataTypes.Structs;
 using Ixmebex.Observations;
-using Ixmebex.Primitives.ReferenceTypes;
 using Ixmebex.DeviceManager.TransceiverInterface;
-using Ixmebex.Helpers.InputBoxes;
-using Ixmebex.Devices.LPT.Bootloader;
+using Ixmebex;
 
-namespace Devices
-{
     /// <summary>
     /// Holds only a constructor, so every behaviour other than these flags and the missing depth
     /// observable comes from RT_6.
@@ -64,4 +57,3 @@ namespace Devices
             DesiredSettings = CurrentSettings.Clone() as LPTBeaconProperties;
         }  // END OF CONSTRUCTOR
     }
-}

@@ -17,11 +17,9 @@ using Ixmebex.Helpers;
 using Ixmebex.Observations;
 using Ixmebex.UID;
 using Ixmebex.Generic.DataTypes.Primitives;
-using Ixmebex.Generic.MathsHelper;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.DeviceManager.HeadingInterface;
 using Ixmebex;
-using Ixmebex.Helpers.ApplicationSettings;
 using System.Globalization;
 using Ixmebex.Time;
 

@@ -11,22 +11,18 @@
  * attributes, and m_bReset decides whether the next configuration apply also re-identifies the
  * beacon and resets its battery-override flag.
  */
-using Compatt6;
+using static Compatt6;
 using TypeIVCommandSet;
 using Ixmebex.ApplicationSettings;
 using Ixmebex.DeviceInterfaces;
 using Ixmebex.DeviceManager.BeaconInterface;
-using Ixmebex.DeviceManager.Derivation;
 using Ixmebex.DeviceManager.Interface;
-using Ixmebex.DeviceManager.Messages;
 using Ixmebex.DeviceManager.Sensors;
 using Ixmebex.DeviceManager.TransceiverInterface;
-using Ixmebex.Generic.DataTypes.Parameters;
 using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Helpers;
-using Ixmebex.Observations.DataItems;
 using Ixmebex.Observations;
-using Ixmebex.ProductSettings;
+using Ixmebex;
 using Ixmebex.Time;
 using Ixmebex.UID;
 using System;
@@ -38,8 +34,6 @@ using Ixmebex.Communication;
 using Ixmebex.Acoustics.Interfaces;
 using Ixmebex.Acoustics;
 
-namespace Devices
-{
     /// <summary>
     /// Beacon device for a single hardware model that is reached only through a telemetry
     /// transceiver (m_iTelemetryTransceiver). It has no discovery and no pinger tracking, and it
@@ -821,7 +815,7 @@ namespace Devices
                 int band = (int)GetCurrentSettings().FrequencyBand;
                 // Lets the auto-gain helper pick transceiver gain from this beacon's address, band
                 // and range before the settings are applied.
-                Ixmebex.DeviceManager.Derivation.AutoGainControl.GetGainFromChannel(m_iTelemetryTransceiver, GetCurrentSettings().Address.Value, band, maxRange);
+                Ixmebex.Devices.Transceivers.RangingDisseminator.AutoGainControl.GetGainFromChannel(m_iTelemetryTransceiver, GetCurrentSettings().Address.Value, band, maxRange);
 
                 // All the transceiver setters above are only staged; ApplyProperties commits them
                 // in one step.
@@ -1701,4 +1695,3 @@ namespace Devices
             return bRetVal;
         }
     }
-}

@@ -10,9 +10,7 @@
  */
 using Ixmebex.Communication;
 using Ixmebex.DeviceManager;
-using Ixmebex.DeviceManager.FSMInterface;
 using Ixmebex.DeviceManager.Interface;
-using Ixmebex.DeviceManager.ScriptInterface;
 using Ixmebex.DeviceManager.TODInterface;
 using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Helpers;
@@ -23,6 +21,7 @@ using System.Linq;
 using System.Text;
 using System.Threading;
 using System.Xml;
+using Ixmebex;
 
 namespace Devices
 {

@@ -13,7 +13,6 @@ using System.Xml;
 
 using Ixmebex.Communication;
 using Ixmebex.Helpers;
-using Ixmebex.Helpers.ApplicationSettings;
 using Ixmebex.Observations;
 using Ixmebex.UID;
 using Ixmebex.Generic.DataTypes.Primitives;

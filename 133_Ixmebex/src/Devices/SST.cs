@@ -18,20 +18,13 @@ using Ixmebex.DeviceInterfaces;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.UID;
-using Ixmebex.DeviceManager.AcousticsInterface;
 using Ixmebex.DeviceManager.BeaconInterface;
 using Ixmebex.Helpers;
 using Ixmebex.Time;
-using Ixmebex.DeviceManager.ExternalCommandInterface;
 using Ixmebex.Acoustics;
-using Ixmebex.Generic.DataTypes.Structs;
 using Ixmebex.Observations;
-using Ixmebex.Primitives.ReferenceTypes;
 using Ixmebex.DeviceManager.TransceiverInterface;
-using Ixmebex.Helpers.InputBoxes;
 
-namespace Devices
-{
     /// <summary>
     /// Current and desired settings start as two distinct VLCTProperties objects holding the same
     /// defaults.
@@ -318,4 +311,3 @@ namespace Devices
 
         }//BatteryStatus
     }
-}

@@ -4,6 +4,7 @@
  * addresses the beacon through GetAddress.
  */
 using System;
+using Ixmebex.DeviceManager.BeaconInterface;
 
 namespace Devices
 {

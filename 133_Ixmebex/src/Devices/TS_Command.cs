@@ -11,7 +11,7 @@ using Ixmebex.DeviceManager.BeaconInterface;
 using System;
 using System.Text.RegularExpressions;
 
-namespace Devices
+namespace Ixmebex.DeviceManager.BeaconInterface
 {
      class TS_Command : Compatt_Command
     {

@@ -8,6 +8,7 @@ using System;
 using System.Text.RegularExpressions;
 
 using Ixmebex.Communication;
+using Ixmebex.DeviceManager.BeaconInterface;
 
 namespace Devices
 {

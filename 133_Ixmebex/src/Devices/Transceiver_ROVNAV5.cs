@@ -20,6 +20,10 @@ using Ixmebex.Acoustics;
 using Ixmebex.Acoustics.Interfaces;
 using System.Diagnostics;
 using Ixmebex.Communication;
+using Ixmebex;
+using Ixmebex.DeviceManager.Devices.Signals;
+using Ixmebex.DeviceManager.GDT.SOC;
+using Ixmebex.Devices.Transceivers.RangingDisseminator;
 
 namespace Devices
 {
@@ -200,7 +204,7 @@ namespace Devices
         {
             // Clears any receive configurations held for this transceiver before either path below
             // runs.
-            this.RangingDisseminator.RemoveRXConfigurationsForTransceiver(GetDeviceInstanceUID());
+            RangingDisseminator.RemoveRXConfigurationsForTransceiver(GetDeviceInstanceUID());
 
             GetCurrentSettings().TelemetryWait = Telemetry_Wait.Automatic;
 

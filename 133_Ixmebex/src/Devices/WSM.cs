@@ -10,7 +10,6 @@
  */
 using Ixmebex.Acoustics.Interfaces;
 using Ixmebex.Communication;
-using Ixmebex.Device.Interface;
 using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Observations;
 using Ixmebex.UID;
@@ -24,10 +23,10 @@ using System.Collections.Generic;
 using Ixmebex.DeviceInterfaces;
 using System.Xml;
 using System;
-using Ixmebex.DeviceManager.TransceiverAddress;
+using Ixmebex;
+using Ixmebex.DeviceManager.Commands.xCompatt;
+using Devices;
 
-namespace Devices
-{
     /// <summary>
     /// Marked serializable so instances can go through .NET runtime serialization, which also
     /// requires every field this object holds to be serializable.
@@ -529,4 +528,3 @@ namespace Devices
         {
         }
     }
-}

@@ -12,15 +12,13 @@ using System;
 
 using Ixmebex.UID;
 using Ixmebex.Communication;
-using Ixmebex.Sequence;
 using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.DeviceManager.AttitudeInterface;
 using Ixmebex.Observations;
 using Ixmebex.Time;
-using Ixmebex.Collections;
-using Ixmebex.MessageHandling;
 using Ixmebex.Helpers;
+using Ixmebex;
 
 namespace Devices
 {

@@ -9,27 +9,16 @@
  */
 using System;
 using System.Xml;
-using Ixmebex.Acoustics.Enums;
 using Ixmebex.Acoustics.Interfaces;
-using Ixmebex.Acoustics.Interfaces.Signals;
 using Ixmebex.Communication;
-using Ixmebex.DataDefinitions;
 using Ixmebex.DeviceManager.BeaconInterface;
 using Ixmebex.DeviceManager.Interface;
-using Ixmebex.DeviceManager.RemoteDevice;
-using Ixmebex.DeviceManager.TA1017Interface;
 using Ixmebex.DeviceManager.TransceiverInterface;
-using Ixmebex.DeviceManager.TransponderInterface;
 using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Helpers;
-using Ixmebex.Maths;
-using Ixmebex.Maths.Filters;
-using Ixmebex.Maths.GeometryStatistics;
-using Ixmebex.Maths.RateTransformation;
 using Ixmebex.Time;
 using Ixmebex.UID;
 
-namespace Ixmebex {
     /// <summary>This is the Bellerophon_base class
     /// </summary>
     public abstract class Bellerophon_base : Beacon_Base {
@@ -125,4 +114,3 @@ namespace Ixmebex {
             return CurrentSettings.Save(doc, ref SettingsElement);
         }
     }
-}

@@ -15,10 +15,8 @@ using Ixmebex.DeviceManager.BeaconInterface;
 using Ixmebex.DeviceManager.TransceiverInterface;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.Communication;
-using Ixmebex.Maths.StatusCodes;
 using Ixmebex.Observations;
 
-using static Ixmebex.Helpers.StatusCodeReporter;
 
 namespace Ixmebex
 {

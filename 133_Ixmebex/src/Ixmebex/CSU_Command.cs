@@ -12,10 +12,8 @@ using Ixmebex.DeviceManager;
 using Ixmebex.DeviceManager.BeaconInterface;
 using Ixmebex.DeviceManager.TransceiverInterface;
 using Ixmebex.Communication;
-using Ixmebex.Maths.StatusCodes;
 using Ixmebex.Observations;
 
-using static Ixmebex.Helpers.StatusCodeReporter;
 
 namespace Ixmebex
 {

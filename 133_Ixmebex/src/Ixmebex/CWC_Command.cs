@@ -14,13 +14,9 @@ using Ixmebex.DeviceManager.BeaconInterface;
 using Ixmebex.DeviceManager.TransceiverInterface;
 using Ixmebex.Communication;
 using Ixmebex.Observations;
-using Ixmebex.Maths.StatusCodes;
-using Ixmebex.Primitives;
 
 namespace Ixmebex
 {
-    using static Ixmebex.Helpers.StatusCodeReporter;
-    using ReturnCode = StatusCodes.ReturnCode;
 
     /// <summary>
     /// CWC: Command to program the Transponder "Information Time" parameter which is a blocking period that the transponder will use before replying to 

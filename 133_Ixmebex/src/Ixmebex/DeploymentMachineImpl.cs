@@ -13,14 +13,13 @@ using Ixmebex.DeviceInterfaces;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.Generic;
 using Ixmebex.Generic.DataTypes.Primitives;
-using Ixmebex.Generic.DataTypes.Exchange;
-using Ixmebex.DeviceManager.Exchange;
 using Ixmebex.Helpers;
 using Ixmebex.UID;
 using Ixmebex.Time;
 using Ixmebex.DeviceManager.DeploymentMachineInterface;
 using System.Collections.Generic;
 using System.ComponentModel;
+using Devices;
 
 namespace Ixmebex
 {

@@ -13,8 +13,6 @@ using Ixmebex.DeviceInterfaces;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.Generic;
 using Ixmebex.Generic.DataTypes.Primitives;
-using Ixmebex.Generic.DataTypes.Exchange;
-using Ixmebex.DeviceManager.Exchange;
 using Ixmebex.Helpers;
 using Ixmebex.UID;
 using Ixmebex.Observations;
@@ -22,10 +20,10 @@ using System.Xml;
 using System.Collections.Generic;
 using System;
 using Ixmebex.Time;
-using Ixmebex.Interactivity;
 using Ixmebex.Depth.Interface;
 using System.Text.RegularExpressions;
-using Ixmebex.Environmental.Converters;
+using static Ixmebex.Environmental.Converters;
+using Ixmebex.DeviceManager.Depth;
 
 namespace Ixmebex
 {

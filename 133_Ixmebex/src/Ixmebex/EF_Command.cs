@@ -13,7 +13,7 @@ using Ixmebex.DeviceManager.TransceiverInterface;
 using Ixmebex.DeviceManager.BeaconInterface;
 using Ixmebex.Communication;
 
-namespace Ixmebex
+namespace Ixmebex.DeviceManager.BeaconInterface
 {
     /// <summary>
     /// COMMAND TO ENABLE FAST TELEMETRY

@@ -10,7 +10,7 @@ using Ixmebex.DeviceManager.TransceiverInterface;
 using Ixmebex.DeviceManager.BeaconInterface;
 using Ixmebex.Communication;
 
-namespace Ixmebex
+namespace Ixmebex.DeviceManager.BeaconInterface
 {
     /// <summary>
     /// COMMAND TO ENABLE SLOW TELEMETRY

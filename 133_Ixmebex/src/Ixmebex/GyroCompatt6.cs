@@ -7,8 +7,6 @@
  * started, complete or failed events around it. A busy flag stops a second request from starting
  * while one is running.
  */
-namespace Ixmebex
-{
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -181,5 +179,4 @@ public class GyroCompatt6 : Compatt6
     ///     Returns the default properties for this device type using the DeviceUID provided.
     /// </summary>
     public override T GetDefaultProperties<T>() => PropertyFactory.CreateDefaultProperties<GyroCompatt6Properties>(CurrentSettings.DeviceUID) as T;
-}
 }

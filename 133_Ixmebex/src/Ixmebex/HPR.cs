@@ -7,7 +7,6 @@
  * released, so the count stays right only if every constructed instance is shut down. Channel,
  * turnaround, battery and pulse-position queries answer with fixed values or the current settings.
  */
-using TypeIVInterface.TelemetryMessages;
 using System;
 using System.Collections.Generic;
 using Ixmebex.DeviceManager.BeaconInterface;
@@ -46,7 +45,7 @@ namespace Ixmebex
                 /// <param name="device"></param>
                 /// <param name="DeviceUID"></param>
                 /// <param name="iCommsDevice"></param>
-                public HPR(Devices.Device device,
+                public HPR(Device device,
                             DeviceUID DeviceUID,
                             ICommunicationDevice iCommsDevice,
                             SuperDelegate PropertyUpdatedDelegate,

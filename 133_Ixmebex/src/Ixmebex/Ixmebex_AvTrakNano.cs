@@ -16,44 +16,27 @@ using Ixmebex.DeviceManager.BeaconInterface;
 using Ixmebex.Helpers;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
-using Ixmebex.Generic.Helpers;
 using Ixmebex.Observations;
 using Ixmebex.Communication;
 
 using Ixmebex.DeviceManager.Sensors;
 
 using System.Linq;
-using Ixmebex.DeviceManager.UpdatingAPI;
 using Ixmebex.Time;
-using Ixmebex.Generic.FormsParameterStore;
 
 using Ixmebex.Generic;
-using Ixmebex.ProductSettingsPackage;
 
-using Ixmebex.Generic.DataTypes.MTComms;
-using Ixmebex.DeviceManager.MicroModemInterface;
 using System.Xml.Serialization;
-using Ixmebex.Generic.DataTypes.Querying;
-using Ixmebex.DeviceManager.ReceptionAngleInterface;
-using Ixmebex.Generic.DataTypes.Acoustics;
 
 using Ixmebex.Generic.DataTypes.Primitives;
-using Ixmebex.Observations.RangeRates;
-using Ixmebex.Observations.Ranges;
 using Ixmebex.Acoustics;
 using Ixmebex.Acoustics.Interfaces;
-using Ixmebex.DeviceManager.Bootloading;
-using Ixmebex.DeviceManager.Bootloading.SylixTransceiverBootloading;
-using Ixmebex.DeviceManager.Tansponders.SylixTransceiverBootloading;
-using Ixmebex.Observations.CurrentShear;
-using Ixmebex.Observations.CurrentProfile;
-using Ixmebex.DeviceManager.Tansponders.CompattInterface;
 
-using Ixmebex.Generic.DataTypes.Sensors;
 
 using System.ComponentModel;
 using System.Net.Sockets;
 using Ixmebex.Environmental;
+using Ixmebex.UID;
 
 
 namespace Ixmebex
@@ -62,8 +45,6 @@ namespace Ixmebex
     {
         namespace BeaconInterface
         {
-            namespace AvTrak6
-            {
                 /// <summary>
                 /// A WSM6Plus device reconfigured as a nano transponder: it runs the base
                 /// constructor and then overrides settings and capabilities, so everything set here
@@ -140,10 +121,7 @@ namespace Ixmebex
                         CurrentSettings.SetDefaultPowerAndGain(true, DeviceGeneration.Second, TransducerType.CIS);
                     }
                 }
-            }
 
-            namespace Compatt5
-            {
                 /// <summary>
                 /// Adds no behaviour of its own: everything comes from DPT, and the Description
                 /// attribute only supplies the display name.
@@ -160,7 +138,6 @@ namespace Ixmebex
                     {
                     }
                 }
-            }
 
 
             /// <summary>
@@ -516,8 +493,6 @@ namespace Ixmebex
     {
         namespace BeaconInterface
         {
-            namespace Compatt5
-            {
                 /// <summary>
                 /// Sets or polls the transponder's interrogation channel and, when the reply
                 /// confirms it, copies the channel into CurrentSettings.
@@ -1121,7 +1096,6 @@ namespace Ixmebex
                     }
                 }
 
-            }
         }
     }
 }

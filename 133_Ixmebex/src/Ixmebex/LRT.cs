@@ -10,7 +10,6 @@ using System;
 using System.Runtime.Remoting.Messaging;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.Time;
-using TypeIVInterface.TelemetryMessages;
 using TypeIVCommandSet;
 using Ixmebex.Communication;
 using Ixmebex.UID;
@@ -47,7 +46,7 @@ namespace Ixmebex
                 /// <param name="device"></param>
                 /// <param name="DeviceUID"></param>
                 /// <param name="iCommsDevice"></param>
-                public LRT(Devices.Device device,
+                public LRT(Device device,
                         DeviceUID DeviceUID,
                         ICommunicationDevice iCommsDevice,
                         SuperDelegate PropertyUpdatedDelegate,

@@ -8,7 +8,6 @@
  */
 using Ixmebex.Acoustics;
 using Ixmebex.Acoustics.Interfaces;
-using Ixmebex.CommandProcess;
 using Ixmebex.Communication;
 using Ixmebex.DeviceInterfaces;
 using Ixmebex.DeviceManager.BeaconInterface;
@@ -23,8 +22,6 @@ using System;
 using System.Collections.Generic;
 using System.Xml;
 
-namespace Ixmebex
-{
     /// <summary>
     /// This class holds all the information and logic to take the device from an unknown state
     /// through configuration and to get a measurement
@@ -365,4 +362,3 @@ namespace Ixmebex
         #endregion
     }//end class OBC
 
-}//end namespace Ixmebex

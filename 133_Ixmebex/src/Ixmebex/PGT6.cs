@@ -1,21 +1,15 @@
 using Ixmebex.Acoustics.Interfaces;
-using Ixmebex.CommandProcess;
 using Ixmebex.Communication;
 using Ixmebex.DeviceManager;
 using Ixmebex.DeviceManager.BeaconInterface;
 using Ixmebex.DeviceManager.Interface;
-using Ixmebex.Exceptions;
 using Ixmebex.Generic.DataTypes;
 using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Helpers;
-using Ixmebex.Ixmebex;
-using Ixmebex.Ixmebex.Calibration;
 using Ixmebex.Time;
 using Ixmebex.UID;
 using System;
 
-namespace Ixmebex
-{
     /// <summary>
     /// This class holds all the logic to read the sensors from the beacon,
     /// primarily the PressureSensor
@@ -44,4 +38,3 @@ namespace Ixmebex
 		}
 		#endregion
 	}
-}

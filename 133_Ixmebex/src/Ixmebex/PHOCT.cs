@@ -2,8 +2,6 @@ using Ixmebex.Communication;
 using Ixmebex.DeviceManager.AttitudeInterface;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.Generic.DataTypes.Primitives;
-using Ixmebex.Generic.DataTypes.Units;
-using Ixmebex.Generic.UI.Forms;
 using Ixmebex.Helpers;
 using Ixmebex.Observations;
 using Ixmebex.Time;
@@ -12,7 +10,7 @@ using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 
-namespace Ixmebex
+namespace Devices.Attitude.Phins.Octans
 {
     /// <summary>
     /// PHins attitude Message

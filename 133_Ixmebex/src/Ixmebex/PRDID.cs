@@ -10,9 +10,6 @@ using Ixmebex.Communication;
 using Ixmebex.DeviceManager.AttitudeInterface;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.Generic.DataTypes.Primitives;
-using Ixmebex.Generic.DataTypes.Units;
-using Ixmebex.Generic.UI.Controls;
-using Ixmebex.Generic.UI.Forms;
 using Ixmebex.Helpers;
 using Ixmebex.Observations;
 using Ixmebex.Time;
@@ -21,7 +18,7 @@ using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 
-namespace Ixmebex
+namespace Devices.Attitude.Phins
 {
     [Serializable]
     public class PRDID : Attitude_Base

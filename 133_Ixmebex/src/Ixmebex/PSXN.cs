@@ -19,7 +19,7 @@ using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 
-namespace Ixmebex
+namespace Devices.Attitude.Phins.Octans
 {
     /// <summary>
     /// 3DFOG PSXN$10 attitude sensor message. standard message interface for the 3DFOG roll/pitch RS232/422 serial string

@@ -19,13 +19,11 @@ namespace Ixmebex
     using Ixmebex.DeviceInterfaces;
     using Ixmebex.DeviceManager.Interface;
     using Ixmebex.DeviceManager.RCDInterface;
-    using Ixmebex.DeviceManager.SpecialisedFusionPlugin;
     using Ixmebex.Generic.DataTypes.Primitives;
     using Ixmebex.Helpers;
     using Ixmebex.Observations;
     using Ixmebex.Time;
     using Ixmebex.UID;
-    using Ixmebex.UIDs.DeviceUIDs;
 
 
     [Serializable]

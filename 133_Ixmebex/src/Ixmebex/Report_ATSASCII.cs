@@ -16,11 +16,8 @@ using Ixmebex.Communication;
 using Ixmebex.DeviceManager.ReportsInterface;
 using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Helpers;
-using Ixmebex.Maths;
 using Ixmebex.Time;
 using Ixmebex.UID;
-using Ixmebex.UIDs.DeviceUIDs;
-using Ixmebex.UIDs.ReferenceFrameUIDs;
 
 using WorldReferenceFrameUID = Ixmebex.UID.WorldReferenceFrameUID;
 
@@ -29,7 +26,7 @@ namespace Ixmebex
     [Serializable]
         public class Report_ATSASCII : Reports.PositionReportBase
     {
-        public Report_ATSASCII(DeviceManager.Device device, DeviceUID DeviceUID, ICommunicationDevice iCommsDevice, SuperDelegate PropertyUpdatedDelegate, SuperDelegate commandSequenceStateChangedDelegate, SuperDelegate operationalStatusChangedDelegate, ITimeProvider itp)
+        public Report_ATSASCII(Device device, DeviceUID DeviceUID, ICommunicationDevice iCommsDevice, SuperDelegate PropertyUpdatedDelegate, SuperDelegate commandSequenceStateChangedDelegate, SuperDelegate operationalStatusChangedDelegate, ITimeProvider itp)
             : base(device, DeviceUID, iCommsDevice, PropertyUpdatedDelegate, commandSequenceStateChangedDelegate, operationalStatusChangedDelegate, itp)
         {
             // Marks this report as one that carries an index, which BuildReportString writes in

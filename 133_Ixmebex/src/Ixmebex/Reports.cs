@@ -15,6 +15,12 @@ using Ixmebex.UID;
 using Ixmebex.DeviceManager;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.DeviceManager.ReportsInterface;
+using Ixmebex.Devices;
+using Ixmebex.Reports;
+using Ixmebex.Hardware;
+using Devices;
+using Ixmebex.DeviceManager.Reports;
+using CATNET.Implementations.OutputDevices;
 
 namespace Ixmebex
 {
@@ -45,21 +51,21 @@ namespace Ixmebex
         /// <summary>For each report type, the default port settings.</summary>
         private static Dictionary<Type, Ixmebex.Communication.PortSettings> s_ReportTypeBaudRateBitsDictionary = new Dictionary<Type, Ixmebex.Communication.PortSettings>()
         {
-            { typeof(IxmebexConstants.Devices.Reports.Report_SSB__LBP),  new Ixmebex.Communication.PortSettings(  4800, Ixmebex.Communication.DataParityStop.DB8PNS1)}, 
-            { typeof(IxmebexConstants.Devices.Reports.Report_418BCD),  new Ixmebex.Communication.PortSettings(  9600, Ixmebex.Communication.DataParityStop.DB8PNS1)   },
-            { typeof(IxmebexConstants.Devices.Reports.Report_ATSASCII),  new Ixmebex.Communication.PortSettings(9600, Ixmebex.Communication.DataParityStop.DB8PNS1)},
-            { typeof(IxmebexConstants.Devices.Reports.Report_HPR300P),  new Ixmebex.Communication.PortSettings(  4800, Ixmebex.Communication.DataParityStop.DB8PES1)},
-            { typeof(IxmebexConstants.Devices.Reports.REPORT_HPR309),  new Ixmebex.Communication.PortSettings(   2400, Ixmebex.Communication.DataParityStop.DB8PES1)},
-            { typeof(IxmebexConstants.Devices.Reports.REPORT_HPR418F),  new Ixmebex.Communication.PortSettings(   9600, Ixmebex.Communication.DataParityStop.DB8PNS1)},
-            { typeof(IxmebexConstants.Devices.Reports.REPORT_HPR418D),  new Ixmebex.Communication.PortSettings(   9600, Ixmebex.Communication.DataParityStop.DB8PNS1)},  
-            { typeof(IxmebexConstants.Devices.Reports.Report_TrackpointII) , new Ixmebex.Communication.PortSettings(     9600, Ixmebex.Communication.DataParityStop.DB8PNS1)},
-            { typeof(IxmebexConstants.Devices.Reports.Report_GGA)  , new Ixmebex.Communication.PortSettings(            4800, Ixmebex.Communication.DataParityStop.DB8PNS1)},
-            { typeof(IxmebexConstants.Devices.Reports.Report_PSONALL)  , new Ixmebex.Communication.PortSettings(         9600, Ixmebex.Communication.DataParityStop.DB8PNS1) },
-            { typeof(IxmebexConstants.Devices.Reports.Report_PSONUSBL)  , new Ixmebex.Communication.PortSettings(         9600, Ixmebex.Communication.DataParityStop.DB8PNS1) },
-            { typeof(IxmebexConstants.Devices.Reports.Report_PSONDP)   , new Ixmebex.Communication.PortSettings(         9600, Ixmebex.Communication.DataParityStop.DB8PNS1) },
-            { typeof(IxmebexConstants.Devices.Reports.Report_PSONLLD)  , new Ixmebex.Communication.PortSettings(         9600, Ixmebex.Communication.DataParityStop.DB8PNS1) },
-            { typeof(IxmebexConstants.Devices.Reports.Report_PSONMEAS)  , new Ixmebex.Communication.PortSettings(         9600, Ixmebex.Communication.DataParityStop.DB8PNS1) },
-            { typeof(IxmebexConstants.Devices.Reports.Report_PSONMRAMS)  , new Ixmebex.Communication.PortSettings(         9600, Ixmebex.Communication.DataParityStop.DB8PNS1) },
+            { typeof(Report_SSB__LBP),  new Ixmebex.Communication.PortSettings(  4800, Ixmebex.Communication.DataParityStop.DB8PNS1)}, 
+            { typeof(Report_418BCD),  new Ixmebex.Communication.PortSettings(  9600, Ixmebex.Communication.DataParityStop.DB8PNS1)   },
+            { typeof(Report_ATSASCII),  new Ixmebex.Communication.PortSettings(9600, Ixmebex.Communication.DataParityStop.DB8PNS1)},
+            { typeof(Report_HPR300P),  new Ixmebex.Communication.PortSettings(  4800, Ixmebex.Communication.DataParityStop.DB8PES1)},
+            { typeof(REPORT_HPR309),  new Ixmebex.Communication.PortSettings(   2400, Ixmebex.Communication.DataParityStop.DB8PES1)},
+            { typeof(REPORT_HPR418F),  new Ixmebex.Communication.PortSettings(   9600, Ixmebex.Communication.DataParityStop.DB8PNS1)},
+            { typeof(REPORT_HPR418D),  new Ixmebex.Communication.PortSettings(   9600, Ixmebex.Communication.DataParityStop.DB8PNS1)},  
+            { typeof(Report_TrackpointII) , new Ixmebex.Communication.PortSettings(     9600, Ixmebex.Communication.DataParityStop.DB8PNS1)},
+            { typeof(Report_GGA)  , new Ixmebex.Communication.PortSettings(            4800, Ixmebex.Communication.DataParityStop.DB8PNS1)},
+            { typeof(Report_PSONALL)  , new Ixmebex.Communication.PortSettings(         9600, Ixmebex.Communication.DataParityStop.DB8PNS1) },
+            { typeof(Report_PSONUSBL)  , new Ixmebex.Communication.PortSettings(         9600, Ixmebex.Communication.DataParityStop.DB8PNS1) },
+            { typeof(Report_PSONDP)   , new Ixmebex.Communication.PortSettings(         9600, Ixmebex.Communication.DataParityStop.DB8PNS1) },
+            { typeof(Report_PSONLLD)  , new Ixmebex.Communication.PortSettings(         9600, Ixmebex.Communication.DataParityStop.DB8PNS1) },
+            { typeof(Report_PSONMEAS)  , new Ixmebex.Communication.PortSettings(         9600, Ixmebex.Communication.DataParityStop.DB8PNS1) },
+            { typeof(Report_PSONMRAMS)  , new Ixmebex.Communication.PortSettings(         9600, Ixmebex.Communication.DataParityStop.DB8PNS1) },
         };
     }
 
@@ -81,21 +87,21 @@ namespace Ixmebex
             // or GetDefaultPortSettings returns null for it.
             m_AvailablePluginType = new Type[]
                 {
-                    typeof(IxmebexConstants.Devices.Reports.Report_SSB__LBP),
-                    typeof(IxmebexConstants.Devices.Reports.Report_418BCD),
-                    typeof(IxmebexConstants.Devices.Reports.Report_ATSASCII),
-                    typeof(IxmebexConstants.Devices.Reports.Report_HPR300P),
-                    typeof(IxmebexConstants.Devices.Reports.REPORT_HPR309),
-                    typeof(IxmebexConstants.Devices.Reports.REPORT_HPR418F),
-                    typeof(IxmebexConstants.Devices.Reports.REPORT_HPR418D),
-                    typeof(IxmebexConstants.Devices.Reports.Report_TrackpointII),
-                    typeof(IxmebexConstants.Devices.Reports.Report_GGA),
-                    typeof(IxmebexConstants.Devices.Reports.Report_PSONALL),
-                    typeof(IxmebexConstants.Devices.Reports.Report_PSONUSBL),
-                    typeof(IxmebexConstants.Devices.Reports.Report_PSONDP),
-                    typeof(IxmebexConstants.Devices.Reports.Report_PSONLLD),
-                    typeof(IxmebexConstants.Devices.Reports.Report_PSONMEAS),
-                    typeof(IxmebexConstants.Devices.Reports.Report_PSONMRAMS),
+                    typeof(Report_SSB__LBP),
+                    typeof(Report_418BCD),
+                    typeof(Report_ATSASCII),
+                    typeof(Report_HPR300P),
+                    typeof(REPORT_HPR309),
+                    typeof(REPORT_HPR418F),
+                    typeof(REPORT_HPR418D),
+                    typeof(Report_TrackpointII),
+                    typeof(Report_GGA),
+                    typeof(Report_PSONALL),
+                    typeof(Report_PSONUSBL),
+                    typeof(Report_PSONDP),
+                    typeof(Report_PSONLLD),
+                    typeof(Report_PSONMEAS),
+                    typeof(Report_PSONMRAMS),
                 };
         }
 
@@ -116,15 +122,15 @@ namespace Ixmebex
             // false for a type that is absent, so the order of these removals does not matter.
             if (!ProductSettings.SupportsDPTelegrams)
             {
-                types.Remove(typeof(IxmebexConstants.Devices.Reports.Report_SSB__LBP));
-                types.Remove(typeof(IxmebexConstants.Devices.Reports.Report_418BCD));
-                types.Remove(typeof(IxmebexConstants.Devices.Reports.Report_ATSASCII));
-                types.Remove(typeof(IxmebexConstants.Devices.Reports.Report_HPR300P));
-                types.Remove(typeof(IxmebexConstants.Devices.Reports.REPORT_HPR309));
-                types.Remove(typeof(IxmebexConstants.Devices.Reports.REPORT_HPR418F));
-                types.Remove(typeof(IxmebexConstants.Devices.Reports.REPORT_HPR418D));
-                types.Remove(typeof(IxmebexConstants.Devices.Reports.Report_TrackpointII));
-                types.Remove(typeof(IxmebexConstants.Devices.Reports.Report_PSONDP));
+                types.Remove(typeof(Report_SSB__LBP));
+                types.Remove(typeof(Report_418BCD));
+                types.Remove(typeof(Report_ATSASCII));
+                types.Remove(typeof(Report_HPR300P));
+                types.Remove(typeof(REPORT_HPR309));
+                types.Remove(typeof(REPORT_HPR418F));
+                types.Remove(typeof(REPORT_HPR418D));
+                types.Remove(typeof(Report_TrackpointII));
+                types.Remove(typeof(Report_PSONDP));
             }
 
             // This check is independent of the one above. Example: a product with no DP telegram
@@ -133,8 +139,8 @@ namespace Ixmebex
             if (ProductSettings.IsRanger2MiniOrMicro())
             {
                 // For Ranger/Micro, those reports should not be available
-                types.Remove(typeof(IxmebexConstants.Devices.Reports.Report_PSONMEAS));
-                types.Remove(typeof(IxmebexConstants.Devices.Reports.Report_PSONMRAMS));
+                types.Remove(typeof(Report_PSONMEAS));
+                types.Remove(typeof(Report_PSONMRAMS));
             }
 
             // A new array is built on each call, so a caller may change it without touching the

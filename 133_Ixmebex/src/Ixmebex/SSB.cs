@@ -25,7 +25,6 @@ using Ixmebex.DeviceManager.Interface;
 using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Observations;
 using Ixmebex.ApplicationSettings;
-using Ixmebex.DataManager.Invalids;
 using Ixmebex.Time;
 
 namespace Ixmebex

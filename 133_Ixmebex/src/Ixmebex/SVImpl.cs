@@ -5,17 +5,12 @@
  * and GetDeviceType returns null; Reset always returns null.
  */
 using System;
-using Ixmebex.Bootloader;
 using Ixmebex.Communication;
 using Ixmebex.DeviceManager;
 using Ixmebex.DeviceManager.DepthInterface;
 using Ixmebex.DeviceManager.Interface;
-using Ixmebex.Discovery;
-using Ixmebex.Generic.Settings;
 using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Helpers;
-using Ixmebex.Logging.Generic;
-using Ixmebex.Profiling;
 using Ixmebex.Time;
 using Ixmebex.UID;
 using Ixmebex.Observations;

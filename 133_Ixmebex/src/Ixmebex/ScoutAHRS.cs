@@ -23,6 +23,8 @@ using Ixmebex.INS.Interface;
 using Ixmebex.Observations;
 using Ixmebex.Time;
 using Ixmebex.UID;
+using Devices.Attitude.Phins;
+using Devices.Attitude.TSS;
 
 namespace Ixmebex
 {

@@ -9,20 +9,16 @@
  */
 using System;
 using System.ComponentModel;
-using Ixmebex.Bootloader;
 using Ixmebex.Communication;
 using Ixmebex.DeviceManager;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.DeviceManager.SignalTowerInterface;
-using Ixmebex.Discovery;
 using Ixmebex.Generic.DataTypes.Primitives;
-using Ixmebex.Generic.Settings;
 using Ixmebex.Helpers;
-using Ixmebex.Logging.Generic;
-using Ixmebex.Profiling;
 using Ixmebex.Time;
 using Ixmebex.UID;
 using Ixmebex.Observations;
+using Ixmebex.Devices;
 
 namespace Ixmebex
 {

@@ -13,6 +13,10 @@ using Ixmebex.Helpers;
 using Ixmebex.DeviceManager.TransceiverInterface;
 using System.Runtime.Remoting.Messaging;
 using System.Linq;
+using Devices;
+using Everyone.Ixmebex.Devices;
+using Ixmebex.DeviceManager.Impl.Devices;
+using Ixmebex.TCVRs.GDT;
 
 namespace Ixmebex
 {
@@ -25,7 +29,7 @@ namespace Ixmebex
             this.Name = "Transceiver";
             // The full set of types the plugin knows; the licence-gated lists below are drawn from
             // these same types.
-            m_AvailablePluginType = new Type[] { typeof(Ixmebex.Transceiver_GDT), typeof(Ixmebex.Transceiver_ROVNAV5), typeof(Ixmebex.Transceiver_HPT), typeof(Ixmebex.GyroHPT), typeof(Ixmebex.GyroGDT), typeof(Ixmebex.RovNav6), typeof(Ixmebex.iWAND), typeof(Ixmebex.Scout_GDT), typeof(Ixmebex.HPT3000), typeof(Ixmebex.HPT2000), typeof(Ixmebex.MRT) };
+            m_AvailablePluginType = new Type[] { typeof(Transceiver_GDT), typeof(Transceiver_ROVNAV5), typeof(Transceiver_HPT), typeof(GyroHPT), typeof(GyroGDT), typeof(RovNav6), typeof(iWAND), typeof(Scout_GDT), typeof(HPT3000), typeof(HPT2000), typeof(MRT) };
         }
 
 
@@ -50,36 +54,36 @@ namespace Ixmebex
             if (result != null)
             {
                 if (Ixmebex.ProductSettings.SupportsTransceiverScout_GDT() == true)
-                    result.Add(new FusionPluginInformation(typeof(Ixmebex.Scout_GDT), string.Format("Scout USBL 5G"), new List<string> { "Transceiver Port", "Internal HRP" }, true, false, typeof(Ixmebex.UID.ScoutAHRSDeviceUID)));
+                    result.Add(new FusionPluginInformation(typeof(Scout_GDT), string.Format("Scout USBL 5G"), new List<string> { "Transceiver Port", "Internal HRP" }, true, false, typeof(Ixmebex.UID.ScoutAHRSDeviceUID)));
 
                 if (Ixmebex.ProductSettings.SupportsTransceiverHPT2000() == true)
-                    result.Add(new FusionPluginInformation(typeof(Ixmebex.HPT2000), string.Format("HPT2000"), new List<string> { "Transceiver Port", "Compass" }, true, true, typeof(Ixmebex.UID.ScoutAHRSDeviceUID)));
+                    result.Add(new FusionPluginInformation(typeof(HPT2000), string.Format("HPT2000"), new List<string> { "Transceiver Port", "Compass" }, true, true, typeof(Ixmebex.UID.ScoutAHRSDeviceUID)));
 
                 if (Ixmebex.ProductSettings.SupportsTransceiverHPT3000() == true)
-                    result.Add(new FusionPluginInformation(typeof(Ixmebex.HPT3000), string.Format("HPT3000"), new List<string> { "Transceiver Port", "Compass" }, true, true, typeof(Ixmebex.UID.ScoutAHRSDeviceUID)));
+                    result.Add(new FusionPluginInformation(typeof(HPT3000), string.Format("HPT3000"), new List<string> { "Transceiver Port", "Compass" }, true, true, typeof(Ixmebex.UID.ScoutAHRSDeviceUID)));
 
                 if (Ixmebex.ProductSettings.SupportsTransceiverMicroRanger() == true)
-                    result.Add(new FusionPluginInformation(typeof(Ixmebex.MRT), string.Format("MRT"), new List<string> { "Transceiver Port", "Compass" }, true, true, typeof(Ixmebex.UID.ScoutAHRSDeviceUID)));
+                    result.Add(new FusionPluginInformation(typeof(MRT), string.Format("MRT"), new List<string> { "Transceiver Port", "Compass" }, true, true, typeof(Ixmebex.UID.ScoutAHRSDeviceUID)));
 
                 if (Ixmebex.ProductSettings.SupportsTransceiverHPT() == true)
-                    result.Add(new FusionPluginInformation(typeof(Ixmebex.Transceiver_HPT), string.Format("HPT USBL"), new List<string> { "Transceiver Port" }, true));
+                    result.Add(new FusionPluginInformation(typeof(Transceiver_HPT), string.Format("HPT USBL"), new List<string> { "Transceiver Port" }, true));
 
                 if (Ixmebex.ProductSettings.SupportsTransceiverGDT() == true)
-                    result.Add(new FusionPluginInformation(typeof(Ixmebex.Transceiver_GDT), string.Format("GDT USBL"), new List<string> { "Transceiver Port" }, false));
+                    result.Add(new FusionPluginInformation(typeof(Transceiver_GDT), string.Format("GDT USBL"), new List<string> { "Transceiver Port" }, false));
 
                 if (Ixmebex.ProductSettings.SupportsGyroHPT() == true)
-                    result.Add(new FusionPluginInformation(typeof(Ixmebex.GyroHPT), string.Format("Lodestar Gyro HPT"), new List<string> { "Transceiver Port", "Lodestar Port" }, true, true, typeof(Ixmebex.UID.INSDeviceUID)));
+                    result.Add(new FusionPluginInformation(typeof(GyroHPT), string.Format("Lodestar Gyro HPT"), new List<string> { "Transceiver Port", "Lodestar Port" }, true, true, typeof(Ixmebex.UID.INSDeviceUID)));
 
                 if (Ixmebex.ProductSettings.SupportsGyroGDT() == true)
-                    result.Add(new FusionPluginInformation(typeof(Ixmebex.GyroGDT), string.Format("Lodestar Gyro GDT"), new List<string> { "Transceiver Port", "Lodestar Port" }, true, false, typeof(Ixmebex.UID.INSDeviceUID)));
+                    result.Add(new FusionPluginInformation(typeof(GyroGDT), string.Format("Lodestar Gyro GDT"), new List<string> { "Transceiver Port", "Lodestar Port" }, true, false, typeof(Ixmebex.UID.INSDeviceUID)));
 
                 if (Ixmebex.ProductSettings.SupportsRovNav6Transceiver() == true)
-                    result.Add(new FusionPluginInformation(typeof(Ixmebex.RovNav6), string.Format("RovNav 6"), new List<string> { "Transceiver Port" }, true));
+                    result.Add(new FusionPluginInformation(typeof(RovNav6), string.Format("RovNav 6"), new List<string> { "Transceiver Port" }, true));
 
                 if (Ixmebex.ProductSettings.SupportsRovNav5Transceiver() == true)
-                    result.Add(new FusionPluginInformation(typeof(Ixmebex.Transceiver_ROVNAV5), string.Format("RovNav 5"), new List<string> { "Transceiver Port" }, false));
+                    result.Add(new FusionPluginInformation(typeof(Transceiver_ROVNAV5), string.Format("RovNav 5"), new List<string> { "Transceiver Port" }, false));
 
-                result.Add(new FusionPluginInformation(typeof(Ixmebex.iWAND), string.Format("iWAND"), new List<string> { "Transceiver Port" }, true));
+                result.Add(new FusionPluginInformation(typeof(iWAND), string.Format("iWAND"), new List<string> { "Transceiver Port" }, true));
             }
 
             return result;
@@ -94,36 +98,36 @@ namespace Ixmebex
             List<Type> result = new List<Type>();
 
             if (Ixmebex.ProductSettings.SupportsTransceiverScout_GDT() == true)
-                result.Add(typeof(Ixmebex.Scout_GDT));
+                result.Add(typeof(Scout_GDT));
 
             if (Ixmebex.ProductSettings.SupportsTransceiverHPT2000() == true)
-                result.Add(typeof(Ixmebex.HPT2000));
+                result.Add(typeof(HPT2000));
 
             if (Ixmebex.ProductSettings.SupportsTransceiverHPT3000() == true)
-                result.Add(typeof(Ixmebex.HPT3000));
+                result.Add(typeof(HPT3000));
 
             if (Ixmebex.ProductSettings.SupportsTransceiverMicroRanger() == true)
-                result.Add(typeof(Ixmebex.MRT));
+                result.Add(typeof(MRT));
 
             if (Ixmebex.ProductSettings.SupportsTransceiverHPT() == true)
-                result.Add(typeof(Ixmebex.Transceiver_HPT));
+                result.Add(typeof(Transceiver_HPT));
 
             if (Ixmebex.ProductSettings.SupportsTransceiverGDT() == true)
-                result.Add(typeof(Ixmebex.Transceiver_GDT));
+                result.Add(typeof(Transceiver_GDT));
 
             if (Ixmebex.ProductSettings.SupportsGyroHPT() == true)
-                result.Add(typeof(Ixmebex.GyroHPT));
+                result.Add(typeof(GyroHPT));
 
             if (Ixmebex.ProductSettings.SupportsGyroGDT() == true)
-                result.Add(typeof(Ixmebex.GyroGDT));
+                result.Add(typeof(GyroGDT));
 
             if (Ixmebex.ProductSettings.SupportsRovNav6Transceiver() == true)
-                result.Add(typeof(Ixmebex.RovNav6));
+                result.Add(typeof(RovNav6));
 
             if (Ixmebex.ProductSettings.SupportsRovNav5Transceiver() == true)
-                result.Add(typeof(Ixmebex.Transceiver_ROVNAV5));
+                result.Add(typeof(Transceiver_ROVNAV5));
 
-            result.Add(typeof(Ixmebex.iWAND));
+            result.Add(typeof(iWAND));
 
             return result.ToArray();
         }
@@ -134,12 +138,12 @@ namespace Ixmebex
         /// </summary>
         public override FusionInstance Realize()
         {
-            return new Ixmebex.TransceiverImpl();
+            return new TransceiverImpl();
         }
 
         public override FusionInstance Realize(Type type)
         {
-            return new Ixmebex.TransceiverImpl();
+            return new TransceiverImpl();
         }
 
         /// <summary>
@@ -154,7 +158,7 @@ namespace Ixmebex
             {
 
                 if (InstanceUID != null)
-                    result = new Ixmebex.TransceiverImpl(InstanceUID);
+                    result = new TransceiverImpl(InstanceUID);
             }
             catch (Exception exc)
             {

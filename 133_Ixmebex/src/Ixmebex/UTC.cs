@@ -18,17 +18,11 @@ using Ixmebex.DeviceManager.Interface;
 using Ixmebex.DeviceManager.TODInterface;
 using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Helpers;
-using Ixmebex.Serial.PortMonitor.Device;
-using Ixmebex.Serial.PortMonitor.DeviceInterface;
 using Ixmebex.UID;
-using Ixmebex.Communication.Interface;
 using Ixmebex.Time;
 using System.Diagnostics;
 using System.Timers;
-using Ixmebex.Communication.Interfaces;
-using Ixmebex.Properties.Time;
 using System.Security.Cryptography;
-using Ixmebex.Serial;
 
 namespace Ixmebex
 {

@@ -14,6 +14,10 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Ixmebex.UID;
+using Devices;
+using Ixmebex.DeviceManager;
+using Ixmebex.DeviceManager.BeaconInterface;
+using Ixmebex.Devices;
 
 #endregion // Using Directives
 

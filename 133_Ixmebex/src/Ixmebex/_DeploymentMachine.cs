@@ -4,6 +4,7 @@
  */
 using System;
 using Ixmebex;
+using Devices;
 
 namespace Ixmebex
 {

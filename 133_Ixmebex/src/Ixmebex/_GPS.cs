@@ -12,6 +12,7 @@ using Ixmebex.DeviceManager.Interface;
 using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.UID;
 using Ixmebex.Helpers;
+using Ixmebex.Devices;
 
 namespace Ixmebex
 {

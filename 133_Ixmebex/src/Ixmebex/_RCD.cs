@@ -112,7 +112,7 @@ namespace Ixmebex
     }
 
     [Serializable]
-        public class RCDImpl : Ixmebex.DeviceManager.FusionPlugins.Device, Ixmebex.DeviceManager.RCDInterface.IRCD
+        public class RCDImpl : Device, Ixmebex.DeviceManager.RCDInterface.IRCD
     {
         /// <summary>
         /// Null until SetDeviceType creates a device; every forwarding member checks it first.

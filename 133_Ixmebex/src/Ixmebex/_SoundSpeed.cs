@@ -4,12 +4,10 @@
  * itself once their type is set.
  */
 using System;
-using Ixmebex.Bootloader;
 using Ixmebex.Communication;
 using Ixmebex.DeviceManager;
 using Ixmebex.DeviceManager.DepthInterface;
 using Ixmebex.DeviceManager.Interface;
-using Ixmebex.Discovery;
 using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Helpers;
 using Ixmebex.Observations;

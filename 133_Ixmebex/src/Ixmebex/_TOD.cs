@@ -4,6 +4,8 @@
  */
 using System;
 using Ixmebex.Helpers;
+using Devices;
+using Ixmebex.DeviceManager.Impl.Devices;
 
 namespace Ixmebex
 {

@@ -9,7 +9,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
-using Ixmebex.DeviceManager.DeviceClassInterface;
 using Ixmebex.DeviceManager.BeaconInterface;
 using Ixmebex.DeviceManager.TransceiverInterface;
 using Ixmebex.Helpers;

@@ -10,7 +10,6 @@ using System.Linq;
 using System.Text;
 using Ixmebex.DeviceManager.TransceiverInterface;
 using Ixmebex.DeviceManager.BeaconInterface;
-using Ixmebex.DeviceManager.DeviceClassInterface;
 using Ixmebex.Communication;
 using System.Text.RegularExpressions;
 using Ixmebex.Helpers;

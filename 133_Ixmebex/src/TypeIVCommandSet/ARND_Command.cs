@@ -9,7 +9,6 @@ using Ixmebex.DeviceManager.BeaconInterface;
 using Ixmebex.DeviceManager.TransceiverInterface;
 using Ixmebex.Communication;
 using Ixmebex.Helpers;
-using Ixmebex.DeviceManager.DeviceClassInterface;
 using System.Text.RegularExpressions;
 
 namespace TypeIVCommandSet

@@ -17,7 +17,6 @@ using Ixmebex.UID;
 using Ixmebex.Communication;
 using Ixmebex.DeviceManager.BeaconInterface;
 using Ixmebex.Helpers;
-using CommandSet;
 using Ixmebex.DeviceManager.TransceiverInterface;
 using Ixmebex.Time;
 

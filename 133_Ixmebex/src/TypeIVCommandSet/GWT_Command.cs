@@ -8,7 +8,6 @@ using System.Text.RegularExpressions;
 using Ixmebex.DeviceInterfaces;
 using Ixmebex.DeviceManager.BeaconInterface;
 using Ixmebex.DeviceManager.TransceiverInterface;
-using Ixmebex.DeviceManager.TransceiverInterface.ExtensionMethods;
 using Ixmebex.Helpers;
 
 namespace TypeIVCommandSet {

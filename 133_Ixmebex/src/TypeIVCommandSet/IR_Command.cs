@@ -15,7 +15,6 @@ using Ixmebex.DeviceInterfaces;
 using Ixmebex.DeviceManager.BeaconInterface;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.DeviceManager.TransceiverInterface;
-using Ixmebex.DeviceManager.TransceiverInterface.ExtensionMethods;
 using Ixmebex.Helpers;
 using Ixmebex.UID;
 using TypeIVCommandSet;

@@ -13,7 +13,6 @@ using System.Text.RegularExpressions;
 using Ixmebex.UID;
 using Ixmebex.Acoustics;
 using Ixmebex.Acoustics.Interfaces;
-using Ixmebex.DeviceManager.Comms;
 using Ixmebex.DeviceManager.TransceiverInterface;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.Generic.DataTypes.Primitives;

@@ -15,6 +15,7 @@ using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
+using Ixmebex.Communication;
 
 namespace TypeIVCommandSet
 {

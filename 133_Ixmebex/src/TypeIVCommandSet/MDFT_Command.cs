@@ -10,8 +10,6 @@
 using Ixmebex.Acoustics;
 using Ixmebex.Communication;
 using Ixmebex.DeviceManager.BeaconInterface;
-using Ixmebex.DeviceManager.Comms;
-using Ixmebex.DeviceManager.Configuration;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.DeviceManager.TransceiverInterface;
 using Ixmebex.Generic.DataTypes.Primitives;

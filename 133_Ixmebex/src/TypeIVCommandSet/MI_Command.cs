@@ -4,7 +4,6 @@
  * entirely by the base DecodeReply.
  */
 using System;
-using Ixmebex.DeviceManager.Comms;
 using Ixmebex.DeviceManager.TransceiverInterface;
 using Ixmebex.DeviceManager.BeaconInterface;
 using Ixmebex.Acoustics.Interfaces;

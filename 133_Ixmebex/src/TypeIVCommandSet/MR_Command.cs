@@ -10,17 +10,12 @@ using System.Collections.Generic;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
-using Ixmebex.Assets;
-using Ixmebex.Assets.Database;
 using Ixmebex.Communication;
 using Ixmebex.DeviceManager.BeaconInterface;
 using Ixmebex.DeviceManager.Interface;
-using Ixmebex.DeviceManager.Settings;
 using Ixmebex.DeviceManager.TransceiverInterface;
 using Ixmebex.Helpers;
 using Ixmebex.Observations;
-using Ixmebex.Resources;
-using Ixmebex.Settings;
 using Ixmebex.UID;
 
 namespace TypeIVCommandSet

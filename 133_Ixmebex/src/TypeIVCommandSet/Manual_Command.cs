@@ -5,13 +5,11 @@
  * instrument time, for the transceiver's timestamp originator, at each send.
  */
 using System.Text;
-using Ixmebex.DeviceManager.Comms;
 using Ixmebex.DeviceManager.TransceiverInterface;
 using Ixmebex.UID;
 
 using Ixmebex.Helpers;
 using Ixmebex.Communication;
-using Ixmebex.ErrorCodes;
 using Ixmebex.DeviceManager.ManualCommand;
 using Ixmebex.Time;
 using Ixmebex.Generic.DataTypes.Primitives;

@@ -9,15 +9,11 @@
 using System;
 using System.Text.RegularExpressions;
 using System.Threading;
-using Ixmebex.Assets;
-using Ixmebex.Assets.Database;
 using Ixmebex.Communication;
 using Ixmebex.DeviceManager.BeaconInterface;
 using Ixmebex.DeviceManager.Interface;
-using Ixmebex.DeviceManager.Settings;
 using Ixmebex.DeviceManager.TransceiverInterface;
-using Ixmebex.Resources;
-using Ixmebex.Settings;
+using Ixmebex.Helpers;
 
 
 namespace TypeIVCommandSet

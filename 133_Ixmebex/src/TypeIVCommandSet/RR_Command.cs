@@ -8,7 +8,6 @@
  * with the last seen event and cycle numbers, decides whether a reply is passed on at all, so
  * IsRequiredRangeReply must run before any parsing.
  */
-using Ixmebex.ApplicationConfig;
 using Ixmebex.Communication;
 using Ixmebex.DeviceManager;
 using Ixmebex.Generic.DataTypes.Primitives;
@@ -28,8 +27,9 @@ using Ixmebex.Acoustics.Interfaces;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.Acoustics;
 using Ixmebex.DeviceManager.BeaconInterface;
-using Ixmebex.Communication.Channels;
 using Ixmebex.SCOUT;
+using Ixmebex.DeviceManager.Impl.Devices;
+using Ixmebex.Devices.Transceivers.RangingDisseminator;
 
 namespace TypeIVCommandSet
 {

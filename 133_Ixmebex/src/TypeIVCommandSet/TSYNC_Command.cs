@@ -10,7 +10,6 @@
 using System.Globalization;
 using System.Text.RegularExpressions;
 using Ixmebex.DeviceManager.BeaconInterface;
-using Ixmebex.DeviceManager.DeviceClassInterface;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.DeviceManager.TransceiverInterface;
 using Ixmebex.Communication;

@@ -84,7 +84,7 @@ namespace TypeIVCommandSet
         {
             // Null when the beacon is not a Beacon_Base; it is used for the battery check time and
             // the tilt alarms.
-            var OriginatingBeacon = this.Beacon as TypeIVCommandSet.Beacon_Base;
+            var OriginatingBeacon = this.Beacon as Beacon_Base;
 
             var bSuccess = false;
             var replyElements = sReply.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);

@@ -1107,9 +1107,9 @@ namespace TypeIVCommandSet
         /// the shorter ones they contain; for example "HVR" must be tested before "VR". Any
         /// mnemonic containing 'N' is a navigation channel.
         /// </summary>
-        protected static Type GetChannelTypeFromMnemonic(string sMnemonic)
+        protected static System.Type GetChannelTypeFromMnemonic(string sMnemonic)
         {
-            Type pType = null;
+            System.Type pType = null;
 
             if (sMnemonic.Contains("N"))
             {

@@ -9,6 +9,7 @@ using System.Collections.Generic;
 using Ixmebex.DeviceManager.TransceiverInterface;
 using Ixmebex.DeviceManager.BeaconInterface;
 using Ixmebex.Helpers;
+using Ixmebex;
 
 namespace Beacon.State_Machine
 {

@@ -13,6 +13,9 @@ using Ixmebex.DeviceManager.TransceiverInterface;
 using Ixmebex.DeviceManager.BeaconInterface;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.Helpers;
+using Devices;
+using Ixmebex;
+using Ixmebex.DeviceManager.Commands.xCompatt;
 
 namespace Beacon.State_Machine
 {

@@ -24,13 +24,13 @@ using Ixmebex.Helpers;
 using Ixmebex.Observations;
 using Ixmebex.Time;
 using Ixmebex.UID;
+using Ixmebex;
+using AlarmModel = Ixmebex.AlarmModel;
 
 #region Assembler Attributes
 [assembly: CLSCompliant(true)]
 #endregion
 
-namespace Ixmebex.Device
-{
 	/// <summary>
 	/// Derived devices must assign m_CurrentDeviceProperties before calling the observable,
 	/// property-broadcast or default-property methods, because those methods dereference it
@@ -1359,4 +1359,3 @@ namespace Ixmebex.Device
 
 		#endregion
 	}
-}

@@ -22,20 +22,22 @@ using Ixmebex.DeviceManager.Interface;
 using Ixmebex.DeviceManager.ManualCommand;
 using Ixmebex.DeviceManager.TransceiverInterface;
 using Ixmebex.UsageCounters;
-using Acoustics.Interfaces;
 using Ixmebex.Helpers;
 using System.Threading;
 using Ixmebex.Acoustics.Interfaces;
 using Ixmebex.Communication;
-using Ixmebex.Generic.DataTypes.Interfaces;
 using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Observations;
 using Ixmebex.Time;
 using Ixmebex.UID;
-using Ixmebex.Maths.Matrices;
+using Devices;
+using Everyone.Ixmebex.Devices;
+using Ixmebex.DeviceManager.Devices;
+using Ixmebex.DeviceManager.Devices.Signals;
+using Ixmebex.DeviceManager.GDT.SOC;
+using Ixmebex.Devices.Transceivers.RangingDisseminator;
+using Ixmebex.TCVRs.GDT.FirmwareDownload;
 
-namespace Ixmebex.DeviceManager
-{
     /// <summary>
     /// GDT USBL transceiver.
     /// </summary>
@@ -152,7 +154,7 @@ namespace Ixmebex.DeviceManager
 
             // The unit yields USBL and LBL range observations. Ranging capability stays Unknown
             // until Initialise or AsyncApply reports it operational.
-            AddDeviceObservables(new HashSet<Type>
+            AddDeviceObservables(new HashSet<System.Type>
                                      {
                                          typeof(IUSBLRangeObs),
                                          typeof(ILBLRangeObs)
@@ -2540,4 +2542,3 @@ namespace Ixmebex.DeviceManager
         #endregion
 
     }
-}

@@ -9,7 +9,6 @@ using Ixmebex.Helpers;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.Observations;
 using Ixmebex.UID;
-using Ixmebex.TransactionServices.BaseUID;
 using ICommsDevice = Ixmebex.Communication.ICommunicationDevice;
 
 namespace Ixmebex.Devices

@@ -11,7 +11,6 @@ using System.ComponentModel;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.DeviceManager.ALRInterface;
 using Ixmebex.UID;
-using Ixmebex.TransactionServices.BaseUID;
 using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Helpers;
 using Ixmebex.Devices;

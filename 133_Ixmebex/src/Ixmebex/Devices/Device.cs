@@ -25,9 +25,8 @@ using Ixmebex.Observations;
 using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Helpers;
 using Ixmebex.Time;
+using Ixmebex;
 
-namespace Ixmebex.Devices 
-{
     /// <summary>
     /// Derived classes supply the UID, the device type and the Apply, Ignore, Retry, Fail and Reset
     /// actions. The type passed to CreateDevice must be a Device_Base, and the communications
@@ -2026,5 +2025,4 @@ namespace Ixmebex.Devices
 
         #endregion
 
-}
 }

@@ -22,25 +22,14 @@ using Ixmebex.ApplicationSettings;
 using Ixmebex.DataLogger;
 using Ixmebex.DeviceInterfaces;
 using Ixmebex.Communication;
-using Ixmebex.ICommunication;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.Generic.DataTypes.Primitives;
-using Ixmebex.Generic.Observations;
-using Ixmebex.Generic.Interfaces.Acoustics;
-using Ixmebex.Bootloader.JobImportExport;
-using Ixmebex.Generic.DataTypes.Acoustics;
-using Ixmebex.Generic.DataTypes.EnvironmentalHelpers;
-using Ixmebex.Generic.DataTypes.Maths;
-using Ixmebex.Generic.Interfaces.WaterCurrents;
 using Ixmebex.Helpers;
 using Ixmebex.Time;
 using Ixmebex.UID;
-using Ixmebex.Generic.DataTypes.Primitives.Alarms;
-using Ixmebex.Generic.DataTypes.Primitives.Events;
-using Ixmebex.ProductSettings;
+using Ixmebex.DeviceManager.TransceiverInterface;
+using Ixmebex;
 
-namespace Ixmebex.Devices
-{
     /// <summary>
     /// This is the base class of every communicable device
     /// Its role is to raise and handle communications events
@@ -1768,13 +1757,13 @@ namespace Ixmebex.Devices
             {
                 var hexComms = new DataComms(qpcTXTime,
                                       TXData,
-                                      DataComms.CommsType.Hex,
-                                      DataComms.DataCommsDirection.TX);
+                                      DataComms.CommsType.Raw,
+                                      DataComms.DataCommsDirection.Outbound);
 
                 var asciiComms = new DataComms(qpcTXTime,
                                       TXData,
-                                      DataComms.CommsType.ASCII,
-                                      DataComms.DataCommsDirection.TX);
+                                      DataComms.CommsType.Decoded,
+                                      DataComms.DataCommsDirection.Outbound);
 
                 m_DataCommsBuffer.Add(asciiComms);
                 m_DataCommsBuffer.Add(hexComms);
@@ -1800,11 +1789,11 @@ namespace Ixmebex.Devices
                 // is then added once as hex with its arrival timestamp.
                 foreach (KeyValuePair<InstrumentTime, string> kvp in DecodedData)
                 {
-                    m_DataCommsBuffer.Add(new DataComms(kvp.Key, Encoding.Default.GetBytes(kvp.Value), DataComms.CommsType.ASCII, DataComms.DataCommsDirection.RX));
+                    m_DataCommsBuffer.Add(new DataComms(kvp.Key, Encoding.Default.GetBytes(kvp.Value), DataComms.CommsType.Decoded, DataComms.DataCommsDirection.Inbound));
                 }
                 if ((ReceivedRawData != null) && ReceivedRawData.Count>0)
                 {
-                    m_DataCommsBuffer.Add(new DataComms(ReceivedRawData.Timestamp, ReceivedRawData.GetBytes(), DataComms.CommsType.Hex, DataComms.DataCommsDirection.RX));
+                    m_DataCommsBuffer.Add(new DataComms(ReceivedRawData.Timestamp, ReceivedRawData.GetBytes(), DataComms.CommsType.Raw, DataComms.DataCommsDirection.Inbound));
                 }
             }
         }
@@ -2027,4 +2016,3 @@ namespace Ixmebex.Devices
         }
 
     }
-}

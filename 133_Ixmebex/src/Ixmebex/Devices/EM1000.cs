@@ -21,7 +21,7 @@ using Ixmebex.Time;
 using DeviceCapability = Ixmebex.DeviceManager.Interface.DeviceCapability;
 using CapabilityStatus = Ixmebex.DeviceManager.Interface.CapabilityStatus;
 
-namespace Ixmebex.Devices
+namespace Devices.Attitude.R2Sonic
 {
     [Serializable()]
     public class EM1000 : Attitude_Base

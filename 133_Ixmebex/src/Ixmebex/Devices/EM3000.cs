@@ -14,7 +14,6 @@ using System.Text;
 using Ixmebex.Helpers;
 using Ixmebex.Communication;
 using Ixmebex.DeviceManager.Interface;
-using Ixmebex.TransactionServices.BaseUID;
 using Ixmebex.Observations;
 using Ixmebex.UID;
 using Ixmebex.DeviceInterfaces;
@@ -24,7 +23,7 @@ using Ixmebex.Time;
 using DeviceCapability = Ixmebex.DeviceManager.Interface.DeviceCapability;
 using CapabilityStatus = Ixmebex.DeviceManager.Interface.CapabilityStatus;
 
-namespace Ixmebex.Devices
+namespace Devices.Attitude.R2Sonic
 {
     [Serializable()]
     public class EM3000 : Attitude_Base

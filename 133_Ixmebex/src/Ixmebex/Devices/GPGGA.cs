@@ -25,8 +25,6 @@ using Ixmebex.Observations;
 using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Helpers;
 using Ixmebex.Time;
-using Device = Ixmebex.DeviceManager.Interface.Device;
-using Ixmebex.MTComms;
 using Ixmebex.UID;
 using Ixmebex.DeviceManager.GPSInterface;
 

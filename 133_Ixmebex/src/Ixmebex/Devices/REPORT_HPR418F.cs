@@ -11,6 +11,7 @@ using Ixmebex.Helpers;
 using Ixmebex.Time;
 using Ixmebex.UID;
 using System;
+using Ixmebex.Reports;
 
 namespace Ixmebex.Devices
 {

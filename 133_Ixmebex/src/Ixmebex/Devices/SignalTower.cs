@@ -23,7 +23,6 @@ using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Helpers;
 using Ixmebex.Time;
 using Ixmebex.UID;
-using Devices.SignalTower.Protocol;
 
 namespace Ixmebex.Devices
 {

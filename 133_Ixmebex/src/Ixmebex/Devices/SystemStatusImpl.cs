@@ -7,9 +7,6 @@
 using System;
 
 using System.ComponentModel;
-using DeviceTypes = Ixmebex.DeviceManager.DeviceTypes;
-using Ixmebex.DeviceManager.DeviceBase;
-using Ixmebex.DeviceManager.DeviceLibrary;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.DeviceManager.SystemStatusInterface;
 using Ixmebex.Helpers;

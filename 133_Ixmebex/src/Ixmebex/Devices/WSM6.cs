@@ -13,10 +13,8 @@ using System.Collections.Generic;
 using System.Xml;
 using Ixmebex.Acoustics;
 using Ixmebex.Acoustics.Interfaces;
-using Ixmebex.Acoustics.SqcChannelHandlers;
 
 using Ixmebex.Communication;
-using Ixmebex.Communication.MtCommunication;
 using Ixmebex.DeviceInterfaces;
 using Ixmebex.DeviceManager.BeaconInterface;
 using Ixmebex.DeviceManager.Interface;
@@ -25,9 +23,10 @@ using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Observations;
 using Ixmebex.Time;
 using Ixmebex.UID;
+using Devices;
+using Ixmebex.DeviceManager.Commands.xCompatt;
+using Ixmebex;
 
-namespace Ixmebex.Devices
-{
     /// <summary>
     /// Device class for the transponder, built on Beacon_Base; the overrides here change how
     /// settings are staged and applied, which channels are offered and how pulse-position depth
@@ -721,4 +720,3 @@ namespace Ixmebex.Devices
 
         #endregion Methods 
     }
-}

@@ -12,7 +12,6 @@ using System.Collections.Generic;
 using Ixmebex.Communication;
 using Ixmebex.DeviceManager.ReportsInterface;
 using Ixmebex.Generic.DataTypes.Primitives;
-using Ixmebex.Generic.Enumerations;
 using Ixmebex.Helpers;
 using Ixmebex.Observations;
 using Ixmebex.Reports;

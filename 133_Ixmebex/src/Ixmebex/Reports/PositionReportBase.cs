@@ -14,17 +14,11 @@ using System.Collections.Generic;
 using System.Threading;
 using Ixmebex.ApplicationSettings;
 using Ixmebex.Communication;
-using Ixmebex.Data.DeviceOperatingParameters;
 using Ixmebex.DeviceManager.ReportsInterface;
-using Ixmebex.FixedWidthBuffer;
 using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Helpers;
-using Ixmebex.IO;
-using Ixmebex.IO.ConcurrencyHandling;
-using Ixmebex.PerformanceMonitoring;
 using Ixmebex.UID;
 using Ixmebex.Time;
-using Ixmebex.MathsHelper;
 using System.Collections.Concurrent;
 
 namespace Ixmebex.Reports

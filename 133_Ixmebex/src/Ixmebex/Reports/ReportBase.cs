@@ -19,8 +19,6 @@ using System.Xml;
 using System.IO.Ports;
 
 using Ixmebex;
-using Ixmebex.Casing;
-using Ixmebex.Maths;
 using Ixmebex.Helpers;
 using Ixmebex.Time;
 using Ixmebex.Generic.DataTypes.Primitives;
@@ -29,13 +27,8 @@ using Ixmebex.Communication;
 
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.DeviceManager.ReportsInterface;
-using Ixmebex.Common.DataTypes.RangingBeaconMovements;
 
-using Telegram = Ixmebex.Communication.Telegram;
-using Ixmebex.Tools.EnvironmentHelpers;
 using Ixmebex.SystemManager;
-using DPRefWayPointReferenceFrame = Ixmebex.Navigation.DynamicPositioning.DPRefWayPointReferenceFrame;
-using Ixmebex.Primitives.MathsHelper;
 
 
 namespace Ixmebex.Reports

@@ -5,7 +5,6 @@
  * device exists yet. Ignore, Retry and Fail do nothing, and Reset returns null.
  */
 using System;
-using Ixmebex.DeviceManager.DevicesInterface;
 using System.Security.Cryptography;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.UID;
@@ -13,7 +12,7 @@ using Ixmebex.SCOUT;
 using System.Xml.Serialization;
 using Ixmebex.DeviceManager.TransceiverInterface;
 using Ixmebex.Helpers;
-using DeviceInterfaces;
+using Ixmebex.DeviceInterfaces;
 
 namespace Ixmebex.SCOUT
 {

@@ -11,7 +11,6 @@ using System.Collections.Generic;
 using System.Text;
 
 using Ixmebex;
-using Ixmebex.MaterialCode;
 using Ixmebex.Time;
 using Ixmebex.Helpers;
 using Ixmebex.UID;
@@ -24,8 +23,6 @@ using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.DeviceManager.ReportsInterface;
 
-using Ixmebex.MTCOMMS;
-using Ixmebex.IO;
 
 
 namespace CATNET.Implementations.OutputDevices

@@ -20,9 +20,7 @@ using Ixmebex.DeviceManager.ReportsInterface;
 using Ixmebex.Reports;
 using Ixmebex.Helpers;
 using Ixmebex.UID;
-using Ixmebex.MTCOMMS;
 using Ixmebex.Observations;
-using Ixmebex.MaterialCode;
 using Ixmebex.Time;
 
 namespace CATNET.Implementations.OutputDevices

@@ -16,9 +16,9 @@ using Ixmebex.DeviceManager.TransceiverInterface;
 using Ixmebex.Helpers;
 using Ixmebex.Observations;
 using Ixmebex.UID;
-using static Devices.Transceivers.RangingDisseminator.TypeIVCommandSet;
+using TypeIVCommandSet;
 
-namespace Devices.Transceivers.RangingDisseminator
+namespace Ixmebex.Devices.Transceivers.RangingDisseminator
 {
     /// <summary>
     /// Pending command record holding the transceiver's UID, the transmit time and the command.
@@ -130,7 +130,7 @@ namespace Devices.Transceivers.RangingDisseminator
 
             RangeReceivedInfo rangeReceivedInfo = new RangeReceivedInfo(new List<IDataItem>(), nEventId, nEventId);
 
-            if (!RR_Command.ParseTelemetryForKxKyRange(iTransceiver, sTelemetry, timeOfArrival, ref rangeReceivedInfo, iTransceiver.GetTransceiverUID(), bIsAugmented, nEventId))
+            if (!TypeIVCommandSet.RR_Command.ParseTelemetryForKxKyRange(iTransceiver, sTelemetry, timeOfArrival, ref rangeReceivedInfo, iTransceiver.GetTransceiverUID(), bIsAugmented, nEventId))
                 return null;
 
             List<IRangeObs> ranges = rangeReceivedInfo.GetRangeObservations();

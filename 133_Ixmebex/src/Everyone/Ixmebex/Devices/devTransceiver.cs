@@ -11,31 +11,16 @@ using System.Xml;
 using Ixmebex.Acoustics;
 using System.Xml.Schema;
 using Ixmebex.Communication;
-using Ixmebex.DeviceManager.AutobahnCommon;
 using Ixmebex.DeviceManager.ManualCommand;
 using Ixmebex.DeviceManager.TransceiverInterface;
 using Ixmebex.Generic.DataTypes;
-using Ixmebex.Generic.DataTypes.Commands;
 using Ixmebex.Generic.DataTypes.Primitives;
-using Ixmebex.Logging;
-using Ixmebex.ProductSetting;
-using Ixmebex.Programmable.Common.DataParser.DataTypes;
 using Ixmebex.Time;
 using Ixmebex.UID;
-using Ixmebex.Utils.Helpers;
-using Ixmebex.MTCommunications;
-using Ixmebex.Generic.DataTypes.DeviceStateList;
 using Ixmebex.Helpers;
-using Ixmebex.Observation;
-using Ixmebex.Alarm;
-using Ixmebex.DeviceManager.EnvironmentalDevice;
-using Ixmebex.DeviceManager.NavigationDevice.Common;
-using Ixmebex.Bootloader;
-using Ixmebex.FeatureManager;
-using Ixmebex.SASTools.MatrixWrapper;
 using System.Timers;
 using System.Security.Policy;
-using static Ixmebex.DeviceManager.TransceiverInterface.Transceiver_GDT;
+using static Transceiver_GDT;
 
 
 namespace Everyone.Ixmebex.Devices
@@ -277,7 +262,7 @@ namespace Everyone.Ixmebex.Devices
             this.GetCurrentSettings().IsAHRSCapable = true;
             this.GetCurrentSettings().OperationalMode = OperatingMode.Transceiver;
             this.GetCurrentSettings().RequestedOperationalMode = OperatingMode.Transceiver;
-            this.GetCurrentSettings().FrequencyBand = Ixmebex.Acoustics.Interfaces.Frequency_Band.Extended;
+            this.GetCurrentSettings().FrequencyBand = global::Ixmebex.Acoustics.Interfaces.Frequency_Band.Extended;
         }
 
         public override string ToString()

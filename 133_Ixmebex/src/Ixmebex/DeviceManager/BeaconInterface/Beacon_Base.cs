@@ -19,15 +19,9 @@ using System.Runtime.Remoting.Messaging;
 using Ixmebex.Communication;
 using Ixmebex.Acoustics;
 using Ixmebex.Acoustics.Interfaces;
-using Ixmebex.Acoustics.Type6;
 using Ixmebex.Environmental;
-using Ixmebex.ErrorReporting;
 using Ixmebex.Generic.DataTypes;
 using Ixmebex.Generic.DataTypes.Primitives;
-using Ixmebex.Generic.Enumerations;
-using Ixmebex.Generic.Enumerations.ReleaseCodes;
-using Ixmebex.Generic.Units;
-using Ixmebex.Generic.Utilities;
 using Ixmebex.Helpers;
 using Ixmebex.Observations;
 using Ixmebex.Time;
@@ -37,10 +31,9 @@ using Ixmebex.DeviceManager.Interface;
 using Ixmebex.DeviceManager.Sensors;
 using Ixmebex.DeviceManager.BeaconInterface;
 using Ixmebex.DeviceManager.TransceiverInterface;
-using Ixmebex.DeviceManager.Calibrate.Interface;
 using Ixmebex.DeviceManager.ManualCommand;
 using Ixmebex.ApplicationSettings;
-using Ixmebex.DPT.Serialisation.State;
+using Devices;
 
 namespace Ixmebex.DeviceManager.BeaconInterface
 {

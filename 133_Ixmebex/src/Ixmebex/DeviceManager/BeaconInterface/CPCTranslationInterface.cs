@@ -10,7 +10,7 @@ using System.Text;
 
 namespace Ixmebex.DeviceManager.BeaconInterface
 {
-    public class CPCTranslationInterface
+    public partial class CPCTranslationInterface
     {
         [DllImport("CPCWrapper.dll", EntryPoint = "CpcCodec_CompattCmdStrToCpcCmdStr", CharSet = CharSet.Ansi)]
         private static extern int CpcCodec_CompattCmdStrToCpcCmdStr(string pc_CompattCmd, ref StringBuilder ppc_CpcCmd, ushort nWakeup);

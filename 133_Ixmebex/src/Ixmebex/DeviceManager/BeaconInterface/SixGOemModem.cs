@@ -10,13 +10,12 @@
  * m_nSystemIndex. Its shared ending publishes success or no-comms status, sets m_bReset after a
  * success and, for send or factory modes, broadcasts a remote request carrying the outcome.
  */
+using Ixmebex.UID;
 namespace Ixmebex.DeviceManager.BeaconInterface
 {
     using Generic.DataTypes.Primitives;
-    using Command = TypeIVCommandSet.Command;
     using DeviceManager.Sensors;
     using DeviceManager.TransceiverInterface;
-    using Common.DataTypes;
     using Interface;
     using System.Collections.Generic;
     using Ixmebex.DeviceInterfaces;

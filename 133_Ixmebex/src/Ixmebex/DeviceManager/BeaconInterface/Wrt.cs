@@ -9,9 +9,8 @@ using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Observations;
 using Ixmebex.Time;
 using Ixmebex.UID;
+using Ixmebex.DeviceManager.BeaconInterface;
 
-namespace Ixmebex.DeviceManager.BeaconInterface
-{
     [Serializable]
     public class WRT : Compatt6
     {
@@ -34,4 +33,3 @@ namespace Ixmebex.DeviceManager.BeaconInterface
             RemoveDeviceObservables(typeof(IDepthObs));
         }
     }
-}

@@ -21,7 +21,6 @@ using Ixmebex.Time;
 
 using Ixmebex.Generic.DataTypes.Primitives;
 
-using Ixmebex.DeviceManager.DeviceInterfaces;
 using Ixmebex.DeviceManager.TransceiverInterface;
 
 namespace Ixmebex.DeviceManager.Devices

@@ -13,7 +13,6 @@
 using Ixmebex.Acoustics;
 using Ixmebex.Acoustics.Interfaces;
 using Ixmebex.Communication;
-using Ixmebex.Communication.DeviceMessageInterface;
 using Ixmebex.DeviceInterfaces;
 using Ixmebex.DeviceManager.BeaconInterface;
 using Ixmebex.DeviceManager.Interface;
@@ -27,9 +26,10 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.Remoting.Messaging;
 using System.Threading;
+using Devices;
+using Ixmebex.DeviceManager.Commands.xCompatt;
+using Ixmebex;
 
-namespace Ixmebex.DeviceManager.Devices
-{
     /// <summary>
     /// Specialises HPR with fixed telemetry capabilities, its own release sequence and its own
     /// command address list, while reusing the base's settings, events and command execution.
@@ -820,4 +820,3 @@ namespace Ixmebex.DeviceManager.Devices
         }
         #endregion beacon methods
     }
-}

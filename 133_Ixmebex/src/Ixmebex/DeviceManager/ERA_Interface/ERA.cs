@@ -7,7 +7,6 @@
  * published together, and every packet's text, matched or not, is returned keyed by its timestamp.
  */
 using Ixmebex.Communication;
-using Ixmebex.FusionProcessor.Devices;
 using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Helpers;
 using Ixmebex.Observations;

@@ -5,7 +5,6 @@
  * The settings and retry hooks do nothing.
  */
 using Ixmebex.DeviceManager.Interface;
-using Ixmebex.FusionProcessor.Devices;
 using Ixmebex.UID;
 using System;
 using System.ComponentModel;

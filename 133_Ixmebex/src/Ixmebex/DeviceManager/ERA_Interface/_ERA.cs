@@ -8,7 +8,6 @@ using Ixmebex.Helpers;
 using Ixmebex.UID;
 using System;
 using Ixmebex.Time;
-using Ixmebex.FusionProcessor.Devices;
 
 
 

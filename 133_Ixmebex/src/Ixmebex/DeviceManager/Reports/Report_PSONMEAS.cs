@@ -14,13 +14,10 @@ using System.Collections.Generic;
 
 using Ixmebex.Communication;
 using Ixmebex.DeviceManager.Interface;
-using Ixmebex.DeviceManager.MRAMS;
-using Ixmebex.DeviceManager.Network;
 using Ixmebex.DeviceManager.ReportsInterface;
 using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Helpers;
 using Ixmebex.Observations;
-using Ixmebex.Observations.MRAMS;
 using Ixmebex.Reports;
 using Ixmebex.UID;
 using Ixmebex.Time;

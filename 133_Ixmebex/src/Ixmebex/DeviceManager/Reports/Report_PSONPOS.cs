@@ -10,16 +10,11 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 
-using Ixmebex.Calculations.Interface;
 using Ixmebex.Communication;
-using Ixmebex.DeviceManager.Calculations;
-using Ixmebex.DeviceManager.MRAMS;
-using Ixmebex.DeviceManager.Network;
 using Ixmebex.DeviceManager.ReportsInterface;
 using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Helpers;
 using Ixmebex.Observations;
-using Ixmebex.Observations.MRAMS;
 using Ixmebex.Reports;
 using Ixmebex.UID;
 using Ixmebex.Time;

@@ -29,18 +29,16 @@ using Ixmebex.Acoustics.Interfaces;
 using Ixmebex.DeviceManager.Sensors;
 using Ixmebex.DeviceManager.BeaconInterface;
 
-using Bootloader;
-using Bootloader.Interface;
 using Ixmebex.Time;
-using Ixmebex.TimeReference.ClockManagement;
 using Ixmebex.DeviceInterfaces;
 
 using Ixmebex.UID;
+using Devices;
+using Ixmebex.Devices.Transceivers.RangingDisseminator;
+using Ixmebex;
 
 #region Class 
 
-namespace Ixmebex.DeviceManager.TransceiverInterface
-{
   /// <summary>
   /// The class implements IType4Device itself, so GetType4DeviceInterface returns this instance.
   /// The constructor sets up capabilities, default settings and the standing telemetry command list
@@ -167,7 +165,7 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
 
       // High-memory addressing is set right after creation, before the power and gain defaults for
       // this device generation are applied.
-      CurrentSettings = DeviceInterfaces.PropertyFactory.CreateDefaultProperties<LPTBeaconProperties>(DeviceUID);
+      CurrentSettings = PropertyFactory.CreateDefaultProperties<LPTBeaconProperties>(DeviceUID);
       CurrentSettings.AddressingType = AddressingType.HighMemory;
       CurrentSettings.SetDefaultPowerAndGain(true, DeviceGeneration.CompactGeneration6);
 
@@ -1453,7 +1451,7 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
     ///   <see cref="Ixmebex.DeviceManager.TransceiverInterface.IType4Device.DiscoveryMode(double, List{Acoustics.Interfaces.SignalType}, Acoustics.Interfaces.Frequency_Band)"/>
     ///   No need to implement a discovery mode for a beacon device.
     /// </summary>
-    public void DiscoveryMode(double dOperatingRange, List<Acoustics.Interfaces.SignalType> eSignalTypeList, Acoustics.Interfaces.Frequency_Band freqBand)
+    public void DiscoveryMode(double dOperatingRange, List<Ixmebex.Acoustics.Interfaces.SignalType> eSignalTypeList, Ixmebex.Acoustics.Interfaces.Frequency_Band freqBand)
     {
     }
 
@@ -1807,5 +1805,4 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
 
   }
 
-}
 #endregion

@@ -8,6 +8,7 @@ using Ixmebex.DeviceManager.BeaconInterface;
 #region Using Governance
 
 using System;
+using Devices;
 
 #endregion
 

@@ -585,7 +585,7 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
                                     // UTC-synchronised on its internal source. The timestamp in
                                     // seconds times 1E+07 gives ticks, so 12.5 becomes 125,000,000
                                     // ticks tagged with the originator UID value.
-                                    if (itp.IsUTCSynchronised() && itp.TimeSource == InstrumentTime.TimeSource.Internal & bAugmented)
+                                    if (itp.IsUTCSynchronised() && itp.TimeSource == ETimeSource.Internal & bAugmented)
                                     {
                                         iUSBLRangeObs.TimeStamp = new InstrumentTime((long)(dIMUTime * 1E+07), originatorUID.Value);
                                     }
@@ -967,7 +967,7 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
                                     // nested tests.
                                     if (itp.IsUTCSynchronised())
                                     {
-                                        if (itp.TimeSource == InstrumentTime.TimeSource.Internal)
+                                        if (itp.TimeSource == ETimeSource.Internal)
                                         {
                                             if (bAugmented)
                                             {
@@ -1115,7 +1115,7 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
         /// Perform analysis of the range reply to determine if it's validity is acceptable or not.
         /// If an invalid range is found, then report this by generating a benign debug event.
         /// </summary>
-        private static void AnalyseRangeForRejection(ITransceiver iTransceiver, ref IUSBLRangeObs iUSBLRangeObs, Type channelType)
+        private static void AnalyseRangeForRejection(ITransceiver iTransceiver, ref IUSBLRangeObs iUSBLRangeObs, System.Type channelType)
         {
             // Example: GoodSamples 4 against the default 6 is sampling-rejected. With
             // RejectRangeOnSample true, RangeRejectedDueToSampling is published with "4" and "6",

@@ -4,8 +4,6 @@
  * desired settings, on channel CH_506 of band 2. It also sets the receive gain steps and drops the
  * USBL and LBL range observables from the device.
  */
-using Ixmebex.Bootloader.Interface;
-using Ixmebex.MTComms.BinaryMessages;
 #region Using Governance
 
 using System;
@@ -16,10 +14,8 @@ using Ixmebex.Communication;
 using Ixmebex.DeviceManager.BeaconInterface;
 using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Observations;
-using Ixmebex.Positioning.Interfaces;
 using Ixmebex.Time;
 using Ixmebex.UID;
-using ITimeReference = Ixmebex.TimeReference.ITimeReference;
 
 #endregion
 

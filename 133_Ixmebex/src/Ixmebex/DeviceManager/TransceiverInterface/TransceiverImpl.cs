@@ -20,13 +20,11 @@ using Ixmebex.DeviceManager.TransceiverInterface;
 using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Helpers;
 using Ixmebex.Communication;
-using Ixmebex.Helpers.Mathematics;
 using Ixmebex.Observations;
 using Ixmebex.Time;
 using Ixmebex.UID;
-using CoordinateFrames = Ixmebex.DeviceManager.Interface.CoordinateFrames;
-using Attitude = Ixmebex.DeviceManager.Interface.Attitude;
 using System.Timers;
+using Ixmebex.Devices.Transceivers.RangingDisseminator;
 
 // THIS IS A COMPLETE PROXY CLASS - TO BE USED BY ANY TRANSCEIVER (OR OPERATIONAL DEMO) TO ACCESS THE TRANSCEIVER INTERFACE
 namespace Ixmebex.DeviceManager.TransceiverInterface

@@ -18,9 +18,6 @@ using System.Timers;
 using Ixmebex.Acoustics.Interfaces;
 using Ixmebex.ApplicationSettings;
 using Ixmebex.Communication;
-using Ixmebex.Compass.Interfaces;
-using Ixmebex.Compass.Interfaces.Interface;
-using Ixmebex.CoreServices.API;
 using Ixmebex.DataLogger;
 using Ixmebex.DeviceInterfaces;
 using Ixmebex.DeviceManager.BeaconInterface;
@@ -29,14 +26,15 @@ using Ixmebex.DeviceManager.ManualCommand;
 using Ixmebex.DeviceManager.TransceiverInterface;
 using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Helpers;
-using Ixmebex.FileIO;
-using Ixmebex.JobData;
 using Ixmebex.Observations;
-using Ixmebex.ProductSettings;
-using Ixmebex.ProductSettings.Properties;
 using Ixmebex.Time;
 using Ixmebex.UID;
 using Ixmebex.SystemManager;
+using Devices;
+using Everyone.Ixmebex.Devices;
+using Ixmebex.Devices.Transceivers.RangingDisseminator;
+using Ixmebex.DeviceManager.Devices.Signals;
+using Ixmebex.DeviceManager.GDT.SOC;
 
 #endregion
 

@@ -25,7 +25,7 @@ using Ixmebex.DeviceManager.Interface;
 
 #endregion
 
-namespace Ixmebex.DeviceManager.Transceivers
+namespace Ixmebex.Devices.Transceivers.RangingDisseminator
 {
     /// <summary>
     /// Holds tuning values read once, on first use of the class, from the DeviceManager section of

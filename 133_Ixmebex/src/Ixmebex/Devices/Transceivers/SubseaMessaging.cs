@@ -12,12 +12,9 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 
-using Ixmebex.DeviceManager.Acoustics;
-using Ixmebex.DeviceManager.Alarm;
 using Ixmebex.DeviceManager.BeaconInterface;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.DeviceManager.TransceiverInterface;
-using Ixmebex.EnvironmentalHelpers;
 using Ixmebex.Helpers;
 using Ixmebex.Time;
 

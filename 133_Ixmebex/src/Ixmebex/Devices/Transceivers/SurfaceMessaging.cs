@@ -12,7 +12,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 
-using Ixmebex.DeviceManager.Enumeration;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.DeviceManager.TransceiverInterface;
 using Ixmebex.Helpers;

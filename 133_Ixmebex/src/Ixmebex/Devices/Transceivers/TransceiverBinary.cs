@@ -16,13 +16,11 @@ using System.Linq;
 using Ixmebex.DeviceManager.BeaconInterface;
 using Ixmebex.DeviceManager.TransceiverInterface;
 using Ixmebex.Communication;
-using Ixmebex.DeviceManager.Interface.Events;
 using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.Helpers;
 using Ixmebex.UID;
 using Ixmebex.Time;
-using Ixmebex.Helpers.Utils;
 
 namespace Ixmebex.Devices.Transceivers
 {

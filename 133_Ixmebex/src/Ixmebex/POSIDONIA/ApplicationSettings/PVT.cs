@@ -15,8 +15,6 @@ using Ixmebex.UID;
 using System;
 using System.ComponentModel;
 using System.Xml.Serialization;
-namespace Ixmebex.POSIDONIA.ApplicationSettings
-{
 	[Serializable]
 	[Description("PVT")]
 	public class PVT : Compatt6
@@ -85,4 +83,3 @@ namespace Ixmebex.POSIDONIA.ApplicationSettings
 			RemoveDeviceObservables(typeof(IPitchRollObs));
 		}
 	}
-}

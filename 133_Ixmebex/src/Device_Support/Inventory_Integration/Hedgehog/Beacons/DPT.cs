@@ -11,7 +11,6 @@
  * commands are resent even when nothing changed.
  */
 using Beacon.State_Machine;
-using Beacon_Telemetry.Beacon;
 using Ixmebex.Acoustics;
 using Ixmebex.Acoustics.Interfaces;
 using Ixmebex.Communication;
@@ -33,9 +32,10 @@ using System.Linq.Expressions;
 using System.Runtime.Remoting.Messaging;
 using System.Threading;
 using System.Xml;
+using Devices;
+using Ixmebex;
+using Ixmebex.DeviceManager.Commands.xCompatt;
 
-namespace Device_Support.Inventory_Integration.Hedgehog.Beacons
-{
     #region Skeleton device definition
     /// <summary>
     /// The Serializable attribute lets instances take part in serialisation, and the Description
@@ -2310,4 +2310,3 @@ namespace Device_Support.Inventory_Integration.Hedgehog.Beacons
         #endregion
     }
     #endregion
-}

@@ -23,7 +23,7 @@ using Ixmebex.Time;
 using Ixmebex.UID;
 
 
-namespace Ixmebex.Device.Devices.Attitude
+namespace Devices.Attitude
 {
 	[Serializable]
 	// ReSharper disable once InconsistentNaming

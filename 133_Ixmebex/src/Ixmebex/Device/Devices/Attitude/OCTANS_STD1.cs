@@ -22,7 +22,7 @@ using Ixmebex.Time;
 using Ixmebex.UID;
 
 
-namespace Ixmebex.Device.Devices.Attitude
+namespace Devices.Attitude.Phins.Octans
 {
 	[Serializable]
 	// ReSharper disable once InconsistentNaming

@@ -22,7 +22,7 @@ using Ixmebex.Time;
 using Ixmebex.UID;
 
 
-namespace Ixmebex.Device.Devices.Attitude
+namespace Devices.Attitude
 {
   /// <summary>
   /// Decodes exactly as PASHR_TSS does, except that m_bUsingTaitBryant switches on the roll

@@ -14,7 +14,7 @@ using Ixmebex.DeviceManager.BeaconInterface;
 using Ixmebex.Observations;
 using Ixmebex.DeviceManager.TransceiverInterface;
 
-namespace Ixmebex.DeviceManager.Commands.xCompatt
+namespace Ixmebex.DeviceManager.BeaconInterface
 {
     /// <summary>
     /// Parser for the PS? command, which returns the current power status (WTS Release Manager only)

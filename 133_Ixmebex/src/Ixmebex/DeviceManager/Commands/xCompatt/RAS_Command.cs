@@ -16,6 +16,7 @@ using Ixmebex.DeviceManager.TransceiverInterface;
 using Ixmebex.Communication;
 using Ixmebex.Observations;
 using Ixmebex.Time;
+using Devices;
 
 namespace Ixmebex.DeviceManager.Commands.xCompatt
 {

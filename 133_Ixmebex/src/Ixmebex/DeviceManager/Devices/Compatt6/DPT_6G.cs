@@ -5,25 +5,14 @@
  * capability entries: the four external hardware ones and pitch/roll become Unsupported, while
  * gyro is left NotSet.
  */
-namespace Ixmebex.DeviceManager.Devices.Compatt6
-{
     using System;
     using System.Collections.Generic;
 
-    using Ixmebex.Acoustics.BroadCasting.Packets;
-    using Ixmebex.Acoustics.DataTypes.Parameters.Compatt6;
-    using Ixmebex.Acoustics.Protocols.Compatt6MessageServer;
-    using Ixmebex.Acoustics.Protocols.Compatt6ParameterServer;
     using Ixmebex.Communication;
-    using Ixmebex.DataManagers;
     using Ixmebex.DeviceManager.BeaconInterface;
-    using Ixmebex.DeviceManager.Devices.DTO;
     using Ixmebex.DeviceManager.Interface;
-    using Ixmebex.DeviceManager.Interface.DeviceCapabilityInterfaces;
     using Ixmebex.DeviceManager.Sensors;
     using Ixmebex.Generic.DataTypes.Primitives;
-    using Ixmebex.Generic.DataTypes.VesselReferencePoint;
-    using Ixmebex.Logger;
     using Ixmebex.Observations;
     using Ixmebex.Time;
     using Ixmebex.UID;
@@ -66,4 +55,3 @@ namespace Ixmebex.DeviceManager.Devices.Compatt6
             SetDeviceCapabilityAndStatus(DeviceCapability.PitchRoll, CapabilityStatus.Unsupported);
         }
     }
-}

@@ -5,24 +5,13 @@
  * ones, gyro and pitch/roll become Unsupported, while external hardware identification is left
  * NotSet. Sensors and observables are not changed here.
  */
-namespace Ixmebex.DeviceManager.Devices.Compatt6
-{
     using System;
 
-    using Ixmebex.Acoustics.BroadCasting.Packets;
-    using Ixmebex.Acoustics.DataTypes.Parameters.Compatt6;
-    using Ixmebex.Acoustics.Protocols.Compatt6MessageServer;
-    using Ixmebex.Acoustics.Protocols.Compatt6ParameterServer;
     using Ixmebex.Communication;
-    using Ixmebex.DataManagers;
     using Ixmebex.DeviceManager.BeaconInterface;
-    using Ixmebex.DeviceManager.Devices.DTO;
     using Ixmebex.DeviceManager.Interface;
-    using Ixmebex.DeviceManager.Interface.DeviceCapabilityInterfaces;
     using Ixmebex.DeviceManager.Sensors;
     using Ixmebex.Generic.DataTypes.Primitives;
-    using Ixmebex.Generic.DataTypes.VesselReferencePoint;
-    using Ixmebex.Logger;
     using Ixmebex.Observations;
     using Ixmebex.Time;
     using Ixmebex.UID;
@@ -53,4 +42,3 @@ namespace Ixmebex.DeviceManager.Devices.Compatt6
             SetDeviceCapabilityAndStatus(DeviceCapability.PitchRoll, CapabilityStatus.Unsupported);
         }
     }
-}

@@ -11,12 +11,10 @@ using Ixmebex.Acoustics.Interfaces;
 using Ixmebex.Communication;
 using Ixmebex.Helpers;
 using Ixmebex.DeviceManager.TransceiverInterface;
-using Ixmebex.DeviceManager.Factory.Enumerators;
 using Ixmebex.UID;
 using System;
+using Ixmebex.TCVRs.GDT.FirmwareDownload;
 
-namespace Ixmebex.DeviceManager.Devices.Signals
-{
     #region GDT_Command
 
     [Serializable]
@@ -116,7 +114,7 @@ namespace Ixmebex.DeviceManager.Devices.Signals
 		{
 			if (GetTransceiver() != null)
 			{
-				Ixmebex.DeviceManager.Devices.Signals.Device_Base tcvr = this.GetTransceiver() as Ixmebex.DeviceManager.Devices.Signals.Device_Base;
+				Device_Base tcvr = this.GetTransceiver() as Device_Base;
 				if (tcvr != null)
 				{
 					if (string.IsNullOrEmpty(sParams) == false)
@@ -249,4 +247,3 @@ namespace Ixmebex.DeviceManager.Devices.Signals
     }
 
 	#endregion
-}

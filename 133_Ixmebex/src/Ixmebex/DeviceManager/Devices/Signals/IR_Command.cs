@@ -16,10 +16,8 @@ using Ixmebex.Acoustics;
 using Ixmebex.Acoustics.Interfaces;
 using Ixmebex.Communication;
 using Ixmebex.DeviceManager.Interface;
-using Ixmebex.DeviceManager.Factory.Enumerators;
 using Ixmebex;
 using Ixmebex.UID;
-using Ixmebex.DeviceManager.Factory;
 
 namespace Ixmebex.DeviceManager.Devices.Signals
 {

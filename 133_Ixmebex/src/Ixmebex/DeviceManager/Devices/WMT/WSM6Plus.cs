@@ -5,55 +5,18 @@
  * zeroes the depth sensor offset on both. Nothing else is changed here, so sensors and device
  * capabilities stay as the base constructor left them.
  */
-using Ixmebex.DataManagers;
 using Ixmebex.Time;
 using Ixmebex.UID;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.Communication;
-using Ixmebex.Logger;
-using Ixmebex.Generic.Dependencies;
 using Ixmebex.Acoustics;
 using Ixmebex.Generic.DataTypes.Primitives;
-using Ixmebex.Acoustics.DataTypes;
-using Ixmebex.Generic.DataTypes.Events;
 using Ixmebex.DeviceManager.Devices;
-using Ixmebex.DeviceManager.Interface.DeviceCapabilityInterfaces;
 using Ixmebex.DeviceManager.BeaconInterface;
 using Ixmebex.DeviceManager.Sensors;
-using Ixmebex.Acoustics.Protocols.Compatt6ParameterServer;
-using Ixmebex.Acoustics.Protocols.Compatt6MessageServer;
-using Ixmebex.Acoustics.Broadcasting.Packets.Message;
-using Ixmebex.Acoustics.Broadcasting.Packets.Requests;
-using Ixmebex.Acoustics.Broadcasting.Packets.Responses;
 using Ixmebex.Observations;
-using Ixmebex.Observations.Data;
-using Ixmebex.Acoustics.DataTypes.Parameters.Compatt6;
-using Ixmebex.Acoustics.DataTypes.Parameters;
-using Ixmebex.Time.Delegates;
-using Ixmebex.DeviceManager.Events;
-using Ixmebex.DeviceManager.Events.Data;
-using Ixmebex.Generic.DataTypes.VesselReferencePoint;
-using Ixmebex.DeviceManager.Diagnostics;
-using Ixmebex.Acoustics.Broadcasting.Packets;
-using Ixmebex.ObservationTypes.PositionOverGround;
-using Ixmebex.DeviceManager.BeaconInterface.StreamTest;
-using Ixmebex.Generic.Dependencies.Device.Interfaces;
 using Ixmebex.Generic;
-using Ixmebex.Acoustics.Broadcasting;
-using Ixmebex.DeviceManager.Devices.DTO;
-using Ixmebex.Acoustics.Protocols;
-using Ixmebex.Generic.DataTypes.Helpers;
-using Ixmebex.DeviceManager.Gnss;
-using Ixmebex.DeviceManager.BeaconInterface.SingleFrequency;
-using Interfaces = Ixmebex.DeviceManager.Acoustics.Interfaces;
-using Ixmebex.Generic.DataTypes.Counter.Comparer;
-using Ixmebex.Acoustics.DataTypes.Parameters.WSM6Plus;
-using Ixmebex.Generic.DataTypes.Counter;
-using Ixmebex.DeviceManager.BeaconInterface.TimePositionTransponderInterface;
-using Ixmebex.Acoustics.Protocols.WSM6PlusParameterServer;
 
-namespace Ixmebex.DeviceManager.Devices.WMT
-{
     public class WSM6Plus : WMT
     {
         /// <summary>
@@ -83,4 +46,3 @@ namespace Ixmebex.DeviceManager.Devices.WMT
             DesiredSettings.DepthSensorOffset = 0;
         }
     }
-}

@@ -9,7 +9,6 @@ using Ixmebex.Acoustics;
 using Ixmebex.Acoustics.Interfaces;
 using Ixmebex.Communication;
 using Ixmebex.DeviceManager.TransceiverInterface;
-using Ixmebex.Events;
 using Ixmebex.Helpers;
 using Ixmebex.UID;
 namespace Ixmebex.DeviceManager.GDT.SOC

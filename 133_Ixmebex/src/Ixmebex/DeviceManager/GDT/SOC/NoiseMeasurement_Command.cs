@@ -12,7 +12,6 @@ using System.Text.RegularExpressions;
 using Ixmebex.Communication;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.DeviceManager.TransceiverInterface;
-using Ixmebex.Events;
 using Ixmebex.Helpers;
 using Ixmebex.Observations;
 using Ixmebex.UID;

@@ -8,7 +8,6 @@ using Ixmebex.Acoustics.Interfaces;
 using Ixmebex.Communication;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.DeviceManager.TransceiverInterface;
-using Ixmebex.Events;
 using Ixmebex.Helpers;
 using Ixmebex.UID;
 

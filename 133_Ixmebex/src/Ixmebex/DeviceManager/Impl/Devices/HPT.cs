@@ -9,10 +9,8 @@
 using System;
 using System.Net;
 
-using Ixmebex.Acoustics.Impl;
 using Ixmebex.Acoustics.Interfaces;
 using Ixmebex.Communication;
-using Ixmebex.DeviceManager.Impl.Acoustics.Transceiver;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.DeviceManager.TransceiverInterface;
 using Ixmebex.Generic.DataTypes.Primitives;

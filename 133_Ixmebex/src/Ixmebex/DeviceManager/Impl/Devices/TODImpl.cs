@@ -11,18 +11,13 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using Ixmebex.Generic.Helpers;
-using Ixmebex.Acoustics.Impl;
 using Ixmebex.Acoustics.Interfaces;
 using Ixmebex.Communication;
-using Ixmebex.DeviceManager.FactoryInterface;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.DeviceManager.TODInterface;
 using Ixmebex.Generic.DataTypes.Primitives;
-using Ixmebex.Generic.DeviceManagerHelpers;
 using Ixmebex.Observations;
 using Ixmebex.Time;
-using Ixmebex.Timing;
 using Ixmebex.UID;
 
 namespace Ixmebex.DeviceManager.Impl.Devices

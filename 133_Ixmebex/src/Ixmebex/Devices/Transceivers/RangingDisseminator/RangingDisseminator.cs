@@ -211,7 +211,7 @@ namespace Ixmebex.Devices.Transceivers.RangingDisseminator
     /// </summary>
     public static void DeviceRemoved(DeviceUID deviceUID)
     {
-      Transceivers.RangingDisseminator.WakeupToneControl.RemoveBeacon(deviceUID);
+      WakeupToneControl.RemoveBeacon(deviceUID);
     }
 
     /// <summary>
@@ -1485,7 +1485,7 @@ namespace Ixmebex.Devices.Transceivers.RangingDisseminator
                             {
                               TimeOfBRG = m_Transceivers[iTXUID].GetTransmissionTime(iRange.EventID);
                             }
-                            Transceivers.RangingDisseminator.WakeupToneControl.SetInterrogationTime(iBeacon.GetCurrentSettings().DeviceUID, m_TimeProvider.ConvertToPCInstrumentTime(TimeOfBRG));
+                            WakeupToneControl.SetInterrogationTime(iBeacon.GetCurrentSettings().DeviceUID, m_TimeProvider.ConvertToPCInstrumentTime(TimeOfBRG));
                           }
 
                           // The observation takes the receive pulse's UID so it can be traced back
@@ -2323,7 +2323,7 @@ namespace Ixmebex.Devices.Transceivers.RangingDisseminator
     }
     public static void SetBeaconsUsedInCycle(List<IReceivePulse> iReceivePulseList)
     {
-      Transceivers.RangingDisseminator.WakeupToneControl.SetBeaconsUsedInCycle(iReceivePulseList);
+      WakeupToneControl.SetBeaconsUsedInCycle(iReceivePulseList);
     }
 
     /// <summary>
@@ -2332,7 +2332,7 @@ namespace Ixmebex.Devices.Transceivers.RangingDisseminator
     /// </summary>
     public static void ApplyWakeupTonesIfNeeeded(ITransceiver iTransceiver, ref List<ITransmitPulse> iTransmitPulseList)
     {
-      Transceivers.RangingDisseminator.WakeupToneControl.ApplyWakupTonesIfNeeded(m_TimeProvider, ref iTransmitPulseList, m_Beacons);
+      WakeupToneControl.ApplyWakupTonesIfNeeded(m_TimeProvider, ref iTransmitPulseList, m_Beacons);
     }
     /// <summary>
     /// Only Device_Base instances publish; any other object, or null, is ignored.

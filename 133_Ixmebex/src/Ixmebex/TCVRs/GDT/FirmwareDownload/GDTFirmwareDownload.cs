@@ -7,6 +7,8 @@
  * through the subscribed delegate. Two small helpers give a head size by serial-number range and
  * check XOR or additive checksums.
  */
+using Devices;
+using Ixmebex.DeviceManager.Devices.Signals;
 namespace Ixmebex.TCVRs.GDT.FirmwareDownload
 {
     using Ixmebex.Communication;
