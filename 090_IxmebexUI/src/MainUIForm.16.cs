@@ -22,7 +22,6 @@ using Ixmebex.DeviceData;
 using Ixmebex.DeviceManager;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.Generic.DataTypes.Primitives;
-using Ixmebex.Generic.DataTypes.UID;
 using Ixmebex.Helpers;
 using Ixmebex.INSTool;
 using Ixmebex.IRemoteControl;

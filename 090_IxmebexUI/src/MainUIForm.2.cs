@@ -34,7 +34,6 @@ using Ixmebex.Core;
 using Ixmebex.Filters;
 using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Helpers;
-using Ixmebex.Helpers.ApplicationSettings;
 using Ixmebex.NReferenceFrame;
 using Ixmebex.Observations;
 using Ixmebex.Systems.Device;

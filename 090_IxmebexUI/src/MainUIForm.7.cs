@@ -49,7 +49,7 @@ using Survey;
 using Sysco.MainUICore.Interfaces;
 using Sysco.Security.UIControls;
 using TrackContour;
-using UID;
+using Ixmebex.UID;
 using Ixmebex.ProductSettings.ViewModels;
 using Primitives;
 using Looms.Service;

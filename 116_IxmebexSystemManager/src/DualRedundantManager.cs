@@ -24,6 +24,7 @@ using Ixmebex.AlarmModel;
 using Ixmebex.EventModel;
 using Ixmebex.ALMAnalyser.DRComms;
 using Ixmebex.Time;
+using Ixmebex.UID;
 
 using Ixmebex.Helpers;
 

@@ -7,10 +7,8 @@
  * each removal shuts the device down and clears any links that point to it. Most other provider
  * members either return a fixed value or throw NotImplementedException.
  */
-using ApplicationSettings;
 using ChannelBase;
 using DeviceManager.Interface;
-using GlobalSettings;
 using Helpers;
 using Observations;
 using Ixmebex;
