@@ -438,7 +438,7 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
 
             // Published once all fields are set, so listeners get the loaded state in a single
             // update.
-            BroadcastDevicePropertyUpdate(new DevicePropertyUpdateEventArgs(DeviceInstanceUID, GetPropertiesCopy()));
+            BroadcastDevicePropertyUpdate(new DevicePropertyUpdateEventArgs(m_DeviceInstanceUID, GetPropertiesCopy()));
 
             // Sends beacon and lever-arm telegrams built from the loaded settings, and restarts
             // the 60 s PSonLvr timer.
@@ -710,7 +710,7 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
             // refers to a different object than at the start of this tick.
             if (!ReferenceEquals(_prevCfg, CurrentSettings))
             {
-                BroadcastDevicePropertyUpdate(new DevicePropertyUpdateEventArgs(DeviceInstanceUID, GetPropertiesCopy()));
+                BroadcastDevicePropertyUpdate(new DevicePropertyUpdateEventArgs(m_DeviceInstanceUID, GetPropertiesCopy()));
             }
         }
         catch (Exception ex)
@@ -869,7 +869,7 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
 
             if (!CurrentSettings.AreAnyPropertiesModified())
             {
-                BroadcastDevicePropertyUpdate(new DevicePropertyUpdateEventArgs(DeviceInstanceUID, GetPropertiesCopy()));
+                BroadcastDevicePropertyUpdate(new DevicePropertyUpdateEventArgs(m_DeviceInstanceUID, GetPropertiesCopy()));
             }
         }
 
@@ -1090,7 +1090,7 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
                 // new revision, send PropertyChanged event
                 this.m_LodestarFirmwareVersion = NewVersion;
                 var newProperties = GetDefaultProperties<LodestarProperties>();
-                this.BroadcastDevicePropertyUpdate(new DevicePropertyUpdateEventArgs(DeviceInstanceUID, newProperties));
+                this.BroadcastDevicePropertyUpdate(new DevicePropertyUpdateEventArgs(m_DeviceInstanceUID, newProperties));
             }
 
             // Everything from offset 6 to the end, version words included, goes to the status
@@ -3613,7 +3613,7 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
 
             m_CurrentDeviceProperties.SetModifiedProperties(DevicePropertyModified.DeviceName);
 
-            BroadcastDevicePropertyUpdate(new DevicePropertyUpdateEventArgs(DeviceInstanceUID, GetPropertiesCopy()));
+            BroadcastDevicePropertyUpdate(new DevicePropertyUpdateEventArgs(m_DeviceInstanceUID, GetPropertiesCopy()));
         }
     }
 

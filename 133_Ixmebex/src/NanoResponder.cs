@@ -275,6 +275,16 @@ public class NanoResponder : Beacon_Base
 
     #endregion DEVICE PROPERTIES
 
+    public override Receive_Telemetry[] GetReceiveTelemetrySchemes()
+    {
+        return BeaconTelemetrySchemes.Receive(CurrentSettings);
+    }
+
+    public override Transmit_Telemetry[] GetTransmitTelemetrySchemes()
+    {
+        return BeaconTelemetrySchemes.Transmit(CurrentSettings);
+    }
+
     /// <summary>
     /// Channel and turnaround queries return null or 0.0 and leave the ref lists untouched.
     /// </summary>

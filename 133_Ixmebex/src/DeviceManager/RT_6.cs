@@ -130,6 +130,16 @@ using Ixmebex;
 			DesiredSettings = CurrentSettings.Clone() as LPTBeaconProperties;
 		}
 		
+		public override Receive_Telemetry[] GetReceiveTelemetrySchemes()
+		{
+			return BeaconTelemetrySchemes.Receive(CurrentSettings);
+		}
+
+		public override Transmit_Telemetry[] GetTransmitTelemetrySchemes()
+		{
+			return BeaconTelemetrySchemes.Transmit(CurrentSettings);
+		}
+
 		public override IChannel GetAvailableInterrogateChannels(ref List<IChannel> InterrogateChannels, Frequency_Band band)
 		{
 

@@ -19,6 +19,7 @@ using Ixmebex.DeviceInterfaces;
 using Ixmebex.DeviceManager;
 using Ixmebex.DeviceManager.BeaconInterface;
 using Ixmebex.DeviceManager.Interface;
+using Ixmebex.DeviceManager.TransceiverInterface;
 using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Helpers;
 using Ixmebex.Observations;
@@ -91,6 +92,16 @@ using Ixmebex.UID;
 
             // Send up to client
             base.ShutDown();
+        }
+
+        public override Receive_Telemetry[] GetReceiveTelemetrySchemes()
+        {
+            return BeaconTelemetrySchemes.Receive(CurrentSettings);
+        }
+
+        public override Transmit_Telemetry[] GetTransmitTelemetrySchemes()
+        {
+            return BeaconTelemetrySchemes.Transmit(CurrentSettings);
         }
 
         /// <summary>

@@ -152,6 +152,16 @@ using Ixmebex.Acoustics;
         #endregion
 
         #region RT 6000 functionality setup
+        public override Receive_Telemetry[] GetReceiveTelemetrySchemes()
+        {
+            return BeaconTelemetrySchemes.Receive(CurrentSettings);
+        }
+
+        public override Transmit_Telemetry[] GetTransmitTelemetrySchemes()
+        {
+            return BeaconTelemetrySchemes.Transmit(CurrentSettings);
+        }
+
         public override Ixmebex.Acoustics.Interfaces.IChannel GetAvailableInterrogateChannels(ref List<Ixmebex.Acoustics.Interfaces.IChannel> InterrogateChannels, Ixmebex.Acoustics.Interfaces.Frequency_Band band)
         {
             // Lists wideband individual and common interrogate channels for the requested band and

@@ -217,6 +217,16 @@ using Ixmebex.DeviceManager.TransceiverInterface;
             return base.AsyncApply(true);
         } // END OF AsyncApply
 
+        public override Receive_Telemetry[] GetReceiveTelemetrySchemes()
+        {
+            return BeaconTelemetrySchemes.Receive(CurrentSettings);
+        }
+
+        public override Transmit_Telemetry[] GetTransmitTelemetrySchemes()
+        {
+            return BeaconTelemetrySchemes.Transmit(CurrentSettings);
+        }
+
         public override IChannel GetAvailableInterrogateChannels(ref List<IChannel> InterrogateChannels, Frequency_Band band)
         {
             // The ref list is replaced with every SSTInterrogateChannel in the given band. The

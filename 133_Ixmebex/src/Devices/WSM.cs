@@ -214,6 +214,16 @@ using Devices;
             return true;
         }
 
+        public override Receive_Telemetry[] GetReceiveTelemetrySchemes()
+        {
+            return BeaconTelemetrySchemes.Receive(CurrentSettings);
+        }
+
+        public override Transmit_Telemetry[] GetTransmitTelemetrySchemes()
+        {
+            return BeaconTelemetrySchemes.Transmit(CurrentSettings);
+        }
+
         /// <summary>
         /// Appends to the caller's list without clearing it: channel 15, then channels 1 to 14 in
         /// the requested band, then a Default entry with band UNSPECIFIED, for 16 entries in all.

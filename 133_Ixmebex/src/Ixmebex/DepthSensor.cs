@@ -33,6 +33,8 @@ namespace Ixmebex
 	[Serializable]
 	public class DepthSensor : Device_Communicable, Ixmebex.DeviceManager.DepthInterface.IDepthSensor
 	{
+		private const double MaxPingIntervalSecs_Default = 1.0;
+
 		#region constructor
 		public DepthSensor(Device device,
 							DeviceUID DeviceUID,

@@ -191,6 +191,16 @@ namespace Ixmebex
                     return iSort;
                 }
 
+                public override Receive_Telemetry[] GetReceiveTelemetrySchemes()
+                {
+                    return BeaconTelemetrySchemes.Receive(CurrentSettings);
+                }
+
+                public override Transmit_Telemetry[] GetTransmitTelemetrySchemes()
+                {
+                    return BeaconTelemetrySchemes.Transmit(CurrentSettings);
+                }
+
                 /// <summary>
                 /// HPR interrogate channels are not chosen from a list of available channels.
                 /// </summary>

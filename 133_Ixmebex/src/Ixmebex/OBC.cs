@@ -248,6 +248,16 @@ using System.Xml;
             return base.AsyncApply(true);
 		}
 
+		public override Receive_Telemetry[] GetReceiveTelemetrySchemes()
+		{
+			return BeaconTelemetrySchemes.Receive(CurrentSettings);
+		}
+
+		public override Transmit_Telemetry[] GetTransmitTelemetrySchemes()
+		{
+			return BeaconTelemetrySchemes.Transmit(CurrentSettings);
+		}
+
 		/// <summary>
 		/// Find all the channels that can be interrogated with
 		/// </summary>

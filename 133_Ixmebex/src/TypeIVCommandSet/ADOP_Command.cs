@@ -155,7 +155,7 @@ namespace TypeIVCommandSet
                 // valid payload.
                 if (sReply.Contains(">")) //Different to other commands containing >> dude not an error
                     if (sReply.Contains("ADOP"))
-                        if (CheckReplyPayload(sReply) == PayloadResult.Ok) 
+                        if (CheckReplyPayload(sReply) == PayloadContent.Ok) 
                         {
                             //To address filter the returned replies
                             int nFromAddress = -1;

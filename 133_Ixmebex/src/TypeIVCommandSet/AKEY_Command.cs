@@ -110,7 +110,7 @@ namespace TypeIVCommandSet
             bool bResult = false;            
 
             if (base.DecodeReply(sReply, TimeStamp))            
-                if (CheckReplyPayload(sReply) == PayloadResult.Ok)                    
+                if (CheckReplyPayload(sReply) == PayloadContent.Ok)                    
                     if (CommandParser.IsMatch(sReply))
                     {
                         Match match = CommandParser.Match(sReply);

@@ -183,7 +183,7 @@ namespace TypeIVCommandSet
             bool bResult = false;
 
             if (base.DecodeReply(sReply, TimeStamp))
-                if (CheckReplyPayload(sReply) == PayloadResult.Ok)
+                if (CheckReplyPayload(sReply) == PayloadContent.Ok)
                 {
                     //To address filter the returned replies
                     int nFromAddress = -1;

@@ -722,7 +722,7 @@ namespace TypeIVCommandSet
                 List<string> datagrams = SplitReplies(sReply1, "CS");
                 foreach (string sReply in datagrams)
                 {
-                    if (CheckReplyPayload(sReply) == CommandReply.OKAY)
+                    if (CheckReplyPayload(sReply) == PayloadContent.Ok)
                     {
                         if (IsLocalCommand)
                         {

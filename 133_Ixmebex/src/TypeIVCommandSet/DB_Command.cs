@@ -163,7 +163,7 @@ namespace TypeIVCommandSet
             // Settings change only if the base reply check passes and the payload check reports
             // NoError; otherwise false is returned and nothing is touched.
             if (base.DecodeReply(sReply, TimeStamp) &&
-                CheckReplyPayload(sReply) == ReplyPayloadError.NoError)
+                CheckReplyPayload(sReply) == PayloadContent.Ok)
             {
                 // Current settings are updated first, then desired, so both hold the same reported
                 // value.

@@ -191,7 +191,7 @@ namespace TypeIVCommandSet
             bool bReturn = false;
             // Both checks must pass before any settings are touched; a rejected reply leaves the
             // stored diagnostics unchanged and returns false.
-            if (base.DecodeReply(sReply, TimeStamp) && CheckReplyPayload(sReply) == ReplyPayload.ReplyResult.OK)
+            if (base.DecodeReply(sReply, TimeStamp) && CheckReplyPayload(sReply) == PayloadContent.Ok)
             {
                 UpdateDiagnostics(sReply);
                 bReturn = true;

@@ -111,7 +111,7 @@ namespace TypeIVCommandSet
         public override bool DecodeReply(string sReply, InstrumentTime TimeStamp)
         {
             bool bReturn = false;
-            if (base.DecodeReply(sReply, TimeStamp) && CheckReplyPayload(sReply) == ReplyPayload.ReplyResult.OK)
+            if (base.DecodeReply(sReply, TimeStamp) && CheckReplyPayload(sReply) == PayloadContent.Ok)
             {
                 // The stop acknowledgement carries no spectrum and counts as decoded.
                 if (sReply.Contains("FFT:STOP"))

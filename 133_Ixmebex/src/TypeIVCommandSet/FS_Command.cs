@@ -299,7 +299,7 @@ namespace TypeIVCommandSet
                 // for "FS" and a good payload, and the FS-specific fields parsed.
                 if (base.DecodeReply(sReply, TimeStamp))
                 {
-                    if (sReply.Contains("FS") && CheckReplyPayload(sReply) == Communication.ErrorCode.Ok)
+                    if (sReply.Contains("FS") && CheckReplyPayload(sReply) == PayloadContent.Ok)
                     {
                         // Remote commands carry a beacon's status; local ones describe the
                         // transceiver this command was sent through.

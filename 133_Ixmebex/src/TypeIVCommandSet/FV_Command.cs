@@ -42,7 +42,7 @@ namespace TypeIVCommandSet {
             // The base decode, the payload check and the version pattern must all succeed; if any
             // fails, FirmwareVersion keeps its earlier value and false is returned.
             if (base.DecodeReply(sReply, TimeStamp) &&
-                this.CheckReplyPayload(sReply) == eChkPayloadResult.Success && this.CommandParser.IsMatch(sReply) == true) {
+                this.CheckReplyPayload(sReply) == PayloadContent.Ok && this.CommandParser.IsMatch(sReply) == true) {
                 Match match = CommandParser.Match(sReply);
                 Transceiver.FirmwareVersion = match.Groups["FirmwareVersion"].Value;
                 bSuccess = true;

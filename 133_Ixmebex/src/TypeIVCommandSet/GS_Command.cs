@@ -139,7 +139,7 @@ namespace TypeIVCommandSet
             bool bDecoded = false;
 
             // decode the superclass part of this reply
-            if (base.DecodeReply(sReply, TimeStamp) && CheckReplyPayload(sReply) == ReplyStatus.Valid)
+            if (base.DecodeReply(sReply, TimeStamp) && CheckReplyPayload(sReply) == PayloadContent.Ok)
             {
                 // Assume some Type IV is there.
                 TypeNumber = -1;

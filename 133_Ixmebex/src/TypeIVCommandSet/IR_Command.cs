@@ -295,7 +295,7 @@ namespace TypeIVCommandSet {
 
             // The payload check runs before base decoding. A reply passes only if both succeed and
             // it also contains "IR".
-            if (this.CheckReplyPayload(sReply) == eChkPayloadResult.Success && base.DecodeReply(sReply, TimeStamp) && sReply.Contains("IR")) {
+            if (this.CheckReplyPayload(sReply) == PayloadContent.Ok && base.DecodeReply(sReply, TimeStamp) && sReply.Contains("IR")) {
                 bSuccess = true;
             }
 

@@ -32,6 +32,69 @@ namespace TypeIVCommandSet
             m_nEventID = nEventID;
             m_TransmitPulses = TransmitPulses;
         }
+        /// <summary>
+        /// Names the event, then lists each pulse, in the pulses' own order, as its channel
+        /// mnemonic, delay and power ("CI0003;D0;NPL8"), the form the reply echoes back and
+        /// GenerateAcousticsFromString reads; with no pulses the event ends with NONE.
+        /// </summary>
+        public override string CreateCommand()
+        {
+            string command = GetCommandMnemonic();
+
+            FormatLocalAndCheckForWakeup(ref command);
+
+            if (m_TransmitPulses == null || m_TransmitPulses.Count == 0)
+            {
+                return command + string.Format("EVT{0},NONE", m_nEventID);
+            }
+
+            command += string.Format("EVT{0}", m_nEventID);
+            m_TransmitPulses.Sort();
+
+            foreach (ITransmitPulse pulse in m_TransmitPulses)
+            {
+                if (pulse.Channel != null)
+                {
+                    command += string.Format(",{0};D{1};NPL{2}", GetPulseMnemonic(pulse.Channel), (int)pulse.DelayTime, pulse.PowerLevel);
+                }
+            }
+
+            return command;
+        }
+
+        /// <summary>
+        /// The channel clause of a pulse; wideband channels in another band than the
+        /// transceiver's carry the LM or M prefix, and unlisted types fall back to CR.
+        /// </summary>
+        private string GetPulseMnemonic(IChannel channel)
+        {
+            string sModifier = "";
+
+            if (channel.Band != Frequency_Band.UNKNOWN && channel.Band != Transceiver.TransceiverBand)
+            {
+                if (channel.Band == Frequency_Band.LM)
+                    sModifier = "LM";
+                else if (channel.Band == Frequency_Band.M)
+                    sModifier = "M";
+            }
+
+            if (channel.ChannelType == typeof(WidebandNavigationChannel))
+                return string.Format("N{0}", channel.ChannelID);
+            if (channel.ChannelType == typeof(WidebandCommonInterrogateChannel))
+                return string.Format("{1}CI{0:0000}", channel.ChannelID, sModifier);
+            if (channel.ChannelType == typeof(WidebandIndividualInterrogateChannel))
+                return string.Format("{1}II{0:0000}", channel.ChannelID, sModifier);
+            if (channel.ChannelType == typeof(WidebandIndividualReplyChannel))
+                return string.Format("{1}IR{0:0000}", channel.ChannelID, sModifier);
+            if (channel.ChannelType == typeof(NodalUniqueInterrogateChannel))
+                return string.Format("UI{0:0000}", channel.ChannelID % 10000);
+            if (channel.ChannelType == typeof(HPR300InterrogateChannel))
+                return string.Format("HI3{0}", channel.ChannelID);
+            if (channel.ChannelType == typeof(AODCChannel))
+                return channel.ChannelID == FrequencyChart.GetChannelFromEnum(ChannelEnumerate.AODC24m, Frequency_Band.Standard).ChannelID ? "HMAA" : "HMAB";
+            return string.Format("{1}CR{0:0000}", channel.ChannelID, sModifier);
+        }
+
         protected override string GetCommandMnemonic()
         {
             return "<IT:";
@@ -42,7 +105,7 @@ namespace TypeIVCommandSet
 
             // All three checks must pass in this order: payload validity, then the base decode,
             // then the presence of "IT". A failure skips the later checks and returns false.
-            if (CheckReplyPayload(sReply) == enumReplyPayloadValidity.Valid)
+            if (CheckReplyPayload(sReply) == PayloadContent.Ok)
             {
                 if (base.DecodeReply(sReply, TimeStamp))
                 {

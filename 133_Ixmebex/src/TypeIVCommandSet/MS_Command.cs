@@ -256,7 +256,7 @@ namespace TypeIVCommandSet
             // The base reply check and a NoError payload must both pass before any setting is
             // changed.
             if (base.DecodeReply(sReply, TimeStamp) &&
-                CheckReplyPayload(sReply) == ReplyPayloadError.NoError)
+                CheckReplyPayload(sReply) == PayloadContent.Ok)
             {
                 IModemProperties iCurrentProps = GetCurrentSettings();
 

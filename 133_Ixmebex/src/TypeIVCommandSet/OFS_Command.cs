@@ -183,7 +183,7 @@ namespace TypeIVCommandSet
 
             // The reply counts as decoded once both checks pass, even when it carries no usable
             // offsets.
-            if (base.DecodeReply(sReply, TimeStamp) && CheckReplyPayload(sReply) == ReplyStatus.Valid)
+            if (base.DecodeReply(sReply, TimeStamp) && CheckReplyPayload(sReply) == PayloadContent.Ok)
             {
                 bDecoded = true;
 

@@ -171,7 +171,7 @@ namespace TypeIVCommandSet
                 // other payload type returns false.
                 switch (CheckReplyPayload(sReply))
                 {
-                    case PayloadContent.Nframe:
+                    case PayloadContent.Ok:
 
                         if (sReply.Contains("POSD"))
                         {

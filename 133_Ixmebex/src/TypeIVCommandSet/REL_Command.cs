@@ -75,7 +75,7 @@ namespace TypeIVCommandSet
             bool bResult = false;
 
             //Length ok?  If so, has valid command
-            if (CheckReplyPayload(sReply) == ExecutionResult.Success)
+            if (CheckReplyPayload(sReply) == PayloadContent.Ok)
             {
                 // Make base class perform reply validation first
                 bResult = base.DecodeReply(sReply, TimeStamp);

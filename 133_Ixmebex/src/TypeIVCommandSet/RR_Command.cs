@@ -198,7 +198,7 @@ namespace TypeIVCommandSet
                             // payload check overturns a successful decode.
                             bSuccess = DecodeReply(Encoding.Default.GetString(Response.GetDataAsArray()), Response.GetTimeStamp());
 
-                            if (CheckReplyPayload(Encoding.Default.GetString(Response.GetDataAsArray())) != PayloadOutcome.OK)
+                            if (CheckReplyPayload(Encoding.Default.GetString(Response.GetDataAsArray())) != PayloadContent.Ok)
                             {
                                 UsageCounterManager.IncrementCounter(Category.TelemetryError, 1);
                                 bSuccess = false;

@@ -161,10 +161,10 @@ namespace TypeIVCommandSet
 
 			if (base.DecodeReply(sReply, TimeStamp) && !sReply.Contains("<")) // detect repeat re-send
 			{
-				string[] sReplyItems = _TypeIV_Command.SplitReplies(sReply, "SENS");
+				string[] sReplyItems = SplitReplies(sReply, "SENS");
 				foreach (string s in sReplyItems)
 				{
-					if (_TypeIV_Command.CheckReplyPayload(s) == _TypeIV_Command.ReplyPayload.NoError)
+					if (CheckReplyPayload(s) == PayloadContent.Ok)
 					{
 						int iReplyingAddress = -1;
 						int iReplyAddress = -1;

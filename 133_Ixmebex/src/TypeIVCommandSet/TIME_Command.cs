@@ -64,7 +64,7 @@ namespace TypeIVCommandSet
 		{
 			bool bDecodedOK = false;
 
-			if (base.DecodeReply(sReply, TimeStamp) && sReply.Contains("TIME") && _TypeIV_Command.CheckReplyPayload(sReply) == ReplyPayload.NoError)
+			if (base.DecodeReply(sReply, TimeStamp) && sReply.Contains("TIME") && CheckReplyPayload(sReply) == PayloadContent.Ok)
 			{
                 bDecodedOK = true;
             }

@@ -139,7 +139,7 @@ namespace TypeIVCommandSet
                 // address is read.
                 if ( !sReply.Contains("<") ) //If we see the original command in the reply then something isnt right!
                     if (sReply.Contains("TSYNC"))
-                        if (CheckReplyPayload(sReply) == PayloadResult.Ok)
+                        if (CheckReplyPayload(sReply) == PayloadContent.Ok)
                         {
                             //To address filter the returned replies
                             int nToCheck = -1;

@@ -149,7 +149,7 @@ namespace TypeIVCommandSet
                 return bSuccess;
             }
             
-            if (CheckReplyPayload(sReply) != CheckReplyResult.Success)
+            if (CheckReplyPayload(sReply) != PayloadContent.Ok)
             {
                 return bSuccess;
             }

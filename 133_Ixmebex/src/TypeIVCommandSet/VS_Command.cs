@@ -97,7 +97,7 @@ namespace TypeIVCommandSet
                 return bSuccess;
             }
 
-            if (CheckReplyPayload(sReply) != CheckReplyResult.Success)
+            if (CheckReplyPayload(sReply) != PayloadContent.Ok)
             {
                 CommandResultList = results;
                 return bSuccess;

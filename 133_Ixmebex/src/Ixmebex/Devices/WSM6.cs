@@ -238,6 +238,16 @@ using Ixmebex;
             return true;
         }
 
+        public override Receive_Telemetry[] GetReceiveTelemetrySchemes()
+        {
+            return BeaconTelemetrySchemes.Receive(CurrentSettings);
+        }
+
+        public override Transmit_Telemetry[] GetTransmitTelemetrySchemes()
+        {
+            return BeaconTelemetrySchemes.Transmit(CurrentSettings);
+        }
+
         /// <summary>
         /// Appends sixteen channels to the caller's list in a fixed order, resolved for the given
         /// band, with an empty NoChannel entry last. The list must already exist, and entries are

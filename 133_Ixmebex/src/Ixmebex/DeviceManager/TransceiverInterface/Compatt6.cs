@@ -249,6 +249,11 @@ using Ixmebex;
       return null;
     }
 
+    public override Receive_Telemetry[] GetReceiveTelemetrySchemes()
+    {
+      return BeaconTelemetrySchemes.Receive(CurrentSettings);
+    }
+
     /// <summary>
     /// Replaces the caller's list with the wideband individual and common interrogate channels for
     /// the given band, then appends the automatic channel. The return value is the

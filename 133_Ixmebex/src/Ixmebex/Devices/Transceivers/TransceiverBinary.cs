@@ -28,7 +28,7 @@ namespace Ixmebex.Devices.Transceivers
     /// A transceiver that also acts as an IModem, adding header-announced binary reception and
     /// messaging helpers to the Transceiver_HPT behaviour.
     /// </summary>
-    public class TransceiverBinary : Transceiver_HPT, IModem
+    public class TransceiverBinary : Transceiver_HPT, IModem, ISurfaceOperations
     {
         /// <summary>
         /// Created on first request and then reused; see GetSurfaceMessaging and

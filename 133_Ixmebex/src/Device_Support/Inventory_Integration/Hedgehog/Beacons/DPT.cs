@@ -368,6 +368,30 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
 		}
 
 
+		public override Receive_Telemetry[] GetReceiveTelemetrySchemes()
+		{
+			return BeaconTelemetrySchemes.Receive(CurrentSettings);
+		}
+
+		public override Transmit_Telemetry[] GetTransmitTelemetrySchemes()
+		{
+			return BeaconTelemetrySchemes.Transmit(CurrentSettings);
+		}
+
+		/// <summary>
+		/// Fills the list with the reply channels paired with the interrogate channel for this beacon's
+		/// address and returns the current reply channel.
+		/// </summary>
+		public override IChannel GetReplyChannel(IChannel iIntChannel, ref List<IChannel> iReplyChannel)
+		{
+			foreach (ChannelInformation info in CurrentSettings.GetChannelInfoForAddress(CurrentSettings.Address.Value))
+			{
+				if (iReplyChannel != null && iIntChannel != null && info.InterrogateChannel.ChannelID == iIntChannel.ChannelID)
+					iReplyChannel.AddRange(info.ReplyChannels);
+			}
+			return CurrentSettings.ReplyChannel;
+		}
+
 		/// <summary>
 		/// This method builds the list of interrogate channels available for this beacon.
 		/// </summary>
