@@ -173,7 +173,7 @@ namespace Ixmebex.UIControls
 
             // The log entry is written before the assignment so it records the manager's formula
             // as it stands at this moment as the old value.
-            if (newFormula != null && EnumSupport.TryParse(newFormula, ref newFormulaEnum))
+            if (newFormula != null && EnumSupport.TryParse(newFormula, out newFormulaEnum))
             {
                 // Log current formula transaction
                 m_iUserTransactionLog.LogUserTransaction("Change Environmental", "SoundSpeedComputationFormula",

@@ -4,7 +4,8 @@
  * takes the product icon and name set once at start-up, can refuse to close (AllowedToClose),
  * saves and restores its place on the screen in the job's UI settings (SaveXML / LoadXML), can be
  * brought to the front without blocking (ShowModeless) and resolves services from the provider it
- * was built with. UnSubscribe drops the settings subscription; screens override it to drop theirs.
+ * was built with. Changes of the program-wide UI lock reach UILockChange on the UI thread.
+ * UnSubscribe drops the settings and UI-lock subscriptions; screens override it to drop theirs.
  */
 using System;
 using System.ComponentModel;
@@ -13,6 +14,7 @@ using System.Globalization;
 using System.Windows.Forms;
 using System.Xml;
 using Ixmebex.Colours;
+using Ixmebex.SystemManager;
 
 namespace Ixmebex.UIControls
 {
@@ -20,6 +22,7 @@ namespace Ixmebex.UIControls
     {
         private readonly IServiceProvider m_ServiceProvider;
         private bool m_bSubscribedToSettings;
+        private bool m_bSubscribedToUILock;
         private bool m_bRestrictedMaximizeRequired;
 
         public BaseForm()
@@ -35,6 +38,8 @@ namespace Ixmebex.UIControls
 
             Ixmebex.UIControls.Properties.Settings.Default.PropertyChanged += Settings_PropertyChanged;
             m_bSubscribedToSettings = true;
+            UILockState.LockChangedEvent += UILockState_LockChanged;
+            m_bSubscribedToUILock = true;
         }
 
         /// <summary>
@@ -175,6 +180,14 @@ namespace Ixmebex.UIControls
         }
 
         /// <summary>
+        /// Called on the UI thread when the UI lock changes, with the reasons (Unlocked when free)
+        /// and the lock text. Screens override it to follow the lock, calling this last.
+        /// </summary>
+        protected virtual void UILockChange(UiLockReason reason, string sMsg)
+        {
+        }
+
+        /// <summary>
         /// Called when the full-screen setting of the main window changes.
         /// </summary>
         protected virtual void SettingFullScreenChanged()
@@ -240,6 +253,29 @@ namespace Ixmebex.UIControls
                 Ixmebex.UIControls.Properties.Settings.Default.PropertyChanged -= Settings_PropertyChanged;
                 m_bSubscribedToSettings = false;
             }
+            if (m_bSubscribedToUILock)
+            {
+                UILockState.LockChangedEvent -= UILockState_LockChanged;
+                m_bSubscribedToUILock = false;
+            }
+        }
+
+        private void UILockState_LockChanged(UiLockReason reason, string sMsg)
+        {
+            if (IsDisposed)
+            {
+                return;
+            }
+
+            if (InvokeRequired)
+            {
+                if (IsHandleCreated)
+                {
+                    BeginInvoke(new Action<UiLockReason, string>(UILockChange), reason, sMsg);
+                }
+                return;
+            }
+            UILockChange(reason, sMsg);
         }
 
         private void ApplyMaximizedBounds()
