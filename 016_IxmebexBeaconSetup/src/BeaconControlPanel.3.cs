@@ -15,19 +15,16 @@ using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
 
-using BaseForm.Preferences;
 
 using Ixmebex.Helpers;
 using Ixmebex.Acoustics;
 using Ixmebex.Acoustics.Interfaces;
 using Ixmebex.ApplicationSettings;
-using Ixmebex.BaseForm;
 using Ixmebex.DeviceManager;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.Devices;
 using Ixmebex.Filtering;
 using Ixmebex.Geodesy;
-using Ixmebex.IUserTransactionLog;
 using Ixmebex.NReferenceFrame;
 using Ixmebex.Observations;
 using Ixmebex.Primitives;

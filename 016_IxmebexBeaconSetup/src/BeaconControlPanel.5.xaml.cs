@@ -21,7 +21,6 @@ using DeviceManager.Discovery;
 
 /* Ixmebex DLL Imports */
 using Ixmebex.ApplicationSettings;
-using Ixmebex.BaseForm;
 using Ixmebex.DeviceInterfaces.IWand.Presenter;
 using Ixmebex.DeviceManager.BeaconInterface;
 using Ixmebex.DeviceManager.Interface;

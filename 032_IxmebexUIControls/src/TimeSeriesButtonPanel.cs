@@ -11,6 +11,7 @@ using Helpers;
 using Ixmebex.DataItems;
 using Ixmebex.IntelligentCombos;
 using Ixmebex.UID;
+using Ixmebex.UI;
 using Ixmebex.UIControls;
 using System;
 using System.ComponentModel;

@@ -22,7 +22,6 @@ using Ixmebex.UIControls;
 using Ixmebex.ForUserToriginBase;
 using Ixmebex.UISubscriptionHub;
 using Ixmebex.NavDeviceStatusPanel;
-using Ixmebex.BaseForm;
 using Ixmebex.NavChart;
 using Ixmebex.Comms.DeviceInterfaces;
 using Ixmebex.Logger.IUserTransactionLog;

@@ -1,4 +1,3 @@
-using BaseForm;
 using CASIUS;
 using CASIUS.DeNovoSpecificUI;
 using Ixmebex.MathsHelper;
