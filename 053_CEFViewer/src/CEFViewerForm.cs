@@ -36,7 +36,7 @@ namespace CEFViewer
         /// Only ntMicrosoftSQL makes RestoreDatabase do any work. InitialiseAppSettings overwrites
         /// this default from the saved settings.
         /// </summary>
-        private eRepositoryType         m_RepositoryType = eRepositoryType.ntMicrosoftSQL;
+        private eRepositoryType         m_RepositoryType = eRepositoryType.SQLServer;
         /// <summary>
         /// Bare instance name, such as "INST". It is used to look up the default sysadmin password.
         /// </summary>
@@ -168,12 +168,12 @@ namespace CEFViewer
                         }
                         else
                         {
-                            RepositoryType = eRepositoryType.ntMicrosoftSQL;
+                            RepositoryType = eRepositoryType.SQLServer;
                         }
                     }
                     catch (Exception e)
                     {
-                        RepositoryType = eRepositoryType.ntMicrosoftSQL;
+                        RepositoryType = eRepositoryType.SQLServer;
                     }
 
                     // Try to find a suitable instance name/location with which to work
@@ -242,12 +242,12 @@ namespace CEFViewer
                         }
                         else
                         {
-                            m_eConnectionType = eConnectionStringType.cnWindowsAuthentication;
+                            m_eConnectionType = eConnectionStringType.eTrustedConnection;
                         }
                     }
                     catch (Exception e)
                     {
-                        m_eConnectionType = eConnectionStringType.cnWindowsAuthentication;
+                        m_eConnectionType = eConnectionStringType.eTrustedConnection;
                     }
 
                     // Retrieve the User/Password
@@ -302,7 +302,7 @@ namespace CEFViewer
                             // This overrides the ConnectionStringType read above, so it must stay
                             // after that block. Any cached SA password means user-login
                             // connections.
-                            m_eConnectionType = eConnectionStringType.cnUserLogin;
+                            m_eConnectionType = eConnectionStringType.eUserConnection;
                         }
                         else if (repAdmin != null)
                         {
@@ -362,14 +362,14 @@ namespace CEFViewer
                     int theLocation = 0;
                     // GetDefaultInstance fills theLocation through ref, and that location then
                     // selects which default SA password is read.
-                    m_InstanceName = repAdmin.GetDefaultInstance(ref theLocation);
+                    m_InstanceName = repAdmin.GetDefaultInstance(out theLocation);
                     m_SysAdminPwd = repAdmin.GetDefaultSAPassword(m_InstanceName, theLocation);
                 }
                 m_Server            = ".\\" + m_InstanceName;
                 m_User              = "mm_user";
                 m_Password          = "<default-user-password>";
                 // The fallback always uses a user login, whatever was read before the failure.
-                m_eConnectionType   = eConnectionStringType.cnUserLogin;
+                m_eConnectionType   = eConnectionStringType.eUserConnection;
 
                 // Set database size defaults
                 //
@@ -1724,7 +1724,7 @@ namespace CEFViewer
         {
             bool bDBRestored            = true;
 
-            if (RepositoryType == eRepositoryType.ntMicrosoftSQL)
+            if (RepositoryType == eRepositoryType.SQLServer)
             {
                 RepositoryAdmin repAdmin    = new RepositoryAdmin(RepositoryType);
                 if (repAdmin != null)
