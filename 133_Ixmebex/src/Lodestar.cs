@@ -292,8 +292,8 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
 
         // Heading and pitch/roll start unavailable. CheckAndDecodeSON2 promotes them once settled
         // attitude telegrams arrive.
-        SetDeviceCapabilityAndStatus(DeviceCapability.HasHeading, CapabilityStatus.Unavailable);
-        SetDeviceCapabilityAndStatus(DeviceCapability.HasPitchAndRoll, CapabilityStatus.Unavailable);
+        SetDeviceCapabilityAndStatus(DeviceCapability.HasHeading, CapabilityStatus.Bad);
+        SetDeviceCapabilityAndStatus(DeviceCapability.HasPitchAndRoll, CapabilityStatus.Bad);
 
         // Position and attitude observables are registered up front. ParseForPICStatus and the
         // UseHeading setter later add or remove individual types.
@@ -1526,10 +1526,10 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
 
             // Horizontal position capability follows bit 0 alone: set gives Available, clear gives
             // TechnicalFailure.
-            CapabilityStatus posStatus = CapabilityStatus.TechnicalFailure;
+            CapabilityStatus posStatus = CapabilityStatus.Bad;
             if (initialised_bv)
             {
-                posStatus = CapabilityStatus.Available;
+                posStatus = CapabilityStatus.Good;
             }
 
             SetDeviceCapabilityAndStatus(DeviceCapability.HasHorizontalPosition, posStatus);
@@ -2598,8 +2598,8 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
                 double dEstimatedVariance = Double.Parse(match.Groups["EstimatedVariance"].Value, System.Globalization.CultureInfo.InvariantCulture) / 1000.0;
                 string status = match.Groups["Status"].Value;
 
-                CapabilityStatus AttPos = CapabilityStatus.Unavailable;
-                CapabilityStatus HeadPos = CapabilityStatus.Unavailable;
+                CapabilityStatus AttPos = CapabilityStatus.Bad;
+                CapabilityStatus HeadPos = CapabilityStatus.Bad;
 
                 // A lower-case letter means unsettled: the telegram is unavailable, the first one
                 // triggers an AHRS-not-OK event, and both capabilities become TechnicalFailure. An
@@ -2615,8 +2615,8 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
                         PublishEvent(DeviceEvents.LodestarAHRSNotOK);
                     }
 
-                    AttPos = CapabilityStatus.TechnicalFailure;
-                    HeadPos = CapabilityStatus.TechnicalFailure;
+                    AttPos = CapabilityStatus.Bad;
+                    HeadPos = CapabilityStatus.Bad;
                 }
 
                 if (status == "G" || status == "U" || status == "V" || status == "A")
@@ -2629,8 +2629,8 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
                         PublishEvent(DeviceEvents.LodestarAHRSOK);
                     }
 
-                    AttPos = CapabilityStatus.Available;
-                    HeadPos = CapabilityStatus.Available;
+                    AttPos = CapabilityStatus.Good;
+                    HeadPos = CapabilityStatus.Good;
                 }
 
                 UpdateState(status);
@@ -2651,7 +2651,7 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
                 }
                 else
                 {
-                    SetDeviceCapabilityAndStatus(DeviceCapability.HasHeading, CapabilityStatus.Unavailable);
+                    SetDeviceCapabilityAndStatus(DeviceCapability.HasHeading, CapabilityStatus.Bad);
                 }
 
                 PitchRollHeadingObs obsPitchRollHeading = new PitchRollHeadingObs();
@@ -2706,13 +2706,13 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
                 obsPitchRollHeading.HeadingType = HeadingType.TrueNorth;
                 obsPitchRollHeading.HeadingSD = HeadingSD;
 
-                if (AttPos != CapabilityStatus.Available)
+                if (AttPos != CapabilityStatus.Good)
                 {
                     obsPitchRollHeading.PitchValid = false;
                     obsPitchRollHeading.RollValid = false;
                 }
 
-                if (HeadPos != CapabilityStatus.Available || !UseHeading)
+                if (HeadPos != CapabilityStatus.Good || !UseHeading)
                 {
                     obsPitchRollHeading.HeadingValid = false;
                 }
@@ -2951,6 +2951,11 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
     }
 
     #region IsConnected
+    public void SubscribeForIsConnected(Connected ConnectedHandler)
+    {
+        // this device is always connected
+    }
+
     public void UnSubscribeForIsConnected(Connected ConnectedHandler)
     {
         // this device is always connected
@@ -3060,6 +3065,18 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
         }
     }
 
+    public Handshake FlowControl
+    {
+        get
+        {
+            return Handshake.None;
+        }
+        set
+        {
+            // (NOT SUPPORTED)
+        }
+    }
+
     public void SetHandshaking(Handshake eHandShake)
     {
         // (NOT SUPPORTED)
@@ -3092,9 +3109,9 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
     {
         try
         {
-            PublishCommandSequenceEvent(CommandSequenceState.Active, "System Resetting");
+            PublishCommandSequenceEvent(CommandSequenceState.Executing, "System Resetting");
             SendMultiplexedLodestarCommand("sys rst\r\n");
-            PublishCommandSequenceEvent(CommandSequenceState.Success, "Command sequence complete");
+            PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
         }
         catch (Exception e)
         {
@@ -3115,10 +3132,10 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
     {
         try
         {
-            PublishCommandSequenceEvent(CommandSequenceState.Active, "Navigation Resetting");
+            PublishCommandSequenceEvent(CommandSequenceState.Executing, "Navigation Resetting");
             // Sent without an escape byte, through the 100 ms single-argument sender.
             SendMultiplexedLodestarCommand("ins rst");
-            PublishCommandSequenceEvent(CommandSequenceState.Success, "Command sequence complete");
+            PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
         }
         catch (Exception e)
         {
@@ -3151,7 +3168,7 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
                 m_StartupTimer.Stop();
                 m_nStartupSeconds = 0;
 
-                PublishCommandSequenceEvent(CommandSequenceState.Pending, "Lodestar is starting");
+                PublishCommandSequenceEvent(CommandSequenceState.Executing, "Lodestar is starting");
 
                 if (m_ICommunicationDevice != null)
                 {
@@ -3171,16 +3188,16 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
                     Thread.Sleep(200);
 
                     m_StartupTimer.Start();
-                    PublishCommandSequenceEvent(CommandSequenceState.Active, "Lodestar startup will complete in approximately 2 minutes");
+                    PublishCommandSequenceEvent(CommandSequenceState.Executing, "Lodestar startup will complete in approximately 2 minutes");
                 }
                 else if (m_ICommunicationDevice == null)
                 {
-                    PublishCommandSequenceEvent(CommandSequenceState.Fail, "Lodestar failed to start. No communication port selected");
+                    PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Lodestar failed to start. No communication port selected");
                     m_bStarting = false;
                 }
                 else if (ReceivingData)
                 {
-                    PublishCommandSequenceEvent(CommandSequenceState.Success, "Lodestar running");
+                    PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Lodestar running");
                     m_bStarting = false;
                 }
             }
@@ -3206,7 +3223,7 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
                 {
                     string sDisplay = "";
                     sDisplay = sDisplay.PadRight(m_nStartupSeconds + 1, '.');
-                    PublishCommandSequenceEvent(CommandSequenceState.Active, sDisplay);
+                    PublishCommandSequenceEvent(CommandSequenceState.Executing, sDisplay);
                 }
 
                 ++m_nStartupSeconds;
@@ -3216,12 +3233,12 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
                 m_StartupTimer.Stop();
                 if (ReceivingData)
                 {
-                    PublishCommandSequenceEvent(CommandSequenceState.Success, "Command sequence complete");
+                    PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
                     m_bStarting = false;
                 }
                 else
                 {
-                    PublishCommandSequenceEvent(CommandSequenceState.Fail, "Lodestar startup failed");
+                    PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Lodestar startup failed");
                     m_bStarting = false;
                 }
             }
@@ -3240,13 +3257,13 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
     {
         try
         {
-            PublishCommandSequenceEvent(CommandSequenceState.Active, "Shutting down...");
+            PublishCommandSequenceEvent(CommandSequenceState.Executing, "Shutting down...");
             SendMultiplexedLodestarCommand("sys shutdown 1\r\n");
             Thread.Sleep(50);
             SendMultiplexedLodestarCommand("sys shutdown 1\r\n");
             Thread.Sleep(50);
             SendMultiplexedLodestarCommand("sys shutdown 1\r\n");
-            PublishCommandSequenceEvent(CommandSequenceState.Success, "Command sequence complete");
+            PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
         }
         catch (Exception e)
         {
@@ -3263,13 +3280,13 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
     {
         try
         {
-            PublishCommandSequenceEvent(CommandSequenceState.Pending, "Start lodestar configuration download");
+            PublishCommandSequenceEvent(CommandSequenceState.Executing, "Start lodestar configuration download");
 
             if (o != null && o is Stream)
             {
                 string[] sSetupCommands = LodestarSetupHelper.GetSetupStringsFromFile(o as Stream);
 
-                PublishCommandSequenceEvent(CommandSequenceState.Active, "Sending initialisation sequence");
+                PublishCommandSequenceEvent(CommandSequenceState.Executing, "Sending initialisation sequence");
 
                 m_bResetting = true;
 
@@ -3282,11 +3299,11 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
 
                 m_bResetting = false;
 
-                PublishCommandSequenceEvent(CommandSequenceState.Success, "Command sequence complete");
+                PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
             }
             else
             {
-                PublishCommandSequenceEvent(CommandSequenceState.Fail, "Failed to download Lodestar configuration. No file selected");
+                PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed to download Lodestar configuration. No file selected");
             }
         }
         catch (Exception e)
@@ -3320,7 +3337,7 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
     {
         try
         {
-            PublishCommandSequenceEvent(CommandSequenceState.Pending, "Starting Lodestar configuration upload");
+            PublishCommandSequenceEvent(CommandSequenceState.Executing, "Starting Lodestar configuration upload");
             if (o is Stream)
             {
                 m_bExpectingFileUpload = true;
@@ -3334,11 +3351,11 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
                 sw.Write(m_sTempBuffer);
                 sw.Close();
 
-                PublishCommandSequenceEvent(CommandSequenceState.Success, "Command sequence complete");
+                PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
             }
             else
             {
-                PublishCommandSequenceEvent(CommandSequenceState.Fail, "Failed to upload Lodestar configuration. ");
+                PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed to upload Lodestar configuration. ");
             }
         }
         catch (Exception e)

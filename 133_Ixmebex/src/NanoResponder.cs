@@ -133,7 +133,7 @@ public class NanoResponder : Beacon_Base
         }
 
         // Update command sequence and operational status
-        PublishCommandSequenceEvent( CommandSequenceState.Complete, "Command sequence complete" );
+        PublishCommandSequenceEvent( CommandSequenceState.Finished_OK, "Command sequence complete" );
         PublishOperationalStatus( OperationalStatus.Normal );
 
         return true;

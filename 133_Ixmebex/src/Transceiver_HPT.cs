@@ -167,7 +167,7 @@ public class Transceiver_HPT : Transceiver_Base, IType4Device, IManualCommand
 
         // The device counts as offline until Initialise succeeds. Initialise later moves this
         // capability to InProgress.
-        SetDeviceCapabilityAndStatus(DeviceCapability.TransceiverOnline, CapabilityStatus.Failed);
+        SetDeviceCapabilityAndStatus(DeviceCapability.TransceiverOnline, CapabilityStatus.Bad);
 
         // Add the possible observables produced by this device
         AddDeviceObservables(new HashSet<System.Type>() { typeof(IUSBLRangeObs),
@@ -402,7 +402,7 @@ public class Transceiver_HPT : Transceiver_Base, IType4Device, IManualCommand
         // Status is set before base.InitialiseDevice, so nothing sees the device as operational
         // while the base class sets up.
         PublishOperationalStatus(OperationalStatus.NotOperational);
-        SetDeviceCapabilityAndStatus(DeviceCapability.TransceiverOnline, CapabilityStatus.Failed);
+        SetDeviceCapabilityAndStatus(DeviceCapability.TransceiverOnline, CapabilityStatus.Bad);
 
         base.InitialiseDevice();
     }
@@ -464,14 +464,14 @@ public class Transceiver_HPT : Transceiver_Base, IType4Device, IManualCommand
                 // The event carries the old rate from CurrentTransceiverBaudRate and the new
                 // DataRate, in that order.
                 PublishEvent(DeviceEvents.BaudRateChanged, new List<string>() { GetCurrentSettings().CurrentTransceiverBaudRate.ToString(), GetDesiredSettings().DataRate.ToString() });
-                PublishCommandSequenceEvent(CommandSequenceState.Complete, "Command sequence complete");
+                PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
             }
             else
             {
                 // The failure is reported both as a device event and as a stopped command
                 // sequence, so either kind of listener sees it.
                 PublishEvent(DeviceEvents.BaudRateNotChanged, "Failed to change Baud rate from " + GetCurrentSettings().CurrentTransceiverBaudRate.ToString() + " to " + GetDesiredSettings().DataRate.ToString());
-                PublishCommandSequenceEvent(CommandSequenceState.Stopped, string.Format("Transceiver baud rate failed to change from {0} to {1}.", GetCurrentSettings().CurrentTransceiverBaudRate, GetDesiredSettings().DataRate));
+                PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, string.Format("Transceiver baud rate failed to change from {0} to {1}.", GetCurrentSettings().CurrentTransceiverBaudRate, GetDesiredSettings().DataRate));
             }
         }
 
@@ -1030,7 +1030,7 @@ public class Transceiver_HPT : Transceiver_Base, IType4Device, IManualCommand
                 BroadcastDevicePropertyUpdate(updateProperties);
             }
 
-            PublishCommandSequenceEvent(CommandSequenceState.Complete, "Command sequence complete");
+            PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
 
             return true;
         }
@@ -1128,7 +1128,7 @@ public class Transceiver_HPT : Transceiver_Base, IType4Device, IManualCommand
 
                     PublishOperationalStatus(OperationalStatus.Operational);
                     // The online capability goes to InProgress when initialisation succeeds.
-                    SetDeviceCapabilityAndStatus(DeviceCapability.TransceiverOnline, CapabilityStatus.InProgress);
+                    SetDeviceCapabilityAndStatus(DeviceCapability.TransceiverOnline, CapabilityStatus.Init);
 
                     GetCurrentSettings().Initialised = true;
 
@@ -1144,7 +1144,7 @@ public class Transceiver_HPT : Transceiver_Base, IType4Device, IManualCommand
                 else
                 {
                     PublishOperationalStatus(OperationalStatus.NotOperational);
-                    SetDeviceCapabilityAndStatus(DeviceCapability.TransceiverOnline, CapabilityStatus.Failed);
+                    SetDeviceCapabilityAndStatus(DeviceCapability.TransceiverOnline, CapabilityStatus.Bad);
 
                     if (m_bDeviceRunning && ProductSettings.IsDongleValid)
                     {
@@ -1156,11 +1156,11 @@ public class Transceiver_HPT : Transceiver_Base, IType4Device, IManualCommand
 
             if (bResult)
             {
-                PublishCommandSequenceEvent(CommandSequenceState.Complete, "Command sequence complete");
+                PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
             }
             else
             {
-                PublishCommandSequenceEvent(CommandSequenceState.Stopped, "Failed to initialise transceiver");
+                PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed to initialise transceiver");
             }
 
             // Set on both success and failure, so anything waiting on initialisation is always
@@ -1510,9 +1510,9 @@ public class Transceiver_HPT : Transceiver_Base, IType4Device, IManualCommand
             {
                 try
                 {
-                    PublishCommandSequenceEvent(CommandSequenceState.Complete, "Command sequence complete");
+                    PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
 
-                    SetDeviceCapabilityAndStatus(DeviceCapability.TransceiverOnline, CapabilityStatus.InProgress);
+                    SetDeviceCapabilityAndStatus(DeviceCapability.TransceiverOnline, CapabilityStatus.Init);
                 }
                 catch (Exception ex)
                 {
@@ -1785,7 +1785,7 @@ public class Transceiver_HPT : Transceiver_Base, IType4Device, IManualCommand
                     if (string.CompareOrdinal(oAddress.Value, GetCurrentSettings().TransceiverID) == 0)
                     {
                         Reply = m_DataBuffer;
-                        SetDeviceCapabilityAndStatus(DeviceCapability.TransceiverOnline, CapabilityStatus.InProgress);
+                        SetDeviceCapabilityAndStatus(DeviceCapability.TransceiverOnline, CapabilityStatus.Init);
                     }
 
                     bResult = true;
@@ -1862,7 +1862,7 @@ public class Transceiver_HPT : Transceiver_Base, IType4Device, IManualCommand
                 }
                 else
                 {
-                    SetDeviceCapabilityAndStatus(DeviceCapability.TransceiverOnline, CapabilityStatus.InProgress);
+                    SetDeviceCapabilityAndStatus(DeviceCapability.TransceiverOnline, CapabilityStatus.Init);
 
                     Reply = m_DataBuffer;
                     result = true;
@@ -1879,7 +1879,7 @@ public class Transceiver_HPT : Transceiver_Base, IType4Device, IManualCommand
                 // then cleared below.
                 if (m_nRetries > 0)
                 {
-                    SetDeviceCapabilityAndStatus(DeviceCapability.TransceiverOnline, CapabilityStatus.Failed);
+                    SetDeviceCapabilityAndStatus(DeviceCapability.TransceiverOnline, CapabilityStatus.Bad);
                     PublishOperationalStatus(OperationalStatus.NotOperational);
                 }
             }
@@ -1977,7 +1977,7 @@ public class Transceiver_HPT : Transceiver_Base, IType4Device, IManualCommand
                         }
                         else
                         {
-                            SetDeviceCapabilityAndStatus(DeviceCapability.TransceiverOnline, CapabilityStatus.InProgress);
+                            SetDeviceCapabilityAndStatus(DeviceCapability.TransceiverOnline, CapabilityStatus.Init);
                             Reply = m_DataBuffer;
                             bResult = true;
                             bCompletionTrigger = true;
@@ -2764,7 +2764,7 @@ public class Transceiver_HPT : Transceiver_Base, IType4Device, IManualCommand
     {
         try
         {
-            PublishCommandSequenceEvent(CommandSequenceState.Started, "Command sequence started");
+            PublishCommandSequenceEvent(CommandSequenceState.Started_WithCancel, "Command sequence started");
             AsyncApply(true);
 
             // The argument is always the DISC command built by DiscoveryMode.
@@ -2772,11 +2772,11 @@ public class Transceiver_HPT : Transceiver_Base, IType4Device, IManualCommand
             
             if (ExecuteCommands(lsCommands, false))
             {
-                PublishCommandSequenceEvent(CommandSequenceState.Complete, "Command sequence complete");
+                PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
             }
             else
             {
-                PublishCommandSequenceEvent(CommandSequenceState.Stopped, "Discovery Command failed");
+                PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Discovery Command failed");
             }
         }
         catch (Exception ex)
@@ -2836,17 +2836,17 @@ public class Transceiver_HPT : Transceiver_Base, IType4Device, IManualCommand
     /// </summary>
     public bool SetTime()
     {
-        this.PublishCommandSequenceEvent(CommandSequenceState.Starting, "Setting time");
+        this.PublishCommandSequenceEvent(CommandSequenceState.Started_WithCancel, "Setting time");
 
         bool bSuccess = ExecuteCommands((new List<Command>() { new TypeIVCommandSet.TIME_Command(this, null, true, TimeProvider.GetTimeConverterSnapshot(), 1) }), false);
 
         if (bSuccess)
         {
-            this.PublishCommandSequenceEvent(CommandSequenceState.Complete, "Time set");
+            this.PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Time set");
             return bSuccess;
         }
 
-        this.PublishCommandSequenceEvent(CommandSequenceState.Stopped, "Setting time failed");
+        this.PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Setting time failed");
         return bSuccess;
     }
 

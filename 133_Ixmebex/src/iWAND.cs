@@ -120,7 +120,7 @@ public class iWAND : Transceiver_HPT, IType4Device, IManualCommand, IiWand
 		{
 			m_iWandConnectionStateDelegate.Fire(null, new iWandConnectedEventArgs(WandState.Initialised));
 		}
-		SetDeviceCapabilityAndStatus(DeviceCapability.Communication, CapabilityStatus.OK);
+		SetDeviceCapabilityAndStatus(DeviceCapability.Communication, CapabilityStatus.Good);
 		return this.IsInitialised;
 	}
 

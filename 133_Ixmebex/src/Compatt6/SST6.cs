@@ -229,7 +229,7 @@ using static Compatt6;
 
                 if (ExecuteCommands(commands, provideClientFeedback))
                 {
-                    PublishCommandSequenceEvent(CommandSequenceState.Complete, "Command sequence complete", false, true);
+                    PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete", false, true);
 
                     var currentProps = GetCurrentSettings();
                     // The alarm is cleared even if GetCurrentSettings returned null. Only the flag
@@ -241,10 +241,10 @@ using static Compatt6;
                     retVal = true;
                 }
                 else
-                    PublishCommandSequenceEvent(CommandSequenceState.Failure, "Failed to set battery/tilt override", false, true);
+                    PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed to set battery/tilt override", false, true);
             }
             else
-                PublishCommandSequenceEvent(CommandSequenceState.Failure, "No telemetry transceiver", false, true);
+                PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "No telemetry transceiver", false, true);
 
             return retVal;
         }
@@ -292,10 +292,10 @@ using static Compatt6;
                             if (ExecuteCommands(commands, provideClientFeedback))
                             {
                                 BroadcastDevicePropertyUpdate(new DevicePropertyUpdateEventArgs(GetDeviceInstanceUID(), GetPropertiesCopy()));
-                                PublishCommandSequenceEvent(CommandSequenceState.Complete, "Command sequence complete", false, true);
+                                PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete", false, true);
                             }
                             else
-                                PublishCommandSequenceEvent(CommandSequenceState.Failure, "Failed to retrieve battery status", false, true);
+                                PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed to retrieve battery status", false, true);
                         }
                         catch (Exception problem)
                         {
@@ -304,7 +304,7 @@ using static Compatt6;
                             WindowsEvent.Log(problem, "Attempt to get battery status");
                         }
                     else
-                        PublishCommandSequenceEvent(CommandSequenceState.Failure, "No telemetry transceiver", false, true);
+                        PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "No telemetry transceiver", false, true);
                 }
             }
             catch (Exception ex)
@@ -617,7 +617,7 @@ using static Compatt6;
             {
                 m_bReset = true;
                 PublishOperationalStatus(OperationalStatus.Operational);
-                PublishCommandSequenceEvent(CommandSequenceState.Complete, "Command sequence complete", false, true);
+                PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete", false, true);
                 BroadcastDevicePropertyUpdate(new DevicePropertyUpdateEventArgs(GetDeviceInstanceUID(), GetPropertiesCopy()));
             }
             else
@@ -667,10 +667,10 @@ using static Compatt6;
                         {
                             CurrentSettings.SetModifiedProperties(BeaconPropertyModified.Enabled);
                             BroadcastDevicePropertyUpdate(new DevicePropertyUpdateEventArgs(GetDeviceInstanceUID(), GetPropertiesCopy()));
-                            PublishCommandSequenceEvent(CommandSequenceState.Complete, "Command sequence complete", true, true);
+                            PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete", true, true);
                         }
                         else
-                            PublishCommandSequenceEvent(CommandSequenceState.Failure, "Failed to enable/disable beacon", false, true);
+                            PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed to enable/disable beacon", false, true);
                     }
                     catch (Exception problem)
                     {
@@ -678,7 +678,7 @@ using static Compatt6;
                     }
                 }
                 else
-                    PublishCommandSequenceEvent(CommandSequenceState.Failure, "No telemetry transceiver", false, true);
+                    PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "No telemetry transceiver", false, true);
             }
             catch (Exception ex)
             {
@@ -802,13 +802,13 @@ using static Compatt6;
                     if (ExecuteCommands(commands, false))
                     {
                         bRetVal = true;
-                        PublishCommandSequenceEvent(CommandSequenceState.Complete, "Command sequence complete", false, true);
+                        PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete", false, true);
                     }
                     else
-                        PublishCommandSequenceEvent(CommandSequenceState.Failure, "Failed link status", false, true);
+                        PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed link status", false, true);
                 }
                 else
-                    PublishCommandSequenceEvent(CommandSequenceState.Failure, "No telemetry transceiver", false, true);
+                    PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "No telemetry transceiver", false, true);
             }
             return bRetVal;
         }
@@ -843,13 +843,13 @@ using static Compatt6;
                     var commands = new List<Command> { cmdSens };
 
                     if (ExecuteCommands(commands, bProvideClientFeedback))
-                        PublishCommandSequenceEvent(CommandSequenceState.Complete, "Command sequence complete", false, true);
+                        PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete", false, true);
                     else
-                        PublishCommandSequenceEvent(CommandSequenceState.Failure, "Failed sensor measurement", false, true);
+                        PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed sensor measurement", false, true);
                 }
             }
             else
-                PublishCommandSequenceEvent(CommandSequenceState.Failure, "No telemetry transceiver", false, true);
+                PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "No telemetry transceiver", false, true);
         }
 
         /// <summary>
@@ -875,15 +875,15 @@ using static Compatt6;
 
                 if (ExecuteCommands(commands, bProvideClientFeedback))
                 {
-                    PublishCommandSequenceEvent(CommandSequenceState.Complete, "Command sequence complete", false, true);
+                    PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete", false, true);
                     measurements = cmdSens.CommandResultList;
                     bRetVal = true;
                 }
                 else
-                    PublishCommandSequenceEvent(CommandSequenceState.Failure, "Failed sensor measurement", false, true);
+                    PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed sensor measurement", false, true);
             }
             else
-                PublishCommandSequenceEvent(CommandSequenceState.Failure, "No telemetry transceiver", false, true);
+                PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "No telemetry transceiver", false, true);
 
             return bRetVal;
         }

@@ -298,7 +298,7 @@ using Ixmebex;
 			if(bOK == true)
 			{
 				PublishOperationalStatus(OperationalStatus.Operational);
-				PublishCommandSequenceEvent(CommandSequenceState.Finished,
+				PublishCommandSequenceEvent(CommandSequenceState.Finished_OK,
 				                            "Finished");
 			}
 			
@@ -384,7 +384,7 @@ using Ixmebex;
 			if(bOK == true)
 			{
 				PublishOperationalStatus(OperationalStatus.Operational);
-				PublishCommandSequenceEvent(CommandSequenceState.Finished,
+				PublishCommandSequenceEvent(CommandSequenceState.Finished_OK,
 				                            "Finished");
 			}
 			return bOK;
@@ -536,24 +536,24 @@ using Ixmebex;
 							if (ExecuteCommands(telemetryCLL, provideClientFeedback))
 							{
 								bRetVal = true;
-								PublishCommandSequenceEvent(CommandSequenceState.Finished,
+								PublishCommandSequenceEvent(CommandSequenceState.Finished_OK,
 								                            "Command sequence complete");
 							}
 							else
 							{
-								PublishCommandSequenceEvent(CommandSequenceState.Exception,
+								PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired,
 								                            "Failed to release");
 							}
 						}
 						else
 						{
-							PublishCommandSequenceEvent(CommandSequenceState.Finished, 
+							PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, 
 							                            "No release mechanism found");
 						}
 					}
 					else
 					{
-						PublishCommandSequenceEvent(CommandSequenceState.Exception, 
+						PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, 
 						                            "Failed to identify beacon - process aborted");
 					}
 				}
@@ -569,12 +569,12 @@ using Ixmebex;
 					if (ExecuteCommands(telemetryCLL, provideClientFeedback))
 					{
 						bRetVal = true;
-						PublishCommandSequenceEvent(CommandSequenceState.Finished,
+						PublishCommandSequenceEvent(CommandSequenceState.Finished_OK,
 						                            "Command sequence complete");
 					}
 					else
 					{
-						PublishCommandSequenceEvent(CommandSequenceState.Exception,
+						PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired,
 						                            "Failed to release");
 					}
 				}
@@ -582,7 +582,7 @@ using Ixmebex;
 			}
 			else
 			{
-				PublishCommandSequenceEvent(CommandSequenceState.Exception,
+				PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired,
 				                            "No telemetry transceiver");
 			}
 			
@@ -663,7 +663,7 @@ using Ixmebex;
 				if (ExecuteCommands(telemetryCLL, 
 				                    provideClientFeedback))
 				{
-					PublishCommandSequenceEvent(CommandSequenceState.Finished,
+					PublishCommandSequenceEvent(CommandSequenceState.Finished_OK,
 					                            "Command sequence complete");
 
 					BeaconProperties currentSettings = GetCurrentSettings();
@@ -676,13 +676,13 @@ using Ixmebex;
 				}
 				else
 				{
-					PublishCommandSequenceEvent(CommandSequenceState.Exception,
+					PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired,
 					                            "Failed to set battery/tilt override");
 				}
             }
             else
             {
-				PublishCommandSequenceEvent(CommandSequenceState.Exception,
+				PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired,
 				                            "No telemetry transceiver");
             }
             
@@ -732,12 +732,12 @@ using Ixmebex;
 	                        {
 								BroadcastDevicePropertyUpdate(new DevicePropertyUpdateEventArgs(GetDeviceInstanceUID(), 
 								                                                                GetPropertiesCopy()));
-								PublishCommandSequenceEvent(CommandSequenceState.Finished,
+								PublishCommandSequenceEvent(CommandSequenceState.Finished_OK,
 								                            "Command sequence complete");
 	                        }
 							else
 							{
-								PublishCommandSequenceEvent(CommandSequenceState.Finished, 
+								PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, 
 								                            "Failed to retrieve battery status");	
 							}
 						}
@@ -748,7 +748,7 @@ using Ixmebex;
 					}
 					else
 					{
-						PublishCommandSequenceEvent(CommandSequenceState.Exception,
+						PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired,
 						                            "No telemetry transceiver");
 					}
 				}
@@ -998,12 +998,12 @@ using Ixmebex;
                             CurrentSettings.SetModifiedProperties(BeaconPropertyModified.Enabled);
                             BroadcastDevicePropertyUpdate(new DevicePropertyUpdateEventArgs(GetDeviceInstanceUID(), 
                                                                                             GetPropertiesCopy()));
-                            PublishCommandSequenceEvent(CommandSequenceState.Finished,
+                            PublishCommandSequenceEvent(CommandSequenceState.Finished_OK,
                                                         "Command sequence complete", true);
                         }
                         else
                         {
-                            PublishCommandSequenceEvent(CommandSequenceState.Exception,
+                            PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired,
                                                         "Failed to enable/disable beacon");
                         }
                     }
@@ -1014,7 +1014,7 @@ using Ixmebex;
                 }
                 else
                 {
-                    PublishCommandSequenceEvent(CommandSequenceState.Exception,
+                    PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired,
                                                 "No telemetry transceiver");
                 }
             }
@@ -1152,18 +1152,18 @@ using Ixmebex;
 					if (ExecuteCommands(telemetryCLL, false))
 					{
 						bRetVal = true;
-						PublishCommandSequenceEvent(CommandSequenceState.Finished,
+						PublishCommandSequenceEvent(CommandSequenceState.Finished_OK,
 						                            "Command sequence complete");
 					}
 					else
 					{
-						PublishCommandSequenceEvent(CommandSequenceState.Exception,
+						PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired,
 						                            "Failed link status");
 					}
 				}
 				else
 				{
-					PublishCommandSequenceEvent(CommandSequenceState.Exception, "No telemetry transceiver");
+					PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "No telemetry transceiver");
 				}
 			}
 			return bRetVal;
@@ -1268,18 +1268,18 @@ using Ixmebex;
 				if (ExecuteCommands(telemetryCLL, true))
 				{
 					bRetVal = true;
-					PublishCommandSequenceEvent(CommandSequenceState.Finished,
+					PublishCommandSequenceEvent(CommandSequenceState.Finished_OK,
 					                            "Command sequence complete");
 				}
 				else
 				{
-					PublishCommandSequenceEvent(CommandSequenceState.Exception,
+					PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired,
 					                            "Failed lock status");
 				}
             }
             else
             {
-				PublishCommandSequenceEvent(CommandSequenceState.Exception, 
+				PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, 
                     "No telemetry transceiver");
             }
 			return bRetVal;
@@ -1326,19 +1326,19 @@ using Ixmebex;
 
 					if (ExecuteCommands(telemetryCLL, bProvideClientFeedback))
 					{
-						PublishCommandSequenceEvent(CommandSequenceState.Finished,
+						PublishCommandSequenceEvent(CommandSequenceState.Finished_OK,
 						                            "Command sequence complete");
 					}
 					else
 					{
-						PublishCommandSequenceEvent(CommandSequenceState.Exception,
+						PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired,
 						                            "Failed sensor measurement");
                 	}
 				}
 			}
 			else
 			{
-				PublishCommandSequenceEvent(CommandSequenceState.Exception, 
+				PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, 
 				                            "No telemetry transceiver");
 			}
 		}
@@ -1376,7 +1376,7 @@ using Ixmebex;
 
 				if (ExecuteCommands(telemetryCLL, bProvideClientFeedback))
 				{
-					PublishCommandSequenceEvent(CommandSequenceState.Finished,
+					PublishCommandSequenceEvent(CommandSequenceState.Finished_OK,
 					                            "Command sequence complete");
 					
 					measurements = sensorUpdate.CommandResultList;
@@ -1385,13 +1385,13 @@ using Ixmebex;
 				}
 				else
 				{
-					PublishCommandSequenceEvent(CommandSequenceState.Exception,
+					PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired,
 					                            "Failed sensor measurement");
               	}
 			}
 			else
 			{
-				PublishCommandSequenceEvent(CommandSequenceState.Exception, 
+				PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, 
 				                            "No telemetry transceiver");
 			}
 			
@@ -1414,7 +1414,7 @@ using Ixmebex;
 			measurements = null;
 			bool bRetVal = false;
 			
-			PublishCommandSequenceEvent(bProvideClientFeedback == false ? CommandSequenceState.Ignore 
+			PublishCommandSequenceEvent(bProvideClientFeedback == false ? CommandSequenceState.Notification 
 			                            : CommandSequenceState.Executing,
 			                            "Requesting AquaDopp data");
 			
@@ -1426,7 +1426,7 @@ using Ixmebex;
 
 				if (ExecuteCommands(telemetryCLL, bProvideClientFeedback))
 				{
-					PublishCommandSequenceEvent(CommandSequenceState.Finished,
+					PublishCommandSequenceEvent(CommandSequenceState.Finished_OK,
 					                            "Command sequence complete");
 					
 					measurements = aquadoppCommand.CommandResultList;
@@ -1435,13 +1435,13 @@ using Ixmebex;
 				}
 				else
 				{
-					PublishCommandSequenceEvent(CommandSequenceState.Exception,
+					PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired,
 					                            "Failed to get AquaDopp data");
 				}
 			}
 			else
 			{
-				PublishCommandSequenceEvent(CommandSequenceState.Exception, 
+				PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, 
 				                            "No telemetry transceiver");
 			}
 			return bRetVal;
@@ -1485,18 +1485,18 @@ using Ixmebex;
 
 				if (ExecuteCommands(telemetryCLL, bProvideClientFeedback))
 				{
-					PublishCommandSequenceEvent(CommandSequenceState.Finished,
+					PublishCommandSequenceEvent(CommandSequenceState.Finished_OK,
 					                            "Command sequence complete");
 				}
 				else
 				{
-					PublishCommandSequenceEvent(CommandSequenceState.Exception,
+					PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired,
 					                            "Failed to get AquaDopp data");
 				}
 			}
 			else
 			{
-				PublishCommandSequenceEvent(CommandSequenceState.Exception, 
+				PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, 
 				                            "No telemetry transceiver");
 			}
 		}
@@ -1526,13 +1526,13 @@ using Ixmebex;
 					
 					if (ExecuteCommands(telemetryCLL, true))
 					{
-						PublishCommandSequenceEvent(CommandSequenceState.Finished,
+						PublishCommandSequenceEvent(CommandSequenceState.Finished_OK,
 						                            "Command sequence complete");
 						bRetVal = true;
 					}
 					else
 					{
-						PublishCommandSequenceEvent(CommandSequenceState.Finished,
+						PublishCommandSequenceEvent(CommandSequenceState.Finished_OK,
 						                            "Failed to enable pulse position depth");
 					}
 				}
@@ -1540,7 +1540,7 @@ using Ixmebex;
 				{
 					CurrentSettings.DataReplyType = ePulsePositionReplyType;
 					bRetVal = true;
-					PublishCommandSequenceEvent(CommandSequenceState.Finished,
+					PublishCommandSequenceEvent(CommandSequenceState.Finished_OK,
 					                            "Command sequence complete");
 				}
 			}
@@ -1548,7 +1548,7 @@ using Ixmebex;
 			{
 				CurrentSettings.DataReplyType = ePulsePositionReplyType;
 				bRetVal = true;
-				PublishCommandSequenceEvent(CommandSequenceState.Finished,
+				PublishCommandSequenceEvent(CommandSequenceState.Finished_OK,
 				                            "Command sequence complete");
 			}
 			if (bRetVal)
@@ -1609,7 +1609,7 @@ using Ixmebex;
 					TimeProvider.GetTimeConverterSnapshot(), 1));
 				if (ExecuteCommands(telemetryCLL, false))
 				{
-					PublishCommandSequenceEvent(CommandSequenceState.Finished,
+					PublishCommandSequenceEvent(CommandSequenceState.Finished_OK,
 					                            "Command sequence complete");
 					PublishOperationalStatus(OperationalStatus.Operational);
 					
@@ -1617,13 +1617,13 @@ using Ixmebex;
 				}
 				else
 				{
-					PublishCommandSequenceEvent(CommandSequenceState.Exception,
+					PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired,
 					                            "Failed to set time");
 				}
 			}
 			else
 			{
-				PublishCommandSequenceEvent(CommandSequenceState.Exception,
+				PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired,
 				                            "Failed to set time - No 6G Transceiver available");
 			}
 			return bRetVal;
@@ -1648,7 +1648,7 @@ using Ixmebex;
 				};
 				if (ExecuteCommands(telemetryCLL, false))
 				{
-					PublishCommandSequenceEvent(CommandSequenceState.Finished,
+					PublishCommandSequenceEvent(CommandSequenceState.Finished_OK,
 					                            "Setting time offset complete");
 					BroadcastDevicePropertyUpdate(new DevicePropertyUpdateEventArgs(GetDeviceInstanceUID(), GetPropertiesCopy()));
 					PublishOperationalStatus(OperationalStatus.Operational);
@@ -1657,13 +1657,13 @@ using Ixmebex;
 				}
 				else
 				{
-					PublishCommandSequenceEvent(CommandSequenceState.Exception,
+					PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired,
 					                            "Failed to set time offset");
 				}
 			}
 			else
 			{
-				PublishCommandSequenceEvent(CommandSequenceState.Exception,
+				PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired,
 				                            "Failed to set time offset - No 6G Transceiver available");
 			}
 			return bRetVal;
@@ -1687,7 +1687,7 @@ using Ixmebex;
 				};
 				if (ExecuteCommands(telemetryCLL, false))
 				{
-					PublishCommandSequenceEvent(CommandSequenceState.Finished,
+					PublishCommandSequenceEvent(CommandSequenceState.Finished_OK,
 					                            "Getting time offset complete");
 					BroadcastDevicePropertyUpdate(new DevicePropertyUpdateEventArgs(GetDeviceInstanceUID(), GetPropertiesCopy()));
 					PublishOperationalStatus(OperationalStatus.Operational);
@@ -1696,13 +1696,13 @@ using Ixmebex;
 				}
 				else
 				{
-					PublishCommandSequenceEvent(CommandSequenceState.Exception,
+					PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired,
 					                            "Failed to get time offset");
 				}
 			}
 			else
 			{
-				PublishCommandSequenceEvent(CommandSequenceState.Exception,
+				PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired,
 				                            "Failed to get time offset - No 6G Transceiver available");
 			}
 			return bRetVal;
@@ -1992,7 +1992,7 @@ using Ixmebex;
 			{
 				m_bReset = true;
 				PublishOperationalStatus(OperationalStatus.Operational);
-				PublishCommandSequenceEvent(CommandSequenceState.Finished,
+				PublishCommandSequenceEvent(CommandSequenceState.Finished_OK,
 				                            "Command sequence complete");
 				BroadcastDevicePropertyUpdate(
 					new DevicePropertyUpdateEventArgs(GetDeviceUID(), GetPropertiesCopy()));

@@ -249,7 +249,7 @@ using Ixmebex.UID;
             }
 
             // Publish a CSE - command sequence end, if client is observing this (waiting on UpdateDevice), finish the comms lock and continue event thread
-            PublishCommandSequenceEvent(CommandSequenceState.Finished, "Command sequence complete");
+            PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
             // Busy status is published after the finished event, and the base apply gets true
             // whatever bForceValues was.
             PublishOperationalStatus(OperationalStatus.Busy);

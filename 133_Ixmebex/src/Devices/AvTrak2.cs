@@ -140,10 +140,10 @@ using Ixmebex.UID;
                 // Busy status and an active Configuration capability are published only after all
                 // the copies, so observers reading the current settings see the new values.
                 PublishOperationalStatus(OperationalStatus.Busy);
-                SetDeviceCapabilityAndStatus(DeviceCapability.Configuration, CapabilityStatus.Active);
+                SetDeviceCapabilityAndStatus(DeviceCapability.Configuration, CapabilityStatus.Good);
             }
             // Publish a CSE - command sequence end, if client is observing this (waiting on UpdateDevice), finish the comms lock and continue event thread
-            PublishCommandSequenceEvent(CommandSequenceState.Finished, "Command sequence complete");
+            PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
 
             // No config changes requested, no need to update the device title
             if (!bUpdateConfig && !DesiredSettings.ForceSettings)

@@ -47,14 +47,14 @@ using Ixmebex.UID;
             CurrentSettings.DepthSensorOffset = 0.0;
 
             // Clear what we do and don't have as it may have changed since last session
-            SetDeviceCapabilityAndStatus(DeviceCapability.Telemetry, CapabilityStatus.Active);
-            SetDeviceCapabilityAndStatus(DeviceCapability.Trigger, CapabilityStatus.Active);
+            SetDeviceCapabilityAndStatus(DeviceCapability.Telemetry, CapabilityStatus.Good);
+            SetDeviceCapabilityAndStatus(DeviceCapability.Trigger, CapabilityStatus.Good);
             // ReceiveObservations is marked NotApplicable, while every other capability set here
             // is Active.
             SetDeviceCapabilityAndStatus(DeviceCapability.ReceiveObservations, CapabilityStatus.NotApplicable);
 
-            SetDeviceCapabilityAndStatus(DeviceCapability.Ranging, CapabilityStatus.Active);
-            SetDeviceCapabilityAndStatus(DeviceCapability.Cast, CapabilityStatus.Active);
-            SetDeviceCapabilityAndStatus(DeviceCapability.IndividualReplies, CapabilityStatus.Active);
+            SetDeviceCapabilityAndStatus(DeviceCapability.Ranging, CapabilityStatus.Good);
+            SetDeviceCapabilityAndStatus(DeviceCapability.Cast, CapabilityStatus.Good);
+            SetDeviceCapabilityAndStatus(DeviceCapability.IndividualReplies, CapabilityStatus.Good);
         }
     }

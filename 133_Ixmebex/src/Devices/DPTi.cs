@@ -47,9 +47,9 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
 
             // These are the three commands the measurement methods issue: RAS for RangeAngle, CT
             // for Temperature and CPR for Depth.
-            SetDeviceCapabilityAndStatus(DeviceCapability.RAS, CapabilityStatus.ReadWrite);
-            SetDeviceCapabilityAndStatus(DeviceCapability.CT, CapabilityStatus.ReadWrite);
-            SetDeviceCapabilityAndStatus(DeviceCapability.CPR, CapabilityStatus.ReadWrite);
+            SetDeviceCapabilityAndStatus(DeviceCapability.RAS, CapabilityStatus.Good);
+            SetDeviceCapabilityAndStatus(DeviceCapability.CT, CapabilityStatus.Good);
+            SetDeviceCapabilityAndStatus(DeviceCapability.CPR, CapabilityStatus.Good);
         }
 
         public override bool Load(XmlElement e)
@@ -103,15 +103,15 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
 
                 if (ExecuteCommands(commandsToBeExecuted, bProvideClientFeedback))
                 {
-                    PublishCommandSequenceEvent(CommandSequenceState.Complete, @"Command sequence complete", false, true);
+                    PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, @"Command sequence complete", false, true);
                 }
                 else
                 {
-                    PublishCommandSequenceEvent(CommandSequenceState.Failed, "Failed sensor measurement", false, true);
+                    PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed sensor measurement", false, true);
                 }
             }
             else
-                PublishCommandSequenceEvent(CommandSequenceState.Failed, "No Telemetry Transceiver", false, true);
+                PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "No Telemetry Transceiver", false, true);
         }
 
         /// <summary>
@@ -180,11 +180,11 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
                         // sensor: a list of three sensors produces three events.
                         if (bCommandsPassed)
                         {
-                            PublishCommandSequenceEvent(CommandSequenceState.Complete, @"Command sequence complete", false, true);
+                            PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, @"Command sequence complete", false, true);
                         }
                         else
                         {
-                            PublishCommandSequenceEvent(CommandSequenceState.Failed, "Failed sensor measurement", false, true);
+                            PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed sensor measurement", false, true);
                         }
                     }
                 }

@@ -141,11 +141,11 @@ namespace Devices
       DesiredSettings = PropertyFactory.CreateDefaultProperties<DeploymentMachineProperties>(m_DeviceInstanceUID);
 
       // Initialise liveness test ... It doesn't apply to this type of device
-      m_eCommandSequenceState = CommandSequenceState.CommandSequenceState_Completed;
+      m_eCommandSequenceState = CommandSequenceState.Finished_OK;
 
       // Capability starts as not provided; PublishDeploymentMachineStatus replaces it from the
       // first poll on.
-      SetDeviceCapabilityAndStatus(DeviceCapability.DeviceCapability_DeploymentMachine, CapabilityStatus.CapabilityStatus_CapabilityNotProvided);
+      SetDeviceCapabilityAndStatus(DeviceCapability.DeviceCapability_DeploymentMachine, CapabilityStatus.NotApplicable);
 
       // Yet to be Initialised
       CurrentSettings.Initialised = false;
@@ -478,19 +478,19 @@ namespace Devices
       if (CurrentSettings.GetInputStatus(DeploymentMachineInputs.ControllerOffline)
           || !CurrentSettings.Initialised)
       {
-        SetDeviceCapabilityAndStatus(DeviceCapability.DeviceCapability_DeploymentMachine, CapabilityStatus.CapabilityStatus_Offline);
+        SetDeviceCapabilityAndStatus(DeviceCapability.DeviceCapability_DeploymentMachine, CapabilityStatus.Bad);
       }
       else if (CurrentSettings.GetInputStatus(DeploymentMachineInputs.PoleRetractSensor) && CurrentSettings.GetInputStatus(DeploymentMachineInputs.GateOpenSensor))
       {
-        SetDeviceCapabilityAndStatus(DeviceCapability.DeviceCapability_DeploymentMachine, CapabilityStatus.CapabilityStatus_OpenedRetractedStatus);
+        SetDeviceCapabilityAndStatus(DeviceCapability.DeviceCapability_DeploymentMachine, CapabilityStatus.DeploymentUpOpen);
       }
       else if (CurrentSettings.GetInputStatus(DeploymentMachineInputs.PoleRetractSensor) && CurrentSettings.GetInputStatus(DeploymentMachineInputs.GateCloseSensor))
       {
-        SetDeviceCapabilityAndStatus(DeviceCapability.DeviceCapability_DeploymentMachine, CapabilityStatus.CapabilityStatus_ClosedRetractedStatus);
+        SetDeviceCapabilityAndStatus(DeviceCapability.DeviceCapability_DeploymentMachine, CapabilityStatus.DeploymentUpClosed);
       }
       else if (CurrentSettings.GetInputStatus(DeploymentMachineInputs.PoleDeployedSensor) && CurrentSettings.GetInputStatus(DeploymentMachineInputs.GateOpenSensor))
       {
-        SetDeviceCapabilityAndStatus(DeviceCapability.DeviceCapability_DeploymentMachine, CapabilityStatus.CapabilityStatus_OpenedDeployedStatus);
+        SetDeviceCapabilityAndStatus(DeviceCapability.DeviceCapability_DeploymentMachine, CapabilityStatus.DeploymentDownOpen);
       }
     }
 

@@ -71,10 +71,10 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
             // as yields null rather than throwing if Clone returns another type.
             DesiredSettings = CurrentSettings.Clone() as GyroCompatt5Properties;
             
-            SetDeviceCapabilityAndStatus(DeviceCapability.SPR, CapabilityStatus.ReadWrite);
-            SetDeviceCapabilityAndStatus(DeviceCapability.BAT, CapabilityStatus.ReadWrite);
-            SetDeviceCapabilityAndStatus(DeviceCapability.PRH, CapabilityStatus.ReadWrite);
-            SetDeviceCapabilityAndStatus(DeviceCapability.RAS, CapabilityStatus.ReadWrite);
+            SetDeviceCapabilityAndStatus(DeviceCapability.SPR, CapabilityStatus.Good);
+            SetDeviceCapabilityAndStatus(DeviceCapability.BAT, CapabilityStatus.Good);
+            SetDeviceCapabilityAndStatus(DeviceCapability.PRH, CapabilityStatus.Good);
+            SetDeviceCapabilityAndStatus(DeviceCapability.RAS, CapabilityStatus.Good);
 
             // Registers the pitch-roll-heading observable that matches the PRH capability just
             // enabled.
@@ -118,12 +118,12 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
 
                             if (ExecuteCommands(cmds, bProvideClientFeedback))
                             {
-                                PublishCommandSequenceEvent(CommandSequenceState.Complete, @"Command sequence complete", false, true);
+                                PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, @"Command sequence complete", false, true);
                                 returnValue = true;
                             }
                             else
                             {
-                                PublishCommandSequenceEvent(CommandSequenceState.Failed, @"Failed PRH sensor measurement", false, true);
+                                PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, @"Failed PRH sensor measurement", false, true);
                                 returnValue = false;
                                 break;
                             }
@@ -135,12 +135,12 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
 
                             if (ExecuteCommands(cmds, bProvideClientFeedback))
                             {
-                                PublishCommandSequenceEvent(CommandSequenceState.Complete, @"Command sequence complete", false, true);
+                                PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, @"Command sequence complete", false, true);
                                 returnValue = true;
                             }
                             else
                             {
-                                PublishCommandSequenceEvent(CommandSequenceState.Failed, @"Failed depth sensor measurement", false, true);
+                                PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, @"Failed depth sensor measurement", false, true);
                                 returnValue = false;
                                 break;
                             }
@@ -152,12 +152,12 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
 
                             if (ExecuteCommands(cmds, bProvideClientFeedback))
                             {
-                                PublishCommandSequenceEvent(CommandSequenceState.Complete, @"Command sequence complete", false, true);
+                                PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, @"Command sequence complete", false, true);
                                 returnValue = true;
                             }
                             else
                             {
-                                PublishCommandSequenceEvent(CommandSequenceState.Failed, @"Failed sound speed sensor measurement", false, true);
+                                PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, @"Failed sound speed sensor measurement", false, true);
                                 returnValue = false;
                                 break;
                             }

@@ -72,7 +72,7 @@ namespace Devices
             SetRequiredUpdateRateHz(1);
             MaxNumberOfTelegramsInAveragingWindow = 3;
 
-            m_eCommandSequenceState = Ixmebex.DeviceManager.Interface.CommandSequenceState.Success;
+            m_eCommandSequenceState = Ixmebex.DeviceManager.Interface.CommandSequenceState.Finished_OK;
 
              // Status starts as Unknown, and DecodeReceiveStream raises it to Enabled on the first
              // decoded true heading, so a port carrying no matching "T" sentences never shows as
@@ -195,7 +195,7 @@ namespace Devices
 
                             list.Add(heading);
                             bDecodedOk = true;
-                            SetDeviceCapabilityAndStatus(DeviceCapability.Read, CapabilityStatus.Enabled);
+                            SetDeviceCapabilityAndStatus(DeviceCapability.Read, CapabilityStatus.Good);
 
                             // Only true-heading sentences feed the base class's telegram-rate
                             // tracking, each with its own timestamp.

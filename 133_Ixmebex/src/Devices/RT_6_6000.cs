@@ -281,7 +281,7 @@ using Ixmebex.Acoustics;
             bool retval = false;
             // The started event goes out before any state changes, so listeners always see a start
             // even when the command fails.
-            PublishCommandSequenceEvent(CommandSequenceState.eStarted, "Enabling Lodestar");
+            PublishCommandSequenceEvent(CommandSequenceState.Started_WithCancel, "Enabling Lodestar");
 
             // The flag is set before the SENS command is built and run, and is rolled back below
             // on failure, so CurrentSettings reflects the requested state only while the attempt
@@ -313,7 +313,7 @@ using Ixmebex.Acoustics;
             if (retval == true)
             {
                 PublishOperationalStatus(OperationalStatus.eOperational);
-                PublishCommandSequenceEvent(CommandSequenceState.eFinished, "Finished");
+                PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Finished");
             }
             return retval;
         }
@@ -361,7 +361,7 @@ using Ixmebex.Acoustics;
         {
             bool retval = false;
            
-            PublishCommandSequenceEvent(CommandSequenceState.eStarted, "Disabling Lodestar");
+            PublishCommandSequenceEvent(CommandSequenceState.Started_WithCancel, "Disabling Lodestar");
             // Cleared before the SENS command runs and restored to true when the command fails,
             // the reverse of AsyncEnableSensor.
             CurrentSettings.SensorUpdatesEnabled = false;
@@ -389,7 +389,7 @@ using Ixmebex.Acoustics;
             if (retval == true)
             {
                 PublishOperationalStatus(OperationalStatus.eOperational);
-                PublishCommandSequenceEvent(CommandSequenceState.eFinished, "Finished");
+                PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Finished");
             }
             return retval;
         }
@@ -513,21 +513,21 @@ using Ixmebex.Acoustics;
                             if (ExecuteCommands(commandList, bProvideClientFeedback))
                             {
                                 bReleased = true;
-                                PublishCommandSequenceEvent(CommandSequenceState.eFinished, "Command sequence complete");
+                                PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
                             }
                             else
                             {
-                                PublishCommandSequenceEvent(CommandSequenceState.eFailed, "Failed to release");
+                                PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed to release");
                             }
                         }
                         else
                         {
-                            PublishCommandSequenceEvent(CommandSequenceState.eFinished, "No release mechanism found");
+                            PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "No release mechanism found");
                         }
                     }
                     else
                     {
-                        PublishCommandSequenceEvent(CommandSequenceState.eFailed, "Failed to identify beacon - process aborted");
+                        PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed to identify beacon - process aborted");
                     }
                 }
                 else
@@ -539,11 +539,11 @@ using Ixmebex.Acoustics;
                     if (ExecuteCommands(commandList, bProvideClientFeedback))
                     {
                         bReleased = true;
-                        PublishCommandSequenceEvent(CommandSequenceState.eFinished, "Command sequence complete");
+                        PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
                     }
                     else
                     {
-                        PublishCommandSequenceEvent(CommandSequenceState.eFailed, "Failed to release");
+                        PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed to release");
                     }
                 }
                 // Re-enables navigation commands after either branch; this line is reached only
@@ -552,7 +552,7 @@ using Ixmebex.Acoustics;
             }
             else
             {
-                PublishCommandSequenceEvent(CommandSequenceState.eFailed, "No telemetry transceiver");
+                PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "No telemetry transceiver");
             }
             // Restores the state captured at the start, overwriting whatever the release sequence
             // set.
@@ -604,7 +604,7 @@ using Ixmebex.Acoustics;
         {
             bool bTiltOverrideFlag = false;
 
-            PublishCommandSequenceEvent(CommandSequenceState.eStarted, "Setting battery/tilt override");
+            PublishCommandSequenceEvent(CommandSequenceState.Started_WithCancel, "Setting battery/tilt override");
             if (m_iTelemetryTransceiver != null)
             {
                 // An SC command carrying the battery-override parameter, the same parameter that
@@ -615,7 +615,7 @@ using Ixmebex.Acoustics;
                 List<Command> commandList = new List<Command>() { commandObject };
                 if (ExecuteCommands(commandList, provideClientFeedback) == true)
                 {
-                    PublishCommandSequenceEvent(CommandSequenceState.eFinished, "Command sequence complete");
+                    PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
 
                     BeaconProperties newProperties = GetCurrentSettings();
                     // A successful override clears the tilt alarm at once and sets
@@ -631,12 +631,12 @@ using Ixmebex.Acoustics;
                 }
                 else
                 {
-                    PublishCommandSequenceEvent(CommandSequenceState.eFailed, "Failed to set battery/tilt override");
+                    PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed to set battery/tilt override");
                 }
             }
             else
             {
-                PublishCommandSequenceEvent(CommandSequenceState.eFailed, "No telemetry transceiver");
+                PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "No telemetry transceiver");
             }
 
             return bTiltOverrideFlag;
@@ -678,11 +678,11 @@ using Ixmebex.Acoustics;
                             if (ExecuteCommands(new List<Command>() { new VS_Command(this.m_iTelemetryTransceiver, this, false, this.TimeProvider, CommandMode.eInfo)}, bProvideClientFeedback) == true)
                             {
                                 BroadcastDevicePropertyUpdate(new DevicePropertyUpdateEventArgs(GetDeviceInstanceUID(), GetPropertiesCopy()));
-                                PublishCommandSequenceEvent(CommandSequenceState.eFinished, "Command sequence complete");
+                                PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
                             }
                             else
                             {
-                                PublishCommandSequenceEvent(CommandSequenceState.eFinished, "Failed to retrieve battery status");
+                                PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Failed to retrieve battery status");
                             }
                         }
                         catch (Exception ex)
@@ -692,7 +692,7 @@ using Ixmebex.Acoustics;
                     }
                     else
                     {
-                        PublishCommandSequenceEvent(CommandSequenceState.eFailed, "No telemetry transceiver");
+                        PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "No telemetry transceiver");
                     }
                 }
             }
@@ -884,7 +884,7 @@ using Ixmebex.Acoustics;
                 {
                     try
                     {
-                        PublishCommandSequenceEvent(CommandSequenceState.eStarted, desiredSettingsCopy.Enabled ? "Enabling beacon" : "Disabling beacon");
+                        PublishCommandSequenceEvent(CommandSequenceState.Started_WithCancel, desiredSettingsCopy.Enabled ? "Enabling beacon" : "Disabling beacon");
                         List<Command> commandList = new List<Command>();
 
                         // Any change to pinger mode must be sent with special message (MULTI), as it works differently to
@@ -909,11 +909,11 @@ using Ixmebex.Acoustics;
                             // argument.
                             CurrentSettings.SetModifiedProperties(BeaconPropertyModified.Enabled);
                             BroadcastDevicePropertyUpdate(new DevicePropertyUpdateEventArgs(GetDeviceInstanceUID(), GetPropertiesCopy()));
-                            PublishCommandSequenceEvent(CommandSequenceState.eFinished, "Command sequence complete", true);
+                            PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete", true);
                         }
                         else
                         {
-                            PublishCommandSequenceEvent(CommandSequenceState.eFailed, "Failed to enable/disable beacon");
+                            PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed to enable/disable beacon");
                         }
                     }
                     catch (Exception ex)
@@ -923,7 +923,7 @@ using Ixmebex.Acoustics;
                 }
                 else
                 {
-                    PublishCommandSequenceEvent(CommandSequenceState.eFailed, "No telemetry transceiver");
+                    PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "No telemetry transceiver");
                 }
             }
             catch (Exception ex)
@@ -1030,20 +1030,20 @@ using Ixmebex.Acoustics;
                     }
                     ALS_Command aco = new ALS_Command(m_iTelemetryTransceiver, this, false, acoustic, m_nSystemIndex);
                     List<Command> commandList = new List<Command>() { aco };
-                    PublishCommandSequenceEvent(CommandSequenceState.eStarted, "Requesting link status");
+                    PublishCommandSequenceEvent(CommandSequenceState.Started_WithCancel, "Requesting link status");
                     if (ExecuteCommands(commandList, false))
                     {
                         retval = true;
-                        PublishCommandSequenceEvent(CommandSequenceState.eFinished, "Command sequence complete");
+                        PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
                     }
                     else
                     {
-                        PublishCommandSequenceEvent(CommandSequenceState.eFailed, "Failed link status");
+                        PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed link status");
                     }
                 }
                 else
                 {
-                    PublishCommandSequenceEvent(CommandSequenceState.eFailed, "No telemetry transceiver");
+                    PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "No telemetry transceiver");
                 }
             }
             return retval;
@@ -1122,21 +1122,21 @@ using Ixmebex.Acoustics;
                 //using a radio silence command
                 commandList.Add(new SC_Command(m_iTelemetryTransceiver, this, false, bStatus ? SC_Command.SCParameter.eSilenceRadio : SC_Command.SCParameter.eRestartRadio, false, false));
 
-                PublishCommandSequenceEvent(CommandSequenceState.eStarted, "Changing beacon lock status");
+                PublishCommandSequenceEvent(CommandSequenceState.Started_WithCancel, "Changing beacon lock status");
 
                 if (ExecuteCommands(commandList, true))
                 {
                     retval = true;
-                    PublishCommandSequenceEvent(CommandSequenceState.eFinished, "Command sequence complete");
+                    PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
                 }
                 else
                 {
-                    PublishCommandSequenceEvent(CommandSequenceState.eFailed, "Failed lock status");
+                    PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed lock status");
                 }
             }
             else
             {
-                PublishCommandSequenceEvent(CommandSequenceState.eFailed, "No telemetry transceiver");
+                PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "No telemetry transceiver");
             }
 
             return retval;
@@ -1168,17 +1168,17 @@ using Ixmebex.Acoustics;
 
                     if (ExecuteCommands(commandList, bProvideClientFeedback))
                     {
-                        PublishCommandSequenceEvent(CommandSequenceState.eFinished, "Command sequence complete");
+                        PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
                     }
                     else
                     {
-                        PublishCommandSequenceEvent(CommandSequenceState.eFailed, "Failed sensor measurement");
+                        PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed sensor measurement");
                     }
                 }
             }
             else
             {
-                PublishCommandSequenceEvent(CommandSequenceState.eFailed, "No telemetry transceiver");
+                PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "No telemetry transceiver");
             }
         }
 
@@ -1207,19 +1207,19 @@ using Ixmebex.Acoustics;
 
                 if (ExecuteCommands(commandList, bProvideClientFeedback))
                 {
-                    PublishCommandSequenceEvent(CommandSequenceState.eFinished, "Command sequence complete");
+                    PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
                     // The command's result list is handed out as it is, not copied.
                     measurements = commandObject.CommandResultList;
                     success = true;
                 }
                 else
                 {
-                    PublishCommandSequenceEvent(CommandSequenceState.eFailed, "Failed sensor measurement");
+                    PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed sensor measurement");
                 }
             }
             else
             {
-                PublishCommandSequenceEvent(CommandSequenceState.eFailed, "No telemetry transceiver");
+                PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "No telemetry transceiver");
             }
             return success;
         }
@@ -1236,7 +1236,7 @@ using Ixmebex.Acoustics;
             bool success = false;
             // The started event is published as eUnknown when feedback is off, so no start shows
             // to the client, but the finished and failed events below are published either way.
-            PublishCommandSequenceEvent(bProvideClientFeedback ? CommandSequenceState.eStarted : CommandSequenceState.eUnknown, "Requesting AquaDopp data");
+            PublishCommandSequenceEvent(bProvideClientFeedback ? CommandSequenceState.Started_WithCancel : CommandSequenceState.Unknown, "Requesting AquaDopp data");
             if ((this.m_iTelemetryTransceiver != null) && m_iTelemetryTransceiver.IsInitialised)
             {
                 ADOP_Command commandObject = new ADOP_Command(m_iTelemetryTransceiver, this, false, bStartADOP, bReadADOP, nSamplesToAverage);
@@ -1245,18 +1245,18 @@ using Ixmebex.Acoustics;
 
                 if (ExecuteCommands(commandList, bProvideClientFeedback))
                 {
-                    PublishCommandSequenceEvent(CommandSequenceState.eFinished, "Command sequence complete");
+                    PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
                     measurements = commandObject.CommandResultList;
                     success = true;
                 }
                 else
                 {
-                    PublishCommandSequenceEvent(CommandSequenceState.eFailed, "Failed to get AquaDopp data");
+                    PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed to get AquaDopp data");
                 }
             }
             else
             {
-                PublishCommandSequenceEvent(CommandSequenceState.eFailed, "No telemetry transceiver");
+                PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "No telemetry transceiver");
             }
             return success;
         }
@@ -1277,7 +1277,7 @@ using Ixmebex.Acoustics;
         private delegate void ThreadedAquadoppStartDelegate(bool bStartADOP, bool bReadADOP, byte nSamplesToAverage, PCInstrumentTime requiredTxTime, bool bProvideClientFeedback);
         private void AquadoppStartThread(bool bStartADOP, bool bReadADOP, byte nSamplesToAverage, PCInstrumentTime requiredTxTime, bool bProvideClientFeedback)
         {
-            PublishCommandSequenceEvent(CommandSequenceState.eStarted, "Requesting AquaDopp data");
+            PublishCommandSequenceEvent(CommandSequenceState.Started_WithCancel, "Requesting AquaDopp data");
             if ((this.m_iTelemetryTransceiver != null) && m_iTelemetryTransceiver.IsInitialised)
             {
                 ADOP_Command commandObject = new ADOP_Command(m_iTelemetryTransceiver, this, false, bStartADOP, bReadADOP, nSamplesToAverage);
@@ -1286,16 +1286,16 @@ using Ixmebex.Acoustics;
 
                 if (ExecuteCommands(commandList, bProvideClientFeedback))
                 {
-                    PublishCommandSequenceEvent(CommandSequenceState.eFinished, "Command sequence complete");
+                    PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
                 }
                 else
                 {
-                    PublishCommandSequenceEvent(CommandSequenceState.eFailed, "Failed to get AquaDopp data");
+                    PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed to get AquaDopp data");
                 }
             }
             else
             {
-                PublishCommandSequenceEvent(CommandSequenceState.eFailed, "No telemetry transceiver");
+                PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "No telemetry transceiver");
             }
         }
 
@@ -1304,7 +1304,7 @@ using Ixmebex.Acoustics;
         {
             bool bEnablePulsePosition = false;
 
-            PublishCommandSequenceEvent(CommandSequenceState.eStarted, "Enabling pulse position depth");
+            PublishCommandSequenceEvent(CommandSequenceState.Started_WithCancel, "Enabling pulse position depth");
             if (m_iTelemetryTransceiver != null)
             {
                 // The CS update is sent only when the transceiver settings implement
@@ -1319,7 +1319,7 @@ using Ixmebex.Acoustics;
 
                     if (ExecuteCommands(commandList, true) == true)
                     {
-                        PublishCommandSequenceEvent(CommandSequenceState.eFinished, "Command sequence complete");
+                        PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
                         bEnablePulsePosition = true;
                     }
                     else
@@ -1327,21 +1327,21 @@ using Ixmebex.Acoustics;
                         // The failure path publishes eFinished with a failure message, not
                         // eFailed, and bEnablePulsePosition stays false, so no property update
                         // follows.
-                        PublishCommandSequenceEvent(CommandSequenceState.eFinished, "Failed to enable pulse position depth");
+                        PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Failed to enable pulse position depth");
                     }
                 }
                 else
                 {
                     CurrentSettings.DataReplyType = ePulsePositionReplyType;
                     bEnablePulsePosition = true;
-                    PublishCommandSequenceEvent(CommandSequenceState.eFinished, "Command sequence complete");
+                    PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
                 }
             }
             else
             {
                 CurrentSettings.DataReplyType = ePulsePositionReplyType;
                 bEnablePulsePosition = true;
-                PublishCommandSequenceEvent(CommandSequenceState.eFinished, "Command sequence complete");
+                PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
             }
             if (bEnablePulsePosition == true)
             {
@@ -1385,7 +1385,7 @@ using Ixmebex.Acoustics;
         public bool SetTime()
         {
             bool retval = false;
-            PublishCommandSequenceEvent(CommandSequenceState.eStarted, "Setting time");
+            PublishCommandSequenceEvent(CommandSequenceState.Started_WithCancel, "Setting time");
             // The "is" test also covers a null transceiver, because null is never an IType4Device.
             // A time-converter snapshot is taken at the moment the command is built.
             if (m_iTelemetryTransceiver is IType4Device)
@@ -1394,18 +1394,18 @@ using Ixmebex.Acoustics;
                     new TIME_Command(m_iTelemetryTransceiver, this, false, TimeProvider.GetTimeConverterSnapshot(), 1)
                 }, false) == true)
                 {
-                    PublishCommandSequenceEvent(CommandSequenceState.eFinished, "Command sequence complete");
+                    PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
                     PublishOperationalStatus(OperationalStatus.eOperational);
                     retval = true;
                 }
                 else
                 {
-                    PublishCommandSequenceEvent(CommandSequenceState.eFailed, "Failed to set time");
+                    PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed to set time");
                 }
             }
             else
             {
-                PublishCommandSequenceEvent(CommandSequenceState.eFailed, "Failed to set time - No 6G Transceiver available");
+                PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed to set time - No 6G Transceiver available");
             }
             return retval;
         }
@@ -1413,7 +1413,7 @@ using Ixmebex.Acoustics;
         public bool SetTimeOffset(bool bIsDopplerCompensated)
         {
             bool retval = false;
-            PublishCommandSequenceEvent(CommandSequenceState.eStarted, "Setting time offset");
+            PublishCommandSequenceEvent(CommandSequenceState.Started_WithCancel, "Setting time offset");
             // Both time-offset operations require the transceiver settings to report
             // Is6GTransceiver. GetCurrentSettings is assumed to return non-null here.
             if ((m_iTelemetryTransceiver != null) && (m_iTelemetryTransceiver.GetCurrentSettings().Is6GTransceiver == true))
@@ -1423,19 +1423,19 @@ using Ixmebex.Acoustics;
                 List<Command> commandList = new List<Command>() {new TSYNC_Command(m_iTelemetryTransceiver, this, CommandOperation.Set, bIsDopplerCompensated)};
                 if (ExecuteCommands(commandList, false) == true)
                 {
-                    PublishCommandSequenceEvent(CommandSequenceState.eFinished, "Setting time offset complete");
+                    PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Setting time offset complete");
                     BroadcastDevicePropertyUpdate(new DevicePropertyUpdateEventArgs(GetDeviceInstanceUID(), GetPropertiesCopy()));
                     PublishOperationalStatus(OperationalStatus.eOperational);
                     retval = true;
                 }
                 else
                 {
-                    PublishCommandSequenceEvent(CommandSequenceState.eFailed, "Failed to set time offset");
+                    PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed to set time offset");
                 }
             }
             else
             {
-                PublishCommandSequenceEvent(CommandSequenceState.eFailed, "Failed to set time offset - No 6G Transceiver available");
+                PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed to set time offset - No 6G Transceiver available");
             }
             return retval;
         }
@@ -1443,25 +1443,25 @@ using Ixmebex.Acoustics;
         public bool GetTimeOffset(bool bIsDopplerCompensated)
         {
             bool retval = false;
-            PublishCommandSequenceEvent(CommandSequenceState.eStarted, "Getting time offset");
+            PublishCommandSequenceEvent(CommandSequenceState.Started_WithCancel, "Getting time offset");
             if ((m_iTelemetryTransceiver != null) && (m_iTelemetryTransceiver.GetCurrentSettings().Is6GTransceiver == true))
             {
                 List<Command> commandList = new List<Command>() { new TSYNC_Command(m_iTelemetryTransceiver, this, CommandOperation.Get, bIsDopplerCompensated) };
                 if (ExecuteCommands(commandList, false) == true)
                 {
-                    PublishCommandSequenceEvent(CommandSequenceState.eFinished, "Getting time offset complete");
+                    PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Getting time offset complete");
                     BroadcastDevicePropertyUpdate(new DevicePropertyUpdateEventArgs(GetDeviceInstanceUID(), GetPropertiesCopy()));
                     PublishOperationalStatus(OperationalStatus.eOperational);
                     retval = true;
                 }
                 else
                 {
-                    PublishCommandSequenceEvent(CommandSequenceState.eFailed, "Failed to get time offset");
+                    PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed to get time offset");
                 }
             }
             else
             {
-                PublishCommandSequenceEvent(CommandSequenceState.eFailed, "Failed to get time offset - No 6G Transceiver available");
+                PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed to get time offset - No 6G Transceiver available");
             }
             return retval;
         }
@@ -1684,7 +1684,7 @@ using Ixmebex.Acoustics;
                 // and reset commands until ResetDefaults or the caller clears m_bReset again.
                 m_bReset = true;
                 PublishOperationalStatus(OperationalStatus.eOperational);
-                PublishCommandSequenceEvent(CommandSequenceState.eFinished, "Command sequence complete");
+                PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
 
                 //if we release or lock via config tool, ensure the display gives correct result
                 BroadcastDevicePropertyUpdate(new DevicePropertyUpdateEventArgs(GetDeviceUID(), GetPropertiesCopy()));

@@ -50,7 +50,7 @@ namespace Devices
             this.AddDeviceObservables(typeof(IHeadingObs));
             // No commands are sent to this device, so the sequence state is set once here and this
             // class never changes it.
-            m_eCommandSequenceState = CommandSequenceState.Success;
+            m_eCommandSequenceState = CommandSequenceState.Finished_OK;
             // Carries incomplete telegrams over between receive events; DecodeReceiveStream
             // appends to it and GetNextRawTelegramFromBuffer removes from its front.
             m_Buffer = new List<DataByte>();
@@ -284,7 +284,7 @@ namespace Devices
                         // tracking.
                         UpdateTelegramRate(TelegramAsBytes[0].TimeStamp);
 
-                        SetDeviceCapabilityAndStatus(DeviceCapability.Read, CapabilityStatus.Enabled);
+                        SetDeviceCapabilityAndStatus(DeviceCapability.Read, CapabilityStatus.Good);
 
                         heading.Heading = dHeading;
                         heading.HeadingType = HeadingType.Gyro;

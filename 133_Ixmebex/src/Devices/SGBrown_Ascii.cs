@@ -69,7 +69,7 @@ namespace Devices
             // base class, matching the NMEA decoder.
             SetRequiredUpdateRateHz(1);
             MaxNumberOfTelegramsInAveragingWindow = 3;
-            m_eCommandSequenceState = CommandSequenceState.Success;
+            m_eCommandSequenceState = CommandSequenceState.Finished_OK;
 
             // Stays Unknown until a heading parses successfully in DecodeReceiveStream.
             SetDeviceCapabilityAndStatus(DeviceCapability.Read, CapabilityStatus.Unknown);
@@ -186,7 +186,7 @@ namespace Devices
                             // and that line then produces no observation.
                             if (double.TryParse(match.Groups["Heading"].Value, out dMag))
                             {
-                                SetDeviceCapabilityAndStatus(DeviceCapability.Read, CapabilityStatus.Enabled);
+                                SetDeviceCapabilityAndStatus(DeviceCapability.Read, CapabilityStatus.Good);
 
                                 // Converts tenths to degrees: "0034" gives 34 / 10 = 3.4 degrees,
                                 // and "3599" gives 359.9.

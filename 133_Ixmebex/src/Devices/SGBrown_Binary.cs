@@ -75,7 +75,7 @@ namespace Devices
             this.AddDeviceObservables(typeof(IHeadingObs));
             // No commands are sent, so the sequence state is set once here and this class never
             // changes it.
-            m_eCommandSequenceState = CommandSequenceState.Success;
+            m_eCommandSequenceState = CommandSequenceState.Finished_OK;
             // Holds incomplete telegrams between receive events; DecodeReceiveStream appends to
             // it, while RemoveIncompleteTelegramData and GetHeading consume from its front.
             m_Buffer = new List<DataByte>();
@@ -344,7 +344,7 @@ namespace Devices
 
 
                     // Set on every decoded telegram, not only on the first one.
-                    SetDeviceCapabilityAndStatus(DeviceCapability.Read, CapabilityStatus.Enabled);
+                    SetDeviceCapabilityAndStatus(DeviceCapability.Read, CapabilityStatus.Good);
 
                     // Add to list
                     //

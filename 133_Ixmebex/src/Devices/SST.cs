@@ -158,7 +158,7 @@ using Ixmebex.DeviceManager.TransceiverInterface;
         {
             // Pending is published before any value is copied, so listeners see the sequence start
             // even if nothing is flagged.
-            PublishCommandSequenceEvent(CommandSequenceState.Pending, "Updating setting", false, true);
+            PublishCommandSequenceEvent(CommandSequenceState.Executing, "Updating setting", false, true);
             if (DesiredSettings.ArePropertiesModified(BeaconPropertyModified.InterrogateChannel))
             {
                 CurrentSettings.InterrogateChannel = DesiredSettings.InterrogateChannel;
@@ -211,7 +211,7 @@ using Ixmebex.DeviceManager.TransceiverInterface;
 
             // Finished and Active are published before the base apply runs, so they are reported
             // whatever base.AsyncApply returns.
-            PublishCommandSequenceEvent(CommandSequenceState.Finished, "Command sequence complete", false, true);
+            PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete", false, true);
             PublishOperationalStatus(OperationalStatus.Active);
 
             return base.AsyncApply(true);

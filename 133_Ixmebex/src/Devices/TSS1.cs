@@ -109,7 +109,7 @@ namespace Devices
 
                             // Capability is marked good and the telegram rate is updated for every
                             // matched packet, before the status letter is examined.
-                            SetDeviceCapabilityAndStatus(DeviceCapability.DC_SystemAttitude, CapabilityStatus.CS_Good);
+                            SetDeviceCapabilityAndStatus(DeviceCapability.DC_SystemAttitude, CapabilityStatus.Good);
                             UpdateTelegramRate(packet.Timestamp);
 
                             pitchRollObs.Pitch = dPitch;

@@ -142,7 +142,7 @@ namespace Devices
 
                             // Capability is marked good and the telegram rate is updated for every
                             // matched packet, whatever its status letter.
-                            SetDeviceCapabilityAndStatus(DeviceCapability.DC_SystemAttitude, CapabilityStatus.CS_Good);
+                            SetDeviceCapabilityAndStatus(DeviceCapability.DC_SystemAttitude, CapabilityStatus.Good);
                             UpdateTelegramRate(packet.Timestamp);
 
                             pitchRollObs.Pitch = dPitch;

@@ -229,7 +229,7 @@ namespace Devices
                 if(propertyArgs != null)
                     BroadcastDevicePropertyUpdate(propertyArgs);
 
-                this.PublishCommandSequenceEvent(CommandSequenceState.Complete, "Command sequence complete", false, true);
+                this.PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete", false, true);
                 return true;
             }
 
@@ -361,7 +361,7 @@ namespace Devices
                         {
                             this.PublishEvent(DeviceEvents.WakeUpMessageEvent);
                             this.PublishAlarm(DeviceAlarms.CommsTimeoutAlarm, DeviceAlarmState.Off);
-                            this.PublishCommandSequenceEvent(CommandSequenceState.Complete, "Command sequence complete", false, true);
+                            this.PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete", false, true);
                             NotifyInitialisationComplete();
                             this.SetDeviceCapabilityAndStatus(DeviceCapability.Ranging, CapabilityStatus.Operational);
 
@@ -382,8 +382,8 @@ namespace Devices
                         {
                             // On failure ranging goes Offline; the high-priority comms alarm is
                             // raised only while the device is running and the dongle is valid.
-                            this.PublishCommandSequenceEvent(CommandSequenceState.Failed, "Failed to initialise transceiver", false, true);
-                            this.SetDeviceCapabilityAndStatus(DeviceCapability.Ranging, CapabilityStatus.Offline);
+                            this.PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed to initialise transceiver", false, true);
+                            this.SetDeviceCapabilityAndStatus(DeviceCapability.Ranging, CapabilityStatus.Bad);
 
                             if (this.m_bDeviceRunning && ProductSettings.IsDongleValid == true)
                                 this.PublishAlarm(DeviceAlarms.CommsTimeoutAlarm, DeviceAlarmState.OnHighPriority);
@@ -407,7 +407,7 @@ namespace Devices
 
             // Published on every path that reaches here, including after a Failed event, and the
             // USBL usage counter is incremented on each call that gets this far.
-            this.PublishCommandSequenceEvent(CommandSequenceState.Complete, "Command sequence complete", false, true);
+            this.PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete", false, true);
             Ixmebex.UsageCounters.UsageCounterManager.IncrementCounter(Ixmebex.UsageCounters.Category.USBL,
                 new List<Ixmebex.UsageCounters.NameValue> { new Ixmebex.UsageCounters.NameValue("Device", GetComputedDeviceDisplayName()) });
             return bSuccess;

@@ -86,7 +86,7 @@ using Devices;
             SetDeviceCapabilityAndStatus
             (
                 DeviceCapability.TelemetryCapability,
-                CapabilityStatus.DisabledTCA
+                CapabilityStatus.NotApplicable
             );
 
             // Registers depth observations as an output of this device.
@@ -101,7 +101,7 @@ using Devices;
         /// </summary>
         protected override bool EnablePulsePositionModeAsync(CompattDataReplyType ePulsePositionReplyType)
         {
-            PublishCommandSequenceEvent(CommandSequenceState.Started, "Changing pulse position mode");
+            PublishCommandSequenceEvent(CommandSequenceState.Started_WithCancel, "Changing pulse position mode");
 
             if (m_iTelemetryTransceiver != null)
             {
@@ -146,7 +146,7 @@ using Devices;
                 {
                     GetCurrentSettings().DataReplyType = ePulsePositionReplyType;
 
-                    PublishCommandSequenceEvent(CommandSequenceState.Finished, "Command sequence complete");
+                    PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
 
                     // Flags both the reply type and the observables, then broadcasts a properties
                     // copy rather than the live settings object.
@@ -157,7 +157,7 @@ using Devices;
                 }
                 else
                 {
-                    PublishCommandSequenceEvent(CommandSequenceState.CompletedWitError, "Failed to enable/disable pulse position depth");
+                    PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed to enable/disable pulse position depth");
                     // Replaces the desired settings with a copy of the current ones, which drops
                     // this request and any other desired changes still pending.
                     DesiredSettings = CurrentSettings.Clone() as BeaconProperties;
@@ -172,7 +172,7 @@ using Devices;
 
                 GetCurrentSettings().DataReplyType = ePulsePositionReplyType;
 
-                PublishCommandSequenceEvent(CommandSequenceState.Finished, "Command sequence complete");
+                PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
 
                 GetCurrentSettings().SetModifiedProperties(
                     BeaconPropertyModified.DataReplyType,
@@ -199,7 +199,7 @@ using Devices;
         /// </summary>
         protected override bool EnablePulsePositionModeForcedAsync(CompattDataReplyType ePulsePositionReplyType)
         {
-            PublishCommandSequenceEvent(CommandSequenceState.Started, "Force changing pulse position depth mode");
+            PublishCommandSequenceEvent(CommandSequenceState.Started_WithCancel, "Force changing pulse position depth mode");
 
             m_IgnoreRetryCancel.Reset();
 
@@ -210,7 +210,7 @@ using Devices;
                     DevicePropertyModified.Observables);
             BroadcastDevicePropertyUpdate(new DevicePropertyUpdateEventArgs(GetDeviceInstanceUID(), GetPropertiesCopy()));
 
-            PublishCommandSequenceEvent(CommandSequenceState.Finished, "Command sequence complete");
+            PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
             return true;
         }
 
@@ -417,7 +417,7 @@ using Devices;
                 else
                     EnablePulsePositionMode(GetDesiredSettings().DataReplyType);
             }
-            PublishCommandSequenceEvent(CommandSequenceState.Finished, "Command sequence complete");
+            PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
             PublishOperationalStatus(OperationalStatus.Idle);
 
             return base.AsyncApply(true);

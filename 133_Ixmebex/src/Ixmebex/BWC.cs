@@ -53,7 +53,7 @@ namespace Ixmebex
                 : base(device, DeviceUID, iCommsDevice, PropertyUpdatedDelegate, commandSequenceStateChangedDelegate, operationalStatusChangedDelegate,itp)
                 {
                     // The driver starts with no command sequence pending.
-                    m_eCommandSequenceState = CommandSequenceState.Completed;
+                    m_eCommandSequenceState = CommandSequenceState.Finished_OK;
                     m_CurrentProperties.Enabled = true;
                     m_DesiredProperties.Enabled = true;
 

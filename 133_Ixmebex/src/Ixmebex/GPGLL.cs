@@ -64,7 +64,7 @@ namespace Ixmebex
 
                     MaxNumberOfTelegramsInAveragingWindow = 3; // 3 to allow for a lost message + a margin
                     //setting Capabilty Properties
-                    SetDeviceCapabilityAndStatus(DeviceCapability.Position, CapabilityStatus.NotAvailable);
+                    SetDeviceCapabilityAndStatus(DeviceCapability.Position, CapabilityStatus.Bad);
                     AddDeviceObservables(typeof(ILatLongObs));
                 }
 
@@ -192,7 +192,7 @@ namespace Ixmebex
                             UpdateTelegramRate(dataPkt.Timestamp);  //Update the average receive rate
 
                             //Set Status Flag based on .Validity to OK
-                            SetDeviceCapabilityAndStatus(DeviceCapability.Position, CapabilityStatus.Available);
+                            SetDeviceCapabilityAndStatus(DeviceCapability.Position, CapabilityStatus.Good);
 
                             obs.Latitude = latitude;
                             obs.Longitude = longitude;

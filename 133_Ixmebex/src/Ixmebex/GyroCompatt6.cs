@@ -86,12 +86,12 @@ public class GyroCompatt6 : Compatt6
         DesiredSettings = (CurrentSettings.Clone() as GyroCompatt6Properties);
 
         // Set up the capabilities
-        SetDeviceCapabilityAndStatus(DeviceCapability.POSITION_OUTPUT, CapabilityStatus.SUPPORTED);
+        SetDeviceCapabilityAndStatus(DeviceCapability.POSITION_OUTPUT, CapabilityStatus.Good);
         // Pitch, roll and heading support is paired with registering the matching observable type
         // just below.
-        SetDeviceCapabilityAndStatus(DeviceCapability.PITCH_ROLL_HEADING_MEASUREMENT, CapabilityStatus.SUPPORTED);
-        SetDeviceCapabilityAndStatus(DeviceCapability.TEMPERATURE_MEASUREMENT, CapabilityStatus.SUPPORTED);
-        SetDeviceCapabilityAndStatus(DeviceCapability.PRESSURE_MEASUREMENT, CapabilityStatus.SUPPORTED);
+        SetDeviceCapabilityAndStatus(DeviceCapability.PITCH_ROLL_HEADING_MEASUREMENT, CapabilityStatus.Good);
+        SetDeviceCapabilityAndStatus(DeviceCapability.TEMPERATURE_MEASUREMENT, CapabilityStatus.Good);
+        SetDeviceCapabilityAndStatus(DeviceCapability.PRESSURE_MEASUREMENT, CapabilityStatus.Good);
         AddDeviceObservables(typeof(IPitchRollHeadingObs));
 
         // The sensor entries, the update rate and the transducer type are set on CurrentSettings
@@ -129,7 +129,7 @@ public class GyroCompatt6 : Compatt6
         {           
             // The started event is published before the checks, so a missing transceiver gives a
             // started event followed by a failed one.
-            PublishCommandSequenceEvent(CommandSequenceState.COMMAND_SEQUENCE_STARTED, "Requesting GyroCompatt6 sensor measurement");
+            PublishCommandSequenceEvent(CommandSequenceState.Started_WithCancel, "Requesting GyroCompatt6 sensor measurement");
 
             // The transceiver must be present and initialised, and CurrentSettings must be
             // non-null, before the SENS command is sent.
@@ -153,12 +153,12 @@ public class GyroCompatt6 : Compatt6
                 // only if ExecuteCommands returns true.
                 if (ExecuteCommands(Sensorcommands, bProvideClientFeedback))
                 {
-                    PublishCommandSequenceEvent(CommandSequenceState.COMMAND_SEQUENCE_COMPLETE, "Command sequence complete");
+                    PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
                     bSuccess = true;
                 }
                 else
                 {
-                    PublishCommandSequenceEvent(CommandSequenceState.COMMAND_SEQUENCE_FAILED, "Failed sensor measurement");
+                    PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed sensor measurement");
                 }
 
                 // The flag is cleared on both the success and the failure branch once
@@ -167,7 +167,7 @@ public class GyroCompatt6 : Compatt6
             }
             else
             {
-                PublishCommandSequenceEvent(CommandSequenceState.COMMAND_SEQUENCE_FAILED, "No telemetry transceiver available.");                
+                PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "No telemetry transceiver available.");                
             }
         }
 

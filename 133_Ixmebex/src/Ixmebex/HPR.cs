@@ -122,7 +122,7 @@ namespace Ixmebex
 
                     // The HPR is declared able to report observations and to have its properties
                     // fetched, and both capabilities are enabled in one call.
-                    SetDeviceCapabilityAndStatus(DeviceCapability.Observes | DeviceCapability.PropertiesCanBeFetched, CapabilityStatus.Enabled);
+                    SetDeviceCapabilityAndStatus(DeviceCapability.Observes | DeviceCapability.PropertiesCanBeFetched, CapabilityStatus.Good);
 
                     //Add HPR specific observations
                     AddDeviceObservables(typeof(IDepthObs));
@@ -393,7 +393,7 @@ namespace Ixmebex
                     // Ok and Completed are published before the base apply runs, so listeners see
                     // completion whatever the base returns.
                     PublishOperationalStatus(OperationalStatus.Ok);
-                    PublishCommandSequenceEvent(CommandSequenceState.Completed, "Command sequence complete");
+                    PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
 
                     // The result is whatever the base apply returns, and it is always called with
                     // forcing on.

@@ -113,7 +113,7 @@ namespace Ixmebex
                         this.SetDeviceCapabilityAndStatus(DeviceCapability.FixedSpatialOffset, CapabilityStatus.Uninitialised);
                         // Battery monitoring is marked Present straight away, while the fixed
                         // spatial offset stays Uninitialised until the device reports it.
-                        this.SetDeviceCapabilityAndStatus(DeviceCapability.BatteryMonitoring, CapabilityStatus.Present);
+                        this.SetDeviceCapabilityAndStatus(DeviceCapability.BatteryMonitoring, CapabilityStatus.Good);
 
                         // Runs last so the default power and gain are applied to the
                         // already-corrected CurrentSettings, for a second-generation CIS

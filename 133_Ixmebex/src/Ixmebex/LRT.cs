@@ -166,9 +166,9 @@ namespace Ixmebex
                         // Exactly one sequence event is published: Completed after all three steps
                         // succeed, Failed otherwise.
                         if (bResult)
-                            PublishCommandSequenceEvent(CommandSequenceState.Completed, "Command sequence complete");
+                            PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
                         else
-                            PublishCommandSequenceEvent(CommandSequenceState.Failed, "Failed to release");
+                            PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed to release");
 
                         m_iTelemetryTransceiver.DisableNavigationCommands = false;
 
@@ -177,7 +177,7 @@ namespace Ixmebex
                     {
                         // Without a telemetry transceiver nothing is sent, Failed is published and
                         // false is returned.
-                        PublishCommandSequenceEvent(CommandSequenceState.Failed, "No telemetry transceiver");
+                        PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "No telemetry transceiver");
                     }
 
                     return bResult;

@@ -185,7 +185,7 @@ using System.Xml;
 		{
 			// The Start event is published before any field is copied, and the Complete event and
 			// Ready status follow afterwards, so listeners see the whole update bracketed.
-			PublishCommandSequenceEvent(CommandSequenceState.Start, "Updating setting", false);
+			PublishCommandSequenceEvent(CommandSequenceState.Started_WithCancel, "Updating setting", false);
 
             // Each desired field reaches CurrentSettings only if its modified flag is set. Fields
             // without a flag keep their current value.
@@ -241,7 +241,7 @@ using System.Xml;
                 CurrentSettings.DepthSensorOffset = DesiredSettings.DepthSensorOffset;
             }
 
-            PublishCommandSequenceEvent(CommandSequenceState.Complete, "Command sequence complete", false);
+            PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete", false);
             PublishOperationalStatus(OperationalStatus.Ready);
             // The base apply always runs with true, whatever bForceValues was passed in, and its
             // result becomes the return value.

@@ -341,7 +341,7 @@ namespace Ixmebex
             // Set the polling rate to a slow 0.05 Hz because we use pings of 20 second intervals.
             SetRequiredUpdateRateHz(.05);
             MaxNumberOfTelegramsInAveragingWindow = 3;
-            m_eCommandSequenceState = CommandSequenceState.Finished;
+            m_eCommandSequenceState = CommandSequenceState.Finished_OK;
             // Each packet from DecodeReceiveStream is passed to ForwardPanCommandToTransceiver by
             // this queue; when QueueItem returns false, the port is told the transceiver is busy.
             m_panTransceiverCommandQueue = new ThreadQueue<DataPacket>(ForwardPanCommandToTransceiver, 1);

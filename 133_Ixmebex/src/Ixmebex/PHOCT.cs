@@ -154,15 +154,15 @@ namespace Devices.Attitude.Phins.Octans
                         // status below instead follows the device container's UseHeading, which
                         // requires m_DeviceContainer to be an IAttitude.
                         pHObs.HeadingValid      = UseHeading;
-                        SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeRoll_Pitch, CapabilityStatus.TelegramsArrivingWithoutError);
+                        SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeRoll_Pitch, CapabilityStatus.Good);
 
                         if ((m_DeviceContainer as IAttitude).UseHeading)
                         {
-                            SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeHeading, CapabilityStatus.TelegramsArrivingWithoutError);
+                            SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeHeading, CapabilityStatus.Good);
                         }
                         else
                         {
-                            SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeHeading, CapabilityStatus.Off);
+                            SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeHeading, CapabilityStatus.Bad);
                         }
                         // Only accepted lines update the telegram rate.
                         UpdateTelegramRate(iDataPacket.Timestamp);
@@ -202,7 +202,7 @@ namespace Devices.Attitude.Phins.Octans
 
                 if (sHdgStatus.Equals("E"))
                 {
-                    SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeHeading, CapabilityStatus.Error);
+                    SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeHeading, CapabilityStatus.Bad);
                 }
                 if (sHdgStatus.Equals("I"))
                 {
@@ -211,7 +211,7 @@ namespace Devices.Attitude.Phins.Octans
 
                 if (sPitchStatus.Equals("E"))
                 {
-                    SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeRoll_Pitch, CapabilityStatus.Error);
+                    SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeRoll_Pitch, CapabilityStatus.Bad);
                 }
                 if (sPitchStatus.Equals("I"))
                 {
@@ -220,7 +220,7 @@ namespace Devices.Attitude.Phins.Octans
 
                 if (sRollStatus.Equals("E"))
                 {
-                    SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeRoll_Pitch, CapabilityStatus.Error);
+                    SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeRoll_Pitch, CapabilityStatus.Bad);
                 }
                 if (sRollStatus.Equals("I"))
                 {

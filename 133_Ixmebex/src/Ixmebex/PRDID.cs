@@ -94,11 +94,11 @@ namespace Devices.Attitude.Phins
                         (dataItem as PitchRollHeadingObs).HeadingValid   = UseHeading;
                         if ((m_DeviceContainer as IAttitude).UseHeading)
                         {
-                            SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeHeading, CapabilityStatus.TelegramsArrivingWithoutError);
+                            SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeHeading, CapabilityStatus.Good);
                         }
                         else
                         {
-                            SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeHeading, CapabilityStatus.Off);
+                            SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeHeading, CapabilityStatus.Bad);
                         }
 
                     }
@@ -125,7 +125,7 @@ namespace Devices.Attitude.Phins
                         dataItem.TimeStamp = iDataPacket.Timestamp;
                         lObsList.Add(dataItem);
 
-                        SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeRoll_Pitch, CapabilityStatus.TelegramsArrivingWithoutError);
+                        SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeRoll_Pitch, CapabilityStatus.Good);
                         UpdateTelegramRate(iDataPacket.Timestamp);
                         // Set by any decoded line, so one good line reports the whole call as
                         // decoded.

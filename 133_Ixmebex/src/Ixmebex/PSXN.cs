@@ -132,11 +132,11 @@ namespace Devices.Attitude.Phins.Octans
                     IAttitude deviceContainer = m_DeviceContainer as IAttitude;
                     if (deviceContainer != null && deviceContainer.UseHeading)
                     {
-                        SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeHeading, CapabilityStatus.TelegramsArrivingWithoutError);
+                        SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeHeading, CapabilityStatus.Good);
                     }
                     else
                     {
-                        SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeHeading, CapabilityStatus.Off);
+                        SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeHeading, CapabilityStatus.Bad);
                     }
                     dataItem.AttitudeType = AttitudeType.Roll_Pitch;
                     dataItem.Pitch        = dPitch;
@@ -147,7 +147,7 @@ namespace Devices.Attitude.Phins.Octans
                     dataItem.TimeStamp    = iDataPacket.Timestamp;
                     lObsList.Add(dataItem);
 
-                    SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeRoll_Pitch, CapabilityStatus.TelegramsArrivingWithoutError);
+                    SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeRoll_Pitch, CapabilityStatus.Good);
                     UpdateTelegramRate(iDataPacket.Timestamp);
                     // Set by any decoded line of either type, so one good line marks the whole
                     // call as decoded.
@@ -181,7 +181,7 @@ namespace Devices.Attitude.Phins.Octans
 
                     // Only the roll-pitch capability is marked as arriving here, as heading was
                     // just removed.
-                    SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeRoll_Pitch, CapabilityStatus.TelegramsArrivingWithoutError);
+                    SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeRoll_Pitch, CapabilityStatus.Good);
                     UpdateTelegramRate(iDataPacket.Timestamp);
                     bDecodedOk = true;
                 }

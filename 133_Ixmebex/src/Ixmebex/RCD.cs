@@ -53,7 +53,7 @@ namespace Ixmebex
             DesiredSettings = Ixmebex.DeviceInterfaces.PropertyFactory.CreateDefaultProperties<RCDProperties>(this.m_DeviceInstanceUID);
 
             // Force the current state to operational.
-            this.m_eCommandSequenceState = Ixmebex.DeviceManager.Interface.CommandSequenceState.Operational;
+            this.m_eCommandSequenceState = Ixmebex.DeviceManager.Interface.CommandSequenceState.Idle;
             // Enabled in both sets so that a first Apply finds no difference in RCDEnabled and
             // leaves it on.
             CurrentSettings.RCDEnabled = true;

@@ -69,7 +69,7 @@ namespace Ixmebex
             {
                 // No command sequence is pending for this device. Guidance starts enabled in both
                 // property sets, so an Apply before any change leaves Enabled as it is.
-                m_eCommandSequenceState = Interface.CommandSequenceState.CommandSequenceNone;
+                m_eCommandSequenceState = Interface.CommandSequenceState.Unknown;
                 m_CurrentProperties.Enabled = true;
                 m_DesiredProperties.Enabled = true;
             }

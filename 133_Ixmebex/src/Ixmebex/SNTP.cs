@@ -65,7 +65,7 @@ namespace Ixmebex
                    commandSequenceStateChangedDelegate, operationalStatusChangedDelegate, itp)
         {
             // The device starts in the Acquiring state until replies are handled.
-            m_eCommandSequenceState = CommandSequenceState.Acquiring;
+            m_eCommandSequenceState = CommandSequenceState.Executing;
         }
 
         public override void Initialise()

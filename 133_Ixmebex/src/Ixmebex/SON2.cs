@@ -241,16 +241,16 @@ namespace Ixmebex
                         UpdateTime(iHours, iMinutes, dSeconds, pHObs, iDataPacket.Timestamp, bValidTime);
 
                         SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeRoll_Pitch,
-                                                    CapabilityStatus.TelegramsArrivingWithoutError);
+                                                    CapabilityStatus.Good);
                         //Trim Size this message as actual heading / subsea specific settings set by user for applicable
                         if ((m_DeviceContainer as IAttitude).UseHeading)
                         {
                             SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeHeading,
-                                                        CapabilityStatus.TelegramsArrivingWithoutError);
+                                                        CapabilityStatus.Good);
                         }
                         else
                         {
-                            SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeHeading, CapabilityStatus.Off);
+                            SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeHeading, CapabilityStatus.Bad);
                         }
                         // Only matched lines update the telegram rate.
                         UpdateTelegramRate(iDataPacket.Timestamp);

@@ -62,7 +62,7 @@ namespace Ixmebex
 
                     MaxNumberOfTelegramsInAveragingWindow = 3; // 3 to allow for a lost message + a margin
                     //setting Capabilty Properties
-                    SetDeviceCapabilityAndStatus(DeviceCapability.Position, CapabilityStatus.NotAvailable);
+                    SetDeviceCapabilityAndStatus(DeviceCapability.Position, CapabilityStatus.Bad);
                     AddDeviceObservables(typeof(ILatLongObs));
 
                     // If the store opens but the setting is missing or is not a number in
@@ -155,7 +155,7 @@ namespace Ixmebex
                             UpdateTelegramRate(dataPkt.Timestamp);  //Update the average receive rate
 
                             //Set Status Flag based on .Validity to OK
-                            SetDeviceCapabilityAndStatus(DeviceCapability.Position, CapabilityStatus.Available);
+                            SetDeviceCapabilityAndStatus(DeviceCapability.Position, CapabilityStatus.Good);
                             // X becomes Latitude and Y becomes Longitude.
                             header.Latitude = x;
                             header.Longitude = y;

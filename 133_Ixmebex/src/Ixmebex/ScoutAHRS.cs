@@ -93,8 +93,8 @@ namespace Ixmebex
 
             // Both capabilities stay at NoStatusAvailable until the first decoded telegram sets
             // them.
-            SetDeviceCapabilityAndStatus(DeviceCapability.Heading, CapabilityStatus.NoStatusAvailable);
-            SetDeviceCapabilityAndStatus(DeviceCapability.Attitude, CapabilityStatus.NoStatusAvailable);
+            SetDeviceCapabilityAndStatus(DeviceCapability.Heading, CapabilityStatus.Unknown);
+            SetDeviceCapabilityAndStatus(DeviceCapability.Attitude, CapabilityStatus.Unknown);
         }
 
         protected override void m_DataCheckTimer_Elapsed(object sender, ElapsedEventArgs e)
@@ -309,7 +309,7 @@ namespace Ixmebex
             ((IDataItem)iobs).TimeStamp = dataPacket.Timestamp;
 
             //We do definitely get heading and pitch and roll
-            SetDeviceCapabilityAndStatus(DeviceCapability.Attitude, CapabilityStatus.ProducingObs);
+            SetDeviceCapabilityAndStatus(DeviceCapability.Attitude, CapabilityStatus.Good);
 
             // Each decoded telegram is counted towards the measured telegram rate.
             UpdateTelegramRate(dataPacket.Timestamp);
@@ -329,11 +329,11 @@ namespace Ixmebex
 
             if (UseHeading)
             {
-                SetDeviceCapabilityAndStatus(DeviceCapability.Heading, CapabilityStatus.ProducingObs);
+                SetDeviceCapabilityAndStatus(DeviceCapability.Heading, CapabilityStatus.Good);
             }
             else
             {
-                SetDeviceCapabilityAndStatus(DeviceCapability.Heading, CapabilityStatus.NotProducingObs);
+                SetDeviceCapabilityAndStatus(DeviceCapability.Heading, CapabilityStatus.Bad);
             }
             return sensorData;
         }
@@ -394,14 +394,14 @@ namespace Ixmebex
             iobs.HeadingValid = UseHeading;
             sensorData.Add(iobs);
 
-            SetDeviceCapabilityAndStatus(DeviceCapability.Attitude, CapabilityStatus.ProducingObs);
+            SetDeviceCapabilityAndStatus(DeviceCapability.Attitude, CapabilityStatus.Good);
             if (UseHeading)
             {
-                SetDeviceCapabilityAndStatus(DeviceCapability.Heading, CapabilityStatus.ProducingObs);
+                SetDeviceCapabilityAndStatus(DeviceCapability.Heading, CapabilityStatus.Good);
             }
             else
             {
-                SetDeviceCapabilityAndStatus(DeviceCapability.Heading, CapabilityStatus.NotProducingObs);
+                SetDeviceCapabilityAndStatus(DeviceCapability.Heading, CapabilityStatus.Bad);
             }
 
             return sensorData;
@@ -438,11 +438,11 @@ namespace Ixmebex
 
                 if (UseHeading)
                 {
-                    SetDeviceCapabilityAndStatus(DeviceCapability.Heading, CapabilityStatus.ProducingObs);
+                    SetDeviceCapabilityAndStatus(DeviceCapability.Heading, CapabilityStatus.Good);
                 }
                 else
                 {
-                    SetDeviceCapabilityAndStatus(DeviceCapability.Heading, CapabilityStatus.NotProducingObs);
+                    SetDeviceCapabilityAndStatus(DeviceCapability.Heading, CapabilityStatus.Bad);
                 }
             }
             else
@@ -464,7 +464,7 @@ namespace Ixmebex
 
                 sensorData.Add(iobs);
 
-                SetDeviceCapabilityAndStatus(DeviceCapability.Attitude, CapabilityStatus.ProducingObs);
+                SetDeviceCapabilityAndStatus(DeviceCapability.Attitude, CapabilityStatus.Good);
 
                 UpdateTelegramRate(dataPacket.Timestamp);
             }

@@ -94,7 +94,7 @@ namespace Ixmebex
             SetRequiredUpdateRateHz(1.0); //SV processing
             MaxNumberOfTelegramsInAveragingWindow = 10;
 
-            m_eCommandSequenceState = CommandSequenceState.CmdSeq_WaitingForUserInput;
+            m_eCommandSequenceState = CommandSequenceState.Idle;
 
             //Declare observables
             AddDeviceObservables(typeof(ISoundSpeedObs));

@@ -218,7 +218,7 @@ namespace TypeIVCommandSet
 
                                 // Broadcast a device update message
                                 (Transceiver as Device_Base)?.BroadcastDevicePropertyUpdate(
-                                    new DeviceManager.Interface.TransceiverGyroOffsetEventArgs(Transceiver.GetDeviceInstanceUID(),
+                                    new Ixmebex.DeviceManager.Interface.TransceiverGyroOffsetEventArgs(Transceiver.GetDeviceInstanceUID(),
                                                                                                offsets));
                             }
                         }

@@ -233,7 +233,7 @@ namespace TypeIVCommandSet
                 // The reset comes before any entry is applied, so slots missing from this reply do
                 // not keep values from an earlier reply.
                 Beacon.GetCurrentSettings().VirtualBeaconCollection.Reset();
-                ChannelDefinitions eChannelType = Beacon.GetCurrentSettings().InterrogateChannel.SignalType;
+                SignalType eChannelType = Beacon.GetCurrentSettings().InterrogateChannel.SignalType;
                 var eBand = Beacon.GetCurrentSettings().FrequencyBand;
                 // A reply can list several slots, and each is applied in turn. For example,
                 // ",CN2;RX5;TX6;TAT100;BLK3;NPL2;AT1;ACTIVE" gives connection 2, TransmitChannel

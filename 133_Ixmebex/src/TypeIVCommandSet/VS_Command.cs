@@ -49,7 +49,7 @@ namespace TypeIVCommandSet
         /// Read once, when the type is initialised, from the DeviceManager GyroOnThreshold setting
         /// with a default of -800. The setting is converted as an integer and stored as a double.
         /// </summary>
-        private static double s_dGyroOnThreshold = Convert.ToInt32(s_ApplicationSettings.GetSettingsData(@"DeviceManager", @"GyroOnThreshold", @"-800"));
+        private static double s_dGyroOnThreshold = Convert.ToInt32(s__ApplicationSettings.GetSettingsData(@"DeviceManager", @"GyroOnThreshold", @"-800"));
         /// <summary>
         /// A remaining-charge value at or below 10 marks the battery low.
         /// </summary>

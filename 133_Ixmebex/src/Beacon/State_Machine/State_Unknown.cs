@@ -152,7 +152,7 @@ namespace Beacon.State_Machine
                 }
                 else
                 {
-                    Compatt.PublishCommandSequenceEvent(CommandSequenceState.Complete, "Compatt mode change failed", false, true);
+                    Compatt.PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Compatt mode change failed", false, true);
                     Compatt.PublishOperationalStatus(OperationalStatus.Fault);
                 }
             }
@@ -186,7 +186,7 @@ namespace Beacon.State_Machine
                 {
                     // After this failure, CurrentState stays at the common interrogate state set
                     // by the first step, yet a fault is still published.
-                    Compatt.PublishCommandSequenceEvent(CommandSequenceState.Complete, "Compatt mode change failed", false, true);
+                    Compatt.PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Compatt mode change failed", false, true);
                     Compatt.PublishOperationalStatus(OperationalStatus.Fault);
                 }
             }

@@ -114,7 +114,7 @@ using AlarmModel = Ixmebex.AlarmModel;
 		/// The last state PublishCommandSequenceEvent accepted; it compares each new state against
 		/// this to suppress repeats.
 		/// </summary>
-		protected Ixmebex.DeviceManager.Interface.CommandSequenceState m_eCommandSequenceState = Ixmebex.DeviceManager.Interface.CommandSequenceState.DORMANT;
+		protected Ixmebex.DeviceManager.Interface.CommandSequenceState m_eCommandSequenceState = Ixmebex.DeviceManager.Interface.CommandSequenceState.Idle;
 		
 		private Ixmebex.Time.ITimeProvider m_TimeProvider;
         /// <summary>
@@ -199,7 +199,7 @@ using AlarmModel = Ixmebex.AlarmModel;
 			// NotifyInitialisationComplete fires.
 			m_InitialisationCompleteDelegate = commandSequenceStateChangedDelegate;
 			m_OperationalStatusChangedDelegate = operationalStatusChangedDelegate;
-			m_eCommandSequenceState = CommandSequenceState.DORMANT;
+			m_eCommandSequenceState = CommandSequenceState.Idle;
 			m_DeviceContainer = device;
 			m_TimeProvider = itp;
 		}
@@ -477,7 +477,7 @@ using AlarmModel = Ixmebex.AlarmModel;
 		/// </summary>
 		public CapabilityStatus GetCapability(DeviceCapability toLookFor)
 		{
-			CapabilityStatus eRV = CapabilityStatus.NOT_READY;
+			CapabilityStatus eRV = CapabilityStatus.Unknown;
 			using (m_DeviceCapabilitiesAndStatusLock.EnterRead())
 			{
 				if (m_DeviceCapabilitiesAndStatus.ContainsKey(toLookFor))
@@ -704,7 +704,7 @@ using AlarmModel = Ixmebex.AlarmModel;
 			OperationalStatus eOpStatus = OperationalStatus.OK;
 			foreach (KeyValuePair<DeviceCapability, DeviceCapabilityStatus> item in m_DeviceCapabilitiesAndStatus)
 			{
-				if (item.Value.CurrentStatus != CapabilityStatus.OK)
+				if (item.Value.CurrentStatus != CapabilityStatus.Good)
 				{
 					eOpStatus = OperationalStatus.BAD;
 					break;
@@ -1069,22 +1069,22 @@ using AlarmModel = Ixmebex.AlarmModel;
 				return;
 			}
 
-			CapabilityStatus cStatus = CapabilityStatus.NOT_READY;
+			CapabilityStatus cStatus = CapabilityStatus.Unknown;
 			switch (status)
 			{
 				case OperationalStatus.BAD:
 					{
-						cStatus = CapabilityStatus.BAD;
+						cStatus = CapabilityStatus.Bad;
 						break;
 					}
 				case OperationalStatus.OK:
 					{
-						cStatus = CapabilityStatus.OK;
+						cStatus = CapabilityStatus.Good;
 						break;
 					}
 				case OperationalStatus.UNINITIALISED:
 					{
-						cStatus = CapabilityStatus.NOT_READY;
+						cStatus = CapabilityStatus.Unknown;
 						break;
 					}
 			}
@@ -1149,17 +1149,17 @@ using AlarmModel = Ixmebex.AlarmModel;
 			}
 
 			//Push Abort --> Idle transition while DeviceSuspended
-			if (m_bSuspendCommandSequenceState_Started_WithCancel && (status == CommandSequenceState.CANCELLATION_STARTED))
+			if (m_bSuspendCommandSequenceState_Started_WithCancel && (status == CommandSequenceState.Started_WithCancel))
 			{
 				//Force Idle instead
-				status = CommandSequenceState.IDLE;
+				status = CommandSequenceState.Idle;
 			}
 			// Repeats of a state are dropped except for COMPLETED and CANCELLATION_STARTED. For
 			// example, IDLE sent twice publishes once. The stored state is updated even when no
 			// events delegate is set.
 			if (m_eCommandSequenceState != status
-				|| (status == CommandSequenceState.COMPLETED)   // Always publish these states, even if unchanged.
-				|| (status == CommandSequenceState.CANCELLATION_STARTED))
+				|| (status == CommandSequenceState.Finished_OK)   // Always publish these states, even if unchanged.
+				|| (status == CommandSequenceState.Started_WithCancel))
 			{
 				m_eCommandSequenceState = status;
 				//NULL Check
@@ -1178,8 +1178,8 @@ using AlarmModel = Ixmebex.AlarmModel;
 					// state is sent as the last argument.
 					DeviceEvents de = DeviceEvents.COMMAND_SEQUENCE_STARTED;
 
-					if (status == CommandSequenceState.CALIBRATION_COMPLETED ||
-						status == CommandSequenceState.CANCELLATION_COMPLETED)
+					if (status == CommandSequenceState.Finished_OK ||
+						status == CommandSequenceState.Cancelled)
 					{
 						de = DeviceEvents.COMMAND_SEQUENCE_ENDED;
 					}

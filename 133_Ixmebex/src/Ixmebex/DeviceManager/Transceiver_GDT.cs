@@ -630,7 +630,7 @@ using Ixmebex.TCVRs.GDT.FirmwareDownload;
 
             // Completion, operational ranging status and a property broadcast follow on every
             // call, after all the settings above have been tried.
-            PublishCommandSequenceEvent(CommandSequenceState.Complete, "Command sequence complete", false, true);
+            PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete", false, true);
 
             // I'm no sure if we have send a Device Property update of the state of this transceiver.
             // I can understand why we want to update the device observables, but the rest is not necessary.
@@ -661,7 +661,7 @@ using Ixmebex.TCVRs.GDT.FirmwareDownload;
                 {
                     try
                     {
-                        PublishCommandSequenceEvent(CommandSequenceState.Complete, "Command sequence complete", false, true);
+                        PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete", false, true);
 
                         SetDeviceCapabilityAndStatus(DeviceCapability.Ranging, CapabilityStatus.Operational);
                     }
@@ -960,7 +960,7 @@ using Ixmebex.TCVRs.GDT.FirmwareDownload;
                     BroadcastDevicePropertyUpdate(data);
                 }
 
-                PublishCommandSequenceEvent(CommandSequenceState.Complete, "Command sequence complete", false, true);
+                PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete", false, true);
                 
                 return true;
             }
@@ -1219,11 +1219,11 @@ using Ixmebex.TCVRs.GDT.FirmwareDownload;
             // reports Complete.
             if (IsInitialised)
             {
-                PublishCommandSequenceEvent(CommandSequenceState.Complete, "Command sequence complete", false, true);
+                PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete", false, true);
             }
             else
             {
-                PublishCommandSequenceEvent(CommandSequenceState.Failed, "Failed to initialise transceiver" , false, true);
+                PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed to initialise transceiver" , false, true);
             }
 
             // The device usage counter is incremented on every call that gets past the early

@@ -743,6 +743,14 @@ using Ixmebex;
         }
 
         /// <summary>
+        /// No debug configuration item is defined (DeviceConfigItem has no values), so there is
+        /// nothing to switch.
+        /// </summary>
+        public virtual void SetDebugConfigItem(DeviceConfigItem item, bool bEnable)
+        {
+        }
+
+        /// <summary>
         /// Shuts down the device
         /// </summary>
         /// <returns></returns>
@@ -1328,7 +1336,7 @@ using Ixmebex;
             if (m_DeviceBase != null)
                 return m_DeviceBase.GetCapability(toLookFor);
             else
-                return CapabilityStatus.UNSUPPORTED;
+                return CapabilityStatus.NotApplicable;
         }
         #endregion
 
@@ -1414,7 +1422,7 @@ using Ixmebex;
         public CommandSequenceState GetCommandSequenceState()
         {
             // STATE_ENDED is reported when there is no driver.
-            CommandSequenceState commandSequenceState = CommandSequenceState.STATE_ENDED;
+            CommandSequenceState commandSequenceState = CommandSequenceState.Finished_OK;
 
             if (m_DeviceBase != null)
             {

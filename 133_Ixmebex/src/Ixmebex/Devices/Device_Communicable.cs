@@ -547,10 +547,10 @@ using Ixmebex;
                             // Publishes Starting only when the stored state is not already
                             // Starting, so a sequence publishes it once rather than once per
                             // command.
-                            if (m_eCommandSequenceState != CommandSequenceState.Starting)
+                            if (m_eCommandSequenceState != CommandSequenceState.Started_WithCancel)
                             {
-                                PublishCommandSequenceEvent(CommandSequenceState.Starting, "Command sequence started", false, true);
-                                m_eCommandSequenceState = CommandSequenceState.Starting;
+                                PublishCommandSequenceEvent(CommandSequenceState.Started_WithCancel, "Command sequence started", false, true);
+                                m_eCommandSequenceState = CommandSequenceState.Started_WithCancel;
                             }
                         }
 
@@ -578,7 +578,7 @@ using Ixmebex;
                                     // after this pass, and the result is reported as false.
                                     if (m_IgnoreRetryCancel.CurrentRequest() == IgnoreRetryCancel.RequestState.Cancel)  
                                     {
-                                        PublishCommandSequenceEvent(CommandSequenceState.Cancelling, sOutcomeDesc, true, true);
+                                        PublishCommandSequenceEvent(CommandSequenceState.Cancelled, sOutcomeDesc, true, true);
                                         bOverAllSuccess = false;
                                         count = Commands.Count; // stop executing from the list of commands.
                                     }
@@ -598,11 +598,11 @@ using Ixmebex;
                                         string sErrorMessage = Commands[count].GetLastError();
 
                                         //Publish the failure event
-                                        PublishCommandSequenceEvent(CommandSequenceState.Failed, sOutcomeDesc, false, true);
+                                        PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_RetryIgnoreRequired, sOutcomeDesc, false, true);
 
                                         //Since the comms interface is the only clearying house we need to let the DeviceManager know our new state.
                                         //If comms interface fails we need to mark the capability as down.
-                                        SetDeviceCapabilityAndStatus(DeviceCapability.Comms, CapabilityStatus.Down);
+                                        SetDeviceCapabilityAndStatus(DeviceCapability.Comms, CapabilityStatus.Bad);
 
                                         // We need to change the operational status to none so that the UI's can react
                                         PublishOperationalStatus(OperationalStatus.None);
@@ -638,7 +638,7 @@ using Ixmebex;
                                                     // reset.
                                                     bOverAllSuccess = false;
                                                     m_IgnoreRetryCancel.Reset();
-                                                    PublishCommandSequenceEvent(CommandSequenceState.Cancelling, sOutcomeDesc, true, true);
+                                                    PublishCommandSequenceEvent(CommandSequenceState.Cancelled, sOutcomeDesc, true, true);
                                                     continue;
                                                 }
                                             case IgnoreRetryCancel.RequestState.Ignore:
@@ -674,7 +674,7 @@ using Ixmebex;
                                         // Cancelling is published and the method returns false
                                         // straight away. The finally block still releases
                                         // exclusive mode.
-                                        PublishCommandSequenceEvent(CommandSequenceState.Cancelling, sOutcomeDesc, true, true);
+                                        PublishCommandSequenceEvent(CommandSequenceState.Cancelled, sOutcomeDesc, true, true);
                                     }
 
                                     //No client feedback so set false to indicate failure
@@ -880,7 +880,7 @@ using Ixmebex;
                              }
                              // Capabilities are marked Down at once, even before the alarm
                              // threshold is reached.
-                             SetAllCapabilityStates(CapabilityStatus.Down);
+                             SetAllCapabilityStates(CapabilityStatus.Bad);
                          }
 
                          // Now check for an update rate that is out of tolerance
@@ -1968,7 +1968,7 @@ using Ixmebex;
                 }
                 else
                 {
-                    PublishCommandSequenceEvent(CommandSequenceState.Failed, "No communications port selected", false, true);
+                    PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "No communications port selected", false, true);
                 }
             }
         }
@@ -1986,7 +1986,7 @@ using Ixmebex;
                 }
                 else
                 {
-                    PublishCommandSequenceEvent(CommandSequenceState.Failed, "No communications port selected", false, true);
+                    PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "No communications port selected", false, true);
                 }
             }
         }
@@ -2006,11 +2006,11 @@ using Ixmebex;
                     }
                     m_IgnoreRetryCancel.Cancel();
                     PublishCommandSequenceEvent(CommandSequenceState.Notification, "Command cancelling", false, true);
-                    PublishCommandSequenceEvent(CommandSequenceState.Completed, "Command sequence complete", false, true);
+                    PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete", false, true);
                 }
                 else
                 {
-                    PublishCommandSequenceEvent(CommandSequenceState.Failed, "No communications port selected", false, true);
+                    PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "No communications port selected", false, true);
                 }
             }
         }

@@ -168,17 +168,17 @@ namespace Devices.Attitude.R2Sonic
                                 rObs.SourceUID = GetDeviceInstanceUID();
                                 rObs.TimeStamp = EM3000Msg[0].TimeStamp;
 
-                                SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeCorrections, CapabilityStatus.Functioning);
+                                SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeCorrections, CapabilityStatus.Good);
 
                                 // The container is cast to IAttitude on every telegram, and
                                 // heading status follows its UseHeading.
                                 if (((IAttitude)(m_DeviceContainer as IAttitude)).UseHeading)
                                 {
-                                    SetDeviceCapabilityAndStatus(DeviceCapability.HeadingCorrections, CapabilityStatus.Functioning);
+                                    SetDeviceCapabilityAndStatus(DeviceCapability.HeadingCorrections, CapabilityStatus.Good);
                                 }
                                 else
                                 {
-                                    SetDeviceCapabilityAndStatus(DeviceCapability.HeadingCorrections, CapabilityStatus.Unused);
+                                    SetDeviceCapabilityAndStatus(DeviceCapability.HeadingCorrections, CapabilityStatus.NotApplicable);
                                 }
 
                                 // The rate is fed the first byte's timestamp, not the time of

@@ -155,9 +155,9 @@ namespace Ixmebex.Devices
 
             MaxNumberOfTelegramsInAveragingWindow = 3;
 
-            m_eCommandSequenceState = CommandSequenceState.DISABLED;
+            m_eCommandSequenceState = CommandSequenceState.Idle;
 
-            SetDeviceCapabilityAndStatus(DeviceCapability.GPS_INTERFACE, CapabilityStatus.Disabled);
+            SetDeviceCapabilityAndStatus(DeviceCapability.GPS_INTERFACE, CapabilityStatus.NotApplicable);
 
             AddDeviceObservables(typeof(ILatLongObs));
 
@@ -561,7 +561,7 @@ namespace Ixmebex.Devices
                                                                 UpdateTelegramRate(dataPacket.Timestamp);
                                                                 // Any decoded position telegram enables the
                                                                 // capability, whatever its fix quality.
-                                                                SetDeviceCapabilityAndStatus(DeviceCapability.GPS_INTERFACE, CapabilityStatus.Enabled);
+                                                                SetDeviceCapabilityAndStatus(DeviceCapability.GPS_INTERFACE, CapabilityStatus.Good);
                                                                 PublishOperationalStatus();
 
                                                                 geoLatLongNED.Latitude = dLatDeg;

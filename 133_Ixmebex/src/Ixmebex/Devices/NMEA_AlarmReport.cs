@@ -59,7 +59,7 @@ namespace Ixmebex.Devices
             m_DesiredDeviceProperties = PropertyFactory.CreateDefaultProperties<ALRProperties>(DeviceUID);
             m_DesiredDeviceProperties.DeviceUID = DeviceUID;
 
-            m_eCommandSequenceState = CommandSequenceState.Success;
+            m_eCommandSequenceState = CommandSequenceState.Finished_OK;
 
             // The chained assignment enables alarm reporting in both sets, so the first Apply
             // finds no difference for this field.

@@ -66,7 +66,7 @@ namespace Ixmebex.Devices
 			CurrentSettings             = PropertyFactory.CreateDefaultProperties<SignalTowerProperties>(deviceUID: m_DeviceInstanceUID);
 			DesiredSettings             = PropertyFactory.CreateDefaultProperties<SignalTowerProperties>(deviceUID: m_DeviceInstanceUID);
 			m_PreviousProperties        = PropertyFactory.CreateDefaultProperties<SignalTowerProperties>(deviceUID: m_DeviceInstanceUID);
-			m_eCommandSequenceState     = CommandSequenceState.Applied;
+			m_eCommandSequenceState     = CommandSequenceState.Finished_OK;
 			// The tower starts enabled in both sets, so the timer sends lamp commands from its
 			// first tick, before Load has run.
 			CurrentSettings.SignalTowerEnabled = true;

@@ -192,7 +192,7 @@ namespace Ixmebex.Devices
         /// </summary>
         public override bool SetDeviceType(Type type)
         {
-            if (type != typeof(DeviceManager.DeviceLibrary.Autodetect))
+            if (type != typeof(Autodetect))
             {
                 if (this.m_SystemStatus != null)
                 {

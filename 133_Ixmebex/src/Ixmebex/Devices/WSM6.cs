@@ -97,7 +97,7 @@ using Ixmebex;
             // Ranging and telemetry are declared as capabilities but start in the NotActive state.
             SetDeviceCapabilityAndStatus(
                 DeviceCapability.Ranging | DeviceCapability.Telemetry,
-                CapabilityStatus.NotActive);
+                CapabilityStatus.NotApplicable);
             // Registers depth as the observable this beacon supplies.
             AddDeviceObservables(typeof(IDepthObs));
         }
@@ -111,7 +111,7 @@ using Ixmebex;
         protected override bool EnablePulsePositionModeAsync(
             CompattDataReplyType ePulsePositionReplyType)
         {
-            PublishCommandSequenceEvent(CommandSequenceState.Started,
+            PublishCommandSequenceEvent(CommandSequenceState.Started_WithCancel,
                 "Changing pulse position mode", false, true);
 
 
@@ -166,7 +166,7 @@ using Ixmebex;
                     // Flagging it and Observables lets listeners of the broadcast copy see what
                     // changed.
                     GetCurrentSettings().DataReplyType = ePulsePositionReplyType;
-                    PublishCommandSequenceEvent(CommandSequenceState.Completed,
+                    PublishCommandSequenceEvent(CommandSequenceState.Finished_OK,
                         "Command sequence complete", false, true);
                     GetCurrentSettings().SetModifiedProperties(
                         BeaconPropertyModified.DataReplyType,
@@ -176,7 +176,7 @@ using Ixmebex;
                 }
                 else
                 {
-                    PublishCommandSequenceEvent(CommandSequenceState.Failed,
+                    PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired,
                         "Failed to set pulse position mode", false, true);
                     // On failure, DesiredSettings is rebuilt from CurrentSettings, which drops any
                     // pending desired values so that they again match the unit's last known state.
@@ -190,7 +190,7 @@ using Ixmebex;
                 CurrentSettings.TransmitTelemetrySpeed = Transmit_Telemetry.LowSpeed;
                 CurrentSettings.ReceiveTelemetrySpeed = Receive_Telemetry.LowSpeed;
                 GetCurrentSettings().DataReplyType = ePulsePositionReplyType;
-                PublishCommandSequenceEvent(CommandSequenceState.Completed,
+                PublishCommandSequenceEvent(CommandSequenceState.Finished_OK,
                     "Command sequence complete", false, true);
                 GetCurrentSettings().SetModifiedProperties(
                     BeaconPropertyModified.DataReplyType, DevicePropertyModified.Observables);
@@ -220,7 +220,7 @@ using Ixmebex;
         protected override bool EnablePulsePositionModeForcedAsync(
             CompattDataReplyType ePulsePositionReplyType)
         {
-            PublishCommandSequenceEvent(CommandSequenceState.Started,
+            PublishCommandSequenceEvent(CommandSequenceState.Started_WithCancel,
                 "Force changing pulse position depth mode", false, true);
 
             // ForceSettings is raised only while the update is broadcast and is cleared at the
@@ -233,7 +233,7 @@ using Ixmebex;
                 GetDeviceInstanceUID(), GetPropertiesCopy()));
             DesiredSettings.ForceSettings = false;
 
-            PublishCommandSequenceEvent(CommandSequenceState.Completed,
+            PublishCommandSequenceEvent(CommandSequenceState.Finished_OK,
                 "Command sequence complete", false, true);
             return true;
         }
@@ -533,7 +533,7 @@ using Ixmebex;
 
             // Completed and Idle are published on every call, even after a pulse-position switch
             // has already published its own events.
-            PublishCommandSequenceEvent(CommandSequenceState.Completed,
+            PublishCommandSequenceEvent(CommandSequenceState.Finished_OK,
                 "Command sequence complete", false, true);
             PublishOperationalStatus(OperationalStatus.Idle);
 

@@ -8,7 +8,7 @@ using System;
 namespace Ixmebex.DeviceManager.Interface
 {
     /// <summary>
-    /// Bad is -1 and the other members count up from Unknown at 0 to DeploymentDownOpen at 5, so an
+    /// Bad is -1 and the other members count up from Unknown at 0 to Warning at 7, so an
     /// unset field reads as Unknown.
     /// </summary>
     [Flags]
@@ -54,6 +54,16 @@ namespace Ixmebex.DeviceManager.Interface
         /// There are 2 cables, one attached to the clamp at the weight and the other attached to the instrument.
         /// </summary>
         DeploymentDownOpen,
+
+        /// <summary>
+        /// The device does not provide this capability, or it is switched off in its setup.
+        /// </summary>
+        NotApplicable,
+
+        /// <summary>
+        /// The capability works but the device flags its output as degraded.
+        /// </summary>
+        Warning,
         Uninitialised = Unknown,
         Operational = Good
     }

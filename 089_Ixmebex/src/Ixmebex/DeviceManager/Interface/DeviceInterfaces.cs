@@ -148,7 +148,19 @@ namespace Ixmebex.DeviceManager.Interface
         /// <summary>
         /// The device has been removed; its command sequence ends with it.
         /// </summary>
-        Deleted = 6
+        Deleted = 6,
+        /// <summary>
+        /// No command sequence is running (a device's state before its first sequence).
+        /// </summary>
+        Idle = 7,
+        /// <summary>
+        /// The sequence was ended by a user cancel, neither passed nor failed.
+        /// </summary>
+        Cancelled = 8,
+        /// <summary>
+        /// An informative message during a sequence (retrying, ignoring a command); not an outcome.
+        /// </summary>
+        Notification = 9
     }
 
     /// <summary>

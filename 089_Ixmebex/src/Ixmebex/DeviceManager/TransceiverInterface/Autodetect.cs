@@ -3,7 +3,7 @@
  */
 using System;
 
-namespace Ixmebex.DeviceManager.TransceiverInterface
+namespace Ixmebex
 {
 	[Serializable]
 	public class Autodetect : IDisposable

@@ -27,7 +27,7 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
 	/// Transceiver device specific properties
 	/// </summary>
 	[Serializable]
-	public class TransceiverProperties : DeviceProperties, IModemProperties
+	public class TransceiverProperties : DeviceProperties, IModemProperties, ITransceiverProperties
 	{
 		/// <summary>
 		/// 5G Modems can't do implied responder on the HF/LF comms channel, so don't allow the

@@ -94,7 +94,7 @@ namespace Ixmebex.DeviceManager.AttitudeInterface
 
             // Marks the command sequence Complete from the start; nothing in this class runs a
             // command sequence that would move it there later.
-            m_eCommandSequenceState = CommandSequenceState.Complete;
+            m_eCommandSequenceState = CommandSequenceState.Finished_OK;
 
             //Add available observables
             AddDeviceObservables(typeof(IPitchRollObs));
@@ -104,10 +104,10 @@ namespace Ixmebex.DeviceManager.AttitudeInterface
             AddDeviceObservables(typeof(IPitchRollHeadingObs));
 
             // Passive devices have Telemetry End Point so that EX-Link etc will call Apply() and spin up
-            SetDeviceCapabilityAndStatus(DeviceCapability.Telemetry, CapabilityStatus.NotActive);
+            SetDeviceCapabilityAndStatus(DeviceCapability.Telemetry, CapabilityStatus.NotApplicable);
 
             // Allow Attitude to be read
-            SetDeviceCapabilityAndStatus(DeviceCapability.Attitude, CapabilityStatus.NotActive);
+            SetDeviceCapabilityAndStatus(DeviceCapability.Attitude, CapabilityStatus.NotApplicable);
         }
 
         #region Properties
@@ -306,9 +306,9 @@ namespace Ixmebex.DeviceManager.AttitudeInterface
                             // Active forces NotActive and marks a change even if Attitude was
                             // already NotActive, so status is republished. Any other requested
                             // status, e.g. Failed, leaves Attitude unchanged.
-                            if (eStatus == CapabilityStatus.Active)
+                            if (eStatus == CapabilityStatus.Good)
                             {
-                                kvPair.Value.CurrentStatus = CapabilityStatus.NotActive;
+                                kvPair.Value.CurrentStatus = CapabilityStatus.NotApplicable;
                                 bChanged = true;
                             }
                         }

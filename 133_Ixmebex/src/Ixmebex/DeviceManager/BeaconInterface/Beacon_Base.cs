@@ -361,7 +361,7 @@ namespace Ixmebex.DeviceManager.BeaconInterface
 			//
 			// Beacons are declared when we create them so we have the capability
 			//
-			SetDeviceCapabilityAndStatus(DeviceCapability.AcousticTransponder, CapabilityStatus.Ready);
+			SetDeviceCapabilityAndStatus(DeviceCapability.AcousticTransponder, CapabilityStatus.Good);
 
 			//
 			// Create a queue to hold unsolicited responses. 
@@ -1133,11 +1133,11 @@ namespace Ixmebex.DeviceManager.BeaconInterface
 				// capability alone. The status is published in every case.
 				if (os == OperationalStatus.Operational)
 				{
-					SetDeviceCapabilityAndStatus(DeviceCapability.AcousticTransponder, CapabilityStatus.Ready);
+					SetDeviceCapabilityAndStatus(DeviceCapability.AcousticTransponder, CapabilityStatus.Good);
 				}
 				else if (os == OperationalStatus.Quarantined)
 				{
-					SetDeviceCapabilityAndStatus(DeviceCapability.AcousticTransponder, CapabilityStatus.Degraded);
+					SetDeviceCapabilityAndStatus(DeviceCapability.AcousticTransponder, CapabilityStatus.Warning);
 				}
 
 				PublishOperationalStatus(os);
@@ -2626,7 +2626,7 @@ namespace Ixmebex.DeviceManager.BeaconInterface
 			// shutdown.
 			m_UnsolicitedTelemetryQueue.Shutdown();
 
-			this.PublishCommandSequenceEvent(CommandSequenceState.DeviceRemoved, "Deleted");
+			this.PublishCommandSequenceEvent(CommandSequenceState.Deleted, "Deleted");
 			base.ShutDown();
 		}
 		#endregion
@@ -2776,7 +2776,7 @@ namespace Ixmebex.DeviceManager.BeaconInterface
 			if (m_IgnoreRetryCancel != null && m_IgnoreRetryCancel.CurrentRequest() != IgnoreRetryCancel.RequestState.Ignore)
 			{
 				m_IgnoreRetryCancel.Ignore();
-				PublishCommandSequenceEvent(CommandSequenceState.Cancelling, "Ignoring Command");
+				PublishCommandSequenceEvent(CommandSequenceState.Cancelled, "Ignoring Command");
 			}
 		}
 
@@ -2789,7 +2789,7 @@ namespace Ixmebex.DeviceManager.BeaconInterface
 			if (m_IgnoreRetryCancel != null && m_IgnoreRetryCancel.CurrentRequest() != IgnoreRetryCancel.RequestState.Retry)
 			{
 				m_IgnoreRetryCancel.Retry();
-				PublishCommandSequenceEvent(CommandSequenceState.Cancelling, "Retrying command");
+				PublishCommandSequenceEvent(CommandSequenceState.Cancelled, "Retrying command");
 				
 			}
 		}
@@ -2830,7 +2830,7 @@ namespace Ixmebex.DeviceManager.BeaconInterface
 			else
 			{
 				// Without an ignore/retry/cancel object, the beacon is reported removed.
-				PublishCommandSequenceEvent(CommandSequenceState.DeviceRemoved, "Finished|");
+				PublishCommandSequenceEvent(CommandSequenceState.Deleted, "Finished|");
 			}
 		}
 		#endregion

@@ -134,10 +134,10 @@ namespace Ixmebex.DeviceManager.BeaconInterface
             // type.
             RemoveDeviceObservables(typeof(IPitchRollObs));
 
-            SetDeviceCapabilityAndStatus(DeviceCapability.Spin, CapabilityStatus.NotActive);
+            SetDeviceCapabilityAndStatus(DeviceCapability.Spin, CapabilityStatus.NotApplicable);
             // The transponder capability starts as Initialising rather than NotActive, while Spin
             // is switched off.
-            SetDeviceCapabilityAndStatus(DeviceCapability.Transponder, CapabilityStatus.Initialising);
+            SetDeviceCapabilityAndStatus(DeviceCapability.Transponder, CapabilityStatus.Init);
 
             // calculate at default values
             CurrentSettings.SetDefaultPowerAndGain(true, DeviceGeneration.Ixmebex6G, TransducerType.QD58, null);
@@ -466,7 +466,7 @@ namespace Ixmebex.DeviceManager.BeaconInterface
                 //send success status update to the GUI...
                 PublishOperationalStatus();
 
-                PublishCommandSequenceEvent(CommandSequenceState.Complete, "Command sequence complete", false, true);
+                PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete", false, true);
 
                 //*****send our properties to the GUI...
                 BroadcastDevicePropertyUpdate(new DevicePropertyUpdateEventArgs(GetDeviceUID(), GetPropertiesCopy()));

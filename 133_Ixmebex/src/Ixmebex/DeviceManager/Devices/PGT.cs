@@ -74,7 +74,7 @@ using Ixmebex;
             // Called before m_iTelemetryTransceiver is read, because both the null check and the
             // capability check below depend on it.
             UpdateTelemetryDevice();
-            PublishCommandSequenceEvent(CommandSequenceState.InitialisingProcedure, "Changing pulse position mode");
+            PublishCommandSequenceEvent(CommandSequenceState.Executing, "Changing pulse position mode");
 
             if (m_iTelemetryTransceiver != null)
             {
@@ -99,36 +99,36 @@ using Ixmebex;
                         cmds.Add(new TC_Command(m_iTelemetryTransceiver, this, true));
                         // The message comes from GetPulsePositionModeMessage, with the flag false
                         // here and true for the failure text below.
-                        PublishCommandSequenceEvent(CommandSequenceState.AwaitingTransceiverAcknowledgement, GetPulsePositionModeMessage(ePulsePositionReplyType, false));
+                        PublishCommandSequenceEvent(CommandSequenceState.Executing, GetPulsePositionModeMessage(ePulsePositionReplyType, false));
 
                         // DataReplyType changes only if the whole list succeeds; on failure the
                         // stored value stays as it was.
                         if (ExecuteCommands(cmds, true))
                         {
                             GetCurrentSettings().DataReplyType = CompattDataReplyType.TwoWay;
-                            PublishCommandSequenceEvent(CommandSequenceState.Succeeded, "Command sequence complete");
+                            PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
                             bSuccess = true;
                         }
                         else
                         {
-                            PublishCommandSequenceEvent(CommandSequenceState.Failed, GetPulsePositionModeMessage(ePulsePositionReplyType, true));
+                            PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, GetPulsePositionModeMessage(ePulsePositionReplyType, true));
                         }
                     }
                     else
                     {
                         // Reached both for a request of Normal and for a repeated TwoWay request,
                         // and in both cases a success sets Normal.
-                        PublishCommandSequenceEvent(CommandSequenceState.AwaitingTransceiverAcknowledgement, "Disabling pulse position depth");
+                        PublishCommandSequenceEvent(CommandSequenceState.Executing, "Disabling pulse position depth");
 
                         if (ExecuteCommands(cmds, true))
                         {
                             GetCurrentSettings().DataReplyType = CompattDataReplyType.Normal;
-                            PublishCommandSequenceEvent(CommandSequenceState.Succeeded, "Command sequence complete");
+                            PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
                             bSuccess = true;
                         }
                         else
                         {
-                            PublishCommandSequenceEvent(CommandSequenceState.Failed, "Failed to disable pulse position depth");
+                            PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed to disable pulse position depth");
                         }
                     }
                     // Restores the speeds saved before the swap so that later operations see the
@@ -150,32 +150,32 @@ using Ixmebex;
                         // Added only in the TwoWay case, mirroring the third command on the
                         // pulse-position path.
                         cmds.Add(new G_Command(m_iTelemetryTransceiver, this, (int)Beacon_G_Command.eCOMPATT_DataRequestResponse));
-                        PublishCommandSequenceEvent(CommandSequenceState.AwaitingTransceiverAcknowledgement, "Enabling pulse position depth");
+                        PublishCommandSequenceEvent(CommandSequenceState.Executing, "Enabling pulse position depth");
 
                         if (ExecuteCommands(cmds, true))
                         {
                             GetCurrentSettings().DataReplyType = CompattDataReplyType.TwoWay;
-                            PublishCommandSequenceEvent(CommandSequenceState.Succeeded, "Command sequence complete");
+                            PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
                             bSuccess = true;
                         }
                         else
                         {
-                            PublishCommandSequenceEvent(CommandSequenceState.Failed, "Failed to enable pulse position depth");
+                            PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed to enable pulse position depth");
                         }
                     }
                     else
                     {
-                        PublishCommandSequenceEvent(CommandSequenceState.AwaitingTransceiverAcknowledgement, "Disabling pulse position depth");
+                        PublishCommandSequenceEvent(CommandSequenceState.Executing, "Disabling pulse position depth");
 
                         if (ExecuteCommands(cmds, true))
                         {
                             GetCurrentSettings().DataReplyType = CompattDataReplyType.Normal;
-                            PublishCommandSequenceEvent(CommandSequenceState.Succeeded, "Command sequence complete");
+                            PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
                             bSuccess = true;
                         }
                         else
                         {
-                            PublishCommandSequenceEvent(CommandSequenceState.Failed, "Failed to disable pulse position depth");
+                            PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed to disable pulse position depth");
                         }
                     }
                 }
@@ -185,7 +185,7 @@ using Ixmebex;
                 // No transceiver means nothing is sent: the requested type is stored locally and
                 // reported as a success.
                 GetCurrentSettings().DataReplyType = ePulsePositionReplyType;
-                PublishCommandSequenceEvent(CommandSequenceState.Succeeded, "Command sequence complete");
+                PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
                 bSuccess = true;
             }
             if (bSuccess)
@@ -311,12 +311,12 @@ using Ixmebex;
                         // so it holds whichever of the two wrote it last.
                         if (CurrentSettings.Release) // emergency release
                         {
-                            PublishCommandSequenceEvent(CommandSequenceState.InitialisingProcedure, "Requesting PGT emergency release");
+                            PublishCommandSequenceEvent(CommandSequenceState.Executing, "Requesting PGT emergency release");
                             releaseCommand = new BX_Command(m_iTelemetryTransceiver, this, true);
                         }
                         else
                         {
-                            PublishCommandSequenceEvent(CommandSequenceState.InitialisingProcedure, "Requesting PGT release");
+                            PublishCommandSequenceEvent(CommandSequenceState.Executing, "Requesting PGT release");
                             releaseCommand = new PRL_Command(m_iTelemetryTransceiver, this);
                         }
                         // The speed restore that follows runs only when ExecuteReleaseCommand
@@ -330,12 +330,12 @@ using Ixmebex;
                         // Not Pp capable
                         if (CurrentSettings.Release) // emergency release
                         {
-                            PublishCommandSequenceEvent(CommandSequenceState.InitialisingProcedure, "Requesting PGT emergency release");
+                            PublishCommandSequenceEvent(CommandSequenceState.Executing, "Requesting PGT emergency release");
                             releaseCommand = new G_Command(m_iTelemetryTransceiver, this, (int)Beacon_G_Command.eCOMPATT_EmergencyRelease);
                         }
                         else
                         {
-                            PublishCommandSequenceEvent(CommandSequenceState.InitialisingProcedure, "Requesting PGT release");
+                            PublishCommandSequenceEvent(CommandSequenceState.Executing, "Requesting PGT release");
                             releaseCommand = new G_Command(m_iTelemetryTransceiver, this, (int)Beacon_G_Command.eCOMPATT_Release);
                         }
                         bSuccess = ExecuteReleaseCommand(releaseCommand);
@@ -344,12 +344,12 @@ using Ixmebex;
                     // so these events follow that one.
                     if (bSuccess)
                     {
-                        PublishCommandSequenceEvent(CommandSequenceState.Succeeded, "Command sequence complete");
+                        PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
                         PublishOperationalStatus(OperationalStatus.Enabled);
                     }
                     else
                     {
-                        PublishCommandSequenceEvent(CommandSequenceState.Aborted, "Failed to release");
+                        PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed to release");
                     }
                 }
                 catch (Exception ex)
@@ -379,7 +379,7 @@ using Ixmebex;
             if (releaseCommand != null)
             {
                 int iRepeatCount = 3;
-                PublishCommandSequenceEvent(CommandSequenceState.InitialisingProcedure,
+                PublishCommandSequenceEvent(CommandSequenceState.Executing,
                     "Starting PGT release");
 
                 for (int iSendAttempt = 1; iSendAttempt <= iRepeatCount; iSendAttempt++)
@@ -392,16 +392,16 @@ using Ixmebex;
                         // TimeSpan(days, hours, minutes, seconds), so this is 30 seconds.
                         if (PCInstrumentTime.Now - dtStart > new TimeSpan(0, 0, 0, 30))
                         {
-                            PublishCommandSequenceEvent(CommandSequenceState.AwaitingTransceiverAcknowledgement,
+                            PublishCommandSequenceEvent(CommandSequenceState.Executing,
                                "Restarting sequence, elapsed time greater than 30 secs");
                             // The loop counter is not changed here, so the remaining attempts
                             // still run with their original numbers.
-                            PublishCommandSequenceEvent(CommandSequenceState.AwaitingTransceiverAcknowledgement,
+                            PublishCommandSequenceEvent(CommandSequenceState.Executing,
                                 "PGT release count 1");
                         }
                         else
                         {
-                            PublishCommandSequenceEvent(CommandSequenceState.AwaitingTransceiverAcknowledgement, "PGT release count " + iSendAttempt);
+                            PublishCommandSequenceEvent(CommandSequenceState.Executing, "PGT release count " + iSendAttempt);
                             // Only the final attempt can set success, and an over-30-second final
                             // attempt never reaches this line.
                             if (iSendAttempt == iRepeatCount)
@@ -418,7 +418,7 @@ using Ixmebex;
                 }
                 // Published after the loop on every outcome once a command was given, including
                 // when the loop ended on a failure.
-                PublishCommandSequenceEvent(CommandSequenceState.Succeeded,
+                PublishCommandSequenceEvent(CommandSequenceState.Finished_OK,
                 "Command sequence complete");
             }
             return bSuccess;
@@ -598,7 +598,7 @@ using Ixmebex;
         /// </summary>
         internal override bool AsyncApply(bool bForceValues)
         {
-            PublishCommandSequenceEvent(CommandSequenceState.InitialisingProcedure, "Updating setting");
+            PublishCommandSequenceEvent(CommandSequenceState.Executing, "Updating setting");
 
             if (DesiredSettings.ArePropertiesModified(BeaconPropertyModified.InterrogateChannel))
             {
@@ -673,7 +673,7 @@ using Ixmebex;
             // nothing.
             DesiredSettings.ClearModifiedPropertyFlags();
             RemoveAnomolousHPRChannels();
-            PublishCommandSequenceEvent(CommandSequenceState.Succeeded, "Command sequence complete");
+            PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
             PublishOperationalStatus(OperationalStatus.Enabled);
             // The base is always called with true, whatever bForceValues was.
             return base.AsyncApply(true);
@@ -706,7 +706,7 @@ using Ixmebex;
         void EnableAsync(object o)
         {
             UpdateTelemetryDevice();
-            PublishCommandSequenceEvent(CommandSequenceState.Initialised, "enabling beacon");
+            PublishCommandSequenceEvent(CommandSequenceState.Executing, "enabling beacon");
 
             if (m_iTelemetryTransceiver != null)
             {
@@ -723,11 +723,11 @@ using Ixmebex;
                     // true.
                     if (ExecuteCommands(cmds, false))
                     {
-                        PublishCommandSequenceEvent(CommandSequenceState.Succeeded, "enabled");
+                        PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "enabled");
                     }
                     else
                     {
-                        PublishCommandSequenceEvent(CommandSequenceState.Succeeded, "beacon enable failed");
+                        PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "beacon enable failed");
                     }
                     // Restores the saved speeds so that the swap lasts only for this command.
                     CurrentSettings.TransmitTelemetrySpeed = eOldTxSpeed;
@@ -739,11 +739,11 @@ using Ixmebex;
                     cmds.Add(new G_Command(m_iTelemetryTransceiver, this, (int)Beacon_G_Command.eCOMPATT_Reply));
                     if (ExecuteCommands(cmds, false))
                     {
-                        PublishCommandSequenceEvent(CommandSequenceState.Succeeded, "enabled");
+                        PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "enabled");
                     }
                     else
                     {
-                        PublishCommandSequenceEvent(CommandSequenceState.Succeeded, "beacon enable failed");
+                        PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "beacon enable failed");
                     }
                 }
             }
@@ -758,7 +758,7 @@ using Ixmebex;
         void DisableAsync(object o)
         {
             UpdateTelemetryDevice();
-            PublishCommandSequenceEvent(CommandSequenceState.Initialised, "disabling beacon");
+            PublishCommandSequenceEvent(CommandSequenceState.Executing, "disabling beacon");
 
             if (m_iTelemetryTransceiver != null)
             {
@@ -774,11 +774,11 @@ using Ixmebex;
                     // Here too the second argument is false.
                     if (ExecuteCommands(cmds, false))
                     {
-                        PublishCommandSequenceEvent(CommandSequenceState.Succeeded, "disabled");
+                        PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "disabled");
                     }
                     else
                     {
-                        PublishCommandSequenceEvent(CommandSequenceState.Succeeded, "beacon disable failed.");
+                        PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "beacon disable failed.");
                     }
                     // Restores the saved speeds so that the swap lasts only for this command.
                     CurrentSettings.TransmitTelemetrySpeed = eOldTxSpeed;
@@ -790,11 +790,11 @@ using Ixmebex;
                     cmds.Add(new G_Command(m_iTelemetryTransceiver, this, (int)Beacon_G_Command.eCOMPATT_Enable));
                     if (ExecuteCommands(cmds, false))
                     {
-                        PublishCommandSequenceEvent(CommandSequenceState.Succeeded, "disabled");
+                        PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "disabled");
                     }
                     else
                     {
-                        PublishCommandSequenceEvent(CommandSequenceState.Succeeded, "beacon disable failed.");
+                        PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "beacon disable failed.");
                     }
                 }
             }

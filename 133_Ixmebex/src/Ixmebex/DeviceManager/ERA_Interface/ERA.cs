@@ -40,7 +40,7 @@ namespace Ixmebex.DeviceManager.ERA_Interface
         /// </summary>
         public ERA(Device device, DeviceUID DeviceUID, Communication.ICommunicationDevice iCommsDevice, SuperDelegate PropertyUpdatedDelegate, SuperDelegate commandSequenceStateChangedDelegate, SuperDelegate operationalStatusChangedDelegate, ITimeProvider itp) : base(device, DeviceUID, iCommsDevice, PropertyUpdatedDelegate, commandSequenceStateChangedDelegate, operationalStatusChangedDelegate, itp)
         {
-            m_eCommandSequenceState = CommandSequenceState.Complete;
+            m_eCommandSequenceState = CommandSequenceState.Finished_OK;
         }
 
         protected override bool PingDevice()
@@ -155,7 +155,7 @@ namespace Ixmebex.DeviceManager.ERA_Interface
 
                         // Each matched sentence re-enables the capability and records its time for
                         // the telegram rate.
-                        SetDeviceCapabilityAndStatus(Interface.DeviceCapability.ERA, Interface.CapabilityStatus.Enabled);
+                        SetDeviceCapabilityAndStatus(Interface.DeviceCapability.ERA, Interface.CapabilityStatus.Good);
                         UpdateTelegramRate(packet.Timestamp);
                         observations.Add(ERAObservation);
 

@@ -215,14 +215,14 @@ using Ixmebex;
       SetDefaultDetectionLevel();
 
       // All eight capability statuses start as GOOD, and nothing else in this class changes them.
-      SetDeviceCapabilityAndStatus(DeviceCapability.Cap_Ranging, CapabilityStatus.Cap_Status_GOOD);
-      SetDeviceCapabilityAndStatus(DeviceCapability.Cap_Communications, CapabilityStatus.Cap_Status_GOOD);
-      SetDeviceCapabilityAndStatus(DeviceCapability.Cap_Operation, CapabilityStatus.Cap_Status_GOOD);
-      SetDeviceCapabilityAndStatus(DeviceCapability.Cap_Power, CapabilityStatus.Cap_Status_GOOD);
-      SetDeviceCapabilityAndStatus(DeviceCapability.Cap_Main, CapabilityStatus.Cap_Status_GOOD);
-      SetDeviceCapabilityAndStatus(DeviceCapability.Cap_System, CapabilityStatus.Cap_Status_GOOD);
-      SetDeviceCapabilityAndStatus(DeviceCapability.Cap_Sensors, CapabilityStatus.Cap_Status_GOOD);
-      SetDeviceCapabilityAndStatus(DeviceCapability.Cap_Environmental, CapabilityStatus.Cap_Status_GOOD);
+      SetDeviceCapabilityAndStatus(DeviceCapability.Cap_Ranging, CapabilityStatus.Good);
+      SetDeviceCapabilityAndStatus(DeviceCapability.Cap_Communications, CapabilityStatus.Good);
+      SetDeviceCapabilityAndStatus(DeviceCapability.Cap_Operation, CapabilityStatus.Good);
+      SetDeviceCapabilityAndStatus(DeviceCapability.Cap_Power, CapabilityStatus.Good);
+      SetDeviceCapabilityAndStatus(DeviceCapability.Cap_Main, CapabilityStatus.Good);
+      SetDeviceCapabilityAndStatus(DeviceCapability.Cap_System, CapabilityStatus.Good);
+      SetDeviceCapabilityAndStatus(DeviceCapability.Cap_Sensors, CapabilityStatus.Good);
+      SetDeviceCapabilityAndStatus(DeviceCapability.Cap_Environmental, CapabilityStatus.Good);
       
       // Registers depth and pitch/roll as the observables this device can supply.
       AddDeviceObservables(typeof(IDepthObs));
@@ -382,7 +382,7 @@ using Ixmebex;
     internal bool AsyncEnableSensor(SensorType eSensorType)
     {
       bool bResult = false;
-      PublishCommandSequenceEvent(CommandSequenceState.Starting, "Enabling Lodestar", false, true);
+      PublishCommandSequenceEvent(CommandSequenceState.Started_WithCancel, "Enabling Lodestar", false, true);
 
       CurrentSettings.SensorUpdatesEnabled = true;
 
@@ -402,7 +402,7 @@ using Ixmebex;
       if (bResult)
       {
         PublishOperationalStatus(OperationalStatus.Operational);
-        PublishCommandSequenceEvent(CommandSequenceState.Finished, "Finished", false, true);
+        PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Finished", false, true);
       }
 
       return bResult;
@@ -449,7 +449,7 @@ using Ixmebex;
     internal bool AsyncDisableSensor(SensorType eSensorType)
     {
       bool bResult = false;
-      PublishCommandSequenceEvent(CommandSequenceState.Starting, "Disabling Lodestar", false, true);
+      PublishCommandSequenceEvent(CommandSequenceState.Started_WithCancel, "Disabling Lodestar", false, true);
 
       CurrentSettings.SensorUpdatesEnabled = false;
 
@@ -473,7 +473,7 @@ using Ixmebex;
       if (bResult)
       {
         PublishOperationalStatus(OperationalStatus.Operational);
-        PublishCommandSequenceEvent(CommandSequenceState.Finished, "Finished", false, true);
+        PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Finished", false, true);
       }
 
       return bResult;
@@ -561,7 +561,7 @@ using Ixmebex;
           if (ExecuteCommands(commands, provideClientFeedback))
           {
             if (CurrentSettings.ReleaseFitted == ReleaseType.NoRelease)
-              PublishCommandSequenceEvent(CommandSequenceState.Finished, "No release mechanism found", false, true);
+              PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "No release mechanism found", false, true);
             else
             {
               ReleaseType rType;
@@ -585,15 +585,15 @@ using Ixmebex;
 
               if (ExecuteCommands(commands, provideClientFeedback))
               {
-                PublishCommandSequenceEvent(CommandSequenceState.Finished, "Command sequence complete", false, true);
+                PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete", false, true);
                 bResult = true;
               }
               else
-                PublishCommandSequenceEvent(CommandSequenceState.Failed, "Failed to release", false, true);
+                PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed to release", false, true);
             }
           }
           else
-            PublishCommandSequenceEvent(CommandSequenceState.Failed, "Failed to identify beacon - process aborted", false, true);
+            PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed to identify beacon - process aborted", false, true);
         }
         else
         {
@@ -604,17 +604,17 @@ using Ixmebex;
 
           if (ExecuteCommands(commands, provideClientFeedback))
           {
-            PublishCommandSequenceEvent(CommandSequenceState.Finished, "Command sequence complete", false, true);
+            PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete", false, true);
             bResult = true;
           }
           else
-            PublishCommandSequenceEvent(CommandSequenceState.Failed, "Failed to release", false, true);
+            PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed to release", false, true);
         }
 
         m_iTelemetryTransceiver.DisableNavigationCommands = false;
       }
       else
-        PublishCommandSequenceEvent(CommandSequenceState.Failed, "No telemetry transceiver", false, true);
+        PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "No telemetry transceiver", false, true);
 
       m_eCommandSequenceState = oldState;
       return bResult;
@@ -682,7 +682,7 @@ using Ixmebex;
     {
       bool bResult = false;
 
-      PublishCommandSequenceEvent(CommandSequenceState.Starting, "Setting battery/tilt override", false, true);
+      PublishCommandSequenceEvent(CommandSequenceState.Started_WithCancel, "Setting battery/tilt override", false, true);
 
       if (m_iTelemetryTransceiver != null)
       {
@@ -698,7 +698,7 @@ using Ixmebex;
 
         if (ExecuteCommands(commands, provideClientFeedback))
         {
-          PublishCommandSequenceEvent(CommandSequenceState.Finished, "Command sequence complete", false, true);
+          PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete", false, true);
           // On success the BeaconIsTilted alarm is raised and the override flag on
           // GetCurrentSettings() is set true for either branch. The callback then applies the
           // desired value.
@@ -711,10 +711,10 @@ using Ixmebex;
           bResult = true;
         }
         else
-          PublishCommandSequenceEvent(CommandSequenceState.Failed, "Failed to set battery/tilt override", false, true);
+          PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed to set battery/tilt override", false, true);
       }
       else
-        PublishCommandSequenceEvent(CommandSequenceState.Failed, "No telemetry transceiver", false, true);
+        PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "No telemetry transceiver", false, true);
 
       return bResult;
     }
@@ -758,10 +758,10 @@ using Ixmebex;
               if (success)
               {
                 BroadcastDevicePropertyUpdate(new DevicePropertyUpdateEventArgs(GetDeviceInstanceUID(), GetPropertiesCopy()));
-                PublishCommandSequenceEvent(CommandSequenceState.Finished, "Command sequence complete", false, true);
+                PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete", false, true);
               }
               else
-                PublishCommandSequenceEvent(CommandSequenceState.Finished, "Failed to retrieve battery status", false, true);
+                PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Failed to retrieve battery status", false, true);
 
               // The GetBatteryStatus remote request is broadcast with the outcome after either
               // branch.
@@ -773,7 +773,7 @@ using Ixmebex;
             }
           }
           else
-            PublishCommandSequenceEvent(CommandSequenceState.Failed, "No telemetry transceiver", false, true);
+            PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "No telemetry transceiver", false, true);
         }
       }
       catch (Exception ex)
@@ -976,7 +976,7 @@ using Ixmebex;
         {
           try
           {
-            PublishCommandSequenceEvent(CommandSequenceState.Starting, iProp.Enabled ? "Enabling beacon" : "Disabling beacon", false, true);
+            PublishCommandSequenceEvent(CommandSequenceState.Started_WithCancel, iProp.Enabled ? "Enabling beacon" : "Disabling beacon", false, true);
             List<Command> commands = new List<Command>();
             
             if (GetCurrentSettings().Functionality.Contains(Functionality.Multiuser) && ProductSettings.SupportsMultiUser() && m_nSystemIndex > 0 && iProp.InterrogateMode == InterrogateMode.Responder) // if not master
@@ -992,10 +992,10 @@ using Ixmebex;
             {
               CurrentSettings.SetModifiedProperties(BeaconPropertyModified.Enabled);
               BroadcastDevicePropertyUpdate(new DevicePropertyUpdateEventArgs(GetDeviceInstanceUID(), GetPropertiesCopy()));
-              PublishCommandSequenceEvent(CommandSequenceState.Finished, "Command sequence complete", true, true);
+              PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete", true, true);
             }
             else
-              PublishCommandSequenceEvent(CommandSequenceState.Failed, "Failed to enable/disable beacon", false, true);
+              PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed to enable/disable beacon", false, true);
 
             BroadcastDevicePropertyUpdate(new RemoteRequestEventArgs(GetDeviceInstanceUID(), GetPropertiesCopy(), iProp.Enabled ? RemoteRequestType.SetEnabled : RemoteRequestType.SetDisabled, result));
         }
@@ -1005,7 +1005,7 @@ using Ixmebex;
           }
         }
         else
-          PublishCommandSequenceEvent(CommandSequenceState.Failed, "No telemetry transceiver", false, true);
+          PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "No telemetry transceiver", false, true);
       }
       catch (Exception ex)
       {
@@ -1128,18 +1128,18 @@ using Ixmebex;
 
           TypeIVCommandSet.ALS_Command command = new TypeIVCommandSet.ALS_Command(m_iTelemetryTransceiver, this, false, bDoTele, m_nSystemIndex);
           List<Command> commands = new List<Command>() { command };
-          PublishCommandSequenceEvent(CommandSequenceState.Starting, "Requesting link status", false, true);
+          PublishCommandSequenceEvent(CommandSequenceState.Started_WithCancel, "Requesting link status", false, true);
 
           if (ExecuteCommands(commands, false))
           {
             bResult = true;
-            PublishCommandSequenceEvent(CommandSequenceState.Finished, "Command sequence complete", false, true);
+            PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete", false, true);
           }
           else
-            PublishCommandSequenceEvent(CommandSequenceState.Failed, "Failed link status", false, true);
+            PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed link status", false, true);
         }
         else
-          PublishCommandSequenceEvent(CommandSequenceState.Failed, "No telemetry transceiver", false, true);
+          PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "No telemetry transceiver", false, true);
       }
 
       return bResult;
@@ -1232,18 +1232,18 @@ using Ixmebex;
         
         commands.Add(new TypeIVCommandSet.SC_Command(m_iTelemetryTransceiver, this, false, bStatus ? TypeIVCommandSet.SC_Command.SCParameter.eLockAll : TypeIVCommandSet.SC_Command.SCParameter.eUnlockAll, false, false));
 
-        PublishCommandSequenceEvent(CommandSequenceState.Starting, "Changing beacon lock status", false, true);
+        PublishCommandSequenceEvent(CommandSequenceState.Started_WithCancel, "Changing beacon lock status", false, true);
 
         if (ExecuteCommands(commands, true))
         {
           bResult = true;
-          PublishCommandSequenceEvent(CommandSequenceState.Finished, "Command sequence complete", false, true);
+          PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete", false, true);
         }
         else
-          PublishCommandSequenceEvent(CommandSequenceState.Failed, "Failed lock status", false, true);
+          PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed lock status", false, true);
       }
       else
-        PublishCommandSequenceEvent(CommandSequenceState.Failed, "No telemetry transceiver", false, true);
+        PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "No telemetry transceiver", false, true);
 
       return bResult;
     }
@@ -1275,15 +1275,15 @@ using Ixmebex;
           // The GetSensorInfo reply is broadcast after either outcome, still inside the lock.
           bool result = ExecuteCommands(commands, bProvideClientFeedback);
           if (result)
-            PublishCommandSequenceEvent(CommandSequenceState.Finished, "Command sequence complete", false, true);
+            PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete", false, true);
           else
-            PublishCommandSequenceEvent(CommandSequenceState.Failed, "Failed sensor measurement", false, true);
+            PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed sensor measurement", false, true);
 
           BroadcastDevicePropertyUpdate(new RemoteRequestEventArgs(GetDeviceInstanceUID(), GetPropertiesCopy(), RemoteRequestType.GetSensorInfo, result));
         }
       }
       else
-        PublishCommandSequenceEvent(CommandSequenceState.Failed, "No telemetry transceiver", false, true);
+        PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "No telemetry transceiver", false, true);
     }
 
     /// <summary>
@@ -1309,15 +1309,15 @@ using Ixmebex;
 
         if (ExecuteCommands(commands, bProvideClientFeedback))
         {
-          PublishCommandSequenceEvent(CommandSequenceState.Finished, "Command sequence complete", false, true);
+          PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete", false, true);
           measurements = (command as Command).CommandResultList;
           bResult = true;
         }
         else
-          PublishCommandSequenceEvent(CommandSequenceState.Failed, "Failed sensor measurement", false, true);
+          PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed sensor measurement", false, true);
       }
       else
-        PublishCommandSequenceEvent(CommandSequenceState.Failed, "No telemetry transceiver", false, true);
+        PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "No telemetry transceiver", false, true);
 
       return bResult;
     }
@@ -1333,7 +1333,7 @@ using Ixmebex;
         measurements = null;
         bool bResult = false;
 
-        PublishCommandSequenceEvent(bProvideClientFeedback ? CommandSequenceState.Starting : CommandSequenceState.Unknown, "Requesting AquaDopp data",
+        PublishCommandSequenceEvent(bProvideClientFeedback ? CommandSequenceState.Started_WithCancel : CommandSequenceState.Unknown, "Requesting AquaDopp data",
                                     false, true);
 
         if (m_iTelemetryTransceiver != null && m_iTelemetryTransceiver.IsInitialised)
@@ -1343,15 +1343,15 @@ using Ixmebex;
 
             if (ExecuteCommands(commands, bProvideClientFeedback))
             {
-                PublishCommandSequenceEvent(CommandSequenceState.Finished, "Command sequence complete", false, true);
+                PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete", false, true);
                 measurements = command.CommandResultList;
                 bResult = true;
             }
             else
-                PublishCommandSequenceEvent(CommandSequenceState.Failed, "Failed to get AquaDopp data", false, true);
+                PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed to get AquaDopp data", false, true);
         }
         else
-            PublishCommandSequenceEvent(CommandSequenceState.Failed, "No telemetry transceiver", false, true);
+            PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "No telemetry transceiver", false, true);
 
         return bResult;
     }
@@ -1373,7 +1373,7 @@ using Ixmebex;
     {
         // Unlike the synchronous version, this always publishes Starting, whatever the feedback
         // flag.
-        PublishCommandSequenceEvent(CommandSequenceState.Starting, "Requesting AquaDopp data", false, true);
+        PublishCommandSequenceEvent(CommandSequenceState.Started_WithCancel, "Requesting AquaDopp data", false, true);
         
         if (m_iTelemetryTransceiver != null && m_iTelemetryTransceiver.IsInitialised)
         {
@@ -1381,12 +1381,12 @@ using Ixmebex;
             var commands = new List<Command>() { command };
 
             if (ExecuteCommands(commands, bProvideClientFeedback))
-                PublishCommandSequenceEvent(CommandSequenceState.Finished, "Command sequence complete", false, true);
+                PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete", false, true);
             else
-                PublishCommandSequenceEvent(CommandSequenceState.Failed, "Failed to get AquaDopp data", false, true);
+                PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed to get AquaDopp data", false, true);
         }
         else
-            PublishCommandSequenceEvent(CommandSequenceState.Failed, "No telemetry transceiver", false, true);
+            PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "No telemetry transceiver", false, true);
     }
 
     /// <summary>
@@ -1400,7 +1400,7 @@ using Ixmebex;
       // local and counts as success.
       bool success = false;
 
-      PublishCommandSequenceEvent(CommandSequenceState.Starting, "Enabling pulse position depth", false, true);
+      PublishCommandSequenceEvent(CommandSequenceState.Started_WithCancel, "Enabling pulse position depth", false, true);
 
       if (m_iTelemetryTransceiver != null)
       {
@@ -1413,18 +1413,18 @@ using Ixmebex;
 
           if (ExecuteCommands(commands, true))
           {
-            PublishCommandSequenceEvent(CommandSequenceState.Finished, "Command sequence complete", false, true);
+            PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete", false, true);
             success = true;
           }
           else
-            PublishCommandSequenceEvent(CommandSequenceState.Finished, "Failed to enable pulse position depth", false, true);
+            PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Failed to enable pulse position depth", false, true);
         }
         else
         {
           CurrentSettings.DataReplyType = ePulsePositionReplyType;
           success = true;
 
-          PublishCommandSequenceEvent(CommandSequenceState.Finished, "Command sequence complete", false, true);
+          PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete", false, true);
         }
       }
       else
@@ -1432,7 +1432,7 @@ using Ixmebex;
         CurrentSettings.DataReplyType = ePulsePositionReplyType;
         success = true;
 
-        PublishCommandSequenceEvent(CommandSequenceState.Finished, "Command sequence complete", false, true);
+        PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete", false, true);
       }
 
       // On success this calls BeaconPropertiesUpdated rather than BroadcastDevicePropertyUpdate.
@@ -1502,21 +1502,21 @@ using Ixmebex;
       // The transceiver object itself must implement IType4Device. The time converter snapshot is
       // taken once, when the TIME_Command is built, and the command runs with feedback off.
       bool bResult = false;
-      PublishCommandSequenceEvent(CommandSequenceState.Starting, "Setting time", false, true);
+      PublishCommandSequenceEvent(CommandSequenceState.Started_WithCancel, "Setting time", false, true);
       if (m_iTelemetryTransceiver is IType4Device)
       {
         List<Command> commands = new List<Command>() { new TypeIVCommandSet.TIME_Command(m_iTelemetryTransceiver, this, false, TimeProvider.GetTimeConverterSnapshot()) };
         if (ExecuteCommands(commands, false))
         {
-          PublishCommandSequenceEvent(CommandSequenceState.Finished, "Command sequence complete", false, true);
+          PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete", false, true);
           PublishOperationalStatus(OperationalStatus.Operational);
           bResult = true;
         }
         else
-          PublishCommandSequenceEvent(CommandSequenceState.Failed, "Failed to set time", false, true);
+          PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed to set time", false, true);
       }
       else
-        PublishCommandSequenceEvent(CommandSequenceState.Failed, "Failed to set time - No 6G Transceiver available", false, true);
+        PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed to set time - No 6G Transceiver available", false, true);
 
       return bResult;
     }
@@ -1530,7 +1530,7 @@ using Ixmebex;
       // the offset with the Doppler flag passed through, and on success the refreshed properties
       // are broadcast.
       bool bResult = false;
-      PublishCommandSequenceEvent(CommandSequenceState.Starting, "Setting time offset", false, true);
+      PublishCommandSequenceEvent(CommandSequenceState.Started_WithCancel, "Setting time offset", false, true);
 
       if (m_iTelemetryTransceiver != null && m_iTelemetryTransceiver.GetCurrentSettings().Is6GTransceiver)
       {
@@ -1538,16 +1538,16 @@ using Ixmebex;
 
         if (ExecuteCommands(commands, false))
         {
-          PublishCommandSequenceEvent(CommandSequenceState.Finished, "Setting time offset complete", false, true);
+          PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Setting time offset complete", false, true);
           this.BroadcastDevicePropertyUpdate(new DevicePropertyUpdateEventArgs(this.GetDeviceInstanceUID(), this.GetPropertiesCopy()));
           PublishOperationalStatus(OperationalStatus.Operational);
           bResult = true;
         }
         else
-          PublishCommandSequenceEvent(CommandSequenceState.Failed, "Failed to set time offset", false, true);
+          PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed to set time offset", false, true);
       }
       else
-        PublishCommandSequenceEvent(CommandSequenceState.Failed, "Failed to set time offset - No 6G Transceiver available", false, true);
+        PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed to set time offset - No 6G Transceiver available", false, true);
 
       return bResult;
     }
@@ -1560,7 +1560,7 @@ using Ixmebex;
       // Uses the same checks and flow as SetTimeOffset, but with a Get operation; the retrieved
       // offset reaches listeners through the property broadcast on success.
       bool bResult = false;
-      PublishCommandSequenceEvent(CommandSequenceState.Starting, "Getting time offset", false, true);
+      PublishCommandSequenceEvent(CommandSequenceState.Started_WithCancel, "Getting time offset", false, true);
 
       if (m_iTelemetryTransceiver != null && m_iTelemetryTransceiver.GetCurrentSettings().Is6GTransceiver)
       {
@@ -1568,16 +1568,16 @@ using Ixmebex;
 
         if (ExecuteCommands(commands, false))
         {
-          PublishCommandSequenceEvent(CommandSequenceState.Finished, "Getting time offset complete", false, true);
+          PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Getting time offset complete", false, true);
           this.BroadcastDevicePropertyUpdate(new DevicePropertyUpdateEventArgs(this.GetDeviceInstanceUID(), this.GetPropertiesCopy()));
           PublishOperationalStatus(OperationalStatus.Operational);
           bResult = true;
         }
         else
-          PublishCommandSequenceEvent(CommandSequenceState.Failed, "Failed to get time offset", false, true);
+          PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed to get time offset", false, true);
       }
       else
-        PublishCommandSequenceEvent(CommandSequenceState.Failed, "Failed to get time offset - No 6G Transceiver available", false, true);
+        PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed to get time offset - No 6G Transceiver available", false, true);
 
       return bResult;
     }
@@ -1792,7 +1792,7 @@ using Ixmebex;
       {
         m_bReset = true;
         PublishOperationalStatus(OperationalStatus.Operational);
-        PublishCommandSequenceEvent(CommandSequenceState.Finished, "Command sequence complete", false, true);
+        PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete", false, true);
         this.BroadcastDevicePropertyUpdate(new DevicePropertyUpdateEventArgs(this.GetDeviceUID(), this.GetPropertiesCopy()));
       }
       else

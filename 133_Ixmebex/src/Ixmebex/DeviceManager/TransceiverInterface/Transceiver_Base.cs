@@ -710,7 +710,7 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
             }
             else
             {
-                PublishCommandSequenceEvent(CommandSequenceState.Failed, "No serial port assigned", false, true);
+                PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "No serial port assigned", false, true);
                 PublishOperationalStatus(OperationalStatus.InitialisationFailed);
                 SetDeviceCapabilityAndStatus(DeviceCapability.NotInitialised, CapabilityStatus.Unknown);
             }
@@ -880,8 +880,8 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
             {
                 // Completed is published whether or not bSuccess is true; bSuccess only reaches
                 // the base cleanup.
-                PublishCommandSequenceEvent(CommandSequenceState.Completed, "Command sequence complete", false,true);
-                SetDeviceCapabilityAndStatus(DeviceCapability.NotInitialised, CapabilityStatus.Stale);
+                PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete", false,true);
+                SetDeviceCapabilityAndStatus(DeviceCapability.NotInitialised, CapabilityStatus.Bad);
             }
             catch (Exception ex)
             {
@@ -1760,7 +1760,7 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
             // The device stays failed until Reset or Apply clears m_bFailed, and meanwhile
             // RunHealthCheck skips its checks.
             m_bFailed = true;
-            PublishCommandSequenceEvent(CommandSequenceState.Failed, "Initialisation cancelled by user.", false, true);
+            PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Initialisation cancelled by user.", false, true);
         }
 
         /// <summary>Sets up streaming of FFT data for display</summary>

@@ -266,7 +266,7 @@ namespace Ixmebex.Devices.DeviceBase
         /// </summary>
         private bool ResetDeviceAndCommsLine()
         {
-            PublishCommandSequenceEvent(CommandSequenceState.Connecting, "Resetting communications", false, true);
+            PublishCommandSequenceEvent(CommandSequenceState.Executing, "Resetting communications", false, true);
 
             if (m_ICommunicationDevice != null)
             {

@@ -149,9 +149,9 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
 			// HPR, common interrogate and wideband ranging are marked DoesNotSupport; attitude
 			// work is still reached through the Attitude branches of the sensor enable and disable
 			// workers.
-			SetDeviceCapabilityAndStatus(DeviceCapability.HPR, CapabilityStatus.DoesNotSupport);
-			SetDeviceCapabilityAndStatus(DeviceCapability.CommonInterrogate, CapabilityStatus.DoesNotSupport);
-			SetDeviceCapabilityAndStatus(DeviceCapability.WidebandRanging, CapabilityStatus.DoesNotSupport);
+			SetDeviceCapabilityAndStatus(DeviceCapability.HPR, CapabilityStatus.NotApplicable);
+			SetDeviceCapabilityAndStatus(DeviceCapability.CommonInterrogate, CapabilityStatus.NotApplicable);
+			SetDeviceCapabilityAndStatus(DeviceCapability.WidebandRanging, CapabilityStatus.NotApplicable);
 		   
 		}
 
@@ -544,7 +544,7 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
 			bool bRet = false;
 
 			// 	Update the status window
-			PublishCommandSequenceEvent(CommandSequenceState.Running, "Requesting battery/tilt override", false);
+			PublishCommandSequenceEvent(CommandSequenceState.Executing, "Requesting battery/tilt override", false);
 
 			// 	Enter a write lock on the driver
 			using (m_BeaconBaseStateLock.EnterWrite(Timeout.Infinite))
@@ -566,7 +566,7 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
 					{
 
 						// Update the status window
-						PublishCommandSequenceEvent(CommandSequenceState.Passed, "Command sequence complete", false);
+						PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete", false);
 
 						// 	Set the alarm in the beacon
 						BeaconProperties pProps = GetCurrentSettings();
@@ -588,7 +588,7 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
 					{
 
 						// Update the status window
-						PublishCommandSequenceEvent(CommandSequenceState.Failed, "Failed to set battery/tilt override", false);
+						PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed to set battery/tilt override", false);
 
 					}
 
@@ -596,7 +596,7 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
 				else
 				{
 					// 	Update the status window
-					PublishCommandSequenceEvent(CommandSequenceState.Failed, "No Telemetry Transceiver", false);
+					PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "No Telemetry Transceiver", false);
 				}
 			}
 
@@ -694,7 +694,7 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
 				GetCurrentSettings().SensorUpdatesEnabled = true;
 
 				// 	Update status window
-				PublishCommandSequenceEvent(CommandSequenceState.Running, "Enabling GyroCompatt", false);
+				PublishCommandSequenceEvent(CommandSequenceState.Executing, "Enabling GyroCompatt", false);
 
 
 				// 	If the properties were available
@@ -715,7 +715,7 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
 					{
 
 						// 	Update the status window
-						PublishCommandSequenceEvent(CommandSequenceState.Progress, "Enabling HPR device", false);
+						PublishCommandSequenceEvent(CommandSequenceState.Executing, "Enabling HPR device", false);
 
 						// 	Setup the commands to enable the the gyro and 9 axis sensor
 						G_Command cmdGyroStartStop = new G_Command(m_iTelemetryTransceiver, (IBeacon)this, 37);
@@ -761,7 +761,7 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
 				PublishOperationalStatus(OperationalStatus.Active);
 
 				//	Update the status window
-				PublishCommandSequenceEvent(CommandSequenceState.Passed, "Command sequence complete", false);
+				PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete", false);
 
 			}
 			else
@@ -770,7 +770,7 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
 				GetCurrentSettings().SensorUpdatesEnabled = false;
 
 				//	Update the status window
-				PublishCommandSequenceEvent(CommandSequenceState.Failed, "Failed to enable GyroCompatt", false);
+				PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed to enable GyroCompatt", false);
 
 			}
 
@@ -863,7 +863,7 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
 				BeaconProperties pDeviceProperties = GetPropertiesCopy() as BeaconProperties;
 
 				// 	Update the status window
-				PublishCommandSequenceEvent(CommandSequenceState.Running, "Disabling GyroCompatt", false);
+				PublishCommandSequenceEvent(CommandSequenceState.Executing, "Disabling GyroCompatt", false);
 
 
 				// 	Enter a write lock on the driver
@@ -880,7 +880,7 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
 						if (eSensorType == SensorType.Attitude)
 						{
 							// 	Update the status window
-							PublishCommandSequenceEvent(CommandSequenceState.Progress, "Disabling HPR device", false);
+							PublishCommandSequenceEvent(CommandSequenceState.Executing, "Disabling HPR device", false);
 
 							// 	If the beacon is connected
 							if (m_iTelemetryTransceiver.GetType4DeviceInterface() != null)
@@ -944,7 +944,7 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
 				PublishOperationalStatus(OperationalStatus.Active);
 
 				//	Update the status window
-				PublishCommandSequenceEvent(CommandSequenceState.Passed, "Command sequence complete", false);
+				PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete", false);
 
 			}
 			else
@@ -953,7 +953,7 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
 				GetCurrentSettings().SensorUpdatesEnabled = true;
 
 				//	Update the status window
-				PublishCommandSequenceEvent(CommandSequenceState.Failed, "Failed to disable GyroCompatt", false);
+				PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed to disable GyroCompatt", false);
 
 			}
 
@@ -1094,12 +1094,12 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
 						if (bRet == true)
 						{
 							//	Update the status window
-							PublishCommandSequenceEvent(CommandSequenceState.Passed, "Command sequence complete", false);
+							PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete", false);
 						}
 						else
 						{
 							//	Update the status window
-							PublishCommandSequenceEvent(CommandSequenceState.Failed, "Failed release", false);
+							PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed release", false);
 						}
 
 
@@ -1122,7 +1122,7 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
 				else
 				{
 					//	Update the status window
-					PublishCommandSequenceEvent(CommandSequenceState.Failed, "No Telemetry Transceiver.", false);
+					PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "No Telemetry Transceiver.", false);
 				}
 			}
 
@@ -1189,12 +1189,12 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
 				if (bRet == true)
 				{
 					// Update the status window
-					PublishCommandSequenceEvent(CommandSequenceState.Passed, "Command sequence complete", false);
+					PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete", false);
 				}
 				else
 				{
 					// Update the status window
-					PublishCommandSequenceEvent(CommandSequenceState.Failed, "battery check failed!", false);
+					PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "battery check failed!", false);
 				}
 
 			}
@@ -1425,7 +1425,7 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
 							if (ExecuteCommands(CommandResponderTrigger, true))
 							{
 								// Update the status window
-								PublishCommandSequenceEvent(CommandSequenceState.Passed, "Command sequence complete", false);
+								PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete", false);
 							}
 							else
 							{
@@ -1434,7 +1434,7 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
 								bRet = false;
 
 								// Update the status window
-								PublishCommandSequenceEvent(CommandSequenceState.Failed, "Failed to set responder mode", false);
+								PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed to set responder mode", false);
 							}
 						}
 					}
@@ -1591,7 +1591,7 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
 							}
 
 							// 	Update the status window
-							PublishCommandSequenceEvent(CommandSequenceState.Passed, "Command sequence complete", false);
+							PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete", false);
 
 							// Only a CDP that executed successfully sets true on the change path;
 							// a missing or uninitialised transceiver publishes a failure and
@@ -1601,13 +1601,13 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
 						else
 						{
 							// Update the status window
-							PublishCommandSequenceEvent(CommandSequenceState.Failed, Beacon_Base.GetPulsePositionModeMessage(ePulsePositionReplyType, true), false);
+							PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, Beacon_Base.GetPulsePositionModeMessage(ePulsePositionReplyType, true), false);
 						}
 					}
 					else
 					{
 						// 	Update the status window
-						PublishCommandSequenceEvent(CommandSequenceState.Failed, "no Telemetry Transceiver", false);
+						PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "no Telemetry Transceiver", false);
 					}
 				}
 				else
@@ -1735,7 +1735,7 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
 						if ((deviceProperties).Enabled == true)
 						{
 							// 	Update the status window
-							PublishCommandSequenceEvent(CommandSequenceState.Running, "Enabling beacon", false);
+							PublishCommandSequenceEvent(CommandSequenceState.Executing, "Enabling beacon", false);
 
 							// 	Now we have switched the beacon on and can communicate with it we transit to the enters state
 							if (CurrentState.Enable(m_iTelemetryTransceiver, this) == true)
@@ -1747,18 +1747,18 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
 								BroadcastDevicePropertyUpdate(new DevicePropertyUpdateEventArgs(GetDeviceInstanceUID(), GetPropertiesCopy()));
 
 								// 	Update the status window
-								PublishCommandSequenceEvent(CommandSequenceState.Passed, "Command sequence complete", false);
+								PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete", false);
 							}
 							else
 							{
 								//	Update the status window
-								PublishCommandSequenceEvent(CommandSequenceState.Error, "Failed to enable beacon.", false);
+								PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed to enable beacon.", false);
 							}
 						}
 						else
 						{
 							// 	Update the status window
-							PublishCommandSequenceEvent(CommandSequenceState.Running, "Disabling beacon", ((BeaconProperties)GetCurrentSettings()).UserDisableBeaconRequest);
+							PublishCommandSequenceEvent(CommandSequenceState.Executing, "Disabling beacon", ((BeaconProperties)GetCurrentSettings()).UserDisableBeaconRequest);
 
 							// Put the beacon into the WaitingToBeDiscovered state
 							if (CurrentState.Disable(m_iTelemetryTransceiver, this) == true)
@@ -1770,12 +1770,12 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
 								BroadcastDevicePropertyUpdate(new DevicePropertyUpdateEventArgs(GetDeviceInstanceUID(), GetPropertiesCopy()));
 
 								// 	Update the status window
-								PublishCommandSequenceEvent(CommandSequenceState.Passed, "Command sequence complete", true);
+								PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete", true);
 							}
 							else
 							{
 								// 	Update the status window
-								PublishCommandSequenceEvent(CommandSequenceState.Error, "Failed to disable beacon.", ((BeaconProperties)GetCurrentSettings()).UserDisableBeaconRequest);
+								PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed to disable beacon.", ((BeaconProperties)GetCurrentSettings()).UserDisableBeaconRequest);
 							}
 						}
 					}
@@ -1791,7 +1791,7 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
 						if (success == false)
 						{
 							// 	Update the status window
-							PublishCommandSequenceEvent(CommandSequenceState.Error, "Failed to enable/disable beacon.", false);
+							PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed to enable/disable beacon.", false);
 
 						}
 					}
@@ -1951,13 +1951,13 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
 					}
 
 					// 	Update the status window
-					PublishCommandSequenceEvent(CommandSequenceState.Running, "Changing beacon lock status", false);
+					PublishCommandSequenceEvent(CommandSequenceState.Executing, "Changing beacon lock status", false);
 
 					// 	Execute the entire command set and check the result
 					if (ExecuteCommands(CommandList, true) == true)
 					{
 						// 	Update the status window
-						PublishCommandSequenceEvent(CommandSequenceState.Passed, "Command sequence complete", false);
+						PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete", false);
 
 						// Ensure the driver flags its changes
 						bRet = true;
@@ -1966,13 +1966,13 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
 					else
 					{
 						// 	Update the status window
-						PublishCommandSequenceEvent(CommandSequenceState.Failed, "Failed lock status", false);
+						PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed lock status", false);
 					}
 				}
 				else
 				{
 					// 	Update the status window
-					PublishCommandSequenceEvent(CommandSequenceState.Failed, "No telemetry transceiver", false);
+					PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "No telemetry transceiver", false);
 				}
 			}
 
@@ -2036,19 +2036,19 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
 					if (ExecuteCommands(commandList, bProvideClientFeedback) == true)
 					{
 						// 	Update the status window
-						PublishCommandSequenceEvent(CommandSequenceState.Passed, "Command sequence complete", false);
+						PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete", false);
 					}
 					else
 					{
 						// 	Update the status window
-						PublishCommandSequenceEvent(CommandSequenceState.Failed, "Failed sensor measurement", false);
+						PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed sensor measurement", false);
 					}
 
 				}
 				else
 				{
 					// 	Update the status window
-					PublishCommandSequenceEvent(CommandSequenceState.Failed, "No Telemetry Transceiver", false);
+					PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "No Telemetry Transceiver", false);
 
 				}
 
@@ -2157,7 +2157,7 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
 			else
 			{
 				// Display the status on the current device tabl
-				PublishCommandSequenceEvent(CommandSequenceState.Failed, "No Telemetry Transceiver", false);
+				PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "No Telemetry Transceiver", false);
 			}
 
 			// 	Return the result
@@ -2295,7 +2295,7 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
 				if (m_iTelemetryTransceiver != null)
 				{
 					// 	Update the status window
-					PublishCommandSequenceEvent(CommandSequenceState.Running, "Requesting link status", false);
+					PublishCommandSequenceEvent(CommandSequenceState.Executing, "Requesting link status", false);
 
 					// 	Setup/execute the command
 					Command cmdCLRS;
@@ -2307,19 +2307,19 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
 							bRet = true;
 
 							// 	Update the status window
-							PublishCommandSequenceEvent(CommandSequenceState.Passed, "Command sequence complete", false);
+							PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete", false);
 						}
 						else
 						{
 							// Display failure help
-							PublishCommandSequenceEvent(CommandSequenceState.Failed, "Failed link status", false);
+							PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed link status", false);
 						}
 					}
 				}
 				else
 				{
 					// 	Update the status window
-					PublishCommandSequenceEvent(CommandSequenceState.Failed, "No telemetry transceiver", false);
+					PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "No telemetry transceiver", false);
 				}
 			}
 

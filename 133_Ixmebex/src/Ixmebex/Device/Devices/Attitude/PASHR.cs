@@ -166,10 +166,10 @@ namespace Devices.Attitude
 		        dataItems.Add(dataItem);
 	        }
 
-	        SetDeviceCapabilityAndStatus(DeviceCapability.AttitudePitchRoll, CapabilityStatus.Ok);
+	        SetDeviceCapabilityAndStatus(DeviceCapability.AttitudePitchRoll, CapabilityStatus.Good);
           // Heading status is set to Ok whatever UseHeading is; only HeadingValid above reflects
           // that setting.
-          SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeHeading, CapabilityStatus.Ok);
+          SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeHeading, CapabilityStatus.Good);
 
           UpdateTelegramRate(telegram.Timestamp);
 
@@ -179,8 +179,8 @@ namespace Devices.Attitude
         {
           // Any non-matching packet sets both capabilities to Error, so within one call the status
           // left behind is that of the last packet processed.
-          SetDeviceCapabilityAndStatus(DeviceCapability.AttitudePitchRoll, CapabilityStatus.Error);
-          SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeHeading, CapabilityStatus.Error);
+          SetDeviceCapabilityAndStatus(DeviceCapability.AttitudePitchRoll, CapabilityStatus.Bad);
+          SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeHeading, CapabilityStatus.Bad);
         }
         // When timestamps repeat, only the first packet's string is kept, whether or not it
         // matched.

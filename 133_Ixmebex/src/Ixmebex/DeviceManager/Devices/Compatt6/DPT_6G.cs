@@ -45,13 +45,13 @@
             RemoveDeviceObservables(typeof(IPitchRollObs));
 
             // Update the default list of device capabilities. Depending on these will determine what broadcasts and configurations are available
-            SetDeviceCapabilityAndStatus(DeviceCapability.ExternalHardware, CapabilityStatus.Unsupported);
-            SetDeviceCapabilityAndStatus(DeviceCapability.ExternalHardwareDataWrite, CapabilityStatus.Unsupported);
-            SetDeviceCapabilityAndStatus(DeviceCapability.ExternalHardwareFirmware, CapabilityStatus.Unsupported);
-            SetDeviceCapabilityAndStatus(DeviceCapability.ExternalHardwareIdentification, CapabilityStatus.Unsupported);
+            SetDeviceCapabilityAndStatus(DeviceCapability.ExternalHardware, CapabilityStatus.NotApplicable);
+            SetDeviceCapabilityAndStatus(DeviceCapability.ExternalHardwareDataWrite, CapabilityStatus.NotApplicable);
+            SetDeviceCapabilityAndStatus(DeviceCapability.ExternalHardwareFirmware, CapabilityStatus.NotApplicable);
+            SetDeviceCapabilityAndStatus(DeviceCapability.ExternalHardwareIdentification, CapabilityStatus.NotApplicable);
             // Gyro is the only entry here set to NotSet rather than Unsupported, so unlike the
             // others it is not ruled out for this model.
-            SetDeviceCapabilityAndStatus(DeviceCapability.Gyro, CapabilityStatus.NotSet);
-            SetDeviceCapabilityAndStatus(DeviceCapability.PitchRoll, CapabilityStatus.Unsupported);
+            SetDeviceCapabilityAndStatus(DeviceCapability.Gyro, CapabilityStatus.Unknown);
+            SetDeviceCapabilityAndStatus(DeviceCapability.PitchRoll, CapabilityStatus.NotApplicable);
         }
     }

@@ -32,13 +32,13 @@
             DesiredSettings.BeaconStyle = BeaconStyle.DPT;
 
             // Update the default list of device capabilities. Depending on these will determine what broadcasts and configurations are available
-            SetDeviceCapabilityAndStatus(DeviceCapability.ExternalHardware, CapabilityStatus.Unsupported);
-            SetDeviceCapabilityAndStatus(DeviceCapability.ExternalHardwareDataWrite, CapabilityStatus.Unsupported);
-            SetDeviceCapabilityAndStatus(DeviceCapability.ExternalHardwareFirmware, CapabilityStatus.Unsupported);
+            SetDeviceCapabilityAndStatus(DeviceCapability.ExternalHardware, CapabilityStatus.NotApplicable);
+            SetDeviceCapabilityAndStatus(DeviceCapability.ExternalHardwareDataWrite, CapabilityStatus.NotApplicable);
+            SetDeviceCapabilityAndStatus(DeviceCapability.ExternalHardwareFirmware, CapabilityStatus.NotApplicable);
             // Identification is the only entry left NotSet instead of Unsupported, which is the
             // reverse of the DPT_6G choice, where gyro is the one left NotSet.
-            SetDeviceCapabilityAndStatus(DeviceCapability.ExternalHardwareIdentification, CapabilityStatus.NotSet);
-            SetDeviceCapabilityAndStatus(DeviceCapability.Gyro, CapabilityStatus.Unsupported);
-            SetDeviceCapabilityAndStatus(DeviceCapability.PitchRoll, CapabilityStatus.Unsupported);
+            SetDeviceCapabilityAndStatus(DeviceCapability.ExternalHardwareIdentification, CapabilityStatus.Unknown);
+            SetDeviceCapabilityAndStatus(DeviceCapability.Gyro, CapabilityStatus.NotApplicable);
+            SetDeviceCapabilityAndStatus(DeviceCapability.PitchRoll, CapabilityStatus.NotApplicable);
         }
     }

@@ -136,7 +136,7 @@ namespace Ixmebex.DeviceManager.GDT.SOC
           {
             // Pulses on channel NONE are left out. If every pulse is NONE, the telegram holds only
             // the address and event, as in '<IT;A1Z7>', and not the NONE form.
-            if (TransmitPulse.Channel.ChannelEnum != eChannel.NONE)
+            if (TransmitPulse.Channel.ChannelEnum != ChannelEnumerate.None)
             {
               sCommand += string.Format("D{0}G{1}P{2}L{3}", TransmitPulse.DelayTime, GetChannelMnemonic(TransmitPulse.Channel), AlignPowerLevel(TransmitPulse.PowerLevel), TransmitPulse.Channel.PulseLengthMs);
             }

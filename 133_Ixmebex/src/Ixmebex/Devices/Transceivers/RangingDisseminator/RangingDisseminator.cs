@@ -399,7 +399,7 @@ namespace Ixmebex.Devices.Transceivers.RangingDisseminator
       m_Beacons.Clear();
       foreach (IBeacon iBeacon in iBeaconlist)
       {
-        DeviceUID iUID = iBeacon.UID;
+        DeviceUID iUID = iBeacon.GetDeviceInstanceUID();
         if (iUID != null)
         {
           m_Beacons.TryAdd(iUID, iBeacon);
@@ -2163,12 +2163,12 @@ namespace Ixmebex.Devices.Transceivers.RangingDisseminator
               iRangeObs.Nodes.Add(new Node(TimeSpan.FromMilliseconds(0), GetTransmittingDeviceUIDForEvent(nEvent, nCycle)));
               // Turnaround in milliseconds becomes ticks at 10000 per millisecond, for example 50
               // ms gives 500,000 ticks.
-              iRangeObs.Nodes.Add(new Node(new TimeSpan((long)(10000 * iBeacon.TurnAroundTime)), iBeacon.UID));
+              iRangeObs.Nodes.Add(new Node(new TimeSpan((long)(10000 * iBeacon.TurnAroundTime)), iBeacon.GetDeviceInstanceUID()));
               iRangeObs.Nodes.Add(new Node(TimeSpan.FromMilliseconds(0), receivingDeviceUID));
             }
             else
             {
-              iRangeObs.Nodes.Add(new Node(new TimeSpan((long)(10000 * iBeacon.TurnAroundTime)), iBeacon.UID));
+              iRangeObs.Nodes.Add(new Node(new TimeSpan((long)(10000 * iBeacon.TurnAroundTime)), iBeacon.GetDeviceInstanceUID()));
               iRangeObs.Nodes.Add(new Node(TimeSpan.FromMilliseconds(0), receivingDeviceUID));
             }
           }
