@@ -165,7 +165,7 @@ namespace Ixmebex.Devices.DeviceBase
         /// Splits the raw bytes into packets at CR LF and hands each to ProcessStringMessage.
         /// bDecodedOk reflects only the last packet, and an empty packet list leaves it false.
         /// </summary>
-        protected override SortedList<InstrumentTime, string> DecodeReceiveStream(ReceivedDataEventArgs receivedData, out bool bDecodedOk, PortAllocation ePortAllocation = PortAllocation.PrimaryPort)
+        protected override SortedList<InstrumentTime, string> DecodeReceiveStream(ReceivedDataEventArgs receivedData, out bool bDecodedOk, PortAllocation ePortAllocation = PortAllocation.Primary)
         {
             bDecodedOk = false;
             SortedList<InstrumentTime, string> receivedMessages = new SortedList<InstrumentTime, string>();

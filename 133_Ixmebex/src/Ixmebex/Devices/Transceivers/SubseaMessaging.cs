@@ -598,6 +598,157 @@ namespace Ixmebex.Devices.Transceivers
         #endregion
 
         /// <summary>
+        /// Sets (OV1) or clears (OV0) the beacon's battery override flag through a remote secure
+        /// config command. The callback gets the error text and the override state the beacon
+        /// holds afterwards, as decoded from the SC reply.
+        /// </summary>
+        private void threadSetBattery (object myParams)
+            {
+            var myState = (Tuple<Action<string, bool>, bool>) myParams;
+            var sErr = "";
+            if (m_iTransceiver != null && m_iTransceiver.IsInitialised)
+                {
+                Command cmd = new TypeIVCommandSet.SC_Command (m_iTransceiver, m_iBeacon, false,
+                    myState.Item2 ? TypeIVCommandSet.SC_Command.SCParameter.eBatteryOverrideFlag
+                                  : TypeIVCommandSet.SC_Command.SCParameter.eResetBatteryOverrideFlag);
+                if (!m_iTransceiver.ExecuteCommands (new List<Command> { cmd }))
+                    sErr = cmd.GetLastError ();
+                }
+            else
+                sErr = "No Transceiver";
+            myState.Item1 (sErr, m_iBeacon.GetCurrentSettings ().BatteryTiltFlagOverride);
+            }
+
+        /// <summary>
+        /// Puts power and gain into the beacon's desired settings, which the remote CS set reads;
+        /// the property setters flag both as modified. The device values are converted through the
+        /// beacon's IType4Properties; without it nothing changes.
+        /// </summary>
+        private void UpdateCS (int nPower, int nGain)
+            {
+            BeaconProperties props = m_iBeacon.GetDesiredSettings ();
+            var type4 = props as IType4Properties;
+            if (type4 != null)
+                {
+                props.BeaconRangingPower = type4.GetEnumFromRangePower (nPower);
+                props.BeaconReceiveGain = type4.GetEnumFromTelemetryLinearGain (nGain);
+                }
+            }
+
+        /// <summary>
+        /// Puts modem delay and telemetry scheme into the beacon's desired settings and flags them,
+        /// since the modem setters raise no flags and the remote MS set sends only flagged fields.
+        /// </summary>
+        private void UpdateMS (int nModemDelay, int nTelemetryScheme)
+            {
+            BeaconProperties props = m_iBeacon.GetDesiredSettings ();
+            if (props != null)
+                {
+                IModemProperties modem = props;
+                modem.ModemDelay = nModemDelay;
+                modem.TelemetryScheme = nTelemetryScheme;
+                props.SetModifiedProperties (ModemPropertyModified.ModemDelay, ModemPropertyModified.TelemetryScheme);
+                }
+            }
+
+        /// <summary>
+        /// Marks the object busy and starts the worker with a callback that clears the flag just
+        /// before passing the result on. When StartThread refuses, the caller gets "BUSY" at once
+        /// on its own thread, and the flag stays set until the running worker ends.
+        /// </summary>
+        private void Start (Action<object> oFunc, Action<string> actResponse)
+            {
+            m_bBusy = true;
+            Action<string> act = sErr => { m_bBusy = false; actResponse (sErr); };
+            if (!StartThread (oFunc, act))
+                actResponse ("BUSY");
+            }
+
+        #region Implementation of ISubseaMessaging
+        void ISubseaMessaging.GetAll (Action<string> actResponse)
+            {
+            Start (threadGetAll, actResponse);
+            }
+
+        void ISubseaMessaging.GetFS (Action<string> actResponse)
+            {
+            Start (threadGetFS, actResponse);
+            }
+
+        void ISubseaMessaging.GetCS (Action<string> actResponse)
+            {
+            Start (threadGetCS, actResponse);
+            }
+
+        void ISubseaMessaging.GetMS (Action<string> actResponse)
+            {
+            Start (threadGetMS, actResponse);
+            }
+
+        void ISubseaMessaging.GetBatteryStatus (Action<string> actResponse)
+            {
+            Start (threadGetBatteryStatus, actResponse);
+            }
+
+        void ISubseaMessaging.GetALS (Action<string> actResponse)
+            {
+            Start (threadGetALS, actResponse);
+            }
+
+        /// <summary>
+        /// The set calls update the desired settings before the worker starts, so the command it
+        /// sends carries the new values.
+        /// </summary>
+        void ISubseaMessaging.SetCS (Action<string> actResponse, int nPower, int nGain)
+            {
+            UpdateCS (nPower, nGain);
+            Start (threadSetCS, actResponse);
+            }
+
+        void ISubseaMessaging.SetMS (Action<string> actResponse, int nModemDelay, int nTelemetryScheme)
+            {
+            UpdateMS (nModemDelay, nTelemetryScheme);
+            Start (threadSetMS, actResponse);
+            }
+
+        void ISubseaMessaging.SetAll (Action<string> actResponse, int nPower, int nGain, int nModemDelay, int nTelemetryScheme)
+            {
+            UpdateCS (nPower, nGain);
+            UpdateMS (nModemDelay, nTelemetryScheme);
+            Start (threadSetAll, actResponse);
+            }
+
+        void ISubseaMessaging.SetBattery (Action<string, bool> actResponse, bool bSet)
+            {
+            m_bBusy = true;
+            Action<string, bool> act = (sErr, bOverride) => { m_bBusy = false; actResponse (sErr, bOverride); };
+            if (!StartThread (threadSetBattery, Tuple.Create (act, bSet)))
+                actResponse ("BUSY", false);
+            }
+
+        void ISubseaMessaging.SendStore (Action<string> actResponse)
+            {
+            Start (threadSendStore, actResponse);
+            }
+
+        void ISubseaMessaging.SendData (Action<string, int, bool> actResponse, byte[] data, int nModemDelay)
+            {
+            m_bBusy = true;
+            Action<string, int, bool> act = (sErr, nAck, bMore) => { m_bBusy = false; actResponse (sErr, nAck, bMore); };
+            if (!StartThread (threadSendData, Tuple.Create (act, data, nModemDelay)))
+                actResponse ("BUSY", 0, false);
+            }
+
+        void ISubseaMessaging.ClearDataBuffer (Action<string, int, bool> actResponse)
+            {
+            m_bBusy = true;
+            Action<string, int, bool> act = (sErr, nAck, bMore) => { m_bBusy = false; actResponse (sErr, nAck, bMore); };
+            if (!StartThread (threadClearDataBuffer, act))
+                actResponse ("BUSY", 0, false);
+            }
+        #endregion
+
+        /// <summary>
         /// Allows one worker at a time. A new thread starts only when none exists or the last one
         /// has ended; otherwise false is returned.
         /// </summary>
