@@ -33,6 +33,21 @@ namespace Ixmebex.Acoustics.Interfaces
         Mf105khz,
         [System.ComponentModel.Description("Pinger")]
         PINGER,
+        /// <summary>
+        /// The C band of the beacon band letters (beside B, S and V).
+        /// </summary>
+        [System.ComponentModel.Description("C")]
+        FB_C,
+        /// <summary>
+        /// The extended band a transceiver can be set to, apart from the standard bands.
+        /// </summary>
+        [System.ComponentModel.Description("Extended")]
+        Extended,
+        /// <summary>
+        /// The 118 kHz wideband band of the ST transponders.
+        /// </summary>
+        [System.ComponentModel.Description("118kHz")]
+        WB_ST_118kHz,
         [System.ComponentModel.Description("Unknown")]
         FB_Undefined = Unknown,
         [System.ComponentModel.Description("Unknown")]

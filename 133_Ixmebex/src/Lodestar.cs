@@ -292,8 +292,8 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
 
         // Heading and pitch/roll start unavailable. CheckAndDecodeSON2 promotes them once settled
         // attitude telegrams arrive.
-        SetDeviceCapabilityAndStatus(DeviceCapability.HasHeading, CapabilityStatus.Bad);
-        SetDeviceCapabilityAndStatus(DeviceCapability.HasPitchAndRoll, CapabilityStatus.Bad);
+        SetDeviceCapabilityAndStatus(DeviceCapability.Heading, CapabilityStatus.Bad);
+        SetDeviceCapabilityAndStatus(DeviceCapability.PitchRoll, CapabilityStatus.Bad);
 
         // Position and attitude observables are registered up front. ParseForPICStatus and the
         // UseHeading setter later add or remove individual types.
@@ -553,7 +553,7 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
             // Transmit it at the correct time
             if (m_ICommunicationDevice != null && CanSchedule())
             {
-                ICommunicationDevice iDevice = GetCommunicationsInterface(PortAllocation.ChannelA);
+                ICommunicationDevice iDevice = GetCommunicationsInterface(PortAllocation.Primary);
 
                 if (iDevice != null)
                 {
@@ -1532,7 +1532,7 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
                 posStatus = CapabilityStatus.Good;
             }
 
-            SetDeviceCapabilityAndStatus(DeviceCapability.HasHorizontalPosition, posStatus);
+            SetDeviceCapabilityAndStatus(DeviceCapability.Position, posStatus);
 
             AssociationUID assocUID = new AssociationUID();
 
@@ -2426,7 +2426,7 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
                     var tp = TimeProvider;
                     // When channel A cannot schedule, the offset is also written as an override
                     // for the receiving port at the arrival time.
-                    var channelA = GetCommunicationsInterface(PortAllocation.ChannelA);
+                    var channelA = GetCommunicationsInterface(PortAllocation.Primary);
 
                     // If the device is able to schedule then we dont need to Override the time offset for the message as the subscribers are clever enough to use the InstrumentTime
                     if (!channelA.CanSchedule())
@@ -2641,17 +2641,17 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
                     UpdateTelegramStatus(LodestarMessages.AHRS_ATTITUDE, TelegramStatus.Unavailable);
                 }
 
-                SetDeviceCapabilityAndStatus(DeviceCapability.HasPitchAndRoll, HeadPos);
+                SetDeviceCapabilityAndStatus(DeviceCapability.PitchRoll, HeadPos);
 
                 // With UseHeading off, heading capability is Unavailable and HeadingValid is
                 // cleared below.
                 if (UseHeading)
                 {
-                    SetDeviceCapabilityAndStatus(DeviceCapability.HasHeading, AttPos);
+                    SetDeviceCapabilityAndStatus(DeviceCapability.Heading, AttPos);
                 }
                 else
                 {
-                    SetDeviceCapabilityAndStatus(DeviceCapability.HasHeading, CapabilityStatus.Bad);
+                    SetDeviceCapabilityAndStatus(DeviceCapability.Heading, CapabilityStatus.Bad);
                 }
 
                 PitchRollHeadingObs obsPitchRollHeading = new PitchRollHeadingObs();

@@ -134,7 +134,7 @@ public class NanoResponder : Beacon_Base
 
         // Update command sequence and operational status
         PublishCommandSequenceEvent( CommandSequenceState.Finished_OK, "Command sequence complete" );
-        PublishOperationalStatus( OperationalStatus.Normal );
+        PublishOperationalStatus( OperationalStatus.Operational );
 
         return true;
     }
@@ -309,7 +309,7 @@ public class NanoResponder : Beacon_Base
     /// </summary>
     public override BeaconProperties ResetDefaults()
     {
-        PublishOperationalStatus( OperationalStatus.Normal );
+        PublishOperationalStatus( OperationalStatus.Operational );
 
         return DesiredSettings;
     }

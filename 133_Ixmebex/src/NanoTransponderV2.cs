@@ -54,8 +54,8 @@ public class NanoTransponderV2 : WSM6Plus
         CurrentSettings.Sensors.Add( new SensorData( SensorType.depthSensor ) );
         this.RemoveDeviceObservables( typeof( IPitchRollObs ) );
 
-        SetDeviceCapabilityAndStatus( DeviceCapability.Level_Rang, CapabilityStatus.Good );
-        SetDeviceCapabilityAndStatus( DeviceCapability.Level_Sensor, CapabilityStatus.Good );
+        SetDeviceCapabilityAndStatus( DeviceCapability.Ranging, CapabilityStatus.Good );
+        SetDeviceCapabilityAndStatus( DeviceCapability.Telemetry, CapabilityStatus.Good );
 
         // Default power and gain are applied last, for a GEN_2 directional transducer, after the
         // identity flags have been set.

@@ -167,7 +167,7 @@ public class Transceiver_HPT : Transceiver_Base, IType4Device, IManualCommand
 
         // The device counts as offline until Initialise succeeds. Initialise later moves this
         // capability to InProgress.
-        SetDeviceCapabilityAndStatus(DeviceCapability.TransceiverOnline, CapabilityStatus.Bad);
+        SetDeviceCapabilityAndStatus(DeviceCapability.Transceiver, CapabilityStatus.Bad);
 
         // Add the possible observables produced by this device
         AddDeviceObservables(new HashSet<System.Type>() { typeof(IUSBLRangeObs),
@@ -401,8 +401,8 @@ public class Transceiver_HPT : Transceiver_Base, IType4Device, IManualCommand
 
         // Status is set before base.InitialiseDevice, so nothing sees the device as operational
         // while the base class sets up.
-        PublishOperationalStatus(OperationalStatus.NotOperational);
-        SetDeviceCapabilityAndStatus(DeviceCapability.TransceiverOnline, CapabilityStatus.Bad);
+        PublishOperationalStatus(OperationalStatus.NonOperational);
+        SetDeviceCapabilityAndStatus(DeviceCapability.Transceiver, CapabilityStatus.Bad);
 
         base.InitialiseDevice();
     }
@@ -433,7 +433,7 @@ public class Transceiver_HPT : Transceiver_Base, IType4Device, IManualCommand
     private bool SetTransceiverBaudRateInternal(int nBaudrate)
     {
         // Port0 is the link used for all commands to the transceiver.
-        ICommunicationDevice oICommsDevice = GetCommunicationsInterface(PortAllocation.Port0);
+        ICommunicationDevice oICommsDevice = GetCommunicationsInterface(PortAllocation.Primary);
 
         if (oICommsDevice is UDPPort || oICommsDevice is AsynchronousNetworkClient)
             return true;
@@ -739,7 +739,7 @@ public class Transceiver_HPT : Transceiver_Base, IType4Device, IManualCommand
             return true;
 
         PublishCommandSequenceEvent(CommandSequenceState.Executing, "Resetting communications");
-        ICommunicationDevice oICommsDevice = GetCommunicationsInterface(PortAllocation.Port0);
+        ICommunicationDevice oICommsDevice = GetCommunicationsInterface(PortAllocation.Primary);
 
         if (!TransmitAllowed())
         {
@@ -1008,7 +1008,7 @@ public class Transceiver_HPT : Transceiver_Base, IType4Device, IManualCommand
         // settings from an earlier session, even on the receive-only path that skips the rest.
         RangingDisseminator.RemoveRXConfigurationsForTransceiver(GetDeviceInstanceUID());
 
-        PublishOperationalStatus(OperationalStatus.NotOperational);
+        PublishOperationalStatus(OperationalStatus.NonOperational);
 
         // This is the only path for receive-only units, because later calls come back here before
         // reaching the full sequence.
@@ -1128,7 +1128,7 @@ public class Transceiver_HPT : Transceiver_Base, IType4Device, IManualCommand
 
                     PublishOperationalStatus(OperationalStatus.Operational);
                     // The online capability goes to InProgress when initialisation succeeds.
-                    SetDeviceCapabilityAndStatus(DeviceCapability.TransceiverOnline, CapabilityStatus.Init);
+                    SetDeviceCapabilityAndStatus(DeviceCapability.Transceiver, CapabilityStatus.Init);
 
                     GetCurrentSettings().Initialised = true;
 
@@ -1143,8 +1143,8 @@ public class Transceiver_HPT : Transceiver_Base, IType4Device, IManualCommand
                 }
                 else
                 {
-                    PublishOperationalStatus(OperationalStatus.NotOperational);
-                    SetDeviceCapabilityAndStatus(DeviceCapability.TransceiverOnline, CapabilityStatus.Bad);
+                    PublishOperationalStatus(OperationalStatus.NonOperational);
+                    SetDeviceCapabilityAndStatus(DeviceCapability.Transceiver, CapabilityStatus.Bad);
 
                     if (m_bDeviceRunning && ProductSettings.IsDongleValid)
                     {
@@ -1512,7 +1512,7 @@ public class Transceiver_HPT : Transceiver_Base, IType4Device, IManualCommand
                 {
                     PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
 
-                    SetDeviceCapabilityAndStatus(DeviceCapability.TransceiverOnline, CapabilityStatus.Init);
+                    SetDeviceCapabilityAndStatus(DeviceCapability.Transceiver, CapabilityStatus.Init);
                 }
                 catch (Exception ex)
                 {
@@ -1785,7 +1785,7 @@ public class Transceiver_HPT : Transceiver_Base, IType4Device, IManualCommand
                     if (string.CompareOrdinal(oAddress.Value, GetCurrentSettings().TransceiverID) == 0)
                     {
                         Reply = m_DataBuffer;
-                        SetDeviceCapabilityAndStatus(DeviceCapability.TransceiverOnline, CapabilityStatus.Init);
+                        SetDeviceCapabilityAndStatus(DeviceCapability.Transceiver, CapabilityStatus.Init);
                     }
 
                     bResult = true;
@@ -1862,7 +1862,7 @@ public class Transceiver_HPT : Transceiver_Base, IType4Device, IManualCommand
                 }
                 else
                 {
-                    SetDeviceCapabilityAndStatus(DeviceCapability.TransceiverOnline, CapabilityStatus.Init);
+                    SetDeviceCapabilityAndStatus(DeviceCapability.Transceiver, CapabilityStatus.Init);
 
                     Reply = m_DataBuffer;
                     result = true;
@@ -1879,8 +1879,8 @@ public class Transceiver_HPT : Transceiver_Base, IType4Device, IManualCommand
                 // then cleared below.
                 if (m_nRetries > 0)
                 {
-                    SetDeviceCapabilityAndStatus(DeviceCapability.TransceiverOnline, CapabilityStatus.Bad);
-                    PublishOperationalStatus(OperationalStatus.NotOperational);
+                    SetDeviceCapabilityAndStatus(DeviceCapability.Transceiver, CapabilityStatus.Bad);
+                    PublishOperationalStatus(OperationalStatus.NonOperational);
                 }
             }
 
@@ -1977,7 +1977,7 @@ public class Transceiver_HPT : Transceiver_Base, IType4Device, IManualCommand
                         }
                         else
                         {
-                            SetDeviceCapabilityAndStatus(DeviceCapability.TransceiverOnline, CapabilityStatus.Init);
+                            SetDeviceCapabilityAndStatus(DeviceCapability.Transceiver, CapabilityStatus.Init);
                             Reply = m_DataBuffer;
                             bResult = true;
                             bCompletionTrigger = true;
@@ -2412,7 +2412,7 @@ public class Transceiver_HPT : Transceiver_Base, IType4Device, IManualCommand
                     {
                         // A missing or unknown Function attribute loads as NotSet instead of
                         // failing.
-                        Functionality eFunc = XMLHelper.LoadEnumAttribute<Functionality>(xmlElement, "Function", Functionality.NotSet);
+                        Functionality eFunc = XMLHelper.LoadEnumAttribute<Functionality>(xmlElement, "Function", Functionality.Unknown);
                         xcl.Add(eFunc);
                     }
 
@@ -2664,7 +2664,7 @@ public class Transceiver_HPT : Transceiver_Base, IType4Device, IManualCommand
             // what the unit reported.
             List<Functionality> lsModes = GetCurrentSettings().Functionality;
 
-            if (lsModes.Contains(Functionality.USBL) || lsModes.Contains(Functionality.Locked))
+            if (lsModes.Contains(Functionality.USBLFunctionality) || lsModes.Contains(Functionality.Locked))
             {
                 AddDeviceObservables(typeof(ILBLRangeObs));
                 AddDeviceObservables(typeof(IUSBLRangeObs));

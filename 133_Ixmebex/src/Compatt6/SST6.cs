@@ -515,7 +515,7 @@ using static Compatt6;
                         // a beacon that has Transfer functionality while multi-user is supported,
                         // and its result becomes the return value. Every other successful case on
                         // this path returns true.
-                        if (GetCurrentSettings().Functionality.Contains(Functionality.Transfer) && ProductSettings.SupportsMultiUser())
+                        if (GetCurrentSettings().Functionality.Contains(Functionality.MultiUser) && ProductSettings.SupportsMultiUser())
                             if (!eCommandMode.HasFlag(CommandMode.MTUpdate))
                             {
                                 UpdateCommands.Clear();
@@ -553,7 +553,7 @@ using static Compatt6;
                         // command, but only on a multi-user system with a Transfer-capable beacon.
                         if (DesiredSettings.ArePropertiesModified(BeaconPropertyModified.InterrogateChannel, BeaconPropertyModified.ReplyChannel, BeaconPropertyModified.TurnAroundTime,
                                                                    BeaconPropertyModified.BeaconTransmitPower, BeaconPropertyModified.ActivityTime) && ProductSettings.SupportsMultiUser() &&
-                             GetCurrentSettings().Functionality.Contains(Functionality.Transfer))//Change in beacon parameters but Beacon in Tracking Mode
+                             GetCurrentSettings().Functionality.Contains(Functionality.MultiUser))//Change in beacon parameters but Beacon in Tracking Mode
                             {//Transfer accomplished by SUB command on the Transponder
                              UpdateCommands.Add(new SUB_Command(m_iTelemetryTransceiver, this, m_nSystemIndex, false, eCommandMode, true));
                             }
@@ -564,7 +564,7 @@ using static Compatt6;
                         // NeedsTelemetry is modified. If this system's virtual beacon is currently
                         // active, its desired state is marked inactive first. Either way one SUB
                         // command with the final false argument is queued ahead of CS.
-                        if (GetCurrentSettings().Functionality.Contains(Functionality.Transfer) && m_nSystemIndex > 0 && ProductSettings.SupportsMultiUser() && DesiredSettings.ArePropertiesModified(BeaconPropertyModified.NeedsTelemetry))//Beacon has been disable and Beacon in Tracking Mode
+                        if (GetCurrentSettings().Functionality.Contains(Functionality.MultiUser) && m_nSystemIndex > 0 && ProductSettings.SupportsMultiUser() && DesiredSettings.ArePropertiesModified(BeaconPropertyModified.NeedsTelemetry))//Beacon has been disable and Beacon in Tracking Mode
                         {
                             if (GetCurrentSettings().VirtualBeaconCollection[m_nSystemIndex].Active)//We do not know the status of Beacon Enable until we query the beacon
                             {
@@ -621,7 +621,7 @@ using static Compatt6;
                 BroadcastDevicePropertyUpdate(new DevicePropertyUpdateEventArgs(GetDeviceInstanceUID(), GetPropertiesCopy()));
             }
             else
-                PublishOperationalStatus(OperationalStatus.Failed);
+                PublishOperationalStatus(OperationalStatus.NonOperational);
 
             // This reply goes out on success and on failure alike. RFUpdate maps to RFSet, and
             // RemoteManualUpdate without RFUpdate maps to ManualSet.
@@ -655,7 +655,7 @@ using static Compatt6;
                         var commands = new List<Command>();
 
 
-                        if (GetCurrentSettings().Functionality.Contains(Functionality.Transfer) && ProductSettings.SupportsMultiUser() && m_nSystemIndex > 0 && desP.InterrogateMode == InterrogateMode.Tracking)
+                        if (GetCurrentSettings().Functionality.Contains(Functionality.MultiUser) && ProductSettings.SupportsMultiUser() && m_nSystemIndex > 0 && desP.InterrogateMode == InterrogateMode.Tracking)
                             commands.Add(new SUB_Command(m_iTelemetryTransceiver, this, m_nSystemIndex, false, CommandMode.ManualUpdate, desP.Enabled));//Transfer
                         else
                             commands.Add(new CS_Command(m_iTelemetryTransceiver, this, false, CommandMode.ManualUpdate, false));

@@ -105,9 +105,9 @@ using Ixmebex;
 			// the low wideband band. Any other index keeps the channels from the factory defaults.
 			if (m_nSystemIndex == 0) {
 				CurrentSettings.InterrogateChannel = FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Common_1, 
-					Frequency_Band.WidebandLow);
+					Frequency_Band.LOW_BAND);
 				CurrentSettings.ReplyChannel = FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Common_1, 
-				                                                                 Frequency_Band.WidebandLow);
+				                                                                 Frequency_Band.LOW_BAND);
 			}
 			// Same value that SetDefaultDetectionLevel picks for addresses 101 to 1514.
 			CurrentSettings.DetectionLevel = 48;
@@ -152,7 +152,7 @@ using Ixmebex;
 			// Common_1 in the low wideband band is appended whatever band was asked for, so it is
 			// always offered.
 			InterrogateChannels.Add(
-				FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Common_1, Frequency_Band.WidebandLow));
+				FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Common_1, Frequency_Band.LOW_BAND));
 
             return InterrogateChannel;
 		}
@@ -1843,7 +1843,7 @@ using Ixmebex;
 					telemetryCLL.Add( 
 						new TypeIVCommandSet.FS_Command(m_iTelemetryTransceiver, this, false));
 					telemetryCLL.Add
-                        (new TypeIVCommandSet.GS_Command(m_iTelemetryTransceiver, false, Address.ToString(), true, Frequency_Band.WidebandHigh));
+                        (new TypeIVCommandSet.GS_Command(m_iTelemetryTransceiver, false, Address.ToString(), true, Frequency_Band.HIGH_BAND));
  
 					if (!eCommandMode.HasFlag(CommandMode.ForceACommit))
 					{
@@ -2000,7 +2000,7 @@ using Ixmebex;
 			else
 			{
 				// Failure publishes FailedToApply but no sequence event.
-				PublishOperationalStatus(OperationalStatus.FailedToApply);
+				PublishOperationalStatus(OperationalStatus.NonOperational);
 			}
 			// Requests raised by the system rather than by a client get a remote request event. It
 			// is DefaultAndApply when SelfCommit is set and ForceApply when only InitiatedBit is

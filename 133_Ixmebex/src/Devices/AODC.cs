@@ -47,8 +47,8 @@ using Ixmebex.UID;
             CurrentSettings.AddressingType = AddressingType.Long;
             // Interrogate and reply channels both default to the public start channel of the
             // default band.
-            CurrentSettings.InterrogateChannel = FrequencyChart.GetChannelFromEnum(ChannelEnumerate.PublicStart, Frequency_Band.Default);
-            CurrentSettings.ReplyChannel = FrequencyChart.GetChannelFromEnum(ChannelEnumerate.PublicStart, Frequency_Band.Default);
+            CurrentSettings.InterrogateChannel = FrequencyChart.GetChannelFromEnum(ChannelEnumerate.PublicStart, Frequency_Band.Unknown);
+            CurrentSettings.ReplyChannel = FrequencyChart.GetChannelFromEnum(ChannelEnumerate.PublicStart, Frequency_Band.Unknown);
             CurrentSettings.TransmitTelemetrySpeed = Transmit_Telemetry.Quattro_4095;
             CurrentSettings.ReceiveTelemetrySpeed = Receive_Telemetry.Quattro_4095;
             // Detection and validation levels start equal, and AsyncApply keeps them equal by
@@ -133,7 +133,7 @@ using Ixmebex.UID;
         /// </summary>
         public override BeaconProperties ResetDefaults()
         {
-            PublishOperationalStatus(OperationalStatus.Busy);
+            PublishOperationalStatus(OperationalStatus.Operational);
             return DesiredSettings;
         }
 
@@ -252,7 +252,7 @@ using Ixmebex.UID;
             PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
             // Busy status is published after the finished event, and the base apply gets true
             // whatever bForceValues was.
-            PublishOperationalStatus(OperationalStatus.Busy);
+            PublishOperationalStatus(OperationalStatus.Operational);
             return base.AsyncApply(true);
         }
 

@@ -139,7 +139,7 @@ using Ixmebex.UID;
                 }
                 // Busy status and an active Configuration capability are published only after all
                 // the copies, so observers reading the current settings see the new values.
-                PublishOperationalStatus(OperationalStatus.Busy);
+                PublishOperationalStatus(OperationalStatus.Operational);
                 SetDeviceCapabilityAndStatus(DeviceCapability.Configuration, CapabilityStatus.Good);
             }
             // Publish a CSE - command sequence end, if client is observing this (waiting on UpdateDevice), finish the comms lock and continue event thread
@@ -164,7 +164,7 @@ using Ixmebex.UID;
             InterrogateChannels = FrequencyChart.GetChannelsOfType(new[] { typeof(WidebandIndividualInterrogateChannel) }, band);
             // Adds the public start channel from the default band whatever band was asked for, so
             // the list always has at least this entry.
-            InterrogateChannels.Add(FrequencyChart.GetChannelFromEnum(ChannelEnumerate.PublicStart, Frequency_Band.Default));
+            InterrogateChannels.Add(FrequencyChart.GetChannelFromEnum(ChannelEnumerate.PublicStart, Frequency_Band.Unknown));
             // Returns the inherited InterrogateChannel member, not a channel picked from the list
             // just built.
             return InterrogateChannel;

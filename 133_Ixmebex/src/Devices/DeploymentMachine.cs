@@ -145,7 +145,7 @@ namespace Devices
 
       // Capability starts as not provided; PublishDeploymentMachineStatus replaces it from the
       // first poll on.
-      SetDeviceCapabilityAndStatus(DeviceCapability.DeviceCapability_DeploymentMachine, CapabilityStatus.NotApplicable);
+      SetDeviceCapabilityAndStatus(DeviceCapability.DeploymentMachine, CapabilityStatus.NotApplicable);
 
       // Yet to be Initialised
       CurrentSettings.Initialised = false;
@@ -478,19 +478,19 @@ namespace Devices
       if (CurrentSettings.GetInputStatus(DeploymentMachineInputs.ControllerOffline)
           || !CurrentSettings.Initialised)
       {
-        SetDeviceCapabilityAndStatus(DeviceCapability.DeviceCapability_DeploymentMachine, CapabilityStatus.Bad);
+        SetDeviceCapabilityAndStatus(DeviceCapability.DeploymentMachine, CapabilityStatus.Bad);
       }
       else if (CurrentSettings.GetInputStatus(DeploymentMachineInputs.PoleRetractSensor) && CurrentSettings.GetInputStatus(DeploymentMachineInputs.GateOpenSensor))
       {
-        SetDeviceCapabilityAndStatus(DeviceCapability.DeviceCapability_DeploymentMachine, CapabilityStatus.DeploymentUpOpen);
+        SetDeviceCapabilityAndStatus(DeviceCapability.DeploymentMachine, CapabilityStatus.DeploymentUpOpen);
       }
       else if (CurrentSettings.GetInputStatus(DeploymentMachineInputs.PoleRetractSensor) && CurrentSettings.GetInputStatus(DeploymentMachineInputs.GateCloseSensor))
       {
-        SetDeviceCapabilityAndStatus(DeviceCapability.DeviceCapability_DeploymentMachine, CapabilityStatus.DeploymentUpClosed);
+        SetDeviceCapabilityAndStatus(DeviceCapability.DeploymentMachine, CapabilityStatus.DeploymentUpClosed);
       }
       else if (CurrentSettings.GetInputStatus(DeploymentMachineInputs.PoleDeployedSensor) && CurrentSettings.GetInputStatus(DeploymentMachineInputs.GateOpenSensor))
       {
-        SetDeviceCapabilityAndStatus(DeviceCapability.DeviceCapability_DeploymentMachine, CapabilityStatus.DeploymentDownOpen);
+        SetDeviceCapabilityAndStatus(DeviceCapability.DeploymentMachine, CapabilityStatus.DeploymentDownOpen);
       }
     }
 

@@ -55,7 +55,7 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
             CurrentSettings.TransceiverRangingPower = Ixmebex.DeviceManager.TransceiverInterface.Range_Power.POWER_LOW;
             CurrentSettings.TransceiverGain = -1;
             CurrentSettings.BeaconReceiveGain = Ixmebex.DeviceManager.TransceiverInterface.Gain_Levels.GAIN_NORMAL;
-            CurrentSettings.DataReplyType = CompattDataReplyType.Undefined;
+            CurrentSettings.DataReplyType = CompattDataReplyType.Unknown;
             CurrentSettings.DepthSensorOffset = BeaconDepthSensorOffsets.GyroCompattDepthSensorOffset_METERS;
             CurrentSettings.BeaconStyle = BeaconStyle.Terrain;
             CurrentSettings.TransducerType = TransducerType.Cylinder;
@@ -72,8 +72,8 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
             DesiredSettings = CurrentSettings.Clone() as GyroCompatt5Properties;
             
             SetDeviceCapabilityAndStatus(DeviceCapability.SPR, CapabilityStatus.Good);
-            SetDeviceCapabilityAndStatus(DeviceCapability.BAT, CapabilityStatus.Good);
-            SetDeviceCapabilityAndStatus(DeviceCapability.PRH, CapabilityStatus.Good);
+            SetDeviceCapabilityAndStatus(DeviceCapability.BatteryMonitoring, CapabilityStatus.Good);
+            SetDeviceCapabilityAndStatus(DeviceCapability.HeadingPitchRoll, CapabilityStatus.Good);
             SetDeviceCapabilityAndStatus(DeviceCapability.RAS, CapabilityStatus.Good);
 
             // Registers the pitch-roll-heading observable that matches the PRH capability just
@@ -170,7 +170,7 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
                 // Published whenever a transceiver is attached: after full success, after a
                 // failure break, and when it is not initialised. With no transceiver, nothing is
                 // published.
-                PublishOperationalStatus(OperationalStatus.Ready);
+                PublishOperationalStatus(OperationalStatus.Operational);
             }
 
             return returnValue;

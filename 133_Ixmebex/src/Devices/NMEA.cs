@@ -77,7 +77,7 @@ namespace Devices
              // Status starts as Unknown, and DecodeReceiveStream raises it to Enabled on the first
              // decoded true heading, so a port carrying no matching "T" sentences never shows as
              // enabled.
-             SetDeviceCapabilityAndStatus(DeviceCapability.Read, CapabilityStatus.Unknown);
+             SetDeviceCapabilityAndStatus(DeviceCapability.Heading, CapabilityStatus.Unknown);
         }
         #endregion
 
@@ -195,7 +195,7 @@ namespace Devices
 
                             list.Add(heading);
                             bDecodedOk = true;
-                            SetDeviceCapabilityAndStatus(DeviceCapability.Read, CapabilityStatus.Good);
+                            SetDeviceCapabilityAndStatus(DeviceCapability.Heading, CapabilityStatus.Good);
 
                             // Only true-heading sentences feed the base class's telegram-rate
                             // tracking, each with its own timestamp.

@@ -111,8 +111,8 @@ using Ixmebex.Acoustics;
             // provided.
             if (m_nSystemIndex == 0)
             {
-                CurrentSettings.InterrogateChannel = Ixmebex.Acoustics.FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Auto, Frequency_Band.eLoBand); //use auto
-                CurrentSettings.ReplyChannel = Ixmebex.Acoustics.FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Auto, Frequency_Band.eLoBand); //use auto
+                CurrentSettings.InterrogateChannel = Ixmebex.Acoustics.FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Auto, Frequency_Band.LMF); //use auto
+                CurrentSettings.ReplyChannel = Ixmebex.Acoustics.FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Auto, Frequency_Band.LMF); //use auto
             }
 
             //LOWER TX AND RX
@@ -144,7 +144,7 @@ using Ixmebex.Acoustics;
             // Both telemetry directions are enabled here. SetProperties forces the desired speeds
             // back to these values every time, so callers cannot change them through that path.
             CurrentSettings.ReceiveTelemetrySpeed = Receive_Telemetry.eBothTelemetriesEnabled;
-            CurrentSettings.FrequencyBand = Frequency_Band.eMidBand;
+            CurrentSettings.FrequencyBand = Frequency_Band.MF;
 
             //set the desired to reflect the current
             DesiredSettings = (CurrentSettings.Clone() as LPTBeaconProperties);
@@ -168,7 +168,7 @@ using Ixmebex.Acoustics;
             // then always appends the low-band Auto channel. The ref list is replaced, not
             // appended to.
             InterrogateChannels = Ixmebex.Acoustics.FrequencyChart.GetChannelsOfType(new Type[] { typeof(WidebandIndividualInterrogateChannel), typeof(WidebandCommonInterrogateChannel) }, band);
-            InterrogateChannels.Add(Ixmebex.Acoustics.FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Auto, Frequency_Band.eLoBand));//use auto also
+            InterrogateChannels.Add(Ixmebex.Acoustics.FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Auto, Frequency_Band.LMF));//use auto also
 
             // Returns the currently selected interrogate channel from the base, not an entry taken
             // from the list just built.
@@ -312,7 +312,7 @@ using Ixmebex.Acoustics;
             BroadcastDevicePropertyUpdate(new DevicePropertyUpdateEventArgs(GetDeviceInstanceUID(), GetPropertiesCopy()));
             if (retval == true)
             {
-                PublishOperationalStatus(OperationalStatus.eOperational);
+                PublishOperationalStatus(OperationalStatus.Operational);
                 PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Finished");
             }
             return retval;
@@ -388,7 +388,7 @@ using Ixmebex.Acoustics;
             BroadcastDevicePropertyUpdate(new DevicePropertyUpdateEventArgs(GetDeviceInstanceUID(), GetPropertiesCopy()));
             if (retval == true)
             {
-                PublishOperationalStatus(OperationalStatus.eOperational);
+                PublishOperationalStatus(OperationalStatus.Operational);
                 PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Finished");
             }
             return retval;
@@ -889,7 +889,7 @@ using Ixmebex.Acoustics;
 
                         // Any change to pinger mode must be sent with special message (MULTI), as it works differently to
                         // multi-system and adding a real-mode command to the sequence would upset our channel data
-                        if (GetCurrentSettings().Functionality.Contains(Functionality.ePingerMode) && ProductSettings.SupportsMultiUser() && m_nSystemIndex > 0 && desiredSettingsCopy.InterrogateMode == InterrogateMode.ePinger)
+                        if (GetCurrentSettings().Functionality.Contains(Functionality.MultiUser) && ProductSettings.SupportsMultiUser() && m_nSystemIndex > 0 && desiredSettingsCopy.InterrogateMode == InterrogateMode.ePinger)
                         {
                             // SUB is used only when the beacon has pinger functionality,
                             // multi-user is supported, the system index is above 0 and the desired
@@ -1395,7 +1395,7 @@ using Ixmebex.Acoustics;
                 }, false) == true)
                 {
                     PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
-                    PublishOperationalStatus(OperationalStatus.eOperational);
+                    PublishOperationalStatus(OperationalStatus.Operational);
                     retval = true;
                 }
                 else
@@ -1425,7 +1425,7 @@ using Ixmebex.Acoustics;
                 {
                     PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Setting time offset complete");
                     BroadcastDevicePropertyUpdate(new DevicePropertyUpdateEventArgs(GetDeviceInstanceUID(), GetPropertiesCopy()));
-                    PublishOperationalStatus(OperationalStatus.eOperational);
+                    PublishOperationalStatus(OperationalStatus.Operational);
                     retval = true;
                 }
                 else
@@ -1451,7 +1451,7 @@ using Ixmebex.Acoustics;
                 {
                     PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Getting time offset complete");
                     BroadcastDevicePropertyUpdate(new DevicePropertyUpdateEventArgs(GetDeviceInstanceUID(), GetPropertiesCopy()));
-                    PublishOperationalStatus(OperationalStatus.eOperational);
+                    PublishOperationalStatus(OperationalStatus.Operational);
                     retval = true;
                 }
                 else
@@ -1492,7 +1492,7 @@ using Ixmebex.Acoustics;
                 if ((((DesiredSettings.CommandMode & CommandMode.eFixedStatus) != CommandMode.eFixedStatus) && DesiredSettings.ForceSettings) || ((this.m_iTelemetryTransceiver != null) && (tp6GProps != null) && (!tp6GProps.Is6GTransceiver)))
                 {
                     CurrentSettings.Update(DesiredSettings);
-                    PublishOperationalStatus(OperationalStatus.eOperational);
+                    PublishOperationalStatus(OperationalStatus.Operational);
                     BroadcastDevicePropertyUpdate(new DevicePropertyUpdateEventArgs(GetDeviceUID(), GetPropertiesCopy()));
                     bRetVal = true;
                 }
@@ -1576,7 +1576,7 @@ using Ixmebex.Acoustics;
                         CommandList.Add(new SC_Command(m_iTelemetryTransceiver, this, false, false, false));
                     }
                     CommandList.Add(new FS_Command(m_iTelemetryTransceiver, this, false));
-                    CommandList.Add(new GS_Command(m_iTelemetryTransceiver, false, Address.ToString(), true, Frequency_Band.eMidBand));
+                    CommandList.Add(new GS_Command(m_iTelemetryTransceiver, false, Address.ToString(), true, Frequency_Band.MF));
 
                     // For Basic without AllSet, a VS info read and a CS update in the requested
                     // mode are added after GS in the same sequence.
@@ -1594,7 +1594,7 @@ using Ixmebex.Acoustics;
                             CurrentSettings.SetDefaultPowerAndGain(m_iTelemetryTransceiver.GetCurrentSettings().Is6GTransceiver, DeviceGeneration.eGenerationRT, CurrentSettings.TransducerType, null);
                         }
                         //use the pga gain to bring back new level
-                        if (GetCurrentSettings().Functionality.Contains(Functionality.ePingerMode) && ProductSettings.SupportsMultiUser() && !((eCommandMode & CommandMode.eAllSet) == CommandMode.eAllSet))
+                        if (GetCurrentSettings().Functionality.Contains(Functionality.MultiUser) && ProductSettings.SupportsMultiUser() && !((eCommandMode & CommandMode.eAllSet) == CommandMode.eAllSet))
                         {
                             // A follow-up SUB runs only for pinger-capable, multi-user setups
                             // outside AllSet. Its result becomes the overall result, so the
@@ -1628,7 +1628,7 @@ using Ixmebex.Acoustics;
                         // SUB is added when any channel, turnaround, transmit power or
                         // activity-time flag changed, multi-user is supported and the beacon has
                         // pinger functionality; the system index is not checked on this path.
-                        if ((GetDesiredSettings().ArePropertiesModified(BeaconPropertyModified.InterrogateChannel, BeaconPropertyModified.ReplyChannel, BeaconPropertyModified.TurnAroundTime, BeaconPropertyModified.BeaconTransmitPower, BeaconPropertyModified.ActivityTime)) && ProductSettings.SupportsMultiUser() && (GetCurrentSettings().Functionality.Contains(Functionality.ePingerMode)))
+                        if ((GetDesiredSettings().ArePropertiesModified(BeaconPropertyModified.InterrogateChannel, BeaconPropertyModified.ReplyChannel, BeaconPropertyModified.TurnAroundTime, BeaconPropertyModified.BeaconTransmitPower, BeaconPropertyModified.ActivityTime)) && ProductSettings.SupportsMultiUser() && (GetCurrentSettings().Functionality.Contains(Functionality.MultiUser)))
                         {
                             CommandList.Add(new SUB_Command(m_iTelemetryTransceiver, this, m_nSystemIndex, false, eCommandMode, true));
                         }
@@ -1638,7 +1638,7 @@ using Ixmebex.Acoustics;
                         // For other signal types, a NeedsTelemetry change on a pinger-capable
                         // multi-user beacon with system index above 0 sends SUB with false.
                         // VirtualBeaconCollection must hold an entry at m_nSystemIndex.
-                        if (GetCurrentSettings().Functionality.Contains(Functionality.ePingerMode) && m_nSystemIndex > 0 && ProductSettings.SupportsMultiUser() && (DesiredSettings.ArePropertiesModified(BeaconPropertyModified.NeedsTelemetry)))
+                        if (GetCurrentSettings().Functionality.Contains(Functionality.MultiUser) && m_nSystemIndex > 0 && ProductSettings.SupportsMultiUser() && (DesiredSettings.ArePropertiesModified(BeaconPropertyModified.NeedsTelemetry)))
                         {
                             if (GetCurrentSettings().VirtualBeaconCollection[m_nSystemIndex].Active == true)
                             {
@@ -1683,7 +1683,7 @@ using Ixmebex.Acoustics;
                 // Success marks the beacon as configured, so later applies skip the identification
                 // and reset commands until ResetDefaults or the caller clears m_bReset again.
                 m_bReset = true;
-                PublishOperationalStatus(OperationalStatus.eOperational);
+                PublishOperationalStatus(OperationalStatus.Operational);
                 PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
 
                 //if we release or lock via config tool, ensure the display gives correct result
@@ -1693,7 +1693,7 @@ using Ixmebex.Acoustics;
             {
                 // Failure sets the operational status to unknown and publishes no sequence event
                 // here.
-                PublishOperationalStatus(OperationalStatus.eUnknown);
+                PublishOperationalStatus(OperationalStatus.Unknown);
             }
             // Diagnostics and version-info requests always get a remote-request reply with the
             // result, with diagnostics taking priority when both flags are set.

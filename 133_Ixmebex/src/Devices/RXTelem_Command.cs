@@ -11,7 +11,7 @@ namespace Devices
     {
 
         #region Private
-        private Receive_Telemetry  m_ReceiveTelemetry = Receive_Telemetry.UNKNOWN;
+        private Receive_Telemetry  m_ReceiveTelemetry = Receive_Telemetry.Unknown;
         #endregion
 
         #region Constructor
@@ -47,7 +47,7 @@ namespace Devices
         public override bool Execute()
         {
             bool bSuccess = false;
-            if (GetBeacon() != null && m_ReceiveTelemetry != Receive_Telemetry.UNKNOWN)
+            if (GetBeacon() != null && m_ReceiveTelemetry != Receive_Telemetry.Unknown)
             {
                 bSuccess = true;
                 GetBeacon().ReceiveTelemetry = m_ReceiveTelemetry;

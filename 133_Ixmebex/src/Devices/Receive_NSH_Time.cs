@@ -373,7 +373,7 @@ namespace Devices
         {
             base.PublishOperationalStatus(status);
 
-            if (status != OperationalStatus.OnLine)
+            if (status != OperationalStatus.Operational)
                 TimeProvider.SetUTCSynchronisedFlag(false);
         }
 
@@ -719,7 +719,7 @@ namespace Devices
         {
             base.PublishOperationalStatus(status);
 
-            if (status != OperationalStatus.OnLine)
+            if (status != OperationalStatus.Operational)
                 TimeProvider.SetUTCSynchronisedFlag(false);
         }
 

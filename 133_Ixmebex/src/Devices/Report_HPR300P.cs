@@ -147,14 +147,14 @@ namespace Devices
                 // cannot output surfacevessel based frames for external vessels.
                 if (!(refFrameToOutputFor is SurfaceVesselReferenceFrameUID))
                 {
-                    reportOrientations.Add(ReportOrientation.Arbitrary);
-                    reportOrientations.Add(ReportOrientation.True);
+                    reportOrientations.Add(ReportOrientation.BowUp);
+                    reportOrientations.Add(ReportOrientation.NorthUp);
                 }
             }
             else if (refFrameToOutputFor is Ixmebex.UID.BeaconDeviceUID)
             {
-                reportOrientations.Add(ReportOrientation.Arbitrary);
-                reportOrientations.Add(ReportOrientation.True);
+                reportOrientations.Add(ReportOrientation.BowUp);
+                reportOrientations.Add(ReportOrientation.NorthUp);
             }
 
             return reportOrientations;
@@ -168,7 +168,7 @@ namespace Devices
         {
             // Sources do not depend on the frame passed in, so every frame is offered the same
             // three sources.
-            return new List<ReportSource>() { ReportSource.DevicePosition, ReportSource.KnownPosition, ReportSource.SurfaceAid};
+            return new List<ReportSource>() { ReportSource.DevicePosition, ReportSource.Manual, ReportSource.SurfaceAid};
         }
 
         /// <summary>

@@ -57,7 +57,7 @@ namespace Devices
 
             // Stays Unknown until DecodeReceiveStream decodes the first heading and sets it to
             // Enabled.
-            SetDeviceCapabilityAndStatus(DeviceCapability.Read, CapabilityStatus.Unknown);
+            SetDeviceCapabilityAndStatus(DeviceCapability.Heading, CapabilityStatus.Unknown);
         }
         #endregion
 
@@ -284,7 +284,7 @@ namespace Devices
                         // tracking.
                         UpdateTelegramRate(TelegramAsBytes[0].TimeStamp);
 
-                        SetDeviceCapabilityAndStatus(DeviceCapability.Read, CapabilityStatus.Good);
+                        SetDeviceCapabilityAndStatus(DeviceCapability.Heading, CapabilityStatus.Good);
 
                         heading.Heading = dHeading;
                         heading.HeadingType = HeadingType.Gyro;

@@ -72,7 +72,7 @@ namespace Devices
             m_eCommandSequenceState = CommandSequenceState.Finished_OK;
 
             // Stays Unknown until a heading parses successfully in DecodeReceiveStream.
-            SetDeviceCapabilityAndStatus(DeviceCapability.Read, CapabilityStatus.Unknown);
+            SetDeviceCapabilityAndStatus(DeviceCapability.Heading, CapabilityStatus.Unknown);
         }
         #endregion
 
@@ -186,7 +186,7 @@ namespace Devices
                             // and that line then produces no observation.
                             if (double.TryParse(match.Groups["Heading"].Value, out dMag))
                             {
-                                SetDeviceCapabilityAndStatus(DeviceCapability.Read, CapabilityStatus.Good);
+                                SetDeviceCapabilityAndStatus(DeviceCapability.Heading, CapabilityStatus.Good);
 
                                 // Converts tenths to degrees: "0034" gives 34 / 10 = 3.4 degrees,
                                 // and "3599" gives 359.9.

@@ -81,7 +81,7 @@ namespace Devices
             m_Buffer = new List<DataByte>();
 
             // Stays Unknown until the first heading is decoded.
-            SetDeviceCapabilityAndStatus(DeviceCapability.Read, CapabilityStatus.Unknown);
+            SetDeviceCapabilityAndStatus(DeviceCapability.Heading, CapabilityStatus.Unknown);
         }
         #endregion
 
@@ -344,7 +344,7 @@ namespace Devices
 
 
                     // Set on every decoded telegram, not only on the first one.
-                    SetDeviceCapabilityAndStatus(DeviceCapability.Read, CapabilityStatus.Good);
+                    SetDeviceCapabilityAndStatus(DeviceCapability.Heading, CapabilityStatus.Good);
 
                     // Add to list
                     //

@@ -212,7 +212,7 @@ using Ixmebex.DeviceManager.TransceiverInterface;
             // Finished and Active are published before the base apply runs, so they are reported
             // whatever base.AsyncApply returns.
             PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete", false, true);
-            PublishOperationalStatus(OperationalStatus.Active);
+            PublishOperationalStatus(OperationalStatus.Operational);
 
             return base.AsyncApply(true);
         } // END OF AsyncApply
@@ -258,7 +258,7 @@ using Ixmebex.DeviceManager.TransceiverInterface;
         /// </summary>
         public override BeaconProperties ResetDefaults()
         {
-            PublishOperationalStatus(OperationalStatus.Active);
+            PublishOperationalStatus(OperationalStatus.Operational);
             return DesiredSettings;
         }
 

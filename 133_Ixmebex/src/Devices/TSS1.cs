@@ -66,7 +66,7 @@ namespace Devices
                     RemoveDeviceObservables(typeof(IPitchRollHeadingObs));
 
                     //TSS1 should be autonomous if 3rd party attitude then we ignore heading.
-                    RemoveDeviceCapability(DeviceCapability.DC_SystemHeading);
+                    RemoveDeviceCapability(DeviceCapability.Heading);
                 }
 
                 /// <summary>
@@ -109,7 +109,7 @@ namespace Devices
 
                             // Capability is marked good and the telegram rate is updated for every
                             // matched packet, before the status letter is examined.
-                            SetDeviceCapabilityAndStatus(DeviceCapability.DC_SystemAttitude, CapabilityStatus.Good);
+                            SetDeviceCapabilityAndStatus(DeviceCapability.PitchRoll, CapabilityStatus.Good);
                             UpdateTelegramRate(packet.Timestamp);
 
                             pitchRollObs.Pitch = dPitch;

@@ -131,17 +131,17 @@ namespace Devices
                             pitchRollHeadingObs.SourceUID = GetDeviceInstanceUID();
                             pitchRollHeadingObs.TimeStamp = packet.Timestamp;
 
-                            SetDeviceCapabilityAndStatus(DeviceCapability.DC_SystemAttitude, CapabilityStatus.Good);
+                            SetDeviceCapabilityAndStatus(DeviceCapability.PitchRoll, CapabilityStatus.Good);
                             // Heading capability is taken from the UseHeading of
                             // m_DeviceContainer, read through IAttitude, whereas HeadingValid
                             // below uses this object's own UseHeading.
                             if ((m_DeviceContainer as IAttitude).UseHeading)
                             {
-                                SetDeviceCapabilityAndStatus(DeviceCapability.DC_SystemHeading, CapabilityStatus.Good);
+                                SetDeviceCapabilityAndStatus(DeviceCapability.Heading, CapabilityStatus.Good);
                             }
                             else
                             {
-                                SetDeviceCapabilityAndStatus(DeviceCapability.DC_SystemHeading, CapabilityStatus.Bad);
+                                SetDeviceCapabilityAndStatus(DeviceCapability.Heading, CapabilityStatus.Bad);
 
                             }
                             UpdateTelegramRate(packet.Timestamp);

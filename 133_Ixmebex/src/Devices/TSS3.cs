@@ -66,7 +66,7 @@ namespace Devices
                     RemoveDeviceObservables(typeof(IPitchRollHeadingObs));
 
                     //TSS3 should be autonomous so we ignore heading.
-                    RemoveDeviceCapability(DeviceCapability.DC_SystemHeading);
+                    RemoveDeviceCapability(DeviceCapability.Heading);
                 }
 
                 /// <summary>
@@ -142,7 +142,7 @@ namespace Devices
 
                             // Capability is marked good and the telegram rate is updated for every
                             // matched packet, whatever its status letter.
-                            SetDeviceCapabilityAndStatus(DeviceCapability.DC_SystemAttitude, CapabilityStatus.Good);
+                            SetDeviceCapabilityAndStatus(DeviceCapability.PitchRoll, CapabilityStatus.Good);
                             UpdateTelegramRate(packet.Timestamp);
 
                             pitchRollObs.Pitch = dPitch;

@@ -10,7 +10,7 @@ namespace Devices
     class TXTelem_Command : Compatt_Command
     {
         #region Private
-        private Transmit_Telemetry m_TransmitTelemetry = Transmit_Telemetry.UNKNOWN;
+        private Transmit_Telemetry m_TransmitTelemetry = Transmit_Telemetry.Unknown;
         #endregion
 
         #region Constructor
@@ -47,7 +47,7 @@ namespace Devices
         public override bool Execute()
         {
             bool bSuccess = false;
-            if (GetBeacon() != null && m_TransmitTelemetry != Transmit_Telemetry.UNKNOWN)
+            if (GetBeacon() != null && m_TransmitTelemetry != Transmit_Telemetry.Unknown)
             {
                 bSuccess = true;
                 GetBeacon().TransmitTelemetry = m_TransmitTelemetry;

@@ -53,8 +53,8 @@ using Devices;
             CurrentSettings.AddressingType = AddressingType.TSM_SeriesSM;
             // Both channels are always taken from band2 here, whatever band a caller later passes
             // to GetAvailableInterrogateChannels.
-            CurrentSettings.InterrogateChannel = FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Ch2191, Frequency_Band.band2);
-            CurrentSettings.ReplyChannel = FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Ch380, Frequency_Band.band2);
+            CurrentSettings.InterrogateChannel = FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Ch2191, Frequency_Band.LMF);
+            CurrentSettings.ReplyChannel = FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Ch380, Frequency_Band.LMF);
             CurrentSettings.TransmitTelemetrySpeed = Transmit_Telemetry.Micro_1536bitsPerSecMid;
             CurrentSettings.ReceiveTelemetrySpeed = Receive_Telemetry.Micro_10000bitsPerSecHigh;
             // Detection and validation start equal, and AsyncApply keeps them equal by copying the
@@ -85,7 +85,7 @@ using Devices;
 
             SetDeviceCapabilityAndStatus
             (
-                DeviceCapability.TelemetryCapability,
+                DeviceCapability.Telemetry,
                 CapabilityStatus.NotApplicable
             );
 
@@ -180,7 +180,7 @@ using Devices;
                 BroadcastDevicePropertyUpdate(new DevicePropertyUpdateEventArgs(GetDeviceInstanceUID(), GetPropertiesCopy()));
             }
 
-            PublishOperationalStatus(OperationalStatus.Idle);
+            PublishOperationalStatus(OperationalStatus.Operational);
             return true;
         }
 
@@ -247,7 +247,7 @@ using Devices;
             InterrogateChannels.Add(FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Ch12, band));
             InterrogateChannels.Add(FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Ch13, band));
             InterrogateChannels.Add(FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Ch14, band));
-            InterrogateChannels.Add(FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Default, Frequency_Band.UNSPECIFIED));
+            InterrogateChannels.Add(FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Default, Frequency_Band.Unknown));
 
             return this.InterrogateChannel;
         }
@@ -296,7 +296,7 @@ using Devices;
         /// </summary>
         public override BeaconProperties ResetDefaults()
         {
-            PublishOperationalStatus(OperationalStatus.Idle);
+            PublishOperationalStatus(OperationalStatus.Operational);
             return DesiredSettings;
         }
 
@@ -418,7 +418,7 @@ using Devices;
                     EnablePulsePositionMode(GetDesiredSettings().DataReplyType);
             }
             PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
-            PublishOperationalStatus(OperationalStatus.Idle);
+            PublishOperationalStatus(OperationalStatus.Operational);
 
             return base.AsyncApply(true);
         }

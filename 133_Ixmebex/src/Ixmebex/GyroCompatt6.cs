@@ -65,8 +65,8 @@ public class GyroCompatt6 : Compatt6
             EType: TransducerType.USBL);
 
         // Interrogation and reply use the same default channel from the 6 kHz band chart.
-        CurrentSettings.InterrogateChannel = FrequencyChart.GetChannelFromEnum(ChannelEnumerate.DEFAULT_COMPATTIV, Frequency_Band.FREQ_BAND_6k_US);
-        CurrentSettings.ReplyChannel = FrequencyChart.GetChannelFromEnum(ChannelEnumerate.DEFAULT_COMPATTIV, Frequency_Band.FREQ_BAND_6k_US);
+        CurrentSettings.InterrogateChannel = FrequencyChart.GetChannelFromEnum(ChannelEnumerate.DEFAULT_COMPATTIV, Frequency_Band.LMF);
+        CurrentSettings.ReplyChannel = FrequencyChart.GetChannelFromEnum(ChannelEnumerate.DEFAULT_COMPATTIV, Frequency_Band.LMF);
         // Transmit and receive telemetry are set to the same speed.
         CurrentSettings.TransmitTelemetrySpeed = Transmit_Telemetry.TELEMETRY_1_4;
         CurrentSettings.ReceiveTelemetrySpeed = Receive_Telemetry.TELEMETRY_1_4;
@@ -86,12 +86,12 @@ public class GyroCompatt6 : Compatt6
         DesiredSettings = (CurrentSettings.Clone() as GyroCompatt6Properties);
 
         // Set up the capabilities
-        SetDeviceCapabilityAndStatus(DeviceCapability.POSITION_OUTPUT, CapabilityStatus.Good);
+        SetDeviceCapabilityAndStatus(DeviceCapability.Position, CapabilityStatus.Good);
         // Pitch, roll and heading support is paired with registering the matching observable type
         // just below.
-        SetDeviceCapabilityAndStatus(DeviceCapability.PITCH_ROLL_HEADING_MEASUREMENT, CapabilityStatus.Good);
-        SetDeviceCapabilityAndStatus(DeviceCapability.TEMPERATURE_MEASUREMENT, CapabilityStatus.Good);
-        SetDeviceCapabilityAndStatus(DeviceCapability.PRESSURE_MEASUREMENT, CapabilityStatus.Good);
+        SetDeviceCapabilityAndStatus(DeviceCapability.HeadingPitchRoll, CapabilityStatus.Good);
+        SetDeviceCapabilityAndStatus(DeviceCapability.TelemetryTemperature, CapabilityStatus.Good);
+        SetDeviceCapabilityAndStatus(DeviceCapability.TelemetryDepth, CapabilityStatus.Good);
         AddDeviceObservables(typeof(IPitchRollHeadingObs));
 
         // The sensor entries, the update rate and the transducer type are set on CurrentSettings

@@ -87,12 +87,12 @@ namespace Ixmebex
                     CurrentSettings.AddressingType = AddressingType.HPR400;
                     CurrentSettings.BeaconStyle = DeviceManager.BeaconInterface.BeaconStyle.UnInitialised_Beacon;
                     CurrentSettings.DepthSensorOffset = 0.0;
-                    CurrentSettings.InterrogateChannel = Acoustics.FrequencyChart.GetChannelFromEnum(Acoustics.Interfaces.ChannelEnumerate.Undefined, Frequency_Band.Low_Band);
-                    CurrentSettings.ReplyChannel = Acoustics.FrequencyChart.GetChannelFromEnum(Acoustics.Interfaces.ChannelEnumerate.Undefined, Frequency_Band.Low_Band);
+                    CurrentSettings.InterrogateChannel = Acoustics.FrequencyChart.GetChannelFromEnum(Acoustics.Interfaces.ChannelEnumerate.Undefined, Frequency_Band.LOW_BAND);
+                    CurrentSettings.ReplyChannel = Acoustics.FrequencyChart.GetChannelFromEnum(Acoustics.Interfaces.ChannelEnumerate.Undefined, Frequency_Band.LOW_BAND);
                     // Both telemetry speeds start uninitialised and change only when their flags
                     // are applied from DesiredSettings.
-                    CurrentSettings.TransmitTelemetrySpeed = DeviceManager.TransceiverInterface.Transmit_Telemetry.UnInitialised_Transmit;
-                    CurrentSettings.ReceiveTelemetrySpeed = TransceiverInterface.Receive_Telemetry.UnInitialised_Receive;
+                    CurrentSettings.TransmitTelemetrySpeed = DeviceManager.TransceiverInterface.Transmit_Telemetry.Unknown;
+                    CurrentSettings.ReceiveTelemetrySpeed = TransceiverInterface.Receive_Telemetry.Unknown;
                     // Detection and validation levels start equal, and AsyncApply keeps them equal
                     // by writing the desired detection level to both.
                     CurrentSettings.DetectionLevel = 48.0;
@@ -246,7 +246,7 @@ namespace Ixmebex
                     // Only the status is published and no settings change. The object returned is
                     // the DesiredSettings field itself, so a caller who edits it edits the staged
                     // settings.
-                    PublishOperationalStatus(OperationalStatus.Ok);
+                    PublishOperationalStatus(OperationalStatus.Operational);
 
                     return DesiredSettings;
                 }
@@ -392,7 +392,7 @@ namespace Ixmebex
                     RemoveAnomolousHPRChannels();
                     // Ok and Completed are published before the base apply runs, so listeners see
                     // completion whatever the base returns.
-                    PublishOperationalStatus(OperationalStatus.Ok);
+                    PublishOperationalStatus(OperationalStatus.Operational);
                     PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
 
                     // The result is whatever the base apply returns, and it is always called with

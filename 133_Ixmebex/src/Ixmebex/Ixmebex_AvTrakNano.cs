@@ -465,7 +465,7 @@ namespace Ixmebex
                             // Common reply channels are looked up by family, with nAddress passed
                             // as the family argument, and always in the LegacyWideband band rather
                             // than this beacon's FrequencyBand.
-                            List<IChannel> lReplyChannels = FrequencyChart.GetChannelsOfTypeAndFamily(typeof(WidebandCommonReplyChannel), nAddress, Frequency_Band.LegacyWideband);
+                            List<IChannel> lReplyChannels = FrequencyChart.GetChannelsOfTypeAndFamily(typeof(WidebandCommonReplyChannel), nAddress, Frequency_Band.FB_V);
                             if (lReplyChannels != null)
                             {
                                 ci.InterrogateChannel = interrogate;
@@ -911,7 +911,7 @@ namespace Ixmebex
                         IBeacon iB = GetBeacon();
                         if (iB != null && iB.GetDesiredSettings() != null)
                         {
-                            if (iB.GetDesiredSettings().DataReplyType == CompattDataReplyType.DepthsOnly)
+                            if (iB.GetDesiredSettings().DataReplyType == CompattDataReplyType.EnablePulsePositionDepth)
                             {
                                 PublishCommandEvent(DeviceEvents.SetDataReplyTypeToDepthsOnly, "");
                             }
@@ -919,7 +919,7 @@ namespace Ixmebex
                             {
                                 PublishCommandEvent(DeviceEvents.SetDataReplyTypeToFullSensorData, "");
                             }
-                            if (iB.GetDesiredSettings().DataReplyType == CompattDataReplyType.Disable)
+                            if (iB.GetDesiredSettings().DataReplyType == CompattDataReplyType.DisablePPReplies)
                             {
                                 PublishCommandEvent(DeviceEvents.SetDataReplyTypeOff, "");
                             }
@@ -960,7 +960,7 @@ namespace Ixmebex
 
                         switch (m_CompattDataReplyType)
                         {
-                            case CompattDataReplyType.Disable:
+                            case CompattDataReplyType.DisablePPReplies:
                                 sOut = string.Format("disabling data reply mode");
                                 break;
 
@@ -988,7 +988,7 @@ namespace Ixmebex
                                 sOut = string.Format("enabling pulse position angles");
                                 break;
 
-                            case CompattDataReplyType.DepthsOnly:
+                            case CompattDataReplyType.EnablePulsePositionDepth:
                                 sOut = string.Format("enabling pulse position depth");
                                 break;
                         }

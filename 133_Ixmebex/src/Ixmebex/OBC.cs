@@ -57,8 +57,8 @@ using System.Xml;
 
 			// Both channels start as the non-descript channel with an undefined band, so no real
 			// frequency is chosen until a caller sets one through SetProperties.
-			beaconProperties.InterrogateChannel		= FrequencyChart.GetChannelFromEnum ( ChannelEnumerate.NonDescript, Frequency_Band.Undefined ) ;
-			beaconProperties.ReplyChannel					= FrequencyChart.GetChannelFromEnum ( ChannelEnumerate.NonDescript, Frequency_Band.Undefined ) ;
+			beaconProperties.InterrogateChannel		= FrequencyChart.GetChannelFromEnum ( ChannelEnumerate.NonDescript, Frequency_Band.Unknown ) ;
+			beaconProperties.ReplyChannel					= FrequencyChart.GetChannelFromEnum ( ChannelEnumerate.NonDescript, Frequency_Band.Unknown ) ;
 
             // Detection and validation levels start equal, and AsyncApply keeps them equal by
             // copying the desired detection level into both current fields.
@@ -242,7 +242,7 @@ using System.Xml;
             }
 
             PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete", false);
-            PublishOperationalStatus(OperationalStatus.Ready);
+            PublishOperationalStatus(OperationalStatus.Operational);
             // The base apply always runs with true, whatever bForceValues was passed in, and its
             // result becomes the return value.
             return base.AsyncApply(true);
@@ -293,7 +293,7 @@ using System.Xml;
         {
             // Publishes Ready and hands back the live DesiredSettings object itself, not a copy,
             // so any change a caller makes to it alters the desired settings directly.
-            PublishOperationalStatus(OperationalStatus.Ready);
+            PublishOperationalStatus(OperationalStatus.Operational);
 
             return DesiredSettings;
         }

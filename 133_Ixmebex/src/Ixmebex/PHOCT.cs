@@ -154,15 +154,15 @@ namespace Devices.Attitude.Phins.Octans
                         // status below instead follows the device container's UseHeading, which
                         // requires m_DeviceContainer to be an IAttitude.
                         pHObs.HeadingValid      = UseHeading;
-                        SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeRoll_Pitch, CapabilityStatus.Good);
+                        SetDeviceCapabilityAndStatus(DeviceCapability.PitchRoll, CapabilityStatus.Good);
 
                         if ((m_DeviceContainer as IAttitude).UseHeading)
                         {
-                            SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeHeading, CapabilityStatus.Good);
+                            SetDeviceCapabilityAndStatus(DeviceCapability.Heading, CapabilityStatus.Good);
                         }
                         else
                         {
-                            SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeHeading, CapabilityStatus.Bad);
+                            SetDeviceCapabilityAndStatus(DeviceCapability.Heading, CapabilityStatus.Bad);
                         }
                         // Only accepted lines update the telegram rate.
                         UpdateTelegramRate(iDataPacket.Timestamp);
@@ -202,29 +202,29 @@ namespace Devices.Attitude.Phins.Octans
 
                 if (sHdgStatus.Equals("E"))
                 {
-                    SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeHeading, CapabilityStatus.Bad);
+                    SetDeviceCapabilityAndStatus(DeviceCapability.Heading, CapabilityStatus.Bad);
                 }
                 if (sHdgStatus.Equals("I"))
                 {
-                    SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeHeading, CapabilityStatus.Warning);
+                    SetDeviceCapabilityAndStatus(DeviceCapability.Heading, CapabilityStatus.Warning);
                 }
 
                 if (sPitchStatus.Equals("E"))
                 {
-                    SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeRoll_Pitch, CapabilityStatus.Bad);
+                    SetDeviceCapabilityAndStatus(DeviceCapability.PitchRoll, CapabilityStatus.Bad);
                 }
                 if (sPitchStatus.Equals("I"))
                 {
-                    SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeRoll_Pitch, CapabilityStatus.Warning);
+                    SetDeviceCapabilityAndStatus(DeviceCapability.PitchRoll, CapabilityStatus.Warning);
                 }
 
                 if (sRollStatus.Equals("E"))
                 {
-                    SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeRoll_Pitch, CapabilityStatus.Bad);
+                    SetDeviceCapabilityAndStatus(DeviceCapability.PitchRoll, CapabilityStatus.Bad);
                 }
                 if (sRollStatus.Equals("I"))
                 {
-                    SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeRoll_Pitch, CapabilityStatus.Warning);
+                    SetDeviceCapabilityAndStatus(DeviceCapability.PitchRoll, CapabilityStatus.Warning);
                 }
             }
             catch (Exception ex)

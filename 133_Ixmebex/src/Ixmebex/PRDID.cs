@@ -94,11 +94,11 @@ namespace Devices.Attitude.Phins
                         (dataItem as PitchRollHeadingObs).HeadingValid   = UseHeading;
                         if ((m_DeviceContainer as IAttitude).UseHeading)
                         {
-                            SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeHeading, CapabilityStatus.Good);
+                            SetDeviceCapabilityAndStatus(DeviceCapability.Heading, CapabilityStatus.Good);
                         }
                         else
                         {
-                            SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeHeading, CapabilityStatus.Bad);
+                            SetDeviceCapabilityAndStatus(DeviceCapability.Heading, CapabilityStatus.Bad);
                         }
 
                     }
@@ -107,7 +107,7 @@ namespace Devices.Attitude.Phins
                         // Runs on every heading-less line, removing the heading capability and
                         // observable type and clearing UseHeading, which the heading branch copies
                         // into HeadingValid.
-                        RemoveDeviceCapability(DeviceCapability.AttitudeHeading);
+                        RemoveDeviceCapability(DeviceCapability.Heading);
                         RemoveDeviceObservables(typeof(IPitchRollHeadingObs));                   
                         UseHeading  = false;
                         dataItem    = new PitchRollObs();
@@ -125,7 +125,7 @@ namespace Devices.Attitude.Phins
                         dataItem.TimeStamp = iDataPacket.Timestamp;
                         lObsList.Add(dataItem);
 
-                        SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeRoll_Pitch, CapabilityStatus.Good);
+                        SetDeviceCapabilityAndStatus(DeviceCapability.PitchRoll, CapabilityStatus.Good);
                         UpdateTelegramRate(iDataPacket.Timestamp);
                         // Set by any decoded line, so one good line reports the whole call as
                         // decoded.

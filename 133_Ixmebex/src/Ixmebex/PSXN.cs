@@ -132,11 +132,11 @@ namespace Devices.Attitude.Phins.Octans
                     IAttitude deviceContainer = m_DeviceContainer as IAttitude;
                     if (deviceContainer != null && deviceContainer.UseHeading)
                     {
-                        SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeHeading, CapabilityStatus.Good);
+                        SetDeviceCapabilityAndStatus(DeviceCapability.Heading, CapabilityStatus.Good);
                     }
                     else
                     {
-                        SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeHeading, CapabilityStatus.Bad);
+                        SetDeviceCapabilityAndStatus(DeviceCapability.Heading, CapabilityStatus.Bad);
                     }
                     dataItem.AttitudeType = AttitudeType.Roll_Pitch;
                     dataItem.Pitch        = dPitch;
@@ -147,7 +147,7 @@ namespace Devices.Attitude.Phins.Octans
                     dataItem.TimeStamp    = iDataPacket.Timestamp;
                     lObsList.Add(dataItem);
 
-                    SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeRoll_Pitch, CapabilityStatus.Good);
+                    SetDeviceCapabilityAndStatus(DeviceCapability.PitchRoll, CapabilityStatus.Good);
                     UpdateTelegramRate(iDataPacket.Timestamp);
                     // Set by any decoded line of either type, so one good line marks the whole
                     // call as decoded.
@@ -166,7 +166,7 @@ namespace Devices.Attitude.Phins.Octans
                     PitchRollObs dataItem = new PitchRollObs();
                     // Heading support is withdrawn on every $PSXN,10 line, so a mixed stream
                     // switches heading on and off with each sentence type.
-                    RemoveDeviceCapability(DeviceCapability.AttitudeHeading);
+                    RemoveDeviceCapability(DeviceCapability.Heading);
                     RemoveDeviceObservables(typeof(IPitchRollHeadingObs));                   
                     UseHeading      = false;
                     UseHeadingFlag  = false;
@@ -181,7 +181,7 @@ namespace Devices.Attitude.Phins.Octans
 
                     // Only the roll-pitch capability is marked as arriving here, as heading was
                     // just removed.
-                    SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeRoll_Pitch, CapabilityStatus.Good);
+                    SetDeviceCapabilityAndStatus(DeviceCapability.PitchRoll, CapabilityStatus.Good);
                     UpdateTelegramRate(iDataPacket.Timestamp);
                     bDecodedOk = true;
                 }

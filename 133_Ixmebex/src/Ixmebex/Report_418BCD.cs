@@ -366,11 +366,11 @@ namespace Ixmebex
 
             if (refFrameToOutputFor is VehicleReferenceFrameUID)
             {
-                availableOrientations.Add(ReportOrientation.NEU);
+                availableOrientations.Add(ReportOrientation.NorthUp);
             }
             else if (refFrameToOutputFor is BeaconDeviceUID)
             {
-                availableOrientations.Add(ReportOrientation.Surface);
+                availableOrientations.Add(ReportOrientation.BowUp);
             }
 
             return availableOrientations;
@@ -383,7 +383,7 @@ namespace Ixmebex
         /// </summary>
         public override List<ReportSource> GetAvailableSources(ReferenceFrameUID refFrameToOutputFor)
         {
-            return new List<ReportSource> { ReportSource.USBL, ReportSource.Manual, ReportSource.INS };
+            return new List<ReportSource> { ReportSource.Acoustic, ReportSource.Manual, ReportSource.INS };
         }
 
         /// <summary>

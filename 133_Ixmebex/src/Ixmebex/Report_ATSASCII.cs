@@ -139,14 +139,14 @@ namespace Ixmebex
                 // beacons Bow only, and other frames an empty list.
                 if (!(refFrameToOutputFor is SurfaceVesselReferenceFrameUID))
                 {
-                    availableOrientations.Add(DeviceManager.ReportsInterface.ReportOrientation.Bow);
+                    availableOrientations.Add(DeviceManager.ReportsInterface.ReportOrientation.BowUp);
                 }
 
-                availableOrientations.Add(DeviceManager.ReportsInterface.ReportOrientation.North);
+                availableOrientations.Add(DeviceManager.ReportsInterface.ReportOrientation.NorthUp);
             }
             else if (refFrameToOutputFor is BeaconDeviceUID)
             {
-                availableOrientations.Add(DeviceManager.ReportsInterface.ReportOrientation.Bow);
+                availableOrientations.Add(DeviceManager.ReportsInterface.ReportOrientation.BowUp);
             }
             return availableOrientations;
         }
@@ -237,7 +237,7 @@ namespace Ixmebex
 
             // The heading is normalised with the Bow orientation, passed as a byte, before
             // clipping and formatting.
-            reportString.AppendFormat(" H:{0:0.0}", Clip(NormalizeHeading(oPosition.ArbitrarySurfaceVehicleHeading, (byte)DeviceManager.ReportsInterface.ReportOrientation.Bow), 0.05));
+            reportString.AppendFormat(" H:{0:0.0}", Clip(NormalizeHeading(oPosition.ArbitrarySurfaceVehicleHeading, (byte)DeviceManager.ReportsInterface.ReportOrientation.BowUp), 0.05));
 
             // BOP auto-trim data - only for LFJB.
             if (oPosition.LFJDataValid && oPosition.IsLFJBeacon)

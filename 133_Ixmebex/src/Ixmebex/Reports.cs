@@ -388,7 +388,7 @@ namespace Ixmebex
                 // OrientationGPS is only the fallback for the untyped state; once an inner report
                 // exists, its own value is returned.
                 if (m_Report == null)
-                    return ReportOrientation.OrientationGPS;
+                    return ReportOrientation.NorthUp;
                 else
                     return m_Report.BeaconDefaultOrientation;
             }
@@ -409,7 +409,7 @@ namespace Ixmebex
                 // SourcePosition is the untyped fallback. As with the other setters, a value
                 // written before SetDeviceType is lost.
                 if (m_Report == null)
-                    return ReportSource.SourcePosition;
+                    return ReportSource.DevicePosition;
                 else
                     return m_Report.BeaconDefaultSource;
             }
@@ -669,7 +669,7 @@ namespace Ixmebex
             else
             {
                 // This case should never happen
-                return ReportOrientation.OrientationGPS;
+                return ReportOrientation.NorthUp;
             }
         }
 
@@ -692,7 +692,7 @@ namespace Ixmebex
             else
             {
                 // This case should never happen
-                return ReportSource.SourcePosition;
+                return ReportSource.DevicePosition;
             }
         }
 

@@ -240,17 +240,17 @@ namespace Ixmebex
                         // validity flag.
                         UpdateTime(iHours, iMinutes, dSeconds, pHObs, iDataPacket.Timestamp, bValidTime);
 
-                        SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeRoll_Pitch,
+                        SetDeviceCapabilityAndStatus(DeviceCapability.PitchRoll,
                                                     CapabilityStatus.Good);
                         //Trim Size this message as actual heading / subsea specific settings set by user for applicable
                         if ((m_DeviceContainer as IAttitude).UseHeading)
                         {
-                            SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeHeading,
+                            SetDeviceCapabilityAndStatus(DeviceCapability.Heading,
                                                         CapabilityStatus.Good);
                         }
                         else
                         {
-                            SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeHeading, CapabilityStatus.Bad);
+                            SetDeviceCapabilityAndStatus(DeviceCapability.Heading, CapabilityStatus.Bad);
                         }
                         // Only matched lines update the telegram rate.
                         UpdateTelegramRate(iDataPacket.Timestamp);

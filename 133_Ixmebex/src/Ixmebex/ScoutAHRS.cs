@@ -94,7 +94,7 @@ namespace Ixmebex
             // Both capabilities stay at NoStatusAvailable until the first decoded telegram sets
             // them.
             SetDeviceCapabilityAndStatus(DeviceCapability.Heading, CapabilityStatus.Unknown);
-            SetDeviceCapabilityAndStatus(DeviceCapability.Attitude, CapabilityStatus.Unknown);
+            SetDeviceCapabilityAndStatus(DeviceCapability.HeadingPitchRoll, CapabilityStatus.Unknown);
         }
 
         protected override void m_DataCheckTimer_Elapsed(object sender, ElapsedEventArgs e)
@@ -309,7 +309,7 @@ namespace Ixmebex
             ((IDataItem)iobs).TimeStamp = dataPacket.Timestamp;
 
             //We do definitely get heading and pitch and roll
-            SetDeviceCapabilityAndStatus(DeviceCapability.Attitude, CapabilityStatus.Good);
+            SetDeviceCapabilityAndStatus(DeviceCapability.HeadingPitchRoll, CapabilityStatus.Good);
 
             // Each decoded telegram is counted towards the measured telegram rate.
             UpdateTelegramRate(dataPacket.Timestamp);
@@ -394,7 +394,7 @@ namespace Ixmebex
             iobs.HeadingValid = UseHeading;
             sensorData.Add(iobs);
 
-            SetDeviceCapabilityAndStatus(DeviceCapability.Attitude, CapabilityStatus.Good);
+            SetDeviceCapabilityAndStatus(DeviceCapability.HeadingPitchRoll, CapabilityStatus.Good);
             if (UseHeading)
             {
                 SetDeviceCapabilityAndStatus(DeviceCapability.Heading, CapabilityStatus.Good);
@@ -464,7 +464,7 @@ namespace Ixmebex
 
                 sensorData.Add(iobs);
 
-                SetDeviceCapabilityAndStatus(DeviceCapability.Attitude, CapabilityStatus.Good);
+                SetDeviceCapabilityAndStatus(DeviceCapability.HeadingPitchRoll, CapabilityStatus.Good);
 
                 UpdateTelegramRate(dataPacket.Timestamp);
             }
@@ -590,7 +590,7 @@ namespace Ixmebex
             if (!ReceivingData && !Calibrating && !m_bCommsBeingReset)
             {
                 m_bCommsBeingReset = true;
-                ICommunicationDevice iComms = GetCommunicationsInterface(PortAllocation.Port1);
+                ICommunicationDevice iComms = GetCommunicationsInterface(PortAllocation.Secondary);
                 if (iComms != null)
                 {
                     iComms.Reconnect();

@@ -221,7 +221,7 @@ namespace Ixmebex
     public override void SetCommunicationsInterface(ICommunicationDevice iCommsInterface, PortAllocation ePortAlloc)
     {
       base.SetCommunicationsInterface(iCommsInterface, ePortAlloc);
-      if (ePortAlloc == PortAllocation.PRIMARY_PORT)
+      if (ePortAlloc == PortAllocation.Primary)
       {
         if (m_ICommunicationDevice != null)
         {
@@ -236,7 +236,7 @@ namespace Ixmebex
             ((IStandardSerial)m_ICommunicationDevice).EnableTriggerPortEvents();
         }
       }
-      if (ePortAlloc == PortAllocation.SECONDARY_PORT)
+      if (ePortAlloc == PortAllocation.Secondary)
       {
         if (m_ISecondaryCommunicationDevice != null)
         {

@@ -163,7 +163,7 @@ namespace TypeIVCommandSet
                     // NONE and LONG share an if/else chain while SHORT and TRANS_PINGER are tested
                     // separately; each test compares with a different value, so at most one event
                     // fires, and UNKNOWN fires none.
-                    if (newProps.DataReplyType == CompattDataReplyType.NONE)
+                    if (newProps.DataReplyType == CompattDataReplyType.DisablePPReplies)
                     {
                         PublishCommandEvent(DeviceEvents.PULSE_POSITION_REPLIES_OFF);
                     }
@@ -595,7 +595,7 @@ namespace TypeIVCommandSet
                             // Mapping NONE→PPR3, SHORT→PPR2, LONG→PPR1, anything else (including
                             // TRANS_PINGER)→PPR0; SetpulsePositionMode reverses it, reading 0 as
                             // TRANS_PINGER.
-                            if (compattIVProps.DataReplyType == CompattDataReplyType.NONE)
+                            if (compattIVProps.DataReplyType == CompattDataReplyType.DisablePPReplies)
                             {
                                 sCommand += string.Format(",PPR3");
                             }
@@ -859,7 +859,7 @@ namespace TypeIVCommandSet
                     // lookups use properties.FrequencyBand.
                     if (iBeacon.GetCurrentSettings().IsRT6_6000)
                     {
-                        properties.FrequencyBand =  Frequency_Band.LOW_6000HZ;
+                        properties.FrequencyBand =  Frequency_Band.LMF;
                     }
                     else if (iBeacon.Address.ChannelInformation.Band != properties.FrequencyBand)
                     {
@@ -980,7 +980,7 @@ namespace TypeIVCommandSet
         {
             // Reset to UNKNOWN first, so a reply with no PPR token or a value outside 0..3 leaves
             // the type UNKNOWN.
-            properties.DataReplyType = CompattDataReplyType.UNKNOWN;
+            properties.DataReplyType = CompattDataReplyType.Unknown;
             if (s__ParsePulsePositionReplies.IsMatch(sReply))
             {
                 int nPPR = Convert.ToInt32(s__ParsePulsePositionReplies.Match(sReply).Groups["PulsePositionReplies"].Value);
@@ -1001,7 +1001,7 @@ namespace TypeIVCommandSet
                 }
                 else if (nPPR == 3)
                 {
-                    properties.DataReplyType = CompattDataReplyType.NONE;
+                    properties.DataReplyType = CompattDataReplyType.DisablePPReplies;
                 }
             }
         }

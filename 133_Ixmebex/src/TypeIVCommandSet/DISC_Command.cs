@@ -146,7 +146,7 @@ namespace TypeIVCommandSet
 
             DiscoveredBeaconsEventArgs discoveredBeaconList = new DiscoveredBeaconsEventArgs();
 
-            Frequency_Band eFrequenceBand = Frequency_Band.Undefined;
+            Frequency_Band eFrequenceBand = Frequency_Band.Unknown;
             SignalType eSignalType = SignalType.None;
 
             // Getting known bands from transceiver reply
@@ -175,7 +175,7 @@ namespace TypeIVCommandSet
                 }
                 else
                 {
-                    eFrequenceBand = Frequency_Band.Undefined;
+                    eFrequenceBand = Frequency_Band.Unknown;
                 }
 
                 string sBandType = DiscoveryTcvr.Match(sReply).Groups["Band"].Value;

@@ -798,7 +798,7 @@ namespace TypeIVCommandSet
             // therefore derived from the address only when FL is present, decodes to at least one
             // flag and lacks Trcv1 (bit 4). For example, "0008" sets only bit 3, so the channels
             // are derived.
-            bool bHasTransceiverFunctionality = (properties.Functionality.Count == 0) || properties.Functionality.Contains(Functionality.Trcv1);
+            bool bHasTransceiverFunctionality = (properties.Functionality.Count == 0) || properties.Functionality.Contains(Functionality.Transceiver);
 
                 if (s__AddressParser.IsMatch(sReply))
                 {
@@ -1092,7 +1092,7 @@ namespace TypeIVCommandSet
         /// </summary>
         private static Frequency_Band GetFrequencyBand(string sReply)
         {
-             Frequency_Band Band = Frequency_Band.None;
+             Frequency_Band Band = Frequency_Band.Unknown;
 
             if (s__TdcrInfromationParser.IsMatch(sReply))
             {
@@ -1465,7 +1465,7 @@ namespace TypeIVCommandSet
                 //Bit 4 Beacon is also a Transceiver (e.g. MST, XST, SST) |
                 if (myBA.Get(4))
                 {
-                    funcList.Add( Functionality.Trcv1);
+                    funcList.Add( Functionality.Transceiver);
                 }
                 //Bit 8 Transceiver used for 1m DTS |
                 if (myBA.Get(8))
@@ -1500,7 +1500,7 @@ namespace TypeIVCommandSet
                 //Bit 10 Transceiver acts as USBL Head |
                 if (myBA.Get(10))
                 {
-                    funcList.Add(Functionality.Trcv6);
+                    funcList.Add(Functionality.USBLFunctionality);
                 }
             }
 

@@ -74,7 +74,7 @@ namespace TypeIVCommandSet
         /// This parameter overrides the default NB operating frequency.
         /// If not specified, NB operating frequency will apply by default.
         /// </param>
-        public GS_Command(Ixmebex.DeviceManager.TransceiverInterface.ITransceiver iTransceiver, bool bIsLocal, string sAddress, bool bUseTS9Telemetry, Frequency_Band freqBand = Frequency_Band.NB) : base(iTransceiver, bIsLocal, sAddress, freqBand)
+        public GS_Command(Ixmebex.DeviceManager.TransceiverInterface.ITransceiver iTransceiver, bool bIsLocal, string sAddress, bool bUseTS9Telemetry, Frequency_Band freqBand = Frequency_Band.MF) : base(iTransceiver, bIsLocal, sAddress, freqBand)
         {
             // Passes no beacon to the base, which pairs with the identification path in
             // DecodeReply that fills IdentifiedProperties.
@@ -98,7 +98,7 @@ namespace TypeIVCommandSet
             bool bIsLocal, 
             string sAddress, 
             bool bUseTS9Telemetry,
-            Frequency_Band freqBand = Frequency_Band.NB)
+            Frequency_Band freqBand = Frequency_Band.MF)
             : base(iTransceiver, iBeacon, bIsLocal, sAddress, freqBand)
         {
             // With a beacon, a decoded reply updates that beacon's stored settings, and

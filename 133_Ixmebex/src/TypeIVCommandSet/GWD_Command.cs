@@ -165,7 +165,7 @@ namespace TypeIVCommandSet {
             US_Command.PopulateBeaconProperties(sReply, ref newProperties);
 
             // M Band does not have an LED button. Only actuate with LM and L Band beacons.
-            if (newProperties.Address.Value >= 1800 || newProperties.FrequencyBand != Frequency_Band.M) {
+            if (newProperties.Address.Value >= 1800 || newProperties.FrequencyBand != Frequency_Band.MF) {
                 bool bUpdateExists = false;
                 int nIndexUpdated = 0;
 

@@ -80,11 +80,11 @@ namespace TypeIVCommandSet {
                     // A band prefix is added only when the pulse's band is known and differs from
                     // the transceiver's own band. Only LM and M produce one, and only the IR, CI
                     // and CR clauses use it.
-                    if (freqResult != Frequency_Band.UNKNOWN && freqResult != Transceiver.TransceiverBand) {
-                        if (freqResult == Frequency_Band.LM) {
+                    if (freqResult != Frequency_Band.Unknown && freqResult != Transceiver.TransceiverBand) {
+                        if (freqResult == Frequency_Band.LMF) {
                             sModifier = "LM";
                         }
-                        else if (freqResult == Frequency_Band.M) {
+                        else if (freqResult == Frequency_Band.MF) {
                             sModifier = "M";
                         }
                     }

@@ -70,11 +70,11 @@ namespace TypeIVCommandSet
         {
             string sModifier = "";
 
-            if (channel.Band != Frequency_Band.UNKNOWN && channel.Band != Transceiver.TransceiverBand)
+            if (channel.Band != Frequency_Band.Unknown && channel.Band != Transceiver.TransceiverBand)
             {
-                if (channel.Band == Frequency_Band.LM)
+                if (channel.Band == Frequency_Band.LMF)
                     sModifier = "LM";
-                else if (channel.Band == Frequency_Band.M)
+                else if (channel.Band == Frequency_Band.MF)
                     sModifier = "M";
             }
 
@@ -91,7 +91,7 @@ namespace TypeIVCommandSet
             if (channel.ChannelType == typeof(HPR300InterrogateChannel))
                 return string.Format("HI3{0}", channel.ChannelID);
             if (channel.ChannelType == typeof(AODCChannel))
-                return channel.ChannelID == FrequencyChart.GetChannelFromEnum(ChannelEnumerate.AODC24m, Frequency_Band.Standard).ChannelID ? "HMAA" : "HMAB";
+                return channel.ChannelID == FrequencyChart.GetChannelFromEnum(ChannelEnumerate.AODC24m, Frequency_Band.MF).ChannelID ? "HMAA" : "HMAB";
             return string.Format("{1}CR{0:0000}", channel.ChannelID, sModifier);
         }
 
@@ -190,7 +190,7 @@ namespace TypeIVCommandSet
             double d = double.MinValue;
             string sDelay = string.Empty, sChannelMnemonic = string.Empty, sTxPower = string.Empty;
             Type channelType = null;
-            Frequency_Band freqBand = Frequency_Band.NA;
+            Frequency_Band freqBand = Frequency_Band.Unknown;
 
             //See if we have any standard beacon pulses to list.
             foreach (Match m in ITEventData.Matches(sReply))
@@ -380,7 +380,7 @@ namespace TypeIVCommandSet
                     {
                         if (Int32.TryParse(ma.Groups["Pulse1Power"].Value, out iTxPower))
                         {
-                            TransmitPulse tp = new TransmitPulse(FrequencyChart.GetChannelFromTypeAndAddress(typeof(HPRChannel), iChannel, Frequency_Band.Standard), iTxPower, d, 0);
+                            TransmitPulse tp = new TransmitPulse(FrequencyChart.GetChannelFromTypeAndAddress(typeof(HPRChannel), iChannel, Frequency_Band.MF), iTxPower, d, 0);
                             iTransmitPulses.Add(tp);
                         }
                     }
@@ -409,9 +409,9 @@ namespace TypeIVCommandSet
                 d = Convert.ToDouble(ma.Groups["DelayFromT0"].Value);
                 IChannel iChannel = null;
                 if(sChannelHolder == "HMAA")
-                    iChannel = FrequencyChart.GetChannelFromEnum(ChannelEnumerate.AODC24m, Frequency_Band.Standard);
+                    iChannel = FrequencyChart.GetChannelFromEnum(ChannelEnumerate.AODC24m, Frequency_Band.MF);
                 else if (sChannelHolder == "HMAB")
-                    iChannel = FrequencyChart.GetChannelFromEnum(ChannelEnumerate.AODC18m, Frequency_Band.Standard);
+                    iChannel = FrequencyChart.GetChannelFromEnum(ChannelEnumerate.AODC18m, Frequency_Band.MF);
 
                 TransmitPulse tp = new TransmitPulse(iChannel, iTxPower, d, 0);
                 iTransmitPulses.Add(tp);

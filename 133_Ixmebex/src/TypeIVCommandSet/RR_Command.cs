@@ -162,7 +162,7 @@ namespace TypeIVCommandSet
             double dMicroSecondsPerSecond = 53000.0f;
             bool bSuccess = false;
 
-            if (Transceiver != null && Transceiver.GetCurrentSettings() != null && Transceiver.GetCurrentSettings().Functionality.Contains(Functionality.Telemetry))
+            if (Transceiver != null && Transceiver.GetCurrentSettings() != null && Transceiver.GetCurrentSettings().Functionality.Contains(Functionality.Modem))
             {
 
                 DataBuffer Response = null;
@@ -872,7 +872,7 @@ namespace TypeIVCommandSet
                   {
                     // Default band for the observations; the descriptor prefix of each block can
                     // override it below.
-                    Frequency_Band fBand = Frequency_Band.Nominal;
+                    Frequency_Band fBand = Frequency_Band.MF;
                     TransceiverProperties transceiverSettings = iTransceiver.GetCurrentSettings();
 
                     if (iTransceiver != null && transceiverSettings != null)
@@ -1117,15 +1117,15 @@ namespace TypeIVCommandSet
                                         // and any other descriptor keeps the transceiver band.
                                         if (sSourceDescriptor.StartsWith("LM"))
                                         {
-                                            f = Frequency_Band.Low;
+                                            f = Frequency_Band.LMF;
                                         }
                                         else if (sSourceDescriptor.StartsWith("HM"))
                                         {
-                                            f = Frequency_Band.High;
+                                            f = Frequency_Band.HMF;
                                         }
                                         else if (sSourceDescriptor.StartsWith("M"))
                                         {
-                                            f = Frequency_Band.Nominal;
+                                            f = Frequency_Band.MF;
                                         }
 
                                         string sReplySection = NextMatch.Value;

@@ -167,7 +167,7 @@ namespace TypeIVCommandSet
         /// Only consulted for the discovered-address path, where the 6-7 kHz band adds the ";LMF"
         /// marker.
         /// </summary>
-        private Frequency_Band m_FrequencyBand = Frequency_Band.B_10_14kHz;
+        private Frequency_Band m_FrequencyBand = Frequency_Band.MF;
 
         public _TypeIV_Command()
         {
@@ -192,7 +192,7 @@ namespace TypeIVCommandSet
         /// For a beacon that has no IBeacon object; FormatLocalAndCheckForWakeup then uses
         /// sAddress, fixed W1/W2 wake-ups and default telemetry speeds.
         /// </summary>
-        public _TypeIV_Command(ITransceiver iTransceiver, bool bIsLocal, string sAddress, Frequency_Band freqBand = Frequency_Band.B_10_14kHz)
+        public _TypeIV_Command(ITransceiver iTransceiver, bool bIsLocal, string sAddress, Frequency_Band freqBand = Frequency_Band.MF)
             : this()
         {
             Beacon = null;
@@ -207,7 +207,7 @@ namespace TypeIVCommandSet
         /// Sets both a beacon and a discovered address; since the beacon is not null, command
         /// formatting takes the beacon branch and sAddress is not used there.
         /// </summary>
-        public _TypeIV_Command(ITransceiver iTransceiver, IBeacon iBeacon, bool bIsLocal, string sAddress, Frequency_Band freqBand = Frequency_Band.B_10_14kHz)
+        public _TypeIV_Command(ITransceiver iTransceiver, IBeacon iBeacon, bool bIsLocal, string sAddress, Frequency_Band freqBand = Frequency_Band.MF)
             : this()
         {
             Beacon = iBeacon;
@@ -879,7 +879,7 @@ namespace TypeIVCommandSet
 
                         // ";LMF" is added right after the address for RT6 6000 beacons on a 10-14
                         // kHz transceiver.
-                        if (Beacon.GetCurrentSettings().IsRT6_6000 && Transceiver.GetCurrentSettings().FrequencyBand == Frequency_Band.B_10_14kHz)
+                        if (Beacon.GetCurrentSettings().IsRT6_6000 && Transceiver.GetCurrentSettings().FrequencyBand == Frequency_Band.MF)
                         {
                             extraText = ";LMF";
                         }
@@ -921,7 +921,7 @@ namespace TypeIVCommandSet
                     else
                     {
                         string extraText = string.Empty;
-                        if (m_FrequencyBand == Frequency_Band.B_6_7kHz)
+                        if (m_FrequencyBand == Frequency_Band.LMF)
                         {
                             extraText = ";LMF";
                         }
@@ -1227,7 +1227,7 @@ namespace TypeIVCommandSet
         /// </summary>
         protected static Frequency_Band GetFrequencyBandFromMnemonic(string sMnemonic, Frequency_Band freqBand)
         {
-            Frequency_Band pBand = Frequency_Band.B_10_14kHz;
+            Frequency_Band pBand = Frequency_Band.MF;
 
             if (sMnemonic.Contains("N"))
             {
@@ -1235,11 +1235,11 @@ namespace TypeIVCommandSet
             }
             else if (sMnemonic.Contains("LMCR"))
             {
-                pBand = Frequency_Band.B_6_7kHz;
+                pBand = Frequency_Band.LMF;
             }
             else if (sMnemonic.Contains("MCR"))
             {
-                pBand = Frequency_Band.B_10_14kHz;
+                pBand = Frequency_Band.MF;
             }
             else if (sMnemonic.Contains("CR"))
             {
@@ -1247,11 +1247,11 @@ namespace TypeIVCommandSet
             }
             else if (sMnemonic.Contains("LMCI"))
             {
-                pBand = Frequency_Band.B_6_7kHz;
+                pBand = Frequency_Band.LMF;
             }
             else if (sMnemonic.Contains("MCI"))
             {
-                pBand = Frequency_Band.B_10_14kHz;
+                pBand = Frequency_Band.MF;
             }
             else if (sMnemonic.Contains("CI"))
             {
@@ -1259,11 +1259,11 @@ namespace TypeIVCommandSet
             }
             else if (sMnemonic.Contains("LMII"))
             {
-                pBand = Frequency_Band.B_6_7kHz;
+                pBand = Frequency_Band.LMF;
             }
             else if (sMnemonic.Contains("MII"))
             {
-                pBand = Frequency_Band.B_10_14kHz;
+                pBand = Frequency_Band.MF;
             }
             else if (sMnemonic.Contains("II"))
             {
@@ -1271,11 +1271,11 @@ namespace TypeIVCommandSet
             }
             else if (sMnemonic.Contains("LMIR"))
             {
-                pBand = Frequency_Band.B_6_7kHz;
+                pBand = Frequency_Band.LMF;
             }
             else if (sMnemonic.Contains("MIR"))
             {
-                pBand = Frequency_Band.B_10_14kHz;
+                pBand = Frequency_Band.MF;
             }
             else if (sMnemonic.Contains("IR"))
             {
@@ -1283,55 +1283,55 @@ namespace TypeIVCommandSet
             }
             else if (sMnemonic.Contains("B"))
             {
-                pBand = Frequency_Band.B_10_14kHz;
+                pBand = Frequency_Band.MF;
             }
             else if (sMnemonic.Contains("HR"))
             {
-                pBand = Frequency_Band.B_10_14kHz;
+                pBand = Frequency_Band.MF;
             }
             else if (sMnemonic.Contains("HI"))
             {
-                pBand = Frequency_Band.B_10_14kHz;
+                pBand = Frequency_Band.MF;
             }
             else if (sMnemonic.Contains("HI4"))
             {
-                pBand = Frequency_Band.B_10_14kHz;
+                pBand = Frequency_Band.MF;
             }
             else if (sMnemonic.Contains("HVR"))
             {
-                pBand = Frequency_Band.B_OBC_22kHz;
+                pBand = Frequency_Band.LF;
             }
             else if (sMnemonic.Contains("HVI"))
             {
-                pBand = Frequency_Band.B_OBC_22kHz;
+                pBand = Frequency_Band.LF;
             }
             else if (sMnemonic.Contains("VR"))
             {
-                pBand = Frequency_Band.B_10_14kHz;
+                pBand = Frequency_Band.MF;
             }
             else if (sMnemonic.Contains("VI"))
             {
-                pBand = Frequency_Band.B_10_14kHz;
+                pBand = Frequency_Band.MF;
             }
             else if (sMnemonic.Contains("UR"))
             {
-                pBand = Frequency_Band.B_10_14kHz;
+                pBand = Frequency_Band.MF;
             }
             else if (sMnemonic.Contains("GR"))
             {
-                pBand = Frequency_Band.B_10_14kHz;
+                pBand = Frequency_Band.MF;
             }
             else if (sMnemonic.Contains("UI"))
             {
-                pBand = Frequency_Band.B_10_14kHz;
+                pBand = Frequency_Band.MF;
             }
             else if (sMnemonic.Contains("GI"))
             {
-                pBand = Frequency_Band.B_10_14kHz;
+                pBand = Frequency_Band.MF;
             }
             else
             {
-                pBand = Frequency_Band.B_10_14kHz;
+                pBand = Frequency_Band.MF;
             }
             return pBand;
 

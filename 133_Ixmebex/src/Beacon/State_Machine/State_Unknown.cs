@@ -153,7 +153,7 @@ namespace Beacon.State_Machine
                 else
                 {
                     Compatt.PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Compatt mode change failed", false, true);
-                    Compatt.PublishOperationalStatus(OperationalStatus.Fault);
+                    Compatt.PublishOperationalStatus(OperationalStatus.NonOperational);
                 }
             }
             catch (Exception e)
@@ -187,7 +187,7 @@ namespace Beacon.State_Machine
                     // After this failure, CurrentState stays at the common interrogate state set
                     // by the first step, yet a fault is still published.
                     Compatt.PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Compatt mode change failed", false, true);
-                    Compatt.PublishOperationalStatus(OperationalStatus.Fault);
+                    Compatt.PublishOperationalStatus(OperationalStatus.NonOperational);
                 }
             }
 

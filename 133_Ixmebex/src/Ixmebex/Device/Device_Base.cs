@@ -701,12 +701,12 @@ using AlarmModel = Ixmebex.AlarmModel;
 		/// </summary>
 		public OperationalStatus GetOperationalStatus()
 		{
-			OperationalStatus eOpStatus = OperationalStatus.OK;
+			OperationalStatus eOpStatus = OperationalStatus.Operational;
 			foreach (KeyValuePair<DeviceCapability, DeviceCapabilityStatus> item in m_DeviceCapabilitiesAndStatus)
 			{
 				if (item.Value.CurrentStatus != CapabilityStatus.Good)
 				{
-					eOpStatus = OperationalStatus.BAD;
+					eOpStatus = OperationalStatus.NonOperational;
 					break;
 				}
 			}
@@ -1054,7 +1054,7 @@ using AlarmModel = Ixmebex.AlarmModel;
 			}
 			if (m_OperationalStatusChangedDelegate != null)
 			{
-				m_OperationalStatusChangedDelegate.Fire(this, new OperationalStatusChangedEventArgs(m_DeviceInstanceUID, OperationalStatus.UNINITIALISED, GetDeviceCapabilitiesAndStatus()));
+				m_OperationalStatusChangedDelegate.Fire(this, new OperationalStatusChangedEventArgs(m_DeviceInstanceUID, OperationalStatus.Unknown, GetDeviceCapabilitiesAndStatus()));
 			}
 		}
 		/// <summary>
@@ -1072,17 +1072,17 @@ using AlarmModel = Ixmebex.AlarmModel;
 			CapabilityStatus cStatus = CapabilityStatus.Unknown;
 			switch (status)
 			{
-				case OperationalStatus.BAD:
+				case OperationalStatus.NonOperational:
 					{
 						cStatus = CapabilityStatus.Bad;
 						break;
 					}
-				case OperationalStatus.OK:
+				case OperationalStatus.Operational:
 					{
 						cStatus = CapabilityStatus.Good;
 						break;
 					}
-				case OperationalStatus.UNINITIALISED:
+				case OperationalStatus.Unknown:
 					{
 						cStatus = CapabilityStatus.Unknown;
 						break;

@@ -205,7 +205,7 @@ using Ixmebex.TCVRs.GDT.FirmwareDownload;
             m_IgnoreRetryCancel.Cancel();
 
             // Get comms object to allow reset of power.
-            ICommunicationDevice CommsObj = GetCommunicationsInterface(PortAllocation.Main);
+            ICommunicationDevice CommsObj = GetCommunicationsInterface(PortAllocation.Primary);
             if (CommsObj != null)
             {
                 // Port power is left on when the product supports dual redundancy; otherwise the
@@ -494,7 +494,7 @@ using Ixmebex.TCVRs.GDT.FirmwareDownload;
 
             // If the transmit telemetry has not been set to be "N/A" and the current setting
             // is not the desired setting then send the transmit telemetry command to the link.
-            if ((GetDesiredSettings().TransmitTelemetry != GetCurrentSettings().TransmitTelemetry) && (GetDesiredSettings().TransmitTelemetry != Transmit_Telemetry.NotSpecified))
+            if ((GetDesiredSettings().TransmitTelemetry != GetCurrentSettings().TransmitTelemetry) && (GetDesiredSettings().TransmitTelemetry != Transmit_Telemetry.Unknown))
             {
                 List<Command> lCommand = new List<Command>();
 
@@ -523,7 +523,7 @@ using Ixmebex.TCVRs.GDT.FirmwareDownload;
 
             // If the receive telemetry has not been set to be "N/A" and the current setting is not
             // the desired setting then send the change baud command to the link.
-            if ((GetDesiredSettings().ReceiveTelemetry != GetCurrentSettings().ReceiveTelemetry) && (GetDesiredSettings().ReceiveTelemetry != Receive_Telemetry.NotSpecified))
+            if ((GetDesiredSettings().ReceiveTelemetry != GetCurrentSettings().ReceiveTelemetry) && (GetDesiredSettings().ReceiveTelemetry != Receive_Telemetry.Unknown))
             {
                 if (GetCurrentSettings().ReceiveTelemetry != Receive_Telemetry.Gdt19200 ||
                     GetCurrentSettings().ReceiveTelemetry != Receive_Telemetry.Gdt38400 ||
@@ -827,7 +827,7 @@ using Ixmebex.TCVRs.GDT.FirmwareDownload;
             }
 
             // Get access to commsobj
-            ICommunicationDevice CommsObj = GetCommunicationsInterface(PortAllocation.Main);
+            ICommunicationDevice CommsObj = GetCommunicationsInterface(PortAllocation.Primary);
             if (CommsObj != null)
             {
                 // The port is reconnected on every call, even when the break sequence below is
@@ -1018,10 +1018,10 @@ using Ixmebex.TCVRs.GDT.FirmwareDownload;
                                 m_bSentNoConnectEvent = false;
 
                                 // Clear the receive telemetry setting.
-                                SetUpTelemetrySpeed(Receive_Telemetry.NotSpecified);
+                                SetUpTelemetrySpeed(Receive_Telemetry.Unknown);
 
                                 // Clear the transmit telemetry setting.
-                                SetDownTelemetrySpeed(Transmit_Telemetry.NotSpecified);
+                                SetDownTelemetrySpeed(Transmit_Telemetry.Unknown);
 
                                 #region Initialisation
                                 // Both telemetry settings were just cleared to NotSpecified, so a
@@ -1032,7 +1032,7 @@ using Ixmebex.TCVRs.GDT.FirmwareDownload;
                                 List<Command> commands = new List<Command>();
 
                                 //  Set the transceiver's baud rate
-                                commands.Add(new SI_Command(this, GetCurrentSettings().DataRate, GetCommunicationsInterface(PortAllocation.Main)));
+                                commands.Add(new SI_Command(this, GetCurrentSettings().DataRate, GetCommunicationsInterface(PortAllocation.Primary)));
 
                                 // The result of SI is not checked; the chain below runs either
                                 // way, after a 1 s pause.
@@ -1311,7 +1311,7 @@ using Ixmebex.TCVRs.GDT.FirmwareDownload;
             {
                 List<Command> lCommand = new List<Command>
                                          {
-                                             new SI_Command(this,nBaudrate,GetCommunicationsInterface(PortAllocation.Main))
+                                             new SI_Command(this,nBaudrate,GetCommunicationsInterface(PortAllocation.Primary))
                                          };
 
                 if (ExecuteCommands(lCommand))
@@ -1564,9 +1564,9 @@ using Ixmebex.TCVRs.GDT.FirmwareDownload;
             // PP and others with TLN, and current changes only when the result is true.
             Boolean bResult = true;
 
-            if (telemetryScheme == Transmit_Telemetry.NotSpecified)
+            if (telemetryScheme == Transmit_Telemetry.Unknown)
             {
-                GetCurrentSettings().TransmitTelemetry = Transmit_Telemetry.NotSpecified;
+                GetCurrentSettings().TransmitTelemetry = Transmit_Telemetry.Unknown;
 
                 bResult = true;
             }
@@ -1605,9 +1605,9 @@ using Ixmebex.TCVRs.GDT.FirmwareDownload;
             // returned either way.
             Boolean bResult = true;
 
-            if (telemetryScheme == Receive_Telemetry.NotSpecified)
+            if (telemetryScheme == Receive_Telemetry.Unknown)
             {
-                GetCurrentSettings().ReceiveTelemetry = Receive_Telemetry.NotSpecified;
+                GetCurrentSettings().ReceiveTelemetry = Receive_Telemetry.Unknown;
 
                 return bResult;
             }
@@ -2223,7 +2223,7 @@ using Ixmebex.TCVRs.GDT.FirmwareDownload;
             SortedList<InstrumentTime, String> lRetVal = new SortedList<InstrumentTime, String>();
             try
             {
-                if (ePortAllocation == PortAllocation.Main)
+                if (ePortAllocation == PortAllocation.Primary)
                 {
                     // Bytestuff the data we have received and to ensure we decode each telegram independently
                     DataByte[][] lByteStuffedArray = m_DataFormatter.UnByteStuffEx(receivedData.DataPkt.RawData.ToArray());

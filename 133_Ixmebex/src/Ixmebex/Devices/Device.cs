@@ -446,7 +446,7 @@ using Ixmebex;
             // nothing is stored.
             bool bRet = true;
 
-            if (ePortAllocation == PortAllocation.PRIMARY)
+            if (ePortAllocation == PortAllocation.Primary)
             {
                 // The port is stored before the driver is told. With no driver it is still kept,
                 // and CreateDevice later passes it to the new driver's constructor.
@@ -470,7 +470,7 @@ using Ixmebex;
                     }
                 }
             }
-            else if( ePortAllocation == PortAllocation.SECONDARY)
+            else if( ePortAllocation == PortAllocation.Secondary)
             {
                 // The secondary port only gets to a driver through this call, because CreateDevice
                 // passes only the primary port to the driver's constructor.
@@ -513,9 +513,9 @@ using Ixmebex;
             else // Otherwide get it from here
             {
                 // With no driver, any allocation other than PRIMARY or SECONDARY returns null.
-                if( ePortAlloc == PortAllocation.PRIMARY )
+                if( ePortAlloc == PortAllocation.Primary )
                     iCommsDevice = m_iCurrentCommsDevice;
-                else if( ePortAlloc == PortAllocation.SECONDARY )
+                else if( ePortAlloc == PortAllocation.Secondary )
                     iCommsDevice = m_iSecondaryCommsDevice;
             }
 
@@ -536,7 +536,7 @@ using Ixmebex;
             // Its not just comms device - could also be udp etc or send directly to the port being active and not an ICommsDevice.
             if (m_DeviceBase != null && m_DeviceBase.DeviceRunning)
             {
-                if (ePortAlloc == PortAllocation.PRIMARY)
+                if (ePortAlloc == PortAllocation.Primary)
                 {
                     if (m_iCurrentCommsDevice != null)
                     {
@@ -1436,7 +1436,7 @@ using Ixmebex;
         public OperationalStatus GetOperationalStatus()
         {
             // OS_ERROR is reported when there is no driver.
-            OperationalStatus operationalStatus = OperationalStatus.OS_ERROR;
+            OperationalStatus operationalStatus = OperationalStatus.NonOperational;
             if (m_DeviceBase != null)
             {
                 operationalStatus = m_DeviceBase.GetOperationalStatus();
@@ -1449,7 +1449,7 @@ using Ixmebex;
         {
             get
             {
-                OperationalStatus operationalStatus = OperationalStatus.OS_ERROR;
+                OperationalStatus operationalStatus = OperationalStatus.NonOperational;
                 if (m_DeviceBase != null)
                 {
                     operationalStatus = m_DeviceBase.GetOperationalStatus();
@@ -1457,7 +1457,7 @@ using Ixmebex;
 
                 // Only OS_HEALTHY counts as working. Any other status, including the OS_ERROR
                 // default used without a driver, gives false.
-                return (operationalStatus == OperationalStatus.OS_HEALTHY);
+                return (operationalStatus == OperationalStatus.Operational);
             }
         }
 
@@ -1546,7 +1546,7 @@ using Ixmebex;
             }
 
             // Now comms
-            ICommunicationDevice iPrimaryComms = GetCommsInterface(PortAllocation.PRIMARY);
+            ICommunicationDevice iPrimaryComms = GetCommsInterface(PortAllocation.Primary);
             if (iPrimaryComms != null)
             {
                 SaveCommunicationPort(doc, e, iPrimaryComms, "Communication");
@@ -1554,7 +1554,7 @@ using Ixmebex;
 
             // GetCommsInterface prefers the driver's copy, so the saved ports are the ones the
             // driver actually uses.
-            ICommunicationDevice iSecondaryComms = GetCommsInterface(PortAllocation.SECONDARY);
+            ICommunicationDevice iSecondaryComms = GetCommsInterface(PortAllocation.Secondary);
             if (iSecondaryComms != null)
             {
                 SaveCommunicationPort(doc, e, iSecondaryComms, "SecondaryCommunication");
@@ -1604,13 +1604,13 @@ using Ixmebex;
             }
 
             // Now comms
-            ICommunicationDevice iPrimaryComms = GetCommsInterface(PortAllocation.PRIMARY);
+            ICommunicationDevice iPrimaryComms = GetCommsInterface(PortAllocation.Primary);
             if (iPrimaryComms != null)
             {
                 SaveCommunicationPort(doc, e, iPrimaryComms, "Communication");
             }
 
-            ICommunicationDevice iSecondaryComms = GetCommsInterface(PortAllocation.SECONDARY);
+            ICommunicationDevice iSecondaryComms = GetCommsInterface(PortAllocation.Secondary);
             if (iSecondaryComms != null)
             {
                 SaveCommunicationPort(doc, e, iSecondaryComms, "SecondaryCommunication");

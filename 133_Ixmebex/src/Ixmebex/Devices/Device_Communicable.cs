@@ -602,10 +602,10 @@ using Ixmebex;
 
                                         //Since the comms interface is the only clearying house we need to let the DeviceManager know our new state.
                                         //If comms interface fails we need to mark the capability as down.
-                                        SetDeviceCapabilityAndStatus(DeviceCapability.Comms, CapabilityStatus.Bad);
+                                        SetDeviceCapabilityAndStatus(DeviceCapability.Communication, CapabilityStatus.Bad);
 
                                         // We need to change the operational status to none so that the UI's can react
-                                        PublishOperationalStatus(OperationalStatus.None);
+                                        PublishOperationalStatus(OperationalStatus.Unknown);
 
                                         // Each branch resets the shared state before continuing,
                                         // so the next failure waits for a new instruction instead

@@ -143,17 +143,17 @@ namespace Devices.Attitude.R2Sonic
 
                     UpdateTelegramRate(czTelegram[0].TimeStamp);
 
-                    SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeCorrections, CapabilityStatus.Good);
+                    SetDeviceCapabilityAndStatus(DeviceCapability.PitchRoll, CapabilityStatus.Good);
 
                     // Heading status follows the container's UseHeading, read on every telegram,
                     // so a change takes effect with the next telegram.
                     if ((m_DeviceContainer as IAttitude).UseHeading)
                     {
-                        SetDeviceCapabilityAndStatus(DeviceCapability.HeadingCorrections, CapabilityStatus.Good);
+                        SetDeviceCapabilityAndStatus(DeviceCapability.Heading, CapabilityStatus.Good);
                     }
                     else
                     {
-                        SetDeviceCapabilityAndStatus(DeviceCapability.HeadingCorrections, CapabilityStatus.NotApplicable);
+                        SetDeviceCapabilityAndStatus(DeviceCapability.Heading, CapabilityStatus.NotApplicable);
                     }
 
                     // Telegram spans 0 to 360 degrees.

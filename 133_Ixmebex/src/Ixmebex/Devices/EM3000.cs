@@ -168,17 +168,17 @@ namespace Devices.Attitude.R2Sonic
                                 rObs.SourceUID = GetDeviceInstanceUID();
                                 rObs.TimeStamp = EM3000Msg[0].TimeStamp;
 
-                                SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeCorrections, CapabilityStatus.Good);
+                                SetDeviceCapabilityAndStatus(DeviceCapability.PitchRoll, CapabilityStatus.Good);
 
                                 // The container is cast to IAttitude on every telegram, and
                                 // heading status follows its UseHeading.
                                 if (((IAttitude)(m_DeviceContainer as IAttitude)).UseHeading)
                                 {
-                                    SetDeviceCapabilityAndStatus(DeviceCapability.HeadingCorrections, CapabilityStatus.Good);
+                                    SetDeviceCapabilityAndStatus(DeviceCapability.Heading, CapabilityStatus.Good);
                                 }
                                 else
                                 {
-                                    SetDeviceCapabilityAndStatus(DeviceCapability.HeadingCorrections, CapabilityStatus.NotApplicable);
+                                    SetDeviceCapabilityAndStatus(DeviceCapability.Heading, CapabilityStatus.NotApplicable);
                                 }
 
                                 // The rate is fed the first byte's timestamp, not the time of

@@ -157,7 +157,7 @@ namespace Ixmebex.Devices
 
             m_eCommandSequenceState = CommandSequenceState.Idle;
 
-            SetDeviceCapabilityAndStatus(DeviceCapability.GPS_INTERFACE, CapabilityStatus.NotApplicable);
+            SetDeviceCapabilityAndStatus(DeviceCapability.Position, CapabilityStatus.NotApplicable);
 
             AddDeviceObservables(typeof(ILatLongObs));
 
@@ -561,7 +561,7 @@ namespace Ixmebex.Devices
                                                                 UpdateTelegramRate(dataPacket.Timestamp);
                                                                 // Any decoded position telegram enables the
                                                                 // capability, whatever its fix quality.
-                                                                SetDeviceCapabilityAndStatus(DeviceCapability.GPS_INTERFACE, CapabilityStatus.Good);
+                                                                SetDeviceCapabilityAndStatus(DeviceCapability.Position, CapabilityStatus.Good);
                                                                 PublishOperationalStatus();
 
                                                                 geoLatLongNED.Latitude = dLatDeg;

@@ -179,7 +179,7 @@ namespace Ixmebex.Devices
         public override List<ReportSource> GetAvailableSources(ReferenceFrameUID refFrameToOutputFor)
         {
             // The inclusion of GPS here is purely for regression testing and should remained hidden 
-            return new List<ReportSource> { ReportSource.Arbitrary, ReportSource.HPR, ReportSource.GPS };
+            return new List<ReportSource> { ReportSource.Manual, ReportSource.Acoustic, ReportSource.GPS };
         }
 
         /// <summary>

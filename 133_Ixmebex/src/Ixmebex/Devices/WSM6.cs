@@ -66,9 +66,9 @@ using Ixmebex;
             // NoChannel with an unspecified band means no interrogate or reply channel is chosen
             // until SetProperties and AsyncApply supply one.
             CurrentSettings.InterrogateChannel = FrequencyChart.GetChannelFromEnum(
-                ChannelEnumerate.NoChannel, Frequency_Band.NOT_SPECIFIED);
+                ChannelEnumerate.NoChannel, Frequency_Band.Unknown);
             CurrentSettings.ReplyChannel = FrequencyChart.GetChannelFromEnum(
-                ChannelEnumerate.NoChannel, Frequency_Band.NOT_SPECIFIED);
+                ChannelEnumerate.NoChannel, Frequency_Band.Unknown);
             CurrentSettings.TransmitTelemetrySpeed = Transmit_Telemetry.LowSpeed;
             CurrentSettings.ReceiveTelemetrySpeed = Receive_Telemetry.MediumSpeed;
             CurrentSettings.DetectionLevel = 48.0;
@@ -144,7 +144,7 @@ using Ixmebex;
                 // written only after success. For example, going from Standard to PulsePosition
                 // adds no summary-telemetry command, while a call made when PulsePosition is
                 // already set does add one.
-                if (GetCurrentSettings().DataReplyType != CompattDataReplyType.Standard)
+                if (GetCurrentSettings().DataReplyType != CompattDataReplyType.DisablePPReplies)
                 {
                     if (TelemetryTransceiver.CanDoPulsePositionCommands())
                     {
@@ -199,7 +199,7 @@ using Ixmebex;
             }
 
             // Idle is published on every path, after the Completed or Failed event.
-            PublishOperationalStatus(OperationalStatus.Idle);
+            PublishOperationalStatus(OperationalStatus.Operational);
             return true;
         }
 
@@ -289,7 +289,7 @@ using Ixmebex;
             // The NoChannel entry always uses an unspecified band, whatever band was asked for.
             InterrogateChannels.Add(
                 FrequencyChart.GetChannelFromEnum(ChannelEnumerate.NoChannel,
-                    Frequency_Band.NOT_SPECIFIED));
+                    Frequency_Band.Unknown));
 
             // The value returned is the beacon's InterrogateChannel property, not an entry from
             // the list just built.
@@ -343,7 +343,7 @@ using Ixmebex;
         /// </summary>
         public override BeaconProperties ResetDefaults()
         {
-            PublishOperationalStatus(OperationalStatus.Idle);
+            PublishOperationalStatus(OperationalStatus.Operational);
             return DesiredSettings;
         }
 
@@ -535,7 +535,7 @@ using Ixmebex;
             // has already published its own events.
             PublishCommandSequenceEvent(CommandSequenceState.Finished_OK,
                 "Command sequence complete", false, true);
-            PublishOperationalStatus(OperationalStatus.Idle);
+            PublishOperationalStatus(OperationalStatus.Operational);
 
             // Be sure to call the default
             return base.AsyncApply(true);

@@ -92,7 +92,7 @@ namespace Ixmebex.Reports
             List<ReportOrientation> orientationList = new List<ReportOrientation>();
             if (refFrameToOutputFor is VehicleReferenceFrameUID)
             {
-                orientationList.Add(ReportOrientation.PortPosition);                
+                orientationList.Add(ReportOrientation.Port);                
             }
 
             return orientationList;
@@ -454,12 +454,12 @@ namespace Ixmebex.Reports
             List<ReportOrientation> orientationList = new List<ReportOrientation>();
             if (refFrameToOutputFor is VehicleReferenceFrameUID)
             {
-                orientationList.Add(ReportOrientation.StarboardPosition);
+                orientationList.Add(ReportOrientation.Starboard);
                 orientationList.Add(ReportOrientation.ProcessingUnitPosition);
             }
             else if (refFrameToOutputFor is BeaconDeviceUID)
             {                
-                orientationList.Add(ReportOrientation.StarboardPosition);
+                orientationList.Add(ReportOrientation.Starboard);
                 orientationList.Add(ReportOrientation.ProcessingUnitPosition);
             }
 
@@ -766,9 +766,9 @@ namespace Ixmebex.Reports
             }
             else if (refFrameToOutputFor is BeaconDeviceUID)
             {
-                orientationList.Add(ReportOrientation.StarboardPosition);
+                orientationList.Add(ReportOrientation.Starboard);
                 orientationList.Add(ReportOrientation.ProcessingUnitPosition);
-                orientationList.Add(ReportOrientation.PortPosition);
+                orientationList.Add(ReportOrientation.Port);
             }
 
             return orientationList;
@@ -815,7 +815,7 @@ namespace Ixmebex.Reports
                 string sCalibValidity = "";
 
                 ILatLongObs llo = null;
-                if (oPosition.Orientation == ReportOrientation.PortPosition)
+                if (oPosition.Orientation == ReportOrientation.Port)
                 {
                     llo = oPosition.GetLatLongObs();
                     if (llo == null)
@@ -844,7 +844,7 @@ namespace Ixmebex.Reports
                 linkData.Append(sCalibValidity);
 
                 // Heading indicator: Heading indicates whether the host system provides a reference to True/Magnetic North.
-                if (oPosition.Orientation == ReportOrientation.StarboardPosition)
+                if (oPosition.Orientation == ReportOrientation.Starboard)
                 {                    
                     // StarboardPosition gives "H"; every other orientation gives "N".
                     linkData.Append("H,");
@@ -876,7 +876,7 @@ namespace Ixmebex.Reports
                 // Position defaults to zero, so PortPosition without an observation sends
                 // 0.00,0.00,0.00.
                 double dPositionX = 0, dPositionY = 0, dPositionZ = 0;
-                if (oPosition.Orientation == ReportOrientation.PortPosition)
+                if (oPosition.Orientation == ReportOrientation.Port)
                 {
                     if (llo != null)
                     {

@@ -63,7 +63,7 @@ namespace Ixmebex.Reports
 		/// <summary>GetAvailableSources</summary>
 		public override List<ReportSource> GetAvailableSources(ReferenceFrameUID refFrameToOutputFor)
 		{
-			return new List<ReportSource>() { ReportSource.Filtered, ReportSource.INS, ReportSource.Raw };
+			return new List<ReportSource>() { ReportSource.Kalman, ReportSource.INS, ReportSource.LeastSquares };
 		}
 
 		/// <summary>GetAvailableMobilityStatuses</summary>

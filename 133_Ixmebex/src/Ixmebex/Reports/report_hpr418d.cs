@@ -195,12 +195,12 @@ namespace Ixmebex.Reports
 
 			if (refFrameToOutputFor is VehicleReferenceFrameUID)
 			{
-				oAvailableOrientations.Add(ReportOrientation.Ship);
+				oAvailableOrientations.Add(ReportOrientation.BowUp);
 			}
 			else if (refFrameToOutputFor is BeaconDeviceUID)
 			{
-				oAvailableOrientations.Add(ReportOrientation.North);
-				oAvailableOrientations.Add(ReportOrientation.Ship);
+				oAvailableOrientations.Add(ReportOrientation.NorthUp);
+				oAvailableOrientations.Add(ReportOrientation.BowUp);
 			}
 			return oAvailableOrientations;
 		}
@@ -209,7 +209,7 @@ namespace Ixmebex.Reports
 		public override List<ReportSource> GetAvailableSources(ReferenceFrameUID refFrameToOutputFor)
 		{
 			// The same three sources are offered whatever frame is passed.
-			return new List<ReportSource>() { ReportSource.Filtered, ReportSource.Raw, ReportSource.INS};
+			return new List<ReportSource>() { ReportSource.Kalman, ReportSource.LeastSquares, ReportSource.INS};
 		}
 
 		/// <summary>GetAvailableMobilityStatuses</summary>
@@ -547,7 +547,7 @@ namespace Ixmebex.Reports
 			}
 
 			// Position Data Form
-			if (oPosition.Orientation == Ixmebex.DeviceManager.ReportsInterface.ReportOrientation.Ship)
+			if (oPosition.Orientation == Ixmebex.DeviceManager.ReportsInterface.ReportOrientation.BowUp)
 				pPosn += format_byte(POS_DATA_FORM_NORTH, pPosn);
 			else
 				pPosn += format_byte(POS_DATA_FORM_LUBBER, pPosn);
@@ -669,7 +669,7 @@ namespace Ixmebex.Reports
 			}
 
 			// Position Data Form
-			if (oPosition.Orientation == Ixmebex.DeviceManager.ReportsInterface.ReportOrientation.Ship)
+			if (oPosition.Orientation == Ixmebex.DeviceManager.ReportsInterface.ReportOrientation.BowUp)
 				format_byte(POS_DATA_FORM_NORTH, ref pTgrm, ref offset);
 			else
 				format_byte(POS_DATA_FORM_LUBBER, ref pTgrm, ref offset);

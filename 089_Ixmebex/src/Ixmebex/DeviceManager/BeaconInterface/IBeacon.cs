@@ -816,7 +816,7 @@ namespace Ixmebex.DeviceManager.BeaconInterface
     public enum CompattDataReplyType
     {
         /// <summary>
-        /// EnableTS9Depth and Unknown are negative, outside the 0x01 to 0x0A range the other
+        /// EnableTS9Depth and Unknown are negative, outside the 0x01 to 0x21 range the other
         /// members use, and no member is 0, so an unset field holds an unnamed value.
         /// </summary>
         EnableTS9Depth = -2,
@@ -851,6 +851,58 @@ namespace Ixmebex.DeviceManager.BeaconInterface
         EnablePPRACDifferentialLoRes = 0x09,
 
         Spare = 0x0A,
+
+        /// <summary>
+        /// From 0x0B on: the reply types of other beacon families (Type IV long and short pulse
+        /// position, transponder pinger, two-way, sensor modules, attitude and sensor-data
+        /// replies, vertical and raw replies), each its own value.
+        /// </summary>
+        LONG = 0x0B,
+
+        SHORT = 0x0C,
+
+        TRANS_PINGER = 0x0D,
+
+        TwoWay = 0x0E,
+
+        PulsePosition = 0x0F,
+
+        Micro = 0x10,
+
+        Extended = 0x11,
+
+        DeviceHeading = 0x12,
+
+        RollAndPitch = 0x13,
+
+        RollAndPitchWithBatteryVoltage = 0x14,
+
+        RollAndPitchWithBatteryState = 0x15,
+
+        RollAndPitchWithExtendedBatteryState = 0x16,
+
+        RollAndPitchWithBatteryVoltageAmbientLightAndEvents = 0x17,
+
+        RollAndPitchWithBatteryVoltageAmbientLightAndExtendedEvents = 0x18,
+
+        FullSensorData = 0x19,
+
+        DepthXYPPTSPosAngles = 0x1A,
+
+        DepthOverTemperatureXYPPTSPosAngles = 0x1B,
+
+        DepthOverTemperatureXYPosAngles = 0x1C,
+
+        DepthOnlyAveragedAngles = 0x1D,
+
+        DepthOnlyPPAngles = 0x1E,
+
+        cdrtVerticalReply = 0x1F,
+
+        cdrtVerticalReplySST = 0x20,
+
+        cdrtRawReply = 0x21,
+
 
         /// <summary>
         /// The default reply type of a new beacon address: ordinary replies, without pulse position data.

@@ -38,7 +38,7 @@ namespace Ixmebex.DeviceManager.Interface
     #region enums
 
     /// <summary>
-    /// Values run from 0 to 15 and act as keys for GetCapability and GetDeviceOperationalStatus;
+    /// Values run from 0 to 44 and act as keys for GetCapability and GetDeviceOperationalStatus;
     /// All is -1, which in two's complement has every bit set.
     /// </summary>
     [Flags]
@@ -61,6 +61,39 @@ namespace Ixmebex.DeviceManager.Interface
         PulsePositionDepth = 13,
         PulsePositionAngle = 14,
         HeadingPitchRoll = 15,
+        /// <summary>
+        /// Keys after 15 are capabilities single drivers report (the transceiver link itself,
+        /// protocol features, hardware options); each keeps its own value.
+        /// </summary>
+        Transceiver = 16,
+        HPR = 17,
+        CommonInterrogate = 18,
+        WidebandRanging = 19,
+        IndividualReplies = 20,
+        Cast = 21,
+        Trigger = 22,
+        ReceiveObservations = 23,
+        Configuration = 24,
+        BatteryMonitoring = 25,
+        ExternalHardware = 26,
+        ExternalHardwareDataWrite = 27,
+        ExternalHardwareFirmware = 28,
+        ExternalHardwareIdentification = 29,
+        Spin = 30,
+        ERA = 31,
+        FixedSpatialOffset = 32,
+        RAS = 33,
+        CT = 34,
+        CPR = 35,
+        SPR = 36,
+        Cap_Operation = 37,
+        Cap_Power = 38,
+        Cap_Main = 39,
+        Cap_System = 40,
+        Cap_Sensors = 41,
+        Cap_Environmental = 42,
+        Observes = 43,
+        PropertiesCanBeFetched = 44,
         Data_Comms = Communication
     }
 
@@ -176,6 +209,16 @@ namespace Ixmebex.DeviceManager.Interface
         NonOperational = 0,
         [Description("Operational")]
         Operational = 1,
+        /// <summary>
+        /// The device is being set up and its first command sequence has not yet finished.
+        /// </summary>
+        [Description("Initialising")]
+        Initialising = 2,
+        /// <summary>
+        /// A beacon taken out of use by the operator; kept in its saved settings.
+        /// </summary>
+        [Description("Quarantined")]
+        Quarantined = 3,
         Fully_Operationsal = Operational,
         Not_Operational = NonOperational,
         Uninitialised = Unknown
@@ -822,7 +865,7 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
     }
 
     /// <summary>
-    /// Explicit values from 0 to 12, with Unknown as -1 and Reserved holding 7.
+    /// Explicit values from 0 to 33, with Unknown as -1 and Reserved holding 7.
     /// </summary>
     [Serializable]
     public enum Functionality
@@ -840,7 +883,32 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
         Subscription = 9,
         USBLFunctionality = 10,
         Authentication = 11,
-        AutonomousLogging = 12
+        AutonomousLogging = 12,
+        /// <summary>
+        /// From 13 on: features single drivers report, and the function bits of a Type IV status
+        /// reply (Trcv2 to Trcv5, Bcon1 to Bcon3 and the network-device kinds), each its own value.
+        /// </summary>
+        MultiUser = 13,
+        Ranging = 14,
+        Nano = 15,
+        Compass = 16,
+        PressureTemperature = 17,
+        Functionality_4_ProvidingIndividualReplies = 18,
+        Functionality_6_CanRangeUsingHTs = 19,
+        Locked = 20,
+        Unlocked = 21,
+        DataStreaming = 22,
+        SubScheduleSlotConfig = 23,
+        Trcv2 = 24,
+        Trcv3 = 25,
+        Trcv4 = 26,
+        Trcv5 = 27,
+        Bcon1 = 28,
+        Bcon2 = 29,
+        Bcon3 = 30,
+        Isys2Device = 31,
+        LegacyDevice = 32,
+        Beacon6GDevice = 33
     }
 
     /// <summary>
@@ -883,7 +951,29 @@ namespace Ixmebex.DeviceManager.ReportsInterface
         [Description("Bow Up")]
         BowUp = 1,
         [Description("Lat/Long")]
-        LatLong = 2
+        LatLong = 2,
+        /// <summary>
+        /// Frames and reference points some reports offer besides the three above; Any is the
+        /// value a report with no saved orientation starts from.
+        /// </summary>
+        [Description("NED")]
+        Ned = 3,
+        [Description("ENU")]
+        Enu = 4,
+        [Description("Geocentric NED")]
+        GeocentricNed = 5,
+        [Description("Cartesian")]
+        Cartesian = 6,
+        [Description("Range/Bearing")]
+        Diff_Range_Bearing_Azz = 7,
+        [Description("Port")]
+        Port = 8,
+        [Description("Starboard")]
+        Starboard = 9,
+        [Description("Processing Unit")]
+        ProcessingUnitPosition = 10,
+        [Description("Any")]
+        Any = 11
     }
     public enum ReportTrackingStatus
     {
@@ -906,7 +996,43 @@ namespace Ixmebex.DeviceManager.ReportsInterface
         [Description("INS")]
         INS = 2,
         [Description("Sprint")]
-        SprintFilter = 3
+        SprintFilter = 3,
+        /// <summary>
+        /// Sources some reports offer besides the four filters: a preference with fallback, the
+        /// positioning system a position came from, or the position the source device gives.
+        /// </summary>
+        [Description("Prefer Filtered")]
+        PreferFiltered = 4,
+        [Description("Prefer Raw")]
+        PreferUnfiltered = 5,
+        [Description("Final")]
+        FINAL = 6,
+        [Description("GPS")]
+        GPS = 7,
+        [Description("Smart GPS")]
+        SmartGPS = 8,
+        [Description("Acoustic")]
+        Acoustic = 9,
+        [Description("Manual")]
+        Manual = 10,
+        [Description("Surface Aid")]
+        SurfaceAid = 11,
+        [Description("Device")]
+        DevicePosition = 12,
+        [Description("Selected")]
+        SelectedReports = 13,
+        [Description("Auto")]
+        Auto = 14,
+        [Description("Immediate")]
+        ImmediateWithMiddle = 15,
+        [Description("Filtered Guaranteed")]
+        FilteredGuaranteed = 16,
+        [Description("Filtered Raw")]
+        FilteredRaw = 17,
+        [Description("Filtered Extrapolated")]
+        FilteredExtrapolated = 18,
+        [Description("Tracked")]
+        TrackedReports = 19
     }
 
     /// <summary>

@@ -209,14 +209,14 @@ namespace CATNET.Implementations.OutputDevices
             if (telegramType == TelegramTypes.LBP)
             {
                 orientations.Add(ReportOrientation.Ned);
-                orientations.Add(ReportOrientation.GeocenticNed);
+                orientations.Add(ReportOrientation.GeocentricNed);
                 
             }
             else if (telegramType == TelegramTypes.SSB)
             {
                 orientations.Add(ReportOrientation.Enu);
                 orientations.Add(ReportOrientation.Ned);
-                orientations.Add(ReportOrientation.GeocenticNed);
+                orientations.Add(ReportOrientation.GeocentricNed);
             }
             return orientations;
         }
@@ -228,8 +228,8 @@ namespace CATNET.Implementations.OutputDevices
         public override List<ReportSource> GetAvailableSources(ReferenceFrameUID refFrameToOutputFor)
         {
             return new List<ReportSource> { 
-                    ReportSource.Filtered, 
-                    ReportSource.Unfiltered,
+                    ReportSource.Kalman, 
+                    ReportSource.LeastSquares,
                     ReportSource.PreferFiltered,
                     ReportSource.PreferUnfiltered
                     };
@@ -379,7 +379,7 @@ namespace CATNET.Implementations.OutputDevices
 			bool bLatLongObsRequired = false;
 			// For geocentric output, a missing lat/long observation marks the telegram invalid
 			// below, but the telegram is still built and sent.
-			if (oPosition.Orientation == ReportOrientation.GeocenticNed)
+			if (oPosition.Orientation == ReportOrientation.GeocentricNed)
 			{
 				ll = oPosition.GetLatLongObs();
 				if (ll == null)
@@ -412,7 +412,7 @@ namespace CATNET.Implementations.OutputDevices
             
             // Geocentric output writes R and N whatever IsUTM is. Other orientations write U or C,
             // then N for Ned and H for any other orientation.
-            if (oPosition.Orientation == ReportOrientation.GeocenticNed)
+            if (oPosition.Orientation == ReportOrientation.GeocentricNed)
 			{
 				telegram.Append(",R");  // "R" to indicate the coordinate system is geocentric
                 telegram.Append(",N");
@@ -455,7 +455,7 @@ namespace CATNET.Implementations.OutputDevices
 					telegram.AppendFormat(",{0:0.00}", Clip(oPosition.Y, 0.05));
 					telegram.AppendFormat(",{0:0.00}", Clip(oPosition.X, 0.05));
 				}
-				else if (oPosition.Orientation == ReportOrientation.GeocenticNed)
+				else if (oPosition.Orientation == ReportOrientation.GeocentricNed)
 				{
 					if (ll == null)
 					{
@@ -587,7 +587,7 @@ namespace CATNET.Implementations.OutputDevices
 				strStatus = "A";
 			}
             ILatLongObs ll = null;
-			if (oPosition.Orientation == ReportOrientation.GeocenticNed)
+			if (oPosition.Orientation == ReportOrientation.GeocentricNed)
 			{
 				ll = oPosition.GetLatLongObs();
 				if (ll == null)
@@ -599,7 +599,7 @@ namespace CATNET.Implementations.OutputDevices
 			telegram.Append("," + strStatus);
 
 			// Write Coordinate Frame of reference or data type
-			if (oPosition.Orientation == ReportOrientation.GeocenticNed)
+			if (oPosition.Orientation == ReportOrientation.GeocentricNed)
 			{
 				telegram.Append(",R");	// Reference Earth valid information
 			}
@@ -617,7 +617,7 @@ namespace CATNET.Implementations.OutputDevices
             {
 				// With no lat/long observation, the geocentric branch writes three empty fields
 				// including depth, whereas the SSB builder writes zeros there.
-				if (oPosition.Orientation == ReportOrientation.GeocenticNed)
+				if (oPosition.Orientation == ReportOrientation.GeocentricNed)
 				{
 					// Earth Position
 					if (ll == null)

@@ -151,8 +151,8 @@ namespace CATNET.Implementations.OutputDevices
 		public override List<ReportSource> GetAvailableSources(ReferenceFrameUID refFrameToOutputFor)
 		{
 			return new List<ReportSource> { 
-            ReportSource.Filtered, 
-            ReportSource.Unfiltered,
+            ReportSource.Kalman, 
+            ReportSource.LeastSquares,
             ReportSource.PreferFiltered
             };
 		}

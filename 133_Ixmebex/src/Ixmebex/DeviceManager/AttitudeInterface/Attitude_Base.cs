@@ -107,7 +107,7 @@ namespace Ixmebex.DeviceManager.AttitudeInterface
             SetDeviceCapabilityAndStatus(DeviceCapability.Telemetry, CapabilityStatus.NotApplicable);
 
             // Allow Attitude to be read
-            SetDeviceCapabilityAndStatus(DeviceCapability.Attitude, CapabilityStatus.NotApplicable);
+            SetDeviceCapabilityAndStatus(DeviceCapability.HeadingPitchRoll, CapabilityStatus.NotApplicable);
         }
 
         #region Properties
@@ -286,12 +286,12 @@ namespace Ixmebex.DeviceManager.AttitudeInterface
                 {
                     // Every capability other than Attitude simply takes eStatus whenever it
                     // differs from its current status.
-                    if ((eStatus != kvPair.Value.CurrentStatus) && (kvPair.Key != DeviceCapability.Attitude))
+                    if ((eStatus != kvPair.Value.CurrentStatus) && (kvPair.Key != DeviceCapability.HeadingPitchRoll))
                     {
                         kvPair.Value.CurrentStatus = eStatus;
                         bChanged = true;
                     }
-                    else if (kvPair.Key == DeviceCapability.Attitude)
+                    else if (kvPair.Key == DeviceCapability.HeadingPitchRoll)
                     {
                         // With heading in use, Attitude follows eStatus like every other
                         // capability.

@@ -361,7 +361,7 @@ namespace Ixmebex.DeviceManager.BeaconInterface
 			//
 			// Beacons are declared when we create them so we have the capability
 			//
-			SetDeviceCapabilityAndStatus(DeviceCapability.AcousticTransponder, CapabilityStatus.Good);
+			SetDeviceCapabilityAndStatus(DeviceCapability.Ranging, CapabilityStatus.Good);
 
 			//
 			// Create a queue to hold unsolicited responses. 
@@ -659,7 +659,7 @@ namespace Ixmebex.DeviceManager.BeaconInterface
 				// is RollAndPitch. Other counts or reply types are stored but not decoded.
 				if (timeSpans.Count == 1)
 				{
-					if (GetCurrentSettings().DataReplyType == CompattDataReplyType.DepthOnly)
+					if (GetCurrentSettings().DataReplyType == CompattDataReplyType.EnablePulsePositionDepth)
 					{
 						CalculatePulsePositionDepth(timeSpans, OneWayTravelTime);
 					}
@@ -1025,7 +1025,7 @@ namespace Ixmebex.DeviceManager.BeaconInterface
 
 				// This value is overwritten further down by the DataReplyType attribute, where a
 				// missing attribute gives Unknown.
-				CurrentSettings.DataReplyType = XMLHelper.LoadEnumAttribute(e, "PulsePositionDataConfig", CompattDataReplyType.RangeOnly);
+				CurrentSettings.DataReplyType = XMLHelper.LoadEnumAttribute(e, "PulsePositionDataConfig", CompattDataReplyType.DisablePPReplies);
 
 				//
 				// Hardware Telemetry power levels
@@ -1133,11 +1133,11 @@ namespace Ixmebex.DeviceManager.BeaconInterface
 				// capability alone. The status is published in every case.
 				if (os == OperationalStatus.Operational)
 				{
-					SetDeviceCapabilityAndStatus(DeviceCapability.AcousticTransponder, CapabilityStatus.Good);
+					SetDeviceCapabilityAndStatus(DeviceCapability.Ranging, CapabilityStatus.Good);
 				}
 				else if (os == OperationalStatus.Quarantined)
 				{
-					SetDeviceCapabilityAndStatus(DeviceCapability.AcousticTransponder, CapabilityStatus.Warning);
+					SetDeviceCapabilityAndStatus(DeviceCapability.Ranging, CapabilityStatus.Warning);
 				}
 
 				PublishOperationalStatus(os);
@@ -2562,7 +2562,7 @@ namespace Ixmebex.DeviceManager.BeaconInterface
                     command += "angle";
                 }
             }
-            else if (ePulsePositionReplyType == CompattDataReplyType.DepthOnly)
+            else if (ePulsePositionReplyType == CompattDataReplyType.EnablePulsePositionDepth)
             {
                 if (bCommandFailed)
                 {
@@ -2573,7 +2573,7 @@ namespace Ixmebex.DeviceManager.BeaconInterface
                     command += "depth";
                 }
             }
-            else if (ePulsePositionReplyType == CompattDataReplyType.RangeOnly)
+            else if (ePulsePositionReplyType == CompattDataReplyType.DisablePPReplies)
             {
                 if (bCommandFailed)
                 {

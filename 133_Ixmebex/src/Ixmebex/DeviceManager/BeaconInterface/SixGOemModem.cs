@@ -121,8 +121,8 @@ namespace Ixmebex.DeviceManager.BeaconInterface
             
             // The functionality lists are appended to, not replaced, so any entries added by the
             // base constructor remain alongside these two.
-            CurrentSettings.Functionality.AddRange(new List<Functionality>() { Functionality.Seatex, Functionality.Telemetry });
-            DesiredSettings.Functionality.AddRange(new List<Functionality>() { Functionality.Seatex, Functionality.Telemetry });
+            CurrentSettings.Functionality.AddRange(new List<Functionality>() { Functionality.Seatex, Functionality.Modem });
+            DesiredSettings.Functionality.AddRange(new List<Functionality>() { Functionality.Seatex, Functionality.Modem });
 
             //We don't have a pressure sensor on a modem...
             CurrentSettings.Sensors.Clear();
@@ -137,7 +137,7 @@ namespace Ixmebex.DeviceManager.BeaconInterface
             SetDeviceCapabilityAndStatus(DeviceCapability.Spin, CapabilityStatus.NotApplicable);
             // The transponder capability starts as Initialising rather than NotActive, while Spin
             // is switched off.
-            SetDeviceCapabilityAndStatus(DeviceCapability.Transponder, CapabilityStatus.Init);
+            SetDeviceCapabilityAndStatus(DeviceCapability.Ranging, CapabilityStatus.Init);
 
             // calculate at default values
             CurrentSettings.SetDefaultPowerAndGain(true, DeviceGeneration.Ixmebex6G, TransducerType.QD58, null);
@@ -312,7 +312,7 @@ namespace Ixmebex.DeviceManager.BeaconInterface
 
                     commands.Add(new TypeIVCommandSet.FS_Command(m_iTelemetryTransceiver, this, bInvokingApply: false));
 
-                    commands.Add(new TypeIVCommandSet.GS_Command(m_iTelemetryTransceiver, this, false, Address.ToString(), true, Frequency_Band.HighFrequency));
+                    commands.Add(new TypeIVCommandSet.GS_Command(m_iTelemetryTransceiver, this, false, Address.ToString(), true, Frequency_Band.HF));
 
                     commands.Add(new TypeIVCommandSet.VS_Command(m_iTelemetryTransceiver, this, false, TimeProvider, CommandMode.eReset));
 
@@ -474,7 +474,7 @@ namespace Ixmebex.DeviceManager.BeaconInterface
             else
             {
                 //send failure operational status...
-                PublishOperationalStatus(OperationalStatus.NoComms);
+                PublishOperationalStatus(OperationalStatus.NonOperational);
             }
 
             // Broadcast event to all listeners (i.e. BlueComm) as part of a SEND or FACTORY command set.

@@ -57,8 +57,8 @@ using Ixmebex;
             CurrentSettings.UsesPulsePositionTelemetry = true;
             // The starting value of Normal matters: EnablePulsePositionModeAsync compares the
             // requested reply type against this stored value to decide which command list to send.
-            CurrentSettings.DataReplyType = CompattDataReplyType.Normal;
-            PublishOperationalStatus(OperationalStatus.Enabled);
+            CurrentSettings.DataReplyType = CompattDataReplyType.DisablePPReplies;
+            PublishOperationalStatus(OperationalStatus.Operational);
         }
 
         /// <summary>
@@ -122,7 +122,7 @@ using Ixmebex;
 
                         if (ExecuteCommands(cmds, true))
                         {
-                            GetCurrentSettings().DataReplyType = CompattDataReplyType.Normal;
+                            GetCurrentSettings().DataReplyType = CompattDataReplyType.DisablePPReplies;
                             PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
                             bSuccess = true;
                         }
@@ -169,7 +169,7 @@ using Ixmebex;
 
                         if (ExecuteCommands(cmds, true))
                         {
-                            GetCurrentSettings().DataReplyType = CompattDataReplyType.Normal;
+                            GetCurrentSettings().DataReplyType = CompattDataReplyType.DisablePPReplies;
                             PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
                             bSuccess = true;
                         }
@@ -205,7 +205,7 @@ using Ixmebex;
             DesiredSettings.ForceSettings = false;
             // Enabled is published whatever the outcome; failure shows only in the
             // command-sequence events.
-            PublishOperationalStatus(OperationalStatus.Enabled);
+            PublishOperationalStatus(OperationalStatus.Operational);
             return bSuccess;
         }
 
@@ -345,7 +345,7 @@ using Ixmebex;
                     if (bSuccess)
                     {
                         PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
-                        PublishOperationalStatus(OperationalStatus.Enabled);
+                        PublishOperationalStatus(OperationalStatus.Operational);
                     }
                     else
                     {
@@ -361,7 +361,7 @@ using Ixmebex;
             }
             // Published even when there is no transceiver, in which case the method returns false
             // without sending anything.
-            PublishOperationalStatus(OperationalStatus.Enabled);
+            PublishOperationalStatus(OperationalStatus.Operational);
             return bSuccess;
         }
 
@@ -674,7 +674,7 @@ using Ixmebex;
             DesiredSettings.ClearModifiedPropertyFlags();
             RemoveAnomolousHPRChannels();
             PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
-            PublishOperationalStatus(OperationalStatus.Enabled);
+            PublishOperationalStatus(OperationalStatus.Operational);
             // The base is always called with true, whatever bForceValues was.
             return base.AsyncApply(true);
         }
@@ -747,7 +747,7 @@ using Ixmebex;
                     }
                 }
             }
-            PublishOperationalStatus(OperationalStatus.Enabled);
+            PublishOperationalStatus(OperationalStatus.Operational);
         }
 
         /// <summary>
@@ -798,7 +798,7 @@ using Ixmebex;
                     }
                 }
             }
-            PublishOperationalStatus(OperationalStatus.Enabled);
+            PublishOperationalStatus(OperationalStatus.Operational);
         }
 
         /// <summary>

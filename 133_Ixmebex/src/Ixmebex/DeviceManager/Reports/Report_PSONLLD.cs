@@ -80,9 +80,9 @@ namespace Ixmebex.DeviceManager.Reports
             // Mirrors the frame-type list: only WGS84 latitude/longitude/depth, and only for
             // vehicle or beacon targets.
             if (refFrameToOutputFor is VehicleReferenceFrameUID)
-                oOrientations.Add(Ixmebex.DeviceManager.ReportsInterface.ReportOrientation.WGS84_Lat_Long_Depth);
+                oOrientations.Add(Ixmebex.DeviceManager.ReportsInterface.ReportOrientation.LatLong);
             else if (refFrameToOutputFor is BeaconDeviceUID)
-                oOrientations.Add(Ixmebex.DeviceManager.ReportsInterface.ReportOrientation.WGS84_Lat_Long_Depth);
+                oOrientations.Add(Ixmebex.DeviceManager.ReportsInterface.ReportOrientation.LatLong);
 
             return oOrientations;
         }
@@ -93,8 +93,8 @@ namespace Ixmebex.DeviceManager.Reports
         {
             // All three sources are offered, whatever the target or product settings.
             return new List<Ixmebex.DeviceManager.ReportsInterface.ReportSource>() { 
-                Ixmebex.DeviceManager.ReportsInterface.ReportSource.RawObservations, 
-                Ixmebex.DeviceManager.ReportsInterface.ReportSource.Processed, 
+                Ixmebex.DeviceManager.ReportsInterface.ReportSource.LeastSquares, 
+                Ixmebex.DeviceManager.ReportsInterface.ReportSource.Kalman, 
                 Ixmebex.DeviceManager.ReportsInterface.ReportSource.FINAL
             };
         }

@@ -125,8 +125,8 @@ namespace Ixmebex.DeviceManager.Reports
             // All three sources are offered regardless of target, with no product-setting check as
             // in $PSONUSBL.
             return new List<Ixmebex.DeviceManager.ReportsInterface.ReportSource>() { 
-                Ixmebex.DeviceManager.ReportsInterface.ReportSource.RawObservations, 
-                Ixmebex.DeviceManager.ReportsInterface.ReportSource.Processed, 
+                Ixmebex.DeviceManager.ReportsInterface.ReportSource.LeastSquares, 
+                Ixmebex.DeviceManager.ReportsInterface.ReportSource.Kalman, 
                 Ixmebex.DeviceManager.ReportsInterface.ReportSource.FINAL
             };
         }

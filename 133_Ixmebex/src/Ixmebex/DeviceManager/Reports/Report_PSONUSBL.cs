@@ -144,11 +144,11 @@ namespace Ixmebex.DeviceManager.Reports
         {
             List<Ixmebex.DeviceManager.ReportsInterface.ReportSource> oReportSources = new List<Ixmebex.DeviceManager.ReportsInterface.ReportSource>();
 
-            oReportSources.Add(Ixmebex.DeviceManager.ReportsInterface.ReportSource.RawObservations);
+            oReportSources.Add(Ixmebex.DeviceManager.ReportsInterface.ReportSource.LeastSquares);
             // Processed data is offered only when ProductSettings.SupportsEngineering is true. Raw
             // and final data are always offered.
             if (ProductSettings.SupportsEngineering)
-                oReportSources.Add(Ixmebex.DeviceManager.ReportsInterface.ReportSource.Processed);
+                oReportSources.Add(Ixmebex.DeviceManager.ReportsInterface.ReportSource.Kalman);
             oReportSources.Add(Ixmebex.DeviceManager.ReportsInterface.ReportSource.FINAL);
 
             return oReportSources;

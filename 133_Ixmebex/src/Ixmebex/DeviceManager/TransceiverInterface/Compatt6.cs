@@ -174,8 +174,8 @@ using Ixmebex;
       {
         // With SystemIndex 0, both the interrogate and reply channels become the automatic channel
         // in the automatic band. Any other index keeps the channels from the default properties.
-        CurrentSettings.InterrogateChannel = FrequencyChart.GetChannelFromEnum(ChannelEnumerate.AutoChannel, Frequency_Band.frequency_AutoBand);
-        CurrentSettings.ReplyChannel = FrequencyChart.GetChannelFromEnum(ChannelEnumerate.AutoChannel, Frequency_Band.frequency_AutoBand);
+        CurrentSettings.InterrogateChannel = FrequencyChart.GetChannelFromEnum(ChannelEnumerate.AutoChannel, Frequency_Band.Unknown);
+        CurrentSettings.ReplyChannel = FrequencyChart.GetChannelFromEnum(ChannelEnumerate.AutoChannel, Frequency_Band.Unknown);
       }
 
       // Telemetry speeds and the detection and validation levels start at fixed defaults.
@@ -215,8 +215,8 @@ using Ixmebex;
       SetDefaultDetectionLevel();
 
       // All eight capability statuses start as GOOD, and nothing else in this class changes them.
-      SetDeviceCapabilityAndStatus(DeviceCapability.Cap_Ranging, CapabilityStatus.Good);
-      SetDeviceCapabilityAndStatus(DeviceCapability.Cap_Communications, CapabilityStatus.Good);
+      SetDeviceCapabilityAndStatus(DeviceCapability.Ranging, CapabilityStatus.Good);
+      SetDeviceCapabilityAndStatus(DeviceCapability.Communication, CapabilityStatus.Good);
       SetDeviceCapabilityAndStatus(DeviceCapability.Cap_Operation, CapabilityStatus.Good);
       SetDeviceCapabilityAndStatus(DeviceCapability.Cap_Power, CapabilityStatus.Good);
       SetDeviceCapabilityAndStatus(DeviceCapability.Cap_Main, CapabilityStatus.Good);
@@ -266,7 +266,7 @@ using Ixmebex;
         typeof(WidebandIndividualInterrogateChannel), typeof(WidebandCommonInterrogateChannel)
       }, band);
 
-      InterrogateChannels.Add(FrequencyChart.GetChannelFromEnum(ChannelEnumerate.AutoChannel, Frequency_Band.frequency_AutoBand));
+      InterrogateChannels.Add(FrequencyChart.GetChannelFromEnum(ChannelEnumerate.AutoChannel, Frequency_Band.Unknown));
 
       return InterrogateChannel;
     }
@@ -979,7 +979,7 @@ using Ixmebex;
             PublishCommandSequenceEvent(CommandSequenceState.Started_WithCancel, iProp.Enabled ? "Enabling beacon" : "Disabling beacon", false, true);
             List<Command> commands = new List<Command>();
             
-            if (GetCurrentSettings().Functionality.Contains(Functionality.Multiuser) && ProductSettings.SupportsMultiUser() && m_nSystemIndex > 0 && iProp.InterrogateMode == InterrogateMode.Responder) // if not master
+            if (GetCurrentSettings().Functionality.Contains(Functionality.MultiUser) && ProductSettings.SupportsMultiUser() && m_nSystemIndex > 0 && iProp.InterrogateMode == InterrogateMode.Responder) // if not master
               commands.Add(new TypeIVCommandSet.SUB_Command(m_iTelemetryTransceiver, this, m_nSystemIndex, false, CommandMode.Verify, iProp.Enabled));
             else
               commands.Add(new TypeIVCommandSet.CS_Command(m_iTelemetryTransceiver, this, false, CommandMode.Verify, false));
@@ -1700,7 +1700,7 @@ using Ixmebex;
           {
             // Multi-user beacons get a follow-up SUB_Command that enables this system index,
             // except in Apply mode, and the SUB result then decides success.
-            if (GetCurrentSettings().Functionality.Contains(Functionality.Multiuser) && ProductSettings.SupportsMultiUser() && !eCommandMode.HasFlag(CommandMode.Apply))
+            if (GetCurrentSettings().Functionality.Contains(Functionality.MultiUser) && ProductSettings.SupportsMultiUser() && !eCommandMode.HasFlag(CommandMode.Apply))
             {
               commands.Clear();
 
@@ -1742,7 +1742,7 @@ using Ixmebex;
               }
 
               if (GetDesiredSettings().ArePropertiesModified(BeaconPropertyModified.InterrogateChannel, BeaconPropertyModified.ReplyChannel, BeaconPropertyModified.TurnAroundTime, BeaconPropertyModified.BeaconTransmitPower, BeaconPropertyModified.ActivityTime)
-                  && ProductSettings.SupportsMultiUser() && GetCurrentSettings().Functionality.Contains(Functionality.Multiuser))
+                  && ProductSettings.SupportsMultiUser() && GetCurrentSettings().Functionality.Contains(Functionality.MultiUser))
               {
                 commands.Add(new TypeIVCommandSet.SUB_Command(m_iTelemetryTransceiver, this, m_nSystemIndex, false, eCommandMode, true));
               }
@@ -1750,7 +1750,7 @@ using Ixmebex;
             else
             {
               // if Telemetry and master beacon disable it
-              if (GetCurrentSettings().Functionality.Contains(Functionality.Multiuser) && m_nSystemIndex > 0 && ProductSettings.SupportsMultiUser()
+              if (GetCurrentSettings().Functionality.Contains(Functionality.MultiUser) && m_nSystemIndex > 0 && ProductSettings.SupportsMultiUser()
                   && GetDesiredSettings().ArePropertiesModified(BeaconPropertyModified.NeedsTelemetry))
               {
                 // m_nSystemIndex must be a valid VirtualBeaconCollection index. When the current
@@ -1796,7 +1796,7 @@ using Ixmebex;
         this.BroadcastDevicePropertyUpdate(new DevicePropertyUpdateEventArgs(this.GetDeviceUID(), this.GetPropertiesCopy()));
       }
       else
-        PublishOperationalStatus(OperationalStatus.Faulty);
+        PublishOperationalStatus(OperationalStatus.NonOperational);
 
       // A remote request reply is broadcast only in Backups or Commands mode. It is SetParameters
       // when Backups is set, even if Commands is also set, and ReadStatus otherwise.

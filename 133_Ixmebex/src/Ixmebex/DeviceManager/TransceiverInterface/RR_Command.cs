@@ -605,7 +605,7 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
                                     // already holds is kept.
                                     if (receivePulse.Channel.ChannelType == typeof(Acoustics.HPR400InterrogateChannel))
                                     {
-                                        Acoustics.Interfaces.IChannel ReplyChannel = Acoustics.FrequencyChart.GetChannelFromEnum(((Acoustics.Interfaces.IHPR400InterrogateChannel)receivePulse.Channel).HPRReplyChannel, Acoustics.Interfaces.Frequency_Band.LF_Band);
+                                        Acoustics.Interfaces.IChannel ReplyChannel = Acoustics.FrequencyChart.GetChannelFromEnum(((Acoustics.Interfaces.IHPR400InterrogateChannel)receivePulse.Channel).HPRReplyChannel, Acoustics.Interfaces.Frequency_Band.LF);
                                         if (ReplyChannel != null)
                                         {
                                             iUSBLRangeObs.FrequencyHz = ReplyChannel.FrequencyHz[0];
@@ -613,7 +613,7 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
                                     }
                                     else if (receivePulse.Channel.ChannelType == typeof(Acoustics.HPR300InterrogateChannel))
                                     {
-                                        Acoustics.Interfaces.IChannel ReplyChannel2 = Acoustics.FrequencyChart.GetChannelFromEnum(((Acoustics.Interfaces.IHPR300InterrogateChannel)receivePulse.Channel).HPRReplyChannel, Acoustics.Interfaces.Frequency_Band.LF_Band);
+                                        Acoustics.Interfaces.IChannel ReplyChannel2 = Acoustics.FrequencyChart.GetChannelFromEnum(((Acoustics.Interfaces.IHPR300InterrogateChannel)receivePulse.Channel).HPRReplyChannel, Acoustics.Interfaces.Frequency_Band.LF);
                                         if (ReplyChannel2 != null)
                                         {
                                             iUSBLRangeObs.FrequencyHz = ReplyChannel2.FrequencyHz[0];
@@ -980,7 +980,7 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
                                     // channel's first frequency.
                                     if (receivePulse.Channel.ChannelType == typeof(Acoustics.HPR400InterrogateChannel))
                                     {
-                                        Acoustics.Interfaces.IChannel ReplyChannel = Acoustics.FrequencyChart.GetChannelFromEnum(((Acoustics.Interfaces.IHPR400InterrogateChannel)receivePulse.Channel).HPRReplyChannel, Acoustics.Interfaces.Frequency_Band.LF_Band);
+                                        Acoustics.Interfaces.IChannel ReplyChannel = Acoustics.FrequencyChart.GetChannelFromEnum(((Acoustics.Interfaces.IHPR400InterrogateChannel)receivePulse.Channel).HPRReplyChannel, Acoustics.Interfaces.Frequency_Band.LF);
                                         if (ReplyChannel != null)
                                         {
                                             iUSBLRangeObs.FrequencyHz = ReplyChannel.FrequencyHz[0];

@@ -49,9 +49,9 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
             GetDesiredSettings().ImpliedResponderMode = GetCurrentSettings().ImpliedResponderMode;
 
             GetCurrentSettings().ImpliedResponderChannel =
-                FrequencyChart.GetChannelFromEnum(Ixmebex.Acoustics.Interfaces.ChannelEnumerate.CH_506, Frequency_Band.Band_2);
+                FrequencyChart.GetChannelFromEnum(Ixmebex.Acoustics.Interfaces.ChannelEnumerate.CH_506, Frequency_Band.LMF);
             GetDesiredSettings().ImpliedResponderChannel =
-                FrequencyChart.GetChannelFromEnum(Ixmebex.Acoustics.Interfaces.ChannelEnumerate.CH_506, Frequency_Band.Band_2);
+                FrequencyChart.GetChannelFromEnum(Ixmebex.Acoustics.Interfaces.ChannelEnumerate.CH_506, Frequency_Band.LMF);
 
             // Receive gain choices in steps of 10, from 0 to 40.
             m_ReceiveGainList = new List<int>() {0, 10, 20, 30, 40};

@@ -1048,8 +1048,8 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
         {
             get
             {
-                // Frequency_Band.Return_Zero is what callers see when no driver is attached.
-                Frequency_Band tbFreqBand = Frequency_Band.Return_Zero;
+                // Frequency_Band.Unknown is what callers see when no driver is attached.
+                Frequency_Band tbFreqBand = Frequency_Band.Unknown;
 
                 if (m_Transceiver != null)
                 {
@@ -1513,7 +1513,7 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
                 // The serial number starts empty and the current comms device is attached with an
                 // unknown port allocation before any subscriber learns of the driver.
                 m_Transceiver.SerialNumber = String.Empty;
-                (m_Transceiver as Device_Communicable).SetCommunicationsInterface(m_iCurrentCommsDevice, PortAllocation.Unknown);
+                (m_Transceiver as Device_Communicable).SetCommunicationsInterface(m_iCurrentCommsDevice, PortAllocation.Primary);
 
                 // m_DeviceBase is the base-class handle on the same object, used by the shutdown
                 // step on the next type change.

@@ -463,7 +463,7 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
                             }
                             else
                             {
-                                PublishOperationalStatus(OperationalStatus.InitialisationFailed);
+                                PublishOperationalStatus(OperationalStatus.NonOperational);
                             }
                         }
                         else if (IsInitialised && TransmitAllowed())
@@ -711,8 +711,8 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
             else
             {
                 PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "No serial port assigned", false, true);
-                PublishOperationalStatus(OperationalStatus.InitialisationFailed);
-                SetDeviceCapabilityAndStatus(DeviceCapability.NotInitialised, CapabilityStatus.Unknown);
+                PublishOperationalStatus(OperationalStatus.NonOperational);
+                SetDeviceCapabilityAndStatus(DeviceCapability.Transceiver, CapabilityStatus.Unknown);
             }
             // Cleared on both branches, so the next health check tick on a running device takes
             // the Initialise path.
@@ -881,7 +881,7 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
                 // Completed is published whether or not bSuccess is true; bSuccess only reaches
                 // the base cleanup.
                 PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete", false,true);
-                SetDeviceCapabilityAndStatus(DeviceCapability.NotInitialised, CapabilityStatus.Bad);
+                SetDeviceCapabilityAndStatus(DeviceCapability.Transceiver, CapabilityStatus.Bad);
             }
             catch (Exception ex)
             {

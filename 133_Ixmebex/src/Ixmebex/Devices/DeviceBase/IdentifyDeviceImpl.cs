@@ -86,7 +86,7 @@ namespace Ixmebex.Devices.DeviceBase
                 if (m_IdentifyDevice == null || m_IdentifyDevice.GetType() != type)
                 {
                     m_IdentifyDevice = (IIdentifyDevice)CreateDevice(type);
-                    (m_IdentifyDevice as Device_Communicable).SetCommunicationsInterface(m_iCurrentCommsDevice, PortAllocation.PrimaryPort);
+                    (m_IdentifyDevice as Device_Communicable).SetCommunicationsInterface(m_iCurrentCommsDevice, PortAllocation.Primary);
                     m_DeviceBase = m_IdentifyDevice as Device_Communicable;
                     if (m_IdentifyDevice != null)
                     {

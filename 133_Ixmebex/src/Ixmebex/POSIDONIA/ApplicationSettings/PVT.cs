@@ -31,7 +31,7 @@ using System.Xml.Serialization;
 			RemoveDeviceObservables(typeof(IPitchRollObs));
 			// The clone is taken after the defaults are set, so desired starts equal to current.
 			DesiredSettings = CurrentSettings.Clone() as LPTBeaconProperties;
-			PublishOperationalStatus(OperationalStatus.CommunicationFailure);
+			PublishOperationalStatus(OperationalStatus.NonOperational);
 		}
 
 		internal override bool AsyncApply(bool bForceValues)

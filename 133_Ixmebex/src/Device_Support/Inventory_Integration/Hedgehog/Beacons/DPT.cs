@@ -100,10 +100,10 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
             // The interrogate channel starts as the Unknown channel in the C band;
             // CheckDPTProperties sends ACIF only when the desired channel differs, so no channel
             // command goes out until a real channel is chosen.
-            CurrentSettings.InterrogateChannel = FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Unknown, Frequency_Band.C);
+            CurrentSettings.InterrogateChannel = FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Unknown, Frequency_Band.FB_C);
             // The reply channel gets the same Unknown placeholder, and no method in this driver
             // sends a command that changes it.
-            CurrentSettings.ReplyChannel = FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Unknown, Frequency_Band.C);
+            CurrentSettings.ReplyChannel = FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Unknown, Frequency_Band.FB_C);
             // AsyncDisableSensor saves these transmit and receive speeds before its commands and
             // writes them back afterwards, so whatever they hold at that moment survives a sensor
             // disable.
@@ -404,7 +404,7 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
 			InterrogateChannels = FrequencyChart.GetChannelsOfType(new Type[] { typeof(WidebandIndividualInterrogateChannel), typeof(WidebandCommonInterrogateChannel) }, band);
 
 			// Add the unknown channel
-			InterrogateChannels.Add(FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Unknown, Frequency_Band.C));
+			InterrogateChannels.Add(FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Unknown, Frequency_Band.FB_C));
 
 			// 	Return the current interrogate channel
 			return InterrogateChannel;
@@ -758,7 +758,7 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
 			if (bRet == true)
 			{
 				// 	Update the operational status to active
-				PublishOperationalStatus(OperationalStatus.Active);
+				PublishOperationalStatus(OperationalStatus.Operational);
 
 				//	Update the status window
 				PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete", false);
@@ -941,7 +941,7 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
 			if (bRet == true)
 			{
 				// 	Update the operational status to active
-				PublishOperationalStatus(OperationalStatus.Active);
+				PublishOperationalStatus(OperationalStatus.Operational);
 
 				//	Update the status window
 				PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete", false);
@@ -1104,7 +1104,7 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
 
 
 						// 	Ensure the drivers status is updated
-						PublishOperationalStatus(OperationalStatus.Active);
+						PublishOperationalStatus(OperationalStatus.Operational);
 
 					}
 					catch (Exception exc)
@@ -1568,7 +1568,7 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
 						{
 
 							// 	Mark this beacon with the pitch/roll observable
-							if (GetCurrentSettings().DataReplyType == CompattDataReplyType.PitchRoll)
+							if (GetCurrentSettings().DataReplyType == CompattDataReplyType.RollAndPitch)
 							{
 								// 	Set the beacon capability
 								AddDeviceObservables(typeof(IPitchRollObs));

@@ -252,7 +252,7 @@ namespace Devices.Attitude
 						double dHeading = double.Parse(match.Groups["Heading"].Value);
 						double dHeadingSd = double.Parse(match.Groups["HeadingRMS"].Value);
 
-						SetDeviceCapabilityAndStatus(DeviceCapability.AttitudePitchRoll, CapabilityStatus.Good);
+						SetDeviceCapabilityAndStatus(DeviceCapability.PitchRoll, CapabilityStatus.Good);
 
 						IAttitude attitudeDeviceContainer = m_DeviceContainer as IAttitude;
 
@@ -260,11 +260,11 @@ namespace Devices.Attitude
 						// UseHeading set; otherwise it is NotUsed.
 						if ((attitudeDeviceContainer != null) && (attitudeDeviceContainer.UseHeading))
 						{
-							SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeHeading, CapabilityStatus.Good);
+							SetDeviceCapabilityAndStatus(DeviceCapability.Heading, CapabilityStatus.Good);
 						}
 						else
 						{
-							SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeHeading, CapabilityStatus.NotApplicable);
+							SetDeviceCapabilityAndStatus(DeviceCapability.Heading, CapabilityStatus.NotApplicable);
 						}
 
 						UpdateTelegramRate(telegram.Timestamp);

@@ -103,11 +103,11 @@ namespace Devices.Attitude.Phins.Octans
 
             if ((m_DeviceContainer as IAttitude).UseHeading)
             {
-              SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeHeading, CapabilityStatus.Good);
+              SetDeviceCapabilityAndStatus(DeviceCapability.Heading, CapabilityStatus.Good);
             }
             else
             {
-              SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeHeading, CapabilityStatus.NotApplicable);
+              SetDeviceCapabilityAndStatus(DeviceCapability.Heading, CapabilityStatus.NotApplicable);
             }
 
             bMatch = true;
@@ -116,7 +116,7 @@ namespace Devices.Attitude.Phins.Octans
           {
             // The prefix is present but the pattern failed, so the heading capability is marked
             // Error.
-            SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeHeading, CapabilityStatus.Bad);
+            SetDeviceCapabilityAndStatus(DeviceCapability.Heading, CapabilityStatus.Bad);
           }
 				}
         else if (telegramString.Contains("$PHTRO"))
@@ -126,7 +126,7 @@ namespace Devices.Attitude.Phins.Octans
             m_dPitch = double.Parse(pitchRollMatch.Groups["Pitch"].Value, CultureInfo.InvariantCulture);
             m_dRoll = double.Parse(pitchRollMatch.Groups["Roll"].Value, CultureInfo.InvariantCulture);
 
-            SetDeviceCapabilityAndStatus(DeviceCapability.AttitudePitchRoll, CapabilityStatus.Good);
+            SetDeviceCapabilityAndStatus(DeviceCapability.PitchRoll, CapabilityStatus.Good);
 
             // The sign letters flip the parsed magnitude. For example, "$PHTRO,2.50,P,1.20,B*…"
             // gives pitch -2.50 and roll -1.20, while any other letters keep both values positive.
@@ -142,7 +142,7 @@ namespace Devices.Attitude.Phins.Octans
           }
           else
           {
-						SetDeviceCapabilityAndStatus(DeviceCapability.AttitudePitchRoll, CapabilityStatus.Bad);
+						SetDeviceCapabilityAndStatus(DeviceCapability.PitchRoll, CapabilityStatus.Bad);
           }
         }
 

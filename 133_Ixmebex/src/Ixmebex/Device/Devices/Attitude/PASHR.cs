@@ -166,10 +166,10 @@ namespace Devices.Attitude
 		        dataItems.Add(dataItem);
 	        }
 
-	        SetDeviceCapabilityAndStatus(DeviceCapability.AttitudePitchRoll, CapabilityStatus.Good);
+	        SetDeviceCapabilityAndStatus(DeviceCapability.PitchRoll, CapabilityStatus.Good);
           // Heading status is set to Ok whatever UseHeading is; only HeadingValid above reflects
           // that setting.
-          SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeHeading, CapabilityStatus.Good);
+          SetDeviceCapabilityAndStatus(DeviceCapability.Heading, CapabilityStatus.Good);
 
           UpdateTelegramRate(telegram.Timestamp);
 
@@ -179,8 +179,8 @@ namespace Devices.Attitude
         {
           // Any non-matching packet sets both capabilities to Error, so within one call the status
           // left behind is that of the last packet processed.
-          SetDeviceCapabilityAndStatus(DeviceCapability.AttitudePitchRoll, CapabilityStatus.Bad);
-          SetDeviceCapabilityAndStatus(DeviceCapability.AttitudeHeading, CapabilityStatus.Bad);
+          SetDeviceCapabilityAndStatus(DeviceCapability.PitchRoll, CapabilityStatus.Bad);
+          SetDeviceCapabilityAndStatus(DeviceCapability.Heading, CapabilityStatus.Bad);
         }
         // When timestamps repeat, only the first packet's string is kept, whether or not it
         // matched.

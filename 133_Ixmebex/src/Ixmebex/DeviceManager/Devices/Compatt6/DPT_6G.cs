@@ -51,7 +51,7 @@
             SetDeviceCapabilityAndStatus(DeviceCapability.ExternalHardwareIdentification, CapabilityStatus.NotApplicable);
             // Gyro is the only entry here set to NotSet rather than Unsupported, so unlike the
             // others it is not ruled out for this model.
-            SetDeviceCapabilityAndStatus(DeviceCapability.Gyro, CapabilityStatus.Unknown);
+            SetDeviceCapabilityAndStatus(DeviceCapability.Heading, CapabilityStatus.Unknown);
             SetDeviceCapabilityAndStatus(DeviceCapability.PitchRoll, CapabilityStatus.NotApplicable);
         }
     }

@@ -38,7 +38,7 @@
             // Identification is the only entry left NotSet instead of Unsupported, which is the
             // reverse of the DPT_6G choice, where gyro is the one left NotSet.
             SetDeviceCapabilityAndStatus(DeviceCapability.ExternalHardwareIdentification, CapabilityStatus.Unknown);
-            SetDeviceCapabilityAndStatus(DeviceCapability.Gyro, CapabilityStatus.NotApplicable);
+            SetDeviceCapabilityAndStatus(DeviceCapability.Heading, CapabilityStatus.NotApplicable);
             SetDeviceCapabilityAndStatus(DeviceCapability.PitchRoll, CapabilityStatus.NotApplicable);
         }
     }

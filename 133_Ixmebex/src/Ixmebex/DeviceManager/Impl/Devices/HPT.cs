@@ -35,7 +35,7 @@ namespace Ixmebex.DeviceManager.Impl.Devices
         {
             // Runs after the base constructor, so the band set here is the one left in the current
             // settings.
-            GetCurrentSettings().FrequencyBand = Frequency_Band.Frequency_4;
+            GetCurrentSettings().FrequencyBand = Frequency_Band.HF;
         }
         public override string ToString()
         {
@@ -57,7 +57,7 @@ namespace Ixmebex.DeviceManager.Impl.Devices
             : base(device, DeviceUID, iCommsDevice, PropertyUpdatedDelegate, commandSequenceStateChangedDelegate,
                 operationalStatusChangedDelegate, itp)
         {
-            GetCurrentSettings().FrequencyBand = Frequency_Band.Frequency_1;
+            GetCurrentSettings().FrequencyBand = Frequency_Band.MF;
         }
         public override string ToString()
         {
@@ -97,7 +97,7 @@ namespace Ixmebex.DeviceManager.Impl.Devices
         {
             // Only a Com10 allocation that is a UDP port is used. Any other interface type, or
             // none, gives null and the method does nothing.
-            UDPPort udpPort = GetCommunicationsInterface(PortAllocation.Com10) as UDPPort;
+            UDPPort udpPort = GetCommunicationsInterface(PortAllocation.Primary) as UDPPort;
             if (udpPort != null)
             {
                 // The sensor is reached at the same IP address the transceiver's UDP port
@@ -140,7 +140,7 @@ namespace Ixmebex.DeviceManager.Impl.Devices
                 commandSequenceStateChangedDelegate, operationalStatusChangedDelegate, itp)
         {
             // Uses the same frequency band as HPT3000.
-            GetCurrentSettings().FrequencyBand = Frequency_Band.Frequency_1;
+            GetCurrentSettings().FrequencyBand = Frequency_Band.MF;
         }
         public override string ToString()
         {

@@ -1500,9 +1500,9 @@ namespace Ixmebex.Devices.Transceivers.RangingDisseminator
                           GenerateNodeListForEvent(iTransceiver, ref iRange, iBeacon, iTransceiver.GetTransceiverUID(), nEventID, nCycle);
                           // Pulse-position data is only decoded for reply types other than the
                           // plain vertical, raw and disabled types.
-                          if ((iBeacon.GetCurrentSettings().DataReplyType != CompattDataReplyType.CDRTVerticalReply) &&
+                          if ((iBeacon.GetCurrentSettings().DataReplyType != CompattDataReplyType.cdrtVerticalReply) &&
                               (iBeacon.GetCurrentSettings().DataReplyType != CompattDataReplyType.cdrtRawReply) &&
-                              (iBeacon.GetCurrentSettings().DataReplyType != CompattDataReplyType.cdrtNotEnabled))
+                              (iBeacon.GetCurrentSettings().DataReplyType != CompattDataReplyType.DisablePPReplies))
                           {
                             CalculatePulsePositionData(iTransceiver, iBeacon, iTransceiver.GetTransceiverUID(), iTXPulse, iReceivePulseList, iRange, ref iRangeObsList, ref ObservationList, nEventID, nCycle);
                           }
