@@ -186,6 +186,8 @@ namespace Ixmebex.Communication
         eNormalTelemetry,
         eResponderDisable,
         eResponderEnable,
-        eSettingInterrogateChannel
+        eSettingInterrogateChannel,
+        ModemNoResponse,
+        PhaseCalibrated
     }
 }

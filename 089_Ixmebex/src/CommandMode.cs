@@ -36,4 +36,129 @@ public enum CommandMode
     /// Use the remote set command.
     /// </summary>
     RemoteSet = 0x10,
+
+    /// <summary>
+    /// The unit commits its own settings (RT_6 update).
+    /// </summary>
+    SelfCommit = 0x20,
+
+    /// <summary>
+    /// A built-in test is started with the update (RT_6).
+    /// </summary>
+    InitiatedBit = 0x40,
+
+    /// <summary>
+    /// The settings are committed to EEPROM (RT_6).
+    /// </summary>
+    CommitToEeprom = 0x80,
+
+    /// <summary>
+    /// A commit is forced even with nothing changed (RT_6).
+    /// </summary>
+    ForceACommit = 0x100,
+
+    /// <summary>
+    /// The settings are sent directly to the unit (Compatt6).
+    /// </summary>
+    Direct = 0x200,
+
+    /// <summary>
+    /// The desired settings are applied (Compatt6).
+    /// </summary>
+    Apply = 0x400,
+
+    /// <summary>
+    /// A remote request to set the backed-up parameters (Compatt6).
+    /// </summary>
+    Backups = 0x800,
+
+    /// <summary>
+    /// A remote request to read the status (Compatt6).
+    /// </summary>
+    Commands = 0x1000,
+
+    /// <summary>
+    /// Fixed-status apply (RT_6_6000).
+    /// </summary>
+    eFixedStatus = 0x2000,
+
+    /// <summary>
+    /// Version information only (RT_6_6000).
+    /// </summary>
+    eVersionInfo = 0x4000,
+
+    /// <summary>
+    /// Get with diagnostics (RT_6_6000).
+    /// </summary>
+    eGetAndDiagnostics = 0x8000,
+
+    /// <summary>
+    /// Basic identification sequence (RT_6_6000).
+    /// </summary>
+    eBasic = 0x10000,
+
+    /// <summary>
+    /// Full set with identification sequence (RT_6_6000).
+    /// </summary>
+    eAllSet = 0x20000,
+
+    /// <summary>
+    /// The desired settings are applied (6G OEM modem).
+    /// </summary>
+    eApply = 0x40000,
+
+    /// <summary>
+    /// A remote send request (6G OEM modem).
+    /// </summary>
+    eSend = 0x80000,
+
+    /// <summary>
+    /// A remote factory request (6G OEM modem).
+    /// </summary>
+    eFactory = 0x100000,
+
+    /// <summary>
+    /// Factory mode: CS is left out of the batch (6G OEM modem).
+    /// </summary>
+    eFactoryMode = 0x200000,
+
+    /// <summary>
+    /// Reset to factory defaults (SST6).
+    /// </summary>
+    ResetToFactoryDefaults = 0x400000,
+
+    /// <summary>
+    /// A remote RF update request (SST6).
+    /// </summary>
+    RFUpdate = 0x800000,
+
+    /// <summary>
+    /// A remote manual update request (SST6).
+    /// </summary>
+    RemoteManualUpdate = 0x1000000,
+
+    /// <summary>
+    /// Update through the motion-sensor link (SST6).
+    /// </summary>
+    MTUpdate = 0x2000000,
+
+    /// <summary>
+    /// The beacon is configured as an external anchor.
+    /// </summary>
+    COMPATT_IV_EXTERNAL = 0x4000000,
+
+    /// <summary>
+    /// The reply comes from a group response.
+    /// </summary>
+    COMPATT_GROUP_RESPONSE = 0x8000000,
+
+    /// <summary>
+    /// The responder is activated with the settings.
+    /// </summary>
+    Activate = 0x10000000,
+
+    /// <summary>
+    /// Clear the configuration, then get it (device manager default after beacon creation).
+    /// </summary>
+    DeviceManagerClearConfigurationandGetConfiguration = 0x20000000,
 }

@@ -957,7 +957,7 @@ public class Transceiver_HPT : Transceiver_Base, IType4Device, IManualCommand
 
                 // We need to Enable the Rx mode on the transceiver for all devices so that ping, htarrival and bstates evolve
                 // if the Tx only mode is on, the transceiver searches for nothing.
-                commands = new List<Command> { new TypeIVCommandSet.CS_Command(this, null, true, CommandMode.Hlll, false) };
+                commands = new List<Command> { new TypeIVCommandSet.CS_Command(this, null, true, CommandMode.Undefined, false) };
 
                 // CS in Hlll mode enables receive on the unit. If CS fails, result keeps the
                 // outcome of the functionality check above.
@@ -1569,7 +1569,7 @@ public class Transceiver_HPT : Transceiver_Base, IType4Device, IManualCommand
         // ApplyProperties always forces.
         if ((bModified && IsInitialised) || bForceValues)
         {
-            List<Command> commands = new List<Command> { new TypeIVCommandSet.CS_Command(this, null, true, CommandMode.Hlll, false) };
+            List<Command> commands = new List<Command> { new TypeIVCommandSet.CS_Command(this, null, true, CommandMode.Undefined, false) };
 
             if (ExecuteCommands(commands, false))
             {
@@ -1895,7 +1895,7 @@ public class Transceiver_HPT : Transceiver_Base, IType4Device, IManualCommand
     /// list, changing that list, and the flag is cleared before the base class runs the commands.
     /// Only this list overload does this; the overload taking a single command does not.
     /// </summary>
-    public override bool ExecuteCommands(List<Command> Commands, bool bProvideClientFeedback)
+    public override bool ExecuteCommands(List<Command> Commands, bool bProvideClientFeedback = false)
     {
         if (GetCurrentSettings().DiagnosticsMissing)
         {
@@ -2881,7 +2881,7 @@ public class Transceiver_HPT : Transceiver_Base, IType4Device, IManualCommand
             if (nGain != int.MinValue)
             {
                 GetDesiredSettings().TelemetryGain = nGain;
-                ExecuteCommands(new List<Command>() { new TypeIVCommandSet.CS_Command(this, null, true, CommandMode.Hlll, false) }, false);
+                ExecuteCommands(new List<Command>() { new TypeIVCommandSet.CS_Command(this, null, true, CommandMode.Undefined, false) }, false);
             }
 
             ExecuteCommands(new List<Command>() { new TypeIVCommandSet.FFT_Command(this, null, true, true, true, bSendGainInFFT) }, false);

@@ -78,8 +78,8 @@ using static Compatt6;
             CurrentSettings.AddressingType = AddressingType.Command;
             // Both channels start as the Invalid entry, so no usable acoustic channel exists until
             // a configuration supplies one.
-            CurrentSettings.InterrogateChannel = Ixmebex.Acoustics.FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Invalid);
-            CurrentSettings.ReplyChannel = Ixmebex.Acoustics.FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Invalid);
+            CurrentSettings.InterrogateChannel = Ixmebex.Acoustics.FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Invalid, Frequency_Band.Unknown);
+            CurrentSettings.ReplyChannel = Ixmebex.Acoustics.FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Invalid, Frequency_Band.Unknown);
 
             // These fixed values are the startup defaults until an apply replaces them.
             // TransceiverGain is set to -1 rather than to one of the Gain_Levels values.

@@ -145,8 +145,8 @@ using Ixmebex;
 
 			// Replaces the caller's list with the individual and common wideband interrogate
 			// channels for the requested band.
-			InterrogateChannels = FrequencyChart.GetChannelsOfType(typeof(WidebandIndividualInterrogateChannel), 
-			                                                       typeof(WidebandCommonInterrogateChannel), 
+			InterrogateChannels = FrequencyChart.GetChannelsOfType(new Type[] { typeof(WidebandIndividualInterrogateChannel), 
+			                                                       typeof(WidebandCommonInterrogateChannel) }, 
 			                                                       band);
 				
 			// Common_1 in the low wideband band is appended whatever band was asked for, so it is
@@ -184,7 +184,7 @@ using Ixmebex;
 		
 		public override Ixmebex.DeviceManager.BeaconInterface.BeaconProperties ResetDefaults()
 		{
-			IType4Properties beaconProperties = CurrentSettings;
+			IType4Properties beaconProperties = CurrentSettings as IType4Properties;
 
 			// Minimum times make the next battery and update checks behave as if none had ever
 			// run.

@@ -90,7 +90,7 @@ using Ixmebex;
                     // speeds send one command each. A speed matching none of the four values
                     // leaves the list empty, and the result is whatever ExecuteCommands returns
                     // for an empty list.
-                    if( Compatt.DesiredSettings.ReceiveTelemetrySpeed == Receive_Telemetry.RECEIVE_SPEED_HIGH )
+                    if( Compatt.DesiredSettings.ReceiveTelemetrySpeed == Receive_Telemetry.AUTO )
                     {
                         cmd.Add(new CPW_Command(TelemetryDevice, Compatt));
                         cmd.Add(new EW_Command(TelemetryDevice, Compatt));
@@ -102,15 +102,15 @@ using Ixmebex;
                     }
                     else
                     {
-                        if( Compatt.DesiredSettings.ReceiveTelemetrySpeed == Receive_Telemetry.RECEIVE_SPEED_MEDIUM )
+                        if( Compatt.DesiredSettings.ReceiveTelemetrySpeed == Receive_Telemetry.NB_HDR )
                         {
                             cmd.Add(new Ixmebex.DeviceManager.BeaconInterface.EF_Command(TelemetryDevice, Compatt));
                         }
-                        else if( Compatt.DesiredSettings.ReceiveTelemetrySpeed == Receive_Telemetry.RECEIVE_SPEED_LOW )
+                        else if( Compatt.DesiredSettings.ReceiveTelemetrySpeed == Receive_Telemetry.NB )
                         {
                             cmd.Add(new Ixmebex.DeviceManager.BeaconInterface.EN_Command(TelemetryDevice, Compatt) );
                         }
-                        else if (Compatt.DesiredSettings.ReceiveTelemetrySpeed == Receive_Telemetry.RECEIVE_SPEED_SLOW)
+                        else if (Compatt.DesiredSettings.ReceiveTelemetrySpeed == Receive_Telemetry.HE)
                         {
                             cmd.Add(new Ixmebex.DeviceManager.BeaconInterface.ES_Command(TelemetryDevice, Compatt) );
                         }
@@ -198,8 +198,8 @@ using Ixmebex;
                 if (Compatt.DesiredSettings != null && Compatt.CurrentSettings != null)
                 {
                     // Set the DPT to the replicate what the commands return, which is a low telemetry around (high power)
-                    Compatt.DesiredSettings.ReceiveTelemetrySpeed = Receive_Telemetry.RECEIVE_SPEED_HIGH;
-                    Compatt.CurrentSettings.ReceiveTelemetrySpeed = Receive_Telemetry.RECEIVE_SPEED_HIGH; // if the send command fails, we still need the receive version to get the DPT up and running again
+                    Compatt.DesiredSettings.ReceiveTelemetrySpeed = Receive_Telemetry.AUTO;
+                    Compatt.CurrentSettings.ReceiveTelemetrySpeed = Receive_Telemetry.AUTO; // if the send command fails, we still need the receive version to get the DPT up and running again
                     Compatt.CurrentSettings.TransmitTelemetrySpeed = Transmit_Telemetry.TRANSMIT_SPEED_LOW;
                     compattCommands.Add(new Ixmebex.DeviceManager.BeaconInterface.TS_Command(iTransceiver, Compatt)); // Transmit speed low
                     // TS and PS are always sent. BC joins them only when commandMode lacks
@@ -255,21 +255,21 @@ using Ixmebex;
 
             // Here high speed maps to EP, while Enable sends CPW and EW for the same speed. The
             // other three speeds use the same commands in both methods.
-            if (Compatt.DesiredSettings.ReceiveTelemetrySpeed == Receive_Telemetry.RECEIVE_SPEED_HIGH)
+            if (Compatt.DesiredSettings.ReceiveTelemetrySpeed == Receive_Telemetry.AUTO)
             {
                 compattCommands.Add(new Ixmebex.DeviceManager.BeaconInterface.EP_Command(TelemetryDevice, Compatt) );
 
             }
-            else if (Compatt.DesiredSettings.ReceiveTelemetrySpeed == Receive_Telemetry.RECEIVE_SPEED_MEDIUM)
+            else if (Compatt.DesiredSettings.ReceiveTelemetrySpeed == Receive_Telemetry.NB_HDR)
             {
                 compattCommands.Add(new Ixmebex.DeviceManager.BeaconInterface.EF_Command(TelemetryDevice, Compatt));
 
             }
-            else if (Compatt.DesiredSettings.ReceiveTelemetrySpeed == Receive_Telemetry.RECEIVE_SPEED_LOW)
+            else if (Compatt.DesiredSettings.ReceiveTelemetrySpeed == Receive_Telemetry.NB)
             {
                 compattCommands.Add(new Ixmebex.DeviceManager.BeaconInterface.EN_Command(TelemetryDevice, Compatt) );
             }
-            else if (Compatt.DesiredSettings.ReceiveTelemetrySpeed == Receive_Telemetry.RECEIVE_SPEED_SLOW)
+            else if (Compatt.DesiredSettings.ReceiveTelemetrySpeed == Receive_Telemetry.HE)
             {
                 compattCommands.Add(new Ixmebex.DeviceManager.BeaconInterface.ES_Command(TelemetryDevice, Compatt) );
             }
@@ -292,21 +292,21 @@ using Ixmebex;
         {
             List<Command> compattCommands = new List<Command>();
 
-            if (Compatt.CurrentSettings.ReceiveTelemetrySpeed == Receive_Telemetry.RECEIVE_SPEED_HIGH)
+            if (Compatt.CurrentSettings.ReceiveTelemetrySpeed == Receive_Telemetry.AUTO)
             {
                 compattCommands.Add(new Ixmebex.DeviceManager.BeaconInterface.EP_Command(TelemetryDevice, Compatt) );
 
             }
-            else if (Compatt.CurrentSettings.ReceiveTelemetrySpeed == Receive_Telemetry.RECEIVE_SPEED_MEDIUM)
+            else if (Compatt.CurrentSettings.ReceiveTelemetrySpeed == Receive_Telemetry.NB_HDR)
             {
                 compattCommands.Add(new Ixmebex.DeviceManager.BeaconInterface.EF_Command(TelemetryDevice, Compatt) );
 
             }
-            else if (Compatt.CurrentSettings.ReceiveTelemetrySpeed == Receive_Telemetry.RECEIVE_SPEED_LOW)
+            else if (Compatt.CurrentSettings.ReceiveTelemetrySpeed == Receive_Telemetry.NB)
             {
                 compattCommands.Add(new Ixmebex.DeviceManager.BeaconInterface.EN_Command(TelemetryDevice, Compatt) );
             }
-            else if (Compatt.CurrentSettings.ReceiveTelemetrySpeed == Receive_Telemetry.RECEIVE_SPEED_SLOW)
+            else if (Compatt.CurrentSettings.ReceiveTelemetrySpeed == Receive_Telemetry.HE)
             {
                 compattCommands.Add(new Ixmebex.DeviceManager.BeaconInterface.ES_Command(TelemetryDevice, Compatt) );
             }

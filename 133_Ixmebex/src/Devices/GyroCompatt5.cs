@@ -48,7 +48,7 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
             CurrentSettings.InterrogateChannel = FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Undefined, Frequency_Band.LF);
             CurrentSettings.ReplyChannel = FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Undefined, Frequency_Band.LF);
             CurrentSettings.TransmitTelemetrySpeed = Ixmebex.DeviceManager.TransceiverInterface.Transmit_Telemetry.TRANSMIT_SPEED_HIGH_LONG;
-            CurrentSettings.ReceiveTelemetrySpeed = Ixmebex.DeviceManager.TransceiverInterface.Receive_Telemetry.RECEIVE_SPEED_HIGH;
+            CurrentSettings.ReceiveTelemetrySpeed = Ixmebex.DeviceManager.TransceiverInterface.Receive_Telemetry.AUTO;
             CurrentSettings.DetectionLevel = 48;
             CurrentSettings.Validationlevel = 48;
             CurrentSettings.BeaconRangingPower = Ixmebex.DeviceManager.TransceiverInterface.Transmit_Power.LOW;

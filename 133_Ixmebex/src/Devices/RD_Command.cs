@@ -96,8 +96,8 @@ namespace Devices
                 if ((beacon.GetDesiredSettings().TransmitTelemetrySpeed == Transmit_Telemetry.SP_ON) ||
                     !Compatt_Command.IsGDTTransceiver(this.GetTransceiver()))
                 {
-                    beacon.GetDesiredSettings().ReceiveTelemetrySpeed = Receive_Telemetry.NONE;
-                    beacon.GetCurrentSettings().ReceiveTelemetrySpeed = Receive_Telemetry.NONE;
+                    beacon.GetDesiredSettings().ReceiveTelemetrySpeed = Receive_Telemetry.None;
+                    beacon.GetCurrentSettings().ReceiveTelemetrySpeed = Receive_Telemetry.None;
                     beacon.GetCurrentSettings().TransmitTelemetrySpeed = Transmit_Telemetry.SP_OFF;
 
                 }

@@ -1018,7 +1018,7 @@ using Ixmebex.Acoustics;
 
             // The write lock with no timeout makes the link-status request wait for any other
             // locked sequence to finish.
-            using (this.m_BeaconBaseStateLock.EnterWrite(Timeout.Infinite))
+            using (m_BeaconBaseStateLock.EnterWrite(Timeout.Infinite))
             {
                 if (this.m_iTelemetryTransceiver != null)
                 {

@@ -62,8 +62,8 @@ using Ixmebex.DeviceManager.TransceiverInterface;
             CurrentSettings.AddressingType = AddressingType.Ceiling;
             // Both channels start as the INVALID chart entry, so no usable acoustic channel is
             // held until one arrives through SetProperties and is applied.
-            CurrentSettings.InterrogateChannel = FrequencyChart.GetChannelFromEnum(ChannelEnumerate.INVALID);
-            CurrentSettings.ReplyChannel = FrequencyChart.GetChannelFromEnum(ChannelEnumerate.INVALID);
+            CurrentSettings.InterrogateChannel = FrequencyChart.GetChannelFromEnum(ChannelEnumerate.INVALID, Frequency_Band.Unknown);
+            CurrentSettings.ReplyChannel = FrequencyChart.GetChannelFromEnum(ChannelEnumerate.INVALID, Frequency_Band.Unknown);
             // Detection and validation levels both start at 48.0. AsyncApply keeps them equal by
             // writing the detection level into both.
             CurrentSettings.DetectionLevel = 48.0f;

@@ -88,7 +88,7 @@ namespace Ixmebex.DeviceManager.BeaconInterface
             else if (sReply.Contains("ENABLED"))
             {
                 // Only the current speed is updated; the desired speed is left as it was.
-                GetBeacon().CurrentSettings.ReceiveTelemetrySpeed = Receive_Telemetry.TX_TO_MT;
+                GetBeacon().CurrentSettings.ReceiveTelemetrySpeed = Receive_Telemetry.NB_HDR;
                 bRet = true;
             }
 

@@ -116,7 +116,7 @@ namespace Ixmebex.DeviceManager.BeaconInterface
             else if (sReply.Contains("ENABLED"))
             {
                 GetBeacon().CurrentSettings.Enabled = true;
-                GetBeacon().CurrentSettings.ReceiveTelemetrySpeed = Receive_Telemetry.TX_TO_PC_MODE_ONLY;
+                GetBeacon().CurrentSettings.ReceiveTelemetrySpeed = Receive_Telemetry.NB;
                 // The broadcast comes after both current settings are updated, so the properties
                 // copy reflects the enabled state and the new speed.
                 GetBeacon().BroadcastDevicePropertyUpdate(new Ixmebex.DeviceManager.Interface.DevicePropertyUpdateEventArgs(GetBeacon().GetDeviceInstanceUID(), GetBeacon().GetPropertiesCopy()));

@@ -89,7 +89,7 @@ namespace Ixmebex.DeviceManager.BeaconInterface
             {
                 // Reached for any reply text, including an empty string.
                 GetBeacon().CurrentSettings.Enabled = true;
-                GetBeacon().CurrentSettings.ReceiveTelemetrySpeed = Receive_Telemetry.TX_TO_MT_WITH_PC;
+                GetBeacon().CurrentSettings.ReceiveTelemetrySpeed = Receive_Telemetry.AUTO;
                 bRet = true;
             }
 

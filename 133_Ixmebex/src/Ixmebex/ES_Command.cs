@@ -87,7 +87,7 @@ namespace Ixmebex.DeviceManager.BeaconInterface
             {
                 GetBeacon().CurrentSettings.Enabled = true;
                 // Only the current settings change; the desired speed is left as it was.
-                GetBeacon().CurrentSettings.ReceiveTelemetrySpeed = Receive_Telemetry.TX_TO_MT_PC_MODE;
+                GetBeacon().CurrentSettings.ReceiveTelemetrySpeed = Receive_Telemetry.HE;
                 bRet = true;
             }
             

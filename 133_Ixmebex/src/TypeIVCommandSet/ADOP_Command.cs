@@ -68,7 +68,7 @@ namespace TypeIVCommandSet
         /// <param name="iBeacon">An IBeacon, if command is being sent remotely, null otherwise</param>
         /// <param name="bIsLocal">true if command is being sent locally, false otherwise</param>        
         public ADOP_Command(ITransceiver iTransceiver, IBeacon iBeacon, bool bIsLocal)
-            : base(iTransceiver, iBeacon, bIsLocal, CommandMode.Acoustic, 0)
+            : base(iTransceiver, iBeacon, bIsLocal, CommandMode.Undefined, 0)
         {
             m_nRetries = 1; //Set the number of retransmissions for command to 1   
 
@@ -81,7 +81,7 @@ namespace TypeIVCommandSet
         /// <param name="iBeacon">An IBeacon, if command is being sent remotely, null otherwise</param>
         /// <param name="bIsLocal">true if command is being sent locally, false otherwise</param>        
         public ADOP_Command(ITransceiver iTransceiver, IBeacon iBeacon, bool bIsLocal, bool bStartADOP, bool bReadADOP, byte startCount)
-            : base(iTransceiver, iBeacon, bIsLocal, CommandMode.Acoustic, 0)
+            : base(iTransceiver, iBeacon, bIsLocal, CommandMode.Undefined, 0)
         {
             m_nRetries = 1; //Set the number of retransmissions for command to 1   
 

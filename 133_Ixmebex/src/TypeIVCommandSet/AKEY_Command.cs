@@ -44,7 +44,7 @@ namespace TypeIVCommandSet
         /// <param name="iTransceiver"></param>
         /// <param name="bIsLocal"></param>
         public AKEY_Command(ITransceiver iTransceiver, IBeacon iBeacon, bool bIsLocal)
-            : base(iTransceiver, iBeacon, bIsLocal, CommandMode.Acoustic, 0)
+            : base(iTransceiver, iBeacon, bIsLocal, CommandMode.Undefined, 0)
         {            
             // Hands the reply pattern to the base decoder; DecodeReply then matches through
             // CommandParser.

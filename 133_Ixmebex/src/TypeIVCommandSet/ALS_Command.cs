@@ -76,7 +76,7 @@ namespace TypeIVCommandSet
         /// <param name="bTracking">true if link status is required whilst locked on to tracking-capable interrogation channel</param>
         /// <param name="nConnection">The connection index</param>
           public ALS_Command(ITransceiver iTransceiver, IBeacon iBeacon, bool bIsLocal, bool bTracking, int nConnection = 0)
-            : base(iTransceiver, iBeacon, bIsLocal, CommandMode.Acoustic, 0)
+            : base(iTransceiver, iBeacon, bIsLocal, CommandMode.Undefined, 0)
         {
             m_bTracking = bTracking;
             m_nConnection = nConnection;

@@ -30,7 +30,7 @@ namespace TypeIVCommandSet
         /// <param name="iTransceiver"></param>
         /// <param name="bIsLocal"></param>
         public ARND_Command(ITransceiver iTransceiver, IBeacon iBeacon, bool bIsLocal)
-            : base(iTransceiver, iBeacon, bIsLocal, CommandMode.Acoustic, 0)
+            : base(iTransceiver, iBeacon, bIsLocal, CommandMode.Undefined, 0)
         {
             // Registers the pattern that DecodeReply reads back through CommandParser.
             ConfigureDecoder(m_sARNDDecode);

@@ -78,7 +78,7 @@ namespace TypeIVCommandSet
     /// <param name="TxTime">Transmit Time for command</param>
     /// <param name="itc">Reference to the time converter</param>
     public BR_Command(ITransceiver iTransceiver, int nEventID, int nThreadID, bool bIsTransmitter, PCInstrumentTime TxTime, ITimeConverter itc)
-        : base(iTransceiver, null, true, CommandMode.Wait, 0)
+        : base(iTransceiver, null, true, CommandMode.Undefined, 0)
     {
       // The constructor's nThreadID argument becomes the cycle ID.
       m_nEventID = nEventID;

@@ -10,7 +10,7 @@ namespace TypeIVCommandSet
 		public static Regex BootloaderRegex = new Regex(@"V(?<BootloaderVersion> ([0-9a-z]+[\.]?)+)", RegexOptions.Multiline | RegexOptions.Compiled | RegexOptions.IgnorePatternWhitespace | RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
 
 		public BV_Command(ITransceiver iTransceiver, IBeacon iBeacon, bool bIsLocal)
-			: base(iTransceiver, iBeacon, bIsLocal, CommandMode.Fast_Mode, 0)
+			: base(iTransceiver, iBeacon, bIsLocal, CommandMode.Undefined, 0)
 		{
 		}
 

@@ -90,7 +90,7 @@ namespace TypeIVCommandSet
     /// <param name="oTXTime">Time the message should be sent at.</param>
     /// <param name="itc">Reference to the time converter</param>
     public CALL_Command(ITransceiver iTransceiver, bool bUpdateTransceiver, PCInstrumentTime oTXTime, ITimeConverter itc)
-        : base(iTransceiver, null, true, CommandMode.Wait, 0)
+        : base(iTransceiver, null, true, CommandMode.Undefined, 0)
     {
       // The send time is kept in common time and converted to instrument time again on every
       // attempt in Execute.
@@ -392,7 +392,7 @@ namespace TypeIVCommandSet
       // reaches this.
       if (!bOK)
       {
-        PublishCommandEvent((DeviceEvents)__DeviceAPIEvents.ModemNoResponse, "");
+        PublishCommandEvent(DeviceEvents.ModemNoResponse, "");
       }
 
       return bOK;
@@ -401,7 +401,7 @@ namespace TypeIVCommandSet
     protected override void PublishCommandInformation()
     {
       // Publishes the phase-calibrated event with an empty message.
-      PublishCommandEvent((DeviceEvents)__DeviceAPIEvents.PhaseCalibrated, "");
+      PublishCommandEvent(DeviceEvents.PhaseCalibrated, "");
     }
 
     /// <summary>

@@ -52,10 +52,10 @@ namespace TypeIVCommandSet
         /// <param name="iBeacon">The beacon object to command</param>
         /// <param name="bIsLocal">if set to <c>true</c> indicates that this command is for the transceiver.</param>
         /// <param name="bPassive">if set to <c>true</c> indicates that beacon will not send params to the Descender.</param>
-        public CS_Command(Ixmebex.DeviceManager.TransceiverInterface.ITransceiver iTransceiver, Ixmebex.DeviceManager.BeaconInterface.IBeacon iBeacon, bool bIsLocal, bool bPassive, bool virtualMode = false) : base(iTransceiver, iBeacon, bIsLocal, CommandMode.COMPATT4)
+        public CS_Command(Ixmebex.DeviceManager.TransceiverInterface.ITransceiver iTransceiver, Ixmebex.DeviceManager.BeaconInterface.IBeacon iBeacon, bool bIsLocal, bool bPassive, bool virtualMode = false) : base(iTransceiver, iBeacon, bIsLocal, CommandMode.Set)
         {
-            // Mode is fixed to COMPATT4 here; only the second constructor lets the caller choose
-            // it, and ConfigureRemoteNode adds no beacon tokens unless Mode includes COMPATT4.
+            // Mode is fixed to Set here; only the second constructor lets the caller choose
+            // it, and ConfigureRemoteNode adds no beacon tokens unless Mode includes Set.
             m_bPassiveMode = bPassive;
             m_bVirtualmode = virtualMode;
         }
@@ -67,7 +67,7 @@ namespace TypeIVCommandSet
         /// <param name="iBeacon">The beacon object to command</param>
         /// <param name="bIsLocal">if set to <c>true</c> indicates that this command is for the transceiver.</param>
         /// <param name="virtualMode">if set to <c>true</c> indicates that the beacon is configured in virtual mode.</param>
-        public CS_Command(Ixmebex.DeviceManager.TransceiverInterface.ITransceiver iTransceiver, Ixmebex.DeviceManager.BeaconInterface.IBeacon iBeacon, bool bIsLocal, CommandMode commandMode = CommandMode.COMPATT4,bool virtualMode = false) : base(iTransceiver, iBeacon, bIsLocal, commandMode)
+        public CS_Command(Ixmebex.DeviceManager.TransceiverInterface.ITransceiver iTransceiver, Ixmebex.DeviceManager.BeaconInterface.IBeacon iBeacon, bool bIsLocal, CommandMode commandMode = CommandMode.Set,bool virtualMode = false) : base(iTransceiver, iBeacon, bIsLocal, commandMode)
         {
             // m_bPassiveMode keeps its default of false with this constructor.
             m_bVirtualmode = virtualMode;
@@ -81,7 +81,7 @@ namespace TypeIVCommandSet
         /// <param name="bIsLocal">if set to <c>true</c> indicates that this command is for the transceiver.</param>
         /// <param name="nActivityTime">How long the DTU remains in configure mode.</param>
         /// <param name="virtualMode">Not used by this constructor.</param>
-        public CS_Command(Ixmebex.DeviceManager.TransceiverInterface.ITransceiver iTransceiver, Ixmebex.DeviceManager.BeaconInterface.IBeacon iBeacon, bool bIsLocal, int nActivityTime,bool virtualMode = false) : base(iTransceiver, iBeacon, bIsLocal, CommandMode.COMPATT4)
+        public CS_Command(Ixmebex.DeviceManager.TransceiverInterface.ITransceiver iTransceiver, Ixmebex.DeviceManager.BeaconInterface.IBeacon iBeacon, bool bIsLocal, int nActivityTime,bool virtualMode = false) : base(iTransceiver, iBeacon, bIsLocal, CommandMode.Set)
         {
             // Only the activity time is stored; m_bVirtualmode stays false, so remote commands
             // built from this instance take the non-virtual path.
@@ -423,10 +423,10 @@ namespace TypeIVCommandSet
         /// <returns>Command String to send to Descender</returns>
         private string ConfigureRemoteNode()
         {
-            // Returns an empty string unless there is a beacon and Mode includes COMPATT4; every
+            // Returns an empty string unless there is a beacon and Mode includes Set; every
             // token appended below starts with a comma.
             string sCommand = string.Empty;
-            if (Beacon != null && Mode.HasFlag(CommandMode.COMPATT4))
+            if (Beacon != null && Mode.HasFlag(CommandMode.Set))
             {
                 BeaconProperties compattIVProps = Beacon.GetDesiredSettings();
                 if (compattIVProps != null)

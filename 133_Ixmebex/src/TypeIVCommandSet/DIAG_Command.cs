@@ -45,7 +45,7 @@ namespace TypeIVCommandSet
         }
 
         public DIAG_Command(Ixmebex.DeviceManager.TransceiverInterface.ITransceiver iTransceiver,
-            Ixmebex.DeviceManager.BeaconInterface.IBeacon iBeacon, bool bIsLocal) : base(iTransceiver, iBeacon, bIsLocal, CommandMode.Mode4, 0)
+            Ixmebex.DeviceManager.BeaconInterface.IBeacon iBeacon, bool bIsLocal) : base(iTransceiver, iBeacon, bIsLocal, CommandMode.Undefined, 0)
         {
 
         }

@@ -38,7 +38,7 @@ namespace TypeIVCommandSet
 
         public DISC_Command(Ixmebex.DeviceManager.TransceiverInterface.ITransceiver iTransceiver,
             Ixmebex.DeviceManager.BeaconInterface.IBeacon iBeacon, bool bIsLocal, List<SignalType> eBandList, double dTimeOutInMs, Frequency_Band freqBand) :
-            base(iTransceiver, iBeacon, bIsLocal, CommandMode.Mode4, 0)
+            base(iTransceiver, iBeacon, bIsLocal, CommandMode.Undefined, 0)
         {
             // Rounds the window up, so 2500.4 ms becomes 2501. The extra timeout then becomes 2501
             // * 2 + 2000 = 7002 ms, which outlasts two listen windows.

@@ -44,7 +44,7 @@ namespace TypeIVCommandSet
         /// </summary>
         public FFT_Command(Ixmebex.DeviceManager.TransceiverInterface.ITransceiver iTransceiver,
             Ixmebex.DeviceManager.BeaconInterface.IBeacon iBeacon, bool bIsLocal, bool bStream = false, bool bStart = false, bool bSendGain = true)
-            : base(iTransceiver, iBeacon, bIsLocal, CommandMode.Mode4, 0)
+            : base(iTransceiver, iBeacon, bIsLocal, CommandMode.Undefined, 0)
         {
             m_bSendGain = bSendGain;
             m_bStreamFFT = bStream;

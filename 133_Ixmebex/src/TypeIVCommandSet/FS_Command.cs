@@ -166,7 +166,7 @@ namespace TypeIVCommandSet
         /// parameters.
         /// </summary>
         public FS_Command(ITransceiver iTransceiver, IBeacon iBeacon, bool bIsLocal, int nRetries = 3, int nOverridenTimeout = -1)
-            : base(iTransceiver, iBeacon, bIsLocal, Communication.CommandMode.Command)
+            : base(iTransceiver, iBeacon, bIsLocal, CommandMode.Undefined)
         {
             m_nRetries = nRetries;
             m_bCheckAddress = false;
@@ -178,7 +178,7 @@ namespace TypeIVCommandSet
         /// class gives it; like the other constructors, it clears the address-check flag.
         /// </summary>
         public FS_Command(ITransceiver iTransceiver, IBeacon iBeacon, bool bIsLocal)
-            : base(iTransceiver, iBeacon, bIsLocal, Communication.CommandMode.Command)
+            : base(iTransceiver, iBeacon, bIsLocal, CommandMode.Undefined)
         {
             m_nRetries = 3;
             m_bCheckAddress = false;

@@ -63,7 +63,7 @@ namespace TypeIVCommandSet
         /// </summary>
         /// <param name="iTransceiver">The interface to the transceiver</param>
         public IRX_Command(ITransceiver iTransceiver)
-            : base(iTransceiver, null, true, CommandMode.Cmd)
+            : base(iTransceiver, null, true, CommandMode.Undefined)
         {
         }
 
@@ -80,7 +80,7 @@ namespace TypeIVCommandSet
         /// <param name="iTransceiver">The interface to the transceiver</param>
         /// <param name="channelToTrack">A pinger channel to track</param>
         public IRX_Command(ITransceiver iTransceiver, IChannel channelToTrack)
-            : base(iTransceiver, null, true, CommandMode.Cmd)
+            : base(iTransceiver, null, true, CommandMode.Undefined)
         {
             m_iPingerChannel = channelToTrack;
         }
@@ -92,7 +92,7 @@ namespace TypeIVCommandSet
         /// <param name="nFrequency">The frequency.</param>
         /// <param name="nDuration">The duration.</param>
         public IRX_Command(ITransceiver iTransceiver, int nFrequency, int nDuration)
-            : base(iTransceiver, null, true, CommandMode.Cmd)
+            : base(iTransceiver, null, true, CommandMode.Undefined)
         {
             m_nFrequency = nFrequency;
             m_nDuration = nDuration;

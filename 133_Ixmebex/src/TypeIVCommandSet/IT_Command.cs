@@ -27,7 +27,7 @@ namespace TypeIVCommandSet
         /// local flag set, so the request goes to the transceiver itself.
         /// </summary>
         public IT_Command(ITransceiver iTransceiver, int nEventID, List<ITransmitPulse> TransmitPulses)
-            : base(iTransceiver, null, true, CommandMode.Type_IV, 0)
+            : base(iTransceiver, null, true, CommandMode.Undefined, 0)
         {
             m_nEventID = nEventID;
             m_TransmitPulses = TransmitPulses;

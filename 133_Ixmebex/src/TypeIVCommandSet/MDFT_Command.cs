@@ -80,7 +80,7 @@ namespace TypeIVCommandSet
         /// fires no queued event.
         /// </summary>
         public MDFT_Command(ITransceiver iTransceiver, byte[] bData, MDFT_Reset rs = MDFT_Reset.ResetNone)
-            : base(iTransceiver, null, true, CommandMode.Type_IV, 0)
+            : base(iTransceiver, null, true, CommandMode.Undefined, 0)
         {
             m_RS = rs;
             m_bDataToSend = bData;
@@ -92,7 +92,7 @@ namespace TypeIVCommandSet
         /// m_bDataReceived.
         /// </summary>
         public MDFT_Command(ITransceiver iTransceiver, IBeacon iBeacon, string sMessage, MDFT_Command.MDFT_Reset rs)
-            : base(iTransceiver, iBeacon, false, CommandMode.Type_IV, 0)
+            : base(iTransceiver, iBeacon, false, CommandMode.Undefined, 0)
         {
             IModem iModem = iTransceiver.GetModemInterface();
 

@@ -14,7 +14,7 @@ namespace TypeIVCommandSet
     internal class MI_Command : _TypeIV_Command
     {
         public MI_Command(ITransceiver iTransceiver, IBeacon iBeacon, bool bIsLocal)
-            : base(iTransceiver, iBeacon, bIsLocal, CommandMode.Type_IV, 0) { }
+            : base(iTransceiver, iBeacon, bIsLocal, CommandMode.Undefined, 0) { }
 
         /////////////////////////////////////////////////////////////////////////////
         /// GetCommandMnemonic

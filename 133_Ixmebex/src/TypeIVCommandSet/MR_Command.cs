@@ -27,7 +27,7 @@ namespace TypeIVCommandSet
         /// DecodeReply and TransmitReceive respectively.
         /// </summary>
         public MR_Command(ITransceiver iTransceiver, DeviceUID beaconUID, int nBeaconAddress, int nTimeout)
-            : base(iTransceiver, null, true, CommandMode.Typical, 0)
+            : base(iTransceiver, null, true, CommandMode.Undefined, 0)
         {
             m_nAddress = nBeaconAddress;
             m_beaconUID = beaconUID;

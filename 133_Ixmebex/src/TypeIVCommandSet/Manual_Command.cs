@@ -24,7 +24,7 @@ namespace TypeIVCommandSet
         private ITimeConverter m_TimeConverter = null;
 
         public Manual_Command(ITransceiver iTransceiver, string sCommand, SuperDelegate ManualCmdDelegate, PCInstrumentTime oTXTime, int nTimeOut, ITimeConverter itc )
-            : base(iTransceiver, null, true, CommandMode.Type_IV, 0)
+            : base(iTransceiver, null, true, CommandMode.Undefined, 0)
         {
             m_TimeConverter = itc;
             m_ManualCommandDelegate = ManualCmdDelegate;

@@ -91,7 +91,7 @@ namespace TypeIVCommandSet
         public OFS_Command(Ixmebex.DeviceManager.TransceiverInterface.ITransceiver iTransceiver, Ixmebex.DeviceManager.BeaconInterface.IBeacon iBeacon, bool bIsLocal, ITimeConverter itc,
                                 PitchRollHeading offsets = null,
                                 int nRetries = 1)
-            : base(iTransceiver, iBeacon, bIsLocal, CommandMode.Private)
+            : base(iTransceiver, iBeacon, bIsLocal, CommandMode.Undefined)
         {
             m_nRetries = nRetries;
 

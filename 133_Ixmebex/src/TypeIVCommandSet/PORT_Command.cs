@@ -22,14 +22,14 @@ namespace TypeIVCommandSet
     {
         #region Constructors
         public PORT_Command(ITransceiver iTransceiver, bool bCheckAddress = true)
-            : base(iTransceiver, null, true, CommandMode.Typical, 0)
+            : base(iTransceiver, null, true, CommandMode.Undefined, 0)
         {
             // This is considered a 'remote' command, i.e. handled by the remote transceiver or beacon
             m_bCheckAddress = bCheckAddress;
             Initialise();
         }
         public PORT_Command(ITransceiver iTransceiver, ICommunicationDevice iCOmmsDevice)
-            : base(iTransceiver, null, true, CommandMode.Typical, 0)
+            : base(iTransceiver, null, true, CommandMode.Undefined, 0)
         {
             m_iCommsDevice = iCOmmsDevice;
             Initialise();
@@ -40,7 +40,7 @@ namespace TypeIVCommandSet
         /// others keep the 9600 default and no break.
         /// </summary>
         public PORT_Command(ITransceiver iTransceiver, IBeacon iBeacon, bool bIsLocal, int nDataRate, bool bSendBreak, ICommunicationDevice iCommsDevice , bool bCheckAddress = true , int nRetries = 3, int nOverridenTimeout = -1)
-            : base(iTransceiver, iBeacon, bIsLocal, CommandMode.Typical, 0)
+            : base(iTransceiver, iBeacon, bIsLocal, CommandMode.Undefined, 0)
         {
             // This is a local command, i.e. handled by the local transceiver
             m_nRetries = nRetries;

@@ -29,7 +29,7 @@ namespace TypeIVCommandSet
         /// <param name="bIsLocal">The bool to indicate if the command is being sent locally or remote.</param>
         /// <param name="parameters">Latlong position Parameters</param>
         public POSD_Command(PCInstrumentTime instrumentTime, ITransceiver iTransceiver, IBeacon iBeacon,
-                                   bool bIsLocal, LatLongPositionParameters parameters, ITimeConverter itc, CommandMode commandMode = CommandMode.Cmd)
+                                   bool bIsLocal, LatLongPositionParameters parameters, ITimeConverter itc, CommandMode commandMode = CommandMode.Undefined)
                                     : base(iTransceiver, iBeacon, bIsLocal, commandMode)
         {
             // Kept for CreateCommand and Execute. The inherited m_nRetries is set to 1 for this

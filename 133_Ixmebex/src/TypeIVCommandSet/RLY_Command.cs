@@ -22,7 +22,7 @@ namespace TypeIVCommandSet
         /// <param name="bCovertModeStatus">Whether covert mode is enabled.</param>
         public RLY_Command(ITransceiver iTransceiver, IBeacon iBeacon,
                                    bool bIsLocal, bool bCovertModeStatus)
-                                    : base(iTransceiver, iBeacon, bIsLocal, CommandMode.Cmd)
+                                    : base(iTransceiver, iBeacon, bIsLocal, CommandMode.Undefined)
         {
             m_bCovertModeStatus = bCovertModeStatus;
         }

@@ -119,7 +119,7 @@ namespace TypeIVCommandSet
         /// for the life of the instance, so a request with different numbers needs a new instance.
         /// </summary>
         public RR_Command(ITransceiver iTransceiver, int nEventID, int nThreadID)
-            : base(iTransceiver, (IBeacon)null, true, CommandMode.Telemetry, 0)
+            : base(iTransceiver, (IBeacon)null, true, CommandMode.Undefined, 0)
         {
             m_nEventID = nEventID;
             m_nCycleID = nThreadID;
@@ -189,7 +189,7 @@ namespace TypeIVCommandSet
 
                     // A false return counts as a telemetry error and the loop tries again. A true
                     // return with a null buffer neither succeeds nor counts as an error.
-                    if (Transceiver.TransmitReceive(CreateCommand(), nReplyTimeoutMS * 1000, 0, out Response))
+                    if (Transceiver.TransmitReceive(CreateCommand(), nReplyTimeoutMS * 1000, 0, out Response, 0, m_bCheckAddress, InstrumentTime.MinValue))
                     {
                         if (Response != null)
                         {

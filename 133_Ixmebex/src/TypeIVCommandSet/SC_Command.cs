@@ -44,7 +44,7 @@ namespace TypeIVCommandSet
 		/// </summary>
 		public SC_Command(ITransceiver iTransceiver, IBeacon iBeacon, bool bIsLocal,
 						  bool bStoreCS = false, bool bStoreMS = false)
-			: base( iTransceiver, iBeacon, bIsLocal, CommandMode.eSecureConfig, 0 )
+			: base( iTransceiver, iBeacon, bIsLocal, CommandMode.Undefined, 0 )
 		{
 			this.m_bStoreCS = bStoreCS;
 			this.m_bStoreMS = bStoreMS;
@@ -53,7 +53,7 @@ namespace TypeIVCommandSet
 		public SC_Command(ITransceiver iTransceiver, IBeacon iBeacon, bool bIsLocal,
 						  SCParameter eSCParameterToChange,
 						  bool bStoreCS = false, bool bStoreMS = false)
-			: base( iTransceiver, iBeacon, bIsLocal, CommandMode.eSecureConfig, 0 )
+			: base( iTransceiver, iBeacon, bIsLocal, CommandMode.Undefined, 0 )
 		{
 			this.m_eSCParameterToChange = eSCParameterToChange;
 			this.m_bStoreCS = bStoreCS;

@@ -64,7 +64,7 @@ namespace TypeIVCommandSet
 		}
 
 		public SENS_Command(ITransceiver iTransceiver, IBeacon iBeacon, bool bIsLocal, bool bGyroEnableDisable = false, bool bWaitForWarmup = true)
-			: base(iTransceiver, iBeacon, bIsLocal, CommandMode.Fast_Mode, 0)
+			: base(iTransceiver, iBeacon, bIsLocal, CommandMode.Undefined, 0)
 		{
 			this.m_bGyroEnableDisable = bGyroEnableDisable;
 			this.m_Beacon = iBeacon;

@@ -7,7 +7,7 @@ namespace TypeIVCommandSet
 	internal class SI_Command : _TypeIV_Command
 	{
 		public SI_Command(ITransceiver iTransceiver, IBeacon iBeacon, bool bIsLocal)
-			: base(iTransceiver, iBeacon, bIsLocal, CommandMode.Fast_Mode, 0)
+			: base(iTransceiver, iBeacon, bIsLocal, CommandMode.Undefined, 0)
 		{
 		}
 

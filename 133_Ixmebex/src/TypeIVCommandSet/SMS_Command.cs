@@ -65,7 +65,7 @@ namespace TypeIVCommandSet
         /// <param name="replyChannels">The reply channels to command to setup the reply</param>
         public SMS_Command(PCInstrumentTime instrumentTime, ITransceiver iTransceiver, IBeacon iBeacon,
             bool bIsLocal, string sPayload, ITimeConverter itc,
-            IChannel interrogateChannel, List<IReplyChannelInfo> replyChannels, CommandMode commandMode = CommandMode.Cmd, ushort nTelemetryEventId = 0)
+            IChannel interrogateChannel, List<IReplyChannelInfo> replyChannels, CommandMode commandMode = CommandMode.Undefined, ushort nTelemetryEventId = 0)
             : base(iTransceiver, iBeacon, bIsLocal, commandMode, nTelemetryEventId)
         {
             m_sPayload = string.Copy(sPayload);

@@ -11,7 +11,7 @@ namespace TypeIVCommandSet
 		private ITimeConverter m_TimeConverter;
 
 		public TIME_Command(ITransceiver iTransceiver, IBeacon iBeacon, bool bIsLocal, ITimeConverter itc, int nRetries = 1)
-			: base(iTransceiver, iBeacon, bIsLocal, CommandMode.Fast_Mode, 0)
+			: base(iTransceiver, iBeacon, bIsLocal, CommandMode.Undefined, 0)
 		{
             this.m_nRetries = nRetries;
 

@@ -67,7 +67,7 @@ namespace TypeIVCommandSet
         /// <param name="commandOperation">Set or Query</param>
         ///<param name="bDopplerCompensated">Set to true to use doppler compensated time syncing</param>
         public TSYNC_Command(ITransceiver iTransceiver, IBeacon iBeacon, CommandOperation commandOperation, bool bDopplerCompensated)
-            : base(iTransceiver, iBeacon, false, CommandMode.Acoustic, 0)
+            : base(iTransceiver, iBeacon, false, CommandMode.Undefined, 0)
         {
             // The base call above passes false as the local flag for every TSYNC_Command, unlike
             // the other commands here, which forward the caller's bIsLocal.

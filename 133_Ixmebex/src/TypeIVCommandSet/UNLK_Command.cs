@@ -9,7 +9,7 @@ namespace TypeIVCommandSet
     public class UNLK_Command : _TypeIV_Command
     {
         public UNLK_Command(ITransceiver iTransceiver, IBeacon iBeacon, bool bIsLocal)
-            : base(iTransceiver, iBeacon, bIsLocal, CommandMode.Fast_Mode, 0)
+            : base(iTransceiver, iBeacon, bIsLocal, CommandMode.Undefined, 0)
         {
 
         }
@@ -34,9 +34,9 @@ namespace TypeIVCommandSet
 				DataBuffer buffer = null;
 
 				Thread.Sleep(100);
-				this.Transceiver.TransmitReceive("<PPRUNLOCK_CODE\r\n", 0, 0, out buffer);
+				this.Transceiver.TransmitReceive("<PPRUNLOCK_CODE\r\n", 0, 0, out buffer, 0, m_bCheckAddress, InstrumentTime.MinValue);
                 Thread.Sleep(100);
-				bOK = this.Transceiver.TransmitReceive(CreateCommand(), 0, 0, out buffer);
+				bOK = this.Transceiver.TransmitReceive(CreateCommand(), 0, 0, out buffer, 0, m_bCheckAddress, InstrumentTime.MinValue);
                 Thread.Sleep(100);
 			}
             return bOK;

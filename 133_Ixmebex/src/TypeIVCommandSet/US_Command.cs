@@ -94,7 +94,7 @@ namespace TypeIVCommandSet
         private string m_sBeacontype = "Custom";
 
         public US_Command(ITransceiver iTransceiver, IBeacon iBeacon, bool bIsLocal)
-            : base(iTransceiver, iBeacon, bIsLocal, CommandMode.Standard, 0)
+            : base(iTransceiver, iBeacon, bIsLocal, CommandMode.Undefined, 0)
         {
         }
 

@@ -55,7 +55,7 @@ namespace TypeIVCommandSet
         /// </summary>
         private static int s_BatteryLowThreshold = 10;
 
-        public VS_Command(ITransceiver iTransceiver, IBeacon iBeacon, bool bIsLocal, ITimeConverter itc, CommandMode commandMode = CommandMode.Standard)
+        public VS_Command(ITransceiver iTransceiver, IBeacon iBeacon, bool bIsLocal, ITimeConverter itc, CommandMode commandMode = CommandMode.Undefined)
             : base(iTransceiver, iBeacon, bIsLocal, commandMode, 0)
         {
             m_TimeConverter = itc;

@@ -157,7 +157,7 @@ namespace TypeIVCommandSet
         /// </summary>
         private readonly CommonTime m_BaseDateTime = new CommonTime(1970, 1, 1);
         private List<IDataItem> m_CommandResultList = new List<IDataItem>();
-        private CommandMode m_eCommandMode = CommandMode.CM_CMD_ONLY;
+        private CommandMode m_eCommandMode = CommandMode.Undefined;
         /// <summary>
         /// All makes ValidOptionForProtocolVersion pass unconditionally; subclasses narrow it to
         /// gate a command on firmware version.
@@ -177,7 +177,7 @@ namespace TypeIVCommandSet
         /// Normal construction for a command sent to a configured beacon, or to the transceiver
         /// itself when bIsLocal is true.
         /// </summary>
-        public _TypeIV_Command(ITransceiver iTransceiver, IBeacon iBeacon, bool bIsLocal, CommandMode commandMode = CommandMode.CM_CMD_ONLY, ushort nTelemetryEventId = 0)
+        public _TypeIV_Command(ITransceiver iTransceiver, IBeacon iBeacon, bool bIsLocal, CommandMode commandMode = CommandMode.Undefined, ushort nTelemetryEventId = 0)
             : this()
         {
             Beacon = iBeacon;
@@ -199,7 +199,7 @@ namespace TypeIVCommandSet
             Transceiver = iTransceiver;
             IsLocalCommand = bIsLocal;
             m_sDiscoveredBeaconAddress = sAddress;
-            m_eCommandMode = CommandMode.CM_CMD_ONLY;
+            m_eCommandMode = CommandMode.Undefined;
             m_FrequencyBand = freqBand;
         }
 
@@ -214,7 +214,7 @@ namespace TypeIVCommandSet
             Transceiver = iTransceiver;
             IsLocalCommand = bIsLocal;
             m_sDiscoveredBeaconAddress = sAddress;
-            m_eCommandMode = CommandMode.CM_CMD_ONLY;
+            m_eCommandMode = CommandMode.Undefined;
             m_FrequencyBand = freqBand;
         }
 
@@ -932,8 +932,8 @@ namespace TypeIVCommandSet
 
                         if (UseTs9Telemetry)
                         {
-                            txSpeed = Transmit_Telemetry.TS_9;
-                            rxSpeed = Receive_Telemetry.RTS_9;
+                            txSpeed = Transmit_Telemetry.Scheme9;
+                            rxSpeed = Receive_Telemetry.Scheme9;
                         }
 
                         // Same ";TS..;RTS.." layout as the beacon branch, so replies can be parsed
@@ -1338,10 +1338,10 @@ namespace TypeIVCommandSet
         }
 
         /// <summary>
-        /// Remote commands pass only for the All option; local ones are checked against the
-        /// transceiver's reported protocol version.
+        /// Remote commands pass only for the All option; local ones (the default, asking about the
+        /// transceiver's own firmware) are checked against its reported protocol version.
         /// </summary>
-        public static bool ValidOptionForProtocolVersion(ITransceiver iTransceiver, ProtocolOptions eOption, bool bIsLocalCommand)
+        public static bool ValidOptionForProtocolVersion(ITransceiver iTransceiver, ProtocolOptions eOption, bool bIsLocalCommand = true)
         {
             var bValidOption = false;
             // Time support can be switched off globally by the UseTimeSync setting, whatever the

@@ -337,7 +337,7 @@ namespace Ixmebex.DeviceManager
             {
                 // Reports NONE when there is no driver, and the setter ignores values until one
                 // exists.
-                Transmit_Telemetry telemetryOn = Transmit_Telemetry.NONE;
+                Transmit_Telemetry telemetryOn = Transmit_Telemetry.None;
                 if (m_Beacon != null)
                     telemetryOn = m_Beacon.TransmitTelemetry;
                 return telemetryOn;
@@ -353,7 +353,7 @@ namespace Ixmebex.DeviceManager
         {
             get
             {
-                Receive_Telemetry telemetryOn = Receive_Telemetry.NONE;
+                Receive_Telemetry telemetryOn = Receive_Telemetry.None;
                 if (m_Beacon != null)
                     telemetryOn = m_Beacon.ReceiveTelemetry;
                 return telemetryOn;
@@ -984,7 +984,7 @@ namespace Ixmebex.DeviceManager
                                         strTransmit = string.Format("<U0,TRG:D{0},[UID:{1}],E{2}\r\n", ts.TotalMilliseconds, UID.ValueAsBase64String(), nEvent);
                                     else
                                         strTransmit = DataFormatters._ByteStuff(string.Format("<TRG;A99,D{0},[UID:{1}],E{2}\r\n", ts.TotalMilliseconds, UID.ValueAsBase64String(), nEvent), true);
-                                    t.TransmitReceive(strTransmit, 0, 0, out result, 0);
+                                    t.TransmitReceive(strTransmit, 0, 0, out result, 0, false, InstrumentTime.MinValue);
                                 }
                                 catch (Exception e)
                                 {
@@ -1068,7 +1068,7 @@ namespace Ixmebex.DeviceManager
                     {
                         try
                         {
-                            t.TransmitReceive(sResponderDelay, 0, 0, out recvData, 0);
+                            t.TransmitReceive(sResponderDelay, 0, 0, out recvData, 0, false, InstrumentTime.MinValue);
                         }
                         catch (Exception e)
                         {

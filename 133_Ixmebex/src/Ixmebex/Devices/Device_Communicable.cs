@@ -527,7 +527,7 @@ using Ixmebex;
         /// getting a devices CSTAT value and publishing this to the client, the client does not need
         /// any command sequence events being published within this.</param>
         /// <returns></returns>
-        public virtual bool ExecuteCommands(List<Command> Commands, bool bProvideClientFeedback)
+        public virtual bool ExecuteCommands(List<Command> Commands, bool bProvideClientFeedback = false)
         {
             // Stays false if exclusive mode cannot be acquired, in which case no command runs.
             // After that it holds the outcome of the last command handled in the loop.
@@ -702,7 +702,7 @@ using Ixmebex;
             return bOverAllSuccess;
         }
 
-        public virtual bool ExecuteCommands(Command command, bool bProvideClientFeedback)
+        public virtual bool ExecuteCommands(Command command, bool bProvideClientFeedback = false)
         {
             // Wraps a single command in a list so it gets the same exclusive mode and retry
             // handling.

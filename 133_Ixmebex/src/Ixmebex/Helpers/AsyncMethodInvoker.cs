@@ -1,8 +1,8 @@
 /*
  * Runs a one-argument method on a thread-pool worker: Execute starts the delegate with the stored
- * argument through BeginInvoke and returns at once. The completion callback receives the
- * remoting AsyncResult, from which it takes the same delegate to collect the result (and any
- * exception) with EndInvoke.
+ * argument through BeginInvoke and returns true at once (the call has started). The completion
+ * callback receives the remoting AsyncResult, from which it takes the same delegate to collect the
+ * result (and any exception) with EndInvoke.
  */
 using System;
 
@@ -21,9 +21,10 @@ namespace Ixmebex.Helpers
             m_Callback = callback;
         }
 
-        public void Execute()
+        public bool Execute()
         {
             m_Method.BeginInvoke(m_Argument, m_Callback, null);
+            return true;
         }
     }
 }

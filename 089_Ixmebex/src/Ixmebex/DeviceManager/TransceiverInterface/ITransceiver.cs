@@ -243,7 +243,7 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
         void ClearCurrentTransaction();
         void Fail();
         long TimestampOriginatorUID { get; }
-        bool ExecuteCommands(List<Command> commands, bool bProvideClientFeedback);
+        bool ExecuteCommands(List<Command> commands, bool bProvideClientFeedback = false);
         /// <summary>
         /// An omitted nGain arrives as int.MinValue, so an implementation can tell an omitted gain
         /// only by comparing against that value. As with bIsGCommand, the default is fixed at the
@@ -382,7 +382,80 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
         [System.ComponentModel.Description("Wideband")]
         RPSK = 17,
         [System.ComponentModel.Description("200bps")]
-        eT200 = Scheme1        
+        eT200 = Scheme1,
+        // Each driver family's own modes follow, numbered on from RPSK.
+        [System.ComponentModel.Description("Fast Telemetry")]
+        Fast_Telemetry = 18,
+        [System.ComponentModel.Description("Default")]
+        Default = 19,
+        [System.ComponentModel.Description("Automatic")]
+        Automatic = 20,
+        [System.ComponentModel.Description("None")]
+        None = 21,
+        [System.ComponentModel.Description("Poll Packet")]
+        PollPacket = 22,
+        [System.ComponentModel.Description("TLN2")]
+        TLN2 = 23,
+        [System.ComponentModel.Description("TLN4")]
+        TLN4 = 24,
+        [System.ComponentModel.Description("TLF2")]
+        TLF2 = 25,
+        [System.ComponentModel.Description("TLF4")]
+        TLF4 = 26,
+        [System.ComponentModel.Description("TLV2")]
+        TLV2 = 27,
+        [System.ComponentModel.Description("TLV4")]
+        TLV4 = 28,
+        [System.ComponentModel.Description("TLP")]
+        TLP = 29,
+        [System.ComponentModel.Description("Long 1")]
+        Long1 = 30,
+        [System.ComponentModel.Description("Long 2")]
+        Long2 = 31,
+        [System.ComponentModel.Description("Long 3")]
+        Long3 = 32,
+        [System.ComponentModel.Description("Low Speed")]
+        LowSpeed = 33,
+        [System.ComponentModel.Description("1536bps Mid")]
+        Micro_1536bitsPerSecMid = 34,
+        [System.ComponentModel.Description("Pulse Pos Swimfuze")]
+        PulsePositionSwimfuze = 35,
+        [System.ComponentModel.Description("Pulse Pos TL100 P59")]
+        PulsePosition_TL100_P59 = 36,
+        [System.ComponentModel.Description("TCM6G")]
+        TCM6G = 37,
+        [System.ComponentModel.Description("TCM6G Robust")]
+        TCM6G_Robust = 38,
+        [System.ComponentModel.Description("NB HDR")]
+        NB_HDR = 39,
+        [System.ComponentModel.Description("Low")]
+        TRANSMIT_SPEED_LOW = 40,
+        [System.ComponentModel.Description("High Long")]
+        TRANSMIT_SPEED_HIGH_LONG = 41,
+        [System.ComponentModel.Description("SP On")]
+        SP_ON = 42,
+        [System.ComponentModel.Description("SP Off")]
+        SP_OFF = 43,
+        [System.ComponentModel.Description("Quattro 4095")]
+        Quattro_4095 = 44,
+        [System.ComponentModel.Description("Telemetry 1-4")]
+        TELEMETRY_1_4 = 45,
+        [System.ComponentModel.Description("Acoustics Off")]
+        AcousticsOff = 46,
+        [System.ComponentModel.Description("Acoustic Deterrent")]
+        Acoustic_Deterrent = 47,
+        [System.ComponentModel.Description("Release Status Only")]
+        ReleaseStatusInformationOnly = 48,
+        [System.ComponentModel.Description("Virtual")]
+        VIRTUAL = 49,
+        [System.ComponentModel.Description("Short Pulse")]
+        ShortPulse = 50,
+        [System.ComponentModel.Description("50ms")]
+        Speed_50ms = 51,
+        [System.ComponentModel.Description("Mk2")]
+        Mk2 = 52,
+        [System.ComponentModel.Description("Both Telemetries")]
+        eBothTelemetriesEnabled = 53
     };
 
     /// <summary>
@@ -421,7 +494,58 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
         [System.ComponentModel.Description("Wideband")] //wideband is now a transmit speed in firmware versions >= 1.20, so wideband can only be received [RPSK]
         RPSK = 13,
         [System.ComponentModel.Description("200bps")]
-        eR200 = Scheme1		
+        eR200 = Scheme1,
+        // Each driver family's own modes follow, numbered on from RPSK.
+        [System.ComponentModel.Description("Fast Telemetry")]
+        Fast_Telemetry = 14,
+        [System.ComponentModel.Description("Default")]
+        Default = 15,
+        [System.ComponentModel.Description("Automatic")]
+        Automatic = 16,
+        [System.ComponentModel.Description("None")]
+        None = 17,
+        [System.ComponentModel.Description("19200")]
+        Gdt19200 = 18,
+        [System.ComponentModel.Description("38400")]
+        Gdt38400 = 19,
+        [System.ComponentModel.Description("57600")]
+        Gdt57600 = 20,
+        [System.ComponentModel.Description("115200")]
+        Gdt115200 = 21,
+        [System.ComponentModel.Description("230400")]
+        Gdt230400 = 22,
+        [System.ComponentModel.Description("P31")]
+        P31 = 23,
+        [System.ComponentModel.Description("Legacy RL300 R101 Spread Hybrid")]
+        Legacy_RL300_R101_Spread_Hybrid = 24,
+        [System.ComponentModel.Description("Low Speed")]
+        LowSpeed = 25,
+        [System.ComponentModel.Description("Medium Speed")]
+        MediumSpeed = 26,
+        [System.ComponentModel.Description("10000bps High")]
+        Micro_10000bitsPerSecHigh = 27,
+        [System.ComponentModel.Description("10000bps Mid")]
+        Micro_10000bitsPerSecMid = 28,
+        [System.ComponentModel.Description("Pulse Pos Swimfuze")]
+        PulsePositionSwimfuze = 29,
+        [System.ComponentModel.Description("Quattro 4095")]
+        Quattro_4095 = 30,
+        [System.ComponentModel.Description("Telemetry 1-4")]
+        TELEMETRY_1_4 = 31,
+        [System.ComponentModel.Description("Auto")]
+        AUTO = 32,
+        [System.ComponentModel.Description("HE")]
+        HE = 33,
+        [System.ComponentModel.Description("NB")]
+        NB = 34,
+        [System.ComponentModel.Description("NB HDR")]
+        NB_HDR = 35,
+        [System.ComponentModel.Description("Short Pulse")]
+        ShortPulse = 36,
+        [System.ComponentModel.Description("50ms")]
+        Receive_50ms = 37,
+        [System.ComponentModel.Description("Both Telemetries")]
+        eBothTelemetriesEnabled = 38
     };
 
     /// <summary>

@@ -1928,7 +1928,7 @@ namespace Ixmebex.DeviceManager.BeaconInterface
 			// The payload is converted to SMS hex and wrapped in a priority SMS command for the
 			// telemetry transceiver, using a snapshot of the time converter. It then runs as a
 			// one-command batch without client feedback.
-			TypeIVCommandSet.SMS_Command SmsCommand = new TypeIVCommandSet.SMS_Command(time, TelemetryTransceiver, this, false, transmitData.ConvertToSmsHexPayload(), this.TimeProvider.GetTimeConverterSnapshot(), interrogateChannel, replyChannels, CommandMode.Priority, nEventId);
+			TypeIVCommandSet.SMS_Command SmsCommand = new TypeIVCommandSet.SMS_Command(time, TelemetryTransceiver, this, false, transmitData.ConvertToSmsHexPayload(), this.TimeProvider.GetTimeConverterSnapshot(), interrogateChannel, replyChannels, CommandMode.Undefined, nEventId);
 			
 			return ExecuteCommands(new List<Command>() { SmsCommand }, false);
 		}
@@ -2351,7 +2351,7 @@ namespace Ixmebex.DeviceManager.BeaconInterface
 				// On failure, the desired command mode is reset, the GUI is refreshed through the
 				// container, and the current settings' modified flags are cleared before the base
 				// clean-up.
-				DesiredSettings.CommandMode = CommandMode.No_Command;
+				DesiredSettings.CommandMode = CommandMode.Undefined;
 				//
 				// fire off an update so that the GUI will be updated with desired settings.
 				//
@@ -2855,7 +2855,7 @@ namespace Ixmebex.DeviceManager.BeaconInterface
 		/// Execute commands - modified to single thread access and provide below error cover
 		/// </summary>
 		/// <param name="Commands"></param>
-		public override bool ExecuteCommands(List<Command> Commands, bool bProvideClientFeedback)
+		public override bool ExecuteCommands(List<Command> Commands, bool bProvideClientFeedback = false)
 		{
 			//
 			// Is the beacon communicating yet, if not wait until you know whether it does not exist...

@@ -314,7 +314,7 @@ namespace Ixmebex.DeviceManager.BeaconInterface
 
                     commands.Add(new TypeIVCommandSet.GS_Command(m_iTelemetryTransceiver, this, false, Address.ToString(), true, Frequency_Band.HF));
 
-                    commands.Add(new TypeIVCommandSet.VS_Command(m_iTelemetryTransceiver, this, false, TimeProvider, CommandMode.eReset));
+                    commands.Add(new TypeIVCommandSet.VS_Command(m_iTelemetryTransceiver, this, false, TimeProvider, CommandMode.Undefined));
 
                     // Factory mode leaves CS out of this batch.
                     if (eCommandMode.HasFlag(CommandMode.eFactoryMode) == false)

@@ -916,7 +916,7 @@ namespace Ixmebex.DeviceManager.Devices
                 // The command is byte-stuffed by DataFormatters before transmission; the reply is
                 // decoded with Encoding.Default, the system's ANSI code page.
                 DataFormatters df = new DataFormatters();
-                if (m_Transceiver.TransmitReceive(df.ByteStuff(m_sCommand, true), nTimeout_ms, 0, out rxBuff) == true)
+                if (m_Transceiver.TransmitReceive(df.ByteStuff(m_sCommand, true), nTimeout_ms, 0, out rxBuff, 0, false, InstrumentTime.MinValue) == true)
                 {
                     bRet = true;
 

@@ -1310,7 +1310,7 @@ using Ixmebex;
         if (ExecuteCommands(commands, bProvideClientFeedback))
         {
           PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete", false, true);
-          measurements = (command as Command).CommandResultList;
+          measurements = command.CommandResultList;
           bResult = true;
         }
         else
@@ -1640,7 +1640,7 @@ using Ixmebex;
     {
       bool success = false;
 
-      using (this.m_BeaconBaseStateLock.EnterWrite(Timeout.Infinite))
+      using (m_BeaconBaseStateLock.EnterWrite(Timeout.Infinite))
       {
         List<Command> commands = new List<Command>();
 

@@ -152,7 +152,7 @@ namespace Ixmebex.Devices.Transceivers
             if (m_iTransceiver != null && m_iTransceiver.IsInitialised)
                 {
                 Command cmd = new TypeIVCommandSet.CS_Command (m_iTransceiver, m_iBeacon,
-                                                               false, CommandMode.Status, false);
+                                                               false, CommandMode.Get, false);
                 if (!m_iTransceiver.ExecuteCommands (new List<Command> { cmd }))
                     sErr = cmd.GetLastError ();
                 }
@@ -167,7 +167,7 @@ namespace Ixmebex.Devices.Transceivers
             if (m_iTransceiver != null && m_iTransceiver.IsInitialised)
                 {
                 Command cmd = new TypeIVCommandSet.MS_Command (m_iTransceiver, m_iBeacon,
-                                                               false, CommandMode.Status);
+                                                               false, CommandMode.Get);
                 if (!m_iTransceiver.ExecuteCommands (new List<Command> { cmd }))
                     sErr = cmd.GetLastError ();
                 }
@@ -181,7 +181,7 @@ namespace Ixmebex.Devices.Transceivers
             var sErr = "";
             if (m_iTransceiver != null && m_iTransceiver.IsInitialised)
                 {
-                Command cmd = new TypeIVCommandSet.VS_Command (m_iTransceiver, m_iBeacon, false, TimeProvider, CommandMode.Status);
+                Command cmd = new TypeIVCommandSet.VS_Command (m_iTransceiver, m_iBeacon, false, TimeProvider, CommandMode.Get);
                 if (!m_iTransceiver.ExecuteCommands (new List<Command> { cmd }))
                     sErr = cmd.GetLastError ();
                 }

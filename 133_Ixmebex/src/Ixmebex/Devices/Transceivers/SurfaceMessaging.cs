@@ -124,7 +124,7 @@ namespace Ixmebex.Devices.Transceivers
             {
             var sErr = "";
 
-            Command cmd = new TypeIVCommandSet.CS_Command (m_iTransceiver, null, true, CommandMode.Status, false);
+            Command cmd = new TypeIVCommandSet.CS_Command (m_iTransceiver, null, true, CommandMode.Get, false);
             if (!m_iTransceiver.ExecuteCommands (new List<Command> { cmd }))
                 {
                 sErr = "NO_REPLY";
@@ -137,7 +137,7 @@ namespace Ixmebex.Devices.Transceivers
             {
             var sErr = "";
 
-            Command cmd = new TypeIVCommandSet.MS_Command (m_iTransceiver, null, true, CommandMode.Status);
+            Command cmd = new TypeIVCommandSet.MS_Command (m_iTransceiver, null, true, CommandMode.Get);
             if (!m_iTransceiver.ExecuteCommands (new List<Command> { cmd }))
                 {
                 sErr = "NO_REPLY";

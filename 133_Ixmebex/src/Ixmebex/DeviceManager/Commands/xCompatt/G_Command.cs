@@ -370,7 +370,7 @@ namespace Ixmebex.DeviceManager.Commands.xCompatt
             //for this command we need the telemetry speeds to be low.
             //before sending this command.  We will maintain the current speeds for
             //the communication link after this command has been sent
-            GetBeacon().CurrentSettings.TransmitTelemetrySpeed = Transmit_Telemetry.SLOW;
+            GetBeacon().CurrentSettings.TransmitTelemetrySpeed = Transmit_Telemetry.VerySlow;
 
             // A null transceiver throws, so callers must have set one before Execute.
             if (iDevice != null)
