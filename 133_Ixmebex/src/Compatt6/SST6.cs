@@ -656,9 +656,9 @@ using static Compatt6;
 
 
                         if (GetCurrentSettings().Functionality.Contains(Functionality.MultiUser) && ProductSettings.SupportsMultiUser() && m_nSystemIndex > 0 && desP.InterrogateMode == InterrogateMode.Tracking)
-                            commands.Add(new SUB_Command(m_iTelemetryTransceiver, this, m_nSystemIndex, false, CommandMode.ManualUpdate, desP.Enabled));//Transfer
+                            commands.Add(new SUB_Command(m_iTelemetryTransceiver, this, m_nSystemIndex, false, CommandMode.Set, desP.Enabled));//Transfer
                         else
-                            commands.Add(new CS_Command(m_iTelemetryTransceiver, this, false, CommandMode.ManualUpdate, false));
+                            commands.Add(new CS_Command(m_iTelemetryTransceiver, this, false, CommandMode.Set, false));
 
                         // Enabled is marked modified and broadcast only after the command
                         // succeeds. The Complete event here passes true as its third argument,

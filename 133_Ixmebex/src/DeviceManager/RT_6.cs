@@ -726,7 +726,7 @@ using Ixmebex;
 							List<Command> telemetryCLL = new List<Command>();
 							telemetryCLL.Add(new TypeIVCommandSet.VS_Command(
 								m_iTelemetryTransceiver, this, false, TimeProvider, 
-								CommandMode.GetVersionAndStatus));
+								CommandMode.Get));
 							 
 	                        if (ExecuteCommands(telemetryCLL, provideClientFeedback))
 	                        {
@@ -984,13 +984,13 @@ using Ixmebex;
                         {
                             telemetryCLL.Add(new TypeIVCommandSet.SUB_Command(
                                 m_iTelemetryTransceiver, this,  m_nSystemIndex, false, 
-                                CommandMode.GetVersionAndStatus, desiredSettings.Enabled));
+                                CommandMode.Get, desiredSettings.Enabled));
                         }
                         else
                         {
 
                             telemetryCLL.Add(new TypeIVCommandSet.CS_Command(
-                                m_iTelemetryTransceiver, this, false, CommandMode.GetVersionAndStatus, false));
+                                m_iTelemetryTransceiver, this, false, CommandMode.Get, false));
                         }
                         
                         if (ExecuteCommands(telemetryCLL, provideClientFeedback))
@@ -1522,7 +1522,7 @@ using Ixmebex;
 					List<Command> telemetryCLL = new List<Command>();
 					
 					telemetryCLL.Add(new TypeIVCommandSet.CS_Command(m_iTelemetryTransceiver, this, false, 
-					                                                 CommandMode.GetVersionAndStatus, false));
+					                                                 CommandMode.Get, false));
 					
 					if (ExecuteCommands(telemetryCLL, true))
 					{
@@ -1850,7 +1850,7 @@ using Ixmebex;
                         telemetryCLL.Add(new TypeIVCommandSet.VS_Command(
                             m_iTelemetryTransceiver, 
                             this, false, TimeProvider, 
-                            CommandMode.GetVersionAndStatus));
+                            CommandMode.Get));
  
 						telemetryCLL.Add(new TypeIVCommandSet.CS_Command(
 							m_iTelemetryTransceiver, this, false, eCommandMode, false));

@@ -675,7 +675,7 @@ using Ixmebex.Acoustics;
                         {
                             // VS in info mode fetches version and status, which carries the
                             // battery data, and on success the refreshed properties are broadcast.
-                            if (ExecuteCommands(new List<Command>() { new VS_Command(this.m_iTelemetryTransceiver, this, false, this.TimeProvider, CommandMode.eInfo)}, bProvideClientFeedback) == true)
+                            if (ExecuteCommands(new List<Command>() { new VS_Command(this.m_iTelemetryTransceiver, this, false, this.TimeProvider, CommandMode.Get)}, bProvideClientFeedback) == true)
                             {
                                 BroadcastDevicePropertyUpdate(new DevicePropertyUpdateEventArgs(GetDeviceInstanceUID(), GetPropertiesCopy()));
                                 PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
@@ -895,11 +895,11 @@ using Ixmebex.Acoustics;
                             // multi-user is supported, the system index is above 0 and the desired
                             // interrogate mode is pinger; it carries the desired Enabled value
                             // directly. Every other case sends a real-time CS update.
-                            commandList.Add(new SUB_Command(m_iTelemetryTransceiver, this, m_nSystemIndex, false, CommandMode.eUpdateRt, desiredSettingsCopy.Enabled));
+                            commandList.Add(new SUB_Command(m_iTelemetryTransceiver, this, m_nSystemIndex, false, CommandMode.Set, desiredSettingsCopy.Enabled));
                         }
                         else
                         {
-                            commandList.Add(new CS_Command(m_iTelemetryTransceiver, this, false, CommandMode.eUpdateRt, false));
+                            commandList.Add(new CS_Command(m_iTelemetryTransceiver, this, false, CommandMode.Set, false));
                         }
 
                         if (ExecuteCommands(commandList, bProvideClientFeedback) == true)
@@ -1315,7 +1315,7 @@ using Ixmebex.Acoustics;
                     CurrentSettings.DataReplyType = ePulsePositionReplyType;
 
                     List<Command> commandList = new List<Command>();
-                    commandList.Add(new CS_Command(m_iTelemetryTransceiver, this, false, CommandMode.eUpdateRt, false));
+                    commandList.Add(new CS_Command(m_iTelemetryTransceiver, this, false, CommandMode.Set, false));
 
                     if (ExecuteCommands(commandList, true) == true)
                     {
@@ -1582,7 +1582,7 @@ using Ixmebex.Acoustics;
                     // mode are added after GS in the same sequence.
                     if ((eCommandMode & CommandMode.eAllSet) != CommandMode.eAllSet)
                     {
-                        CommandList.Add(new VS_Command(m_iTelemetryTransceiver, this, false, TimeProvider, CommandMode.eInfo));
+                        CommandList.Add(new VS_Command(m_iTelemetryTransceiver, this, false, TimeProvider, CommandMode.Get));
                         CommandList.Add(new CS_Command(m_iTelemetryTransceiver, this, false, eCommandMode, false));
                     }
                     if (ExecuteCommands(CommandList, performAck))

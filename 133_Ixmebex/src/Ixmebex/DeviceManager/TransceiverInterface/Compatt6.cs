@@ -232,7 +232,7 @@ using Ixmebex;
       // in the class are built with m_iTelemetryTransceiver instead.
       m_TelemetryCommands.Add(new TypeIVCommandSet.SENS_Command(null, this, false, false, true));
       m_TelemetryCommands.Add(new TypeIVCommandSet.ADOP_Command(null, this, false));
-      m_TelemetryCommands.Add(new TypeIVCommandSet.CS_Command(null, this, false, CommandMode.Verify, false));
+      m_TelemetryCommands.Add(new TypeIVCommandSet.CS_Command(null, this, false, CommandMode.Get, false));
       m_TelemetryCommands.Add(new TypeIVCommandSet.FS_Command(null, this, false));
       m_TelemetryCommands.Add(new TypeIVCommandSet.VS_Command(null, this, false, TimeProvider));
     }
@@ -980,9 +980,9 @@ using Ixmebex;
             List<Command> commands = new List<Command>();
             
             if (GetCurrentSettings().Functionality.Contains(Functionality.MultiUser) && ProductSettings.SupportsMultiUser() && m_nSystemIndex > 0 && iProp.InterrogateMode == InterrogateMode.Responder) // if not master
-              commands.Add(new TypeIVCommandSet.SUB_Command(m_iTelemetryTransceiver, this, m_nSystemIndex, false, CommandMode.Verify, iProp.Enabled));
+              commands.Add(new TypeIVCommandSet.SUB_Command(m_iTelemetryTransceiver, this, m_nSystemIndex, false, CommandMode.Get, iProp.Enabled));
             else
-              commands.Add(new TypeIVCommandSet.CS_Command(m_iTelemetryTransceiver, this, false, CommandMode.Verify, false));
+              commands.Add(new TypeIVCommandSet.CS_Command(m_iTelemetryTransceiver, this, false, CommandMode.Get, false));
 
             bool result = ExecuteCommands(commands, bProvideClientFeedback);
 
@@ -1409,7 +1409,7 @@ using Ixmebex;
           CurrentSettings.DataReplyType = ePulsePositionReplyType;
 
           List<Command> commands = new List<Command>();
-          commands.Add(new TypeIVCommandSet.CS_Command(m_iTelemetryTransceiver, this, false, CommandMode.Verify, false));
+          commands.Add(new TypeIVCommandSet.CS_Command(m_iTelemetryTransceiver, this, false, CommandMode.Get, false));
 
           if (ExecuteCommands(commands, true))
           {
