@@ -29,6 +29,34 @@ namespace Ixmebex.Observations
 		[System.ComponentModel.Description("LodestarAHRS")]
 		LodestarAHRS = 8,
 		[System.ComponentModel.Description("TransceiverAHRSAugmented")]
-		TransceiverAHRSAugmented = 9
+		TransceiverAHRSAugmented = 9,
+		[System.ComponentModel.Description("Directly_Measured")]
+		Directly_Measured = 10,
+		[System.ComponentModel.Description("Indirectly_Measured")]
+		Indirectly_Measured = 11,
+		[System.ComponentModel.Description("Euler")]
+		Euler = 12,
+		[System.ComponentModel.Description("EulerAngleIntrinsicRotation_ZYX")]
+		EulerAngleIntrinsicRotation_ZYX = 13,
+		[System.ComponentModel.Description("External")]
+		External = 14,
+		[System.ComponentModel.Description("GyroCompassed")]
+		GyroCompassed = 15,
+		[System.ComponentModel.Description("Invalid")]
+		Invalid = 16,
+		[System.ComponentModel.Description("MotionReferenceUnit")]
+		MotionReferenceUnit = 17,
+		[System.ComponentModel.Description("PassThrough")]
+		PassThrough = 18,
+		[System.ComponentModel.Description("PitchAndAbsoluteRoll")]
+		PitchAndAbsoluteRoll = 19,
+		[System.ComponentModel.Description("Riser")]
+		Riser = 20,
+		[System.ComponentModel.Description("Roll_Pitch")]
+		Roll_Pitch = 21,
+		[System.ComponentModel.Description("TILTSENSORCCS")]
+		TILTSENSORCCS = 22,
+		[System.ComponentModel.Description("ToolBox")]
+		ToolBox = 23
       }
 }

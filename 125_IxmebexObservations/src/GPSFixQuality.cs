@@ -39,7 +39,9 @@ namespace Ixmebex.Observations
 		[System.ComponentModel.Description("Manual")]
 		Manual = 7, // User has entered a fixed position in the receiver (marker)
 		[System.ComponentModel.Description("Simulated")]
-		Simul = 8 // Simulation based on user specified position coordinates
+		Simul = 8, // Simulation based on user specified position coordinates
+		[System.ComponentModel.Description("Better than 100 m")]
+		BetterThan100Metres = 9
 
 	}
 }

@@ -13,6 +13,12 @@ namespace Ixmebex.Observations
 		Unknown = -1,
 		True = 0,
 		Magnetic = 1,
-		Grid = 2
+		Grid = 2,
+		Compass = 3,
+		Gyro = 4,
+		DeadReckoned = 5,
+		External = 6,
+		Measured = 7,
+		Standard = 8
 	}
 }

@@ -187,10 +187,10 @@ public class CLRS_Command : Compatt_Command
             BeaconProperties beaconProperties = GetBeacon().CurrentSettings;
             if (beaconProperties != null)
             {
-                beaconProperties.AmplitudeStatus = AcousticLinkStatus.None;
-                beaconProperties.CrossCorrelationStatus = AcousticLinkStatus.None;
-                beaconProperties.InterferenceLevelStatus = AcousticLinkStatus.None;
-                beaconProperties.SignalToNoiseStatus = AcousticLinkStatus.None;
+                beaconProperties.AmplitudeStatus = AcousticLinkStatus.Unknown;
+                beaconProperties.CrossCorrelationStatus = AcousticLinkStatus.Unknown;
+                beaconProperties.InterferenceLevelStatus = AcousticLinkStatus.Unknown;
+                beaconProperties.SignalToNoiseStatus = AcousticLinkStatus.Unknown;
             }
         }
 

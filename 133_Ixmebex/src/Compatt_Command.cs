@@ -487,7 +487,7 @@ public abstract class Compatt_Command : Command
         /// <summary>
         /// Any non-empty text counts as fitted, whatever its content.
         /// </summary>
-        protected bool IsOptionFittedOrEnabled(string sValue)
+        protected static bool IsOptionFittedOrEnabled(string sValue)
         {
             bool bOptionFitted = false;
 
@@ -502,7 +502,7 @@ public abstract class Compatt_Command : Command
         /// The whole string must match exactly, with case; anything else, including lower case,
         /// gives Unknown. The argument must not be null, because Equals is called on it.
         /// </summary>
-        protected Reply_Mode GetReplyMode(string sReplyModeString)
+        protected static Reply_Mode GetReplyMode(string sReplyModeString)
         {
             Reply_Mode replyMode = Reply_Mode.Unknown;
             if (sReplyModeString.Equals("CRF"))
@@ -528,7 +528,7 @@ public abstract class Compatt_Command : Command
         /// Uses ==, so null or unrecognised text gives Unknown. L and L2 are separate exact
         /// matches.
         /// </summary>
-        protected Battery_Type GetBatteryType(string sBatteryString)
+        protected static Battery_Type GetBatteryType(string sBatteryString)
         {
             Battery_Type battyType = Battery_Type.Unknown;
             if (sBatteryString == "N")
@@ -554,7 +554,7 @@ public abstract class Compatt_Command : Command
         /// Uses the same exact, case-sensitive matching as the reply mode, so the argument must not
         /// be null.
         /// </summary>
-        protected Receiver_Mode GetReceiverStatus(string sReceiverStatusString)
+        protected static Receiver_Mode GetReceiverStatus(string sReceiverStatusString)
         {
             Receiver_Mode receiverStatus = Receiver_Mode.Unknown;
             if (sReceiverStatusString.Equals("W"))

@@ -687,20 +687,20 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
                     CurrentSettings.AugmentedReplies = TelegramStatus.NotReceived;
                 }
 
-                if ((Now - m_LastReceived_UOBS).TotalSeconds > 30.0 && (m_LodestarPICStatus & LodestarPICStatus.DPINS) != 0)
+                if ((Now - m_LastReceived_UOBS).TotalSeconds > 30.0 && (m_LodestarPICStatus & LodestarPICStatus.DP_INS) != 0)
                 {
                     CurrentSettings.AidingDataAcknowledged = TelegramStatus.NotReceived;
                 }
-                else if ((m_LodestarPICStatus & LodestarPICStatus.DPINS) == 0)
+                else if ((m_LodestarPICStatus & LodestarPICStatus.DP_INS) == 0)
                 {
                     CurrentSettings.AidingDataAcknowledged = TelegramStatus.Unknown;
                 }
 
-                if ((Now - m_LastReceived_MUSBL).TotalSeconds > 30.0 && (m_LodestarPICStatus & LodestarPICStatus.DPINS) != 0)
+                if ((Now - m_LastReceived_MUSBL).TotalSeconds > 30.0 && (m_LodestarPICStatus & LodestarPICStatus.DP_INS) != 0)
                 {
                     CurrentSettings.MUSBLDataReceived = TelegramStatus.NotReceived;
                 }
-                else if ((m_LodestarPICStatus & LodestarPICStatus.DPINS) == 0)
+                else if ((m_LodestarPICStatus & LodestarPICStatus.DP_INS) == 0)
                 {
                     CurrentSettings.MUSBLDataReceived = TelegramStatus.Unknown;
                 }
@@ -732,11 +732,11 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
     {
         try
         {
-            if ((m_LodestarPICStatus & LodestarPICStatus.DPINS) != 0 && !m_bNoAidingAlarmRaised)
+            if ((m_LodestarPICStatus & LodestarPICStatus.DP_INS) != 0 && !m_bNoAidingAlarmRaised)
             {
                 m_bNoAidingAlarmRaised = true;
                 PublishAlarm(DeviceAlarms.LodestarNoAidingData, DeviceAlarmState.Raise);
-                UpdateTelegramStatus(LodestarMessages.USBL_STREAM4, TelegramStatus.Unavailable);
+                UpdateTelegramStatus(LodestarMessages.MUSBL, TelegramStatus.Unavailable);
                 if (m_bAidingRejectedAlarmRaised)
                 {
                     m_bAidingRejectedAlarmRaised = false;
@@ -759,7 +759,7 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
     {
         try
         {
-            if ((m_LodestarPICStatus & LodestarPICStatus.DPINS) != 0)
+            if ((m_LodestarPICStatus & LodestarPICStatus.DP_INS) != 0)
             {
                 m_bAidingRejectedAlarmDesired = true;
                 if (!m_bNoAidingAlarmRaised && !m_bAidingRejectedAlarmRaised)
@@ -896,7 +896,7 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
     {
         TransmitEscape();
 
-        if (messageID == LodestarMessages.UNKNOWN)
+        if (messageID == LodestarMessages.Command)
         {
             // SAND-1967: need a longer wait between the escape characters so the two are processed separately and do not get merged in the firmware FIFO
             Thread.Sleep(500); // ms
@@ -1326,7 +1326,7 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
                         PublishAlarm(DeviceAlarms.LodestarAidingRejected, DeviceAlarmState.Cancel);
                     }
                 }
-                UpdateTelegramStatus(LodestarMessages.USBL_STREAM4, TelegramStatus.Available);
+                UpdateTelegramStatus(LodestarMessages.MUSBL, TelegramStatus.Good);
             }
 
             // The decoded line reports the mask and whether it is non-zero; the acoustic reject
@@ -1598,7 +1598,7 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
                     pitchRollHeadingObs.HeadingValid = false;
                 }
 
-                pitchRollHeadingObs.HeadingType = HeadingType.TrueNorth;
+                pitchRollHeadingObs.HeadingType = HeadingType.True;
                 latLonObs.PitchRollHeading = pitchRollHeadingObs;
 
                 // The velocity arguments are right, forward and down, in that order.
@@ -1802,7 +1802,7 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
 
                     switch (eMessageID)
                     {
-                        case LodestarMessages.DX_MATRIX:
+                        case LodestarMessages.DXMatrix:
                             // During a configuration download the bias telegram is dropped, but it
                             // still counts as handled, so no generic line is logged.
                             if (!m_bResetting)
@@ -1820,21 +1820,21 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
                             bHandled = true;
                             break;
 
-                        case LodestarMessages.USBL_STREAM4:
+                        case LodestarMessages.MUSBL:
                             if (!m_bResetting)
                             {
                                 try
                                 {
                                     // MUSBL is decoded only with valid time sync and in DPINS
                                     // mode; otherwise the stream is marked unavailable.
-                                    if (CheckTimeSyncStatus() && (m_LodestarPICStatus & LodestarPICStatus.DPINS) != 0)
+                                    if (CheckTimeSyncStatus() && (m_LodestarPICStatus & LodestarPICStatus.DP_INS) != 0)
                                     {
                                         CheckAndDecodeMUSBL(packet, ref DecodedReplies);
-                                        UpdateTelegramStatus(LodestarMessages.USBL_STREAM4, TelegramStatus.Available);
+                                        UpdateTelegramStatus(LodestarMessages.MUSBL, TelegramStatus.Good);
                                     }
                                     else
                                     {
-                                        UpdateTelegramStatus(LodestarMessages.USBL_STREAM4, TelegramStatus.Unavailable);
+                                        UpdateTelegramStatus(LodestarMessages.MUSBL, TelegramStatus.Unavailable);
                                     }
                                 }
                                 catch (Exception e)
@@ -1846,13 +1846,13 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
                             bHandled = true;
                             break;
 
-                        case LodestarMessages.NAV_STATUS:
+                        case LodestarMessages.NavStatus:
                             try
                             {
                                 // Decoded only with time sync, outside a download and in DPINS
                                 // mode. Skipped frames still count as handled, so they add no
                                 // decoded line.
-                                if (CheckTimeSyncStatus() && !m_bResetting && (m_LodestarPICStatus & LodestarPICStatus.DPINS) != 0)
+                                if (CheckTimeSyncStatus() && !m_bResetting && (m_LodestarPICStatus & LodestarPICStatus.DP_INS) != 0)
                                 {
                                     CheckAndDecodeNavigationState(packet, ref DecodedReplies);
                                 }
@@ -1865,7 +1865,7 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
                             bHandled = true;
                             break;
 
-                        case LodestarMessages.TM_STAT:
+                        case LodestarMessages.TimeSys:
                             try
                             {
                                 // While resetting, bHandled stays false, so the frame falls
@@ -1904,13 +1904,13 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
                                 WindowsEvent.Log("CheckAndDecodeSON2 Error" + e.ToString());
                             }
                             break;
-                        case LodestarMessages.NAV_QUAL:
+                        case LodestarMessages.NavQual:
 
                             try
                             {
                                 // Quality telegrams are used only in DPINS mode and outside a
                                 // download.
-                                if (!m_bResetting && ((m_LodestarPICStatus & LodestarPICStatus.DPINS) != 0))
+                                if (!m_bResetting && ((m_LodestarPICStatus & LodestarPICStatus.DP_INS) != 0))
                                 {
                                     CheckAndDecodeNavigationQuality(packet, ref DecodedReplies);
                                 }
@@ -1937,14 +1937,14 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
                             bHandled = true;
                             break;
 
-                        case LodestarMessages.PSON_LVR:
+                        case LodestarMessages.PSONLVR:
                         case LodestarMessages.TERN_RESPONSE:
                             {
                                 // Marks augmented replies as received, then downgrades them to
                                 // unavailable when time sync is missing.
                                 m_LastReceived_Augmented = PCInstrumentTime.Now;
 
-                                CurrentSettings.AugmentedReplies = TelegramStatus.Available;
+                                CurrentSettings.AugmentedReplies = TelegramStatus.Good;
                                 if (!CheckTimeSyncStatus())
                                 {
                                     CurrentSettings.AugmentedReplies = TelegramStatus.Unavailable;
@@ -1978,7 +1978,7 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
                             }
                             break;
 
-                        case LodestarMessages.UNKNOWN:  // Message 0 is a response to a command from the SCU
+                        case LodestarMessages.Command:  // Message 0 is a response to a command from the SCU
                             {
                                 // Message 0 carries text replies to commands. Each reply is
                                 // checked for a PIC status line, logged, collected during uploads,
@@ -2050,7 +2050,7 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
                                 {
                                     m_LastReceived_UOBS = PCInstrumentTime.Now;
 
-                                    UpdateTelegramStatus(LodestarMessages.USBL_STREAM1, TelegramStatus.Available);
+                                    UpdateTelegramStatus(LodestarMessages.USBL_STREAM1, TelegramStatus.Good);
                                 }
                                 else
                                 {
@@ -2110,7 +2110,7 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
                     // DPINS selects INS mode and adds the position observable; without it, AHRS
                     // mode removes that observable. Observables change only when a device
                     // container is attached.
-                    if ((m_LodestarPICStatus & LodestarPICStatus.DPINS) != 0)
+                    if ((m_LodestarPICStatus & LodestarPICStatus.DP_INS) != 0)
                     {
                         CurrentSettings.Mode = LodestarMode.INS;
 
@@ -2445,14 +2445,14 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
 
                     // Also stamps the time sync arrival time, which UpdateStatus checks against
                     // its 5 s limit.
-                    UpdateTelegramStatus(LodestarMessages.TM_STAT, TelegramStatus.Available);
+                    UpdateTelegramStatus(LodestarMessages.TimeSys, TelegramStatus.Good);
 
                 }
                 else
                 {
                     // A 'V' telegram still refreshes the time sync arrival time, so UpdateStatus
                     // sees traffic while sync is reported unavailable.
-                    UpdateTelegramStatus(LodestarMessages.TM_STAT, TelegramStatus.Unavailable);
+                    UpdateTelegramStatus(LodestarMessages.TimeSys, TelegramStatus.Unavailable);
 
                     // Lodestar is not synchronised
                     m_LastTMSResponse = null;
@@ -2621,7 +2621,7 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
 
                 if (status == "G" || status == "U" || status == "V" || status == "A")
                 {
-                    UpdateTelegramStatus(LodestarMessages.AHRS_ATTITUDE, TelegramStatus.Available);
+                    UpdateTelegramStatus(LodestarMessages.AHRS_ATTITUDE, TelegramStatus.Good);
 
                     if (m_bAHRSTelegramUnsettled)
                     {
@@ -2703,7 +2703,7 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
                 obsPitchRollHeading.AttitudeSD = AttitudeSD;
 
                 obsPitchRollHeading.Heading = dHeading;
-                obsPitchRollHeading.HeadingType = HeadingType.TrueNorth;
+                obsPitchRollHeading.HeadingType = HeadingType.True;
                 obsPitchRollHeading.HeadingSD = HeadingSD;
 
                 if (AttPos != CapabilityStatus.Good)
@@ -3095,7 +3095,7 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
         // SAND-3181: PICorrect -> no aiding source alarm caused by background scheduler and the resulting cross-buffer
         // binding during refresh rate updates. Fixed by utilising the enum version.
         //
-        SendMultiplexedLodestarCommand(sCommand, InstrumentTime.MinValue, LodestarMessages.UNKNOWN);
+        SendMultiplexedLodestarCommand(sCommand, InstrumentTime.MinValue, LodestarMessages.Command);
     }
     #endregion IDataProvider
 
@@ -3399,19 +3399,19 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
         {
             string s = "Unknown";
 
-            if (m_LodestarPICStatus == LodestarPICStatus.NONE)
+            if (m_LodestarPICStatus == LodestarPICStatus.AHRS)
             {
                 s = "AHRS";
             }
-            if ((m_LodestarPICStatus & LodestarPICStatus.DPINS) != 0)
+            if ((m_LodestarPICStatus & LodestarPICStatus.DP_INS) != 0)
             {
                 s = "DP-INS";
             }
-            if ((m_LodestarPICStatus & LodestarPICStatus.GPSINS) != 0)
+            if ((m_LodestarPICStatus & LodestarPICStatus.GPS_INS) != 0)
             {
                 s = "GPS-INS";
             }
-            if ((m_LodestarPICStatus & LodestarPICStatus.ESGM) != 0)
+            if ((m_LodestarPICStatus & LodestarPICStatus.SUBSEA_INS) != 0)
             {
                 s = "SUBSEA-INS";
             }
@@ -3419,7 +3419,7 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
             {
                 s = "METROLOGY";
             }
-            if ((m_LodestarPICStatus & LodestarPICStatus.OPTIUSBL) != 0)
+            if ((m_LodestarPICStatus & LodestarPICStatus.OPTIMISED_USBL) != 0)
             {
                 s = "OPTIMISED USBL";
             }
@@ -3472,7 +3472,7 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
     {
         switch (eMessage)
         {
-            case LodestarMessages.TM_STAT:
+            case LodestarMessages.TimeSys:
                 m_LastReceived_TimeSync = PCInstrumentTime.Now;
                 CurrentSettings.TimeSynchronised = eStatus;
                 break;
@@ -3480,7 +3480,7 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
                 m_LastReceived_Attitude = PCInstrumentTime.Now;
                 CurrentSettings.AHRSOK = eStatus;
                 break;
-            case LodestarMessages.PSON_LVR:
+            case LodestarMessages.PSONLVR:
             case LodestarMessages.TERN_RESPONSE:
                 m_LastReceived_Augmented = PCInstrumentTime.Now;
                 CurrentSettings.AugmentedReplies = eStatus;
@@ -3491,11 +3491,11 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
                 m_LastReceived_UOBS = PCInstrumentTime.Now;
                 CurrentSettings.AidingDataAcknowledged = eStatus;
                 break;
-            case LodestarMessages.USBL_STREAM4:
+            case LodestarMessages.MUSBL:
                 m_LastReceived_MUSBL = PCInstrumentTime.Now;
                 CurrentSettings.MUSBLDataReceived = eStatus;
                 break;
-            case LodestarMessages.UNKNOWN:
+            case LodestarMessages.Command:
                 break;
             default:
                 break;

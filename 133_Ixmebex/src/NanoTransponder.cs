@@ -51,7 +51,7 @@ public class NanoTransponder : WSM6Plus
         CurrentSettings.Sensors.Clear();
         // Only the current settings end up with a single depth sensor. The pitch and roll
         // observables are removed to match, while DesiredSettings keeps its sensor list.
-        CurrentSettings.Sensors.Add( new SensorData( SensorType.depthSensor ) );
+        CurrentSettings.Sensors.Add( new SensorData( SensorType.Depth ) );
         this.RemoveDeviceObservables( typeof( IPitchRollObs ) );
 
         SetDeviceCapabilityAndStatus( DeviceCapability.Ranging, CapabilityStatus.Good );

@@ -5,6 +5,7 @@
 using System;
 using Ixmebex.Communication;
 using Ixmebex.Helpers;
+using Ixmebex.DeviceManager.TransceiverInterface;
 
 [Serializable]
 public class UNLK_Command : GDT_Command, IDisposable

@@ -19,5 +19,7 @@ namespace Bootloader
         void UnSubscribeForProgress(EventHandler handler);
 
         void SubscribeForStatus(EventHandler handler);
+
+        void CancelDownloadOperations();
     }
 }

@@ -369,11 +369,11 @@ namespace Devices
       {
         // A pole read as both deployed and retracted, or a gate read as both open and closed,
         // raises one alarm; when both pairs conflict, the message names the pole.
-        if ((CurrentSettings.GetInputStatus(DeploymentMachineInputs.PoleDeployedSensor) && CurrentSettings.GetInputStatus(DeploymentMachineInputs.PoleRetractSensor))
-          || (CurrentSettings.GetInputStatus(DeploymentMachineInputs.GateCloseSensor) && CurrentSettings.GetInputStatus(DeploymentMachineInputs.GateOpenSensor)))
+        if ((CurrentSettings.GetInputStatus(DeploymentMachineInputs.SonarOut) && CurrentSettings.GetInputStatus(DeploymentMachineInputs.SonarIn))
+          || (CurrentSettings.GetInputStatus(DeploymentMachineInputs.ValveClosed) && CurrentSettings.GetInputStatus(DeploymentMachineInputs.ValveOpen)))
         {
           //Pole sensors(deployed and retracted or Gate opened and closed) cannot be true at the same time;
-          string sensor = (CurrentSettings.GetInputStatus(DeploymentMachineInputs.PoleDeployedSensor) && CurrentSettings.GetInputStatus(DeploymentMachineInputs.PoleRetractSensor)) ? "pole" : "gate";
+          string sensor = (CurrentSettings.GetInputStatus(DeploymentMachineInputs.SonarOut) && CurrentSettings.GetInputStatus(DeploymentMachineInputs.SonarIn)) ? "pole" : "gate";
           PublishAlarm(DeviceAlarms.DeploymentMachineConflictingSensorStatus, DeviceAlarmState.DeviceAlarmState_On, new List<string>() { this.GetComputedDeviceDisplayName(), sensor});
         }
         else
@@ -405,7 +405,7 @@ namespace Devices
       // when the sensor later reports. Example: a deploy whose deployed sensor is first seen at a
       // poll 2.4 s later logs 2.40 seconds, and the measured time can include the wait for that
       // poll.
-      if (CurrentSettings.GetInputStatus(DeploymentMachineInputs.PoleRetractSensor))
+      if (CurrentSettings.GetInputStatus(DeploymentMachineInputs.SonarIn))
       {
         if (m_swPoleUp.IsRunning || m_swPoleUp.ElapsedTicks > 0)
         {
@@ -425,7 +425,7 @@ namespace Devices
         }
       }
 
-      if (CurrentSettings.GetInputStatus(DeploymentMachineInputs.PoleDeployedSensor))
+      if (CurrentSettings.GetInputStatus(DeploymentMachineInputs.SonarOut))
       {
         if (m_swPoleDown.IsRunning || m_swPoleDown.ElapsedTicks > 0)
         {
@@ -439,7 +439,7 @@ namespace Devices
         }
       }
 
-      if (CurrentSettings.GetInputStatus(DeploymentMachineInputs.GateOpenSensor))
+      if (CurrentSettings.GetInputStatus(DeploymentMachineInputs.ValveOpen))
       {
         if (m_swGateOpen.IsRunning || m_swGateOpen.ElapsedTicks > 0)
         {
@@ -453,7 +453,7 @@ namespace Devices
         }
       }
 
-      if (CurrentSettings.GetInputStatus(DeploymentMachineInputs.GateCloseSensor))
+      if (CurrentSettings.GetInputStatus(DeploymentMachineInputs.ValveClosed))
       {
         if (m_swGateClose.IsRunning || m_swGateClose.ElapsedTicks > 0)
         {
@@ -480,15 +480,15 @@ namespace Devices
       {
         SetDeviceCapabilityAndStatus(DeviceCapability.DeploymentMachine, CapabilityStatus.Bad);
       }
-      else if (CurrentSettings.GetInputStatus(DeploymentMachineInputs.PoleRetractSensor) && CurrentSettings.GetInputStatus(DeploymentMachineInputs.GateOpenSensor))
+      else if (CurrentSettings.GetInputStatus(DeploymentMachineInputs.SonarIn) && CurrentSettings.GetInputStatus(DeploymentMachineInputs.ValveOpen))
       {
         SetDeviceCapabilityAndStatus(DeviceCapability.DeploymentMachine, CapabilityStatus.DeploymentUpOpen);
       }
-      else if (CurrentSettings.GetInputStatus(DeploymentMachineInputs.PoleRetractSensor) && CurrentSettings.GetInputStatus(DeploymentMachineInputs.GateCloseSensor))
+      else if (CurrentSettings.GetInputStatus(DeploymentMachineInputs.SonarIn) && CurrentSettings.GetInputStatus(DeploymentMachineInputs.ValveClosed))
       {
         SetDeviceCapabilityAndStatus(DeviceCapability.DeploymentMachine, CapabilityStatus.DeploymentUpClosed);
       }
-      else if (CurrentSettings.GetInputStatus(DeploymentMachineInputs.PoleDeployedSensor) && CurrentSettings.GetInputStatus(DeploymentMachineInputs.GateOpenSensor))
+      else if (CurrentSettings.GetInputStatus(DeploymentMachineInputs.SonarOut) && CurrentSettings.GetInputStatus(DeploymentMachineInputs.ValveOpen))
       {
         SetDeviceCapabilityAndStatus(DeviceCapability.DeploymentMachine, CapabilityStatus.DeploymentDownOpen);
       }
@@ -609,7 +609,7 @@ namespace Devices
         // deployed sensor is off, so speed alarms are raised or cleared only while the pole is
         // down, and the no-velocity timer is not restarted.
         var csl = GetCurrentProperties();
-        if (!csl.GetInputStatus(DeploymentMachineInputs.PoleDeployedSensor))
+        if (!csl.GetInputStatus(DeploymentMachineInputs.SonarOut))
         {
           return;
         }
@@ -1001,69 +1001,69 @@ namespace Devices
         // controller is offline so no command is allowed
         return res;
       }
-      if (CurrentSettings.GetInputStatus(DeploymentMachineInputs.PoleDeployedSensor) && CurrentSettings.GetInputStatus(DeploymentMachineInputs.PoleRetractSensor)
-      || (CurrentSettings.GetInputStatus(DeploymentMachineInputs.GateCloseSensor) && CurrentSettings.GetInputStatus(DeploymentMachineInputs.GateOpenSensor))
+      if (CurrentSettings.GetInputStatus(DeploymentMachineInputs.SonarOut) && CurrentSettings.GetInputStatus(DeploymentMachineInputs.SonarIn)
+      || (CurrentSettings.GetInputStatus(DeploymentMachineInputs.ValveClosed) && CurrentSettings.GetInputStatus(DeploymentMachineInputs.ValveOpen))
       )
       {
         return res;
       }
 
       // Pole retracted: with neither gate sensor on, both DeployPole and OpenValve are offered.
-      if (CurrentSettings.GetInputStatus(DeploymentMachineInputs.PoleRetractSensor))
+      if (CurrentSettings.GetInputStatus(DeploymentMachineInputs.SonarIn))
       {
-        if (CurrentSettings.GetInputStatus(DeploymentMachineInputs.GateCloseSensor))
+        if (CurrentSettings.GetInputStatus(DeploymentMachineInputs.ValveClosed))
         {
-          res.Add(ActionAllowed.OpenValve);
+          res.Add(ActionAllowed.OpenGate);
         }
-        else if (CurrentSettings.GetInputStatus(DeploymentMachineInputs.GateOpenSensor))
+        else if (CurrentSettings.GetInputStatus(DeploymentMachineInputs.ValveOpen))
         {
-          res.Add(ActionAllowed.DeployPole);
-          res.Add(ActionAllowed.CloseValve);
+          res.Add(ActionAllowed.Polldown);
+          res.Add(ActionAllowed.CloseGate);
         }
         else  // Gate Open Sensor and Gate Close Sensor are not true
         {
-          res.Add(ActionAllowed.DeployPole);
-          res.Add(ActionAllowed.OpenValve);
+          res.Add(ActionAllowed.Polldown);
+          res.Add(ActionAllowed.OpenGate);
         }
       }
-      else if (CurrentSettings.GetInputStatus(DeploymentMachineInputs.PoleDeployedSensor))
+      else if (CurrentSettings.GetInputStatus(DeploymentMachineInputs.SonarOut))
       {
         // With the pole deployed, only an open gate allows an action; a deployed pole whose gate
         // is not reported open yields an empty list.
-        if (CurrentSettings.GetInputStatus(DeploymentMachineInputs.GateOpenSensor))
+        if (CurrentSettings.GetInputStatus(DeploymentMachineInputs.ValveOpen))
         {
-          res.Add(ActionAllowed.RetractPole);
+          res.Add(ActionAllowed.PollUp);
         }
       }
 
-      else if (CurrentSettings.GetInputStatus(DeploymentMachineInputs.GateOpenSensor))
+      else if (CurrentSettings.GetInputStatus(DeploymentMachineInputs.ValveOpen))
       {
         // This branch is reached only when neither pole sensor is on, since both were tested
         // above, so with the gate open the list ends with CloseValve and RetractPole.
-        if (CurrentSettings.GetInputStatus(DeploymentMachineInputs.PoleRetractSensor))
+        if (CurrentSettings.GetInputStatus(DeploymentMachineInputs.SonarIn))
         {
-          res.Add(ActionAllowed.CloseValve);
+          res.Add(ActionAllowed.CloseGate);
         }
-        else if (CurrentSettings.GetInputStatus(DeploymentMachineInputs.PoleDeployedSensor))
+        else if (CurrentSettings.GetInputStatus(DeploymentMachineInputs.SonarOut))
         {
-          res.Add(ActionAllowed.RetractPole);
+          res.Add(ActionAllowed.PollUp);
         }
         else  //PoleRetractSensor and PoleDeployedSensor are not true
         {
-          res.Add(ActionAllowed.CloseValve);
-          res.Add(ActionAllowed.RetractPole);
+          res.Add(ActionAllowed.CloseGate);
+          res.Add(ActionAllowed.PollUp);
         }
       }
 
-      else if (CurrentSettings.GetInputStatus(DeploymentMachineInputs.GateCloseSensor))
+      else if (CurrentSettings.GetInputStatus(DeploymentMachineInputs.ValveClosed))
       {
-        res.Add(ActionAllowed.OpenValve);
+        res.Add(ActionAllowed.OpenGate);
 
       }
       else
       {
         // With no pole or gate sensor on, only OpenValve is offered.
-        res.Add(ActionAllowed.OpenValve);
+        res.Add(ActionAllowed.OpenGate);
       }
       return res;
     }

@@ -24,6 +24,7 @@ using Ixmebex.Time;
 using Ixmebex.UID;
 using Ixmebex;
 using Ixmebex.DeviceManager.Commands.xCompatt;
+using Ixmebex.DeviceManager.TransceiverInterface;
 
 
     [Serializable]
@@ -111,7 +112,7 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
                         // CSS_Command, whose failure message names sound speed; other types are
                         // ignored. Every success publishes its own Complete event, so a request
                         // for PRH then Depth gives two.
-                        if (st == SensorType.PRH)
+                        if (st == SensorType.HeadingRollPitch)
                         {
                             HRP_Command cmdHRP = new HRP_Command(m_iTelemetryTransceiver, this,1);
                             List<Command> cmds = new List<Command>() { cmdHRP };

@@ -470,12 +470,12 @@ using Ixmebex.Acoustics;
                 // beacon is queried first and the fitted release read from the result is used.
                 // Otherwise the caller's releaseType goes straight into the arm and release
                 // commands.
-                if (CurrentSettings.BeaconID == "Unknown" || CurrentSettings.ReleaseFitted == ReleaseType.eUnknown)
+                if (CurrentSettings.BeaconID == "Unknown" || CurrentSettings.ReleaseFitted == ReleaseType.Unknown)
                 {
                     // FS is used when either telemetry direction is off or the release type is
                     // still unknown. SC is used only when both directions are enabled and the
                     // release type is known, which here means only the BeaconID was "Unknown".
-                    if (CurrentSettings.TransmitTelemetrySpeed != Transmit_Telemetry.eBothTelemetriesEnabled || CurrentSettings.ReleaseFitted == ReleaseType.eUnknown)
+                    if (CurrentSettings.TransmitTelemetrySpeed != Transmit_Telemetry.eBothTelemetriesEnabled || CurrentSettings.ReleaseFitted == ReleaseType.Unknown)
                     {
                         commandList.Add(new FS_Command(m_iTelemetryTransceiver, this, false));
                     }
@@ -487,7 +487,7 @@ using Ixmebex.Acoustics;
                     {
                         // eNotFitted after identification ends with a finished event and no
                         // release, and bReleased stays false.
-                        if (CurrentSettings.ReleaseFitted != ReleaseType.eNotFitted)
+                        if (CurrentSettings.ReleaseFitted != ReleaseType.None)
                         {
                             commandList.Clear();
                             ReleaseType releaseToUse;
@@ -728,8 +728,8 @@ using Ixmebex.Acoustics;
             // A missing attribute gives eNotFitted. An empty string is mapped to eNotFitted before
             // parsing. Any other name that is not a ReleaseType member makes Enum.Parse throw
             // ArgumentException.
-            string strReleaseType = XMLHelper.LoadAttribute(e, "ReleaseType", ReleaseType.eNotFitted.ToString());
-            GetCurrentSettings().ReleaseFitted = (ReleaseType)Enum.Parse(typeof(ReleaseType), ((strReleaseType == string.Empty) ? ReleaseType.eNotFitted.ToString() : strReleaseType));
+            string strReleaseType = XMLHelper.LoadAttribute(e, "ReleaseType", ReleaseType.None.ToString());
+            GetCurrentSettings().ReleaseFitted = (ReleaseType)Enum.Parse(typeof(ReleaseType), ((strReleaseType == string.Empty) ? ReleaseType.None.ToString() : strReleaseType));
             GetCurrentSettings().HasTelemetry = XMLHelper.LoadAttribute(e, "HasTelemetry", true);
             GetCurrentSettings().GyroHRPEnabled = XMLHelper.LoadAttribute(e, "GyroHRPEnabled", false);
             // The three gyro flags are written to both current and desired settings, so an apply

@@ -109,7 +109,7 @@ namespace Devices
         /// </summary>
         public TriggerDetection GetDetectionType()
         {
-            return TriggerDetection.Rising;
+            return TriggerDetection.Positive;
         }
 
         public void SetPpsModeEnabled(bool ppsModeEnabled)
@@ -201,7 +201,7 @@ namespace Devices
         {
             System.Threading.Thread.Sleep(20);
 
-            SetDetectionType(TriggerDetection.Rising);
+            SetDetectionType(TriggerDetection.Positive);
 
             System.Threading.Thread.Sleep(20);
 
@@ -215,7 +215,7 @@ namespace Devices
         {
             System.Threading.Thread.Sleep(20);
 
-            SetDetectionType(TriggerDetection.Rising);
+            SetDetectionType(TriggerDetection.Positive);
 
             System.Threading.Thread.Sleep(20);
 
@@ -230,7 +230,7 @@ namespace Devices
         {
             bool bOk = false;
 
-            m_TriggerDetection = XMLHelper.LoadEnumAttribute<TriggerDetection>(e, "TriggerDetection", TriggerDetection.Rising);
+            m_TriggerDetection = XMLHelper.LoadEnumAttribute<TriggerDetection>(e, "TriggerDetection", TriggerDetection.Positive);
 
             return bOk;
         }
@@ -382,7 +382,7 @@ namespace Devices
         /// </summary>
         public object[] GetTriggerDetectionTypes()
         {
-            return new object[] { TriggerDetection.Rising };
+            return new object[] { TriggerDetection.Positive };
         }
 
         /// <summary>
@@ -403,7 +403,7 @@ namespace Devices
 
             if (m_ISecondaryCommunicationDevice != null)
             {
-                if (eDetection == TriggerDetection.Rising)
+                if (eDetection == TriggerDetection.Positive)
                 {
                     bOk = m_ISecondaryCommunicationDevice.SetTriggerType(true);
 

@@ -178,7 +178,7 @@ namespace Devices
         public override List<ReportMobilityStatus> GetAvailableMobilityStatuses(ReferenceFrameUID refFrameToOutputFor)
         {
             // None is the only mobility status offered.
-            return new List<ReportMobilityStatus>() { ReportMobilityStatus.None };
+            return new List<ReportMobilityStatus>() { ReportMobilityStatus.UseCurrentBeaconMobility };
         }
 
         /// <summary>

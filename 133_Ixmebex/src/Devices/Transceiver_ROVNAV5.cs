@@ -102,7 +102,7 @@ namespace Devices
                 // otherwise the method reports success without touching the port.
                 if((!IsMultiDropped || bSendBreak))
                 {
-                    this.Command.Reset();
+                    Command.Reset();
                     m_ValidReplyEvent.Reset();
 
                     // Only an address from 1 to 10 changes an entry in m_bAvailableAddress; an

@@ -65,7 +65,7 @@ namespace Ixmebex
 			// Max number of failed replies to conclude device is gone.
 			MaxNumberOfTelegramsInAveragingWindow = 3;
 			// Set command sequence State to 'passive'.
-			CommandSequenceState = CommandSequenceState.Idle;
+			m_eCommandSequenceState = CommandSequenceState.Idle;
 
 			// Add default observations for this device type.
 			AddDeviceObservables(typeof(IDepthObs));

@@ -96,8 +96,8 @@ public class GyroCompatt6 : Compatt6
 
         // The sensor entries, the update rate and the transducer type are set on CurrentSettings
         // after DesiredSettings has been cloned from it.
-        CurrentSettings.Sensors.Add(new SensorData(SensorType.TEMPERATURE));
-        CurrentSettings.Sensors.Add(new SensorData(SensorType.PRESSURE));
+        CurrentSettings.Sensors.Add(new SensorData(SensorType.Temperature));
+        CurrentSettings.Sensors.Add(new SensorData(SensorType.Pressure));
 
         // Measure at 5Hz by default
         GetCurrentSettings().SensorUpdaterate = 5;
@@ -142,7 +142,7 @@ public class GyroCompatt6 : Compatt6
                 m_bSensorBusy = true;
 
                 // Send an SENS command to the device to collect the response
-                var command = new TypeIVCommandSet.SENS_Command(m_iTelemetryTransceiver, this);
+                var command = new TypeIVCommandSet.SENS_Command(m_iTelemetryTransceiver, this, false);
 
                 var Sensorcommands = new List<Command>
                 {

@@ -102,7 +102,7 @@ namespace Ixmebex
                         CurrentSettings.Sensors.Clear(); //WSM6Plus adds the same sensors before we make corrections
                         // After the clear, compass heading is the only sensor in CurrentSettings,
                         // even though pressure/temperature functionality was declared above.
-                        CurrentSettings.Sensors.Add(new SensorData(SensorType.CompassHeading));
+                        CurrentSettings.Sensors.Add(new SensorData(SensorType.Compass));
 
                         // Removes the pitch/roll observable the base registered, so no pitch/roll
                         // observations are offered for this device.

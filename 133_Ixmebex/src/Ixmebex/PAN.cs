@@ -712,7 +712,7 @@ namespace Ixmebex
                     if (m_iManualCommand != null)
                     {
                         m_iManualCommand.UnSubscribeTo_ManualCommandReply(ReceiveManualCommandReplyHandler);
-                        m_iManualCommand.SubscribeTo_ManualCommandReply(ReceiveManualCommandReplyHandler);
+                        m_iManualCommand.SubscribeTo_ManualCommandReply(ReceiveManualCommandReplyHandler, 0L);
                     }
 
                     if (!CurrentSettings.RawMode)
@@ -862,7 +862,7 @@ namespace Ixmebex
                 if (CurrentSettings.SubscribeToSMS)
                 {
                     (m_iManualCommand as ISMS).UnSubscribeTo_SMSReplies(SMSCommandReplyHandler);
-                    (m_iManualCommand as ISMS).SubscribeTo_SMSReplies(SMSCommandReplyHandler);
+                    (m_iManualCommand as ISMS).SubscribeTo_SMSReplies(SMSCommandReplyHandler, 0L);
                 }
                 else
                 {

@@ -392,7 +392,7 @@ namespace Ixmebex
         /// </summary>
         public override List<ReportMobilityStatus> GetAvailableMobilityStatuses(ReferenceFrameUID refFrameToOutputFor) 
         {
-            return new List<ReportMobilityStatus> { ReportMobilityStatus.Mobile, ReportMobilityStatus.Aground, ReportMobilityStatus.Stationary };
+            return new List<ReportMobilityStatus> { ReportMobilityStatus.ForceMobile, ReportMobilityStatus.Aground, ReportMobilityStatus.ForceFixed };
         }
 
         /// <summary>
@@ -525,11 +525,11 @@ namespace Ixmebex
                     oTelegram.status_2 |= BIT5; //kludge, indicate that the vessel is "In Port"
                     break;
 
-                case ReportMobilityStatus.Stationary:
+                case ReportMobilityStatus.ForceFixed:
                     oTelegram.status_2 = 0; //kludge, indicate that the vessel is "Out of Port" (i.e. wet)
                     break;
 
-                case ReportMobilityStatus.Mobile:
+                case ReportMobilityStatus.ForceMobile:
                 default:
                     if (oPosition.IsMobile) //determined by device, can be mobile
                     {
@@ -706,11 +706,11 @@ namespace Ixmebex
                     telegram[3] = (BIT5); //kludge, indicate that the vessel is "In Port"
                     break;
 
-                case ReportMobilityStatus.Stationary:
+                case ReportMobilityStatus.ForceFixed:
                     telegram[3] = 0; //kludge, indicate that the vessel is "Out of Port" (i.e. wet)
                     break;
 
-                case ReportMobilityStatus.Mobile:
+                case ReportMobilityStatus.ForceMobile:
                 default:
                     if (oPosition.IsMobile) //determined by device, can be mobile
                     {

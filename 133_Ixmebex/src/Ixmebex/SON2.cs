@@ -168,7 +168,7 @@ namespace Ixmebex
                     }
                     sStateString += string.Format(" - Gyros currently settling.", new object[0]);
                 }
-                PublishEvent(DeviceEvents.GyroStatus, (object)sStateString);
+                PublishEvent(DeviceEvents.GyroStatus, sStateString);
                 // Stored after publishing, so the same letter on later lines produces no further
                 // event or alarm call.
                 m_sCurrentStatus = sState;

@@ -90,7 +90,7 @@ namespace Ixmebex
     private TimeSpan m_latestTimeDifference = TimeSpan.MinValue;
     private InstrumentTime m_dtLastPulse = InstrumentTime.MinValue;
     private InstrumentTime m_dtLastTimeString = InstrumentTime.MinValue;
-    private TriggerDetection m_triggerDetection = TriggerDetection.RisingEdge;
+    private TriggerDetection m_triggerDetection = TriggerDetection.Positive;
     /// <summary>
     /// Fired once for every trigger pulse decoded.
     /// </summary>
@@ -283,7 +283,7 @@ namespace Ixmebex
     {
       bool bChanged = false;
 
-      m_triggerDetection = XMLHelper.LoadEnumAttribute(e, "TriggerDetection", TriggerDetection.RisingEdge);
+      m_triggerDetection = XMLHelper.LoadEnumAttribute(e, "TriggerDetection", TriggerDetection.Positive);
       m_ppsModeEnabled = XMLHelper.LoadAttribute(e, "PPSModeEnabled", true);
 
       return bChanged;
@@ -721,7 +721,7 @@ namespace Ixmebex
     {
       // Only rising edge and high level are offered, matching the two trigger settings
       // SetDetectionType can send.
-      return new object[] { TriggerDetection.RisingEdge, TriggerDetection.HighLevel };
+      return new object[] { TriggerDetection.Positive, TriggerDetection.HighLevel };
     }
 
     /// <summary>
@@ -739,7 +739,7 @@ namespace Ixmebex
       if (m_ISecondaryCommunicationDevice != null)
       {
         // Rising edge sends true to the port; any other value, including HighLevel, sends false.
-        if (eDetection == TriggerDetection.RisingEdge)
+        if (eDetection == TriggerDetection.Positive)
         {
           bRC = m_ISecondaryCommunicationDevice.SetTriggerType(true);
         }

@@ -319,10 +319,10 @@ namespace TypeIVCommandSet
             BeaconProperties iDeviceBeaconProperties = Beacon.GetCurrentSettings();
             if (iDeviceBeaconProperties != null)
             {
-                iDeviceBeaconProperties.CrossCorrelationStatus = AcousticLinkStatus.NotAvailable;
-                iDeviceBeaconProperties.InterferenceLevelStatus = AcousticLinkStatus.NotAvailable;
-                iDeviceBeaconProperties.AmplitudeStatus = AcousticLinkStatus.NotAvailable;
-                iDeviceBeaconProperties.SignalToNoiseStatus = AcousticLinkStatus.NotAvailable;
+                iDeviceBeaconProperties.CrossCorrelationStatus = AcousticLinkStatus.Unknown;
+                iDeviceBeaconProperties.InterferenceLevelStatus = AcousticLinkStatus.Unknown;
+                iDeviceBeaconProperties.AmplitudeStatus = AcousticLinkStatus.Unknown;
+                iDeviceBeaconProperties.SignalToNoiseStatus = AcousticLinkStatus.Unknown;
             }
         }
 

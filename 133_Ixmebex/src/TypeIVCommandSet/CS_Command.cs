@@ -845,7 +845,7 @@ namespace TypeIVCommandSet
             if (bVirtualBeaconMode == false)
             {
                 //Interrogate Modes
-                properties.InterrogateMode = Ixmebex.DeviceManager.BeaconInterface.InterrogateMode.Normal;
+                properties.InterrogateMode = Ixmebex.DeviceManager.BeaconInterface.InterrogateMode.STANDARD;
               
                 // Enabled is set first because every field below is parsed only when enabled; a
                 // disabled reply leaves them unchanged.

@@ -999,7 +999,7 @@ namespace TypeIVCommandSet
                 }
                 else if (sReleaseType == "BURN")
                 {
-                    releaseType = ReleaseType.Burnwire;
+                    releaseType = ReleaseType.Burn;
                 }
                 else if (sReleaseType == "CCL")
                 {
@@ -1047,7 +1047,7 @@ namespace TypeIVCommandSet
         /// </summary>
         private static SensorType GetSensorTypeFromString(string sSensor)
         {
-            SensorType sensorType = SensorType.None;
+            SensorType sensorType = SensorType.Unknown;
 
             if (!string.IsNullOrEmpty(sSensor))
             {
@@ -1061,7 +1061,7 @@ namespace TypeIVCommandSet
                 }
                 else if (sSensor == "INC")
                 {
-                    sensorType = SensorType.Inclination;
+                    sensorType = SensorType.RollPitch;
                 }
                 else if (sSensor == "SV")
                 {
@@ -1147,7 +1147,7 @@ namespace TypeIVCommandSet
                     // Inclination, sound velocity and temperature all read the shared
                     // SensorMinimum, SensorMaximum and SensorAccuracy groups filled by the T, INC
                     // and SV alternatives.
-                    case SensorType.Inclination:
+                    case SensorType.RollPitch:
                         {
                                 double dMin = 0.0;
                                 double dMax = 180.0;

@@ -4,6 +4,7 @@
  * validity time is converted to common time when the command is built. It is converted back to
  * instrument time, for the transceiver's timestamp originator, at each send.
  */
+using System;
 using System.Text;
 using Ixmebex.DeviceManager.TransceiverInterface;
 using Ixmebex.UID;

@@ -170,7 +170,7 @@ namespace TypeIVCommandSet
                 if (!IsLocalCommand)
                 {
                     #pragma warning disable 219
-                    int nTelemetryWaitMS = this.Beacon.TelemetryWait;
+                    int nTelemetryWaitMS = (int)this.Beacon.TelemetryWait;
                     #pragma warning restore 219
                 }
                

@@ -161,7 +161,7 @@ namespace TypeIVCommandSet
 
 			if (base.DecodeReply(sReply, TimeStamp) && !sReply.Contains("<")) // detect repeat re-send
 			{
-				string[] sReplyItems = SplitReplies(sReply, "SENS");
+				var sReplyItems = SplitReplies(sReply, "SENS");
 				foreach (string s in sReplyItems)
 				{
 					if (CheckReplyPayload(s) == PayloadContent.Ok)

@@ -106,7 +106,7 @@ namespace TypeIVCommandSet
                     // desired interrogate mode is Standard. Any other case ends with ";INACTIVE"
                     // after the CN field.
                     if (m_bActive && Beacon.GetDesiredSettings().InterrogateMode ==
-                        InterrogateMode.Standard)
+                        InterrogateMode.STANDARD)
                     {
                         if (Beacon.GetDesiredSettings().ArePropertiesModified(
                             BeaconPropertyModified.InterrogateChannel))
@@ -267,8 +267,8 @@ namespace TypeIVCommandSet
                                 // This branch is only reached when the status equals ACTIVE, so
                                 // Enabled is always set to true here.
                                 Beacon.GetCurrentSettings().Enabled = (string.CompareOrdinal(sStatus, "ACTIVE") == 0);
-                                Beacon.GetCurrentSettings().InterrogateMode = InterrogateMode.Standard;
-                                Beacon.GetDesiredSettings().InterrogateMode = InterrogateMode.Standard;
+                                Beacon.GetCurrentSettings().InterrogateMode = InterrogateMode.STANDARD;
+                                Beacon.GetDesiredSettings().InterrogateMode = InterrogateMode.STANDARD;
                                 Beacon.GetCurrentSettings().IsFullySet = true;
                             }
                             

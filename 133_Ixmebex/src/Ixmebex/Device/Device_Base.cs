@@ -26,6 +26,7 @@ using Ixmebex.Time;
 using Ixmebex.UID;
 using Ixmebex;
 using AlarmModel = Ixmebex.AlarmModel;
+using SystemManager = Ixmebex.SystemManager;
 
 #region Assembler Attributes
 [assembly: CLSCompliant(true)]
@@ -775,7 +776,7 @@ using AlarmModel = Ixmebex.AlarmModel;
 		{
 			// The complement of NONE shares a bit with every non-empty subscription key, so every
 			// subscriber group receives the observations.
-			BroadcastObservations(deviceObservationEventArgs, ~DeviceSubscriptionTypes.NONE);
+			BroadcastObservations(deviceObservationEventArgs, ~DeviceSubscriptionTypes.None);
 		}
 		/// <summary>
 		/// Gathers the matching delegates under the read lock and fires them after releasing it, so
@@ -793,7 +794,7 @@ using AlarmModel = Ixmebex.AlarmModel;
 				{
 					foreach (KeyValuePair<DeviceSubscriptionTypes, SuperDelegate> pair in m_ObservationSubscriptions)
 					{
-						if ((pair.Key & dst) != DeviceSubscriptionTypes.NONE)
+						if ((pair.Key & dst) != DeviceSubscriptionTypes.None)
 						{
 							subscribersList.Add(pair.Value);
 						}
@@ -825,7 +826,7 @@ using AlarmModel = Ixmebex.AlarmModel;
 		{
 			// Passes the complement of NONE as the mask, so the observations reach every
 			// subscriber group.
-			AddDeviceObservation(iDeviceObservations, ~DeviceSubscriptionTypes.NONE);
+			AddDeviceObservation(iDeviceObservations, ~DeviceSubscriptionTypes.None);
 		}
 		/// <summary>
 		/// Null or empty lists do nothing. Each item is buffered only when DoesRequireLogging is
@@ -967,7 +968,7 @@ using AlarmModel = Ixmebex.AlarmModel;
 			return SubscribeTo_DeviceObservations(
 				handler,
 				nRate,
-				~DeviceSubscriptionTypes.NONE
+				~DeviceSubscriptionTypes.None
 				);
 		}
 

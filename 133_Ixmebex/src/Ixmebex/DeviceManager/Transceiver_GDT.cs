@@ -37,6 +37,8 @@ using Ixmebex.DeviceManager.Devices.Signals;
 using Ixmebex.DeviceManager.GDT.SOC;
 using Ixmebex.Devices.Transceivers.RangingDisseminator;
 using Ixmebex.TCVRs.GDT.FirmwareDownload;
+using Ixmebex;
+using SystemManager = Ixmebex.SystemManager;
 
     /// <summary>
     /// GDT USBL transceiver.
@@ -1981,7 +1983,7 @@ using Ixmebex.TCVRs.GDT.FirmwareDownload;
                                                          null);
 
                     // Transmit the data.
-                    TransmitData(Encoding.Default.GetBytes(sCommand), TXTime, 130);
+                    TransmitData(Encoding.Default.GetBytes(sCommand), TXTime, 130, InstrumentTime.MinValue);
 
                     bool bExit = false;
                     while (!bExit)

@@ -915,12 +915,12 @@ using Ixmebex;
         /// <returns>True if success, false otherwise</returns>
         public bool SubscribeTo_DeviceObservations(BaseSuperDelegate handler, long nRate)
         {
-            // Behaves like the three-argument overload with DeviceSubscriptionTypes.AllData.
+            // Behaves like the three-argument overload with DeviceSubscriptionTypes.All.
             bool bRet = false;
 
             // Pass the subscribe on...
             if (m_DeviceBase != null)
-                bRet = m_DeviceBase.SubscribeTo_DeviceObservations(handler, nRate, DeviceSubscriptionTypes.AllData);
+                bRet = m_DeviceBase.SubscribeTo_DeviceObservations(handler, nRate, DeviceSubscriptionTypes.All);
 
             return bRet;
         }
@@ -944,7 +944,7 @@ using Ixmebex;
 
             // Pass the subscribe on...
             if (m_DeviceBase != null)
-                bRet = m_DeviceBase.UnSubscribeTo_DeviceObservations(handler, DeviceSubscriptionTypes.AllData);
+                bRet = m_DeviceBase.UnSubscribeTo_DeviceObservations(handler, DeviceSubscriptionTypes.All);
 
             return bRet;
         }

@@ -312,26 +312,26 @@ namespace Ixmebex.Devices
 
             switch (eQuality)
             {
-                case GPSFixQuality.INVALID:
-                case GPSFixQuality.ESTIMATED:
-                case GPSFixQuality.MANUAL:
-                case GPSFixQuality.SIMULATED:
+                case GPSFixQuality.Invalid:
+                case GPSFixQuality.Estim:
+                case GPSFixQuality.Manual:
+                case GPSFixQuality.Simul:
                         bQualityOK = false;
                         break;
             }
             string sQualityString = string.Empty;
             switch (eQuality)
             {
-                case GPSFixQuality.INVALID:
+                case GPSFixQuality.Invalid:
                     sQualityString = "'Invalid'";
                     break;
-                case GPSFixQuality.ESTIMATED:
+                case GPSFixQuality.Estim:
                     sQualityString = "'Estimated'";
                     break;
-                case GPSFixQuality.MANUAL:
+                case GPSFixQuality.Manual:
                     sQualityString = "'Manual'";
                     break;
-                case GPSFixQuality.SIMULATED:
+                case GPSFixQuality.Simul:
                     sQualityString = "'Simulated'";
                     break;
             }
@@ -578,13 +578,13 @@ namespace Ixmebex.Devices
                                                                 // invalid fixes.
                                                                 switch (eQuality)
                                                                 {
-                                                                    case GPSFixQuality.DIFFERENTIALFIX:
-                                                                    case GPSFixQuality.PPS_FIX:
+                                                                    case GPSFixQuality.DGPS:
+                                                                    case GPSFixQuality.PPS:
                                                                         geoLatLongNED.HorizontalPositionSD = 1.0;
                                                                         break;
 
-                                                                    case GPSFixQuality.RTK_FIX:
-                                                                    case GPSFixQuality.FLOAT_RTK:
+                                                                    case GPSFixQuality.RTKfi:
+                                                                    case GPSFixQuality.RTKfl:
                                                                         geoLatLongNED.HorizontalPositionSD = 0.1;
                                                                         break;
 

@@ -191,9 +191,9 @@ namespace Ixmebex.Devices
         {
             return new List<ReportMobilityStatus>
             {
-                ReportMobilityStatus.None,
-                ReportMobilityStatus.Mobile,
-                ReportMobilityStatus.Stationary
+                ReportMobilityStatus.UseCurrentBeaconMobility,
+                ReportMobilityStatus.ForceMobile,
+                ReportMobilityStatus.ForceFixed
             };
         }
         #endregion
@@ -384,7 +384,7 @@ namespace Ixmebex.Devices
                 switch (GetReportMobilityStatus(oPosition.VehicleUID))
                 {
                     // None defers to the position's own IsMobile flag.
-                    case ReportMobilityStatus.None:
+                    case ReportMobilityStatus.UseCurrentBeaconMobility:
                     {
                         if (oPosition.IsMobile)
                             sTelegram.tpd_spec = BIT0;
@@ -393,12 +393,12 @@ namespace Ixmebex.Devices
 
                         break;
                     }
-                    case ReportMobilityStatus.Mobile:
+                    case ReportMobilityStatus.ForceMobile:
                     {
                         sTelegram.tpd_spec = BIT0;
                         break;
                     }
-                    case ReportMobilityStatus.Stationary:
+                    case ReportMobilityStatus.ForceFixed:
                     {
                         sTelegram.tpd_spec = 0;
                         break;
@@ -581,7 +581,7 @@ namespace Ixmebex.Devices
             {
                 switch (GetReportMobilityStatus(oPosition.VehicleUID))
                 {
-                    case ReportMobilityStatus.None:
+                    case ReportMobilityStatus.UseCurrentBeaconMobility:
                         {
                             if (oPosition.IsMobile)
                                 TelegramArray[26] = BIT0;
@@ -590,12 +590,12 @@ namespace Ixmebex.Devices
 
                             break;
                         }
-                    case ReportMobilityStatus.Mobile:
+                    case ReportMobilityStatus.ForceMobile:
                         {
                             TelegramArray[26] = BIT0;
                             break;
                         }
-                    case ReportMobilityStatus.Stationary:
+                    case ReportMobilityStatus.ForceFixed:
                         {
                             TelegramArray[26] = 0;
                             break;

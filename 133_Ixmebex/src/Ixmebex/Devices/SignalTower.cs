@@ -63,9 +63,9 @@ namespace Ixmebex.Devices
 			Ixmebex.Time.ITimeProvider itp) : 
 			base(device, DeviceUID, iCommsDevice, PropertyUpdatedDelegate, commandSequenceStateChangedDelegate, operationalStatusChangedDelegate, itp)
 		{
-			CurrentSettings             = PropertyFactory.CreateDefaultProperties<SignalTowerProperties>(deviceUID: m_DeviceInstanceUID);
-			DesiredSettings             = PropertyFactory.CreateDefaultProperties<SignalTowerProperties>(deviceUID: m_DeviceInstanceUID);
-			m_PreviousProperties        = PropertyFactory.CreateDefaultProperties<SignalTowerProperties>(deviceUID: m_DeviceInstanceUID);
+			CurrentSettings             = PropertyFactory.CreateDefaultProperties<SignalTowerProperties>(m_DeviceInstanceUID);
+			DesiredSettings             = PropertyFactory.CreateDefaultProperties<SignalTowerProperties>(m_DeviceInstanceUID);
+			m_PreviousProperties        = PropertyFactory.CreateDefaultProperties<SignalTowerProperties>(m_DeviceInstanceUID);
 			m_eCommandSequenceState     = CommandSequenceState.Finished_OK;
 			// The tower starts enabled in both sets, so the timer sends lamp commands from its
 			// first tick, before Load has run.
@@ -105,7 +105,7 @@ namespace Ixmebex.Devices
 		public override T GetDefaultProperties<T>()
 		{
 			// The as-cast gives null when T cannot hold a SignalTowerProperties instance.
-			return PropertyFactory.CreateDefaultProperties<SignalTowerProperties>(deviceUID: CurrentSettings.DeviceUID) as T;
+			return PropertyFactory.CreateDefaultProperties<SignalTowerProperties>(CurrentSettings.DeviceUID) as T;
 		}
 
 		#region Private methods
@@ -133,7 +133,7 @@ namespace Ixmebex.Devices
 				{
 					if (CurrentSettings.SignalGreen)
 					{
-						if (ExecuteCommands(new ST_Command(this, STCommandType.SetGreen)))
+						if (ExecuteCommands(new ST_Command(this, STCommandType.SignalGreenON)))
 						{
 							CurrentSettings.SignalTowerACK = true;
 						}
@@ -144,7 +144,7 @@ namespace Ixmebex.Devices
 					}
 					else
 					{
-						if (ExecuteCommands(new ST_Command(this, STCommandType.ClrGreen)))
+						if (ExecuteCommands(new ST_Command(this, STCommandType.SignalGreenOFF)))
 						{
 							CurrentSettings.SignalTowerACK = true;
 						}
@@ -155,7 +155,7 @@ namespace Ixmebex.Devices
 					}
 					if (CurrentSettings.SignalOrange)
 					{
-						if (ExecuteCommands(new ST_Command(this, STCommandType.SetOrange)))
+						if (ExecuteCommands(new ST_Command(this, STCommandType.SignalOrangeON)))
 						{
 							CurrentSettings.SignalTowerACK = true;
 						}
@@ -166,7 +166,7 @@ namespace Ixmebex.Devices
 					}
 					else
 					{
-						if (ExecuteCommands(new ST_Command(this, STCommandType.ClrOrange)))
+						if (ExecuteCommands(new ST_Command(this, STCommandType.SignalOrangeOFF)))
 						{
 							CurrentSettings.SignalTowerACK = true;
 						}
@@ -177,7 +177,7 @@ namespace Ixmebex.Devices
 					}
 					if (CurrentSettings.SignalRedBuzzer)
 					{
-						if (ExecuteCommands(new ST_Command(this, STCommandType.SetRedBuzzer)))
+						if (ExecuteCommands(new ST_Command(this, STCommandType.SignalRedBuzzerON)))
 						{
 							CurrentSettings.SignalTowerACK = true;
 						}
@@ -188,7 +188,7 @@ namespace Ixmebex.Devices
 					}
 					else
 					{
-						if (ExecuteCommands(new ST_Command(this, STCommandType.ClrRedBuzzer)))
+						if (ExecuteCommands(new ST_Command(this, STCommandType.SignalRedBuzzerOFF)))
 						{
 							CurrentSettings.SignalTowerACK = true;
 						}
@@ -253,10 +253,10 @@ namespace Ixmebex.Devices
 			bool bOk = false;
 			try
 			{
-				CurrentSettings.SignalLastTested        = xmlSettings.LoadAttribute("SignalLastTested", DateTime.MinValue);
-				CurrentSettings.SignalTowerEnabled      = xmlSettings.LoadAttribute("SignalTowerEnabled", true);
-				CurrentSettings.MRAMSAlarmEnabled       = xmlSettings.LoadAttribute("MRAMSAlarmEnabled", true);
-				CurrentSettings.WatchCircleAlarmEnabled = xmlSettings.LoadAttribute("WatchCircleAlarmEnabled", true);
+				CurrentSettings.SignalLastTested        = XMLHelper.LoadAttribute(xmlSettings, "SignalLastTested", DateTime.MinValue);
+				CurrentSettings.SignalTowerEnabled      = XMLHelper.LoadAttribute(xmlSettings, "SignalTowerEnabled", true);
+				CurrentSettings.MRAMSAlarmEnabled       = XMLHelper.LoadAttribute(xmlSettings, "MRAMSAlarmEnabled", true);
+				CurrentSettings.WatchCircleAlarmEnabled = XMLHelper.LoadAttribute(xmlSettings, "WatchCircleAlarmEnabled", true);
 				bOk = true;
 			}
 			catch (Exception ex)
@@ -397,8 +397,8 @@ namespace Ixmebex.Devices
 
 			if (ReceivingData)
 			{
-				ExecuteCommands(new ST_Command(this, STCommandType.AllLEDBuzzegOff));
-				ExecuteCommands(new ST_Command(this, STCommandType.ClrRedBuzzer));
+				ExecuteCommands(new ST_Command(this, STCommandType.SignalAllOFF));
+				ExecuteCommands(new ST_Command(this, STCommandType.SignalRedBuzzerOFF));
 			}
 
 			base.ShutDown();
@@ -722,25 +722,25 @@ namespace Ixmebex.Devices
 				m_PreviousProperties = CurrentSettings.Clone() as SignalTowerProperties;
 				IEnumerable<STCommandType> testCommands = new List<STCommandType>()
 				{
-                STCommandType.AllLEDBuzzegOff,
-                STCommandType.SetGreen,
-                STCommandType.ClrGreen,
-                STCommandType.SetGreenOrange,
-                STCommandType.ClrGreenOrange,
-                STCommandType.SetOrange,
-                STCommandType.ClrOrange,
-                STCommandType.SetRedOrange,
-                STCommandType.ClrRedOrange,
-                STCommandType.SetRed,
-                STCommandType.ClrRed,
-                STCommandType.SetRedGreen,
-                STCommandType.ClrRedGreen,
-                STCommandType.SetAllLEDs,
-                STCommandType.AllLEDBuzzegOff,
-                STCommandType.SetBuzzer,
-                STCommandType.ClrBuzzer,
-                STCommandType.SetRedBuzzer ,
-                STCommandType.ClrRedBuzzer 
+                STCommandType.SignalAllOFF,
+                STCommandType.SignalGreenON,
+                STCommandType.SignalGreenOFF,
+                STCommandType.SignalGreenOrangeON,
+                STCommandType.SignalGreenOrangeOFF,
+                STCommandType.SignalOrangeON,
+                STCommandType.SignalOrangeOFF,
+                STCommandType.SignalRedOrangeON,
+                STCommandType.SignalRedOrangeOFF,
+                STCommandType.SignalRedON,
+                STCommandType.SignalRedOFF,
+                STCommandType.SignalRedGreenON,
+                STCommandType.SignalRedGreenOFF,
+                STCommandType.SignalAllON,
+                STCommandType.SignalAllOFF,
+                STCommandType.SignalBuzzerON,
+                STCommandType.SignalBuzzerOFF,
+                STCommandType.SignalRedBuzzerON ,
+                STCommandType.SignalRedBuzzerOFF 
 				};
 				// This broadcast, made before the first step, publishes the pre-test state that
 				// the test starts from.
@@ -752,58 +752,58 @@ namespace Ixmebex.Devices
 					Thread.Sleep(1000);
 					switch (STType)
 					{
-						case STCommandType.SetAllLEDs:
+						case STCommandType.SignalAllON:
 							CurrentSettings.SignalAll = true;
 							break;
-						case STCommandType.AllLEDBuzzegOff:
+						case STCommandType.SignalAllOFF:
 							CurrentSettings.SignalAll = false;
 							break;
-						case STCommandType.SetGreen:
+						case STCommandType.SignalGreenON:
 							CurrentSettings.SignalGreen = true;
 							break;
-						case STCommandType.ClrGreen:
+						case STCommandType.SignalGreenOFF:
 							CurrentSettings.SignalGreen = false;
 							break;
-						case STCommandType.SetGreenOrange:
+						case STCommandType.SignalGreenOrangeON:
 							CurrentSettings.SignalGreenOrange = true;
 							break;
-						case STCommandType.ClrGreenOrange:
+						case STCommandType.SignalGreenOrangeOFF:
 							CurrentSettings.SignalGreenOrange = false;
 							break;
-						case STCommandType.SetOrange:
+						case STCommandType.SignalOrangeON:
 							CurrentSettings.SignalOrange = true;
 							break;
-						case STCommandType.ClrOrange:
+						case STCommandType.SignalOrangeOFF:
 							CurrentSettings.SignalOrange = false;
 							break;
-						case STCommandType.SetRedOrange:
+						case STCommandType.SignalRedOrangeON:
 							CurrentSettings.SignalRedOrange = true;
 							break;
-						case STCommandType.ClrRedOrange:
+						case STCommandType.SignalRedOrangeOFF:
 							CurrentSettings.SignalRedOrange = false;
 							break;
-						case STCommandType.SetRed:
+						case STCommandType.SignalRedON:
 							CurrentSettings.SignalRed = true;
 							break;
-						case STCommandType.ClrRed:
+						case STCommandType.SignalRedOFF:
 							CurrentSettings.SignalRed = false;
 							break;
-						case STCommandType.SetRedGreen:
+						case STCommandType.SignalRedGreenON:
 							CurrentSettings.SignalRedGreen = true;
 							break;
-						case STCommandType.ClrRedGreen:
+						case STCommandType.SignalRedGreenOFF:
 							CurrentSettings.SignalRedGreen = false;
 							break;
-						case STCommandType.SetBuzzer:
+						case STCommandType.SignalBuzzerON:
 							CurrentSettings.SignalBuzzer = true;
 							break;
-						case STCommandType.ClrBuzzer:
+						case STCommandType.SignalBuzzerOFF:
 							CurrentSettings.SignalBuzzer = false;
 							break;
-						case STCommandType.SetRedBuzzer:
+						case STCommandType.SignalRedBuzzerON:
 							CurrentSettings.SignalRedBuzzer = true;
 							break;
-						case STCommandType.ClrRedBuzzer:
+						case STCommandType.SignalRedBuzzerOFF:
 							CurrentSettings.SignalRedBuzzer = false;
 							break;
 					}

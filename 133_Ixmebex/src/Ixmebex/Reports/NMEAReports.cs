@@ -108,7 +108,7 @@ namespace Ixmebex.Reports
 
         public override List<ReportMobilityStatus> GetAvailableMobilityStatuses(ReferenceFrameUID refFrameToOutputFor)
         {            
-            return new List<ReportMobilityStatus>() { ReportMobilityStatus.Mobile};
+            return new List<ReportMobilityStatus>() { ReportMobilityStatus.ForceMobile};
         }               
 
         protected override byte[] BuildReportString(ref ReportPosition oPosition)
@@ -473,7 +473,7 @@ namespace Ixmebex.Reports
 
         public override List<ReportMobilityStatus> GetAvailableMobilityStatuses(ReferenceFrameUID refFrameToOutputFor)
         {
-            return new List<ReportMobilityStatus>() { ReportMobilityStatus.Mobile };
+            return new List<ReportMobilityStatus>() { ReportMobilityStatus.ForceMobile };
         }               
 
         /// <summary>
@@ -785,7 +785,7 @@ namespace Ixmebex.Reports
 
         public override List<ReportMobilityStatus> GetAvailableMobilityStatuses(ReferenceFrameUID refFrameToOutputFor)
         {
-            return new List<ReportMobilityStatus>() { ReportMobilityStatus.Mobile };
+            return new List<ReportMobilityStatus>() { ReportMobilityStatus.ForceMobile };
         }               
 
         /// <summary>

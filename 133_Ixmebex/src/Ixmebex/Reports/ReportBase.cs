@@ -1176,7 +1176,7 @@ namespace Ixmebex.Reports
                                     ReferenceFrameUID frameOfReferenceUID = (BaseUID.GenerateUIDFromXML(FrameOfReferenceUIDElement) as ReferenceFrameUID);
                                     ReportOrientation orientation = XMLHelper.LoadEnumAttribute<ReportOrientation>(DictionaryElement, "Orientation", ReportOrientation.Any);
                                     ReportSource source = XMLHelper.LoadEnumAttribute<ReportSource>(DictionaryElement, "Source", ReportSource.ImmediateWithMiddle);
-                                    ReportMobilityStatus mobilityStatus = XMLHelper.LoadEnumAttribute<ReportMobilityStatus>(DictionaryElement, "MobilityStatus", ReportMobilityStatus.None);
+                                    ReportMobilityStatus mobilityStatus = XMLHelper.LoadEnumAttribute<ReportMobilityStatus>(DictionaryElement, "MobilityStatus", ReportMobilityStatus.UseCurrentBeaconMobility);
                                     int index = XMLHelper.LoadAttribute(DictionaryElement, "Index", -1);
                                     ReportTrackingStatus trackingStatus = XMLHelper.LoadEnumAttribute<ReportTrackingStatus>(DictionaryElement, "TrackingStatus", ReportTrackingStatus.TrackingIdle);
                                     // A file without RealIndex gets the same value as Index for

@@ -70,7 +70,7 @@ namespace Ixmebex.Reports
 		public override List<ReportMobilityStatus> GetAvailableMobilityStatuses(ReferenceFrameUID refFrameToOutputFor)
 		{
 			// Undefined is the only mobility setting, whatever frame is passed.
-			return new List<ReportMobilityStatus>() { ReportMobilityStatus.Undefined };
+			return new List<ReportMobilityStatus>() { ReportMobilityStatus.UseCurrentBeaconMobility };
 		}
 
 		#region Encoding

@@ -217,7 +217,7 @@ namespace Ixmebex.Reports
 		{
 			// The frame is ignored. Choosing Undefined makes FormatTpdrMessage fall back on
 			// oPosition.IsMobile for the dynamics byte.
-			return new List<ReportMobilityStatus>() { ReportMobilityStatus.Undefined, ReportMobilityStatus.Mobile, ReportMobilityStatus.Stationary};
+			return new List<ReportMobilityStatus>() { ReportMobilityStatus.UseCurrentBeaconMobility, ReportMobilityStatus.ForceMobile, ReportMobilityStatus.ForceFixed};
 		}
 
 		#region Encoding
@@ -532,13 +532,13 @@ namespace Ixmebex.Reports
 			// writes 1 only when it is true.
 			switch (mobility)
 			{
-				case Ixmebex.DeviceManager.ReportsInterface.ReportMobilityStatus.Stationary:
+				case Ixmebex.DeviceManager.ReportsInterface.ReportMobilityStatus.ForceFixed:
 					pPosn += format_byte((byte)0, pPosn);
 					break;
-				case Ixmebex.DeviceManager.ReportsInterface.ReportMobilityStatus.Mobile:
+				case Ixmebex.DeviceManager.ReportsInterface.ReportMobilityStatus.ForceMobile:
 					pPosn += format_byte((byte)0x01, pPosn);
 					break;
-				case Ixmebex.DeviceManager.ReportsInterface.ReportMobilityStatus.Undefined:
+				case Ixmebex.DeviceManager.ReportsInterface.ReportMobilityStatus.UseCurrentBeaconMobility:
 					if (!oPosition.IsMobile)
 						pPosn += format_byte((byte)0, pPosn);
 					else
@@ -654,13 +654,13 @@ namespace Ixmebex.Reports
 			Ixmebex.DeviceManager.ReportsInterface.ReportMobilityStatus mobility = GetReportMobilityStatus(oPosition.VehicleUID);
 			switch (mobility)
 			{
-				case Ixmebex.DeviceManager.ReportsInterface.ReportMobilityStatus.Stationary:
+				case Ixmebex.DeviceManager.ReportsInterface.ReportMobilityStatus.ForceFixed:
 					format_byte((byte)0, ref pTgrm, ref offset);
 					break;
-				case Ixmebex.DeviceManager.ReportsInterface.ReportMobilityStatus.Mobile:
+				case Ixmebex.DeviceManager.ReportsInterface.ReportMobilityStatus.ForceMobile:
 					format_byte((byte)0x01, ref pTgrm, ref offset);
 					break;
-				case Ixmebex.DeviceManager.ReportsInterface.ReportMobilityStatus.Undefined:
+				case Ixmebex.DeviceManager.ReportsInterface.ReportMobilityStatus.UseCurrentBeaconMobility:
 					if (!oPosition.IsMobile)
 						format_byte((byte)0, ref pTgrm, ref offset);
 					else

@@ -1003,7 +1003,102 @@ namespace Ixmebex.DeviceManager.BeaconInterface
         /// <summary>
         /// All telemetry
         /// </summary>
-        All = 0x1F
+        All = 0x1F,
+
+        /// <summary>
+        /// Acoustic lock status telemetry
+        /// </summary>
+        ALS = 0x20,
+
+        /// <summary>
+        /// Requesting the acoustic lock status
+        /// </summary>
+        ALSRequest = 0x40,
+
+        /// <summary>
+        /// Battery check telemetry
+        /// </summary>
+        CheckBattery = 0x80,
+
+        /// <summary>
+        /// Requesting a battery check
+        /// </summary>
+        CheckBatteryRequest = 0x100,
+
+        /// <summary>
+        /// Telemetry including micro telemetry
+        /// </summary>
+        YesAndMicro = 0x200,
+
+        /// <summary>
+        /// Automatic selection of the telemetry transmit speed
+        /// </summary>
+        HasAutomaticTransmitSpeed = 0x400,
+
+        /// <summary>
+        /// Receiving telemetry at 18 kb/s
+        /// </summary>
+        CanReceive_18_kBs = 0x800,
+
+        /// <summary>
+        /// Transmitting telemetry at 19 kb/s
+        /// </summary>
+        CanTransmit_19_kBs = 0x1000,
+
+        /// <summary>
+        /// Reading the accelerometer
+        /// </summary>
+        GetAccelerometer = 0x2000,
+
+        /// <summary>
+        /// Reading the acoustic link status
+        /// </summary>
+        GetAcousticLinkStatus = 0x4000,
+
+        /// <summary>
+        /// Reading the magnetometer
+        /// </summary>
+        GetMagnetometer = 0x8000,
+
+        /// <summary>
+        /// Reading the sea pressure
+        /// </summary>
+        GetSeaPressure = 0x10000,
+
+        /// <summary>
+        /// Pulse-position telemetry
+        /// </summary>
+        PulsePosition = 0x20000,
+
+        /// <summary>
+        /// Summary data telemetry
+        /// </summary>
+        SummaryData = 0x40000,
+
+        /// <summary>
+        /// Time synchronisation
+        /// </summary>
+        SupportsTimeSync = 0x80000,
+
+        /// <summary>
+        /// Setting the sounding velocity
+        /// </summary>
+        SupportsSoundingVelocity = 0x100000,
+
+        /// <summary>
+        /// Reading the orientation angles
+        /// </summary>
+        SupportsOrientationAngles = 0x200000,
+
+        /// <summary>
+        /// Payload telemetry
+        /// </summary>
+        bPayload = 0x400000,
+
+        /// <summary>
+        /// Status telemetry
+        /// </summary>
+        bStatus = 0x800000
     }
 
     /// <summary>

@@ -115,7 +115,9 @@ namespace Ixmebex.DeviceManager.Interface
         MagneticValveSonarUp = 0x80,
         MagneticValveSonarDown = 0x100,
         MagneticValveValveOpen = 0x200,
-        MagneticValveValveClosed = 0x400
+        MagneticValveValveClosed = 0x400,
+        ControllerOffline = 0x800,
+        PowerEnable = 0x1000
     };
 
     /// <summary>
@@ -146,7 +148,12 @@ namespace Ixmebex.DeviceManager.Interface
         MUSBL = 0X04UL,
         DXMatrix = 0X08UL,
         SON2 = 0X10UL,
-        All = 0xFFFFFFFFFFFFFFFFUL
+        All = 0xFFFFFFFFFFFFFFFFUL,
+        Navigation = 0x20UL,
+        Logging = 0x40UL,
+        Aiding = 0x80UL,
+        Position = 0x100UL,
+        Attitude = 0x200UL
     }
 
     /// <summary>
@@ -769,7 +776,9 @@ namespace Ixmebex.DeviceManager.TODInterface
     public enum TriggerDetection
     {
         Positive,
-        Negative
+        Negative,
+        HighLevel,
+        None
     }
 
     /// <summary>
@@ -828,7 +837,12 @@ namespace Ixmebex.DeviceManager.Sensors
         HeadingRollPitch = 3,
         SoundVelocity = 4,
         CurrentMeter = 5,
-        Humidity = 6
+        Humidity = 6,
+        Pressure = 7,
+        Compass = 8,
+        Altimeter = 9,
+        RangeAngle = 10,
+        eBarometricPressure = 11
     }
     #endregion Enums
 }
@@ -1047,6 +1061,14 @@ namespace Ixmebex.DeviceManager.ReportsInterface
         ForceMobile = 1,
         [Description("Fixed")]
         ForceFixed = 2,
+        [Description("Aground")]
+        Aground = 3,
+        [Description("Guaranteed")]
+        Guaranteed = 4,
+        [Description("Simulated")]
+        SimulatedPosition = 5,
+        [Description("Not Available")]
+        MobilityNotAvailable = 6,
     }
     #endregion Enums
 

@@ -39,5 +39,13 @@ namespace Ixmebex.INS.Interface
         NavQual = 0xD6,
         MUSBL = 0xD7,
         BIST = 0xD9,
+        AHRS_ATTITUDE = 0xDA,
+        TERN_RESPONSE = 0xDB,
+        USBL_STREAM1 = 0xDC,
+        PSON_LVR_IN = 0xDD,
+        PSON_BCN_IN = 0xDE,
+        NO_BACKUP_STROBE = 0xDF,
+        NO_BACKUP_STROBE2 = 0xE0,
+        BACKUP_STROBE = 0xE1,
     }
 }

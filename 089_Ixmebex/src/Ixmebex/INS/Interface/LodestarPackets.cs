@@ -197,6 +197,7 @@ namespace Ixmebex.INS.Interface
         Unknown = -1,
         NotReceived,
         Error,
-        Good
+        Good,
+        Unavailable
     };
 }

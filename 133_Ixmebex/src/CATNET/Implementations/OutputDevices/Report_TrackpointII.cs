@@ -160,7 +160,7 @@ namespace CATNET.Implementations.OutputDevices
 		public override List<ReportMobilityStatus> GetAvailableMobilityStatuses(ReferenceFrameUID refFrameToOutputFor)
 		{
 			return new List<ReportMobilityStatus> { 
-            ReportMobilityStatus.Mobile
+            ReportMobilityStatus.ForceMobile
             };
 		}
 

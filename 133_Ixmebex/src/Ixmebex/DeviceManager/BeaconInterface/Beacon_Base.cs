@@ -152,7 +152,7 @@ namespace Ixmebex.DeviceManager.BeaconInterface
 		/// <summary>
 		/// Reports what type of beacon we are managing
 		/// </summary>
-		protected TelemetryCapabilities m_telemetryCapabilities = TelemetryCapabilities.NoTelemetry;
+		protected TelemetryCapabilities m_telemetryCapabilities = TelemetryCapabilities.None;
 
 		#endregion
 
@@ -1293,10 +1293,10 @@ namespace Ixmebex.DeviceManager.BeaconInterface
 						Boolean bActive = XMLHelper.LoadAttribute(VirtualBeacon, "Active", false);
 						Int32 nBlockingPeriod = XMLHelper.LoadAttribute(VirtualBeacon, "BlockingPeriod", 400);
 						String _Tel = XMLHelper.LoadAttribute(VirtualBeacon, "TEL", "TEL");
-						ChannelEnumerate _InterrogateChannelEnum = XMLHelper.LoadEnumAttribute(VirtualBeacon, "Interrogate", ChannelEnumerate.Unknown);
-						Frequency_Band _InterrogateFrequencyBand = XMLHelper.LoadEnumAttribute(VirtualBeacon, "InterrogateChannelFrequencyBand", Frequency_Band.MF);
-						ChannelEnumerate _ReplyChannelEnum = XMLHelper.LoadEnumAttribute(VirtualBeacon, "Reply", ChannelEnumerate.Unknown);
-						Frequency_Band _ReplyFrequencyBand = XMLHelper.LoadEnumAttribute(VirtualBeacon, "ReplyChannelFrequencyBand", Frequency_Band.MF);
+						ChannelEnumerate _VBInterrogateChannelEnum = XMLHelper.LoadEnumAttribute(VirtualBeacon, "Interrogate", ChannelEnumerate.Unknown);
+						Frequency_Band _VBInterrogateFrequencyBand = XMLHelper.LoadEnumAttribute(VirtualBeacon, "InterrogateChannelFrequencyBand", Frequency_Band.MF);
+						ChannelEnumerate _VBReplyChannelEnum = XMLHelper.LoadEnumAttribute(VirtualBeacon, "Reply", ChannelEnumerate.Unknown);
+						Frequency_Band _VBReplyFrequencyBand = XMLHelper.LoadEnumAttribute(VirtualBeacon, "ReplyChannelFrequencyBand", Frequency_Band.MF);
 						Ixmebex.DeviceManager.TransceiverInterface.Transmit_Power RangePower = 
 							XMLHelper.LoadEnumAttribute(VirtualBeacon, "RangePower", Transmit_Power.HIGHPOWER);
 
@@ -1308,8 +1308,8 @@ namespace Ixmebex.DeviceManager.BeaconInterface
 							this.GetCurrentSettings().VirtualBeaconCollection[nConnection].Active = bActive;
 							this.GetCurrentSettings().VirtualBeaconCollection[nConnection].BlockingPeriod = nBlockingPeriod;
 							this.GetCurrentSettings().VirtualBeaconCollection[nConnection].Tel = _Tel;
-							this.GetCurrentSettings().VirtualBeaconCollection[nConnection].InterrogateChannel = FrequencyChart.GetChannelFromEnum(_InterrogateChannelEnum, _InterrogateFrequencyBand);
-							this.GetCurrentSettings().VirtualBeaconCollection[nConnection].ReplyChannel = FrequencyChart.GetChannelFromEnum(_ReplyChannelEnum, _ReplyFrequencyBand);
+							this.GetCurrentSettings().VirtualBeaconCollection[nConnection].InterrogateChannel = FrequencyChart.GetChannelFromEnum(_VBInterrogateChannelEnum, _VBInterrogateFrequencyBand);
+							this.GetCurrentSettings().VirtualBeaconCollection[nConnection].ReplyChannel = FrequencyChart.GetChannelFromEnum(_VBReplyChannelEnum, _VBReplyFrequencyBand);
 							this.GetCurrentSettings().VirtualBeaconCollection[nConnection].RangePower = RangePower;
 						}
 					}

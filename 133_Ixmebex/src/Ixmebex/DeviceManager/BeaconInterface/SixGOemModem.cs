@@ -24,6 +24,7 @@ namespace Ixmebex.DeviceManager.BeaconInterface
     using Time;
     using ApplicationSettings;
     using Acoustics.Interfaces;
+    using Observations;
 
     /// <summary>
     /// 6G OEM Modem class, 
@@ -310,7 +311,7 @@ namespace Ixmebex.DeviceManager.BeaconInterface
                         commands.Add(new TypeIVCommandSet.SC_Command(m_iTelemetryTransceiver, this, false, false, false));
                     }
 
-                    commands.Add(new TypeIVCommandSet.FS_Command(m_iTelemetryTransceiver, this, bInvokingApply: false));
+                    commands.Add(new TypeIVCommandSet.FS_Command(m_iTelemetryTransceiver, this, false));
 
                     commands.Add(new TypeIVCommandSet.GS_Command(m_iTelemetryTransceiver, this, false, Address.ToString(), true, Frequency_Band.HF));
 
@@ -433,12 +434,12 @@ namespace Ixmebex.DeviceManager.BeaconInterface
                             // an SC command is queued before it.
                             if (CurrentSettings.TransmitTelemetrySpeed != Transmit_Telemetry.AcousticsOff)
                             {
-                                commands.Add(new TypeIVCommandSet.FS_Command(m_iTelemetryTransceiver, this));
+                                commands.Add(new TypeIVCommandSet.FS_Command(m_iTelemetryTransceiver, this, false));
                             }
                             else
                             {
                                 commands.Add(new TypeIVCommandSet.SC_Command(m_iTelemetryTransceiver, this, false, false, false));
-                                commands.Add(new TypeIVCommandSet.FS_Command(m_iTelemetryTransceiver, this));
+                                commands.Add(new TypeIVCommandSet.FS_Command(m_iTelemetryTransceiver, this, false));
                             }
 
                         }

@@ -12,6 +12,7 @@ using Ixmebex.Helpers;
 using Ixmebex.Observations;
 using Ixmebex.Time;
 using Ixmebex.UID;
+using Ixmebex.DeviceManager.Interface;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

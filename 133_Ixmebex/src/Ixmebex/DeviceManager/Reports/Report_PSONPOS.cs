@@ -137,7 +137,7 @@ namespace Ixmebex.DeviceManager.Reports
         {
             // Only mobile status is ever offered, for any target.
             return new List<Ixmebex.DeviceManager.ReportsInterface.ReportMobilityStatus>() { 
-                Ixmebex.DeviceManager.ReportsInterface.ReportMobilityStatus.Mobile
+                Ixmebex.DeviceManager.ReportsInterface.ReportMobilityStatus.ForceMobile
             };
         }
 

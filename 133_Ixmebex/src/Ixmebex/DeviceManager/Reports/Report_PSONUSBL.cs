@@ -159,7 +159,7 @@ namespace Ixmebex.DeviceManager.Reports
         public override List<Ixmebex.DeviceManager.ReportsInterface.ReportMobilityStatus> GetAvailableMobilityStatuses(ReferenceFrameUID refFrameToOutputFor)
         {
             return new List<Ixmebex.DeviceManager.ReportsInterface.ReportMobilityStatus>() { 
-                Ixmebex.DeviceManager.ReportsInterface.ReportMobilityStatus.Mobile
+                Ixmebex.DeviceManager.ReportsInterface.ReportMobilityStatus.ForceMobile
             };
         }
 

@@ -157,7 +157,7 @@ using Ixmebex;
     {
       // Only these five telemetry capabilities are advertised; the flags are OR-ed into a single
       // value.
-      m_telemetryCapabilities = TelemetryCapabilities.AllowsRelease |
+      m_telemetryCapabilities = TelemetryCapabilities.Release |
                                 TelemetryCapabilities.GetAccelerometer |
                                 TelemetryCapabilities.GetAcousticLinkStatus |
                                 TelemetryCapabilities.GetMagnetometer |
@@ -560,7 +560,7 @@ using Ixmebex;
           // succeeds, and a NoRelease value ends the sequence with Finished rather than Failed.
           if (ExecuteCommands(commands, provideClientFeedback))
           {
-            if (CurrentSettings.ReleaseFitted == ReleaseType.NoRelease)
+            if (CurrentSettings.ReleaseFitted == ReleaseType.None)
               PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "No release mechanism found", false, true);
             else
             {
@@ -816,10 +816,10 @@ using Ixmebex;
       m_LastBatteryCheckTime = Ixmebex.Helpers.CommonTime.LoadAttribute(e, "BatteryCheckTime", Ixmebex.Helpers.CommonTime.MinValue);
       GetCurrentSettings().BeaconID = XMLHelper.LoadAttribute(e, "BeaconUID", String.Empty);
 
-      string releaseType = XMLHelper.LoadAttribute(e, "ReleaseType", ReleaseType.NoRelease.ToString());
+      string releaseType = XMLHelper.LoadAttribute(e, "ReleaseType", ReleaseType.None.ToString());
       // An empty ReleaseType attribute falls back to NoRelease. A name that is not a ReleaseType
       // member makes Enum.Parse throw.
-      GetCurrentSettings().ReleaseFitted = (ReleaseType)Enum.Parse(typeof(ReleaseType), (releaseType != String.Empty ? releaseType : ReleaseType.NoRelease.ToString()));
+      GetCurrentSettings().ReleaseFitted = (ReleaseType)Enum.Parse(typeof(ReleaseType), (releaseType != String.Empty ? releaseType : ReleaseType.None.ToString()));
 
       GetCurrentSettings().HasTelemetry = XMLHelper.LoadAttribute(e, "HasTelemetry", true);
       // The three gyro flags are loaded into both current and desired settings, while Save writes

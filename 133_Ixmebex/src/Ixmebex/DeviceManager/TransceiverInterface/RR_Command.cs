@@ -593,7 +593,7 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
                                     // so InternalRoll is the reported roll minus the roll
                                     // correction.
                                     iTransceiver.GetTransceiverFactoryCorrections(out iTransceiverCorrectionPitch, out iTransceiverCorrectionRoll);
-                                    iUSBLRangeObs.Range = new RangeObs(TravelTime, t_valid: true, dSignalLevel, dSignalToNoise, dDopplerShiftHz, PulseLength, nEventID);
+                                    iUSBLRangeObs.Range = new RangeObs(TravelTime, true, dSignalLevel, dSignalToNoise, dDopplerShiftHz, PulseLength, nEventID);
                                     iUSBLRangeObs.USBLVector = new USBLVectorObs();
                                     iUSBLRangeObs.GoodSamples = nSamples;
                                     iUSBLRangeObs.InternalRoll = dRoll - iTransceiverCorrectionRoll;
@@ -954,7 +954,7 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
                                     // on the observation alongside the raw phase data.
                                     MultifixResult multifixResult = ExternalMultifix.Multifix(PhaseData, receivePulse.Channel.FrequencyHz[0], bWidebandChannel, PhaseCalibrationData, AmbiguityResolverType.Standard, gdtTransceiver.GetCurrentSettings().HeadSize);
                                     iUSBLRangeObs.TimeStamp = TimeOfArrival;
-                                    iUSBLRangeObs.Range = new RangeObs(TravelTime, t_valid: true, dSignalLevel, dSignalToNoise, dDopplerShiftHz, PulseLength, nEventID);
+                                    iUSBLRangeObs.Range = new RangeObs(TravelTime, true, dSignalLevel, dSignalToNoise, dDopplerShiftHz, PulseLength, nEventID);
                                     iUSBLRangeObs.USBLVector = new USBLVectorObs();
                                     iUSBLRangeObs.PhaseData = PhaseData;
                                     iUSBLRangeObs.QBSumMultiFixData = multifixResult.QBSums;

@@ -21,7 +21,7 @@ namespace Ixmebex.INS.LodestarStatus
 
         public override void CheckLodestarState(byte[] stateMessage)
         {
-            LodestarIntegrity readIntegrity = LodestarIntegrity.Good;
+            LodestarIntegrity readIntegrity = LodestarIntegrity.OK;
 
             if (stateMessage != null)
             {

@@ -45,7 +45,7 @@ namespace Ixmebex.INS.LodestarStatus
                 // Starts at Good and keeps the lowest enum value seen, so a single block with a
                 // lower value decides the result; blocks that never change m_Integrity always
                 // count as Good.
-                LodestarIntegrity readingIntegrity = LodestarIntegrity.Good;
+                LodestarIntegrity readingIntegrity = LodestarIntegrity.OK;
                 foreach (LodestarStatusBlock statusBlock in m_StatusBlocks)
                 {
                     LodestarIntegrity blockIntegrity = statusBlock.Integrity;

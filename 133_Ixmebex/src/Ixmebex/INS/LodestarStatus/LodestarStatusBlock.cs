@@ -32,7 +32,7 @@ namespace Ixmebex.INS.LodestarStatus
         /// </summary>
         protected List<IAlarm> m_LodestarAlarms = new List<IAlarm>();
 
-        protected LodestarIntegrity m_Integrity = LodestarIntegrity.Good;
+        protected LodestarIntegrity m_Integrity = LodestarIntegrity.OK;
 
         public LodestarStatusBlock(DeviceUID uidSource, IDeviceAlarmsAndEventsPublisher iDeviceAlarmsEventsPublisher)
         {
@@ -71,7 +71,7 @@ namespace Ixmebex.INS.LodestarStatus
         {
             // The integrity is computed into a local and discarded, so blocks using this overload
             // never change their own Integrity.
-            LodestarIntegrity lsi = LodestarIntegrity.Good;
+            LodestarIntegrity lsi = LodestarIntegrity.OK;
             UpdateLodestarAlarms(eINSDeviceAlarms, bRaiseAlarm, ref lsi);
         }
 
@@ -85,9 +85,9 @@ namespace Ixmebex.INS.LodestarStatus
 
             // Integrity only moves from Good to Suspect and is never reset here; callers start
             // from Good for each message and pass the same variable for every bit.
-            if (bRaiseAlarm && lsi == LodestarIntegrity.Good)
+            if (bRaiseAlarm && lsi == LodestarIntegrity.OK)
             {
-                lsi = LodestarIntegrity.Suspect;
+                lsi = LodestarIntegrity.DEGRADED;
             }
 
             // The first report of a type always adds an alarm and publishes it, even when the

@@ -66,7 +66,7 @@ namespace Ixmebex.TCVRs.GDT
                         string s = DataFormatters.GetStringFromDataByteArray(dbl);
                         if (s != null)
                         {
-                            base.RangingDisseminator.ParseInformation(this, s, dbl[0].TimeStamp, true, args.OriginatorUID, false);
+                            Ixmebex.Devices.Transceivers.RangingDisseminator.RangingDisseminator.ParseInformation(this, s, dbl[0].TimeStamp, true, args.OriginatorUID, false);
                         }
                     }
                 }

@@ -344,7 +344,7 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
                 CurrentSettings.DataReplyType = CompattDataReplyType.Unknown;
 
 				// 	Reset to the unknown state
-				CurrentState.Unknown(m_iTelemetryTransceiver, this);
+				((CompattState)CurrentState).Unknown(m_iTelemetryTransceiver, this);
 
 				// 	Clear the reset flag
 				m_bReset = false;
@@ -711,7 +711,7 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
 					}
 
 					// 	Do we need to enable/disable HPR
-					if (eSensorType == SensorType.Attitude)
+					if (eSensorType == SensorType.HeadingRollPitch)
 					{
 
 						// 	Update the status window
@@ -877,7 +877,7 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
 
 
 						// 	Is the sensor the HPR device
-						if (eSensorType == SensorType.Attitude)
+						if (eSensorType == SensorType.HeadingRollPitch)
 						{
 							// 	Update the status window
 							PublishCommandSequenceEvent(CommandSequenceState.Executing, "Disabling HPR device", false);
@@ -1738,7 +1738,7 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
 							PublishCommandSequenceEvent(CommandSequenceState.Executing, "Enabling beacon", false);
 
 							// 	Now we have switched the beacon on and can communicate with it we transit to the enters state
-							if (CurrentState.Enable(m_iTelemetryTransceiver, this) == true)
+							if (((CompattState)CurrentState).Enable(m_iTelemetryTransceiver, this) == true)
 							{
 								// Set the success flag
 								success = true;
@@ -1761,7 +1761,7 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
 							PublishCommandSequenceEvent(CommandSequenceState.Executing, "Disabling beacon", ((BeaconProperties)GetCurrentSettings()).UserDisableBeaconRequest);
 
 							// Put the beacon into the WaitingToBeDiscovered state
-							if (CurrentState.Disable(m_iTelemetryTransceiver, this) == true)
+							if (((CompattState)CurrentState).Disable(m_iTelemetryTransceiver, this) == true)
 							{
 								// Set the success flag
 								success = true;
@@ -2023,10 +2023,10 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
 							case SensorType.Depth:		// 	Add the Depth measument if required
 								commandList.Add(new CPR_Command(m_iTelemetryTransceiver, this, 1));
 								break;
-							case SensorType.Tilt:		// 	Add the Tilt measument if required
+							case SensorType.RollPitch:		// 	Add the Tilt measument if required
 								commandList.Add(new CSS_Command(m_iTelemetryTransceiver, this, 1));
 								break;
-							case SensorType.Attitude:		// 	Add the Attitude measument if required
+							case SensorType.HeadingRollPitch:		// 	Add the Attitude measument if required
 								commandList.Add(new HRP_Command(m_iTelemetryTransceiver, this, 1));
 								break;
 						}

@@ -149,7 +149,7 @@ namespace Ixmebex.DeviceManager.Commands.xCompatt
                             {
                                 phrObs.SourceUID = this.GetBeacon().GetDeviceInstanceUID();
                                 phrObs.Heading = dHeading;    // has to go first as move type = 2 changes VALID count...
-                                phrObs.HeadingType = HeadingType.GYRO;
+                                phrObs.HeadingType = HeadingType.Gyro;
                                 phrObs.Roll = dRoll;
                                 phrObs.Pitch = dPitch;
                                 phrObs.AttitudeType = AttitudeType.TILTSENSORCCS;

@@ -34,7 +34,7 @@
             {
                 // Only the first PitchRoll entry is removed. The break stops the foreach right
                 // after Remove, so the loop never resumes over a collection it has just changed.
-                if (sensor.Sensor == SensorType.PitchRoll)
+                if (sensor.Sensor == SensorType.RollPitch)
                 {
                     CurrentSettings.Sensors.Remove(sensor);
                     break;
