@@ -5,7 +5,8 @@
  * higher IDs three, the third on frequency 1 in the lower enhanced half and on frequency 3 in the
  * upper. Wideband channels are built in MF and again in LMF: common interrogates for the 0, 1600
  * and 4800 blocks, and per family a common reply and, for codes 1 to 14, an individual interrogate
- * and reply. Then come the NAV100 navigation channels and the responder ports.
+ * and reply. Then come the NAV100 navigation channels, the responder ports and the invalid and null
+ * placeholders.
  */
 using System;
 using System.Collections.Generic;
@@ -94,6 +95,12 @@ namespace Ixmebex.Acoustics
             for (int nPort = 1; nPort <= 5; ++nPort)
             {
                 m_ChannelList.Add(new Responder(Named("RESPONDER_COM" + nPort), "COM" + nPort));
+            }
+
+            // The placeholders a new beacon's address and channels take before real ones are set.
+            foreach (ChannelEnumerate ePlaceholder in new[] { ChannelEnumerate.e_INVALID_CHANNEL, ChannelEnumerate.NULL, ChannelEnumerate.NonDescript })
+            {
+                m_ChannelList.Add(new Channel_Invalid(ePlaceholder, 0, 0, 0, 0));
             }
         }
 

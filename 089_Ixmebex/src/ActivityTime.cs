@@ -52,7 +52,7 @@ public static class ActivityTimeHelper
     }
 }
 
-public class ActivityTime
+public partial class ActivityTime
 {
     public ActivityTime(int nActivityIndex, string sDescription)
     {

@@ -10,6 +10,8 @@ namespace Ixmebex.Acoustics.Interfaces
         Depth,
         None,
         WidebandIndividualRangeOnly,
-        WidebandIndividualPositionAndTelemetry
+        WidebandIndividualPositionAndTelemetry,
+        SST,
+        CST
     }
 }

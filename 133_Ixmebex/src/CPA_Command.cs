@@ -98,9 +98,9 @@ E:\s*(?<ErrorValue>\d*)
             {
                 case Transmit_Power.UltraLow:   { sPowerDescription = "ultra low";  break; }
                 case Transmit_Power.Low:        { sPowerDescription = "low";        break; }
-                case Transmit_Power.Medium:     { sPowerDescription = "medium";     break; }
+                case Transmit_Power.Med:     { sPowerDescription = "medium";     break; }
                 case Transmit_Power.High:       { sPowerDescription = "high";       break; }
-                case Transmit_Power.Maximum:    { sPowerDescription = "maximum";    break; }
+                case Transmit_Power.Max:    { sPowerDescription = "maximum";    break; }
                 default:
                     break;
             }

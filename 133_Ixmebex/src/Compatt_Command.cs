@@ -507,19 +507,19 @@ public abstract class Compatt_Command : Command
             Reply_Mode replyMode = Reply_Mode.Unknown;
             if (sReplyModeString.Equals("CRF"))
             {
-                replyMode = Reply_Mode.Continuous;
+                replyMode = Reply_Mode.CRF;
             }
             else if (sReplyModeString.Equals("FSI"))
             {
-                replyMode = Reply_Mode.Bandwidth;
+                replyMode = Reply_Mode.FSI;
             }
             else if (sReplyModeString.Equals("RLY"))
             {
-                replyMode = Reply_Mode.RelayRanging;
+                replyMode = Reply_Mode.RLY;
             }
             else if (sReplyModeString.Equals("F"))
             {
-                replyMode = Reply_Mode.FMRanging;
+                replyMode = Reply_Mode.F;
             }
             return replyMode;
         }
@@ -533,7 +533,7 @@ public abstract class Compatt_Command : Command
             Battery_Type battyType = Battery_Type.Unknown;
             if (sBatteryString == "N")
             {
-                battyType = Battery_Type.Nickel;
+                battyType = Battery_Type.NiCad;
             }
             else if (sBatteryString == "A")
             {
@@ -541,11 +541,11 @@ public abstract class Compatt_Command : Command
             }
             else if (sBatteryString == "L")
             {
-                battyType = Battery_Type.LiIon;
+                battyType = Battery_Type.Lithium;
             }
             else if (sBatteryString == "L2")
             {
-                battyType = Battery_Type.LiIon2;
+                battyType = Battery_Type.Lithium2;
             }
             return battyType;
         }
@@ -563,11 +563,11 @@ public abstract class Compatt_Command : Command
             }
             else if (sReceiverStatusString.Equals("E"))
             {
-                receiverStatus = Receiver_Mode.Echo;
+                receiverStatus = Receiver_Mode.Tone;
             }
             else if (sReceiverStatusString.Equals("D"))
             {
-                receiverStatus = Receiver_Mode.Datalink;
+                receiverStatus = Receiver_Mode.Disabled;
             }
             return receiverStatus;
         }

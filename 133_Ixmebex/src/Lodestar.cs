@@ -1380,25 +1380,25 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
         {
             switch ((INSRejectionCode)i)
             {
-                case INSRejectionCode.AidingDataUnavailable:
+                case INSRejectionCode.NotProvidedToKalman:
                     if (bits[i])
                     {
                         PublishEvent(DeviceEvents.LodestarBeaconAidingRejected, new List<string> { beaconAddr.ToString() });
                     }
                     break;
-                case INSRejectionCode.InvalidBeaconRange:
+                case INSRejectionCode.RejectAcoustics:
                     if (bits[i])
                     {
                         PublishEvent(DeviceEvents.LodestarBeaconRangeRejected, new List<string> { beaconAddr.ToString() });
                     }
                     break;
-                case INSRejectionCode.BeaconRangeRatedAsUntrusted:
+                case INSRejectionCode.KalmanSigmaTest:
                     if (bits[i])
                     {
                         PublishEvent(DeviceEvents.LodestarCustomBeaconRangeRejectedAsUntrusted, new List<string> { beaconAddr.ToString() });
                     }
                     break;
-                case INSRejectionCode.TooFewBeaconsSignalsUsed:
+                case INSRejectionCode.GoodsampleCount:
                     if (bits[i])
                     {
                         PublishEvent(DeviceEvents.LodestarCustomTooFewBeaconSignalsRejected, new List<string> { beaconAddr.ToString() });
@@ -1446,13 +1446,13 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
                         PublishAlarm(DeviceAlarms.LodestarSTWDPFail, DeviceAlarmState.Cancel);
                     }
                     break;
-                case INSRejectionCode.BeaconRangeOld:
+                case INSRejectionCode.BeaconAge:
                     if (bits[i])
                     {
                         PublishEvent(DeviceEvents.LodestarBeaconRangeRejectedAsOld, new List<string> { beaconAddr.ToString() });
                     }
                     break;
-                case INSRejectionCode.MoreThanOneMaxOffsetOutlier:
+                case INSRejectionCode.MaxHorizDist:
                     if (bits[i])
                     {
                         PublishEvent(DeviceEvents.LodestarBeaconRejectedTooManyMaxOffsetOutliers, new List<string> { beaconAddr.ToString() });
@@ -2107,12 +2107,12 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
 
                 try
                 {
-                    // DPINS selects INS mode and adds the position observable; without it, AHRS
+                    // DPINS selects Inertial mode and adds the position observable; without it, AHRS
                     // mode removes that observable. Observables change only when a device
                     // container is attached.
                     if ((m_LodestarPICStatus & LodestarPICStatus.DP_INS) != 0)
                     {
-                        CurrentSettings.Mode = LodestarMode.INS;
+                        CurrentSettings.Mode = LodestarMode.Inertial;
 
                         if (m_DeviceContainer != null)
                         {

@@ -49,8 +49,8 @@ public class NanoResponder : Beacon_Base
 
         // Nano addressing is set on both the current and the desired settings so that the two
         // agree from the start.
-        CurrentSettings.AddressingType = AddressingType.Nano;
-        DesiredSettings.AddressingType = AddressingType.Nano;
+        CurrentSettings.AddressingType = AddressingType.NanoResponder;
+        DesiredSettings.AddressingType = AddressingType.NanoResponder;
 
         // Both channels start as the Unknown channel in the Unknown band. No real interrogate and
         // reply pair exists until SetProperties delivers one under the InterrogateChannel or
@@ -66,7 +66,7 @@ public class NanoResponder : Beacon_Base
         CurrentSettings.Validationlevel  = 48;
         // Settings marked not supported still receive fixed values (Disabled, High and -1), so the
         // properties object never leaves them unset.
-        CurrentSettings.BeaconRangingPower         = Transmit_Power.Disabled;  // not supported
+        CurrentSettings.BeaconRangingPower         = Transmit_Power.Unknown;  // not supported
         CurrentSettings.TransceiverRangingPower    = Range_Power.High;         // not supported
         // Eight selectable gain steps run from 0 to 70 in steps of 10.
         CurrentSettings.ReceiveGainList = new List<int>() { 0, 10, 20, 30, 40, 50, 60, 70 };

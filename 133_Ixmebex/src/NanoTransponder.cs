@@ -59,7 +59,7 @@ public class NanoTransponder : WSM6Plus
 
         // Default power and gain are applied last, for a GEN_2 directional transducer, after the
         // identity flags have been set.
-        CurrentSettings.SetDefaultPowerAndGain(true, DeviceGeneration.GEN_2, TransducerType.directional);
+        CurrentSettings.SetDefaultPowerAndGain(true, DeviceGeneration.Six, TransducerType.Directional);
     }
     #endregion Constructor
 

@@ -2191,7 +2191,7 @@ public class Transceiver_HPT : Transceiver_Base, IType4Device, IManualCommand
                     TransceiverProperties tp = GetCurrentSettings();
                     // For the FIVE array type the first element is dropped before spans are
                     // computed; all other arrays keep every element.
-                    bool bUseMaxValue = tp.ArrayType != TransducerType.FIVE;
+                    bool bUseMaxValue = tp.ArrayType != TransducerType.Volumetric;
 
                     ExtractDiagnosticBits(sDiagMatch, out XCvalues, out SNRvalues, out DBVvalues, out IFLvalue, out XCspan, out SNRspan, out DBVspan, bUseMaxValue);
 
@@ -2744,7 +2744,7 @@ public class Transceiver_HPT : Transceiver_Base, IType4Device, IManualCommand
             double.TryParse(oAppSerializer.GetSettingsData("Job", "DefaultOperatingDepthMetres"),out dOperatingDepthMetres);
         }
 
-        PowerAndGain pg = PowerAndGainLookupTable.GetPowerAndGain(DeviceGeneration.Ranger_2, TransducerType.ANDROMEDA, dOperatingDepthMetres, true);
+        PowerAndGain pg = PowerAndGainLookupTable.GetPowerAndGain(DeviceGeneration.Six, TransducerType.Transceiver, dOperatingDepthMetres, true);
         GetDesiredSettings().TelemetryPower = PowerAndGainLookupTable.ConvertHptTelemetryPowerLevelToEnum(pg.TelemetryPower, null);
 
         GetDesiredSettings().TelemetryGain = -1;

@@ -37,8 +37,8 @@ public class iWAND : Transceiver_HPT, IType4Device, IManualCommand, IiWand
 	{
 		SetRequiredUpdateRateHz(1d);
 		m_bDisableFFTpinging = true;
-		((DeviceProperties)GetCurrentSettings()).Generation = DeviceGeneration.Type4;
-		((DeviceProperties)GetDesiredSettings()).Generation = DeviceGeneration.Type4;
+		((DeviceProperties)GetCurrentSettings()).Generation = DeviceGeneration.iWand;
+		((DeviceProperties)GetDesiredSettings()).Generation = DeviceGeneration.iWand;
 		// The wand uses a one-second telemetry wait in both current and desired settings.
 		GetCurrentSettings().TelemetryWait = Telemetry_Wait.OneSecond;
 		GetDesiredSettings().TelemetryWait = Telemetry_Wait.OneSecond;
@@ -79,7 +79,7 @@ public class iWAND : Transceiver_HPT, IType4Device, IManualCommand, IiWand
 			SetDeviceCapabilityAndStatus(DeviceCapability.Communication, CapabilityStatus.Unknown);
 			if (!m_bDeviceRunning)
 			{
-				// After this break the method still fires Initialised and marks communication OK,
+				// After this break the method still fires Connected and marks communication OK,
 				// then returns the current IsInitialised.
 				break;
 			}
@@ -118,7 +118,7 @@ public class iWAND : Transceiver_HPT, IType4Device, IManualCommand, IiWand
 
 		if (m_iWandConnectionStateDelegate != null)
 		{
-			m_iWandConnectionStateDelegate.Fire(null, new iWandConnectedEventArgs(WandState.Initialised));
+			m_iWandConnectionStateDelegate.Fire(null, new iWandConnectedEventArgs(WandState.Connected));
 		}
 		SetDeviceCapabilityAndStatus(DeviceCapability.Communication, CapabilityStatus.Good);
 		return this.IsInitialised;

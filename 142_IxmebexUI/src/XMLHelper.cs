@@ -1,15 +1,17 @@
 /*
  * Writes settings into an XmlElement and reads them back with fallbacks, using culture-neutral
  * text so a value saved under one locale loads the same under another. Scalar values (double,
- * bool, string, integer types, DateTime, enums) become attributes of the given element. Compound
- * values (sizes, points, vectors, rectangles, colours) each become a child element named sName,
- * with one attribute per component. Every Save method takes the owning XmlDocument because
+ * bool, string, integer types, DateTime, TimeSpan, enums) become attributes of the given element.
+ * Compound values (sizes, points, vectors, rectangles, colours) each become a child element named
+ * sName, with one attribute per component; a list of enum values becomes a child element with one
+ * Item element per member. Every Save method takes the owning XmlDocument because
  * attributes and elements must be created through it before they are attached to e. Load methods
  * never change the XML: they return the caller's default when the attribute or child is missing or
  * its text does not parse, while the out-bPresent loaders at the end report success instead of
  * taking a default.
  */
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Xml;
 using Ixmebex.UI;
@@ -378,6 +380,36 @@ namespace Ixmebex.Helpers
         }
         #endregion
 
+        #region TimeSpan
+
+        /// <summary>
+        /// Returns the TimeSpan attribute based on the passed in name and defaults to the default value.
+        /// </summary>
+        public static TimeSpan LoadAttribute(XmlElement e, string sName, TimeSpan tsDefault)
+        {
+            TimeSpan value = tsDefault;
+            if (e.Attributes[sName] != null)
+            {
+                if (!TimeSpan.TryParse(e.Attributes[sName].Value, CultureInfo.InvariantCulture, out value))
+                    value = tsDefault;
+            }
+            return value;
+        }
+
+        /// <summary>
+        /// Saves the string so that it can reliably be recalled later (ie needs Expose Invariant behaviour).
+        /// </summary>
+        public static void SaveAttribute(ref XmlDocument doc, ref XmlElement e, string sName, TimeSpan value)
+        {
+            XmlAttribute attribute;
+            attribute = doc.CreateAttribute(sName);
+            // The constant "c" format ([-][d.]hh:mm:ss[.fffffff]) keeps every tick, including
+            // TimeSpan.MinValue, and reads back the same under any culture.
+            attribute.Value = value.ToString("c", CultureInfo.InvariantCulture);
+            e.Attributes.Append(attribute);
+        }
+        #endregion
+
         #region Enum
 
         /// <summary>
@@ -420,6 +452,48 @@ namespace Ixmebex.Helpers
             // member is written as its number.
             attribute.Value = value.ToString();
             e.Attributes.Append(attribute);
+        }
+        #endregion
+
+        #region Enum collection
+
+        /// <summary>
+        /// Saves the list as a child element named sName holding one Item element per member, in
+        /// list order, each with the member name in its Value attribute. An empty list still
+        /// writes the child, so loading it gives an empty list back.
+        /// </summary>
+        public static void SaveEnumCollection<T>(ref XmlDocument doc, ref XmlElement e, string sName, List<T> values) where T : struct
+        {
+            XmlElement child = doc.CreateElement(sName);
+            e.AppendChild(child);
+            foreach (T value in values)
+            {
+                XmlElement item = doc.CreateElement("Item");
+                SaveEnumAttribute(ref doc, ref item, "Value", value);
+                child.AppendChild(item);
+            }
+        }
+
+        /// <summary>
+        /// Reads the list SaveEnumCollection wrote from the first direct child named sName. Items
+        /// whose Value does not parse are left out, and a missing child gives an empty list.
+        /// </summary>
+        public static List<T> LoadEnumCollection<T>(string sName, XmlElement e) where T : struct
+        {
+            List<T> values = new List<T>();
+            XmlElement child = e.SelectSingleNode(sName) as XmlElement;
+            if (child != null)
+            {
+                foreach (XmlNode node in child.ChildNodes)
+                {
+                    XmlElement item = node as XmlElement;
+                    bool bPresent = false;
+                    T value = item != null ? LoadEnumAttribute<T>(item, "Value", out bPresent) : default(T);
+                    if (bPresent)
+                        values.Add(value);
+                }
+            }
+            return values;
         }
         #endregion
 

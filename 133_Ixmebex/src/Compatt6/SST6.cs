@@ -75,7 +75,7 @@ using static Compatt6;
             // Startup defaults
             CurrentSettings = Ixmebex.DeviceInterfaces.PropertyFactory.CreateDefaultProperties<BellerophonProperties>(DeviceUID);
             // Startup defaults
-            CurrentSettings.AddressingType = AddressingType.Command;
+            CurrentSettings.AddressingType = AddressingType.Nodal;
             // Both channels start as the Invalid entry, so no usable acoustic channel exists until
             // a configuration supplies one.
             CurrentSettings.InterrogateChannel = Ixmebex.Acoustics.FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Invalid, Frequency_Band.Unknown);
@@ -88,7 +88,7 @@ using static Compatt6;
             CurrentSettings.BeaconRangingPower = Transmit_Power.Low;
             CurrentSettings.TransceiverRangingPower = Range_Power.Low;
             CurrentSettings.TransceiverGain = -1;
-            CurrentSettings.BeaconReceiveGain = Gain_Levels.Gain30;
+            CurrentSettings.BeaconReceiveGain = Gain_Levels.High;
             CurrentSettings.TurnAroundTime = 240.0;
 
             // Eight selectable receive gains from 0 to 70 in steps of 10.
@@ -509,7 +509,7 @@ using static Compatt6;
                         // After an MT update, power and gain return to the defaults for this
                         // transceiver type (6G or not) and the beacon's transducer type.
                         if (eCommandMode.HasFlag(CommandMode.MTUpdate))
-                            CurrentSettings.SetDefaultPowerAndGain(m_iTelemetryTransceiver.GetCurrentSettings().Is6GTransceiver, DeviceGeneration.Gen6, CurrentSettings.TransducerType);
+                            CurrentSettings.SetDefaultPowerAndGain(m_iTelemetryTransceiver.GetCurrentSettings().Is6GTransceiver, DeviceGeneration.Six, CurrentSettings.TransducerType);
 
                         // A second list with a single SUB command runs only for a factory reset on
                         // a beacon that has Transfer functionality while multi-user is supported,
@@ -538,7 +538,7 @@ using static Compatt6;
                     // SST_RF and SST_IRM800 interrogate channels only queue commands for the
                     // change groups below. When nothing relevant is modified the list stays empty
                     // and ExecuteCommands receives an empty list.
-                    if (GetDesiredSettings().InterrogateChannel.SignalType == SignalType.SST_RF || GetDesiredSettings().InterrogateChannel.SignalType == SignalType.SST_IRM800)
+                    if (GetDesiredSettings().InterrogateChannel.SignalType == SignalType.Wideband2Navigation || GetDesiredSettings().InterrogateChannel.SignalType == SignalType.Wideband2PlusNavigation)
                     {
                         // Receive gain or responder mode changes clear ResponderTrigger in the
                         // desired settings before CS is queued, so the command is built from
@@ -626,7 +626,7 @@ using static Compatt6;
             // This reply goes out on success and on failure alike. RFUpdate maps to RFSet, and
             // RemoteManualUpdate without RFUpdate maps to ManualSet.
             if (eCommandMode.HasFlag(CommandMode.RFUpdate) || eCommandMode.HasFlag(CommandMode.RemoteManualUpdate))
-                BroadcastDevicePropertyUpdate(new RemoteRequestEventArgs(GetDeviceInstanceUID(), GetPropertiesCopy(), eCommandMode.HasFlag(CommandMode.RFUpdate) ? RemoteRequestType.RFSet : RemoteRequestType.ManualSet, bRetVal));
+                BroadcastDevicePropertyUpdate(new RemoteRequestEventArgs(GetDeviceInstanceUID(), GetPropertiesCopy(), eCommandMode.HasFlag(CommandMode.RFUpdate) ? RemoteRequestType.SetAll : RemoteRequestType.ManualCommand, bRetVal));
 
             return bRetVal;
         }
@@ -655,7 +655,7 @@ using static Compatt6;
                         var commands = new List<Command>();
 
 
-                        if (GetCurrentSettings().Functionality.Contains(Functionality.MultiUser) && ProductSettings.SupportsMultiUser() && m_nSystemIndex > 0 && desP.InterrogateMode == InterrogateMode.Tracking)
+                        if (GetCurrentSettings().Functionality.Contains(Functionality.MultiUser) && ProductSettings.SupportsMultiUser() && m_nSystemIndex > 0 && desP.InterrogateMode == InterrogateMode.NAV)
                             commands.Add(new SUB_Command(m_iTelemetryTransceiver, this, m_nSystemIndex, false, CommandMode.Set, desP.Enabled));//Transfer
                         else
                             commands.Add(new CS_Command(m_iTelemetryTransceiver, this, false, CommandMode.Set, false));
@@ -754,7 +754,7 @@ using static Compatt6;
 
                         CurrentSettings.SetModifiedProperties(BeaconPropertyModified.AcousticLinkStatus);
                         BroadcastDevicePropertyUpdate(new DevicePropertyUpdateEventArgs(GetDeviceInstanceUID(), GetPropertiesCopy()));
-                        BroadcastDevicePropertyUpdate(new RemoteRequestEventArgs(GetDeviceInstanceUID(), GetPropertiesCopy(), RemoteRequestType.AcousticLinkStatus, result));
+                        BroadcastDevicePropertyUpdate(new RemoteRequestEventArgs(GetDeviceInstanceUID(), GetPropertiesCopy(), RemoteRequestType.LinkStatus, result));
                     }
                     catch (Exception ex)
                     {
@@ -780,7 +780,7 @@ using static Compatt6;
             var bNotAsync = linkStatusObject.ProvideClientFeedback;
 
 
-            // Detailed results are requested only when the mode is LinkStatusMode.Detailed; every
+            // Detailed results are requested only when the mode is LinkStatusMode.Telemetry; every
             // other mode sends the minimal request.
             var DetailedResults = false; //ALL Comatt/SST responses up to CSP v3.4 contain minimal data
 
@@ -789,7 +789,7 @@ using static Compatt6;
             {
                 if (m_iTelemetryTransceiver != null)
                 {
-                    if (eMode == LinkStatusMode.Detailed)
+                    if (eMode == LinkStatusMode.Telemetry)
                         DetailedResults = true;
 
                     var CmdLinkStatus = new ALS_Command(m_iTelemetryTransceiver, this, false, DetailedResults, m_nSystemIndex);

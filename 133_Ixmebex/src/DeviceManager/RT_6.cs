@@ -96,10 +96,10 @@ using Ixmebex;
 			CurrentSettings = PropertyFactory.CreateDefaultProperties<LPTBeaconProperties>
 				                    (DeviceUID);
 
-			CurrentSettings.AddressingType = AddressingType.RT;
+			CurrentSettings.AddressingType = AddressingType.Compatt6;
 			CurrentSettings.SetDefaultPowerAndGain(true, 
-				DeviceGeneration.Generation2, 
-				TransducerType.RT_1, null);
+				DeviceGeneration.Six, 
+				TransducerType.Omni, null);
 			
 			// Only system index 0 switches both the interrogate and reply channels to Common_1 in
 			// the low wideband band. Any other index keeps the channels from the factory defaults.
@@ -112,7 +112,7 @@ using Ixmebex;
 			// Same value that SetDefaultDetectionLevel picks for addresses 101 to 1514.
 			CurrentSettings.DetectionLevel = 48;
 			CurrentSettings.Validationlevel = 48;
-			CurrentSettings.BeaconReceiveGain = Gain_Levels.Maximum;
+			CurrentSettings.BeaconReceiveGain = Gain_Levels.Max;
 			CurrentSettings.TurnAroundTime = 80;
 			CurrentSettings.ActivityTime = 15;
 			// Eight selectable receive gains from 0 to 70 in steps of 10.
@@ -121,8 +121,8 @@ using Ixmebex;
 
 			CurrentSettings.SetModifiedProperties(DevicePropertyModified.All);
 			CurrentSettings.HasNoResponderFunctionality = true;
-			CurrentSettings.TelemetryPower 		= Telemetry_Power.Normal;
-			CurrentSettings.BeaconStyle			= BeaconStyle.Continuous;
+			CurrentSettings.TelemetryPower 		= Telemetry_Power.High;
+			CurrentSettings.BeaconStyle			= BeaconStyle.Unknown;
 			CurrentSettings.TransmitTelemetrySpeed = Transmit_Telemetry.ShortPulse;
 			CurrentSettings.ReceiveTelemetrySpeed = Receive_Telemetry.ShortPulse;
 			// Cloned after every assignment, so desired and current start with the same values.
@@ -980,7 +980,7 @@ using Ixmebex;
                         
                         if (GetCurrentSettings().Functionality.Contains(Functionality.MultiUser) && 
                            ProductSettings.SupportsMultiUser() && m_nSystemIndex > 0 && 
-                           desiredSettings.InterrogateMode == InterrogateMode.Multi)
+                           desiredSettings.InterrogateMode == InterrogateMode.NAV)
                         {
                             telemetryCLL.Add(new TypeIVCommandSet.SUB_Command(
                                 m_iTelemetryTransceiver, this,  m_nSystemIndex, false, 
@@ -1102,7 +1102,7 @@ using Ixmebex;
 						CurrentSettings.SetModifiedProperties(BeaconPropertyModified.AcousticLinkStatus);
 						BroadcastDevicePropertyUpdate(new DevicePropertyUpdateEventArgs(GetDeviceInstanceUID(), 
 						                                                                GetPropertiesCopy()));
-						BroadcastDevicePropertyUpdate(new RemoteRequestEventArgs(GetDeviceInstanceUID(), GetPropertiesCopy(), RemoteRequestType.AcousticLinkStatus, valueReturned));
+						BroadcastDevicePropertyUpdate(new RemoteRequestEventArgs(GetDeviceInstanceUID(), GetPropertiesCopy(), RemoteRequestType.LinkStatus, valueReturned));
 					}
 					catch (Exception e)
 					{
@@ -1135,7 +1135,7 @@ using Ixmebex;
 			{
 				if (m_iTelemetryTransceiver != null)
 				{
-					if (eMode == LinkStatusMode.Full)
+					if (eMode == LinkStatusMode.Telemetry)
 					{
 						bFullMode = true;
 					}
@@ -1257,8 +1257,8 @@ using Ixmebex;
 				
 				telemetryCLL.Add(new TypeIVCommandSet.SC_Command(m_iTelemetryTransceiver, this, false,
 				                                                 (bStatus == true) ?
-				                                                 	TypeIVCommandSet.SC_Command.SCParameter.eBeaconLocked
-				                                                	: TypeIVCommandSet.SC_Command.SCParameter.eTouchLight,
+				                                                 	TypeIVCommandSet.SC_Command.SCParameter.eLockFlag
+				                                                	: TypeIVCommandSet.SC_Command.SCParameter.eUnlockFlag,
 				                                                 false, false));
 				
 				PublishCommandSequenceEvent(CommandSequenceState.Executing, 
@@ -1865,7 +1865,7 @@ using Ixmebex;
 							// Reset transducers
 							CurrentSettings.SetDefaultPowerAndGain
                                 (m_iTelemetryTransceiver.GetCurrentSettings().Is6GTransceiver, 
-							    DeviceGeneration.Generation2, 
+							    DeviceGeneration.Six, 
 							    CurrentSettings.TransducerType, null);
 						}
 						// With multi-user support and no ForceACommit, a second batch with one
@@ -1899,8 +1899,8 @@ using Ixmebex;
 					// and adds a CS_Command whose last argument is true. A channel, turnaround,
 					// transmit power or activity change adds a SUB_Command when multi-user is
 					// available. If none of these changed, the list stays empty.
-					if (GetDesiredSettings().InterrogateChannel.SignalType == SignalType.RT_Command_2 ||
-						 GetDesiredSettings().InterrogateChannel.SignalType == SignalType.RT_Command_3)
+					if (GetDesiredSettings().InterrogateChannel.SignalType == SignalType.Wideband2Navigation ||
+						 GetDesiredSettings().InterrogateChannel.SignalType == SignalType.Wideband2PlusNavigation)
 					{
 						if (GetDesiredSettings().ArePropertiesModified(BeaconPropertyModified.BeaconReceiveGain,
 						 											 BeaconPropertyModified.ResponderMode))
@@ -2012,8 +2012,8 @@ using Ixmebex;
 					GetDeviceInstanceUID(), 
 					GetPropertiesCopy(),
 					(eCommandMode.HasFlag(CommandMode.SelfCommit)) ? 
-						RemoteRequestType.DefaultAndApply : 
-						RemoteRequestType.ForceApply, 
+						RemoteRequestType.SetAll : 
+						RemoteRequestType.ManualCommand, 
 					bRetVal));
 			}
 			

@@ -44,7 +44,7 @@ using Ixmebex.UID;
             // Replaces whatever settings the base constructor set with fresh factory defaults for
             // this device UID, and the assignments below then override some of those defaults.
             CurrentSettings = PropertyFactory.CreateDefaultProperties<AODCProperties>(DeviceUID);
-            CurrentSettings.AddressingType = AddressingType.Long;
+            CurrentSettings.AddressingType = AddressingType.AODC;
             // Interrogate and reply channels both default to the public start channel of the
             // default band.
             CurrentSettings.InterrogateChannel = FrequencyChart.GetChannelFromEnum(ChannelEnumerate.PublicStart, Frequency_Band.Unknown);
@@ -60,7 +60,7 @@ using Ixmebex.UID;
             // Eight selectable receive gains, from 0 to 70 in steps of 10.
             CurrentSettings.ReceiveGainList = new List<Int32> { 0, 10, 20, 30, 40, 50, 60, 70 };
             CurrentSettings.TransceiverGain = -1;
-            CurrentSettings.BeaconReceiveGain = Gain_Levels.Normal;
+            CurrentSettings.BeaconReceiveGain = Gain_Levels.Medium;
             // This turnaround time is what ShutDown releases, unless AsyncApply has changed it
             // first.
             CurrentSettings.TurnAroundTime = 125.0;

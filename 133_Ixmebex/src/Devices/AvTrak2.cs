@@ -58,7 +58,7 @@ using Ixmebex.UID;
             CurrentSettings.HasNoResponderFunctionality = true;
 
             // AvTrak2 specific - populate the unique TP properties (depthoffset, BeaconStyle etc) in DeviceDefaults
-            CurrentSettings.BeaconStyle = BeaconStyle.Wideband;
+            CurrentSettings.BeaconStyle = BeaconStyle.Unknown;
             CurrentSettings.DepthSensorOffset = 0.0;
             CurrentSettings.TurnAroundTime = 320.0;
 

@@ -43,7 +43,7 @@ using Ixmebex.UID;
             DesiredSettings.Functionality.AddRange(new List<Functionality> { Functionality.Functionality_4_ProvidingIndividualReplies, Functionality.Functionality_6_CanRangeUsingHTs });
 
             // Style and depth offset are set on the current settings only.
-            CurrentSettings.BeaconStyle = BeaconStyle.PublicUnknown;
+            CurrentSettings.BeaconStyle = BeaconStyle.Unknown;
             CurrentSettings.DepthSensorOffset = 0.0;
 
             // Clear what we do and don't have as it may have changed since last session

@@ -44,7 +44,7 @@ using Ixmebex.DeviceManager.TransceiverInterface;
             // edits this new instance.
             CurrentSettings = PropertyFactory.CreateDefaultProperties<GyroCompatt5Properties>(DeviceUID);
 
-            CurrentSettings.AddressingType = AddressingType.TwowayAddressed;
+            CurrentSettings.AddressingType = AddressingType.Compatt5;
 
             CurrentSettings.InterrogateChannel = FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Undefined, Frequency_Band.LF);
             CurrentSettings.ReplyChannel = FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Undefined, Frequency_Band.LF);
@@ -52,16 +52,16 @@ using Ixmebex.DeviceManager.TransceiverInterface;
             CurrentSettings.ReceiveTelemetrySpeed = Ixmebex.DeviceManager.TransceiverInterface.Receive_Telemetry.AUTO;
             CurrentSettings.DetectionLevel = 48;
             CurrentSettings.Validationlevel = 48;
-            CurrentSettings.BeaconRangingPower = Ixmebex.DeviceManager.TransceiverInterface.Transmit_Power.LOW;
-            CurrentSettings.TransceiverRangingPower = Ixmebex.DeviceManager.TransceiverInterface.Range_Power.POWER_LOW;
+            CurrentSettings.BeaconRangingPower = Ixmebex.DeviceManager.TransceiverInterface.Transmit_Power.Low;
+            CurrentSettings.TransceiverRangingPower = Ixmebex.DeviceManager.TransceiverInterface.Range_Power.Low;
             CurrentSettings.TransceiverGain = -1;
-            CurrentSettings.BeaconReceiveGain = Ixmebex.DeviceManager.TransceiverInterface.Gain_Levels.GAIN_NORMAL;
+            CurrentSettings.BeaconReceiveGain = Ixmebex.DeviceManager.TransceiverInterface.Gain_Levels.Medium;
             CurrentSettings.DataReplyType = CompattDataReplyType.Unknown;
             CurrentSettings.DepthSensorOffset = BeaconDepthSensorOffsets.GyroCompattDepthSensorOffset_METERS;
-            CurrentSettings.BeaconStyle = BeaconStyle.Terrain;
-            CurrentSettings.TransducerType = TransducerType.Cylinder;
+            CurrentSettings.BeaconStyle = BeaconStyle.Standard;
+            CurrentSettings.TransducerType = TransducerType.Omni;
             CurrentSettings.TelemetryGain = 30;
-            CurrentSettings.TelemetryPower = Telemetry_Power.LOW;
+            CurrentSettings.TelemetryPower = Telemetry_Power.Low;
             // Eight gain steps from 0 to 70 in tens; the TelemetryGain of 30 set above is one of
             // them.
             CurrentSettings.ReceiveGainList = new List<int> { 0, 10, 20, 30, 40, 50, 60, 70 };

@@ -134,7 +134,7 @@ namespace Devices
                     properties.TiltFlag = Compatt_Command.IsOptionFittedOrEnabled(ResponseMatch.Groups["JitterSupression"].ToString());
                     properties.LowPowerTransmit = Compatt_Command.IsOptionFittedOrEnabled(ResponseMatch.Groups["LowTransmitPower"].ToString());
                     properties.BatteryTiltFlagOverride = Compatt_Command.IsOptionFittedOrEnabled(ResponseMatch.Groups["BatteryOverride"].ToString());
-                    properties.CIFReceiverEnabled = Receiver_Mode.ENABLED;
+                    properties.CIFReceiverEnabled = Receiver_Mode.Tone;
                     // The interrogate channel is always channel 2 of band 2. The reply channel is
                     // then derived from it and the beacon address, so these two lines must stay in
                     // this order.

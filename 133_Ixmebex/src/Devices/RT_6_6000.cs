@@ -102,8 +102,8 @@ using Ixmebex.Acoustics;
             // assignment, so both start out identical and no later desired change is seen as a
             // difference until a caller sets one.
             CurrentSettings = PropertyFactory.CreateDefaultProperties<LPTBeaconProperties>(DeviceUID);
-            CurrentSettings.AddressingType = Ixmebex.DeviceManager.BeaconInterface.AddressingType.eLPT;
-            CurrentSettings.SetDefaultPowerAndGain(true, DeviceGeneration.eGenerationRT, Ixmebex.DeviceManager.BeaconInterface.TransducerType.eTypeIV, null);
+            CurrentSettings.AddressingType = Ixmebex.DeviceManager.BeaconInterface.AddressingType.Compatt6;
+            CurrentSettings.SetDefaultPowerAndGain(true, DeviceGeneration.Six, Ixmebex.DeviceManager.BeaconInterface.TransducerType.Omni, null);
             CurrentSettings.IsRT6_6000 = true;
 
             // With system index 0, interrogate and reply channels are both set to the low-band
@@ -120,7 +120,7 @@ using Ixmebex.Acoustics;
             // Detection and validation are both 48. SetDefaultDetectionLevel may later replace the
             // detection level according to the address range.
             CurrentSettings.Validationlevel = 48;
-            CurrentSettings.BeaconReceiveGain = Ixmebex.DeviceManager.TransceiverInterface.Gain_Levels.eHigh;
+            CurrentSettings.BeaconReceiveGain = Ixmebex.DeviceManager.TransceiverInterface.Gain_Levels.High;
 
             //BROADER PATTERNS
             CurrentSettings.TurnAroundTime = 80;
@@ -136,8 +136,8 @@ using Ixmebex.Acoustics;
             CurrentSettings.SetModifiedProperties(DevicePropertyModified.All);
             CurrentSettings.HasNoResponderFunctionality = true;
 
-            CurrentSettings.TelemetryPower = Telemetry_Power.eMaximum;
-            CurrentSettings.BeaconStyle = BeaconStyle.eBlue;
+            CurrentSettings.TelemetryPower = Telemetry_Power.Max;
+            CurrentSettings.BeaconStyle = BeaconStyle.Unknown;
 
             //full comms over telemetry for this
             CurrentSettings.TransmitTelemetrySpeed = Transmit_Telemetry.eBothTelemetriesEnabled;
@@ -433,7 +433,7 @@ using Ixmebex.Acoustics;
                             CurrentSettings.SetModifiedProperties(BeaconPropertyModified.Release);
                             BroadcastDevicePropertyUpdate(new DevicePropertyUpdateEventArgs(GetDeviceInstanceUID(), GetPropertiesCopy()));
                         }
-                        BroadcastDevicePropertyUpdate(new RemoteRequestEventArgs(this.GetDeviceInstanceUID(), GetPropertiesCopy(), RemoteRequestType.eReleaseCommand, released));
+                        BroadcastDevicePropertyUpdate(new RemoteRequestEventArgs(this.GetDeviceInstanceUID(), GetPropertiesCopy(), RemoteRequestType.Release, released));
                     }
                     catch (Exception ex)
                     {
@@ -889,7 +889,7 @@ using Ixmebex.Acoustics;
 
                         // Any change to pinger mode must be sent with special message (MULTI), as it works differently to
                         // multi-system and adding a real-mode command to the sequence would upset our channel data
-                        if (GetCurrentSettings().Functionality.Contains(Functionality.MultiUser) && ProductSettings.SupportsMultiUser() && m_nSystemIndex > 0 && desiredSettingsCopy.InterrogateMode == InterrogateMode.ePinger)
+                        if (GetCurrentSettings().Functionality.Contains(Functionality.MultiUser) && ProductSettings.SupportsMultiUser() && m_nSystemIndex > 0 && desiredSettingsCopy.InterrogateMode == InterrogateMode.NAV)
                         {
                             // SUB is used only when the beacon has pinger functionality,
                             // multi-user is supported, the system index is above 0 and the desired
@@ -995,7 +995,7 @@ using Ixmebex.Acoustics;
                         // result.
                         CurrentSettings.SetModifiedProperties(BeaconPropertyModified.AcousticLinkStatus);
                         BroadcastDevicePropertyUpdate(new DevicePropertyUpdateEventArgs(GetDeviceInstanceUID(), GetPropertiesCopy()));
-                        BroadcastDevicePropertyUpdate(new RemoteRequestEventArgs(this.GetDeviceInstanceUID(), GetPropertiesCopy(), RemoteRequestType.eAquireLinkStatus, success));
+                        BroadcastDevicePropertyUpdate(new RemoteRequestEventArgs(this.GetDeviceInstanceUID(), GetPropertiesCopy(), RemoteRequestType.LinkStatus, success));
                     }
                     catch (Exception ex)
                     {
@@ -1022,9 +1022,9 @@ using Ixmebex.Acoustics;
             {
                 if (this.m_iTelemetryTransceiver != null)
                 {
-                    // Only eAcoustic sets the acoustic flag; every other mode sends the ALS
+                    // Only Telemetry sets the acoustic flag; every other mode sends the ALS
                     // command with acoustic false. The system index goes in with the command.
-                    if (eMode == LinkStatusMode.eAcoustic)
+                    if (eMode == LinkStatusMode.Telemetry)
                     {
                         acoustic = true;
                     }
@@ -1120,7 +1120,7 @@ using Ixmebex.Acoustics;
                 }
                 //if beacon unlocked, this will also power it down, so you can lock
                 //using a radio silence command
-                commandList.Add(new SC_Command(m_iTelemetryTransceiver, this, false, bStatus ? SC_Command.SCParameter.eSilenceRadio : SC_Command.SCParameter.eRestartRadio, false, false));
+                commandList.Add(new SC_Command(m_iTelemetryTransceiver, this, false, bStatus ? SC_Command.SCParameter.eLockFlag : SC_Command.SCParameter.eUnlockFlag, false, false));
 
                 PublishCommandSequenceEvent(CommandSequenceState.Started_WithCancel, "Changing beacon lock status");
 
@@ -1591,7 +1591,7 @@ using Ixmebex.Acoustics;
                         {
                             // After an AllSet run, power and gain defaults are recomputed from
                             // whether the transceiver is 6G and from the current transducer type.
-                            CurrentSettings.SetDefaultPowerAndGain(m_iTelemetryTransceiver.GetCurrentSettings().Is6GTransceiver, DeviceGeneration.eGenerationRT, CurrentSettings.TransducerType, null);
+                            CurrentSettings.SetDefaultPowerAndGain(m_iTelemetryTransceiver.GetCurrentSettings().Is6GTransceiver, DeviceGeneration.Six, CurrentSettings.TransducerType, null);
                         }
                         //use the pga gain to bring back new level
                         if (GetCurrentSettings().Functionality.Contains(Functionality.MultiUser) && ProductSettings.SupportsMultiUser() && !((eCommandMode & CommandMode.eAllSet) == CommandMode.eAllSet))
@@ -1615,7 +1615,7 @@ using Ixmebex.Acoustics;
                     // Ultra-wideband and phase-OFDM channels get only the commands that their
                     // changed properties need, and nothing is queued when none of those flags are
                     // set.
-                    if ((GetDesiredSettings().InterrogateChannel.SignalType == SignalType.UltraWideBand) || (GetDesiredSettings().InterrogateChannel.SignalType == SignalType.PhaseOFDM))
+                    if ((GetDesiredSettings().InterrogateChannel.SignalType == SignalType.Wideband2Navigation) || (GetDesiredSettings().InterrogateChannel.SignalType == SignalType.Wideband2PlusNavigation))
                     {
                         //add a CS command
                         if (GetDesiredSettings().ArePropertiesModified(BeaconPropertyModified.BeaconReceiveGain, BeaconPropertyModified.ResponderMode))
@@ -1700,7 +1700,7 @@ using Ixmebex.Acoustics;
             if (((eCommandMode & CommandMode.eGetAndDiagnostics) == CommandMode.eGetAndDiagnostics
                 || (eCommandMode & CommandMode.eVersionInfo) == CommandMode.eVersionInfo))
             {
-                BroadcastDevicePropertyUpdate(new RemoteRequestEventArgs(GetDeviceInstanceUID(), GetPropertiesCopy(), (((eCommandMode & CommandMode.eGetAndDiagnostics) == CommandMode.eGetAndDiagnostics) ? RemoteRequestType.eGetDiagnostics : RemoteRequestType.eGetVersionInfo), bRetVal));
+                BroadcastDevicePropertyUpdate(new RemoteRequestEventArgs(GetDeviceInstanceUID(), GetPropertiesCopy(), (((eCommandMode & CommandMode.eGetAndDiagnostics) == CommandMode.eGetAndDiagnostics) ? RemoteRequestType.Diagnostics : RemoteRequestType.GetAll), bRetVal));
             }
             return bRetVal;
         }

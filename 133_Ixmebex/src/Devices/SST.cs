@@ -59,7 +59,7 @@ using Ixmebex.DeviceManager.TransceiverInterface;
         {
             // Setup default settings
             CurrentSettings = (VLCTProperties)PropertyFactory.CreateDefaultProperties<VLCTProperties>(DeviceUID);
-            CurrentSettings.AddressingType = AddressingType.Ceiling;
+            CurrentSettings.AddressingType = AddressingType.SST;
             // Both channels start as the INVALID chart entry, so no usable acoustic channel is
             // held until one arrives through SetProperties and is applied.
             CurrentSettings.InterrogateChannel = FrequencyChart.GetChannelFromEnum(ChannelEnumerate.INVALID, Frequency_Band.Unknown);
@@ -68,13 +68,13 @@ using Ixmebex.DeviceManager.TransceiverInterface;
             // writing the detection level into both.
             CurrentSettings.DetectionLevel = 48.0f;
             CurrentSettings.Validationlevel = 48.0f;
-            CurrentSettings.BeaconRangingPower = Transmit_Power.Power2;
-            CurrentSettings.TransceiverRangingPower = Range_Power.LowPower;
+            CurrentSettings.BeaconRangingPower = Transmit_Power.Med;
+            CurrentSettings.TransceiverRangingPower = Range_Power.Low;
             CurrentSettings.TransceiverGain = -1;
-            CurrentSettings.BeaconReceiveGain = Gain_Levels.Gain3;
+            CurrentSettings.BeaconReceiveGain = Gain_Levels.High;
             CurrentSettings.TurnAroundTime = 400;
             CurrentSettings.TelemetryGain = 30;
-            CurrentSettings.TelemetryPower = Telemetry_Power.Power3;
+            CurrentSettings.TelemetryPower = Telemetry_Power.High;
             // Eight receive gain steps from 0 to 70 in tens.
             CurrentSettings.ReceiveGainList = new List<int> { 0, 10, 20, 30, 40, 50, 60, 70 };
             CurrentSettings.HasTelemetry = false;

@@ -206,7 +206,7 @@ namespace Devices
             // runs.
             RangingDisseminator.RemoveRXConfigurationsForTransceiver(GetDeviceInstanceUID());
 
-            GetCurrentSettings().TelemetryWait = Telemetry_Wait.Automatic;
+            GetCurrentSettings().TelemetryWait = Telemetry_Wait.Auto;
 
             // When transmitting is not allowed the unit is never queried. The initialised event is
             // set, properties with Initialised true are broadcast, the line is reset with a forced

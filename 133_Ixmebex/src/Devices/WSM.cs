@@ -50,7 +50,7 @@ using Devices;
             // end up matching the customised current settings, not the plain factory defaults.
             DesiredSettings = PropertyFactory.CreateDefaultProperties<WidebandSubMiniProperties>(DeviceUID);
 
-            CurrentSettings.AddressingType = AddressingType.TSM_SeriesSM;
+            CurrentSettings.AddressingType = AddressingType.WSM;
             // Both channels are always taken from band2 here, whatever band a caller later passes
             // to GetAvailableInterrogateChannels.
             CurrentSettings.InterrogateChannel = FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Ch2191, Frequency_Band.LMF);
@@ -61,14 +61,14 @@ using Devices;
             // desired detection level into both.
             CurrentSettings.DetectionLevel = 48;
             CurrentSettings.Validationlevel = 48;
-            CurrentSettings.BeaconRangingPower = Transmit_Power.Mid;
-            CurrentSettings.TransceiverRangingPower = Range_Power.Mid;
+            CurrentSettings.BeaconRangingPower = Transmit_Power.Med;
+            CurrentSettings.TransceiverRangingPower = Range_Power.Med;
             // Eight selectable gain steps, from 0 to 70 in steps of ten.
             CurrentSettings.ReceiveGainList = new List<int>() { 0, 10, 20, 30, 40, 50, 60, 70 };
             CurrentSettings.TransceiverGain = -1;
-            CurrentSettings.BeaconReceiveGain = Gain_Levels.Mid;
+            CurrentSettings.BeaconReceiveGain = Gain_Levels.Medium;
             CurrentSettings.DataReplyType = CompattDataReplyType.Micro;
-            CurrentSettings.BeaconStyle = BeaconStyle.MODE_XSM;
+            CurrentSettings.BeaconStyle = BeaconStyle.Unknown;
             CurrentSettings.DepthSensorOffset = 0.0;
             // The telemetry flag starts off while the pulse-position flag is on, and the telemetry
             // capability below is likewise registered as disabled.

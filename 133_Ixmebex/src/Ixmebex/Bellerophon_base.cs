@@ -61,13 +61,13 @@ using Ixmebex.UID;
                 XMLHelper.LoadAttribute(
                     e,
                     "ReleaseType",
-                    ReleaseType.PYROTECHNIC.ToString());
+                    ReleaseType.Burn.ToString());
             // Enum.Parse throws for a name that is not a ReleaseType member, so a misspelled value
-            // stops the load. For example, ReleaseType="" becomes PYROTECHNIC.
+            // stops the load. For example, ReleaseType="" becomes Burn.
             GetCurrentSettings().ReleaseFitted = (ReleaseType)
                 Enum.Parse(
                     typeof(ReleaseType),
-                    loadedReleaseType != string.Empty ? loadedReleaseType : ReleaseType.PYROTECHNIC.ToString());
+                    loadedReleaseType != string.Empty ? loadedReleaseType : ReleaseType.Burn.ToString());
             // Telemetry defaults to true when the attribute is absent, while the sensor flags
             // below default to false.
             GetCurrentSettings().HasTelemetry = XMLHelper.LoadAttribute(e, "HasTelemetry", true);

@@ -185,7 +185,7 @@ namespace Ixmebex
 				}
 				else
 				{
-					CurrentSettings.PressureDepthUnit = PressureUnit.PSIA;
+					CurrentSettings.PressureDepthUnit = PressureUnit.PSI;
 				}
 				// Defaults to true when the attribute is absent, unlike the false set in the
 				// constructor.
@@ -411,9 +411,9 @@ namespace Ixmebex
 						// SONDEP carries its own error, so the unit is forced to Meter and
 						// UsingManualError is cleared. LastUpdateTime is stamped only when that
 						// flag actually flips.
-						if (CurrentSettings.PressureDepthUnit != PressureUnit.Meter)
+						if (CurrentSettings.PressureDepthUnit != PressureUnit.Depth)
 						{
-							CurrentSettings.PressureDepthUnit = PressureUnit.Meter;
+							CurrentSettings.PressureDepthUnit = PressureUnit.Depth;
 							PropertiesUpdated = true;
 						}
 						if (CurrentSettings.UsingManualError)
@@ -443,9 +443,9 @@ namespace Ixmebex
 
 						bDecodedOk = true;
 
-						if (CurrentSettings.PressureDepthUnit != PressureUnit.Meter)
+						if (CurrentSettings.PressureDepthUnit != PressureUnit.Depth)
 						{
-							CurrentSettings.PressureDepthUnit = PressureUnit.Meter;
+							CurrentSettings.PressureDepthUnit = PressureUnit.Depth;
 							PropertiesUpdated = true;
 						}
 
@@ -478,9 +478,9 @@ namespace Ixmebex
 
 						bDecodedOk = true;
 						// If we are here we automatically know DSR is off and device is using manual error.
-						if (CurrentSettings.PressureDepthUnit != PressureUnit.Meter)
+						if (CurrentSettings.PressureDepthUnit != PressureUnit.Depth)
 						{
-							CurrentSettings.PressureDepthUnit = PressureUnit.Meter;
+							CurrentSettings.PressureDepthUnit = PressureUnit.Depth;
 							PropertiesUpdated = true;
 						}
 						if (!CurrentSettings.UsingManualError)
@@ -513,9 +513,9 @@ namespace Ixmebex
 
 						bDecodedOk = true;
 						// If we are here we automatically know DSR is off and device is using manual error.
-						if (CurrentSettings.PressureDepthUnit != PressureUnit.Meter)
+						if (CurrentSettings.PressureDepthUnit != PressureUnit.Depth)
 						{
-							CurrentSettings.PressureDepthUnit = PressureUnit.Meter;
+							CurrentSettings.PressureDepthUnit = PressureUnit.Depth;
 							PropertiesUpdated = true;
 						}
 						if (!CurrentSettings.UsingManualError)
@@ -546,9 +546,9 @@ namespace Ixmebex
 
 						bDecodedOk = true;
 						// If we are here we automatically know DSR is off and device is using manual error.
-						if (CurrentSettings.PressureDepthUnit != PressureUnit.Meter)
+						if (CurrentSettings.PressureDepthUnit != PressureUnit.Depth)
 						{
-							CurrentSettings.PressureDepthUnit = PressureUnit.Meter;
+							CurrentSettings.PressureDepthUnit = PressureUnit.Depth;
 							PropertiesUpdated = true;
 						}
 						if (!CurrentSettings.UsingManualError)

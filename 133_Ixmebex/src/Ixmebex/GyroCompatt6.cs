@@ -55,14 +55,14 @@ public class GyroCompatt6 : Compatt6
         CurrentSettings = PropertyFactory.CreateDefaultProperties<GyroCompatt6Properties>(DeviceUID);
 
         // This is a 6kHz barnacle specific setting
-        CurrentSettings.AddressingType = AddressingType.INSTRUMENT_ADDRESS;
+        CurrentSettings.AddressingType = AddressingType.Compatt6;
 
         // This runs before the explicit gain and power assignments below, so those later values
         // are the ones left in CurrentSettings.
         CurrentSettings.SetDefaultPowerAndGain(
-            device: true,
-            generation: DeviceGeneration.FOURTH,
-            EType: TransducerType.USBL);
+            bIs6GTransceiver: true,
+            eDeviceGeneration: DeviceGeneration.Six,
+            eTransducerType: TransducerType.Omni);
 
         // Interrogation and reply use the same default channel from the 6 kHz band chart.
         CurrentSettings.InterrogateChannel = FrequencyChart.GetChannelFromEnum(ChannelEnumerate.DEFAULT_COMPATTIV, Frequency_Band.LMF);
@@ -78,9 +78,9 @@ public class GyroCompatt6 : Compatt6
         // Marks the address as modified after AddressingType was switched to instrument addressing
         // above.
         CurrentSettings.SetModifiedProperties(BeaconPropertyModified.Address);
-        CurrentSettings.TelemetryPower = Telemetry_Power.POWER_97_DB;
+        CurrentSettings.TelemetryPower = Telemetry_Power.High;
         CurrentSettings.DepthSensorOffset = BeaconDepthSensorOffsets.GyroCompattDepthSensorOffset_METERS;
-        CurrentSettings.BeaconStyle = BeaconStyle.PRESSURE_SENSOR_ONLY;
+        CurrentSettings.BeaconStyle = BeaconStyle.Standard;
 
         // Clone the settings to create desired ones.
         DesiredSettings = (CurrentSettings.Clone() as GyroCompatt6Properties);
@@ -103,7 +103,7 @@ public class GyroCompatt6 : Compatt6
         GetCurrentSettings().SensorUpdaterate = 5;
 
         // Matches the transducer type already passed to SetDefaultPowerAndGain.
-        CurrentSettings.TransducerType = TransducerType.USBL;
+        CurrentSettings.TransducerType = TransducerType.Omni;
     }
 
     /// <summary>

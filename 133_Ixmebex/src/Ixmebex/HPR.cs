@@ -84,8 +84,8 @@ namespace Ixmebex
                     // Fixed HPR defaults follow. The channels, style and telemetry speeds start in
                     // their undefined or uninitialised states until SetProperties and AsyncApply
                     // supply real values.
-                    CurrentSettings.AddressingType = AddressingType.HPR400;
-                    CurrentSettings.BeaconStyle = DeviceManager.BeaconInterface.BeaconStyle.UnInitialised_Beacon;
+                    CurrentSettings.AddressingType = AddressingType.HPR;
+                    CurrentSettings.BeaconStyle = DeviceManager.BeaconInterface.BeaconStyle.Unknown;
                     CurrentSettings.DepthSensorOffset = 0.0;
                     CurrentSettings.InterrogateChannel = Acoustics.FrequencyChart.GetChannelFromEnum(Acoustics.Interfaces.ChannelEnumerate.Undefined, Frequency_Band.LOW_BAND);
                     CurrentSettings.ReplyChannel = Acoustics.FrequencyChart.GetChannelFromEnum(Acoustics.Interfaces.ChannelEnumerate.Undefined, Frequency_Band.LOW_BAND);
@@ -97,12 +97,12 @@ namespace Ixmebex
                     // by writing the desired detection level to both.
                     CurrentSettings.DetectionLevel = 48.0;
                     CurrentSettings.Validationlevel = 48.0;
-                    CurrentSettings.BeaconRangingPower = Transmit_Power.Transmit_Full;
-                    CurrentSettings.TransceiverRangingPower = Range_Power.Range_Power_High;
+                    CurrentSettings.BeaconRangingPower = Transmit_Power.Max;
+                    CurrentSettings.TransceiverRangingPower = Range_Power.High;
                     // Eight selectable gain steps, from 0 to 70 in tens.
                     CurrentSettings.ReceiveGainList = new List<int>() { 0, 10, 20, 30, 40, 50, 60, 70 };
                     CurrentSettings.TransceiverGain = -1; //Default = not initialised.
-                    CurrentSettings.BeaconReceiveGain = Gain_Levels.Gain_0dB;
+                    CurrentSettings.BeaconReceiveGain = Gain_Levels.UltraLow;
                     // This matches the constant that GetTurnAroundTime returns, and it is the
                     // value ShutDown passes to ReleaseTAT unless AsyncApply has changed it.
                     CurrentSettings.TurnAroundTime = 60.0;

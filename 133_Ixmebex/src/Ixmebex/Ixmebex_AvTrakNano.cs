@@ -118,7 +118,7 @@ namespace Ixmebex
                         // Runs last so the default power and gain are applied to the
                         // already-corrected CurrentSettings, for a second-generation CIS
                         // transducer.
-                        CurrentSettings.SetDefaultPowerAndGain(true, DeviceGeneration.Second, TransducerType.CIS);
+                        CurrentSettings.SetDefaultPowerAndGain(true, DeviceGeneration.Six, TransducerType.Omni);
                     }
                 }
 
@@ -1036,7 +1036,7 @@ namespace Ixmebex
                     override internal string CreateCommand()
                     {
                         string sCommand = string.Empty;
-                        if (!Compatt_Command.IsGDTTransceiver(GetTransceiver()) && (m_eGain == Gain_Levels.Min))
+                        if (!Compatt_Command.IsGDTTransceiver(GetTransceiver()) && (m_eGain == Gain_Levels.UltraLow))
                         {
                             sCommand = string.Format("CLG{0},{1}", (int)m_eGain, GetBeacon().Address.Value);
                         }

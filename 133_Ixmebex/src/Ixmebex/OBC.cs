@@ -53,7 +53,7 @@ using System.Xml;
             // class, and it lets the remaining setup go through the base property names.
             BeaconProperties beaconProperties = (BeaconProperties)CurrentSettings;
 
-            beaconProperties.AddressingType = AddressingType.IDAddress;
+            beaconProperties.AddressingType = AddressingType.OBC;
 
 			// Both channels start as the non-descript channel with an undefined band, so no real
 			// frequency is chosen until a caller sets one through SetProperties.
@@ -65,7 +65,7 @@ using System.Xml;
             beaconProperties.DetectionLevel = 48;
             beaconProperties.Validationlevel = 48;
             
-            beaconProperties.BeaconRangingPower = Transmit_Power.Mid_High;
+            beaconProperties.BeaconRangingPower = Transmit_Power.High;
             beaconProperties.TransceiverRangingPower = Range_Power.High;
             // The transceiver gain starts at -1, unlike the other gains, which are given as levels
             // or positive numbers.
@@ -77,7 +77,7 @@ using System.Xml;
             beaconProperties.TurnAroundTime = 300;
 
             beaconProperties.TelemetryGain = 30;
-            beaconProperties.TelemetryPower = Telemetry_Power.Mid_High;
+            beaconProperties.TelemetryPower = Telemetry_Power.High;
 
             // The receive gains run from 0 to 70 in steps of 10, eight entries in all.
             beaconProperties.ReceiveGainList = new List<int> { 0, 10, 20, 30, 40, 50, 60, 70 };

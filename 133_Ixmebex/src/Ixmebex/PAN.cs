@@ -774,7 +774,7 @@ namespace Ixmebex
         {
             // The stored value is a Range_Power description, Normal by default; the transceiver
             // properties map it to a telemetry power level.
-            String dtp = s__ApplicationSettings.GetSettingsData("DeviceManager", "DefaultTransceiverPower6G", EnumSupport.GetDescriptionAttributeFromEnumValue(Range_Power.Normal));
+            String dtp = s__ApplicationSettings.GetSettingsData("DeviceManager", "DefaultTransceiverPower6G", EnumSupport.GetDescriptionAttributeFromEnumValue(Range_Power.High));
 
             Range_Power rp = (Range_Power)EnumSupport.GetEnumFromDescriptionAttribute(typeof(Range_Power), dtp);
             // Low is the result whenever the mapping call leaves the ref argument unassigned.
@@ -815,7 +815,7 @@ namespace Ixmebex
             String dtp = "6";
             // Reads the stored description, with Six's as the default, and converts it back to the
             // enum.
-            dtp = s__ApplicationSettings.GetSettingsData("DeviceManager", "DefaultTransceiverTelemetryWait", EnumSupport.GetDescriptionAttributeFromEnumValue(Telemetry_Wait.Six));
+            dtp = s__ApplicationSettings.GetSettingsData("DeviceManager", "DefaultTransceiverTelemetryWait", EnumSupport.GetDescriptionAttributeFromEnumValue(Telemetry_Wait.SixSeconds));
 
             return (Telemetry_Wait)EnumSupport.GetEnumFromDescriptionAttribute(typeof(Telemetry_Wait), dtp);
         }

@@ -400,7 +400,7 @@ namespace Ixmebex
         /// </summary>
         public override List<ReportTrackingStatus> GetAvailableTrackingStatuses(ReferenceFrameUID refFrameToOutputFor) 
         {
-            return new List<ReportTrackingStatus> { ReportTrackingStatus.Silent, ReportTrackingStatus.Tracked };
+            return new List<ReportTrackingStatus> { ReportTrackingStatus.NotTracked, ReportTrackingStatus.Tracked };
         }
 
         #region Build Report Strings

@@ -430,7 +430,7 @@ namespace Ixmebex
                 // TrackingActive is returned while untyped, and the setter below ignores writes in
                 // that state.
                 if (m_Report == null)
-                    return ReportTrackingStatus.TrackingActive;
+                    return ReportTrackingStatus.Tracked;
                 else
                     return m_Report.BeaconDefaultTrackingStatus;
             }
@@ -738,7 +738,7 @@ namespace Ixmebex
             else
             {
                 // This case should never happen
-                return ReportTrackingStatus.TrackingActive;
+                return ReportTrackingStatus.Tracked;
             }
         }
 

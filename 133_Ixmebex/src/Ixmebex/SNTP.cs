@@ -414,13 +414,13 @@ namespace Ixmebex
                 // Encoding.Default is the system code page; the strings built in
                 // DecodeReceiveStream are plain ASCII text.
                 dataBuffer.Add(new DataComms(pair.Key, Encoding.Default.GetBytes(pair.Value),
-                    DataComms.CommsType.Decoded, DataComms.DataCommsDirection.Receive));
+                    DataComms.CommsType.Decoded, DataComms.DataCommsDirection.Inbound));
             }
 
             if (ReceivedRawData != null && ReceivedRawData.Count > 0)
             {
                 dataBuffer.Add(new DataComms(ReceivedRawData.Timestamp, ReceivedRawData.GetBytes(),
-                    DataComms.CommsType.Received, DataComms.DataCommsDirection.Receive));
+                    DataComms.CommsType.Raw, DataComms.DataCommsDirection.Inbound));
             }
 
             PublishData(dataBuffer.ToArray());

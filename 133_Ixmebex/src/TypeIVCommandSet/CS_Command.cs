@@ -331,7 +331,7 @@ namespace TypeIVCommandSet
             {
                 if (double.TryParse(s__ApplicationSettings.GetSettingsData("Job", "DefaultOperatingDepthMetres"), out double depth))
                 {
-                    PowerAndGain telemetryGainPW = PowerAndGainLookupTable.GetPowerAndGain(DeviceGeneration.GEN2, TransducerType.CJC, depth);
+                    PowerAndGain telemetryGainPW = PowerAndGainLookupTable.GetPowerAndGain(DeviceGeneration.Six, TransducerType.Transceiver, depth);
                     int gain = telemetryGainPW.LinearGain;
                     localCommands.Add(string.Format("LG{0}", gain));
                 }
@@ -442,8 +442,8 @@ namespace TypeIVCommandSet
                     // to Distance; only those Distance branches read it later.
                     PowerAndGain powerAndGain = null;
 
-                    if ((compattIVProps.ArePropertiesModified(BeaconPropertyModified.BeaconTransmitPower) && compattIVProps.BeaconRangingPower == Transmit_Power.Distance) ||
-                        (compattIVProps.ArePropertiesModified(BeaconPropertyModified.BeaconReceiveGain) && compattIVProps.BeaconReceiveGain == Gain_Levels.Distance))
+                    if ((compattIVProps.ArePropertiesModified(BeaconPropertyModified.BeaconTransmitPower) && compattIVProps.BeaconRangingPower == Transmit_Power.OperatingRange) ||
+                        (compattIVProps.ArePropertiesModified(BeaconPropertyModified.BeaconReceiveGain) && compattIVProps.BeaconReceiveGain == Gain_Levels.OperatingRange))
                     {
                         // Nano transponders use their own table keyed only by operating range;
                         // others use the GEN2 table with transducer type, range and the Compatt
@@ -459,7 +459,7 @@ namespace TypeIVCommandSet
                             // value used.
                             bool bIsCompattIII = compattIVProps.IsWMT == false && compattIVProps.IsWSM6Plus == false && compattIVProps.IsAvTrak2 == false && compattIVProps.IsAvTrak6 == false && compattIVProps.IsHPR == false;
                             bIsCompattIII = compattIVProps.CheckIfCompattByBeaconType(bIsCompattIII);
-                            powerAndGain = PowerAndGainLookupTable.GetPowerAndGain(DeviceGeneration.GEN2, compattIVProps.TransducerType, compattIVProps.OperatingRangeMetres, bIsCompattIII);
+                            powerAndGain = PowerAndGainLookupTable.GetPowerAndGain(DeviceGeneration.Six, compattIVProps.TransducerType, compattIVProps.OperatingRangeMetres, bIsCompattIII);
                         }
                     }
 
@@ -528,7 +528,7 @@ namespace TypeIVCommandSet
                             Transmit_Power power = compattIVProps.BeaconRangingPower;
                             // For Distance, the power enum is replaced by the one matching the
                             // table's navigation power, so the device receives concrete levels.
-                            if (power == Transmit_Power.Distance && powerAndGain != null)
+                            if (power == Transmit_Power.OperatingRange && powerAndGain != null)
                             {
                                 // A navigation power of 0 is raised to 1 before conversion, and
                                 // this writes into the looked-up object.
@@ -555,7 +555,7 @@ namespace TypeIVCommandSet
                             // For Distance, the table's linear gain is mapped to a gain enum with
                             // the nano or standard mapping, matching how powerAndGain was looked
                             // up.
-                            if (gain == Gain_Levels.Distance && powerAndGain != null)
+                            if (gain == Gain_Levels.OperatingRange && powerAndGain != null)
                             {
                                 if (compattIVProps.IsNanoTransponder)
                                 {
@@ -934,7 +934,7 @@ namespace TypeIVCommandSet
             {
                 // Virtual mode reads only LG and RSP; Enabled, band, channel, waits and powers
                 // stay as they were.
-                properties.InterrogateMode = Ixmebex.DeviceManager.BeaconInterface.InterrogateMode.Virtual;
+                properties.InterrogateMode = Ixmebex.DeviceManager.BeaconInterface.InterrogateMode.NAV;
                 if (s__ParseLinearGain.IsMatch(sReply))
                 {
                     properties.BeaconReceiveGain = ((IType4Properties)properties).GetEnumFromTelemetryLinearGain(Convert.ToInt32(s__ParseLinearGain.Match(sReply).Groups["LinearGain"].Value));

@@ -111,13 +111,13 @@ namespace TypeIVCommandSet
                 // sent as WBV2.
                 switch (m_BandList[i])
                 {
-                    case SignalType.WBV1:
+                    case SignalType.Wideband1:
                         sChannel = "WBV1";
                         break;
-                    case SignalType.WBV2Plus:
+                    case SignalType.Wideband2Plus:
                         sChannel = sLegacyFresel1600RF + "WBV2+";
                         break;
-                    case SignalType.WBV2:
+                    case SignalType.Wideband2:
                     default:
                         sChannel = sLegacyFresel1600RF + "WBV2";
                         break;
@@ -183,15 +183,15 @@ namespace TypeIVCommandSet
                 // Getting signal type from transceiver reply
                 if (sBandType.CompareTo("WBV1") == 0)
                 {
-                    eSignalType = SignalType.WBV1;
+                    eSignalType = SignalType.Wideband1;
                 }
                 else if (sBandType.CompareTo("WBV2") == 0)
                 {
-                    eSignalType = SignalType.WBV2;
+                    eSignalType = SignalType.Wideband2;
                 }
                 else if (sBandType.CompareTo("WBV2+") == 0)
                 {
-                    eSignalType = SignalType.WBV2Plus;
+                    eSignalType = SignalType.Wideband2Plus;
                 }
                 else
                 {
@@ -244,7 +244,7 @@ namespace TypeIVCommandSet
                     newCandidate.State = DiscoveredBeaconState.InTransition;
 
                     // Addresses below 1800 whose reply channel is WBV2 are dropped from the list.
-                    if (newCandidate.Address < 1800 && newCandidate.ReplyChannel.SignalType == SignalType.WBV2)
+                    if (newCandidate.Address < 1800 && newCandidate.ReplyChannel.SignalType == SignalType.Wideband2)
                         continue;
 
                     if (newCandidate != null)

@@ -770,7 +770,7 @@ namespace TypeIVCommandSet
             // Offsets change only for TransponderLPT-style beacons that are not
             // GyroCompatt6Properties. Omni and Directional transducers get their standard offsets,
             // WMT beacons get zero, and any other transducer type keeps its previous offset.
-            if (!(properties is GyroCompatt6Properties) && properties.BeaconStyle == BeaconStyle.TransponderLPT)//GyroCampatt6's depth sensor offset is not dependant on transducer type.
+            if (!(properties is GyroCompatt6Properties) && properties.BeaconStyle == BeaconStyle.Standard)//GyroCampatt6's depth sensor offset is not dependant on transducer type.
             {
                 //Set Default Depth sensor offsets otherwise the tpose will use incorrect beacon depth sensor offsets
                 if (!properties.IsWMT)
@@ -995,7 +995,7 @@ namespace TypeIVCommandSet
                 }
                 else if (sReleaseType == "SCR")
                 {
-                    releaseType = ReleaseType.ChlorideScrew;
+                    releaseType = ReleaseType.Screw;
                 }
                 else if (sReleaseType == "BURN")
                 {
@@ -1003,7 +1003,7 @@ namespace TypeIVCommandSet
                 }
                 else if (sReleaseType == "CCL")
                 {
-                    releaseType = ReleaseType.ConfigurableCorrosive;
+                    releaseType = ReleaseType.ContactClose;
                 }
             }
 
@@ -1191,13 +1191,13 @@ namespace TypeIVCommandSet
                     // so the pressure sensor's range is held as depth.
                     case SensorType.Pressure:
                         {
-                                double dMin = Converters.ConvertPressureToDepth(0.0, Converters.PressureUnit.Bar_abs,true);
+                                double dMin = Converters.ConvertPressureToDepth(0.0, Converters.PressureUnit.Bar,true);
                                 double dMax = 10000.0;
                                 double dAccuracy = 0.1;
                                 double.TryParse(sensorDatum.Groups["PressureMaximum"].Value, out dMax);
                                 double.TryParse(sensorDatum.Groups["PressureAccuracy"].Value, out dAccuracy);
-                                dMax = Converters.ConvertPressureToDepth(dMax, Converters.PressureUnit.Bar_abs, true);
-                                dAccuracy = Converters.ConvertPressureToDepth(dAccuracy, Converters.PressureUnit.Bar_abs, true);
+                                dMax = Converters.ConvertPressureToDepth(dMax, Converters.PressureUnit.Bar, true);
+                                dAccuracy = Converters.ConvertPressureToDepth(dAccuracy, Converters.PressureUnit.Bar, true);
                                 string sPressureType = sensorDatum.Groups["PressureType"].Value;
 
                                 SensorList.Add(new SensorData(sensorType, dMin, dMax, dAccuracy));
@@ -1313,7 +1313,7 @@ namespace TypeIVCommandSet
         /// </summary>
         private static TransducerType GetTransducerType(string sReply)
         {
-            TransducerType eTransducerType = TransducerType.None;
+            TransducerType eTransducerType = TransducerType.Unknown;
 
             if (sReply.Contains("OMNI"))
             {
@@ -1325,7 +1325,7 @@ namespace TypeIVCommandSet
             }
             else if (sReply.Contains("DIR_TI"))
             {
-                eTransducerType = TransducerType.TidalInstallationDirectional;
+                eTransducerType = TransducerType.TiDirectional;
             }
             else if (sReply.Contains("PA"))
             {
@@ -1333,7 +1333,7 @@ namespace TypeIVCommandSet
             }
             else if (sReply.Contains("VA"))
             {
-                eTransducerType = TransducerType.VolumetricArray;
+                eTransducerType = TransducerType.Volumetric;
             }
 
             return eTransducerType;

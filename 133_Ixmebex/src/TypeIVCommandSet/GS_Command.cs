@@ -176,8 +176,8 @@ namespace TypeIVCommandSet
                         // without RL leaves ReleaseFitted as it was.
                         if (m_RELEASERegex.IsMatch(sReply))
                         {
-                            storedCurrentProperties.ReleaseFitted = ReleaseType.TR;
-                            storedDesiredProperties.ReleaseFitted = ReleaseType.TR;
+                            storedCurrentProperties.ReleaseFitted = ReleaseType.Standard;
+                            storedDesiredProperties.ReleaseFitted = ReleaseType.Standard;
                         }
                     }
 
@@ -210,7 +210,7 @@ namespace TypeIVCommandSet
 
                         if (m_RELEASERegex.IsMatch(sReply))
                         {
-                            m_beaconProperties.ReleaseFitted = ReleaseType.TR;
+                            m_beaconProperties.ReleaseFitted = ReleaseType.Standard;
                         }
                     }
 

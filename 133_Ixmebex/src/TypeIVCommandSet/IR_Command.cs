@@ -234,7 +234,7 @@ namespace TypeIVCommandSet {
 
                         // A five-element Pentad array always gets gain 0, overriding both choices
                         // above.
-                        if (Transceiver.GetCurrentSettings().ArrayType == TransducerType.Pentad &&
+                        if (Transceiver.GetCurrentSettings().ArrayType == TransducerType.Volumetric &&
                             Transceiver.GetCurrentSettings().NumberofElements == 5) {
                             nGain = 0;
                         }

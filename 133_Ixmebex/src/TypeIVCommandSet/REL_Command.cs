@@ -47,14 +47,14 @@ namespace TypeIVCommandSet
                 case ReleaseCommand.Release:
                     PublishCommandEvent(DeviceEvents.ReleaseSent, "");
                     // Each test asks whether every flag set in the type lies inside one group.
-                    // Types within the automatic, pressure, timed or RSSI group send OPEN, and
-                    // those within timeout or switch send FOPEN. A mix of both groups falls
+                    // Standard and screw types of either module send OPEN, and primary burn
+                    // or contact-close types send FOPEN. A mix of both groups falls
                     // through to OPEN with a warning event.
-                    if ((m_eReleaseType & (ReleaseType.Automatic | ReleaseType.Pressure | ReleaseType.TimedOpen | ReleaseType.RSSIOpen)) == m_eReleaseType)
+                    if ((m_eReleaseType & (ReleaseType.Standard | ReleaseType.Screw | ReleaseType.Standard2 | ReleaseType.Screw2)) == m_eReleaseType)
                     {
                         sCmd += String.Format(",U{0:X6},RL{1},{2}", Beacon.GetCurrentSettings().BeaconID, (int)Beacon.GetCurrentSettings().ReleaseModule, "OPEN");
                     }
-                    else if ((m_eReleaseType & (ReleaseType.Timeout | ReleaseType.Switch)) == m_eReleaseType)
+                    else if ((m_eReleaseType & (ReleaseType.Burn | ReleaseType.ContactClose)) == m_eReleaseType)
                     {
                         sCmd += String.Format(",U{0:X6},RL{1},{2}", Beacon.GetCurrentSettings().BeaconID, (int)Beacon.GetCurrentSettings().ReleaseModule, "FOPEN");
                     }
@@ -96,6 +96,6 @@ namespace TypeIVCommandSet
         }
 
         private ReleaseCommand m_eReleaseCommand;
-        private ReleaseType m_eReleaseType = ReleaseType.Mixed0;
+        private ReleaseType m_eReleaseType = ReleaseType.None;
     }   
 }

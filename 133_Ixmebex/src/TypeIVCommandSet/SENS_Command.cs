@@ -256,7 +256,7 @@ namespace TypeIVCommandSet
 										bValidPressure = true;
 									}
 
-									double dPressDepth = dPressure.ConvertPressureToDepth();
+									double dPressDepth = Converters.ConvertPressureToDepth(dPressure, Converters.PressureUnit.Bar, true);
 
 									IDepthObs newDepthReading = new DepthObs();
 									if (this.m_Beacon != null)

@@ -136,8 +136,8 @@ namespace TypeIVCommandSet
             // These defaults are written to the beacon when no element supplies the field: depth
             // 0, style STD, material UNKNOWN, transducer 0, empty serial.
             var nDepthRatingMeters = 0;
-            var nStyle = (int)BeaconStyle.STD;
-            var nMaterial = (int)BeaconMaterial.UNKNOWN;
+            var nStyle = (int)BeaconStyle.Standard;
+            var nMaterial = (int)BeaconMaterial.Unknown;
             var nTransducer = 0;
 
             // RemoveEmptyEntries drops the empty pieces between consecutive commas, so ",," yields
@@ -192,23 +192,23 @@ namespace TypeIVCommandSet
                         // the material UNKNOWN.
                         if (sMaterial.Contains(@"AL6082"))
                         {
-                            nMaterial = (int)BeaconMaterial.AL_6082;
+                            nMaterial = (int)BeaconMaterial.AL6082;
                         }
                         else if (sMaterial.Contains(@"AL7075"))
                         {
-                            nMaterial = (int)BeaconMaterial.AL_7075;
+                            nMaterial = (int)BeaconMaterial.AL7075;
                         }
                         else if (sMaterial.Contains(@"SDUPLEX"))
                         {
-                            nMaterial = (int)BeaconMaterial.DSS;
+                            nMaterial = (int)BeaconMaterial.SDuplex;
                         }
                         else if (sMaterial.Contains(@"AL_BRONZE"))
                         {
-                            nMaterial = (int)BeaconMaterial.NAB;
+                            nMaterial = (int)BeaconMaterial.ALBronze;
                         }
                         else if (sMaterial.Contains(@"TI"))
                         {
-                            nMaterial = (int)BeaconMaterial.Ti6Al4V;
+                            nMaterial = (int)BeaconMaterial.TI;
                         }
                         else if (sMaterial.Contains(@"SS"))
                         {
@@ -216,11 +216,11 @@ namespace TypeIVCommandSet
                         }
                         else if (sMaterial.Contains(@"COMP"))
                         {
-                            nMaterial = (int)BeaconMaterial.COMPOSITE;
+                            nMaterial = (int)BeaconMaterial.Comp;
                         }
                         else if (sMaterial.Contains(@"GLASS"))
                         {
-                            nMaterial = (int)BeaconMaterial.GLASS;
+                            nMaterial = (int)BeaconMaterial.Glass;
                         }
                     }
 
@@ -233,31 +233,31 @@ namespace TypeIVCommandSet
                             .Value;
                         if (sStyle.Contains(@"STD"))
                         {
-                            nStyle = (int)BeaconStyle.STD;
+                            nStyle = (int)BeaconStyle.Standard;
                         }
                         else if (sStyle.Contains(@"MAX"))
                         {
-                            nStyle = (int)BeaconStyle.MAX;
+                            nStyle = (int)BeaconStyle.Max;
                         }
                         else if (sStyle.Contains(@"MINI"))
                         {
-                            nStyle = (int)BeaconStyle.MINI;
+                            nStyle = (int)BeaconStyle.Mini;
                         }
                         else if (sStyle.Contains(@"MIDI"))
                         {
-                            nStyle = (int)BeaconStyle.MIDI;
+                            nStyle = (int)BeaconStyle.Midi;
                         }
                         else if (sStyle.Contains(@"DUNKER"))
                         {
-                            nStyle = (int)BeaconStyle.DUNKER;
+                            nStyle = (int)BeaconStyle.Dunker;
                         }
                         else if (sStyle.Contains(@"REMOTE"))
                         {
-                            nStyle = (int)BeaconStyle.REMOTE;
+                            nStyle = (int)BeaconStyle.Remote;
                         }
                         else if (sStyle.Contains(@"SPHERE"))
                         {
-                            nStyle = (int)BeaconStyle.SPHERE;
+                            nStyle = (int)BeaconStyle.Sphere;
                         }
                     }
 

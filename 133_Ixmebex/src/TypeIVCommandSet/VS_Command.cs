@@ -245,18 +245,18 @@ namespace TypeIVCommandSet
         /// </summary>
         private static Battery_Type GetBatteryType(string sBatteryType)
         {
-            var batteryType = Battery_Type.UNKNOWN;
+            var batteryType = Battery_Type.Unknown;
             if (string.Equals(sBatteryType, @"LI_ION"))
             {
-                batteryType = Battery_Type.LI_ION;
+                batteryType = Battery_Type.LithiumIon;
             }
             else if (string.Equals(sBatteryType, @"LI"))
             {
-                batteryType = Battery_Type.LITHIUM;
+                batteryType = Battery_Type.Lithium;
             }
             else if (string.Equals(sBatteryType, @"ALK"))
             {
-                batteryType = Battery_Type.ALKALINE;
+                batteryType = Battery_Type.Alkaline;
             }
             else if (string.Equals(sBatteryType, @"NIMH"))
             {

@@ -765,12 +765,12 @@ namespace TypeIVCommandSet
                     if (!string.IsNullOrEmpty(info))
                     {
                         USBLRangeObs observation = new USBLRangeObs();
-                        observation.Range.InterferenceLevelValue = RR_Command.GetSignalIFL(info);
-                        observation.Range.AmplitudeValue = RR_Command.GetSignalDBV(info);
+                        observation.Range.Diagnostics.InterferenceLevelValue = RR_Command.GetSignalIFL(info);
+                        observation.Range.Diagnostics.AmplitudeValue = RR_Command.GetSignalDBV(info);
                         // The parsed 1 Hz signal-to-noise value is shifted by a fixed 20.97 before
                         // storing.
-                        observation.Range.SignalToNoiseValue = RR_Command.GetSignalToNoise1Hz(info, true) - 20.97;
-                        observation.Range.CrossCorrelationValue = RR_Command.GetCrossCorrelation(info, true);
+                        observation.Range.Diagnostics.SignalToNoiseValue = RR_Command.GetSignalToNoise1Hz(info, true) - 20.97;
+                        observation.Range.Diagnostics.CrossCorrelationValue = RR_Command.GetCrossCorrelation(info, true);
 
                         // Both nodes carry a zero time offset and the observation has no time
                         // stamp, so it records link quality, not a timed range.

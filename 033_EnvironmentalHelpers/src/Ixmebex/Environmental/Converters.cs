@@ -33,7 +33,14 @@ namespace Ixmebex.Environmental
             [Description("Kg/m²")]
             KgPerM2,
             [Description("Unknown")]
-            Unknown
+            Unknown,
+            /// <summary>
+            ///  fsw = feet of sea water
+            /// </summary>
+            [Description("fsw")]
+            Fsw,
+            [Description("Pa")]
+            Pascals
         }
 
         #endregion

@@ -17,7 +17,7 @@ namespace Beacon.State_Machine
     {
         public State_CommonInterrogate()
         {
-            m_BeaconMode = BeaconModes.CommonInterrogate;
+            m_BeaconMode = BeaconModes.Common_Interrogate;
         }
 
         public override bool CommonInterrogateMode(ITransceiver TelemetryDevice, DPT Compatt)

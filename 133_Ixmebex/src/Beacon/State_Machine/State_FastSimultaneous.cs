@@ -13,7 +13,7 @@ namespace Beacon.State_Machine
     {
         public State_FastSimultaneous()
         {
-            m_BeaconMode = BeaconModes.FastSimultaneous;
+            m_BeaconMode = BeaconModes.Fast_Simultaneous;
         }
 
         public override bool CommonInterrogateMode(ITransceiver TelemetryDevice, DPT Compatt)

@@ -17,7 +17,7 @@ namespace Beacon.State_Machine
     {
         public State_IndividualInterrogate()
         {
-            m_BeaconMode = BeaconModes.IndividualInterrogate;
+            m_BeaconMode = BeaconModes.Individual_Interrogate;
         }
 
         public override bool CommonInterrogateMode(ITransceiver TelemetryDevice, DPT Compatt)

@@ -240,7 +240,7 @@ using SystemManager = Ixmebex.SystemManager;
 		{
 			foreach (AlarmModel.IAlarm iAlarm in iIAlarmList)
 			{
-				if (iAlarm.State == AlarmModel.eState.OK)
+				if (iAlarm.State == AlarmModel.eState.Inactive)
 				{
 					if (TransmitAllowed())
 					{
@@ -249,7 +249,7 @@ using SystemManager = Ixmebex.SystemManager;
 						PublishAlarm((DeviceAlarms)iAlarm.AlarmTypeID, DeviceAlarmState.OK, sParameterList);
 					}
 				}
-				else if (iAlarm.State == AlarmModel.eState.NOTACCEPTED)
+				else if (iAlarm.State == AlarmModel.eState.Active)
 				{
 					// A NOTACCEPTED model state is published as DeviceAlarmState.NOTACCEPTABLE.
 					PublishAlarm((DeviceAlarms)iAlarm.AlarmTypeID, DeviceAlarmState.NOTACCEPTABLE, sParameterList);

@@ -1011,7 +1011,7 @@ namespace Ixmebex.DeviceManager
                 ITransmitPulse transmitPulse = new TransmitPulse(null, 0, (ts - respondertime).TotalMilliseconds, (int)m_Beacon.GetCurrentSettings().FrequencyBand); //Can't use a value type for GetCurrentSettings
                 // The indexer assignment replaces any pulse already stored for the same event
                 // number, so the latest call for an event wins.
-                TypeIVCommandSet.IT_Command.s__MR2ResponderModeTxPulsesDictionary[nEvent] = transmitPulse;
+                TypeIVCommandSet.IT_Command.MR2ResponderModeTxPulsesDictionary[nEvent] = transmitPulse;
             }
         }
 

@@ -546,7 +546,7 @@ using SystemManager = Ixmebex.SystemManager;
 
             // If telemetry power has been set and the desired telemetry is not equal to the current telemetry send the
             // PWRTLM <power> command
-            if (GetDesiredSettings().ArePropertiesModified(TransceiverPropertyModified.TelemetryPower) && GetDesiredSettings().TelemetryPower != Telemetry_Power.NotSpecified)
+            if (GetDesiredSettings().ArePropertiesModified(TransceiverPropertyModified.TelemetryPower) && GetDesiredSettings().TelemetryPower != Telemetry_Power.Unknown)
             {
                 // Telemetry power is sent whenever desired settings flag it as modified and it is
                 // not NotSpecified, even if desired already equals current.
@@ -1086,7 +1086,7 @@ using SystemManager = Ixmebex.SystemManager;
                                                             {
                                                                 // Dont execute the attitude commands on initilisation. As they are checked in the health check
 
-                                                                if (ExecuteCommands(new PL_Command(this, Telemetry_Power.Level_7)))
+                                                                if (ExecuteCommands(new PL_Command(this, Telemetry_Power.Max)))
                                                                 {
                                                                     if (ExecuteCommands(new PG_Command(this, 2)))
                                                                     {
@@ -1134,7 +1134,7 @@ using SystemManager = Ixmebex.SystemManager;
                                                                             if (ExecuteCommands(new SUD_Command(this)))
                                                                             {
                                                                                 // Dont execute the attitude commands on initilisation. As they are checked in the health check
-                                                                                if (ExecuteCommands(new PL_Command(this, Telemetry_Power.Level_7)))
+                                                                                if (ExecuteCommands(new PL_Command(this, Telemetry_Power.Max)))
                                                                                 {
                                                                                     if (ExecuteCommands(new PG_Command(this, 2)))
                                                                                     {

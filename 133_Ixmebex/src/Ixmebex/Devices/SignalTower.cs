@@ -335,31 +335,31 @@ namespace Ixmebex.Devices
 				{
 					switch (eAlarm)
 					{
-						case SignalTowerAlarmType.WarningAlarmClear:
+						case SignalTowerAlarmType.WarningClear:
 							CurrentSettings.SignalOrange       = false;
 							CurrentSettings.WarningAlarmSet    = false;
 							break;
-						case SignalTowerAlarmType.WarningAlarmSet:
+						case SignalTowerAlarmType.WarningSet:
 							CurrentSettings.SignalGreen        = false;
 							CurrentSettings.SignalOrange       = true;
 							CurrentSettings.WarningAlarmSet    = true;
 							break;
-						case SignalTowerAlarmType.CriticalAlarmClear:
+						case SignalTowerAlarmType.CriticalClear:
 							if (CurrentSettings.WatchCircleAlarmSet == false)
 								CurrentSettings.SignalRedBuzzer    = false;
 							CurrentSettings.CriticalAlarmSet   = false;
 							break;
-						case SignalTowerAlarmType.CriticalAlarmSet:
+						case SignalTowerAlarmType.CriticalSet:
 							CurrentSettings.SignalGreen        = false;
 							CurrentSettings.SignalRedBuzzer    = true;
 							CurrentSettings.CriticalAlarmSet   = true;
 							break;
-						case SignalTowerAlarmType.WatchCircleAlarmClear:
+						case SignalTowerAlarmType.WatchCircleClear:
 							if (CurrentSettings.CriticalAlarmSet == false)
 								CurrentSettings.SignalRedBuzzer    = false;
 							CurrentSettings.WatchCircleAlarmSet = false;
 							break;
-						case SignalTowerAlarmType.WatchCircleAlarmSet:
+						case SignalTowerAlarmType.WatchCircleSet:
 							CurrentSettings.SignalGreen         = false;
 							CurrentSettings.SignalRedBuzzer     = true;
 							CurrentSettings.WatchCircleAlarmSet = true;

@@ -62,7 +62,7 @@ using Ixmebex;
                 DeviceUID);
 
             // Set default properties
-            CurrentSettings.AddressingType = AddressingType.Extended;
+            CurrentSettings.AddressingType = AddressingType.WSM6;
             // NoChannel with an unspecified band means no interrogate or reply channel is chosen
             // until SetProperties and AsyncApply supply one.
             CurrentSettings.InterrogateChannel = FrequencyChart.GetChannelFromEnum(
@@ -73,15 +73,15 @@ using Ixmebex;
             CurrentSettings.ReceiveTelemetrySpeed = Receive_Telemetry.MediumSpeed;
             CurrentSettings.DetectionLevel = 48.0;
             CurrentSettings.Validationlevel = 48.0;
-            CurrentSettings.BeaconRangingPower = Transmit_Power.MediumPower;
-            CurrentSettings.TransceiverRangingPower = Range_Power.HighPower;
+            CurrentSettings.BeaconRangingPower = Transmit_Power.Med;
+            CurrentSettings.TransceiverRangingPower = Range_Power.High;
             // Eight selectable gains from 0 to 70 in steps of 10; the TransceiverGain of -1 on the
             // next line is not one of these values.
             CurrentSettings.ReceiveGainList = new List<int> {0, 10, 20, 30, 40, 50, 60, 70};
             CurrentSettings.TransceiverGain = -1;
-            CurrentSettings.BeaconReceiveGain = Gain_Levels.MediumGain;
+            CurrentSettings.BeaconReceiveGain = Gain_Levels.Medium;
             CurrentSettings.DataReplyType = CompattDataReplyType.PulsePosition;
-            CurrentSettings.BeaconStyle = BeaconStyle.None;
+            CurrentSettings.BeaconStyle = BeaconStyle.Unknown;
             CurrentSettings.DepthSensorOffset = 0.0;
             // HasTelemetry starts false, while UsesPulsePositionTelemetry is true, so the
             // pulse-position path is marked as the telemetry style from the start.

@@ -120,10 +120,10 @@ namespace Ixmebex.INS
         internal static string GenerateTranceiverPart(IEnumerable<Ixmebex.INS.Interface.LodestarLeverArm> LodestarLeverArms, List<DeviceUID> AidingDevices)
         {
             string retVal = ",,,,,,";
-            // An arm is used only when it is an aiding transceiver, its UID is a
+            // An arm is used only when it is a USBL range arm, its UID is a
             // TransceiverDeviceUID and that UID is in the aiding-device list. If several qualify,
             // the last one wins.
-            var offsetTransceiver = LodestarLeverArms.Where(l => l.Type == Ixmebex.INS.Interface.LeverArmType.AidingTransceiver &&
+            var offsetTransceiver = LodestarLeverArms.Where(l => l.Type == Ixmebex.INS.Interface.LeverArmType.USBLRange &&
             l.UID is TransceiverDeviceUID &&
             AidingDevices.Contains(l.UID));
             foreach (var LodestarLeverArm in offsetTransceiver)

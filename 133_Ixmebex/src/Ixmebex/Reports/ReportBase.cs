@@ -1178,7 +1178,7 @@ namespace Ixmebex.Reports
                                     ReportSource source = XMLHelper.LoadEnumAttribute<ReportSource>(DictionaryElement, "Source", ReportSource.ImmediateWithMiddle);
                                     ReportMobilityStatus mobilityStatus = XMLHelper.LoadEnumAttribute<ReportMobilityStatus>(DictionaryElement, "MobilityStatus", ReportMobilityStatus.UseCurrentBeaconMobility);
                                     int index = XMLHelper.LoadAttribute(DictionaryElement, "Index", -1);
-                                    ReportTrackingStatus trackingStatus = XMLHelper.LoadEnumAttribute<ReportTrackingStatus>(DictionaryElement, "TrackingStatus", ReportTrackingStatus.TrackingIdle);
+                                    ReportTrackingStatus trackingStatus = XMLHelper.LoadEnumAttribute<ReportTrackingStatus>(DictionaryElement, "TrackingStatus", ReportTrackingStatus.NotTracked);
                                     // A file without RealIndex gets the same value as Index for
                                     // each entry.
                                     int realIndex = XMLHelper.LoadAttribute(DictionaryElement, "RealIndex", index);
@@ -1441,7 +1441,7 @@ namespace Ixmebex.Reports
         /// <summary>
         /// Backs BeaconDefaultTrackingStatus; not written or read by Save and Load.
         /// </summary>
-        private ReportTrackingStatus m_beaconDefaultTrackingSource = ReportTrackingStatus.TrackingIdle;
+        private ReportTrackingStatus m_beaconDefaultTrackingSource = ReportTrackingStatus.NotTracked;
 
         protected double GetUpdateRate(ReferenceFrameUID oVehicle)
         {

@@ -3,7 +3,8 @@
  * itself; a control byte shows as its mnemonic in angle brackets ("<CR>", "<LF>", "<STX>", DEL as
  * "<DEL>") and any byte above 0x7F as two hex digits in angle brackets ("<B5>"). The reverse turns
  * each such mnemonic in a display line back into its character, leaving all other text as it is,
- * so a copied line carries the raw characters that were received.
+ * so a copied line carries the raw characters that were received. RenderBytesToString renders a
+ * whole buffer byte by byte the same way.
  */
 using System;
 using System.Globalization;
@@ -35,6 +36,14 @@ namespace Ixmebex.Helpers
             if (data == Delete)
                 return "<DEL>";
             return "<" + data.ToString("X2") + ">";
+        }
+
+        public static string RenderBytesToString(this byte[] data)
+        {
+            StringBuilder text = new StringBuilder(data.Length);
+            foreach (byte b in data)
+                text.Append(b.ConvertUnprintableAsciiForDisplay());
+            return text.ToString();
         }
 
         public static string ConvertUnprintableToEmpty(this byte data)

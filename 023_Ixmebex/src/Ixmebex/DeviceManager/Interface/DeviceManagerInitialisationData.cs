@@ -8,6 +8,7 @@
  * operation by adding flags and appending reason text instead of replacing them.
  */
 using Ixmebex.Acoustics.Interfaces;
+using Ixmebex.DeviceManager.BeaconInterface;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -196,7 +197,7 @@ namespace Ixmebex.DeviceManager.Interface
         private UID.DeviceUID m_TransceiverUID;
         private string m_sBeaconTypeName = string.Empty;
         private int m_nBeaconTypeId = -1;
-        private BeaconInterface.TransducerType m_TransducerType = BeaconInterface.TransducerType.Standard;
+        private BeaconInterface.TransducerType m_TransducerType = BeaconInterface.TransducerType.Omni;
         /// <summary>
         /// Both lists start empty instead of null, so callers can add to them straight away. The
         /// setters can replace them with any list, including null, and a null list makes AddRange
@@ -514,13 +515,13 @@ namespace Ixmebex.DeviceManager.Interface
             // when IsAddressValid returns true for the same arguments. Example: a Compatt6
             // subclass with address 2000 lies in 1701 to 3114 and gives AdvancedCompatt6, while
             // 5100 gives blueComm. As in IsAddressValid, a null deviceType throws at IsSubclassOf.
-            var eSignalType = SignalType.Unknowm;
+            var eSignalType = SignalType.None;
             if (deviceType == typeof(SST6))
             {
                 if (nAddress >= 10001 &&
                             nAddress <= 11595)
                 {
-                    eSignalType = SignalType.SST6;
+                    eSignalType = SignalType.Nodal;
                 }
             }
             else if (deviceType.IsSubclassOf(typeof(Compatt6)) || deviceType == typeof(Compatt6) || deviceType == typeof(WSM6)
@@ -528,15 +529,15 @@ namespace Ixmebex.DeviceManager.Interface
             {
                 if (nAddress >= 101 && nAddress <= 1501)
                 {
-                    eSignalType = SignalType.Compatt6;
+                    eSignalType = SignalType.Wideband1;
                 }
                 else if (nAddress >= 1701 && nAddress <= 3114)
                 {
-                    eSignalType = SignalType.AdvancedCompatt6;
+                    eSignalType = SignalType.Wideband2;
                 }
                 else if (nAddress >= 5001 && nAddress <= 6314)
                 {
-                    eSignalType = SignalType.blueComm;
+                    eSignalType = SignalType.Wideband2Plus;
                 }
             }
             else if (deviceType == typeof(RT_6_6000))
@@ -545,28 +546,28 @@ namespace Ixmebex.DeviceManager.Interface
                 // Unknowm.
                 if (nAddress >= 1701 && nAddress <= 3114)
                 {
-                    eSignalType = SignalType.AdvancedCompatt6;
+                    eSignalType = SignalType.Wideband2;
                 }
             }
             else if (deviceType.IsSubclassOf(typeof(DPT)) || deviceType == typeof(DPT))
             {
                 if (nAddress >= 101 && nAddress <= 1501)
                 {
-                    eSignalType = SignalType.Compatt6;
+                    eSignalType = SignalType.Wideband1;
                 }
             }
             else if (deviceType == typeof(SST))
             {
                 if (nAddress >= 1 && nAddress <= 410)
                 {
-                    eSignalType = SignalType.CompattSST;
+                    eSignalType = SignalType.SST;
                 }
             }
             else if (deviceType == typeof(OBC) || deviceType == typeof(LRT))
             {
                 if (nAddress >= 1 && nAddress <= 401)
                 {
-                    eSignalType = SignalType.CompatLRT;
+                    eSignalType = SignalType.VLCT;
                 }
             }
             return eSignalType;

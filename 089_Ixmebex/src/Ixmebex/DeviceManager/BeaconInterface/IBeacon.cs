@@ -536,7 +536,7 @@ namespace Ixmebex.DeviceManager.BeaconInterface
     public enum Receiver_Mode
     {
         /// <summary>
-        /// Unknown is -1, below the 0 to 2 range the real modes use.
+        /// Unknown is -1, below the 0 to 3 range the real modes use.
         /// </summary>
         [System.ComponentModel.Description("Unknown")]
         Unknown = -1,
@@ -552,7 +552,10 @@ namespace Ixmebex.DeviceManager.BeaconInterface
         Tone = 1,
 
         [System.ComponentModel.Description("Disabled")]
-        Disabled = 2
+        Disabled = 2,
+
+        [System.ComponentModel.Description("Enabled Continuous")]
+        ENABLED_CONTINUOUS = 3
     }
 
     /// <summary>
@@ -1098,7 +1101,32 @@ namespace Ixmebex.DeviceManager.BeaconInterface
         /// <summary>
         /// Status telemetry
         /// </summary>
-        bStatus = 0x800000
+        bStatus = 0x800000,
+
+        /// <summary>
+        /// 6G telemetry
+        /// </summary>
+        SixG_Telemetry = 0x1000000,
+
+        /// <summary>
+        /// Transmitting Xsub telemetry
+        /// </summary>
+        XsubTelemetryTx = 0x2000000,
+
+        /// <summary>
+        /// Receiving Xsub telemetry
+        /// </summary>
+        XsubTelemetryRx = 0x4000000,
+
+        /// <summary>
+        /// Transmitting in Robusto mode
+        /// </summary>
+        RobustoModeTx = 0x8000000,
+
+        /// <summary>
+        /// Receiving in Robusto mode
+        /// </summary>
+        RobustoModeRx = 0x10000000
     }
 
     /// <summary>

@@ -735,6 +735,7 @@ namespace Ixmebex.DeviceManager.SystemStatusInterface
         Geographic = 1,
         Projected = 2,
         ShipRelative = 3,
+        POSITION_OP_MD_ECHO_SOUNDING = 4,
     }
     #endregion SystemStatus Enums
     /// <summary>
@@ -858,6 +859,8 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
         New = 0,
         [Description("Exists")]
         AlreadyExistsInJob = 1,
+        [Description("In Transition")]
+        InTransition = 2,
         [Description("New")]
         None = New,
         [Description("Exists")]
@@ -879,7 +882,7 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
     }
 
     /// <summary>
-    /// Explicit values from 0 to 33, with Unknown as -1 and Reserved holding 7.
+    /// Explicit values from 0 to 36, with Unknown as -1 and Reserved holding 7.
     /// </summary>
     [Serializable]
     public enum Functionality
@@ -922,7 +925,14 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
         Bcon3 = 30,
         Isys2Device = 31,
         LegacyDevice = 32,
-        Beacon6GDevice = 33
+        Beacon6GDevice = 33,
+        /// <summary>
+        /// From 34 on: the stand-alone OEM modem's partner-system kind, and the two UHP-only kinds
+        /// that make device identification treat a unit as an HPT transceiver.
+        /// </summary>
+        Seatex = 34,
+        Ranger2UHPOnlyDeviceWithUSBL = 35,
+        UHPOnlyTransceiver = 36
     }
 
     /// <summary>
@@ -1348,7 +1358,11 @@ namespace Ixmebex.DeviceManager.Interface
         [Description("MANUAL COMMAND")]
         ManualCommand = 8,
         [Description("BATTERY OVERRIDE")]
-        BatteryTiltOverride = 9
+        BatteryTiltOverride = 9,
+        [Description("DIAGNOSTICS")]
+        Diagnostics = 10,
+        [Description("FACTORY")]
+        FACTORY = 11
     }
 
     /// <summary>

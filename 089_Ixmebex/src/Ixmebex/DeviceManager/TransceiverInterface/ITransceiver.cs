@@ -333,7 +333,11 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
         [System.ComponentModel.Description("Standard")]
         Standard,
         [System.ComponentModel.Description("Optimised")]
-        Optimised
+        Optimised,
+        [System.ComponentModel.Description("Transceiver")]
+        Transceiver,
+        [System.ComponentModel.Description("Gyro")]
+        GYRO
     };
     /// <summary>
     /// Scheme0 to Scheme3 are 0 to 3 by position, and that makes Scheme0 the default. The values 4,
@@ -653,7 +657,9 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
         [System.ComponentModel.Description("12")]
         TwelveSeconds,
         [System.ComponentModel.Description("6")]
-        eTW6 = SixSeconds
+        eTW6 = SixSeconds,
+        [System.ComponentModel.Description("Auto")]
+        Auto = -2
     };
 
     /// <summary>
@@ -666,6 +672,9 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
         RxOnly,
         TxOnly,
         Disabled,
+        Backdrive,
+        Range,
+        DecimationMode,
         SlaveOnly = RxOnly
     }
 

@@ -102,7 +102,7 @@ namespace Ixmebex.INS.Interface
     }
 
     /// <summary>
-    /// Codes 0, 1, 2, 5 and 13 have no member. RejectAcoustics here is code 4, unrelated to the
+    /// Each bit from 0 to 15 has one member. RejectAcoustics here is code 4, unrelated to the
     /// MUSBLindex.RejectAcoustic offset 35.
     /// </summary>
     public enum INSRejectionCode
@@ -117,7 +117,12 @@ namespace Ixmebex.INS.Interface
         LeverAge = 11,
         MaxHorizDist = 12,
         KalmanSigmaTest = 14,
-        NotProvidedToKalman = 15
+        NotProvidedToKalman = 15,
+        STWDFail0 = 0,
+        STWDFail1 = 1,
+        STWDFail2 = 2,
+        NoBeaconsUsed = 5,
+        TooFewBeaconRangesUsed = 13
     };
 
     /// <summary>

@@ -705,10 +705,10 @@ namespace Ixmebex.DeviceManager.BeaconInterface
 				//
 				// Address
 				//
-				CurrentSettings.InterrogateMode = XMLHelper.LoadEnumAttribute(e, "InterrogateMode", InterrogateMode.Compatt5);
+				CurrentSettings.InterrogateMode = XMLHelper.LoadEnumAttribute(e, "InterrogateMode", InterrogateMode.STANDARD);
 				// Interrogate mode is read into both current and desired settings and defaults to
 				// Compatt5 when absent.
-				DesiredSettings.InterrogateMode = XMLHelper.LoadEnumAttribute(e, "InterrogateMode", InterrogateMode.Compatt5);
+				DesiredSettings.InterrogateMode = XMLHelper.LoadEnumAttribute(e, "InterrogateMode", InterrogateMode.STANDARD);
 				Int32 _Address;
 				String _AddressName = string.Empty;
 				// AddressName and AddressChannelFrequencyBand are optional. A missing attribute is
@@ -1182,16 +1182,16 @@ namespace Ixmebex.DeviceManager.BeaconInterface
 				GetDesiredSettings().DepthSensorOffset			= XMLHelper.LoadAttribute(e, "DepthSensorOffset", 0.0);
 				GetCurrentSettings().DepthSensorStdDev			= XMLHelper.LoadAttribute(e, "DepthSensorStdDev", 0.1);
 				GetDesiredSettings().DepthSensorStdDev			= XMLHelper.LoadAttribute(e, "DepthSensorStdDev", 0.1);
-				GetCurrentSettings().TransducerType				= XMLHelper.LoadEnumAttribute(e, "TransducerType", TransducerType.CIT_HF_SO);
-				GetDesiredSettings().TransducerType				= XMLHelper.LoadEnumAttribute(e, "TransducerType", TransducerType.CIT_HF_SO);
-                GetCurrentSettings().BeaconType                 = XMLHelper.LoadAttribute(e, "BeaconType", Convert.ToInt32(DeviceType.UnknownDevice));
-                GetDesiredSettings().BeaconType                 = XMLHelper.LoadAttribute(e, "BeaconType", Convert.ToInt32(DeviceType.UnknownDevice));
+				GetCurrentSettings().TransducerType				= XMLHelper.LoadEnumAttribute(e, "TransducerType", TransducerType.Omni);
+				GetDesiredSettings().TransducerType				= XMLHelper.LoadEnumAttribute(e, "TransducerType", TransducerType.Omni);
+                GetCurrentSettings().BeaconType                 = XMLHelper.LoadAttribute(e, "BeaconType", Convert.ToInt32(BeaconType.BT_UNKNOWN));
+                GetDesiredSettings().BeaconType                 = XMLHelper.LoadAttribute(e, "BeaconType", Convert.ToInt32(BeaconType.BT_UNKNOWN));
 
 				// A beacon type of 8336 calls SetDefaultPowerAndGain for TypeVI with the CIT_HF_SO
 				// transducer after the loads above.
 				if (CurrentSettings.BeaconType == 8336)
 				{
-					CurrentSettings.SetDefaultPowerAndGain(true, DeviceGeneration.TypeVI, TransducerType.CIT_HF_SO);
+					CurrentSettings.SetDefaultPowerAndGain(true, DeviceGeneration.Six, TransducerType.Omni);
 				}
 
 				// ResponderLatency defaults to 0. ResponderLatencyIntegerMilliseconds later clamps
@@ -1298,7 +1298,7 @@ namespace Ixmebex.DeviceManager.BeaconInterface
 						ChannelEnumerate _VBReplyChannelEnum = XMLHelper.LoadEnumAttribute(VirtualBeacon, "Reply", ChannelEnumerate.Unknown);
 						Frequency_Band _VBReplyFrequencyBand = XMLHelper.LoadEnumAttribute(VirtualBeacon, "ReplyChannelFrequencyBand", Frequency_Band.MF);
 						Ixmebex.DeviceManager.TransceiverInterface.Transmit_Power RangePower = 
-							XMLHelper.LoadEnumAttribute(VirtualBeacon, "RangePower", Transmit_Power.HIGHPOWER);
+							XMLHelper.LoadEnumAttribute(VirtualBeacon, "RangePower", Transmit_Power.High);
 
 						if (nConnection != 0)
 						{
@@ -2332,7 +2332,7 @@ namespace Ixmebex.DeviceManager.BeaconInterface
 				//
 				// For wideband interrogation the address follows the interrogate channel
 				//
-				if (GetCurrentSettings().InterrogateChannel.SignalType == SignalType.Wideband)
+				if (GetCurrentSettings().InterrogateChannel.SignalType == SignalType.Wideband1)
 				{
 					List<Beacon_Address> AvailableAddresses = new List<Beacon_Address>();
 					GetAvailableAddresses(ref AvailableAddresses);

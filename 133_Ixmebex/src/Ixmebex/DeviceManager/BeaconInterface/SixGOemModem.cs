@@ -97,11 +97,11 @@ namespace Ixmebex.DeviceManager.BeaconInterface
             // Advertises these five telemetry modes as one combined flag set, replacing whatever
             // the base constructor stored.
             m_telemetryCapabilities =
-                (SixG_Telemetry |
-                 XsubTelemetryTx |
-                 XsubTelemetryRx |
-                 RobustoModeTx |
-                 RobustoModeRx);
+                (TelemetryCapabilities.SixG_Telemetry |
+                 TelemetryCapabilities.XsubTelemetryTx |
+                 TelemetryCapabilities.XsubTelemetryRx |
+                 TelemetryCapabilities.RobustoModeTx |
+                 TelemetryCapabilities.RobustoModeRx);
 
             // Each flag is set on both current and desired settings, so the two settings objects
             // agree from the start.
@@ -141,7 +141,7 @@ namespace Ixmebex.DeviceManager.BeaconInterface
             SetDeviceCapabilityAndStatus(DeviceCapability.Ranging, CapabilityStatus.Init);
 
             // calculate at default values
-            CurrentSettings.SetDefaultPowerAndGain(true, DeviceGeneration.Ixmebex6G, TransducerType.QD58, null);
+            CurrentSettings.SetDefaultPowerAndGain(true, DeviceGeneration.Six, TransducerType.Omni, null);
         }
 
         /// <summary>
@@ -335,7 +335,7 @@ namespace Ixmebex.DeviceManager.BeaconInterface
                         // After a successful factory-mode batch, power and gain are reset to
                         // defaults for the transceiver's reported type and the current transducer.
                         CurrentSettings.SetDefaultPowerAndGain(m_iTelemetryTransceiver.GetCurrentSettings().Is6GTransceiver,
-                                                               DeviceGeneration.Ixmebex6G,
+                                                               DeviceGeneration.Six,
                                                                CurrentSettings.TransducerType,
                                                                null);
                     }
@@ -484,7 +484,7 @@ namespace Ixmebex.DeviceManager.BeaconInterface
             {
                 // The request type is SEND when eSend is present, otherwise FACTORY. It carries
                 // bSucceeded, so the listener learns the outcome on failure as well as success.
-                BroadcastDevicePropertyUpdate(new RemoteRequestEventArgs(GetDeviceInstanceUID(), GetPropertiesCopy(), eCommandMode.HasFlag(CommandMode.eSend) ? RemoteRequestType.SEND : RemoteRequestType.FACTORY, bSucceeded));
+                BroadcastDevicePropertyUpdate(new RemoteRequestEventArgs(GetDeviceInstanceUID(), GetPropertiesCopy(), eCommandMode.HasFlag(CommandMode.eSend) ? RemoteRequestType.SetAll : RemoteRequestType.FACTORY, bSucceeded));
             }
 
             return bSucceeded;

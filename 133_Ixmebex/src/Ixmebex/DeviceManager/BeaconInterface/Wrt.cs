@@ -21,12 +21,12 @@ using Ixmebex.DeviceManager.BeaconInterface;
 
             // Power and gain defaults are applied before IsWRT is set, and the same order is used
             // for both settings objects.
-            CurrentSettings.SetDefaultPowerAndGain(true, DeviceGeneration.Gen2, TransducerType.Spherical);
+            CurrentSettings.SetDefaultPowerAndGain(true, DeviceGeneration.Six, TransducerType.Omni);
             CurrentSettings.IsWRT = true;
 
             // Desired settings get the same values as the current settings, so the two start out
             // matching.
-            DesiredSettings.SetDefaultPowerAndGain(true, DeviceGeneration.Gen2, TransducerType.Spherical);
+            DesiredSettings.SetDefaultPowerAndGain(true, DeviceGeneration.Six, TransducerType.Omni);
             DesiredSettings.IsWRT = true;
 
             // The depth observable is selected by its interface type, IDepthObs.

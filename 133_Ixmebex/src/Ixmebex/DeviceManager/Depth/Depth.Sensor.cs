@@ -50,8 +50,8 @@ namespace Ixmebex.DeviceManager.Depth
             this.CurrentSettings.ApplyAtmosphericPressure = true;
             this.DesiredSettings.PressureDepthUnit = PressureUnit.Bar;
             this.CurrentSettings.PressureDepthUnit = PressureUnit.Bar;
-            this.DesiredSettings.AvailableUnits = new List<PressureUnit> { PressureUnit.Bar, PressureUnit.Psi, PressureUnit.Metre, PressureUnit.Fsw };
-            this.CurrentSettings.AvailableUnits = new List<PressureUnit> { PressureUnit.Bar, PressureUnit.Psi, PressureUnit.Metre, PressureUnit.Fsw };
+            this.DesiredSettings.AvailableUnits = new List<PressureUnit> { PressureUnit.Bar, PressureUnit.PSI, PressureUnit.Depth, PressureUnit.Fsw };
+            this.CurrentSettings.AvailableUnits = new List<PressureUnit> { PressureUnit.Bar, PressureUnit.PSI, PressureUnit.Depth, PressureUnit.Fsw };
             (this.CurrentSettings as PressureDepthSensorProperties).SetModifiedProperties(DevicePropertyModified.Observables);
             (this.CurrentSettings as PressureDepthSensorProperties).SetModifiedProperties(PressureDepthSensorPropertyModified.PressureUnit);
             (this.CurrentSettings as PressureDepthSensorProperties).SetModifiedProperties(PressureDepthSensorPropertyModified.ApplyAtmosphericPressure);
@@ -125,10 +125,10 @@ namespace Ixmebex.DeviceManager.Depth
         {
             this.DesiredSettings.ApplyAtmosphericPressure = false;
             this.CurrentSettings.ApplyAtmosphericPressure = false;
-            this.DesiredSettings.PressureDepthUnit = PressureUnit.Metre;
-            this.CurrentSettings.PressureDepthUnit = PressureUnit.Metre;
-            this.DesiredSettings.AvailableUnits = new List<PressureUnit> { PressureUnit.Metre };
-            this.CurrentSettings.AvailableUnits = new List<PressureUnit> { PressureUnit.Metre };
+            this.DesiredSettings.PressureDepthUnit = PressureUnit.Depth;
+            this.CurrentSettings.PressureDepthUnit = PressureUnit.Depth;
+            this.DesiredSettings.AvailableUnits = new List<PressureUnit> { PressureUnit.Depth };
+            this.CurrentSettings.AvailableUnits = new List<PressureUnit> { PressureUnit.Depth };
             (this.CurrentSettings as PressureDepthSensorProperties).SetModifiedProperties(DevicePropertyModified.Observables);
             (this.CurrentSettings as PressureDepthSensorProperties).SetModifiedProperties(PressureDepthSensorPropertyModified.PressureUnit);
             (this.CurrentSettings as PressureDepthSensorProperties).SetModifiedProperties(PressureDepthSensorPropertyModified.ApplyAtmosphericPressure);
@@ -150,13 +150,13 @@ namespace Ixmebex.DeviceManager.Depth
                 {
                     // The unit passed is always Metre whatever the settings say, so only the
                     // atmospheric flag, off by default, affects the conversion.
-                    PressureInMetres = ConvertPressureToDepth(Pressure, PressureUnit.Metre, this.CurrentSettings.ApplyAtmosphericPressure);
+                    PressureInMetres = ConvertPressureToDepth(Pressure, PressureUnit.Depth, this.CurrentSettings.ApplyAtmosphericPressure);
                     BroadcastDepth(dataPacket.Timestamp, PressureInMetres, CurrentSettings.ManualErrorValue);
                     // If the current unit has been changed away from metres, it is forced back,
                     // flagged as modified and broadcast.
-                    if (this.CurrentSettings.PressureDepthUnit != PressureUnit.Metre)
+                    if (this.CurrentSettings.PressureDepthUnit != PressureUnit.Depth)
                     {
-                        this.CurrentSettings.PressureDepthUnit = PressureUnit.Metre;
+                        this.CurrentSettings.PressureDepthUnit = PressureUnit.Depth;
                         (this.CurrentSettings as PressureDepthSensorProperties).SetModifiedProperties(PressureDepthSensorPropertyModified.PressureUnit);
                         DevicePropertyUpdateEventArgs devicePropertyUpdateEventArgs = new DevicePropertyUpdateEventArgs(this.GetDeviceInstanceUID(), base.GetPropertiesCopy());
                         base.BroadcastDevicePropertyUpdate(devicePropertyUpdateEventArgs);

@@ -51,7 +51,7 @@ using Ixmebex;
             m_telemetryCapabilities = TelemetryCapabilities.HasAutomaticTransmitSpeed | TelemetryCapabilities.CanReceive_18_kBs | TelemetryCapabilities.CanTransmit_19_kBs;
 
             (CurrentSettings as Ixmebex.DeviceManager.BeaconInterface.HPRProperties).IsPGT = true;
-            CurrentSettings.BeaconStyle = BeaconStyle.Default;
+            CurrentSettings.BeaconStyle = BeaconStyle.Unknown;
             CurrentSettings.DepthSensorOffset = 0.0;
             CurrentSettings.HasTelemetry = false;
             CurrentSettings.UsesPulsePositionTelemetry = true;

@@ -162,10 +162,10 @@ namespace Ixmebex.DeviceManager.ERA_Interface
 
                         // Only RIB and RIY sentences touch alarms. RIB maps to the riser alarm and
                         // RIY to the stack alarm, but both test all four flags.
-                        if (ERAObservation.Type == ERAType.RIBTelegram || ERAObservation.Type == ERAType.RIYTelegram)
+                        if (ERAObservation.Type == ERAType.Blue || ERAObservation.Type == ERAType.Yellow)
                         {
                             DeviceAlarms eAlarm;
-                            if (ERAObservation.Type == ERAType.RIBTelegram)
+                            if (ERAObservation.Type == ERAType.Blue)
                             {
                                 eAlarm = DeviceAlarms.ERAValidRiserAlarm;
                             }
@@ -218,11 +218,11 @@ namespace Ixmebex.DeviceManager.ERA_Interface
 
             if (sERAType == "RIB")
             {
-                ret = ERAType.RIBTelegram;
+                ret = ERAType.Blue;
             }
             else if (sERAType == "RIY")
             {
-                ret = ERAType.RIYTelegram;
+                ret = ERAType.Yellow;
             }
 
             return ret;

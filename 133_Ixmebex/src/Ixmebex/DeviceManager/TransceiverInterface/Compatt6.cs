@@ -166,8 +166,8 @@ using Ixmebex;
       // High-memory addressing is set right after creation, before the power and gain defaults for
       // this device generation are applied.
       CurrentSettings = PropertyFactory.CreateDefaultProperties<LPTBeaconProperties>(DeviceUID);
-      CurrentSettings.AddressingType = AddressingType.HighMemory;
-      CurrentSettings.SetDefaultPowerAndGain(true, DeviceGeneration.CompactGeneration6);
+      CurrentSettings.AddressingType = AddressingType.Compatt6;
+      CurrentSettings.SetDefaultPowerAndGain(true, DeviceGeneration.Six, CurrentSettings.TransducerType);
 
       //Auro Handler
       if (m_nSystemIndex == 0)
@@ -195,9 +195,9 @@ using Ixmebex;
       CurrentSettings.TurnAroundTime = 80;
       // Eight receive gains, from 0 to 70 in steps of 10.
       CurrentSettings.ReceiveGainList = new List<int>() { 0, 10, 20, 30, 40, 50, 60, 70 };
-      CurrentSettings.TelemetryPower = Telemetry_Power.Power_High;
+      CurrentSettings.TelemetryPower = Telemetry_Power.High;
 
-      CurrentSettings.BeaconStyle = BeaconStyle.Omni;
+      CurrentSettings.BeaconStyle = BeaconStyle.Standard;
       CurrentSettings.DepthSensorOffset = BeaconDepthSensorOffsets.XPTStandardDirectionalDepthSensorOffset_METERS;
 
       // Every modified flag is set before the clone, so DesiredSettings inherits the same full set
@@ -765,7 +765,7 @@ using Ixmebex;
 
               // The GetBatteryStatus remote request is broadcast with the outcome after either
               // branch.
-              BroadcastDevicePropertyUpdate(new RemoteRequestEventArgs(GetDeviceInstanceUID(), GetPropertiesCopy(), RemoteRequestType.GetBatteryStatus, success));
+              BroadcastDevicePropertyUpdate(new RemoteRequestEventArgs(GetDeviceInstanceUID(), GetPropertiesCopy(), RemoteRequestType.Battery, success));
             }
             catch (Exception ex)
             {
@@ -979,7 +979,7 @@ using Ixmebex;
             PublishCommandSequenceEvent(CommandSequenceState.Started_WithCancel, iProp.Enabled ? "Enabling beacon" : "Disabling beacon", false, true);
             List<Command> commands = new List<Command>();
             
-            if (GetCurrentSettings().Functionality.Contains(Functionality.MultiUser) && ProductSettings.SupportsMultiUser() && m_nSystemIndex > 0 && iProp.InterrogateMode == InterrogateMode.Responder) // if not master
+            if (GetCurrentSettings().Functionality.Contains(Functionality.MultiUser) && ProductSettings.SupportsMultiUser() && m_nSystemIndex > 0 && iProp.InterrogateMode == InterrogateMode.NAV) // if not master
               commands.Add(new TypeIVCommandSet.SUB_Command(m_iTelemetryTransceiver, this, m_nSystemIndex, false, CommandMode.Get, iProp.Enabled));
             else
               commands.Add(new TypeIVCommandSet.CS_Command(m_iTelemetryTransceiver, this, false, CommandMode.Get, false));
@@ -997,7 +997,7 @@ using Ixmebex;
             else
               PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed to enable/disable beacon", false, true);
 
-            BroadcastDevicePropertyUpdate(new RemoteRequestEventArgs(GetDeviceInstanceUID(), GetPropertiesCopy(), iProp.Enabled ? RemoteRequestType.SetEnabled : RemoteRequestType.SetDisabled, result));
+            BroadcastDevicePropertyUpdate(new RemoteRequestEventArgs(GetDeviceInstanceUID(), GetPropertiesCopy(), iProp.Enabled ? RemoteRequestType.Enable : RemoteRequestType.Disable, result));
         }
           catch (Exception ex)
           {
@@ -1092,7 +1092,7 @@ using Ixmebex;
             CurrentSettings.SetModifiedProperties(BeaconPropertyModified.AcousticLinkStatus);
             BroadcastDevicePropertyUpdate(new DevicePropertyUpdateEventArgs(GetDeviceInstanceUID(), GetPropertiesCopy()));
 
-            BroadcastDevicePropertyUpdate(new RemoteRequestEventArgs(GetDeviceInstanceUID(), GetPropertiesCopy(), RemoteRequestType.LinkQuality, result));
+            BroadcastDevicePropertyUpdate(new RemoteRequestEventArgs(GetDeviceInstanceUID(), GetPropertiesCopy(), RemoteRequestType.LinkStatus, result));
           }
           catch (Exception ex)
           {
@@ -1230,7 +1230,7 @@ using Ixmebex;
         if (CurrentSettings.BeaconID == "Unknown")
           commands.Add(new TypeIVCommandSet.FS_Command(m_iTelemetryTransceiver, this, false));
         
-        commands.Add(new TypeIVCommandSet.SC_Command(m_iTelemetryTransceiver, this, false, bStatus ? TypeIVCommandSet.SC_Command.SCParameter.eLockAll : TypeIVCommandSet.SC_Command.SCParameter.eUnlockAll, false, false));
+        commands.Add(new TypeIVCommandSet.SC_Command(m_iTelemetryTransceiver, this, false, bStatus ? TypeIVCommandSet.SC_Command.SCParameter.eLockFlag : TypeIVCommandSet.SC_Command.SCParameter.eUnlockFlag, false, false));
 
         PublishCommandSequenceEvent(CommandSequenceState.Started_WithCancel, "Changing beacon lock status", false, true);
 
@@ -1279,7 +1279,7 @@ using Ixmebex;
           else
             PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed sensor measurement", false, true);
 
-          BroadcastDevicePropertyUpdate(new RemoteRequestEventArgs(GetDeviceInstanceUID(), GetPropertiesCopy(), RemoteRequestType.GetSensorInfo, result));
+          BroadcastDevicePropertyUpdate(new RemoteRequestEventArgs(GetDeviceInstanceUID(), GetPropertiesCopy(), RemoteRequestType.Sensors, result));
         }
       }
       else
@@ -1801,7 +1801,7 @@ using Ixmebex;
       // A remote request reply is broadcast only in Backups or Commands mode. It is SetParameters
       // when Backups is set, even if Commands is also set, and ReadStatus otherwise.
       if (eCommandMode.HasFlag(CommandMode.Backups) || eCommandMode.HasFlag(CommandMode.Commands))
-        BroadcastDevicePropertyUpdate(new RemoteRequestEventArgs(GetDeviceInstanceUID(), GetPropertiesCopy(), eCommandMode.HasFlag(CommandMode.Backups) ? RemoteRequestType.SetParameters : RemoteRequestType.ReadStatus, success));
+        BroadcastDevicePropertyUpdate(new RemoteRequestEventArgs(GetDeviceInstanceUID(), GetPropertiesCopy(), eCommandMode.HasFlag(CommandMode.Backups) ? RemoteRequestType.SetAll : RemoteRequestType.GetAll, success));
 
       return success;
     }

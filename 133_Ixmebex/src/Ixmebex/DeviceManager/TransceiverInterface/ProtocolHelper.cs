@@ -70,7 +70,7 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
         /// <returns></returns>
         public static Supported IsBeaconSupported(LPTBeaconProperties bp)
         {
-            Supported retVal = Supported.NotSupported;
+            Supported retVal = Supported.None;
 
             // BeaconTypeString must not be null, since Equals is called on it.
             string sType = bp.BeaconTypeString;
@@ -95,7 +95,7 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
                 sType.Equals("OEM Modem")
                 )
                 {
-                    retVal = Supported.Supported;
+                    retVal = Supported.Fully;
                 }
             // NotSupported unless one of the listed names matched.
             return retVal;

@@ -287,11 +287,11 @@ namespace Ixmebex.Devices.Transceivers.RangingDisseminator
 
                     if (iRange is IUSBLRangeObs)
                     {
-                        nDBv = (iRange as IUSBLRangeObs).Range.AmplitudeValue;
+                        nDBv = (iRange as IUSBLRangeObs).Range.Diagnostics.AmplitudeValue;
                     }
                     else if (iRange is ILBLRangeObs)
                     {
-                        nDBv = (iRange as ILBLRangeObs).Range.AmplitudeValue;
+                        nDBv = (iRange as ILBLRangeObs).Range.Diagnostics.AmplitudeValue;
                     }
 
                     int nGainLevel = CalculateGainLevelFromdBV((ITransceiver)iTransceiver, iChannel.ChannelID, (int)frequencyBand, nDBv, iRange);
@@ -459,7 +459,7 @@ namespace Ixmebex.Devices.Transceivers.RangingDisseminator
         {
             // Default from the 6G omni lookup table at the operating range (2000 unless given),
             // used when the device has no stored entries.
-            int nGain = PowerAndGainLookupTable.GetPowerAndGain(DeviceGeneration._6G, TransducerType.OmniPSIST, dOperatingRange).LinearGain;
+            int nGain = PowerAndGainLookupTable.GetPowerAndGain(DeviceGeneration.Six, TransducerType.Omni, dOperatingRange).LinearGain;
 
             DeviceUID duid = iTransceiver.GetCurrentSettings().DeviceUID;
 

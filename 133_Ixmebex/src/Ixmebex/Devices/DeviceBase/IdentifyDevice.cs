@@ -83,11 +83,11 @@ namespace Ixmebex.Devices.DeviceBase
                 if (CurrentSettings.Functionality.Contains(Functionality.Ranger2UHPOnlyDeviceWithUSBL) ||
                     CurrentSettings.Functionality.Contains(Functionality.UHPOnlyTransceiver))
                 {
-                    m_TypeIdentified = IdentifiedDeviceType.HPTTransceiver;
+                    m_TypeIdentified = IdentifiedDeviceType.Transceiver;
                 }
                 else
                 {
-                    m_TypeIdentified = IdentifiedDeviceType.TypeIV;
+                    m_TypeIdentified = IdentifiedDeviceType.Modem;
                 }
                 bRXOk = true;
             }
@@ -310,7 +310,7 @@ namespace Ixmebex.Devices.DeviceBase
         /// </summary>
         bool IIdentifyDevice.TestPort(Action<object, IList<EventArgs>> act)
         {
-            m_TypeIdentified = IdentifiedDeviceType.Unknown;
+            m_TypeIdentified = IdentifiedDeviceType.UnknownDevice;
             bool bCouldSend = (m_ICommunicationDevice != null);
             if (bCouldSend)
             {

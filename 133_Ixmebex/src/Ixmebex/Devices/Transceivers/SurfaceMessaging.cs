@@ -41,9 +41,9 @@ namespace Ixmebex.Devices.Transceivers
         /// <summary>
         /// Steps run by OnInitialiseOperation. All three are on by default.
         /// </summary>
-        private InitialisingOperations m_InitialisingOperations = InitialisingOperations.SetOneWayMessages |
-                                                                  InitialisingOperations.SetAcknowledgedMessages |
-                                                                  InitialisingOperations.SetData;
+        private InitialisingOperations m_InitialisingOperations = InitialisingOperations.Power |
+                                                                  InitialisingOperations.Data |
+                                                                  InitialisingOperations.Diagnostics;
 
         /// <summary>
         /// Creates transceiver surface side messaging object that contains message send and receive functions.
@@ -65,11 +65,11 @@ namespace Ixmebex.Devices.Transceivers
             var bOk = true;
             try
                 {
-                if (m_InitialisingOperations.HasFlag (InitialisingOperations.SetOneWayMessages))
+                if (m_InitialisingOperations.HasFlag (InitialisingOperations.Power))
                     bOk = String.IsNullOrEmpty (SetCS ());
-                if (bOk && m_InitialisingOperations.HasFlag (InitialisingOperations.SetAcknowledgedMessages))
+                if (bOk && m_InitialisingOperations.HasFlag (InitialisingOperations.Data))
                     bOk = String.IsNullOrEmpty (SetMS ());
-                if (bOk && m_InitialisingOperations.HasFlag (InitialisingOperations.SetData))
+                if (bOk && m_InitialisingOperations.HasFlag (InitialisingOperations.Diagnostics))
                     bOk = String.IsNullOrEmpty (SetDB ());
                 if (bOk && CheckUID ())
                     bOk = string.IsNullOrEmpty (SendStore ());

@@ -118,12 +118,12 @@ namespace Ixmebex.INS.LodestarStatus
         static Ixmebex.AlarmModel.eState ConvertBoolToAlarmState(bool bState)
         {
             // An inactive bit maps to Suspect; only true gives Raised.
-            Ixmebex.AlarmModel.eState AlarmState = Ixmebex.AlarmModel.eState.Suspect;
+            Ixmebex.AlarmModel.eState AlarmState = Ixmebex.AlarmModel.eState.Inactive;
 
             // active Alarm
             if (bState == true)
             {
-                AlarmState = Ixmebex.AlarmModel.eState.Raised;
+                AlarmState = Ixmebex.AlarmModel.eState.Active;
             }
 
             return AlarmState;

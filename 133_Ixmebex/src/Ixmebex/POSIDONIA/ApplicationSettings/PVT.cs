@@ -41,11 +41,11 @@ using System.Xml.Serialization;
 			// disables interrogation.
 			if(DesiredSettings.InterrogateChannel.ChannelType == typeof(WidebandNavigationChannel))
 			{
-				DesiredSettings.InterrogateMode = InterrogateMode.NavigationOnly;
+				DesiredSettings.InterrogateMode = InterrogateMode.NAV;
 			}
 			else
 			{
-				DesiredSettings.InterrogateMode = InterrogateMode.Disabled;
+				DesiredSettings.InterrogateMode = InterrogateMode.STANDARD;
 			}
 
 			//Force IsPVT
@@ -74,11 +74,11 @@ using System.Xml.Serialization;
 			lptbc.IsWMT = true;
 			lptbd.IsWMT = true;
 
-			CurrentSettings.BeaconStyle = BeaconStyle.Undefined;
+			CurrentSettings.BeaconStyle = BeaconStyle.Unknown;
 
 			CurrentSettings.DepthSensorOffset = 0d;
 
-			CurrentSettings.SetDefaultPowerAndGain(true, DeviceGeneration.Gen6, TransducerType.Omni, null);
+			CurrentSettings.SetDefaultPowerAndGain(true, DeviceGeneration.Six, TransducerType.Omni, null);
 
 			RemoveDeviceObservables(typeof(IPitchRollObs));
 		}

@@ -25,5 +25,15 @@ namespace Ixmebex.DeviceInterfaces.IWand.Events
         /// </summary>
         Connected,
 
+        /// <summary>
+        /// The iWand device answered at one of the probed baud rates
+        /// </summary>
+        Detected,
+
+        /// <summary>
+        /// The iWand device answered at none of the probed baud rates
+        /// </summary>
+        NotDetected,
+
     }
 }

@@ -96,7 +96,7 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
             CurrentSettings = PropertyFactory.CreateDefaultProperties<DPTProperties>(DeviceUID);
             // The beacon is addressed individually by its Address, the same value ShutDown later
             // hands back to AddressLookupTable.
-            CurrentSettings.AddressingType = AddressingType.Address;
+            CurrentSettings.AddressingType = AddressingType.DPT;
             // The interrogate channel starts as the Unknown channel in the C band;
             // CheckDPTProperties sends ACIF only when the desired channel differs, so no channel
             // command goes out until a real channel is chosen.
@@ -119,13 +119,13 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
             // DataReplyType starts as DeviceHeading; ResetDefaults later sets the current value to
             // Unknown so the next pulse position request sees a mismatch and sends CDP again.
             CurrentSettings.DataReplyType = CompattDataReplyType.DeviceHeading;
-            CurrentSettings.BeaconStyle = BeaconStyle.DC;
+            CurrentSettings.BeaconStyle = BeaconStyle.Standard;
             CurrentSettings.DepthSensorOffset = BeaconDepthSensorOffsets.DPTDirectionalDepthSensorOffset_METERS;
             // Telemetry gain starts at 30 and telemetry power at three watts; CheckDPTProperties
             // copies later desired values of TelemetryPower straight into CurrentSettings without
             // any acoustic command.
             CurrentSettings.TelemetryGain = 30;
-            CurrentSettings.TelemetryPower = Telemetry_Power.THREE_WATTS;
+            CurrentSettings.TelemetryPower = Telemetry_Power.High;
             // The selectable receive gains run from 0 to 70 in steps of 10, eight values in all.
             CurrentSettings.ReceiveGainList = new List<int> { 0, 10, 20, 30, 40, 50, 60, 70 };
             // Every property is flagged modified, so the first broadcast carries the full property
@@ -1278,7 +1278,7 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
 
 					// At MAXIMUM power CWC is queued directly after CPA, so both travel in the
 					// same command sequence.
-					if (DesiredSettings.BeaconRangingPower == Transmit_Power.MAXIMUM)
+					if (DesiredSettings.BeaconRangingPower == Transmit_Power.Max)
 					{
 						//	At maximum power also send the CWC command
 						CommandList.Add(new CWC_Command(m_iTelemetryTransceiver, this));

@@ -139,24 +139,24 @@ namespace Ixmebex.DeviceManager.BeaconInterface
             // None. So L4 gives Full_Power and L0 gives None.
             int iPowerLevel = int.Parse(sPowerLevelString);
 
-            Power_Levels enPowerLevel = Power_Levels.None;
+            Power_Levels enPowerLevel = Power_Levels.Unknown;
 
             switch (iPowerLevel)
             {
                 case 4:
-                    enPowerLevel = Power_Levels.Full_Power;
+                    enPowerLevel = Power_Levels.Max;
                     break;
 
                 case 3:
-                    enPowerLevel = Power_Levels.Medium_Plus_Power;
+                    enPowerLevel = Power_Levels.High;
                     break;
 
                 case 2:
-                    enPowerLevel = Power_Levels.Medium_Power;
+                    enPowerLevel = Power_Levels.Medium;
                     break;
 
                 case 1:
-                    enPowerLevel = Power_Levels.Low_Power;
+                    enPowerLevel = Power_Levels.Low;
                     break;
             }
 
@@ -171,27 +171,27 @@ namespace Ixmebex.DeviceManager.BeaconInterface
         private Gain_Levels GetGainLevel(string sPowerLevelString)
         {
             // Uses the same 1 to 4 mapping as GetPowerLevel, but into Gain_Levels, so G2 gives
-            // Medium_Power and G0 gives None.
+            // Medium and G0 gives Unknown.
             int iPowerLevel = int.Parse(sPowerLevelString);
 
-            Gain_Levels enPowerLevel = Gain_Levels.None;
+            Gain_Levels enPowerLevel = Gain_Levels.Unknown;
 
             switch (iPowerLevel)
             {
                 case 4:
-                    enPowerLevel = Gain_Levels.Full_Power;
+                    enPowerLevel = Gain_Levels.Max;
                     break;
 
                 case 3:
-                    enPowerLevel = Gain_Levels.Medium_Plus_Power;
+                    enPowerLevel = Gain_Levels.High;
                     break;
 
                 case 2:
-                    enPowerLevel = Gain_Levels.Medium_Power;
+                    enPowerLevel = Gain_Levels.Medium;
                     break;
 
                 case 1:
-                    enPowerLevel = Gain_Levels.Low_Power;
+                    enPowerLevel = Gain_Levels.Low;
                     break;
             }
 

@@ -29,7 +29,7 @@
             // if it ran before it. The as cast gives null if the clone is not a BeaconProperties.
             DesiredSettings = CurrentSettings.Clone() as BeaconProperties;
             
-            DesiredSettings.BeaconStyle = BeaconStyle.DPT;
+            DesiredSettings.BeaconStyle = BeaconStyle.Standard;
 
             // Update the default list of device capabilities. Depending on these will determine what broadcasts and configurations are available
             SetDeviceCapabilityAndStatus(DeviceCapability.ExternalHardware, CapabilityStatus.NotApplicable);

@@ -196,7 +196,7 @@ namespace Ixmebex.DeviceManager.Devices.Signals
                         }
 
                         // Only send commands if the channel is valid.
-                        if (!(receivePulse.Channel.SignalType == SignalType.UHP && receivePulse.Channel.ChannelID < 1800))
+                        if (!(receivePulse.Channel.SignalType == SignalType.Wideband2 && receivePulse.Channel.ChannelID < 1800))
                         {
 
                             // UHP channels with an ID below 1800 are left out. Example: start

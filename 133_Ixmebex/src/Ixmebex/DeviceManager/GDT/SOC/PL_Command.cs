@@ -51,9 +51,9 @@ namespace Ixmebex.DeviceManager.GDT.SOC
 
       // Only the upper bound is enforced. The clamp overwrites the field, so DecodeReply stores
       // the clamped level only when CreateCommand ran first.
-      if (m_TelemetryPower > Telemetry_Power.TX_POWER_MAX)
+      if (m_TelemetryPower > Telemetry_Power.Max)
       {
-        m_TelemetryPower = Telemetry_Power.TX_POWER_MAX;
+        m_TelemetryPower = Telemetry_Power.Max;
       }
 
       string sPowerCommand = string.Format("PL{0}", (int)m_TelemetryPower);

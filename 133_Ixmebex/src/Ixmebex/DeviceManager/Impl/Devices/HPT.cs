@@ -81,9 +81,9 @@ namespace Ixmebex.DeviceManager.Impl.Devices
                 operationalStatusChangedDelegate, itp)
         {
             GetCurrentSettings().IsAHRSCapable = true;
-            GetCurrentSettings().OperationalMode = OperatingMode.OperatingMode_SurfaceTransceiver;
+            GetCurrentSettings().OperationalMode = OperatingMode.Transceiver;
             // Requested and current modes are set to the same value, so they start equal.
-            GetCurrentSettings().RequestedOperationalMode = OperatingMode.OperatingMode_SurfaceTransceiver;
+            GetCurrentSettings().RequestedOperationalMode = OperatingMode.Transceiver;
         }
         public override UID.DeviceUID GetINSAidingDeviceUID()
         {
