@@ -757,8 +757,8 @@ namespace Ixmebex.NReferenceFrame
 
         #region MRAMS
         /// <summary>
-        /// Derives the collection method from the device's DataReplyType: only Auto maps to
-        /// Scheduled, and every other reply type, including Binary and Test, maps to Opportunistic.
+        /// Derives the collection method from the device's DataReplyType: only RollAndPitch (angles
+        /// in every ranging reply) maps to Scheduled, and every other reply type maps to Opportunistic.
         /// When there is no device or no beacon properties, the Opportunistic default is returned.
         /// </summary>
         public MonitoringCollectionMethod GetMRAMSNodeCollectionMethod()
@@ -771,8 +771,7 @@ namespace Ixmebex.NReferenceFrame
                 if (prop != null)
                 {
                     CompattDataReplyType hdrCompatType = prop.DataReplyType;
-                    if (hdrCompatType == CompattDataReplyType.Binary || hdrCompatType == CompattDataReplyType.Test ||
-                        hdrCompatType != CompattDataReplyType.Auto)
+                    if (hdrCompatType != CompattDataReplyType.RollAndPitch)
                     {
                         collectionMethod = MonitoringCollectionMethod.Opportunistic;
                     }
@@ -787,9 +786,9 @@ namespace Ixmebex.NReferenceFrame
         
         /// <summary>
         /// Writes the reverse mapping into the device's default beacon properties and pushes them
-        /// through the property controller: Opportunistic becomes Binary and Scheduled becomes
-        /// Auto, so GetMRAMSNodeCollectionMethod reads back the same method. Any other value leaves
-        /// DataReplyType as it was but still pushes the properties.
+        /// through the property controller: Opportunistic becomes DisablePPReplies and Scheduled
+        /// becomes RollAndPitch, so GetMRAMSNodeCollectionMethod reads back the same method. Any
+        /// other value leaves DataReplyType as it was but still pushes the properties.
         /// </summary>
         public void SetMRAMSNodeCollectionMethod(MonitoringCollectionMethod value)
         {
@@ -801,11 +800,11 @@ namespace Ixmebex.NReferenceFrame
                 {
                     if (value == MonitoringCollectionMethod.Opportunistic)
                     {
-                        prop.DataReplyType = CompattDataReplyType.Binary;
+                        prop.DataReplyType = CompattDataReplyType.DisablePPReplies;
                     }
                     else if (value == MonitoringCollectionMethod.Scheduled)
                     {
-                        prop.DataReplyType = CompattDataReplyType.Auto;
+                        prop.DataReplyType = CompattDataReplyType.RollAndPitch;
                     }
                     m_ReferenceFrameManager.GetDeviceProvider().
                         GetPropertyController().UpdateDeviceProperties<BeaconProperties>(new List<BeaconProperties>() { prop });

@@ -664,7 +664,7 @@ namespace Ixmebex.NReferenceFrame
                 {
                     if (RF.GetParentUID() == iSurfaceVesselRf.GetUID())
                     {
-                        var bIsDeployed = DM.GetCurrentProperties().GetInputStatus(DeploymentMachineInputs.Deployed);
+                        var bIsDeployed = DM.GetCurrentProperties().GetInputStatus(DeploymentMachineInputs.SonarOut);
                         bAllDeploymentMachinesDeployed = bIsDeployed;
                     }
                 }

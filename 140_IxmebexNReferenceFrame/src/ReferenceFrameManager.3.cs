@@ -96,10 +96,11 @@ namespace Ixmebex.NReferenceFrame
                         IReferenceFrame referenceFrame = GetReferenceFrame(item);
                         if (referenceFrame != null)
                         {
-                            IBeacon device = m_IDeviceProvider.GetDevice(referenceFrame.GetUID() as DeviceUID) as IBeacon;
+                            IDevice dev = m_IDeviceProvider.GetDevice(referenceFrame.GetUID() as DeviceUID);
+                            IBeacon device = dev as IBeacon;
                             if (device != null)
                             {
-                                m_DevicesToDelete.Add(device.UID);
+                                m_DevicesToDelete.Add(dev.UID);
                                 BeaconProperties CurrentSettings = device.GetCurrentSettings();
                                 BeaconProperties DesiredSettings = device.GetDesiredSettings();
                                 // The user disable request is set on both the current and the
@@ -109,7 +110,7 @@ namespace Ixmebex.NReferenceFrame
                                 // Subscribing before Disable is called means a Disabled event
                                 // raised during or right after the call still reaches
                                 // Delayed_DeleteDevice.
-                                device.SubscribeTo_DeviceEvents(Delayed_DeleteDevice, 0);
+                                dev.SubscribeTo_DeviceEvents(Delayed_DeleteDevice, 0);
                                 device.Disable(true);
                             }
                         }
@@ -138,9 +139,9 @@ namespace Ixmebex.NReferenceFrame
                 try
                 {
                     DeviceEventEventArgs devArgs = ea as DeviceEventEventArgs;
-                    if (m_DevicesToDelete.Contains(devArgs.UID) && devArgs.CommandSequenceState == (int)CommandSequenceState.Disabled)
+                    if (m_DevicesToDelete.Contains(devArgs.UID) && devArgs.CommandSequenceState == (int)CommandSequenceState.Deleted)
                     {
-                        IBeacon device = m_IDeviceProvider.GetDevice(devArgs.UID) as IBeacon;
+                        IDevice device = m_IDeviceProvider.GetDevice(devArgs.UID);
                         if (device != null)
                         {
                             // Unsubscribing before Delete stops later events from this beacon
@@ -838,7 +839,7 @@ namespace Ixmebex.NReferenceFrame
                 {
                     IReferenceFrame referenceFrame = GetReferenceFrame(uid);
                     IDevice dev = m_IDeviceProvider.GetDevice(uid as DeviceUID);
-                    if ((dev != null) && (referenceFrame != null) && !referenceFrame.GetCloak() && dev.GetDeviceOperationalStatus().ContainsKey(DeviceCapability.Position) && (dev.GetDeviceOperationalStatus()[DeviceCapability.Position].CurrentStatus == CapabilityStatus.Available))
+                    if ((dev != null) && (referenceFrame != null) && !referenceFrame.GetCloak() && dev.GetDeviceOperationalStatus().ContainsKey(DeviceCapability.Position) && (dev.GetDeviceOperationalStatus()[DeviceCapability.Position].CurrentStatus == CapabilityStatus.Good))
                     {
                         nrPositionDevicesAvailable++;
                     }

@@ -586,8 +586,8 @@ namespace Ixmebex.NReferenceFrame
                     if (BeaconProps != null && updatedDProps.ArePropertiesModified(BeaconPropertyModified.DataReplyType) 
                         && !updatedDProps.ArePropertiesModified(DevicePropertyModified.All) 
                         && referenceFramUID != null
-                        && BeaconProps.DataReplyType != CompattDataReplyType.eDEPTH_TPR
-                        && BeaconProps.DataReplyType != CompattDataReplyType.eDEPTH)
+                        && BeaconProps.DataReplyType != CompattDataReplyType.EnableTS9Depth
+                        && BeaconProps.DataReplyType != CompattDataReplyType.EnablePulsePositionDepth)
                     {
                         //deselect it as depth device of its own frame
                         if (refFrame.GetSelectedDepthDeviceUID() == devUID)
@@ -1112,8 +1112,9 @@ namespace Ixmebex.NReferenceFrame
                 //first non-beacon if none found then second stage - check all are unselected
                 if (!selected)
                 {
-                    // The second pass takes the first beacon in eDEPTH_TPR or eDEPTH reply mode.
-                    // Example: [beacon B1 in another mode, beacon B2 in eDEPTH] selects B2, while
+                    // The second pass takes the first beacon in a depth reply mode (EnableTS9Depth
+                    // or EnablePulsePositionDepth). Example: [beacon B1 in another mode, beacon B2
+                    // in EnablePulsePositionDepth] selects B2, while
                     // [B2, sensor S] selects S in the first pass. If neither pass matches, the
                     // selection stays null.
                     foreach (DeviceUID devUID in depthSelectableDeviceUIDs)
@@ -1132,7 +1133,7 @@ namespace Ixmebex.NReferenceFrame
                                 if (props != null)
                                 {
                                     //is it a transponder in Datareply mode = automatic depth device
-                                    if (props.DataReplyType == CompattDataReplyType.eDEPTH_TPR || props.DataReplyType == CompattDataReplyType.eDEPTH)
+                                    if (props.DataReplyType == CompattDataReplyType.EnableTS9Depth || props.DataReplyType == CompattDataReplyType.EnablePulsePositionDepth)
                                     {
                                         obj.SetSelectedDepthDeviceUID(devUID);
                                         break;

@@ -960,7 +960,7 @@ namespace Ixmebex.NReferenceFrame
                                     {
                                     if (devices[i].IsInitialised && devices[i].GetCurrentSettings() != null && devices[i].GetCurrentSettings().Enabled)
                                         {
-                                        device.AssociateDevice(devices[i]);
+                                        device.AssociateDevice(m_IDeviceProvider.GetDevice(devices[i].GetDeviceInstanceUID()));
                                         break;
                                         }
                                     }
@@ -969,7 +969,7 @@ namespace Ixmebex.NReferenceFrame
                                 // transceivers at all, the PAN stays unassociated.
                                 if (device.GetAssociatedDeviceUID() == null) //no USBLs so associate with the first transceiver so that pan has at least something.
                                     {
-                                    device.AssociateDevice(devices[0]);
+                                    device.AssociateDevice(m_IDeviceProvider.GetDevice(devices[0].GetDeviceInstanceUID()));
                                     }
                                 }
                             }

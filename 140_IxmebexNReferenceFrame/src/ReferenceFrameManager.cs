@@ -196,7 +196,7 @@ namespace Ixmebex.NReferenceFrame
         m_groupModeInterrogateData[i].IsTracked = false;
         m_groupModeInterrogateData[i].UpdateRateSeconds = 2.0;
         m_groupModeInterrogateData[i].TransceiverRxGain = -1;
-        m_groupModeInterrogateData[i].TransceiverRangePower = Range_Power.Manual3MetreLevel;
+        m_groupModeInterrogateData[i].TransceiverRangePower = Range_Power.UltraLow;
         m_groupModeInterrogateData[i].VirtualBeaconUid = new VirtualBeaconDeviceUID();
       }
     }
@@ -231,10 +231,10 @@ namespace Ixmebex.NReferenceFrame
         List<ITransceiver> Tcvrs = m_IDeviceProvider.GetDeviceListByType<ITransceiver>();
         DM_BeaconSetupInformation dmBSI = new DM_BeaconSetupInformation();
 
-        dmBSI.BeaconType = typeof(Compatt6.SST6);
+        dmBSI.BeaconType = typeof(SST6);
         dmBSI.BeaconTypeName = "SST 6";
-        dmBSI.WhatToGetAfterBeaconCreation = global::CommandMode.AllExtraInfo;
-        dmBSI.OperatingScenario = DM_BeaconScenario.FixedChannelLocal;
+        dmBSI.WhatToGetAfterBeaconCreation = global::CommandMode.Get;
+        dmBSI.OperatingScenario = DM_BeaconScenario.SingleBeaconTracking;
         // The new beacon is always attached to the first transceiver in the device list.
         dmBSI.TransceiverUID = Tcvrs[0].GetTransceiverUID();
 
@@ -245,8 +245,8 @@ namespace Ixmebex.NReferenceFrame
         string Password = string.Format("GIS {0:00}", (iReceivedChannel.ChannelID % 10000) / 100);
         DM_BeaconAddressInfo dmBAI = new DM_BeaconAddressInfo(BeaconName, 
           signalType, iReceivedChannel.Band, 
-          Password, "", DM_BeaconStatus.BeaconOn,
-          CompattDataReplyType.CompressedBeaconStatus);
+          Password, "", DM_BeaconStatus.Used,
+          CompattDataReplyType.CurrentStatus);
 
         // The constructor receives the channel's signal type, but the address info is then always
         // set to CompattPlusPlus before creation.

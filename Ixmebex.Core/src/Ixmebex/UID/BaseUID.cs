@@ -361,9 +361,16 @@ namespace Ixmebex.UID
                 }
                 foreach (Type type in types)
                 {
-                    if (type != null && !type.IsAbstract && typeof(BaseUID).IsAssignableFrom(type))
+                    try
                     {
-                        uidTypes.Add(type);
+                        if (type != null && !type.IsAbstract && typeof(BaseUID).IsAssignableFrom(type))
+                        {
+                            uidTypes.Add(type);
+                        }
+                    }
+                    catch (TypeLoadException)
+                    {
+                        // A type whose base class cannot load (a WPF control under Mono) is no UID.
                     }
                 }
             }
