@@ -13,6 +13,7 @@ using System.ComponentModel;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
+using Ixmebex.Helpers;
 using Ixmebex.UIControls;
 
 namespace Ixmebex.UI
@@ -156,13 +157,13 @@ namespace Ixmebex.UI
 
             this.m_SearchTextBox.ContextMenu = new ContextMenu();
 
-            string[] items = Ixmebex.Conversion.GetDescriptionAttributesFromEnumType(typeof(FastTextCore.HighlightFormat));
+            string[] items = Conversion.GetDescriptionAttributesFromEnumType(typeof(FastTextCore.HighlightFormat));
             this.m_HighlightModeComboBox.AddRange(items);
             // Index 0 is the first description that GetDescriptionAttributesFromEnumType returns
             // for HighlightFormat.
             this.m_HighlightModeComboBox.SelectedIndex = 0;
 
-            items = Ixmebex.Conversion.GetDescriptionAttributesFromEnumType(typeof(SourceFormat));
+            items = Conversion.GetDescriptionAttributesFromEnumType(typeof(SourceFormat));
             this.m_SourceModeComboBox.AddRange(items);
             // Treats the enum value as a list index, so the descriptions must come back in
             // declaration order (Raw, Decoded, Observation) for index 1 to mean Decoded.
@@ -284,7 +285,7 @@ namespace Ixmebex.UI
                 this.m_FastTextCore.HighlightMode = (FastTextCore.HighlightFormat)EnumSupport.GetEnumFromDescriptionAttribute(typeof(FastTextCore.HighlightFormat), item);
                 // The search box can be edited only in Search mode; the 3D border marks it as
                 // active.
-                if (this.m_FastTextCore.HighlightMode == FastTextCore.HighlightFormat.Search)
+                if (this.m_FastTextCore.HighlightMode == FastTextCore.HighlightFormat.SearchText)
                 {
                     this.m_SearchTextBox.Enabled = true;
                     this.m_SearchTextBox.BorderStyle = BorderStyle.Fixed3D;
@@ -304,7 +305,7 @@ namespace Ixmebex.UI
         /// </summary>
         public void SetSearchTextBoxColors()
         {
-            if (this.m_FastTextCore.HighlightMode == FastTextCore.HighlightFormat.Search)
+            if (this.m_FastTextCore.HighlightMode == FastTextCore.HighlightFormat.SearchText)
             {
                 if (this.m_SearchTextBox.Text.Length > 0)
                 {

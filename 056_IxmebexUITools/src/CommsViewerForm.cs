@@ -17,7 +17,6 @@ namespace Ixmebex.UITools
     using System.Windows.Forms;
     using System.Xml;
 
-    using Ixmebex.DeviceManager.FormsHelper;
     using Ixmebex.DeviceManager.Interface;
     using Ixmebex.Generic.DataTypes.Primitives;
     using Ixmebex.Helpers;
@@ -25,7 +24,6 @@ namespace Ixmebex.UITools
     using Ixmebex.UI;
     using Ixmebex.UI.Controls.Simple;
     using Ixmebex.UI.Helpers;
-    using Ixmebex.UI.SUPTypes;
     using Ixmebex.UID;
     using Ixmebex.UIControls;
     using Ixmebex.UIControls.Properties;
@@ -848,7 +846,7 @@ namespace Ixmebex.UITools
             base.SettingDayTimeColorsChanged();
 
             // Set the proteus colors for the combo boxes and text boxes on this form.
-            MyColors colors = Settings.Default.ColourScheme;
+            int colors = Settings.Default.ColourScheme;
             // Recolours the combo boxes among this form's controls.
             UACHelper.SetProteusComboColours(this.Controls, colors);
 

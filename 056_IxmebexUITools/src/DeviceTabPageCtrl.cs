@@ -9,7 +9,6 @@
  * changes.
  */
 using System;
-using DeviceDatabase;
 using System.Windows.Forms;
 using Ixmebex.Helpers;
 using Ixmebex.UIControls;
@@ -21,7 +20,6 @@ using Ixmebex.UID;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.UI;
 using System.Collections.Generic;
-using Ixmebex.UI.DataTypes;
 using Ixmebex.Observations;
 using Ixmebex.Colours;
 
@@ -300,7 +298,7 @@ namespace Ixmebex.UITools
                 // SouceFormat.Data mode
                 // Display comms data payload
                 //---------------------------------------------------------------                    
-                case QuickListControl.SourceFormat.Data:
+                case QuickListControl.SourceFormat.Raw:
                     {
                         DeviceCommunicationEventArgs deviceCommunication = e as DeviceCommunicationEventArgs;
                         if (deviceCommunication != null)
@@ -308,7 +306,7 @@ namespace Ixmebex.UITools
 
                             // The event itself chooses hex or ASCII through LogInHex; the view
                             // mode only decides which items are shown.
-                            QuickListControl.DisplayFormat displayFormat = deviceCommunication.LogInHex ? QuickListControl.DisplayFormat.Hex : QuickListControl.DisplayFormat.Ascii;
+                            QuickListControl.DisplayFormat displayFormat = deviceCommunication.LogInHex ? QuickListControl.DisplayFormat.Hex : QuickListControl.DisplayFormat.ASCII;
 
                             DataComms[] dataComms = deviceCommunication.GetDataPayload();
                             if (dataComms != null)
@@ -322,7 +320,7 @@ namespace Ixmebex.UITools
                                     CommonTime timestamp = m_TimeProvider.ConvertToCommonTime(dataComms[i].ReceivedTime);
 
                                     //Display raw data                                
-                                    if (dataComms[i].Type == DataComms.CommsType.RxData)
+                                    if (dataComms[i].Type == DataComms.CommsType.Raw)
                                     {
                                         // Data mode keeps only RxData entries. AppMessages keeps
                                         // Other entries, so each payload entry appears in at most
@@ -330,7 +328,7 @@ namespace Ixmebex.UITools
                                         string displayData = XPFormatForDisplay(displayFormat, dataComms[i].DataBytes, m_XPQuickListControl.SourceMode);
                                         // The direction flag is true only for Rx entries, which
                                         // lets the view tell received lines from sent ones.
-                                        m_XPQuickListControl.AddItem(new TimeDataItem(timestamp, displayData, (dataComms[i].CommsDirection == DataComms.DataCommsDirection.Rx)));
+                                        m_XPQuickListControl.AddItem(new TimeDataItem(timestamp, displayData, (dataComms[i].CommsDirection == DataComms.DataCommsDirection.Inbound)));
                                     }                                
                                 }
                             }
@@ -342,13 +340,13 @@ namespace Ixmebex.UITools
                 // SouceFormat.AppMessages mode
                 // Diplay only app messages
                 //--------------------------------------------------------------- 
-                case QuickListControl.SourceFormat.AppMessages:
+                case QuickListControl.SourceFormat.Decoded:
                     {
                         DeviceCommunicationEventArgs deviceCommunication = e as DeviceCommunicationEventArgs;
                         if (deviceCommunication != null)
                         {
 
-                            QuickListControl.DisplayFormat displayFormat = deviceCommunication.LogInHex ? QuickListControl.DisplayFormat.Hex : QuickListControl.DisplayFormat.Ascii;
+                            QuickListControl.DisplayFormat displayFormat = deviceCommunication.LogInHex ? QuickListControl.DisplayFormat.Hex : QuickListControl.DisplayFormat.ASCII;
 
                             DataComms[] dataComms = deviceCommunication.GetDataPayload();
                             if (dataComms != null)
@@ -360,10 +358,10 @@ namespace Ixmebex.UITools
                                     CommonTime timestamp = m_TimeProvider.ConvertToCommonTime(dataComms[i].ReceivedTime);
 
                                     //Display decoded data                                
-                                    if (dataComms[i].Type == DataComms.CommsType.Other)
+                                    if (dataComms[i].Type == DataComms.CommsType.Decoded)
                                     {
                                         string displayData = XPFormatForDisplay(displayFormat, dataComms[i].DataBytes, m_XPQuickListControl.SourceMode);
-                                        m_XPQuickListControl.AddItem(new TimeDataItem(timestamp, displayData, (dataComms[i].CommsDirection == DataComms.DataCommsDirection.Rx)));
+                                        m_XPQuickListControl.AddItem(new TimeDataItem(timestamp, displayData, (dataComms[i].CommsDirection == DataComms.DataCommsDirection.Inbound)));
                                     }                                
                                 }
                             }
@@ -377,7 +375,7 @@ namespace Ixmebex.UITools
                 // SouceFormat.Observations mode
                 // Display observation events
                 //---------------------------------------------------------------
-                case QuickListControl.SourceFormat.Observations:
+                case QuickListControl.SourceFormat.Observation:
                     {                        
                         // Observation batches arrive as DeviceObservationEventArgs, which the two
                         // payload modes above ignore.
@@ -412,13 +410,13 @@ namespace Ixmebex.UITools
                 // SouceFormat.Data mode
                 // Display comms data payload
                 //---------------------------------------------------------------                    
-                case FastCommsView.SourceFormat.Data:
+                case FastCommsView.SourceFormat.Raw:
                     {
                         DeviceCommunicationEventArgs deviceCommunication = e as DeviceCommunicationEventArgs;
                         if (deviceCommunication != null)
                         {
 
-                            FastCommsView.DisplayFormat displayFormat = deviceCommunication.LogInHex ? FastCommsView.DisplayFormat.Hex : FastCommsView.DisplayFormat.Ascii;
+                            FastCommsView.DisplayFormat displayFormat = deviceCommunication.LogInHex ? FastCommsView.DisplayFormat.Hex : FastCommsView.DisplayFormat.ASCII;
 
                             DataComms[] dataComms = deviceCommunication.GetDataPayload();
                             if (dataComms != null)
@@ -428,14 +426,14 @@ namespace Ixmebex.UITools
                                 {
 
                                     //Display raw data                                
-                                    if (dataComms[i].Type == DataComms.CommsType.RxData)
+                                    if (dataComms[i].Type == DataComms.CommsType.Raw)
                                     {
                                         string displayData = W7FormatForDisplay(displayFormat, dataComms[i].DataBytes, m_W7FastCommsView.SourceMode);
 
                                         // The timestamp is converted inline here rather than held
                                         // in a local as in the other cases; the result is the same
                                         // DateTime.
-                                        m_W7FastCommsView.AddLine(m_TimeProvider.ConvertToCommonTime(dataComms[i].ReceivedTime).DateTime, displayData, (dataComms[i].CommsDirection == DataComms.DataCommsDirection.Rx) ? true : false, dataComms[i].Sequence);
+                                        m_W7FastCommsView.AddLine(m_TimeProvider.ConvertToCommonTime(dataComms[i].ReceivedTime).DateTime, displayData, (dataComms[i].CommsDirection == DataComms.DataCommsDirection.Inbound) ? true : false, dataComms[i].Sequence);
                                     }                                
                                 }
                             }
@@ -447,13 +445,13 @@ namespace Ixmebex.UITools
                 // SouceFormat.AppMessages mode
                 // Diplay only app messages
                 //--------------------------------------------------------------- 
-                case FastCommsView.SourceFormat.AppMessages:
+                case FastCommsView.SourceFormat.Decoded:
                     {
                         DeviceCommunicationEventArgs deviceCommunication = e as DeviceCommunicationEventArgs;
                         if (deviceCommunication != null)
                         {
 
-                            FastCommsView.DisplayFormat displayFormat = deviceCommunication.LogInHex ? FastCommsView.DisplayFormat.Hex : FastCommsView.DisplayFormat.Ascii;
+                            FastCommsView.DisplayFormat displayFormat = deviceCommunication.LogInHex ? FastCommsView.DisplayFormat.Hex : FastCommsView.DisplayFormat.ASCII;
 
                             DataComms[] dataComms = deviceCommunication.GetDataPayload();
                             if (dataComms != null)
@@ -465,12 +463,12 @@ namespace Ixmebex.UITools
                                     CommonTime timestamp = m_TimeProvider.ConvertToCommonTime(dataComms[i].ReceivedTime);
 
                                     //Display decoded data                                
-                                    if (dataComms[i].Type == DataComms.CommsType.Other)
+                                    if (dataComms[i].Type == DataComms.CommsType.Decoded)
                                     {
                                         string displayData = W7FormatForDisplay(displayFormat, dataComms[i].DataBytes, m_W7FastCommsView.SourceMode);
                                         // The Rx flag and Sequence come straight from the payload
                                         // entry, just as in Data mode.
-                                        m_W7FastCommsView.AddLine(timestamp.DateTime, displayData, (dataComms[i].CommsDirection == DataComms.DataCommsDirection.Rx) ? true : false, dataComms[i].Sequence);
+                                        m_W7FastCommsView.AddLine(timestamp.DateTime, displayData, (dataComms[i].CommsDirection == DataComms.DataCommsDirection.Inbound) ? true : false, dataComms[i].Sequence);
                                     }                                
                                 }
                             }
@@ -484,7 +482,7 @@ namespace Ixmebex.UITools
                 // SouceFormat.Observations mode
                 // Display observation events
                 //---------------------------------------------------------------
-                case FastCommsView.SourceFormat.Observations:
+                case FastCommsView.SourceFormat.Observation:
                     {
                         DeviceObservationEventArgs deviceObservation = e as DeviceObservationEventArgs;
                         if (deviceObservation != null)
@@ -512,7 +510,7 @@ namespace Ixmebex.UITools
         private string W7FormatForDisplay(FastCommsView.DisplayFormat displayFormat, byte[] receivedBytes, FastCommsView.SourceFormat eSourceFormat)
         {
             string hexData = String.Empty;
-            if (displayFormat == FastCommsView.DisplayFormat.Ascii)
+            if (displayFormat == FastCommsView.DisplayFormat.ASCII)
             {
                 // A StringBuilder is used so the per-byte appends do not create a new string for
                 // each byte.
@@ -520,7 +518,7 @@ namespace Ixmebex.UITools
                 foreach (byte data in receivedBytes)
                 {
                     // For Received data, Filter data appropriateley if in ASCII or HEX mode
-                    dataForLogging.Append((eSourceFormat == FastCommsView.SourceFormat.Data) ? data.ConvertUnprintableAsciiForDisplay() : data.ConvertUnprintableToEmpty());
+                    dataForLogging.Append((eSourceFormat == FastCommsView.SourceFormat.Raw) ? data.ConvertUnprintableAsciiForDisplay() : data.ConvertUnprintableToEmpty());
                 }
                 // Trim removes leading and trailing whitespace, such as line endings, from the
                 // assembled text, so a payload that is all whitespace gives an empty line.
@@ -551,13 +549,13 @@ namespace Ixmebex.UITools
         private string XPFormatForDisplay(QuickListControl.DisplayFormat displayFormat, byte[] receivedBytes, QuickListControl.SourceFormat eSourceFormat)
         {
             string hexData = String.Empty;
-            if (displayFormat == QuickListControl.DisplayFormat.Ascii)
+            if (displayFormat == QuickListControl.DisplayFormat.ASCII)
             {
                 System.Text.StringBuilder dataForLogging = new System.Text.StringBuilder();
                 foreach (byte data in receivedBytes)
                 {
                     // For Received data, Filter data appropriateley if in ASCII or HEX mode
-                    dataForLogging.Append((eSourceFormat == QuickListControl.SourceFormat.Data) ? data.ConvertUnprintableAsciiForDisplay() : data.ConvertUnprintableToEmpty());
+                    dataForLogging.Append((eSourceFormat == QuickListControl.SourceFormat.Raw) ? data.ConvertUnprintableAsciiForDisplay() : data.ConvertUnprintableToEmpty());
                 }
                 hexData = dataForLogging.ToString().Trim();
             }
@@ -589,8 +587,8 @@ namespace Ixmebex.UITools
             {
                 // SourceMode uses AppMessages as its default, and HighlightMode and SearchText get
                 // Off and an empty string.
-                m_W7FastCommsView.SourceMode = XMLHelper.LoadEnumAttribute(tabElement, "SourceMode", FastCommsView.SourceFormat.AppMessages);
-                m_W7FastCommsView.HighlightMode = XMLHelper.LoadEnumAttribute(tabElement, "HighlightMode", Ixmebex.UI.FastTextCore.HighlightFormat.Off);
+                m_W7FastCommsView.SourceMode = XMLHelper.LoadEnumAttribute(tabElement, "SourceMode", FastCommsView.SourceFormat.Decoded);
+                m_W7FastCommsView.HighlightMode = XMLHelper.LoadEnumAttribute(tabElement, "HighlightMode", Ixmebex.UI.FastTextCore.HighlightFormat.None);
                 m_W7FastCommsView.SearchText = XMLHelper.LoadAttribute(tabElement, "SearchText", string.Empty);
 
                 // Re-applies the search box colours after the search text has been restored.
@@ -600,7 +598,7 @@ namespace Ixmebex.UITools
             {
                 // The XP view stores highlighting as a bool plus its text, and their defaults are
                 // false and empty.
-                m_XPQuickListControl.SourceMode = XMLHelper.LoadEnumAttribute(tabElement, "SourceMode", QuickListControl.SourceFormat.AppMessages);
+                m_XPQuickListControl.SourceMode = XMLHelper.LoadEnumAttribute(tabElement, "SourceMode", QuickListControl.SourceFormat.Decoded);
                 m_XPQuickListControl.HighLight = XMLHelper.LoadAttribute(tabElement, "HighLight", false);
                 m_XPQuickListControl.HighLightText = XMLHelper.LoadAttribute(tabElement, "HighLightText", string.Empty);
             }

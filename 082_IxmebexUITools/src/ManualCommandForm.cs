@@ -15,10 +15,8 @@ namespace Ixmebex.UITools
     using System.ComponentModel;
     using System.Drawing;
     using System.Windows.Forms;
-    using DeviceManager.DeviceConfiguration;
     using DeviceManager.Interface;
     using DeviceManager.ManualCommand;
-    using DeviceManager.RCParser;
     using DeviceManager.TransceiverInterface;
     using Generic.DataTypes.Primitives;
     using Helpers;
@@ -589,7 +587,7 @@ namespace Ixmebex.UITools
 
                 // Filter out the beacons and any device that may not be physically present
                 if (m_ReferenceFrameManager.GetDevice(uniqueID) is IManualCommand &&
-                    iDevice.GetCommsInterface(PortAllocation.Default) != null &&
+                    iDevice.GetCommsInterface(PortAllocation.Primary) != null &&
                     !(uniqueID is BeaconDeviceUID))
                     List.Add(uniqueID);
             }
@@ -745,7 +743,7 @@ namespace Ixmebex.UITools
                     Telemetry_Power newTelemetryPower = Telemetry_Power.High;
                     // Telemetry power is derived from the default navigation power through the
                     // device's current settings; the out argument replaces the initial High value.
-                    currentSettings.GetTelemetryPowerLevelFromNavPowerLevel(newPower, out newTelemetryPower);
+                    currentSettings.GetTelemetryPowerLevelFromNavPowerLevel(newPower, ref newTelemetryPower);
                     defaultNewProperties.TelemetryPower = newTelemetryPower;
 
                     var newgain = m_DeviceProvider.GetAcousticConfigurationEngine().GetDefaultTransceiverGain();

@@ -675,6 +675,7 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
         Backdrive,
         Range,
         DecimationMode,
+        UserControl,
         SlaveOnly = RxOnly
     }
 
