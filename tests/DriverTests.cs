@@ -1,0 +1,329 @@
+/*
+ * Device drivers (133) run the way the device manager (147) joins them: a plug-in container
+ * creates the device, the device takes the manager's time provider, its driver type and then a
+ * port from the communication factory (a UDP port on 127.0.0.1, as AssignDataChannel hands one
+ * out). The test plays the instrument at the far end of that port with the bytes the driver
+ * parses or sends: GPS, heading and attitude sentences in, a position telegram out, and no
+ * transceiver command at all while no security key is present.
+ */
+namespace Tests
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Linq;
+    using System.Net;
+    using System.Net.Sockets;
+    using System.Text;
+    using System.Threading;
+    using Devices;
+    using Devices.Attitude;
+    using Ixmebex;
+    using Ixmebex.Communication;
+    using Ixmebex.DeviceManager;
+    using Ixmebex.DeviceManager.Interface;
+    using Ixmebex.DeviceManager.ReportsInterface;
+    using Ixmebex.DeviceManager.TransceiverInterface;
+    using Ixmebex.Devices.Transceivers.RangingDisseminator;
+    using Ixmebex.Helpers;
+    using Ixmebex.Observations;
+    using Ixmebex.Time;
+    using Ixmebex.UID;
+    using Microsoft.VisualStudio.TestTools.UnitTesting;
+
+    [TestClass]
+    public class DriverTests
+    {
+        private static TimeProvider s_TimeProvider;
+        private static CommunicationFactory s_Comms;
+
+        /// <summary>
+        /// The device manager's constructor: time provider, ranging disseminator, then the
+        /// communication factory with its UDP controller.
+        /// </summary>
+        [ClassInitialize]
+        public static void StartAsDeviceManager(TestContext context)
+        {
+            s_TimeProvider = new TimeProvider();
+            RangingDisseminator.Initialise(s_TimeProvider);
+            s_Comms = new CommunicationFactory(s_TimeProvider, ProductSettings.IsRanger2MiniWithESH());
+            s_Comms.AddController(ControllerType.Secondary, new DeviceUID());
+        }
+
+        [ClassCleanup]
+        public static void CloseComms()
+        {
+            s_Comms.Close();
+        }
+
+        [TestMethod]
+        public void GpsDevicePublishesPositionsFromGgaAndGllSentences()
+        {
+            using (Instrument gga = new Instrument())
+            using (Instrument gll = new Instrument())
+            {
+                Device ggaDevice = Create(new _GPS(), typeof(Ixmebex.Devices.GPGGA), gga);
+                Device gllDevice = Create(new _GPS(), typeof(Ixmebex.DeviceManager.GPSInterface.GPGLL), gll);
+                Received ggaSeen = Subscribe(ggaDevice);
+                Received gllSeen = Subscribe(gllDevice);
+                try
+                {
+                    // A present checksum that fails is refused with an event; the good sentence follows.
+                    gga.Send("$GPGGA,123519,4807.038,N,01131.000,E,1,08,0.9,545.4,M,46.9,M,,*46\r\n");
+                    gga.Send("$GPGGA,123519,4807.038,N,01131.000,E,1,08,0.9,545.4,M,46.9,M,,*47\r\n");
+                    gll.Send(Nmea("$GPGLL,4916.45,N,12311.12,W,225444,A,A") + "\r\n");
+
+                    IGPSLatLongObs fix = ggaSeen.WaitFor<IGPSLatLongObs>(1).Single();
+                    Assert.AreEqual(48.1173, fix.Latitude, 1e-9);
+                    Assert.AreEqual(11.0 + 31.0 / 60.0, fix.Longitude, 1e-9);
+                    Assert.AreEqual(545.4, fix.Altitude, 1e-9);
+                    Assert.AreEqual(8, fix.Satellites);
+                    Assert.AreEqual(GPSFixQuality.GPS, fix.Quality);
+                    Assert.IsTrue(fix.LatitudeValid && fix.LongitudeValid);
+                    Assert.AreEqual(ggaDevice.UID, fix.SourceUID);
+                    Assert.IsTrue(ggaSeen.Events.Contains((int)DeviceEvents.EVENT_NMEA_CHECKSUM_FAIL));
+
+                    ILatLongObs gllFix = gllSeen.WaitFor<IGPSLatLongObs>(1).Single();
+                    Assert.AreEqual(49.0 + 16.45 / 60.0, gllFix.Latitude, 1e-9);
+                    Assert.AreEqual(-(123.0 + 11.12 / 60.0), gllFix.Longitude, 1e-9);
+                }
+                finally
+                {
+                    Remove(ggaDevice, gga);
+                    Remove(gllDevice, gll);
+                }
+            }
+        }
+
+        [TestMethod]
+        public void HeadingAndAttitudeDecodersPublishTheirValues()
+        {
+            using (Instrument gyro = new Instrument())
+            using (Instrument motion = new Instrument())
+            {
+                Device heading = Create(new _Heading(), typeof(NMEA), gyro);
+                // Without a security key the attitude types offered are the suite's own, so the
+                // attitude sensor is a SON2; third-party decoders such as TSS1 stay unoffered.
+                _Attitude attitudePlugin = new _Attitude();
+                Type[] attitudeTypes = attitudePlugin.GetAvailablePluginTypes(true);
+                CollectionAssert.DoesNotContain(attitudeTypes, typeof(Devices.Attitude.TSS.TSS1));
+                CollectionAssert.Contains(attitudeTypes, typeof(SON2));
+                Device attitude = Create(attitudePlugin, typeof(SON2), motion);
+                Received headings = Subscribe(heading);
+                Received attitudes = Subscribe(attitude);
+                try
+                {
+                    // A magnetic heading is not published; the true heading is.
+                    gyro.Send(Nmea("$HCHDM,98.7,M") + "\r\n" + Nmea("$HEHDT,123.4,T") + "\r\n");
+                    motion.Send(":123456789 001234-002345 123456 12A\r\n");
+
+                    IHeadingObs hdt = headings.WaitFor<IHeadingObs>(1).Single();
+                    Assert.AreEqual(123.4, hdt.Heading, 1e-9);
+                    Assert.AreEqual(HeadingType.Gyro, hdt.HeadingType);
+
+                    IPitchRollHeadingObs prh = attitudes.WaitFor<IPitchRollHeadingObs>(1).Single();
+                    Assert.AreEqual(1.234, prh.Roll, 1e-9);
+                    Assert.AreEqual(-2.345, prh.Pitch, 1e-9);
+                    Assert.AreEqual(123.456, prh.Heading, 1e-9);
+                }
+                finally
+                {
+                    Remove(heading, gyro);
+                    Remove(attitude, motion);
+                }
+            }
+        }
+
+        [TestMethod]
+        public void GgaOutputReportWritesTheSentenceForAPosition()
+        {
+            using (Instrument receiver = new Instrument())
+            {
+                _Reports reports = new _Reports();
+                Type ggaReport = reports.GetAvailablePluginTypes().Single(t => t.Name == "Report_GGA");
+                Device device = Create(reports, ggaReport, receiver);
+                IReport report = (IReport)device;
+                try
+                {
+                    // The reference frames add every trackable item; the operator gives it an index.
+                    SurfaceVesselReferenceFrameUID vessel = new SurfaceVesselReferenceFrameUID();
+                    SurfaceVesselReferenceFrameUID other = new SurfaceVesselReferenceFrameUID();
+                    report.AddReferences(new ReferenceFrameUID[] { vessel, other });
+                    report.SetIndex(vessel, 7);
+
+                    // As the filter manager hands positions on: the vessel without an index first.
+                    report.NewUpdateHandler(Position(device.UID, other, 1.0, 2.0));
+                    report.NewUpdateHandler(Position(device.UID, vessel, 48.1173, -(11.0 + 31.0 / 60.0)));
+
+                    string sentence = receiver.Receive();
+                    string[] fields = sentence.TrimEnd('\r', '\n').Split(',');
+                    Assert.AreEqual("$GPGGA", fields[0]);
+                    StringAssert.Matches(fields[1], new System.Text.RegularExpressions.Regex(@"^\d{6}\.\d{3}$"));
+                    CollectionAssert.AreEqual(new[] { "4807.03800", "N", "01131.00000", "W", "2", "00", "0.5", "12.500", "M", "0.0", "M", "0.0" },
+                                              fields.Skip(2).Take(12).ToArray());
+                    Assert.AreEqual("0007", fields[14].Substring(0, 4));
+                    Assert.IsTrue(sentence.EndsWith("\r\n"));
+                    Assert.IsTrue(DataFormatters.CheckNMEAChecksum(sentence, fields[14].Substring(5, 2)));
+                    Assert.IsNull(receiver.Receive(1500), "a vessel with no index is not reported");
+                }
+                finally
+                {
+                    Remove(device, receiver);
+                }
+            }
+        }
+
+        [TestMethod]
+        public void TransceiverWithoutSecurityKeySendsNothing()
+        {
+            Assert.IsFalse(ProductSettings.IsDongleValid);
+            using (Instrument wand = new Instrument())
+            {
+                // Without a key the only transceiver offered is the iWAND, a Type IV unit.
+                _Transceiver transceivers = new _Transceiver();
+                CollectionAssert.AreEqual(new[] { typeof(iWAND) }, transceivers.GetAvailablePluginTypes());
+                TransceiverImpl transceiver = (TransceiverImpl)Create(transceivers, typeof(iWAND), wand);
+                try
+                {
+                    // The fixed-status request the wand is identified with: refused before any byte goes out.
+                    List<Command> commands = new List<Command> { new TypeIVCommandSet.FS_Command(transceiver, null, true, 1, 200) };
+                    Assert.IsFalse(transceiver.ExecuteCommands(commands, false));
+
+                    DataBuffer reply;
+                    transceiver.TransmitReceive("FS\r\n", 200, 0, out reply, 0, false, InstrumentTime.MinValue);
+                    Assert.IsNull(reply);
+                    Assert.IsFalse(transceiver.IsInitialised);
+                    Assert.IsNull(wand.Receive(1500), "nothing reaches the transceiver");
+                }
+                finally
+                {
+                    Remove(transceiver, wand);
+                }
+            }
+        }
+
+        /// <summary>
+        /// CreateDevice(Type, CreateNewDeviceInformation, name) of the device manager: the container
+        /// creates the instance, it gets the time provider, its type, then its port.
+        /// </summary>
+        private static Device Create(FusionPlugin container, Type driverType, Instrument instrument)
+        {
+            DeviceUID uid = container.CreateInstance();
+            Device device = (Device)container.GetInterface(uid);
+            device.TimeProvider = s_TimeProvider;
+            Assert.IsTrue(device.SetDeviceType(driverType));
+            Assert.AreEqual(driverType, device.DeviceType);
+            ICommunicationDevice port = s_Comms.GetDeviceAddRef(instrument.PortName, device.HighPriorityComms);
+            Assert.IsTrue(device.SetCommsInterface(port, PortAllocation.Primary));
+            return device;
+        }
+
+        private static void Remove(Device device, Instrument instrument)
+        {
+            device.ShutDown();
+            device.SetCommsInterface(null, PortAllocation.Primary);
+            s_Comms.ReleaseDevice(instrument.PortName);
+        }
+
+        private static Received Subscribe(Device device)
+        {
+            Received received = new Received();
+            Assert.IsTrue(device.SubscribeTo_DeviceObservations(received.Handler, 0));
+            device.SubscribeTo_DeviceEvents(received.Handler, 0);
+            return received;
+        }
+
+        private static ReportPosition Position(DeviceUID report, ReferenceFrameUID vessel, double dLatitude, double dLongitude)
+        {
+            GridPositionObs grid = new GridPositionObs { TimeStamp = PCInstrumentTime.Now, HorizontalPositionSD = 0.5 };
+            LatLongObs latLong = new LatLongObs { Latitude = dLatitude, Longitude = dLongitude, Altitude = 12.5, AltitudeValid = true, TimeStamp = PCInstrumentTime.Now };
+            return new ReportPosition(report, vessel, WorldReferenceFrameUID.WorldUID, ReportOrientation.NorthUp, grid, null, null, null, true, latLong,
+                                      false, double.NaN, double.NaN, double.NaN, double.NaN, "Vessel", new List<ReferenceFrameUID>(), false, false, true,
+                                      TimeSpan.FromSeconds(10), 0.0, double.NaN, double.NaN, double.NaN, false);
+        }
+
+        private static string Nmea(string sSentence)
+        {
+            return sSentence + DataFormatters.GetNMEAChecksumString(sSentence);
+        }
+
+        /// <summary>
+        /// The instrument's end of a UDP link on 127.0.0.1; PortName is the device's side of it.
+        /// </summary>
+        private sealed class Instrument : IDisposable
+        {
+            private readonly UdpClient m_Socket = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
+            private readonly int m_nDevicePort;
+
+            public Instrument()
+            {
+                using (UdpClient probe = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
+                {
+                    m_nDevicePort = ((IPEndPoint)probe.Client.LocalEndPoint).Port;
+                }
+                PortName = EthernetHelpers.FormatUDPSettings(UDPTransferMode.Unicast, "127.0.0.1", ((IPEndPoint)m_Socket.Client.LocalEndPoint).Port,
+                                                             UDPTransferMode.Unicast, "127.0.0.1", m_nDevicePort);
+            }
+
+            public string PortName { get; private set; }
+
+            public void Send(string sText)
+            {
+                byte[] bytes = Encoding.ASCII.GetBytes(sText);
+                m_Socket.Send(bytes, bytes.Length, new IPEndPoint(IPAddress.Loopback, m_nDevicePort));
+            }
+
+            public string Receive(int nTimeoutMs = 5000)
+            {
+                m_Socket.Client.ReceiveTimeout = nTimeoutMs;
+                try
+                {
+                    IPEndPoint from = null;
+                    return Encoding.ASCII.GetString(m_Socket.Receive(ref from));
+                }
+                catch (SocketException)
+                {
+                    return null;
+                }
+            }
+
+            public void Dispose()
+            {
+                m_Socket.Close();
+            }
+        }
+
+        private sealed class Received
+        {
+            private readonly List<IDataItem> m_Items = new List<IDataItem>();
+            public readonly List<int> Events = new List<int>();
+
+            public void Handler(object sender, IList<EventArgs> args)
+            {
+                lock (m_Items)
+                {
+                    foreach (EventArgs e in args)
+                    {
+                        if (e is DeviceObservationEventArgs)
+                        {
+                            m_Items.AddRange(((DeviceObservationEventArgs)e).DeviceObservations);
+                        }
+                        else if (e is DeviceEventEventArgs)
+                        {
+                            Events.Add(((DeviceEventEventArgs)e).EventID);
+                        }
+                    }
+                }
+            }
+
+            public List<T> WaitFor<T>(int nCount)
+            {
+                SpinWait.SpinUntil(() => { lock (m_Items) return m_Items.OfType<T>().Count() >= nCount; }, 5000);
+                Thread.Sleep(300);
+                lock (m_Items)
+                {
+                    return m_Items.OfType<T>().ToList();
+                }
+            }
+        }
+    }
+}
