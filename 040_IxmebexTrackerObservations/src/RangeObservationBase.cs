@@ -39,7 +39,13 @@ namespace Ixmebex.TrackerObservations
         /// <summary>
         /// Direction is rejected
         /// </summary>
-        DIRECTION_REJECTED = 0x00000010
+        DIRECTION_REJECTED = 0x00000010,
+        // The names the observation manager sets and the reply status viewer tests: a range with a
+        // valid travel time is a measured range; a USBL range carries a direction, valid with Jx/Jy.
+        Measured = RANGE_OK,
+        TravelTimeValid = RANGE_OK,
+        USBLRange = DIRECTION_PRESENT,
+        USBLVector = DIRECTION_OK
     }
 
    

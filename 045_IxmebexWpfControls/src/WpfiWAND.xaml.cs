@@ -284,7 +284,7 @@ namespace Ixmebex.WpfControls
                 m_ConnectingTextBlock.Text = eIWandState.ToString();
 
                 // Scanning.
-                if (eIWandState == iWandState.eInProgress)
+                if (eIWandState == iWandState.InProgress)
                 {
                     // Although this sets SteelBlue, the first timer tick turns the text orange,
                     // because the tick handler treats any colour other than orange as the off
@@ -296,7 +296,7 @@ namespace Ixmebex.WpfControls
                     m_ConnectingTimer.Start();
                 }
                 // Connecting.
-                else if (eIWandState == iWandState.eConnecting)
+                else if (eIWandState == iWandState.Connecting)
                 {
                     m_ConnectingTextBlock.Foreground = Brushes.Orange;
 
@@ -308,7 +308,7 @@ namespace Ixmebex.WpfControls
                     // Stop the timer.
                     m_ConnectingTimer.Stop();
 
-                    if (eIWandState == iWandState.eConnected)
+                    if (eIWandState == iWandState.Connected)
                     {
                         // If connected.
                         m_ConnectingTextBlock.Foreground = Brushes.Lime;

@@ -158,32 +158,32 @@ namespace Ixmebex.WpfControls
             {
                 switch (errorState)
                 {
-                    case ErrorStates.eAddressConflict:
-                        toolTipList.Add(Severity.eMedium, s__AddressExists);
+                    case ErrorStates.AddressConflict:
+                        toolTipList.Add(Severity.Med, s__AddressExists);
                         cAddressColor = System.Windows.Media.Colors.Red;
                         bSelectRow = false; // Don't select a duplicate address
                         break;
-                    case ErrorStates.eTATConflict:
-                        toolTipList.Add(Severity.eHigh, s__TATConflict);
+                    case ErrorStates.TATConflict:
+                        toolTipList.Add(Severity.High, s__TATConflict);
                         cTATColor = System.Windows.Media.Colors.Orange;
                         break;
-                    case ErrorStates.eNotSupported:
-                        toolTipList.Add(Severity.eLow, s__NotSupported);
+                    case ErrorStates.NotSupported:
+                        toolTipList.Add(Severity.Low, s__NotSupported);
                         bLockRow = true;
                         bSelectRow = false;
                         break;
-                    case ErrorStates.eNotEnabled:
-                        toolTipList.Add(Severity.eNone, s__NotEnabled);
+                    case ErrorStates.NotEnabledOnDongle:
+                        toolTipList.Add(Severity.None, s__NotEnabled);
                         bLockRow = true;
                         bSelectRow = false;
                         break;
-                    case ErrorStates.eInvalidFreqBand:
-                        toolTipList.Add(Severity.eCritical, s__InvalidFreqBand);
+                    case ErrorStates.UnsupportedFrequencyBand:
+                        toolTipList.Add(Severity.Critical, s__InvalidFreqBand);
                         bLockRow = true;
                         bSelectRow = false;
                         break;
-                    case ErrorStates.eInvalidConfiguration:
-                        toolTipList.Add(Severity.eCritical, s__InvalidConfig);
+                    case ErrorStates.InvalidConfiguration:
+                        toolTipList.Add(Severity.Critical, s__InvalidConfig);
                         bLockRow = true;
                         bSelectRow = false;
                         break;

@@ -113,7 +113,7 @@ namespace Ixmebex.WpfControls
             {
                 double dLatitude = 0;
                 double dLongitude = 0;
-                bool bConverted = m_GeodesyManager.ConvertUTMtoLatLongUsingCurrentUTMZone(m_CompoundPositionBox.Northings, m_CompoundPositionBox.Eastings, ref dLatitude, ref dLongitude);
+                bool bConverted = m_GeodesyManager.ConvertUTMtoLatLongUsingCurrentUTMZone(m_CompoundPositionBox.Northings, m_CompoundPositionBox.Eastings, out dLatitude, out dLongitude);
                 if (bConverted)
                 {
                     m_CompoundPositionBox.DecimalLatitude = dLatitude;
@@ -134,7 +134,7 @@ namespace Ixmebex.WpfControls
             {
                 double dEastings = 0;
                 double dNorthings = 0;
-                bool bConverted = m_GeodesyManager.ConvertLatLongToUTMUsingCurrentUTMZone(m_CompoundPositionBox.DecimalLatitude, m_CompoundPositionBox.DecimalLongitude, ref dNorthings, ref dEastings);
+                bool bConverted = m_GeodesyManager.ConvertLatLongToUTMUsingCurrentUTMZone(m_CompoundPositionBox.DecimalLatitude, m_CompoundPositionBox.DecimalLongitude, out dNorthings, out dEastings);
                 if (bConverted)
                 {
                     m_CompoundPositionBox.Eastings = dEastings;
@@ -396,7 +396,7 @@ namespace Ixmebex.WpfControls
                     {
                         double dLatitude = 0;
                         double dLongitude = 0;
-                        m_GeodesyManager.ConvertUTMtoLatLongUsingCurrentUTMZone(dTableNorthings + dY, dTableEastings + dX, ref dLatitude, ref dLongitude);
+                        m_GeodesyManager.ConvertUTMtoLatLongUsingCurrentUTMZone(dTableNorthings + dY, dTableEastings + dX, out dLatitude, out dLongitude);
                         m_WpfArrayPlannerLatLongTable.AddWaypoint(nUID, sName, dLatitude, dLongitude);
                     }
                 }
@@ -450,7 +450,7 @@ namespace Ixmebex.WpfControls
                     {
                         double dLatitude = 0;
                         double dLongitude = 0;
-                        m_GeodesyManager.ConvertUTMtoLatLongUsingCurrentUTMZone(dTableNorthings + dY, dTableEastings + dX, ref dLatitude, ref dLongitude);
+                        m_GeodesyManager.ConvertUTMtoLatLongUsingCurrentUTMZone(dTableNorthings + dY, dTableEastings + dX, out dLatitude, out dLongitude);
                         m_WpfArrayPlannerLatLongTable.AddWaypoint(nUID, sName, dLatitude, dLongitude);
                     }
                 }
@@ -496,7 +496,7 @@ namespace Ixmebex.WpfControls
                 {
                     double dLatitude = 0;
                     double dLongitude = 0;
-                    m_GeodesyManager.ConvertUTMtoLatLongUsingCurrentUTMZone(dNorthings, dEastings, ref dLatitude, ref dLongitude);
+                    m_GeodesyManager.ConvertUTMtoLatLongUsingCurrentUTMZone(dNorthings, dEastings, out dLatitude, out dLongitude);
 
                     cellLatitude.DataCellData.Data = dLatitude;
                     cellLongitude.DataCellData.Data = dLongitude;
@@ -596,7 +596,7 @@ namespace Ixmebex.WpfControls
 
                     double dEastings = 0;
                     double dNorthings = 0;
-                    bool bConverted = m_GeodesyManager.ConvertLatLongToUTMUsingCurrentUTMZone(dLatitude, dLongitude, ref dNorthings, ref dEastings);
+                    bool bConverted = m_GeodesyManager.ConvertLatLongToUTMUsingCurrentUTMZone(dLatitude, dLongitude, out dNorthings, out dEastings);
 
                     if(bConverted)
                     {

@@ -638,19 +638,19 @@ namespace Ixmebex.IDAT
 		public static string GetFilterAbbrev(eFilterID Filter)
 		{
 			string sFilterAbbrev = string.Empty;
-			if (Filter == eFilterID.eFilterLeastSquares)
+			if (Filter == eFilterID.LeastSquares)
 			{
 				sFilterAbbrev = "(L)";
 			}
-			else if (Filter == eFilterID.eFilterIterativeLeastSquares)
+			else if (Filter == eFilterID.INSPassthrough)
 			{
 				sFilterAbbrev = "(I)";
 			}
-			else if (Filter == eFilterID.eFilterKalman)
+			else if (Filter == eFilterID.Kalman)
 			{
 				sFilterAbbrev = "(K)";
 			}
-			else if (Filter == eFilterID.eFilterSimple)
+			else if (Filter == eFilterID.SprintFilter)
 			{
 				sFilterAbbrev = "(S)";
 			}
@@ -663,19 +663,19 @@ namespace Ixmebex.IDAT
 		public static GraphingChannelXY.MarkerShape GetXYMarker(eFilterID Filter)
 		{
 			GraphingChannelXY.MarkerShape markerShape = GraphingChannelXY.MarkerShape.Circle;
-			if (Filter == eFilterID.eFilterLeastSquares)
+			if (Filter == eFilterID.LeastSquares)
 			{
 				markerShape = GraphingChannelXY.MarkerShape.UpTriangle;
 			}
-			else if (Filter == eFilterID.eFilterIterativeLeastSquares)
+			else if (Filter == eFilterID.INSPassthrough)
 			{
 				markerShape = GraphingChannelXY.MarkerShape.DownTriangle;
 			}
-			else if (Filter == eFilterID.eFilterKalman)
+			else if (Filter == eFilterID.Kalman)
 			{
 				markerShape = GraphingChannelXY.MarkerShape.Diamond;
 			}
-			else if (Filter == eFilterID.eFilterSimple)
+			else if (Filter == eFilterID.SprintFilter)
 			{
 				markerShape = GraphingChannelXY.MarkerShape.Square;
 			}
@@ -689,19 +689,19 @@ namespace Ixmebex.IDAT
 		public static GraphingChannelWithDateTime.MarkerShape GetMarker(eFilterID Filter)
 		{
 			GraphingChannelWithDateTime.MarkerShape markerShape = GraphingChannelWithDateTime.MarkerShape.Circle;
-			if (Filter == eFilterID.eFilterLeastSquares)
+			if (Filter == eFilterID.LeastSquares)
 			{
 				markerShape = GraphingChannelWithDateTime.MarkerShape.UpTriangle;
 			}
-			else if (Filter == eFilterID.eFilterIterativeLeastSquares)
+			else if (Filter == eFilterID.INSPassthrough)
 			{
 				markerShape = GraphingChannelWithDateTime.MarkerShape.DownTriangle;
 			}
-			else if (Filter == eFilterID.eFilterKalman)
+			else if (Filter == eFilterID.Kalman)
 			{
 				markerShape = GraphingChannelWithDateTime.MarkerShape.Diamond;
 			}
-			else if (Filter == eFilterID.eFilterSimple)
+			else if (Filter == eFilterID.SprintFilter)
 			{
 				markerShape = GraphingChannelWithDateTime.MarkerShape.Square;
 			}

@@ -34,7 +34,7 @@ namespace Ixmebex.UIControls
     public ReferenceFrameUID UID { get; set; }
     public String Name { get; set; }
 
-    public GraphingChannelItemWithDateTime(ReferenceFrameUID uid, String name, DateTime x, double y, String status)
+    public GraphingChannelItemWithDateTime(ReferenceFrameUID uid, String name, DateTime x, double y, String status = "")
 		{
       UID = uid;
       Name = name;
@@ -109,7 +109,11 @@ namespace Ixmebex.UIControls
 			I,
 			X,
 			Y,
-			Z
+			Z,
+			UpTriangle,
+			DownTriangle,
+			Diamond,
+			None
 		}
 
     /// <summary>
@@ -169,7 +173,7 @@ namespace Ixmebex.UIControls
     /// </summary>
     static int s_nUID = 0;
 
-    public GraphingChannelWithDateTime(Content channelContent, bool channelVisible, bool labelsVisible, bool gridVisible, bool forceX0GridLineVisible, bool forceY0GridLineVisible, String name, float lineWidth, Color labelColor, Color graphColor, Color highlightGraphColor, float markerSize, Style channelStyle, Orientation barOrientation, int barThickness, bool alarmThresholdsVisible, float alarmThresholdUpper, float alarmThresholdLower, Scale_DateTime xScale, Scale_Base10 yScale, DateTime preferredXStartUnits, TimeSpan preferredXSpanUnits, double preferredYStartUnits, double preferredYSpanUnits, bool usePreferredXUnits, bool usePreferredYUnits)
+    public GraphingChannelWithDateTime(Content channelContent, bool channelVisible, bool labelsVisible, bool gridVisible, bool forceX0GridLineVisible, bool forceY0GridLineVisible, String name, float lineWidth, Color labelColor, Color graphColor, Color highlightGraphColor, float markerSize, Style channelStyle, Orientation barOrientation, int barThickness, bool alarmThresholdsVisible, float alarmThresholdUpper, float alarmThresholdLower, Scale_DateTime xScale, Scale_Base10 yScale, DateTime preferredXStartUnits = default(DateTime), TimeSpan preferredXSpanUnits = default(TimeSpan), double preferredYStartUnits = 0, double preferredYSpanUnits = 0, bool usePreferredXUnits = false, bool usePreferredYUnits = false)
 			{
       UID = s_nUID++;
 			ChannelContent = channelContent;

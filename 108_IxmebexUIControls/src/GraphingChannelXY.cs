@@ -118,7 +118,10 @@ namespace Ixmebex.UIControls
 			I,
 			X,
 			Y,
-			Z
+			Z,
+			UpTriangle,
+			DownTriangle,
+			Diamond
 		}
 
     public int UID { get; set; }

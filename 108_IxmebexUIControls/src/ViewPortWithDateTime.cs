@@ -2068,6 +2068,24 @@ namespace Ixmebex.UIControls
                         }
                     }
                 }
+                if (gch.MarkerStyle == GraphingChannelWithDateTime.MarkerShape.UpTriangle ||
+                    gch.MarkerStyle == GraphingChannelWithDateTime.MarkerShape.DownTriangle ||
+                    gch.MarkerStyle == GraphingChannelWithDateTime.MarkerShape.Diamond)
+                {
+                    // Filled like the Square marker and MarkerSize from the point to each corner;
+                    // the triangles point up or down.
+                    float tip = (gch.MarkerStyle == GraphingChannelWithDateTime.MarkerShape.DownTriangle) ? markersize : -markersize;
+                    using (SolidBrush brush = new SolidBrush(gch.GraphColor))
+                    {
+                        foreach (var pt in pts)
+                        {
+                            PointF[] corners = (gch.MarkerStyle == GraphingChannelWithDateTime.MarkerShape.Diamond)
+                                ? new[] { new PointF(pt.X, pt.Y - markersize), new PointF(pt.X + markersize, pt.Y), new PointF(pt.X, pt.Y + markersize), new PointF(pt.X - markersize, pt.Y) }
+                                : new[] { new PointF(pt.X, pt.Y + tip), new PointF(pt.X + markersize, pt.Y - tip), new PointF(pt.X - markersize, pt.Y - tip) };
+                            graphics.FillPolygon(brush, corners);
+                        }
+                    }
+                }
                 if (gch.MarkerStyle == GraphingChannelWithDateTime.MarkerShape.Circle)
                 {
                     using (Pen p = new Pen(gch.GraphColor, gch.LineWidth))

@@ -2191,6 +2191,24 @@ namespace Ixmebex.UIControls
                         }
                     }
                 }
+                if (gch.MarkerStyle == GraphingChannelXY.MarkerShape.UpTriangle ||
+                    gch.MarkerStyle == GraphingChannelXY.MarkerShape.DownTriangle ||
+                    gch.MarkerStyle == GraphingChannelXY.MarkerShape.Diamond)
+                {
+                    // Filled like the square, r from the point to each corner; the triangles
+                    // point up or down.
+                    float tip = (gch.MarkerStyle == GraphingChannelXY.MarkerShape.DownTriangle) ? r : -r;
+                    using (SolidBrush b = new SolidBrush(gch.GraphColor))
+                    {
+                        foreach (PointF p in linesAndMarkers)
+                        {
+                            PointF[] corners = (gch.MarkerStyle == GraphingChannelXY.MarkerShape.Diamond)
+                                ? new[] { new PointF(p.X, p.Y - r), new PointF(p.X + r, p.Y), new PointF(p.X, p.Y + r), new PointF(p.X - r, p.Y) }
+                                : new[] { new PointF(p.X, p.Y + tip), new PointF(p.X + r, p.Y - tip), new PointF(p.X - r, p.Y - tip) };
+                            graphics.FillPolygon(b, corners);
+                        }
+                    }
+                }
                 if (gch.MarkerStyle == GraphingChannelXY.MarkerShape.Circle)
                 {
                     using (Pen p = new Pen(gch.GraphColor, gch.LineWidth))

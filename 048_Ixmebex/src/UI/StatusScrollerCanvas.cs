@@ -20,9 +20,9 @@ namespace Ixmebex.UI
         private Ixmebex.UIControls.StatusScroller m_statusScroller;
         public StatusScrollerCanvas()
         {
+            m_statusScroller = new UIControls.StatusScroller(this);
             InitializeComponent();
             DoubleBuffered = true;
-            m_statusScroller = new UIControls.StatusScroller(this);
         }
 
         public void StatusScrollerRefreshRequired()

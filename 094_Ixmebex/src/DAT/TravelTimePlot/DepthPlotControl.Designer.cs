@@ -67,7 +67,7 @@ namespace Ixmebex.DAT.TravelTimePlot
             this.m_YScaleDepth.StartUnits = 0D;
             this.m_YScaleDepth.TabIndex = 4;
             this.m_YScaleDepth.Visited = false;
-            this.m_YScaleDepth.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.Origin;
+            this.m_YScaleDepth.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.StartPoint;
             // 
             // m_LegendFlowControl
             // 
@@ -171,7 +171,7 @@ namespace Ixmebex.DAT.TravelTimePlot
             this.m_XScaleDepth_DateTime.StartUnits = new System.DateTime(1959, 8, 12, 16, 15, 0, 0);
             this.m_XScaleDepth_DateTime.TabIndex = 7;
             this.m_XScaleDepth_DateTime.Visited = false;
-            this.m_XScaleDepth_DateTime.ZoomReference = Ixmebex.UIControls.Scale_DateTime.ZoomReferencePoint.Origin;
+            this.m_XScaleDepth_DateTime.ZoomReference = Ixmebex.UIControls.Scale_DateTime.ZoomReferencePoint.StartPoint;
             this.m_XScaleDepth_DateTime.ScaleChangedEvent += new Ixmebex.UIControls.Scale_DateTime.ScaleChangedDelegate(this.m_XScaleDepth_DateTime_ScaleChangedEvent);
             // 
             // m_XLabelInfo

@@ -122,7 +122,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                             try
                             {
                                 GraphingChannelWithDateTime chan = new GraphingChannelWithDateTime(
-                                    GraphingChannelWithDateTime.Content.YTimeZeroLinesVisible,
+                                    GraphingChannelWithDateTime.Content.Depth,
                                     true,
                                     true,
                                     true,
@@ -134,7 +134,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                                     col,
                                     col,
                                     3F,
-                                    GraphingChannelWithDateTime.Style.Scatter,
+                                    GraphingChannelWithDateTime.Style.Markers,
                                     Orientation.Vertical,
                                     2,
                                     false,
@@ -327,7 +327,7 @@ namespace Ixmebex.DAT.TravelTimePlot
         {
             // A pan or zoom in the viewport is reported as a Zoom change coming from the x-scale,
             // so listeners receive the same sender as for a direct scale change.
-            DateTimeScaleChangedEvent?.Invoke(m_XScaleDepth_DateTime, new ScaleChangedEventArgs(ScaleChangeReason.Zoom));
+            DateTimeScaleChangedEvent?.Invoke(m_XScaleDepth_DateTime, new ScaleChangedEventArgs(ScaleChangeReason.StartAndSpanChanged));
         }
     }
 }

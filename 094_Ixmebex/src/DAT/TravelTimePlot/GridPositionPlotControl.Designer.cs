@@ -83,7 +83,7 @@ namespace Ixmebex.DAT.TravelTimePlot
             this.m_YScaleGridPosition_Base10.StartUnits = 0D;
             this.m_YScaleGridPosition_Base10.TabIndex = 4;
             this.m_YScaleGridPosition_Base10.Visited = false;
-            this.m_YScaleGridPosition_Base10.ZoomReference = ZoomReferencePoint.Centre;
+            this.m_YScaleGridPosition_Base10.ZoomReference = ZoomReferencePoint.MidPoint;
             // 
             // m_LegendFlowControl
             // 
@@ -144,8 +144,8 @@ namespace Ixmebex.DAT.TravelTimePlot
             this.m_ViewPortGridPosition.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.None;
             this.m_ViewPortGridPosition.TabIndex = 6;
             this.m_ViewPortGridPosition.TopColor = System.Drawing.Color.Black;
-            this.m_ViewPortGridPosition.XCursor = -1F;
-            this.m_ViewPortGridPosition.YCursor = -1F;
+            this.m_ViewPortGridPosition.XCursor = -1;
+            this.m_ViewPortGridPosition.YCursor = -1;
             this.m_ViewPortGridPosition.ZoomToFitOnRestore = true;
             this.m_ViewPortGridPosition.LockXYScales = true;
             // 
@@ -187,7 +187,7 @@ namespace Ixmebex.DAT.TravelTimePlot
             this.m_XScaleGridPosition_Base10.StartUnits = 0D;
             this.m_XScaleGridPosition_Base10.TabIndex = 5;
             this.m_XScaleGridPosition_Base10.Visited = false;
-            this.m_XScaleGridPosition_Base10.ZoomReference = ZoomReferencePoint.Centre;
+            this.m_XScaleGridPosition_Base10.ZoomReference = ZoomReferencePoint.MidPoint;
             // 
             // m_XLabelInfo
             // 

@@ -11,8 +11,6 @@
  */
 using Ixmebex.Colours;
 using Ixmebex.Generic.DataTypes.Primitives;
-using Ixmebex.Generic.Math;
-using Ixmebex.Generic.Object;
 using Ixmebex.Helpers;
 using Ixmebex.IDAT;
 using Ixmebex.Observations;
@@ -167,7 +165,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                         {
                             // Absolute channel; it starts visible only when the control is not in
                             // Ship Frame mode.
-                            GraphingChannelXY newGraphingChannelXY = new GraphingChannelXY(GraphingChannelXY.Content.Points, // Channel Content
+                            GraphingChannelXY newGraphingChannelXY = new GraphingChannelXY(GraphingChannelXY.Content.Unknown, // Channel Content
                                                                                              m_bShipFrame ? false : true,                         // Channel Visibility
                                                                                              true,                                                // Include in Zoom to Fit calcs
                                                                                              true,                                                // Draw Last Point
@@ -179,7 +177,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                                                                                              pointColour,                                         // Area Colour
                                                                                              pointColour,                                         // Label Colour
                                                                                              3.0f,                                                // Marker Size
-                                                                                             GraphingChannelXY.Style.ColouredMarkers,             // Marker Style
+                                                                                             GraphingChannelXY.Style.Markers,             // Marker Style
                                                                                              Orientation.Vertical,                                // Bar Orientation
                                                                                              2,                                                   // Bar Width
                                                                                              false,                                               // Events enabled
@@ -207,7 +205,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                             // Vessel-relative twin with the same colour and marker. Its name
                             // carries the " ShipFrame" suffix that the visibility code matches on,
                             // and it starts visible only in Ship Frame mode.
-                            GraphingChannelXY shipFrameChannelXY = new GraphingChannelXY(GraphingChannelXY.Content.Points, // Channel Content
+                            GraphingChannelXY shipFrameChannelXY = new GraphingChannelXY(GraphingChannelXY.Content.Unknown, // Channel Content
                                                                                              m_bShipFrame,                                        // Channel Visibility
                                                                                              true,                                                // Include in Zoom to Fit calcs
                                                                                              true,                                                // Draw Last Point
@@ -219,7 +217,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                                                                                              pointColour,                                         // Area Colour
                                                                                              pointColour,                                         // Label Colour
                                                                                              3.0f,                                                // Marker Size
-                                                                                             GraphingChannelXY.Style.ColouredMarkers,             // Marker Style
+                                                                                             GraphingChannelXY.Style.Markers,             // Marker Style
                                                                                              Orientation.Vertical,                                // Bar Orientation
                                                                                              2,                                                   // Bar Width
                                                                                              false,                                               // Events enabled

@@ -86,7 +86,7 @@ namespace Ixmebex.DAT.TravelTimePlot
             this.m_YScaleJy_Base10.StartUnits = 0D;
             this.m_YScaleJy_Base10.TabIndex = 4;
             this.m_YScaleJy_Base10.Visited = false;
-            this.m_YScaleJy_Base10.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.Middle;
+            this.m_YScaleJy_Base10.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.MidPoint;
             // 
             // m_LegendFlowControl
             // 
@@ -194,7 +194,7 @@ namespace Ixmebex.DAT.TravelTimePlot
             this.m_XScaleJx_Base10.StartUnits = 0D;
             this.m_XScaleJx_Base10.TabIndex = 5;
             this.m_XScaleJx_Base10.Visited = false;
-            this.m_XScaleJx_Base10.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.Middle;
+            this.m_XScaleJx_Base10.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.MidPoint;
             // 
             // m_XLabelInfo
             // 

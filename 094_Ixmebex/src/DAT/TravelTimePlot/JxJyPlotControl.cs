@@ -138,7 +138,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                             // colour for line and markers, with size-4 cross markers.
                             m_ViewPortJxJy.AddChannel(
                                 new GraphingChannelXY(
-                                                GraphingChannelXY.Content.XY
+                                                GraphingChannelXY.Content.Unknown
                                                 , true
                                                 , true
                                                 , true
@@ -150,7 +150,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                                                 , colour
                                                 , colour //markercolour
                                                 , 4 //markersize
-                                                , GraphingChannelXY.Style.Cross
+                                                , GraphingChannelXY.Style.Markers
                                                 , Orientation.Vertical
                                                 , 2
                                                 , false

@@ -71,7 +71,7 @@ namespace Ixmebex.DAT.TravelTimePlot
             this.m_YScaleLatitude_Base10.StartUnits = 0;
             this.m_YScaleLatitude_Base10.TabIndex = 4;
             this.m_YScaleLatitude_Base10.Visited = false;
-            this.m_YScaleLatitude_Base10.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.Start;
+            this.m_YScaleLatitude_Base10.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.StartPoint;
             // 
             // m_LegendFlowControl
             // 
@@ -247,7 +247,7 @@ namespace Ixmebex.DAT.TravelTimePlot
             this.m_XScaleLatLong_DateTime.StartUnits = new System.DateTime(1959, 8, 12, 16, 15, 0, 0);
             this.m_XScaleLatLong_DateTime.TabIndex = 7;
             this.m_XScaleLatLong_DateTime.Visited = false;
-            this.m_XScaleLatLong_DateTime.ZoomReference = Ixmebex.UIControls.Scale_DateTime.ZoomReferencePoint.Start;
+            this.m_XScaleLatLong_DateTime.ZoomReference = Ixmebex.UIControls.Scale_DateTime.ZoomReferencePoint.StartPoint;
             this.m_XScaleLatLong_DateTime.ScaleChangedEvent += new Ixmebex.UIControls.Scale_DateTime.ScaleChangedDelegate(this.m_ScaleLatLong_DateTime_ScaleChangedEvent);
             // 
             // m_YScaleAltitude_Base10
@@ -288,7 +288,7 @@ namespace Ixmebex.DAT.TravelTimePlot
             this.m_YScaleAltitude_Base10.StartUnits = 0;
             this.m_YScaleAltitude_Base10.TabIndex = 4;
             this.m_YScaleAltitude_Base10.Visited = false;
-            this.m_YScaleAltitude_Base10.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.Start;
+            this.m_YScaleAltitude_Base10.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.StartPoint;
             // 
             // m_YScaleLongitude_Base10
             // 
@@ -328,7 +328,7 @@ namespace Ixmebex.DAT.TravelTimePlot
             this.m_YScaleLongitude_Base10.StartUnits = 0;
             this.m_YScaleLongitude_Base10.TabIndex = 4;
             this.m_YScaleLongitude_Base10.Visited = false;
-            this.m_YScaleLongitude_Base10.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.Start;
+            this.m_YScaleLongitude_Base10.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.StartPoint;
             // 
             // m_XLabelInfo
             // 
@@ -426,7 +426,7 @@ namespace Ixmebex.DAT.TravelTimePlot
             this.m_YScaleQC_Base10.StartUnits = 0;
             this.m_YScaleQC_Base10.TabIndex = 9;
             this.m_YScaleQC_Base10.Visited = false;
-            this.m_YScaleQC_Base10.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.Start;
+            this.m_YScaleQC_Base10.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.StartPoint;
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.BackColor = System.Drawing.Color.Black;

@@ -167,7 +167,7 @@ namespace Ixmebex.DAT.TravelTimePlot
         {
             // The event signature is generic, so the typed observation list has to be recovered
             // with a safe cast.
-            Observations.LatLongObsEventArgs eaTyped = ea as Observations.LatLongObsEventArgs;
+            NewGPSLatLongObservationEventArgs eaTyped = ea as NewGPSLatLongObservationEventArgs;
 
             // A null result means the sender raised some other kind of event; returning quietly
             // leaves the buffers untouched.
@@ -244,7 +244,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                             GraphingChannelWithDateTime channelItem =
                                 new GraphingChannelWithDateTime
                                 (
-                                    GraphingChannelWithDateTime.Content.DataReal,
+                                    GraphingChannelWithDateTime.Content.Unknown,
                                         // Channel content type. Can be set to be: DataReal, DataInteger, DataBoolean, DataBinary, Video or Formation
                                     true, // Visible
                                     true, // Show Points
@@ -257,7 +257,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                                     shippedColour, // Fine line colour...
                                     shippedColour, // Discrete point colour...
                                     MARKER_SIZE, // Normal mode discrete point marker diameter - use a float value.
-                                    GraphingChannelWithDateTime.Style.Step, // Normal mode continuous line render style...
+                                    GraphingChannelWithDateTime.Style.Lines, // Normal mode continuous line render style...
                                     Orientation.Vertical, // Upward indicates chart values rise top to bottom...
                                     MARKER_SIZE, // Minimum gap between channel points (source units)
                                     false, // Whether the threshold is displayed as a curve or horizontal line.
@@ -290,7 +290,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                             GraphingChannelWithDateTime channelItem =
                                 new GraphingChannelWithDateTime
                                 (
-                                    GraphingChannelWithDateTime.Content.DataReal,
+                                    GraphingChannelWithDateTime.Content.Unknown,
                                         // Channel content type. Can be set to be: DataReal, DataInteger, DataBoolean, DataBinary, Video or Formation
                                     true, // Visible
                                     true, // Show Points
@@ -303,7 +303,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                                     shippedColour, // Fine line colour...
                                     shippedColour, // Discrete point colour...
                                     MARKER_SIZE, // Normal mode discrete point marker diameter - use a float value.
-                                    GraphingChannelWithDateTime.Style.Step, // Normal mode continuous line render style...
+                                    GraphingChannelWithDateTime.Style.Lines, // Normal mode continuous line render style...
                                     Orientation.Vertical, // Upward indicates chart values rise top to bottom...
                                     MARKER_SIZE, // Minimum gap between channel points (source units)
                                     false, // Whether the threshold is displayed as a curve or horizontal line.
@@ -336,7 +336,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                             GraphingChannelWithDateTime channelItem =
                                 new GraphingChannelWithDateTime
                                 (
-                                    GraphingChannelWithDateTime.Content.DataReal,
+                                    GraphingChannelWithDateTime.Content.Unknown,
                                         // Channel content type. Can be set to be: DataReal, DataInteger, DataBoolean, DataBinary, Video or Formation
                                     true, // Visible
                                     true, // Show Points
@@ -349,7 +349,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                                     shippedColour, // Fine line colour...
                                     shippedColour, // Discrete point colour...
                                     MARKER_SIZE, // Normal mode discrete point marker diameter - use a float value.
-                                    GraphingChannelWithDateTime.Style.Step, // Normal mode continuous line render style...
+                                    GraphingChannelWithDateTime.Style.Lines, // Normal mode continuous line render style...
                                     Orientation.Vertical, // Upward indicates chart values rise top to bottom...
                                     MARKER_SIZE, // Minimum gap between channel points (source units)
                                     false, // Whether the threshold is displayed as a curve or horizontal line.
@@ -378,7 +378,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                         // Unavailable with 0 satellites and HDOP 0.0 skips them, while quality
                         // Unavailable with 5 satellites creates all three. The decision is made
                         // once, when the unit is first seen.
-                        if (data.Quality != GPSFixQuality.Unavailable || data.Satellites != 0 || data.HDOP != 0.0)
+                        if (data.Quality != GPSFixQuality.Unknown || data.Satellites != 0 || data.HDOP != 0.0)
                         {
                             // All three QC channels go into the same viewport and share
                             // m_YScaleQC_Base10. They are told apart only by their name suffix and
@@ -391,7 +391,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                                 GraphingChannelWithDateTime channelItem =
                                     new GraphingChannelWithDateTime
                                     (
-                                        GraphingChannelWithDateTime.Content.DataReal,
+                                        GraphingChannelWithDateTime.Content.Unknown,
                                             // Channel content type. Can be set to be: DataReal, DataInteger, DataBoolean, DataBinary, Video or Formation
                                         true, // Visible
                                         true, // Show Points
@@ -404,7 +404,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                                         shippedColour, // Fine line colour...
                                         shippedColour, // Discrete point colour...
                                         MARKER_SIZE, // Normal mode discrete point marker diameter - use a float value.
-                                        GraphingChannelWithDateTime.Style.Step, // Normal mode continuous line render style...
+                                        GraphingChannelWithDateTime.Style.Lines, // Normal mode continuous line render style...
                                         Orientation.Vertical, // Upward indicates chart values rise top to bottom...
                                         MARKER_SIZE, // Minimum gap between channel points (source units)
                                         false, // Whether the threshold is displayed as a curve or horizontal line.
@@ -437,7 +437,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                                 GraphingChannelWithDateTime channelItem =
                                     new GraphingChannelWithDateTime
                                     (
-                                        GraphingChannelWithDateTime.Content.DataReal,
+                                        GraphingChannelWithDateTime.Content.Unknown,
                                             // Channel content type. Can be set to be: DataReal, DataInteger, DataBoolean, DataBinary, Video or Formation
                                         true, // Visible
                                         true, // Show Points
@@ -450,7 +450,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                                         shippedColour, // Fine line colour...
                                         shippedColour, // Discrete point colour...
                                         MARKER_SIZE, // Normal mode discrete point marker diameter - use a float value.
-                                        GraphingChannelWithDateTime.Style.Step, // Normal mode continuous line render style...
+                                        GraphingChannelWithDateTime.Style.Lines, // Normal mode continuous line render style...
                                         Orientation.Vertical, // Upward indicates chart values rise top to bottom...
                                         MARKER_SIZE, // Minimum gap between channel points (source units)
                                         false, // Whether the threshold is displayed as a curve or horizontal line.
@@ -482,7 +482,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                                 GraphingChannelWithDateTime channelItem =
                                     new GraphingChannelWithDateTime
                                     (
-                                        GraphingChannelWithDateTime.Content.DataReal,
+                                        GraphingChannelWithDateTime.Content.Unknown,
                                             // Channel content type. Can be set to be: DataReal, DataInteger, DataBoolean, DataBinary, Video or Formation
                                         true, // Visible
                                         true, // Show Points
@@ -495,7 +495,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                                         shippedColour, // Fine line colour...
                                         shippedColour, // Discrete point colour...
                                         MARKER_SIZE, // Normal mode discrete point marker diameter - use a float value.
-                                        GraphingChannelWithDateTime.Style.Step, // Normal mode continuous line render style...
+                                        GraphingChannelWithDateTime.Style.Lines, // Normal mode continuous line render style...
                                         Orientation.Vertical, // Upward indicates chart values rise top to bottom...
                                         MARKER_SIZE, // Minimum gap between channel points (source units)
                                         false, // Whether the threshold is displayed as a curve or horizontal line.
@@ -542,7 +542,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                         // This uses the same test as the channel creation above, but here it is
                         // applied per observation. An observation with no fix information adds no
                         // QC points.
-                        if (data.Quality != GPSFixQuality.Unavailable || data.Satellites != 0 || data.HDOP != 0.0)
+                        if (data.Quality != GPSFixQuality.Unknown || data.Satellites != 0 || data.HDOP != 0.0)
                         {
                             double HDOP = data.HDOP;
                             // The fix quality enum is narrowed to a byte before buffering, and the
@@ -1213,7 +1213,7 @@ namespace Ixmebex.DAT.TravelTimePlot
             {
                 // The shared time scale is passed as the sender, so listeners can read the new
                 // range from it.
-                DateTimeScaleChangedEvent(m_XScaleLatLong_DateTime, new ScaleChangedEventArgs(ScaleChangeReason.ScaleZoomedByMouse));
+                DateTimeScaleChangedEvent(m_XScaleLatLong_DateTime, new ScaleChangedEventArgs(ScaleChangeReason.StartAndSpanChanged));
             }
         }
 

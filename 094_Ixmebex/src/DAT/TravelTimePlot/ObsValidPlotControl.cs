@@ -183,7 +183,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                             // Accepted channel: green with round markers, paired with the shared X
                             // and Y scales and starting at this first observation's time.
                             GraphingChannelWithDateTime newChannel = new GraphingChannelWithDateTime(
-                                GraphingChannelWithDateTime.Content.ObsValid,
+                                GraphingChannelWithDateTime.Content.Unknown,
                                 true, // Visible
                                 true, // Line
                                 true, // Shape
@@ -195,7 +195,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                                 Color.Green, // ShapeColor
                                 Color.Green, // FillColor
                                 MARKER_SIZE + 1, // ShapeSize
-                                GraphingChannelWithDateTime.Style.VerticalLine, // PlottingStyle
+                                GraphingChannelWithDateTime.Style.Bars, // PlottingStyle
                                 Orientation.Vertical,
                                 2,                  // ScaleEndMarginPixels
                                 false, // AbsMean
@@ -211,13 +211,13 @@ namespace Ixmebex.DAT.TravelTimePlot
                                 true               // Animate when added to view
                                 );
 
-                            newChannel.MarkerStyle = GraphingChannelWithDateTime.MarkerShape.Round;
+                            newChannel.MarkerStyle = GraphingChannelWithDateTime.MarkerShape.Circle;
                             m_ViewPortObsValid.AddChannel(newChannel);
 
                             // Rejected channel: red, larger shape size and no marker shape; its
                             // name differs from the accepted channel only by the suffix.
                             newChannel = new GraphingChannelWithDateTime(
-                                GraphingChannelWithDateTime.Content.ObsValid,
+                                GraphingChannelWithDateTime.Content.Unknown,
                                 true, // Visible
                                 true, // Line
                                 true, // Shape
@@ -229,7 +229,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                                 Color.Red, // ShapeColor
                                 Color.Red, // FillColor
                                 (float)(MARKER_SIZE * 2.5), // ShapeSize
-                                GraphingChannelWithDateTime.Style.VerticalLine, // PlottingStyle
+                                GraphingChannelWithDateTime.Style.Bars, // PlottingStyle
                                 Orientation.Vertical,
                                 2,                  // ScaleEndMarginPixels
                                 false, // AbsMean
@@ -542,7 +542,7 @@ namespace Ixmebex.DAT.TravelTimePlot
             if (DateTimeScaleChangedEvent != null)
             {
                 DateTimeScaleChangedEvent(m_XScaleObsValid_DateTime,
-                    new ScaleChangedEventArgs(ScaleChangeReason.ModelProperty));
+                    new ScaleChangedEventArgs(ScaleChangeReason.StartAndSpanChanged));
             }
         }
 
@@ -608,7 +608,7 @@ namespace Ixmebex.DAT.TravelTimePlot
             this.m_XScaleObsValid_DateTime.StartUnits = new DateTime(1959, 8, 12, 16, 15, 0, 0);
             this.m_XScaleObsValid_DateTime.TabIndex = 3;
             this.m_XScaleObsValid_DateTime.Visited = false;
-            this.m_XScaleObsValid_DateTime.ZoomReference = Scale_DateTime.ZoomReferencePoint.Centre;
+            this.m_XScaleObsValid_DateTime.ZoomReference = Scale_DateTime.ZoomReferencePoint.MidPoint;
             this.m_XScaleObsValid_DateTime.ScaleChangedEvent += new Scale_DateTime.ScaleChangedDelegate(this.m_XScaleObsValid_DateTime_ScaleChangedEvent);
             // 
             // m_LegendFlowControl
@@ -715,7 +715,7 @@ namespace Ixmebex.DAT.TravelTimePlot
             this.m_YScaleObsValid_Base10.StartUnits = 0D;
             this.m_YScaleObsValid_Base10.TabIndex = 4;
             this.m_YScaleObsValid_Base10.Visited = false;
-            this.m_YScaleObsValid_Base10.ZoomReference = Scale_Base10.ZoomReferencePoint.Centre;
+            this.m_YScaleObsValid_Base10.ZoomReference = Scale_Base10.ZoomReferencePoint.MidPoint;
             // 
             // m_XLabelInfo
             // 

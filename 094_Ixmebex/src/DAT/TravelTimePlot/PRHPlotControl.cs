@@ -200,7 +200,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                     // for GetName to fill from the sensor's reference-frame properties.
                     string name = null;
                     Color colour = default(Color);
-                    RefFrameProperties.GetName(base64id, uid2rfrm, ref name, ref colour);
+                    RefFrameProperties.GetName(base64id, uid2rfrm, out name, out colour);
 
 					var item = new BSMLegendItem();
 					item.Text = name;
@@ -229,7 +229,7 @@ namespace Ixmebex.DAT.TravelTimePlot
 			                // and the heading Y scale, and is seeded with this first reading's
 			                // time and value.
 			                var chart = new GraphingChannelWithDateTime(
-				                GraphingChannelWithDateTime.Content.Headings,
+				                GraphingChannelWithDateTime.Content.Heading,
 				                true,
 				                true,
 				                true,
@@ -241,7 +241,7 @@ namespace Ixmebex.DAT.TravelTimePlot
 				                colour,
 				                colour,
 				                3f,
-				                GraphingChannelWithDateTime.Style.Dot,
+				                GraphingChannelWithDateTime.Style.Markers,
 				                Orientation.Vertical,
 				                2,
 				                false,
@@ -281,7 +281,7 @@ namespace Ixmebex.DAT.TravelTimePlot
 				                colour,
 				                colour,
 				                3f,
-				                GraphingChannelWithDateTime.Style.Dot,
+				                GraphingChannelWithDateTime.Style.Markers,
 				                Orientation.Vertical,
 				                2,
 				                false,
@@ -325,7 +325,7 @@ namespace Ixmebex.DAT.TravelTimePlot
 				                colour,
 				                colour,
 				                3f,
-				                GraphingChannelWithDateTime.Style.Dot,
+				                GraphingChannelWithDateTime.Style.Markers,
 				                Orientation.Vertical,
 				                2,
 				                false,
@@ -459,11 +459,11 @@ namespace Ixmebex.DAT.TravelTimePlot
 	                // Builds a bare point with a fresh UID and empty names. Only the time and
 	                // value are read back, by PublishPoints and ExportObs.
 	                var chart = new GraphingChannelItemWithDateTime(
-		                channelUID: new ReferenceFrameUID(),
-		                sigName: "",
-		                time: displayTime.DateTime,
-		                value: PRHObservation.Heading,
-		                colour: "" );
+		                new ReferenceFrameUID(),
+		                "",
+		                displayTime.DateTime,
+		                PRHObservation.Heading,
+		                "" );
                     // The list for a sensor is created lazily, on its first valid value of this
                     // kind.
                     if ( m_Heading.ContainsKey( base64id ) == false )
@@ -482,11 +482,11 @@ namespace Ixmebex.DAT.TravelTimePlot
                 if (PRHObservation.PitchValid)
                 {
                     var chart = new GraphingChannelItemWithDateTime(
-						 channelUID: new ReferenceFrameUID(),
-					     sigName: "", 
-						 time: displayTime.DateTime, 
-						 value: PRHObservation.Pitch, 
-						 colour: "");
+						 new ReferenceFrameUID(),
+					     "", 
+						 displayTime.DateTime, 
+						 PRHObservation.Pitch, 
+						 "");
 					if (m_Pitch.ContainsKey(base64id) == false)
                         m_Pitch.Add(base64id, new List<GraphingChannelItemWithDateTime>());
 
@@ -503,11 +503,11 @@ namespace Ixmebex.DAT.TravelTimePlot
                 if (PRHObservation.RollValid)
                 {
 	                var chart = new GraphingChannelItemWithDateTime(
-						channelUID: new ReferenceFrameUID(),
-						sigName: "", 
-						time: displayTime.DateTime, 
-						value: PRHObservation.Roll, 
-						colour: "");
+						new ReferenceFrameUID(),
+						"", 
+						displayTime.DateTime, 
+						PRHObservation.Roll, 
+						"");
                     if (m_Roll.ContainsKey(base64id) == false)
                         m_Roll.Add(base64id, new List<GraphingChannelItemWithDateTime>());
 
@@ -625,19 +625,19 @@ namespace Ixmebex.DAT.TravelTimePlot
         private void m_ViewPort_ViewChangedEvent(object sender, EventArgs args)
         {
             if (DateTimeScaleChangedEvent != null)
-                DateTimeScaleChangedEvent(m_XScalePRH_DateTime, new ScaleChangedEventArgs(ScaleChangeReason.ViewPort));
+                DateTimeScaleChangedEvent(m_XScalePRH_DateTime, new ScaleChangedEventArgs(ScaleChangeReason.StartAndSpanChanged));
         }
 
         private void m_ViewPortPitch_ViewChangedEvent(object sender, EventArgs args)
         {
             if (DateTimeScaleChangedEvent != null)
-                DateTimeScaleChangedEvent(m_XScalePRH_DateTime, new ScaleChangedEventArgs(ScaleChangeReason.ViewPort));
+                DateTimeScaleChangedEvent(m_XScalePRH_DateTime, new ScaleChangedEventArgs(ScaleChangeReason.StartAndSpanChanged));
         }
 
         private void m_ViewPortRoll_ViewChangedEvent(object sender, EventArgs args)
         {
             if (DateTimeScaleChangedEvent != null)
-                DateTimeScaleChangedEvent(m_XScalePRH_DateTime, new ScaleChangedEventArgs(ScaleChangeReason.ViewPort));
+                DateTimeScaleChangedEvent(m_XScalePRH_DateTime, new ScaleChangedEventArgs(ScaleChangeReason.StartAndSpanChanged));
         }
 
         protected override void Dispose(bool disposing)
@@ -793,7 +793,7 @@ namespace Ixmebex.DAT.TravelTimePlot
             this.m_XScalePRH_DateTime.StartUnits = new DateTime(1959, 8, 12, 16, 15, 0, 0);
             this.m_XScalePRH_DateTime.TabIndex = 3;
             this.m_XScalePRH_DateTime.Visited = false;
-            this.m_XScalePRH_DateTime.ZoomReference = Scale_DateTime.ZoomReferencePoint.Centre;
+            this.m_XScalePRH_DateTime.ZoomReference = Scale_DateTime.ZoomReferencePoint.MidPoint;
             this.m_XScalePRH_DateTime.ScaleChangedEvent += new Scale_DateTime.ScaleChangedDelegate(this.m_XScalePRH_DateTime_ScaleChangedEvent);
             // 
             // m_YScaleHeading_Base10
@@ -832,7 +832,7 @@ namespace Ixmebex.DAT.TravelTimePlot
             this.m_YScaleHeading_Base10.StartUnits = 0D;
             this.m_YScaleHeading_Base10.TabIndex = 4;
             this.m_YScaleHeading_Base10.Visited = false;
-            this.m_YScaleHeading_Base10.ZoomReference = Scale_Base10.ZoomReferencePoint.Centre;
+            this.m_YScaleHeading_Base10.ZoomReference = Scale_Base10.ZoomReferencePoint.MidPoint;
             // 
             // m_YScalePitch_Base10
             // 
@@ -870,7 +870,7 @@ namespace Ixmebex.DAT.TravelTimePlot
             this.m_YScalePitch_Base10.StartUnits = 0D;
             this.m_YScalePitch_Base10.TabIndex = 4;
             this.m_YScalePitch_Base10.Visited = false;
-            this.m_YScalePitch_Base10.ZoomReference = Scale_Base10.ZoomReferencePoint.Centre;
+            this.m_YScalePitch_Base10.ZoomReference = Scale_Base10.ZoomReferencePoint.MidPoint;
             // 
             // m_YScaleRoll_Base10
             // 
@@ -908,7 +908,7 @@ namespace Ixmebex.DAT.TravelTimePlot
             this.m_YScaleRoll_Base10.StartUnits = 0D;
             this.m_YScaleRoll_Base10.TabIndex = 4;
             this.m_YScaleRoll_Base10.Visited = false;
-            this.m_YScaleRoll_Base10.ZoomReference = Scale_Base10.ZoomReferencePoint.Centre;
+            this.m_YScaleRoll_Base10.ZoomReference = Scale_Base10.ZoomReferencePoint.MidPoint;
             // 
             // m_XLabelInfo
             // 

@@ -136,13 +136,13 @@ namespace Ixmebex.DAT.TravelTimePlot
 							{
 								// Add the viewing port channel
 								var channel	= new GraphingChannelWithDateTime(
-								    GraphingChannelWithDateTime.Content.SpecificContent,
+								    GraphingChannelWithDateTime.Content.Unknown,
 								    true, true, true,
 								    false, true,
 								    sKeyName,
 								    1.0f,
 								    colour, colour, colour, 3.0f,
-								    GraphingChannelWithDateTime.Style.LinesNMarkers,
+								    GraphingChannelWithDateTime.Style.LinesAndMarkers,
 								    Orientation.Vertical, 2, false,
 								    0.0f, 0.0f,
 								    m_XScaleQBSum_DateTime,
@@ -266,7 +266,7 @@ namespace Ixmebex.DAT.TravelTimePlot
 			if (DateTimeScaleChangedEvent != null)
 			{
 				// Announces the fitted time scale so linked plots can align to it.
-				DateTimeScaleChangedEvent(m_XScaleQBSum_DateTime, new ScaleChangedEventArgs(ScaleChangeReason.Resized));
+				DateTimeScaleChangedEvent(m_XScaleQBSum_DateTime, new ScaleChangedEventArgs(ScaleChangeReason.StartAndSpanChanged));
 			}
 		}
 
@@ -359,7 +359,7 @@ namespace Ixmebex.DAT.TravelTimePlot
 		{
 			if (DateTimeScaleChangedEvent != null)
 			{
-				DateTimeScaleChangedEvent(m_XScaleQBSum_DateTime, new ScaleChangedEventArgs(ScaleChangeReason.Resized));
+				DateTimeScaleChangedEvent(m_XScaleQBSum_DateTime, new ScaleChangedEventArgs(ScaleChangeReason.StartAndSpanChanged));
 			}
 		}
 #endregion
@@ -448,7 +448,7 @@ namespace Ixmebex.DAT.TravelTimePlot
             this.m_YScaleQBSum_Base10.StartUnits = 0D;
             this.m_YScaleQBSum_Base10.TabIndex = 4;
             this.m_YScaleQBSum_Base10.Visited = false;
-            this.m_YScaleQBSum_Base10.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.LeftEdge;
+            this.m_YScaleQBSum_Base10.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.StartPoint;
             // 
             // m_LegendFlowControl
             // 
@@ -552,7 +552,7 @@ namespace Ixmebex.DAT.TravelTimePlot
             this.m_XScaleQBSum_DateTime.StartUnits = new System.DateTime(1959, 8, 12, 16, 15, 0, 0);
             this.m_XScaleQBSum_DateTime.TabIndex = 7;
             this.m_XScaleQBSum_DateTime.Visited = false;
-            this.m_XScaleQBSum_DateTime.ZoomReference = Ixmebex.UIControls.Scale_DateTime.ZoomReferencePoint.LeftEdge;
+            this.m_XScaleQBSum_DateTime.ZoomReference = Ixmebex.UIControls.Scale_DateTime.ZoomReferencePoint.StartPoint;
             this.m_XScaleQBSum_DateTime.ScaleChangedEvent += new Ixmebex.UIControls.Scale_DateTime.ScaleChangedDelegate(this.m_XScaleQBSum_DateTime_ScaleChangedEvent);
             // 
             // m_XLabelInfo

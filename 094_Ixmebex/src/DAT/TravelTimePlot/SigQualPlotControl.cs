@@ -128,7 +128,7 @@ namespace Ixmebex.DAT.TravelTimePlot
 				CommonTime commonTime = m_TimeProvider.ConvertToCommonTime(obs.TimeStamp);
 
 				// Translate the uids from the transponder/transceiver into the appropriate uids.
-				if(!RefFrameProperties.CreateNodeList(obs.Nodes, uid2rfrm, ref uid, ref color))
+				if(!RefFrameProperties.CreateNodeList(obs.Nodes, uid2rfrm, out uid, out color))
 				{
 					continue;
 				}
@@ -148,8 +148,8 @@ namespace Ixmebex.DAT.TravelTimePlot
 						// All three channels use m_XScaleSigQual_DateTime, which keeps the graphs
 						// aligned in time; the 0 to 100 range matches the clamping in UpdateSNR.
 						GraphingChannelWithDateTime chan =
-						new GraphingChannelWithDateTime(GraphingChannelWithDateTime.Content.NumberOfUnitsAndUID, true, true, true, false, true,
-							uid, 1.0f, color, color, color, 3.0f, GraphingChannelWithDateTime.Style.Square,
+						new GraphingChannelWithDateTime(GraphingChannelWithDateTime.Content.Unknown, true, true, true, false, true,
+							uid, 1.0f, color, color, color, 3.0f, GraphingChannelWithDateTime.Style.Markers,
 							Orientation.Vertical, 2, false, 0.0f, 0.0f,
 							m_XScaleSigQual_DateTime, m_YScaleSNR_Base10,
 							m_TimeProvider.GetApproximateCommonTime().DateTime, TimeSpan.Zero, 0.0, 100.0, false, false);
@@ -176,8 +176,8 @@ namespace Ixmebex.DAT.TravelTimePlot
 						// Signal level uses a 0 to 200 range, matching the upper limit in
 						// UpdateSL.
 						GraphingChannelWithDateTime chan =
-						new GraphingChannelWithDateTime(GraphingChannelWithDateTime.Content.NumberOfUnitsAndUID, true, true, true, false, true,
-							uid, 1.0f, color, color, color, 3.0f, GraphingChannelWithDateTime.Style.Square,
+						new GraphingChannelWithDateTime(GraphingChannelWithDateTime.Content.Unknown, true, true, true, false, true,
+							uid, 1.0f, color, color, color, 3.0f, GraphingChannelWithDateTime.Style.Markers,
 							Orientation.Vertical, 2, false, 0.0f, 0.0f,
 							m_XScaleSigQual_DateTime, m_YScaleSL_Base10,
 							m_TimeProvider.GetApproximateCommonTime().DateTime, TimeSpan.Zero, 0.0, 200.0, false, false);
@@ -200,8 +200,8 @@ namespace Ixmebex.DAT.TravelTimePlot
 					try
 					{
 						GraphingChannelWithDateTime chan =
-						new GraphingChannelWithDateTime(GraphingChannelWithDateTime.Content.NumberOfUnitsAndUID, true, true, true, false, true,
-							uid, 1.0f, color, color, color, 3.0f, GraphingChannelWithDateTime.Style.Square,
+						new GraphingChannelWithDateTime(GraphingChannelWithDateTime.Content.Unknown, true, true, true, false, true,
+							uid, 1.0f, color, color, color, 3.0f, GraphingChannelWithDateTime.Style.Markers,
 							Orientation.Vertical, 2, false, 0.0f, 0.0f,
 							m_XScaleSigQual_DateTime, m_YScaleXC_Base10,
 							m_TimeProvider.GetApproximateCommonTime().DateTime, TimeSpan.Zero, 0.0, 100.0, false, false);
@@ -265,7 +265,7 @@ namespace Ixmebex.DAT.TravelTimePlot
 
 			// The tag holds the uid set when the legend item was built; with no matching name no
 			// event is raised, and the graphs themselves are not changed by this handler.
-			if(RefFrameProperties.GetName(cb.Tag as string, ref name))
+			if(RefFrameProperties.GetName(cb.Tag as string, out name))
 			{
 				NotifyChannelVisibleChange(name, cb.Checked);
 			}
@@ -598,7 +598,7 @@ namespace Ixmebex.DAT.TravelTimePlot
 			if(yInfo != "")
 			{
 				string name = string.Empty;
-				RefFrameProperties.GetName(chname, ref name);
+				RefFrameProperties.GetName(chname, out name);
 				m_XLabelInfo.Text = "Time: " + xInfo;
 				m_YValueInfo.Text = "Value: " + yInfo + " (" + name + ")";
 
@@ -668,7 +668,7 @@ namespace Ixmebex.DAT.TravelTimePlot
 			{
 				// Any viewport's view change reports the shared time scale as sender with ZoomIn
 				// as the reason, whatever the change was.
-				DateTimeScaleChangedEvent(m_XScaleSigQual_DateTime, new ScaleChangedEventArgs(ScaleChangeReason.ZoomIn));
+				DateTimeScaleChangedEvent(m_XScaleSigQual_DateTime, new ScaleChangedEventArgs(ScaleChangeReason.StartAndSpanChanged));
 			}
 		}
 		#endregion Public Methods

@@ -73,7 +73,7 @@ namespace Ixmebex.DAT.TravelTimePlot
             this.m_XScaleTravelTimeJxJy_DateTime.StartUnits = new System.DateTime(1959, 8, 12, 16, 15, 0, 0);
             this.m_XScaleTravelTimeJxJy_DateTime.TabIndex = 3;
             this.m_XScaleTravelTimeJxJy_DateTime.Visited = false;
-            this.m_XScaleTravelTimeJxJy_DateTime.ZoomReference = Ixmebex.UIControls.Scale_DateTime.ZoomReferencePoint.Centre;
+            this.m_XScaleTravelTimeJxJy_DateTime.ZoomReference = Ixmebex.UIControls.Scale_DateTime.ZoomReferencePoint.MidPoint;
             this.m_XScaleTravelTimeJxJy_DateTime.ScaleChangedEvent += new Ixmebex.UIControls.Scale_DateTime.ScaleChangedDelegate(this.m_XScaleTravelTimeJxJy_DateTime_ScaleChangedEvent);
             // 
             // m_YScaleTravelTime_Base10
@@ -112,7 +112,7 @@ namespace Ixmebex.DAT.TravelTimePlot
             this.m_YScaleTravelTime_Base10.StartUnits = 0D;
             this.m_YScaleTravelTime_Base10.TabIndex = 4;
             this.m_YScaleTravelTime_Base10.Visited = false;
-            this.m_YScaleTravelTime_Base10.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.Centre;
+            this.m_YScaleTravelTime_Base10.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.MidPoint;
             // 
             // m_LegendFlowControl
             // 
@@ -228,7 +228,7 @@ namespace Ixmebex.DAT.TravelTimePlot
             this.m_YScaleTravelTime_Base10.StartUnits = 0D;
             this.m_YScaleTravelTime_Base10.TabIndex = 4;
             this.m_YScaleTravelTime_Base10.Visited = false;
-            this.m_YScaleTravelTime_Base10.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.Centre;
+            this.m_YScaleTravelTime_Base10.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.MidPoint;
             // 
             // m_ViewPortRT
             // 
@@ -298,7 +298,7 @@ namespace Ixmebex.DAT.TravelTimePlot
             this.m_YScaleRT_Base10.StartUnits = 0D;
             this.m_YScaleRT_Base10.TabIndex = 4;
             this.m_YScaleRT_Base10.Visited = false;
-            this.m_YScaleRT_Base10.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.Centre;
+            this.m_YScaleRT_Base10.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.MidPoint;
             // 
             // m_ViewPortJxJy
             // 
@@ -368,7 +368,7 @@ namespace Ixmebex.DAT.TravelTimePlot
             this.m_YScaleJxJy_Base10.StartUnits = 0D;
             this.m_YScaleJxJy_Base10.TabIndex = 4;
             this.m_YScaleJxJy_Base10.Visited = false;
-            this.m_YScaleJxJy_Base10.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.Centre;
+            this.m_YScaleJxJy_Base10.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.MidPoint;
             // 
             // m_ViewPortRangePeriod
             // 
@@ -438,7 +438,7 @@ namespace Ixmebex.DAT.TravelTimePlot
             this.m_YScaleRP_Base10.StartUnits = 0D;
             this.m_YScaleRP_Base10.TabIndex = 4;
             this.m_YScaleRP_Base10.Visited = false;
-            this.m_YScaleRP_Base10.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.Centre;
+            this.m_YScaleRP_Base10.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.MidPoint;
             // 
             // m_XLabelInfo
             // 

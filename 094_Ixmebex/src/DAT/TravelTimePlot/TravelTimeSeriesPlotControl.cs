@@ -305,7 +305,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                                 // m_ViewPortTravelTime.
                                 GraphingChannelWithDateTime ch =
                                     new GraphingChannelWithDateTime(
-                                        GraphingChannelWithDateTime.Content.TravelTime,
+                                        GraphingChannelWithDateTime.Content.Unknown,
                                         true,
                                         GlobalDirectives.DEBUG_MODE,
                                         false,
@@ -317,7 +317,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                                         Colour,
                                         Colour,
                                         3.0f,
-                                        GraphingChannelWithDateTime.Style.Line,
+                                        GraphingChannelWithDateTime.Style.Lines,
                                         Orientation.Horizontal,
                                         1,
                                         false,
@@ -346,7 +346,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                                 // as points.
                                 GraphingChannelWithDateTime ch =
                                     new GraphingChannelWithDateTime(
-                                        GraphingChannelWithDateTime.Content.TravelTime,
+                                        GraphingChannelWithDateTime.Content.Unknown,
                                         true,
                                         GlobalDirectives.DEBUG_MODE,
                                         false,
@@ -358,7 +358,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                                         Colour,
                                         Colour,
                                         3.0f,
-                                        GraphingChannelWithDateTime.Style.Points,
+                                        GraphingChannelWithDateTime.Style.Markers,
                                         Orientation.Horizontal,
                                         1,
                                         false,
@@ -400,7 +400,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                                         Colour,
                                         Colour,
                                         3.0f,
-                                        GraphingChannelWithDateTime.Style.Line,
+                                        GraphingChannelWithDateTime.Style.Lines,
                                         Orientation.Horizontal,
                                         1,
                                         false,
@@ -415,7 +415,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                                         false);
                                 // Filled circles mark Jx, crosses mark Jy and filled diamonds mark
                                 // Jz, as all three share the same path colour.
-                                ch.MarkerStyle = GraphingChannelWithDateTime.MarkerShape.CircleFill;
+                                ch.MarkerStyle = GraphingChannelWithDateTime.MarkerShape.Circle;
                                 m_ViewPortJxJy.AddChannel(ch);
                             }
                             catch (Exception ex)
@@ -441,7 +441,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                                         Colour,
                                         Colour,
                                         3.0f,
-                                        GraphingChannelWithDateTime.Style.Line,
+                                        GraphingChannelWithDateTime.Style.Lines,
                                         Orientation.Horizontal,
                                         1,
                                         false,
@@ -480,7 +480,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                                         Colour,
                                         Colour,
                                         3.0f,
-                                        GraphingChannelWithDateTime.Style.Line,
+                                        GraphingChannelWithDateTime.Style.Lines,
                                         Orientation.Horizontal,
                                         1,
                                         false,
@@ -493,7 +493,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                                         usblRangeObs.Jz,
                                         0.0,
                                         false);
-                                ch.MarkerStyle = GraphingChannelWithDateTime.MarkerShape.DiamondFill;
+                                ch.MarkerStyle = GraphingChannelWithDateTime.MarkerShape.Diamond;
                                 m_ViewPortJxJy.AddChannel(ch);
                             }
                             catch (Exception ex)
@@ -508,7 +508,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                                 // UpdateJxJy.
                                 GraphingChannelWithDateTime ch =
                                     new GraphingChannelWithDateTime(
-                                        GraphingChannelWithDateTime.Content.RunningTimeDifference,
+                                        GraphingChannelWithDateTime.Content.RT,
                                         true,
                                         GlobalDirectives.DEBUG_MODE,
                                         false,
@@ -520,7 +520,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                                         Colour,
                                         Colour,
                                         3.0f,
-                                        GraphingChannelWithDateTime.Style.Line,
+                                        GraphingChannelWithDateTime.Style.Lines,
                                         Orientation.Horizontal,
                                         1,
                                         false,
@@ -534,7 +534,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                                         10.0,
                                         false,
                                         true);
-                                ch.MarkerStyle = GraphingChannelWithDateTime.MarkerShape.CrossFill;
+                                ch.MarkerStyle = GraphingChannelWithDateTime.MarkerShape.Cross;
                                 m_ViewPortRT.AddChannel(ch);
                             }
                             catch (Exception ex)
@@ -1053,7 +1053,7 @@ namespace Ixmebex.DAT.TravelTimePlot
         private void m_ViewChangedEvent(object sender, EventArgs args)
         {
             if (DateTimeScaleChangedEvent != null)
-                DateTimeScaleChangedEvent(m_XScaleTravelTimeJxJy_DateTime, new ScaleChangedEventArgs(ScaleChangeReason.Pan));
+                DateTimeScaleChangedEvent(m_XScaleTravelTimeJxJy_DateTime, new ScaleChangedEventArgs(ScaleChangeReason.StartChanged));
         }
     }
 }

@@ -245,11 +245,11 @@ namespace Ixmebex.DAT.TravelTimePlot
                     var uid = slantRange.SourceUID.ValueAsBase64String();
                     if (uid != null)
                     {
-                        RefFrameProperties.GetName(uid, uid2rfrm, ref channelName, ref channelColor);
+                        RefFrameProperties.GetName(uid, uid2rfrm, out channelName, out channelColor);
                     }             
                     // Appending the filter abbreviation gives each filter of the same beacon its
                     // own channel name, so each gets its own legend entry and channels.
-                    if (slantRange.Filter != eFilterID.NotFiltered)
+                    if (slantRange.Filter != default(eFilterID))
                     {
                         channelName += RefFrameProperties.GetFilterAbbrev(slantRange.Filter);
                     }
@@ -274,10 +274,10 @@ namespace Ixmebex.DAT.TravelTimePlot
                         try
                         {
                             //Add East & North channels
-                            GraphingChannelWithDateTime gChannel = new GraphingChannelWithDateTime(GraphingChannelWithDateTime.Content.BasicStreamItemsFloat, true, true, true, false, true, channelName, 1.0f, channelColor, channelColor, channelColor, 3.0f, GraphingChannelWithDateTime.Style.LinesAndPoints, Orientation.Vertical, 2, false, 0, 0, m_XScaleUTMPosition_DateTime, m_YScaleEastGridPosition_Base10);
+                            GraphingChannelWithDateTime gChannel = new GraphingChannelWithDateTime(GraphingChannelWithDateTime.Content.Unknown, true, true, true, false, true, channelName, 1.0f, channelColor, channelColor, channelColor, 3.0f, GraphingChannelWithDateTime.Style.LinesAndMarkers, Orientation.Vertical, 2, false, 0, 0, m_XScaleUTMPosition_DateTime, m_YScaleEastGridPosition_Base10);
                             gChannel.MarkerStyle = RefFrameProperties.GetMarker(slantRange.Filter);
                             m_ViewPortUTMEastingGridPosition.AddChannel(gChannel);
-                            gChannel = new GraphingChannelWithDateTime(GraphingChannelWithDateTime.Content.BasicStreamItemsFloat, true, true, true, false, true, channelName, 1.0f, channelColor, channelColor, channelColor, 3.0f, GraphingChannelWithDateTime.Style.LinesAndPoints, Orientation.Vertical, 2, false, 0, 0, m_XScaleUTMPosition_DateTime, m_YScaleNorthGridPosition_Base10);
+                            gChannel = new GraphingChannelWithDateTime(GraphingChannelWithDateTime.Content.Unknown, true, true, true, false, true, channelName, 1.0f, channelColor, channelColor, channelColor, 3.0f, GraphingChannelWithDateTime.Style.LinesAndMarkers, Orientation.Vertical, 2, false, 0, 0, m_XScaleUTMPosition_DateTime, m_YScaleNorthGridPosition_Base10);
                             gChannel.MarkerStyle = RefFrameProperties.GetMarker(slantRange.Filter);
                             m_ViewPortUTMNorthingGridPosition.AddChannel(gChannel);
                         }
@@ -287,7 +287,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                         }
                         try
                         {
-                            GraphingChannelWithDateTime gChannel = new GraphingChannelWithDateTime(GraphingChannelWithDateTime.Content.BasicStreamItemsFloat, true, true, true, false, true, channelName, 1.0f, channelColor, channelColor, channelColor, 3.0f, GraphingChannelWithDateTime.Style.LinesAndPoints, Orientation.Vertical, 2, false, 0, 0, m_XScaleUTMPosition_DateTime, m_YScaleDepthGridPosition_Base10);
+                            GraphingChannelWithDateTime gChannel = new GraphingChannelWithDateTime(GraphingChannelWithDateTime.Content.Unknown, true, true, true, false, true, channelName, 1.0f, channelColor, channelColor, channelColor, 3.0f, GraphingChannelWithDateTime.Style.LinesAndMarkers, Orientation.Vertical, 2, false, 0, 0, m_XScaleUTMPosition_DateTime, m_YScaleDepthGridPosition_Base10);
                             gChannel.MarkerStyle = RefFrameProperties.GetMarker(slantRange.Filter);
                             m_ViewPortUTMDepthGridPosition.AddChannel(gChannel);
                         }
@@ -299,10 +299,10 @@ namespace Ixmebex.DAT.TravelTimePlot
                         try
                         {
                             //Add shipframe channel
-                            GraphingChannelWithDateTime gChannel = new GraphingChannelWithDateTime(GraphingChannelWithDateTime.Content.BasicStreamItemsFloat, m_bShipFrame, true, true, false, true, channelName + " ShipFrame", 1.0f, channelColor, channelColor, channelColor, 3.0f, GraphingChannelWithDateTime.Style.LinesAndPoints, Orientation.Vertical, 2, false, 0, 0, m_XScaleUTMPosition_DateTime, m_YScaleEastGridPosition_Base10);
+                            GraphingChannelWithDateTime gChannel = new GraphingChannelWithDateTime(GraphingChannelWithDateTime.Content.Unknown, m_bShipFrame, true, true, false, true, channelName + " ShipFrame", 1.0f, channelColor, channelColor, channelColor, 3.0f, GraphingChannelWithDateTime.Style.LinesAndMarkers, Orientation.Vertical, 2, false, 0, 0, m_XScaleUTMPosition_DateTime, m_YScaleEastGridPosition_Base10);
                             gChannel.MarkerStyle = RefFrameProperties.GetMarker(slantRange.Filter);
                             m_ViewPortUTMEastingGridPosition.AddChannel(gChannel);
-                            gChannel = new GraphingChannelWithDateTime(GraphingChannelWithDateTime.Content.BasicStreamItemsFloat, m_bShipFrame, true, true, false, true, channelName + " ShipFrame", 1.0f, channelColor, channelColor, channelColor, 3.0f, GraphingChannelWithDateTime.Style.LinesAndPoints, Orientation.Vertical, 2, false, 0, 0, m_XScaleUTMPosition_DateTime, m_YScaleNorthGridPosition_Base10);
+                            gChannel = new GraphingChannelWithDateTime(GraphingChannelWithDateTime.Content.Unknown, m_bShipFrame, true, true, false, true, channelName + " ShipFrame", 1.0f, channelColor, channelColor, channelColor, 3.0f, GraphingChannelWithDateTime.Style.LinesAndMarkers, Orientation.Vertical, 2, false, 0, 0, m_XScaleUTMPosition_DateTime, m_YScaleNorthGridPosition_Base10);
                             gChannel.MarkerStyle = RefFrameProperties.GetMarker(slantRange.Filter);
                             m_ViewPortUTMNorthingGridPosition.AddChannel(gChannel);
                         }
@@ -312,7 +312,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                         }
                         try
                         {
-                            GraphingChannelWithDateTime gChannel = new GraphingChannelWithDateTime(GraphingChannelWithDateTime.Content.BasicStreamItemsFloat, m_bShipFrame, true, true, false, true, channelName + " ShipFrame", 1.0f, channelColor, channelColor, channelColor, 3.0f, GraphingChannelWithDateTime.Style.LinesAndPoints, Orientation.Vertical, 2, false, 0, 0, m_XScaleUTMPosition_DateTime, m_YScaleDepthGridPosition_Base10);
+                            GraphingChannelWithDateTime gChannel = new GraphingChannelWithDateTime(GraphingChannelWithDateTime.Content.Unknown, m_bShipFrame, true, true, false, true, channelName + " ShipFrame", 1.0f, channelColor, channelColor, channelColor, 3.0f, GraphingChannelWithDateTime.Style.LinesAndMarkers, Orientation.Vertical, 2, false, 0, 0, m_XScaleUTMPosition_DateTime, m_YScaleDepthGridPosition_Base10);
                             gChannel.MarkerStyle = RefFrameProperties.GetMarker(slantRange.Filter);
                             m_ViewPortUTMDepthGridPosition.AddChannel(gChannel);
                         }
@@ -325,7 +325,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                         {
                             // Both SD channels go on the one QC viewport and share its Y scale,
                             // told apart by the ' HorizSD' and ' VertSD' suffixes.
-                            GraphingChannelWithDateTime gChannel = new GraphingChannelWithDateTime(GraphingChannelWithDateTime.Content.BasicStreamItemsFloat, true, true, true, false, true, channelName + " HorizSD", 1.0f, channelColor, channelColor, channelColor, 3.0f, GraphingChannelWithDateTime.Style.LinesAndPoints, Orientation.Vertical, 2, false, 0, 0, m_XScaleUTMPosition_DateTime, m_YScaleQCGridPosition_Base10);
+                            GraphingChannelWithDateTime gChannel = new GraphingChannelWithDateTime(GraphingChannelWithDateTime.Content.Unknown, true, true, true, false, true, channelName + " HorizSD", 1.0f, channelColor, channelColor, channelColor, 3.0f, GraphingChannelWithDateTime.Style.LinesAndMarkers, Orientation.Vertical, 2, false, 0, 0, m_XScaleUTMPosition_DateTime, m_YScaleQCGridPosition_Base10);
                             gChannel.MarkerStyle = RefFrameProperties.GetMarker(slantRange.Filter);
                             m_ViewPortQCGridPosition.AddChannel(gChannel);
                         }
@@ -335,7 +335,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                         }
                         try
                         {
-                            GraphingChannelWithDateTime gChannel = new GraphingChannelWithDateTime(GraphingChannelWithDateTime.Content.BasicStreamItemsFloat, true, true, true, false, true, channelName + " VertSD", 1.0f, channelColor, channelColor, channelColor, 3.0f, GraphingChannelWithDateTime.Style.LinesAndPoints, Orientation.Vertical, 2, false, 0, 0, m_XScaleUTMPosition_DateTime, m_YScaleQCGridPosition_Base10);
+                            GraphingChannelWithDateTime gChannel = new GraphingChannelWithDateTime(GraphingChannelWithDateTime.Content.Unknown, true, true, true, false, true, channelName + " VertSD", 1.0f, channelColor, channelColor, channelColor, 3.0f, GraphingChannelWithDateTime.Style.LinesAndMarkers, Orientation.Vertical, 2, false, 0, 0, m_XScaleUTMPosition_DateTime, m_YScaleQCGridPosition_Base10);
                             gChannel.MarkerStyle = RefFrameProperties.GetMarker(slantRange.Filter);
                             m_ViewPortQCGridPosition.AddChannel(gChannel);
                         }
@@ -409,7 +409,7 @@ namespace Ixmebex.DAT.TravelTimePlot
             var box = sender as StandardCheckBox;
             string name = null;
             // The event is raised only when RefFrameProperties.GetName resolves the tagged name.
-            if (RefFrameProperties.GetName(box.Tag as string, ref name))
+            if (RefFrameProperties.GetName(box.Tag as string, out name))
             {
                 // Nothing here changes a channel; the change shows only if a handler of
                 // ChannelVisibleChangedEvent acts on it.
@@ -831,7 +831,7 @@ namespace Ixmebex.DAT.TravelTimePlot
             // local refresh happens here; without one, all four viewports are redrawn directly.
             if (this.DateTimeScaleChangedEvent != null)
             {
-                this.DateTimeScaleChangedEvent(this.m_XScaleUTMPosition_DateTime, new ScaleChangedEventArgs(ScaleChangeReason.ZoomChange));
+                this.DateTimeScaleChangedEvent(this.m_XScaleUTMPosition_DateTime, new ScaleChangedEventArgs(ScaleChangeReason.StartAndSpanChanged));
             }
             else
             {

@@ -28,6 +28,26 @@ namespace Ixmebex.DeviceInterfaces.IWand.Enumerates
         /// <summary>
         /// Beacon information imported.
         /// </summary>
-        Imported
+        Imported,
+
+        /// <summary>
+        /// Scanning for beacon information.
+        /// </summary>
+        InProgress,
+
+        /// <summary>
+        /// No iWand answers on the chosen port.
+        /// </summary>
+        NotConnected,
+
+        /// <summary>
+        /// An iWand answered but is not yet ready to be read.
+        /// </summary>
+        NotReady,
+
+        /// <summary>
+        /// The device reported a state the presenter does not handle.
+        /// </summary>
+        NotSupported
     }
 }

@@ -28,6 +28,11 @@ namespace Jalderen.DeviceInterfaces.IWand.Data
         /// <summary>
         /// Low - Unlikely to affect communications.
         /// </summary>
-        Low
+        Low,
+
+        /// <summary>
+        /// None - Does not affect communications.
+        /// </summary>
+        None
     }
 }
