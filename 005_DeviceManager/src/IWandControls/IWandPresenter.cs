@@ -284,7 +284,7 @@ namespace IWandControls
 
 							if (transceivers.Count == 0)
 							{
-								configuredFrequencyBands.AddRange( new List<Frequency_Band>() { Frequency_Band.A, Frequency_Band.B, Frequency_Band.C } );
+								configuredFrequencyBands.AddRange( new List<Frequency_Band>() { Frequency_Band.MF, Frequency_Band.LMF, Frequency_Band.HF } );
 							}
 							else
 							{
@@ -721,6 +721,8 @@ namespace IWandControls
 						beaconsInTree,
 						beaconsToConvert),
 						false);
+						updatedBeacons.Clear();
+						continue;
 					}
 					// Creates the beacons under the UI category set on each one and returns their
 					// reference frame UIDs.

@@ -68,7 +68,7 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
         /// </summary>
         /// <param name="bp">The LPT Beacon properties instance</param>
         /// <returns></returns>
-        public static Supported IsBeaconSupported(LPTBeaconProperties bp)
+        public static Supported IsBeaconSupported(this LPTBeaconProperties bp)
         {
             Supported retVal = Supported.None;
 

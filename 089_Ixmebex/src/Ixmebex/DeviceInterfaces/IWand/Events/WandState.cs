@@ -35,5 +35,12 @@ namespace Ixmebex.DeviceInterfaces.IWand.Events
         /// </summary>
         NotDetected,
 
+        /// <summary>
+        /// The names the presenter reads these states by: connected, found but not yet switched to
+        /// its working speed, and not found.
+        /// </summary>
+        WandConnected = Connected,
+        NotReady = Detected,
+        NotConnected = NotDetected,
     }
 }
