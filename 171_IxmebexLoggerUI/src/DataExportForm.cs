@@ -401,7 +401,7 @@ namespace Ixmebex.LoggerUI
                     ReadDataLimits lmts = new ReadDataLimits(fromCT, toCT, 0);
                     // Retrieval covers all types here, and the chosen types are passed separately
                     // through edp.DataItemTypes.
-                    lmts.DataTypeRetrieval = eDataTypeRetrieval.AllTypes;
+                    lmts.DataTypeRetrieval = eDataTypeRetrieval.All;
 
                     ExportDataParameters edp = new ExportDataParameters(null,
                                                                       DataExportType.CSV,
@@ -460,7 +460,7 @@ namespace Ixmebex.LoggerUI
                 try
                 {
                     ExportDataParameters edp = new ExportDataParameters(null,
-                                                                      DataExportType.PlotCsv,
+                                                                      DataExportType.PlotCSV,
                                                                       sPath,
                                                                       new ReadDataLimits(fromCT, toCT, 0));
                     edp.CompletionHandler = ExportCompleted;
@@ -669,17 +669,14 @@ namespace Ixmebex.LoggerUI
 
             // Preset list built from enum descriptions; each is located with FindString, which
             // returns the first item starting with that text, ignoring case.
-            l_typical.Add(GetDescriptionAttributeFromEnumValue(DataItemType.Position));
-            l_typical.Add(GetDescriptionAttributeFromEnumValue(DataItemType.MISStatus));
-            l_typical.Add(GetDescriptionAttributeFromEnumValue(DataItemType.MISStatus_Advanced));
-            l_typical.Add(GetDescriptionAttributeFromEnumValue(DataItemType.MISStatus_SIM));
-            l_typical.Add(GetDescriptionAttributeFromEnumValue(DataItemType.Pitch));
-            l_typical.Add(GetDescriptionAttributeFromEnumValue(DataItemType.TransceiverPosition));
-            l_typical.Add(GetDescriptionAttributeFromEnumValue(DataItemType.ObservationDepth));
-            l_typical.Add(GetDescriptionAttributeFromEnumValue(DataItemType.RawPosition));
-            l_typical.Add(GetDescriptionAttributeFromEnumValue(DataItemType.SystemMessageEvent));
-            l_typical.Add(GetDescriptionAttributeFromEnumValue(DataItemType.SystemMessageAlarm));
-            l_typical.Add(GetDescriptionAttributeFromEnumValue(DataItemType.SystemMessageClear));
+            l_typical.Add(EnumSupport.GetDescriptionAttributeFromEnumValue(DataItemType.GridPositionObs));
+            l_typical.Add(EnumSupport.GetDescriptionAttributeFromEnumValue(DataItemType.PitchRollObs));
+            l_typical.Add(EnumSupport.GetDescriptionAttributeFromEnumValue(DataItemType.GPSLatLongObs));
+            l_typical.Add(EnumSupport.GetDescriptionAttributeFromEnumValue(DataItemType.DepthObs));
+            l_typical.Add(EnumSupport.GetDescriptionAttributeFromEnumValue(DataItemType.USBLVectorObs));
+            l_typical.Add(EnumSupport.GetDescriptionAttributeFromEnumValue(DataItemType.Event));
+            l_typical.Add(EnumSupport.GetDescriptionAttributeFromEnumValue(DataItemType.Alarm));
+            l_typical.Add(EnumSupport.GetDescriptionAttributeFromEnumValue(DataItemType.AlarmStateChange));
 
             // Unticks everything first so the preset replaces the current selection instead of
             // adding to it.
@@ -714,9 +711,9 @@ namespace Ixmebex.LoggerUI
             List<string> l_alarmEvents = new List<string>();
 
             // Preset of the three system message types: events, alarms and clears.
-            l_alarmEvents.Add(GetDescriptionAttributeFromEnumValue(DataItemType.SystemMessageEvent));
-            l_alarmEvents.Add(GetDescriptionAttributeFromEnumValue(DataItemType.SystemMessageAlarm));
-            l_alarmEvents.Add(GetDescriptionAttributeFromEnumValue(DataItemType.SystemMessageClear));
+            l_alarmEvents.Add(EnumSupport.GetDescriptionAttributeFromEnumValue(DataItemType.Event));
+            l_alarmEvents.Add(EnumSupport.GetDescriptionAttributeFromEnumValue(DataItemType.Alarm));
+            l_alarmEvents.Add(EnumSupport.GetDescriptionAttributeFromEnumValue(DataItemType.AlarmStateChange));
 
             for (int i = 0; i < CSVObsCheckedListBox.Items.Count; i++)
             {
@@ -748,11 +745,9 @@ namespace Ixmebex.LoggerUI
 
             List<string> l_rpsObs = new List<string>();
 
-            // RPS preset of four observation types.
-            l_rpsObs.Add(GetDescriptionAttributeFromEnumValue(DataItemType.ObservationDepth));
-            l_rpsObs.Add(GetDescriptionAttributeFromEnumValue(DataItemType.RxAcousticPower));
-            l_rpsObs.Add(GetDescriptionAttributeFromEnumValue(DataItemType.RawPosition));
-            l_rpsObs.Add(GetDescriptionAttributeFromEnumValue(DataItemType.TxInterrogationPower));
+            // RPS preset of the depth and raw acoustic position observations.
+            l_rpsObs.Add(EnumSupport.GetDescriptionAttributeFromEnumValue(DataItemType.DepthObs));
+            l_rpsObs.Add(EnumSupport.GetDescriptionAttributeFromEnumValue(DataItemType.USBLVectorObs));
 
             for (int i = 0; i < CSVObsCheckedListBox.Items.Count; i++)
             {
@@ -783,7 +778,7 @@ namespace Ixmebex.LoggerUI
 
             List<string> l_desObs = new List<string>();
 
-            l_desObs.Add(GetDescriptionAttributeFromEnumValue(DataItemType.ObservationDepth));
+            l_desObs.Add(EnumSupport.GetDescriptionAttributeFromEnumValue(DataItemType.DepthObs));
 
             for (int i = 0; i < CSVObsCheckedListBox.Items.Count; i++)
             {

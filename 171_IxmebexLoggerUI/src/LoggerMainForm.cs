@@ -106,7 +106,7 @@ namespace Ixmebex.LoggerUI
             LoggerAdministrator = Logger.LoggerAdminInterface;
 
             // Get a list of existing log files
-            Repositories = Logger.LoggerRepositoryInterface.GetRepositoryDetails(eLogType.eAnyLoggerRepository);
+            Repositories = Logger.LoggerRepositoryInterface.GetRepositoryDetails(eLogType.eAllLogs);
 
             EventMgr = iEventManager;
         }
@@ -285,7 +285,7 @@ namespace Ixmebex.LoggerUI
                     }
 
                     // Get existing log files
-                    m_Repositories = LoggerAdministrator.GetRepositoryDetails(eLogType.eAnyLoggerRepository);
+                    m_Repositories = LoggerAdministrator.GetRepositoryDetails(eLogType.eAllLogs);
 
                     // Assign it to file list control if valid
                     if (m_Repositories != null)
@@ -352,7 +352,7 @@ namespace Ixmebex.LoggerUI
                     if (LoggerAdministrator != null)
                     {
                         eLoggerStatus loggerStatus = LoggerAdministrator.GetLoggerStatus();
-                        if (loggerStatus == eLoggerStatus.eLoggerStarted)
+                        if (loggerStatus == eLoggerStatus.LoggerRunning)
                         {
                             Cursor.Current = Cursors.WaitCursor;
                             LoggerAdministrator.CreateNewRepository();
@@ -366,17 +366,17 @@ namespace Ixmebex.LoggerUI
                             // provide a good error message here
                             String errMessage = "Unable to create a new Log file.\r\n" +
                                                 "Unknown error.";
-                            if (loggerStatus == eLoggerStatus.eLoggerJobDataReadOnly)
+                            if (loggerStatus == eLoggerStatus.LoggerRunningReadOnly)
                             {
                                 errMessage = "Unable to create a new Log file.\r\n" +
                                              "Loaded job data is read-only.";
                             }
-                            else if (loggerStatus == eLoggerStatus.eLoggerStopped)
+                            else if (loggerStatus == eLoggerStatus.LoggerStopped)
                             {
                                 errMessage = "Unable to create a new Log file.\r\n" +
                                              "Logger has stopped logging.";
                             }
-                            else if (loggerStatus == eLoggerStatus.eLoggerCriticalDiskSpace)
+                            else if (loggerStatus == eLoggerStatus.LoggerStoppedCriticalDiskSpace)
                             {
                                 errMessage = "Unable to create a new Log file.\r\n" +
                                              "Disk space is at a critically low level.";

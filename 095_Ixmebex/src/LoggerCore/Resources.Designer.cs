@@ -1,4 +1,4 @@
-namespace LoggerCore {
+namespace Ixmebex.NLogger.Properties {
     /// <summary>
     ///   A strongly-typed resource class, for looking up localized strings, etc.
     /// </summary>

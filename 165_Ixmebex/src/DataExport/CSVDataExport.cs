@@ -547,10 +547,10 @@ namespace Ixmebex.DataExport
 
             try
             {
-                // StrictTime retrieval is set on the shared limits object that every read
-                // receives.
+                // All-types retrieval (rows chosen by time alone) is set on the shared limits
+                // object that every read receives.
                 ReadDataLimits readLimits = new ReadDataLimits(this.m_From, this.m_To);
-                readLimits.DataTypeRetrieval = eDataTypeRetrieval.StrictTime;
+                readLimits.DataTypeRetrieval = eDataTypeRetrieval.All;
                 m_DataExportQueryThreads = new List<DataObjectUID>();
 
                 if (this.m_DataItems != null)
@@ -558,11 +558,11 @@ namespace Ixmebex.DataExport
                     foreach (DataItemType itemType in this.m_DataItems)
                     {
                         // Passed to each read as its pool size argument, together with
-                        // SplitByTimeCenter.
+                        // Buffered retrieval.
                         int nReadPoolSize = 1000;
                         // Each read reports back through ProcessRxData. Its returned UID is kept
                         // so CancelDataExport can stop it.
-                        DataObjectUID dataThreadUID = this.m_Logger.Read(itemType, null, null, null, readLimits, eDataRetrievalMethod.SplitByTimeCenter, nReadPoolSize, ProcessRxData);
+                        DataObjectUID dataThreadUID = this.m_Logger.Read(itemType, null, null, null, readLimits, eDataRetrievalMethod.Buffered, nReadPoolSize, ProcessRxData);
                         m_DataExportQueryThreads.Add(dataThreadUID);
                     }
                 }
@@ -741,79 +741,79 @@ namespace Ixmebex.DataExport
             //Which type is it?
             if (item is LBLRangeObs)
             {
-                rtnDataItemType = DataItemType.LBLRange;
+                rtnDataItemType = DataItemType.LBLRangeObs;
             }
             else if (item is USBLRangeObs)
             {
-                rtnDataItemType = DataItemType.USBLRange;
+                rtnDataItemType = DataItemType.USBLRangeObs;
             }
             else if (item is USBLVectorObs)
             {
-                rtnDataItemType = DataItemType.USBLVector;
+                rtnDataItemType = DataItemType.USBLVectorObs;
             }
             else if (item is RangeObs)
             {
-                rtnDataItemType = DataItemType.Range;
+                rtnDataItemType = DataItemType.RangeObs;
             }
             else if (item is PitchRollHeadingObs)
             {
-                rtnDataItemType = DataItemType.PitchRollHeading;
+                rtnDataItemType = DataItemType.PitchRollHeadingObs;
             }
             else if (item is PitchRollObs)
             {
-                rtnDataItemType = DataItemType.PitchRoll;
+                rtnDataItemType = DataItemType.PitchRollObs;
             }
             else if (item is HeadingObs)
             {
-                rtnDataItemType = DataItemType.Heading;
+                rtnDataItemType = DataItemType.HeadingObs;
             }
             else if (item is GridPositionObs)
             {
-                rtnDataItemType = DataItemType.GridPosition;
+                rtnDataItemType = DataItemType.GridPositionObs;
             }
             else if (item is GPSLatLongObs)
             {
-                rtnDataItemType = DataItemType.GPSLatLong;
+                rtnDataItemType = DataItemType.GPSLatLongObs;
             }
             else if (item is LatLongObs)
             {
-                rtnDataItemType = DataItemType.LatLong;
+                rtnDataItemType = DataItemType.LatLongObs;
             }
             else if (item is DepthObs)
             {
-                rtnDataItemType = DataItemType.Depth;
+                rtnDataItemType = DataItemType.DepthObs;
             }
             else if (item is DisplacementObs)
             {
-                rtnDataItemType = DataItemType.Displacement;
+                rtnDataItemType = DataItemType.DisplacementObs;
             }
             else if (item is VelocityObs)
             {
-                rtnDataItemType = DataItemType.Velocity;
+                rtnDataItemType = DataItemType.VelocityObs;
             }
             else if (item is AccelerationObs)
             {
-                rtnDataItemType = DataItemType.Acceleration;
+                rtnDataItemType = DataItemType.AccelerationObs;
             }
             else if (item is PressureObs)
             {
-                rtnDataItemType = DataItemType.Pressure;
+                rtnDataItemType = DataItemType.PressureObs;
             }
             else if (item is SalinityObs)
             {
-                rtnDataItemType = DataItemType.Salinity;
+                rtnDataItemType = DataItemType.SalinityObs;
             }
             else if (item is SpeedObs)
             {
-                rtnDataItemType = DataItemType.Speed;
+                rtnDataItemType = DataItemType.SpeedObs;
             }
             else if (item is TemperatureObs)
             {
-                rtnDataItemType = DataItemType.Temperature;
+                rtnDataItemType = DataItemType.TemperatureObs;
             }
             else if (item is SoundSpeedObs)
             {
-                rtnDataItemType = DataItemType.SoundSpeed;
+                rtnDataItemType = DataItemType.SoundSpeedObs;
             }
             
 
@@ -885,61 +885,61 @@ namespace Ixmebex.DataExport
                                 IDataItem DataItem = null;
                                 switch (itemType)
                                 {
-                                    case DataItemType.Acceleration:
+                                    case DataItemType.AccelerationObs:
                                         DataItem = new AccelerationObs();
                                         break;
-                                    case DataItemType.PitchRoll:
+                                    case DataItemType.PitchRollObs:
                                         DataItem = new PitchRollObs();
                                         break;
-                                    case DataItemType.PitchRollHeading:
+                                    case DataItemType.PitchRollHeadingObs:
                                         DataItem = new PitchRollHeadingObs();
                                         break;
-                                    case DataItemType.Displacement:
+                                    case DataItemType.DisplacementObs:
                                         DataItem = new DisplacementObs();
                                         break;
-                                    case DataItemType.Depth:
+                                    case DataItemType.DepthObs:
                                         DataItem = new DepthObs();
                                         break;
-                                    case DataItemType.Heading:
+                                    case DataItemType.HeadingObs:
                                         DataItem = new HeadingObs();
                                         break;
-                                    case DataItemType.GPSLatLong:
+                                    case DataItemType.GPSLatLongObs:
                                         DataItem = new GPSLatLongObs();
                                         break;
-                                    case DataItemType.LatLong:
+                                    case DataItemType.LatLongObs:
                                         DataItem = new LatLongObs();
                                         break;
-                                    case DataItemType.GridPosition:
+                                    case DataItemType.GridPositionObs:
                                         DataItem = new GridPositionObs();
                                         break;
-                                    case DataItemType.USBLRange:
+                                    case DataItemType.USBLRangeObs:
                                         DataItem = new USBLRangeObs();
                                         break;
-                                    case DataItemType.USBLVector:
+                                    case DataItemType.USBLVectorObs:
                                         DataItem = new USBLVectorObs();
                                         break;
-                                    case DataItemType.LBLRange:
+                                    case DataItemType.LBLRangeObs:
                                         DataItem = new LBLRangeObs();
                                         break;
-                                    case DataItemType.Range:
+                                    case DataItemType.RangeObs:
                                         DataItem = new RangeObs();
                                         break;
-                                    case DataItemType.SoundSpeed:
+                                    case DataItemType.SoundSpeedObs:
                                         DataItem = new SoundSpeedObs();
                                         break;
-                                    case DataItemType.Pressure:
+                                    case DataItemType.PressureObs:
                                         DataItem = new PressureObs();
                                         break;
-                                    case DataItemType.Salinity:
+                                    case DataItemType.SalinityObs:
                                         DataItem = new SalinityObs();
                                         break;
-                                    case DataItemType.Speed:
+                                    case DataItemType.SpeedObs:
                                         DataItem = new SpeedObs();
                                         break;
-                                    case DataItemType.Temperature:
+                                    case DataItemType.TemperatureObs:
                                         DataItem = new TemperatureObs();
                                         break;
-                                    case DataItemType.Velocity:
+                                    case DataItemType.VelocityObs:
                                         DataItem = new VelocityObs();
                                         break;
                                     case DataItemType.Event:
@@ -951,13 +951,13 @@ namespace Ixmebex.DataExport
                                     case DataItemType.AlarmStateChange:
                                         DataItem = new AlarmStateChange();
                                         break;
-                                    case DataItemType.PRHCorrection:
+                                    case DataItemType.PRHCorrectionData:
                                         DataItem = new PRHCorrectionData();
                                         break;
-                                    case DataItemType.EstimateTrackerMetrics:
+                                    case DataItemType.ObsTrackerMetrics:
                                         DataItem = new ObsTrackerMetrics();
                                         break;
-                                    case DataItemType.EstimateProcessedMetrics:
+                                    case DataItemType.EstimateTrackerMetrics:
                                         DataItem = new EstimateTrackerMetrics();
                                         break;
                                     case DataItemType.CalibrationEvent:
@@ -969,22 +969,22 @@ namespace Ixmebex.DataExport
                                     case DataItemType.JobData:
                                         DataItem = new JobData();
                                         break;
-                                    case DataItemType.NavigationQuality:
+                                    case DataItemType.NavigationQualityObs:
                                         DataItem = new NavigationQualityObs();
                                         break;
-                                    case DataItemType.DXMatrix:
+                                    case DataItemType.DXMatrixObs:
                                         DataItem = new DXMatrixObs();
                                         break;
-                                    case DataItemType.MUSBL:
+                                    case DataItemType.MUSBLObs:
                                         DataItem = new MUSBLObs();
                                         break;
-                                    case DataItemType.Battery:
+                                    case DataItemType.BatteryObs:
                                         DataItem = new BatteryObs();
                                         break;
-                                    case DataItemType.Current:
+                                    case DataItemType.WaterCurrentObs:
                                         DataItem = new WaterCurrentObs();
                                         break;
-                                    case DataItemType.USBLRangeExternalAttitude:
+                                    case DataItemType.USBLRangeObsExternalAttitude:
                                         DataItem = new USBLRangeObsExternalAttitude();
                                         break;
                                     case DataItemType.NameUIDMap:

@@ -47,7 +47,7 @@ namespace Ixmebex.DataExport
         /// The item type is fixed at construction and has no setter. The list starts empty, and the
         /// retrieval flag stays false until a reader reports completion.
         /// </summary>
-        private DataItemType m_DataBufferType = DataItemType.None;public ExportedDataBuffer(DataItemType dit)
+        private DataItemType m_DataBufferType = DataItemType.UnknownDataItemType;public ExportedDataBuffer(DataItemType dit)
         {
             m_DataBufferType = dit;
             m_Data = new List<ILoggerDataItem>();
@@ -443,7 +443,7 @@ namespace Ixmebex.DataExport
         private ReadDataLimits m_ReadDataLimits;
         private bool m_UseAsReferenceBuffer;
         private string m_Name = string.Empty;
-        private DataItemType m_DataItemType = DataItemType.None;
+        private DataItemType m_DataItemType = DataItemType.UnknownDataItemType;
         private bool m_RequiredForProcessing = true;
 
         public RetrieveDataParams(  string sName, DataItemType dit,
@@ -707,7 +707,7 @@ namespace Ixmebex.DataExport
             // replay scans assume each buffer rises in time.
             if(rdp != null && rdp.DataLimits != null && m_RetrieveData != null)
             {
-                rdp.DataLimits.Direction = eDirection.Forwards;
+                rdp.DataLimits.Direction = eDirection.Ascending;
                 m_RetrieveData.Add(rdp);
                 CheckMinMaxTimes(rdp.DataLimits);
             }
@@ -794,7 +794,7 @@ namespace Ixmebex.DataExport
                         {
                             ReferenceBuffer = rdp.Name;
                         }
-                        rdp.DataLimits.Direction = eDirection.Forwards;
+                        rdp.DataLimits.Direction = eDirection.Ascending;
                         // Data arrives asynchronously: the logger delivers batches to this
                         // buffer's ProcessRxData. The returned id is kept so CancelExport can stop
                         // the read.
@@ -804,7 +804,7 @@ namespace Ixmebex.DataExport
                                             rdp.ParentUID,
                                             rdp.AssocUID,
                                             rdp.DataLimits,
-                                            eDataRetrievalMethod.PublishSubscribeFromBank,
+                                            eDataRetrievalMethod.Buffered,
                                             1000,
                                             new BaseSuperDelegate(odb.ProcessRxData));
                         m_DataExportQueryThreads.Add(newExportUID);

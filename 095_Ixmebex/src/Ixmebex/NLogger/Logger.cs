@@ -43,7 +43,7 @@ namespace Ixmebex.NLogger
       /// <summary>
       /// Holds the logger repository interface
       /// </summary>
-      private LoggerRepository m_LoggerRepository;
+      private Repository.LoggerRepository m_LoggerRepository;
 
       /// <summary>
       /// Holds the LoggerUDPListeners interface
@@ -79,7 +79,7 @@ namespace Ixmebex.NLogger
       public Logger(Ixmebex.Time.ITimeProvider itp)
       {
          // Create the logger repository interface object
-         m_LoggerRepository = new LoggerRepository(this, itp);
+         m_LoggerRepository = new Repository.LoggerRepository(this, itp);
 
          // Create the logger admin interface object
          m_LoggerAdmin = new LoggerAdmin(this, itp);

@@ -5,7 +5,6 @@ using System.Net;
 using System.Net.Sockets;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
-using Ixmebex.EverlastingObjects;
 using ilogger = Ixmebex.NLogger.ILogger;
 using Observations = Ixmebex.Observations;
 
