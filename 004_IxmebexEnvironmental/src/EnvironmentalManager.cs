@@ -603,7 +603,7 @@ namespace Ixmebex.Environmental
                     // the loop continues with the next event.
                     WindowsEvent.Log(e, "", kiLogSSPChangeError);
                     m_tracker.EventMgrInterface.RaiseEvent(
-                        new Event(null, null, null, eEventType.eTypeNormal,
+                        new Event(null, null, null, eEventType.information,
                         "An unhandled exception occured while processing changes to the Sound Speed Profile: " + e.ToString(), false));
                 }
             }
@@ -890,7 +890,7 @@ namespace Ixmebex.Environmental
                             m_tracker.RaiseAlarm(
                                 (PhysicalObjectUID)devList[0].UID,
                                 eTrackerAlarms.eGps_No_Operational_Devices_For_Pressure_To_Depth_Latitude,
-                                eSeverity.eWarning, new List<string>());
+                                eSeverity.Warning, new List<string>());
 
                             m_ListOfGPSThatRaisedAPressureToDepthLatitudeAlarm.Add(devList[0].UID);
                         }
@@ -1142,7 +1142,7 @@ namespace Ixmebex.Environmental
 
                                 if (objType == typeof(PositionDeviceUID))
                                 {
-                                    if (dcStatus.Value.CurrentStatus == CapabilityStatus.eOutOfService)
+                                    if (dcStatus.Value.CurrentStatus == CapabilityStatus.Bad)
                                     {
                                         // Handles the GPS currently supplying latitude going out
                                         // of service while auto mode is on. If any other position
@@ -1163,7 +1163,7 @@ namespace Ixmebex.Environmental
                                                     m_tracker.RaiseAlarm(
                                                         (PhysicalObjectUID)devUID,
                                                         eTrackerAlarms.eGps_No_Operational_Devices_For_Pressure_To_Depth_Latitude,
-                                                        eSeverity.eWarning, new List<string>());
+                                                        eSeverity.Warning, new List<string>());
 
                                                     m_ListOfGPSThatRaisedAPressureToDepthLatitudeAlarm.Add(devUID);
 
@@ -1184,7 +1184,7 @@ namespace Ixmebex.Environmental
                                         // the list is emptied and auto mode re-runs to pick a
                                         // source. Outside no-GPS mode an available status changes
                                         // nothing.
-                                        if (dcStatus.Value.CurrentStatus == CapabilityStatus.eAvailable)
+                                        if (dcStatus.Value.CurrentStatus == CapabilityStatus.Good)
                                         {
                                             if (m_bNoOperationalGPSMode == true)
                                             {
@@ -1241,7 +1241,7 @@ namespace Ixmebex.Environmental
             {
                 foreach (KeyValuePair<DeviceCapability, DeviceCapabilityStatus> dcStatus in pDev.GetDeviceOperationalStatus())
                 {
-                    if (dcStatus.Value.CurrentStatus == CapabilityStatus.eAvailable)
+                    if (dcStatus.Value.CurrentStatus == CapabilityStatus.Good)
                     {
                         dev = pDev;
                         break;
@@ -2227,7 +2227,7 @@ namespace Ixmebex.Environmental
                                             m_tracker.RaiseAlarm(
                                                 (PhysicalObjectUID)eaDevInstRemoved.UID,
                                                 eTrackerAlarms.eGps_No_Operational_Devices_For_Pressure_To_Depth_Latitude,
-                                                eSeverity.eWarning, new List<string>());
+                                                eSeverity.Warning, new List<string>());
 
                                             m_ListOfGPSThatRaisedAPressureToDepthLatitudeAlarm.Add(eaDevInstRemoved.UID);
 

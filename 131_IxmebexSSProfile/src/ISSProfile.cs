@@ -2,10 +2,11 @@
  * Declares the contracts for an underwater sound-speed profile, its samples and a profile-change
  * event. ISoundSpeedProfile holds a header, a file name and a list of ISSProfileSample records.
  * ITrackerSoundSpeedProfile repeats those members, exposes an ISoundSpeedProfile property, and
- * adds XML exchange and sound-speed queries by depth.
+ * adds XML exchange, sound-speed queries by depth and change subscriptions.
  */
 using System;
 using System.Collections.Generic;
+using Ixmebex.Generic.DataTypes.Primitives;
 
 namespace Ixmebex.SSProfile
 {
@@ -85,5 +86,9 @@ namespace Ixmebex.SSProfile
         double GetWeightedArithmeticMeanSoundSpeed();
 
         double GetRefractedMeanSoundSpeed(double dRayConstant);
+
+        void SubscribeTo_SSProfileChanged(BaseSuperDelegate del, long nMaxNotifyRateMs);
+
+        void UnSubscribeTo_SSProfileChanged(BaseSuperDelegate del);
     }
 }
