@@ -52,7 +52,7 @@ namespace Ixmebex.UIControls
         }
 
         /// <param name="iSP">The interface subscription proxy object that is used to manage UI subscriptions.</param>
-        public void Subscribe(Ixmebex.IUISubscriptionProxy iSP)
+        public void Subscribe(IUISubscriptionProxy iSP)
         {
             m_ChannelControlPanel.Subscribe(iSP);
             m_GraphContainerWithSlider.Subscribe(iSP);

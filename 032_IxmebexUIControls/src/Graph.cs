@@ -540,7 +540,7 @@ namespace Ixmebex.UIControls
             {
                 if (buttonElement.Name == "Button")
                 {
-                    ButtonState bs = new ButtonState();
+                    ButtonState bs = new ButtonState(string.Empty, false);
                     bs.Name = XMLHelper.LoadAttribute(buttonElement, "Name", string.Empty);
                     bs.Pushed = XMLHelper.LoadAttribute(buttonElement, "Pushed", false);
                     list.Add(bs);

@@ -7,8 +7,6 @@
  * RemoveChannelForm, and the popup-closed handler applies the user's choice and rebuilds. JobTree
  * and GraphContainerWithSlider must both be set before any of this runs.
  */
-using Helpers;
-using Ixmebex.DataItems;
 using Ixmebex.IntelligentCombos;
 using Ixmebex.UID;
 using Ixmebex.UI;
@@ -447,7 +445,7 @@ namespace Ixmebex.UIControls
             this.m_FrameOfReferenceCombo.BackColor = Color.Black;
             this.m_FrameOfReferenceCombo.BorderWidth = 2;
             this.m_FrameOfReferenceCombo.ButtonNormalBorderColour = Color.SteelBlue;
-            this.m_FrameOfReferenceCombo.ComboSize = ComboSize.eSmall;
+            this.m_FrameOfReferenceCombo.ComboSize = ComboSize.Small;
             this.m_FrameOfReferenceCombo.Location = new Point(3, 5);
             this.m_FrameOfReferenceCombo.Name = "m_FrameOfReferenceCombo";
             this.m_FrameOfReferenceCombo.SelectedItemUID = null;

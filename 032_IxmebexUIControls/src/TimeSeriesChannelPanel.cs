@@ -11,7 +11,6 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using Helpers;
 
 namespace Ixmebex.UIControls
 {

@@ -8,7 +8,6 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Xml;
-using Ixmebex.Calypso.PublicSpace;
 
 namespace Ixmebex.UIControls
 {
