@@ -124,8 +124,8 @@ namespace Ixmebex.WpfControls
             {
                 IDevice iDevice = m_DeviceProvider.GetDevice(uid);
 
-                m_ERATable.AddERA_Pod(ERAType.BLUE);
-                m_ERATable.AddERA_Pod(ERAType.YELLOW);
+                m_ERATable.AddERA_Pod(ERAType.Blue);
+                m_ERATable.AddERA_Pod(ERAType.Yellow);
 
                 // Each observation batch reaches DeviceObservationHandler, which queues the row
                 // updates onto the dispatcher.
@@ -311,7 +311,7 @@ namespace Ixmebex.WpfControls
             double dRiserQOffset = 0;
 
             // Any type other than BLUE takes the YELLOW offsets.
-            if (eType == ERAType.BLUE)
+            if (eType == ERAType.Blue)
             {
                 dStackPOffset = iDRF.GetERABlueStackPOffset();
                 dStackQOffset = iDRF.GetERABlueStackQOffset();
@@ -418,7 +418,7 @@ namespace Ixmebex.WpfControls
             
 
             // Reset the seconds since last update so we can show how long it's been since we last updated.
-            if (eType == ERAType.BLUE)
+            if (eType == ERAType.Blue)
             {
                 // Zeroing here means the next tick shows 00:00:01 and, once both pods are within 5
                 // seconds, the no-data warning clears.
@@ -436,7 +436,7 @@ namespace Ixmebex.WpfControls
             // the first tick shows "OLD" for 1000000000 and then drops the counter to 86399. After
             // that it cycles between 86400 shown and 86399 stored, still "OLD".
             m_nBlueSecondsSinceLastUpdate++;
-            SetTimeSinceLastUpdate(ERAType.BLUE, m_nBlueSecondsSinceLastUpdate);
+            SetTimeSinceLastUpdate(ERAType.Blue, m_nBlueSecondsSinceLastUpdate);
 
             // set a ceiling. We don't want to overflow our count.
             if (m_nBlueSecondsSinceLastUpdate > 86399)
@@ -453,7 +453,7 @@ namespace Ixmebex.WpfControls
         {
             // Same sequence as the blue tick, for the YELLOW row.
             m_nYellowSecondsSinceLastUpdate++;
-            SetTimeSinceLastUpdate(ERAType.YELLOW, m_nYellowSecondsSinceLastUpdate);
+            SetTimeSinceLastUpdate(ERAType.Yellow, m_nYellowSecondsSinceLastUpdate);
 
             // set a ceiling. We don't want to overflow our count.
             if (m_nYellowSecondsSinceLastUpdate > 86399)

@@ -21,6 +21,7 @@ namespace Ixmebex.WpfControls
 
         public WpfERATable()
         {
+            m_WpfTable.HeaderUri = "pack://application:,,,/WpfERAWindows;component/Tables/ERATable.xml";
             Content = m_WpfTable;
             Loaded += (s, e) => m_WpfTable.Subscribe(IsReadOnlyHandler, IsReadOnlyHandler, SelectorComboBoxEnumerationHandler,
                 GeneralComboBoxEnumerationHandler, GeneralMenuEnumerationHandler, CustomSelectionHandler, ColumnSortChangedHandler,

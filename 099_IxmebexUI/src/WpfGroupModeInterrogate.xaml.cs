@@ -8,13 +8,9 @@
  * change events then overwrite cells, clear their pending edits and re-sort the table, and a gain
  * of -1 is shown as "Auto" throughout.
  */
-using Ixmebex.DeviceManager.GeneralInterface;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.DeviceManager.TransceiverInterface;
 using Ixmebex.Generic.DataTypes.Primitives;
-using Ixmebex.Generic.Enum;
-using Ixmebex.Generic.Sonar;
-using Ixmebex.Generic.Support;
 using Ixmebex.Helpers;
 using Ixmebex.NReferenceFrame;
 using Ixmebex.UIControls;
@@ -448,7 +444,7 @@ namespace Ixmebex.UI
          m_deviceProvider = idp;
          m_UserTransactionLog = iLog;
 
-         m_referenceFrameManager.SubscribeTo_ReferenceFrameManagerChanged(ReferenceFrameManagerChangedHandler);
+         m_referenceFrameManager.SubscribeTo_ReferenceFrameManagerChanged(ReferenceFrameManagerChangedHandler, 0);
       }
 
       public void UnSubscribe()
@@ -481,7 +477,7 @@ namespace Ixmebex.UI
 
                   // Because HasFlag is tested separately for each field, an event flagged Tracking
                   // and RxGain updates both cells.
-                  if (rfmgiceargs.ModifiedField.HasFlag(ReferenceFrameManagerGroupInterrogatePropertyField.Tracking))
+                  if (rfmgiceargs.ModifiedField.HasFlag(ReferenceFrameManagerGroupInterrogatePropertyField.TrackedState))
                   {
                      // GetCell looks the row up by group number, the same ID PopulateTable used
                      // when it added the row.
@@ -493,7 +489,7 @@ namespace Ixmebex.UI
                      requireRefreshSort = true;
                   }
 
-                  if (rfmgiceargs.ModifiedField.HasFlag(ReferenceFrameManagerGroupInterrogatePropertyField.UpdateRateSeconds))
+                  if (rfmgiceargs.ModifiedField.HasFlag(ReferenceFrameManagerGroupInterrogatePropertyField.UpdateRate_Seconds))
                   {
                      DataCellState dcs = m_WpfTable.GetCell(groupInterrogateGroupNumber, ColumnIdentifiers.UpdateRate);
                      dcs.SetData(m_referenceFrameManager.GetGroupInterrogateUpdateRateSecond(groupInterrogateGroupNumber));
@@ -501,7 +497,7 @@ namespace Ixmebex.UI
                      requireRefreshSort = true;
                   }
 
-                  if (rfmgiceargs.ModifiedField.HasFlag(ReferenceFrameManagerGroupInterrogatePropertyField.RangePower))
+                  if (rfmgiceargs.ModifiedField.HasFlag(ReferenceFrameManagerGroupInterrogatePropertyField.TransceiverRangePower))
                   {
                      DataCellState dcs = m_WpfTable.GetCell(groupInterrogateGroupNumber, ColumnIdentifiers.TcvrRangePower);
                      string range_powerstring = EnumSupport.GetDescriptionAttributeFromEnumValue(m_referenceFrameManager.GetGroupInterrogateTransceiverRangePower(groupInterrogateGroupNumber));
@@ -511,7 +507,7 @@ namespace Ixmebex.UI
                      requireRefreshSort = true;
                   }
 
-                  if (rfmgiceargs.ModifiedField.HasFlag(ReferenceFrameManagerGroupInterrogatePropertyField.RxGain))
+                  if (rfmgiceargs.ModifiedField.HasFlag(ReferenceFrameManagerGroupInterrogatePropertyField.TransceiverRxGain))
                   {
                      DataCellState dcs = m_WpfTable.GetCell(groupInterrogateGroupNumber, ColumnIdentifiers.TcvrRxGain);
 
@@ -560,7 +556,7 @@ namespace Ixmebex.UI
                // Clearing first stops repeated calls from adding duplicate rows.
                m_WpfTable.RemoveAllDataRows();
 
-               List<int> lgi = m_referenceFrameManager.GetAllGroupInterrogates();
+               IList<int> lgi = m_referenceFrameManager.GetAllGroupInterrogates();
                foreach (int i in lgi)
                {
                   bool trackingstate = m_referenceFrameManager.GetGroupInterrogateTrackingState(i);

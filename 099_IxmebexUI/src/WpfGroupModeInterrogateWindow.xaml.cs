@@ -4,11 +4,9 @@
  * Subscribe and then fills it. Unloaded undoes that subscription.
  */
 using Ixmebex.DeviceManager.Interface;
-using Ixmebex.Generic.Support;
 using Ixmebex.Helpers;
 using Ixmebex.NReferenceFrame;
 using Ixmebex.UIControls;
-using Ixmebex.UIControls.Controllers;
 using System;
 using System.Windows;
 using System.Windows.Controls;

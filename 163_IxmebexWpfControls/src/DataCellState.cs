@@ -191,7 +191,7 @@ namespace Ixmebex.WpfControls
             }
         }
 
-        public void SetData(System.Windows.Media.Color color, object data, ModificationState requiredModification, string toolTipText = null)
+        public void SetData(System.Windows.Media.Color color, object data, ModificationState requiredModification = ModificationState.Normal, string toolTipText = null)
         {
             if (m_DataCellData.Data != data)
             {
@@ -210,7 +210,7 @@ namespace Ixmebex.WpfControls
             m_DataCellData.ToolTipText = toolTipText;
         }
 
-        public void SetData(object data, ModificationState requiredModification, string toolTipText = null)
+        public void SetData(object data, ModificationState requiredModification = ModificationState.Normal, string toolTipText = null)
         {
 
             // Same as the colour overload but leaves text colour settings as they were.
