@@ -382,7 +382,7 @@ namespace PingerTrackingTool
             {
                 channelDescription = eChannelNameParsed.GetDescriptionAttributeFromEnumValue();
                 int frequencyOfChannel = m_iPingerTracker.GetFrequencyOfChannelByEnum(eChannelNameParsed,
-                                                                                      Frequency_Band.Higher_Active);
+                                                                                      Frequency_Band.HIGH_BAND);
                 frequencyFound = (Math.Abs(mainFrequency - frequencyOfChannel) > 1000) && (mainFrequency > 8000);
             }
 
@@ -574,7 +574,7 @@ namespace PingerTrackingTool
             m_TransceiverCombo.Clear();
 
             // Popluate the combo box.
-            DeviceUID[] devices = m_iReferenceFrameManager.GetDeviceUIDs();
+            List<DeviceUID> devices = m_iReferenceFrameManager.GetDeviceUIDs();
             foreach (DeviceUID uid in devices)
             {
                 // Only transceiver devices that have a reference frame are listed, shown by that
@@ -661,7 +661,7 @@ namespace PingerTrackingTool
                 // channel settings, not from the pulse length box.
                 if (channel != ChannelEnumerate.Undefined)
                 {
-                    m_iPingerTracker.SetFrequencyByEnum(channel, Frequency_Band.Higher_Active);
+                    m_iPingerTracker.SetFrequencyByEnum(channel, Frequency_Band.HIGH_BAND);
                     freqencySet = true;
                 }
                 else if (parsedResult == true)

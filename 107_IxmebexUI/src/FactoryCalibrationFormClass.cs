@@ -210,7 +210,7 @@ namespace Ixmebex.UI
                         // Get the Transceiver 
                         IDevice oDevice = m_DeviceProvider.GetDevice(oSelectedRefFrame.GetUID() as DeviceUID);
                         // Is it a SWorD? If so you have to go up a level for the Transceiver...
-                        if (oDevice != null && oDevice.DeviceType == typeof(Scout_GDT))
+                        if (oDevice != null && oDevice.DeviceType == typeof(global::Everyone.Ixmebex.Devices.Scout_GDT))
                         {
                             // The parent UID is cast with as, so a parent that is not a DeviceUID
                             // gives a null lookup and leaves Start disabled.

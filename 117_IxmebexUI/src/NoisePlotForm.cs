@@ -263,22 +263,22 @@ namespace Ixmebex.UI
 
                 switch (frequency_Band)
                 {
-                    case Frequency_Band.RX1:
+                    case Frequency_Band.MF:
                         m_siMinFrequency = 19F;
                         m_siMaxFrequency = 33.5F;
                         break;
 
-                    case Frequency_Band.RX2:
+                    case Frequency_Band.LMF:
                         m_siMinFrequency = 14F;
                         m_siMaxFrequency = 19.5F;
                         break;
 
-                    case Frequency_Band.RX3:
+                    case Frequency_Band.HMF:
                         m_siMinFrequency = 33F;
                         m_siMaxFrequency = 39F;
                         break;
 
-                    case Frequency_Band.BroadBand:
+                    case Frequency_Band.Extended:
                         m_siMinFrequency = 27F;
                         m_siMaxFrequency = 50F;
                         break;
@@ -350,7 +350,7 @@ namespace Ixmebex.UI
                             // Ticking the box raises CheckedChanged, which already calls
                             // SetFrequencyRange. The box is never unticked here, so it stays
                             // ticked for later transceivers until the user clears it.
-                            if (frequency_Band == Frequency_Band.BroadBand)
+                            if (frequency_Band == Frequency_Band.Extended)
                             {
                                 m_MaxBandwithCheckBox.Checked = true;
                             }

@@ -11,12 +11,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using Iocomp.Instrumentation.Waterfall;
 
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.DeviceManager.TransceiverInterface;
 using Ixmebex.Generic.DataTypes.Primitives;
-using Ixmebex.Generic.Execution.Executives;
 using Ixmebex.Helpers;
 using Ixmebex.Observations;
 

@@ -11,8 +11,6 @@ using System.Text;
 using System.Windows.Forms;
 using System.Drawing;
 using XPTable.Models;
-using XPTable.Renderers;
-using XPTable.Editors;
 using Ixmebex.UID;
 using Ixmebex.UIControls;
 using Ixmebex.Generic.DataTypes.Primitives;
@@ -136,7 +134,7 @@ namespace Ixmebex.UITools
         /// The DataSet, DataTable and BindingSource are separate from the XPTable models that the
         /// grid actually displays.
         /// </summary>
-        private DataSet m_PhaseCalDataSet = new DataSet();
+        private System.Data.DataSet m_PhaseCalDataSet = new System.Data.DataSet();
         private DataTable m_PhaseCalDataTable = new DataTable("Phase Cal");
         private BindingSource m_PhaseCalBinding = new BindingSource();
         /// <summary>
@@ -212,7 +210,7 @@ namespace Ixmebex.UITools
                             bool bInBlock = false;
                             // Calibration is refused while any beacon-type device is in a blocking
                             // transaction. One busy device is enough to stop the search.
-                            IDeviceList idevicelist = m_DeviceProvider.GetDevicesByType(typeof(BeaconDeviceUID));
+                            List<IDevice> idevicelist = m_DeviceProvider.GetDevicesByType(typeof(BeaconDeviceUID));
                             foreach (IDevice idevices in idevicelist)
                             {
                                 if (idevices.InBlockingTransaction())

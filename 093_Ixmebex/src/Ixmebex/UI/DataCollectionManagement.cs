@@ -57,6 +57,16 @@ namespace Ixmebex.UI
         [Description("NodalMember")]
         NodalMember = 16384,
         /// <summary>
+        /// The M, L and Wideband tabs of the beacon address selector; the quick-track grid has
+        /// no such tabs, so hiding them changes nothing there.
+        /// </summary>
+        [Description("M")]
+        M = 32768,
+        [Description("L")]
+        L = 65536,
+        [Description("Wideband")]
+        Wideband = 131072,
+        /// <summary>
         /// Equals 1021, which sets every bit from WB1 to VLCT except the unused value 2.
         /// </summary>
         [Description("Any MF")]

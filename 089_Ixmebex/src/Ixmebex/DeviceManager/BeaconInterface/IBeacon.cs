@@ -811,6 +811,11 @@ namespace Ixmebex.DeviceManager.BeaconInterface
         /// Volumetric beacon
         /// </summary>
         Volumetric,
+
+        /// <summary>
+        /// The five-element transceiver array whose phase calibration shows four elements
+        /// </summary>
+        IxmebexOne,
     }
 
     /// <summary>
