@@ -24,8 +24,9 @@ namespace Ixmebex.Observations
     public enum eFilterID
     {
         /// <summary>
-        /// Numbering starts at one, so a default zero value matches no named filter.
+        /// Zero, the default, is no tracking filter: the raw USBL fix (a NULL FilterUID in the log).
         /// </summary>
+        eUSBL = 0,
         [Description("L")] LeastSquares = 1,
         [Description("K")] Kalman = 2,
         [Description("I")] INSPassthrough = 3,

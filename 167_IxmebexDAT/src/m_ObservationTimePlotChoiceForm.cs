@@ -122,7 +122,7 @@ namespace Ixmebex.DAT
                 // The repository interface is kept in m_lr, and only POSITION-type repository
                 // details are requested.
                 m_lr = m_LogCore.LoggerInterface.LoggerRepositoryInterface;
-                m_Repositories = m_lr.GetRepositoryDetails(eLogType.POSITION);
+                m_Repositories = m_lr.GetRepositoryDetails(eLogType.eDataLog);
             }
 
             if (logcore != null) m_iLogger = logcore.LoggerInterface;
@@ -354,7 +354,7 @@ namespace Ixmebex.DAT
                 m_comboYSubObservation.Items.Add("SNR");
                 m_comboYSubObservation.Items.Add("Range SD");
                 m_comboYSubObservation.Items.Add("Travel Time");
-                m_UIDDataType = DataItemType.SimpleAcoustic;
+                m_UIDDataType = DataItemType.RangeObs;
             }
 
             if (m_comboYObservation.SelectedItem.ToString() == "Time") m_comboYSubObservation.Items.Add("Time");
@@ -378,7 +378,7 @@ namespace Ixmebex.DAT
         {
             try
             {
-                var retrievalMethod = eDataRetrievalMethod.ALL;
+                var retrievalMethod = eDataRetrievalMethod.Full;
 
                 var numEngineeringItemsPerMessage = 20;
                 // Replaced before Read so the callback appends only this read's records.
@@ -387,7 +387,7 @@ namespace Ixmebex.DAT
                 // Requests all records of m_UIDDataType between m_StartTime and m_EndTime in
                 // forward order, 20 per message, delivered to RxProcessLoggerData.
                 m_iLogger.Read(m_UIDDataType, null, null, null,
-                    new ReadDataLimits(new CommonTime(m_StartTime), new CommonTime(m_EndTime), eDirection.FORWARD, 0,
+                    new ReadDataLimits(new CommonTime(m_StartTime), new CommonTime(m_EndTime), eDirection.Ascending, 0,
                         1),
                     retrievalMethod,
                     numEngineeringItemsPerMessage, RxProcessLoggerData);
@@ -435,13 +435,13 @@ namespace Ixmebex.DAT
         /// </summary>
         private void ReadWRTUIDDataFromLoggerThread(object o)
         {
-            var retrievalMethod = eDataRetrievalMethod.ALL;
+            var retrievalMethod = eDataRetrievalMethod.Full;
 
             var numEngineeringItemsPerMessage = 20;
             m_DataItemRecords = new List<IDataItem>();
 
             m_iLogger.Read(m_UIDDataType, null, null, null,
-                new ReadDataLimits(new CommonTime(m_StartTime), new CommonTime(m_EndTime), eDirection.FORWARD, 0,
+                new ReadDataLimits(new CommonTime(m_StartTime), new CommonTime(m_EndTime), eDirection.Ascending, 0,
                     1),
                 retrievalMethod,
                 numEngineeringItemsPerMessage, RxProcessLoggerData);
@@ -476,13 +476,13 @@ namespace Ixmebex.DAT
         {
             try
             {
-                var retrievalMethod = eDataRetrievalMethod.ALL;
+                var retrievalMethod = eDataRetrievalMethod.Full;
 
                 var numEngineeringItemsPerMessage = 20;
                 m_DataItemRecords = new List<IDataItem>();
 
                 m_iLogger.Read(m_UIDDataType, null, null, null,
-                    new ReadDataLimits(new CommonTime(m_StartTime), new CommonTime(m_EndTime), eDirection.FORWARD, 0,
+                    new ReadDataLimits(new CommonTime(m_StartTime), new CommonTime(m_EndTime), eDirection.Ascending, 0,
                         1),
                     retrievalMethod,
                     numEngineeringItemsPerMessage, RxProcessLoggerData);

@@ -427,7 +427,7 @@ namespace Ixmebex.DAT
                         // eAll reads the data, event and calibration event repositories from the
                         // job file. A missing job file gives null, and that job's entries get no
                         // ranges from this pass.
-                        repositorieDetails = GetJobRepositoryDetails(job, eLogType.eAll);
+                        repositorieDetails = GetJobRepositoryDetails(job, eLogType.eAllLogs);
                         if (repositorieDetails != null)
                         {
                             // Set some defaults for the times need for this job
@@ -456,7 +456,7 @@ namespace Ixmebex.DAT
                                     }
 
                                     // This is data recording
-                                    if (repo.LogType == eLogType.eData)
+                                    if (repo.LogType == eLogType.eDataLog)
                                     {
                                         // Example: data repositories open from 10:00 to 11:00,
                                         // plus one opened at 12:00 and never closed, give DataFrom
@@ -471,7 +471,7 @@ namespace Ixmebex.DAT
                                             dTo = repo.DTClosed;
                                         }
                                     }
-                                    else if (repo.LogType == eLogType.eEvent)
+                                    else if (repo.LogType == eLogType.eEventLog)
                                     {
                                         // Event repositories are folded into their own range the
                                         // same way, separately from data recordings.
@@ -485,7 +485,7 @@ namespace Ixmebex.DAT
                                             evTo = repo.DTClosed;
                                         }
                                     }
-                                    else if (repo.LogType == eLogType.eCalEvent)
+                                    else if (repo.LogType == eLogType.eCalEventLog)
                                     {
                                         if (repo.DTOpened < calFrom)
                                         {
@@ -572,7 +572,7 @@ namespace Ixmebex.DAT
 
                 // Each log type reads its own container element, and eAll reads all three. Entries
                 // are added to one list in the order data, event, calibration event.
-                if (eType == eLogType.eData || eType == eLogType.eAll)
+                if (eType == eLogType.eDataLog || eType == eLogType.eAllLogs)
                 {
                     // Retrieve the XML element that holds all repositories
                     XmlElement repositories = xDoc.DocumentElement.GetElementsByTagName("Repositories")[0] as XmlElement;
@@ -609,7 +609,7 @@ namespace Ixmebex.DAT
                     }
                 }
 
-                if (eType == eLogType.eEvent || eType == eLogType.eAll)
+                if (eType == eLogType.eEventLog || eType == eLogType.eAllLogs)
                 {
                     // Retrieve the XML element that holds all event repositories
                     XmlElement eventRepositories = xDoc.DocumentElement.GetElementsByTagName("EventRepositories")[0] as XmlElement;
@@ -641,7 +641,7 @@ namespace Ixmebex.DAT
                     }
                 }
 
-                if (eType == eLogType.eCalEvent || eType == eLogType.eAll)
+                if (eType == eLogType.eCalEventLog || eType == eLogType.eAllLogs)
                 {
                     // Retrieve the XML element that holds all CAL event repositories
                     XmlElement calEventRepositories = xDoc.DocumentElement.GetElementsByTagName("CalibrationEventRepositories")[0] as XmlElement;

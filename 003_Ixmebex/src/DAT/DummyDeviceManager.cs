@@ -7,32 +7,25 @@
  * each removal shuts the device down and clears any links that point to it. Most other provider
  * members either return a fixed value or throw NotImplementedException.
  */
-using ChannelBase;
 using DeviceManager.Interface;
-using Helpers;
-using Observations;
 using Ixmebex;
-using Ixmebex.BeaconInterface;
 using Ixmebex.Communication;
 using Ixmebex.DeviceManager.BeaconInterface;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.DeviceManager.ReportsInterface;
 using Ixmebex.DeviceManager.TransceiverInterface;
+using Ixmebex.DeviceManager;
+using Ixmebex.DeviceManager.Depth;
+using Ixmebex.DeviceManager.ERA_Interface;
+using Ixmebex.Devices;
+using Devices;
+using Devices.Attitude;
 using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Helpers;
 using Ixmebex.IBase;
-using Ixmebex.Instrument;
-using Ixmebex.Nav;
 using Ixmebex.NLogger;
-using Ixmebex.ObservationInterface;
-using Ixmebex.ObservationSink;
 using Ixmebex.Observations;
-using Ixmebex.Settings;
-using Ixmebex.SIS;
-using Ixmebex.Stream;
 using Ixmebex.Time;
-using Ixmebex.TimeConverter;
-using Ixmebex.LoggerCore;
 using Ixmebex.UID;
 using System;
 using System.Collections.Generic;

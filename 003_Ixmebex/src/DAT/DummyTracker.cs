@@ -11,10 +11,8 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Ixmebex.DeviceManager.Interface;
-using Ixmebex.DeviceManager.ReadInterface;
 using Ixmebex.NLogger;
 using Ixmebex.UID;
-using Ixmebex.Devices.DDeviceSpotLogger;
 using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.NLogger.Repository;
 using Ixmebex.NTracker;
@@ -22,8 +20,6 @@ using Ixmebex.Time;
 using Ixmebex.TrackerObservations;
 using Ixmebex.Environmental;
 using Ixmebex.FilterMgr;
-using Ixmebex.HPR;
-using Ixmebex.Comms;
 using Ixmebex.ApplicationSettings;
 using Ixmebex.Geodesy;
 using Ixmebex.Helpers;
@@ -34,10 +30,7 @@ using System.Threading;
 using System.ServiceProcess;
 using System.Management;
 using Microsoft.SqlServer.Management.Smo;
-using Ixmebex.DAT.Detach;
-using Ixmebex.Navigation;
 using Ixmebex.SystemManager;
-using Ixmebex.ProductSettings;
 using Ixmebex.EventModel;
 using Ixmebex.AlarmModel;
 using Ixmebex.Devices;
@@ -232,11 +225,11 @@ namespace Ixmebex.DAT
                 // record.
                 ReadDataLimits data = new ReadDataLimits();
                 data.TopN = 1;
-                data.Direction = eDirection.Descent;
+                data.Direction = eDirection.Descending;
 
                 // Results arrive through ReadDataHandler rather than the return value, which is
                 // why the wait on m_ReadDataEvent follows.
-                LoggerInterface.Read(dit, SrcUID, null, null, data, eDataRetrievalMethod.Basic, 1, ReadDataHandler);
+                LoggerInterface.Read(dit, SrcUID, null, null, data, eDataRetrievalMethod.Full, 1, ReadDataHandler);
                 // The timeout is in milliseconds, so 30000 caps the wait at 30 seconds.
                 if (m_ReadDataEvent.WaitOne(30000)) // Wait for 30 second
                 {

@@ -5,11 +5,7 @@
  * four range bounds are set afterwards through their properties.
  */
 using Ixmebex;
-using Ixmebex.Db;
-using Ixmebex.ConfigFile;
-using Ixmebex.Logger;
 using Ixmebex.Helpers;
-using Ixmebex.Settings;
 using Ixmebex.DAT;
 
 namespace Ixmebex.DAT

@@ -1735,7 +1735,7 @@ namespace Ixmebex.DAT.DatabaseManager
 				+ "   SELECT 'UserTrans' [Name], RecordUID, {0}, cast(1 as bit) [Valid], [Message] [Description] FROM [Events] where [Type] = 3"
 				+ ") as a WHERE {1} AND {2} ORDER BY {3} ASC"
 
-				, orderbyclause, timeClause, decimationclause, orderbyclause2, (int)eEventType.eUserTrans, xccalc, dbvcalc);
+				, orderbyclause, timeClause, decimationclause, orderbyclause2, (int)eEventType.transaction, xccalc, dbvcalc);
 
                 targetConnection.Open();
                 SqlDataReader myReader = myCommand.ExecuteReader();
@@ -2185,7 +2185,7 @@ namespace Ixmebex.DAT.DatabaseManager
 				// The element is matched by the full type name of LoggerRepository, so renaming or
 				// moving that type changes which element is found; when none exists, the as-cast
 				// keeps a null element and the job name step is skipped.
-				XmlElement element = doc.DocumentElement.GetElementsByTagName(typeof(LoggerRepository).ToString())[0] as XmlElement;
+				XmlElement element = doc.DocumentElement.GetElementsByTagName(typeof(Ixmebex.NLogger.Repository.LoggerRepository).ToString())[0] as XmlElement;
 
 				if (element != null) // first line is logger repositories (job name)
 				{

@@ -523,7 +523,7 @@ namespace Ixmebex.DAT.TravelTimePlot
             {
                 if (item.Equals("LSQ"))
                 {
-                    filterList.Add(eFilterID.LSQ);
+                    filterList.Add(eFilterID.LeastSquares);
                 }
                 else if (item.Equals("Kalman"))
                 {
@@ -531,11 +531,11 @@ namespace Ixmebex.DAT.TravelTimePlot
                 }
                 else if (item.Equals("INS"))
                 {
-                    filterList.Add(eFilterID.INS);
+                    filterList.Add(eFilterID.INSPassthrough);
                 }
                 else if (item.Equals("Sprint"))
                 {
-                    filterList.Add(eFilterID.Sprint);
+                    filterList.Add(eFilterID.SprintFilter);
                 }
             }
             // Both position plots always get the same list.

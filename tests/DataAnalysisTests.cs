@@ -1,0 +1,414 @@
+/*
+ * Data-analysis program (003, 167): AvailableData lists the jobs and archives of the folders the
+ * settings name and folds a job file's repository times into the job history; the travel-time
+ * plot control hands observations to its plot controls through ChartPlot, publishes them and
+ * filters the positions by solution; the alarms-and-events plot reads, plots and reports through
+ * its view; the observation choice dialog lists the logged types and the sources read from the
+ * logger; DBManager orders the database files by number. SQL Server is not to be had, so the
+ * readers DBManager runs are not called; the WinForms controls run under a display (xvfb).
+ */
+extern alias Charts;
+
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using System.Xml;
+using Charts::Ixmebex.UIControls;
+using Ixmebex;
+using Ixmebex.AlarmModel;
+using Ixmebex.DAT;
+using Ixmebex.DAT.DatabaseManager;
+using Ixmebex.DAT.TravelTimePlot;
+using Ixmebex.EventModel;
+using Ixmebex.Generic.DataTypes.Primitives;
+using Ixmebex.Helpers;
+using Ixmebex.IDAT;
+using Ixmebex.NLogger;
+using Ixmebex.NLogger.Repository;
+using Ixmebex.NReferenceFrame;
+using Ixmebex.Observations;
+using Ixmebex.SystemManager;
+using Ixmebex.Time;
+using Ixmebex.UID;
+using Microsoft.VisualStudio.TestTools.UnitTesting;
+using Moq;
+
+namespace Tests
+{
+    [TestClass]
+    public class DataAnalysisTests
+    {
+        private const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+        private static readonly Assembly Dat = typeof(TravelTimePlotForm).Assembly;
+        private static readonly DateTime T0 = new DateTime(2024, 5, 1, 10, 0, 0);
+
+        private string[] m_SettingsFiles;
+        private byte[][] m_SavedSettings;
+        private readonly List<string> m_Folders = new List<string>();
+
+        [TestInitialize]
+        public void SetUp()
+        {
+            string sSettingsFile = FolderHelper.GetPrivateFolderPath() + @"\Ixmebex\" + ProductSettings.InstallName + @"\Config\ApplicationSettings.xml";
+            m_SettingsFiles = new[] { sSettingsFile, sSettingsFile + ".bak" };
+            m_SavedSettings = m_SettingsFiles.Select(f => File.Exists(f) ? File.ReadAllBytes(f) : null).ToArray();
+        }
+
+        [TestCleanup]
+        public void TearDown()
+        {
+            for (int i = 0; i < m_SettingsFiles.Length; i++)
+            {
+                if (m_SavedSettings[i] != null)
+                    File.WriteAllBytes(m_SettingsFiles[i], m_SavedSettings[i]);
+                else if (File.Exists(m_SettingsFiles[i]))
+                    File.Delete(m_SettingsFiles[i]);
+            }
+            m_Folders.Where(Directory.Exists).ToList().ForEach(f => Directory.Delete(f, true));
+        }
+
+        private static object New(string type, params object[] args)
+        {
+            return Activator.CreateInstance(Dat.GetType(type, true), Any, null, args, null);
+        }
+
+        private static object Call(object owner, string method, params object[] args)
+        {
+            return owner.GetType().GetMethod(method, Any).Invoke(owner, args);
+        }
+
+        private static T Get<T>(object owner, string name)
+        {
+            PropertyInfo p = owner.GetType().GetProperty(name, Any);
+            return (T)(p != null ? p.GetValue(owner) : owner.GetType().GetField(name, Any).GetValue(owner));
+        }
+
+        private static Mock<ITimeProvider> Time()
+        {
+            var time = new Mock<ITimeProvider>();
+            time.Setup(t => t.ConvertToCommonTime(It.IsAny<InstrumentTime>())).Returns((InstrumentTime it) => new CommonTime(it.Ticks));
+            return time;
+        }
+
+        private static InstrumentTime At(double seconds)
+        {
+            return new InstrumentTime(T0.AddSeconds(seconds).Ticks, 0);
+        }
+
+        private static void PumpUntil(Func<bool> done)
+        {
+            Stopwatch sw = Stopwatch.StartNew();
+            while (!done() && sw.ElapsedMilliseconds < 20000)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+            Application.DoEvents();
+        }
+
+        /// <summary>
+        /// Stores a folder setting so that AvailableData resolves it to a new folder: public-folder
+        /// settings (jobs, archives) and private-folder settings (config) are relative to their root,
+        /// which is empty under Mono.
+        /// </summary>
+        private string Folder(string setting, string root)
+        {
+            string folder = Path.Combine(root.Length > 0 ? root : Path.GetTempPath(), "DAT_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            m_Folders.Add(folder);
+            Ixmebex.ApplicationSettings.ApplicationSerializer.Open(false).SaveSettingsData("Paths", setting, folder.Substring(root.Length));
+            return folder;
+        }
+
+        [TestMethod]
+        public void AvailableData_ListsTheJobsAndArchivesOfTheSettingsFolders()
+        {
+            string jobs = Folder("JobFolder", FolderHelper.GetPublicFolderPath());
+            string archives = Folder("ArchiveFolder", FolderHelper.GetPublicFolderPath());
+            Directory.CreateDirectory(Path.Combine(jobs, "Survey1"));
+            File.WriteAllText(Path.Combine(jobs, "Survey1", "Survey1.djf"), "<Job><JobDetails Description=\"North field\" /></Job>");
+            File.WriteAllText(Path.Combine(jobs, "Notes.txt"), "not a job");
+            Directory.CreateDirectory(Path.Combine(archives, "2024"));
+            File.WriteAllText(Path.Combine(archives, "2024", "Survey1.jef"), "");
+            File.WriteAllText(Path.Combine(archives, "Rig2.cef"), "");
+
+            object data = New("Ixmebex.DAT.AvailableData");
+            Assert.AreEqual(jobs, Get<string>(data, "JobFolder"));
+
+            var jobList = (List<IFileDetails>)Call(data, "GetAvailableJobs");
+            Assert.AreEqual(1, jobList.Count);
+            Assert.AreEqual("Survey1", jobList[0].Name);
+            Assert.AreEqual("North field", jobList[0].Description);
+
+            // Configuration exports come first, then job exports, each described from its name.
+            var archiveList = (List<IFileDetails>)Call(data, "GetAvailableArchives");
+            CollectionAssert.AreEqual(new[] { "Rig2", "Survey1" }, archiveList.Select(a => a.Name).ToArray());
+            CollectionAssert.AreEqual(new[] { "Configuration export file Rig2", "Job export file Survey1" }, archiveList.Select(a => a.Description).ToArray());
+            Assert.AreEqual(3, ((List<string>)Call(data, "GetSupportedData")).Count);
+
+            // A folder that is gone gives empty lists, not an exception.
+            Directory.Delete(archives, true);
+            Directory.Delete(jobs, true);
+            Assert.AreEqual(0, ((List<IFileDetails>)Call(data, "GetAvailableArchives")).Count);
+            Assert.AreEqual(0, ((List<IFileDetails>)Call(data, "GetAvailableJobs")).Count);
+        }
+
+        [TestMethod]
+        public void AvailableData_JobHistoryTakesTheDataAndEventRangesFromTheJobFile()
+        {
+            string jobs = Folder("JobFolder", FolderHelper.GetPublicFolderPath());
+            string config = Folder("ConfigFolder", FolderHelper.GetPrivateFolderPath());
+            File.WriteAllText(Path.Combine(config, "JobInfo.xml"),
+                "<JobInfo><JobHistory><Job JobName=\"Survey1\" Opened=\"2024-05-01T09:00:00Z\" Closed=\"2024-05-01T13:00:00Z\" /><Job Opened=\"2024-05-01T09:00:00Z\" /></JobHistory></JobInfo>");
+
+            XmlDocument doc = new XmlDocument();
+            XmlElement root = doc.CreateElement("Job");
+            doc.AppendChild(root);
+            foreach (string list in new[] { "Repositories", "EventRepositories" })
+            {
+                XmlElement container = doc.CreateElement(list);
+                root.AppendChild(container);
+                XmlElement e = doc.CreateElement(typeof(RepositoryDetails).ToString());
+                container.AppendChild(e);
+                bool data = list == "Repositories";
+                var repository = new RepositoryDetails
+                {
+                    Name = list,
+                    LogType = data ? eLogType.eDataLog : eLogType.eEventLog,
+                    DTOpened = new CommonTime(T0.AddHours(data ? 0 : -1)),
+                    DTClosed = new CommonTime(T0.AddHours(data ? 1 : 2))
+                };
+                repository.Save(ref doc, ref e);
+            }
+            Directory.CreateDirectory(Path.Combine(jobs, "Survey1"));
+            doc.Save(Path.Combine(jobs, "Survey1", "Survey1.djf"));
+
+            object data2 = New("Ixmebex.DAT.AvailableData");
+            var history = ((System.Collections.IEnumerable)Call(data2, "GetJobHistory", true)).Cast<object>().ToList();
+
+            // The job without a name is skipped.
+            Assert.AreEqual(1, history.Count);
+            Assert.AreEqual("Survey1", Get<string>(history[0], "Name"));
+            Assert.AreEqual(new DateTime(2024, 5, 1, 9, 0, 0), Get<CommonTime>(history[0], "Opened").DateTime);
+            Assert.AreEqual(T0, Get<CommonTime>(history[0], "DataFrom").DateTime);
+            Assert.AreEqual(T0.AddHours(1), Get<CommonTime>(history[0], "DataTo").DateTime);
+            Assert.AreEqual(T0.AddHours(-1), Get<CommonTime>(history[0], "EventsFrom").DateTime);
+            Assert.AreEqual(T0.AddHours(2), Get<CommonTime>(history[0], "EventsTo").DateTime);
+        }
+
+        private static Action<List<T>, Dictionary<string, RefFrameProperties>> Plotter<T>(TravelTimePlotControl control, string method)
+        {
+            return (Action<List<T>, Dictionary<string, RefFrameProperties>>)Delegate.CreateDelegate(
+                typeof(Action<List<T>, Dictionary<string, RefFrameProperties>>), control, control.GetType().GetMethod(method, Any));
+        }
+
+        private static DATGridPositionObs Position(DeviceUID source, double seconds, double x, eFilterID filter)
+        {
+            return new DATGridPositionObs(source, At(seconds), 0, false, 0, false, 0, false, x, true, 2 * x, true, 0, false, 0.5, 0.5, null, filter);
+        }
+
+        [TestMethod]
+        public void TravelTimePlotControl_PlotsObservationsOnItsControlsAndFiltersPositionsBySolution()
+        {
+            var beacon = new DeviceUID(1234);
+            var names = new Dictionary<string, RefFrameProperties> { { beacon.ValueAsBase64String(), new RefFrameProperties("Beacon 1", Color.Red) } };
+            var depths = Enumerable.Range(0, 3).Select(i => (IDepthObs)new DepthObs(new DepthObsUID(), beacon, null, null, At(i), 100.0 + i, true)).ToList();
+            var attitudes = Enumerable.Range(0, 3).Select(i => (IPitchRollHeadingObs)new PitchRollHeadingObs(new PitchRollHeadingObsUID(), beacon, null, null, At(i), 1, true, 2, true, 90 + i, true)).ToList();
+            var positions = new List<IDATGridPositionObs>
+            {
+                Position(beacon, 0, 10, eFilterID.Kalman), Position(beacon, 1, 11, eFilterID.Kalman),
+                Position(beacon, 0, 20, eFilterID.LeastSquares), Position(beacon, 1, 21, eFilterID.LeastSquares)
+            };
+            var validity = new List<IObsValid> { new ObsValid(At(0), ObsType.DepthObs, true), new ObsValid(At(1), ObsType.DepthObs, false), new ObsValid(At(2), ObsType.DepthObs, true) };
+
+            using (var form = new Form { Size = new Size(1300, 800) })
+            {
+                var control = new TravelTimePlotControl { Dock = DockStyle.Fill };
+                form.Controls.Add(control);
+                form.Show();
+                control.Initialise(null, Time().Object, T0, T0.AddMinutes(1));
+
+                // As ReadData does for each data set: lists read on a worker thread go through
+                // ChartPlot, which runs the plot method on the UI thread.
+                Exception failure = null;
+                var worker = new Thread(() =>
+                {
+                    try
+                    {
+                        control.ChartPlot(positions, names, Plotter<IDATGridPositionObs>(control, "PlotGridPosition"));
+                        control.ChartPlot(attitudes, names, Plotter<IPitchRollHeadingObs>(control, "PlotPRH"));
+                        control.ChartPlot(depths, names, Plotter<IDepthObs>(control, "PlotDepth"));
+                        control.ChartPlot(validity, names, Plotter<IObsValid>(control, "PlotObsValid"));
+                    }
+                    catch (Exception ex)
+                    {
+                        failure = ex;
+                    }
+                });
+                worker.Start();
+                PumpUntil(() => !worker.IsAlive);
+                Assert.IsNull(failure, failure?.ToString());
+
+                // ReadData's last step: every plot publishes what it received, then the solution
+                // filter (Kalman is checked at start) is applied to the position plots.
+                foreach (string plot in new[] { "m_TravelTimeJxJySeriesPlotControl", "m_GridPositionPlotControl", "m_UTMBeaconGridPositionPlotControl", "m_QBSumControl",
+                    "m_JxJyPlotControl", "m_SigQualPlotControl", "m_PRHPlotControl", "m_DepthPlotControl", "m_LatLongPlotControl", "m_ObsValidPlotControl" })
+                {
+                    Call(Get<Control>(control, plot), "PublishPoints", control, null);
+                }
+                Call(control, "m_FilterBox_SelectedIndexChanged", control, EventArgs.Empty);
+                Application.DoEvents();
+
+                GraphingChannelWithDateTime depth = Get<ViewPortWithDateTime>(Get<Control>(control, "m_DepthPlotControl"), "m_ViewPortDepth").GetChannel("Beacon 1");
+                Assert.AreEqual(2, depth.Count);
+                Assert.AreEqual(102.0, depth[1].Y);
+                GraphingChannelWithDateTime heading = Get<ViewPortWithDateTime>(Get<Control>(control, "m_PRHPlotControl"), "m_ViewPortHeading").GetChannel(beacon.ValueAsBase64String());
+                Assert.IsNotNull(heading);
+
+                ViewPortXY grid = Get<ViewPortXY>(Get<Control>(control, "m_GridPositionPlotControl"), "m_ViewPortGridPosition");
+                Assert.AreEqual(2, grid.GetChannel("Beacon 1(K)").Count);
+                Assert.IsTrue(grid.GetChannel("Beacon 1(K)").ChannelVisible);
+                Assert.IsFalse(grid.GetChannel("Beacon 1(L)").ChannelVisible, "least squares is not checked");
+
+                CheckedListBox filters = Get<CheckedListBox>(control, "m_FilterBox");
+                filters.SetItemChecked(filters.Items.IndexOf("LSQ"), true);
+                Call(control, "m_FilterBox_SelectedIndexChanged", control, EventArgs.Empty);
+                Application.DoEvents();
+                Assert.IsTrue(grid.GetChannel("Beacon 1(L)").ChannelVisible);
+                Assert.AreEqual(21.0, grid.GetChannel("Beacon 1(L)")[1].X);
+            }
+        }
+
+        [TestMethod]
+        public void AlarmsAndEventsTimePlotControl_ReadsPlotsAndReportsTheLoadedRange()
+        {
+            var vessel = new ReferenceFrameUID(77);
+            var events = new List<IEvent>
+            {
+                new Event(new DeviceUID(1), null, null, At(30), eEventType.warning, 17, "Pump slow"),
+                new Event(new DeviceUID(1), null, null, new InstrumentTime(0, 0), eEventType.alarm, 18, "no time"),
+                new Event(new DeviceUID(1), null, null, At(10), eEventType.information, 19, "Started")
+            };
+            var alarms = new List<IAlarm> { new Alarm(new DeviceUID(2), null, null, 42, vessel, null, At(20), eSeverity.Critical, "Pressure high", "", "") };
+            var repository = new Mock<IRepositoryDetails>();
+            repository.Setup(r => r.DTOpened).Returns(new CommonTime(T0));
+            var db = new Mock<IDBManager>();
+            db.Setup(d => d.DataRepositoriesList).Returns(new List<IRepositoryDetails> { repository.Object });
+            db.Setup(d => d.ReadEvents(1)).Returns(events);
+            db.Setup(d => d.ReadAlarms(1)).Returns(alarms);
+            var frame = new Mock<IReferenceFrame>();
+            frame.Setup(f => f.GetName()).Returns("Vessel");
+            var rfm = new Mock<IReferenceFrameManager>();
+            rfm.Setup(r => r.GetReferenceFrame(vessel)).Returns(frame.Object);
+
+            using (var form = new Form { Size = new Size(1300, 700) })
+            {
+                var control = new AlarmsAndEventsTimePlotControl();
+                form.Controls.Add(control);
+                form.Show();
+                int changes = 0;
+                control.DateTimeChanged += (s, e) => changes++;
+
+                Assert.IsFalse(control.Initialise(db.Object, rfm.Object, Time().Object), "loading goes on in the background");
+                PumpUntil(() => control.Initialised);
+
+                var view = Get<AlarmsAndEventsView>(control, "m_AlarmsAndEventsViewUserControl");
+                Assert.AreEqual("All data has been loaded.", view.LoadTextBox);
+                Assert.IsFalse(view.EnableCancelDataRetrievalButton);
+                // The record without a time is dropped; the rest are plotted in time order at
+                // their event type and severity.
+                CollectionAssert.AreEqual(new[] { "Started", "Pump slow" }, view.EventsPlottedList.Select(e => e.Message).ToArray());
+                Assert.AreEqual(T0.AddSeconds(30), view.LatestDataTextBox);
+                GraphingChannelWithDateTime plotted = Get<ViewPortWithDateTime>(view, "m_ViewPort").GetChannel("Events");
+                Assert.AreEqual((double)eEventType.warning, plotted[1].Y);
+                GraphingChannelWithDateTime alarm = Get<ViewPortWithDateTime>(view, "m_ViewPort").GetChannel("Alarms");
+                Assert.AreEqual((double)eSeverity.Critical, alarm[0].Y);
+                StringAssert.Contains(alarm[0].Status, "Pressure high (Vessel)");
+                Assert.IsTrue(view.EarliestTime <= T0.AddSeconds(10) && view.LatestTime >= T0.AddSeconds(30));
+
+                // Once everything is loaded, a new time window is passed on.
+                changes = 0;
+                view.UpdateScale();
+                Assert.IsTrue(changes > 0);
+
+                // A repeat call does not read again.
+                Assert.IsTrue(control.Initialise(db.Object, rfm.Object, Time().Object));
+                db.Verify(d => d.ReadEvents(1), Times.Once());
+            }
+        }
+
+        [TestMethod]
+        public void ObservationChoiceForm_ListsTheLoggedTypesAndTheSourcesReadInTheWindow()
+        {
+            var stats = new Mock<IRepositoryStats>();
+            stats.Setup(s => s.RangeCount).Returns(10);
+            stats.Setup(s => s.DepthCount).Returns(4);
+            var inside = new Mock<IRepositoryDetails>();
+            inside.Setup(r => r.Statistics).Returns(stats.Object);
+            inside.Setup(r => r.DTOpened).Returns(new CommonTime(T0.AddHours(-1)));
+            inside.Setup(r => r.DTClosed).Returns(new CommonTime(T0.AddHours(1)));
+            var repository = new Mock<ILoggerRepository>();
+            repository.Setup(r => r.GetRepositoryDetails(eLogType.eDataLog)).Returns(new List<IRepositoryDetails> { inside.Object });
+
+            Func<long, double, ILoggerDataItem> record = (source, seconds) =>
+            {
+                var item = new Mock<IDataItem>();
+                item.Setup(i => i.SourceUID).Returns(new DeviceUID(source));
+                item.Setup(i => i.TimeStamp).Returns(At(seconds));
+                return new LoggerDataItem(item.Object);
+            };
+            var logger = new Mock<ILogger>();
+            logger.Setup(l => l.LoggerRepositoryInterface).Returns(repository.Object);
+            logger.Setup(l => l.Read(DataItemType.RangeObs, null, null, null, It.IsAny<IReadDataLimits>(), eDataRetrievalMethod.Full, 20, It.IsAny<BaseSuperDelegate>()))
+                .Callback((DataItemType t, PhysicalObjectUID s, ReferenceFrameUID p, AssociationUID a, IReadDataLimits l, eDataRetrievalMethod m, int n, BaseSuperDelegate handler) =>
+                    handler(logger, new List<EventArgs> { new ReceivedLoggerDataEventArgs(new List<ILoggerDataItem> { record(5, 0), record(5, 60), record(6, 7200) }, null, true) }));
+            var core = new Mock<ILoggerCore>();
+            core.Setup(c => c.LoggerInterface).Returns(logger.Object);
+            var rfm = new Mock<IReferenceFrameManager>();
+            rfm.Setup(r => r.GetReferenceFrame(It.IsAny<ReferenceFrameUID>())).Returns((ReferenceFrameUID u) =>
+            {
+                var frame = new Mock<IReferenceFrame>();
+                frame.Setup(f => f.GetName()).Returns("Beacon " + u.Value);
+                return frame.Object;
+            });
+
+            using (var form = new m_ObservationTimePlotChoiceForm())
+            {
+                form.Show();
+                form.Initialise(core.Object, rfm.Object, T0.AddMinutes(-10), T0.AddMinutes(10), Time().Object);
+
+                // Types with records in a repository covering the window, then Time.
+                ComboBox types = Get<ComboBox>(form, "m_comboYObservation");
+                CollectionAssert.AreEqual(new[] { "Range", "Depth", "Time" }, types.Items.Cast<string>().ToArray());
+                ComboBox measures = Get<ComboBox>(form, "m_comboYSubObservation");
+                Assert.AreEqual(6, measures.Items.Count);
+
+                // Choosing a measure reads the range records of the window; the sources of those
+                // inside it fill the Source list.
+                ComboBox sources = Get<ComboBox>(form, "m_SourceUIDComboBox");
+                measures.SelectedItem = "Travel Time";
+                PumpUntil(() => sources.Items.Count > 0);
+                CollectionAssert.AreEqual(new[] { "Beacon 5" }, sources.Items.Cast<string>().ToArray());
+                Assert.AreEqual(0, sources.SelectedIndex);
+            }
+        }
+
+        [TestMethod]
+        public void DBManager_OrdersTheDatabaseFilesByNumberAndRefusesAnEmptyList()
+        {
+            object db = New("Ixmebex.DAT.DatabaseManager.DBManager", ".\\INST", "user", "pwd", "", null);
+            string folder = Path.Combine(Path.GetTempPath(), "LogFiles");
+            var ordered = (List<string>)Call(db, "GetMDFFilesinOrder", (object)new[] { "Job_10_Data.mdf", "Job_2_Data.mdf", "Job_1_Data.mdf" }.Select(f => Path.Combine(folder, f)).ToArray());
+            CollectionAssert.AreEqual(new[] { "Job_1_Data.mdf", "Job_2_Data.mdf", "Job_10_Data.mdf" }, ordered.Select(Path.GetFileName).ToArray());
+
+            Assert.IsFalse((bool)Call(db, "LoadRepositories", (object)new string[0]));
+            Assert.IsNull(Get<List<IRepositoryDetails>>(db, "RepositoryList"));
+        }
+    }
+}
