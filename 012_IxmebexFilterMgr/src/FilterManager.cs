@@ -425,7 +425,7 @@ namespace Ixmebex.FilterMgr
                     {
                         var pp = m_IReferenceFrameManager.GetTopLevelParent(rf);
                         var r = m_IReferenceFrameManager.GetReferenceFrame(pp);
-                        if (r != null && r.GetState() != State.TRACKING_ACOUSTICALLY)
+                        if (r != null && r.GetState() != State.Tracking)
                             terminals.RemoveAt(t);
                         continue;
                     }
@@ -433,7 +433,7 @@ namespace Ixmebex.FilterMgr
                     if (b != null)
                     {
                         var r = m_IReferenceFrameManager.GetReferenceFrame(b);
-                        if (r != null && r.GetState() != State.TRACKING_ACOUSTICALLY)
+                        if (r != null && r.GetState() != State.Tracking)
                             terminals.RemoveAt(t);
                     }
                     else
@@ -549,7 +549,7 @@ namespace Ixmebex.FilterMgr
                             // LM filter with two. The device lookup needs the device provider to
                             // be assigned.
                             var cn = m_IDeviceProvider.GetDevice(n).GetPropertiesCopy() as TransceiverProperties;
-                            if (cn != null && cn.ArrayType == TransducerType.NCTransducer)
+                            if (cn != null && cn.ArrayType == TransducerType.Volumetric)
                                 isNCNode = true;
 
                             long key = (long)iRangeObs.Nodes[c - 2].NodeID.Value ^ ((long)iRangeObs.Nodes[c - 1].NodeID.Value << 1);
@@ -1018,7 +1018,7 @@ namespace Ixmebex.FilterMgr
 
         public bool SubscribeTo_INSPassthroughReferenceFramePositionChanged(BaseSuperDelegate del, ReferenceFrameUID WithRespectToReferenceFrameUID)
         {
-            return m_IINSPassthrough.SubscribeTo_BufferedReferenceFramePositionChanged(del, WithRespectToReferenceFrameUID);
+            return m_IINSPassthrough.SubscribeTo_BufferedReferenceFramePositionChanged(del, WithRespectToReferenceFrameUID, 0);
         }
         
         public bool SubscribeTo_INSPassthroughReferenceFramePositionChanged(BaseSuperDelegate del, ReferenceFrameUID WithRespectToReferenceFrameUID, long nMaxNotifyRateMs)
@@ -1148,15 +1148,15 @@ namespace Ixmebex.FilterMgr
                                                               bool bWithHeading, string sHandlerName)
         {
             bool bSuccess = false;
-            if (m_IPrimaryFilter != null && eReportSource == ReportSource.KalmanFilter)
+            if (m_IPrimaryFilter != null && eReportSource == ReportSource.Kalman)
             {
                 bSuccess = m_IPrimaryFilter.SubscribeTo_ReferenceFramePositionChanged(del, nMaxNotifyRateMs, referenceFrameUID, WithRespectToReferenceFrameUID, bBowsUp, bWithHeading, sHandlerName);
             }
-            else if (m_ISecondaryFilter != null && eReportSource == ReportSource.LeastSquaresFilter)
+            else if (m_ISecondaryFilter != null && eReportSource == ReportSource.LeastSquares)
             {
                 m_ISecondaryFilter.SubscribeTo_ReferenceFramePositionChanged(del, nMaxNotifyRateMs, referenceFrameUID, WithRespectToReferenceFrameUID, bBowsUp, bWithHeading, sHandlerName);
             }
-            else if (m_IINSPassthrough != null && eReportSource == ReportSource.INSPassthroughFilter)
+            else if (m_IINSPassthrough != null && eReportSource == ReportSource.INS)
             {
                 m_IINSPassthrough.SubscribeTo_ReferenceFramePositionChanged(del, nMaxNotifyRateMs, referenceFrameUID, WithRespectToReferenceFrameUID, bBowsUp, bWithHeading, sHandlerName);
             }
@@ -1175,15 +1175,15 @@ namespace Ixmebex.FilterMgr
             ReferenceFrameUID referenceFrameUID, ReferenceFrameUID WithRespectToReferenceFrameUID, ReportSource eReportSource, bool bBowsUp, bool bWithHeading, string sHandlerName)
         {
             bool bSuccess = false;
-            if (m_IPrimaryFilter != null && eReportSource == ReportSource.KalmanFilter)
+            if (m_IPrimaryFilter != null && eReportSource == ReportSource.Kalman)
             {
                 bSuccess = m_IPrimaryFilter.SubscribeTo_ReferenceFramePositionChanged(queue, nMaxNotifyRateMs, referenceFrameUID, WithRespectToReferenceFrameUID, bBowsUp, bWithHeading, sHandlerName);
             }
-            else if (m_ISecondaryFilter != null && eReportSource == ReportSource.LeastSquaresFilter)
+            else if (m_ISecondaryFilter != null && eReportSource == ReportSource.LeastSquares)
             {
                 m_ISecondaryFilter.SubscribeTo_ReferenceFramePositionChanged(queue, nMaxNotifyRateMs, referenceFrameUID, WithRespectToReferenceFrameUID, bBowsUp, bWithHeading, sHandlerName);
             }
-            else if (m_IINSPassthrough != null && eReportSource == ReportSource.INSPassthroughFilter)
+            else if (m_IINSPassthrough != null && eReportSource == ReportSource.INS)
             {
                 m_IINSPassthrough.SubscribeTo_ReferenceFramePositionChanged(queue, nMaxNotifyRateMs, referenceFrameUID, WithRespectToReferenceFrameUID, bBowsUp, bWithHeading, sHandlerName);
             }
@@ -1202,11 +1202,11 @@ namespace Ixmebex.FilterMgr
         {
             DataObjectUID filterUid = null;
 
-            if (rs == ReportSource.KalmanFilter)
+            if (rs == ReportSource.Kalman)
                 filterUid = this.m_IPrimaryFilter.ID;
-            else if (rs == ReportSource.LeastSquaresFilter)
+            else if (rs == ReportSource.LeastSquares)
                 filterUid = this.m_ISecondaryFilter.ID;
-            else if (rs == ReportSource.INSPassthroughFilter)
+            else if (rs == ReportSource.INS)
                 filterUid = this.m_IINSPassthrough.ID;
             else if (rs == ReportSource.SprintFilter)
                 filterUid = this.m_ISprintFiler.ID;
@@ -1297,15 +1297,15 @@ namespace Ixmebex.FilterMgr
         public bool UnSubscribeTo_ReferenceFramePositionChanged(BaseSuperDelegate del, ReferenceFrameUID referenceFrameUID, ReferenceFrameUID WithRespectToReferenceFrameUID, ReportSource eReportSource, bool bBowsUp, bool bWithHeading)
         {
             bool bSuccess = false;
-            if (m_IPrimaryFilter != null && eReportSource == ReportSource.KalmanFilter)
+            if (m_IPrimaryFilter != null && eReportSource == ReportSource.Kalman)
             {
                 bSuccess = m_IPrimaryFilter.UnSubscribeTo_ReferenceFramePositionChanged(del, referenceFrameUID, WithRespectToReferenceFrameUID, bBowsUp, bWithHeading);
             }
-            else if (m_ISecondaryFilter != null && eReportSource == ReportSource.LeastSquaresFilter)
+            else if (m_ISecondaryFilter != null && eReportSource == ReportSource.LeastSquares)
             {
                 m_ISecondaryFilter.UnSubscribeTo_ReferenceFramePositionChanged(del, referenceFrameUID, WithRespectToReferenceFrameUID, bBowsUp, bWithHeading);
             }
-            else if (m_IINSPassthrough != null && eReportSource == ReportSource.INSPassthroughFilter)
+            else if (m_IINSPassthrough != null && eReportSource == ReportSource.INS)
             {
                 m_IINSPassthrough.UnSubscribeTo_ReferenceFramePositionChanged(del, referenceFrameUID, WithRespectToReferenceFrameUID, bBowsUp, bWithHeading);
             }
@@ -1320,15 +1320,15 @@ namespace Ixmebex.FilterMgr
             ReferenceFrameUID referenceFrameUID, ReferenceFrameUID WithRespectToReferenceFrameUID, ReportSource eReportSource, bool bBowsUp, bool bWithHeading)
         {
             bool bSuccess = false;
-            if (m_IPrimaryFilter != null && eReportSource == ReportSource.KalmanFilter)
+            if (m_IPrimaryFilter != null && eReportSource == ReportSource.Kalman)
             {
                 bSuccess = m_IPrimaryFilter.UnSubscribeTo_ReferenceFramePositionChanged(queue, referenceFrameUID, WithRespectToReferenceFrameUID, bBowsUp, bWithHeading);
             }
-            else if (m_ISecondaryFilter != null && eReportSource == ReportSource.LeastSquaresFilter)
+            else if (m_ISecondaryFilter != null && eReportSource == ReportSource.LeastSquares)
             {
                 m_ISecondaryFilter.UnSubscribeTo_ReferenceFramePositionChanged(queue, referenceFrameUID, WithRespectToReferenceFrameUID, bBowsUp, bWithHeading);
             }
-            else if (m_IINSPassthrough != null && eReportSource == ReportSource.INSPassthroughFilter)
+            else if (m_IINSPassthrough != null && eReportSource == ReportSource.INS)
             {
                 m_IINSPassthrough.UnSubscribeTo_ReferenceFramePositionChanged(queue, referenceFrameUID, WithRespectToReferenceFrameUID, bBowsUp, bWithHeading);
             }
@@ -1479,9 +1479,9 @@ namespace Ixmebex.FilterMgr
                     m_IDeviceProvider = value;
                     if (m_IDeviceProvider != null)
                     {
-                        m_IDeviceProvider.SubscribeTo_DeviceInstanceAdded(DeviceInstanceAddedEventHandler);
-                        m_IDeviceProvider.SubscribeTo_DevicePropertyChanged(DevicePropertyChangedEventHandler);
-                        m_IDeviceProvider.SubscribeTo_DeviceInstanceRemoved(DeviceInstanceRemovedEventHandler);
+                        m_IDeviceProvider.SubscribeTo_DeviceInstanceAdded(DeviceInstanceAddedEventHandler, 0);
+                        m_IDeviceProvider.SubscribeTo_DevicePropertyChanged(DevicePropertyChangedEventHandler, 0);
+                        m_IDeviceProvider.SubscribeTo_DeviceInstanceRemoved(DeviceInstanceRemovedEventHandler, 0);
                     }
                 }
             }
@@ -1551,7 +1551,7 @@ namespace Ixmebex.FilterMgr
                         // subscribed.
                         foreach (ReportTrackableItemProperties p in dereferenced)
                         {
-                            UnSubscribeTo_ReferenceFramePositionChanged(m_ReportPositionUpdateQueue, p.TrackableItemUID, p.FrameOfReferenceUID, p.Source, p.Orientation == ReportOrientation.BowsUp, true);
+                            UnSubscribeTo_ReferenceFramePositionChanged(m_ReportPositionUpdateQueue, p.TrackableItemUID, p.FrameOfReferenceUID, p.Source, p.Orientation == ReportOrientation.BowUp, true);
                         }
                     }
                 }
@@ -1702,14 +1702,14 @@ namespace Ixmebex.FilterMgr
 
                 foreach (ReportTrackableItemProperties p in unreferenced)
                 {
-                    UnSubscribeTo_ReferenceFramePositionChanged(m_ReportPositionUpdateQueue, p.TrackableItemUID, p.FrameOfReferenceUID, p.Source, p.Orientation == ReportOrientation.BowsUp, true);
+                    UnSubscribeTo_ReferenceFramePositionChanged(m_ReportPositionUpdateQueue, p.TrackableItemUID, p.FrameOfReferenceUID, p.Source, p.Orientation == ReportOrientation.BowUp, true);
                 }
 
                 foreach (ReportTrackableItemProperties p in referenced)
                 {
                     // Subscribes with rate 0 and heading on; the unsubscribe calls pass the same
                     // orientation and heading so that both sides agree.
-                    SubscribeTo_ReferenceFramePositionChanged(m_ReportPositionUpdateQueue, 0, p.TrackableItemUID, p.FrameOfReferenceUID, p.Source, p.Orientation == ReportOrientation.BowsUp, true, "FilterManager.ReportPositionUpdateHander");
+                    SubscribeTo_ReferenceFramePositionChanged(m_ReportPositionUpdateQueue, 0, p.TrackableItemUID, p.FrameOfReferenceUID, p.Source, p.Orientation == ReportOrientation.BowUp, true, "FilterManager.ReportPositionUpdateHander");
                 }
             }
             catch (Exception ex)
@@ -1824,7 +1824,7 @@ namespace Ixmebex.FilterMgr
                                     if (p.Index != -1
                                         && p.TrackableItemUID == gridPositionObs.ParentUID
                                         && p.FrameOfReferenceUID == ea.RelativeTo
-                                        && p.Orientation == ReportOrientation.BowsUp == ea.BowsUp
+                                        && p.Orientation == ReportOrientation.BowUp == ea.BowsUp
                                         && gridPositionObs.FilterUID == fuid)
                                     {
                                         //Work out our pitch/roll/heading
@@ -1889,7 +1889,7 @@ namespace Ixmebex.FilterMgr
                                         foreach (ReferenceFrameUID vrFran in vrfs)
                                         {
                                             IReferenceFrame rf = m_IReferenceFrameManager.GetReferenceFrame(vrFran);
-                                            if (!rf.GetCombinedCloak() && rf.GetState() == State.TRACKING_ACOUSTICALLY)
+                                            if (!rf.GetCombinedCloak() && rf.GetState() == State.Tracking)
                                                 useHeading.Add(vrFran);
                                         }
 
@@ -2115,7 +2115,7 @@ namespace Ixmebex.FilterMgr
             if (resp.Count > 0)
             {
                 heading = m_tracker.ObservationManagerInterface.TransformPitchRollHeading(resp[0]) as IHeadingObs;
-                heading = iTom.ConvertHeading(heading, HeadingType.TrueNorth);
+                heading = iTom.ConvertHeading(heading, HeadingType.True);
             }
 
             observations.Clear();
@@ -2287,7 +2287,7 @@ namespace Ixmebex.FilterMgr
                     if (rca != null)
                     {
                         // The mask test is true if either flag is set in ModifiedField.
-                        if ((rca.ModifiedField & (ReferenceFrameChangedField.Position | ReferenceFrameChangedField.Antenna)) != 0)
+                        if ((rca.ModifiedField & (ReferenceFramePropertyField.DistanceFromParent | ReferenceFramePropertyField.Orientation)) != 0)
                             tidy = true;
                     }
                 }

@@ -75,7 +75,7 @@ namespace Ixmebex.FilterMgr {
 
         public override void ResetMessage() {
             string strUIDS = GetDeviceUIDS();
-            m_tracker.RaiseEvent(EventModel.eEventType.NTRACKER_FILTER, "OBS RESET *LM* " + strUIDS);
+            m_tracker.RaiseEvent(EventModel.eEventType.trace, "OBS RESET *LM* " + strUIDS);
         }
 
         public override void AcceptingMessage(int i, double Z, double ZLimit, double obs, double X) {
@@ -88,7 +88,7 @@ namespace Ixmebex.FilterMgr {
         /// </summary>
         public override void RejectingMessage(int i, double Z, double ZLimit, double obs, double X) {
             string strUIDS = GetDeviceUIDS();
-            m_tracker.RaiseEvent(EventModel.eEventType.NTRACKER_FILTER, "OBS REJECT *LM" + i + "* " + obs + " " + X + " " + Z + " " + ZLimit + " " + strUIDS);
+            m_tracker.RaiseEvent(EventModel.eEventType.trace, "OBS REJECT *LM" + i + "* " + obs + " " + X + " " + Z + " " + ZLimit + " " + strUIDS);
         }
   }
 }

@@ -76,7 +76,7 @@ namespace Ixmebex.FilterMgr {
 
         public override void ResetMessage() {
             string strUIDS = GetDeviceUIDS();
-            m_tracker.RaiseEvent(EventModel.eEventType.NTRACKER_FILTER, "OBS RESET *LMN* " + strUIDS);
+            m_tracker.RaiseEvent(EventModel.eEventType.trace, "OBS RESET *LMN* " + strUIDS);
         }
 
         public override void AcceptingMessage(int i, double Z, double ZLimit, double obs, double X) {
@@ -89,7 +89,7 @@ namespace Ixmebex.FilterMgr {
         /// </summary>
         public override void RejectingMessage(int i, double Z, double ZLimit, double obs, double X) {
             string strUIDS = GetDeviceUIDS();
-            m_tracker.RaiseEvent(EventModel.eEventType.NTRACKER_FILTER, "OBS REJECT *LMN" + i + "* " + obs + " " + X + " " + Z + " " + ZLimit + " " + strUIDS);
+            m_tracker.RaiseEvent(EventModel.eEventType.trace, "OBS REJECT *LMN" + i + "* " + obs + " " + X + " " + Z + " " + ZLimit + " " + strUIDS);
         }
     }
 }

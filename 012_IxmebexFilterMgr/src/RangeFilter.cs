@@ -93,7 +93,7 @@ namespace Ixmebex.FilterMgr {
 
         public override void ResetMessage() {
             string strUIDS = GetDeviceUIDS();
-            m_tracker.RaiseEvent(eEventType.NTRACKER_FILTER, "OBS RESET *RANGE* " + strUIDS);
+            m_tracker.RaiseEvent(eEventType.trace, "OBS RESET *RANGE* " + strUIDS);
         }
 
         public override void AcceptingMessage(int i, double Z, double ZLimit, double obs, double X) {
@@ -105,7 +105,7 @@ namespace Ixmebex.FilterMgr {
         /// </summary>
         public override void RejectingMessage(int i, double Z, double ZLimit, double obs, double X) {
             string strUIDS = GetDeviceUIDS();
-            m_tracker.RaiseEvent(eEventType.NTRACKER_FILTER, "OBS REJECT *RANGE* " + obs + " " + X + " " + Z + " " + ZLimit + " " + strUIDS);
+            m_tracker.RaiseEvent(eEventType.trace, "OBS REJECT *RANGE* " + obs + " " + X + " " + Z + " " + ZLimit + " " + strUIDS);
         }
   }
 }

@@ -530,7 +530,7 @@ namespace Ixmebex.UIControls
                             IReferenceFrame iRF = m_ReferenceFrameManager.GetReferenceFrame(scsArgs.UID);
 
                             // Go through each capability changed
-                            foreach (var kvp in scsArgs.OperationalStatusCollection.Where(opStatus => !opStatus.Key.Equals(DeviceCapability._NumCapabilities)))
+                            foreach (var kvp in scsArgs.OperationalStatusCollection.Where(opStatus => !opStatus.Key.Equals(DeviceCapability.All)))
                             { 
                                 // Get the type
                                 Type type = dUID.GetType();
@@ -548,16 +548,16 @@ namespace Ixmebex.UIControls
                                     // OperationalDownOpen, Open becomes OperationalUpOpen and
                                     // ClosedOperational becomes OperationalUpClosed, which are the
                                     // states the deployment element draws.
-                                    case CapabilityStatus.Closed:
+                                    case CapabilityStatus.DeploymentDownOpen:
                                         devAvailability = DeviceAvailablity.OperationalDownOpen;
                                         break;
-                                    case CapabilityStatus.Open:
+                                    case CapabilityStatus.DeploymentUpOpen:
                                         devAvailability = DeviceAvailablity.OperationalUpOpen;
                                         break;
-                                    case CapabilityStatus.ClosedOperational:
+                                    case CapabilityStatus.DeploymentUpClosed:
                                         devAvailability = DeviceAvailablity.OperationalUpClosed;
                                         break;
-                                    case CapabilityStatus.OpenOperational:
+                                    case CapabilityStatus.Good:
                                         // Only OpenOperational looks at the cloak. For example, an
                                         // INS whose DC_Attitude is OpenOperational on a cloaked
                                         // frame is entered as OperationalButCloaked in the
@@ -567,10 +567,10 @@ namespace Ixmebex.UIControls
                                         else
                                             devAvailability = DeviceAvailablity.Operational;
                                         break;
-                                    case CapabilityStatus.Unavailable:
+                                    case CapabilityStatus.Bad:
                                         devAvailability = DeviceAvailablity.NonOperational;
                                         break;
-                                    case CapabilityStatus.Initialising:
+                                    case CapabilityStatus.Init:
                                         devAvailability = DeviceAvailablity.Initialising;
                                         break;
                                 }
@@ -590,17 +590,17 @@ namespace Ixmebex.UIControls
                                     // The remaining branches write only for the capability that
                                     // belongs to the target group, so the other capabilities of
                                     // the same device are ignored.
-                                    if (kvp.Key == DeviceCapability.DC_Transceiver)
+                                    if (kvp.Key == DeviceCapability.Transceiver)
                                         transceiverddiDict[dUID] = devAvailability;
                                 }
                                 else if (type == typeof(PositionDeviceUID))
                                 {
-                                    if (kvp.Key == DeviceCapability.DC_GPS)
+                                    if (kvp.Key == DeviceCapability.Position)
                                         gpsddiDict[dUID] = devAvailability;
                                 }
                                 else if (type == typeof(HeadingDeviceUID))
                                 {
-                                    if (kvp.Key == DeviceCapability.DC_Heading)
+                                    if (kvp.Key == DeviceCapability.Heading)
                                     {
                                         headingddiDict[dUID] = devAvailability;
                                     }
@@ -611,39 +611,39 @@ namespace Ixmebex.UIControls
                                     // Open, DC_Attitude Initialising and DC_Heading Unavailable
                                     // give OperationalUpOpen for INS, Initialising for attitude
                                     // and NonOperational for heading.
-                                    if (kvp.Key == DeviceCapability.DC_GPS)
+                                    if (kvp.Key == DeviceCapability.Position)
                                         insddiDict[dUID] = devAvailability;
-                                    if (kvp.Key == DeviceCapability.DC_Attitude)
+                                    if (kvp.Key == DeviceCapability.PitchRoll)
                                         attitudeddiDict[dUID] = devAvailability;
 
-                                    if (kvp.Key == DeviceCapability.DC_Heading)
+                                    if (kvp.Key == DeviceCapability.Heading)
                                     {
                                         headingddiDict[dUID] = devAvailability;
                                     }
                                 }
                                 else if (type == typeof(ScoutAHRSDeviceUID))
                                 {
-                                    if (kvp.Key == DeviceCapability.DC_Attitude)
+                                    if (kvp.Key == DeviceCapability.PitchRoll)
                                         attitudeddiDict[dUID] = devAvailability;
 
-                                    if (kvp.Key == DeviceCapability.DC_Heading)
+                                    if (kvp.Key == DeviceCapability.Heading)
                                     {
                                         headingddiDict[dUID] = devAvailability;
                                     }
                                 }
                                 else if (type == typeof(PitchRollDeviceUID))
                                 {
-                                    if (kvp.Key == DeviceCapability.DC_Attitude)
+                                    if (kvp.Key == DeviceCapability.PitchRoll)
                                         attitudeddiDict[dUID] = devAvailability;
 
-                                    if (kvp.Key == DeviceCapability.DC_Heading)
+                                    if (kvp.Key == DeviceCapability.Heading)
                                     {
                                         headingddiDict[dUID] = devAvailability;
                                     }
                                 }
                                 else if (type == typeof(BeaconDeviceUID))
                                 {
-                                    if (kvp.Key == DeviceCapability.DC_Transceiver)
+                                    if (kvp.Key == DeviceCapability.Transceiver)
                                         beaconddiDict[dUID] = devAvailability;
                                 }
                             } // foreach (var kvp in scsArgs.OperationalStatusCollection)
@@ -852,7 +852,7 @@ namespace Ixmebex.UIControls
                             if (checkCloak == true)
                             {                          
                                 // Get the device
-                                OperationalStatus iDS = OperationalStatus._NumOperationalStatus;
+                                OperationalStatus iDS = OperationalStatus.Unknown;
 
                                 // Controllers are not looked up through GetDevice, so for them iDS
                                 // stays _NumOperationalStatus and the first ProcessDeviceStatus
@@ -1124,16 +1124,16 @@ namespace Ixmebex.UIControls
                 // The same OperationalStatusChangedHandler is also attached to each device by
                 // SubscribeToDevice, so it can receive updates from both the provider and the
                 // devices.
-                m_DeviceProvider.SubscribeTo_OperationalStatusChanged(OperationalStatusChangedHandler);
+                m_DeviceProvider.SubscribeTo_OperationalStatusChanged(OperationalStatusChangedHandler, 0);
             }
 
             if (m_ReferenceFrameManager != null)
             {
                 // All three reference-frame handlers are registered together and removed together
                 // in UnSubscribe.
-                m_ReferenceFrameManager.SubscribeTo_ReferenceFrameAdded(ReferenceFrameAddedHandler);
-                m_ReferenceFrameManager.SubscribeTo_ReferenceFrameDeleted(ReferenceFrameDeletedHandler);
-                m_ReferenceFrameManager.SubscribeTo_ReferenceFrameChanged(ReferenceFrameChangedHandler);
+                m_ReferenceFrameManager.SubscribeTo_ReferenceFrameAdded(ReferenceFrameAddedHandler, 0);
+                m_ReferenceFrameManager.SubscribeTo_ReferenceFrameDeleted(ReferenceFrameDeletedHandler, 0);
+                m_ReferenceFrameManager.SubscribeTo_ReferenceFrameChanged(ReferenceFrameChangedHandler, 0);
             }
 
             // Resets the element order after the rebuild, in case adding devices changed it.
@@ -1246,7 +1246,7 @@ namespace Ixmebex.UIControls
             {
                 // Registers the panel-wide handler, so this device's status changes arrive through
                 // OperationalStatusChangedHandler.
-                iD.SubscribeTo_OperationalStatusChanged(OperationalStatusChangedHandler);
+                iD.SubscribeTo_OperationalStatusChanged(OperationalStatusChangedHandler, 0);
             }
         }
 
@@ -1325,7 +1325,7 @@ namespace Ixmebex.UIControls
 
             // _NumOperationalStatus serves as a "not read" default, which ProcessDeviceStatus
             // treats as not operational.
-            OperationalStatus iDS = OperationalStatus._NumOperationalStatus;
+            OperationalStatus iDS = OperationalStatus.Unknown;
 
             // Subscribe to device
             SubscribeToDevice(dUID);
@@ -1360,7 +1360,7 @@ namespace Ixmebex.UIControls
             // Of all OperationalStatus values, only Operational takes this branch; NonOperational,
             // _NumOperationalStatus and everything else end up as NonOperational.
             if (scs != OperationalStatus.NonOperational
-                && scs != OperationalStatus._NumOperationalStatus
+                && scs != OperationalStatus.Unknown
                 && scs == OperationalStatus.Operational)
             {
                 // Check to see if the Reference frame is cloaked
@@ -1447,19 +1447,19 @@ namespace Ixmebex.UIControls
                         // previous capability, or the passed-in value for the first one.
                         switch (status)
                         {
-                            case CapabilityStatus.Unavailable:
+                            case CapabilityStatus.Bad:
                                 availability = DeviceAvailablity.NonOperational;
                                 break;
-                            case CapabilityStatus.Initialising:
+                            case CapabilityStatus.Init:
                                 availability = DeviceAvailablity.Initialising;
                                 break;
                             // Unlike OperationalStatusChangedHandler, all four open and closed
                             // states collapse into Operational or OperationalButCloaked, so the
                             // deployment-specific states are not produced on this path.
-                            case CapabilityStatus.ClosedOperational:
-                            case CapabilityStatus.Closed:
-                            case CapabilityStatus.OpenOperational:                               
-                            case CapabilityStatus.Open:
+                            case CapabilityStatus.DeploymentUpClosed:
+                            case CapabilityStatus.DeploymentDownOpen:
+                            case CapabilityStatus.Good:                               
+                            case CapabilityStatus.DeploymentUpOpen:
                                 if (iRF.GetCloak() == true)
                                     availability = DeviceAvailablity.OperationalButCloaked;
                                 else
@@ -1476,19 +1476,19 @@ namespace Ixmebex.UIControls
 
                         else if (type == typeof(TransceiverDeviceUID))
                         {
-                            if (currentDeviceCapability.Key == DeviceCapability.DC_Transceiver)
+                            if (currentDeviceCapability.Key == DeviceCapability.Transceiver)
                                 transceiverddiDict[dUID] = availability;
                         }
                         else if (type == typeof(DeploymentMachineDeviceUID))
                         {
                             // Deployment is filtered on DC_Deployment here, so a deployment device
                             // without that capability leaves its group unchanged.
-                            if (currentDeviceCapability.Key == DeviceCapability.DC_Deployment)
+                            if (currentDeviceCapability.Key == DeviceCapability.DeploymentMachine)
                                 deploymentddiDict[dUID] = availability;
                         }
                         else if (type == typeof(PositionDeviceUID))
                         {
-                            if (currentDeviceCapability.Key == DeviceCapability.DC_GPS)
+                            if (currentDeviceCapability.Key == DeviceCapability.Position)
                             {
                                 gpsddiDict[dUID] = availability;
                             }
@@ -1496,7 +1496,7 @@ namespace Ixmebex.UIControls
                         }
                         else if (type == typeof(HeadingDeviceUID))
                         {
-                            if (currentDeviceCapability.Key == DeviceCapability.DC_Heading)
+                            if (currentDeviceCapability.Key == DeviceCapability.Heading)
                                 headingddiDict[dUID] = availability;
                         }
                         else if (type == typeof(INSDeviceUID))
@@ -1504,39 +1504,39 @@ namespace Ixmebex.UIControls
                             // The same routing as the live handler. For example, an INS with
                             // DC_Heading Open on a cloaked frame and DC_GPS Unavailable gives
                             // heading OperationalButCloaked and INS NonOperational.
-                            if (currentDeviceCapability.Key == DeviceCapability.DC_GPS)
+                            if (currentDeviceCapability.Key == DeviceCapability.Position)
                                 insddiDict[dUID] = availability;
-                            if (currentDeviceCapability.Key == DeviceCapability.DC_Attitude)
+                            if (currentDeviceCapability.Key == DeviceCapability.PitchRoll)
                                 attitudeddiDict[dUID] = availability;
 
-                            if (currentDeviceCapability.Key == DeviceCapability.DC_Heading)
+                            if (currentDeviceCapability.Key == DeviceCapability.Heading)
                             {
                                 headingddiDict[dUID] = availability;
                             }
                         }
                         else if (type == typeof(ScoutAHRSDeviceUID))
                         {
-                            if (currentDeviceCapability.Key == DeviceCapability.DC_Attitude)
+                            if (currentDeviceCapability.Key == DeviceCapability.PitchRoll)
                                 attitudeddiDict[dUID] = availability;
 
-                            if (currentDeviceCapability.Key == DeviceCapability.DC_Heading)
+                            if (currentDeviceCapability.Key == DeviceCapability.Heading)
                             {
                                 headingddiDict[dUID] = availability;
                             }
                         }
                         else if (type == typeof(PitchRollDeviceUID))
                         {
-                            if (currentDeviceCapability.Key == DeviceCapability.DC_Attitude)
+                            if (currentDeviceCapability.Key == DeviceCapability.PitchRoll)
                                 attitudeddiDict[dUID] = availability;
 
-                            if (currentDeviceCapability.Key == DeviceCapability.DC_Heading)
+                            if (currentDeviceCapability.Key == DeviceCapability.Heading)
                             {
                                 headingddiDict[dUID] = availability;
                             }
                         }
                         else if (type == typeof(BeaconDeviceUID))
                         {
-                            if (currentDeviceCapability.Key == DeviceCapability.DC_Transceiver)
+                            if (currentDeviceCapability.Key == DeviceCapability.Transceiver)
                                 beaconddiDict[dUID] = availability;
                         }
                         #endregion

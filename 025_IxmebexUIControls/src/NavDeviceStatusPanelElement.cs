@@ -11,8 +11,6 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using Ixmebex.System.ConfigurationDevice;
-using Ixmebex.System.Constants;
 
 namespace Ixmebex.UIControls
 {

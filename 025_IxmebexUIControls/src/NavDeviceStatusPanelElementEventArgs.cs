@@ -5,8 +5,6 @@
  * back out unchanged.
  */
 using System;
-using Ixmebex.System.ConfigurationDevice;
-using Ixmebex.System.Constants;
 
 
 namespace Ixmebex.UIControls

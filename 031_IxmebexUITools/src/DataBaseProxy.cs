@@ -55,7 +55,7 @@ namespace Ixmebex.UITools
       {
         List<eEventType> eventTypes = m_EventTypes;
         string sLike = m_sLike;
-        ReadDataLimits dataLimits = new ReadDataLimits(CommonTime.MinValue, CommonTime.MinValue, eDirection.Backwards, eventTypes, sLike, 0, 0, m_EventQueryInstanceUID, 0);
+        ReadDataLimits dataLimits = new ReadDataLimits(CommonTime.MinValue, CommonTime.MinValue, eDirection.Descending, eventTypes, sLike, 0, 0, m_EventQueryInstanceUID, 0);
         queryCount = m_EventUI.GetEventsCount(null, null, null, dataLimits);
       }
       return queryCount;
@@ -72,7 +72,7 @@ namespace Ixmebex.UITools
       {
         List<eEventType> eventTypes   = m_EventTypes;
         string           sLike        = m_sLike;
-        ReadDataLimits dataLimits     = new ReadDataLimits(CommonTime.MinValue, CommonTime.MinValue, eDirection.Backwards, eventTypes, sLike, pageBase, pageSize, m_EventQueryInstanceUID, 0);
+        ReadDataLimits dataLimits     = new ReadDataLimits(CommonTime.MinValue, CommonTime.MinValue, eDirection.Descending, eventTypes, sLike, pageBase, pageSize, m_EventQueryInstanceUID, 0);
 
         items = m_EventUI.GetEvents(null, null, null, dataLimits);        
       }      
@@ -88,7 +88,7 @@ namespace Ixmebex.UITools
       CommonTime        now        = new CommonTime(DateTime.UtcNow);
       List<eEventType>  eventTypes = m_EventTypes;
       string            sLike      = string.Empty;
-      ReadDataLimits    dataLimits = new ReadDataLimits(now, now, eDirection.Backwards, eventTypes, sLike, 0, 0, m_EventQueryInstanceUID, 0);
+      ReadDataLimits    dataLimits = new ReadDataLimits(now, now, eDirection.Descending, eventTypes, sLike, 0, 0, m_EventQueryInstanceUID, 0);
       m_EventUI.GetEventsCount(null, null, null, dataLimits);      
     }
     #endregion

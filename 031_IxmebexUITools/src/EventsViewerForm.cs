@@ -68,6 +68,12 @@ namespace Ixmebex.UITools
 
         private void SetPlayPauseButtonLocation()
         {
+            // Auto-scaling inside InitializeComponent (any display that is not 96 DPI) raises
+            // Resize before the constructor has created the button.
+            if (m_PlayPauseButton == null)
+            {
+                return;
+            }
             Rectangle formBounds = this.Bounds;
             Rectangle eventsListViewBounds = m_EventsListView.Bounds;
             // The button is its own window, so the list view's client-relative bounds must be
@@ -314,12 +320,12 @@ namespace Ixmebex.UITools
             if (m_EventUI != null)
             {
                 m_AllEventTypes = new List<eEventType>();
-                m_AllEventTypes.Add(eEventType.ET_UNKNOWN);
-                m_AllEventTypes.Add(eEventType.ET_GENERAL);
-                m_AllEventTypes.Add(eEventType.ET_USER);
-                m_AllEventTypes.Add(eEventType.ET_ERROR);
-                m_AllEventTypes.Add(eEventType.ET_WARNING);
-                m_AllEventTypes.Add(eEventType.ET_EXCEPTION);
+                m_AllEventTypes.Add(eEventType.Unknown);
+                m_AllEventTypes.Add(eEventType.information);
+                m_AllEventTypes.Add(eEventType.transaction);
+                m_AllEventTypes.Add(eEventType.alarm);
+                m_AllEventTypes.Add(eEventType.warning);
+                m_AllEventTypes.Add(eEventType.trace);
                 // LiveEventHandler receives live events of these six types from now on.
                 m_UISubscriptionHub.SubscribeTo_EventManagerRxEvents(m_AllEventTypes, new Generic.DataTypes.Primitives.BaseSuperDelegate(LiveEventHandler));
 

@@ -321,7 +321,7 @@ namespace Ixmebex.UITools
       eEventType     eventType            = iEvent.EventType;
       switch (eventType)
       {
-        case eEventType.ALARM:
+        case eEventType.alarm:
           eSeverity severity = new eSeverity();
           eState    state    = new eState();
           // An alarm row shows its message with the leading code removed when the code parses; an
@@ -342,19 +342,19 @@ namespace Ixmebex.UITools
           }
           break;
 
-        case eEventType.SYSTEM_WARNING:
+        case eEventType.warning:
           imageIndex = IMAGE_SYSTEM_WARNING;
           break;
 
-        case eEventType.SYSTEM_INFO:
+        case eEventType.information:
           imageIndex = IMAGE_SYSTEM_INFO;
           break;
 
-        case eEventType.USER_TRANSACTION:
+        case eEventType.transaction:
           imageIndex = IMAGE_USER_TRANSACTION;
           break;
 
-        case eEventType.ACOUSTIC_INFO:
+        case eEventType.acoustic:
           imageIndex = IMAGE_ACOUSTIC_INFO;
           break;
 

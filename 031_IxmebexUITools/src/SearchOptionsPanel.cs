@@ -153,27 +153,27 @@ namespace Ixmebex.UITools
             
             if (m_SystemInformationCheckBox.Checked == true)
             {
-                types.Add(eEventType.SystemInformation);
+                types.Add(eEventType.information);
             }
             if (m_SystemAlarmEventsCheckBox.Checked == true)
             {
-                types.Add(eEventType.SystemAlarm);
+                types.Add(eEventType.alarm);
             }
             if (m_SystemWarningsCheckBox.Checked == true)
             {
-                types.Add(eEventType.SystemWarning);
+                types.Add(eEventType.warning);
             }
             if (m_UserTransactionsCheckBox.Checked == true)
             {
-                types.Add(eEventType.UserTransaction);
+                types.Add(eEventType.transaction);
             }
             if (m_DebugTraceCheckBox.Checked == true)
             {
-                types.Add(eEventType.DebugTrace);
+                types.Add(eEventType.trace);
             }
             if (m_AcousticInformationCheckBox.Checked == true)
             {
-                types.Add(eEventType.AcousticInformation);
+                types.Add(eEventType.acoustic);
             }
 
             return types;
@@ -191,22 +191,22 @@ namespace Ixmebex.UITools
             // Any enum value not listed below falls through to default and returns false.
             switch (type)
             {
-                case eEventType.DebugTrace:
+                case eEventType.trace:
                     isSelected = m_DebugTraceCheckBox.Checked;
                     break;
-                case eEventType.SystemAlarm:
+                case eEventType.alarm:
                     isSelected = m_SystemAlarmEventsCheckBox.Checked;
                     break;
-                case eEventType.SystemInformation:
+                case eEventType.information:
                     isSelected = m_SystemInformationCheckBox.Checked;
                     break;
-                case eEventType.SystemWarning:
+                case eEventType.warning:
                     isSelected = m_SystemWarningsCheckBox.Checked;
                     break;
-                case eEventType.UserTransaction:
+                case eEventType.transaction:
                     isSelected = m_UserTransactionsCheckBox.Checked;
                     break;
-                case eEventType.AcousticInformation:
+                case eEventType.acoustic:
                     isSelected = m_AcousticInformationCheckBox.Checked;
                     break;
                 default:

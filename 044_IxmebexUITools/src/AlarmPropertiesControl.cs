@@ -144,7 +144,7 @@ namespace Ixmebex.UITools
                 case Ixmebex.AlarmModel.eSeverity.Critical:
                     pbAlarmSeverity.Image = imageListSeverity.Images[0];
                     break;
-                case Ixmebex.AlarmModel.eSeverity.Major:
+                case Ixmebex.AlarmModel.eSeverity.High:
                     pbAlarmSeverity.Image = imageListSeverity.Images[1];
                     break;
                 // Any severity other than Critical or Major, including values not listed here,
@@ -235,7 +235,7 @@ namespace Ixmebex.UITools
                 // A change into Unacknowledged leaves From blank and shows only the new state.
                 // Every other change fills both cells, so a change from Acknowledged shows "Ack"
                 // under From.
-                if (stateChange.NewState == Ixmebex.AlarmModel.eState.Unacknowledged)
+                if (stateChange.NewState == Ixmebex.AlarmModel.eState.Active)
                 {
                     tFrom.Text = "";
                     tTo.Text = GetShortNameForState(stateChange.NewState);

@@ -119,16 +119,16 @@ namespace Ixmebex.UITools
         {
             List<eSeverity> list = new List<eSeverity>();
             //Always show Critical
-            list.Add(eSeverity.CRITICAL);
+            list.Add(eSeverity.Critical);
 
             if (this.chkHigh.Checked)
             {
-                list.Add(eSeverity.HIGH);
+                list.Add(eSeverity.High);
             }
 
             if (this.chkLow.Checked)
             {
-                list.Add(eSeverity.LOW);
+                list.Add(eSeverity.Low);
             }
 
             return list;

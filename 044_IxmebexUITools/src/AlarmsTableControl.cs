@@ -141,8 +141,8 @@ namespace Ixmebex.UITools
             m_EventsCache = new List<IDataItem>();
 
             m_InterestedEventTypes = new List<eEventType>();
-            m_InterestedEventTypes.Add(eEventType.eWarning);
-            m_InterestedEventTypes.Add(eEventType.eInfo);
+            m_InterestedEventTypes.Add(eEventType.warning);
+            m_InterestedEventTypes.Add(eEventType.information);
 
             // Starts empty, so AddAlarm rejects every alarm until RePopulate supplies severities.
             m_InterestedAlarmSeverities = new List<eSeverity>();
@@ -238,17 +238,17 @@ namespace Ixmebex.UITools
                 // severity icon.
                 switch (RxAlarm.Severity)
                 {
-                    case eSeverity.eCritical: { c1.Image2 = tbAlarms.ImageList.Images[0]; break; }
-                    case eSeverity.eHigh: { c1.Image2 = tbAlarms.ImageList.Images[1]; break; }
-                    case eSeverity.eLow: { c1.Image2 = tbAlarms.ImageList.Images[2]; break; }
+                    case eSeverity.Critical: { c1.Image2 = tbAlarms.ImageList.Images[0]; break; }
+                    case eSeverity.High: { c1.Image2 = tbAlarms.ImageList.Images[1]; break; }
+                    case eSeverity.Low: { c1.Image2 = tbAlarms.ImageList.Images[2]; break; }
                 }
 
                 // An acknowledged alarm gets the overlay mask on its severity icon. A purged alarm
                 // is drawn grey further down. Other states keep the default look.
                 switch (RxAlarm.State)
                 {
-                    case eState.eAcknowledged: { c1.Image2Mask = tbAlarms.ImageList.Images[7]; break; }
-                    case eState.ePurged:
+                    case eState.Acknowledged: { c1.Image2Mask = tbAlarms.ImageList.Images[7]; break; }
+                    case eState.Purged:
                         {
                             c1.Enabled = true;
                             acknowledged = true;
@@ -303,13 +303,13 @@ namespace Ixmebex.UITools
 
             switch (evt.EventType)
             {
-                case eEventType.eWarning:
+                case eEventType.warning:
                     {
                         c1.Indent = 22;
                         c1.Image2 = tbAlarms.ImageList.Images[IMAGE_SYSTEM_WARNING];
                         break;
                     }
-                case eEventType.eInfo:
+                case eEventType.information:
                     {
                         c1.Indent = 44;
                         c1.Image2 = tbAlarms.ImageList.Images[IMAGE_SYSTEM_INFO];
@@ -443,13 +443,13 @@ namespace Ixmebex.UITools
                         break;
                     }
 
-                    if ((m_EventsCache[iCounter] as IEvent).EventType == eEventType.eWarning)
+                    if ((m_EventsCache[iCounter] as IEvent).EventType == eEventType.warning)
                     {
                         alarmEvents.Add(m_EventsCache[iCounter]);
                         indicesOfWarnings.Add(iCounter);
                         indexOfLastEventAdded = iCounter;
                     }
-                    else if ((m_EventsCache[iCounter] as IEvent).EventType == eEventType.eInfo)
+                    else if ((m_EventsCache[iCounter] as IEvent).EventType == eEventType.information)
                     {
                         infoEvents.Add(m_EventsCache[iCounter]);
                     }
@@ -469,13 +469,13 @@ namespace Ixmebex.UITools
                 {
                     if ((m_EventsCache[iCounter] as IEvent).TimeStamp > prevAlarm.TimeStamp && (m_EventsCache[iCounter] as IEvent).TimeStamp < alarm.TimeStamp)
                     {
-                        if ((m_EventsCache[iCounter] as IEvent).EventType == eEventType.eWarning)
+                        if ((m_EventsCache[iCounter] as IEvent).EventType == eEventType.warning)
                         {
                             alarmEvents.Add(m_EventsCache[iCounter]);
                             indicesOfWarnings.Add(iCounter);
                             indexOfLastEventAdded = iCounter;
                         }
-                        else if ((m_EventsCache[iCounter] as IEvent).EventType == eEventType.eInfo)
+                        else if ((m_EventsCache[iCounter] as IEvent).EventType == eEventType.information)
                         {
                             infoEvents.Add(m_EventsCache[iCounter]);
                         }
@@ -499,7 +499,7 @@ namespace Ixmebex.UITools
                 {
                     if ((m_EventsCache[iCounter] as IEvent).TimeStamp < alarm.TimeStamp && (m_EventsCache[iCounter] as IEvent).TimeStamp > previousTime)
                     {
-                        if ((m_EventsCache[iCounter] as IEvent).EventType == eEventType.eInfo)
+                        if ((m_EventsCache[iCounter] as IEvent).EventType == eEventType.information)
                         {
                             finalAlarmEvents.Add(m_EventsCache[iCounter]);
                         }
@@ -650,11 +650,11 @@ namespace Ixmebex.UITools
             // is I4, I3, and the walk stops at W2.
             for (int iCounter = indexOfWarningInCache - 1; iCounter >= 0; iCounter--)
             {
-                if ((m_EventsCache[iCounter] as IEvent).EventType == eEventType.eInfo && (m_EventsCache[iCounter] as IEvent).TimeStamp >= prevTime)
+                if ((m_EventsCache[iCounter] as IEvent).EventType == eEventType.information && (m_EventsCache[iCounter] as IEvent).TimeStamp >= prevTime)
                 {
                     precedingInfoEvents.Add(m_EventsCache[iCounter]);
                 }
-                else if ((m_EventsCache[iCounter] as IEvent).EventType == eEventType.eWarning || m_EventsCache[iCounter].TimeStamp < prevTime)
+                else if ((m_EventsCache[iCounter] as IEvent).EventType == eEventType.warning || m_EventsCache[iCounter].TimeStamp < prevTime)
                 {
                     break;
                 }
@@ -749,9 +749,9 @@ namespace Ixmebex.UITools
                 {
                     switch ((row.Cells[1].Tag as IAlarm).Severity)
                     {
-                        case eSeverity.eCritical: { row.Cells[1].Image2 = tbAlarms.ImageList.Images[IMAGE_CRITICAL]; break; }
-                        case eSeverity.eHigh: { row.Cells[1].Image2 = tbAlarms.ImageList.Images[IMAGE_HIGH]; break; }
-                        case eSeverity.eLow: { row.Cells[1].Image2 = tbAlarms.ImageList.Images[IMAGE_LOW]; break; }
+                        case eSeverity.Critical: { row.Cells[1].Image2 = tbAlarms.ImageList.Images[IMAGE_CRITICAL]; break; }
+                        case eSeverity.High: { row.Cells[1].Image2 = tbAlarms.ImageList.Images[IMAGE_HIGH]; break; }
+                        case eSeverity.Low: { row.Cells[1].Image2 = tbAlarms.ImageList.Images[IMAGE_LOW]; break; }
                     }
 
                     if (row.Cells[1].Image2Mask != null)
@@ -763,8 +763,8 @@ namespace Ixmebex.UITools
                 {
                     switch ((row.Cells[1].Tag as IEvent).EventType)
                     {
-                        case eEventType.eWarning: { row.Cells[1].Image2 = tbAlarms.ImageList.Images[IMAGE_SYSTEM_WARNING]; break; }
-                        case eEventType.eInfo: { row.Cells[1].Image2 = tbAlarms.ImageList.Images[IMAGE_SYSTEM_INFO]; break; }
+                        case eEventType.warning: { row.Cells[1].Image2 = tbAlarms.ImageList.Images[IMAGE_SYSTEM_WARNING]; break; }
+                        case eEventType.information: { row.Cells[1].Image2 = tbAlarms.ImageList.Images[IMAGE_SYSTEM_INFO]; break; }
                     }
                 }
             }
@@ -1075,7 +1075,7 @@ namespace Ixmebex.UITools
                     this.Cursor = Cursors.Default;
                 }
                 else if (currRow.Cells[1].Tag != null && currRow.Cells[1].Tag is IEvent &&
-                        (currRow.Cells[1].Tag as IEvent).EventType == eEventType.eWarning)
+                        (currRow.Cells[1].Tag as IEvent).EventType == eEventType.warning)
                 {
                     this.Cursor = Cursors.WaitCursor;
 
@@ -1201,7 +1201,7 @@ namespace Ixmebex.UITools
 
                                         OnNumberAlarmsSelectedChanged(); 
                                     }
-                                    else if (ASC.NewState == eState.eSet)
+                                    else if (ASC.NewState == eState.Set)
                                     {
                                         tableModel1.Rows[iCounter].Cells[1].Image2Mask = null;
                                         tableModel1.Rows[iCounter].Cells[1].Enabled = true;
@@ -1209,7 +1209,7 @@ namespace Ixmebex.UITools
                                         tableModel1.Rows[iCounter].Cells[0].ForeColor = ApplicationColours.Scheme.ForeColor;
                                         tableModel1.Rows[iCounter].Cells[1].ForeColor = ApplicationColours.Scheme.ForeColor;
                                     }
-                                    else if (ASC.NewState == eState.eAcknowledged)
+                                    else if (ASC.NewState == eState.Acknowledged)
                                     {
                                         tableModel1.Rows[iCounter].Cells[1].Image2Mask = tbAlarms.ImageList.Images[IMAGE_ACKNOWLEDGED_MASK];
                                         tableModel1.Rows[iCounter].Cells[1].Enabled = true;
@@ -1217,7 +1217,7 @@ namespace Ixmebex.UITools
                                         tableModel1.Rows[iCounter].Cells[0].ForeColor = ApplicationColours.Scheme.ForeColor;
                                         tableModel1.Rows[iCounter].Cells[1].ForeColor = ApplicationColours.Scheme.ForeColor;
                                     }
-                                    else if (ASC.NewState == eState.ePurged)
+                                    else if (ASC.NewState == eState.Purged)
                                     {
                                         tableModel1.Rows[iCounter].Cells[0].ForeColor = Color.FromArgb(128, 128, 128);
                                         tableModel1.Rows[iCounter].Cells[1].ForeColor = Color.FromArgb(128, 128, 128);

@@ -14,7 +14,6 @@ using System.Windows.Forms;
 using System.IO;
 
 using XPTable.Models;
-using XPTable.Renderers;
 
 using Ixmebex.Helpers;
 using Ixmebex.AlarmModel;
@@ -152,7 +151,7 @@ namespace Ixmebex.UITools
             this.propertiesPanel.AlarmPropertiesControl.PopulateDetails(alarm, this.tbAlarms.GetSourceName(alarm.SourceUID), ct);
 
             //Acknowledge the Alarm if it is not acked
-            if (alarm.State == eState.NOTACK)
+            if (alarm.State == eState.Active)
             {
                 this.tbAlarms.AcknowledgeSelectedAlarm();
                 this.m_UserTransactionLog.LogUserTransaction("Acknowledge Alarm", this.tbAlarms.GetSelectedAlarmText());

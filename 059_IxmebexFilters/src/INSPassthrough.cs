@@ -176,11 +176,11 @@ namespace Ixmebex.Filters
                     // heading, since dictionary keys are never null.
                     if (subscriptionsToDelegate.Key == worldReferenceFrameUid)
                     {
-                        convHeading = observationManager.ConvertHeading(newHeading, HeadingType.World);
+                        convHeading = observationManager.ConvertHeading(newHeading, HeadingType.True);
                     }
                     else if (subscriptionsToDelegate.Key != null)
                     {
-                        convHeading = observationManager.ConvertHeading(newHeading, HeadingType.Local);
+                        convHeading = observationManager.ConvertHeading(newHeading, HeadingType.Grid);
                     }
 
                     // A null conversion result leaves the heading out of the event and sendTime
@@ -259,7 +259,7 @@ namespace Ixmebex.Filters
             // A world subscription gets the shifted copy without rotation.
             if (referenceFrameUID != wUID)
             {
-                if ((iObservationManager.HeadingMode == HeadingType.World) && (!convert))
+                if ((iObservationManager.HeadingMode == HeadingType.True) && (!convert))
                 {
                     returnGrid = ProcessLocalGrid(iGridResult, iObservationManager.Convergence);
 

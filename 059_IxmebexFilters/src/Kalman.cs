@@ -92,7 +92,7 @@ namespace Ixmebex.Filters
 
             // The non-short-circuit & evaluates CovertMode even when the frame is not tracking.
             // Tracking requires both the TRACKING state and covert mode being off.
-            bool bTracking = (p_refframe.GetState() == State.TRACKING) & (!CovertMode(refFrameUID));
+            bool bTracking = (p_refframe.GetState() == State.Tracking) & (!CovertMode(refFrameUID));
 
             // These are the uncloaked devices under the frame that supply position observations.
             var nonSalinityAwareINS = m_iReferenceFrameManager.GetUncloakedDeviceUIDs(refFrameUID, typeof(IPositionObs));
@@ -225,7 +225,7 @@ namespace Ixmebex.Filters
                             else if (parentRef != keyParent)
                             {
                                 // This should not happen as we have a dual max here.
-                                WindowsEvent.Log(LOC.str[20033] + parentRef.ToString() + LOC.str[10030] + keyParent.ToString(), 41078, EventLogEntryType.Warning);
+                                WindowsEvent.Log(parentRef.ToString() + " " + keyParent.ToString(), 41078, EventLogEntryType.Warning);
                                 // Let the first win.
                             }
                         }
@@ -276,7 +276,7 @@ namespace Ixmebex.Filters
                             else if (parentRef != keyParent)
                             {
                                 // This should not happen as we have a dual max here.
-                                WindowsEvent.Log(LOC.str[20033] + parentRef.ToString() + LOC.str[10030] + keyParent.ToString(), 41079, EventLogEntryType.Warning);
+                                WindowsEvent.Log(parentRef.ToString() + " " + keyParent.ToString(), 41079, EventLogEntryType.Warning);
                                 // Let the first win.
                             }
                         }
@@ -330,7 +330,7 @@ namespace Ixmebex.Filters
                             else if (parentRef != keyParent)
                             {
                                 // This should not happen as we have a dual max here.
-                                WindowsEvent.Log(LOC.str[20033] + parentRef.ToString() + LOC.str[10030]  + keyParent.ToString(), 41080, EventLogEntryType.Warning);
+                                WindowsEvent.Log(parentRef.ToString() + " " + keyParent.ToString(), 41080, EventLogEntryType.Warning);
                                 // Let the first win.
                             }
                         }
@@ -467,7 +467,7 @@ namespace Ixmebex.Filters
                                         {
                                             if (vesselRefFrame.GetUID() != refFrameUID)
                                             {
-                                                if (vesselRefFrame.GetState() == State.TRACKING)
+                                                if (vesselRefFrame.GetState() == State.Tracking)
                                                 {
                                                     var referableBeacons = m_iReferenceFrameManager.GetUncloakedDeviceUIDs(vesselRefFramesUID);
 
@@ -498,7 +498,7 @@ namespace Ixmebex.Filters
                                             {
                                                 if (vesselRefFrame.GetUID() != refFrameUID)
                                                 {
-                                                    if (vesselRefFrame.GetState() == State.TRACKING)
+                                                    if (vesselRefFrame.GetState() == State.Tracking)
                                                     {
                                                         var referableBeacons = m_iReferenceFrameManager.GetUncloakedDeviceUIDs(vesselRefFramesUID);
 
@@ -537,7 +537,7 @@ namespace Ixmebex.Filters
                                     else if (parentRef != ReferenceCommonTopMostFrameUID)
                                     {
                                         // This should not happen as we have a dual max here.
-                                        WindowsEvent.Log(LOC.str[20033] + parentRef.ToString() + LOC.str[10030]  + ReferenceCommonTopMostFrameUID.ToString(), 41081, EventLogEntryType.Warning);
+                                        WindowsEvent.Log(parentRef.ToString() + " " + ReferenceCommonTopMostFrameUID.ToString(), 41081, EventLogEntryType.Warning);
                                         // Let the first win.
                                     }
 

@@ -73,7 +73,7 @@ namespace Ixmebex.Filters
             // Reference-beacon cases and the vehicle fallback are only tried when the frame is in
             // TRACK state and not in covert mode; CovertMode is always called because & does not
             // short-circuit.
-            bool bTrackState = refFrame.GetState() == Tracking.State.TRACK & !CovertMode(refFrameUID);
+            bool bTrackState = refFrame.GetState() == Tracking.State.Tracking & !CovertMode(refFrameUID);
 
             // Check if any deployment observations exist, the world frame becomes primary
             var positionUIDList = m_iReferenceFrameManager.GetUncloakedDeviceUIDs(refFrameUID, typeof(IPositionObs));
@@ -339,7 +339,7 @@ namespace Ixmebex.Filters
                                         {
                                             if (testRefFrame.GetUID() != refFrameUID)
                                             {
-                                                if (testRefFrame.GetState() == Tracking.State.TRACK)
+                                                if (testRefFrame.GetState() == Tracking.State.Tracking)
                                                 {
                                                     foreach (var uid in m_iReferenceFrameManager.GetUncloakedDeviceUIDs(testRefFrameUID))
                                                     {
@@ -371,7 +371,7 @@ namespace Ixmebex.Filters
                                             {
                                                 if (testRefFrame.GetUID() != refFrameUID)
                                                 {
-                                                    if (testRefFrame.GetState() == Tracking.State.TRACK)
+                                                    if (testRefFrame.GetState() == Tracking.State.Tracking)
                                                     {
                                                         foreach (var uid in m_iReferenceFrameManager.GetUncloakedDeviceUIDs(testRefFrameUID))
                                                         {

@@ -48,7 +48,7 @@ namespace Ixmebex.Filters
         /// Every locked member enters this lock in write mode with the same argument, so none of
         /// them can overlap.
         /// </summary>
-        private LevelledReaderWriterLockSlim m_SwapLock = new LevelledReaderWriterLockSlim(0, A.HB.B(2671));
+        private LevelledReaderWriterLockSlim m_SwapLock = new LevelledReaderWriterLockSlim(0);
 
         /// <summary>
         /// Keeps the reference it is given, without copying it. A later ClearState edits that same

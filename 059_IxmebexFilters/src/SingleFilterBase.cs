@@ -245,6 +245,13 @@ public abstract class SingleFilterBase
     private double                             m_fltObsNominalSDDegrees = 0.1;
 
     protected abstract string FilterType { get; }
+    /// <summary>
+    /// Settings section of the concrete filter, named after its class.
+    /// </summary>
+    protected string CtorFunctionName()
+    {
+        return GetType().Name;
+    }
 
     /// <summary>
     /// Subscribes the state-change delegate to del and reads the nominal SDs from the "Filters"
@@ -935,7 +942,7 @@ public abstract class SingleFilterBase
         }
         string refName = refFrame.GetName();
         TransformationHomogeneous transform = default;
-        if (!m_IReferenceFrameManager.GetTransformation(refUID, referenceFrameUID, ref transform))
+        if (!m_IReferenceFrameManager.GetTransformation(refUID, referenceFrameUID, out transform))
         {
             return;
         }
@@ -944,7 +951,7 @@ public abstract class SingleFilterBase
         DeviceUID depthObsSource_vehicleMechanism = depthObs.SourceUID as DeviceUID;
         var topLevelDepthSource = m_IReferenceFrameManager.GetTopLevelParent(depthObsSource_vehicleMechanism);
         TransformationHomogeneous depthObsSourceToProjector = default;
-        if (m_IReferenceFrameManager.GetTransformation(depthObsSource_vehicleMechanism, topLevelDepthSource, ref depthObsSourceToProjector))
+        if (m_IReferenceFrameManager.GetTransformation(depthObsSource_vehicleMechanism, topLevelDepthSource, out depthObsSourceToProjector))
         {
             IPositionXYZ bs2projector = depthObsSourceToProjector.GetXYZOffset();
             if (bs2projector.ZValid)
@@ -986,7 +993,7 @@ public abstract class SingleFilterBase
 
         // Only the vertical offset of the transformation is used, stored under key 44.
         double fDx0f = 0, fDy0f = 0, fDz0f = 0;
-        transform.GetXYZOffset(ref fDx0f, ref fDy0f, ref fDz0f);
+        transform.GetXYZOffset(out fDx0f, out fDy0f, out fDz0f);
         var stateInfoLookup = new Dictionary<SymbolIndex, StateInfo>();
         // Symbols z0, z2, vz0 and vz2 are all bound to this frame's height states, so whichever
         // the POSITION_Z template uses resolves to the same frame.
@@ -1128,7 +1135,7 @@ public abstract class SingleFilterBase
             AddDepthObservationToFilter(kvp.Value.DepthObs, kvp.Value.ReferenceFrameUID, true, timeConverter);
             // VehicleDepth is OR-ed once for each buffered depth, whether or not an equation
             // resulted.
-            m_DepthAidingMode |= DepthAidingModes.VehicleDepth;
+            m_DepthAidingMode |= DepthAidingModes.Measurement;
         }
         //NB: This allows the manual depth/heading to continually suppress any actual observations
         //Manual observations may appear out of sync with the messaging, resulting in different bSelectedAsBetter values
@@ -1155,7 +1162,7 @@ public abstract class SingleFilterBase
                     TimeStamp = m_LatestObsTime
                 };
                 AddDepthObservationToFilter(depthObs, refUID, false, timeConverter);
-                m_DepthAidingMode |= DepthAidingModes.ManualDepth;
+                m_DepthAidingMode |= DepthAidingModes.Manual;
             }
 
             double thisHeading = refFrame.GetManualHeading();
@@ -1167,7 +1174,7 @@ public abstract class SingleFilterBase
                     ParentUID = refUID,
                     SourceUID = refUID,
                     HeadingSD = m_fltObsNominalSDDegrees,
-                    HeadingType = HeadingType.GeographicalTrueReferred,
+                    HeadingType = HeadingType.True,
                     TimeStamp = m_LatestObsTime
                 };
                 // Manual headings are taken as geographical true and converted to the geodesy
@@ -1202,7 +1209,7 @@ public abstract class SingleFilterBase
         string refName = refFrame.GetName();
 
         TransformationHomogeneous transform = default;
-        if (!m_IReferenceFrameManager.GetTransformation(refUID, referenceFrameUID, ref transform))
+        if (!m_IReferenceFrameManager.GetTransformation(refUID, referenceFrameUID, out transform))
         {
             return;
         }
@@ -1218,7 +1225,7 @@ public abstract class SingleFilterBase
             }
         }
         double fDx0f = 0, fDy0f = 0, fDz0f = 0;
-        transform.GetXYZOffset(ref fDx0f, ref fDy0f, ref fDz0f);
+        transform.GetXYZOffset(out fDx0f, out fDy0f, out fDz0f);
 
         // Symbols with suffixes 0 and 2 are both bound to this frame's states, so templates
         // written with either suffix resolve here.
@@ -1331,7 +1338,7 @@ public abstract class SingleFilterBase
         string refName = refFrame.GetName();
 
         TransformationHomogeneous transform = default;
-        if (!m_IReferenceFrameManager.GetTransformation(refUID, referenceFrameUID, ref transform))
+        if (!m_IReferenceFrameManager.GetTransformation(refUID, referenceFrameUID, out transform))
         {
             return;
         }
@@ -1493,7 +1500,7 @@ public abstract class SingleFilterBase
             // Nodes whose top-level heading is a state here get it from the state vector; the
             // others get a fixed constant below.
             headingInFilter[node] = m_StateInfo.Contains(new StateInfo(topLevel, StateTypes.HEADING, StateTimeDependency.SCALAR));
-            if (!m_IReferenceFrameManager.GetTransformation(nodeUIDs[node], m_IReferenceFrameManager.GetTopLevelParent(nodeUIDs[node]), ref nodeTransform))
+            if (!m_IReferenceFrameManager.GetTransformation(nodeUIDs[node], m_IReferenceFrameManager.GetTopLevelParent(nodeUIDs[node]), out nodeTransform))
             {
                 // A missing transformation for any node drops the whole observation, including
                 // direction equations.
@@ -1510,7 +1517,7 @@ public abstract class SingleFilterBase
             }
             // Column 0 holds the transmit lever arm, rotated by the transmit pitch/roll when
             // present. Column 1 holds the receive lever arm, rotated by the receive pitch/roll.
-            rotated.GetXYZOffset(ref dx, ref dy, ref dz);
+            rotated.GetXYZOffset(out dx, out dy, out dz);
             offsetX[node, 0] = dx;
             offsetY[node, 0] = dy;
             offsetZ[node, 0] = dz;
@@ -1523,7 +1530,7 @@ public abstract class SingleFilterBase
                     rotated = TransformationHomogeneous.Product(TransformationHomogeneous.GetRotationMatrixForDynamicAnglesCbn(trackerRangeObs.Nodes[node].RxPitchRollObs.Pitch, trackerRangeObs.Nodes[node].RxPitchRollObs.Roll, 0), nodeTransform);
                 }
             }
-            rotated.GetXYZOffset(ref dx, ref dy, ref dz);
+            rotated.GetXYZOffset(out dx, out dy, out dz);
             offsetX[node, 1] = dx;
             offsetY[node, 1] = dy;
             offsetZ[node, 1] = dz;
@@ -1793,7 +1800,7 @@ public abstract class SingleFilterBase
                 headings[node] = filterManager.Predict(predictRequest) as HeadingObs;
             }
             headingInFilter[node] = m_StateInfo.Contains(new StateInfo(topLevel, StateTypes.HEADING, StateTimeDependency.SCALAR));
-            if (!m_IReferenceFrameManager.GetTransformation(nodeUIDs[node], m_IReferenceFrameManager.GetTopLevelParent(nodeUIDs[node]), ref nodeTransform))
+            if (!m_IReferenceFrameManager.GetTransformation(nodeUIDs[node], m_IReferenceFrameManager.GetTopLevelParent(nodeUIDs[node]), out nodeTransform))
             {
                 return;
             }
@@ -1806,7 +1813,7 @@ public abstract class SingleFilterBase
                     rotated = TransformationHomogeneous.Product(TransformationHomogeneous.GetRotationMatrixForDynamicAnglesCbn(trackerRangeObs.Nodes[node].TxPitchRollObs.Pitch, trackerRangeObs.Nodes[node].TxPitchRollObs.Roll, 0), nodeTransform);
                 }
             }
-            rotated.GetXYZOffset(ref dx, ref dy, ref dz);
+            rotated.GetXYZOffset(out dx, out dy, out dz);
             offsetX[node, 0] = dx;
             offsetY[node, 0] = dy;
             offsetZ[node, 0] = dz;
@@ -1819,7 +1826,7 @@ public abstract class SingleFilterBase
                     rotated = TransformationHomogeneous.Product(TransformationHomogeneous.GetRotationMatrixForDynamicAnglesCbn(trackerRangeObs.Nodes[node].RxPitchRollObs.Pitch, trackerRangeObs.Nodes[node].RxPitchRollObs.Roll, 0), nodeTransform);
                 }
             }
-            rotated.GetXYZOffset(ref dx, ref dy, ref dz);
+            rotated.GetXYZOffset(out dx, out dy, out dz);
             offsetX[node, 1] = dx;
             offsetY[node, 1] = dy;
             offsetZ[node, 1] = dz;
@@ -2399,8 +2406,8 @@ public abstract class SingleFilterBase
                 ReferenceFrameUID topLevel = m_IReferenceFrameManager.GetTopLevelParent(frame);
                 if (topLevel != null)
                 { 
-                    bool bOK = m_IReferenceFrameManager.GetTransformation(frame, topLevel, ref temp);
-                    temp.GetXYZOffset(ref tempX, ref tempY, ref tempZ);
+                    bool bOK = m_IReferenceFrameManager.GetTransformation(frame, topLevel, out temp);
+                    temp.GetXYZOffset(out tempX, out tempY, out tempZ);
                     xyz.X += tempX;
                     xyz.Y += tempY;
                     xyz.Z += tempZ;

@@ -687,8 +687,8 @@ namespace Ixmebex.Filters
                     IPositionXYZ pXYZ = parentFilter.GetReferenceFrameCurrentPosition(rfUid);
                     IPositionXYZ storedSecPos = parentFilter.GetStoredReferenceFramePosition(rfUid, out PCInstrumentTime timeStored);
 
-                    IPositionXYZ currentPXYZ = GetReferenceFrameFilteredPosition(rfUid);
-                    IPositionXYZ lastPXYZ = GetLastReferenceFramePosition(rfUid, ref referenceFrameStates, out PCInstrumentTime lastTime);
+                    IPositionXYZ currentPXYZ = GetParentOffsetFromState(rfUid);
+                    IPositionXYZ lastPXYZ = PredictPosition(rfUid, ref referenceFrameStates, out PCInstrumentTime lastTime);
 
                     if (pXYZ != null && currentPXYZ != null)
                         CheckReferenceFrameRangeRate(rfUid, pXYZ, currentPXYZ, lastPXYZ, lastTime);

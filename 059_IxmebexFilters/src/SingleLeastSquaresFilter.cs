@@ -2,10 +2,11 @@
  * Least-squares estimator over the states of the reference frames one filter holds. Each
  * ProcessData call solves the current batch of observation equations by Gauss-Newton: the
  * residuals, Jacobian and noise from ComputeHZR give weighted normal equations, the states move by
- * their solution until the step is negligible, and the inverse normal matrix becomes the state
- * covariance. No state is carried between epochs beyond the starting point of the iteration, so a
- * batch that cannot determine every state (fewer equations than states, or a singular normal
- * matrix) is reported as a failed update.
+ * their solution until the step is negligible, the inverse normal matrix becomes the state
+ * covariance and HᵀH of the last Jacobian the state-square matrix that gates publishing. No state
+ * is carried between epochs beyond the starting point of the iteration, so a batch that cannot
+ * determine every state (fewer equations than states, or a singular normal matrix) is reported as
+ * a failed update.
  */
 using System;
 using System.Collections.Concurrent;
@@ -22,6 +23,7 @@ namespace Ixmebex.Filters
     {
         private const int MaxIterations = 20;
         private const double ConvergedStep = 1e-6;
+        private const double MinimumVariance = 1e-12;
 
         internal SingleLeastSquaresFilter(IReferenceFrameManager irfm, ITracker itracker, IFilters parentFilter, string sName,
             ObservationEquationTemplates observationEquationTemplates, Generic.DataTypes.Primitives.BaseSuperDelegate del,
@@ -48,6 +50,7 @@ namespace Ixmebex.Filters
                 Dictionary<ReferenceFrameUID, PosVel> posVels = m_ParentFilter.GetPrimaryVelocitiesAndPositions();
                 DoubleVector start = m_x.Clone();
                 DoubleMatrix normalInverse = null;
+                DoubleMatrix jacobian = null;
                 for (int iteration = 0; iteration < MaxIterations; iteration++)
                 {
                     ComputeHZR(out DoubleMatrix H, out DoubleVector Z, out DoubleMatrix R, ref posVels, iteration == 0);
@@ -55,18 +58,21 @@ namespace Ixmebex.Filters
                     {
                         break;
                     }
-                    // R is diagonal, so the weighted products only scale the rows of H and Z.
+                    // R is diagonal, so the weighted products only scale the rows of H and Z. A
+                    // variance of zero (an observation that reports no SD) is floored at 1e-12, the
+                    // floor the direction equations use, so it weighs heavily but stays finite.
                     DoubleMatrix weightedH = new DoubleMatrix(H.Rows, H.Cols);
                     DoubleVector weightedZ = new DoubleVector(Z.Length);
                     for (int row = 0; row < H.Rows; row++)
                     {
-                        double weight = 1.0 / R[row, row];
+                        double weight = 1.0 / Math.Max(R[row, row], MinimumVariance);
                         weightedZ[row] = Z[row] * weight;
                         for (int col = 0; col < H.Cols; col++)
                         {
                             weightedH[row, col] = H[row, col] * weight;
                         }
                     }
+                    jacobian = H;
                     DoubleMatrix Ht = H.Transpose();
                     normalInverse = NMathFunctions.Inverse(NMathFunctions.Product(Ht, weightedH));
                     DoubleVector step = NMathFunctions.Product(normalInverse, NMathFunctions.Product(Ht, weightedZ));
@@ -92,6 +98,7 @@ namespace Ixmebex.Filters
                 if (bOK)
                 {
                     m_P = normalInverse;
+                    m_StateSquare = NMathFunctions.Product(jacobian.Transpose(), jacobian);
                 }
                 else
                 {

@@ -597,9 +597,9 @@ namespace Ixmebex.Filters
             TransformationHomogeneous transceiverToParent = null;
             // The transceiver's transformation supplies its mounting rotation, and the origin's
             // supplies its depth below its top-level parent.
-            ReferenceFrameManagerInterface.GetTransformation(transceiverUID, ReferenceFrameManagerInterface.GetTopLevelParent(transceiverUID), ref transceiverToParent);
+            ReferenceFrameManagerInterface.GetTransformation(transceiverUID, ReferenceFrameManagerInterface.GetTopLevelParent(transceiverUID), out transceiverToParent);
             TransformationHomogeneous originToParent = null;
-            ReferenceFrameManagerInterface.GetTransformation(originUID, ReferenceFrameManagerInterface.GetTopLevelParent(originUID), ref originToParent);
+            ReferenceFrameManagerInterface.GetTransformation(originUID, ReferenceFrameManagerInterface.GetTopLevelParent(originUID), out originToParent);
 
             // Depth is the negated Z offset of the origin from its top-level parent and drives the
             // sound-velocity lookups.
@@ -643,7 +643,7 @@ namespace Ixmebex.Filters
                     if (depthTime.IsValid && depthTime > rxTime - TimeSpan.FromSeconds(m_dMaxDepthAge))
                     {
                         TransformationHomogeneous targetToDepthSensor = null;
-                        ReferenceFrameManagerInterface.GetTransformation(targetUID, depthObs.SourceUID as ReferenceFrameUID, ref targetToDepthSensor);
+                        ReferenceFrameManagerInterface.GetTransformation(targetUID, depthObs.SourceUID as ReferenceFrameUID, out targetToDepthSensor);
                         IPositionXYZ depthSensorOffset = targetToDepthSensor.GetXYZOffset();
                         // Shifts the sensor reading to the target by the Z offset between target
                         // and depth sensor.
@@ -729,13 +729,13 @@ namespace Ixmebex.Filters
                 // A manual heading on the transceiver's top-level frame replaces the packet's
                 // heading.
                 if (transceiverFrame.IsManualHeadingEnabled())
-                    heading = new HeadingObs(new HeadingObsUID(), HeadingDeviceUID.Manual, null, null, InstrumentTime.MinValue, transceiverFrame.GetManualHeading(), true, HeadingType.ENU); // manual heading
+                    heading = new HeadingObs(new HeadingObsUID(), HeadingDeviceUID.Manual, null, null, InstrumentTime.MinValue, transceiverFrame.GetManualHeading(), true, HeadingType.True); // manual heading
                 // Without pitch/roll or heading the direction cannot be placed in NED, so the
                 // packet yields no fix and stays buffered.
                 if (calibrationObs.USBLAttitude.PitchRollObs == null || heading == null)
                     return false;
 
-                IHeadingObs headingCorrected = m_Tracker.ObservationManagerInterface.ConvertHeading(heading, HeadingType.ENU);
+                IHeadingObs headingCorrected = m_Tracker.ObservationManagerInterface.ConvertHeading(heading, HeadingType.True);
                 DoubleVector directionNED = (DoubleVector)TransformationHomogeneous.Product(
                     TransformationHomogeneous.GetRotationMatrixForDynamicAnglesCbn(calibrationObs.USBLAttitude.PitchRollObs.Pitch, calibrationObs.USBLAttitude.PitchRollObs.Roll, headingCorrected.Heading), directionInParent);
                 // Length of the horizontal part of the unit direction, used to select a
@@ -961,7 +961,7 @@ namespace Ixmebex.Filters
             IHeadingObs headingObs = pitchRollAndHeading.HeadingObs;
             // A manual heading on the top-level frame replaces the collected heading.
             if (topLevelReferenceFrame.IsManualHeadingEnabled())
-                headingObs = new HeadingObs(new HeadingObsUID(), HeadingDeviceUID.Manual, null, null, InstrumentTime.MinValue, topLevelReferenceFrame.GetManualHeading(), true, HeadingType.ENU); // manual heading
+                headingObs = new HeadingObs(new HeadingObsUID(), HeadingDeviceUID.Manual, null, null, InstrumentTime.MinValue, topLevelReferenceFrame.GetManualHeading(), true, HeadingType.True); // manual heading
 
             IPitchRollObs pr = pitchRollAndHeading.PitchRollObs;
             // Missing pitch/roll defaults to level, so only a missing heading makes the offset
@@ -977,7 +977,7 @@ namespace Ixmebex.Filters
                 return null;
             }
 
-            IHeadingObs headingCorrected = m_Tracker.ObservationManagerInterface.ConvertHeading(headingObs, HeadingType.ENU);
+            IHeadingObs headingCorrected = m_Tracker.ObservationManagerInterface.ConvertHeading(headingObs, HeadingType.True);
             // The heading is returned even on the paths below that return a zero offset.
             heading = headingCorrected.Heading;
 
@@ -989,7 +989,7 @@ namespace Ixmebex.Filters
                 // if deviceUID is a top-level device, then it's at the origin - return immediately.
                 return new DoubleVector(0, 0, 0);
             }
-            if (!ReferenceFrameManagerInterface.GetTransformation(deviceUID, parent, ref deviceToTopLevelParent))
+            if (!ReferenceFrameManagerInterface.GetTransformation(deviceUID, parent, out deviceToTopLevelParent))
             {
                 return null;
             }
@@ -1059,7 +1059,7 @@ namespace Ixmebex.Filters
             ReferenceFrameUID parent = ReferenceFrameManagerInterface.GetTopLevelParent(deviceUID);
             // The transformation from the top-level parent to the device supplies the antenna
             // lever arm for both packets.
-            if (!ReferenceFrameManagerInterface.GetTransformation(parent, deviceUID, ref T_UIDAtoUIDBTransformation))
+            if (!ReferenceFrameManagerInterface.GetTransformation(parent, deviceUID, out T_UIDAtoUIDBTransformation))
             { // Get antenna offset from device (in NED)
                 return null;
             }
@@ -1108,7 +1108,7 @@ namespace Ixmebex.Filters
             IReferenceFrame svTopLevelReferenceFrame = ReferenceFrameManagerInterface.GetReferenceFrame(svTopLevelParent);
             // A manual heading on the vessel's top-level frame replaces the packet's heading.
             if (svTopLevelReferenceFrame.IsManualHeadingEnabled())
-                heading = new HeadingObs(new HeadingObsUID(), HeadingDeviceUID.Manual, null, null, InstrumentTime.MinValue, svTopLevelReferenceFrame.GetManualHeading(), true, HeadingType.ENU); // manual heading
+                heading = new HeadingObs(new HeadingObsUID(), HeadingDeviceUID.Manual, null, null, InstrumentTime.MinValue, svTopLevelReferenceFrame.GetManualHeading(), true, HeadingType.True); // manual heading
             if (heading == null || pr == null)
             {
                 return null;
@@ -1117,7 +1117,7 @@ namespace Ixmebex.Filters
             // Antenna position from the packet's latitude, longitude and altitude.
             DoubleVector SVPos_ECEF = GeodesyECEF.TransformLatLongHeightToECEF(packet.LatLong.Latitude, packet.LatLong.Longitude, packet.LatLong.Altitude);
 
-            IHeadingObs headingCorrected = m_Tracker.ObservationManagerInterface.ConvertHeading(heading, HeadingType.ENU);
+            IHeadingObs headingCorrected = m_Tracker.ObservationManagerInterface.ConvertHeading(heading, HeadingType.True);
 
             // The lever arm is rotated by the packet's attitude, reordered, rotated into ECEF with
             // the supplied matrix and added to the antenna position.

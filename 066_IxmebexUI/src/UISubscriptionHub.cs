@@ -1032,11 +1032,11 @@ namespace Ixmebex.UI
                             // The checks run in this order and the first match wins, so an object
                             // implementing more than one of these interfaces is routed only by the
                             // earliest.
-                            if (idi is IMUSBLObs) dst = DeviceSubscriptionTypes.IMUObservations;
-                            else if (idi is IDXMatrixObs) dst = DeviceSubscriptionTypes.MVLObservations;
-                            else if (idi is INavigationQualityObs) dst = DeviceSubscriptionTypes.NavigationQualityObservations;
-                            else if (idi is IPitchRollHeadingObs) dst = DeviceSubscriptionTypes.PitchRollHeadingObservations;
-                            else if (idi is IINSLatLongObs) dst = DeviceSubscriptionTypes.LongLatObservations;
+                            if (idi is IMUSBLObs) dst = DeviceSubscriptionTypes.MUSBL;
+                            else if (idi is IDXMatrixObs) dst = DeviceSubscriptionTypes.DXMatrix;
+                            else if (idi is INavigationQualityObs) dst = DeviceSubscriptionTypes.NavigationQuality;
+                            else if (idi is IPitchRollHeadingObs) dst = DeviceSubscriptionTypes.Attitude;
+                            else if (idi is IINSLatLongObs) dst = DeviceSubscriptionTypes.Position;
                             // An item without a SourceUID, or whose SourceUID is not a DeviceUID,
                             // cannot be routed and is skipped while the loop continues.
                             if (dst != 0 && idi.SourceUID != null)

@@ -1,7 +1,8 @@
 /*
  * Where an alarm is in its life: Inactive (cleared), Active (raised) or Acknowledged. The alarm
- * manager names the cleared state Set and the acknowledged one Ack. The value is carried in
- * alarm event messages as the digit after "St".
+ * manager names the cleared state Set and the acknowledged one Ack. Purged is a cleared alarm
+ * that has been taken out of the manager; the manager itself reports a purge through the state
+ * change's AlarmPurged flag. The value is carried in alarm event messages as the digit after "St".
  */
 using System;
 
@@ -13,6 +14,7 @@ namespace Ixmebex.AlarmModel
         Inactive = 0,
         Active = 1,
         Acknowledged = 2,
+        Purged = 3,
         Set = Inactive,
         Ack = Acknowledged
     }

@@ -57,6 +57,8 @@ namespace Ixmebex.Observations
 		[System.ComponentModel.Description("TILTSENSORCCS")]
 		TILTSENSORCCS = 22,
 		[System.ComponentModel.Description("ToolBox")]
-		ToolBox = 23
+		ToolBox = 23,
+		[System.ComponentModel.Description("Combined")]
+		Combined = 24
       }
 }

@@ -92,7 +92,7 @@ namespace KalmanTest
 		public void TestMethod1()
 		{
 			// Must come first, since the lines after it use m_rfm and AddGpsObs uses m_fm.
-			SetupMocksAndFilters(Ixmebex.DeviceManager.ReportsInterface.ReportSource.Recorded);
+			SetupMocksAndFilters(Ixmebex.DeviceManager.ReportsInterface.ReportSource.Auto);
 
 			// If Create returns another UID type, `as` gives null, and AddGpsObs would then stamp
 			// its fixes with a null source.
@@ -126,7 +126,7 @@ namespace KalmanTest
 		[TestMethod]
 		public void TestMethod2()
 		{
-			SetupMocksAndFilters(Ixmebex.DeviceManager.ReportsInterface.ReportSource.Recorded);
+			SetupMocksAndFilters(Ixmebex.DeviceManager.ReportsInterface.ReportSource.Auto);
 
 			m_gpsUID = m_rfm.Create(m_shipUID, typeof(PositionDeviceUID)) as PositionDeviceUID;
 			m_headingUID = m_rfm.Create(m_shipUID, typeof(HeadingDeviceUID)) as HeadingDeviceUID;
@@ -170,7 +170,7 @@ namespace KalmanTest
 		public void TestMethodTowing()
 		{
 			// Uses Recorded3 where the other tests use Recorded.
-			SetupMocksAndFilters(Ixmebex.DeviceManager.ReportsInterface.ReportSource.Recorded3);
+			SetupMocksAndFilters(Ixmebex.DeviceManager.ReportsInterface.ReportSource.Auto);
 
 			m_gpsUID = m_rfm.Create(m_shipUID, typeof(PositionDeviceUID)) as PositionDeviceUID;
 			m_headingUID = m_rfm.Create(m_shipUID, typeof(HeadingDeviceUID)) as HeadingDeviceUID;
@@ -287,7 +287,7 @@ namespace KalmanTest
 			trackerObs.LatLong = llobs;
 			// Heading and pitch/roll share the fix's time stamp, so every epoch carries a full
 			// attitude at heading 90.
-			trackerObs.HeadingObs = new HeadingObs(new HeadingObsUID(), m_headingUID, m_shipUID, new AssociationUID(), new InstrumentTime(t.Ticks, 10), 90, true, HeadingType.TrueFromGNSS);
+			trackerObs.HeadingObs = new HeadingObs(new HeadingObsUID(), m_headingUID, m_shipUID, new AssociationUID(), new InstrumentTime(t.Ticks, 10), 90, true, HeadingType.True);
 			trackerObs.PitchRollObs = new PitchRollObs(new PitchRollObsUID(), m_headingUID, m_shipUID, new AssociationUID(), new InstrumentTime(t.Ticks, 10), 0, true, 0, true);
 			observations.Add(trackerObs);
 			// Registered first, then the cycle is closed with the same observation and the mocked
@@ -311,7 +311,7 @@ namespace KalmanTest
 			double fEasting = GridPosition.X;
 			double fNorthing = GridPosition.Y;
 			// Northing is passed before easting, the reverse of the X, Y order used elsewhere.
-			GeodesyLib.GeodesyLib.ConvertUTMtoLL(GeodesyLib.Ellipsoids.WGS_84, fNorthing, fEasting, GridPosition.UTMZone, ref fLat, ref fLong);
+			GeodesyLib.GeodesyLib.ConvertUTMtoLL(GeodesyLib.Ellipsoids.WGS84, fNorthing, fEasting, GridPosition.UTMZone, ref fLat, ref fLong);
 
 			var LatLongPosition = new LatLongObs();
 			LatLongPosition.SourceUID = GridPosition.SourceUID;
@@ -345,7 +345,7 @@ namespace KalmanTest
 			var fLong = LatLongPosition.Longitude;
 			double fEasting;
 			double fNorthing;
-			GeodesyLib.GeodesyLib.ConvertLLtoUTM(GeodesyLib.Ellipsoids.WGS_84, fLat, fLong, out fNorthing, out fEasting, sUTMZone);
+			GeodesyLib.GeodesyLib.ConvertLLtoUTM(GeodesyLib.Ellipsoids.WGS84, fLat, fLong, out fNorthing, out fEasting, sUTMZone);
 			var GridPosition = new GridPositionObs();
 			GridPosition.SourceUID = LatLongPosition.SourceUID;
 			GridPosition.X = fEasting;
@@ -375,7 +375,7 @@ namespace KalmanTest
 		private void CollectPitchRollHeading(Ixmebex.Helpers.InstrumentTime timeStampRaw, PitchRollAndHeading attitude)
 		{
 			// ship heading should always come from heading device
-			var heading = new HeadingObs(new HeadingObsUID(), m_headingUID, m_shipUID, new AssociationUID(), timeStampRaw, 90, true, HeadingType.TrueFromGNSS);
+			var heading = new HeadingObs(new HeadingObsUID(), m_headingUID, m_shipUID, new AssociationUID(), timeStampRaw, 90, true, HeadingType.True);
 			var pr = new PitchRollObs(new PitchRollObsUID(), m_headingUID, m_shipUID, new AssociationUID(), timeStampRaw, 0, true, 0, true);
 			attitude.HeadingObs = heading;
 			attitude.PitchRollObs = pr;
@@ -450,7 +450,7 @@ namespace KalmanTest
 		TrackerUSBLRangeObservation CreateTrackerUSBLRangeObservation(TimeSpan t)
 		{
 			var obs = new TrackerUSBLRangeObservation();
-			var headingObs = new HeadingObs(new HeadingObsUID(), m_headingUID, m_shipUID, new AssociationUID(), new InstrumentTime(t.Ticks, 10), 90, true, HeadingType.TrueFromGNSS);
+			var headingObs = new HeadingObs(new HeadingObsUID(), m_headingUID, m_shipUID, new AssociationUID(), new InstrumentTime(t.Ticks, 10), 90, true, HeadingType.True);
 			var hi = new InstrumentTime(t.Ticks, 10L);
 			// A fixed range of 641 ms with a 640 ms turnaround, both from the transceiver to
 			// beacon1.
@@ -463,9 +463,9 @@ namespace KalmanTest
 			obs.TotalTat_s = 0.640;
 			obs.RejectRange = false;
 			// The direction cosines make a near unit vector: 0.707² × 2 ≈ 1.
-			obs.LMN[0] = 0.707;
-			obs.LMN[1] = 0.707;
-			obs.LMN[2] = 0;
+			obs.LMN.Value[0] = 0.707;
+			obs.LMN.Value[1] = 0.707;
+			obs.LMN.Value[2] = 0;
 			// Three nodes in order: transmitter, beacon (carrying the turnaround time) and
 			// receiver.
 			var nodeTx = new TrackerRangeNode();
@@ -522,7 +522,7 @@ namespace KalmanTest
 
 			var obs = new TrackerUSBLRangeObservation();
 			var hi = new InstrumentTime(t.Ticks, 10L);
-			var headingObs = new HeadingObs(new HeadingObsUID(), m_headingUID, m_shipUID, new AssociationUID(), hi, 90, true, HeadingType.TrueFromGNSS);
+			var headingObs = new HeadingObs(new HeadingObsUID(), m_headingUID, m_shipUID, new AssociationUID(), hi, 90, true, HeadingType.True);
 			var pri = new PitchRollObs(new PitchRollObsUID(), m_headingUID, m_shipUID, new AssociationUID(), hi, 0, true, 0, true);
 			// The range time is actualR + 0.08 ≈ 1.966 s, built with TimeFromSeconds so the
 			// sub-millisecond part is kept.
@@ -532,11 +532,11 @@ namespace KalmanTest
 			obs.Range_s = actualR + TurnAroundT;
 			obs.TotalTat_s = TurnAroundT;
 			obs.RejectRange = false;
-			obs.LMN[0] = BMatV;
-			obs.LMN[1] = mant_tx_depth;
+			obs.LMN.Value[0] = BMatV;
+			obs.LMN.Value[1] = mant_tx_depth;
 			// Completes a unit direction pointing down. It needs BMatV² + mant_tx_depth² ≤ 1, or
 			// the square root gives NaN; here it is about −0.7069.
-			obs.LMN[2] = -1 * Math.Sqrt((1 - BMatV * BMatV - mant_tx_depth * mant_tx_depth));
+			obs.LMN.Value[2] = -1 * Math.Sqrt((1 - BMatV * BMatV - mant_tx_depth * mant_tx_depth));
 			// Puts the transmission the full range time, about 1.966 s, before the observation
 			// stamp hi.
 			ri.TimeOfTransmission = hi - TimeFromSeconds(actualR + TurnAroundT);

@@ -19,14 +19,12 @@ using Ixmebex.Helpers;
 using Ixmebex.NReferenceFrame;
 using Ixmebex.NTracker;
 using Ixmebex.Observations;
-using Ixmebex.Primitives;
 using Ixmebex.Time;
 using Ixmebex.TrackerObservations;
 using Ixmebex.UID;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ObservationManager = Ixmebex.Observations.ObservationManager;
 
 namespace KalmanTest
 {
@@ -62,7 +60,7 @@ namespace KalmanTest
             // The fix and the heading below use the same InstrumentTime (1000, 10), so the filter
             // sees them as one epoch.
             t1.Observation = new GridPositionObs(new GridPositionObsUID(), m_gpsUID, m_shipUID, new AssociationUID(), new InstrumentTime((int)1000f, (Int64)10), 10000f, true, 20000f, true, 10f, true);
-            t1.HeadingObs = new HeadingObs(new HeadingObsUID(), m_headingUID, m_shipUID, new AssociationUID(), new InstrumentTime((int)1000f, (Int64)10), 90f, true, HeadingType.GyroHeading);
+            t1.HeadingObs = new HeadingObs(new HeadingObsUID(), m_headingUID, m_shipUID, new AssociationUID(), new InstrumentTime((int)1000f, (Int64)10), 90f, true, HeadingType.Gyro);
             trackerObservations.Add(t1);
             // The assertions read m_results only after both calls, processing the cycle and then
             // firing the latest states.
@@ -130,7 +128,7 @@ namespace KalmanTest
             CreateTrackerUSBLRangeObservation();
             TrackerObservation t1 = new TrackerObservation();
             t1.Observation = new GridPositionObs(new GridPositionObsUID(), m_gpsUID, m_shipUID, new AssociationUID(), new InstrumentTime((int)1000f, (Int64)10), 10000f, true, 20000f, true, 10f, true);
-            t1.HeadingObs = new HeadingObs(new HeadingObsUID(), m_headingUID, m_shipUID, new AssociationUID(), new InstrumentTime((int)1000f, (Int64)10), 90f, true, HeadingType.GyroHeading);
+            t1.HeadingObs = new HeadingObs(new HeadingObsUID(), m_headingUID, m_shipUID, new AssociationUID(), new InstrumentTime((int)1000f, (Int64)10), 90f, true, HeadingType.Gyro);
             trackerObservations.Add(t1);
             m_kalman.CycleComplete(trackerObservations, m_timeConverterMock.Object);
             m_kalman.FireLatestStatesPhase(m_timeConverterMock.Object);
@@ -213,7 +211,7 @@ namespace KalmanTest
         private TrackerUSBLRangeObservation CreateTrackerUSBLRangeObservation()
         {
             TrackerUSBLRangeObservation toa = new TrackerUSBLRangeObservation();
-            HeadingObs hdg = new HeadingObs(new HeadingObsUID(), m_headingUID, m_shipUID, new AssociationUID(), new InstrumentTime((int)1000f, (Int64)10), 90f, true, HeadingType.GyroHeading);
+            HeadingObs hdg = new HeadingObs(new HeadingObsUID(), m_headingUID, m_shipUID, new AssociationUID(), new InstrumentTime((int)1000f, (Int64)10), 90f, true, HeadingType.Gyro);
             InstrumentTime it = new InstrumentTime((int)1000f, (Int64)10);
             RangeObs ro = new RangeObs(TimeSpan.FromMilliseconds(1500f), true, 10f, 10f, 0f, TimeSpan.FromMilliseconds(8f), m_usblUID, TimeSpan.Zero, m_beacon1UID, TimeSpan.FromMilliseconds(80f), m_usblUID, TimeSpan.Zero, 1);
 
@@ -224,9 +222,9 @@ namespace KalmanTest
             toa.Range_s = 1.5;
             toa.TotalTat_s = 0.08;
             toa.RejectRange = false;
-            toa.LMN[0] = 0;
-            toa.LMN[1] = 0;
-            toa.LMN[2] = 1;
+            toa.LMN.Value[0] = 0;
+            toa.LMN.Value[1] = 0;
+            toa.LMN.Value[2] = 1;
 
             // The first node has only a transmit attitude and no turnaround.
             var node = new TrackerRangeNode();

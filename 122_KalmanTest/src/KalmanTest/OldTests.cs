@@ -112,6 +112,7 @@ namespace KalmanTest
             obsList.Add(trackObs);
 
             m_kalman.CycleComplete(obsList, m_timeConverterMock.Object);
+            m_kalman.FireLatestStatesPhase(m_timeConverterMock.Object);
 
             // Two events are expected, but only the second is checked, as a position change.
             Assert.AreEqual(2, m_results.Count);
@@ -146,6 +147,7 @@ namespace KalmanTest
             obsList.Add(trackObs);
 
             m_kalman.CycleComplete(obsList, m_timeConverterMock.Object);
+            m_kalman.FireLatestStatesPhase(m_timeConverterMock.Object);
 
             Assert.AreEqual(2, m_results.Count);
 
@@ -181,9 +183,9 @@ namespace KalmanTest
             trackObs.RejectRange = false;
             // LMN is set to 0, 0, 1, a unit vector along the third axis only, with no horizontal
             // component.
-            trackObs.LMN[0] = 0;
-            trackObs.LMN[1] = 0;
-            trackObs.LMN[2] = 1;
+            trackObs.LMN.Value[0] = 0;
+            trackObs.LMN.Value[1] = 0;
+            trackObs.LMN.Value[2] = 1;
 
             // Tx/Rx Heading Observations for ship
             TrackerRangeNode tnTx = new TrackerRangeNode();

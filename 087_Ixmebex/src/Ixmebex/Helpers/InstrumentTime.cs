@@ -22,15 +22,10 @@ namespace Ixmebex.Helpers
         private readonly long m_Originator;
 
         /// <summary>
-        /// Ticks outside the DateTime range throw ArgumentOutOfRangeException.
+        /// A device's clock may count from any point, so ticks are taken as given, negative too.
         /// </summary>
         public InstrumentTime(long ticks, long originator)
         {
-            if (ticks < DateTime.MinValue.Ticks || ticks > DateTime.MaxValue.Ticks)
-            {
-                throw new ArgumentOutOfRangeException(nameof(ticks), ticks, "InstrumentTime ticks out of range");
-            }
-
             m_Ticks = ticks;
             m_Originator = originator;
         }

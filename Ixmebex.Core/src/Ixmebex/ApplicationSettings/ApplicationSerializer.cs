@@ -124,7 +124,29 @@ namespace Ixmebex.ApplicationSettings
             { "Filters", new Dictionary<string, string>
                 {
                     { "NominalObsSDMetres", "0.1" },
-                    { "NominalObsSDDegrees", "0.1" }
+                    { "NominalObsSDDegrees", "0.1" },
+                    { "AllowSubseaToSubseaVehicleTracking", "false" }
+                }
+            },
+            { "SingleKalmanFilter", new Dictionary<string, string>
+                {
+                    { "InterpolationLimitS", "30" },
+                    { "FilterResetS", "30" },
+                    { "FilterRuleCountsToMaxAllowedSpeed", "5" },
+                    { "FilterRuleMaxAllowedSpeed", "10" },
+                    { "previousResidualThresholdPercentage", "50" },
+                    { "FilterRuleResetS", "30" },
+                    { "FilterRuleExcessProtectionTime", "10" },
+                    { "OneWayTHObsErrorBudget", "0.001" },
+                    { "TwoWayObsErrorBudget", "0.002" },
+                    { "ReferenceFramePosQ", "0.0001" },
+                    { "StationHeadingQ", "0.01" },
+                    { "StationHeightQ", "0.0125" },
+                    { "StationPosQ", "0.0125" },
+                    { "FilterRuleMaximumDeadReckonTime", "1.5" },
+                    { "FilterRuleUseFilterRules", "true" },
+                    { "ChiSquaredThresholding", "true" },
+                    { "hTHThreshold", "1e-07" }
                 }
             },
             { "ExtendedKalmanFilter5", new Dictionary<string, string>

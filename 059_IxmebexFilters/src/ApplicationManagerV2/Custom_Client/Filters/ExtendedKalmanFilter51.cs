@@ -151,7 +151,7 @@ namespace ApplicationManagerV2.Custom_Client.Filters
                 List<IReferenceFrame> riser = m_IReferenceFrameManager.GetDepthOrderedRiserBeacons(false);
                 var automaticRepeatPeriodSecs = m_IReferenceFrameManager.GetRiserProfilingAutomaticRepeatPeriodSeconds();
                 var cutoffCRYO = now - TimeSpan.FromSeconds(automaticRepeatPeriodSecs * TimeDurationCrossRotations);
-                bool cryoMode = m_IReferenceFrameManager.GetRiserProfilingMode() == Ixmebex.NReferenceFrame.RiserProfilingMode.AutomaticRepeat;
+                bool cryoMode = m_IReferenceFrameManager.GetRiserProfilingMode() == Ixmebex.NReferenceFrame.RiserProfilingMode.Auto;
 
                 // Headings are kept only for a reason that protects them. Either the last update
                 // was stable and the heading is newer than cutoffFPS, or the frame is a riser
@@ -311,9 +311,9 @@ namespace ApplicationManagerV2.Custom_Client.Filters
                 // removed from the filter.
                 if (TestForUnreasonableStates())
                 {
-                    foreach (var label in m_ReferenceFramesPresent.Keys)
+                    foreach (var label in new List<ReferenceFrameUID>(m_ReferenceFramesPresent.Keys))
                     {
-                        RemoveReferenceframeFromFilter(label);
+                        CloakReferenceFrame(label, null);
                     }
                 }
 
@@ -351,7 +351,7 @@ namespace ApplicationManagerV2.Custom_Client.Filters
                             if (!V.Invertable())
                             {
                                 MatrixToExcel(V);
-                                m_tracker.RaiseEvent((uint)EventCodes.EVENT_ID_FILTER_SINGULAR, new string[] { m_sName, "" });
+                                m_tracker.RaiseEvent(40000, new string[] { m_sName, "" });
                                 return true;
                             }
 
@@ -367,7 +367,7 @@ namespace ApplicationManagerV2.Custom_Client.Filters
                             if (!PP.Invertable())
                             {
                                 StateMatrixToExcel(I);
-                                m_tracker.RaiseEvent((uint)EventCodes.EVENT_ID_FILTER_SINGULAR, new string[] { m_sName, "" });
+                                m_tracker.RaiseEvent(40000, new string[] { m_sName, "" });
                                 return false;
                             }
                             // m_P, the inverse of the normal matrix, is kept as the state
@@ -383,7 +383,7 @@ namespace ApplicationManagerV2.Custom_Client.Filters
                             // Any exception from NMath during the products or inversions ends the
                             // update as a singular failure after being logged.
                             Ixmebex.Helpers.WindowsEvent.Log(error, "");
-                            m_tracker.RaiseEvent((uint)EventCodes.EVENT_ID_FILTER_SINGULAR, new string[] { m_sName, "Matrix Inversions various" });
+                            m_tracker.RaiseEvent(40000, new string[] { m_sName, "Matrix Inversions various" });
                             return true;
                         }
 
@@ -447,13 +447,13 @@ namespace ApplicationManagerV2.Custom_Client.Filters
                             string[] calls = new string[2];
                             calls[0] = type1Loop.ToString();
                             calls[1] = m_sName;
-                            m_tracker.RaiseEvent((uint)EventCodes.EVENT_ID_PISCES_FILTER_UNREASONABLTSTATE, calls);
+                            m_tracker.RaiseEvent(40016, calls);
                             Ixmebex.Helpers.WindowsEvent.Log(("Type2Loop: " + m_sName + ":" + type1Loop.ToString()), (int)Ixmebex.Helpers.WindowsEvent.WindowsEvents.FilterUnreasonableState_41097, System.Diagnostics.EventLogEntryType.Information);
                             // All present reference frames are dropped from the filter, so the
                             // rebuild below starts from the remaining states.
-                            foreach (var label in m_ReferenceFramesPresent.Keys)
+                            foreach (var label in new List<ReferenceFrameUID>(m_ReferenceFramesPresent.Keys))
                             {
-                                RemoveReferenceframeFromFilter(label);
+                                CloakReferenceFrame(label, null);
                             }
 
                             // Only the first unreasonable state gets a forced retry with a fresh
@@ -481,7 +481,7 @@ namespace ApplicationManagerV2.Custom_Client.Filters
 
                 if (bLargeErrorsInObservations)
                 {
-                    m_tracker.RaiseEvent((uint)EventCodes.EVENT_ID_FILTER_BOUNCED, new string[] { m_nMaximumNumberOfIterations.ToString() });
+                    m_tracker.RaiseEvent(40000, new string[] { m_nMaximumNumberOfIterations.ToString() });
                     m_bLastUpdateOK = false;
                 }
                 else
@@ -499,7 +499,7 @@ namespace ApplicationManagerV2.Custom_Client.Filters
                     {
                         if (si.TimeDependency == StateTimeDependency.SCALAR)
                         {
-                            m_x[j] = HeadingMod2PI(m_x[j]);
+                            m_x[j] = FilterBase.HeadingMod2PI(m_x[j]);
                         }
                     }
                 }
@@ -513,7 +513,7 @@ namespace ApplicationManagerV2.Custom_Client.Filters
             // Reached only when no early return was taken. The event, calibration and output
             // states all use m_bLastUpdateOK, so a bounced update is still published but flagged
             // as not OK.
-            FireFilterStateChangeEvent(Ixmebex.ILoggerCore.LoggingDatestampItemCallbackFilterState.FilterCommandState.Calculate_EKF, m_bLastUpdateOK);
+            FireFilterStateChangeEvent((int)FilterStateChangeModifier.Calculate_EKF, m_bLastUpdateOK);
 
             UpdateCalibration();
             UpdateReferenceFrameLatestStates(ref outputJustOneInstrumentReferenceFrameState, m_bLastUpdateOK, false);
