@@ -326,7 +326,7 @@ namespace Ixmebex.BeaconSetup
                     {
                         var iTransceiver4Device = iChosenTransceiver.GetType4DeviceInterface();
                         if (BeaconSetupInformation.BeaconType == typeof(NanoTransponderV2) ||
-                            BeaconSetupInformation.BeaconType == typeof(AvTrak6Nano))
+                            BeaconSetupInformation.BeaconType == typeof(Ixmebex.DeviceManager.BeaconInterface.AvTrak6Nano))
                         {
                             if (iTransceiver4Device == null)
                             {

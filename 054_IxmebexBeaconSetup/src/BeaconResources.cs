@@ -488,9 +488,9 @@ namespace Ixmebex.BeaconSetup
 						typeof(Compatt6),
 						BeaconTransducerSupport.OmniAndDirectional,
 						true,
-						DeviceGeneration.Generation6,
+						DeviceGeneration.Six,
 						false,
-						Frequency_Band.LowBand));
+						Frequency_Band.MF));
 				}
 
 				if(ProductSettings.SupportsDPT6Beacons)
@@ -502,9 +502,9 @@ namespace Ixmebex.BeaconSetup
 						typeof(DPT_6G),
 						BeaconTransducerSupport.OmniAndDirectional,
 						true,
-						DeviceGeneration.Generation6,
+						DeviceGeneration.Six,
 						false,
-						Frequency_Band.LowBand));
+						Frequency_Band.MF));
 				}
 
 				if(ProductSettings.SupportsDPT6iBeacons)
@@ -516,9 +516,9 @@ namespace Ixmebex.BeaconSetup
 						typeof(DPTi_6G),
 						BeaconTransducerSupport.OmniAndDirectional,
 						true,
-						DeviceGeneration.Generation6,
+						DeviceGeneration.Six,
 						false,
-						Frequency_Band.LowBand));
+						Frequency_Band.MF));
 				}
 
 				// Needs two flags at once, this model's own flag and Supports5G; if either is
@@ -532,9 +532,9 @@ namespace Ixmebex.BeaconSetup
 						typeof(WSM6),
 						BeaconTransducerSupport.OmniAndDirectional,
 						true,
-						DeviceGeneration.Generation6,
+						DeviceGeneration.Six,
 						false,
-						Frequency_Band.LowBand));
+						Frequency_Band.MF));
 				}
 
 				if(ProductSettings.SupportsWSM6PlusBeacons)
@@ -546,9 +546,9 @@ namespace Ixmebex.BeaconSetup
 						typeof(WSM6Plus),
 						BeaconTransducerSupport.OmniAndDirectional,
 						true,
-						DeviceGeneration.Generation6,
+						DeviceGeneration.Six,
 						false,
-						Frequency_Band.LowBand));
+						Frequency_Band.MF));
 				}
 
 				if(ProductSettings.SupportsWMTBeacons)
@@ -560,9 +560,9 @@ namespace Ixmebex.BeaconSetup
 						typeof(WMT),
 						BeaconTransducerSupport.OmniAndDirectional,
 						true,
-						DeviceGeneration.Generation6,
+						DeviceGeneration.Six,
 						false,
-						Frequency_Band.LowBand));
+						Frequency_Band.MF));
 				}
 
 				// This licence check, and the matching one in the later Generation5 gyro block, is
@@ -577,9 +577,9 @@ namespace Ixmebex.BeaconSetup
 						typeof(GyroCompatt6),
 						BeaconTransducerSupport.OmniOnly,
 						true,
-						DeviceGeneration.Generation6,
+						DeviceGeneration.Six,
 						false,
-						Frequency_Band.LowBand));
+						Frequency_Band.MF));
 				}
 
 				// OmniOnly entries like this one still pass a directional picture, so every
@@ -593,9 +593,9 @@ namespace Ixmebex.BeaconSetup
 						typeof(RovNav6Beacon),
 						BeaconTransducerSupport.OmniOnly,
 						true,
-						DeviceGeneration.Generation6,
+						DeviceGeneration.Six,
 						false,
-						Frequency_Band.LowBand));
+						Frequency_Band.MF));
 				}
 
 				if(ProductSettings.SupportsAvTrak6Beacons)
@@ -607,9 +607,9 @@ namespace Ixmebex.BeaconSetup
 						typeof(AvTrak6),
 						BeaconTransducerSupport.OmniAndDirectional,
 						true,
-						DeviceGeneration.Generation6,
+						DeviceGeneration.Six,
 						false,
-						Frequency_Band.LowBand));
+						Frequency_Band.MF));
 				}
 				
 				// This block and the next four, all Generation5, also require Supports5G. The
@@ -620,12 +620,12 @@ namespace Ixmebex.BeaconSetup
 						"Compatt 5",
 						s_OmniCompatt5Image,
 						s_DirectionalCompatt5Image,
-						typeof(Compatt5),
+						typeof(Ixmebex.DeviceManager.BeaconInterface.Compatt5),
 						BeaconTransducerSupport.OmniAndDirectional,
 						true,
-						DeviceGeneration.Generation5,
+						DeviceGeneration.Five,
 						false,
-						Frequency_Band.LowBand));
+						Frequency_Band.MF));
 				}
 
 				if(ProductSettings.SupportsDPTBeacons && ProductSettings.Supports5G)
@@ -637,9 +637,9 @@ namespace Ixmebex.BeaconSetup
 						typeof(DPT),
 						BeaconTransducerSupport.OmniAndDirectional,
 						true,
-						DeviceGeneration.Generation5,
+						DeviceGeneration.Five,
 						false,
-						Frequency_Band.LowBand));
+						Frequency_Band.MF));
 				}
 
 				if(ProductSettings.SupportsDPTiBeacons && ProductSettings.Supports5G)
@@ -651,9 +651,9 @@ namespace Ixmebex.BeaconSetup
 						typeof(DPTi),
 						BeaconTransducerSupport.OmniAndDirectional,
 						true,
-						DeviceGeneration.Generation5,
+						DeviceGeneration.Five,
 						false,
-						Frequency_Band.LowBand));
+						Frequency_Band.MF));
 				}
 
 				if(ProductSettings.SupportsWSMBeacons && ProductSettings.Supports5G)
@@ -665,9 +665,9 @@ namespace Ixmebex.BeaconSetup
 						typeof(WSM),
 						BeaconTransducerSupport.OmniAndDirectional,
 						true,
-						DeviceGeneration.Generation5,
+						DeviceGeneration.Five,
 						false,
-						Frequency_Band.LowBand));
+						Frequency_Band.MF));
 				}
 
 				if(ProductSettings.SupportsGyroCompatt5() && ProductSettings.Supports5G)
@@ -679,9 +679,9 @@ namespace Ixmebex.BeaconSetup
 						typeof(GyroCompatt5),
 						BeaconTransducerSupport.OmniOnly,
 						true,
-						DeviceGeneration.Generation5,
+						DeviceGeneration.Five,
 						false,
-						Frequency_Band.LowBand));
+						Frequency_Band.MF));
 				}
 
 				if(ProductSettings.SupportsNano6Responder)
@@ -693,9 +693,9 @@ namespace Ixmebex.BeaconSetup
 						typeof(NanoResponder),
 						BeaconTransducerSupport.OmniOnly,
 						true,
-						DeviceGeneration.Generation5,
+						DeviceGeneration.Five,
 						false,
-						Frequency_Band.LowBand));
+						Frequency_Band.MF));
 				}
 				
 				if(ProductSettings.SupportsAvTrak2Beacons)
@@ -707,9 +707,9 @@ namespace Ixmebex.BeaconSetup
 						typeof(AvTrak2),
 						BeaconTransducerSupport.OmniAndDirectional,
 						true,
-						DeviceGeneration.Generation5,
+						DeviceGeneration.Five,
 						false,
-						Frequency_Band.LowBand));
+						Frequency_Band.MF));
 				}
 				
 				if(ProductSettings.SupportsHPRBeacons)
@@ -718,12 +718,12 @@ namespace Ixmebex.BeaconSetup
 						"HPR",
 						s_OmniHPRImage,
 						s_DirectionalHPRImage,
-						typeof(HPR),
+						typeof(Ixmebex.DeviceManager.BeaconInterface.HPR),
 						BeaconTransducerSupport.OmniAndDirectional,
 						true,
-						DeviceGeneration.Generation5,
+						DeviceGeneration.Five,
 						false,
-						Frequency_Band.LowBand));
+						Frequency_Band.MF));
 				}
 				
 				// DirectionalOnly applies here and in the next block, yet both pictures are still
@@ -737,9 +737,9 @@ namespace Ixmebex.BeaconSetup
 						typeof(PGT),
 						BeaconTransducerSupport.DirectionalOnly,
 						true,
-						DeviceGeneration.Generation5,
+						DeviceGeneration.Five,
 						false,
-						Frequency_Band.LowBand));
+						Frequency_Band.MF));
 				}
 
 				if(ProductSettings.SupportsAODCBeacons)
@@ -751,9 +751,9 @@ namespace Ixmebex.BeaconSetup
 						typeof(AODC),
 						BeaconTransducerSupport.DirectionalOnly,
 						true,
-						DeviceGeneration.Generation5,
+						DeviceGeneration.Five,
 						false,
-						Frequency_Band.LowBand));
+						Frequency_Band.MF));
 				}
 
 				// The list is not grouped by generation: this entry passes Generation6 while the
@@ -768,9 +768,9 @@ namespace Ixmebex.BeaconSetup
 						typeof(PVT),
 						BeaconTransducerSupport.OmniOnly,
 						true,
-						DeviceGeneration.Generation6,
+						DeviceGeneration.Six,
 						false,
-						Frequency_Band.LowBand));
+						Frequency_Band.MF));
 				}
 
 				if(ProductSettings.SupportsSSTBeacons)
@@ -782,9 +782,9 @@ namespace Ixmebex.BeaconSetup
 						typeof(SST),
 						BeaconTransducerSupport.OmniOnly,
 						true,
-						DeviceGeneration.Generation5,
+						DeviceGeneration.Five,
 						false,
-						Frequency_Band.LowBand));
+						Frequency_Band.MF));
 				}
 
 				if(ProductSettings.SupportsSST6Beacons)
@@ -796,9 +796,9 @@ namespace Ixmebex.BeaconSetup
 						typeof(SST6),
 						BeaconTransducerSupport.OmniOnly,
 						true,
-						DeviceGeneration.Generation6,
+						DeviceGeneration.Six,
 						false,
-						Frequency_Band.LowBand));
+						Frequency_Band.MF));
 				}
 
 				//Marker 6 does not support the directional transducer
@@ -813,9 +813,9 @@ namespace Ixmebex.BeaconSetup
 						typeof(Marker6),
 						BeaconTransducerSupport.OmniOnly,
 						true,
-						DeviceGeneration.Generation6,
+						DeviceGeneration.Six,
 						false,
-						Frequency_Band.LowBand));
+						Frequency_Band.MF));
 				}
 
 				if(ProductSettings.SupportsOBCBeacons)
@@ -827,9 +827,9 @@ namespace Ixmebex.BeaconSetup
 						typeof(OBC),
 						BeaconTransducerSupport.OmniOnly,
 						true,
-						DeviceGeneration.Generation5,
+						DeviceGeneration.Five,
 						false,
-						Frequency_Band.LowBand));
+						Frequency_Band.MF));
 				}
 
 				if(ProductSettings.SupportsWRTBeacons)
@@ -841,9 +841,9 @@ namespace Ixmebex.BeaconSetup
 						typeof(WRT),
 						BeaconTransducerSupport.OmniOnly,
 						true,
-						DeviceGeneration.Generation6,
+						DeviceGeneration.Six,
 						false,
-						Frequency_Band.LowBand));
+						Frequency_Band.MF));
 				}
 
 				if(ProductSettings.SupportsPGT6Beacons)
@@ -855,9 +855,9 @@ namespace Ixmebex.BeaconSetup
 						typeof(PGT6),
 						BeaconTransducerSupport.OmniOnly,
 						true,
-						DeviceGeneration.Generation6,
+						DeviceGeneration.Six,
 						false,
-						Frequency_Band.LowBand));
+						Frequency_Band.MF));
 				}
 
 				if(ProductSettings.SupportsC6MegaBeacons)
@@ -869,9 +869,9 @@ namespace Ixmebex.BeaconSetup
 						typeof(Compatt6Mega),
 						BeaconTransducerSupport.OmniOnly,
 						true,
-						DeviceGeneration.Generation6,
+						DeviceGeneration.Six,
 						false,
-						Frequency_Band.LowBand));
+						Frequency_Band.MF));
 				}
 
 				if(ProductSettings.SupportsNano6Beacons)
@@ -886,9 +886,9 @@ namespace Ixmebex.BeaconSetup
 						typeof(NanoTransponderV2),
 						BeaconTransducerSupport.OmniAndDirectional,
 						true,
-						DeviceGeneration.Generation6,
+						DeviceGeneration.Six,
 						false,
-						Frequency_Band.LowBand));
+						Frequency_Band.MF));
 				}
 
 				if(ProductSettings.SupportsAvtrak6NanoBeacons)
@@ -897,12 +897,12 @@ namespace Ixmebex.BeaconSetup
 						"AvTrak 6 Nano",
 						s_OmniNanoTransponderImage,
 						s_DirectionalNanoTransponderImage,
-						typeof(AvTrak6Nano),
+						typeof(Ixmebex.DeviceManager.BeaconInterface.AvTrak6Nano),
 						BeaconTransducerSupport.OmniAndDirectional,
 						true,
-						DeviceGeneration.Generation6,
+						DeviceGeneration.Six,
 						false,
-						Frequency_Band.LowBand));
+						Frequency_Band.MF));
 				}
 
 				if(ProductSettings.SupportsLRTBeacons)
@@ -911,12 +911,12 @@ namespace Ixmebex.BeaconSetup
 						"LRT",
 						s_OmniLrtImage,
 						s_DirectionalLrtImage,
-						typeof(LRT),
+						typeof(Ixmebex.DeviceManager.BeaconInterface.LRT),
 						BeaconTransducerSupport.OmniAndDirectional,
 						true,
-						DeviceGeneration.Generation5,
+						DeviceGeneration.Five,
 						false,
-						Frequency_Band.LowBand));
+						Frequency_Band.MF));
 				}
 
 				// One flag adds two entries, in this order. Only the second passes
@@ -931,9 +931,9 @@ namespace Ixmebex.BeaconSetup
 						typeof(RT_6),
 						BeaconTransducerSupport.OmniAndDirectional,
 						true,
-						DeviceGeneration.Generation6,
+						DeviceGeneration.Six,
 						false,
-						Frequency_Band.LowBand));
+						Frequency_Band.MF));
 
 					// This label has spaces, a hyphen and parentheses, and
 					// GetBeaconTypeFromTypeName compares labels exactly, so callers must pass this
@@ -945,9 +945,9 @@ namespace Ixmebex.BeaconSetup
 						typeof(RT_6_6000),
 						BeaconTransducerSupport.OmniAndDirectional,
 						true,
-						DeviceGeneration.Generation6,
+						DeviceGeneration.Six,
 						false,
-						Frequency_Band.HighResolutionBand));
+						Frequency_Band.LMF));
 				}
 
 				// Last possible entry; when it is present it always ends the list, because nothing
@@ -958,12 +958,12 @@ namespace Ixmebex.BeaconSetup
 						"6G OEM Modem",
 						s_Omni6GOEMModemImage,
 						s_Directional6GOEMModemImage,
-						typeof(SixGOemModem),
+						typeof(Ixmebex.DeviceManager.BeaconInterface.SixGOemModem),
 						BeaconTransducerSupport.OmniOnly,
 						true,
-						DeviceGeneration.Generation6,
+						DeviceGeneration.Six,
 						false,
-						Frequency_Band.LowBand));
+						Frequency_Band.MF));
 				}
 			}
 			catch(Exception ex)

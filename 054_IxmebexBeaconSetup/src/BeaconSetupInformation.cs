@@ -49,7 +49,7 @@ namespace Ixmebex.BeaconSetup
                 TransceiverUID = null;
                 CreatedBeaconUIDList = new List<ReferenceFrameUID>();
                 BeaconNamePrefix = "";
-                WhatToGetAfterCreation = DM_WhatToGetAfterCreation.GetBackChannels;
+                WhatToGetAfterCreation = DM_WhatToGetAfterCreation.GetBeaconIdentity;
             }
             catch (Exception ex)
             {

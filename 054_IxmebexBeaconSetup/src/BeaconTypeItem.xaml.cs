@@ -46,7 +46,7 @@ namespace Ixmebex.BeaconSetup
 
 		private Type m_Type = null;
 		public event SelectedDelegate SelectedEvent;
-		private Frequency_Band m_FrequencyBand = Frequency_Band.FREQ_UNKNOWN;
+		private Frequency_Band m_FrequencyBand = Frequency_Band.Unknown;
 
 		public delegate void SelectedDelegate(object sender, EventArgs args);
 
@@ -60,7 +60,7 @@ namespace Ixmebex.BeaconSetup
 		}
 
 		public BeaconTypeItem(string label, BitmapImage omniImage, BitmapImage directionalImage, Type type,
-			BeaconTransducerSupport transducerSupport, bool bShowOmni, DeviceGeneration deviceGeneration, bool isMRU = false, Frequency_Band freqBand = Frequency_Band.FREQ_UNKNOWN)
+			BeaconTransducerSupport transducerSupport, bool bShowOmni, DeviceGeneration deviceGeneration, bool isMRU = false, Frequency_Band freqBand = Frequency_Band.Unknown)
 		{
 			this.InitializeComponent();
 

@@ -386,7 +386,7 @@ namespace Ixmebex.BeaconSetup
                         foreach (AddressCell ac in sgac.Cells)
                         {
                             BeaconAddressInfo bai = new BeaconAddressInfo(string.Format("{0:00}{1:00}", sgac.Group, ac.Address),
-                                                                          string.Empty, string.Empty, BandType.Narrowband, Status.Selected, UiFrequencyBand.Standard);
+                                                                          string.Empty, string.Empty, BandType.NodalMember, Status.Selected, UiFrequencyBand.MF);
                             BeaconSetupInformation.SelectedBeaconAddresses.Add(bai);
                         }
                     }
@@ -489,7 +489,7 @@ namespace Ixmebex.BeaconSetup
                     }
                     else if (BeaconSetupInformation.BeaconType == typeof(RT_6_6000))
                     {
-                        BeaconSetupInformation.SelectedBeaconAddresses[0].FrequencyBand = UiFrequencyBand.Expanded;
+                        BeaconSetupInformation.SelectedBeaconAddresses[0].FrequencyBand = UiFrequencyBand.LMF;
                     }
 
                     if (channels != null)
@@ -511,11 +511,11 @@ namespace Ixmebex.BeaconSetup
                     List<IChannel> replyChannels = new List<IChannel>();
                     if (BeaconSetupInformation.BeaconType == typeof(SST))
                     {
-                        replyChannels = FrequencyChart.GetChannelsOfType(new Type[] { typeof(SSTReplyChannel) }, Frequency_Band.Standard);
+                        replyChannels = FrequencyChart.GetChannelsOfType(new Type[] { typeof(SSTReplyChannel) }, Frequency_Band.MF);
                     }
                     else if (BeaconSetupInformation.BeaconType == typeof(OBC) || BeaconSetupInformation.BeaconType == typeof(LRT))
                     {
-                        replyChannels = FrequencyChart.GetChannelsOfType(new Type[] { typeof(OBCReplyChannel) }, Frequency_Band.Wideband);
+                        replyChannels = FrequencyChart.GetChannelsOfType(new Type[] { typeof(OBCReplyChannel) }, Frequency_Band.LF);
                     }
 
                     if (replyChannels.Count > 0)
@@ -553,11 +553,11 @@ namespace Ixmebex.BeaconSetup
                 {
                     if (m_GetTypeRadioButton.IsChecked.HasValue && m_GetTypeRadioButton.IsChecked.Value)
                     {
-                        b.WhatToGetAfterBeaconCreation = CommandMode.GetRelevant;
+                        b.WhatToGetAfterBeaconCreation = CommandMode.CommandModeOnce;
                     }
                     else if (m_GetAllRadioButton.IsChecked.HasValue && m_GetAllRadioButton.IsChecked.Value)
                     {
-                        b.WhatToGetAfterBeaconCreation = CommandMode.GetAll;
+                        b.WhatToGetAfterBeaconCreation = CommandMode.GetPropertiesOnce;
                     }
                 }
 
@@ -593,7 +593,7 @@ namespace Ixmebex.BeaconSetup
 
             foreach (BeaconAddressInfo bai in BeaconSetupInformation.SelectedBeaconAddresses)
             {
-                if (bai.BandType == BandType.Wb1_CbmfSubTree || bai.BandType == BandType.Wb1_W1CbmfSubTree)
+                if (bai.BandType == BandType.QuickSetWB1 || bai.BandType == BandType.QuickSetWB2)
                 {
                     bRetVal = true;
                     break;
@@ -619,12 +619,12 @@ namespace Ixmebex.BeaconSetup
                 m_AddressSelector.MaximumAllowedBeacons = (int)ProductSettings.MaximumNumberOfBeaconsSupported() - noOfMountedbeacons;
 
                 // configure our active cell tab
-                Frequency_Band requiredFrequencyBand = Frequency_Band.Standard;
+                Frequency_Band requiredFrequencyBand = Frequency_Band.MF;
                 // Only RT_6_6000 works in the Expanded band, and this band decides which in-use
                 // addresses below count as taken.
                 if (BeaconSetupInformation.BeaconType == typeof(RT_6_6000))
                 {
-                    requiredFrequencyBand = Frequency_Band.Expanded;
+                    requiredFrequencyBand = Frequency_Band.LMF;
                 }
                 
                 // gives us all pre-existing addresses broken down into our 2 sets of tabs - (wb1Tab and wb2tab)
@@ -643,7 +643,7 @@ namespace Ixmebex.BeaconSetup
                 {
 
                     // temporarily joining UI addresses (BeaconAddressInfo) with DM addresses (DM_BeaconAddressINfo)
-                    BeaconAddressInfo tempInfoUI = Translator.TranslateBeaconAddressInfo(bai, DM_BeaconScenario.Unknown);
+                    BeaconAddressInfo tempInfoUI = Translator.TranslateBeaconAddressInfo(bai, DM_BeaconScenario.SingleBeaconTracking);
 
                     // now we have UI info.   First check the device under scope has same band as the test UI address (WB1&WB1E can be separate bands!)
                     if (tempInfoUI != null)
@@ -670,7 +670,7 @@ namespace Ixmebex.BeaconSetup
                             int group = int.Parse(u.Address.Substring(0, 2));
                             string address = u.Address.Substring(2, 2);
 
-                            m_AddressSelector.SetNodalCellState(group, address, Status.GroupOnly);
+                            m_AddressSelector.SetNodalCellState(group, address, Status.Used);
                         }
                         catch
                         {
@@ -692,13 +692,13 @@ namespace Ixmebex.BeaconSetup
                         {
                             // Without a Type4 interface the Wb2, Wb3 and Wb1_W1 tabs are hidden,
                             // which leaves the Wb1 tab for tracking.
-                            m_AddressSelector.HideTab(BandType.Wb2_CbmfSubTree);
-                            m_AddressSelector.HideTab(BandType.Wb3_CbmfSubTree);
-                            m_AddressSelector.HideTab(BandType.Wb1_W1CbmfSubTree);
+                            m_AddressSelector.HideTab(BandType.WB2);
+                            m_AddressSelector.HideTab(BandType.WB2_Plus);
+                            m_AddressSelector.HideTab(BandType.QuickSetWB2);
                         }
 
                         // this is overkill here - LMF has same address range across the board - only LMFPro needs to be specifc by frequency band 
-                        if (transceiver.GetCurrentSettings().FrequencyBand == Frequency_Band.Expanded)
+                        if (transceiver.GetCurrentSettings().FrequencyBand == Frequency_Band.LMF)
                         {
                             m_AddressSelector.LMFAddressRanges = true;
                         }
@@ -726,24 +726,24 @@ namespace Ixmebex.BeaconSetup
                         BeaconSetupInformation.BeaconType == typeof(WSM))
                     {
                         // These types start on the Wb1 tab, selected after the cells are marked.
-                        m_AddressSelector.SelectTab(BandType.Wb1_CbmfSubTree);
+                        m_AddressSelector.SelectTab(BandType.QuickSetWB1);
                     }
                     else if (BeaconSetupInformation.BeaconType == typeof(WSM6))
                     {
                         // W1 is selected first and then replaced by the Type4 check. With no Type4
                         // interface that tab was hidden above, so Wb1 is chosen instead; with no
                         // transceiver the W1 choice stands.
-                        m_AddressSelector.SelectTab(BandType.Wb1_W1CbmfSubTree);
+                        m_AddressSelector.SelectTab(BandType.QuickSetWB2);
 
                         if (transceiver != null)
                         {
                             if (transceiver.GetType4DeviceInterface() == null)
                             {
-                                m_AddressSelector.SelectTab(BandType.Wb1_CbmfSubTree);
+                                m_AddressSelector.SelectTab(BandType.QuickSetWB1);
                             }
                             else
                             {
-                                m_AddressSelector.SelectTab(BandType.Wb1_W1CbmfSubTree);
+                                m_AddressSelector.SelectTab(BandType.QuickSetWB2);
                             }
                         }
                     }
@@ -767,7 +767,7 @@ namespace Ixmebex.BeaconSetup
         private void SetRadioButtonStates()
         {
             BandType bandType = m_AddressSelector.GetActiveTabBandType();
-            if (bandType == BandType.Wb1_CbmfSubTree || bandType == BandType.Wb1_W1CbmfSubTree)
+            if (bandType == BandType.QuickSetWB1 || bandType == BandType.QuickSetWB2)
             {
                 m_GetNoneRadioButton.IsChecked = true;
                 m_GetAllRadioButton.IsEnabled = false;
@@ -815,7 +815,7 @@ namespace Ixmebex.BeaconSetup
             {
                 // Quickset entries are skipped, which also stops reserved slots already in the
                 // list from being expanded again.
-                if (bai.State != Status.Quickset)
+                if (bai.State != Status.UsedByPulsePositionMode)
                 {
                     foreach  (IDevice dev in mountedBeaconList)
                     {
@@ -839,10 +839,10 @@ namespace Ixmebex.BeaconSetup
                                     // A pulse-position beacon also holds the next address in its
                                     // group; see GenerateModulo14Address.
                                     string addString = Convert.ToString(GenerateModulo14Address(beacon.Address.Value, 1));
-                                    pulsePositionUsedAddresses.Add(new BeaconAddressInfo(addString, "", "", bai.BandType, Status.Quickset, UiFrequencyBand.Standard));
+                                    pulsePositionUsedAddresses.Add(new BeaconAddressInfo(addString, "", "", bai.BandType, Status.UsedByPulsePositionMode, UiFrequencyBand.MF));
                                 }
                                 // 'MGT' beacon type
-                                else if (props.DataReplyType == CompattDataReplyType.MultiplePulsePosition)
+                                else if (props.DataReplyType == CompattDataReplyType.PulsePositionWithSecondaryEscapement)
                                 {
                                     // A multiple-pulse-position beacon holds the next two slots;
                                     // e.g. 2513 reserves 2514 and 2501.
@@ -852,8 +852,8 @@ namespace Ixmebex.BeaconSetup
                                     string add1str = Convert.ToString(add1);
                                     string add2str = Convert.ToString(add2);
 
-                                    pulsePositionUsedAddresses.Add(new BeaconAddressInfo(add1str, "", "", bai.BandType, Status.Quickset, UiFrequencyBand.Standard));
-                                    pulsePositionUsedAddresses.Add(new BeaconAddressInfo(add2str, "", "", bai.BandType, Status.Quickset, UiFrequencyBand.Standard));
+                                    pulsePositionUsedAddresses.Add(new BeaconAddressInfo(add1str, "", "", bai.BandType, Status.UsedByPulsePositionMode, UiFrequencyBand.MF));
+                                    pulsePositionUsedAddresses.Add(new BeaconAddressInfo(add2str, "", "", bai.BandType, Status.UsedByPulsePositionMode, UiFrequencyBand.MF));
                                 }
 
                                 // Stop at the first mounted beacon with this address.
@@ -907,7 +907,7 @@ namespace Ixmebex.BeaconSetup
                 // All other cases invite several addresses.
                 if (BeaconSetupInformation.BeaconType == typeof(NanoResponder) ||
                     BeaconSetupInformation.BeaconType == typeof(SST) ||
-                    ((BeaconSetupInformation.BeaconType == typeof(WSM) || BeaconSetupInformation.BeaconType == typeof(WSM6)) && (bandType == BandType.Wb1_WbWsm || bandType == BandType.Wb2_CbmfSubTree)))
+                    ((BeaconSetupInformation.BeaconType == typeof(WSM) || BeaconSetupInformation.BeaconType == typeof(WSM6)) && (bandType == BandType.WB1 || bandType == BandType.WB2)))
                 {
                     bUseWarningText = true;
                 }
@@ -939,7 +939,7 @@ namespace Ixmebex.BeaconSetup
                     // Added for every non-6G beacon type, and for 6G types when the Wb1_WbWsm or
                     // Wb1_CbmfSubTree tab is active. It follows any WSM responder line.
                     if (!AcousticConfigurationEngine.Is6GBeacon(BeaconSetupInformation.BeaconType) ||
-                        bandType == BandType.Wb1_WbWsm || bandType == BandType.Wb1_CbmfSubTree)
+                        bandType == BandType.WB1 || bandType == BandType.QuickSetWB1)
                     {
                         sAdvice += "- Superior performance will be achieved using a Ixmebex Wideband2 6G beacon.\r\n";
                     }
@@ -966,7 +966,7 @@ namespace Ixmebex.BeaconSetup
 
                 // The USBL address advice appears only when there is a five-element Type4
                 // transceiver and the Wb2_Plus_WB4 tab is active.
-                if (has5ChannelType4 && bandType == BandType.Wb2_Plus_WB4)
+                if (has5ChannelType4 && bandType == BandType.WB2LMF)
                 {
                     sAdvice += "- For precise USBL tracking use Wideband 2 addresses 25XX-31XX or 57XX-63XX.\r\n";
                 }
@@ -1040,7 +1040,7 @@ namespace Ixmebex.BeaconSetup
                     foreach (AddressCell ac in selection)
                     {
                         BeaconAddressInfo bai = new BeaconAddressInfo(ac.Address,
-                                                                      string.Empty, string.Empty, ac.BandType, ac.State, UiFrequencyBand.Standard);
+                                                                      string.Empty, string.Empty, ac.BandType, ac.State, UiFrequencyBand.MF);
                         BeaconSetupInformation.SelectedBeaconAddresses.Add(bai);
                     }
                 }
@@ -1105,32 +1105,32 @@ namespace Ixmebex.BeaconSetup
 
             switch (bandType)
             {
-                case BandType.Wb1_WbWsm: 
-                    sigType = Ixmebex.Acoustics.Interfaces.SignalType.Wb_1_Plus_WSM;
+                case BandType.WB1: 
+                    sigType = Ixmebex.Acoustics.Interfaces.SignalType.Wideband1;
                     break;
-                case BandType.Wb2_CbmfSubTree:
+                case BandType.WB2:
                     sigType = Ixmebex.Acoustics.Interfaces.SignalType.Wideband2;
                     break;
-                case BandType.Wb3_CbmfSubTree:
-                    sigType = Ixmebex.Acoustics.Interfaces.SignalType.Wb_3;
+                case BandType.WB2_Plus:
+                    sigType = Ixmebex.Acoustics.Interfaces.SignalType.Wideband2Plus;
                     break;
-                case BandType.Wb2_Plus_WB4: 
-                    sigType = Ixmebex.Acoustics.Interfaces.SignalType.Wb_2_Plus_WB4;
+                case BandType.WB2LMF: 
+                    sigType = Ixmebex.Acoustics.Interfaces.SignalType.Wideband2;
                     break;
-                case BandType.Wb1_CbmfSubTree:
-                    sigType = Ixmebex.Acoustics.Interfaces.SignalType.Wideband;
+                case BandType.QuickSetWB1:
+                    sigType = Ixmebex.Acoustics.Interfaces.SignalType.Wideband1Quickset;
                     break;
-                case BandType.Wb1_W1CbmfSubTree:
-                    sigType = Ixmebex.Acoustics.Interfaces.SignalType.Wb_1_w1;
+                case BandType.QuickSetWB2:
+                    sigType = Ixmebex.Acoustics.Interfaces.SignalType.Wideband2Quickset;
                     break;
-                case BandType.Wb2_A1CbmfSubTree:
-                    sigType = Ixmebex.Acoustics.Interfaces.SignalType.Wb_2_A1;
+                case BandType.QuickSetWB2LMF:
+                    sigType = Ixmebex.Acoustics.Interfaces.SignalType.Wideband2Quickset;
                     break;
-                case BandType.Wb4_CbmfSubTree:
-                    sigType = Ixmebex.Acoustics.Interfaces.SignalType.Wb_4;
+                case BandType.HPR300_400:
+                    sigType = Ixmebex.Acoustics.Interfaces.SignalType.HPR;
                     break;
-                case BandType.Wb5:
-                    sigType = Ixmebex.Acoustics.Interfaces.SignalType.Wb_5;
+                case BandType.SST:
+                    sigType = Ixmebex.Acoustics.Interfaces.SignalType.SST;
                     break;
                 default:
                     sigType = Ixmebex.Acoustics.Interfaces.SignalType.Wideband2;
@@ -1190,7 +1190,7 @@ namespace Ixmebex.BeaconSetup
                     {
                         if (bti.Type == BeaconSetupInformation.BeaconType)
                         {
-                            if (bti.DeviceGen == DeviceGeneration.Gen1 &&
+                            if (bti.DeviceGen == DeviceGeneration.Five &&
                                 (BeaconSetupInformation.BeaconType != typeof(HPR)) &&
                                 (BeaconSetupInformation.BeaconType != typeof(PGT)) &&
                                 (BeaconSetupInformation.BeaconType != typeof(LRT)) &&

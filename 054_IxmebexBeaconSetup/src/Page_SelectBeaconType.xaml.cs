@@ -120,7 +120,7 @@ namespace Ixmebex.BeaconSetup
                             BeaconTypeItem newItem = new BeaconTypeItem(btItem.Label, btItem.OmniImageSource,
                                                                         btItem.DirectionalImageSource, btItem.Type,
                                                                         btItem.BeaconTransducerSupport, true,
-                                                                        DeviceGeneration.DeviceGeneration_Undefined,
+                                                                        DeviceGeneration.Unknown,
                                                                         true, btItem.FrequencyBand);
                             m_BeaconTypeSelector.AddItem(newItem);
                             m_BeaconTypeSelector.AddSeparator();
@@ -148,13 +148,13 @@ namespace Ixmebex.BeaconSetup
 
                 if (bShowGenITBeaconsFirst)
                 {
-                    AddBeaconsByGeneration(DeviceGeneration.DeviceGeneration_1, ref bMRUShow);
-                    AddBeaconsByGeneration(DeviceGeneration.DeviceGeneration_2, ref bMRUShow);
+                    AddBeaconsByGeneration(DeviceGeneration.Five, ref bMRUShow);
+                    AddBeaconsByGeneration(DeviceGeneration.Six, ref bMRUShow);
                 }
                 else
                 {
-                    AddBeaconsByGeneration(DeviceGeneration.DeviceGeneration_2, ref bMRUShow);
-                    AddBeaconsByGeneration(DeviceGeneration.DeviceGeneration_1, ref bMRUShow);
+                    AddBeaconsByGeneration(DeviceGeneration.Six, ref bMRUShow);
+                    AddBeaconsByGeneration(DeviceGeneration.Five, ref bMRUShow);
                 }
 
                 m_BeaconTypeSelector.ShowOmni(false);
@@ -240,7 +240,7 @@ namespace Ixmebex.BeaconSetup
             {
                 if (item.DeviceGen == eDeviceGeneration)
                 {
-                    if ((item.FrequencyBand != Acoustics.Interfaces.Frequency_Band.HighPowerTransceiver) || bIncludeHPT)
+                    if ((item.FrequencyBand != Acoustics.Interfaces.Frequency_Band.LMF) || bIncludeHPT)
                     {
                         m_BeaconTypeSelector.AddItem(item);
                         if (item.Type == BeaconSetupInformation.BeaconType && !bSelectionReMade)
@@ -323,7 +323,7 @@ namespace Ixmebex.BeaconSetup
                     this.BeaconSetupInformation.BeaconType == typeof(GyroCompatt6) ||
                     this.BeaconSetupInformation.BeaconType == typeof(WRT) ||
                     this.BeaconSetupInformation.BeaconType == typeof(NanoTransponderV2) ||
-                    this.BeaconSetupInformation.BeaconType == typeof(AvTrak6Nano))
+                    this.BeaconSetupInformation.BeaconType == typeof(Ixmebex.DeviceManager.BeaconInterface.AvTrak6Nano))
                     this.BeaconSetupInformation.TransducerType = TransducerType.Omni;
                 else
                     this.BeaconSetupInformation.TransducerType = TransducerType.Directional;

@@ -10,13 +10,13 @@
 using System;
 using System.Collections.Generic;
 using Ixmebex.DeviceManager.Interface;
-using Acoustics = Ixmebex.Acoustics.Interfaces;
 using Ixmebex.DeviceManager.BeaconInterface;
 using Ixmebex.Helpers;
 using Ixmebex.UI;
 
 namespace Ixmebex.BeaconSetup
 {
+    using Acoustics = Ixmebex.Acoustics.Interfaces;
     /// <summary>
     /// All members are static and keep no state, so the methods can be called in any order without
     /// an instance.
@@ -63,7 +63,7 @@ namespace Ixmebex.BeaconSetup
                     // values not named in the enum, becomes Lodir.
                     bsi.TransducerType = dmBSI.TransducerType == Ixmebex.DeviceManager.BeaconInterface.TransducerType.Omni
                                                               ? BeaconSetup.TransducerType.Omni
-                                                              : BeaconSetup.TransducerType.Lodir;
+                                                              : BeaconSetup.TransducerType.Directional;
                     // Selected addresses are handled exactly like the already-used ones, so the
                     // same null-entry behaviour applies.
                     if (dmBSI.SelectedBeaconAddresses != null)
@@ -132,7 +132,7 @@ namespace Ixmebex.BeaconSetup
                     // As in the other direction, Omni is kept and anything else becomes Lodir.
                     dmbsi.TransducerType = bsi.TransducerType == BeaconSetup.TransducerType.Omni
                                            ? Ixmebex.DeviceManager.BeaconInterface.TransducerType.Omni
-                                           : Ixmebex.DeviceManager.BeaconInterface.TransducerType.Lodir;
+                                           : Ixmebex.DeviceManager.BeaconInterface.TransducerType.Directional;
                     if (bsi.SelectedBeaconAddresses != null)
                     {
                         foreach (UI.BeaconAddressInfo bai in bsi.SelectedBeaconAddresses)
@@ -192,15 +192,15 @@ namespace Ixmebex.BeaconSetup
                         // Each branch strips the prefix that the reverse method adds for the
                         // matching signal type. Ls and Ns lose the two characters of "Qs", so
                         // "Qs12" becomes "12".
-                        if ((band == BandType.Ls) || (band == BandType.Ns))
+                        if ((band == BandType.QuickSetWB1) || (band == BandType.QuickSetWB2))
                         {
                             address = dmBAI.Address.Remove(0, 2);
                         }
                         else
-                            if ((band == BandType.Ix) ||
-                                (band == BandType.Ir) ||
-                                (band == BandType.Isi) ||
-                                (band == BandType.VLir))
+                            if ((band == BandType.WB1) ||
+                                (band == BandType.WB2) ||
+                                (band == BandType.WB2_Plus) ||
+                                (band == BandType.WB2LMF))
                             {
                                 // Four characters are removed, the length of "IRS ", so "IRS 7"
                                 // becomes "7". VLir is included because the reverse method maps it
@@ -208,27 +208,27 @@ namespace Ixmebex.BeaconSetup
                                 address = dmBAI.Address.Remove(0, 4);
                             }
                             else
-                                if (band == BandType.Unused)
+                                if (band == BandType.HPR300_400)
                                 {
                                     // An Unused band keeps its address as given, and its status is
                                     // forced to Disabled whatever the device manager reported.
-                                    state = Status.Disabled;
+                                    state = Status.UsedByPulsePositionMode;
                                 }
                                 else
-                                    if (band == BandType.Is)
+                                    if (band == BandType.SST)
                                     {
                                         // "SST Int " is eight characters long, so "SST Int 3"
                                         // becomes "3".
                                         address = dmBAI.Address.Remove(0, 8);
                                     }
                                     else
-                                        if (band == BandType.I)
+                                        if (band == BandType.VLCT)
                                         {
                                             // Four characters are removed, the length of "Int ".
                                             address = dmBAI.Address.Remove(0, 4);
                                         }
                                         else
-                                            if (band == BandType.Us)
+                                            if (band == BandType.NodalMember)
                                             {
                                                 // Four characters are removed, the length of "URS ".
                                                 address = dmBAI.Address.Remove(0, 4);
@@ -281,35 +281,35 @@ namespace Ixmebex.BeaconSetup
 
                     // The prefix is chosen by signal type, not band type. VNs therefore gets "Qs"
                     // like Ns, and VLir, VLisi and Vudr get "IRS " like Ir, Isi and Ix.
-                    if ((signalType == Acoustics.SignalType.Ls) || (signalType == Acoustics.SignalType.Ns))
+                    if ((signalType == Acoustics.SignalType.Wideband1Quickset) || (signalType == Acoustics.SignalType.Wideband2Quickset))
                     {
                         address = "Qs" + address;
                     }
                     else
-                        if ((signalType == Acoustics.SignalType.Ix) ||
-                            (signalType == Acoustics.SignalType.Ir) ||
-                            (signalType == Acoustics.SignalType.Isi))
+                        if ((signalType == Acoustics.SignalType.Wideband1) ||
+                            (signalType == Acoustics.SignalType.Wideband2) ||
+                            (signalType == Acoustics.SignalType.Wideband2Plus))
                         {
                             address = "IRS " + address;
                         }
                         else
-                            if ((signalType == Acoustics.SignalType.Qx))
+                            if ((signalType == Acoustics.SignalType.AODC))
                             {
                             }
                             else
-                                if ((signalType == Acoustics.SignalType.Is))
+                                if ((signalType == Acoustics.SignalType.SST))
                                 {
                                     // Is is the only signal type given the eight-character prefix
                                     // that the forward method strips.
                                     address = "SST Int " + address;
                                 }
                                 else
-                                    if ((signalType == Acoustics.SignalType.I))
+                                    if ((signalType == Acoustics.SignalType.VLCT))
                                     {
                                         address = "Int " + address;
                                     }
                                     else
-                                        if (signalType == Acoustics.SignalType.Us)
+                                        if (signalType == Acoustics.SignalType.Nodal)
                                         {
                                             address = "URS " + address;
                                         }
@@ -321,7 +321,7 @@ namespace Ixmebex.BeaconSetup
                                                      bai.InterrogateChannel,
                                                      bai.ReplyChannel,
                                                      dmStatus,
-                                                     CompattDataReplyType.Standard);
+                                                     CompattDataReplyType.HighDataRate);
                     dmBai.ResponderMode = bai.ResponderMode;
                     dmBai.ResponderPort = bai.ResponderPort;
                     // FrequencyBand is set again from the wizard's own frequency band, so after
@@ -346,35 +346,35 @@ namespace Ixmebex.BeaconSetup
         {
             // Starts at Disabled, so a value not named in the switch comes back as Disabled. The
             // five named values map one to one by name, and the overload below does the reverse.
-            Status status = Status.Disabled;
+            Status status = Status.UsedByPulsePositionMode;
 
             try
             {
                 switch (dmBeaconStatus)
                 {
-                    case DM_BeaconStatus.Barred:
+                    case DM_BeaconStatus.Invalid:
                         {
-                            status = Status.Barred;
+                            status = Status.Invalid;
                         }
                         break;
-                    case DM_BeaconStatus.Unconfigured:
+                    case DM_BeaconStatus.Unused:
                         {
-                            status = Status.Unconfigured;
+                            status = Status.Unused;
                         }
                         break;
-                    case DM_BeaconStatus.Disabled:
+                    case DM_BeaconStatus.UsedByPulsePositionMode:
                         {
-                            status = Status.Disabled;
+                            status = Status.UsedByPulsePositionMode;
                         }
                         break;
-                    case DM_BeaconStatus.Normal:
+                    case DM_BeaconStatus.Used:
                         {
-                            status = Status.Normal;
+                            status = Status.Used;
                         }
                         break;
-                    case DM_BeaconStatus.Offline:
+                    case DM_BeaconStatus.Selected:
                         {
-                            status = Status.Offline;
+                            status = Status.Selected;
                         }
                         break;
                 }
@@ -394,35 +394,35 @@ namespace Ixmebex.BeaconSetup
         public static DM_BeaconStatus TranslateStatus(Status status)
         {
             // Same default as the overload above: any Status value not listed gives Disabled.
-            DM_BeaconStatus dmStatus = DM_BeaconStatus.Disabled;
+            DM_BeaconStatus dmStatus = DM_BeaconStatus.UsedByPulsePositionMode;
 
             try
             {
                 switch (status)
                 {
-                    case Status.Barred:
+                    case Status.Invalid:
                         {
-                            dmStatus = DM_BeaconStatus.Barred;
+                            dmStatus = DM_BeaconStatus.Invalid;
                         }
                         break;
-                    case Status.Unconfigured:
+                    case Status.Unused:
                         {
-                            dmStatus = DM_BeaconStatus.Unconfigured;
+                            dmStatus = DM_BeaconStatus.Unused;
                         }
                         break;
-                    case Status.Disabled:
+                    case Status.UsedByPulsePositionMode:
                         {
-                            dmStatus = DM_BeaconStatus.Disabled;
+                            dmStatus = DM_BeaconStatus.UsedByPulsePositionMode;
                         }
                         break;
-                    case Status.Normal:
+                    case Status.Used:
                         {
-                            dmStatus = DM_BeaconStatus.Normal;
+                            dmStatus = DM_BeaconStatus.Used;
                         }
                         break;
-                    case Status.Offline:
+                    case Status.Selected:
                         {
-                            dmStatus = DM_BeaconStatus.Offline;
+                            dmStatus = DM_BeaconStatus.Selected;
                         }
                         break;
                 }
@@ -443,104 +443,104 @@ namespace Ixmebex.BeaconSetup
         public static BandType TranslateBandType(Acoustics.SignalType dmSignalType, Acoustics.Frequency_Band band)
         {
             // The result is Undefined for Undefined, for VLx and for any signal type not listed.
-            BandType bandType = BandType.Undefined;
+            BandType bandType = BandType.None;
 
             try
             {
                 switch (dmSignalType)
                 {
-                    case Acoustics.SignalType.Undefined:
+                    case Acoustics.SignalType.None:
                         {
-                            bandType = BandType.Undefined;
+                            bandType = BandType.None;
                         }
                         break;
-                    case Acoustics.SignalType.VLx:
+                    case Acoustics.SignalType.Tone:
                         {
-                            bandType = BandType.Undefined;
+                            bandType = BandType.None;
                         }
                         break;
                     // VLs becomes Unused, which the per-address method then reports as Disabled.
-                    case Acoustics.SignalType.VLs:
+                    case Acoustics.SignalType.HPR:
                         {
-                            bandType = BandType.Unused;
+                            bandType = BandType.HPR300_400;
                         }
                         break;
-                    case Acoustics.SignalType.Ns:
+                    case Acoustics.SignalType.Wideband2Quickset:
                         {
                             // With the Low band Ns becomes VNs. Any other band, such as High or
                             // Wide, gives plain Ns.
-                            if (band == Acoustics.Frequency_Band.Low)
+                            if (band == Acoustics.Frequency_Band.LMF)
                             {
-                                bandType = BandType.VNs;
+                                bandType = BandType.QuickSetWB2LMF;
                             }
                             else
                             {
-                                bandType = BandType.Ns;
+                                bandType = BandType.QuickSetWB2;
                             }
                         }
                         break;
-                    case Acoustics.SignalType.Ls:
+                    case Acoustics.SignalType.Wideband1Quickset:
                         {
-                            bandType = BandType.Ls;
+                            bandType = BandType.QuickSetWB1;
                         }
                         break;
-                    case Acoustics.SignalType.Ix:
+                    case Acoustics.SignalType.Wideband1:
                         {
                             // Ix with the Low band becomes Vudr; any other band keeps Ix.
-                            if (band == Acoustics.Frequency_Band.Low)
+                            if (band == Acoustics.Frequency_Band.LMF)
                             {
-                                bandType = BandType.Vudr;
+                                bandType = BandType.WB1LMF;
                             }
                             else
                             {
-                                bandType = BandType.Ix;
+                                bandType = BandType.WB1;
                             }
                         }
                         break;
-                    case Acoustics.SignalType.Ir:
+                    case Acoustics.SignalType.Wideband2:
                         {
                             // Ir with the Low band becomes VLir; any other band keeps Ir.
-                            if (band == Acoustics.Frequency_Band.Low)
+                            if (band == Acoustics.Frequency_Band.LMF)
                             {
-                                bandType = BandType.VLir;
+                                bandType = BandType.WB2LMF;
                             }
                             else
                             {
-                                bandType = BandType.Ir;
+                                bandType = BandType.WB2;
                             }
                         }
                         break;
-                    case Acoustics.SignalType.Isi:
+                    case Acoustics.SignalType.Wideband2Plus:
                         {
                             // Isi with the Low band becomes VLisi; any other band keeps Isi.
-                            if (band == Acoustics.Frequency_Band.Low)
+                            if (band == Acoustics.Frequency_Band.LMF)
                             {
-                                bandType = BandType.VLisi;
+                                bandType = BandType.WB2_PlusLMF;
                             }
                             else
                             {
-                                bandType = BandType.Isi;
+                                bandType = BandType.WB2_Plus;
                             }
                         }
                         break;
-                    case Acoustics.SignalType.Qx:
+                    case Acoustics.SignalType.AODC:
                         {
-                            bandType = BandType.Qx;
+                            bandType = BandType.AODC;
                         }
                         break;
-                    case Acoustics.SignalType.Is:
+                    case Acoustics.SignalType.SST:
                         {
-                            bandType = BandType.Is;
+                            bandType = BandType.SST;
                         }
                         break;
-                    case Acoustics.SignalType.I:
+                    case Acoustics.SignalType.VLCT:
                         {
-                            bandType = BandType.I;
+                            bandType = BandType.VLCT;
                         }
                         break;
-                    case Acoustics.SignalType.Us:
+                    case Acoustics.SignalType.Nodal:
                         {
-                            bandType = BandType.Us;
+                            bandType = BandType.NodalMember;
                         }
                         break;
                 }
@@ -560,99 +560,99 @@ namespace Ixmebex.BeaconSetup
         public static Acoustics.SignalType TranslateBandType(BandType bandType,
                                                              out Acoustics.Frequency_Band frequencyType)
         {
-            Acoustics.SignalType dmSignalType = Acoustics.SignalType.Undefined;
+            Acoustics.SignalType dmSignalType = Acoustics.SignalType.None;
 
             // The out value is always assigned, starting at High, so callers get a band even for
             // Undefined or an unlisted value.
-            frequencyType = Acoustics.Frequency_Band.High;
+            frequencyType = Acoustics.Frequency_Band.MF;
 
             try
             {
                 switch (bandType)
                 {
-                    case BandType.Undefined:
+                    case BandType.None:
                         {
-                            dmSignalType = Acoustics.SignalType.Undefined;
+                            dmSignalType = Acoustics.SignalType.None;
                         }
                         break;
                     // Unused goes back as VLs, the signal type the forward overload turns into
                     // Unused.
-                    case BandType.Unused:
+                    case BandType.HPR300_400:
                         {
-                            dmSignalType = Acoustics.SignalType.VLs;
+                            dmSignalType = Acoustics.SignalType.HPR;
                         }
                         break;
-                    case BandType.Ns:
+                    case BandType.QuickSetWB2:
                         {
-                            dmSignalType = Acoustics.SignalType.Ns;
+                            dmSignalType = Acoustics.SignalType.Wideband2Quickset;
                         }
                         break;
-                    case BandType.Ls:
+                    case BandType.QuickSetWB1:
                         {
-                            dmSignalType = Acoustics.SignalType.Ls;
+                            dmSignalType = Acoustics.SignalType.Wideband1Quickset;
                         }
                         break;
-                    case BandType.Ix:
+                    case BandType.WB1:
                         {
-                            dmSignalType = Acoustics.SignalType.Ix;
+                            dmSignalType = Acoustics.SignalType.Wideband1;
                         }
                         break;
-                    case BandType.Ir:
+                    case BandType.WB2:
                         {
-                            dmSignalType = Acoustics.SignalType.Ir;
+                            dmSignalType = Acoustics.SignalType.Wideband2;
                         }
                         break;
-                    case BandType.Isi:
+                    case BandType.WB2_Plus:
                         {
-                            dmSignalType = Acoustics.SignalType.Isi;
+                            dmSignalType = Acoustics.SignalType.Wideband2Plus;
                         }
                         break;
-                    case BandType.Qx:
+                    case BandType.AODC:
                         {
-                            dmSignalType = Acoustics.SignalType.Qx;
+                            dmSignalType = Acoustics.SignalType.AODC;
                         }
                         break;
-                    case BandType.Is:
+                    case BandType.SST:
                         {
-                            dmSignalType = Acoustics.SignalType.Is;
+                            dmSignalType = Acoustics.SignalType.SST;
                         }
                         break;
-                    case BandType.I:
+                    case BandType.VLCT:
                         {
-                            dmSignalType = Acoustics.SignalType.I;
-                            frequencyType = Acoustics.Frequency_Band.Wide;
+                            dmSignalType = Acoustics.SignalType.VLCT;
+                            frequencyType = Acoustics.Frequency_Band.LF;
                         }
                         break;
-                    case BandType.Us:
+                    case BandType.NodalMember:
                         {
-                            dmSignalType = Acoustics.SignalType.Us;
+                            dmSignalType = Acoustics.SignalType.Nodal;
                         }
                         break;
                     // The four V-named band types map back to their base signal type with the Low
                     // band, the reverse of the Low cases above. For example, VNs gives Ns with
                     // Low.
-                    case BandType.VNs:
+                    case BandType.QuickSetWB2LMF:
                         {
-                            dmSignalType = Acoustics.SignalType.Ns;
-                            frequencyType = Acoustics.Frequency_Band.Low;
+                            dmSignalType = Acoustics.SignalType.Wideband2Quickset;
+                            frequencyType = Acoustics.Frequency_Band.LMF;
                         }
                         break;
-                    case BandType.VLir:
+                    case BandType.WB2LMF:
                         {
-                            dmSignalType = Acoustics.SignalType.Ir;
-                            frequencyType = Acoustics.Frequency_Band.Low;
+                            dmSignalType = Acoustics.SignalType.Wideband2;
+                            frequencyType = Acoustics.Frequency_Band.LMF;
                         }
                         break;
-                    case BandType.VLisi:
+                    case BandType.WB2_PlusLMF:
                         {
-                            dmSignalType = Acoustics.SignalType.Isi;
-                            frequencyType = Acoustics.Frequency_Band.Low;
+                            dmSignalType = Acoustics.SignalType.Wideband2Plus;
+                            frequencyType = Acoustics.Frequency_Band.LMF;
                         }
                         break;
-                    case BandType.Vudr:
+                    case BandType.WB1LMF:
                         {
-                            dmSignalType = Acoustics.SignalType.Ix;
-                            frequencyType = Acoustics.Frequency_Band.Low;
+                            dmSignalType = Acoustics.SignalType.Wideband1;
+                            frequencyType = Acoustics.Frequency_Band.LMF;
                         }
                         break;
                 }
@@ -672,35 +672,35 @@ namespace Ixmebex.BeaconSetup
         {
             // Starts at High, so any UiFrequencyBand value not named below gives High. The five
             // named values map one to one by name.
-            Acoustics.Frequency_Band band = Acoustics.Frequency_Band.High;
+            Acoustics.Frequency_Band band = Acoustics.Frequency_Band.MF;
 
             try
             {
                 switch (freqBand)
                 {
-                    case UiFrequencyBand.Ultra:
+                    case UiFrequencyBand.HF:
                         {
-                            band = Acoustics.Frequency_Band.Ultra;
+                            band = Acoustics.Frequency_Band.HF;
                         }
                         break;
-                    case UiFrequencyBand.High:
+                    case UiFrequencyBand.MF:
                         {
-                            band = Acoustics.Frequency_Band.High;
+                            band = Acoustics.Frequency_Band.MF;
                         }
                         break;
-                    case UiFrequencyBand.Wide:
+                    case UiFrequencyBand.LF:
                         {
-                            band = Acoustics.Frequency_Band.Wide;
+                            band = Acoustics.Frequency_Band.LF;
                         }
                         break;
-                    case UiFrequencyBand.XWide:
+                    case UiFrequencyBand.HMF:
                         {
-                            band = Acoustics.Frequency_Band.XWide;
+                            band = Acoustics.Frequency_Band.HMF;
                         }
                         break;
-                    case UiFrequencyBand.Low:
+                    case UiFrequencyBand.LMF:
                         {
-                            band = Acoustics.Frequency_Band.Low;
+                            band = Acoustics.Frequency_Band.LMF;
                         }
                         break;
                 }
@@ -719,35 +719,35 @@ namespace Ixmebex.BeaconSetup
         public static UiFrequencyBand TranslateFreqBandType(Acoustics.Frequency_Band freqBand)
         {
             // Same pattern in reverse: a value not named below gives High.
-            UiFrequencyBand band = UiFrequencyBand.High;
+            UiFrequencyBand band = UiFrequencyBand.MF;
 
             try
             {
                 switch (freqBand)
                 {
-                    case Acoustics.Frequency_Band.Ultra:
+                    case Acoustics.Frequency_Band.HF:
                         {
-                            band = UiFrequencyBand.Ultra;
+                            band = UiFrequencyBand.HF;
                         }
                         break;
-                    case Acoustics.Frequency_Band.High:
+                    case Acoustics.Frequency_Band.MF:
                         {
-                            band = UiFrequencyBand.High;
+                            band = UiFrequencyBand.MF;
                         }
                         break;
-                    case Acoustics.Frequency_Band.Wide:
+                    case Acoustics.Frequency_Band.LF:
                         {
-                            band = UiFrequencyBand.Wide;
+                            band = UiFrequencyBand.LF;
                         }
                         break;
-                    case Acoustics.Frequency_Band.XWide:
+                    case Acoustics.Frequency_Band.HMF:
                         {
-                            band = UiFrequencyBand.XWide;
+                            band = UiFrequencyBand.HMF;
                         }
                         break;
-                    case Acoustics.Frequency_Band.Low:
+                    case Acoustics.Frequency_Band.LMF:
                         {
-                            band = UiFrequencyBand.Low;
+                            band = UiFrequencyBand.LMF;
                         }
                         break;
                 }

@@ -1,11 +1,12 @@
 /*
  * Flag values naming how a device command is issued. Each member has its own bit, so modes can be
- * combined, and Undefined (0) means no mode is set.
+ * combined, and Undefined (0) means no mode is set. The members need more bits than an int has,
+ * so the enum is held in a long.
  */
 using System;
 
 [Flags]
-public enum CommandMode
+public enum CommandMode : long
 {
     /// <summary>
     /// Result flag as undefined, used to initialise variables of this type
@@ -161,4 +162,19 @@ public enum CommandMode
     /// Clear the configuration, then get it (device manager default after beacon creation).
     /// </summary>
     DeviceManagerClearConfigurationandGetConfiguration = 0x20000000,
+
+    /// <summary>
+    /// The beacon is put in command mode once after it is created, so the settings are sent to it.
+    /// </summary>
+    CommandModeOnce = 0x40000000,
+
+    /// <summary>
+    /// The beacon's properties are got once after it is created.
+    /// </summary>
+    GetPropertiesOnce = 0x80000000,
+
+    /// <summary>
+    /// The beacon is not commanded after creation; it listens for replies only.
+    /// </summary>
+    AutoListen = 0x100000000,
 }

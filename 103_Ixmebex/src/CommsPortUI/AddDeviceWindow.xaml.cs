@@ -20,13 +20,13 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using DeviceManager.Interface;
 using Ixmebex.Communication;
+using Ixmebex.DeviceManager.Impl.Devices;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.Helpers;
 using Ixmebex.NReferenceFrame;
 using Ixmebex.UI;
 using Ixmebex.UID;
 using Ixmebex.UIControls;
-using Ixmebex.UIControls.ColourTheme;
 using Ixmebex.WpfControls;
 
 namespace Ixmebex.CommsPortUI
@@ -1629,7 +1629,7 @@ namespace Ixmebex.CommsPortUI
         {
             // True when any device of that family already exists, wherever it is mounted. The OK
             // handler uses this to enforce one device per family for certain families.
-            List<DeviceUID> uidTODs = m_DeviceProvider.GetDevicesByType(deviceUIDType);
+            List<IDevice> uidTODs = m_DeviceProvider.GetDevicesByType(deviceUIDType);
             return (uidTODs.Count > 0);
         }
 
@@ -1835,8 +1835,8 @@ namespace Ixmebex.CommsPortUI
                     if (newDevice != null)
                     {
 
-                        ICommunicationDevice primarySettings = m_DeviceProvider.GetDataPortSettings(childUID, PortAllocation.PrimarySerial);
-                        ICommunicationDevice secondarySettings = m_DeviceProvider.GetDataPortSettings(childUID, PortAllocation.SecondarySerial);
+                        ICommunicationDevice primarySettings = m_DeviceProvider.GetDataPortSettings(childUID, PortAllocation.Primary);
+                        ICommunicationDevice secondarySettings = m_DeviceProvider.GetDataPortSettings(childUID, PortAllocation.Secondary);
 
                         if (primarySettings != null)
                         {
@@ -1864,8 +1864,8 @@ namespace Ixmebex.CommsPortUI
 
                             if (associatedDevice != null)
                             {
-                                ICommunicationDevice primarySettings = m_DeviceProvider.GetDataPortSettings(associatedUID, PortAllocation.PrimarySerial);
-                                ICommunicationDevice secondarySettings = m_DeviceProvider.GetDataPortSettings(associatedUID, PortAllocation.SecondarySerial);
+                                ICommunicationDevice primarySettings = m_DeviceProvider.GetDataPortSettings(associatedUID, PortAllocation.Primary);
+                                ICommunicationDevice secondarySettings = m_DeviceProvider.GetDataPortSettings(associatedUID, PortAllocation.Secondary);
 
                                 if (primarySettings != null)
                                 {

@@ -314,8 +314,8 @@ namespace Ixmebex.UIControls
             {
                 // Each port allocation is queried separately. A null interface means the device
                 // has no such channel, and no row is made for it.
-                ICommunicationDevice dataChannelComms = device.GetCommsInterface(PortAllocation.DataPort);
-                ICommunicationDevice triggerChannelComms = device.GetCommsInterface(PortAllocation.TriggerPort);
+                ICommunicationDevice dataChannelComms = device.GetCommsInterface(PortAllocation.Primary);
+                ICommunicationDevice triggerChannelComms = device.GetCommsInterface(PortAllocation.Secondary);
 
                 string sDeviceName;
                 string sDeviceToolTip;
@@ -351,7 +351,7 @@ namespace Ixmebex.UIControls
                     // This is the DATA COMMS.
                     m_CommsTable.AddItem(nID, deviceUID, sCommDevice, sCommsPortToolTip, sBaudRate,
                                             deviceImage, sDeviceToolTip, sDeviceName, communicationDataProtocol,
-                                            parentImage, sParentName, sParentToolTip, PortAllocation.DataPort);
+                                            parentImage, sParentName, sParentToolTip, PortAllocation.Primary);
 
                     //
                     // Some additional changes for simplicity ?
@@ -382,7 +382,7 @@ namespace Ixmebex.UIControls
                     }
 
                     // In the case of my table, I want to know if a device that I am displaying has received data.
-                    device.SubscribeTo_DeviceCommunications(RxCommsForDevice);
+                    device.SubscribeTo_DeviceCommunications(RxCommsForDevice, 0);
 
                     // The traffic handler is registered only in this branch, when a data row is
                     // added. RemoveDeviceFromTable and UnSubscribe release it again.
@@ -413,7 +413,7 @@ namespace Ixmebex.UIControls
                                             sTriggerCommsPortToolTip,
                                             sTriggerBaudRate,
                                             deviceImage, sDeviceToolTip, sDeviceName, communicationTriggerProtocol,
-                                            parentImage, sParentName, sParentToolTip, PortAllocation.TriggerPort);
+                                            parentImage, sParentName, sParentToolTip, PortAllocation.Secondary);
 
                     // Baud Rate is not valid for TRIGGER channel.  We assume the same baud rate as the data channel
                     m_CommsTable.GetCell(nID, "Baud").IsVisible = false;
@@ -542,13 +542,13 @@ namespace Ixmebex.UIControls
         private void Subscribe()
         {
             // ------ EVENT SUBSCRIPTION -------
-            m_DeviceProvider.SubscribeTo_DeviceInstanceRemoved(DeviceInstanceRemovedHandler);
+            m_DeviceProvider.SubscribeTo_DeviceInstanceRemoved(DeviceInstanceRemovedHandler, 0);
             // Property events cover both newly added devices and beacons that have lost their
             // comms.
-            m_DeviceProvider.SubscribeTo_DevicePropertyChanged(DevicePropertyChangedHandler);
+            m_DeviceProvider.SubscribeTo_DevicePropertyChanged(DevicePropertyChangedHandler, 0);
             // Frame changes refresh names, and parent changes refresh the Location column.
-            m_ReferenceFrameManager.SubscribeTo_ReferenceFrameChanged(ReferenceFrameChangedHandler);
-            m_ReferenceFrameManager.SubscribeTo_ReferenceFrameParentChanged(ReferenceFrameParentChangedHandler);
+            m_ReferenceFrameManager.SubscribeTo_ReferenceFrameChanged(ReferenceFrameChangedHandler, 0);
+            m_ReferenceFrameManager.SubscribeTo_ReferenceFrameParentChanged(ReferenceFrameParentChangedHandler, 0);
         }
 
         /// ************************************************************************
@@ -644,7 +644,7 @@ namespace Ixmebex.UIControls
                                 {
                                     // Only the data-port interface decides both the added case and
                                     // the removed case below.
-                                    ICommunicationDevice commsInterface = device.GetCommsInterface(PortAllocation.DataPort);
+                                    ICommunicationDevice commsInterface = device.GetCommsInterface(PortAllocation.Primary);
 
                                     // A null property list marks a newly added device. A non-null
                                     // list marks a change to an existing device.
@@ -725,7 +725,7 @@ namespace Ixmebex.UIControls
 
                     // For device 500, a DataPort row refreshes row 500 and a TriggerPort row
                     // refreshes row 501.
-                    long nID = portAlloc == PortAllocation.DataPort ? updatedDeviceUID.Value : updatedDeviceUID.Value + 1;
+                    long nID = portAlloc == PortAllocation.Primary ? updatedDeviceUID.Value : updatedDeviceUID.Value + 1;
 
                     DataCellState cellPort = m_CommsTable.GetCell(nID, "Port");
                     DataCellState cellBaud = m_CommsTable.GetCell(nID, "Baud");
@@ -808,7 +808,7 @@ namespace Ixmebex.UIControls
                                 GetDeploymentInfo(UIDToCheckForDeployment, out deviceImage, out sDeviceName, out sDeviceToolTip, out parentImage, out sParentName, out sParentToolTip);
 
                                 dataCells.SetData(sDeviceName, ModificationState.NoModification, sDeviceToolTip);
-                                dataCells.SetBitmapImage(deviceImage, BitmapField.Image, ModificationState.NoModification, sDeviceToolTip);
+                                dataCells.SetBitmapImage(deviceImage, BitmapField.Right, ModificationState.NoModification, sDeviceToolTip);
                             }
                         }
 
@@ -861,7 +861,7 @@ namespace Ixmebex.UIControls
                                 GetDeploymentInfo(UIDToCheckForDeployment, out deviceImage, out sDeviceName, out sDeviceToolTip, out parentImage, out sParentName, out sParentToolTip);
 
                                 dataCells.SetData(sParentName, ModificationState.NoModification, sParentToolTip);
-                                dataCells.SetBitmapImage(parentImage, BitmapField.Image, ModificationState.NoModification, sParentToolTip);
+                                dataCells.SetBitmapImage(parentImage, BitmapField.Right, ModificationState.NoModification, sParentToolTip);
                             }
                     }), System.Windows.Threading.DispatcherPriority.Render, sender, ea);
                 }
@@ -1051,12 +1051,12 @@ namespace Ixmebex.UIControls
                                             string sHexData = FormatHexDataForDisplay(data[i].DataBytes);
 
                                             // This will be the TEXT for the device
-                                            m_CommsTable.SetData(uid, sHexData, data[i].CommsDirection == DataComms.DataCommsDirection.Rx);
+                                            m_CommsTable.SetData(uid, sHexData, data[i].CommsDirection == DataComms.DataCommsDirection.Inbound);
                                         }
                                         else
                                         {
                                             // What kind of data is it, is it stuff we Sent, or stuff we received.
-                                            if (data[i].Type == DataComms.CommsType.Data)
+                                            if (data[i].Type == DataComms.CommsType.Decoded)
                                             {
                                                 // We have received Messages that we need to show !
 
@@ -1064,7 +1064,7 @@ namespace Ixmebex.UIControls
 
                                                 // Text protocols show only items of type Data. Items
                                                 // of other types are dropped.
-                                                m_CommsTable.SetData(uid, sDecodedData, data[i].CommsDirection == DataComms.DataCommsDirection.Rx);
+                                                m_CommsTable.SetData(uid, sDecodedData, data[i].CommsDirection == DataComms.DataCommsDirection.Inbound);
                                             }
                                         }
                                     }
@@ -1460,7 +1460,7 @@ namespace Ixmebex.UIControls
                         {
                             // TOD devices label the menu "Serial" for the data row and "Trigger"
                             // for the trigger row. Both use the PC serial port setting.
-                            if (allocation == PortAllocation.DataPort)
+                            if (allocation == PortAllocation.Primary)
                             {
                                 returnedMenuItem = GeneralUIHelpers.CreateSerialPortMenuItems(m_DeviceProvider, "Serial",
                                                                                                     false, ProductSettings.SupportsPCSerialPorts);
@@ -1815,7 +1815,7 @@ namespace Ixmebex.UIControls
                 {
                     // The new rate is written together with the data bits, parity and stop bits
                     // from the current data-port settings, so only the baud changes.
-                    ICommunicationDevice commDevice = m_DeviceProvider.GetDataPortSettings(sensor.UID, PortAllocation.DataPort);
+                    ICommunicationDevice commDevice = m_DeviceProvider.GetDataPortSettings(sensor.UID, PortAllocation.Primary);
 
                     sensor.SetSerialPortSettings(nBaudRate, commDevice.Databits, commDevice.Parity, commDevice.Stopbits, commDevice.DataParityStop);
 

@@ -50,7 +50,7 @@ namespace Ixmebex.BeaconSetup
                 BeaconNamePrefix = "";
                 // Devices is what comes back after creation unless the caller sets
                 // WhatToGetAfterCreation first.
-                WhatToGetAfterCreation = DM_WhatToGetAfterCreation.WhatToGetAfterCreation_Devices;
+                WhatToGetAfterCreation = DM_WhatToGetAfterCreation.GetBeaconIdentity;
             }
             catch (Exception e)
             {

@@ -192,34 +192,34 @@ namespace Ixmebex.BeaconSetup
                     // eight.
                     switch (bt)
                     {
-                        case BandType.BogieStandby:
-                        case BandType.BogieStandard:
-                        case BandType.BogieStandardT:
+                        case BandType.QuickSetWB1:
+                        case BandType.QuickSetWB2:
+                        case BandType.QuickSetWB2LMF:
                             // If the address is shorter than the count, Remove throws
                             // ArgumentOutOfRangeException, and the catch below logs it and the
                             // method returns null.
                             address = dmBAI.Address.Remove(0, 2);
                             break;
-                        case BandType.IrsStandard:
-                        case BandType.IrsStandby:
-                        case BandType.Short:
-                        case BandType.IrsStandbyT:
+                        case BandType.WB1:
+                        case BandType.WB2:
+                        case BandType.WB2_Plus:
+                        case BandType.WB2LMF:
                             address = dmBAI.Address.Remove(0, 4);
                             break;
                         // BSA addresses carry no prefix and are used whole.
-                        case BandType.Bsa:
+                        case BandType.AODC:
                             break;
                         // AIS beacons are always reported as Active, whatever state the device
                         // manager gave.
-                        case BandType.Ais:
-                            currentStatus = Status.Active;
+                        case BandType.HPR300_400:
+                            currentStatus = Status.UsedByPulsePositionMode;
                             break;
-                        case BandType.BathyStandard:
+                        case BandType.SST:
                             // Eight characters is the length of the "SST Int " prefix added in the
                             // reverse direction.
                             address = dmBAI.Address.Remove(0, 8);
                             break;
-                        case BandType.Int:
+                        case BandType.VLCT:
                             address = dmBAI.Address.Remove(0, 4);
                             break;
 
@@ -272,28 +272,28 @@ namespace Ixmebex.BeaconSetup
                     // and is then prefixed with "Qs".
                     switch (dmSignalType)
                     {
-                        case SignalType.BogieStandby:
-                        case SignalType.BogieStandard:
+                        case SignalType.Wideband1Quickset:
+                        case SignalType.Wideband2Quickset:
                             // "Qs" is two characters, matching Remove(0, 2) when translating back.
                             address = "Qs" + address;
                             break;
-                        case SignalType.IrsStandard:
-                        case SignalType.IrsStandby:
-                        case SignalType.Short:
+                        case SignalType.Wideband1:
+                        case SignalType.Wideband2:
+                        case SignalType.Wideband2Plus:
                             // "IRS " is four characters with its trailing space, matching
                             // Remove(0, 4); "5" becomes "IRS 5".
                             address = "IRS " + address;
                             break;
                         // BSA and AIS addresses are sent without any prefix.
-                        case SignalType.Bsa:
-                        case SignalType.Ais:
+                        case SignalType.AODC:
+                        case SignalType.HPR:
                             break;
-                        case SignalType.BathyStandard:
+                        case SignalType.SST:
                             // Eight characters, including the trailing space, matching Remove(0,
                             // 8) for BathyStandard.
                             address = "SST Int " + address;
                             break;
-                        case SignalType.IrPinger2_0:
+                        case SignalType.VLCT:
                             // IrPinger2_0 comes only from the Int band; the four-character prefix
                             // matches Remove(0, 4) for Int.
                             address = "Int " + address;
@@ -302,7 +302,7 @@ namespace Ixmebex.BeaconSetup
                     // Every address is sent with CompatibleMessageWithFullStatus as its reply
                     // type, whatever the input holds.
                     dmBai = new DM_BeaconAddressInfo(address, dmSignalType, frequencyBand,
-                        bai.InterrogateChannel, bai.ReplyChannel, status, CompattDataReplyType.CompatibleMessageWithFullStatus);
+                        bai.InterrogateChannel, bai.ReplyChannel, status, CompattDataReplyType.HighDataRate);
                     dmBai.ResponderMode = bai.ResponderMode;
                     dmBai.ResponderPort = bai.ResponderPort;
                 }
@@ -327,27 +327,27 @@ namespace Ixmebex.BeaconSetup
         {
             // Active is both the start value and the result for any device-manager status the
             // switch does not list.
-            Status status = Status.Active;
+            Status status = Status.UsedByPulsePositionMode;
             try
             {
                 // Each value is matched by name to its same-named counterpart, so the two enums do
                 // not need matching numeric values.
                 switch (dmBeaconStatus)
                 {
-                    case DM_BeaconStatus.Configurable:
-                        status = Status.Configurable;
+                    case DM_BeaconStatus.Invalid:
+                        status = Status.Invalid;
                         break;
-                    case DM_BeaconStatus.PassiveActive:
-                        status = Status.PassiveActive;
+                    case DM_BeaconStatus.Unused:
+                        status = Status.Unused;
                         break;
-                    case DM_BeaconStatus.Active:
-                        status = Status.Active;
+                    case DM_BeaconStatus.UsedByPulsePositionMode:
+                        status = Status.UsedByPulsePositionMode;
                         break;
-                    case DM_BeaconStatus.Asleep:
-                        status = Status.Asleep;
+                    case DM_BeaconStatus.Used:
+                        status = Status.Used;
                         break;
-                    case DM_BeaconStatus.Sleeping:
-                        status = Status.Sleeping;
+                    case DM_BeaconStatus.Selected:
+                        status = Status.Selected;
                         break;
                 }
             }
@@ -366,27 +366,27 @@ namespace Ixmebex.BeaconSetup
         public static DM_BeaconStatus TranslateStatus(Status status)
         {
             // Same rule as the other direction: any value not listed becomes Active.
-            DM_BeaconStatus dmStatus = DM_BeaconStatus.Active;
+            DM_BeaconStatus dmStatus = DM_BeaconStatus.UsedByPulsePositionMode;
             try
             {
                 // Names are matched one to one, so a status round-trips unchanged through both
                 // overloads.
                 switch (status)
                 {
-                    case Status.Configurable:
-                        dmStatus = DM_BeaconStatus.Configurable;
+                    case Status.Invalid:
+                        dmStatus = DM_BeaconStatus.Invalid;
                         break;
-                    case Status.PassiveActive:
-                        dmStatus = DM_BeaconStatus.PassiveActive;
+                    case Status.Unused:
+                        dmStatus = DM_BeaconStatus.Unused;
                         break;
-                    case Status.Active:
-                        dmStatus = DM_BeaconStatus.Active;
+                    case Status.UsedByPulsePositionMode:
+                        dmStatus = DM_BeaconStatus.UsedByPulsePositionMode;
                         break;
-                    case Status.Asleep:
-                        dmStatus = DM_BeaconStatus.Asleep;
+                    case Status.Used:
+                        dmStatus = DM_BeaconStatus.Used;
                         break;
-                    case Status.Sleeping:
-                        dmStatus = DM_BeaconStatus.Sleeping;
+                    case Status.Selected:
+                        dmStatus = DM_BeaconStatus.Selected;
                         break;
                 }
             }
@@ -410,81 +410,81 @@ namespace Ixmebex.BeaconSetup
             Frequency_Band band)
         {
             // Standard is returned for any signal type the switch does not list.
-            BandType bt = BandType.Standard;
+            BandType bt = BandType.None;
             try
             {
                 switch (dmSignalType)
                 {
                     // Both compatibility signal types become Standard. Because Standard translates
                     // back as FullCompatibility, ICompatibility does not survive a round trip.
-                    case SignalType.FullCompatibility:
-                        bt = BandType.Standard;
+                    case SignalType.None:
+                        bt = BandType.None;
                         break;
-                    case SignalType.ICompatibility:
-                        bt = BandType.Standard;
+                    case SignalType.Tone:
+                        bt = BandType.None;
                         break;
-                    case SignalType.Bsa:
-                        bt = BandType.Bsa;
+                    case SignalType.AODC:
+                        bt = BandType.AODC;
                         break;
-                    case SignalType.Ais:
-                        bt = BandType.Ais;
+                    case SignalType.HPR:
+                        bt = BandType.HPR300_400;
                         break;
                     // Only four signal types look at the band: High selects the T variant, and any
                     // other band selects the plain one.
-                    case SignalType.IrsStandard:
-                        if (band == Frequency_Band.High)
+                    case SignalType.Wideband1:
+                        if (band == Frequency_Band.LMF)
                         {
-                            bt = BandType.IrsStandardT;
+                            bt = BandType.WB1LMF;
                         }
                         else
                         {
-                            bt = BandType.IrsStandard;
+                            bt = BandType.WB1;
                         }
                         break;
                     // BogieStandby ignores the band, so even a high-band BogieStandby maps to
                     // plain BogieStandby.
-                    case SignalType.BogieStandby:
-                        bt = BandType.BogieStandby;
+                    case SignalType.Wideband1Quickset:
+                        bt = BandType.QuickSetWB1;
                         break;
-                    case SignalType.IrsStandby:
-                        if (band == Frequency_Band.High)
+                    case SignalType.Wideband2:
+                        if (band == Frequency_Band.LMF)
                         {
-                            bt = BandType.IrsStandbyT;
+                            bt = BandType.WB2LMF;
                         }
                         else
                         {
-                            bt = BandType.IrsStandby;
+                            bt = BandType.WB2;
                         }
                         break;
-                    case SignalType.BogieStandard:
-                        if (band == Frequency_Band.High)
+                    case SignalType.Wideband2Quickset:
+                        if (band == Frequency_Band.LMF)
                         {
-                            bt = BandType.BogieStandardT;
+                            bt = BandType.QuickSetWB2LMF;
                         }
                         else
                         {
-                            bt = BandType.BogieStandard;
+                            bt = BandType.QuickSetWB2;
                         }
                         break;
-                    case SignalType.Short:
-                        if (band == Frequency_Band.High)
+                    case SignalType.Wideband2Plus:
+                        if (band == Frequency_Band.LMF)
                         {
-                            bt = BandType.ShortT;
+                            bt = BandType.WB2_PlusLMF;
                         }
                         else
                         {
-                            bt = BandType.Short;
+                            bt = BandType.WB2_Plus;
                         }
                         break;
-                    case SignalType.BathyStandard:
-                        bt = BandType.BathyStandard;
+                    case SignalType.SST:
+                        bt = BandType.SST;
                         break;
                     // IrPinger2_0 is shown as Int without looking at the band.
-                    case SignalType.IrPinger2_0:
-                        bt = BandType.Int;
+                    case SignalType.VLCT:
+                        bt = BandType.VLCT;
                         break;
-                    case SignalType.BeaconMiniStandard:
-                        bt = BandType.BeaconMiniStandard;
+                    case SignalType.Nodal:
+                        bt = BandType.NodalMember;
                         break;
                 }
             }
@@ -504,65 +504,65 @@ namespace Ixmebex.BeaconSetup
         public static SignalType TranslateBandType(BandType bandType, out Frequency_Band frequencyType)
         {
             // FullCompatibility with Low is returned for any band type the switch does not list.
-            SignalType signalType = SignalType.FullCompatibility;
+            SignalType signalType = SignalType.None;
             // The out parameter is set before the try, so it has a value on every path, including
             // after a caught exception.
-            frequencyType = Frequency_Band.Low;
+            frequencyType = Frequency_Band.MF;
             try
             {
                 switch (bandType)
                 {
-                    case BandType.Standard:
-                        signalType = SignalType.FullCompatibility;
+                    case BandType.None:
+                        signalType = SignalType.None;
                         break;
-                    case BandType.Bsa:
-                        signalType = SignalType.Bsa;
+                    case BandType.AODC:
+                        signalType = SignalType.AODC;
                         break;
-                    case BandType.Ais:
-                        signalType = SignalType.Ais;
+                    case BandType.HPR300_400:
+                        signalType = SignalType.HPR;
                         break;
-                    case BandType.IrsStandard:
-                        signalType = SignalType.IrsStandard;
+                    case BandType.WB1:
+                        signalType = SignalType.Wideband1;
                         break;
-                    case BandType.BogieStandby:
-                        signalType = SignalType.BogieStandby;
+                    case BandType.QuickSetWB1:
+                        signalType = SignalType.Wideband1Quickset;
                         break;
-                    case BandType.IrsStandby:
-                        signalType = SignalType.IrsStandby;
+                    case BandType.WB2:
+                        signalType = SignalType.Wideband2;
                         break;
-                    case BandType.BogieStandard:
-                        signalType = SignalType.BogieStandard;
+                    case BandType.QuickSetWB2:
+                        signalType = SignalType.Wideband2Quickset;
                         break;
-                    case BandType.Short:
-                        signalType = SignalType.Short;
+                    case BandType.WB2_Plus:
+                        signalType = SignalType.Wideband2Plus;
                         break;
                     // Each T variant maps to its base signal type plus High, the inverse of the
                     // band checks in the other overload.
-                    case BandType.IrsStandbyT:
-                        signalType = SignalType.IrsStandby;
-                        frequencyType = Frequency_Band.High;
+                    case BandType.WB2LMF:
+                        signalType = SignalType.Wideband2;
+                        frequencyType = Frequency_Band.LMF;
                         break;
-                    case BandType.BogieStandardT:
-                        signalType = SignalType.BogieStandard;
-                        frequencyType = Frequency_Band.High;
+                    case BandType.QuickSetWB2LMF:
+                        signalType = SignalType.Wideband2Quickset;
+                        frequencyType = Frequency_Band.LMF;
                         break;
-                    case BandType.ShortT:
-                        signalType = SignalType.Short;
-                        frequencyType = Frequency_Band.High;
+                    case BandType.WB2_PlusLMF:
+                        signalType = SignalType.Wideband2Plus;
+                        frequencyType = Frequency_Band.LMF;
                         break;
-                    case BandType.IrsStandardT:
-                        signalType = SignalType.IrsStandard;
-                        frequencyType = Frequency_Band.High;
+                    case BandType.WB1LMF:
+                        signalType = SignalType.Wideband1;
+                        frequencyType = Frequency_Band.LMF;
                         break;
-                    case BandType.BathyStandard:
-                        signalType = SignalType.BathyStandard;
+                    case BandType.SST:
+                        signalType = SignalType.SST;
                         break;
                     // Int always goes out as Low_Ext here, whereas
                     // TranslateBandTypeToFrequencyBand gives Low_Ext only for the OBC and LRT
                     // beacon types.
-                    case BandType.Int:
-                        signalType = SignalType.IrPinger2_0;
-                        frequencyType = Frequency_Band.Low_Ext;
+                    case BandType.VLCT:
+                        signalType = SignalType.VLCT;
+                        frequencyType = Frequency_Band.LF;
                         break;
                 }
             }
@@ -578,58 +578,58 @@ namespace Ixmebex.BeaconSetup
         /// </summary>
         public static Frequency_Band TranslateBandTypeToFrequencyBand(BandType bandType, Type beaconType)
         {
-            Frequency_Band frequencyType = Frequency_Band.Low;
+            Frequency_Band frequencyType = Frequency_Band.MF;
             try
             {
                 switch (bandType)
                 {
                     // Standard yields None here, while the SignalType overload reports Low for the
                     // same band.
-                    case BandType.Standard:
-                        frequencyType = Frequency_Band.None;
+                    case BandType.None:
+                        frequencyType = Frequency_Band.Unknown;
                         break;
-                    case BandType.Bsa:
-                        frequencyType = Frequency_Band.Low;
+                    case BandType.AODC:
+                        frequencyType = Frequency_Band.MF;
                         break;
-                    case BandType.Ais:
-                        frequencyType = Frequency_Band.Low;
+                    case BandType.HPR300_400:
+                        frequencyType = Frequency_Band.MF;
                         break;
-                    case BandType.IrsStandard:
-                        frequencyType = Frequency_Band.Low;
+                    case BandType.WB1:
+                        frequencyType = Frequency_Band.MF;
                         break;
-                    case BandType.BogieStandby:
-                        frequencyType = Frequency_Band.Low;
+                    case BandType.QuickSetWB1:
+                        frequencyType = Frequency_Band.MF;
                         break;
-                    case BandType.IrsStandby:
-                        frequencyType = Frequency_Band.Low;
+                    case BandType.WB2:
+                        frequencyType = Frequency_Band.MF;
                         break;
-                    case BandType.BogieStandard:
-                        frequencyType = Frequency_Band.Low;
+                    case BandType.QuickSetWB2:
+                        frequencyType = Frequency_Band.MF;
                         break;
-                    case BandType.Short:
-                        frequencyType = Frequency_Band.Low;
+                    case BandType.WB2_Plus:
+                        frequencyType = Frequency_Band.MF;
                         break;
                     // These T variants give High, matching the out band the SignalType overload
                     // sets for them.
-                    case BandType.IrsStandbyT:
-                        frequencyType = Frequency_Band.High;
+                    case BandType.WB2LMF:
+                        frequencyType = Frequency_Band.LMF;
                         break;
-                    case BandType.BogieStandardT:
-                        frequencyType = Frequency_Band.High;
+                    case BandType.QuickSetWB2LMF:
+                        frequencyType = Frequency_Band.LMF;
                         break;
-                    case BandType.BathyStandard:
-                        frequencyType = Frequency_Band.Low;
+                    case BandType.SST:
+                        frequencyType = Frequency_Band.MF;
                         break;
-                    case BandType.Int:
+                    case BandType.VLCT:
                         // The check compares exact Type objects, so a type derived from OBC or
                         // LRT, or a null beaconType, gets Low.
                         if ((beaconType == typeof(OBC)) || (beaconType == typeof(LRT)))
                         {
-                            frequencyType = Frequency_Band.Low_Ext;
+                            frequencyType = Frequency_Band.LF;
                         }
                         else
                         {
-                            frequencyType = Frequency_Band.Low;
+                            frequencyType = Frequency_Band.MF;
                         }
                         break;
                 }

@@ -23,7 +23,6 @@ using Ixmebex.DeviceManager.Interface;
 using Ixmebex.DeviceManager.RCDInterface;
 
 using Ixmebex.DeviceManager.TransceiverInterface;
-using Ixmebex.DeviceManager.TransceiverInterface.ComProvider.Request;
 using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Helpers;
 using Ixmebex.NReferenceFrame;
@@ -170,7 +169,7 @@ public partial class QuickTrackToolWindow : BaseWindow
 
         string sBeaconSelected = m_sSelectedBeaconType;
 
-        if (activeTab == BandType.LMF_CW || activeTab == BandType.LMF_Std) {
+        if (activeTab == BandType.QuickSetWB2LMF || activeTab == BandType.WB2LMF) {
             sBeaconSelected = m_sSelectedLMFBeaconType;
         }
 
@@ -190,7 +189,7 @@ public partial class QuickTrackToolWindow : BaseWindow
 
         // Writes the chosen type back to the same field it was read from at the top of this
         // method, keyed on the same active tab.
-        if (activeTab == BandType.LMF_CW || activeTab == BandType.LMF_Std) {
+        if (activeTab == BandType.QuickSetWB2LMF || activeTab == BandType.WB2LMF) {
             m_sSelectedLMFBeaconType = window.SelectedBeaconType;
         }
         else {
@@ -222,35 +221,35 @@ public partial class QuickTrackToolWindow : BaseWindow
         try
         {
 			//ReadOnly
-			m_WpfFastAddressForQuickTrack.HideTab(BandType.xx); //Smart transponder area
+			m_WpfFastAddressForQuickTrack.HideTab(BandType.SST); //Smart transponder area
 			// Receive, reference and transmit tabs are never offered by this tool.
-			m_WpfFastAddressForQuickTrack.HideTab(BandType.Rx);
-			m_WpfFastAddressForQuickTrack.HideTab(BandType.RxReference);
-			m_WpfFastAddressForQuickTrack.HideTab(BandType.Tx);
+			m_WpfFastAddressForQuickTrack.HideTab(BandType.AODC);
+			m_WpfFastAddressForQuickTrack.HideTab(BandType.VLCT);
+			m_WpfFastAddressForQuickTrack.HideTab(BandType.WB1);
 
 			//Only show 6g if beacon supported
-			if (GetSupported6GBeaconTypes(m_DeviceProvider,BandType.SIX_G).Count == 0)
+			if (GetSupported6GBeaconTypes(m_DeviceProvider,BandType.WB2).Count == 0)
             {
                 // With no supported 6G beacon type, both 6G tabs are removed together.
-                m_WpfFastAddressForQuickTrack.HideTab(BandType.SIX_G);
-                m_WpfFastAddressForQuickTrack.HideTab(BandType.SixG_AllBands);
+                m_WpfFastAddressForQuickTrack.HideTab(BandType.WB2);
+                m_WpfFastAddressForQuickTrack.HideTab(BandType.WB2_Plus);
             }
-            if (GetSupported6GBeaconTypes(m_DeviceProvider,BandType.LMF_Std).Count == 0) //Only show 6g LMF if beacon supported
+            if (GetSupported6GBeaconTypes(m_DeviceProvider,BandType.WB2LMF).Count == 0) //Only show 6g LMF if beacon supported
             {
-                m_WpfFastAddressForQuickTrack.HideTab(BandType.LMF_Std);
+                m_WpfFastAddressForQuickTrack.HideTab(BandType.WB2LMF);
             }
 
             //Hide tabs that are not supported by the product
             if (!ProductSettings.SupportsPGTBeacons)
-                m_WpfFastAddressForQuickTrack.HideTab(BandType.OneG);
+                m_WpfFastAddressForQuickTrack.HideTab(BandType.HPR300_400);
 
             //Setup event now we are visible
-            m_DeviceProvider.SubscribeTo_DeviceInstanceReady(DeviceInstanceReadyHandler);
+            m_DeviceProvider.SubscribeTo_DeviceInstanceReady(DeviceInstanceReadyHandler, 0);
             // Together with the subscription above, these are undone in the Unloaded handler. Each
             // handler queues its work on the dispatcher, so the grid is only touched on the UI
             // thread.
-            m_DeviceProvider.SubscribeTo_DeviceInstanceRemoved(DeviceInstanceRemovedHandler);
-            m_DeviceProvider.SubscribeTo_DevicePropertyChanged(DevicePropertyChangedHandler);
+            m_DeviceProvider.SubscribeTo_DeviceInstanceRemoved(DeviceInstanceRemovedHandler, 0);
+            m_DeviceProvider.SubscribeTo_DevicePropertyChanged(DevicePropertyChangedHandler, 0);
 
             //Allow a grid of 20*20 instead of default 10*10.
             m_WpfFastAddressForQuickTrack.MaximumAllowedBeacons = 400;
@@ -289,7 +288,7 @@ public partial class QuickTrackToolWindow : BaseWindow
                         if (String.Compare(((IDevice)pTransceiver).DeviceType.Name, "Transceiver_HPT", true)== 0)
                         {
                             //HPT with type only supporting std address ranges
-                            m_WpfFastAddressForQuickTrack.HideTab(BandType.LMF_Std);
+                            m_WpfFastAddressForQuickTrack.HideTab(BandType.WB2LMF);
                         }
                     }
                     else
@@ -517,7 +516,7 @@ public partial class QuickTrackToolWindow : BaseWindow
                     Frequency_Band tcvrBand = beacon.Address.ChannelInformation.Band;
                     if (transceiver == null || beacon.Address.ChannelInformation.Band == transceiver.TransceiverBand)
                     {
-                        tcvrBand = Frequency_Band.Standard;
+                        tcvrBand = Frequency_Band.MF;
                     }
 
                     BandType bandType = Translator.TranslateBandType(beacon.Address.ChannelInformation.SignalType, tcvrBand);
@@ -527,11 +526,11 @@ public partial class QuickTrackToolWindow : BaseWindow
                     // the grid shows which cells this tool may remove.
                     if (IsQuickTrackBeacon(deviceUid))
                     {
-                        addressLabelList.Add(new BeaconAddressInfo(sLabel, string.Empty, string.Empty, bandType, Status.Defined));
+                        addressLabelList.Add(new BeaconAddressInfo(sLabel, string.Empty, string.Empty, bandType, Status.Selected));
                     }
                     else
                     {
-                        addressLabelList.Add(new BeaconAddressInfo(sLabel, string.Empty, string.Empty, bandType, Status.Configured));
+                        addressLabelList.Add(new BeaconAddressInfo(sLabel, string.Empty, string.Empty, bandType, Status.Used));
                     }
                 }
             }
@@ -555,11 +554,11 @@ public partial class QuickTrackToolWindow : BaseWindow
         {
             switch (iBeacon.Address.ChannelInformation.SignalType)
             {
-                case SignalType.SixG:
-                case SignalType.OneG:
+                case SignalType.Wideband2:
+                case SignalType.HPR:
                     sAddressValue = iBeacon.Address.Label;
                     break;
-                case SignalType.SixGLMF:  //WRT
+                case SignalType.Wideband2Plus:  //WRT
                     sAddressValue = $"B{iBeacon.Address.Value}";
                     break;
             }
@@ -667,15 +666,15 @@ public partial class QuickTrackToolWindow : BaseWindow
         bool isSupported = false;
         switch (bandType)
         {
-            case BandType.SIX_G:
-            case BandType.SixG_AllBands:
-            case BandType.LMF_Std:
+            case BandType.WB2:
+            case BandType.WB2_Plus:
+            case BandType.WB2LMF:
             if (GetSupported6GBeaconTypes(m_DeviceProvider, bandType).Count > 0)
             {
                 isSupported = true;
             }
             break;
-            case BandType.OneG:
+            case BandType.HPR300_400:
                 isSupported = ProductSettings.SupportsPGTBeacons;
                 break;
         }
@@ -821,7 +820,7 @@ public partial class QuickTrackToolWindow : BaseWindow
         // decides the default beacon type.
         var beaconList = new List<Type>();
 
-        if(band.HasFlag(BandType.SIX_G) || band.HasFlag(BandType.SixG_AllBands))
+        if(band.HasFlag(BandType.WB2) || band.HasFlag(BandType.WB2_Plus))
         {
             if (ProductSettings.SupportsWSM6PlusBeacons)
             {
@@ -900,17 +899,17 @@ public partial class QuickTrackToolWindow : BaseWindow
 
             if (ProductSettings.SupportsAvtrak6NanoBeacons)
             {
-                beaconList.Add( typeof( global::AvTrak6Nano ) );
+                beaconList.Add( typeof( global::Ixmebex.DeviceManager.BeaconInterface.AvTrak6Nano ) );
             }
 
             if (ProductSettings.Supports6GOemModemBeacons)
             {
-                beaconList.Add(typeof(global::SixGOemModem));
+                beaconList.Add(typeof(global::Ixmebex.DeviceManager.BeaconInterface.SixGOemModem));
             }
         }
 
         //LMF
-        if (band.HasFlag(BandType.LMF_Std) || band.HasFlag(BandType.LMF_CW))
+        if (band.HasFlag(BandType.WB2LMF) || band.HasFlag(BandType.QuickSetWB2LMF))
         {
             // The LMF type is offered only when the product supports it and an HPT-capable
             // transceiver is present.
@@ -999,7 +998,7 @@ public partial class QuickTrackToolWindow : BaseWindow
         // available for that band.
         string sBeaconTypeString = m_sSelectedBeaconType;
 
-        if (bandType == BandType.LMF_CW || bandType == BandType.LMF_Std)
+        if (bandType == BandType.QuickSetWB2LMF || bandType == BandType.WB2LMF)
         {
             sBeaconTypeString = m_sSelectedLMFBeaconType;
         }
@@ -1007,7 +1006,7 @@ public partial class QuickTrackToolWindow : BaseWindow
         Type type = GetBeaconTypeFromName(sBeaconTypeString, bandType);
 
         // One-G cells always create a PGT beacon, whatever type is selected in the options.
-        if (bandType == BandType.OneG)
+        if (bandType == BandType.HPR300_400)
         {
             type = typeof( global::PGT );
         }
@@ -1030,13 +1029,13 @@ public partial class QuickTrackToolWindow : BaseWindow
             {
                 // Each call describes exactly one address, marked Defined, with a directional
                 // transducer and the HPT transceiver chosen by the caller.
-                BeaconAddressInfo address = new BeaconAddressInfo(sAddress, string.Empty, string.Empty, bandType, Status.Defined);
+                BeaconAddressInfo address = new BeaconAddressInfo(sAddress, string.Empty, string.Empty, bandType, Status.Selected);
 
                 BeaconSetupInformation bsi = new BeaconSetupInformation();
                 bsi.SelectedBeaconAddresses.Add( address );
                 bsi.BeaconType = GetBeaconType(bandType);
                 bsi.OperatingRange = GetOperatingRange();
-                bsi.TransducerType = TransducerType.Directional;
+                bsi.TransducerType = BeaconSetup.TransducerType.Directional;
                 bsi.TransceiverUID = transceiverUID;
 
                 DM_BeaconSetupInformation dmBsi = Translator.TranslateBeaconSetupInformation(bsi);
@@ -1080,7 +1079,7 @@ public partial class QuickTrackToolWindow : BaseWindow
                             createdDeviceProperties = device.GetDefaultProperties<BeaconProperties>();
 
                             //WSMBD-1011
-                            createdDeviceProperties.InterrogateMode = InterrogateMode.InterrogateAndTelemetryAny;
+                            createdDeviceProperties.InterrogateMode = InterrogateMode.STANDARD;
                             
                             // Zero unless no wake-up tone is selected, in which case it becomes
                             // 14.
@@ -1157,7 +1156,7 @@ public partial class QuickTrackToolWindow : BaseWindow
         bool bMatchingBand = false;
         // An Undefined signal type never matches any band; otherwise the signal type and band are
         // translated to a grid tab and compared with the cell's tab.
-        if ( beaconSignalType != SignalType.Undefined)
+        if ( beaconSignalType != SignalType.None)
         {
             var beaconBandType = Translator.TranslateBandType(beaconSignalType, beaconBand);  //Translated to BandType e.g. 1G, 6G etc
 
@@ -1217,7 +1216,7 @@ public partial class QuickTrackToolWindow : BaseWindow
             var transceiverList = m_DeviceProvider.GetDeviceListByType<ITransceiver>();
             ITransceiver pTransceiver = null;
             // Without a transceiver the reference band is Standard.
-            Frequency_Band tcvrBand = Frequency_Band.Standard;
+            Frequency_Band tcvrBand = Frequency_Band.MF;
             if ( transceiverList != null && transceiverList.Count > 0 )
             {
                 pTransceiver = transceiverList[0];
@@ -1235,7 +1234,7 @@ public partial class QuickTrackToolWindow : BaseWindow
                 // Standard-tab cell.
                 if (!existingBeacons.Exists(e => IsBeaconPresent(e.Address.ToString(), sAddress) &&
                                                  IsBeaconBandType(e.Address.ChannelInformation.SignalType,
-                                                                  tcvrBand != e.Address.ChannelInformation.Band ? e.Address.ChannelInformation.Band : Frequency_Band.Standard,
+                                                                  tcvrBand != e.Address.ChannelInformation.Band ? e.Address.ChannelInformation.Band : Frequency_Band.MF,
                                                                   bandType)))
                 {
                     newBeacons.Add( cell );
@@ -1258,7 +1257,7 @@ public partial class QuickTrackToolWindow : BaseWindow
         // One-G cells drop every "B", so "B12" becomes "12", to match how those beacon addresses
         // are written; other bands keep the cell text as is.
         string sAddress = cell.Address;
-        if (cell.BandType == BandType.OneG)
+        if (cell.BandType == BandType.HPR300_400)
         {
             sAddress = sAddress.Replace("B", "");
         }
@@ -1273,7 +1272,7 @@ public partial class QuickTrackToolWindow : BaseWindow
         
         var transceiverList = m_DeviceProvider.GetDeviceListByType<ITransceiver>();
         ITransceiver pTransceiver = null;
-        Frequency_Band tcvrBand = Frequency_Band.Standard;
+        Frequency_Band tcvrBand = Frequency_Band.MF;
         if ( transceiverList != null && transceiverList.Count > 0 )
         {
             pTransceiver = transceiverList[0];
@@ -1295,7 +1294,7 @@ public partial class QuickTrackToolWindow : BaseWindow
                     // returned for deletion.
                     if ( !selection.Exists( e => IsBeaconPresent( iBeacon.Address.ToString(),AddressFromAddressCell(e)
                                                                )  && IsBeaconBandType( iBeacon.Address.ChannelInformation.SignalType,
-                                                                tcvrBand != iBeacon.Address.ChannelInformation.Band ? iBeacon.Address.ChannelInformation.Band : Frequency_Band.Standard,
+                                                                tcvrBand != iBeacon.Address.ChannelInformation.Band ? iBeacon.Address.ChannelInformation.Band : Frequency_Band.MF,
                                                                 e.BandType)) )
                     {
                         deSelectedBeacons.Add( (iBeacon as IDevice)?.UID );
@@ -1498,7 +1497,7 @@ public partial class QuickTrackToolWindow : BaseWindow
 
             // The LMF default comes from the LMF_Std group only, so it is the LMF type when that
             // type is supported.
-            sDefaultBeacon = GetDefault6GBeaconName(BandType.LMF_Std); //Setting the band type filter
+            sDefaultBeacon = GetDefault6GBeaconName(BandType.WB2LMF); //Setting the band type filter
             m_sSelectedLMFBeaconType = appSettings.GetSettingsData("QuickTrackTool", "LMFBeaconType", sDefaultBeacon);
             if ( string.IsNullOrEmpty( m_sSelectedLMFBeaconType ) )
             {

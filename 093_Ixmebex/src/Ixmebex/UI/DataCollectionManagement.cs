@@ -70,7 +70,13 @@ namespace Ixmebex.UI
         /// Equals 1021, which sets every bit from WB1 to VLCT except the unused value 2.
         /// </summary>
         [Description("Any MF")]
-        AnyMF = WB1 | WB2 | WB2_Plus | HPR300_400 | QuickSetWB1 | QuickSetWB2 | AODC | SST | VLCT
+        AnyMF = WB1 | WB2 | WB2_Plus | HPR300_400 | QuickSetWB1 | QuickSetWB2 | AODC | SST | VLCT,
+        /// <summary>
+        /// Every band bit, the LMF ones and NodalMember included: a band filter that lets all
+        /// through.
+        /// </summary>
+        [Description("All Bands")]
+        AllBands = AnyMF | WB2LMF | QuickSetWB2LMF | WB2_PlusLMF | WB1LMF | NodalMember | M | L | Wideband
 
     }
 }

@@ -824,7 +824,7 @@ namespace Ixmebex.DeviceManager.BeaconInterface
     public enum CompattDataReplyType
     {
         /// <summary>
-        /// EnableTS9Depth and Unknown are negative, outside the 0x01 to 0x21 range the other
+        /// EnableTS9Depth and Unknown are negative, outside the 0x01 to 0x26 range the other
         /// members use, and no member is 0, so an unset field holds an unnamed value.
         /// </summary>
         EnableTS9Depth = -2,
@@ -911,6 +911,26 @@ namespace Ixmebex.DeviceManager.BeaconInterface
 
         cdrtRawReply = 0x21,
 
+        /// <summary>
+        /// Pulse position replies carrying the gain, and with a secondary escapement; each takes up
+        /// data channels of its own beside the reply channel.
+        /// </summary>
+        PulsePositionWithGain = 0x22,
+
+        PulsePositionWithSecondaryEscapement = 0x23,
+
+        /// <summary>
+        /// Pulse position replies carrying angle data, whose data channels other beacons must not use.
+        /// </summary>
+        PulsedPositionalDataAngle = 0x24,
+
+        /// <summary>
+        /// The beacon measures angles on its main and on its supplementary receiver; a supplementary
+        /// angle beacon bars the next two addresses of its sector.
+        /// </summary>
+        RxMainAngle = 0x25,
+
+        RxSuppAngle = 0x26,
 
         /// <summary>
         /// The default reply type of a new beacon address: ordinary replies, without pulse position data.

@@ -459,7 +459,11 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
         [System.ComponentModel.Description("Mk2")]
         Mk2 = 52,
         [System.ComponentModel.Description("Both Telemetries")]
-        eBothTelemetriesEnabled = 53
+        eBothTelemetriesEnabled = 53,
+        [System.ComponentModel.Description("50bps")]
+        eT50 = 54,
+        [System.ComponentModel.Description("Mobile")]
+        Mobile = 55
     };
 
     /// <summary>
@@ -549,7 +553,9 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
         [System.ComponentModel.Description("50ms")]
         Receive_50ms = 37,
         [System.ComponentModel.Description("Both Telemetries")]
-        eBothTelemetriesEnabled = 38
+        eBothTelemetriesEnabled = 38,
+        [System.ComponentModel.Description("50bps")]
+        eR50 = 39
     };
 
     /// <summary>
