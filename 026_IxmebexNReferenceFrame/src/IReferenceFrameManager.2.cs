@@ -594,7 +594,7 @@ namespace Ixmebex.NReferenceFrame
         BOPConvergence = BOP,
         LowerFlexJointProfilingNodeBeacon = LFJ,
         RiserJointProfilingNodeBeacon = Riser,
-        eRiserProfilingNode = Riser
+        eRiserProfilingNode = LFJ
     }
 
     /// <summary>

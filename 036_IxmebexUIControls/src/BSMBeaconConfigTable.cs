@@ -799,7 +799,7 @@ namespace Ixmebex.UIControls
                 {
                     // HasFlag passes whenever the Telemetry bit is set, whatever other capability
                     // bits are also present.
-                    if (curBeaconDevice.TelemetryCapabilities.HasFlag(TelemetryCapabilities.Telemetry) == true)
+                    if (curBeaconDevice.TelemetryCapabilities.HasFlag(TelemetryCapabilities.SensorData) == true)
                     {
                         tmpBeaconsList.Add(curBeacon);
                     }
@@ -901,9 +901,9 @@ namespace Ixmebex.UIControls
                 // RiserProfilingOOTLD, or a type whose integer value is -1, and unchecked for any
                 // other type. ApplyChanges never alters the last two types, whatever the box
                 // shows.
-                if (curDeviceRF.GetRiserProfilingNodeType() == RiserProfilingNodeType.RiserProfilingIncludeInDepthSum
+                if (curDeviceRF.GetRiserProfilingNodeType() == RiserProfilingNodeType.Riser
                     || (int)curDeviceRF.GetRiserProfilingNodeType() == -1
-                    || curDeviceRF.GetRiserProfilingNodeType() == RiserProfilingNodeType.RiserProfilingOOTLD)
+                    || curDeviceRF.GetRiserProfilingNodeType() == RiserProfilingNodeType.LFJ)
                 {
                     newMonitorCheckBox.Checked = true;
                 }
@@ -1180,7 +1180,7 @@ namespace Ixmebex.UIControls
                 newLastSoundSpeed.WordWrap = false;
                 newLastSoundSpeed.Tag = curRFUID;
                 newLastSoundSpeed.UnitType = UnitType.UnitVelocity;
-                newLastSoundSpeed.UnitValue = Ixmebex.UID.UnitValue.MPS;
+                newLastSoundSpeed.UnitValue = UnitValue.MPS;
                 // Also kept for the enable test.
                 double lastSoundSpeedValue = curDeviceRF.GetBeaconLastSensorReadingSoundSpeed();
                 newLastSoundSpeed.Value = lastSoundSpeedValue;
@@ -1199,7 +1199,7 @@ namespace Ixmebex.UIControls
                     BeaconProperties curProperties = curBeacon.GetCurrentSettings();
                     if (curProperties != null)
                     {
-                        if (curProperties.Sensors.Exists(n=>n.Sensor==SensorType.Telemetry) == true)
+                        if (curProperties.Sensors.Exists(n=>n.Sensor==SensorType.Compass) == true)
                         {
                             bEnableCheck = false;
                         }
@@ -1518,19 +1518,19 @@ namespace Ixmebex.UIControls
                         // is never changed here in either direction. Checking the box sets
                         // RiserProfilingIncludeInDepthSum and unchecking it sets
                         // RiserProfilingOOTRD.
-                        if(((int)curDevice.GetRiserProfilingNodeType()!=-1) && curDevice.GetRiserProfilingNodeType() != RiserProfilingNodeType.RiserProfilingOOTLD)
+                        if(((int)curDevice.GetRiserProfilingNodeType()!=-1) && curDevice.GetRiserProfilingNodeType() != RiserProfilingNodeType.LFJ)
                         {
-                            curDevice.SetRiserProfilingNodeType(RiserProfilingNodeType.RiserProfilingIncludeInDepthSum);
+                            curDevice.SetRiserProfilingNodeType(RiserProfilingNodeType.Riser);
                             // The enum's ToString gives the member name, which becomes the logged
                             // value.
-                            m_UserTransactionLog.LogUserTransaction(beaconSetting, "NodeType", RiserProfilingNodeType.RiserProfilingIncludeInDepthSum.ToString());
+                            m_UserTransactionLog.LogUserTransaction(beaconSetting, "NodeType", RiserProfilingNodeType.Riser.ToString());
                         }
                     }
                     else
                     {
-                        if ((int)curDevice.GetRiserProfilingNodeType() != -1 && curDevice.GetRiserProfilingNodeType() != RiserProfilingNodeType.RiserProfilingOOTLD)
+                        if ((int)curDevice.GetRiserProfilingNodeType() != -1 && curDevice.GetRiserProfilingNodeType() != RiserProfilingNodeType.LFJ)
                         {
-                            curDevice.SetRiserProfilingNodeType(RiserProfilingNodeType.RiserProfilingOOTRD);
+                            curDevice.SetRiserProfilingNodeType(RiserProfilingNodeType.None);
                             // An unchecked box is logged with the value "None", while the stored
                             // type becomes RiserProfilingOOTRD.
                             m_UserTransactionLog.LogUserTransaction(beaconSetting, "NodeType", "None");

@@ -20,10 +20,8 @@ using Ixmebex.DeviceManager;
 using Ixmebex.DeviceManager.BeaconInterface;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.DeviceManager.Sensors;
-using Ixmebex.Extras;
 using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Helpers;
-using Ixmebex.Helpers.EventArgsWrapper;
 using Ixmebex.NReferenceFrame;
 using Ixmebex.Time;
 using Ixmebex.UI;
@@ -285,27 +283,27 @@ namespace Ixmebex.UIControls
 					// ModifiedField is a bit mask, so one entry may set several of these flags and
 					// update several groups of cells in this order; for example, name and depth
 					// bits together update the name cell, then depth and age.
-					if ((real.ModifiedField & ReferenceFrameChangedEventArgs.e_Name) != 0)
+					if ((real.ModifiedField & ReferenceFramePropertyField.Name) != 0)
 					{
 						UpdateBeaconNameCells(beaconRow, iDRF);
 					}
-					if ((real.ModifiedField & ReferenceFrameChangedEventArgs.e_BeaconLastSensorReadingDepth) != 0)
+					if ((real.ModifiedField & ReferenceFramePropertyField.RiserProfilingDepth) != 0)
 					{
 						UpdateDepthCells(beaconRow, iDRF);
 					}
-					if ((real.ModifiedField & ReferenceFrameChangedEventArgs.e_BeaconLastSensorReadingPitchRoll) != 0)
+					if ((real.ModifiedField & ReferenceFramePropertyField.RiserProfilingPitchRoll) != 0)
 					{
 						UpdatePitchRollTiltCells(beaconRow, iDRF);
 					}
-					if ((real.ModifiedField & ReferenceFrameChangedEventArgs.e_BeaconLastSensorReadingHeading) != 0)
+					if ((real.ModifiedField & ReferenceFramePropertyField.BSMHeading) != 0)
 					{
 						UpdateHeadingCells(beaconRow, iDRF);
 					}
-					if ((real.ModifiedField & ReferenceFrameChangedEventArgs.e_BeaconLastSensorReadingTemperature) != 0)
+					if ((real.ModifiedField & ReferenceFramePropertyField.RiserProfilingTemperature) != 0)
 					{
 						UpdateTemperatureCells(beaconRow, iDRF);
 					}
-					if ((real.ModifiedField & ReferenceFrameChangedEventArgs.e_BeaconLastSensorReadingSoundSpeed) != 0)
+					if ((real.ModifiedField & ReferenceFramePropertyField.BSMSoundSpeed) != 0)
 					{
 						UpdateSoundSpeedCells(beaconRow, iDRF);
 					}
@@ -906,7 +904,7 @@ namespace Ixmebex.UIControls
 				IBeacon iB = iD as IBeacon;
 				if (iB != null)
 				{
-					if (iB.TelemetryCapabilities.HasFlag(TelemetryCapabilities.Sensors))
+					if (iB.TelemetryCapabilities.HasFlag(TelemetryCapabilities.SensorData))
 					{
 						list.Add(irf);
 					}
@@ -942,21 +940,21 @@ namespace Ixmebex.UIControls
 							{
 								lst.Add(SensorType.Pressure);
 							}
-							else if (allSensors[iSensor].Sensor == SensorType.SoundSpeed)
+							else if (allSensors[iSensor].Sensor == SensorType.SoundVelocity)
 							{
-								lst.Add(SensorType.SoundSpeed);
+								lst.Add(SensorType.SoundVelocity);
 							}
 							else if (allSensors[iSensor].Sensor == SensorType.Temperature)
 							{
 								lst.Add(SensorType.Temperature);
 							}
-							else if (allSensors[iSensor].Sensor == SensorType.PitchRoll)
+							else if (allSensors[iSensor].Sensor == SensorType.RollPitch)
 							{
-								lst.Add(SensorType.PitchRoll);
+								lst.Add(SensorType.RollPitch);
 							}
-							else if (allSensors[iSensor].Sensor == SensorType.Heading)
+							else if (allSensors[iSensor].Sensor == SensorType.Compass)
 							{
-								lst.Add(SensorType.Heading);
+								lst.Add(SensorType.Compass);
 							}
 						}
 						// The request is fire-and-forget; the cells are not touched here and
@@ -1487,7 +1485,7 @@ namespace Ixmebex.UIControls
 		/// </summary>
 		private void InitializeComponent()
 		{
-			this.m_Table = new Ixmebex.UI.TableLayoutPanelWithBorder();
+			this.m_Table = new Ixmebex.UIControls.TableLayoutPanelWithBorder();
 			this.SuspendLayout();
 			// 
 			// m_Table

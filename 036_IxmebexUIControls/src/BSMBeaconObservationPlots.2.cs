@@ -7,7 +7,6 @@
  * keep the newest point in view. Tilt inputs come from pitch and roll: offsets are subtracted, the
  * pair is rescaled to a true tilt magnitude and then rotated by a heading offset.
  */
-using Extras;
 using Ixmebex;
 using Ixmebex.Helpers;
 using Ixmebex.NReferenceFrame;
@@ -17,7 +16,6 @@ using System;
 using System.Drawing.Imaging;
 using System.Linq;
 using System.Windows.Forms;
-using ViewPort = ViewPort.ViewPort;
 
 
 namespace Ixmebex.UIControls
@@ -50,7 +48,7 @@ namespace Ixmebex.UIControls
                     // in every plot. Depth passes 0 and the default operating depth, converted to
                     // display units, where the other channels pass their own fixed pairs.
                     GraphingChannelWithDateTime channelDepth = new GraphingChannelWithDateTime(GraphingChannelWithDateTime.Content.Depth, true, true, true, false, true, uid.ToString(), 1.0f, iDRF.Data.KeyColor,
-                        iDRF.Data.KeyColor, iDRF.Data.KeyColor, (float)1.5, GraphingChannelWithDateTime.Style.Points, Orientation.Vertical, 2, false, 0, 0, m_XScaleDepth_DateTime,
+                        iDRF.Data.KeyColor, iDRF.Data.KeyColor, (float)1.5, GraphingChannelWithDateTime.Style.Markers, Orientation.Vertical, 2, false, 0, 0, m_XScaleDepth_DateTime,
                         m_YScaleDepth_Base10, m_TimeProvider.GetApproximateCommonTime().DateTime, new TimeSpan(), 0, //iDRF.GetTriggerDepthMetres() can be NAN 
                         DisplayUnits.ConvertInternalToDisplayValue(UnitType.Depth, m_dDefaultOperatingDepthMetres), false, true);
                     // Every channel gets the same RingBufferSize, set after construction and
@@ -74,7 +72,7 @@ namespace Ixmebex.UIControls
                 try
                 {
                     GraphingChannelWithDateTime channelPitch = new GraphingChannelWithDateTime(GraphingChannelWithDateTime.Content.Pitch, true, true, true, false, true, uid.ToString(), 1.0f, iDRF.Data.KeyColor,
-                        iDRF.Data.KeyColor, iDRF.Data.KeyColor, (float)1.5, GraphingChannelWithDateTime.Style.Points, Orientation.Vertical, 2, false, 0, 0, m_XScalePitchRollHeading_DateTime,
+                        iDRF.Data.KeyColor, iDRF.Data.KeyColor, (float)1.5, GraphingChannelWithDateTime.Style.Markers, Orientation.Vertical, 2, false, 0, 0, m_XScalePitchRollHeading_DateTime,
                         m_YScalePitch_Base10, m_TimeProvider.GetApproximateCommonTime().DateTime, new TimeSpan(), -2, 4, false, true);
                     channelPitch.RingBufferSize = RINGBUFFERSIZE;
                     m_ViewPortPitch.AddChannel(channelPitch);
@@ -86,7 +84,7 @@ namespace Ixmebex.UIControls
                 try
                 {
                     GraphingChannelWithDateTime channelRoll = new GraphingChannelWithDateTime(GraphingChannelWithDateTime.Content.Roll, true, true, true, false, true, uid.ToString(), 1.0f, iDRF.Data.KeyColor,
-                        iDRF.Data.KeyColor, iDRF.Data.KeyColor, (float)1.5, GraphingChannelWithDateTime.Style.Points, Orientation.Vertical, 2, false, 0, 0, m_XScalePitchRollHeading_DateTime,
+                        iDRF.Data.KeyColor, iDRF.Data.KeyColor, (float)1.5, GraphingChannelWithDateTime.Style.Markers, Orientation.Vertical, 2, false, 0, 0, m_XScalePitchRollHeading_DateTime,
                         m_YScaleRoll_Base10, m_TimeProvider.GetApproximateCommonTime().DateTime, new TimeSpan(), -2, 4, false, true);
                     channelRoll.RingBufferSize = RINGBUFFERSIZE;
                     m_ViewPortRoll.AddChannel(channelRoll);
@@ -101,7 +99,7 @@ namespace Ixmebex.UIControls
                     // m_YScalePRHeading_Base10. A second heading channel for the same beacon goes
                     // to m_ViewPortVector below, with the tilt scales.
                     GraphingChannelWithDateTime channelVector = new GraphingChannelWithDateTime(GraphingChannelWithDateTime.Content.Heading, true, true, true, false, true, uid.ToString(), 1.0f, iDRF.Data.KeyColor,
-                        iDRF.Data.KeyColor, iDRF.Data.KeyColor, (float)1.5, GraphingChannelWithDateTime.Style.Points, Orientation.Vertical, 2, false, 0, 0, m_XScalePitchRollHeading_DateTime, 
+                        iDRF.Data.KeyColor, iDRF.Data.KeyColor, (float)1.5, GraphingChannelWithDateTime.Style.Markers, Orientation.Vertical, 2, false, 0, 0, m_XScalePitchRollHeading_DateTime, 
                         m_YScalePRHeading_Base10, m_TimeProvider.GetApproximateCommonTime().DateTime, new TimeSpan(), 0, 360, false, true);
                     channelVector.RingBufferSize = RINGBUFFERSIZE;
                     m_ViewPortPRHeading.AddChannel(channelVector);
@@ -119,7 +117,7 @@ namespace Ixmebex.UIControls
                 try
                 {
                     GraphingChannelWithDateTime channelTilt = new GraphingChannelWithDateTime(GraphingChannelWithDateTime.Content.Tilt, true, true, true, false, true, uid.ToString(), 1.0f, iDRF.Data.KeyColor,
-                       iDRF.Data.KeyColor, iDRF.Data.KeyColor, (float)1.5, GraphingChannelWithDateTime.Style.Points, Orientation.Vertical, 2, false, 0, 0, m_XScaleTiltHeading_DateTime,
+                       iDRF.Data.KeyColor, iDRF.Data.KeyColor, (float)1.5, GraphingChannelWithDateTime.Style.Markers, Orientation.Vertical, 2, false, 0, 0, m_XScaleTiltHeading_DateTime,
                        m_YScaleTilt_Base10, m_TimeProvider.GetApproximateCommonTime().DateTime, new TimeSpan(), -2, 4, false, true);
                     channelTilt.RingBufferSize = RINGBUFFERSIZE;
                     m_ViewPortTilt.AddChannel(channelTilt);
@@ -137,7 +135,7 @@ namespace Ixmebex.UIControls
                 try
                 {
                     GraphingChannelWithDateTime channelVector2 = new GraphingChannelWithDateTime(GraphingChannelWithDateTime.Content.Heading, true, true, true, false, true, uid.ToString(), 1.0f, iDRF.Data.KeyColor,
-                        iDRF.Data.KeyColor, iDRF.Data.KeyColor, (float)1.5, GraphingChannelWithDateTime.Style.Points, Orientation.Vertical, 2, false, 0, 0, m_XScaleTiltHeading_DateTime, 
+                        iDRF.Data.KeyColor, iDRF.Data.KeyColor, (float)1.5, GraphingChannelWithDateTime.Style.Markers, Orientation.Vertical, 2, false, 0, 0, m_XScaleTiltHeading_DateTime, 
                         m_YScaleHeading_Base10, m_TimeProvider.GetApproximateCommonTime().DateTime, new TimeSpan(), 0, 360, false, true);
                     channelVector2.RingBufferSize = RINGBUFFERSIZE;
                     m_ViewPortVector.AddChannel(channelVector2);
@@ -157,7 +155,7 @@ namespace Ixmebex.UIControls
                     // Temperature limits are written in internal units and converted for display,
                     // in the same way as the sound speed channel below.
                     GraphingChannelWithDateTime channeltemperature = new GraphingChannelWithDateTime(GraphingChannelWithDateTime.Content.Temperature, true, true, true, false, true, uid.ToString(), 1.0f, iDRF.Data.KeyColor,
-                        iDRF.Data.KeyColor, iDRF.Data.KeyColor, (float)1.5, GraphingChannelWithDateTime.Style.Points, Orientation.Vertical, 2, false, 0, 0, m_XScaleTemperature_DateTime, 
+                        iDRF.Data.KeyColor, iDRF.Data.KeyColor, (float)1.5, GraphingChannelWithDateTime.Style.Markers, Orientation.Vertical, 2, false, 0, 0, m_XScaleTemperature_DateTime, 
                         m_YScaleTemperature_Base10, m_TimeProvider.GetApproximateCommonTime().DateTime, new TimeSpan(), DisplayUnits.ConvertInternalToDisplayValue(UnitType.Temperature, -5), DisplayUnits.ConvertInternalToDisplayValue(UnitType.Temperature, 30), false, true);
                     channeltemperature.RingBufferSize = RINGBUFFERSIZE;
                     m_ViewPortTemperature.AddChannel(channeltemperature);
@@ -176,7 +174,7 @@ namespace Ixmebex.UIControls
                 {
 
                     GraphingChannelWithDateTime channelSoundSpeed = new GraphingChannelWithDateTime(GraphingChannelWithDateTime.Content.SoundSpeed, true, true, true, false, true, uid.ToString(), 1.0f, iDRF.Data.KeyColor,
-                        iDRF.Data.KeyColor, iDRF.Data.KeyColor, (float)1.5, GraphingChannelWithDateTime.Style.Points, Orientation.Vertical, 2, false, 0, 0, m_XScaleSoundSpeed_DateTime, 
+                        iDRF.Data.KeyColor, iDRF.Data.KeyColor, (float)1.5, GraphingChannelWithDateTime.Style.Markers, Orientation.Vertical, 2, false, 0, 0, m_XScaleSoundSpeed_DateTime, 
                         m_YScaleSoundSpeed_Base10, m_TimeProvider.GetApproximateCommonTime().DateTime, new TimeSpan(), DisplayUnits.ConvertInternalToDisplayValue(UnitType.SoundSpeed, 1300), DisplayUnits.ConvertInternalToDisplayValue(UnitType.SoundSpeed, 300), false, true);
                     channelSoundSpeed.RingBufferSize = RINGBUFFERSIZE;
                     m_ViewPortSoundSpeed.AddChannel(channelSoundSpeed);

@@ -11,22 +11,11 @@
 using System;
 using System.Threading;
 using System.Windows.Forms;
-using Ixmebex.ApplicationControl;
 using Ixmebex.Helpers;
-using Ixmebex.Log;
-using Ixmebex.MMI.Categories.Common;
-using Ixmebex.MMI.Categories.UI;
-using Ixmebex.MMI.Categories.UI.Colour;
 using Ixmebex.NReferenceFrame;
-using Ixmebex.ProductSettings;
 using Ixmebex.Time;
-using Ixmebex.Time.BasicTimeSyncNetClient;
-using Ixmebex.Time.TimeSync;
 using Ixmebex.UID;
 using Ixmebex.UIControls;
-using Ixmebex.UIControls.Base;
-using Ixmebex.UIControls.Dialogs.Settings;
-using UI.UserControls.Measurements;
 
 namespace Ixmebex.UIControls
 {
@@ -250,7 +239,7 @@ namespace Ixmebex.UIControls
             // bound first. A calibrated tilt of 1.0 with a delta of 0.5 gives a band from 1.5 down
             // to 0.5. Tilt shares m_XScaleTiltHeading_DateTime with the heading plot, so scrolling
             // one moves the other; the Y limits passed are -2 and 4.
-            GraphingChannelWithDateTime graphingChannel = new GraphingChannelWithDateTime(GraphingChannelWithDateTime.Content.TILT, true, true, true, false, true, UID.ToString(), 1, drf.Data.KeyColor, drf.Data.KeyColor, drf.Data.KeyColor, 1.5f, GraphingChannelWithDateTime.Style.Solid, Orientation.Vertical, 2, m_bAlarmThresholdsVisible, (float)(drf.GetBeaconSensorMonitoringCalibratedTilt() + m_ReferenceFrameManager.GetBeaconSensorMonitoringDeltaAngle()), (float)(drf.GetBeaconSensorMonitoringCalibratedTilt() - m_ReferenceFrameManager.GetBeaconSensorMonitoringDeltaAngle()), m_XScaleTiltHeading_DateTime, m_YScaleTilt_Base10, m_TimeProvider.GetApproximateCommonTime().DateTime, new TimeSpan(), -2, 4, false, true);
+            GraphingChannelWithDateTime graphingChannel = new GraphingChannelWithDateTime(GraphingChannelWithDateTime.Content.Tilt, true, true, true, false, true, UID.ToString(), 1, drf.Data.KeyColor, drf.Data.KeyColor, drf.Data.KeyColor, 1.5f, GraphingChannelWithDateTime.Style.Lines, Orientation.Vertical, 2, m_bAlarmThresholdsVisible, (float)(drf.GetBeaconSensorMonitoringCalibratedTilt() + m_ReferenceFrameManager.GetBeaconSensorMonitoringDeltaAngle()), (float)(drf.GetBeaconSensorMonitoringCalibratedTilt() - m_ReferenceFrameManager.GetBeaconSensorMonitoringDeltaAngle()), m_XScaleTiltHeading_DateTime, m_YScaleTilt_Base10, m_TimeProvider.GetApproximateCommonTime().DateTime, new TimeSpan(), -2, 4, false, true);
             // Bounds how many points each channel holds.
             graphingChannel.RingBufferSize = RINGBUFFERSIZE;
             m_ViewPortTilt.AddChannel(graphingChannel);
@@ -285,7 +274,7 @@ namespace Ixmebex.UIControls
 
           try
           {
-            GraphingChannelWithDateTime graphingChannel = new GraphingChannelWithDateTime(GraphingChannelWithDateTime.Content.HEADING, true, true, true, false, true, UID.ToString(), 1, drf.Data.KeyColor, drf.Data.KeyColor, drf.Data.KeyColor, 1.5f, GraphingChannelWithDateTime.Style.Solid, Orientation.Vertical, 2, false, 0, 0, m_XScaleTiltHeading_DateTime, m_YScaleHeading_Base10, m_TimeProvider.GetApproximateCommonTime().DateTime, new TimeSpan(), 0, 360, false, true);
+            GraphingChannelWithDateTime graphingChannel = new GraphingChannelWithDateTime(GraphingChannelWithDateTime.Content.Heading, true, true, true, false, true, UID.ToString(), 1, drf.Data.KeyColor, drf.Data.KeyColor, drf.Data.KeyColor, 1.5f, GraphingChannelWithDateTime.Style.Lines, Orientation.Vertical, 2, false, 0, 0, m_XScaleTiltHeading_DateTime, m_YScaleHeading_Base10, m_TimeProvider.GetApproximateCommonTime().DateTime, new TimeSpan(), 0, 360, false, true);
             graphingChannel.RingBufferSize = RINGBUFFERSIZE;
             m_ViewPortVector.AddChannel(graphingChannel);
           }
@@ -321,7 +310,7 @@ namespace Ixmebex.UIControls
           try
           {
             // Uses the temperature time scale that UpdateTemperature scrolls.
-            GraphingChannelWithDateTime graphingChannel = new GraphingChannelWithDateTime(GraphingChannelWithDateTime.Content.TEMPERATURE, true, true, true, false, true, UID.ToString(), 1, drf.Data.KeyColor, drf.Data.KeyColor, drf.Data.KeyColor, 1.5f, GraphingChannelWithDateTime.Style.Solid, Orientation.Vertical, 2, m_bAlarmThresholdsVisible, (float)(drf.GetBeaconSensorMonitoringCalibratedTemperature() + m_ReferenceFrameManager.GetBeaconSensorMonitoringDeltaTemperature()), (float)(drf.GetBeaconSensorMonitoringCalibratedTemperature() - m_ReferenceFrameManager.GetBeaconSensorMonitoringDeltaTemperature()), m_XScaleTemperature_DateTime, m_YScaleTemperature_Base10, m_TimeProvider.GetApproximateCommonTime().DateTime, new TimeSpan(), DisplayUnits.ConvertInternalToDisplayValue(UnitType.Celcius, -5), DisplayUnits.ConvertInternalToDisplayValue(UnitType.Celcius, 30), false, true);
+            GraphingChannelWithDateTime graphingChannel = new GraphingChannelWithDateTime(GraphingChannelWithDateTime.Content.Temperature, true, true, true, false, true, UID.ToString(), 1, drf.Data.KeyColor, drf.Data.KeyColor, drf.Data.KeyColor, 1.5f, GraphingChannelWithDateTime.Style.Lines, Orientation.Vertical, 2, m_bAlarmThresholdsVisible, (float)(drf.GetBeaconSensorMonitoringCalibratedTemperature() + m_ReferenceFrameManager.GetBeaconSensorMonitoringDeltaTemperature()), (float)(drf.GetBeaconSensorMonitoringCalibratedTemperature() - m_ReferenceFrameManager.GetBeaconSensorMonitoringDeltaTemperature()), m_XScaleTemperature_DateTime, m_YScaleTemperature_Base10, m_TimeProvider.GetApproximateCommonTime().DateTime, new TimeSpan(), DisplayUnits.ConvertInternalToDisplayValue(UnitType.Celcius, -5), DisplayUnits.ConvertInternalToDisplayValue(UnitType.Celcius, 30), false, true);
             graphingChannel.RingBufferSize = RINGBUFFERSIZE;
             m_ViewPortTemperature.AddChannel(graphingChannel);
           }
@@ -356,7 +345,7 @@ namespace Ixmebex.UIControls
 
           try
           {
-            GraphingChannelWithDateTime graphingChannel = new GraphingChannelWithDateTime(GraphingChannelWithDateTime.Content.SOUND_SPEED, true, true, true, false, true, UID.ToString(), 1, drf.Data.KeyColor, drf.Data.KeyColor, drf.Data.KeyColor, 1.5f, GraphingChannelWithDateTime.Style.Solid, Orientation.Vertical, 2, m_bAlarmThresholdsVisible, (float)(drf.GetBeaconSensorMonitoringCalibratedSoundSpeed() + m_ReferenceFrameManager.GetBeaconSensorMonitoringDeltaSoundSpeed()), (float)(drf.GetBeaconSensorMonitoringCalibratedSoundSpeed() - m_ReferenceFrameManager.GetBeaconSensorMonitoringDeltaSoundSpeed()), m_XScaleSoundSpeed_DateTime, m_YScaleSoundSpeed_Base10, m_TimeProvider.GetApproximateCommonTime().DateTime, new TimeSpan(), DisplayUnits.ConvertInternalToDisplayValue(UnitType.Meters_Per_Seconds, 1300), DisplayUnits.ConvertInternalToDisplayValue(UnitType.Meters_Per_Seconds, 300), false, false);
+            GraphingChannelWithDateTime graphingChannel = new GraphingChannelWithDateTime(GraphingChannelWithDateTime.Content.SoundSpeed, true, true, true, false, true, UID.ToString(), 1, drf.Data.KeyColor, drf.Data.KeyColor, drf.Data.KeyColor, 1.5f, GraphingChannelWithDateTime.Style.Lines, Orientation.Vertical, 2, m_bAlarmThresholdsVisible, (float)(drf.GetBeaconSensorMonitoringCalibratedSoundSpeed() + m_ReferenceFrameManager.GetBeaconSensorMonitoringDeltaSoundSpeed()), (float)(drf.GetBeaconSensorMonitoringCalibratedSoundSpeed() - m_ReferenceFrameManager.GetBeaconSensorMonitoringDeltaSoundSpeed()), m_XScaleSoundSpeed_DateTime, m_YScaleSoundSpeed_Base10, m_TimeProvider.GetApproximateCommonTime().DateTime, new TimeSpan(), DisplayUnits.ConvertInternalToDisplayValue(UnitType.Meters_Per_Seconds, 1300), DisplayUnits.ConvertInternalToDisplayValue(UnitType.Meters_Per_Seconds, 300), false, false);
             graphingChannel.RingBufferSize = RINGBUFFERSIZE;
             m_ViewPortSoundSpeed.AddChannel(graphingChannel);
           }
@@ -394,7 +383,7 @@ namespace Ixmebex.UIControls
           // added for that beacon.
           try
           {
-            GraphingChannelWithDateTime graphingChannel = new GraphingChannelWithDateTime(GraphingChannelWithDateTime.Content.PITCH, true, true, true, false, true, UID.ToString(), 1, drf.Data.KeyColor, drf.Data.KeyColor, drf.Data.KeyColor, 1.5f, GraphingChannelWithDateTime.Style.Solid, Orientation.Vertical, 2, false, 0, 0, m_XScalePitchRollHeading_DateTime, m_YScalePitch_Base10, m_TimeProvider.GetApproximateCommonTime().DateTime, new TimeSpan(), -2, 4, false, true);
+            GraphingChannelWithDateTime graphingChannel = new GraphingChannelWithDateTime(GraphingChannelWithDateTime.Content.Pitch, true, true, true, false, true, UID.ToString(), 1, drf.Data.KeyColor, drf.Data.KeyColor, drf.Data.KeyColor, 1.5f, GraphingChannelWithDateTime.Style.Lines, Orientation.Vertical, 2, false, 0, 0, m_XScalePitchRollHeading_DateTime, m_YScalePitch_Base10, m_TimeProvider.GetApproximateCommonTime().DateTime, new TimeSpan(), -2, 4, false, true);
             graphingChannel.RingBufferSize = RINGBUFFERSIZE;
             m_ViewPortPitch.AddChannel(graphingChannel);
           }
@@ -405,7 +394,7 @@ namespace Ixmebex.UIControls
 
           try
           {
-            GraphingChannelWithDateTime graphingChannel = new GraphingChannelWithDateTime(GraphingChannelWithDateTime.Content.ROLL, true, true, true, false, true, UID.ToString(), 1, drf.Data.KeyColor, drf.Data.KeyColor, drf.Data.KeyColor, 1.5f, GraphingChannelWithDateTime.Style.Solid, Orientation.Vertical, 2, false, 0, 0, m_XScalePitchRollHeading_DateTime, m_YScaleRoll_Base10, m_TimeProvider.GetApproximateCommonTime().DateTime, new TimeSpan(), -2, 4, false, true);
+            GraphingChannelWithDateTime graphingChannel = new GraphingChannelWithDateTime(GraphingChannelWithDateTime.Content.Roll, true, true, true, false, true, UID.ToString(), 1, drf.Data.KeyColor, drf.Data.KeyColor, drf.Data.KeyColor, 1.5f, GraphingChannelWithDateTime.Style.Lines, Orientation.Vertical, 2, false, 0, 0, m_XScalePitchRollHeading_DateTime, m_YScaleRoll_Base10, m_TimeProvider.GetApproximateCommonTime().DateTime, new TimeSpan(), -2, 4, false, true);
             graphingChannel.RingBufferSize = RINGBUFFERSIZE;
             m_ViewPortRoll.AddChannel(graphingChannel);
           }
@@ -418,7 +407,7 @@ namespace Ixmebex.UIControls
           {
             // This heading channel uses Y limits of 0 and 359, against 0 and 360 on the standalone
             // heading plot.
-            GraphingChannelWithDateTime graphingChannel = new GraphingChannelWithDateTime(GraphingChannelWithDateTime.Content.HEADING, true, true, true, false, true, UID.ToString(), 1, drf.Data.KeyColor, drf.Data.KeyColor, drf.Data.KeyColor, 1.5f, GraphingChannelWithDateTime.Style.Solid, Orientation.Vertical, 2, false, 0, 0, m_XScalePitchRollHeading_DateTime, m_YScalePRHeading_Base10, m_TimeProvider.GetApproximateCommonTime().DateTime, new TimeSpan(), 0, 359, false, true);
+            GraphingChannelWithDateTime graphingChannel = new GraphingChannelWithDateTime(GraphingChannelWithDateTime.Content.Heading, true, true, true, false, true, UID.ToString(), 1, drf.Data.KeyColor, drf.Data.KeyColor, drf.Data.KeyColor, 1.5f, GraphingChannelWithDateTime.Style.Lines, Orientation.Vertical, 2, false, 0, 0, m_XScalePitchRollHeading_DateTime, m_YScalePRHeading_Base10, m_TimeProvider.GetApproximateCommonTime().DateTime, new TimeSpan(), 0, 359, false, true);
             graphingChannel.RingBufferSize = RINGBUFFERSIZE;
             m_ViewPortPRHeading.AddChannel(graphingChannel);
           }
@@ -452,7 +441,7 @@ namespace Ixmebex.UIControls
 
           try
           {
-            GraphingChannelWithDateTime graphingChannel = new GraphingChannelWithDateTime(GraphingChannelWithDateTime.Content.DEPTH, true, true, true, false, true, UID.ToString(), 1, drf.Data.KeyColor, drf.Data.KeyColor, drf.Data.KeyColor, 1.5f, GraphingChannelWithDateTime.Style.Solid, Orientation.Vertical, 2, m_bAlarmThresholdsVisible, (float)(drf.GetBeaconSensorMonitoringCalibratedDepth() + m_ReferenceFrameManager.GetBeaconSensorMonitoringDeltaDepth()), (float)(drf.GetBeaconSensorMonitoringCalibratedDepth() - m_ReferenceFrameManager.GetBeaconSensorMonitoringDeltaDepth()), m_XScaleDepth_DateTime, m_YScaleDepth_Base10, m_TimeProvider.GetApproximateCommonTime().DateTime, new TimeSpan(), 0, DisplayUnits.ConvertInternalToDisplayValue(UnitType.Meters , m_dDefaultOperatingDepthMetres), false, false);
+            GraphingChannelWithDateTime graphingChannel = new GraphingChannelWithDateTime(GraphingChannelWithDateTime.Content.Depth, true, true, true, false, true, UID.ToString(), 1, drf.Data.KeyColor, drf.Data.KeyColor, drf.Data.KeyColor, 1.5f, GraphingChannelWithDateTime.Style.Lines, Orientation.Vertical, 2, m_bAlarmThresholdsVisible, (float)(drf.GetBeaconSensorMonitoringCalibratedDepth() + m_ReferenceFrameManager.GetBeaconSensorMonitoringDeltaDepth()), (float)(drf.GetBeaconSensorMonitoringCalibratedDepth() - m_ReferenceFrameManager.GetBeaconSensorMonitoringDeltaDepth()), m_XScaleDepth_DateTime, m_YScaleDepth_Base10, m_TimeProvider.GetApproximateCommonTime().DateTime, new TimeSpan(), 0, DisplayUnits.ConvertInternalToDisplayValue(UnitType.Meters , m_dDefaultOperatingDepthMetres), false, false);
             graphingChannel.RingBufferSize = RINGBUFFERSIZE;
             m_ViewPortDepth.AddChannel(graphingChannel);
           }

@@ -54,7 +54,7 @@ namespace Ixmebex.UIControls
                         List<ILoggerDataItem> items = new List<ILoggerDataItem>();
                         // Asks for at most RINGBUFFERSIZE depth records and copies them into a new
                         // list, so the Reverse below changes only this local copy.
-                        items.AddRange( iDeviceReferenceFrame.GetBeaconSensorMonitoringTopNObservations(DataItemType.Depth, RINGBUFFERSIZE) );
+                        items.AddRange( iDeviceReferenceFrame.GetBeaconSensorMonitoringTopNObservations(DataItemType.DepthObs, RINGBUFFERSIZE) );
                         // After the reverse, points reach the channel in the opposite order from
                         // the one the query returned them in.
                         items.Reverse();
@@ -152,7 +152,7 @@ namespace Ixmebex.UIControls
                             List<ILoggerDataItem> items = new List<ILoggerDataItem>();
                             // This source carries heading as well as pitch and roll, so it feeds
                             // all five attitude plots.
-                            items.AddRange(iDeviceReferenceFrame.GetBeaconSensorMonitoringTopNObservations(DataItemType.PitchRollHeading, RINGBUFFERSIZE));
+                            items.AddRange(iDeviceReferenceFrame.GetBeaconSensorMonitoringTopNObservations(DataItemType.PitchRollHeadingObs, RINGBUFFERSIZE));
                             items.Reverse();
                             if (items.Count != 0)
                             {
@@ -234,7 +234,7 @@ namespace Ixmebex.UIControls
                             // gets both sets added to those channels. These records have no
                             // heading, so the heading plot gets nothing from this source.
                             List<ILoggerDataItem> items = new List<ILoggerDataItem>();
-                            items.AddRange(iDeviceReferenceFrame.GetBeaconSensorMonitoringTopNObservations(DataItemType.PitchRoll, RINGBUFFERSIZE));
+                            items.AddRange(iDeviceReferenceFrame.GetBeaconSensorMonitoringTopNObservations(DataItemType.PitchRollObs, RINGBUFFERSIZE));
                             items.Reverse();
                             // If any data was historical data ...
                             if (items.Count != 0)
@@ -346,7 +346,7 @@ namespace Ixmebex.UIControls
                         List<ILoggerDataItem> items = new List<ILoggerDataItem>();
                         // Up to RINGBUFFERSIZE temperature records, reversed like the other passes
                         // before plotting.
-                        items.AddRange(iDeviceReferenceFrame.GetBeaconSensorMonitoringTopNObservations(DataItemType.Temperature, RINGBUFFERSIZE));
+                        items.AddRange(iDeviceReferenceFrame.GetBeaconSensorMonitoringTopNObservations(DataItemType.TemperatureObs, RINGBUFFERSIZE));
                         items.Reverse();
                         if (m_ViewPortTemperature != null)
                         {
@@ -411,7 +411,7 @@ namespace Ixmebex.UIControls
                     if (!m_bThreadCancel && iDeviceReferenceFrame.GetBeaconLastSensorReadingSoundSpeedUpdateTime() != CommonTime.MinValue)
                     {
                         List<ILoggerDataItem> items = new List<ILoggerDataItem>();
-                        items.AddRange(iDeviceReferenceFrame.GetBeaconSensorMonitoringTopNObservations(DataItemType.SoundSpeed, RINGBUFFERSIZE));
+                        items.AddRange(iDeviceReferenceFrame.GetBeaconSensorMonitoringTopNObservations(DataItemType.SoundSpeedObs, RINGBUFFERSIZE));
                         items.Reverse();
                         if (m_ViewPortSoundSpeed != null)
                         {

@@ -9,7 +9,6 @@
  */
 using System;
 using System.Windows.Forms;
-using Ixmebex.Definitions;
 using Ixmebex.Generic;
 using Ixmebex.Helpers;
 using Ixmebex.NReferenceFrame;
@@ -17,7 +16,6 @@ using Ixmebex.UID;
 using System.Windows.Controls;
 using Ixmebex.Generic.DataTypes.Primitives;
 using System.Collections.Generic;
-using Ixmebex.ProductSettings;
 
 namespace Ixmebex.UIControls
 {
@@ -153,7 +151,7 @@ namespace Ixmebex.UIControls
                                 PopulateLegend();
                             }
                             else if (devReferenceFrame.GetRiserProfilingNodeType()
-                                == RiserProfilingNodeType.Riser_Beacon)
+                                == RiserProfilingNodeType.Riser)
                             {
                                 // After a beacon is added, the legend is rebuilt and UpdateUI is
                                 // called so the new plot appears straight away.
@@ -264,9 +262,9 @@ namespace Ixmebex.UIControls
                         {
                             UpdateAlarmThresholds();
                             if (m_ReferenceFrameManager.GetRiserProfilingMode()
-                                == RiserProfilingMode.Setup_Slave
+                                == RiserProfilingMode.Manual
                                 || m_ReferenceFrameManager.GetRiserProfilingMode()
-                                == RiserProfilingMode.Monitoring)
+                                == RiserProfilingMode.Auto)
                             {
                                 if (m_bHistoryPlotted == false)
                                 {

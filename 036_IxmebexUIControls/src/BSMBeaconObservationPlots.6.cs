@@ -4,11 +4,7 @@
  */
 using System;
 
-using log4net;
-
-using Ixmebex.GeneralUI;
 using Ixmebex.UID;
-using Ixmebex.UIControls.Subscriptions;
 
 namespace Ixmebex.UIControls
 {

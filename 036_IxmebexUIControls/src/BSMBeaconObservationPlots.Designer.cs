@@ -15,31 +15,31 @@ namespace Ixmebex.UIControls
             this.m_YScaleRoll_Base10 = new Ixmebex.UIControls.Scale_Base10();
             this.m_YScalePitch_Base10 = new Ixmebex.UIControls.Scale_Base10();
             this.m_YScaleTemperature_Base10 = new Ixmebex.UIControls.Scale_Base10();
-            this.m_LegendGroupBox = new Extras.Controls.StandardGroupBox();
+            this.m_LegendGroupBox = new Ixmebex.UIControls.StandardGroupBox();
             this.m_FlowLayoutPanel = new System.Windows.Forms.FlowLayoutPanel();
-            this.m_DepthGroupBox = new Extras.Controls.StandardGroupBox();
-            this.m_ViewPortDepth = new BsbTiltViewPort.ViewPortWithDateTime();
-            this.m_TiltHeadingGroupBox = new Extras.Controls.StandardGroupBox();
-            this.m_ViewPortVector = new BsbTiltViewPort.ViewPortWithDateTime();
-            this.m_ViewPortTilt = new BsbTiltViewPort.ViewPortWithDateTime();
+            this.m_DepthGroupBox = new Ixmebex.UIControls.StandardGroupBox();
+            this.m_ViewPortDepth = new Ixmebex.UIControls.ViewPortWithDateTime();
+            this.m_TiltHeadingGroupBox = new Ixmebex.UIControls.StandardGroupBox();
+            this.m_ViewPortVector = new Ixmebex.UIControls.ViewPortWithDateTime();
+            this.m_ViewPortTilt = new Ixmebex.UIControls.ViewPortWithDateTime();
             this.m_XScaleTiltHeading_DateTime = new Ixmebex.UIControls.Scale_DateTime();
             this.m_YScaleHeading_Base10 = new Ixmebex.UIControls.Scale_Base10();
             this.m_YScaleTilt_Base10 = new Ixmebex.UIControls.Scale_Base10();
-            this.m_SoundSpeedGroupBox = new Extras.Controls.StandardGroupBox();
+            this.m_SoundSpeedGroupBox = new Ixmebex.UIControls.StandardGroupBox();
             this.m_YScaleSoundSpeed_Base10 = new Ixmebex.UIControls.Scale_Base10();
             this.m_XScaleSoundSpeed_DateTime = new Ixmebex.UIControls.Scale_DateTime();
-            this.m_ViewPortSoundSpeed = new BsbTiltViewPort.ViewPortWithDateTime();
+            this.m_ViewPortSoundSpeed = new Ixmebex.UIControls.ViewPortWithDateTime();
             this.m_XScaleTemperature_DateTime = new Ixmebex.UIControls.Scale_DateTime();
             this.m_XScalePitchRollHeading_DateTime = new Ixmebex.UIControls.Scale_DateTime();
-            this.m_TemperatureGroupBox = new Extras.Controls.StandardGroupBox();
-            this.m_ViewPortTemperature = new BsbTiltViewPort.ViewPortWithDateTime();
-            this.m_PitchRollHeadingGroupBox = new Extras.Controls.StandardGroupBox();
-            this.m_ViewPortPitch = new BsbTiltViewPort.ViewPortWithDateTime();
+            this.m_TemperatureGroupBox = new Ixmebex.UIControls.StandardGroupBox();
+            this.m_ViewPortTemperature = new Ixmebex.UIControls.ViewPortWithDateTime();
+            this.m_PitchRollHeadingGroupBox = new Ixmebex.UIControls.StandardGroupBox();
+            this.m_ViewPortPitch = new Ixmebex.UIControls.ViewPortWithDateTime();
             this.m_YScalePRHeading_Base10 = new Ixmebex.UIControls.Scale_Base10();
-            this.m_ViewPortPRHeading = new BsbTiltViewPort.ViewPortWithDateTime();
-            this.m_ViewPortRoll = new BsbTiltViewPort.ViewPortWithDateTime();
-            this.m_XLabel = new Extras.Controls.StandardLabel();
-            this.m_YLabel = new Extras.Controls.StandardLabel();
+            this.m_ViewPortPRHeading = new Ixmebex.UIControls.ViewPortWithDateTime();
+            this.m_ViewPortRoll = new Ixmebex.UIControls.ViewPortWithDateTime();
+            this.m_XLabel = new Ixmebex.UIControls.StandardLabel();
+            this.m_YLabel = new Ixmebex.UIControls.StandardLabel();
             this.m_LegendGroupBox.SuspendLayout();
             this.m_DepthGroupBox.SuspendLayout();
             this.m_TiltHeadingGroupBox.SuspendLayout();
@@ -69,10 +69,10 @@ namespace Ixmebex.UIControls
             this.m_XScaleDepth_DateTime.MinSpanUnits = System.TimeSpan.Parse("00:00:00.0100000");
             this.m_XScaleDepth_DateTime.Name = "m_XScaleDepth_DateTime";
             this.m_XScaleDepth_DateTime.ReverseScale = false;
-            this.m_XScaleDepth_DateTime.ScaleEndMarginPixels = 20D;
+            this.m_XScaleDepth_DateTime.ScaleEndMarginPixels = 20;
             this.m_XScaleDepth_DateTime.ScaleLinesColor = System.Drawing.Color.SteelBlue;
             this.m_XScaleDepth_DateTime.ScaleOrientation = System.Windows.Forms.Orientation.Horizontal;
-            this.m_XScaleDepth_DateTime.ScaleStartMarginPixels = 10D;
+            this.m_XScaleDepth_DateTime.ScaleStartMarginPixels = 10;
             this.m_XScaleDepth_DateTime.ScaleTextColor = System.Drawing.Color.SteelBlue;
             this.m_XScaleDepth_DateTime.ScaleTextOrientation = System.Windows.Forms.Orientation.Horizontal;
             this.m_XScaleDepth_DateTime.Size = new System.Drawing.Size(743, 61);
@@ -80,7 +80,7 @@ namespace Ixmebex.UIControls
             this.m_XScaleDepth_DateTime.StartUnits = new System.DateTime(1959, 8, 12, 16, 15, 0, 0);
             this.m_XScaleDepth_DateTime.TabIndex = 1;
             this.m_XScaleDepth_DateTime.Visited = false;
-            this.m_XScaleDepth_DateTime.ZoomReference = Ixmebex.UIControls.Scale_DateTime.ZoomReferencePoint.Disabled;
+            this.m_XScaleDepth_DateTime.ZoomReference = Ixmebex.UIControls.Scale_DateTime.ZoomReferencePoint.StartPoint;
             // 
             // m_YScaleDepth_Base10
             // 
@@ -109,10 +109,10 @@ namespace Ixmebex.UIControls
             this.m_YScaleDepth_Base10.MinSpanUnits = 0.01D;
             this.m_YScaleDepth_Base10.Name = "m_YScaleDepth_Base10";
             this.m_YScaleDepth_Base10.ReverseScale = false;
-            this.m_YScaleDepth_Base10.ScaleEndMarginPixels = 20D;
+            this.m_YScaleDepth_Base10.ScaleEndMarginPixels = 20;
             this.m_YScaleDepth_Base10.ScaleLinesColor = System.Drawing.Color.SteelBlue;
             this.m_YScaleDepth_Base10.ScaleOrientation = System.Windows.Forms.Orientation.Vertical;
-            this.m_YScaleDepth_Base10.ScaleStartMarginPixels = 10D;
+            this.m_YScaleDepth_Base10.ScaleStartMarginPixels = 10;
             this.m_YScaleDepth_Base10.ScaleTextColor = System.Drawing.Color.SteelBlue;
             this.m_YScaleDepth_Base10.ScaleTextOrientation = System.Windows.Forms.Orientation.Horizontal;
             this.m_YScaleDepth_Base10.Size = new System.Drawing.Size(77, 451);
@@ -120,7 +120,7 @@ namespace Ixmebex.UIControls
             this.m_YScaleDepth_Base10.StartUnits = 0D;
             this.m_YScaleDepth_Base10.TabIndex = 2;
             this.m_YScaleDepth_Base10.Visited = false;
-            this.m_YScaleDepth_Base10.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.Disabled;
+            this.m_YScaleDepth_Base10.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.StartPoint;
             // 
             // m_YScaleRoll_Base10
             // 
@@ -147,10 +147,10 @@ namespace Ixmebex.UIControls
             this.m_YScaleRoll_Base10.MinSpanUnits = 0.01D;
             this.m_YScaleRoll_Base10.Name = "m_YScaleRoll_Base10";
             this.m_YScaleRoll_Base10.ReverseScale = true;
-            this.m_YScaleRoll_Base10.ScaleEndMarginPixels = 20D;
+            this.m_YScaleRoll_Base10.ScaleEndMarginPixels = 20;
             this.m_YScaleRoll_Base10.ScaleLinesColor = System.Drawing.Color.SteelBlue;
             this.m_YScaleRoll_Base10.ScaleOrientation = System.Windows.Forms.Orientation.Vertical;
-            this.m_YScaleRoll_Base10.ScaleStartMarginPixels = 10D;
+            this.m_YScaleRoll_Base10.ScaleStartMarginPixels = 10;
             this.m_YScaleRoll_Base10.ScaleTextColor = System.Drawing.Color.SteelBlue;
             this.m_YScaleRoll_Base10.ScaleTextOrientation = System.Windows.Forms.Orientation.Horizontal;
             this.m_YScaleRoll_Base10.Size = new System.Drawing.Size(85, 144);
@@ -158,7 +158,7 @@ namespace Ixmebex.UIControls
             this.m_YScaleRoll_Base10.StartUnits = 0D;
             this.m_YScaleRoll_Base10.TabIndex = 2;
             this.m_YScaleRoll_Base10.Visited = false;
-            this.m_YScaleRoll_Base10.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.Disabled;
+            this.m_YScaleRoll_Base10.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.StartPoint;
             // 
             // m_YScalePitch_Base10
             // 
@@ -185,10 +185,10 @@ namespace Ixmebex.UIControls
             this.m_YScalePitch_Base10.MinSpanUnits = 0.01D;
             this.m_YScalePitch_Base10.Name = "m_YScalePitch_Base10";
             this.m_YScalePitch_Base10.ReverseScale = true;
-            this.m_YScalePitch_Base10.ScaleEndMarginPixels = 20D;
+            this.m_YScalePitch_Base10.ScaleEndMarginPixels = 20;
             this.m_YScalePitch_Base10.ScaleLinesColor = System.Drawing.Color.SteelBlue;
             this.m_YScalePitch_Base10.ScaleOrientation = System.Windows.Forms.Orientation.Vertical;
-            this.m_YScalePitch_Base10.ScaleStartMarginPixels = 10D;
+            this.m_YScalePitch_Base10.ScaleStartMarginPixels = 10;
             this.m_YScalePitch_Base10.ScaleTextColor = System.Drawing.Color.SteelBlue;
             this.m_YScalePitch_Base10.ScaleTextOrientation = System.Windows.Forms.Orientation.Horizontal;
             this.m_YScalePitch_Base10.Size = new System.Drawing.Size(85, 140);
@@ -196,7 +196,7 @@ namespace Ixmebex.UIControls
             this.m_YScalePitch_Base10.StartUnits = 0D;
             this.m_YScalePitch_Base10.TabIndex = 2;
             this.m_YScalePitch_Base10.Visited = false;
-            this.m_YScalePitch_Base10.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.Disabled;
+            this.m_YScalePitch_Base10.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.StartPoint;
             // 
             // m_YScaleTemperature_Base10
             // 
@@ -225,10 +225,10 @@ namespace Ixmebex.UIControls
             this.m_YScaleTemperature_Base10.MinSpanUnits = 0.01D;
             this.m_YScaleTemperature_Base10.Name = "m_YScaleTemperature_Base10";
             this.m_YScaleTemperature_Base10.ReverseScale = true;
-            this.m_YScaleTemperature_Base10.ScaleEndMarginPixels = 20D;
+            this.m_YScaleTemperature_Base10.ScaleEndMarginPixels = 20;
             this.m_YScaleTemperature_Base10.ScaleLinesColor = System.Drawing.Color.SteelBlue;
             this.m_YScaleTemperature_Base10.ScaleOrientation = System.Windows.Forms.Orientation.Vertical;
-            this.m_YScaleTemperature_Base10.ScaleStartMarginPixels = 10D;
+            this.m_YScaleTemperature_Base10.ScaleStartMarginPixels = 10;
             this.m_YScaleTemperature_Base10.ScaleTextColor = System.Drawing.Color.SteelBlue;
             this.m_YScaleTemperature_Base10.ScaleTextOrientation = System.Windows.Forms.Orientation.Horizontal;
             this.m_YScaleTemperature_Base10.Size = new System.Drawing.Size(85, 442);
@@ -236,7 +236,7 @@ namespace Ixmebex.UIControls
             this.m_YScaleTemperature_Base10.StartUnits = 0D;
             this.m_YScaleTemperature_Base10.TabIndex = 2;
             this.m_YScaleTemperature_Base10.Visited = false;
-            this.m_YScaleTemperature_Base10.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.Disabled;
+            this.m_YScaleTemperature_Base10.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.StartPoint;
             // 
             // m_LegendGroupBox
             // 
@@ -303,7 +303,7 @@ namespace Ixmebex.UIControls
             this.m_ViewPortDepth.XCursor = -1;
             this.m_ViewPortDepth.YCursor = -1;
             this.m_ViewPortDepth.ZoomToFitOnRestore = false;
-            this.m_ViewPortDepth.ViewChangedEvent += new BsbTiltViewPort.ViewPortWithDateTime.ViewChangedDelegate(this.m_ViewPortDepth_ViewChangedEvent);
+            this.m_ViewPortDepth.ViewChangedEvent += new Ixmebex.UIControls.ViewPortWithDateTime.ViewChangedDelegate(this.m_ViewPortDepth_ViewChangedEvent);
             this.m_ViewPortDepth.Click += new System.EventHandler(this.m_ViewPortDepth_Click);
             // 
             // m_TiltHeadingGroupBox
@@ -348,7 +348,7 @@ namespace Ixmebex.UIControls
             this.m_ViewPortVector.XCursor = -1;
             this.m_ViewPortVector.YCursor = -1;
             this.m_ViewPortVector.ZoomToFitOnRestore = false;
-            this.m_ViewPortVector.ViewChangedEvent += new BsbTiltViewPort.ViewPortWithDateTime.ViewChangedDelegate(this.m_ViewPortHeading_ViewChangedEvent);
+            this.m_ViewPortVector.ViewChangedEvent += new Ixmebex.UIControls.ViewPortWithDateTime.ViewChangedDelegate(this.m_ViewPortHeading_ViewChangedEvent);
             this.m_ViewPortVector.Click += new System.EventHandler(this.m_ViewPortHeading_Click);
             // 
             // m_ViewPortTilt
@@ -375,7 +375,7 @@ namespace Ixmebex.UIControls
             this.m_ViewPortTilt.XCursor = -1;
             this.m_ViewPortTilt.YCursor = -1;
             this.m_ViewPortTilt.ZoomToFitOnRestore = false;
-            this.m_ViewPortTilt.ViewChangedEvent += new BsbTiltViewPort.ViewPortWithDateTime.ViewChangedDelegate(this.m_ViewPortTilt_ViewChangedEvent);
+            this.m_ViewPortTilt.ViewChangedEvent += new Ixmebex.UIControls.ViewPortWithDateTime.ViewChangedDelegate(this.m_ViewPortTilt_ViewChangedEvent);
             this.m_ViewPortTilt.Click += new System.EventHandler(this.m_ViewPortTilt_Click);
             // 
             // m_XScaleTiltHeading_DateTime
@@ -398,10 +398,10 @@ namespace Ixmebex.UIControls
             this.m_XScaleTiltHeading_DateTime.MinSpanUnits = System.TimeSpan.Parse("00:00:00.0100000");
             this.m_XScaleTiltHeading_DateTime.Name = "m_XScaleTiltHeading_DateTime";
             this.m_XScaleTiltHeading_DateTime.ReverseScale = false;
-            this.m_XScaleTiltHeading_DateTime.ScaleEndMarginPixels = 20D;
+            this.m_XScaleTiltHeading_DateTime.ScaleEndMarginPixels = 20;
             this.m_XScaleTiltHeading_DateTime.ScaleLinesColor = System.Drawing.Color.SteelBlue;
             this.m_XScaleTiltHeading_DateTime.ScaleOrientation = System.Windows.Forms.Orientation.Horizontal;
-            this.m_XScaleTiltHeading_DateTime.ScaleStartMarginPixels = 10D;
+            this.m_XScaleTiltHeading_DateTime.ScaleStartMarginPixels = 10;
             this.m_XScaleTiltHeading_DateTime.ScaleTextColor = System.Drawing.Color.SteelBlue;
             this.m_XScaleTiltHeading_DateTime.ScaleTextOrientation = System.Windows.Forms.Orientation.Horizontal;
             this.m_XScaleTiltHeading_DateTime.Size = new System.Drawing.Size(735, 61);
@@ -409,7 +409,7 @@ namespace Ixmebex.UIControls
             this.m_XScaleTiltHeading_DateTime.StartUnits = new System.DateTime(1959, 8, 12, 16, 15, 0, 0);
             this.m_XScaleTiltHeading_DateTime.TabIndex = 1;
             this.m_XScaleTiltHeading_DateTime.Visited = false;
-            this.m_XScaleTiltHeading_DateTime.ZoomReference = Ixmebex.UIControls.Scale_DateTime.ZoomReferencePoint.Disabled;
+            this.m_XScaleTiltHeading_DateTime.ZoomReference = Ixmebex.UIControls.Scale_DateTime.ZoomReferencePoint.StartPoint;
             // 
             // m_YScaleHeading_Base10
             // 
@@ -436,10 +436,10 @@ namespace Ixmebex.UIControls
             this.m_YScaleHeading_Base10.MinSpanUnits = 0.01D;
             this.m_YScaleHeading_Base10.Name = "m_YScaleHeading_Base10";
             this.m_YScaleHeading_Base10.ReverseScale = true;
-            this.m_YScaleHeading_Base10.ScaleEndMarginPixels = 20D;
+            this.m_YScaleHeading_Base10.ScaleEndMarginPixels = 20;
             this.m_YScaleHeading_Base10.ScaleLinesColor = System.Drawing.Color.SteelBlue;
             this.m_YScaleHeading_Base10.ScaleOrientation = System.Windows.Forms.Orientation.Vertical;
-            this.m_YScaleHeading_Base10.ScaleStartMarginPixels = 10D;
+            this.m_YScaleHeading_Base10.ScaleStartMarginPixels = 10;
             this.m_YScaleHeading_Base10.ScaleTextColor = System.Drawing.Color.SteelBlue;
             this.m_YScaleHeading_Base10.ScaleTextOrientation = System.Windows.Forms.Orientation.Horizontal;
             this.m_YScaleHeading_Base10.Size = new System.Drawing.Size(85, 213);
@@ -447,7 +447,7 @@ namespace Ixmebex.UIControls
             this.m_YScaleHeading_Base10.StartUnits = 0D;
             this.m_YScaleHeading_Base10.TabIndex = 2;
             this.m_YScaleHeading_Base10.Visited = false;
-            this.m_YScaleHeading_Base10.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.Disabled;
+            this.m_YScaleHeading_Base10.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.StartPoint;
             // 
             // m_YScaleTilt_Base10
             // 
@@ -474,10 +474,10 @@ namespace Ixmebex.UIControls
             this.m_YScaleTilt_Base10.MinSpanUnits = 0.01D;
             this.m_YScaleTilt_Base10.Name = "m_YScaleTilt_Base10";
             this.m_YScaleTilt_Base10.ReverseScale = true;
-            this.m_YScaleTilt_Base10.ScaleEndMarginPixels = 20D;
+            this.m_YScaleTilt_Base10.ScaleEndMarginPixels = 20;
             this.m_YScaleTilt_Base10.ScaleLinesColor = System.Drawing.Color.SteelBlue;
             this.m_YScaleTilt_Base10.ScaleOrientation = System.Windows.Forms.Orientation.Vertical;
-            this.m_YScaleTilt_Base10.ScaleStartMarginPixels = 10D;
+            this.m_YScaleTilt_Base10.ScaleStartMarginPixels = 10;
             this.m_YScaleTilt_Base10.ScaleTextColor = System.Drawing.Color.SteelBlue;
             this.m_YScaleTilt_Base10.ScaleTextOrientation = System.Windows.Forms.Orientation.Horizontal;
             this.m_YScaleTilt_Base10.Size = new System.Drawing.Size(85, 225);
@@ -485,7 +485,7 @@ namespace Ixmebex.UIControls
             this.m_YScaleTilt_Base10.StartUnits = 0D;
             this.m_YScaleTilt_Base10.TabIndex = 2;
             this.m_YScaleTilt_Base10.Visited = false;
-            this.m_YScaleTilt_Base10.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.Disabled;
+            this.m_YScaleTilt_Base10.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.StartPoint;
             // 
             // m_SoundSpeedGroupBox
             // 
@@ -530,10 +530,10 @@ namespace Ixmebex.UIControls
             this.m_YScaleSoundSpeed_Base10.MinSpanUnits = 0.01D;
             this.m_YScaleSoundSpeed_Base10.Name = "m_YScaleSoundSpeed_Base10";
             this.m_YScaleSoundSpeed_Base10.ReverseScale = true;
-            this.m_YScaleSoundSpeed_Base10.ScaleEndMarginPixels = 20D;
+            this.m_YScaleSoundSpeed_Base10.ScaleEndMarginPixels = 20;
             this.m_YScaleSoundSpeed_Base10.ScaleLinesColor = System.Drawing.Color.SteelBlue;
             this.m_YScaleSoundSpeed_Base10.ScaleOrientation = System.Windows.Forms.Orientation.Vertical;
-            this.m_YScaleSoundSpeed_Base10.ScaleStartMarginPixels = 10D;
+            this.m_YScaleSoundSpeed_Base10.ScaleStartMarginPixels = 10;
             this.m_YScaleSoundSpeed_Base10.ScaleTextColor = System.Drawing.Color.SteelBlue;
             this.m_YScaleSoundSpeed_Base10.ScaleTextOrientation = System.Windows.Forms.Orientation.Horizontal;
             this.m_YScaleSoundSpeed_Base10.Size = new System.Drawing.Size(85, 442);
@@ -541,7 +541,7 @@ namespace Ixmebex.UIControls
             this.m_YScaleSoundSpeed_Base10.StartUnits = 1490;
             this.m_YScaleSoundSpeed_Base10.TabIndex = 2;
             this.m_YScaleSoundSpeed_Base10.Visited = false;
-            this.m_YScaleSoundSpeed_Base10.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.Disabled;
+            this.m_YScaleSoundSpeed_Base10.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.StartPoint;
             // 
             // m_XScaleSoundSpeed_DateTime
             // 
@@ -564,10 +564,10 @@ namespace Ixmebex.UIControls
             this.m_XScaleSoundSpeed_DateTime.MinSpanUnits = System.TimeSpan.Parse("00:00:00.0100000");
             this.m_XScaleSoundSpeed_DateTime.Name = "m_XScaleSoundSpeed_DateTime";
             this.m_XScaleSoundSpeed_DateTime.ReverseScale = false;
-            this.m_XScaleSoundSpeed_DateTime.ScaleEndMarginPixels = 20D;
+            this.m_XScaleSoundSpeed_DateTime.ScaleEndMarginPixels = 20;
             this.m_XScaleSoundSpeed_DateTime.ScaleLinesColor = System.Drawing.Color.SteelBlue;
             this.m_XScaleSoundSpeed_DateTime.ScaleOrientation = System.Windows.Forms.Orientation.Horizontal;
-            this.m_XScaleSoundSpeed_DateTime.ScaleStartMarginPixels = 10D;
+            this.m_XScaleSoundSpeed_DateTime.ScaleStartMarginPixels = 10;
             this.m_XScaleSoundSpeed_DateTime.ScaleTextColor = System.Drawing.Color.SteelBlue;
             this.m_XScaleSoundSpeed_DateTime.ScaleTextOrientation = System.Windows.Forms.Orientation.Horizontal;
             this.m_XScaleSoundSpeed_DateTime.Size = new System.Drawing.Size(736, 64);
@@ -575,7 +575,7 @@ namespace Ixmebex.UIControls
             this.m_XScaleSoundSpeed_DateTime.StartUnits = new System.DateTime(1959, 8, 12, 16, 15, 0, 0);
             this.m_XScaleSoundSpeed_DateTime.TabIndex = 1;
             this.m_XScaleSoundSpeed_DateTime.Visited = false;
-            this.m_XScaleSoundSpeed_DateTime.ZoomReference = Ixmebex.UIControls.Scale_DateTime.ZoomReferencePoint.Disabled;
+            this.m_XScaleSoundSpeed_DateTime.ZoomReference = Ixmebex.UIControls.Scale_DateTime.ZoomReferencePoint.StartPoint;
             // 
             // m_ViewPortSoundSpeed
             // 
@@ -604,7 +604,7 @@ namespace Ixmebex.UIControls
             this.m_ViewPortSoundSpeed.XCursor = -1;
             this.m_ViewPortSoundSpeed.YCursor = -1;
             this.m_ViewPortSoundSpeed.ZoomToFitOnRestore = false;
-            this.m_ViewPortSoundSpeed.ViewChangedEvent += new BsbTiltViewPort.ViewPortWithDateTime.ViewChangedDelegate(this.m_ViewPortSoundSpeed_ViewChangedEvent);
+            this.m_ViewPortSoundSpeed.ViewChangedEvent += new Ixmebex.UIControls.ViewPortWithDateTime.ViewChangedDelegate(this.m_ViewPortSoundSpeed_ViewChangedEvent);
             this.m_ViewPortSoundSpeed.Click += new System.EventHandler(this.m_ViewPortSoundSpeed_Click);
             // 
             // m_XScaleTemperature_DateTime
@@ -628,10 +628,10 @@ namespace Ixmebex.UIControls
             this.m_XScaleTemperature_DateTime.MinSpanUnits = System.TimeSpan.Parse("00:00:00.0100000");
             this.m_XScaleTemperature_DateTime.Name = "m_XScaleTemperature_DateTime";
             this.m_XScaleTemperature_DateTime.ReverseScale = false;
-            this.m_XScaleTemperature_DateTime.ScaleEndMarginPixels = 20D;
+            this.m_XScaleTemperature_DateTime.ScaleEndMarginPixels = 20;
             this.m_XScaleTemperature_DateTime.ScaleLinesColor = System.Drawing.Color.SteelBlue;
             this.m_XScaleTemperature_DateTime.ScaleOrientation = System.Windows.Forms.Orientation.Horizontal;
-            this.m_XScaleTemperature_DateTime.ScaleStartMarginPixels = 10D;
+            this.m_XScaleTemperature_DateTime.ScaleStartMarginPixels = 10;
             this.m_XScaleTemperature_DateTime.ScaleTextColor = System.Drawing.Color.SteelBlue;
             this.m_XScaleTemperature_DateTime.ScaleTextOrientation = System.Windows.Forms.Orientation.Horizontal;
             this.m_XScaleTemperature_DateTime.Size = new System.Drawing.Size(735, 61);
@@ -639,7 +639,7 @@ namespace Ixmebex.UIControls
             this.m_XScaleTemperature_DateTime.StartUnits = new System.DateTime(1959, 8, 12, 16, 15, 0, 0);
             this.m_XScaleTemperature_DateTime.TabIndex = 1;
             this.m_XScaleTemperature_DateTime.Visited = false;
-            this.m_XScaleTemperature_DateTime.ZoomReference = Ixmebex.UIControls.Scale_DateTime.ZoomReferencePoint.Disabled;
+            this.m_XScaleTemperature_DateTime.ZoomReference = Ixmebex.UIControls.Scale_DateTime.ZoomReferencePoint.StartPoint;
             // 
             // m_XScalePitchRollHeading_DateTime
             // 
@@ -662,10 +662,10 @@ namespace Ixmebex.UIControls
             this.m_XScalePitchRollHeading_DateTime.MinSpanUnits = System.TimeSpan.Parse("00:00:00.0100000");
             this.m_XScalePitchRollHeading_DateTime.Name = "m_XScalePitchRollHeading_DateTime";
             this.m_XScalePitchRollHeading_DateTime.ReverseScale = false;
-            this.m_XScalePitchRollHeading_DateTime.ScaleEndMarginPixels = 20D;
+            this.m_XScalePitchRollHeading_DateTime.ScaleEndMarginPixels = 20;
             this.m_XScalePitchRollHeading_DateTime.ScaleLinesColor = System.Drawing.Color.SteelBlue;
             this.m_XScalePitchRollHeading_DateTime.ScaleOrientation = System.Windows.Forms.Orientation.Horizontal;
-            this.m_XScalePitchRollHeading_DateTime.ScaleStartMarginPixels = 10D;
+            this.m_XScalePitchRollHeading_DateTime.ScaleStartMarginPixels = 10;
             this.m_XScalePitchRollHeading_DateTime.ScaleTextColor = System.Drawing.Color.SteelBlue;
             this.m_XScalePitchRollHeading_DateTime.ScaleTextOrientation = System.Windows.Forms.Orientation.Horizontal;
             this.m_XScalePitchRollHeading_DateTime.Size = new System.Drawing.Size(719, 61);
@@ -673,7 +673,7 @@ namespace Ixmebex.UIControls
             this.m_XScalePitchRollHeading_DateTime.StartUnits = new System.DateTime(1959, 8, 12, 16, 15, 0, 0);
             this.m_XScalePitchRollHeading_DateTime.TabIndex = 1;
             this.m_XScalePitchRollHeading_DateTime.Visited = false;
-            this.m_XScalePitchRollHeading_DateTime.ZoomReference = Ixmebex.UIControls.Scale_DateTime.ZoomReferencePoint.Disabled;
+            this.m_XScalePitchRollHeading_DateTime.ZoomReference = Ixmebex.UIControls.Scale_DateTime.ZoomReferencePoint.StartPoint;
             // 
             // m_TemperatureGroupBox
             // 
@@ -718,7 +718,7 @@ namespace Ixmebex.UIControls
             this.m_ViewPortTemperature.XCursor = -1;
             this.m_ViewPortTemperature.YCursor = -1;
             this.m_ViewPortTemperature.ZoomToFitOnRestore = false;
-            this.m_ViewPortTemperature.ViewChangedEvent += new BsbTiltViewPort.ViewPortWithDateTime.ViewChangedDelegate(this.m_ViewPortTemperature_ViewChangedEvent);
+            this.m_ViewPortTemperature.ViewChangedEvent += new Ixmebex.UIControls.ViewPortWithDateTime.ViewChangedDelegate(this.m_ViewPortTemperature_ViewChangedEvent);
             this.m_ViewPortTemperature.Click += new System.EventHandler(this.m_ViewPortTemperature_Click);
             // 
             // m_PitchRollHeadingGroupBox
@@ -767,7 +767,7 @@ namespace Ixmebex.UIControls
             this.m_ViewPortPitch.XCursor = -1;
             this.m_ViewPortPitch.YCursor = -1;
             this.m_ViewPortPitch.ZoomToFitOnRestore = false;
-            this.m_ViewPortPitch.ViewChangedEvent += new BsbTiltViewPort.ViewPortWithDateTime.ViewChangedDelegate(this.m_ViewPortPitch_ViewChangedEvent);
+            this.m_ViewPortPitch.ViewChangedEvent += new Ixmebex.UIControls.ViewPortWithDateTime.ViewChangedDelegate(this.m_ViewPortPitch_ViewChangedEvent);
             this.m_ViewPortPitch.Click += new System.EventHandler(this.m_ViewPortPitch_Click);
             // 
             // m_YScalePRHeading_Base10
@@ -795,10 +795,10 @@ namespace Ixmebex.UIControls
             this.m_YScalePRHeading_Base10.MinSpanUnits = 0.01D;
             this.m_YScalePRHeading_Base10.Name = "m_YScalePRHeading_Base10";
             this.m_YScalePRHeading_Base10.ReverseScale = true;
-            this.m_YScalePRHeading_Base10.ScaleEndMarginPixels = 20D;
+            this.m_YScalePRHeading_Base10.ScaleEndMarginPixels = 20;
             this.m_YScalePRHeading_Base10.ScaleLinesColor = System.Drawing.Color.SteelBlue;
             this.m_YScalePRHeading_Base10.ScaleOrientation = System.Windows.Forms.Orientation.Vertical;
-            this.m_YScalePRHeading_Base10.ScaleStartMarginPixels = 10D;
+            this.m_YScalePRHeading_Base10.ScaleStartMarginPixels = 10;
             this.m_YScalePRHeading_Base10.ScaleTextColor = System.Drawing.Color.SteelBlue;
             this.m_YScalePRHeading_Base10.ScaleTextOrientation = System.Windows.Forms.Orientation.Horizontal;
             this.m_YScalePRHeading_Base10.Size = new System.Drawing.Size(85, 144);
@@ -806,7 +806,7 @@ namespace Ixmebex.UIControls
             this.m_YScalePRHeading_Base10.StartUnits = 0D;
             this.m_YScalePRHeading_Base10.TabIndex = 2;
             this.m_YScalePRHeading_Base10.Visited = false;
-            this.m_YScalePRHeading_Base10.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.Disabled;
+            this.m_YScalePRHeading_Base10.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.StartPoint;
             // 
             // m_ViewPortPRHeading
             // 
@@ -834,7 +834,7 @@ namespace Ixmebex.UIControls
             this.m_ViewPortPRHeading.XCursor = -1;
             this.m_ViewPortPRHeading.YCursor = -1;
             this.m_ViewPortPRHeading.ZoomToFitOnRestore = false;
-            this.m_ViewPortPRHeading.ViewChangedEvent += new BsbTiltViewPort.ViewPortWithDateTime.ViewChangedDelegate(this.m_ViewPortPRHeading_ViewChangedEvent);
+            this.m_ViewPortPRHeading.ViewChangedEvent += new Ixmebex.UIControls.ViewPortWithDateTime.ViewChangedDelegate(this.m_ViewPortPRHeading_ViewChangedEvent);
             this.m_ViewPortPRHeading.Click += new System.EventHandler(this.m_ViewPortPRHeading_Click);
             // 
             // m_ViewPortRoll
@@ -862,7 +862,7 @@ namespace Ixmebex.UIControls
             this.m_ViewPortRoll.XCursor = -1;
             this.m_ViewPortRoll.YCursor = -1;
             this.m_ViewPortRoll.ZoomToFitOnRestore = false;
-            this.m_ViewPortRoll.ViewChangedEvent += new BsbTiltViewPort.ViewPortWithDateTime.ViewChangedDelegate(this.m_ViewPortRoll_ViewChangedEvent);
+            this.m_ViewPortRoll.ViewChangedEvent += new Ixmebex.UIControls.ViewPortWithDateTime.ViewChangedDelegate(this.m_ViewPortRoll_ViewChangedEvent);
             this.m_ViewPortRoll.Click += new System.EventHandler(this.m_ViewPortRoll_Click);
             // 
             // m_XLabel

@@ -17,38 +17,16 @@ using System.Globalization;
 
 using Ixmebex;
 using Ixmebex.Time;
-using Ixmebex.Generic.DataTypes.Range;
-using Ixmebex.Generic.DataTypes.NReferenceFrame;
-using Ixmebex.Generic.DataTypes.Device;
-using Ixmebex.Generic.DataTypes.Observation;
 using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Scheduler;
 
-using Ixmebex.DataConnect.SAPI.Device;
-using Ixmebex.DataConnect.SAPI.NReferenceFrame;
-using Ixmebex.DataConnect.SAPI.TimeSeries;
-using Ixmebex.RangingCalibration.DataTypes;
-
-using Extras.Types;
-using static Helpers.Unit_Conversion;
-
-using UI;
-using UI.CommonClasses;
-using UI.CommonClasses.NReferenceFrame;
-using UI.Core;
-using UI.Forms;
-
-using Ixmebex.AddressBook.DataTypes;
 using Ixmebex.ApplicationSettings;
-using Ixmebex.BSMOperationsControl.DataTypes;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.Helpers;
 using Ixmebex.NReferenceFrame;
 using Ixmebex.UI;
 using Ixmebex.UIControls;
 using Ixmebex.UID;
-using Ixmebex.User_Transaction_Log_UI;
-using Ixmebex.RangingCalibration;
 
 namespace Ixmebex.UIControls
 {
@@ -538,44 +516,44 @@ namespace Ixmebex.UIControls
                     if (ChannelDepth == null) return;
                     // Enabled markers draw the channel as points; disabled markers draw it as a
                     // line.
-                    if (bEnabled) ChannelDepth.ChannelStyle = GraphingChannelWithDateTime.Style.Points;
-                    else ChannelDepth.ChannelStyle = GraphingChannelWithDateTime.Style.Line;
+                    if (bEnabled) ChannelDepth.ChannelStyle = GraphingChannelWithDateTime.Style.Markers;
+                    else ChannelDepth.ChannelStyle = GraphingChannelWithDateTime.Style.Lines;
 
                     GraphingChannelWithDateTime ChannelPitch = m_ViewPortPitch.GetChannel(RiserBeaconUID.ToString());
                     if (ChannelPitch == null) return;
-                    if (bEnabled) ChannelPitch.ChannelStyle = GraphingChannelWithDateTime.Style.Points;
-                    else ChannelPitch.ChannelStyle = GraphingChannelWithDateTime.Style.Line;
+                    if (bEnabled) ChannelPitch.ChannelStyle = GraphingChannelWithDateTime.Style.Markers;
+                    else ChannelPitch.ChannelStyle = GraphingChannelWithDateTime.Style.Lines;
 
                     GraphingChannelWithDateTime ChannelRoll = m_ViewPortRoll.GetChannel(RiserBeaconUID.ToString());
                     if (ChannelRoll == null) return;
-                    if (bEnabled) ChannelRoll.ChannelStyle = GraphingChannelWithDateTime.Style.Points;
-                    else ChannelRoll.ChannelStyle = GraphingChannelWithDateTime.Style.Line;
+                    if (bEnabled) ChannelRoll.ChannelStyle = GraphingChannelWithDateTime.Style.Markers;
+                    else ChannelRoll.ChannelStyle = GraphingChannelWithDateTime.Style.Lines;
 
                     GraphingChannelWithDateTime ChannelPRHeading = m_ViewPortPRHeading.GetChannel(RiserBeaconUID.ToString());
                     if (ChannelPRHeading == null) return;
-                    if (bEnabled) ChannelPRHeading.ChannelStyle = GraphingChannelWithDateTime.Style.Points;
-                    else ChannelPRHeading.ChannelStyle = GraphingChannelWithDateTime.Style.Line;
+                    if (bEnabled) ChannelPRHeading.ChannelStyle = GraphingChannelWithDateTime.Style.Markers;
+                    else ChannelPRHeading.ChannelStyle = GraphingChannelWithDateTime.Style.Lines;
 
                     GraphingChannelWithDateTime ChannelTemperature = m_ViewPortTemperature.GetChannel(RiserBeaconUID.ToString());
                     if (ChannelTemperature == null) return;
-                    if (bEnabled) ChannelTemperature.ChannelStyle = GraphingChannelWithDateTime.Style.Points;
-                    else ChannelTemperature.ChannelStyle = GraphingChannelWithDateTime.Style.Line;
+                    if (bEnabled) ChannelTemperature.ChannelStyle = GraphingChannelWithDateTime.Style.Markers;
+                    else ChannelTemperature.ChannelStyle = GraphingChannelWithDateTime.Style.Lines;
 
                     GraphingChannelWithDateTime ChannelTilt = m_ViewPortTilt.GetChannel(RiserBeaconUID.ToString());
                     if (ChannelTilt == null) return;
-                    if (bEnabled) ChannelTilt.ChannelStyle = GraphingChannelWithDateTime.Style.Points;
-                    else ChannelTilt.ChannelStyle = GraphingChannelWithDateTime.Style.Line;
+                    if (bEnabled) ChannelTilt.ChannelStyle = GraphingChannelWithDateTime.Style.Markers;
+                    else ChannelTilt.ChannelStyle = GraphingChannelWithDateTime.Style.Lines;
 
                     // The tilt group's heading channel gets the same style as the other seven.
                     GraphingChannelWithDateTime ChannelVector = m_ViewPortVector.GetChannel(RiserBeaconUID.ToString());
                     if (ChannelVector == null) return;
-                    if (bEnabled) ChannelVector.ChannelStyle = GraphingChannelWithDateTime.Style.Points;
-                    else ChannelVector.ChannelStyle = GraphingChannelWithDateTime.Style.Line;
+                    if (bEnabled) ChannelVector.ChannelStyle = GraphingChannelWithDateTime.Style.Markers;
+                    else ChannelVector.ChannelStyle = GraphingChannelWithDateTime.Style.Lines;
 
                     GraphingChannelWithDateTime ChannelSoundSpeed = m_ViewPortSoundSpeed.GetChannel(RiserBeaconUID.ToString());
                     if (ChannelSoundSpeed == null) return;
-                    if (bEnabled) ChannelSoundSpeed.ChannelStyle = GraphingChannelWithDateTime.Style.Points;
-                    else ChannelSoundSpeed.ChannelStyle = GraphingChannelWithDateTime.Style.Line;
+                    if (bEnabled) ChannelSoundSpeed.ChannelStyle = GraphingChannelWithDateTime.Style.Markers;
+                    else ChannelSoundSpeed.ChannelStyle = GraphingChannelWithDateTime.Style.Lines;
                 }
 
                 // All eight views are refreshed here, not just the visible group, because channel

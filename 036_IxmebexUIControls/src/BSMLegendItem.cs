@@ -4,11 +4,7 @@
  */
 using System.Windows.Forms;
 
-using log4net;
-
-using Ixmebex.GeneralUI;
 using Ixmebex.UID;
-using Ixmebex.UIControls.Subscriptions;
 
 
 
@@ -19,7 +15,7 @@ namespace Ixmebex.UIControls
     /// which we expose the 'sub-parts' as public properties.  We use it as a
     /// 'colour-applicable label' tied to a reference frame.
     /// </summary>
-    public partial class BSMLegendItem : UserControl
+    internal partial class BSMLegendItem : UserControl
     {
         public BSMLegendItem()
         {

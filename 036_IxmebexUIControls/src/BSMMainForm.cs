@@ -25,7 +25,7 @@ using Ixmebex.SystemManager;
 
 namespace Ixmebex.UIControls
 {
-  public class BSMMainForm : BaseForm
+  public partial class BSMMainForm : BaseForm
   {
     /// <summary>
     /// The five service references below stay null until Subscribe runs, so any handler that fires

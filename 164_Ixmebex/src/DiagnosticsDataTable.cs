@@ -207,10 +207,10 @@ namespace Ixmebex
 
                 // Each handler may be called on another thread and marshals itself onto the UI
                 // thread before touching controls.
-                m_UISubscriptionHub.SubscribeTo_ReferenceFrameAdded(ReferenceFrameAddedHandler);
-                m_UISubscriptionHub.SubscribeTo_ReferenceFrameDeleted(ReferenceFrameDeletedHandler);
-                m_UISubscriptionHub.SubscribeTo_ReferenceFrameChanged(ReferenceFrameChangedHandler);
-                m_UISubscriptionHub.SubscribeTo_ReferenceFrameManagerChanged(ReferenceFrameManagerChangedHandler);
+                m_UISubscriptionHub.SubscribeTo_ReferenceFrameAdded(ReferenceFrameAddedHandler, 0);
+                m_UISubscriptionHub.SubscribeTo_ReferenceFrameDeleted(ReferenceFrameDeletedHandler, 0);
+                m_UISubscriptionHub.SubscribeTo_ReferenceFrameChanged(ReferenceFrameChangedHandler, 0);
+                m_UISubscriptionHub.SubscribeTo_ReferenceFrameManagerChanged(ReferenceFrameManagerChangedHandler, 0);
 
                 // Builds the grid before the timer starts, so the first tick finds age cells to
                 // update.
@@ -339,7 +339,7 @@ namespace Ixmebex
                                 IDeviceReferenceFrame iDRF = m_ReferenceFrameManager.GetReferenceFrame(rfcea.UID) as IDeviceReferenceFrame;
 
                                 // beacon name
-                                if ((rfcea.ModifiedField & Fields.Name) != 0)
+                                if ((rfcea.ModifiedField & ReferenceFramePropertyField.Name) != 0)
                                 {
                                     // ModifiedField is a bit set, so one change can set several
                                     // flags, and each set flag refreshes its own group of cells.
@@ -347,7 +347,7 @@ namespace Ixmebex
                                 }
 
                                 // depth
-                                if ((rfcea.ModifiedField & Fields.BeaconLastSensorReadingDepthMeters) != 0)
+                                if ((rfcea.ModifiedField & ReferenceFramePropertyField.RiserProfilingDepth) != 0)
                                 {
                                     // A new depth reading also refreshes this row's age, because
                                     // the age uses the later of the depth and water current update
@@ -356,7 +356,7 @@ namespace Ixmebex
                                 }
 
                                 // water current
-                                if ((rfcea.ModifiedField & Fields.RiserProfilingWaterCurrentLastUpdateTime) != 0)
+                                if ((rfcea.ModifiedField & ReferenceFramePropertyField.RiserProfilingWaterCurrent) != 0)
                                 {
                                     // The water current data is refreshed when its last-update
                                     // time changes. That refresh covers all nine beam cells, the
@@ -500,11 +500,11 @@ namespace Ixmebex
                             double velocitymms = double.NaN;
                             double directiondeg = double.NaN;
                             double twistdeg = double.NaN;
-                            AquadoppResolver.Status status = AquadoppResolver.Status.AQDP_RESOLVER_STATUS_BAD_INPUT;
+                            AquadoppResolver.Status status = AquadoppResolver.Status.Invalid;
                             WaterCurrentSensorDataCollection current = null;
                             // The NaN and BAD_INPUT starting values stay in place for any value
                             // the call does not fill.
-                            iDRF.GetRiserProfilingWaterCurrent(ref velocitymms, ref directiondeg, ref twistdeg, ref status, ref current);
+                            iDRF.GetRiserProfilingWaterCurrent(out velocitymms, out directiondeg, out twistdeg, out status, out current);
 
                             // Without a current collection the cells keep their previous values,
                             // but the age below is still refreshed.
@@ -886,11 +886,11 @@ namespace Ixmebex
                     double amp2dB = double.NaN;
                     double amp3dB = double.NaN;
 
-                    AquadoppResolver.Status status = AquadoppResolver.Status.AQDP_RESOLVER_STATUS_BAD_INPUT;
+                    AquadoppResolver.Status status = AquadoppResolver.Status.Invalid;
                     WaterCurrentSensorDataCollection current = null;
                     // Gets the resolved speed in mm/s, twist in degrees, resolver status and the
                     // raw per-beam collection in one call, as UpdateWaterCurrentCells does.
-                    iDRF.GetRiserProfilingWaterCurrent(ref velocitymms, ref directiondeg, ref twistdeg, ref status, ref current);
+                    iDRF.GetRiserProfilingWaterCurrent(out velocitymms, out directiondeg, out twistdeg, out status, out current);
 
                     // Same riser-relative heading as in UpdateWaterCurrentCells, for example (30 +
                     // 10 - 60 + 360) % 360 = 340. A NaN twist makes the heading NaN.
@@ -1354,9 +1354,9 @@ namespace Ixmebex
                 double velocitymms = double.NaN;
                 double directiondeg = double.NaN;
                 double twistdeg = double.NaN;
-                AquadoppResolver.Status status = AquadoppResolver.Status.AQDP_RESOLVER_STATUS_BAD_INPUT;
+                AquadoppResolver.Status status = AquadoppResolver.Status.Invalid;
                 WaterCurrentSensorDataCollection current = null;
-                (iRF as IDeviceReferenceFrame).GetRiserProfilingWaterCurrent(ref velocitymms, ref directiondeg, ref twistdeg, ref status, ref current);
+                (iRF as IDeviceReferenceFrame).GetRiserProfilingWaterCurrent(out velocitymms, out directiondeg, out twistdeg, out status, out current);
                 // The status enum's name is shown as text, starting from BAD_INPUT if the call
                 // leaves it unchanged.
                 m_StatusLabel.Text = name + ": " + status.ToString();

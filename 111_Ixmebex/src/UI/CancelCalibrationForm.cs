@@ -89,7 +89,7 @@ namespace Ixmebex.UI
             catch ( System.Exception ex )
             {
                 // Exceptions are logged rather than rethrown, so the timer keeps ticking.
-                Helpers.WindowsEvent.Log( ex );
+                Ixmebex.Helpers.WindowsEvent.Log( ex );
             }
         }
 

@@ -25,13 +25,9 @@ using Ixmebex.UI;
 using Ixmebex.NReferenceFrame;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.Time;
-using Ixmebex.SigProc;
 using Ixmebex.Scheduler;
 using Ixmebex.UID;
-using Ixmebex.SPDDB;
 using Ixmebex.SystemManager;
-using Ixmebex.Configuration;
-using Ixmebex.Track;
 using Timer = System.Windows.Forms.Timer;
 using Brushes = System.Windows.Media.Brushes;
 
@@ -231,7 +227,7 @@ namespace Ixmebex.UIControls
 
             // Draws the current state straight away instead of waiting for the first hub event or
             // timer tick.
-            UpdateContols(ReferenceFramePropertyField.eReferenceFrameManagerMRAM);
+            UpdateContols(ReferenceFramePropertyField.MonitoringConfig);
         }
 
         /// <summary>
@@ -353,7 +349,7 @@ namespace Ixmebex.UIControls
                 string key = frm.GetType().ToString();
                 frm.UnSubscribe();
 
-                UpdateContols(ReferenceFramePropertyField.eReferenceFrameManagerMRAM);
+                UpdateContols(ReferenceFramePropertyField.MonitoringConfig);
 
                 if (this.m_ChildForms.ContainsKey(key))
                 {
@@ -378,7 +374,7 @@ namespace Ixmebex.UIControls
                 }
                 else
                 {
-                    UpdateContols(ReferenceFramePropertyField.eReferenceFrameManagerMRAM);
+                    UpdateContols(ReferenceFramePropertyField.MonitoringConfig);
                 }
             }
             catch (Exception e)
@@ -401,7 +397,7 @@ namespace Ixmebex.UIControls
                 }
                 else
                 {
-                    UpdateContols(ReferenceFramePropertyField.eReferenceFrameManagerMRAM);
+                    UpdateContols(ReferenceFramePropertyField.MonitoringConfig);
                 }
             }
             catch (Exception e)
@@ -473,13 +469,13 @@ namespace Ixmebex.UIControls
                         // General plus unrelated bits yields just General, and one holding neither
                         // yields 0, which UpdateContols ignores.
                         ReferenceFramePropertyField reason = 0;
-                        if (((ReferenceFramePropertyField)ercea.ModifiedField & ReferenceFramePropertyField.eReferenceFrameManagerMRAM) != 0)
+                        if (((ReferenceFramePropertyField)ercea.ModifiedField & ReferenceFramePropertyField.MonitoringConfig) != 0)
                         {
-                            reason |= ReferenceFramePropertyField.eReferenceFrameManagerMRAM;
+                            reason |= ReferenceFramePropertyField.MonitoringConfig;
                         }
-                        if (((ReferenceFramePropertyField)ercea.ModifiedField & ReferenceFramePropertyField.eReferenceFrameManagerGeneral) != 0)
+                        if (((ReferenceFramePropertyField)ercea.ModifiedField & ReferenceFramePropertyField.RiserProfilingPitchRoll) != 0)
                         {
-                            reason |= ReferenceFramePropertyField.eReferenceFrameManagerGeneral;
+                            reason |= ReferenceFramePropertyField.RiserProfilingPitchRoll;
                         }
 
                         UpdateContols(reason);
@@ -543,8 +539,8 @@ namespace Ixmebex.UIControls
         /// </summary>
         private void UpdateContols(ReferenceFramePropertyField reason)
         {
-            if (((reason & ReferenceFramePropertyField.eReferenceFrameManagerMRAM) != 0) ||
-                ((reason & ReferenceFramePropertyField.eReferenceFrameManagerGeneral) != 0))
+            if (((reason & ReferenceFramePropertyField.MonitoringConfig) != 0) ||
+                ((reason & ReferenceFramePropertyField.RiserProfilingPitchRoll) != 0))
             {
                 CheckBOPLFJUpdateStatus();
 
@@ -965,13 +961,13 @@ namespace Ixmebex.UIControls
                     if (dSinceLastBopUpdate > bopTimeout)
                     {
                         string extraMessage = "";
-                        if (BOPRefFrm.GetMRAMSNodeCollectionMethod() == MonitoringCollectionMethod.eActiveAccousticPFN)
+                        if (BOPRefFrm.GetMRAMSNodeCollectionMethod() == MonitoringCollectionMethod.Telemetry)
                         {
                             extraMessage = "Waiting for data";
                         }
-                        else if (BOPRefFrm.GetMRAMSNodeCollectionMethod() == MonitoringCollectionMethod.eActiveAcceleration)
+                        else if (BOPRefFrm.GetMRAMSNodeCollectionMethod() == MonitoringCollectionMethod.PulsePositionRanging)
                         {
-                            if (BOPRefFrm.GetState() == Tracking.State.eTracking)
+                            if (BOPRefFrm.GetState() == Tracking.State.Tracking)
                             {
                                 extraMessage = "Waiting for data";
                             }
@@ -997,13 +993,13 @@ namespace Ixmebex.UIControls
                     if (dSinceLastLfjUpdate > lfjTimeout)
                     {
                         string extraMessage = "";
-                        if (LFJRefFrm.GetMRAMSNodeCollectionMethod() == MonitoringCollectionMethod.eActiveAccousticPFN)
+                        if (LFJRefFrm.GetMRAMSNodeCollectionMethod() == MonitoringCollectionMethod.Telemetry)
                         {
                             extraMessage = "Waiting for data";
                         }
-                        else if (LFJRefFrm.GetMRAMSNodeCollectionMethod() == MonitoringCollectionMethod.eActiveAcceleration)
+                        else if (LFJRefFrm.GetMRAMSNodeCollectionMethod() == MonitoringCollectionMethod.PulsePositionRanging)
                         {
-                            if (LFJRefFrm.GetState() == Tracking.State.eTracking)
+                            if (LFJRefFrm.GetState() == Tracking.State.Tracking)
                             {
                                 extraMessage = "Waiting for data";
                             }

@@ -174,7 +174,7 @@ namespace Ixmebex.UIControls
             m_DeviceProvider = iDP;
             m_UserTransactionLog = log;
             // Passing AllProperties sends the call into the full refresh branch of UpdateControls.
-            UpdateControls(ReferenceFramePropertyField.AllProperties);
+            UpdateControls(ReferenceFramePropertyField.All);
         }
 
         public override void UnSubscribe()
@@ -190,7 +190,7 @@ namespace Ixmebex.UIControls
         {
             // A flags test. Any reason that shares a bit with AllProperties triggers the full
             // refresh, and any other reason leaves every control unchanged.
-            if ((reason & ReferenceFramePropertyField.AllProperties) != 0)
+            if ((reason & ReferenceFramePropertyField.All) != 0)
             {
                 UpdateTranspondersAvailable();
 
@@ -269,7 +269,7 @@ namespace Ixmebex.UIControls
                     // collection interval, which the operator can edit and ApplySettings writes
                     // back.
                     if (((m_ReferenceFrameManager.GetDevice(BOPBeacon.GetUID() as BeaconDeviceUID))
-                        .GetPropertiesCopy() as BeaconProperties).DataReplyType == CompattDataReplyType.PPR)
+                        .GetPropertiesCopy() as BeaconProperties).DataReplyType == CompattDataReplyType.PulsePosition)
                     {
                         m_BOPCollectionMethodTextBox.Text = "Pulse Position Ranging";
                         m_BOP_UpdateNumericBox.Value = BOPBeacon.GetUpdateRateSeconds();                        
@@ -313,7 +313,7 @@ namespace Ixmebex.UIControls
                     m_LFJ_PitchRollBox.Roll = LFJBeacon.GetRiserProfilingRollOffset();
 
                     if (((m_ReferenceFrameManager.GetDevice(LFJBeacon.GetUID() as BeaconDeviceUID))
-                        .GetPropertiesCopy() as BeaconProperties).DataReplyType == CompattDataReplyType.PPR)
+                        .GetPropertiesCopy() as BeaconProperties).DataReplyType == CompattDataReplyType.PulsePosition)
                     {
                         m_LFJCollectionMethodTextBox.Text = "Pulse Position Ranging";
                         m_LFJ_UpdateNumericBox.Value = LFJBeacon.GetUpdateRateSeconds();                        
@@ -427,7 +427,7 @@ namespace Ixmebex.UIControls
                                         // are GyroCompatt6Properties.
                                         if (isLPT && !hasCompatt6Inclinometer)
                                         {
-                                            if (beacon.GetCurrentSettings().Sensors.Exists(t => t.Sensor == SensorType.Inclinometer))
+                                            if (beacon.GetCurrentSettings().Sensors.Exists(t => t.Sensor == SensorType.RollPitch))
                                             {
                                                 candidates.Add(dRF);
                                             }
@@ -481,12 +481,12 @@ namespace Ixmebex.UIControls
                 {
                     // GetDevice is dereferenced directly here. A null result would throw, and the
                     // catch below would log it.
-                    if (bopBeacon != null && (m_ReferenceFrameManager.GetDevice(bopBeacon.GetUID() as DeviceUID).GetOperationalStatus() == OperationalStatus.Present))
+                    if (bopBeacon != null && (m_ReferenceFrameManager.GetDevice(bopBeacon.GetUID() as DeviceUID).GetOperationalStatus() == OperationalStatus.Operational))
                     {
                         m_BOPComboBoxHost.Add(bopBeacon);
                     }
 
-                    if (lfjBeacon != null && (m_ReferenceFrameManager.GetDevice(lfjBeacon.GetUID() as DeviceUID).GetOperationalStatus() == OperationalStatus.Present))
+                    if (lfjBeacon != null && (m_ReferenceFrameManager.GetDevice(lfjBeacon.GetUID() as DeviceUID).GetOperationalStatus() == OperationalStatus.Operational))
                     {
                         m_BOPComboBoxHost.Add(lfjBeacon);
                     }
@@ -494,12 +494,12 @@ namespace Ixmebex.UIControls
 
                 if (m_LFJComboBoxHost.SelectedItem == null)
                 {
-                    if (bopBeacon != null && (m_ReferenceFrameManager.GetDevice(bopBeacon.GetUID() as DeviceUID).GetOperationalStatus() == OperationalStatus.Present))
+                    if (bopBeacon != null && (m_ReferenceFrameManager.GetDevice(bopBeacon.GetUID() as DeviceUID).GetOperationalStatus() == OperationalStatus.Operational))
                     {
                         m_LFJComboBoxHost.Add(bopBeacon);
                     }
 
-                    if (lfjBeacon != null && (m_ReferenceFrameManager.GetDevice(lfjBeacon.GetUID() as DeviceUID).GetOperationalStatus() == OperationalStatus.Present))
+                    if (lfjBeacon != null && (m_ReferenceFrameManager.GetDevice(lfjBeacon.GetUID() as DeviceUID).GetOperationalStatus() == OperationalStatus.Operational))
                     {
                         m_LFJComboBoxHost.Add(lfjBeacon);
                     }
@@ -721,7 +721,7 @@ namespace Ixmebex.UIControls
                 if (transponder != null)
                 {
                     List<IDataItem> ds;
-                    bool bOK = transponder.GetSensorMeasurementSynchronously(new List<SensorType>() { SensorType.Inclinometer }, PCInstrumentTime.MinValue, true, out ds, true);
+                    bool bOK = transponder.GetSensorMeasurementSynchronously(new List<SensorType>() { SensorType.RollPitch }, PCInstrumentTime.MinValue, true, out ds, true);
                 }
             }
             catch (Exception e)
@@ -741,7 +741,7 @@ namespace Ixmebex.UIControls
                 if (transponder != null)
                 {
                     List<IDataItem> ds;
-                    bool bOK = transponder.GetSensorMeasurementSynchronously(new List<SensorType>() { SensorType.Inclinometer }, PCInstrumentTime.MinValue, true, out ds, true);
+                    bool bOK = transponder.GetSensorMeasurementSynchronously(new List<SensorType>() { SensorType.RollPitch }, PCInstrumentTime.MinValue, true, out ds, true);
                 }
             }
             catch (Exception e)
@@ -847,7 +847,7 @@ namespace Ixmebex.UIControls
                 List<IDataItem> ds;
                 // When GetSensorMeasurementSynchronously returns false, the code takes that as no
                 // reply. This closes the wait at once instead of letting it time out.
-                if (transponder.GetSensorMeasurementSynchronously(new List<SensorType>() { SensorType.Inclinometer }, PCInstrumentTime.MinValue, true, out ds, true))
+                if (transponder.GetSensorMeasurementSynchronously(new List<SensorType>() { SensorType.RollPitch }, PCInstrumentTime.MinValue, true, out ds, true))
                 {
                     foreach (IDataItem o in ds)
                     {
@@ -892,7 +892,7 @@ namespace Ixmebex.UIControls
             if (transponder != null)
             {
                 List<IDataItem> ds;
-                if (transponder.GetSensorMeasurementSynchronously(new List<SensorType>() { SensorType.Inclinometer }, PCInstrumentTime.MinValue, true, out ds, true))
+                if (transponder.GetSensorMeasurementSynchronously(new List<SensorType>() { SensorType.RollPitch }, PCInstrumentTime.MinValue, true, out ds, true))
                 {
                     foreach (IDataItem o in ds)
                     {

@@ -10,17 +10,13 @@
  */
 using Ixmebex.Colours;
 using Ixmebex.DeviceManager.Interface;
-using Ixmebex.ErrorHandling;
-using Ixmebex.GeneralIO;
 using Ixmebex.Generic.DataTypes.Primitives;
-using Ixmebex.Generic.Services.Lib;
 using Ixmebex.Helpers;
 using Ixmebex.NReferenceFrame;
 using Ixmebex.UI;
 using Ixmebex.UI.Controls.Simple;
 using Ixmebex.UI.Helpers;
 using Ixmebex.UID;
-using Ixmebex.UIsupport;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -1013,7 +1009,7 @@ namespace Ixmebex.UIControls
                         // At most one row may hold TopBeacon and at most one may hold LastBeacon.
                         // For example, if rows 1 and 3 both select TopBeacon, the dialog appears
                         // at row 3 and the method returns false without writing anything.
-                        if (theNodeType == RiserProfilingNodeType.TopBeacon)
+                        if (theNodeType == RiserProfilingNodeType.BOP)
                         {
                             if (bThereWasAMasterBefore)
                             {
@@ -1026,7 +1022,7 @@ namespace Ixmebex.UIControls
                                 bThereWasAMasterBefore = true;
                             }
                         }
-                        else if (theNodeType == RiserProfilingNodeType.LastBeacon)
+                        else if (theNodeType == RiserProfilingNodeType.LFJ)
                         {
                             if (bThereWasALastBefore)
                             {
@@ -1055,13 +1051,13 @@ namespace Ixmebex.UIControls
                         if (double.IsNaN(theHeadingOffsetNB.Value))
                         {
                             theControl = m_Table.GetControlFromPosition(UseAsColumn, row);
-                            var theNodeType = RiserProfilingNodeType.Invalid;
+                            var theNodeType = RiserProfilingNodeType.None;
                             var theProteusCombo = GetProteusCombo(theControl);
                             if (theProteusCombo?.SelectedItem is not null)
                             {
                                 theNodeType = (RiserProfilingNodeType)EnumSupport.GetEnumFromDescriptionAttribute(typeof(RiserProfilingNodeType), theProteusCombo.SelectedItem as string);
                             }
-                            if (theNodeType == RiserProfilingNodeType.Invalid)
+                            if (theNodeType == RiserProfilingNodeType.None)
                             {
                                 //no use as
                                 // no bad offset
@@ -1110,7 +1106,7 @@ namespace Ixmebex.UIControls
                                 {
                                     // A cleared selection stores Invalid and logs "None" as the
                                     // new value.
-                                    beacon.SetRiserProfilingNodeType(RiserProfilingNodeType.Invalid);
+                                    beacon.SetRiserProfilingNodeType(RiserProfilingNodeType.None);
                                     m_UserTransactionLog.LogUserTransaction(theBeaconName, "NodeType", "None");
                                 }
                             }

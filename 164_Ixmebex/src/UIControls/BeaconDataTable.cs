@@ -14,7 +14,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 
-using Ixmebex.Aquadopp.AquadoppResolver;
+using static Ixmebex.Aquadopp.AquadoppResolver;
 using Ixmebex.Colours;
 using Ixmebex.DeviceManager.BeaconInterface;
 using Ixmebex.DeviceManager.Interface;
@@ -295,7 +295,7 @@ namespace Ixmebex.UIControls
                                 IDeviceReferenceFrame iDRF = m_ReferenceFrameManager.GetReferenceFrame(rfcEA.UID) as IDeviceReferenceFrame;
                                 // The flags are tested one by one rather than as an else-if chain,
                                 // so one event can refresh several groups.
-                                if ((rfcEA.ModifiedField & ReferenceFrameChangedModifiedField.Name) != 0)
+                                if ((rfcEA.ModifiedField & ReferenceFramePropertyField.Name) != 0)
                                 {
                                     // Update name.
                                     UpdateBeaconNameCells(rowOfInterest, iDRF);
@@ -303,21 +303,21 @@ namespace Ixmebex.UIControls
                                 // Depth, pitch-roll and temperature updates each also rewrite the
                                 // sensor age cell. Several of these flags in one event therefore
                                 // rewrite that cell more than once, with the same text each time.
-                                if ((rfcEA.ModifiedField & ReferenceFrameChangedModifiedField.DepthSensor) != 0)
+                                if ((rfcEA.ModifiedField & ReferenceFramePropertyField.RiserProfilingDepth) != 0)
                                 {
                                     UpdateDepthCells(rowOfInterest, iDRF);
                                 }
-                                if ((rfcEA.ModifiedField & ReferenceFrameChangedModifiedField.PitchRollSensor) != 0)
+                                if ((rfcEA.ModifiedField & ReferenceFramePropertyField.RiserProfilingPitchRoll) != 0)
                                 {
                                     UpdatePitchRollTiltCells(rowOfInterest, iDRF);
                                 }
-                                if ((rfcEA.ModifiedField & ReferenceFrameChangedModifiedField.TemperatureSensor) != 0)
+                                if ((rfcEA.ModifiedField & ReferenceFramePropertyField.RiserProfilingTemperature) != 0)
                                 {
                                     UpdateTemperatureCells(rowOfInterest, iDRF);
                                 }
                                 // This flag updates speed and heading and then the separate water
                                 // current age cell, which has its own timestamp.
-                                if ((rfcEA.ModifiedField & ReferenceFrameChangedModifiedField.RiserProfilingWaterCurrent) != 0)
+                                if ((rfcEA.ModifiedField & ReferenceFramePropertyField.RiserProfilingWaterCurrent) != 0)
                                 {
                                     UpdateWaterCurrentCells(rowOfInterest, iDRF);
                                 }
@@ -661,7 +661,7 @@ namespace Ixmebex.UIControls
                 // rotated and corrected readings.
                 double riserRelativeFilteredPitch = Double.NaN;
                 double riserRelativeFilteredRoll = Double.NaN;
-                m_ReferenceFrameManager.GetRotatedAndCorrectedPitchRoll(iDeviceReferenceFrame, ref riserRelativeFilteredPitch, ref riserRelativeFilteredRoll);
+                m_ReferenceFrameManager.GetRotatedAndCorrectedPitchRoll(iDeviceReferenceFrame, out riserRelativeFilteredPitch, out riserRelativeFilteredRoll);
 
                 NumericBox pitchNumericBox = new NumericBox();
                 pitchNumericBox.AllowNegative = true;
@@ -799,7 +799,7 @@ namespace Ixmebex.UIControls
                 Status waterCurrentStatus = 0;
                 WaterCurrentSensorDataCollection waterCurrentMagneticOBBData = null;
 
-                iDeviceReferenceFrame.GetRiserProfilingWaterCurrent(ref waterCurrentVelocity, ref waterCurrentDirectionInDevSetupCoords, ref averagedWaterCurrentDirectionInProjectCoords, ref waterCurrentStatus, ref waterCurrentMagneticOBBData);
+                iDeviceReferenceFrame.GetRiserProfilingWaterCurrent(out waterCurrentVelocity, out waterCurrentDirectionInDevSetupCoords, out averagedWaterCurrentDirectionInProjectCoords, out waterCurrentStatus, out waterCurrentMagneticOBBData);
                 // Heading is the riser heading offset plus the riser-to-BOP offset minus the
                 // averaged current direction, shifted by 360 and taken modulo 360. For example, 30
                 // + 10 − 100 + 360 = 300 gives 300°, and 200 + 10 − 20 + 360 = 550 gives 190°.
@@ -996,7 +996,7 @@ namespace Ixmebex.UIControls
                     if ((pitch != null) && (roll != null) && (tilt != null))
                     {
                         double riserRelativeFilteredPitch = Double.NaN, riserRelativeFilteredRoll = Double.NaN;
-                        m_ReferenceFrameManager.GetRotatedAndCorrectedPitchRoll(iDRF, ref riserRelativeFilteredPitch, ref riserRelativeFilteredRoll);
+                        m_ReferenceFrameManager.GetRotatedAndCorrectedPitchRoll(iDRF, out riserRelativeFilteredPitch, out riserRelativeFilteredRoll);
                         double riserRelativeTilt = m_ReferenceFrameManager.CalculateTilt(iDRF);
 
                         // Roll output goes into the pitch column and pitch output into the roll
@@ -1065,7 +1065,7 @@ namespace Ixmebex.UIControls
                         double waterCurrentLOCAveragedHeading = 0;
                         Status waterCurrentDataStatus = 0;
                         WaterCurrentSensorDataCollection waterCurrentMagneticOBBData = null;
-                        iDRF.GetRiserProfilingWaterCurrent(ref waterCurrentSpeed, ref waterCurrentLOCHeading, ref waterCurrentLOCAveragedHeading, ref waterCurrentDataStatus, ref waterCurrentMagneticOBBData);
+                        iDRF.GetRiserProfilingWaterCurrent(out waterCurrentSpeed, out waterCurrentLOCHeading, out waterCurrentLOCAveragedHeading, out waterCurrentDataStatus, out waterCurrentMagneticOBBData);
 
                         // Same formula as in PopulateGrid, and the two have to be kept in step.
                         double waterCurrentDirectionInProjCoords = (iDRF.GetRiserProfilingHeadingOffsetToRiser() + m_ReferenceFrameManager.GetPhysicalRiserToBOPHeadingOffset() - waterCurrentLOCAveragedHeading + 360.0) % 360.0;
@@ -1204,7 +1204,7 @@ namespace Ixmebex.UIControls
 
             IBeacon tempClass = m_DeviceProvider.GetDevice(iDRF.GetUID() as DeviceUID) as IBeacon;
             foreach (SensorData sd in tempClass.GetCurrentSettings().Sensors)
-                if (sd.Sensor == SensorType.IWHC)
+                if (sd.Sensor == SensorType.CurrentMeter)
                 {
                     returnVal = true;
                     break;

@@ -127,7 +127,7 @@ namespace Ixmebex.UIControls
             this.m_DepthScale.StartUnits = 0D;
             this.m_DepthScale.TabIndex = 4;
             this.m_DepthScale.Visited = false;
-            this.m_DepthScale.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.Start;
+            this.m_DepthScale.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.StartPoint;
             // 
             // m_AttitudePScale
             // 
@@ -167,7 +167,7 @@ namespace Ixmebex.UIControls
             this.m_AttitudePScale.StartUnits = -1D;
             this.m_AttitudePScale.TabIndex = 4;
             this.m_AttitudePScale.Visited = false;
-            this.m_AttitudePScale.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.End;
+            this.m_AttitudePScale.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.EndPoint;
             // 
             // m_WaterCurrentPScale
             // 
@@ -206,7 +206,7 @@ namespace Ixmebex.UIControls
             this.m_WaterCurrentPScale.StartUnits = -500D;
             this.m_WaterCurrentPScale.TabIndex = 4;
             this.m_WaterCurrentPScale.Visited = false;
-            this.m_WaterCurrentPScale.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.End;
+            this.m_WaterCurrentPScale.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.EndPoint;
             // 
             // m_WaterCurrentQScale
             // 
@@ -245,7 +245,7 @@ namespace Ixmebex.UIControls
             this.m_WaterCurrentQScale.StartUnits = -500D;
             this.m_WaterCurrentQScale.TabIndex = 4;
             this.m_WaterCurrentQScale.Visited = false;
-            this.m_WaterCurrentQScale.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.End;
+            this.m_WaterCurrentQScale.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.EndPoint;
             // 
             // m_AttitudeQScale
             // 
@@ -285,7 +285,7 @@ namespace Ixmebex.UIControls
             this.m_AttitudeQScale.StartUnits = -1D;
             this.m_AttitudeQScale.TabIndex = 4;
             this.m_AttitudeQScale.Visited = false;
-            this.m_AttitudeQScale.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.End;
+            this.m_AttitudeQScale.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.EndPoint;
             // 
             // m_TemperatureScale
             // 
@@ -325,7 +325,7 @@ namespace Ixmebex.UIControls
             this.m_TemperatureScale.StartUnits = -10D;
             this.m_TemperatureScale.TabIndex = 4;
             this.m_TemperatureScale.Visited = false;
-            this.m_TemperatureScale.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.End;
+            this.m_TemperatureScale.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.EndPoint;
             // 
             // m_AttitudeBullseyeLabel
             // 
@@ -414,7 +414,7 @@ namespace Ixmebex.UIControls
             this.m_ProfileDepthScale.StartUnits = 0D;
             this.m_ProfileDepthScale.TabIndex = 4;
             this.m_ProfileDepthScale.Visited = false;
-            this.m_ProfileDepthScale.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.Start;
+            this.m_ProfileDepthScale.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.StartPoint;
             // 
             // m_ProfilePScale
             // 
@@ -454,7 +454,7 @@ namespace Ixmebex.UIControls
             this.m_ProfilePScale.StartUnits = -100D;
             this.m_ProfilePScale.TabIndex = 4;
             this.m_ProfilePScale.Visited = false;
-            this.m_ProfilePScale.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.End;
+            this.m_ProfilePScale.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.EndPoint;
             // 
             // m_ProfileQScale
             // 
@@ -494,7 +494,7 @@ namespace Ixmebex.UIControls
             this.m_ProfileQScale.StartUnits = -100D;
             this.m_ProfileQScale.TabIndex = 4;
             this.m_ProfileQScale.Visited = false;
-            this.m_ProfileQScale.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.End;
+            this.m_ProfileQScale.ZoomReference = Ixmebex.UIControls.Scale_Base10.ZoomReferencePoint.EndPoint;
             // 
             // m_ProfileQViewPort
             // 

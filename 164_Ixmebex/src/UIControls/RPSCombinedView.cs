@@ -528,7 +528,7 @@ namespace Ixmebex.UIControls
             // synthetic event runs the full guide update. The guide's current pixel and value are
             // copied from the scale so the handlers see no movement.
             ScaleChangedEventArgs sea = new ScaleChangedEventArgs(
-                ScaleChangeReason.DisplayUnitsChanged);
+                ScaleChangeReason.StartAndSpanChanged);
             sea.GuideClientPixelPosition = m_DepthScale.GetGuideClientPixelPosition();
             sea.GuideValueUnits = m_DepthScale.GuideUnits;
             m_DepthScale_ScaleChangedEvent(this, sea);
@@ -656,7 +656,7 @@ namespace Ixmebex.UIControls
 
             // trigger a redraw of the guides now all the info is to hand
             ScaleChangedEventArgs sea = new ScaleChangedEventArgs(
-                ScaleChangeReason.AttitudePSpanChanged);
+                ScaleChangeReason.GuideMoved);
             // Replays the guide at its current pixel and value, so the elbow line and bullseyes
             // follow the new geometry. AttitudePSpanChanged is used only because both handlers
             // accept that reason.
@@ -674,7 +674,7 @@ namespace Ixmebex.UIControls
         private void ViewChangedEventHandler(object sender, EventArgs args)
         {
             ScaleChangedEventArgs sea = new ScaleChangedEventArgs(
-                ScaleChangeReason.AttitudePSpanChanged);
+                ScaleChangeReason.GuideMoved);
             sea.GuideClientPixelPosition = m_DepthScale.GetGuideClientPixelPosition();
             sea.GuideValueUnits = m_DepthScale.GuideUnits;
             m_DepthScale_ScaleChangedEvent(this, sea);
@@ -696,11 +696,11 @@ namespace Ixmebex.UIControls
         {
             // Only unit, start, span and the two span reasons pass; other ScaleChangeReason values
             // are ignored.
-            if (ea.Reason == ScaleChangeReason.DisplayUnitsChanged ||
-                ea.Reason == ScaleChangeReason.ScaleStartChanged ||
-                ea.Reason == ScaleChangeReason.ScaleSpanChanged ||
-                ea.Reason == ScaleChangeReason.AttitudePSpanChanged ||
-                ea.Reason == ScaleChangeReason.AttitudeQSpanChanged)
+            if (ea.Reason == ScaleChangeReason.StartAndSpanChanged ||
+                ea.Reason == ScaleChangeReason.StartChanged ||
+                ea.Reason == ScaleChangeReason.SpanChanged ||
+                ea.Reason == ScaleChangeReason.GuideMoved ||
+                ea.Reason == ScaleChangeReason.SizeChanged)
             {
                 // graph
                 m_ProfilePViewPort.Refresh();
@@ -716,11 +716,11 @@ namespace Ixmebex.UIControls
         private void m_DepthScale_ScaleChangedEvent(
             object sender, ScaleChangedEventArgs ea)
         {
-            if (ea.Reason == ScaleChangeReason.DisplayUnitsChanged ||
-                ea.Reason == ScaleChangeReason.ScaleStartChanged ||
-                ea.Reason == ScaleChangeReason.ScaleSpanChanged ||
-                ea.Reason == ScaleChangeReason.AttitudePSpanChanged ||
-                ea.Reason == ScaleChangeReason.AttitudeQSpanChanged)
+            if (ea.Reason == ScaleChangeReason.StartAndSpanChanged ||
+                ea.Reason == ScaleChangeReason.StartChanged ||
+                ea.Reason == ScaleChangeReason.SpanChanged ||
+                ea.Reason == ScaleChangeReason.GuideMoved ||
+                ea.Reason == ScaleChangeReason.SizeChanged)
             {
                 Rectangle bounds = m_DepthScale.Bounds;
                 // Clamp example: scale top 61, bottom 704, both margins 15. A guide pixel of 5
@@ -905,7 +905,7 @@ namespace Ixmebex.UIControls
             m_bShowAllOnTopViews = bShowAll;
 
             ScaleChangedEventArgs sea = new ScaleChangedEventArgs(
-                ScaleChangeReason.AttitudePSpanChanged);
+                ScaleChangeReason.GuideMoved);
             sea.GuideClientPixelPosition = m_DepthScale.GetGuideClientPixelPosition();
             sea.GuideValueUnits = m_DepthScale.GuideUnits;
             m_DepthScale_ScaleChangedEvent(this, sea);
@@ -982,13 +982,13 @@ namespace Ixmebex.UIControls
                         // are handled. Temperature and water current do not affect the profile.
                         bool bRepopulateProfileGraph = false;
 
-                        if ((rfcea.ModifiedField & ReferenceFrameField.Name) != 0)
+                        if ((rfcea.ModifiedField & ReferenceFramePropertyField.Name) != 0)
                         {
                             UpdateName(rfcea.UID, idrf.GetName());
                             bRepopulateProfileGraph = true;
                         }
 
-                        if ((rfcea.ModifiedField & ReferenceFrameField.DepthOverride) != 0)
+                        if ((rfcea.ModifiedField & (ReferenceFramePropertyField.RiserProfilingDepth | ReferenceFramePropertyField.RiserProfilingManualDepth)) != 0)
                         {
                             // A manual depth, when enabled, overrides the beacon's last measured
                             // depth. The same rule is used in every Populate method and in
@@ -998,7 +998,7 @@ namespace Ixmebex.UIControls
                             bRepopulateProfileGraph = true;
                         }
 
-                        if ((rfcea.ModifiedField & ReferenceFrameField.HeadingOffset) != 0)
+                        if ((rfcea.ModifiedField & ReferenceFramePropertyField.RiserProfilingHeadingOffsetToRiser) != 0)
                         {
                             // The heading passed on is the beacon-to-riser offset plus the
                             // riser-to-BOP offset plus the physical BOP heading.
@@ -1007,7 +1007,7 @@ namespace Ixmebex.UIControls
                             bRepopulateProfileGraph = true;
                         }
 
-                        if ((rfcea.ModifiedField & ReferenceFrameField.PitchRollOverride) != 0)
+                        if ((rfcea.ModifiedField & (ReferenceFramePropertyField.RiserProfilingPitchRoll | ReferenceFramePropertyField.RiserProfilingPRHOffset)) != 0)
                         {
                             double rollQCorrected;
                             double pitchPCorrected;
@@ -1020,13 +1020,13 @@ namespace Ixmebex.UIControls
                             bRepopulateProfileGraph = true;
                         }
 
-                        if ((rfcea.ModifiedField & ReferenceFrameField.TemperatureOverride) != 0)
+                        if ((rfcea.ModifiedField & ReferenceFramePropertyField.RiserProfilingTemperature) != 0)
                         {
                             double displayTemperature = idrf.GetBeaconLastSensorReadingTemperature();
                             UpdateTemperature(rfcea.UID, displayTemperature);
                         }
 
-                        if ((rfcea.ModifiedField & ReferenceFrameField.WaterCurrentOverride) != 0)
+                        if ((rfcea.ModifiedField & ReferenceFramePropertyField.RiserProfilingWaterCurrent) != 0)
                         {
                             double dWaterCurrentP;
                             double dWaterCurrentQ;
@@ -1071,7 +1071,7 @@ namespace Ixmebex.UIControls
                     ReferenceFrameManagerChangedEventArgs rfmcea = ea as ReferenceFrameManagerChangedEventArgs;
                     if (rfmcea != null)
                     {
-                        if ((rfmcea.ModifiedField & ReferenceFrameManagerField.PhysicalBOPHeadingOffset) != 0)
+                        if ((rfmcea.ModifiedField & ReferenceFrameManagerPropertyField.RiserProfilingReferenceFrameManagerSettingsRefreshUI) != 0)
                         {
                             m_WpfPitchRollBullseyeControl.UpdateBopHeading(m_ReferenceFrameManager.GetPhysicalBOPHeading());
                             m_WpfWaterCurrentBullseyeControl.UpdateBopHeading(m_ReferenceFrameManager.GetPhysicalBOPHeading());
@@ -1220,10 +1220,10 @@ namespace Ixmebex.UIControls
             m_TimeProvider = itp;
             m_UISubscriptionHub = uiHub;
 
-            m_UISubscriptionHub.SubscribeTo_ReferenceFrameAdded(ReferenceFrameAddedHandler);
-            m_UISubscriptionHub.SubscribeTo_ReferenceFrameDeleted(ReferenceFrameDeletedHandler);
-            m_UISubscriptionHub.SubscribeTo_ReferenceFrameChanged(ReferenceFrameChangedHandler);
-            m_UISubscriptionHub.SubscribeTo_ReferenceFrameManagerChanged(ReferenceFrameManagerChangedHandler);
+            m_UISubscriptionHub.SubscribeTo_ReferenceFrameAdded(ReferenceFrameAddedHandler, 0);
+            m_UISubscriptionHub.SubscribeTo_ReferenceFrameDeleted(ReferenceFrameDeletedHandler, 0);
+            m_UISubscriptionHub.SubscribeTo_ReferenceFrameChanged(ReferenceFrameChangedHandler, 0);
+            m_UISubscriptionHub.SubscribeTo_ReferenceFrameManagerChanged(ReferenceFrameManagerChangedHandler, 0);
 
             PopulateGraphs();
         }
@@ -1570,7 +1570,7 @@ namespace Ixmebex.UIControls
                 m_bFirstDepthUpdateEver = false;
                 m_DepthScale.GuideUnits = depth;
 
-                ScaleChangedEventArgs sea = new ScaleChangedEventArgs(ScaleChangeReason.AttitudePSpanChanged);
+                ScaleChangedEventArgs sea = new ScaleChangedEventArgs(ScaleChangeReason.GuideMoved);
                 sea.GuideClientPixelPosition = m_DepthScale.GetGuideClientPixelPosition();
                 sea.GuideValueUnits = m_DepthScale.GuideUnits;
                 m_DepthScale_ScaleChangedEvent(this, sea);
@@ -1733,7 +1733,7 @@ namespace Ixmebex.UIControls
                 // attitude p
                 GraphingChannelXY attitudePChannel = new GraphingChannelXY(
                     GraphingChannelXY.Content.AttitudeP, true, true, true, true, true, "AttitudeP", 2, colourPitch, colourPitch,
-                    colourHighlight, 3, GraphingChannelXY.Style.ValueBubbles, Orientation.Horizontal, 20, bAlarm, (float)threshold, (float)-threshold,
+                    colourHighlight, 3, GraphingChannelXY.Style.Markers, Orientation.Horizontal, 20, bAlarm, (float)threshold, (float)-threshold,
                     AttitudePScale, DepthScale, -1, 2, 0, 0, true, false);
 
                 attitudePChannel.AddRange(attitudePsFields);
@@ -1750,7 +1750,7 @@ namespace Ixmebex.UIControls
                 // attitude q
                 GraphingChannelXY attitudeQChannel = new GraphingChannelXY(
                     GraphingChannelXY.Content.AttitudeQ, true, true, true, true, true, "AttitudeQ", 2, colourPitch, colourPitch,
-                    colourHighlight, 3, GraphingChannelXY.Style.ValueBubbles, Orientation.Horizontal, 20, bAlarm, (float)threshold, (float)-threshold,
+                    colourHighlight, 3, GraphingChannelXY.Style.Markers, Orientation.Horizontal, 20, bAlarm, (float)threshold, (float)-threshold,
                     AttitudeQScale, DepthScale, -1, 2, 0, 0, true, false);
 
                 attitudeQChannel.AddRange(attitudeQsFields);
@@ -1767,7 +1767,7 @@ namespace Ixmebex.UIControls
                 // water current p
                 GraphingChannelXY waterCurrentPChannel = new GraphingChannelXY(
                     GraphingChannelXY.Content.WaterCurrentP, true, false, true, true, false, "WaterCurrentP", 2, colourWaterCurrent, colourWaterCurrent,
-                    colourHighlight, 3, GraphingChannelXY.Style.ValueBars, Orientation.Horizontal, 6, false, 0, 0,
+                    colourHighlight, 3, GraphingChannelXY.Style.Bars, Orientation.Horizontal, 6, false, 0, 0,
                     WaterCurrentPScale, DepthScale, speedStart, speedSpan, 0, 0, true, false);
 
                 waterCurrentPChannel.AddRange(waterCurrentPsFields);
@@ -1783,7 +1783,7 @@ namespace Ixmebex.UIControls
                 // water current q
                 GraphingChannelXY waterCurrentQChannel = new GraphingChannelXY(
                     GraphingChannelXY.Content.WaterCurrentQ, true, false, true, true, false, "WaterCurrentQ", 2, colourWaterCurrent, colourWaterCurrent,
-                    colourHighlight, 3, GraphingChannelXY.Style.ValueBars, Orientation.Horizontal, 6, false, 0, 0,
+                    colourHighlight, 3, GraphingChannelXY.Style.Bars, Orientation.Horizontal, 6, false, 0, 0,
                     WaterCurrentQScale, DepthScale, speedStart, speedSpan, 0, 0, true, false);
 
                 waterCurrentQChannel.AddRange(waterCurrentQsFields);
@@ -1805,7 +1805,7 @@ namespace Ixmebex.UIControls
 
                 // trigger a redraw of the guides now all the info is to hand
                 ScaleChangedEventArgs sea = new ScaleChangedEventArgs(
-                    ScaleChangeReason.AttitudePSpanChanged);
+                    ScaleChangeReason.GuideMoved);
                 sea.GuideClientPixelPosition = m_DepthScale.GetGuideClientPixelPosition();
                 sea.GuideValueUnits = m_DepthScale.GuideUnits;
                 m_DepthScale_ScaleChangedEvent(this, sea);
@@ -1890,7 +1890,7 @@ namespace Ixmebex.UIControls
                 // temperature
                 GraphingChannelXY temperatureChannel = new GraphingChannelXY(
                     GraphingChannelXY.Content.Temperature, true, true, true, false, true, "Temperature", 2, colourPitch, colourPitch,
-                    colourHighlight, 3, GraphingChannelXY.Style.ValueLines, Orientation.Horizontal, 20, false, 0, 0,
+                    colourHighlight, 3, GraphingChannelXY.Style.Lines, Orientation.Horizontal, 20, false, 0, 0,
                     TemperatureScale, ProfileDepthScale, tempStart, tempSpan, 0, 1, true, false);
 
                 temperatureChannel.AddRange(temperatureFields);
@@ -2019,7 +2019,7 @@ namespace Ixmebex.UIControls
                 // profile p
                 GraphingChannelXY profilePpsChannel = new GraphingChannelXY(
                     GraphingChannelXY.Content.ProfileP, true, true, true, true, true, "ProfileP", 3, colourPitch, colourPitch,
-                    colourHighlight, 5, GraphingChannelXY.Style.ValueLines, Orientation.Horizontal, 20, false, 0, 0,
+                    colourHighlight, 5, GraphingChannelXY.Style.Lines, Orientation.Horizontal, 20, false, 0, 0,
                     ProfilePScale, ProfileDepthScale, profileStart, profileSpan, 0, 0, true, false);
 
                 profilePpsChannel.AddRange(profilePsFields);
@@ -2037,7 +2037,7 @@ namespace Ixmebex.UIControls
                 // profile q
                 GraphingChannelXY profileQpsChannel = new GraphingChannelXY(
                     GraphingChannelXY.Content.ProfileQ, true, true, true, true, true, "ProfileQ", 3, colourPitch, colourPitch,
-                    colourHighlight, 5, GraphingChannelXY.Style.ValueLines, Orientation.Horizontal, 20, false, 0, 0,
+                    colourHighlight, 5, GraphingChannelXY.Style.Lines, Orientation.Horizontal, 20, false, 0, 0,
                     ProfileQScale, ProfileDepthScale, profileStart, profileSpan, 0, 0, true, false);
 
                 profileQpsChannel.AddRange(profileQsFields);
@@ -2409,7 +2409,7 @@ namespace Ixmebex.UIControls
         {
             dWaterCurrentP = 0;
             dWaterCurrentQ = 0;
-            status = AquadoppResolver.Status.Bad;
+            status = AquadoppResolver.Status.Invalid;
 
             double dWaterCurrentMagnitude;
 
@@ -2459,7 +2459,7 @@ namespace Ixmebex.UIControls
             // check for a WCM
             foreach (Ixmebex.DeviceManager.Sensors.SensorData sd in iBeacon.GetCurrentSettings().Sensors)
             {
-                if (sd.Sensor == DeviceManager.Sensors.SensorType.HeadingSpeedBattery)
+                if (sd.Sensor == DeviceManager.Sensors.SensorType.CurrentMeter)
                 {
                     bRetVal = true;
                     break;

@@ -101,7 +101,7 @@ namespace Ixmebex.UIControls
 
             m_BeaconTable.Subscribe(m_UISubscriptionHub, m_ReferenceFrameManager, m_DeviceProvider, log);
 
-            UpdateControls(ReferenceFramePropertyField.RFPF_RiserProfileInfo);
+            UpdateControls(ReferenceFramePropertyField.MonitoringConfig);
         }
 
         /// <summary>
@@ -119,7 +119,7 @@ namespace Ixmebex.UIControls
         /// </summary>
         private void UpdateControls(ReferenceFramePropertyField reason)
         {
-            if ((reason & ReferenceFramePropertyField.RFPF_RiserProfileInfo) > 0)
+            if ((reason & ReferenceFramePropertyField.MonitoringConfig) > 0)
             {
                 // The mode is selected by its description string. If that string is not in the
                 // combo, SelectedItem stays null and the first entry is chosen instead.
@@ -314,7 +314,7 @@ namespace Ixmebex.UIControls
                 {
                     // If no item is selected, RPM_NotSet is written and the log receives a null
                     // value string.
-                    RiserProfilingMode profilingMode = RiserProfilingMode.RPM_NotSet;
+                    RiserProfilingMode profilingMode = RiserProfilingMode.NotSet;
 
                     if (m_CollectionModeComboBox.SelectedItem != null)
                     {
@@ -333,7 +333,7 @@ namespace Ixmebex.UIControls
                 // Only apply the new profiling model when it is valid, otherwise operation is inconsistent
                 if (m_CollectionModeComboBox.UserModified)
                 {
-                    RiserProfilingMode profilingMode = RiserProfilingMode.RPM_NotSet;
+                    RiserProfilingMode profilingMode = RiserProfilingMode.NotSet;
 
                     if (m_CollectionModeComboBox.SelectedItem != null)
                     {
@@ -343,7 +343,7 @@ namespace Ixmebex.UIControls
                     // On failure the mode is written only when it resolves to a real mode.
                     // ClearUserModified is not called here, so every edit stays marked for the
                     // next attempt.
-                    if (profilingMode != RiserProfilingMode.RPM_NotSet)
+                    if (profilingMode != RiserProfilingMode.NotSet)
                     {
                         m_ReferenceFrameManager.SetRiserProfilingMode(profilingMode);
                         m_UserTransactionLog.LogUserTransaction("RiserProfiling", "ProfilingMode", m_CollectionModeComboBox.SelectedItem as string);

@@ -130,7 +130,7 @@ namespace Ixmebex.UIControls
             m_TimeProvider = itp;
             m_UserTransactionLog = log;
             
-            m_UISubscriptionHub.SubscribeTo_MeasurementRPSStatusChanged(SchedulerRPSStatusChangedHandler);
+            m_UISubscriptionHub.SubscribeTo_MeasurementRPSStatusChanged(SchedulerRPSStatusChangedHandler, 0);
 
             // The combined view reports the selected water current and its status, and this form
             // shows them in the error status label.
@@ -142,7 +142,7 @@ namespace Ixmebex.UIControls
             m_DiagnosticsDataTable.Subscribe(uihub, iRFM, iDP, itp);
 
             // Listen for changes that can affect the UI.
-            m_UISubscriptionHub.SubscribeTo_ReferenceFrameManagerChanged(ReferenceFrameManagerChangedHandler);
+            m_UISubscriptionHub.SubscribeTo_ReferenceFrameManagerChanged(ReferenceFrameManagerChangedHandler, 0);
 
             // Beacon sensor monitoring is switched off through the reference frame manager while
             // this form is subscribed.
@@ -322,7 +322,7 @@ namespace Ixmebex.UIControls
                             // ModifiedField is a flag set; only a change that includes the riser
                             // profiling mode bit refreshes the mode label and the button
                             // visibility.
-                            if ((rargs.ModifiedField & ReferenceFrameManagerProperty.RiserProfilingMode) != 0)
+                            if ((rargs.ModifiedField & ReferenceFrameManagerPropertyField.RiserProfilingReferenceFrameManagerSettingsRefreshUI) != 0)
                             {
                                 UpdateCollectionModeStatus();
                             }
@@ -423,8 +423,8 @@ namespace Ixmebex.UIControls
 				IDeviceReferenceFrame dev = irf as IDeviceReferenceFrame;
 				if(dev != null)
 				{
-					NodeRole role = dev.GetRiserProfilingNodeType();
-					if(role != NodeRole.No_Monitoring) //At least 1 in monitored mode
+					RiserProfilingNodeType role = dev.GetRiserProfilingNodeType();
+					if(role != RiserProfilingNodeType.None) //At least 1 in monitored mode
 					{
 						monitored = true;
 						break;

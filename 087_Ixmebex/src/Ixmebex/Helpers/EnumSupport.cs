@@ -1,7 +1,8 @@
 /*
  * Converts enum values to and from the text of their Description attributes, which is what the
  * screens show. A value without a Description is shown by its name. Descriptions are listed in
- * the order the values are declared.
+ * the order the values are declared. A value with several names (the other names callers use) is
+ * shown, and listed once, by the first name declared for it.
  */
 using System;
 using System.Collections.Generic;
@@ -19,7 +20,7 @@ namespace Ixmebex.Helpers
             {
                 return string.Empty;
             }
-            FieldInfo field = value.GetType().GetField(value.ToString());
+            FieldInfo field = value.GetType().GetFields(BindingFlags.Public | BindingFlags.Static).FirstOrDefault(f => value.Equals(f.GetValue(null)));
             return field != null ? GetDescription(field) : value.ToString();
         }
 
@@ -48,7 +49,7 @@ namespace Ixmebex.Helpers
 
         public static string[] GetDescriptionAttributesFromEnumType(Type enumType)
         {
-            return enumType.GetFields(BindingFlags.Public | BindingFlags.Static).Select(GetDescription).ToArray();
+            return enumType.GetFields(BindingFlags.Public | BindingFlags.Static).GroupBy(f => f.GetValue(null)).Select(g => GetDescription(g.First())).ToArray();
         }
 
         public static string[] GetDescriptionAttributesFromEnumTypeAndRemoveUnwanted(Type enumType, string sUnwanted)

@@ -4,7 +4,8 @@
  * takes the product icon and name set once at start-up, can refuse to close (AllowedToClose),
  * saves and restores its place on the screen in the job's UI settings (SaveXML / LoadXML), can be
  * brought to the front without blocking (ShowModeless) and resolves services from the provider it
- * was built with. Changes of the program-wide UI lock reach UILockChange on the UI thread.
+ * was built with. Changes of the program-wide UI lock reach UILockChange on the UI thread, which
+ * closes a form marked to close when the UI locks.
  * UnSubscribe drops the settings and UI-lock subscriptions; screens override it to drop theirs.
  */
 using System;
@@ -24,6 +25,19 @@ namespace Ixmebex.UIControls
         private bool m_bSubscribedToSettings;
         private bool m_bSubscribedToUILock;
         private bool m_bRestrictedMaximizeRequired;
+
+        /// <summary>
+        /// When the form closes itself: Locked (ON_ZERO_BEACONS is the riser profiling settings'
+        /// name for it) closes it as soon as the UI lock takes hold.
+        /// </summary>
+        public enum AutoCloseWindowCondition
+        {
+            Never,
+            Locked,
+            ON_ZERO_BEACONS = Locked
+        }
+
+        protected AutoCloseWindowCondition m_eAutoCloseCondition = AutoCloseWindowCondition.Never;
 
         public BaseForm()
             : this(null)
@@ -185,6 +199,10 @@ namespace Ixmebex.UIControls
         /// </summary>
         protected virtual void UILockChange(UiLockReason reason, string sMsg)
         {
+            if (m_eAutoCloseCondition == AutoCloseWindowCondition.Locked && reason != UiLockReason.Unlocked)
+            {
+                Close();
+            }
         }
 
         /// <summary>

@@ -64,6 +64,11 @@ namespace Ixmebex.DeviceManager.Interface
         /// The capability works but the device flags its output as degraded.
         /// </summary>
         Warning,
+
+        /// <summary>
+        /// A hardware option the device reports as fitted.
+        /// </summary>
+        Installed,
         Uninitialised = Unknown,
         Operational = Good
     }

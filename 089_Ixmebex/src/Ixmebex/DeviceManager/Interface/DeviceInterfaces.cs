@@ -94,6 +94,11 @@ namespace Ixmebex.DeviceManager.Interface
         Cap_Environmental = 42,
         Observes = 43,
         PropertiesCanBeFetched = 44,
+        /// <summary>
+        /// Whether a transponder is fitted for BOP or for riser installation (with an inclinometer).
+        /// </summary>
+        BOPInstallation = 45,
+        RiserInstallation = 46,
         Data_Comms = Communication
     }
 
@@ -1371,7 +1376,8 @@ namespace Ixmebex.DeviceManager.Interface
     public enum PortAllocation
     {
         Primary = 0,
-        Secondary = 1
+        Secondary = 1,
+        AssignToAddress = 2
     }
     #endregion Enums
 
