@@ -21,7 +21,6 @@ using Ixmebex.NLogger;
 using Ixmebex.NLogger.Repository;
 using Ixmebex.NLogger.Helper;
 using Ixmebex.NTracker;
-using Ixmebex.NTracker.Events;
 using Ixmebex.UID;
 using Ixmebex.Observations;
 using Ixmebex.DeviceManager.Interface;
@@ -264,13 +263,13 @@ namespace Ixmebex.Casius
                     // The offset's Z lands in TransceiverDepth and X and Y are discarded; the
                     // mounting angles are negated into corrections, so a mounting roll of 1.5
                     // becomes a roll correction of -1.5.
-                    m_ReferenceFrameMgr.GetTransformation(rfTransceiver, m_TcvrParentRefFrameUID, ref tcvrTransformation);
+                    m_ReferenceFrameMgr.GetTransformation(rfTransceiver, m_TcvrParentRefFrameUID, out tcvrTransformation);
                     if (tcvrTransformation != null)
                     {
                         double tcvrOffsetX = 0.0, tcvrOffsetY = 0.0;
                         double tcvrPitch = 0.0, tcvrRoll = 0.0, tcvrHeading = 0.0;
-                        tcvrTransformation.GetXYZOffset(ref tcvrOffsetX, ref tcvrOffsetY, ref TransceiverDepth);
-                        tcvrTransformation.UnPitchRollHeading(ref tcvrPitch, ref tcvrRoll, ref tcvrHeading);
+                        tcvrTransformation.GetXYZOffset(out tcvrOffsetX, out tcvrOffsetY, out TransceiverDepth);
+                        tcvrTransformation.UnPitchRollHeading(out tcvrPitch, out tcvrRoll, out tcvrHeading);
                         RollCorrection = -tcvrRoll;
                         PitchCorrection = -tcvrPitch;
                         HeadingCorrection = -tcvrHeading;
@@ -444,7 +443,7 @@ namespace Ixmebex.Casius
             {
                 if (item.Use == false)
                     continue;
-                Observations.eDataRetrievalMethod retrievalMethod = eDataRetrievalMethod.outputWithUid;
+                Observations.eDataRetrievalMethod retrievalMethod = eDataRetrievalMethod.Buffered;
                 int configNumber = 200;
                 CommonTime dataStartTime = item.From;
                 CommonTime dataEndTime = item.To;
@@ -474,7 +473,7 @@ namespace Ixmebex.Casius
                 // The acoustic read asks for DISTANCE records tied to all four devices; the
                 // heading and attitude UIDs are rewrapped from their raw values as
                 // HeadingDeviceUID and PitchRollDeviceUID, whatever their original type.
-                casiusAcousticavailDataTypes.Add(DataItemType.DISTANCE);
+                casiusAcousticavailDataTypes.Add(DataItemType.CasiusAcousticData);
 
                 List<PhysicalObjectUID> casiusAcousticsysElementsUIDs = new List<PhysicalObjectUID>();
                 casiusAcousticsysElementsUIDs.Add(tcvrUID);
@@ -489,16 +488,16 @@ namespace Ixmebex.Casius
 
                 // Satellite positions from the GPS device, projected into grid coordinates after
                 // the wait.
-                m_Logger.Read(DataItemType.POSITION, (PhysicalObjectUID)gpsUID,
+                m_Logger.Read(DataItemType.CasiusPositionData, (PhysicalObjectUID)gpsUID,
                     null, null,
                     new ReadDataLimits(item.From, item.To), retrievalMethod, configNumber,
                         new BaseSuperDelegate(ProcessCasiusPositionRxData));
 
                 // Only grid positions with the Final filter are requested, and the callback checks
                 // the filter again.
-                m_Logger.Read(DataItemType.GRID_POSITION, (PhysicalObjectUID)beaconUID,
+                m_Logger.Read(DataItemType.GridPositionObs, (PhysicalObjectUID)beaconUID,
                     null, null,
-                    new ReadDataLimits(item.From, item.To, eDataTypeRetrieval.equals, (long)Observations.eFilterPosition.Final), retrievalMethod, configNumber,
+                    new ReadDataLimits(item.From, item.To, eDataTypeRetrieval.Estimates, (long)Observations.eFilterPosition.Final), retrievalMethod, configNumber,
                         new BaseSuperDelegate(ProcessGridPositionData));
 
                 // Waits up to 300000 ms (five minutes) for all three completion flags; only the
@@ -510,10 +509,10 @@ namespace Ixmebex.Casius
                     if (m_ReferenceFrameMgr.GetTopLevelParent(m_TransponderRFUID) == worldUID)
                     {
                         TransformationHomogeneous transformation=null;
-                        if (m_ReferenceFrameMgr.GetTransformation(m_TransponderRFUID, worldUID, ref transformation))
+                        if (m_ReferenceFrameMgr.GetTransformation(m_TransponderRFUID, worldUID, out transformation))
                         {
                             double depth = 0.0;
-                            transformation.GetXYZOffset(ref m_dfBeaconEasting, ref m_dfBeaconNorthing, ref depth);
+                            transformation.GetXYZOffset(out m_dfBeaconEasting, out m_dfBeaconNorthing, out depth);
                             m_dfBeaconDepth = -depth;
                         }                        
                     }
@@ -560,7 +559,7 @@ namespace Ixmebex.Casius
                     else
                     {
                         string message = string.Format("Casius Export timed-out whilst retrieving data leg ({0} to {1}).", item.From.ToString(), item.To.ToString());
-                        this.m_EventManager.RaiseEvent(new Ixmebex.EventModel.Event(objUID, null, null, Ixmebex.EventModel.eEventType.WARNING, message, false));
+                        this.m_EventManager.RaiseEvent(new Ixmebex.EventModel.Event(objUID, null, null, Ixmebex.EventModel.eEventType.warning, message, false));
                     }
                 }
                 
@@ -786,7 +785,7 @@ namespace Ixmebex.Casius
                 TransformationHomogeneous Acousticsinfcorrected = TransformationHomogeneous.Product(
                     CasiusAcousticsOrientation,
                     ReverseCorrections);
-                Acousticsinfcorrected.UnPitchRollHeadingForDynamicAnglesCbn(ref Pitch, ref Roll, ref Heading);
+                Acousticsinfcorrected.UnPitchRollHeadingForDynamicAnglesCbn(out Pitch, out Roll, out Heading);
                 obs.PitchDegrees = Pitch;
                 obs.RollDegrees = Roll;
                 obs.HeadingDegrees = Heading;
@@ -993,8 +992,8 @@ namespace Ixmebex.Casius
 
             // The stored-procedure path needs both repository options; otherwise the job file is
             // queried with one XPath per device.
-            if (m_Logger.LoggerAdminInterface.DataRepositorySupports(RepositoryOptions.DynamicSqlPostProcessingQueries)
-                && m_Logger.LoggerAdminInterface.DataRepositorySupports(RepositoryOptions.SqlStoredProcedureQueries))
+            if (m_Logger.LoggerAdminInterface.DataRepositorySupports(RepositoryOptions.fSql)
+                && m_Logger.LoggerAdminInterface.DataRepositorySupports(RepositoryOptions.fStoredProcedures))
             {
                 if (!string.IsNullOrEmpty(sHeadingType))
                 {

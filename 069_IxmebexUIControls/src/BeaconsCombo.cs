@@ -252,7 +252,7 @@ namespace Ixmebex.UIControls
                     // ModifiedField is a bit set. Only the Name bit matters, so a change whose
                     // field has the Name bit plus others set gives a non-zero AND and rebuilds,
                     // while a change without that bit is ignored.
-                    if (concreteEa.UID is BeaconDeviceUID && (concreteEa.ModifiedField & (ulong)ReferenceFrameChangedEventArgs.EnumModifiableItem.Name) != 0)
+                    if (concreteEa.UID is BeaconDeviceUID && (concreteEa.ModifiedField & ReferenceFramePropertyField.Name) != 0)
                     {
                         UpdateTranspondersAvailable(true);
                     }

@@ -283,7 +283,7 @@ namespace Ixmebex.UIControls
                     {
                         ReferenceFrameChangedEventArgs rfChangeEa = ea as ReferenceFrameChangedEventArgs;
 
-                        if (rfChangeEa.UID is PositionDeviceUID && (rfChangeEa.ModifiedField & ReferenceFrameDataField.Observables) != 0)
+                        if (rfChangeEa.UID is PositionDeviceUID && (rfChangeEa.ModifiedField & ReferenceFramePropertyField.Observables) != 0)
                         {
                             UpdateGPSDevicesAvailable(false);
                         }
@@ -309,9 +309,9 @@ namespace Ixmebex.UIControls
 
             if (m_ReferenceFrameManager != null)
             {
-                m_ReferenceFrameManager.SubscribeTo_ReferenceFrameAdded(ReferenceFrameAddedHandler);
-                m_ReferenceFrameManager.SubscribeTo_ReferenceFrameDeleted(ReferenceFrameDeletedHandler);
-                m_ReferenceFrameManager.SubscribeTo_ReferenceFrameChanged(ReferenceFrameChangedHandler);
+                m_ReferenceFrameManager.SubscribeTo_ReferenceFrameAdded(ReferenceFrameAddedHandler, 0);
+                m_ReferenceFrameManager.SubscribeTo_ReferenceFrameDeleted(ReferenceFrameDeletedHandler, 0);
+                m_ReferenceFrameManager.SubscribeTo_ReferenceFrameChanged(ReferenceFrameChangedHandler, 0);
             }
 
             UpdateGPSDevicesAvailable(false);

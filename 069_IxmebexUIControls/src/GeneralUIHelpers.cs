@@ -108,8 +108,8 @@ namespace Ixmebex.UIControls
             Dictionary<string, BitmapImage> serialPortsToIconsDictionary = new Dictionary<string, BitmapImage>();
             foreach (IDevice device in deviceList)
             {
-                var commsDevice0 = device.GetCommsInterface(PortAllocation.Port0);
-                var commsDevice1 = device.GetCommsInterface(PortAllocation.Port1);
+                var commsDevice0 = device.GetCommsInterface(PortAllocation.Primary);
+                var commsDevice1 = device.GetCommsInterface(PortAllocation.Secondary);
                 Type deviceType = device.DeviceType;
                 // A device type outside every known main type yields null here, which
                 // GetWpfImageForUIDType turns into the generic USB serial icon. Every port that a

@@ -378,7 +378,7 @@ namespace Ixmebex.UIControls
                         if (rfChangeEa.UID is HeadingDeviceUID || rfChangeEa.UID is PitchRollDeviceUID || rfChangeEa.UID is INSDeviceUID)
                         {
                             // Only if field has changed
-                            if ((rfChangeEa.ModifiedField & ReferenceFrameDataField.Observables) != 0)
+                            if ((rfChangeEa.ModifiedField & ReferenceFramePropertyField.Observables) != 0)
                             {
                                 UpdateHeadingDevicesAvailable(false);
                             }
@@ -405,9 +405,9 @@ namespace Ixmebex.UIControls
 
             if (m_ReferenceFrameManager != null)
             {
-                m_ReferenceFrameManager.SubscribeTo_ReferenceFrameAdded(ReferenceFrameAddedHandler);
-                m_ReferenceFrameManager.SubscribeTo_ReferenceFrameDeleted(ReferenceFrameDeletedHandler);
-                m_ReferenceFrameManager.SubscribeTo_ReferenceFrameChanged(ReferenceFrameChangedHandler);
+                m_ReferenceFrameManager.SubscribeTo_ReferenceFrameAdded(ReferenceFrameAddedHandler, 0);
+                m_ReferenceFrameManager.SubscribeTo_ReferenceFrameDeleted(ReferenceFrameDeletedHandler, 0);
+                m_ReferenceFrameManager.SubscribeTo_ReferenceFrameChanged(ReferenceFrameChangedHandler, 0);
             }
 
             UpdateHeadingDevicesAvailable(false);

@@ -289,7 +289,7 @@ namespace Ixmebex.Casius
                                 TransformationHomogeneous trans;
                                 if (m_ReferenceFrameMgr.GetTransformation(beaconUID, worldrfUID, out trans))
                                 {
-                                    trans.GetXYZOffset(ref dfBeaconEasting, ref dfBeaconNorthing, ref dfBeaconDepth);
+                                    trans.GetXYZOffset(out dfBeaconEasting, out dfBeaconNorthing, out dfBeaconDepth);
                                 }
                             }
                         }
@@ -307,7 +307,7 @@ namespace Ixmebex.Casius
                         dfBeaconLongitude = 0;
                         // The converter takes northing first and then easting, and projects using
                         // the geodesy manager's current UTM zone.
-                        m_GeodesyManager.ConvertUTMtoLatLongUsingCurrentUTMZone(dfBeaconNorthing, dfBeaconEasting, ref dfBeaconLatitude, ref dfBeaconLongitude);
+                        m_GeodesyManager.ConvertUTMtoLatLongUsingCurrentUTMZone(dfBeaconNorthing, dfBeaconEasting, out dfBeaconLatitude, out dfBeaconLongitude);
                         casius2XMLFile.AddBeacon(beaconUID.Value, sBeaconName, sBeaconChannel, dfBeaconLatitude, dfBeaconLongitude, dBeaconHeight, standoffDepth, beaconPositionPrecision);
                     }
                 }
@@ -595,7 +595,7 @@ namespace Ixmebex.Casius
                                             TransformationHomogeneous trans;
                                             if (m_ReferenceFrameMgr.GetTransformation(beaconUID, worldrfUID, out trans))
                                             {
-                                                trans.GetXYZOffset(ref dfBeaconEasting, ref dfBeaconNorthing, ref dfBeaconHeight);
+                                                trans.GetXYZOffset(out dfBeaconEasting, out dfBeaconNorthing, out dfBeaconHeight);
                                                 ++cnt2;
                                                 bDepth2 += -dfBeaconHeight;
                                             }
@@ -681,19 +681,19 @@ namespace Ixmebex.Casius
                         m_GPSRecords.Clear();
                         m_USBLRangeRecords.Clear();
 
-                        eDataRetrievalMethod eMethod = eDataRetrievalMethod.Cooked;
+                        eDataRetrievalMethod eMethod = eDataRetrievalMethod.Buffered;
                         // Every read here uses cooked data and a limit of 200 items.
                         int maxItems = 200;
-                        m_Logger.Read(Ixmebex.NLogger.Repository.DataItemType.PitchRollHeading, null, null, null, new Ixmebex.NLogger.Repository.ReadDataLimits(pair.From, pair.To, 0), eMethod, maxItems, ProcessPitchRollHeadingData);
+                        m_Logger.Read(Ixmebex.NLogger.Repository.DataItemType.PitchRollHeadingObs, null, null, null, new Ixmebex.NLogger.Repository.ReadDataLimits(pair.From, pair.To, 0), eMethod, maxItems, ProcessPitchRollHeadingData);
                         bool bResult1 = m_DataRetrievalCompleteEvents[(int)DataSet.ePitchRollHeadingObs].WaitOne(20000);
 
-                        m_Logger.Read(Ixmebex.NLogger.Repository.DataItemType.PitchRoll, null, null, null, new Ixmebex.NLogger.Repository.ReadDataLimits(pair.From, pair.To, 0), eMethod, maxItems, ProcessPitchRollData);
+                        m_Logger.Read(Ixmebex.NLogger.Repository.DataItemType.PitchRollObs, null, null, null, new Ixmebex.NLogger.Repository.ReadDataLimits(pair.From, pair.To, 0), eMethod, maxItems, ProcessPitchRollData);
                         bool bResult2 = m_DataRetrievalCompleteEvents[(int)DataSet.ePitchRollObs].WaitOne(20000);
 
-                        m_Logger.Read(Ixmebex.NLogger.Repository.DataItemType.Heading, null, null, null, new Ixmebex.NLogger.Repository.ReadDataLimits(pair.From, pair.To, 0), eMethod, maxItems, ProcessHeadingData);
+                        m_Logger.Read(Ixmebex.NLogger.Repository.DataItemType.HeadingObs, null, null, null, new Ixmebex.NLogger.Repository.ReadDataLimits(pair.From, pair.To, 0), eMethod, maxItems, ProcessHeadingData);
                         bool bResult3 = m_DataRetrievalCompleteEvents[(int)DataSet.eHeadingObs].WaitOne(20000);
 
-                        m_Logger.Read(Ixmebex.NLogger.Repository.DataItemType.GPSPosition, null, null, null, new Ixmebex.NLogger.Repository.ReadDataLimits(pair.From, pair.To, 0), eMethod, maxItems, ProcessGPSPositionData);
+                        m_Logger.Read(Ixmebex.NLogger.Repository.DataItemType.GPSLatLongObs, null, null, null, new Ixmebex.NLogger.Repository.ReadDataLimits(pair.From, pair.To, 0), eMethod, maxItems, ProcessGPSPositionData);
                         bool bResult4 = m_DataRetrievalCompleteEvents[(int)DataSet.eGPSObs].WaitOne(20000);
 
                         m_Logger.Read(Ixmebex.NLogger.Repository.DataItemType.USBLRangeObs, null, null, null, new ReadDataLimits(pair.From, pair.To, 0), eMethod, maxItems, ProcessUSBLRangeObsData);
@@ -701,7 +701,7 @@ namespace Ixmebex.Casius
 
                         // Grid positions are read only for filter UID 4, matching the filter
                         // GetAveragePosition keeps.
-                        m_Logger.Read(Ixmebex.NLogger.Repository.DataItemType.GridPositionObs, null, null, null, new ReadDataLimits(pair.From, pair.To, Ixmebex.NLogger.Repository.eDataTypeRetrieval.ByFilterUID, 4L, 0), eMethod, maxItems, ProcessGridPositionData);
+                        m_Logger.Read(Ixmebex.NLogger.Repository.DataItemType.GridPositionObs, null, null, null, new ReadDataLimits(pair.From, pair.To, Ixmebex.NLogger.Repository.eDataTypeRetrieval.Estimates, 4L, 0), eMethod, maxItems, ProcessGridPositionData);
                         bool bResult6 = m_DataRetrievalCompleteEvents[(int)DataSet.eGridPositionObs].WaitOne(20000);
                         // Attitude counts as complete when the combined pitch-roll-heading read
                         // finished, or when both the separate pitch-roll and heading reads did.

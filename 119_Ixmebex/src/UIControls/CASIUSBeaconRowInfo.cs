@@ -1,6 +1,4 @@
 using CASIUS;
-using CASIUS.DeNovoSpecificUI;
-using Ixmebex.MathsHelper;
 using Ixmebex.UID;
 using Ixmebex.Casius;
 

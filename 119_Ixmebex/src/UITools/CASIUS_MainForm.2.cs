@@ -16,21 +16,17 @@ using System.Globalization;
 
 using Ixmebex.UIControls;
 using Ixmebex.UI;
-using Ixmebex.UI.Resources;
 using Ixmebex.Helpers;
 using Ixmebex.NLogger;
 using Ixmebex.NLogger.Helper;
 using Ixmebex.SystemManager;
 using Ixmebex.EventModel;
 using Ixmebex.Generic.DataTypes.Primitives;
-using Ixmebex.SharedEvents;
 using Ixmebex.Time;
 using Ixmebex.UID;
 using Ixmebex.DeviceManager.Interface;
-using Ixmebex.HydroAcoustics;
 using Ixmebex.DeviceManager.TransceiverInterface;
 using Ixmebex.INS.Interface;
-using Ixmebex.LoggableData;
 using Ixmebex.Casius;
 using Ixmebex.NTracker;
 using Ixmebex.NReferenceFrame;
@@ -297,7 +293,7 @@ namespace Ixmebex.UITools
                     {
                         // The Windows Forms tool receives the output path unchanged, including its
                         // original letter case.
-                        m_CasiusProcessingForm = new Ixmebex.UITools.CASIUS.MainForm(this.m_OutputDirectoryTextBox.Text);
+                        m_CasiusProcessingForm = new global::CASIUS.MainForm(this.m_OutputDirectoryTextBox.Text);
 
                         UpdateProcessButtonState();
 
@@ -386,7 +382,7 @@ namespace Ixmebex.UITools
                                         // Fills the transform between the transceiver's current
                                         // parent and the top-level frame. When the parent is the
                                         // top-level frame itself, both UIDs passed here are equal.
-                                        m_ReferenceFrameManager.GetTransformation(TopLevelParentUID, NewParentUID, ref Current_NewParentToTopLevelTransform);
+                                        m_ReferenceFrameManager.GetTransformation(TopLevelParentUID, NewParentUID, out Current_NewParentToTopLevelTransform);
 
                                         // Calc Transform from what we are about to set as distance and new parent
                                         TransformationHomogeneous ParentToTcvrTransform = new TransformationHomogeneous(ParentToTcvr, new PositionXYZ(0, 0, 0));
@@ -543,7 +539,7 @@ namespace Ixmebex.UITools
 
                             // Parse the output file and get the results
                             if (ParentToTcvr != null && ParentToTcvrDistance != null
-                                && ParseCASIUSOutputFile(out ParentToTcvr, out ParentToTcvrDistance))
+                                && ParseCASIUSOutputFile(ref ParentToTcvr, ref ParentToTcvrDistance))
                             {
                                 // Now apply the results to the reference frame
                                 // From current config, get the transform from top level parent to 'new parent'
@@ -551,7 +547,7 @@ namespace Ixmebex.UITools
                                 UID.ReferenceFrameUID TopLevelParentUID = m_ReferenceFrameManager.GetTopLevelParent(deviceUID);
                                 UID.ReferenceFrameUID NewParentUID = TransceiverReferenceFrame.GetParentUID();
                                 TransformationHomogeneous Current_NewParentToTopLevelTransform = new TransformationHomogeneous();
-                                m_ReferenceFrameManager.GetTransformation(TopLevelParentUID, NewParentUID, ref Current_NewParentToTopLevelTransform);
+                                m_ReferenceFrameManager.GetTransformation(TopLevelParentUID, NewParentUID, out Current_NewParentToTopLevelTransform);
 
                                 // Calc Transform from what we are about to set as distance and new parent
                                 TransformationHomogeneous ParentToTcvrTransform = new TransformationHomogeneous(ParentToTcvr, new PositionXYZ(0, 0, 0));

@@ -8,19 +8,10 @@
  * added, deleted, changed and parent-changed handlers reach the controls they update.
  */
 using Ixmebex.Colours;
-using Ixmebex.DataTypes.Casius;
-using Ixmebex.Export;
-using Ixmebex.Export.Sxdi;
-using Ixmebex.General.Enum;
 using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Helpers;
-using Ixmebex.Images;
-using Ixmebex.JobFile;
-using Ixmebex.LongBaseline;
-using Ixmebex.MainUIHost;
 using Ixmebex.NLogger;
 using Ixmebex.NLogger.Helper;
-using Ixmebex.NLogger.NLoggerCore;
 using Ixmebex.NReferenceFrame;
 using Ixmebex.UID;
 using Ixmebex.UIControls;
@@ -622,12 +613,12 @@ namespace Ixmebex.UITools
                     if (rf == null || bri == null) return;
 
                     // ModifiedField is tested as a bit mask, so one event can flag several fields.
-                    if ((args.ModifiedField & ReferenceFrameField.ATTRIBUTE_NAME) != 0)
+                    if ((args.ModifiedField & ReferenceFramePropertyField.Name) != 0)
                     {
                         bri.BeaconNameAndImagesBox.TextBox.Text = rf.GetName();
                     }
 
-                    if ((args.ModifiedField & ReferenceFrameField.ATTRIBUTE_STATE) != 0)
+                    if ((args.ModifiedField & ReferenceFramePropertyField.BeaconCalibrationState) != 0)
                     {
                         Image stateStatusImage = null;
                         Image parentStateImage = null;

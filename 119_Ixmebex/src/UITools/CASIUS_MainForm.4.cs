@@ -94,7 +94,7 @@ namespace Ixmebex.UITools
 
                         /// if successful ranging rollup then increment count ///
 
-                        if ((RDI.Status & eDisplayInfoStatus.SurveyableRangeValid) == eDisplayInfoStatus.SurveyableRangeValid)
+                        if ((RDI.Status & RangeStatus.TravelTimeValid) == RangeStatus.TravelTimeValid)
                         {
                             /// check the beacon's transceiver was used ? ///
                             /// i.e. nodeUIDList[nodeUIDList.Count - 3] == TransceiverUID ///
@@ -242,7 +242,7 @@ namespace Ixmebex.UITools
 
                 /// Simulate status and parent atrributes changed in events from ReferenceFrameManager
                 /// and call same functions to update UI
-                ReferenceFrameChangedEventArgs ea = new ReferenceFrameChangedEventArgs(RefFrm.Data.UID, ReferenceFramePropertyField.Default);
+                ReferenceFrameChangedEventArgs ea = new ReferenceFrameChangedEventArgs(RefFrm.Data.UID, ReferenceFramePropertyField.All);
 
                 UpdateUIAfterReferenceFrameChanged(ea);
 
@@ -447,7 +447,7 @@ namespace Ixmebex.UITools
 
                     // Reads calibration events forward across the range in their original format;
                     // ProcessLoggerRead filters and pairs them.
-                    m_LoggerInterface.Read(DataItemType.CalibrationEvent, null, null, null, new ReadDataLimits(m_LoggedDataDateTimeRange.From, m_LoggedDataDateTimeRange.To, eDirection.Forward, eLogType.New_or_Old, 0), eDataRetrievalMethod.OriginalFormat, 0, ProcessLoggerRead);
+                    m_LoggerInterface.Read(DataItemType.CalibrationEvent, null, null, null, new ReadDataLimits(m_LoggedDataDateTimeRange.From, m_LoggedDataDateTimeRange.To, eDirection.Ascending, eLogType.eCalEventLog, 0), eDataRetrievalMethod.Full, 0, ProcessLoggerRead);
                     // Ten-second limit. On timeout the pairs list holds whatever the callback has
                     // added so far, which may be nothing.
                     m_CasiusDataRetrievalCompleteEvent.WaitOne(10000, false);
@@ -831,7 +831,7 @@ namespace Ixmebex.UITools
             {
                 for (int iRow = 1; iRow <= m_CollectedDataLegsTable.RowCount - 2; iRow++)
                 {
-                    CASIUSFromToDateTimeRowInfo DateTimeRow = GetFromToDateTimeRowControls(iRow);
+                    FromToDateTimeRowInfo DateTimeRow = GetFromToDateTimeRowControls(iRow);
 
                     if(DateTimeRow.UseCheckBox.Checked)
                         iNoLegs++;
@@ -850,7 +850,7 @@ namespace Ixmebex.UITools
         /// which has a .crs extension. Returns true only if the file loaded and every queried node
         /// was present with a value.
         /// </summary>
-        private bool ParseCASIUSOutputFile(ref IPitchRollHeading oOrientation, ref IPositionXYZ oXYZOffset)
+        private bool ParseCASIUSOutputFile(ref PitchRollHeading oOrientation, ref PositionXYZ oXYZOffset)
         {
             bool bParsed = false;
 

@@ -105,7 +105,7 @@ namespace Ixmebex.UITools
 		/// </summary>
 		private ManualResetEvent m_CasiusDataRetrievalCompleteEvent = new ManualResetEvent(false);
 
-		private CASIUS.MainForm m_CasiusProcessingForm = null;
+		private global::CASIUS.MainForm m_CasiusProcessingForm = null;
 		private CASIUS6.MainWindow m_Casius6ProcessingForm = null;
 
 		/// <summary>
@@ -670,7 +670,7 @@ namespace Ixmebex.UITools
 			// and the last row alone.
 			for (int iRow = 1; iRow <= m_CollectedDataLegsTable.RowCount - 2; iRow++)
 			{
-				FromToDateTimeRowControls RowControls = GetFromToDateTimeRowControls(iRow);
+				FromToDateTimeRowInfo RowControls = GetFromToDateTimeRowControls(iRow);
 				RowControls.UseCheckBox.Checked = true;
 			}
 		}
@@ -680,7 +680,7 @@ namespace Ixmebex.UITools
 			// Uses the same row range as Select All, clearing rather than setting each Use box.
 			for (int iRow = 1; iRow <= m_CollectedDataLegsTable.RowCount - 2; iRow++)
 			{
-				FromToDateTimeRowControls RowControls = GetFromToDateTimeRowControls(iRow);
+				FromToDateTimeRowInfo RowControls = GetFromToDateTimeRowControls(iRow);
 				RowControls.UseCheckBox.Checked = false;
 			}
 		}

@@ -1,0 +1,27 @@
+/*
+ * Event-log numbers for the exceptions the calibration data-collection window logs while it keeps
+ * its beacon and data-leg tables. They fill the gap between the window's own numbered events
+ * (82000-82022 for its handlers and export and archive phases, 82038 onwards for its range counts,
+ * logging and button states), in the order the table code uses them.
+ */
+namespace Ixmebex.UITools
+{
+    public enum LOGGER_MSG_EVENT_ID
+    {
+        CASIUS_MAINFORM_CLEAR_BEACON_TABLE_EXCEPTION = 82023,
+        CASIUS_MAINFORM_GET_BEACON_ROW_CONTROLS_EXCEPTION,
+        CASIUS_MAINFORM_POPULATE_BEACON_TABLE_EXCEPTION,
+        CASIUS_MAINFORM_ADD_BEACON_ROW_EXCEPTION,
+        CASIUS_MAINFORM_INSERT_BEACON_ROW_EXCEPTION,
+        CASIUS_MAINFORM_REMOVE_BEACON_ROW_EXCEPTION,
+        CASIUS_MAINFORM_CLEAR_FROM_TO_TABLE_EXCEPTION,
+        CASIUS_MAINFORM_GET_FROM_TO_ROW_CONTROLS_EXCEPTION,
+        CASIUS_MAINFORM_POPULATE_FROM_TO_ROWS_EXCEPTION,
+        CASIUS_MAINFORM_ADD_FROM_TO_ROW_EXCEPTION,
+        CASIUS_MAINFORM_INSERT_FROM_TO_ROW_EXCEPTION,
+        CASIUS_MAINFORM_REFERENCE_FRAME_ADDED_EXCEPTION,
+        CASIUS_MAINFORM_REFERENCE_FRAME_DELETED_EXCEPTION,
+        CASIUS_MAINFORM_REFERENCE_FRAME_CHANGED_EXCEPTION,
+        CASIUS_MAINFORM_REFERENCE_FRAME_PARENT_CHANGED_EXCEPTION
+    }
+}
