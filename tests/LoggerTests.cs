@@ -4,6 +4,7 @@
  * ReadData reads them back by time range, returns nothing for an empty time range and stops a
  * cancelled read before the next repository; lifespan housekeeping has the logger administrator
  * remove an old, offline repository and keeps the active one.
+ * A depth read back from SQLite keeps its time stamp and parent frame.
  */
 using System;
 using System.Collections.Generic;
@@ -224,6 +225,33 @@ namespace Tests
 
             var empty = new ReadDataLimits(new CommonTime(t0.AddHours(1)), new CommonTime(t0.AddHours(2)));
             Assert.AreEqual(0, Read(h => reader.ReadDataSet(DataItemType.DepthObs, null, null, null, empty, eDataRetrievalMethod.Full, 100, h)).Count);
+        }
+
+        [TestMethod]
+        public void Repository_SQLiteRead_KeepsTimeStampAndParent()
+        {
+            IRepositoryDetails rep = CreateRepository("Job_1");
+            var itp = new TimeProvider();
+            var writer = new WriteData(new Mock<ILogger>().Object, itp, eRepositoryType.SQLite);
+            Assert.IsTrue(writer.SetActiveLog(rep));
+            var t0 = new DateTime(2024, 5, 1, 12, 0, 0);
+            var parent = new VehicleReferenceFrameUID();
+            var obs = new DepthObs(new DepthObsUID(), new DeviceUID(), parent, null, new InstrumentTime(t0.Ticks, 1), 42.0, true);
+            Assert.IsTrue(writer.WriteDataSet(new List<ILoggerDataItem> { new LoggerDataItem(obs, new CommonTime(t0)) }));
+            Flush(writer);
+
+            rep.DTOpened = new CommonTime(t0.AddMinutes(-1));
+            rep.Online = true;
+            var reader = new ReadData(eRepositoryType.SQLite, itp);
+            Assert.IsTrue(reader.AddRepositoryLog(rep));
+            var around = new ReadDataLimits(new CommonTime(t0.AddMinutes(-1)), new CommonTime(t0.AddMinutes(1)));
+            DepthObs read = (DepthObs)Read(h => reader.ReadDataSet(DataItemType.DepthObs, null, null, null, around, eDataRetrievalMethod.Full, 100, h)).Single().DataItem;
+            Assert.AreEqual(t0.Ticks, read.TimeStamp.Ticks);
+            Assert.IsInstanceOfType(read.ParentUID, typeof(VehicleReferenceFrameUID));
+            Assert.AreEqual(parent.Value, read.ParentUID.Value);
+
+            var before = new ReadDataLimits(new CommonTime(t0.AddHours(-2)), new CommonTime(t0.AddHours(-1)));
+            Assert.AreEqual(0, Read(h => reader.ReadDataSet(DataItemType.DepthObs, null, null, null, before, eDataRetrievalMethod.Full, 100, h)).Count);
         }
     }
 }

@@ -601,7 +601,7 @@ namespace Ixmebex.NLogger.Repository
                             }
 
                             // determines which common fields to extract
-                            Dictionary<string, string> dictReaderColInfo = GetRetrievedDataColumnInfo();
+                            Dictionary<string, string> dictReaderColInfo = GetRetrievedSQLiteDataColumnInfo();
                             // A single DataItem is refilled per row by
                             // ExtractSQLiteRecordsDataItem, so its values must be copied out
                             // before the next Read.

@@ -718,7 +718,7 @@ namespace Ixmebex.NLogger.Repository
                             {
                                 RetrievedData = new List<ILoggerDataItem>();
                             }
-                            Dictionary<string, string> ColInfo = GetRetrievedDataColumnInfo();
+                            Dictionary<string, string> ColInfo = GetRetrievedSQLiteDataColumnInfo();
                             DataItem ObsCommonInfo = new DataItem();
                             CommonTime InsertTime = CommonTime.MinValue;
 

@@ -484,7 +484,7 @@ namespace Ixmebex.NLogger.Repository
 
 							// First we need to map the columns/indexs in the Reader data to the expected DataItem properties.
 							// This step is required to ignore columns/data returned by the query that are not required.
-							Dictionary<string, string> ColumnInfo = GetRetrievedDataColumnInfo();
+							Dictionary<string, string> ColumnInfo = GetRetrievedSQLiteDataColumnInfo();
 
 
 							// As in the SQL Server reader, one DataItem is filled per row.

@@ -440,7 +440,7 @@ namespace Ixmebex.NLogger.Repository
                 RetrievedData = new List<ILoggerDataItem>();
               }
 
-              Dictionary<string, string> ColumnDictionary = GetRetrievedDataColumnInfo();
+              Dictionary<string, string> ColumnDictionary = GetRetrievedSQLiteDataColumnInfo();
 
               // The DataItem is reused for every row; each row's base fields overwrite those of
               // the previous row.

@@ -619,8 +619,7 @@ namespace Ixmebex.NLogger.Repository
 		{
 			// Uses the same clause order as the T-SQL builder, without SET NOCOUNT or TOP. The row
 			// limit is appended as LIMIT after ORDER BY, where SQLite expects it. The date clause
-			// comes from GenerateTSQLWhereDateClause here too, so its output has to be valid in
-			// both dialects.
+			// comes from GenerateSQLiteWhereDateClause.
 			string sSQL = "";
 
 			if (CalibEventTypes != null && CalibEventTypes.Count > 0)
@@ -634,7 +633,7 @@ namespace Ixmebex.NLogger.Repository
 					string sFrom = "FROM CalibrationEvents ";
 
 					// Date/time clause.
-					string sWhereDateTimeClause = GenerateTSQLWhereDateClause(DataLimits, "", false);
+					string sWhereDateTimeClause = GenerateSQLiteWhereDateClause(DataLimits, "");
 					AddWhereClauseToList(ref WhereClauses, sWhereDateTimeClause);
 
 					// Calibration event type clause.
@@ -715,7 +714,7 @@ namespace Ixmebex.NLogger.Repository
 							}
 
 							// Pre-get column indexes.
-							Dictionary<string, string> dicRetrievedDataColumnInfo = GetRetrievedDataColumnInfo();
+							Dictionary<string, string> dicRetrievedDataColumnInfo = GetRetrievedSQLiteDataColumnInfo();
 
 							//Reusable objects.
 							DataItem oRecordDataItem = new DataItem();

@@ -723,7 +723,7 @@ namespace Ixmebex.NLogger.Repository
                             }
 
                             // create a dictionary for the column count in the data reader
-                            Dictionary<string, string> columns = GetRetrievedDataColumnInfo();
+                            Dictionary<string, string> columns = GetRetrievedSQLiteDataColumnInfo();
 
                             // Call Read before accessing data
                             DataItem oTics = new DataItem();

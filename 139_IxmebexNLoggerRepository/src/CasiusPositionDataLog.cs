@@ -497,7 +497,7 @@ namespace Ixmebex.NLogger.Repository
 
                             // Get info on all columns in the data reader.
                             // Which help us verify we're obtaining the correct data.
-                            Dictionary<string, string> ColumnInfo = GetRetrievedDataColumnInfo();
+                            Dictionary<string, string> ColumnInfo = GetRetrievedSQLiteDataColumnInfo();
 
                             // Holder for common logger data components.
                             DataItem Di_CasiusPositionData = new DataItem();

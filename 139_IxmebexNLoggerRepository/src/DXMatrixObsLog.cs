@@ -455,7 +455,7 @@ namespace Ixmebex.NLogger.Repository
                                 RetrievedData = new List<ILoggerDataItem>();
 
                             // Get the columns info specified in the SELECT statement
-                            Dictionary<string, string> dataCol = GetRetrievedDataColumnInfo();
+                            Dictionary<string, string> dataCol = GetRetrievedSQLiteDataColumnInfo();
 
                             DataItem dataItem = new DataItem();
                             CommonTime timeStampNS = CommonTime.MinValue;

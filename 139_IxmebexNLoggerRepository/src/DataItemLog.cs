@@ -1900,24 +1900,20 @@ namespace Ixmebex.NLogger.Repository
 
             try
             {
-                // Builds a SqlConnection from ConnectionString and runs the statement in the same
-                // way as ReadSQLServerDataCount: 60-second timeout, scalar cast to int, 0 on
-                // failure, and the connection closed and cleared in finally.
-                Connection = new SqlConnection(ConnectionString);
-                Command = new SqlCommand();
+                // Opens the log's SQLite connection read-only and runs the statement in the same
+                // way as ReadSQLServerDataCount: 60-second timeout, scalar converted to int (SQLite
+                // counts come back as Int64), 0 on failure, and the connection closed and cleared
+                // in finally.
+                SQLiteCon = GetConnection(this.Repository, true, SQLiteDatabaseOptions.fReadOnly);
+                SQLiteCmd = new SQLiteCommand(sSQL, SQLiteCon);
 
-                if (Connection != null && Command != null)
-                {                    
-                    Command.Connection = Connection;
-
-                    Command.CommandType = System.Data.CommandType.Text;
-                    Command.CommandText = sSQL;
-                    Command.CommandTimeout = 60;
+                if (SQLiteCon != null && SQLiteCmd != null)
+                {
+                    SQLiteCmd.CommandTimeout = 60;
 
                     try
                     {
-                        Connection.Open();
-                        nRecordCount = (int)Command.ExecuteScalar();
+                        nRecordCount = Convert.ToInt32(SQLiteCmd.ExecuteScalar());
                     }
                     catch (Exception ex)
                     {
@@ -1934,10 +1930,10 @@ namespace Ixmebex.NLogger.Repository
             }
             finally 
             {
-                if (Connection != null)
+                if (SQLiteCon != null)
                 {
-                    Connection.Close();
-                    Connection = null;
+                    SQLiteCon.Close();
+                    SQLiteCon = null;
                 }
             }
 
@@ -2601,6 +2597,10 @@ namespace Ixmebex.NLogger.Repository
                 retDataItem.FixNumber = Convert.ToUInt32(ExtractSQLiteRecordsDataValue("FixNumber", (decimal)0, true, ColumnNames));
 
                 nTimeStampTicks = ExtractSQLiteRecordsDataValue("TimeStampNanoSeconds", 0L, bReducedSet, ColumnNames);
+                if (nTimeStampTicks != 0)
+                {
+                    retDataItem.TimeStamp = new InstrumentTime(nTimeStampTicks, 1);
+                }
                 ExtractSQLiteRecordsDataValue("PtpTimeStampNanoSeconds", 0L, bReducedSet, ColumnNames);
 
                 // GetOrdinal throws for a missing column. The && stops at ContainsKey when the

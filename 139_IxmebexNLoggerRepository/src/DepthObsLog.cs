@@ -415,7 +415,7 @@ namespace Ixmebex.NLogger.Repository
                             if (RetrievedData == null) RetrievedData = new List<ILoggerDataItem>();
                             // As in the server reader, column information is fetched once and
                             // shared by every extractor call in the loop.
-                            Dictionary<String, String> colInfo = this.GetRetrievedDataColumnInfo();
+                            Dictionary<String, String> colInfo = this.GetRetrievedSQLiteDataColumnInfo();
                             DataItem retrievedDataItem = new DataItem();
                             // The SQLite item extractor does not fill StoreTime, so every item
                             // built here carries CommonTime.MinValue as its world time.

@@ -506,7 +506,7 @@ namespace Ixmebex.NLogger.Repository
                             }
 
                             // Get a dictionary of column information - key = column_name, value = column_type
-                            Dictionary<string, string> dict = GetRetrievedDataColumnInfo();
+                            Dictionary<string, string> dict = GetRetrievedSQLiteDataColumnInfo();
 
                             // A single DataItem is refilled for each record by
                             // ExtractSQLiteRecordsDataItem.

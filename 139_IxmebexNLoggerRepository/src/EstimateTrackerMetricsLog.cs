@@ -439,7 +439,7 @@ namespace Ixmebex.NLogger.Repository
 
                             // Column information used by the SQLite extraction helpers to find
                             // each named field in the current row.
-                            Dictionary<string, string> DataColumnInfo = this.GetRetrievedDataColumnInfo();
+                            Dictionary<string, string> DataColumnInfo = this.GetRetrievedSQLiteDataColumnInfo();
                             DataItem Record = new DataItem();
                             CommonTime RxTime = CommonTime.MinValue;
 

@@ -931,7 +931,7 @@ namespace Ixmebex.NLogger.Repository
 							if (RetrievedData == null)
 								RetrievedData = new List<ILoggerDataItem>();
 
-							Dictionary<string, string> ColumnInfoForSelectedData = GetRetrievedDataColumnInfo();
+							Dictionary<string, string> ColumnInfoForSelectedData = GetRetrievedSQLiteDataColumnInfo();
 
 							//DataItem here contains the everything that we will send to the client
 							//From that we create a LoggerDataItem which contains everything we know

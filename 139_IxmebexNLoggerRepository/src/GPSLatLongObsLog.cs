@@ -777,7 +777,7 @@ namespace Ixmebex.NLogger.Repository
                             }
 
                             // Obtain this data already just once to speed up retrieval process.
-                            Dictionary<String, String> RetrievedDataColumns = GetRetrievedDataColumnInfo();
+                            Dictionary<String, String> RetrievedDataColumns = GetRetrievedSQLiteDataColumnInfo();
 
                             // Reused for every row as in ReadSQLServerData, so its fields must be
                             // copied into the new observation before the next Read.
@@ -951,9 +951,8 @@ namespace Ixmebex.NLogger.Repository
                 String SQLFrom = "FROM GPSLatLongObs g JOIN LatLongObs l ON g.ObsUID = l.ObsUID ";
 
                 // Insert WHERE clause
-                String sWhereDateClause = this.GenerateTSQLWhereDateClause(DataLimits, "g", false);
-                // The date clause comes from the same helper as in the T-SQL statement, applied to
-                // alias g.
+                String sWhereDateClause = this.GenerateSQLiteWhereDateClause(DataLimits, "g");
+                // The date clause comes from the SQLite helper, applied to alias g.
                 AddWhereClauseToList(ref WhereClauses, sWhereDateClause);
 
                 // Obtain the data wanted filter SQL clauses.

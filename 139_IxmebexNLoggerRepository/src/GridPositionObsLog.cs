@@ -888,7 +888,7 @@ namespace Ixmebex.NLogger.Repository
                                 RetrievedData = new List<ILoggerDataItem>();
                             }
 
-                            Dictionary<String, String> ColumnInfo = GetRetrievedDataColumnInfo();
+                            Dictionary<String, String> ColumnInfo = GetRetrievedSQLiteDataColumnInfo();
                             DataItem dataItem = new DataItem();
                             CommonTime logTime = CommonTime.MinValue;
                             while (SQLiteReader.Read())

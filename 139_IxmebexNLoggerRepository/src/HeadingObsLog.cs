@@ -734,7 +734,7 @@ namespace Ixmebex.NLogger.Repository
                             if (RetrievedData == null)
                                 RetrievedData = new List<ILoggerDataItem>();
 
-                            Dictionary<string, string> RetrievedColumns = GetRetrievedDataColumnInfo();
+                            Dictionary<string, string> RetrievedColumns = GetRetrievedSQLiteDataColumnInfo();
 
                             DataItem PhysObsUIDArray = new DataItem();
 

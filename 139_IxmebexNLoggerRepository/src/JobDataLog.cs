@@ -790,7 +790,7 @@ namespace Ixmebex.NLogger.Repository
                                 RetrievedData = new List<ILoggerDataItem>();
                             }
 
-                            var returnedData = GetRetrievedDataColumnInfo();
+                            var returnedData = GetRetrievedSQLiteDataColumnInfo();
 
                             while(SQLiteReader.Read())
                             {
@@ -912,9 +912,8 @@ namespace Ixmebex.NLogger.Repository
                 
                 string sFrom = "FROM Job ";
 
-                // The date clause comes from GenerateTSQLWhereDateClause, the same builder the SQL
-                // Server select uses.
-                string sWhereDateClause = GenerateTSQLWhereDateClause(DataLimits, "", false);
+                // The date clause comes from GenerateSQLiteWhereDateClause.
+                string sWhereDateClause = GenerateSQLiteWhereDateClause(DataLimits, "");
                 AddWhereClauseToList(ref WhereList, sWhereDateClause);
 
                 string sPreRecordDate = GetPrePostDate(DataLimits, "<");
@@ -1029,8 +1028,8 @@ namespace Ixmebex.NLogger.Repository
                 string sCountClause = "SELECT COUNT(*) ";
                 string sFrom = "FROM Job ";
 
-                // The date clause here comes from GenerateSQLiteWhereDateClause, not the
-                // GenerateTSQLWhereDateClause used by GenerateSQLiteStatement.
+                // The date clause here comes from GenerateSQLiteWhereDateClause, as in
+                // GenerateSQLiteStatement.
                 string sWhereDateClause = GenerateSQLiteWhereDateClause(DataLimits, "");
                 AddWhereClauseToList(ref WhereList, sWhereDateClause);
                 string sWhere = GetWhereClauseFromList(WhereList);

@@ -942,7 +942,7 @@ namespace Ixmebex.NLogger.Repository
                             {
                                 RetrievedData = new List<ILoggerDataItem>();
                             }
-                            Dictionary<string, string> colInfo = GetRetrievedDataColumnInfo();
+                            Dictionary<string, string> colInfo = GetRetrievedSQLiteDataColumnInfo();
                             DataItem obsDataItem = new DataItem();
                             CommonTime ctFirstRecordTimeStamp = CommonTime.MinValue;
 
@@ -1229,9 +1229,8 @@ namespace Ixmebex.NLogger.Repository
                 // The same join layout as SQL Server: inner joins drop LBL rows that lack a
                 // RangeObs or Nodes row, and the outer join keeps rows without a beacon vector.
                 string sFROM = "FROM LBLRangeObs l JOIN RangeObs r ON l.ObsUID = r.ObsUID JOIN Nodes n ON l.ObsUID = n.ObsUID " + sBVOTableJoin;
-                // The date filter comes from the same GenerateTSQLWhereDateClause helper the SQL
-                // Server builder uses, again with alias l.
-                string SQLDateClause = this.GenerateTSQLWhereDateClause(DataLimits, "l", false);
+                // The date filter comes from GenerateSQLiteWhereDateClause, again with alias l.
+                string SQLDateClause = this.GenerateSQLiteWhereDateClause(DataLimits, "l");
                 AddWhereClauseToList(ref WhereClauseList, SQLDateClause);
                 string SelectedSources = this.GetSelectedSources(Sources);
                 AddWhereClauseToList(ref WhereClauseList, SelectedSources);

@@ -336,7 +336,7 @@ namespace Ixmebex.NLogger.Repository
                                 if (RetrievedData == null)
                                     RetrievedData = new List<ILoggerDataItem>();
 
-                                Dictionary<string, string> dicColumns = GetRetrievedDataColumnInfo();
+                                Dictionary<string, string> dicColumns = GetRetrievedSQLiteDataColumnInfo();
 
                                 DataItem item = new DataItem();
                                 // received keeps CommonTime.MinValue for every row, since the

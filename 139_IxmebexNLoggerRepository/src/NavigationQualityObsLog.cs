@@ -619,7 +619,7 @@ namespace Ixmebex.NLogger.Repository
 
                         // Column info is fetched once and shared by every extract call in this
                         // query.
-                        Dictionary<string, string> RetrievedDataColumnInfo = GetRetrievedDataColumnInfo();
+                        Dictionary<string, string> RetrievedDataColumnInfo = GetRetrievedSQLiteDataColumnInfo();
 
                         // One DataItem is reused and refilled by ExtractSQLiteRecordsDataItem for
                         // each row.

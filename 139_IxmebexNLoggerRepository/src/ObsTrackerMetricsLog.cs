@@ -443,7 +443,7 @@ namespace Ixmebex.NLogger.Repository
                             }
 
                             // Get Column info
-                            Dictionary<string, string> dRetrievedDataColumnInfo = GetRetrievedDataColumnInfo();
+                            Dictionary<string, string> dRetrievedDataColumnInfo = GetRetrievedSQLiteDataColumnInfo();
 
                             // Common IDataItem stuff is stored in the following object, but needs copying to the Derived DataItem
                             Observations.DataItem CommonDataItem = new Observations.DataItem();

@@ -468,7 +468,7 @@ namespace Ixmebex.NLogger.Repository
                             if (RetrievedData == null)
                                 RetrievedData = new List<ILoggerDataItem> ();
 
-                            Dictionary<string, string> ReadDataColumnInfo = GetRetrievedDataColumnInfo ();
+                            Dictionary<string, string> ReadDataColumnInfo = GetRetrievedSQLiteDataColumnInfo();
 
                             var Corrections = new DataItem ();
 

@@ -97,7 +97,7 @@ namespace Ixmebex.NLogger.Repository
             if (RetrievedData == null)
                 RetrievedData = new List<ILoggerDataItem>();
 
-            Dictionary<string, string> cols = GetRetrievedDataColumnInfo();
+            Dictionary<string, string> cols = bSQLite ? GetRetrievedSQLiteDataColumnInfo() : GetRetrievedDataColumnInfo();
             DataItem unpacker = new DataItem();
             while (rdr.Read())
             {

@@ -417,7 +417,7 @@ namespace Ixmebex.NLogger.Repository
               if (RetrievedData == null)
                 RetrievedData = new List<ILoggerDataItem> ();
 
-              Dictionary<string, string> ColumnNames = GetRetrievedDataColumnInfo ();
+              Dictionary<string, string> ColumnNames = GetRetrievedSQLiteDataColumnInfo();
               DataItem DataItemUnpacker = new DataItem (); 
               // This reader never updates TimeOrSample, so every item it adds carries
               // CommonTime.MinValue.

@@ -424,7 +424,7 @@ namespace Ixmebex.NLogger.Repository
                                 RetrievedData = new List<ILoggerDataItem>() ;
 
                             // First retrieve all the column info for all the columns in the data retrieved and whether they are null or not...
-                            Dictionary<string, string> dColumnInfo = GetRetrievedDataColumnInfo() ;
+                            Dictionary<string, string> dColumnInfo = GetRetrievedSQLiteDataColumnInfo() ;
 
                             // Mutual...
                             DataItem      TempDataItem = new DataItem() ;

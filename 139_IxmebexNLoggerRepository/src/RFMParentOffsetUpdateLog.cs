@@ -598,7 +598,7 @@ namespace Ixmebex.NLogger.Repository
                             if (RetrievedData == null)
                                 RetrievedData = new List<ILoggerDataItem>();
 
-                            Dictionary<string, string> headerInfo = GetRetrievedDataColumnInfo();
+                            Dictionary<string, string> headerInfo = GetRetrievedSQLiteDataColumnInfo();
 
                             DataItem dataItem = new DataItem();
                             CommonTime creationTime = CommonTime.MinValue;
@@ -717,7 +717,7 @@ namespace Ixmebex.NLogger.Repository
                 string strFrom = "FROM RFMParentOffsetUpdate ";
 
                 //Where
-                string dateClause = GenerateTSQLWhereDateClause(DataLimits, "", false);
+                string dateClause = GenerateSQLiteWhereDateClause(DataLimits, "");
                 AddWhereClauseToList(ref whereClauses, dateClause);
                 string strSourceSelect = GetSelectedSources(Sources, "");
                 AddWhereClauseToList(ref whereClauses, strSourceSelect);

@@ -1012,7 +1012,7 @@ namespace Ixmebex.NLogger.Repository
                             if (RetrievedData == null) { RetrievedData = new List<ILoggerDataItem>(); }
 
                             //Get metadata and data indxed by the column names for all fields
-                            Dictionary<string, string> columnInfo = GetRetrievedDataColumnInfo();
+                            Dictionary<string, string> columnInfo = GetRetrievedSQLiteDataColumnInfo();
 
                             //generate an empty one so we dont re-create it every loop
                             DataItem sourceData = new DataItem();

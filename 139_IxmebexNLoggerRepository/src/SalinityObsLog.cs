@@ -427,7 +427,7 @@ namespace Ixmebex.NLogger.Repository
                                 RetrievedData = new List<ILoggerDataItem>();
                             }
 
-                            Dictionary<string, string> dictRetrievedDataCols = GetRetrievedDataColumnInfo();
+                            Dictionary<string, string> dictRetrievedDataCols = GetRetrievedSQLiteDataColumnInfo();
                             DataItem dataItem = new DataItem();
                             CommonTime timeStampToggle = CommonTime.MinValue;
 

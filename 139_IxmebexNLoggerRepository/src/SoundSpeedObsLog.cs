@@ -531,7 +531,7 @@ namespace Ixmebex.NLogger.Repository
 
                             // Same column info and reduced-set handling as the SQL Server reader,
                             // but extracted through the SQLite-specific helpers.
-                            Dictionary<string, string> dcRetrievedDataColumnInfo = GetRetrievedDataColumnInfo();
+                            Dictionary<string, string> dcRetrievedDataColumnInfo = GetRetrievedSQLiteDataColumnInfo();
                             DataItem diObs = new DataItem();
                             // ExtractSQLiteRecordsDataItem has no out timestamp. Every SQLite
                             // record is therefore stored with CommonTime.MinValue as its committed

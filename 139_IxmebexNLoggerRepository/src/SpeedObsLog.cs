@@ -396,7 +396,7 @@ namespace Ixmebex.NLogger.Repository
                             if (RetrievedData == null)
                                 RetrievedData = new List<ILoggerDataItem>();
 
-                            Dictionary<string, string> Columns = GetRetrievedDataColumnInfo();
+                            Dictionary<string, string> Columns = GetRetrievedSQLiteDataColumnInfo();
 
                             DataItem DataItem = new DataItem();
                             // The SQLite extractor has no ReceivedTime output, so every item from

@@ -322,7 +322,7 @@ namespace Ixmebex.NLogger.Repository
             {
               if (RetrievedData == null)
                 RetrievedData = new List<ILoggerDataItem>();
-              Dictionary<string, string> dictionary = this.GetRetrievedDataColumnInfo();
+              Dictionary<string, string> dictionary = this.GetRetrievedSQLiteDataColumnInfo();
               DataItem dataItem = new DataItem();
               while (this.SQLiteReader.Read())
               {

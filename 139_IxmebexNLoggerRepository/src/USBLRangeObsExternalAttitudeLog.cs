@@ -1621,7 +1621,7 @@ namespace Ixmebex.NLogger.Repository
 
                             // Set up a dictionary for the data column info (for checking existence fast later on).
 
-                            Dictionary<string, string> dictRetrievedDataColumnInfo = GetRetrievedDataColumnInfo();
+                            Dictionary<string, string> dictRetrievedDataColumnInfo = GetRetrievedSQLiteDataColumnInfo();
 
                             // One DataItem is reused for every row, as in the SQL Server reader.
                             DataItem objDataItem = new DataItem();

@@ -1625,7 +1625,7 @@ namespace Ixmebex.NLogger.Repository
                             }
                             // As in the SQL Server path, the column map is built once and shared
                             // by every extractor call in the loop.
-                            Dictionary<string, string> dicDataReaderColumnNames = GetRetrievedDataColumnInfo();
+                            Dictionary<string, string> dicDataReaderColumnNames = GetRetrievedSQLiteDataColumnInfo();
 
                             DataItem KxKyKzItem = new DataItem();
                             // ExtractSQLiteRecordsDataItem has no timestamp output, so this value

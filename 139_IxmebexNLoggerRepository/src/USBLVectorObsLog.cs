@@ -518,7 +518,7 @@ namespace Ixmebex.NLogger.Repository
                         this.SQLiteReader = this.SQLiteCmd.ExecuteReader();
                         // Built once per query and handed to every extract call below, as in the
                         // SQL Server path.
-                        Dictionary<string, string> DictSQLFieldNameType = this.GetRetrievedDataColumnInfo();
+                        Dictionary<string, string> DictSQLFieldNameType = this.GetRetrievedSQLiteDataColumnInfo();
                         DataItem obj = new DataItem();
                         CommonTime RepoTimeOffset = CommonTime.MinValue;        // Not used and not required for local GetData, only for distributed systems
 

@@ -419,7 +419,7 @@ namespace Ixmebex.NLogger.Repository
                                 RetrievedData = new List<ILoggerDataItem>();
 
                             // Returns The .NET type name. 
-                            Dictionary<string, string> RetrievedDataColumnInfo = GetRetrievedDataColumnInfo();
+                            Dictionary<string, string> RetrievedDataColumnInfo = GetRetrievedSQLiteDataColumnInfo();
 
                             DataItem GenericDataItem = new DataItem();
 

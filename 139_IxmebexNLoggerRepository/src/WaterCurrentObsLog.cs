@@ -420,7 +420,7 @@ namespace Ixmebex.NLogger.Repository
                         {
                             if (RetrievedData == null) RetrievedData = new List<ILoggerDataItem>();
 
-                            Dictionary<string, string> ColumnInfo = GetRetrievedDataColumnInfo();
+                            Dictionary<string, string> ColumnInfo = GetRetrievedSQLiteDataColumnInfo();
                             DataItem DataItem = new DataItem();
 
                             // ExtractSQLiteRecordsDataItem has no time mark output, so every item
