@@ -6,8 +6,9 @@
  * (an INS) are offered as ports named by their port type. GetDeviceAddRef counts a user in;
  * ReleaseDevice counts one out and closes the port when no user is left, ReleaseDeviceDontClose
  * only forgets it. Property changes of every navigation controller are relayed to subscribers.
- * Save writes the navigation controllers under an "NSHs" element; marked as a template, the layer
- * also gives that section as template data.
+ * Save writes the navigation controllers under an "NSHs" element and Load adds them back from it;
+ * marked as a template, the layer also gives that section as template data. Hubs that answer at
+ * one IP address make the network ambiguous: each such hub has an alarm raised until it is alone.
  */
 namespace Ixmebex.Communication
 {
@@ -27,6 +28,8 @@ namespace Ixmebex.Communication
         private readonly List<KeyValuePair<DeviceUID, ICommunicationsController>> m_Controllers = new List<KeyValuePair<DeviceUID, ICommunicationsController>>();
         private readonly List<ICommunicationDevice> m_PassThroughDevices = new List<ICommunicationDevice>();
         private readonly SuperDelegate m_NavControllerPropertyChanged = new SuperDelegate("m_NavControllerPropertyChanged");
+        private readonly SuperDelegate m_DeviceAlarms = new SuperDelegate("m_DeviceAlarms");
+        private readonly HashSet<DeviceUID> m_AmbiguousControllers = new HashSet<DeviceUID>();
         private readonly object m_Lock = new object();
         private bool m_bTemplate;
 
@@ -69,6 +72,23 @@ namespace Ixmebex.Communication
             {
                 nav.SubscribeTo_NavControllerPropertyChanged(NavControllerPropertyChangedRelay);
             }
+            return true;
+        }
+
+        /// <summary>
+        /// A hub saved by Save: added under the UID its element names and given the element's
+        /// settings. False, with navController left null, when the element names no hub UID or
+        /// the hub cannot be added.
+        /// </summary>
+        public bool AddController(XmlElement element, ref INavigationController navController)
+        {
+            NavControllerDeviceUID uid = BaseUID.GenerateUIDFromXML(element.GetElementsByTagName("UID")[0] as XmlElement) as NavControllerDeviceUID;
+            if (uid == null || !AddController(m_bIsESH ? ControllerType.ESH : ControllerType.NSH, uid))
+            {
+                return false;
+            }
+            navController = GetCommunicatonsController(uid) as INavigationController;
+            navController.Update(element);
             return true;
         }
 
@@ -136,6 +156,46 @@ namespace Ixmebex.Communication
             return true;
         }
 
+        public bool SubscribeTo_DeviceAlarms(BaseSuperDelegate del, int nMaxNotifyRateMs)
+        {
+            m_DeviceAlarms.SubscribeTo(del, nMaxNotifyRateMs);
+            return true;
+        }
+
+        /// <summary>
+        /// False: the layer publishes no device events of its own, only alarms.
+        /// </summary>
+        public bool SubscribeTo_DeviceEvents(BaseSuperDelegate del, int nMaxNotifyRateMs)
+        {
+            return false;
+        }
+
+        /// <summary>
+        /// Raises the ambiguous-network alarm on each hub whose IP address another hub also has,
+        /// and clears it on a hub that is alone again or gone. Each alarm is sent on a change only.
+        /// </summary>
+        public void CheckForAmbiguousNetworkConfiguration()
+        {
+            List<INavigationController> navs = GetAllNavigationControllers();
+            HashSet<DeviceUID> ambiguous = new HashSet<DeviceUID>(navs
+                .Where(n => !String.IsNullOrEmpty(n.GetIPAddress()))
+                .GroupBy(n => n.GetIPAddress())
+                .Where(g => g.Count() > 1)
+                .SelectMany(g => g.Select(n => (DeviceUID)n.UID)));
+            foreach (INavigationController nav in navs.Where(n => ambiguous.Contains(n.UID) && !m_AmbiguousControllers.Contains(n.UID)))
+            {
+                m_DeviceAlarms.Fire(this, new DeviceAlarmEventArgs(nav.UID, DeviceAlarms.AmbiguousNetworkConfiguration, DeviceAlarmState.RAISED, new List<string> { nav.Name, nav.GetIPAddress() }));
+            }
+            foreach (DeviceUID uid in m_AmbiguousControllers.Where(u => !ambiguous.Contains(u)))
+            {
+                INavigationController nav = navs.FirstOrDefault(n => n.UID == uid);
+                m_DeviceAlarms.Fire(this, new DeviceAlarmEventArgs(uid, DeviceAlarms.AmbiguousNetworkConfiguration, DeviceAlarmState.CLEARED,
+                                                                   new List<string> { nav != null ? nav.Name : String.Empty, nav != null ? nav.GetIPAddress() : String.Empty }));
+            }
+            m_AmbiguousControllers.Clear();
+            m_AmbiguousControllers.UnionWith(ambiguous);
+        }
+
         private void NavControllerPropertyChangedRelay(object sender, IList<EventArgs> eaList)
         {
             m_NavControllerPropertyChanged.Fire(sender, eaList);
@@ -183,6 +243,21 @@ namespace Ixmebex.Communication
                 nav.Save(doc, nshs);
             }
             return true;
+        }
+
+        /// <summary>
+        /// Adds a hub for each child of an "NSHs" element written by Save. False when one of them
+        /// could not be added; the others are still added.
+        /// </summary>
+        public bool Load(XmlElement nshs)
+        {
+            bool bLoaded = true;
+            foreach (XmlElement element in nshs.ChildNodes.OfType<XmlElement>())
+            {
+                INavigationController nav = null;
+                bLoaded &= AddController(element, ref nav);
+            }
+            return bLoaded;
         }
 
         public void SetAsTemplate(bool bTemplate)

@@ -71,6 +71,10 @@ namespace Ixmebex.Communication
         TransceiverTransmitNotAllowedWhenPassive,
         Transceiver_Firmware_Incompatible,
         UncalibratedGyroSensorFailure,
+        /// <summary>
+        /// Raised by the communication factory on a hub whose IP address another hub also has.
+        /// </summary>
+        AmbiguousNetworkConfiguration,
         UnitTiltTooSteep_ALM_2114 = 2114,
         UnitTiltTooShallow_ALM_2115 = 2115,
         BeaconTilted_ALM_2118 = 2118

@@ -12,6 +12,8 @@ namespace Ixmebex.Acoustics.Interfaces
         WidebandIndividualRangeOnly,
         WidebandIndividualPositionAndTelemetry,
         SST,
-        CST
+        CST,
+        ePulsePosition,
+        ePulsePositionSecondaryEscapement
     }
 }

@@ -119,6 +119,20 @@ namespace Ixmebex.Acoustics.Interfaces
         [System.ComponentModel.Description("WSM")]
         LowFrequencyRespond = WSM,
         [System.ComponentModel.Description("WSM6")]
-        HighFrequencyRespond = WSM6
+        HighFrequencyRespond = WSM6,
+        /// <summary>
+        /// The wideband signals of a WSM used as a nano responder and as a subsea repeater; their
+        /// addresses share channel enums with the plain WSM addresses.
+        /// </summary>
+        [System.ComponentModel.Description("WSM Nano Responder")]
+        eWidebandWSMNanoResponder = 0x100000000,
+        [System.ComponentModel.Description("WSM Subsea Repeater")]
+        eWidebandWSMSubSeaRepeater = 0x200000000,
+        /// <summary>
+        /// A beacon interrogated on this signal is addressed by its channel ID, which output
+        /// telegrams take as the target's default index.
+        /// </summary>
+        [System.ComponentModel.Description("Ceres")]
+        Ceres = 0x400000000
     }
 }

@@ -11,12 +11,10 @@
 using Newtonsoft.Json;
 using Ixmebex.Acoustics;
 using Ixmebex.Acoustics.Interfaces;
-using Ixmebex.Acoustics.Physics.Transceivers.CDR6;
 using Ixmebex.ApplicationSettings;
 using Ixmebex.DeviceManager.BeaconInterface;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.DeviceManager.TransceiverInterface;
-using Ixmebex.Exceptions;
 using Ixmebex.Helpers;
 using Ixmebex.UID;
 using System;
@@ -414,7 +412,7 @@ namespace Ixmebex.DeviceManager
                         // Within the DPT and Compatt group the transducer decides the offset: a
                         // low directional transducer uses the directional offset, and every other
                         // transducer uses the omni one.
-                        if (discoveredBeaconInfo.TransducerType == TransducerType.eLOW_DIRECTIONAL)
+                        if (discoveredBeaconInfo.TransducerType == TransducerType.Directional)
                         {
                             sensorOffset = BeaconDepthSensorOffsets.XPTStandardDirectionalDepthSensorOffset_METERS;
                         }
@@ -457,7 +455,7 @@ namespace Ixmebex.DeviceManager
                     iDevice.DeviceType == typeof(DPTi_6G) ||
                     iDevice.DeviceType == typeof(Compatt6))
                 {
-                    if (iBeacon.GetCurrentSettings().TransducerType == TransducerType.eLOW_DIRECTIONAL)
+                    if (iBeacon.GetCurrentSettings().TransducerType == TransducerType.Directional)
                     {
                         sensorOffset = BeaconDepthSensorOffsets.XPTStandardDirectionalDepthSensorOffset_METERS;
                     }
@@ -667,7 +665,7 @@ namespace Ixmebex.DeviceManager
                     // text: the interrogate from InterrogateChannel and the reply from the
                     // address. The available list is not searched, so tempAddress stays null for
                     // them.
-                    if (addressInfo.SignalType == SignalType.eNarrowbandNanoResponder && beaconSetupInformation.OperatingScenario == DM_BeaconScenario.eATTACHED)
+                    if (addressInfo.SignalType == SignalType.M20FSK && beaconSetupInformation.OperatingScenario == DM_BeaconScenario.eATTACHED)
                     {
                         beaconProperties.InterrogateChannel = FrequencyChart.GetChannelFromEnum((ChannelEnumerate)EnumSupport.GetEnumFromDescriptionAttribute(typeof(ChannelEnumerate), addressInfo.InterrogateChannel), addressInfo.FrequencyBand);
                         beaconProperties.ReplyChannel = FrequencyChart.GetChannelFromEnum((ChannelEnumerate)EnumSupport.GetEnumFromDescriptionAttribute(typeof(ChannelEnumerate), addressInfo.Address), addressInfo.FrequencyBand);
@@ -694,7 +692,7 @@ namespace Ixmebex.DeviceManager
                 // Apart from the attached narrowband nano responder case, a failed search ends
                 // creation with null. The device created above is still registered with the
                 // provider.
-                if (addressInfo.SignalType != SignalType.eNarrowbandNanoResponder || beaconSetupInformation.OperatingScenario != DM_BeaconScenario.eATTACHED)
+                if (addressInfo.SignalType != SignalType.M20FSK || beaconSetupInformation.OperatingScenario != DM_BeaconScenario.eATTACHED)
                 {
                     if (tempAddress != null)
                     {
@@ -845,7 +843,7 @@ namespace Ixmebex.DeviceManager
                             beaconProperties.InterrogateChannel = FrequencyChart.GetIndividualInterrogateChannelForAddress(tempAddress.Value, tempAddress.ChannelInformation.Band);
                         }
                     }
-                    else if (addressInfo.SignalType != SignalType.eNarrowbandNanoResponder || beaconSetupInformation.OperatingScenario != DM_BeaconScenario.eATTACHED)
+                    else if (addressInfo.SignalType != SignalType.M20FSK || beaconSetupInformation.OperatingScenario != DM_BeaconScenario.eATTACHED)
                     {
                         // The interrogate channel was initialized with a common interrogate on responder mode.
                         // When we are not in responder mode we need to change the interrogate from common to the individual (default value)
@@ -1000,12 +998,12 @@ namespace Ixmebex.DeviceManager
                     beaconSetupInformation.BeaconType == typeof(Marker6))
                 {
                     // Explicitly don't want to display a status icon for these beacons
-                    beaconProperties.BeaconStyle = BeaconStyle.eNone; ;
+                    beaconProperties.BeaconStyle = BeaconStyle.Unknown; ;
                 }
                 else
                 {
                     // We do for others that we do want to configure a beacon status for (icon, status, battery info)
-                    beaconProperties.BeaconStyle = BeaconStyle.eBEACON;
+                    beaconProperties.BeaconStyle = BeaconStyle.Standard;
                 }
 
                 // Choose 5G or 6G according to whether transceiver generation and address type
@@ -1417,7 +1415,7 @@ namespace Ixmebex.DeviceManager
             if ((iInterrogateChannel.ChannelType == typeof(WidebandCommonInterrogateChannel)) ||
                 (iInterrogateChannel.ChannelType == typeof(WidebandNavigationChannel)) ||
                 (iInterrogateChannel.ChannelType == typeof(NodalGroupInterrogateChannel)) ||
-                (iInterrogateChannel.SignalType == SignalType.eWideband))
+                (iInterrogateChannel.SignalType == SignalType.GenericWideband))
             {
                 return true;
             }
@@ -1476,7 +1474,7 @@ namespace Ixmebex.DeviceManager
                 Int32 deviceGen = listTransceivers[0].GetCurrentSettings().Is6GTransceiver ? 2 : 1;
                 PowerAndGain powerAndGain = PowerAndGainLookupTable.GetPowerAndGain(
                     (DeviceGeneration)deviceGen,
-                    TransducerType.eCRYSTAL,
+                    TransducerType.Transceiver,
                     dMaxRange,
                     false
                     );

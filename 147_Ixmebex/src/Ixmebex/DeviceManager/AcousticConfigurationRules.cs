@@ -82,12 +82,12 @@ namespace Ixmebex.DeviceManager
                 List<IChannel> PulseList = new List<IChannel>();
                 // Only beacons replying with depth or angle pulse-position data are checked; other
                 // reply types are skipped.
-                if (iBeaconList[i].GetCurrentSettings().DataReplyType == CompattDataReplyType.PulsedPositionalDataDepth)
+                if (iBeaconList[i].GetCurrentSettings().DataReplyType == CompattDataReplyType.EnablePulsePositionDepth)
                 {
                     // The data channels come from that beacon's own reply channel, and the
                     // candidate is matched against each one; the last matching beacon's address
                     // ends up in Reason.
-                    PulseList = FrequencyChart.GetPulsePositionDataChannelsForChannel(Acoustics.Interfaces.PulsePositionDataType.EPPMDepth, iBeaconList[i].GetCurrentSettings().ReplyChannel);
+                    PulseList = FrequencyChart.GetPulsePositionDataChannelsForChannel(Acoustics.Interfaces.PulsePositionDataType.Depth, iBeaconList[i].GetCurrentSettings().ReplyChannel);
                     for (int j = 0; j < PulseList.Count; j++)
                     {
                         if ((Acoustics.Channel)PulseList[j] == (Acoustics.Channel)iChannel)
@@ -99,7 +99,7 @@ namespace Ixmebex.DeviceManager
                 }
                 else if (iBeaconList[i].GetCurrentSettings().DataReplyType == CompattDataReplyType.PulsedPositionalDataAngle)
                 {
-                    PulseList = FrequencyChart.GetPulsePositionDataChannelsForChannel(Acoustics.Interfaces.PulsePositionDataType.EPPMAngle, iBeaconList[i].GetCurrentSettings().ReplyChannel);
+                    PulseList = FrequencyChart.GetPulsePositionDataChannelsForChannel(Acoustics.Interfaces.PulsePositionDataType.Riser, iBeaconList[i].GetCurrentSettings().ReplyChannel);
                     for (int x = 0; x < PulseList.Count; x++)
                     {
                         if ((Acoustics.Channel)PulseList[x] == (Acoustics.Channel)iChannel)

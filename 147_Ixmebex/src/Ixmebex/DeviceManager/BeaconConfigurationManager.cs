@@ -31,7 +31,7 @@ namespace Ixmebex.DeviceManager
 
             if (iBeacon != null)
             {
-                BeaconProperties beaconProperties = iBeacon.GetPropertiesCopy() as BeaconProperties;
+                BeaconProperties beaconProperties = (iBeacon as IDevice).GetPropertiesCopy() as BeaconProperties;
 
                 if (beaconProperties != null)
                 {
@@ -62,7 +62,7 @@ namespace Ixmebex.DeviceManager
                                         // several clashes publish it several times.
                                         if (iResult != null && !iResult.Succesful)
                                         {
-                                            iBeacon.PublishAlarm(DeviceAlarms.BeaconAddressMultipleConfigurations, DeviceAlarmState.Set);
+                                            (iBeacon as IDevice).PublishAlarm(DeviceAlarms.BeaconAddressMultipleConfigurations, DeviceAlarmState.Set);
                                         }
                                     }
                                 }

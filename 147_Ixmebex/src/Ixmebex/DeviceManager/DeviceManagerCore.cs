@@ -202,21 +202,21 @@ namespace Ixmebex.DeviceManager
             m_DeviceList.Add(typeof(TransceiverDeviceUID), new _Transceiver());
             m_DeviceList.Add(typeof(BeaconDeviceUID), new _Beacon());
             m_DeviceList.Add(typeof(PositionDeviceUID), new _GPS());
-            m_DeviceList.Add(typeof(PitchRollDeviceUID), new _Attitude());
-            m_DeviceList.Add(typeof(ERA_DeviceUID), new _ERA());
-            m_DeviceList.Add(typeof(HeadingDeviceUID), new _Heading());
+            m_DeviceList.Add(typeof(PitchRollDeviceUID), new global::Devices.Attitude._Attitude());
+            m_DeviceList.Add(typeof(ERA_DeviceUID), new ERA_Interface._ERA());
+            m_DeviceList.Add(typeof(HeadingDeviceUID), new global::Devices._Heading());
             m_DeviceList.Add(typeof(ReportDeviceUID), new _Reports());
             m_DeviceList.Add(typeof(TODDeviceUID), new _TOD());
             m_DeviceList.Add(typeof(PANDeviceUID), new _PAN());
             m_DeviceList.Add(typeof(RCDDeviceUID), new _RCD());
-            m_DeviceList.Add(typeof(SystemStatusDeviceUID), new _SystemStatus());
-            m_DeviceList.Add(typeof(AlarmReportDeviceUID), new AlarmReport());
+            m_DeviceList.Add(typeof(SystemStatusDeviceUID), new Ixmebex.Devices._SystemStatus());
+            m_DeviceList.Add(typeof(AlarmReportDeviceUID), new Ixmebex.Devices.AlarmReport());
             m_DeviceList.Add(typeof(SignalTowerDeviceUID), new _SignalTower());
             m_DeviceList.Add(typeof(DeploymentMachineDeviceUID), new _DeploymentMachine());
             m_DeviceList.Add(typeof(GuidanceDeviceUID), new _Guidance());
             m_DeviceList.Add(typeof(SoundSpeedDeviceUID), new _SoundSpeed());
-            m_DeviceList.Add(typeof(DepthDeviceUID), new _PressureDepth());
-            m_DeviceList.Add(typeof(INSDeviceUID), new _INS());
+            m_DeviceList.Add(typeof(DepthDeviceUID), new Depth._PressureDepth());
+            m_DeviceList.Add(typeof(INSDeviceUID), new global::Devices._INS());
             m_DeviceList.Add(typeof(ScoutAHRSDeviceUID), new _Scout());
             
             // Plugins supplied by the caller are added after the built-in ones, each under its own
@@ -512,7 +512,7 @@ namespace Ixmebex.DeviceManager
 
                         // Any beacon that is not type 4, or that uses an NBTS channel, gets this
                         // message whatever transceivers exist.
-                        if (ibeacon.IsType4Beacon() == false || ibeacon.Address.ChannelInformation.SignalType == SignalType.NBTS_CH)
+                        if (ibeacon.IsType4Beacon() == false || ibeacon.Address.ChannelInformation.SignalType == SignalType.Tone)
                         {
                             sMessages.Add("Superior performance will be achieved using a Ixmebex Wideband2 6G beacon.\r\n");
                             result = true;
@@ -541,7 +541,7 @@ namespace Ixmebex.DeviceManager
                             // therefore adds the message and 25000 does not, unless the channel
                             // derives from HPRChannel or is NBTS.
                             if (ibeacon.Address.ChannelInformation.ChannelType.IsSubclassOf(typeof(HPRChannel)) ||
-                                ibeacon.Address.ChannelInformation.SignalType == SignalType.NBTS_CH ||
+                                ibeacon.Address.ChannelInformation.SignalType == SignalType.Tone ||
                                 (ibeacon.Address.ChannelInformation.FrequencyHz[0] <= lo_lowlimitFreq || ibeacon.Address.ChannelInformation.FrequencyHz[0] > hi_Freq)
                             )
                             {
@@ -5149,8 +5149,8 @@ namespace Ixmebex.DeviceManager
                         props = tsPing.IdentifiedProperties();
                         props.BeaconTypeString = _6GAssetConversion.GetInstrumentTypeFromProductNumber(tsPing.TypeNumber);
                         props.BeaconType = tsPing.TypeNumber;
-                        props.TransmitTelemetrySpeed = TransceiverInterface.Transmit_Telemetry.Speed1;
-                        props.ReceiveTelemetrySpeed = TransceiverInterface.Receive_Telemetry.Speed1;
+                        props.TransmitTelemetrySpeed = TransceiverInterface.Transmit_Telemetry.Scheme1;
+                        props.ReceiveTelemetrySpeed = TransceiverInterface.Receive_Telemetry.Scheme1;
                     }
                     else
                     {

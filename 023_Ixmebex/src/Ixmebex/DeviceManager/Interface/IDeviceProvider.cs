@@ -317,10 +317,12 @@ namespace Ixmebex.DeviceManager.Interface
 
     /// <summary>
     /// LIVE is -1, so default(DeviceProviderType) and any zero-initialised field read as NOTLIVE.
+    /// Error_DeviceProvider is the answer of a provider that is neither.
     /// </summary>
     public enum DeviceProviderType
     {
         LIVE = -1,
-        NOTLIVE = 0
+        NOTLIVE = 0,
+        Error_DeviceProvider = 1
     }
 }

@@ -1002,7 +1002,15 @@ namespace Ixmebex.DeviceManager.ReportsInterface
         [Description("Processing Unit")]
         ProcessingUnitPosition = 10,
         [Description("Any")]
-        Any = 11
+        Any = 11,
+        /// <summary>
+        /// Along-route distance (KP), and the frame turned through heading, pitch and roll, which
+        /// the output telegram editor leaves out where the source or frame cannot give them.
+        /// </summary>
+        [Description("KP")]
+        KP = 12,
+        [Description("Heading/Pitch/Roll")]
+        HeadingPitchRoll = 13
     }
     public enum ReportTrackingStatus
     {

@@ -1,0 +1,181 @@
+/*
+ * Device manager (147) as the system manager builds it: a GPS created with a UDP port on the
+ * loopback is found through the device provider, saved to job XML and loaded back, port and all,
+ * by a second manager. With no security key the beacon limit is already reached, no beacon model
+ * is offered and the attitude choice is the one built-in sensor. Hubs answering at one address raise
+ * the ambiguous-network alarm and clear it when apart. The acoustic engine counts a quick-set
+ * channel's generic wideband signal as a common interrogate and gives a directional transducer
+ * the directional depth offset.
+ */
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using Ixmebex.Acoustics;
+using Ixmebex.Acoustics.Interfaces;
+using Ixmebex.Communication;
+using Ixmebex.DeviceManager;
+using Ixmebex.DeviceManager.BeaconInterface;
+using Ixmebex.DeviceManager.GPSInterface;
+using Ixmebex.DeviceManager.Interface;
+using Ixmebex.DeviceManager.TransceiverInterface;
+using Ixmebex.Generic.DataTypes.Primitives;
+using Ixmebex.UID;
+using Microsoft.VisualStudio.TestTools.UnitTesting;
+using Moq;
+using CreateNewDeviceInformation = global::DeviceManager.Interface.CreateNewDeviceInformation;
+
+namespace Tests
+{
+    [TestClass]
+    public class DeviceManagerTests
+    {
+        private const string Port = "UDP Tx Unicast 127.0.0.1:45001 Rx Unicast 127.0.0.1:45002";
+
+        [TestMethod]
+        public void DeviceManagerCore_CreateFindSaveLoad_GpsComesBackWithItsPort()
+        {
+            DeviceManagerCore manager = new DeviceManagerCore(null, null);
+            IDeviceProvider provider = manager;
+            string sJob;
+            DeviceUID uid;
+            try
+            {
+                uid = provider.CreateDevice(typeof(PositionDeviceUID), new CreateNewDeviceInformation(typeof(Ixmebex.Devices.GPGGA), Port, "", false), "GPS 1");
+
+                IGPS gps = provider.GetDeviceListByType<IGPS>().Single();
+                Assert.AreSame((object)provider.GetDevice(uid), gps);
+                Assert.AreEqual(typeof(Ixmebex.Devices.GPGGA), provider.GetDevice(uid).DeviceType);
+                Assert.IsInstanceOfType(provider.GetDataPortSettings(uid, PortAllocation.Primary), typeof(UDPPort));
+
+                sJob = manager.GetArchive().SaveToXML();
+            }
+            finally
+            {
+                manager.GetArchive().Close();
+                manager.Shutdown();
+            }
+            StringAssert.Contains(sJob, "Communication Port=\"" + Port + "\"");
+
+            DeviceManagerCore loaded = new DeviceManagerCore(null, null);
+            try
+            {
+                loaded.GetArchive().LoadFromXML(sJob);
+
+                IDevice device = loaded.GetDevicesByType(typeof(PositionDeviceUID)).Single();
+                Assert.AreEqual(uid, device.UID);
+                Assert.AreEqual("GPS 1", device.GetComputedDeviceDisplayName());
+                Assert.AreEqual(typeof(Ixmebex.Devices.GPGGA), device.DeviceType);
+                Assert.AreEqual(Port, device.DataPort(PortAllocation.Primary));
+                Assert.IsInstanceOfType(loaded.GetDataPortSettings(uid, PortAllocation.Primary), typeof(UDPPort));
+            }
+            finally
+            {
+                loaded.GetArchive().Close();
+                loaded.Shutdown();
+            }
+        }
+
+        [TestMethod]
+        public void DeviceManagerCore_NoKey_BeaconLimitReachedAndOfferRestricted()
+        {
+            DeviceManagerCore manager = new DeviceManagerCore(null, null);
+            try
+            {
+                Assert.IsTrue(manager.CheckMaxNbOfBeacons(false));
+                Assert.IsFalse(manager.CheckMaxNbOfBeacons(true));
+
+                Assert.AreEqual(0, manager.GetAvailableDeviceForType(typeof(BeaconDeviceUID)).Count);
+                Assert.IsFalse(manager.IsBeaconSupported("Compatt 6"));
+                CollectionAssert.Contains(manager.GetDeviceTypes(typeof(PositionDeviceUID)), typeof(Ixmebex.Devices.GPGGA));
+
+                CollectionAssert.AreEqual(new[] { typeof(Ixmebex.SON2) }, manager.GetDeviceTypes(typeof(PitchRollDeviceUID)));
+            }
+            finally
+            {
+                manager.Shutdown();
+            }
+        }
+
+        [TestMethod]
+        public void CommunicationFactory_HubsOnOneAddress_AmbiguousAlarmRaisedThenCleared()
+        {
+            CommunicationFactory factory = new CommunicationFactory(new Ixmebex.Time.TimeProvider(), false);
+            ConcurrentQueue<DeviceAlarmEventArgs> alarms = new ConcurrentQueue<DeviceAlarmEventArgs>();
+            factory.SubscribeTo_DeviceAlarms(new BaseSuperDelegate((s, list) =>
+            {
+                foreach (DeviceAlarmEventArgs a in list.OfType<DeviceAlarmEventArgs>())
+                {
+                    alarms.Enqueue(a);
+                }
+            }), 0);
+
+            string sSecondAddress = "10.0.0.5";
+            Mock<INavigationController> first = Hub("Hub A", () => "10.0.0.5");
+            Mock<INavigationController> second = Hub("Hub B", () => sSecondAddress);
+            Assert.IsTrue(factory.AddController(first.Object, first.Object.UID));
+            Assert.IsTrue(factory.AddController(second.Object, second.Object.UID));
+
+            factory.CheckForAmbiguousNetworkConfiguration();
+            factory.CheckForAmbiguousNetworkConfiguration();
+            List<DeviceAlarmEventArgs> raised = Wait(alarms, 2);
+            Assert.IsTrue(raised.All(a => a.AlarmType == DeviceAlarms.AmbiguousNetworkConfiguration && a.AlarmState == DeviceAlarmState.RAISED));
+            CollectionAssert.AreEquivalent(new[] { "Hub A", "Hub B" }, raised.Select(a => a.Params[0]).ToArray());
+
+            sSecondAddress = "10.0.0.6";
+            factory.CheckForAmbiguousNetworkConfiguration();
+            List<DeviceAlarmEventArgs> cleared = Wait(alarms, 2);
+            Assert.IsTrue(cleared.All(a => a.AlarmState == DeviceAlarmState.CLEARED));
+            CollectionAssert.AreEquivalent(new DeviceUID[] { first.Object.UID, second.Object.UID }, cleared.Select(a => a.UID).ToArray());
+
+            Thread.Sleep(200);
+            Assert.IsTrue(alarms.IsEmpty);
+        }
+
+        [TestMethod]
+        public void AcousticConfigurationEngine_QuickSetAndTransducer_CommonInterrogateAndOffset()
+        {
+            AcousticConfigurationEngine engine = new AcousticConfigurationEngine(new Mock<IDeviceProvider>().Object);
+
+            IChannel quickSet = new Type4QuickSet(101, default(ChannelEnumerate), 5, 17, 0, null);
+            Assert.AreEqual(SignalType.GenericWideband, quickSet.SignalType);
+            Assert.IsTrue(engine.IsCommonInterrogate(quickSet));
+            Assert.IsFalse(engine.IsCommonInterrogate(new WidebandIndividualInterrogateChannel(default(ChannelEnumerate), 5, 17, Frequency_Band.MF)));
+
+            DiscoveredBeacon beacon = new DiscoveredBeacon { BeaconType = "Compatt 6", TransducerType = TransducerType.Directional };
+            Assert.AreEqual(BeaconDepthSensorOffsets.XPTStandardDirectionalDepthSensorOffset_METERS, engine.GetStandardSensorOffsetForDiscoveredBeacon(beacon));
+            beacon.TransducerType = TransducerType.Omni;
+            Assert.AreEqual(BeaconDepthSensorOffsets.XPTStandardOmniDepthSensorOffset_METERS, engine.GetStandardSensorOffsetForDiscoveredBeacon(beacon));
+        }
+
+        private static Mock<INavigationController> Hub(string sName, Func<string> address)
+        {
+            Mock<INavigationController> hub = new Mock<INavigationController>();
+            hub.Setup(h => h.UID).Returns(new NavControllerDeviceUID());
+            hub.Setup(h => h.Name).Returns(sName);
+            hub.Setup(h => h.GetIPAddress()).Returns(address);
+            return hub;
+        }
+
+        private static List<DeviceAlarmEventArgs> Wait(ConcurrentQueue<DeviceAlarmEventArgs> queue, int nCount)
+        {
+            List<DeviceAlarmEventArgs> items = new List<DeviceAlarmEventArgs>();
+            DateTime end = DateTime.Now.AddSeconds(5);
+            while (items.Count < nCount && DateTime.Now < end)
+            {
+                DeviceAlarmEventArgs item;
+                if (queue.TryDequeue(out item))
+                {
+                    items.Add(item);
+                }
+                else
+                {
+                    Thread.Sleep(10);
+                }
+            }
+            Assert.AreEqual(nCount, items.Count);
+            return items;
+        }
+    }
+}
