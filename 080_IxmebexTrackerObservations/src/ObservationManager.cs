@@ -751,7 +751,7 @@ namespace Ixmebex.TrackerObservations
                         }
                         foreach (var nl in nodeListToRemove)
                         {
-                            m_rangeHistory.Remove(nl);
+                            m_rangeHistory.TryRemove(nl, out _);
                         }
                     }
                 }
@@ -1043,7 +1043,7 @@ namespace Ixmebex.TrackerObservations
             TransformationHomogeneous transposedTransformed = default(TransformationHomogeneous);
 
             ReferenceFrameUID devUIDRFUID = deviceUID;
-            if (!rfm.GetTransformation(rfm.GetTopLevelParent(devUIDRFUID), devUIDRFUID, ref transposedTransformed))
+            if (!rfm.GetTransformation(rfm.GetTopLevelParent(devUIDRFUID), devUIDRFUID, out transposedTransformed))
             {
                 return null;
             }
@@ -1071,7 +1071,7 @@ namespace Ixmebex.TrackerObservations
             {
                 TransformationHomogeneous transposedBack = TransformationHomogeneous.Product(TransformationHomogeneous.GetRotationMatrixForDynamicAnglesCbn(pitch, roll, heading), transposedTransformed);
 
-                transposedBack.UnPitchRollHeadingForDynamicAnglesCbn(ref newPitch, ref newRoll, ref newHeading);
+                transposedBack.UnPitchRollHeadingForDynamicAnglesCbn(out newPitch, out newRoll, out newHeading);
             }
             if (prObsOut != null)
             {
@@ -1302,7 +1302,7 @@ namespace Ixmebex.TrackerObservations
                 {
                     if (attitudeValid && !bRejectEverything)
                     {
-                        m_iFilterManager.AddTrackerObservation((TrackerObservation)tObs);
+                        m_iFilterManager.AddTrackerObservation(tObs);
                     }
                     else
                     {
@@ -1504,7 +1504,7 @@ namespace Ixmebex.TrackerObservations
                 ReferenceFrameUID devUIDRFUID = deviceUID;
                 // Rotation only, from device to top-level frame. On failure the LMN is left
                 // untouched, but the observation still goes on to the filter.
-                if(!m_iRfm.GetTransformation(devUIDRFUID, m_iRfm.GetTopLevelParent(devUIDRFUID), ref transposedTransformed))
+                if(!m_iRfm.GetTransformation(devUIDRFUID, m_iRfm.GetTopLevelParent(devUIDRFUID), out transposedTransformed))
                 {
                     WindowsEvent.Log("Failed to get transformation from " + devUIDRFUID.ToString() + " to " + m_iRfm.GetTopLevelParent(devUIDRFUID).ToString(), 41088);
                     return;
@@ -1729,7 +1729,7 @@ namespace Ixmebex.TrackerObservations
             {
                 ReferenceFrameUID topLevelUID = m_iRfm.GetTopLevelParent(positionUID);
                 TransformationHomogeneous deviceTransformation = default(TransformationHomogeneous);
-                if (!m_iRfm.GetTransformation(positionUID, topLevelUID, ref deviceTransformation))
+                if (!m_iRfm.GetTransformation(positionUID, topLevelUID, out deviceTransformation))
                     return;
 
                 // Rotate the lever arm by the vehicle attitude when it is known
@@ -1743,7 +1743,7 @@ namespace Ixmebex.TrackerObservations
                 }
 
                 double xOffset = 0.0, yOffset = 0.0, zOffset = 0.0;
-                deviceTransformation.GetXYZOffset(ref xOffset, ref yOffset, ref zOffset);
+                deviceTransformation.GetXYZOffset(out xOffset, out yOffset, out zOffset);
 
                 GridPositionObs vehicleObs = gridObs.Clone() as GridPositionObs;
                 vehicleObs.X = vehicleObs.X - xOffset;
@@ -1988,7 +1988,7 @@ namespace Ixmebex.TrackerObservations
         }
         public virtual void UnSubscribeTo_NewRangeObservation(BaseSuperDelegate del)
         {
-            m_newRangeObservationThrottledEventFire.UnSubscribeTo(del, 0); //NEW - Do not Back off the Notify firing rate, Low volumes anyway
+            m_newRangeObservationThrottledEventFire.UnSubscribeTo(del); //NEW - Do not Back off the Notify firing rate, Low volumes anyway
         }
         /// <summary>
         /// Always returns true; nMaxNotifyRateMs throttles delivery to this subscriber.

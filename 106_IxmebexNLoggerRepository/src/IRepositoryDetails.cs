@@ -38,7 +38,11 @@ namespace Ixmebex.NLogger.Repository
         /// <summary>
         /// Only Position Estimates.
         /// </summary>
-        Estimates
+        Estimates,
+        /// <summary>
+        /// Only the TopN most recent records.
+        /// </summary>
+        TopNRecords
     }
 
     /// <summary>
@@ -104,7 +108,11 @@ namespace Ixmebex.NLogger.Repository
         /// <summary>
         /// No sort
         /// </summary>
-        None
+        None,
+        /// <summary>
+        /// Nearest record after the start first, then before it
+        /// </summary>
+        AfterStartThenBefore
     }
     /// <summary>
     /// Enumeration of currently supported repository types.

@@ -59,6 +59,22 @@ namespace Ixmebex.Observations
 		[System.ComponentModel.Description("ToolBox")]
 		ToolBox = 23,
 		[System.ComponentModel.Description("Combined")]
-		Combined = 24
+		Combined = 24,
+		/// <summary>
+		/// An attitude read as a one-off snapshot, not one of a continuous
+		/// attitude stream; attitude calibration skips it.
+		/// </summary>
+		[System.ComponentModel.Description("On_Snap")]
+		On_Snap = 25,
+		/// <summary>
+		/// No particular solution asked for: a request for whatever attitude the device gives.
+		/// </summary>
+		[System.ComponentModel.Description("Undefined")]
+		Undefined = 26,
+		/// <summary>
+		/// Pitch mode 4: pitch dynamic, roll static; not measured directly, so not passed on as raw attitude.
+		/// </summary>
+		[System.ComponentModel.Description("DyanmicPitchStatic")]
+		DyanmicPitchStatic = 27
       }
 }

@@ -15,7 +15,8 @@ namespace Ixmebex.Observations
         Full,                   // Retrieve Full Set Between Limits
         TimeSliced,             // Retrieve Only a Time Slice
         TimeInterleaved,        // Retrieve Evenly Time Measurementd Data across Observed Time
-        Buffered                // Retrieve Full Set, handed over in batches of the buffer size
+        Buffered,               // Retrieve Full Set, handed over in batches of the buffer size
+        FromStorage             // Retrieve from the stored records only
     }
 
     /// <summary>

@@ -158,7 +158,8 @@ namespace Ixmebex.DeviceManager.Interface
         Logging = 0x40UL,
         Aiding = 0x80UL,
         Position = 0x100UL,
-        Attitude = 0x200UL
+        Attitude = 0x200UL,
+        ConnectedAndSimulated = All
     }
 
     /// <summary>
