@@ -12,13 +12,10 @@ using System;
 using System.Collections.Generic;
 using System.Xml;
 using Ixmebex.DeviceManager.Interface;
-using Ixmebex.Interfaces;
-using Ixmebex.Interfaces.NAcoustics;
-using Ixmebex.Interfaces.NProperties;
 using Ixmebex.NReferenceFrame;
-using Ixmebex.Scheduler.Acoustics;
 using Ixmebex.Helpers;
 using Ixmebex.UID;
+using MyCollector = Ixmebex.Scheduler.TrackDataCollectionIntervalBopMranSensorTask;
 
 
 namespace Ixmebex.Scheduler

@@ -2,11 +2,10 @@
  * Counts late instrument starts and writes the running total to the system debug output, while its
  * response-time check always passes.
  */
-using Ixmebex.CSI.Interface;
 using Ixmebex.Helpers;
 using Ixmebex.UID;
-using Ixmebex.Event;
-using Ixmebex.ProductSettings;
+using Ixmebex.EventModel;
+using Ixmebex;
 
 namespace Ixmebex.Scheduler
 {

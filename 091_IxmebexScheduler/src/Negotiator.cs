@@ -10,8 +10,6 @@
 using System;
 using System.Xml;
 using Ixmebex.DeviceManager.Interface;
-using Ixmebex.Interfaces;
-using Ixmebex.Interfaces.NOperations;
 using Ixmebex.Helpers;
 using Ixmebex.UID;
 

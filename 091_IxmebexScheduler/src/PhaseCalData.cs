@@ -7,7 +7,6 @@
  */
 using System;
 using System.Text;
-using Ixmebex.CSI.Interface;
 using Ixmebex.ApplicationSettings;
 using Ixmebex.Helpers;
 using Ixmebex.UID;

@@ -3,7 +3,6 @@
  * base event.
  */
 using System;
-using Ixmebex.CSI.Interface;
 using Ixmebex.Helpers;
 
 namespace Ixmebex.Scheduler

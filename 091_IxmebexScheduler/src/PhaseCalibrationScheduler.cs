@@ -3,13 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using Ixmebex.Helpers;
 using System.Xml;
-using Ixmebex.CSI.Interface;
 using Ixmebex.UID;
 using System.Diagnostics;
-using Ixmebex.SystemPerformance;
 using Ixmebex.Acoustics.Interfaces;
-using Ixmebex.Event;
-using Ixmebex.ProductSettings;
+using Ixmebex.EventModel;
+using Ixmebex;
 using Ixmebex.DeviceManager.Interface;
 using System.Collections.Concurrent;
 

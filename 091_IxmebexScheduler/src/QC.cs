@@ -13,7 +13,7 @@ using Ixmebex.Acoustics;
 using System.Runtime.CompilerServices;
 
 using Ixmebex.Helpers;
-using Ixmebex.ProductSettings;
+using Ixmebex;
 using Ixmebex.Acoustics.Interfaces;
 
 namespace Ixmebex.Scheduler

@@ -16,7 +16,6 @@ using Ixmebex;
 using Ixmebex.DeviceManager;
 using Ixmebex.DeviceManager.BeaconInterface;
 using Ixmebex.DeviceManager.Interface;
-using Ixmebex.Generic.Acoustics;
 using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Helpers;
 using Ixmebex.NReferenceFrame;

@@ -10,7 +10,7 @@
  */
 using System;
 using Ixmebex.DeviceManager.Interface;
-using Ixmebex.Event;
+using Ixmebex.EventModel;
 using Ixmebex.EventModel;
 using Ixmebex.Generic.DataTypes.Primitives;
 using System.Collections.Generic;

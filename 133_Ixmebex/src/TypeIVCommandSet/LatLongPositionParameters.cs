@@ -1,13 +1,14 @@
 /*
  * Holds one predicted position, with its time, address, latitude, longitude, depth, spreads and
  * two ushort status values; every setter is private, so the values are fixed by the constructor.
+ * As a command payload it is sent as one position entry, laid out as in SystemPredictedPositions.
  */
 using Ixmebex.DeviceManager.BeaconInterface;
 using Ixmebex.Helpers;
 
 namespace TypeIVCommandSet
 {
-    public class LatLongPositionParameters
+    public class LatLongPositionParameters : ICommandParameters
     {
         public CommonTime Time { get; private set; }
         public int Address { get; private set; }
@@ -36,6 +37,11 @@ namespace TypeIVCommandSet
             VerticalSd = dVerticalSd;
             SpareDigits = nSpareDigits;
             MessageExchangeStatus = messageExchangeStatus;
+        }
+
+        public string ConvertToSmsHexPayload()
+        {
+            return $"{Address:D4};{Time:HHmmss.fff};{LatitudeDegrees:F6};{LongituteDegrees:F6};{Depth:F1};{HorizontalSd:F1};{MessageExchangeStatus};{SpareDigits}";
         }
     }
 }
