@@ -216,6 +216,8 @@ namespace Tests
 
                 var source = new PhysicalObjectUID();
                 events.RaiseEvent(source, null, null, component, 101, new List<string> { "3" });
+                // Apart in time, so "newest first" has one answer whatever the clock's resolution.
+                Thread.Sleep(50);
                 events.RaiseEvent(source, null, null, component, 102, new List<string> { "120" });
                 Assert.IsTrue(PumpUntil(() => list.VirtualListSize == 2), "live events not listed: " + list.VirtualListSize);
                 Assert.AreEqual("Depth 120 m exceeded", list.Items[0].SubItems[1].Text, "newest first");
