@@ -6,7 +6,6 @@
 using System.Collections.Generic;
 
 using Ixmebex.NReferenceFrame;
-using Ixmebex.LoggableData;
 using Ixmebex.Observations;
 using Ixmebex.DeviceManager.Interface;
 

@@ -142,7 +142,7 @@ namespace Ixmebex.UI
                     m_TransceiverToCalibrate.StopAttitudeCollection();
                     // Complete carries an empty error string, and the correction sent includes the
                     // difference added during this broadcast.
-                    BroadcastCalibrationState(PRHCalibrationState.Complete, String.Empty);
+                    BroadcastCalibrationState(PRHCalibrationState.DataAcquisitionComplete, String.Empty);
                     return;
                 }
                 else
@@ -360,9 +360,9 @@ namespace Ixmebex.UI
             m_nNumTCVRObsRx = 0;
 
             // subscribe to observations from both devices...
-            m_VRUToCalibrate.SubscribeTo_DeviceObservations(ReceiveVRUObservations);
+            m_VRUToCalibrate.SubscribeTo_DeviceObservations(ReceiveVRUObservations, 0);
 
-            (m_TransceiverToCalibrate as IDevice).SubscribeTo_DeviceObservations(ReceiveTransceiverObservations);
+            (m_TransceiverToCalibrate as IDevice).SubscribeTo_DeviceObservations(ReceiveTransceiverObservations, 0);
             // Subscriptions and collection begin before the state becomes Started, so batches
             // arriving in between are dropped by the handlers.
             m_TransceiverToCalibrate.StartAttitudeCollection();

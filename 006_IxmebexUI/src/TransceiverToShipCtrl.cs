@@ -402,7 +402,7 @@ namespace Ixmebex.UI
                         if (rfCtrlEA != null)
                         {
                             //Deal with name changes in particular
-                            if ((rfCtrlEA.ModifiedField & ModifiedData.FieldName) != 0)
+                            if ((rfCtrlEA.ModifiedField & ReferenceFramePropertyField.Name) != 0)
                             {
                                 PopulateVRUs(null);
                             }

@@ -429,7 +429,7 @@ namespace Ixmebex.UI
 
                             // The save dialog is modal. Logging therefore starts only after the
                             // user answers, and the buttons are restored after both steps.
-                            case PRHCalibrationState.Complete:
+                            case PRHCalibrationState.DataAcquisitionComplete:
                                 
                                 // Progress bar formatting
                                 m_ProgressIndicator.Percent = 100;

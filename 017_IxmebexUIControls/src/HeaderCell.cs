@@ -8,13 +8,8 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Ixmebex.UID;
-using Ixmebex.UI.Controls.AdvancedDataGridView;
 using Ixmebex.Helpers;
-using Ixmebex.UISubscriptionHub.NameSpace;
-using Ixmebex.IDeviceProvider.Common;
-using Ixmebex.BaseUISubscriptionHub;
-using Ixmebex.NCommunication;
-using Ixmebex.Extras;
+using Ixmebex.UI;
 
 namespace Ixmebex.UIControls
 {

@@ -181,7 +181,7 @@ namespace Ixmebex.UIControls
                 ReportNameTypeBinder itemToAdd = m_ReportTypeComboBox.SelectedItem as ReportNameTypeBinder;
                 // A null selection, such as after the list is cleared, makes itemToAdd.Type throw.
                 // The catch logs it, and the properties keep their previous values.
-                PortSettings serialPortSettings = global::ReportHelpers.GetDefaultPortSettings(itemToAdd.Type);
+                PortSettings serialPortSettings = global::Ixmebex.ReportHelpers.GetDefaultPortSettings(itemToAdd.Type);
 
                 m_ReportPropertiesCtrl.Props.TelegramName = GetUniqueReportName(itemToAdd.Name);
                 m_ReportPropertiesCtrl.Props.TelegramNameModified = false;
@@ -243,8 +243,8 @@ namespace Ixmebex.UIControls
                     9600,
                     DataParityStop.EIGHT_NONE_ONE,
                     null,
-                    ReportOrientation.PITCH_ROLL,
-                    ReportSource.SSB,
+                    ReportOrientation.HeadingPitchRoll,
+                    ReportSource.Acoustic,
                     false);
 
                 m_ReportPropertiesCtrl.Props = m_ReportUIProperties;

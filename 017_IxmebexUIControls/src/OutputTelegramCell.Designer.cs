@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using Ixmebex.Extras;
 using Ixmebex.UI.Controls;
 
 namespace Ixmebex.UIControls
@@ -22,12 +21,12 @@ namespace Ixmebex.UIControls
         private void InitializeComponent()
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(OutputTelegramCell));
-            this.IndexLabel = new Ixmebex.UI.Controls.StandardLabel();
-            this.FrameLabel = new Ixmebex.UI.Controls.StandardLabel();
-            this.EnableCheckBox = new Ixmebex.UI.Controls.StandardCheckBox();
-            this.OrientationLabel = new Ixmebex.UI.Controls.StandardLabel();
-            this.SourceLabel = new Ixmebex.UI.Controls.StandardLabel();
-            this.MobilityStatusLabel = new Ixmebex.UI.Controls.StandardLabel();
+            this.IndexLabel = new StandardLabel();
+            this.FrameLabel = new StandardLabel();
+            this.EnableCheckBox = new StandardCheckBox();
+            this.OrientationLabel = new StandardLabel();
+            this.SourceLabel = new StandardLabel();
+            this.MobilityStatusLabel = new StandardLabel();
             this.elementHost1 = new System.Windows.Forms.Integration.ElementHost();
             this.MobilityStatusComboBox = new Ixmebex.UI.Controls.Simple.ProteusCombo();
             this.elementHost2 = new System.Windows.Forms.Integration.ElementHost();

@@ -15,7 +15,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.DeviceManager.ReportsInterface;
-using Ixmebex.Extras;
 using Ixmebex.Helpers;
 using Ixmebex.UID;
 using Ixmebex.UI.Controls;
@@ -168,12 +167,12 @@ namespace Ixmebex.UIControls
                     // Maps the displayed source text back to its ReportSource value through the
                     // enum's description attributes.
                     ReportSource eGPSOrINS = (ReportSource)EnumSupport.GetEnumFromDescriptionAttribute(typeof(ReportSource), strSelectedSource);
-                    if (eGPSOrINS == ReportSource.eGPSOrINS)
+                    if (eGPSOrINS == ReportSource.DevicePosition)
                     {
                         // eGPSOrINS means an INS device is supplying the report.
                         // An INS device only has a Latitude and Longitude so no KP, Heading, Pitch or Roll orientation options are valid.
-                        availableOrientations.Remove(Ixmebex.DeviceManager.ReportsInterface.ReportOrientation.eKP);
-                        availableOrientations.Remove(Ixmebex.DeviceManager.ReportsInterface.ReportOrientation.eHeadingPlusPitchPlusRoll);
+                        availableOrientations.Remove(Ixmebex.DeviceManager.ReportsInterface.ReportOrientation.KP);
+                        availableOrientations.Remove(Ixmebex.DeviceManager.ReportsInterface.ReportOrientation.HeadingPitchRoll);
                     }
                     else
                     {
@@ -181,7 +180,7 @@ namespace Ixmebex.UIControls
                         // is the world frame.
                         if (!(currentFOR is Ixmebex.UID.WorldReferenceFrameUID))
                         {
-                            availableOrientations.Remove(Ixmebex.DeviceManager.ReportsInterface.ReportOrientation.eLatitudePlusLongitude);
+                            availableOrientations.Remove(Ixmebex.DeviceManager.ReportsInterface.ReportOrientation.LatLong);
                         }
 
                         //Enforce some rules for how certain orientations are handled.
@@ -191,11 +190,11 @@ namespace Ixmebex.UIControls
                             // Example: a beacon frame offering KP, heading/pitch/roll and
                             // latitude/longitude keeps only heading/pitch/roll, because
                             // latitude/longitude was already removed above.
-                            availableOrientations.Remove(Ixmebex.DeviceManager.ReportsInterface.ReportOrientation.eKP);
+                            availableOrientations.Remove(Ixmebex.DeviceManager.ReportsInterface.ReportOrientation.KP);
                         }
                         else if (currentFOR is Ixmebex.UID.WorldReferenceFrameUID)
                         {
-                            availableOrientations.Remove(Ixmebex.DeviceManager.ReportsInterface.ReportOrientation.eKP);
+                            availableOrientations.Remove(Ixmebex.DeviceManager.ReportsInterface.ReportOrientation.KP);
                             if (availableOrientations.Count == 1)
                             {
                                 //A single remaining orientation for the world frame is not offered; the combo gets hidden.
@@ -301,7 +300,7 @@ namespace Ixmebex.UIControls
             ReportSource eGPSOrINS = (ReportSource)EnumSupport.GetEnumFromDescriptionAttribute(typeof(ReportSource), strSelectedSource);
             // The GPS/INS source locks frame and orientation; any other source restores the
             // report's full frame list, and nothing happens if the device is not an IReport.
-            if (eGPSOrINS == ReportSource.eGPSOrINS)
+            if (eGPSOrINS == ReportSource.DevicePosition)
             {
                 OnlyShowWorldFrameAndLatLongOrientation();
             }
@@ -362,7 +361,7 @@ namespace Ixmebex.UIControls
 
             //Only LatLong can be selected as Orientation, Set orientation to lat long.
             OrientationComboBox.IsEnabled = false;
-            string strDescription = EnumSupport.GetDescriptionAttributeFromEnumValue(Ixmebex.DeviceManager.ReportsInterface.ReportOrientation.eLatitudePlusLongitude);
+            string strDescription = EnumSupport.GetDescriptionAttributeFromEnumValue(Ixmebex.DeviceManager.ReportsInterface.ReportOrientation.LatLong);
             OrientationComboBox.SelectedItem = strDescription;
         }
 

@@ -14,7 +14,6 @@ using Ixmebex.DeviceManager.BeaconInterface;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.DeviceManager.ReportsInterface;
 using Ixmebex.Generic.DataTypes.Primitives;
-using Ixmebex.Generic.DataTypes.Primitives.Extensions;
 using Ixmebex.Helpers;
 using Ixmebex.NReferenceFrame;
 using Ixmebex.UID;
@@ -89,9 +88,9 @@ namespace Ixmebex.UIControls
 
             PopulateGrid();
 
-            m_UISubscriptionHub.SubscribeTo_DeviceInstanceRemoved(DeviceInstanceRemovedHandler);
-            m_UISubscriptionHub.SubscribeTo_DeviceInstanceReady(DeviceInstanceReady);
-            m_UISubscriptionHub.SubscribeTo_DevicePropertyChanged(DevicePropertyChangedHandler);
+            m_UISubscriptionHub.SubscribeTo_DeviceInstanceRemoved(DeviceInstanceRemovedHandler, 0);
+            m_UISubscriptionHub.SubscribeTo_DeviceInstanceReady(DeviceInstanceReady, 0);
+            m_UISubscriptionHub.SubscribeTo_DevicePropertyChanged(DevicePropertyChangedHandler, 0);
         }
 
         /// <summary>
@@ -259,7 +258,7 @@ namespace Ixmebex.UIControls
                         // an IReport.
                         ReportDeviceUID reportDevice = (m_DeviceProvider.CreateDevice(typeof(ReportDeviceUID), string.Empty, true)) as ReportDeviceUID;
                         m_DeviceProvider.SetDeviceInstanceType(reportDevice, newReport.SelectedReportType.Type);
-                        m_DeviceProvider.AssignDataChannel(reportDevice, newReport.ReportPropertiesCtrl.Props.CommsPort, PortAllocation.DataPort);
+                        m_DeviceProvider.AssignDataChannel(reportDevice, newReport.ReportPropertiesCtrl.Props.CommsPort, PortAllocation.Primary);
                         IDevice iReport = m_DeviceProvider.GetDevice(reportDevice);
                         IReport ireportDevice = iReport as IReport;
                         if (ireportDevice != null)
@@ -270,7 +269,7 @@ namespace Ixmebex.UIControls
                             // supports, not on the port.
                             InitialiseBeaconDefaultSettings(ireportDevice);
 
-                            ICommunicationDevice commDevice = m_DeviceProvider.GetDataPortSettings(reportDevice, PortAllocation.DataPort);
+                            ICommunicationDevice commDevice = m_DeviceProvider.GetDataPortSettings(reportDevice, PortAllocation.Primary);
                             if (commDevice != null)
                             {
                                 commDevice.BaudRate = newReport.ReportPropertiesCtrl.Props.BaudRate;
@@ -483,7 +482,7 @@ namespace Ixmebex.UIControls
                                 // The port comes from the report device, not from the cell, so all
                                 // targets in one report share it. Two such targets checked in the
                                 // same report therefore also count as a duplicate.
-                                string reportPort = m_DeviceProvider.GetDevice(otc.ReportUID).DataPort(PortAllocation.DataPort);
+                                string reportPort = m_DeviceProvider.GetDevice(otc.ReportUID).DataPort(PortAllocation.Primary);
                                 if (selectedPortList.Contains(reportPort))
                                 {
                                     string strMsg = "This configuration would result in duplicate ship and reference beacon data being sent " +
@@ -610,7 +609,7 @@ namespace Ixmebex.UIControls
                                                 m_UserTransactionLog.LogUserTransaction(transName, "Source", description);
                                                 
                                                 //Auto set world frame with lat long orientation
-                                                if (source == ReportSource.Position)
+                                                if (source == ReportSource.DevicePosition)
                                                 {
                                                     // This runs after the frame and orientation above
                                                     // were written, so a Position source overwrites them
@@ -634,7 +633,7 @@ namespace Ixmebex.UIControls
                                                 // derived from the target frame's state when OK is
                                                 // pressed. It is Tracking when that state is
                                                 // State.Tracking and NotTracking otherwise.
-                                                ReportTrackingStatus trkStatus = ((m_ReferenceFrameManager.GetReferenceFrame(trackableItemUID)).GetState() == State.Tracking) ? ReportTrackingStatus.Tracking : ReportTrackingStatus.NotTracking;
+                                                ReportTrackingStatus trkStatus = ((m_ReferenceFrameManager.GetReferenceFrame(trackableItemUID)).GetState() == State.Tracking) ? ReportTrackingStatus.Tracked : ReportTrackingStatus.NotTracked;
                                                 ireportDevice.SetReportTrackingStatus(trackableItemUID, trkStatus);
                                             }
 
@@ -713,7 +712,7 @@ namespace Ixmebex.UIControls
                                                 m_UserTransactionLog.LogUserTransaction(transName, "Source", description);
                                                 
                                                 //Auto set world frame with lat long orientation
-                                                if (source == ReportSource.Position)
+                                                if (source == ReportSource.DevicePosition)
                                                 {
                                                     // Same override as in the enable path: a Position
                                                     // source forces the world frame and LatLong after
@@ -740,7 +739,7 @@ namespace Ixmebex.UIControls
                                             // Tracking status is recomputed, from the frame state
                                             // at save time, for every modified cell on this path,
                                             // even when only one unrelated control changed.
-                                            ReportTrackingStatus trkStatus = ((m_ReferenceFrameManager.GetReferenceFrame(trackableItemUID)).GetState() == State.Displacement) ? ReportTrackingStatus.Tracking : ReportTrackingStatus.NotTracking;
+                                            ReportTrackingStatus trkStatus = ((m_ReferenceFrameManager.GetReferenceFrame(trackableItemUID)).GetState() == State.Tracking) ? ReportTrackingStatus.Tracked : ReportTrackingStatus.NotTracked;
                                             ireportDevice.SetReportTrackingStatus(trackableItemUID, trkStatus);
                                         }
                                     }
@@ -950,7 +949,7 @@ namespace Ixmebex.UIControls
                                         }
                                         else
                                         {
-                                            ICommunicationDevice commDevice = m_DeviceProvider.GetDataPortSettings(reportDevUid, PortAllocation.DataPort);
+                                            ICommunicationDevice commDevice = m_DeviceProvider.GetDataPortSettings(reportDevUid, PortAllocation.Primary);
                                             if (commDevice != null)
                                             {
                                                 // Here the label shows the communication device's
@@ -1304,9 +1303,9 @@ namespace Ixmebex.UIControls
                 // 10203 for the cell.
                 headerCell.TabIndex = 1000 + (100 * column);
 
-                string port = iReportDevice.DataPort(PortAllocation.DataPort);
+                string port = iReportDevice.DataPort(PortAllocation.Primary);
                 // For UDP settings only the text before the first ';' is shown in the port label.
-                if (EthernetHelpers.IsUDPSettings(iReportDevice.DataPort(PortAllocation.DataPort)))
+                if (EthernetHelpers.IsUDPSettings(iReportDevice.DataPort(PortAllocation.Primary)))
                 {
                     port = port.Split(';')[0];
                 }
@@ -1611,7 +1610,7 @@ namespace Ixmebex.UIControls
                 // A Position source narrows the frame and orientation choices to the world frame
                 // and LatLong, matching what AutoSetWorldFrameWithLatLongOrientation writes on
                 // save.
-                if (currentSource == ReportSource.Position)
+                if (currentSource == ReportSource.DevicePosition)
                 {
                     otc.OnlyShowWorldFrameAndLatLongOrientation();
                 }
@@ -1641,7 +1640,7 @@ namespace Ixmebex.UIControls
                 }
                 else
                 {
-                    otc.MobilityStatusComboBox.Add(EnumSupport.GetDescriptionAttributeFromEnumValue(ReportMobilityStatus.POSITION_IS_ACOUSTIC));
+                    otc.MobilityStatusComboBox.Add(EnumSupport.GetDescriptionAttributeFromEnumValue(ReportMobilityStatus.UseCurrentBeaconMobility));
                     otc.MobilityStatusComboBox.SelectedIndex = 0;
                 }
 
@@ -1984,7 +1983,7 @@ namespace Ixmebex.UIControls
                                 // The data channel is assigned before the port's communication
                                 // device is fetched below, so baud rate and framing apply to the
                                 // newly assigned port.
-                                m_DeviceProvider.AssignDataChannel(rUID, dlgReportEdit.ReportPropertiesCtrl.Props.CommsPort, PortAllocation.DataPort);
+                                m_DeviceProvider.AssignDataChannel(rUID, dlgReportEdit.ReportPropertiesCtrl.Props.CommsPort, PortAllocation.Primary);
                             }
 
                             if (dlgReportEdit.ReportPropertiesCtrl.Props.BeaconDefaultSelectedFrameOfReferenceModified)
@@ -2053,7 +2052,7 @@ namespace Ixmebex.UIControls
                                 }
                             }
 
-                            ICommunicationDevice commDevice = m_DeviceProvider.GetDataPortSettings(rUID, PortAllocation.DataPort);
+                            ICommunicationDevice commDevice = m_DeviceProvider.GetDataPortSettings(rUID, PortAllocation.Primary);
                             if (commDevice != null)
                             {
                                 if (dlgReportEdit.ReportPropertiesCtrl.Props.BaudRateModified)

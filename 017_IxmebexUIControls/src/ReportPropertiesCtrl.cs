@@ -22,7 +22,6 @@ using Ixmebex.UI.Helpers;
 using Ixmebex.UI.Interfaces;
 using Ixmebex.UIControls.Properties;
 using Ixmebex.UID;
-using Ixmebex.UISubscriptionHub;
 using Point = System.Drawing.Point;
 using Size = System.Drawing.Size;
 
@@ -739,14 +738,14 @@ namespace Ixmebex.UIControls {
                 // Absolute stays only for world frames, and Heading is removed for beacon,
                 // waypoint and world frames alike.
                 if (!(selectedFrameOfReference is WorldReferenceFrameUID)) {
-                    orientationList.Remove(ReportOrientation.Absolute);
+                    orientationList.Remove(ReportOrientation.LatLong);
                 }
 
                 if ((selectedFrameOfReference is BeaconDeviceUID) || (selectedFrameOfReference is WayPointReferenceFrameUID)) {
-                    orientationList.Remove(ReportOrientation.Heading);
+                    orientationList.Remove(ReportOrientation.BowUp);
                 }
                 else if (selectedFrameOfReference is WorldReferenceFrameUID) {
-                    orientationList.Remove(ReportOrientation.Heading);
+                    orientationList.Remove(ReportOrientation.BowUp);
                     // With a world frame, a list left holding a single orientation is cleared, so
                     // the selector is disabled and hidden. For example, Absolute and Heading
                     // become Absolute alone after Heading is removed, and then nothing.

@@ -154,11 +154,11 @@ namespace Ixmebex.UIControls
 
                     // Each listed report type switches on at most one extra option in the control;
                     // all other types get neither.
-                    if (report.DeviceType == typeof(Report_SSB__LBP))
+                    if (report.DeviceType == typeof(CATNET.Implementations.OutputDevices.Report_SSB__LBP))
                     {
                         m_ReportPropertiesCtrl.ShowAllowSSBOnSubseaVehicle(true);
                     }
-                    else if (report.DeviceType == typeof(Report_PSONALL))
+                    else if (report.DeviceType == typeof(Ixmebex.Reports.Report_PSONALL))
                     {
                         m_ReportPropertiesCtrl.ShowSendZeroForBlankFields(true);
                     }
@@ -166,7 +166,7 @@ namespace Ixmebex.UIControls
 
                     // Only Port1 is read. A null result means no port is allocated, which the else
                     // branch handles with an empty port name.
-                    Communication.ICommunicationDevice commDevice = m_DeviceProvider.GetDataPortSettings(m_ReportUID, PortAllocation.Port1);
+                    Communication.ICommunicationDevice commDevice = m_DeviceProvider.GetDataPortSettings(m_ReportUID, PortAllocation.Primary);
                     string serialPort = String.Empty;
                     int baudRate = 0;
                     Communication.DataParityStop dataParityStop = Communication.DataParityStop.NONE;

@@ -31,12 +31,10 @@ using Ixmebex.Observations;
 using Ixmebex.SystemManager;
 using Ixmebex.Time;
 using Ixmebex.UI;
-using Ixmebex.Tools.NCalibration;
 using Ixmebex.INS.Interface;
 using System.Drawing;
 using System.Text.RegularExpressions;
 using System.IO;
-using Ixmebex.Base.Time;
 using Ixmebex.UI.Helpers;
 using System.Security.AccessControl;
 using System.Security.Principal;
@@ -308,9 +306,9 @@ namespace Ixmebex.UI
                 // the combos are filled once here and never refreshed.
                 if ((m_ReferenceFrameManager != null) && (m_DeviceProvider != null))
                 {
-                    m_DeviceProvider.SubscribeTo_DeviceInstanceReady(DeviceInstanceReadyHandler);
-                    m_ReferenceFrameManager.SubscribeTo_ReferenceFrameDeleted(ReferenceFrameDeletedHandler);
-                    m_ReferenceFrameManager.SubscribeTo_ReferenceFrameChanged(ReferenceFrameChangedHandler);
+                    m_DeviceProvider.SubscribeTo_DeviceInstanceReady(DeviceInstanceReadyHandler, 0);
+                    m_ReferenceFrameManager.SubscribeTo_ReferenceFrameDeleted(ReferenceFrameDeletedHandler, 0);
+                    m_ReferenceFrameManager.SubscribeTo_ReferenceFrameChanged(ReferenceFrameChangedHandler, 0);
                 }
 
                 m_PRHtoPRHCalibrationTool = new PRHtoPRHCalibrationTool();
@@ -470,8 +468,8 @@ namespace Ixmebex.UI
                     foreach (EventArgs ea in eaList)
                     {
                         ReferenceFrameChangedEventArgs rfp = ea as ReferenceFrameChangedEventArgs;
-                        ReferenceFrameProperty rfChanged = rfp.ModifiedField;
-                        if (rfChanged.HasFlag(ReferenceFrameProperty.NAME))
+                        ReferenceFramePropertyField rfChanged = rfp.ModifiedField;
+                        if (rfChanged.HasFlag(ReferenceFramePropertyField.Name))
                         {
                             // update the comboboxes
                             PopulateCalibratingCombo();
@@ -735,7 +733,7 @@ namespace Ixmebex.UI
                     else
                     {
                         // cannot update the plot controls if we are no longer calibrating
-                        if ((m_CalibrationState == PRHCalibrationState.None) ||
+                        if ((m_CalibrationState == PRHCalibrationState.Started) ||
                             (m_CalibrationState == PRHCalibrationState.Progress))
                         {
                             foreach (EventArgs ea in eaList)
@@ -748,7 +746,7 @@ namespace Ixmebex.UI
                                     DateTime utcTimeStamp = cu.DateTime;
 
                                     // plot this observation and update numeric boxes based on its ownership type
-                                    if (iota.DeviceType == PRHDeviceType.Reference)
+                                    if (iota.DeviceType == PRHDeviceType.Reference1)
                                     {
                                         m_ReferencePitch1NumericBox.Value = iota.Pitch;
                                         m_ReferenceRoll1NumericBox.Value = iota.Roll;
@@ -1035,7 +1033,7 @@ namespace Ixmebex.UI
         {
             bool rc = false;
 
-            List<Type> ol = iDevice.GetDeviceObservables();
+            HashSet<Type> ol = iDevice.GetDeviceObservables();
             foreach(Type t in ol)
             {
                 if(t == typeToFind)
@@ -1651,7 +1649,7 @@ namespace Ixmebex.UI
 
                                         double P = 0, R = 0, H = 0;
                                         // Multiply out
-                                        TransformationHomogeneous.Product(tCorrectDelta.Inverse(), tCorrectReverseDelta, tT2).UnPitchRollHeading(ref P, ref R, ref H);
+                                        TransformationHomogeneous.Product(tCorrectDelta.Inverse(), tCorrectReverseDelta, tT2).UnPitchRollHeading(out P, out R, out H);
 
                                         // Set to RF
                                         irf.SetOrientation(-P, -R, -H);

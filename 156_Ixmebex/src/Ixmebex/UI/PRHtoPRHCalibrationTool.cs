@@ -12,7 +12,6 @@
 using CenterSpace.NMath.Core;
 using Ixmebex;
 using Ixmebex.Generic.DataTypes.Primitives;
-using Ixmebex.Generic.DataTypes.TimeReference;
 using Ixmebex.Helpers;
 using Ixmebex.NReferenceFrame;
 using System;
@@ -948,15 +947,15 @@ namespace Ixmebex.UI
                 // null-frame check passes from the first batch.
                 if (m_ReferencePitchRollHeadingDevice != null)
                 {
-                    m_ReferencePitchRollHeadingDevice.SubscribeTo_DeviceObservations(ReceiveReferencePitchRollHeadingObservations);
+                    m_ReferencePitchRollHeadingDevice.SubscribeTo_DeviceObservations(ReceiveReferencePitchRollHeadingObservations, 0);
                 }
                 if (m_ReferenceHeadingDevice != null)
                 {
-                    m_ReferenceHeadingDevice.SubscribeTo_DeviceObservations(ReceiveReferenceHeadingObservations);
+                    m_ReferenceHeadingDevice.SubscribeTo_DeviceObservations(ReceiveReferenceHeadingObservations, 0);
                 }
                 if (m_CalibratingPitchRollHeadingDevice != null)
                 {
-                    m_CalibratingPitchRollHeadingDevice.SubscribeTo_DeviceObservations(ReceiveCalibratingPitchRollHeadingObservations);
+                    m_CalibratingPitchRollHeadingDevice.SubscribeTo_DeviceObservations(ReceiveCalibratingPitchRollHeadingObservations, 0);
                 }
             }
             catch (Exception ex)

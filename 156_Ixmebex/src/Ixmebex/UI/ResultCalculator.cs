@@ -247,7 +247,7 @@ namespace Ixmebex.UI
 
                             // Only dHeading is kept from this decomposition. dPitch and dRoll are
                             // overwritten from the matched reference observation below.
-                            transform.UnPitchRollHeadingForDynamicAnglesCbn( ref dPitch, ref dRoll, ref dHeading );
+                            transform.UnPitchRollHeadingForDynamicAnglesCbn( out dPitch, out dRoll, out dHeading );
 
                             IPitchRollObs pitchRollObs = null;
 
@@ -1580,7 +1580,7 @@ namespace Ixmebex.UI
                     double dRoll_cal = 0.0;
                     double dHeading_cal = 0.0;
 
-                    tm.UnPitchRollHeadingForDynamicAnglesCbn( ref dPitch_ref, ref dRoll_ref, ref dHeading_ref );
+                    tm.UnPitchRollHeadingForDynamicAnglesCbn( out dPitch_ref, out dRoll_ref, out dHeading_ref );
 
                     IPitchRollObs pitchRollObs = null;
                     IPitchRollHeadingObs prhObj = null;

@@ -28,13 +28,15 @@ namespace Ixmebex.UIControls
 
         /// <summary>
         /// When the form closes itself: Locked (ON_ZERO_BEACONS is the riser profiling settings'
-        /// name for it) closes it as soon as the UI lock takes hold.
+        /// name for it) closes it as soon as the UI lock takes hold. TimerOrMouseClickNotOnToolTip,
+        /// which the new-report dialog sets, is not acted on here: that dialog closes by its buttons.
         /// </summary>
         public enum AutoCloseWindowCondition
         {
             Never,
             Locked,
-            ON_ZERO_BEACONS = Locked
+            ON_ZERO_BEACONS = Locked,
+            TimerOrMouseClickNotOnToolTip
         }
 
         protected AutoCloseWindowCondition m_eAutoCloseCondition = AutoCloseWindowCondition.Never;

@@ -8,7 +8,8 @@
  * clock of their own register as originators; once a second the provider asks each for a fresh
  * pair of readings and learns its offset from the answer. Arrival times can be given their own
  * common time (OverrideCommonTime); the most recent 256 are kept. Every change publishes a new
- * immutable TimeConverter, which all conversions use and which GetTimeConverterSnapshot returns.
+ * immutable TimeConverter, which all conversions use and which GetTimeConverterSnapshot returns;
+ * it also becomes the process's TimeReference.
  */
 namespace Ixmebex.Time
 {
@@ -75,6 +76,7 @@ namespace Ixmebex.Time
             m_Converter = new TimeConverter(m_PCOffsetTicks,
                                             new Dictionary<long, long>(m_OriginatorOffsets),
                                             new Dictionary<long, KeyValuePair<long, CommonTime>>(m_Overrides));
+            TimeReference.Publish(m_Converter);
         }
 
         private void OnTimerElapsed(object sender, ElapsedEventArgs e)
