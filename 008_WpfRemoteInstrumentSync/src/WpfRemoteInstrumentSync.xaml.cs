@@ -22,7 +22,6 @@ using Ixmebex.DeviceManager.BeaconInterface;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.DeviceManager.TransceiverInterface;
 using Ixmebex.Generic.DataTypes.Primitives;
-using Ixmebex.Generic.DataTypes.Primitives.Locators;
 using Ixmebex.Helpers;
 using Ixmebex.NReferenceFrame;
 using Ixmebex.SystemManager;
@@ -279,7 +278,7 @@ namespace WpfRemoteInstrumentSync
                                         // Lets through only second-generation beacons with
                                         // telemetry. The mobile check happens later, inside
                                         // AddBeacon.
-                                        if (beaconProperties != null && beaconProperties.Generation == DeviceGeneration.Gen2 && beaconProperties.HasTelemetry)
+                                        if (beaconProperties != null && beaconProperties.Generation == DeviceGeneration.Six && beaconProperties.HasTelemetry)
                                         {
                                             AddBeacon(beaconUID, bResortAndFrame);
                                         }
@@ -693,7 +692,7 @@ namespace WpfRemoteInstrumentSync
                             BeaconProperties beaconProperties = device.GetPropertiesCopy() as BeaconProperties;
                             // Uses the same filter as the bulk-add handler, so both paths accept
                             // the same beacons.
-                            if (beaconProperties != null && beaconProperties.Generation == DeviceGeneration.Gen2 && beaconProperties.HasTelemetry)
+                            if (beaconProperties != null && beaconProperties.Generation == DeviceGeneration.Six && beaconProperties.HasTelemetry)
                             {
                                 // Passes false so that each row is added without a resort; the
                                 // single ReFrameAndReSort call that follows covers all of them.
@@ -925,7 +924,7 @@ namespace WpfRemoteInstrumentSync
                             string currentSortColumnIdentifier = GetCurrentSortColumnIdentifier();
 
                             // Check for name change
-                            if ((referenceFrameChangedEventArgs.ModifiedField & EReferenceFrameMember.Name) != 0)
+                            if ((referenceFrameChangedEventArgs.ModifiedField & ReferenceFramePropertyField.Name) != 0)
                             {
                                 // ModifiedField is tested as bit flags, so a change that also
                                 // touches other members still counts as a name change here.
