@@ -1,13 +1,12 @@
 /*
- * Add and Remove on the disseminator's concurrent parser maps, with the plain dictionary's
- * meaning: Add throws when the key is already present, Remove reports whether the key was there.
+ * Add and Remove on a concurrent dictionary with the plain dictionary's meaning, as the drivers,
+ * reference frames, filters and filter manager call them on their concurrent maps: Add throws when
+ * the key is already present, Remove reports whether the key was there. Declared in the
+ * dictionary's own namespace so every file that names ConcurrentDictionary sees them.
  */
-using System;
-using System.Collections.Concurrent;
-
-namespace Ixmebex.Devices.Transceivers.RangingDisseminator
+namespace System.Collections.Concurrent
 {
-    internal static class ConcurrentDictionaryExtensions
+    public static class ConcurrentDictionaryExtensions
     {
         public static void Add<TKey, TValue>(this ConcurrentDictionary<TKey, TValue> dictionary, TKey key, TValue value)
         {
