@@ -280,10 +280,10 @@ namespace Ixmebex.UITools
             this.m_ScatterChart.BottomRightInfoTextDataFontHeight = 48F;
             this.m_ScatterChart.BottomRightInfoTextLabelFontHeight = 18F;
             this.m_ScatterChart.BottomRightLabel = "";
-            this.m_ScatterChart.ChartOrientation = Ixmebex.UI.ChartOrientation.display_top_north_up;
-            this.m_ScatterChart.GridStyle = Ixmebex.UI.GridStyle.None;
+            this.m_ScatterChart.ChartOrientation = Ixmebex.UI.ChartOrientation.NorthUp;
+            this.m_ScatterChart.GridStyle = Ixmebex.UI.GridStyle.NoGrid;
             this.m_ScatterChart.HighQualityRendering = true;
-            this.m_ScatterChart.InteractionMode = Ixmebex.UI.UIMode.Pointer;
+            this.m_ScatterChart.InteractionMode = Ixmebex.UI.UIMode.Normal;
             this.m_ScatterChart.Location = new System.Drawing.Point(74, 2);
             this.m_ScatterChart.MaximumHistoryForAllObjects = 200;
             this.m_ScatterChart.MaxSliderRange = 15000;
@@ -292,7 +292,7 @@ namespace Ixmebex.UITools
             this.m_ScatterChart.PinnedObject = -1L;
             this.m_ScatterChart.SelectedRunLineCount = 8;
             this.m_ScatterChart.SelectedRunLineSpacingMetres = 20D;
-            this.m_ScatterChart.SelectedRunLineType = Ixmebex.UI.RunLineType.Parallel;
+            this.m_ScatterChart.SelectedRunLineType = Ixmebex.UI.RunLineType.Standard;
             this.m_ScatterChart.ShowAcousticPaths = true;
             this.m_ScatterChart.ShowAnimatedAcousticPaths = true;
             this.m_ScatterChart.ShowBackdrop = true;

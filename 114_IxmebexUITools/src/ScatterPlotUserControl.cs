@@ -18,7 +18,6 @@ using System.Windows;
 using Ixmebex.Helpers;
 using Ixmebex.UI;
 using Ixmebex.UIControls;
-using Ixmebex.UIControls.Helpers;
 
 namespace Ixmebex.UITools
 {
@@ -130,8 +129,8 @@ namespace Ixmebex.UITools
                 m_ScatterChart.ContextMenuEvent += M_ScatterChart_ContextMenuEvent;
                 m_ScatterChart.AllowPanning = false;
                 m_ScatterChart.ShowScaleBar = true;
-                m_ScatterChart.ChartOrientation = ChartOrientation.display_top_north_up;
-                m_ScatterChart.InteractionMode = UIMode.Pointer;
+                m_ScatterChart.ChartOrientation = ChartOrientation.NorthUp;
+                m_ScatterChart.InteractionMode = UIMode.Normal;
                 m_ScatterChart.ShowMiniNorthUpSymbol = false;
                 m_ScatterChart.ShowPinSymbol = false;
 

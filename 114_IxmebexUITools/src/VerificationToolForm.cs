@@ -1113,7 +1113,7 @@ namespace Ixmebex.UITools
 						IReferenceFrame iRF = m_ReferenceFrameManager.GetReferenceFrame(args.UID);
 						if (iRF != null)
 						{
-							if ((args.ModifiedField & ReferenceFrameChangedEventArgs.FieldFlag.Name) != 0)
+							if ((args.ModifiedField & ReferenceFramePropertyField.Name) != 0)
 							{
 								DataCellState dataCell = m_BeaconsTable.Table.GetCell(iRF.GetUID().Value, "Beacon");
 								if (dataCell != null && dataCell.DataCellData != null)
@@ -2009,7 +2009,7 @@ namespace Ixmebex.UITools
 
 					m_AftDataRetrievalCompleteEvent.Reset();
 					m_LoggerInterface.Read(DataItemType.CalibrationEvent, null, null, null, new ReadDataLimits(m_LoggedDataDateTimeRange.From, m_LoggedDataDateTimeRange.To,
-																		eDirection.Forward, eLogType.AllData, 0), eDataRetrievalMethod.Asynchronous, 0, new BaseSuperDelegate(ProcessLoggerRead));
+																		eDirection.Ascending, eLogType.eAllLogs, 0), eDataRetrievalMethod.Full, 0, new BaseSuperDelegate(ProcessLoggerRead));
 					m_AftDataRetrievalCompleteEvent.WaitOne(10000, false);
 
 					m_AftDataRetrievalCompleteEvent.Reset();
@@ -2717,7 +2717,7 @@ namespace Ixmebex.UITools
 								// cells show a dash.
 								m_GeodesyManager.ConvertUTMtoLatLongUsingCurrentUTMZone(scatterPlotUserControl.AveragePosition.Y,
 																							scatterPlotUserControl.AveragePosition.X,
-																							ref latitude, ref longitude);
+																							out latitude, out longitude);
 								bHaveLatLon = true;
 							}
 
@@ -2951,13 +2951,13 @@ namespace Ixmebex.UITools
 							// The depth offset is the negated Z of the offset vector.
 							depthOffset = -offsetFromCRP.Z;
 							TransformationHomogeneous transform = null;
-							m_ReferenceFrameManager.GetTransformation(transceiverUID, vesselUID, ref transform);
+							m_ReferenceFrameManager.GetTransformation(transceiverUID, vesselUID, out transform);
 							if (transform != null)
 							{
 								double xTrans = 0, yTrans = 0, zTrans = 0;
 								double pitchRight = 0, rollRight = 0, headingRight = 0;
-								transform.GetXYZOffset(ref xTrans, ref yTrans, ref zTrans);
-								transform.UnPitchRollHeading(ref pitchRight, ref rollRight, ref headingRight);
+								transform.GetXYZOffset(out xTrans, out yTrans, out zTrans);
+								transform.UnPitchRollHeading(out pitchRight, out rollRight, out headingRight);
 
 								// The pitch column takes the negated roll angle and the roll
 								// column the negated pitch angle from UnPitchRollHeading.
@@ -3297,9 +3297,9 @@ namespace Ixmebex.UITools
 									if (topLevelParentUID == world)
 									{
 										TransformationHomogeneous transform = null;
-										if (m_ReferenceFrameManager.GetTransformation(mobileUID, world, ref transform))
+										if (m_ReferenceFrameManager.GetTransformation(mobileUID, world, out transform))
 										{
-											transform.GetXYZOffset(ref x, ref y, ref z);
+											transform.GetXYZOffset(out x, out y, out z);
 											++nMobile;
 											depthToAllMobiles += -z;
 										}
@@ -3903,7 +3903,7 @@ namespace Ixmebex.UITools
 				}
 				else
 				{
-					eDataRetrievalMethod method = eDataRetrievalMethod.Asynchronous;
+					eDataRetrievalMethod method = eDataRetrievalMethod.Full;
 					int nTimeOut = 200;
 					Dictionary<string, long> beaconRFUIDMap = null;
 					if (m_LegToBeaconMap.ContainsKey(from))
@@ -3949,7 +3949,7 @@ namespace Ixmebex.UITools
 						m_CurrentLegID = legRow.ID;
 						// The read is asynchronous with a 200 ms timeout argument; the wait image
 						// stays up until the completion callback stops it.
-						m_LoggerInterface.Read(dataItemTypes, rfuids, null, null, new ReadDataLimits(new CommonTime(from), new CommonTime(to), eDataTypeRetrieval.ReadByDataType, 1, 1), method, nTimeOut, new BaseSuperDelegate(ProcessGridPositionData));
+						m_LoggerInterface.Read(dataItemTypes, rfuids, null, null, new ReadDataLimits(new CommonTime(from), new CommonTime(to), eDataTypeRetrieval.Estimates, 1, 1), method, nTimeOut, new BaseSuperDelegate(ProcessGridPositionData));
 						StartAnimatedWaitImage();
 					}
 					else

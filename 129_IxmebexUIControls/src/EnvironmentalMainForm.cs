@@ -654,7 +654,7 @@ namespace Ixmebex.UIControls
 										// Success and the error text come back through the ref
 										// arguments; the returned profile is only used when the
 										// flag is true.
-										ISoundSpeedProfile iSSP		= m_EnvironmentalManagerInterface.OpenRawSoundSpeedProfile(strChosenFilename, ref bSuccessfullyLoaded, ref strErrorMessage);
+										ISoundSpeedProfile iSSP		= m_EnvironmentalManagerInterface.OpenRawSoundSpeedProfile(strChosenFilename, out bSuccessfullyLoaded, out strErrorMessage);
 
 										if(bSuccessfullyLoaded)
 										{
@@ -1192,7 +1192,7 @@ namespace Ixmebex.UIControls
 										{
 												// A single good capability is enough to qualify the
 												// device; its other capabilities are not checked.
-												if (dcs.Value.CurrentStatus == CapabilityStatus.GoodForUse)
+												if (dcs.Value.CurrentStatus == CapabilityStatus.Good)
 												{
 														position = oDevice;
 														break;

@@ -18,10 +18,8 @@ using Ixmebex.DeviceManager.Interface;
 using Ixmebex.UIControls;
 using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.UID;
-using Ixmebex.Logging;
 using Ixmebex.UI.Helpers;
 using Ixmebex.Helpers;
-using Ixmebex.DeviceManager.BaseInterface;
 using Ixmebex.DeviceManager.BeaconInterface;
 using Ixmebex.DeviceManager.TransceiverInterface;
 using System.Windows.Forms;
@@ -907,16 +905,16 @@ namespace Ixmebex.UITools
                 for (int i = 0; i < nSamplesNum; i++)
                 {
                     if (fHardCorr)
-                        m_PlotRealPhase.Channels[nChannel].AddXY((double)(i + 1), (double)obs.GetPhaseData(QuadType.I, nChannel, i));
-                    else m_PlotRealPhase.Channels[nChannel].AddXY((double)(i + 1), (double)obs.GetPhaseData(QuadType.I, nChannel, i));
+                        m_PlotRealPhase.Channels[nChannel].AddXY((double)(i + 1), (double)obs.GetPhaseData(QuadType.Real, nChannel, i));
+                    else m_PlotRealPhase.Channels[nChannel].AddXY((double)(i + 1), (double)obs.GetPhaseData(QuadType.Real, nChannel, i));
 
                     //track max
                     try
                     {
                         // Tracks the largest |I| over all channels and samples to set the
                         // symmetric Y range.
-                        if (Math.Abs(obs.GetPhaseData(QuadType.I, nChannel, i))>dMaxY)
-                            dMaxY = Math.Abs(obs.GetPhaseData(QuadType.I, nChannel, i));
+                        if (Math.Abs(obs.GetPhaseData(QuadType.Real, nChannel, i))>dMaxY)
+                            dMaxY = Math.Abs(obs.GetPhaseData(QuadType.Real, nChannel, i));
                     }
                     catch (Exception caught)
                     {
@@ -933,13 +931,13 @@ namespace Ixmebex.UITools
                 for (int i = 0; i < nSamplesNum; i++)
                 {
                     if (fHardCorr)
-                        m_PlotImaginary.Channels[nChannel].AddXY((double)(i + 1), (double)obs.GetPhaseData(QuadType.Q, nChannel, i));
-                    else m_PlotImaginary.Channels[nChannel].AddXY((double)(i + 1), (double)obs.GetPhaseData(QuadType.Q, nChannel, i));
+                        m_PlotImaginary.Channels[nChannel].AddXY((double)(i + 1), (double)obs.GetPhaseData(QuadType.Imaginary, nChannel, i));
+                    else m_PlotImaginary.Channels[nChannel].AddXY((double)(i + 1), (double)obs.GetPhaseData(QuadType.Imaginary, nChannel, i));
 
 
                     //track max
-                    if (Math.Abs(obs.GetPhaseData(QuadType.Q, nChannel, i)) > dMaxY)
-                        dMaxY = Math.Abs(obs.GetPhaseData(QuadType.Q, nChannel, i));
+                    if (Math.Abs(obs.GetPhaseData(QuadType.Imaginary, nChannel, i)) > dMaxY)
+                        dMaxY = Math.Abs(obs.GetPhaseData(QuadType.Imaginary, nChannel, i));
                    
 
                 }
@@ -971,8 +969,8 @@ namespace Ixmebex.UITools
                 {
                     // The envelope is the I/Q magnitude sqrt(I² + Q²); for example, I = 3 and Q =
                     // 4 give 5.
-                    double dData = (double)obs.GetPhaseData(QuadType.I, nChannel, i) * (double)obs.GetPhaseData(QuadType.I, nChannel, i);
-                    dData += (double)obs.GetPhaseData(QuadType.Q, nChannel, i) * (double)obs.GetPhaseData(QuadType.Q, nChannel, i);
+                    double dData = (double)obs.GetPhaseData(QuadType.Real, nChannel, i) * (double)obs.GetPhaseData(QuadType.Real, nChannel, i);
+                    dData += (double)obs.GetPhaseData(QuadType.Imaginary, nChannel, i) * (double)obs.GetPhaseData(QuadType.Imaginary, nChannel, i);
                     dData = Math.Sqrt(dData);
 
                     if (fHardCorr)

@@ -10,6 +10,10 @@
  * PerformAutoScale does so only once an object has left the view. The range across the shorter
  * side never drops below MinObjectSpanMetresWhenZoomingToFit nor exceeds MaxSliderRange.
  * Initialize starts the pulse animation and enables drawing; before it only the background shows.
+ * Fixes (TARGET_FIX, dimmed when rejected) and a mean fix (MEAN_FIX) may carry two watch
+ * circles, labelled and coloured by their status. Distances are written in the chosen Unit.
+ * SetBrightness lightens (positive) or darkens (negative) the whole picture. A right click raises
+ * ContextMenuEvent with the object under the mouse, or uid -1 over empty chart.
  * Settings for things this chart holds no objects for (way points, run lines, regions, backdrop)
  * are kept and draw nothing.
  */
@@ -32,7 +36,19 @@ namespace Ixmebex.UI
             public string Name;
             public Point2D Position;
             public readonly List<Point2D> History = new List<Point2D>();
+            public bool Rejected;
+            public bool WatchCirclesVisible;
+            public double InnerRadius;
+            public double OuterRadius;
+            public WatchStatus InnerStatus;
+            public WatchStatus OuterStatus;
+            public string InnerLabel = string.Empty;
+            public string OuterLabel = string.Empty;
         }
+
+        public delegate void ContextMenuDelegate(long uid, ObjectType type, Point2D modelUnits, Point screenPoint);
+
+        public event ContextMenuDelegate ContextMenuEvent;
 
         private class AcousticPath
         {
@@ -99,6 +115,7 @@ namespace Ixmebex.UI
         private bool m_bShowRangeBearingLines;
         private bool m_bShowScaleBar;
         private long m_nPinnedObject = -1;
+        private double m_dAmountBrighter;
 
         public D2DChartCore(IContainer container)
         {
@@ -203,12 +220,137 @@ namespace Ixmebex.UI
         }
 
         /// <summary>
-        /// An existing id is replaced, losing its trail.
+        /// Stops the animation; until Initialize runs again only the background is drawn.
         /// </summary>
-        public void AddObject(long id, ObjectType type, string name, Point2D position)
+        public void Uninitialise()
+        {
+            if (!m_bInitialized)
+            {
+                return;
+            }
+
+            m_AnimationTimer.Dispose();
+            m_AnimationTimer = null;
+            m_bInitialized = false;
+            Invalidate();
+        }
+
+        /// <summary>
+        /// An existing id is replaced, losing its trail. Every object is kept in world metres, so
+        /// the parent id is not needed to place it. refresh false leaves the redraw to a later call.
+        /// </summary>
+        public void AddObject(long id, ObjectType type, string name, Point2D position, long parentId = -1, bool refresh = true)
         {
             m_Objects[id] = new ChartObject { Type = type, Name = name, Position = position };
+            RedrawIf(refresh);
+        }
+
+        public bool IsPresent(long id)
+        {
+            return m_Objects.ContainsKey(id);
+        }
+
+        public void RemoveObject(long id, bool refresh = true)
+        {
+            m_Objects.Remove(id);
+            RedrawIf(refresh);
+        }
+
+        public void RemoveAllObjects(bool refresh = true)
+        {
+            m_Objects.Clear();
+            RedrawIf(refresh);
+        }
+
+        /// <summary>
+        /// Removes every object and acoustic path.
+        /// </summary>
+        public void ClearChart()
+        {
+            m_Objects.Clear();
+            m_Paths.Clear();
             Invalidate();
+        }
+
+        public void RefreshAll()
+        {
+            Invalidate();
+        }
+
+        /// <summary>
+        /// This core draws in double precision about the view centre, so far-off coordinates lose
+        /// nothing and no global offset has to be taken from the extents: the view stays as it is.
+        /// </summary>
+        public void CalculateGlobalOffsetMetresFromExtents()
+        {
+        }
+
+        /// <summary>
+        /// -0.2 darkens by a fifth, 0.2 lightens by a fifth; 0 draws the colours as they are.
+        /// </summary>
+        public void SetBrightness(double amountBrighter)
+        {
+            m_dAmountBrighter = Math.Max(-1.0, Math.Min(1.0, amountBrighter));
+            Invalidate();
+        }
+
+        /// <summary>
+        /// A rejected fix is drawn dimmed. Unknown ids are ignored, as by every Set method below.
+        /// </summary>
+        public void SetObjectRejected(long id, bool rejected, bool refresh = true)
+        {
+            if (m_Objects.TryGetValue(id, out ChartObject chartObject))
+            {
+                chartObject.Rejected = rejected;
+                RedrawIf(refresh);
+            }
+        }
+
+        public void SetObjectDoubleWatchCircleRadius(long id, double innerMetres, double outerMetres, bool refresh = true)
+        {
+            if (m_Objects.TryGetValue(id, out ChartObject chartObject))
+            {
+                chartObject.InnerRadius = innerMetres;
+                chartObject.OuterRadius = outerMetres;
+                RedrawIf(refresh);
+            }
+        }
+
+        public void SetObjectDoubleWatchCircleStatus(long id, WatchStatus inner, WatchStatus outer, bool refresh = true)
+        {
+            if (m_Objects.TryGetValue(id, out ChartObject chartObject))
+            {
+                chartObject.InnerStatus = inner;
+                chartObject.OuterStatus = outer;
+                RedrawIf(refresh);
+            }
+        }
+
+        public void SetObjectDoubleWatchCircleVisibility(long id, bool visible, bool refresh = true)
+        {
+            if (m_Objects.TryGetValue(id, out ChartObject chartObject))
+            {
+                chartObject.WatchCirclesVisible = visible;
+                RedrawIf(refresh);
+            }
+        }
+
+        public void SetObjectDoubleWatchCircleLabels(long id, string inner, string outer)
+        {
+            if (m_Objects.TryGetValue(id, out ChartObject chartObject))
+            {
+                chartObject.InnerLabel = inner ?? string.Empty;
+                chartObject.OuterLabel = outer ?? string.Empty;
+                Invalidate();
+            }
+        }
+
+        private void RedrawIf(bool refresh)
+        {
+            if (refresh)
+            {
+                Invalidate();
+            }
         }
 
         /// <summary>
@@ -396,6 +538,13 @@ namespace Ixmebex.UI
         protected override void OnMouseUp(MouseEventArgs e)
         {
             m_bPanning = false;
+            if (e.Button == MouseButtons.Right && ContextMenuEvent != null)
+            {
+                KeyValuePair<long, ChartObject> hit = m_Objects.FirstOrDefault(o => Distance2D(ToScreen(o.Value.Position), e.X, e.Y) <= cSymbolRadius + 2);
+                Point2D model = new Point2D(m_dCentreX + (e.X - ClientSize.Width / 2.0) / m_dPixelsPerMetre,
+                                            m_dCentreY - (e.Y - ClientSize.Height / 2.0) / m_dPixelsPerMetre);
+                ContextMenuEvent(hit.Value != null ? hit.Key : -1, hit.Value != null ? hit.Value.Type : default(ObjectType), model, PointToScreen(e.Location));
+            }
             base.OnMouseUp(e);
         }
 
@@ -448,6 +597,13 @@ namespace Ixmebex.UI
             if (m_bShowBannerMessage && m_sBannerMessage.Length > 0)
             {
                 DrawBanner(g);
+            }
+            if (m_dAmountBrighter != 0.0)
+            {
+                using (Brush veil = new SolidBrush(Color.FromArgb((int)(Math.Abs(m_dAmountBrighter) * 255), m_dAmountBrighter > 0 ? Color.White : Color.Black)))
+                {
+                    g.FillRectangle(veil, ClientRectangle);
+                }
             }
         }
 
@@ -566,6 +722,11 @@ namespace Ixmebex.UI
             foreach (KeyValuePair<long, ChartObject> entry in m_Objects)
             {
                 ChartObject chartObject = entry.Value;
+                if (chartObject.Type == ObjectType.TARGET_FIX || chartObject.Type == ObjectType.MEAN_FIX)
+                {
+                    DrawFix(g, font, chartObject);
+                    continue;
+                }
                 Color colour = chartObject.Type == ObjectType.Transceiver ? s_TransceiverColour : s_PingerColour;
 
                 if (m_bShowHistory && chartObject.History.Count > 0)
@@ -612,6 +773,59 @@ namespace Ixmebex.UI
                 {
                     g.DrawString(chartObject.Name, font, textBrush, at.X + cSymbolRadius + 2, at.Y + cSymbolRadius - 2);
                 }
+            }
+        }
+
+        /// <summary>
+        /// A fix is a small dot (grey once rejected, hidden unless ShowFixPoints); the mean fix a
+        /// ringed cross with its watch circles, each labelled on its rim.
+        /// </summary>
+        private void DrawFix(Graphics g, Font font, ChartObject fix)
+        {
+            PointF at = ToScreen(fix.Position);
+            if (fix.Type == ObjectType.TARGET_FIX)
+            {
+                if (ShowFixPoints)
+                {
+                    using (Brush dot = new SolidBrush(fix.Rejected ? Color.DimGray : Color.LimeGreen))
+                    {
+                        g.FillEllipse(dot, at.X - 2, at.Y - 2, 4, 4);
+                    }
+                }
+                return;
+            }
+
+            if (ShowWatchCircles && fix.WatchCirclesVisible)
+            {
+                DrawWatchCircle(g, font, at, fix.InnerRadius, fix.InnerStatus, fix.InnerLabel);
+                DrawWatchCircle(g, font, at, fix.OuterRadius, fix.OuterStatus, fix.OuterLabel);
+            }
+            using (Pen cross = new Pen(Color.White, 2F))
+            {
+                g.DrawEllipse(cross, at.X - 5, at.Y - 5, 10, 10);
+                g.DrawLine(cross, at.X - cSymbolRadius - 3, at.Y, at.X + cSymbolRadius + 3, at.Y);
+                g.DrawLine(cross, at.X, at.Y - cSymbolRadius - 3, at.X, at.Y + cSymbolRadius + 3);
+            }
+        }
+
+        /// <summary>
+        /// Red when outside or alarmed, orange when warned, green otherwise.
+        /// </summary>
+        private void DrawWatchCircle(Graphics g, Font font, PointF centre, double radiusMetres, WatchStatus status, string label)
+        {
+            float radius = (float)(radiusMetres * m_dPixelsPerMetre);
+            if (!(radius > 0))
+            {
+                return;
+            }
+
+            Color colour = status == WatchStatus.Outside || status == WatchStatus.AlarmSet ? Color.Red
+                         : status == WatchStatus.WarningSet ? Color.Orange : Color.LimeGreen;
+            using (Pen pen = new Pen(colour, 1.5F))
+            using (Brush text = new SolidBrush(colour))
+            {
+                g.DrawEllipse(pen, centre.X - radius, centre.Y - radius, 2 * radius, 2 * radius);
+                g.DrawString(label, font, text, centre.X + radius * 0.7071F + 2, centre.Y - radius * 0.7071F - font.Height);
             }
         }
 
@@ -714,11 +928,24 @@ namespace Ixmebex.UI
         }
 
         /// <summary>
-        /// Metres to one decimal below 1000 m, whole metres above.
+        /// In the chart's Unit: metres to one decimal below 1000 m and whole above (no unit name
+        /// for None), feet to one decimal, whole yards-feet-inches, nautical miles to three
+        /// decimals.
         /// </summary>
-        private static string FormatDistance(double metres)
+        private string FormatDistance(double metres)
         {
-            return (metres < 1000.0 ? metres.ToString("0.0") : metres.ToString("0")) + " m";
+            switch (Unit)
+            {
+                case Unit.FeetAndDecimalFeet:
+                    return (metres / 0.3048).ToString("0.0") + " ft";
+                case Unit.YardsFeetInches:
+                    long inches = (long)Math.Round(metres / 0.0254);
+                    return string.Format("{0} yd {1} ft {2} in", inches / 36, inches % 36 / 12, inches % 12);
+                case Unit.IntlNauticalMiles:
+                    return (metres / 1852.0).ToString("0.000") + " NM";
+                default:
+                    return (metres < 1000.0 ? metres.ToString("0.0") : metres.ToString("0")) + (Unit == Unit.None ? string.Empty : " m");
+            }
         }
 
         #endregion
@@ -763,13 +990,34 @@ namespace Ixmebex.UI
 
     public enum Unit
     {
-        Metres
+        Metres,
+        None,
+        FeetAndDecimalFeet,
+        YardsFeetInches,
+        IntlNauticalMiles
     }
 
     public enum ObjectType
     {
         Transceiver,
-        Pinger
+        Pinger,
+        TARGET_FIX,
+        MEAN_FIX
+    }
+
+    /// <summary>
+    /// How a watch circle is coloured: Outside and AlarmSet red, WarningSet orange, the rest green.
+    /// </summary>
+    public enum WatchStatus
+    {
+        None,
+        Inside,
+        Outside,
+        AlarmSet,
+        AlarmNotSet,
+        WarningSet,
+        WarningNotSet,
+        TIMING_OK
     }
 
     /// <summary>
