@@ -46,9 +46,10 @@ namespace Ixmebex.UI
 
         /// <summary>
         /// The parameter order differs from WpfMenuData: identifier and name come first, then
-        /// editability, then the button.
+        /// editability, then the button. Separators give only the identifier and headers no
+        /// editability: neither is offered for editing and neither has a toolbar button.
         /// </summary>
-        public FormsMenuData(ToolStripItem tsi, string sFixedIdentifier, string sActualName, bool bIsEditable, UIControls.StandardButton sb)
+        public FormsMenuData(ToolStripItem tsi, string sFixedIdentifier, string sActualName = "", bool bIsEditable = false, UIControls.StandardButton sb = null)
         {
             this.MenuItem = tsi;
             this.IsEditable = bIsEditable;
@@ -164,6 +165,9 @@ namespace Ixmebex.UI
     public enum Option : uint
     {
         Hidden = 0x00,
-        Visible = 0x01
+        Visible = 0x01,
+        // Bit 0x02 locks the item: the user cannot change its visibility.
+        Disabled_Locked = 0x02,
+        Enabled_Locked = 0x03
     }
 }

@@ -1,9 +1,8 @@
 /*
  * Keeps a beacon setup panel in step with the device manager and fills its grid cells with
  * battery, link-quality and option data. Device events arrive in batches, and each event is queued
- * to the UI thread through Dispatcher.BeginInvoke at Render priority before it touches the grid or
- * the Beacon field. When a beacon instance becomes ready, the panel moves its event subscriptions
- * to that instance, may seed the time provider from it, and refreshes the grid. Range observations
+ * to the UI thread through Dispatcher.BeginInvoke at Render priority before it touches the grid.
+ * When a beacon instance becomes ready, the panel builds that beacon's rows again. Range observations
  * turn into four coloured link-status cells with tooltips and advice. The option-list helpers read
  * the beacon's properties and its telemetry transceiver, found by UID through m_DeviceProvider.
  * Every method catches and logs its own exceptions through WindowsEvent.Log rather than throwing.
@@ -17,7 +16,7 @@ namespace Ixmebex.BeaconSetup
 	{
 		/// <summary>
 		/// Handles a batch of device-ready events. Each event is queued on its own, with sender and
-		/// event passed in as the delegate's s and e, so all the work on Beacon and the grid runs
+		/// event passed in as the delegate's s and e, so all the work on the grid runs
 		/// on the dispatcher thread.
 		/// </summary>
 		private void DeviceInstanceReadyHandler(object sender, System.Collections.Generic.IList<System.EventArgs> eaList)
@@ -28,89 +27,21 @@ namespace Ixmebex.BeaconSetup
 				// later on the dispatcher and are not caught here.
 				try
 				{
-					// Every queued call detaches this handler from the sending provider. Detaching
-					// a handler that is already gone has no effect on a standard .NET event, and
-					// calls that are already queued still run.
 					Dispatcher.BeginInvoke((System.Action<object, System.EventArgs>)delegate(object s, System.EventArgs e)
 					{
-						(s as Ixmebex.DeviceManager.Interface.IDeviceProvider).DeviceInstanceReadyEvent -= DeviceInstanceReadyHandler;
-						// Only DeviceTypeInstanceEventArgs carry a device type, so any other
-						// argument is ignored.
-						if (e is Ixmebex.DeviceManager.Interface.DeviceTypeInstanceEventArgs)
+						// A ready beacon instance gets its rows built again, as when its grouping changes,
+						// so a frame added before its device existed is shown once the device is ready.
+						Ixmebex.DeviceManager.Interface.DeviceInstanceReadyEventArgs readyArgs = e as Ixmebex.DeviceManager.Interface.DeviceInstanceReadyEventArgs;
+						if (readyArgs != null && readyArgs.InstanceUID is Ixmebex.UID.BeaconDeviceUID && readyArgs.DeviceProperties is Ixmebex.DeviceManager.BeaconInterface.BeaconProperties)
 						{
-							// The beacon branch swaps the Beacon field to the new instance. The
-							// transceiver branch only re-attaches NewRangeObservationHandler to
-							// the current Beacon; it removes the handler first so it is never
-							// attached twice.
-							if ((e as Ixmebex.DeviceManager.Interface.DeviceTypeInstanceEventArgs).DeviceType == typeof(Ixmebex.DeviceManager.BeaconInterface.IBeacon))
+							Ixmebex.UID.BeaconDeviceUID beaconUID = (Ixmebex.UID.BeaconDeviceUID)readyArgs.InstanceUID;
+							RemoveBeacon(beaconUID, true);
+							Ixmebex.Helpers.NameIDPair category = AddBeacon(beaconUID);
+							if (category != null)
 							{
-								// All six handlers are removed from the current Beacon before the
-								// field is reassigned. This keeps the old instance from raising
-								// events into this panel, and the += calls below then attach each
-								// handler once to the new instance.
-								if ((e as Ixmebex.DeviceManager.Interface.DeviceTypeInstanceEventArgs).DeviceProperties is Ixmebex.DeviceManager.BeaconInterface.BeaconProperties)
-								{
-									(Beacon as Ixmebex.DeviceManager.BeaconInterface.IBeacon).ProgrammingPropertiesChanged -= BeaconProgrammingPropertiesChangedHandler;
-									(Beacon as Ixmebex.DeviceManager.BeaconInterface.IBeacon).ProgrammingSettingsChanged -= BeaconProgrammingSettingsChangedHandler;
-									(Beacon as Ixmebex.DeviceManager.BeaconInterface.IBeacon).ErrorStatusChanged -= BeaconErrorStatusChangedHandler;
-									(Beacon as Ixmebex.DeviceManager.BeaconInterface.IBeacon).LastBatteryCheckTakenEvent -= BeaconLastBatteryCheckTakenHandler;
-									(Beacon as Ixmebex.DeviceManager.Interface.IDevice).DevicePropertiesChanged -= BeaconDevicePropertiesChangedHandler;
-									(Beacon as Ixmebex.DeviceManager.BeaconInterface.IBeacon).Interrogate -= BeaconInterrogateChangedHandler;
-									// Beacon becomes null when DeviceType is null. It also becomes
-									// null when the properties carry a BeaconDeviceUID that does
-									// not Equal the current Beacon. In every other case the
-									// provider's DispatchDevice is called with dealerFlags false.
-									Beacon = ((e as Ixmebex.DeviceManager.Interface.DeviceTypeInstanceEventArgs).DeviceType == null) ? null : (((e as Ixmebex.DeviceManager.Interface.DeviceTypeInstanceEventArgs).DeviceProperties is Ixmebex.DeviceManager.BeaconInterface.BeaconProperties && (((e as Ixmebex.DeviceManager.Interface.DeviceTypeInstanceEventArgs).DeviceProperties as Ixmebex.DeviceManager.Interface.DeviceProperties).DeviceUID is Ixmebex.UID.BeaconDeviceUID) && !((e as Ixmebex.DeviceManager.Interface.DeviceTypeInstanceEventArgs).DeviceProperties as Ixmebex.DeviceManager.BeaconInterface.BeaconProperties).DeviceUID.Equals(Beacon)) ? null : (m_DeviceProvider.DispatchDevice((e as Ixmebex.DeviceManager.Interface.DeviceTypeInstanceEventArgs).DeviceProperties.DeviceUID, dealerFlags: false)));
-									(Beacon as Ixmebex.DeviceManager.Interface.IDevice).DevicePropertiesChanged += BeaconDevicePropertiesChangedHandler;
-									(Beacon as Ixmebex.DeviceManager.BeaconInterface.IBeacon).ProgrammingPropertiesChanged += BeaconProgrammingPropertiesChangedHandler;
-									(Beacon as Ixmebex.DeviceManager.BeaconInterface.IBeacon).ProgrammingSettingsChanged += BeaconProgrammingSettingsChangedHandler;
-									(Beacon as Ixmebex.DeviceManager.BeaconInterface.IBeacon).ErrorStatusChanged += BeaconErrorStatusChangedHandler;
-									(Beacon as Ixmebex.DeviceManager.BeaconInterface.IBeacon).LastBatteryCheckTakenEvent += BeaconLastBatteryCheckTakenHandler;
-									(Beacon as Ixmebex.DeviceManager.BeaconInterface.IBeacon).Interrogate += BeaconInterrogateChangedHandler;
-									// This is a second attempt with dealerFlags true, cast to
-									// IBeacon. It gives null when the event has no
-									// DeviceProperties.
-									if (Beacon == null)
-									{
-										Beacon = (((e as Ixmebex.DeviceManager.Interface.DeviceTypeInstanceEventArgs).DeviceProperties == null) ? null : (m_DeviceProvider.DispatchDevice((e as Ixmebex.DeviceManager.Interface.DeviceTypeInstanceEventArgs).DeviceProperties.DeviceUID, dealerFlags: true) as Ixmebex.DeviceManager.BeaconInterface.IBeacon));
-									}
-									if (Beacon != null)
-									{
-										// Starts from a default-constructed time, so the year
-										// check below still runs if the time provider throws.
-										Ixmebex.Helpers.CommonTime currentTime = new Ixmebex.Helpers.CommonTime();
-										try
-										{
-											currentTime = m_TimeProvider.GetApproximateCommonTime();
-										}
-										catch (System.Exception ex3)
-										{
-											Ixmebex.Helpers.WindowsEvent.Log(ex3);
-										}
-										// A year of 2000 or earlier is treated as time not yet
-										// known. In that case the beacon's last instrument time is
-										// pushed into the time provider as an external time, but
-										// only when that time passes the same year check.
-										if (currentTime.Year <= 2000)
-										{
-											// Reads the last instrument time through the IInsite
-											// interface of the same beacon object.
-											Ixmebex.Helpers.CommonTime lastInstrumentTime = (Beacon as Ixmebex.DeviceManager.BeaconInterface.IInsite).GetLastInstrumentTime();
-											if (lastInstrumentTime != null && lastInstrumentTime.Year > 2000)
-											{
-												m_TimeProvider.SetExternalCommonTime(new Ixmebex.Time.TimeProvider.CommonTimeEventArgs(lastInstrumentTime));
-											}
-										}
-										// The grid is refreshed only when a beacon was obtained by
-										// one of the two lookups.
-										RefreshGrid();
-									}
-								}
-							}
-							else if ((e as Ixmebex.DeviceManager.Interface.DeviceTypeInstanceEventArgs).DeviceType == typeof(Ixmebex.DeviceManager.TransceiverInterface.ITransceiver))
-							{
-								(Beacon as Ixmebex.DeviceManager.BeaconInterface.IBeacon).NewRangeObservation -= NewRangeObservationHandler;
-								(Beacon as Ixmebex.DeviceManager.BeaconInterface.IBeacon).NewRangeObservation += NewRangeObservationHandler;
+								ShowHide_ControlsForBeacon(beaconUID, false);
+								ShowHide_TextAndTrackingCheckboxesForBeacon(beaconUID);
+								SortTableAndUpdateApplyButton(new System.Collections.Generic.HashSet<Ixmebex.Helpers.NameIDPair> { category });
 							}
 						}
 					}, System.Windows.Threading.DispatcherPriority.Render, sender, ea);
@@ -273,17 +204,17 @@ namespace Ixmebex.BeaconSetup
 			{
 				if (linkStatusType == LinkStatusType.Beacon)
 				{
-					SetCell(BeaconTab.Main, deviceUID.Value, "BeaconLinkStatusXC", s_GreyStatusImage, Ixmebex.WpfControls.BitmapField.Data, Ixmebex.WpfControls.ModificationState.Silent, null);
-					SetCell(BeaconTab.Main, deviceUID.Value, "BeaconLinkStatusSN", s_GreyStatusImage, Ixmebex.WpfControls.BitmapField.Data, Ixmebex.WpfControls.ModificationState.Silent, null);
-					SetCell(BeaconTab.Main, deviceUID.Value, "BeaconLinkStatusDB", s_GreyStatusImage, Ixmebex.WpfControls.BitmapField.Data, Ixmebex.WpfControls.ModificationState.Silent, null);
-					SetCell(BeaconTab.Main, deviceUID.Value, "BeaconLinkStatusIL", s_GreyStatusImage, Ixmebex.WpfControls.BitmapField.Data, Ixmebex.WpfControls.ModificationState.Silent, null);
+					SetCell(BeaconTab.Main, deviceUID.Value, "BeaconLinkStatusXC", s_GreyStatusImage, Ixmebex.WpfControls.BitmapField.Left, Ixmebex.WpfControls.ModificationState.Silent, null);
+					SetCell(BeaconTab.Main, deviceUID.Value, "BeaconLinkStatusSN", s_GreyStatusImage, Ixmebex.WpfControls.BitmapField.Left, Ixmebex.WpfControls.ModificationState.Silent, null);
+					SetCell(BeaconTab.Main, deviceUID.Value, "BeaconLinkStatusDB", s_GreyStatusImage, Ixmebex.WpfControls.BitmapField.Left, Ixmebex.WpfControls.ModificationState.Silent, null);
+					SetCell(BeaconTab.Main, deviceUID.Value, "BeaconLinkStatusIL", s_GreyStatusImage, Ixmebex.WpfControls.BitmapField.Left, Ixmebex.WpfControls.ModificationState.Silent, null);
 				}
 				else
 				{
-					SetCell(BeaconTab.Main, deviceUID.Value, "TcvrLinkStatusXC", s_GreyStatusImage, Ixmebex.WpfControls.BitmapField.Data, Ixmebex.WpfControls.ModificationState.Silent, null);
-					SetCell(BeaconTab.Main, deviceUID.Value, "TcvrLinkStatusSN", s_GreyStatusImage, Ixmebex.WpfControls.BitmapField.Data, Ixmebex.WpfControls.ModificationState.Silent, null);
-					SetCell(BeaconTab.Main, deviceUID.Value, "TcvrLinkStatusDB", s_GreyStatusImage, Ixmebex.WpfControls.BitmapField.Data, Ixmebex.WpfControls.ModificationState.Silent, null);
-					SetCell(BeaconTab.Main, deviceUID.Value, "TcvrLinkStatusIL", s_GreyStatusImage, Ixmebex.WpfControls.BitmapField.Data, Ixmebex.WpfControls.ModificationState.Silent, null);
+					SetCell(BeaconTab.Main, deviceUID.Value, "TcvrLinkStatusXC", s_GreyStatusImage, Ixmebex.WpfControls.BitmapField.Left, Ixmebex.WpfControls.ModificationState.Silent, null);
+					SetCell(BeaconTab.Main, deviceUID.Value, "TcvrLinkStatusSN", s_GreyStatusImage, Ixmebex.WpfControls.BitmapField.Left, Ixmebex.WpfControls.ModificationState.Silent, null);
+					SetCell(BeaconTab.Main, deviceUID.Value, "TcvrLinkStatusDB", s_GreyStatusImage, Ixmebex.WpfControls.BitmapField.Left, Ixmebex.WpfControls.ModificationState.Silent, null);
+					SetCell(BeaconTab.Main, deviceUID.Value, "TcvrLinkStatusIL", s_GreyStatusImage, Ixmebex.WpfControls.BitmapField.Left, Ixmebex.WpfControls.ModificationState.Silent, null);
 				}
 			}
 			catch (System.Exception ex)
@@ -302,17 +233,17 @@ namespace Ixmebex.BeaconSetup
 
 			switch (als)
 			{
-				case Ixmebex.Observations.AcousticLinkStatus.NoRangeOrData:
+				case Ixmebex.Observations.AcousticLinkStatus.Unknown:
 				default:
 					image = s_GreyStatusImage;
 					break;
-				case Ixmebex.Observations.AcousticLinkStatus.IsOk:
+				case Ixmebex.Observations.AcousticLinkStatus.Good:
 					image = s_GreenStatusImage;
 					break;
-				case Ixmebex.Observations.AcousticLinkStatus.Marginal:
+				case Ixmebex.Observations.AcousticLinkStatus.Ok:
 					image = s_OrangeStatusImage;
 					break;
-				case Ixmebex.Observations.AcousticLinkStatus.Bad:
+				case Ixmebex.Observations.AcousticLinkStatus.Difficult:
 					image = s_RedStatusImage;
 					break;
 			}
@@ -338,7 +269,7 @@ namespace Ixmebex.BeaconSetup
 
 					if (deviceUID is Ixmebex.UID.BeaconDeviceUID)
 					{
-						if ((crossCorrelationStatus == Ixmebex.Observations.AcousticLinkStatus.NoRangeOrData) && (signalToNoiseStatus == Ixmebex.Observations.AcousticLinkStatus.NoRangeOrData) && (amplitudeStatus == Ixmebex.Observations.AcousticLinkStatus.NoRangeOrData) && (interferenceLevelStatus == Ixmebex.Observations.AcousticLinkStatus.NoRangeOrData))
+						if ((crossCorrelationStatus == Ixmebex.Observations.AcousticLinkStatus.Unknown) && (signalToNoiseStatus == Ixmebex.Observations.AcousticLinkStatus.Unknown) && (amplitudeStatus == Ixmebex.Observations.AcousticLinkStatus.Unknown) && (interferenceLevelStatus == Ixmebex.Observations.AcousticLinkStatus.Unknown))
 						{
 							ClearStatusAndIndicateNoRange(deviceUID, linkStatusType);
 						}
@@ -379,10 +310,10 @@ namespace Ixmebex.BeaconSetup
 
 								// Each cell image is looked up again from the matching diag status
 								// property. The link type picks the column prefix.
-								SetCell(BeaconTab.Main, deviceUID.Value, (linkStatusType == LinkStatusType.Beacon) ? "BeaconLinkStatusXC" : "TcvrLinkStatusXC", GetStatusImage(diag.CrossCorrelationStatus), Ixmebex.WpfControls.BitmapField.Data, Ixmebex.WpfControls.ModificationState.Silent, tooltipXC);
-								SetCell(BeaconTab.Main, deviceUID.Value, (linkStatusType == LinkStatusType.Beacon) ? "BeaconLinkStatusSN" : "TcvrLinkStatusSN", GetStatusImage(diag.SignalToNoiseStatus), Ixmebex.WpfControls.BitmapField.Data, Ixmebex.WpfControls.ModificationState.Silent, tooltipSN);
-								SetCell(BeaconTab.Main, deviceUID.Value, (linkStatusType == LinkStatusType.Beacon) ? "BeaconLinkStatusDB" : "TcvrLinkStatusDB", GetStatusImage(diag.AmplitudeStatus), Ixmebex.WpfControls.BitmapField.Data, Ixmebex.WpfControls.ModificationState.Silent, tooltipDB);
-								SetCell(BeaconTab.Main, deviceUID.Value, (linkStatusType == LinkStatusType.Beacon) ? "BeaconLinkStatusIL" : "TcvrLinkStatusIL", GetStatusImage(diag.InterferenceLevelStatus), Ixmebex.WpfControls.BitmapField.Data, Ixmebex.WpfControls.ModificationState.Silent, tooltipIL);
+								SetCell(BeaconTab.Main, deviceUID.Value, (linkStatusType == LinkStatusType.Beacon) ? "BeaconLinkStatusXC" : "TcvrLinkStatusXC", GetStatusImage(diag.CrossCorrelationStatus), Ixmebex.WpfControls.BitmapField.Left, Ixmebex.WpfControls.ModificationState.Silent, tooltipXC);
+								SetCell(BeaconTab.Main, deviceUID.Value, (linkStatusType == LinkStatusType.Beacon) ? "BeaconLinkStatusSN" : "TcvrLinkStatusSN", GetStatusImage(diag.SignalToNoiseStatus), Ixmebex.WpfControls.BitmapField.Left, Ixmebex.WpfControls.ModificationState.Silent, tooltipSN);
+								SetCell(BeaconTab.Main, deviceUID.Value, (linkStatusType == LinkStatusType.Beacon) ? "BeaconLinkStatusDB" : "TcvrLinkStatusDB", GetStatusImage(diag.AmplitudeStatus), Ixmebex.WpfControls.BitmapField.Left, Ixmebex.WpfControls.ModificationState.Silent, tooltipDB);
+								SetCell(BeaconTab.Main, deviceUID.Value, (linkStatusType == LinkStatusType.Beacon) ? "BeaconLinkStatusIL" : "TcvrLinkStatusIL", GetStatusImage(diag.InterferenceLevelStatus), Ixmebex.WpfControls.BitmapField.Left, Ixmebex.WpfControls.ModificationState.Silent, tooltipIL);
 							
 							}
 						}
@@ -409,12 +340,12 @@ namespace Ixmebex.BeaconSetup
 
 			string returnValue = "";
 			
-			if ((xcLinkStatus == Ixmebex.Observations.AcousticLinkStatus.IsOk) && (snLinkStatus == Ixmebex.Observations.AcousticLinkStatus.Marginal) && (dbLinkStatus == Ixmebex.Observations.AcousticLinkStatus.Bad))
+			if ((xcLinkStatus == Ixmebex.Observations.AcousticLinkStatus.Good) && (snLinkStatus == Ixmebex.Observations.AcousticLinkStatus.Ok) && (dbLinkStatus == Ixmebex.Observations.AcousticLinkStatus.Difficult))
 			{
 				returnValue = "Increase the transmit power as signal level is small and the Signal To Noise Ratio is marginal.";
 			}
 
-			if ((xcLinkStatus == Ixmebex.Observations.AcousticLinkStatus.IsOk) && (snLinkStatus == Ixmebex.Observations.AcousticLinkStatus.IsOk) && (dbLinkStatus == Ixmebex.Observations.AcousticLinkStatus.Bad))
+			if ((xcLinkStatus == Ixmebex.Observations.AcousticLinkStatus.Good) && (snLinkStatus == Ixmebex.Observations.AcousticLinkStatus.Good) && (dbLinkStatus == Ixmebex.Observations.AcousticLinkStatus.Difficult))
 			{
 				// Only the sign of the amplitude decides the direction: -3 gives "Increase", while
 				// 0 or more gives "Decrease".
@@ -428,19 +359,19 @@ namespace Ixmebex.BeaconSetup
 				}
 			}
 
-			if ((xcLinkStatus == Ixmebex.Observations.AcousticLinkStatus.Marginal) && (snLinkStatus == Ixmebex.Observations.AcousticLinkStatus.Bad) && (dbLinkStatus == Ixmebex.Observations.AcousticLinkStatus.Marginal))
+			if ((xcLinkStatus == Ixmebex.Observations.AcousticLinkStatus.Ok) && (snLinkStatus == Ixmebex.Observations.AcousticLinkStatus.Difficult) && (dbLinkStatus == Ixmebex.Observations.AcousticLinkStatus.Ok))
 			{
 				returnValue = "Increase the " + otherDevice + " transmit power.";
 			}
 
 			// All three Bad matches only this rule, because the last rule needs the amplitude to
 			// be Marginal.
-			if ((xcLinkStatus == Ixmebex.Observations.AcousticLinkStatus.Bad) && (snLinkStatus == Ixmebex.Observations.AcousticLinkStatus.Bad) && (dbLinkStatus == Ixmebex.Observations.AcousticLinkStatus.Bad))
+			if ((xcLinkStatus == Ixmebex.Observations.AcousticLinkStatus.Difficult) && (snLinkStatus == Ixmebex.Observations.AcousticLinkStatus.Difficult) && (dbLinkStatus == Ixmebex.Observations.AcousticLinkStatus.Difficult))
 			{
 				returnValue = "Increase the " + device + " gain and then the " + otherDevice + " transmit power.";
 			}
 
-			if ((snLinkStatus == Ixmebex.Observations.AcousticLinkStatus.Bad) && (dbLinkStatus == Ixmebex.Observations.AcousticLinkStatus.Marginal))
+			if ((snLinkStatus == Ixmebex.Observations.AcousticLinkStatus.Difficult) && (dbLinkStatus == Ixmebex.Observations.AcousticLinkStatus.Ok))
 			{
 				returnValue = "Increase the " + otherDevice + " power or decrease the " + device + " gain.";
 			}
@@ -532,7 +463,7 @@ namespace Ixmebex.BeaconSetup
 		{
 			System.Collections.Generic.List<object> retval = new System.Collections.Generic.List<object>();
 
-			retval.Add(Ixmebex.Helpers.EnumSupport.GetDescriptionAttributeFromEnumValue(Ixmebex.DeviceManager.TransceiverInterface.Transmit_Power.UnknownPower));
+			retval.Add(Ixmebex.Helpers.EnumSupport.GetDescriptionAttributeFromEnumValue(Ixmebex.DeviceManager.TransceiverInterface.Transmit_Power.Unknown));
 
 			try
 			{

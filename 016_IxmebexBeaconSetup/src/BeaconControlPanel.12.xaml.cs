@@ -225,7 +225,7 @@ namespace Ixmebex.BeaconSetup
                                                                                         // columns. For an array, only a name change matters:
                                                                                         // the header of its tree item is renamed, keyed by
                                                                                         // the array UID value.
-                                                                                        if ((eventArgs.ModifiedField & ReferenceFrameProperty.Name) != 0)
+                                                                                        if ((eventArgs.ModifiedField & ReferenceFramePropertyField.Name) != 0)
                                                                                         {
                                                                                             UpdateAllTableTreeItemHeader(new NameIDPair(referenceFrame.GetName(), arrayUID.Value));
                                                                                         }
@@ -240,7 +240,7 @@ namespace Ixmebex.BeaconSetup
                                                                                         // The value is written as Unmodified because it
                                                                                         // comes from the manager, not from a pending user
                                                                                         // edit.
-                                                                                        if ((eventArgs.ModifiedField & ReferenceFrameProperty.Name) != 0)
+                                                                                        if ((eventArgs.ModifiedField & ReferenceFramePropertyField.Name) != 0)
                                                                                         {
                                                                                             IDeviceReferenceFrame deviceReferenceFrame = referenceFrame as IDeviceReferenceFrame;
 
@@ -266,7 +266,7 @@ namespace Ixmebex.BeaconSetup
                                                                                         // GetDepthAidingDevice returns a name and UID pair,
                                                                                         // and the SensorDepthAiding cell shows it on the
                                                                                         // Sensor Config tab only.
-                                                                                        if ((eventArgs.ModifiedField & ReferenceFrameProperty.DepthAidingSensor) != 0)
+                                                                                        if ((eventArgs.ModifiedField & ReferenceFramePropertyField.DepthSelection) != 0)
                                                                                         {
                                                                                             NameUIDPair depthAidingDeviceInfo = GetDepthAidingDevice(referenceFrame);
                                                                                             SetCell(BeaconTab.SensorsConfig, referenceFrame.GetUID().Value, "SensorDepthAiding", depthAidingDeviceInfo, ModificationState.Unmodified);
@@ -289,7 +289,7 @@ namespace Ixmebex.BeaconSetup
                                                                                         // The cell is refreshed from the frame's
                                                                                         // GetManualDepth, so it shows the value the manager
                                                                                         // now holds, not the value that was typed.
-                                                                                        if ((eventArgs.ModifiedField & ReferenceFrameProperty.ManualDepth) != 0)
+                                                                                        if ((eventArgs.ModifiedField & ReferenceFramePropertyField.ManualDepth) != 0)
                                                                                         {
                                                                                             // No need to modify this in any other tabs - it's only user editable in the Sensor Config tab
                                                                                             SetCell(BeaconTab.SensorsConfig, referenceFrame.GetUID().Value, "SensorManualDepth", referenceFrame.GetManualDepth(), ModificationState.Unmodified);
@@ -303,7 +303,7 @@ namespace Ixmebex.BeaconSetup
                                                                                         // call. This pass uses only the key images and the
                                                                                         // notes; the notes go to each tab's Key cell as its
                                                                                         // extra argument.
-                                                                                        if ((eventArgs.ModifiedField & ReferenceFrameProperty.Deployment) != 0)
+                                                                                        if ((eventArgs.ModifiedField & ReferenceFramePropertyField.BeaconCalibrationState) != 0)
                                                                                         {
                                                                                             // Update the deployment images and notes to reflect the new correct records
                                                                                             BitmapImage[] keyImages = null;
@@ -325,7 +325,7 @@ namespace Ixmebex.BeaconSetup
                                                                                         // The frame's current state is read, not a value
                                                                                         // from the event, so the cells reflect the latest
                                                                                         // state even when events are batched.
-                                                                                        if ((eventArgs.ModifiedField & ReferenceFrameProperty.State) != 0)
+                                                                                        if ((eventArgs.ModifiedField & ReferenceFramePropertyField.TrackingState) != 0)
                                                                                         {
                                                                                             // Get the current state for the reference frame
                                                                                             State state = referenceFrame.GetState();
@@ -333,17 +333,17 @@ namespace Ixmebex.BeaconSetup
                                                                                             // Folding Unknown into Inactive means an unknown
                                                                                             // state also clears the position cells and shows an
                                                                                             // unticked tracking box.
-                                                                                            if (state == State.Unknown)
+                                                                                            if (state == State.NotSet)
                                                                                             {
                                                                                                 // Treat Unknown as Inactive
-                                                                                                state = State.Inactive;
+                                                                                                state = State.NotTracking;
                                                                                             }
 
                                                                                             // Only Inactive clears the cells.
                                                                                             // ClearEastingsNorthingDepthQuality also checks the
                                                                                             // parent and calibration itself, so some array
                                                                                             // beacons keep their last position.
-                                                                                            if (state == State.Inactive)
+                                                                                            if (state == State.NotTracking)
                                                                                             {
                                                                                                 // Clear the eastings, northings and depth quality when going Inactive
                                                                                                 ClearEastingsNorthingDepthQuality(beaconUID.Value);
@@ -364,7 +364,7 @@ namespace Ixmebex.BeaconSetup
                                                                                             }
                                                                                         }
 
-                                                                                        if ((eventArgs.ModifiedField & ReferenceFrameProperty.EffectiveUpdateRateSeconds) != 0)
+                                                                                        if ((eventArgs.ModifiedField & ReferenceFramePropertyField.UpdateRate) != 0)
                                                                                         {
                                                                                             // The Main tab's UpdateRate cell is set from the
                                                                                             // effective rate in seconds. The last argument is
@@ -393,12 +393,12 @@ namespace Ixmebex.BeaconSetup
                                                                                         // The two display checkboxes exist only on the
                                                                                         // Tracking tab. Neither of them sets the sort flag,
                                                                                         // so toggling them never re-sorts the tables.
-                                                                                        if ((eventArgs.ModifiedField & ReferenceFrameProperty.IncludeOnTrackingBar) != 0)
+                                                                                        if ((eventArgs.ModifiedField & ReferenceFramePropertyField.IsOnTrackingBar) != 0)
                                                                                         {
                                                                                             SetCell(BeaconTab.Tracking, referenceFrame.GetUID().Value, "IsOnTrackingBar", referenceFrame.GetIsOnTrackingBar(), ModificationState.Unmodified);
                                                                                         }
 
-                                                                                        if ((eventArgs.ModifiedField & ReferenceFrameProperty.IncludeOnTextDisplay) != 0)
+                                                                                        if ((eventArgs.ModifiedField & ReferenceFramePropertyField.IsOnTextDisplay) != 0)
                                                                                         {
                                                                                             SetCell(BeaconTab.Tracking, referenceFrame.GetUID().Value, "IsOnTextDisplay", referenceFrame.GetIsOnTextDisplay(), ModificationState.Unmodified);
                                                                                         }
@@ -406,7 +406,7 @@ namespace Ixmebex.BeaconSetup
                                                                                         // This pass uses the deploymentInfo output of
                                                                                         // GetDeploymentInfo. The Tracking tab's Deployment
                                                                                         // column shows that value and can be sorted by it.
-                                                                                        if ((eventArgs.ModifiedField & ReferenceFrameProperty.Deployment) != 0)
+                                                                                        if ((eventArgs.ModifiedField & ReferenceFramePropertyField.BeaconCalibrationState) != 0)
                                                                                         {
                                                                                             // Update the deployment images and notes to reflect the new correct records
                                                                                             BitmapImage[] keyImages = null;
@@ -427,10 +427,10 @@ namespace Ixmebex.BeaconSetup
                                                                                         // buttons and checkboxes a beacon should show, so
                                                                                         // they share one refresh. An event carrying several
                                                                                         // of them still refreshes only once.
-                                                                                        if (((eventArgs.ModifiedField & ReferenceFrameProperty.Deployment) != 0) ||
-                                                                                            ((eventArgs.ModifiedField & ReferenceFrameProperty.BeaconFrequency) != 0) ||
-                                                                                            ((eventArgs.ModifiedField & ReferenceFrameProperty.TransmitOn) != 0) ||
-                                                                                            ((eventArgs.ModifiedField & ReferenceFrameProperty.State) != 0))
+                                                                                        if (((eventArgs.ModifiedField & ReferenceFramePropertyField.BeaconCalibrationState) != 0) ||
+                                                                                            ((eventArgs.ModifiedField & ReferenceFramePropertyField.ConfigDataItem) != 0) ||
+                                                                                            ((eventArgs.ModifiedField & ReferenceFramePropertyField.ConfigDataItem) != 0) ||
+                                                                                            ((eventArgs.ModifiedField & ReferenceFramePropertyField.TrackingState) != 0))
                                                                                         {
                                                                                             // As the frequency, deployment location, transmitter and state may have changed then update the control buttons for this beacon
                                                                                             // ...but don't bother updating the text in text boxes
@@ -444,7 +444,7 @@ namespace Ixmebex.BeaconSetup
                                                                                         // Removing the row and adding it back lets AddBeacon
                                                                                         // choose the group again, and the returned tree item
                                                                                         // is queued for sorting.
-                                                                                        if ((eventArgs.ModifiedField & ReferenceFrameProperty.IDRangeEachSlotZeroTransmission) != 0)
+                                                                                        if ((eventArgs.ModifiedField & ReferenceFramePropertyField.UICategory) != 0)
                                                                                         {
                                                                                             // Remove the current beacon
                                                                                             RemoveBeacon(beaconUID, true);
@@ -699,7 +699,7 @@ namespace Ixmebex.BeaconSetup
                                     // other manager properties changed in the same event. The
                                     // names are then refreshed everywhere through
                                     // UpdateAllUserDefinedCategoryNames.
-                                    if ((eventArgs.ModifiedField & ReferenceFrameManagerProperty.UserDefinedArrayCategoryNames) != 0)
+                                    if ((eventArgs.ModifiedField & ReferenceFrameManagerPropertyField.UICategoryName) != 0)
                                     {
                                         UpdateAllUserDefinedCategoryNames();
                                     }
@@ -766,7 +766,7 @@ namespace Ixmebex.BeaconSetup
                                             // array with completed calibration still has its
                                             // position shown.
                                             bool beaconIsActiveAndHasEastingsNorthing = referenceFrame.GetState() == State.Active;
-                                            bool beaconHasCalibratedPositions = referenceFrame.GetParentUID() != null && referenceFrame.GetParentUID() is ArrayReferenceFrameUID && referenceFrame.GetBeaconCalibrationState() == BeaconCalibrationState.Completed;
+                                            bool beaconHasCalibratedPositions = referenceFrame.GetParentUID() != null && referenceFrame.GetParentUID() is ArrayReferenceFrameUID && referenceFrame.GetBeaconCalibrationState() == BeaconCalibrationState.Calibrated;
                                             if (beaconIsActiveAndHasEastingsNorthing || beaconHasCalibratedPositions)
                                             {
                                                 bool beaconHasEastingsAndNorthingFixed = false;
@@ -787,7 +787,7 @@ namespace Ixmebex.BeaconSetup
                                                     double northing = position.Y;
 
                                                     // First convert between UTM and Lat/Long if required
-                                                    if (DisplayUnits.CurrentWorldFramePositionDisplayFormat != WorldFramePositionDisplayFormatEnum.UTM &&
+                                                    if (DisplayUnits.CurrentWorldFramePositionDisplayFormat != WorldFramePositionDisplayFormat.Metres &&
                                                         DisplayUnits.IsSystemInWorldFrame)
                                                     {
                                                         double lat = 0;
@@ -851,7 +851,7 @@ namespace Ixmebex.BeaconSetup
             if (referenceFrame != null)
             {
                 bool isInNoArray = referenceFrame.GetParentUID() == null;
-                bool isPartOfArray = referenceFrame.GetParentUID() != null && referenceFrame.GetParentUID() is ArrayReferenceFrameUID && referenceFrame.GetBeaconCalibrationState() == BeaconCalibrationState.Failed;
+                bool isPartOfArray = referenceFrame.GetParentUID() != null && referenceFrame.GetParentUID() is ArrayReferenceFrameUID && referenceFrame.GetBeaconCalibrationState() == BeaconCalibrationState.CalibrationFailed;
                 bool isInVehicle = referenceFrame.GetParentUID() != null && referenceFrame.GetParentUID() is VehicleReferenceFrameUID;
                 // Example: a beacon in an array with Completed calibration matches none of the
                 // three cases and keeps its values, while the same beacon with Failed calibration

@@ -10,17 +10,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Shapes;
 using Ixmebex.Acoustics.Interfaces;
-using Ixmebex.BeaconDiscovery;
-using Ixmebex.BeaconSetup.Commands;
 using Ixmebex.Devices;
-using Ixmebex.Devices.Interfaces;
-using Ixmebex.Devices.Interfaces.SpecialProperties;
-using Ixmebex.ProductSettingsTyped.Beacons;
-using Ixmebex.Tools;
 using Ixmebex.UID;
-using Ixmebex.UserTransactionLog;
-using Ixmebex.WpfBeaconDiscovery;
-using Ixmebex.WpfBeaconDiscovery.View;
 using Ixmebex.WpfControls;
 
 namespace Ixmebex.BeaconSetup

@@ -14,70 +14,29 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media.Imaging;
-using GeodesyManager;
-using ImageHelpers;
-using IReferenceFrameManager;
-using NetworkCommands;
-using Ixmebex.BCF.Beacon;
-using Ixmebex.Devices.Instrument;
-using Ixmebex.Filtering;
 using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Helpers;
 using Ixmebex.NReferenceFrame;
 using Ixmebex.Observations;
-using Ixmebex.Observations.Attitude;
-using Ixmebex.Observations.Depth;
-using Ixmebex.Observations.Range;
-using Ixmebex.Primitives.Position;
-using Ixmebex.Shared.Host.DeviceProviderData;
 using Ixmebex.SystemManager;
 using Ixmebex.Tracking;
-using Ixmebex.Transceiver.Observations;
 using Ixmebex.UI;
 using Ixmebex.UID;
 using Ixmebex.WpfControls;
-using ATransceiver = Ixmebex.AppSettings.Protocol.ATransceiver;
 using DeviceManager.Interface;
-using IAcoustics;
-using IDeviceManager;
-using IDeviceProvider;
-using IMainUIHost;
-using IObservationManager;
-using Ixmebex.AppSettings;
-using Ixmebex.BCF.ApplicationCore.FilterManager;
-using Ixmebex.BCF.PositionEngine.ActiveFilter;
-using Ixmebex.BCF.Transponder.TransponderMessage;
 using Ixmebex.DeviceManager.BeaconInterface;
-using Ixmebex.DeviceManager.ExternalInterface;
-using Ixmebex.DeviceManager.Scheduling;
 using Ixmebex.DeviceManager.Sensors;
-using Ixmebex.DeviceManager.Shared;
-using Ixmebex.DeviceManager.Shared.SensorInterface;
 using Ixmebex.DeviceManager.TransceiverInterface;
-using Ixmebex.DeviceManager.VehicleLBL;
-using Ixmebex.Source;
-using Ixmebex.UI.BeaconRecoveryTool;
-using Ixmebex.UI.TableDefinitions;
-using Ixmebex.UI.TableDefinitions.Interface;
-using Ixmebex.UI.ToolsPresenters;
-using Ixmebex.UI.WANDTool;
-using Ixmebex.UI.WANDTool.Popups;
-using GlobalPositionerSettings = Ixmebex.AppSettings.Protocol.GlobalPositionerSettings;
 using BaseSuperDelegate = Ixmebex.Generic.DataTypes.Primitives.BaseSuperDelegate;
 using BeaconProperties = Ixmebex.DeviceManager.BeaconInterface.BeaconProperties;
 using Beacon_Address = Ixmebex.DeviceManager.BeaconInterface.Beacon_Address;
-using HelpLinkManager = Ixmebex.UI.HelpLinkManager;
 using HPRProperties = Ixmebex.DeviceManager.BeaconInterface.HPRProperties;
 using IBeacon = Ixmebex.DeviceManager.BeaconInterface.IBeacon;
 using IDevice = Ixmebex.DeviceManager.Interface.IDevice;
 using IReferenceFrame = Ixmebex.NReferenceFrame.IReferenceFrame;
-using ITSender = Ixmebex.AppSettings.Protocol.ITSender;
 using ListBox = System.Windows.Controls.ListBox;
 using SensorData = Ixmebex.DeviceManager.Sensors.SensorData;
-using SinglePositionerData = Ixmebex.Observations.Position.SinglePositionerData;
-using Transponder = Ixmebex.DeviceManager.Transponder;
 using Type = System.Type;
-using VehiclePositionerEngineData = Ixmebex.Observations.Position.VehiclePositionerEngineData;
 using WindowsEvent = Ixmebex.Helpers.WindowsEvent;
 
 namespace Ixmebex.BeaconSetup
@@ -168,21 +127,21 @@ namespace Ixmebex.BeaconSetup
 
                                                     for (int i = 0; i < sensorList.Count; i++)
                                                     {
-                                                        if (sensorList[i].Sensor == SensorType.CompassXAxis)
+                                                        if (sensorList[i].Sensor == SensorType.Compass)
                                                         {
-                                                            requestedSensorList.Add(SensorType.CompassXAxis);
+                                                            requestedSensorList.Add(SensorType.Compass);
                                                         }
                                                         else if (sensorList[i].Sensor == SensorType.Depth)
                                                         {
                                                             requestedSensorList.Add(SensorType.Depth);
                                                         }
-                                                        else if (sensorList[i].Sensor == SensorType.Heading)
+                                                        else if (sensorList[i].Sensor == SensorType.HeadingRollPitch)
                                                         {
-                                                            requestedSensorList.Add(SensorType.Heading);
+                                                            requestedSensorList.Add(SensorType.HeadingRollPitch);
                                                         }
-                                                        else if (sensorList[i].Sensor == SensorType.Pitch)
+                                                        else if (sensorList[i].Sensor == SensorType.RollPitch)
                                                         {
-                                                            requestedSensorList.Add(SensorType.Pitch);
+                                                            requestedSensorList.Add(SensorType.RollPitch);
                                                         }
                                                         else if (sensorList[i].Sensor == SensorType.Temperature)
                                                         {
@@ -553,8 +512,8 @@ namespace Ixmebex.BeaconSetup
                                     ReleaseType standardReleaseType = (ReleaseType)Enum.Parse(typeof(ReleaseType), strReleaseTypeArray[0]);
                                     ReleaseType secondReleaseType = (ReleaseType)Enum.Parse(typeof(ReleaseType), strReleaseTypeArray[1]);
                                     
-                                    releaseBeaconWindow.ReleaseInformations.Add(ReleaseModule.StandardRelease, standardReleaseType);
-                                    releaseBeaconWindow.ReleaseInformations.Add(ReleaseModule.SecondRelease, secondReleaseType);
+                                    releaseBeaconWindow.ReleaseInformations.Add(ReleaseModule.Primary, standardReleaseType);
+                                    releaseBeaconWindow.ReleaseInformations.Add(ReleaseModule.Secondary, secondReleaseType);
                                     releaseBeaconWindow.m_StandardReleaseButton.Text = "Release";
                                 }
                                 else

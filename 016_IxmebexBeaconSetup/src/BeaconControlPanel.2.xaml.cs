@@ -17,23 +17,12 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
 using Ixmebex.ApplicationSettings;
-using Ixmebex.BeaconDiscovery;
-using Ixmebex.Calibration;
-using Ixmebex.ExceptionHandler;
 using Ixmebex.Filters;
 using Ixmebex.Helpers;
-using Ixmebex.NAVInterrogateReplyTable;
 using Ixmebex.NReferenceFrame;
-using Ixmebex.NRemoteControl;
 using Ixmebex.UID;
 using Ixmebex.UIControls;
 using Ixmebex.WpfControls;
-using Ixmebex.UserTransactionLogging;
-using Ixmebex.iWandInterface;
-using Ixmebex.IScheduler;
-using Ixmebex.NReferenceFrame.NTrackedVehicles;
-using Ixmebex.Logging;
-using Ixmebex.ArrayCalibrationHander;
 
 namespace Ixmebex.BeaconSetup
 {

@@ -23,15 +23,10 @@ using Ixmebex.ApplicationSettings;
 using Ixmebex.DeviceManager;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.Devices;
-using Ixmebex.Filtering;
 using Ixmebex.Geodesy;
 using Ixmebex.NReferenceFrame;
 using Ixmebex.Observations;
-using Ixmebex.Primitives;
-using Ixmebex.ProcessStatus;
-using Ixmebex.SimpleCsvReader;
 using Ixmebex.Tracking;
-using Ixmebex.Transponder;
 using Ixmebex.UID;
 using Ixmebex.WpfControls;
 using Ixmebex.DeviceManager.BeaconInterface;
@@ -63,7 +58,7 @@ namespace Ixmebex.BeaconSetup
 
                     // Arrays are offered here only for a calibrated beacon. If the frame lookup
                     // throws, the catch returns just Mobile.
-                    if (m_ReferenceFrameManager.GetReferenceFrame(beaconUID).GetState() == State.CALIBRATED)
+                    if (m_ReferenceFrameManager.GetReferenceFrame(beaconUID).GetState() == State.Active)
                     {
                         listNamedUids.AddRange(GetFullArrayNameUIDList(beaconUID));
                     }
@@ -250,7 +245,7 @@ namespace Ixmebex.BeaconSetup
                         WpfTableHelper.ShowNotMasterWarningMessage(this);
                         // On a non-master station the checkbox shows whether the frame is in the
                         // CALIBRATED state.
-                        dcs.DataCellData.Checked = (referenceFrame.GetState() == State.CALIBRATED) ? true : false;
+                        dcs.DataCellData.Checked = (referenceFrame.GetState() == State.Active) ? true : false;
                     }
                     else
                     {
@@ -293,11 +288,11 @@ namespace Ixmebex.BeaconSetup
                         }
 
                         // Fresh default properties carry only the new SmsTrackingEnabled value.
-                        // The desired settings are switched to CommandMode.SetOnly before the
+                        // The desired settings are switched to CommandMode.Set before the
                         // property controller is asked to update this one beacon.
                         BeaconProperties beaconProperties = b3.GetDefaultProperties<BeaconProperties>();
                         beaconProperties.SmsTrackingEnabled = dcs.DataCellData.Checked;
-                        b3.GetDesiredSettings().CommandMode = CommandMode.SetOnly;
+                        b3.GetDesiredSettings().CommandMode = CommandMode.Set;
                         m_DeviceProvider.GetPropertyController().UpdateDeviceProperties(new List<BeaconProperties>() { beaconProperties });
                     }
                     break;
@@ -362,19 +357,19 @@ namespace Ixmebex.BeaconSetup
             IChannel replyChannel = dcsReplyChannel.GetData() as IChannel;
 
             // Only channels whose ChannelType is WidebandNavigationChannel are reported. A channel
-            // is kept only when its SignalType is the opposite of the requested signalType: Narrow
-            // for a wideband request, Wide for a narrowband request. For example, for a wideband
-            // request an interrogate channel with Narrow is reported with status Visit, while one
-            // with Wide gives null.
+            // is kept only when its SignalType belongs to the requested signal set: IFMNCIS (the
+            // channels below 128) for NAV_WB2, IFMNIRS (128 and above) for NAV_WB2_Plus. For
+            // example, for a NAV_WB2 request an IFMNCIS interrogate channel is reported, while an
+            // IFMNIRS one gives null.
             if (interrogateChannel != null && interrogateChannel.ChannelType == typeof(WidebandNavigationChannel))
             {
-                var status = WpfControlGrid.Status.Visit;
+                var status = WpfControlGrid.Status.ExistingInterrogate;
 
-                if (signalType == WpfControlGrid.NavSignalType.wideband && interrogateChannel.SignalType == Signal_Bandwidth.Narrow)
+                if (signalType == WpfControlGrid.NavSignalType.NAV_WB2 && interrogateChannel.SignalType == SignalType.IFMNCIS)
                 {
                     interrogateChannelDetails = new NavigationChannelDetails(interrogateChannel.ChannelID.ToString(), sBeaconAddress, status);
                 }
-                else if (signalType == WpfControlGrid.NavSignalType.narrowband && interrogateChannel.SignalType == Signal_Bandwidth.Wide)
+                else if (signalType == WpfControlGrid.NavSignalType.NAV_WB2_Plus && interrogateChannel.SignalType == SignalType.IFMNIRS)
                 {
                     interrogateChannelDetails = new NavigationChannelDetails(interrogateChannel.ChannelID.ToString(), sBeaconAddress, status);
                 }
@@ -384,13 +379,13 @@ namespace Ixmebex.BeaconSetup
             {
                 // Reply channels get Visit_Reply instead of Visit, so the dialog can place them in
                 // the reply column.
-                var status = WpfControlGrid.Status.Visit_Reply;
+                var status = WpfControlGrid.Status.ExistingReply;
 
-                if (signalType == WpfControlGrid.NavSignalType.wideband && replyChannel.SignalType == Signal_Bandwidth.Narrow)
+                if (signalType == WpfControlGrid.NavSignalType.NAV_WB2 && replyChannel.SignalType == SignalType.IFMNCIS)
                 {
                     replyChannelDetails = new NavigationChannelDetails(replyChannel.ChannelID.ToString(), sBeaconAddress, status);
                 }
-                else if (signalType == WpfControlGrid.NavSignalType.narrowband && replyChannel.SignalType == Signal_Bandwidth.Wide)
+                else if (signalType == WpfControlGrid.NavSignalType.NAV_WB2_Plus && replyChannel.SignalType == SignalType.IFMNIRS)
                 {
                     replyChannelDetails = new NavigationChannelDetails(replyChannel.ChannelID.ToString(), sBeaconAddress, status);
                 }
@@ -479,15 +474,15 @@ namespace Ixmebex.BeaconSetup
             {
                 if (uidInterrogateReplyChannelList.InterrogateChannel != null)
                 {
-                    interrogateChannelDetails = new NavigationChannelDetails(uidInterrogateReplyChannelList.InterrogateChannel.ChannelID.ToString(), iBeacon.Address.Value.ToString(), WpfControlGrid.Status.Visit_Current);
+                    interrogateChannelDetails = new NavigationChannelDetails(uidInterrogateReplyChannelList.InterrogateChannel.ChannelID.ToString(), iBeacon.Address.Value.ToString(), WpfControlGrid.Status.ActiveInterrogate);
 
                     // Update the current Cell
-                    SetCell(BeaconControlPanel.BeaconTab.Main, dcs.DataRowState.ID, "InterrogateChannel", uidInterrogateReplyChannelList.InterrogateChannel, ModificationState.USER);
+                    SetCell(BeaconTab.Main, dcs.DataRowState.ID, "InterrogateChannel", uidInterrogateReplyChannelList.InterrogateChannel, ModificationState.USER);
                 }
 
                 if (uidInterrogateReplyChannelList.ReplyChannel != null)
                 {
-                    replyChannelDetails = new NavigationChannelDetails(uidInterrogateReplyChannelList.ReplyChannel.ChannelID.ToString(), iBeacon.Address.Value.ToString(), WpfControlGrid.Status.Visit_Current_Reply);
+                    replyChannelDetails = new NavigationChannelDetails(uidInterrogateReplyChannelList.ReplyChannel.ChannelID.ToString(), iBeacon.Address.Value.ToString(), WpfControlGrid.Status.ActiveReply);
                 }
             }
 
@@ -495,14 +490,14 @@ namespace Ixmebex.BeaconSetup
             // Visit, and the dialog needs the current-beacon status.
             if (interrogateChannelDetails != null)
             {
-                interrogateChannelDetails.Status = WpfControlGrid.Status.Visit_Current;
+                interrogateChannelDetails.Status = WpfControlGrid.Status.ActiveInterrogate;
                 navDetailsWindow.AssignCellState(interrogateChannelDetails.NavigationSignal, interrogateChannelDetails.BeaconAddress, interrogateChannelDetails.Status);
             }
 
             if (replyChannelDetails != null)
             {
                 // The same applies to the reply, which becomes Visit_Current_Reply.
-                replyChannelDetails.Status = WpfControlGrid.Status.Visit_Current_Reply;
+                replyChannelDetails.Status = WpfControlGrid.Status.ActiveReply;
                 navDetailsWindow.AssignCellState(replyChannelDetails.NavigationSignal, replyChannelDetails.BeaconAddress, replyChannelDetails.Status);
             }
 
@@ -528,7 +523,7 @@ namespace Ixmebex.BeaconSetup
                     foreach (WpfControlGrid.SignalCell cell in activeCells)
                     {
                         // If there is a cell in the first column.
-                        if (cell.State == WpfControlGrid.Status.Visit_Current)
+                        if (cell.State == WpfControlGrid.Status.ActiveInterrogate)
                         {
                             // The first Visit_Current cell wins. Its Signal text must parse as an
                             // integer, or int.Parse throws a FormatException.
@@ -540,7 +535,7 @@ namespace Ixmebex.BeaconSetup
                     foreach (WpfControlGrid.SignalCell cell in activeCells)
                     {
                         // If there is a cell in the second column.
-                        if (cell.State == WpfControlGrid.Status.Visit_Current_Reply)
+                        if (cell.State == WpfControlGrid.Status.ActiveReply)
                         {
                             secondActiveCell = int.Parse(cell.Signal);
                             break;
@@ -565,21 +560,21 @@ namespace Ixmebex.BeaconSetup
 
                     // Both channels are built in the sonic band, whatever band the beacon's
                     // address uses.
-                    userSelectedInterrogateChannel = Ixmebex.Acoustics.FrequencyChart.GetChannelFromEnum(navChannelEnum_Interrogate, Frequency_Band.sonic);
-                    userSelectedReplyChannel = Ixmebex.Acoustics.FrequencyChart.GetChannelFromEnum(navChannelEnum_Reply, Frequency_Band.sonic);
+                    userSelectedInterrogateChannel = Ixmebex.Acoustics.FrequencyChart.GetChannelFromEnum(navChannelEnum_Interrogate, Frequency_Band.FB_V);
+                    userSelectedReplyChannel = Ixmebex.Acoustics.FrequencyChart.GetChannelFromEnum(navChannelEnum_Reply, Frequency_Band.FB_V);
 
                     // A cell is rewritten, and the choice recorded for the next opening of the
                     // dialog, only when the new channel differs from the cell's data. This avoids
                     // USER modifications that change nothing.
                     if (userSelectedInterrogateChannel != null && (Channel)(dcsInterrogateChannel.GetData() as IChannel) != (Channel)userSelectedInterrogateChannel)
                     {
-                        SetCell(BeaconControlPanel.BeaconTab.Main, dcs.DataRowState.ID, "InterrogateChannel", userSelectedInterrogateChannel, ModificationState.USER);
+                        SetCell(BeaconTab.Main, dcs.DataRowState.ID, "InterrogateChannel", userSelectedInterrogateChannel, ModificationState.USER);
                         AddInterrogateToLastUserModifiedInterrogateReplyList(beacondeviceUID, userSelectedInterrogateChannel);
                     }
 
                     if (userSelectedReplyChannel != null && (Channel)(dcsReplyChannel.GetData() as IChannel) != (Channel)userSelectedReplyChannel)
                     {
-                        SetCell(BeaconControlPanel.BeaconTab.Main, dcs.DataRowState.ID, "ReplyChannel", userSelectedReplyChannel, ModificationState.USER);
+                        SetCell(BeaconTab.Main, dcs.DataRowState.ID, "ReplyChannel", userSelectedReplyChannel, ModificationState.USER);
                         AddReplyToLastUserModifiedInterrogateReplyList(beacondeviceUID, userSelectedReplyChannel);
                     }
                 }
@@ -625,7 +620,7 @@ namespace Ixmebex.BeaconSetup
             }
 
             // if its calibrated we either want the array they were assigned to or new
-            bool calibrated = (iRF.GetState() == State.CALIBRATED);
+            bool calibrated = (iRF.GetState() == State.Active);
             if (!calibrated && bPartOfSelection)
             {
                 dcs.UndoChanges();

@@ -23,12 +23,8 @@ using Ixmebex.BeaconSetup.Properties;
 using Ixmebex.Communication;
 using Ixmebex.DeviceManager;
 using Ixmebex.DeviceManager.BeaconInterface;
-using Ixmebex.DeviceManager.Filter;
 using Ixmebex.DeviceManager.Interface;
-using Ixmebex.DeviceManager.Primitives;
-using Ixmebex.DeviceManager.Scheduler;
 using Ixmebex.DeviceManager.Sensors;
-using Ixmebex.DeviceProvider;
 using Ixmebex.Geodesy;
 using Ixmebex.Helpers;
 using Ixmebex.NReferenceFrame;
@@ -653,7 +649,7 @@ namespace Ixmebex.BeaconSetup
 
                             // If the conversion reports failure, the original numbers are written
                             // back unchanged.
-                            if (m_GeodesyManager.ConvertLatLongToUTMUsingCurrentUTMZone(longDDMM, latDDMM, ref convertedLong, ref convertedLat))
+                            if (m_GeodesyManager.ConvertLatLongToUTMUsingCurrentUTMZone(longDDMM, latDDMM, out convertedLong, out convertedLat))
                             {
                                 latDDMM = convertedLat;
                                 longDDMM = convertedLong;
@@ -770,26 +766,26 @@ namespace Ixmebex.BeaconSetup
             CompattDataReplyType dataReplyType = beaconProperties.DataReplyType;
             switch (dataReplyType)
             {
-                case CompattDataReplyType.TS9:
-                    pulsePositionMode = new NameIDPair("Depth (WB3)", (long)CompattDataReplyType.TS9);
+                case CompattDataReplyType.EnableTS9Depth:
+                    pulsePositionMode = new NameIDPair("Depth (WB3)", (long)CompattDataReplyType.EnableTS9Depth);
                     break;
                 // NON_COMPATT, COMPATT4, COMPATT5 and any unlisted value all collapse to "None"
-                // with the NONE ID. A beacon in one of those modes therefore shows as NONE, not as
+                // with the DisablePPReplies ID. A beacon in one of those modes therefore shows as None, not as
                 // its own type.
                 case CompattDataReplyType.NON_COMPATT:
-                case CompattDataReplyType.NONE:
+                case CompattDataReplyType.DisablePPReplies:
                 case CompattDataReplyType.COMPATT4:
                 case CompattDataReplyType.COMPATT5:
-                    pulsePositionMode = new NameIDPair("None", (long)CompattDataReplyType.NONE);
+                    pulsePositionMode = new NameIDPair("None", (long)CompattDataReplyType.DisablePPReplies);
                     break;
-                case CompattDataReplyType.COMPATT6_DEPTH:
-                    pulsePositionMode = new NameIDPair("Depth (Pulse Pos.)", (long)CompattDataReplyType.COMPATT6_DEPTH);
+                case CompattDataReplyType.EnablePulsePositionDepth:
+                    pulsePositionMode = new NameIDPair("Depth (Pulse Pos.)", (long)CompattDataReplyType.EnablePulsePositionDepth);
                     break;
-                case CompattDataReplyType.COMPATT6_ANGLE:
-                    pulsePositionMode = new NameIDPair("Angle (Pulse Pos.)", (long)CompattDataReplyType.COMPATT6_ANGLE);
+                case CompattDataReplyType.PulsedPositionalDataAngle:
+                    pulsePositionMode = new NameIDPair("Angle (Pulse Pos.)", (long)CompattDataReplyType.PulsedPositionalDataAngle);
                     break;
                 default:
-                    pulsePositionMode = new NameIDPair("None", (long)CompattDataReplyType.NONE);
+                    pulsePositionMode = new NameIDPair("None", (long)CompattDataReplyType.DisablePPReplies);
                     break;
             }
             return pulsePositionMode;
@@ -809,7 +805,7 @@ namespace Ixmebex.BeaconSetup
                 // The responder port is looked up as PHYSICAL_PORT1 of this device. On a Ranger2
                 // Mini with ESH the name is shown bare, and otherwise s_ResponderPrefix is put in
                 // front of it.
-                ICommunicationDevice siu = m_DeviceProvider.GetDataPortSettings(iDevice.UID, PortAllocation.PHYSICAL_PORT1);
+                ICommunicationDevice siu = m_DeviceProvider.GetDataPortSettings(iDevice.UID, PortAllocation.Primary);
                 if (siu != null)
                 {
                     if (ProductSettings.IsRanger2MiniWithESH())
@@ -834,7 +830,7 @@ namespace Ixmebex.BeaconSetup
             IChannel channel = GetCurrentInterrogateChannel(beaconProperties);
             // A null channel or ChannelEnum.NONE falls back to the channel in the beacon's desired
             // settings.
-            if (channel == null || channel.ChannelEnum == ChannelEnum.NONE)
+            if (channel == null || channel.ChannelEnum == ChannelEnumerate.None)
             {
                 //If beacon is not in live mode then the channel that we retrieve will be One, the desired state, we want to show the users 
                 //configured settings based on the desired state, which is updated upon receiving a PM packet.
@@ -857,7 +853,7 @@ namespace Ixmebex.BeaconSetup
             IDevice iDevice = iBeacon as IDevice;
 
             List<NameIDPair> myPulsePositionModes = new List<NameIDPair>();
-            IBeaconSettings currentBeaconSettings = iBeacon.GetCurrentSettings();
+            BeaconProperties currentBeaconSettings = iBeacon.GetCurrentSettings();
             // Only a type 4 beacon scans its current sensors. Any PRESSURE sensor sets
             // aidedByPressure and any TEMPERATURE sensor sets aidedByTemperature, and both can end
             // up true.
@@ -872,9 +868,9 @@ namespace Ixmebex.BeaconSetup
                 {
                     //As soon as we find the first instance of one of the aiding devices, remember it. Can only
                     //be one at a time.
-                    if (sensorData.Sensor == SensorType.PRESSURE)
+                    if (sensorData.Sensor == SensorType.Pressure)
                         aidedByPressure = true;
-                    else if (sensorData.Sensor == SensorType.TEMPERATURE)
+                    else if (sensorData.Sensor == SensorType.Temperature)
                         aidedByTemperature = true;
                 }
             }
@@ -882,15 +878,15 @@ namespace Ixmebex.BeaconSetup
 
             // Both flags stay false when the device reports both capabilities as INACTIVE, unless
             // one of the type overrides below applies.
-            CapabilityStatus depthCapability = iDevice.GetCapability(DeviceCapability.BEACON_DEPTH_MODE);
-            CapabilityStatus angleCapability = iDevice.GetCapability(DeviceCapability.BEACON_ANGLE_MODE);
+            CapabilityStatus depthCapability = iDevice.GetCapability(DeviceCapability.PulsePositionDepth);
+            CapabilityStatus angleCapability = iDevice.GetCapability(DeviceCapability.PulsePositionAngle);
 
             LPTBeaconProperties lpbProperties = beaconProperties as LPTBeaconProperties;
             HPRProperties hprProperties = beaconProperties as HPRProperties;
 
             bool depthSkip = false;
             bool angleSkip = false;
-            if (angleCapability != CapabilityStatus.INACTIVE || depthCapability != CapabilityStatus.INACTIVE)
+            if (angleCapability != CapabilityStatus.NotApplicable || depthCapability != CapabilityStatus.NotApplicable)
             {
                 //Depth and Angle are obscure. The type 4 pressure/temperature sensors can be made to aid WB3 and so may 
                 //need to provide Pulse Position Mode regardless of the CAN.
@@ -911,9 +907,9 @@ namespace Ixmebex.BeaconSetup
                 {
                     // On other beacons, angle requires an ACTIVE angle capability. Depth requires
                     // an ACTIVE depth capability or an HPR unit that is a PGT.
-                    angleSkip = angleCapability == CapabilityStatus.ACTIVE;
+                    angleSkip = angleCapability == CapabilityStatus.Good;
 
-                    if (depthCapability == CapabilityStatus.ACTIVE || (hprProperties != null && hprProperties.IsPGT))
+                    if (depthCapability == CapabilityStatus.Good || (hprProperties != null && hprProperties.IsPGT))
                         depthSkip = true;
                     else
                         depthSkip = false;
@@ -940,7 +936,7 @@ namespace Ixmebex.BeaconSetup
             }
 
             // "None" is always first, so the list is never empty.
-            myPulsePositionModes.Add(new NameIDPair("None", (long)CompattDataReplyType.NONE));
+            myPulsePositionModes.Add(new NameIDPair("None", (long)CompattDataReplyType.DisablePPReplies));
 
             if (depthSkip)
             {
@@ -963,17 +959,17 @@ namespace Ixmebex.BeaconSetup
                 // is missing, the depth entry becomes Depth (Pulse Pos.).
                 if (beaconProperties.UseTS9DepthMode && bTS9DepthRequirement)
                 {
-                    myPulsePositionModes.Add(new NameIDPair("Depth (WB3)", (long)CompattDataReplyType.TS9));
+                    myPulsePositionModes.Add(new NameIDPair("Depth (WB3)", (long)CompattDataReplyType.EnableTS9Depth));
                 }
                 else
                 {
-                    myPulsePositionModes.Add(new NameIDPair("Depth (Pulse Pos.)", (long)CompattDataReplyType.COMPATT6_DEPTH));
+                    myPulsePositionModes.Add(new NameIDPair("Depth (Pulse Pos.)", (long)CompattDataReplyType.EnablePulsePositionDepth));
                 }
             }
 
             if (angleSkip)
             {
-                myPulsePositionModes.Add(new NameIDPair("Angle (Pulse Pos.)", (long)CompattDataReplyType.COMPATT6_ANGLE));
+                myPulsePositionModes.Add(new NameIDPair("Angle (Pulse Pos.)", (long)CompattDataReplyType.PulsedPositionalDataAngle));
             }
 
             return myPulsePositionModes;
@@ -990,8 +986,8 @@ namespace Ixmebex.BeaconSetup
             BeaconStyle currentBeaconStyle = beaconProperties.BeaconStyle;
             switch (currentBeaconStyle)
             {
-                case BeaconStyle.STANDARD_BEACON:
-                    beaconStyle = new NameIDPair("Standard", (long)BeaconStyle.STANDARD_BEACON);
+                case BeaconStyle.Standard:
+                    beaconStyle = new NameIDPair("Standard", (long)BeaconStyle.Standard);
                     break;
                 case BeaconStyle.CUSTOM_BEACON:
                 default:
@@ -1037,7 +1033,7 @@ namespace Ixmebex.BeaconSetup
 
             if (allowStandardBeacon)
             {
-                beaconStyles.Add(new NameIDPair("Standard", (long)BeaconStyle.STANDARD_BEACON));
+                beaconStyles.Add(new NameIDPair("Standard", (long)BeaconStyle.Standard));
             }
             if (allowCustomBeacon)
             {
@@ -1109,11 +1105,11 @@ namespace Ixmebex.BeaconSetup
                 {
                     // UNKNOWN, INACTIVE and ACTIVE count as operational, and any status not listed
                     // is also ignored.
-                    case CapabilityStatus.UNKNOWN:
-                    case CapabilityStatus.INACTIVE:
-                    case CapabilityStatus.ACTIVE:
+                    case CapabilityStatus.Unknown:
+                    case CapabilityStatus.NotApplicable:
+                    case CapabilityStatus.Good:
                         continue;
-                    case CapabilityStatus.ERROR:
+                    case CapabilityStatus.Bad:
                         bOperational = false;
                         // Only the first ERROR writes the message, so several failing capabilities
                         // still produce a single sentence naming the beacon.

@@ -16,36 +16,15 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using Ixmebex.BeaconDiscoveryTool;
 using Ixmebex.DeviceManager;
-using Ixmebex.DeviceManager.AcousticsInterface;
 using Ixmebex.DeviceManager.BeaconInterface;
-using Ixmebex.DeviceManager.GeodeticsInterface;
 using Ixmebex.DeviceManager.TransceiverInterface;
-using Ixmebex.DeviceManager.ViaductBeaconInterface;
 using Ixmebex.Helpers;
-using Ixmebex.IAcoustics;
-using Ixmebex.IDeviceProvider;
-using Ixmebex.IInfoTip;
-using Ixmebex.IObservations;
-using Ixmebex.IObservationsManager;
-using Ixmebex.IPrimitives.Identification;
-using Ixmebex.IPrimitives.Types;
-using Ixmebex.IPrimitives.Validations;
-using Ixmebex.IReferenceFrameManager;
-using Ixmebex.iWANDTool;
 using Ixmebex.NReferenceFrame;
-using Ixmebex.NReferenceFrame.NReferenceFrameSetupForm;
-using Ixmebex.NReferenceFrameValidation;
-using Ixmebex.ProductSettings;
-using Ixmebex.Settings;
-using Ixmebex.SimpleTimer;
 using Ixmebex.SystemManager;
-using Ixmebex.SystemManager.JobSetup;
 using Ixmebex.Tracking;
 using Ixmebex.UID;
 using Ixmebex.WpfControls;
-using TransceiverHelpers = Ixmebex.DeviceManager.Helpers.TransceiverHelpers;
 
 namespace Ixmebex.BeaconSetup
 {
@@ -564,7 +543,7 @@ namespace Ixmebex.BeaconSetup
                             // is queued.
                             if (newValueNameUIDPair == NewArrayCategory)
                             {
-                                if (referenceFrame.GetState() == Ixmebex.Tracking.State.VALID)
+                                if (referenceFrame.GetState() == Ixmebex.Tracking.State.Active)
                                 {
                                     List<ReferenceFrameUID> availableParents = m_ReferenceFrameManager.GetAvailableNonVehicleBeaconParents(beaconUID);
                                     // The destination key is built as an ArrayReferenceFrameUID
@@ -593,14 +572,14 @@ namespace Ixmebex.BeaconSetup
                             else
                             if (newValueNameUIDPair == CalibratingCategory)
                             {
-                                referenceFrame.SetBeaconCalibrationState(BeaconCalibrationState.CALIBRATING_USER_CHOICE);
+                                referenceFrame.SetBeaconCalibrationState(BeaconCalibrationState.Calibrating);
                                 m_UserTransactionLog.LogUserTransaction("Beacon Table : Applying : " + sBeaconName + " : " + sColumnIdentifier + " = Calibrating");
                                 bChangeApplied = true;
                             }
                             else
                             if (newValueNameUIDPair == FixedCategory)
                             {
-                                referenceFrame.SetBeaconCalibrationState(BeaconCalibrationState.FIXED_USER_CHOICE);
+                                referenceFrame.SetBeaconCalibrationState(BeaconCalibrationState.FIXED);
                                 m_UserTransactionLog.LogUserTransaction("Beacon Table : Applying : " + sBeaconName + " : " + sColumnIdentifier + " = Fixed");
                                 bChangeApplied = true;
                             }
@@ -616,7 +595,7 @@ namespace Ixmebex.BeaconSetup
                                     {
                                         if (newValueNameUIDPair == arrayNUP)
                                         {
-                                            if (referenceFrame.GetState() == Ixmebex.Tracking.State.VALID)
+                                            if (referenceFrame.GetState() == Ixmebex.Tracking.State.Active)
                                             {
                                                 if (m_ReferenceFrameManager.GetAvailableNonVehicleBeaconParents(beaconUID).Any(Uid => Uid is ArrayReferenceFrameUID && ((BaseUID)Uid).Value == arrayNUP.ID))
                                                 {
@@ -910,7 +889,7 @@ namespace Ixmebex.BeaconSetup
                         sToolTipDescription += "PGT Command Address";
                     }
 
-                    if (beaconProperties.Functionality.Contains(Functionality.Type2SMS))
+                    if (beaconProperties.Functionality.Contains(Functionality.SMS))
                     {
                         //Only one beacon selected, and it has SMS functionality, so SMS port can be configured
                         bApplies = true;

@@ -11,29 +11,17 @@
  */
 using Ixmebex.Acoustics;
 using Ixmebex.Acoustics.Interfaces;
-using Ixmebex.BeaconDiscovery;
-using Ixmebex.Configurability;
 using Ixmebex.DeviceManager.BeaconInterface;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.FilterMgr;
 using Ixmebex.Generic.DataTypes.Primitives;
-using Ixmebex.Generic.Options;
 using Ixmebex.Geodesy;
 using Ixmebex.Helpers;
-using Ixmebex.Logging;
-using Ixmebex.Messages;
-using Ixmebex.Messages.DripNav;
 using Ixmebex.NReferenceFrame;
 using Ixmebex.Observations;
 using Ixmebex.Scheduler;
 using Ixmebex.Time;
-using Ixmebex.Tool.BeaconDiscovery;
-using Ixmebex.Tool.iWAND;
-using Ixmebex.Tool.Nav.Generic;
-using Ixmebex.Tool.Nav.Nav2;
-using Ixmebex.Tool.ToolPresenters;
 using Ixmebex.Tracking;
-using Ixmebex.Tracking.Generic;
 using Ixmebex.TrackerObservations;
 using Ixmebex.UI;
 using Ixmebex.UID;
@@ -110,7 +98,7 @@ namespace Ixmebex.BeaconSetup
         /// <summary>
         /// Static image used for a greyed out coloured state
         /// </summary>
-        private static BitmapImage s_GreyStatusImage = WpfTable.GetIconImage(WpfTable.IconResourceType.Grey);
+        private static BitmapImage s_GreyStatusImage;
 
         /// <summary>
         /// Advice provided to users that sets the array beacon rate
@@ -173,7 +161,7 @@ namespace Ixmebex.BeaconSetup
                 };
 
                 //Listen for changes to the incoming device observations
-                iDevice.SubscribeTo_DeviceObservations(DeviceObservationHandler);
+                iDevice.SubscribeTo_DeviceObservations(DeviceObservationHandler, 0);
 
                 //Try and convert the device to a beacon
                 IBeacon iBeacon             = iDevice as IBeacon;
@@ -208,7 +196,7 @@ namespace Ixmebex.BeaconSetup
                 IChannel channel            = GetCurrentReplyChannel(bp);
 
                 //Make sure we have a valid channel before we try to use anything from it!
-                if (channel == null || channel.ChannelEnum == ChannelEnum.Undefined)
+                if (channel == null || channel.ChannelEnum == ChannelEnumerate.Undefined)
                 {
                     //Get the device properties settings
                     BeaconProperties nextBeaconProperties = iBeacon.GetDesiredSettings();
@@ -245,15 +233,15 @@ namespace Ixmebex.BeaconSetup
 
                 //Only allow tracking to be set to true from here IF the beacon has explitly been set to Off Bar or Aiding only
                 State tracking              = iRef.GetState();
-                // A frame in NotBeingTracked is shown as OnTrackingBar, and every other state is
+                // A frame in NotSet is shown as NotTracking, and every other state is
                 // kept as it is. Only the local value changes; the frame's own state is not
                 // written here.
-                if(tracking == State.NotBeingTracked)
+                if(tracking == State.NotSet)
                 {
-                    tracking                = State.OnTrackingBar;
+                    tracking                = State.NotTracking;
                 }
 
-                bool bHasSMS                = (tracking == State.TrackedAsOnBoardAccelerometer) ? true : false;
+                bool bHasSMS                = (tracking == State.Active) ? true : false;
                 // SmsTrackingEnabled feeds the Main tab's SMS Tracking cell directly and does not
                 // depend on the tracking state above.
                 bool smsTracking            = bp.SmsTrackingEnabled;
@@ -368,7 +356,7 @@ namespace Ixmebex.BeaconSetup
                     new DataCellData(s_GreyStatusImage),                    // Attitude
                     new DataCellData(batteryImage, batteryStatus, batteryTooltip),
                     new DataCellData(bTiltOverride),                        // Battery Tilt Override
-                    new DataCellData(tracking == State.TrackedAsOnBoardAccelerometer ? true : false),                  
+                    new DataCellData(tracking == State.Active ? true : false),                  
                     updateRateCell,                                         // Update Rate 
                     new DataCellData(""),                                   // Note/ Warning
                     new DataCellData(iBeacon.SkipTelemetry)                 // Skip Telemetry
@@ -382,7 +370,7 @@ namespace Ixmebex.BeaconSetup
                     new DataCellData(rowColour, nameImages, "", tooltip),   // Beacon Name,
                     new DataCellData(iDeviceRef.GetBeaconPrefix()),         // Beacon Prefix
                     new DataCellData(iDeviceRef.GetAddressLabel()),         // Beacon Address Label
-                    new DataCellData(tracking == State.TrackedAsOnBoardAccelerometer ? true : false),  
+                    new DataCellData(tracking == State.Active ? true : false),  
                     new DataCellData(deployment),                           // Deployment
                     new DataCellData(null),                                 // GPS1
                     new DataCellData(null),                                 // GPS2
@@ -526,12 +514,12 @@ namespace Ixmebex.BeaconSetup
 
                 //This is being called to get the cell instance from the ioCells dictionary, to avoid a crash when devices came flooding in 
                 //exactly at the same time. Don't remove it!
-                DataCell dc = GetCell(BeaconTab.Advanced, beaconUID.Value, COLUMN_INTERROGATE);
+                DataCellState dc = GetCell(BeaconTab.Advanced, beaconUID.Value, ColumnIdentifiers.InterrogateChannel);
 
                 //If we're displaying beacons with a style of 'Pressure in Buoyance' then the depth offset is pointless...
-                if (iBeacon.GetCurrentSettings().BeaconStyle == BeaconStyle.Std)
+                if (iBeacon.GetCurrentSettings().BeaconStyle == BeaconStyle.Standard)
                 {
-                    // A beacon whose current settings use BeaconStyle.Std gets its
+                    // A beacon whose current settings use BeaconStyle.Standard gets its
                     // SensorDepthOffset cell disabled, and other styles leave it enabled. The
                     // style is read from GetCurrentSettings, not from the properties used to build
                     // the rows.
@@ -888,24 +876,24 @@ namespace Ixmebex.BeaconSetup
                 m_UserTransactionLog        = iUserTransactionLog;
 
                 //Listen to events on the reference frame manager 
-                m_ReferenceFrameManager.SubscribeTo_ReferenceFrameBulkAdded(ReferenceFrameBulkAddedHandler);   //adding bulk beacons, so all the same added together (1 received message)
+                m_ReferenceFrameManager.SubscribeTo_ReferenceFrameBulkAdded(ReferenceFrameBulkAddedHandler, 0);   //adding bulk beacons, so all the same added together (1 received message)
                 // Bulk adds arrive as one notification for several frames.
-                m_ReferenceFrameManager.SubscribeTo_ReferenceFrameChanged(ReferenceFrameChangedHandler);       //changed that reference frame
-                m_ReferenceFrameManager.SubscribeTo_ReferenceFrameParentChanged(ReferenceFrameParentChangedHandler);//Beacon frame added to an array
-                m_ReferenceFrameManager.SubscribeTo_ReferenceFrameDeleted(ReferenceFrameDeletedHandler);       //deleted a beacon frame
-                m_ReferenceFrameManager.SubscribeTo_ReferenceFrameManagerChanged(ReferenceFrameManagerChangedHandler);//cleared all frames
+                m_ReferenceFrameManager.SubscribeTo_ReferenceFrameChanged(ReferenceFrameChangedHandler, 0);       //changed that reference frame
+                m_ReferenceFrameManager.SubscribeTo_ReferenceFrameParentChanged(ReferenceFrameParentChangedHandler, 0);//Beacon frame added to an array
+                m_ReferenceFrameManager.SubscribeTo_ReferenceFrameDeleted(ReferenceFrameDeletedHandler, 0);       //deleted a beacon frame
+                m_ReferenceFrameManager.SubscribeTo_ReferenceFrameManagerChanged(ReferenceFrameManagerChangedHandler, 0);//cleared all frames
 
                 //Listen for new range observations
                 m_ObservationManager.SubscribeTo_NewRangeObservation(NewRangeObservationHandler);
 
                 //Listen for beacons being added to the device manager.. this is useful for updating the interrogator label after a new
                 //interrogate has been issued for example
-                m_DeviceProvider.SubscribeTo_DevicePropertyChanged(DevicePropertyChangedHandler);
-                m_DeviceProvider.SubscribeTo_OperationalStatusChanged(OperationalStatusChangedHandler);
-                m_DeviceProvider.SubscribeTo_DeviceInstanceReady(DeviceInstanceReadyHandler);
+                m_DeviceProvider.SubscribeTo_DevicePropertyChanged(DevicePropertyChangedHandler, 0);
+                m_DeviceProvider.SubscribeTo_OperationalStatusChanged(OperationalStatusChangedHandler, 0);
+                m_DeviceProvider.SubscribeTo_DeviceInstanceReady(DeviceInstanceReadyHandler, 0);
 
                 //Listen to the scheduler channel changes so we can update the channels
-                m_Scheduler.GetIFSchedulerConfig().SubscribeTo_SchedulerConfigChanged(SchedulerConfigChangedHandler);
+                m_Scheduler.GetIFSchedulerConfig().SubscribeTo_SchedulerConfigChanged(SchedulerConfigChangedHandler, 0);
 
                 // Positioning tree updates from the filter manager are routed to
                 // PositioningTreeChangesHandler.

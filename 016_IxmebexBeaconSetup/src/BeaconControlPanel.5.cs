@@ -32,7 +32,7 @@ using Ixmebex.WpfControls;
 
 namespace Ixmebex.BeaconSetup
 {
-    public partial class BeaconControlPanel : UserControl, IComponentConnector
+    public partial class BeaconControlPanel : UserControl
     {
         /// <summary>
         /// Receives a batch of event arguments from the device layer. All of the work is posted to
@@ -136,7 +136,7 @@ namespace Ixmebex.BeaconSetup
                                         // Telemetry starts as supported if the beacon reports the
                                         // Telemetry functionality. A telemetry transceiver can
                                         // then narrow it further.
-                                        bool telemetrySupported = beaconProperties.Functionality.Contains(Functionality.Telemetry);
+                                        bool telemetrySupported = beaconProperties.Functionality.Contains(Functionality.Modem);
                                         if (beacon.TelemetryTransceiver != null)
                                         {
                                             double protocolVersion;
@@ -176,7 +176,7 @@ namespace Ixmebex.BeaconSetup
                                     }
                                     // An Unknown transducer type is not written, so the cell keeps
                                     // whatever value it showed before.
-                                    if (beaconProperties.ArePropertiesModified(new DevicePropertyModified[] { BeaconPropertyModified.TransducerType }) && beaconProperties.TransducerType != IxmebexTransducerType.Unknown)
+                                    if (beaconProperties.ArePropertiesModified(new DevicePropertyModified[] { BeaconPropertyModified.TransducerType }) && beaconProperties.TransducerType != DeviceManager.BeaconInterface.TransducerType.Unknown)
                                     {
                                         SetCell(BeaconTab.HardwareStatus, devicePropertyUpdateEventArgs.UpdatedDeviceUID.Value, "TransducerType", beaconProperties.TransducerType, ModificationState.NotModified);
                                     }
@@ -256,7 +256,7 @@ namespace Ixmebex.BeaconSetup
                                         // A null channel, or one whose enum is Unknown, leaves the
                                         // reply channel cell unchanged.
                                         IChannel currentReplyChannel = GetCurrentReplyChannel(beaconProperties);
-                                        if (currentReplyChannel != null && currentReplyChannel.ChannelEnum != AcousticChannel.Unknown)
+                                        if (currentReplyChannel != null && currentReplyChannel.ChannelEnum != ChannelEnumerate.Unknown)
                                         {
                                             SetCell(BeaconTab.Main, devicePropertyUpdateEventArgs.UpdatedDeviceUID.Value, "ReplyChannel", currentReplyChannel, ModificationState.NotModified);
                                             if (currentSortColumnIdentifier == "ReplyChannel")
@@ -535,9 +535,9 @@ namespace Ixmebex.BeaconSetup
                 DataCellState cell = GetCell(BeaconTab.Main, updatedDeviceUID.Value, "InterrogateChannel");
                 if (cell != null)
                 {
-                    // DataPort(PortAllocation.Trigger) gives the serial port the device currently
+                    // DataPort(PortAllocation.AssignToAddress) gives the serial port the device currently
                     // has for triggering. It may be null or empty.
-                    string triggerPort = iDevice.DataPort(PortAllocation.Trigger);
+                    string triggerPort = iDevice.DataPort(PortAllocation.AssignToAddress);
                     // A missing value becomes an empty string. A non-null value that is not a
                     // string, such as a channel object left from acoustic mode, becomes null.
                     string currentCellText = ((cell.GetData() != null) ? (cell.GetData() as string) : "");
@@ -602,7 +602,7 @@ namespace Ixmebex.BeaconSetup
                     }
                 }
             }
-            else if (beaconProperties.InterrogateChannel.ChannelEnum != AcousticChannel.Unknown)
+            else if (beaconProperties.InterrogateChannel.ChannelEnum != ChannelEnumerate.Unknown)
             {
                 // GetCurrentInterrogateChannel chooses the IChannel to show from the properties.
                 // The cell holds that object, not text, which is what the string test above later

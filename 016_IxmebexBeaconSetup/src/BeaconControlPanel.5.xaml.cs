@@ -26,38 +26,21 @@ using Ixmebex.DeviceManager.BeaconInterface;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.DeviceManager.TransceiverInterface;
 using Ixmebex.FilterMgr;
-using Ixmebex.GeodesyManager;
-using Ixmebex.Generic.DataTypes.Positioning;
-using Ixmebex.Generic.DataTypes.Primitives.Enumerations.ObservationEnums;
 using Ixmebex.Generic.DataTypes.Primitives;
-using Ixmebex.Generic.Observation;
-using Ixmebex.Generic.UILockedControlListHelper;
-using Ixmebex.HPRR400Port;
 using Ixmebex.Helpers;
-using Ixmebex.NavInterrogateReplyWpf;
 using Ixmebex.NReferenceFrame;
-using Ixmebex.ObservationConfidenceManager;
-using Ixmebex.ObservationWarehouse;
-using Ixmebex.PositioningUpdateScheduler;
 using Ixmebex.Scheduler;
-using Ixmebex.Scheduler.Observations;
-using Ixmebex.SystemConfiguration;
 using Ixmebex.TrackerObservations;
 using Ixmebex.Tracking;
-using Ixmebex.TrackingListeners;
 using Ixmebex.UI;
 using Ixmebex.UIControls;
-using Ixmebex.UTC;
 using Ixmebex.WpfControls;
-using Ixmebex.WpfTable;
 using Ixmebex.Acoustics;
 using Ixmebex.Acoustics.Interfaces;
 using Ixmebex.DeviceManager;
-using Ixmebex.Tracking.ChannelTimeAllocation;
 using Ixmebex.DeviceInterfaces.IWand;
 using Ixmebex.SystemManager;
 using Ixmebex.UID;
-using Ixmebex.NReferenceFrame.MemoryStores;
 
 namespace Ixmebex.BeaconSetup
 {
@@ -100,7 +83,7 @@ namespace Ixmebex.BeaconSetup
                 {
                     // Only beacons in the provider's list at the moment of this call are detached,
                     // each by the same DeviceObservationHandler method group.
-                    beaconDevice.UnSubscribeTo_DeviceObservations(DeviceObservationHandler);
+                    ((IDevice)beaconDevice).UnSubscribeTo_DeviceObservations(DeviceObservationHandler);
                 }
 
                 // Unsubscribe from SchedulerConfig changes
@@ -229,7 +212,7 @@ namespace Ixmebex.BeaconSetup
                 }
                 break;
                 // The depth offset is read-only when the beacon style cell on the sensors
-                // configuration tab holds the Monitor style ID, and editable for every other
+                // configuration tab holds the Standard style ID, and editable for every other
                 // style; with no frame it is read-only.
                 case "SensorDepthOffset":
                 {
@@ -239,9 +222,8 @@ namespace Ixmebex.BeaconSetup
                     if (frame != null)
                     {
                         // The style cell's data is cast to NameIDPair and its ID compared with the
-                        // Monitor member of the integrated beacon types enumeration converted to
-                        // int.
-                        if ((GetCell(BeaconTab.SensorsConfig, frame.GetUID().Value, "SensorBeaconStyle").GetData() as NameIDPair).ID == (int)IntegratedBeaconsTypes.Monitor)
+                        // Standard beacon style converted to int.
+                        if ((GetCell(BeaconTab.SensorsConfig, frame.GetUID().Value, "SensorBeaconStyle").GetData() as NameIDPair).ID == (int)BeaconStyle.Standard)
                         {
                             //case where the beacon style is monitor
                             bIsStateDependentReadOnly = true;
@@ -730,11 +712,11 @@ namespace Ixmebex.BeaconSetup
                 BeaconDeviceUID beaconUID = new BeaconDeviceUID(dataRowState.ID);
                 IDevice device = m_DeviceProvider.GetDevice(beaconUID);
                 IBeacon beacon = device as IBeacon;
-                BaseProperties deviceProperties = device.GetPropertiesCopy();
+                DeviceProperties deviceProperties = device.GetPropertiesCopy();
 
                 if (beacon != null && beacon.GetCurrentSettings() != null)
                 {
-                    if (beacon.GetCurrentSettings().TransmitTelemetrySpeed != Transmit_Telemetry.TS_9Bit)
+                    if (beacon.GetCurrentSettings().TransmitTelemetrySpeed != Transmit_Telemetry.TS9_TELEMETRY)
                     {
                         allAreOnTS9 = false;
                         break;
@@ -977,10 +959,10 @@ namespace Ixmebex.BeaconSetup
                                             else
                                             {
                                                 // Depending on the beacon mode at the time of the request call either a sounder or responder link
-                                                if (frame.Data.State == State.Responder)
+                                                if (beacon.GetCurrentSettings().ResponderTrigger)
                                                 {
-                                                    // A frame in the Responder state gets a responder
-                                                    // link request; any other state gets a sounder
+                                                    // A responder-triggered beacon gets a responder
+                                                    // link request; any other beacon gets a sounder
                                                     // request.
                                                     linkMode = LinkStatusMode.Responder;
                                                 }

@@ -13,11 +13,9 @@
 using JetBrains.Annotations;
 using Ixmebex.Acoustics;
 using Ixmebex.Acoustics.Interfaces;
-using Ixmebex.DeviceManager.AcousticRecovers;
 using Ixmebex.DeviceManager.BeaconInterface;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.Helpers;
-using Ixmebex.NetworkLocation;
 using Ixmebex.NReferenceFrame;
 using Ixmebex.SystemManager;
 using Ixmebex.UI;
@@ -203,8 +201,8 @@ namespace Ixmebex.BeaconSetup
                                 // depth aiding set, as a User change, to the AvailableDepthDevices
                                 // entry whose UID equals the frame's own UID. The aiding cell is
                                 // left unchanged if the list is null or holds no such entry.
-                                case CompattDataReplyType.Depth:
-                                case CompattDataReplyType.VelocityAndDepth:
+                                case CompattDataReplyType.EnablePulsePositionDepth:
+                                case CompattDataReplyType.EnableTS9Depth:
                                     if (rf!.GetParentUID() == null)
                                     {
                                         List<NameUIDPair>? potentialDepthDevices = rf!.Data.AvailableDepthDevices;
@@ -257,13 +255,13 @@ namespace Ixmebex.BeaconSetup
                 case "SensorBeaconStyle":
                     if (dcs.IsVisible && dcs.IsEnabled)
                     {
-                        // The ID of the selected style is compared with External. Any other style
-                        // enables the depth offset cell and marks it user modified. External
+                        // The ID of the selected style is compared with Standard. Any other style
+                        // enables the depth offset cell and marks it user modified. Standard
                         // disables the cell and resets it, as a User change, to the standard
                         // sensor offset for this beacon.
                         int beaconSensorType = (int)(dcs.GetData() as NameIDPair)!.ID;
                         var dcsOffset = GetCell(BeaconTab.SensorsConfig, rf!.GetUID().Value, "SensorDepthOffset");
-                        if (beaconSensorType != (int)BeaconSensorType.External)
+                        if (beaconSensorType != (int)BeaconStyle.Standard)
                         {
                             dcsOffset.IsEnabled = true;
                             dcsOffset.MarkAsUserModified();

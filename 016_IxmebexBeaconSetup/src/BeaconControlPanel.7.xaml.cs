@@ -22,11 +22,9 @@ using Ixmebex.DeviceManager.TransceiverInterface;
 using Ixmebex.NReferenceFrame;
 using Ixmebex.Helpers;
 using Ixmebex.SystemManager;
-using Ixmebex.UI.Panels;
 using Ixmebex.WpfControls;
 using System.Collections;
 using System.Linq.Expressions;
-using Ixmebex.ApplicationSettings.Utilities;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.UID;
 using Ixmebex.UI;
@@ -151,7 +149,7 @@ namespace Ixmebex.BeaconSetup
           // both in a CIS or IIS group and in a NAV group.
           foreach (ChannelInformation channel in channelInfo)
           {
-            if (channel.InterrogateChannel.SignalType == Ixmebex.Acoustics.Interfaces.Signal_Type.NAV_WB2)
+            if (channel.InterrogateChannel.SignalType == SignalType.Wideband2Navigation)
             {
               MenuItem channelItem = CreateMenuItem(channel.InterrogateChannel, SecondLevelSubMenuWidth);
               nav24MenuItem.Items.Add(channelItem);
@@ -165,7 +163,7 @@ namespace Ixmebex.BeaconSetup
 
           foreach (ChannelInformation channel in channelInfo)
           {
-            if (channel.InterrogateChannel.SignalType == Ixmebex.Acoustics.Interfaces.Signal_Type.NAV_WB2PLUS)
+            if (channel.InterrogateChannel.SignalType == SignalType.Wideband2PlusNavigation)
             {
               MenuItem channelItem = CreateMenuItem(channel.InterrogateChannel, SecondLevelSubMenuWidth);
               nav292MenuItem.Items.Add(channelItem);
@@ -530,14 +528,14 @@ namespace Ixmebex.BeaconSetup
               // this beacon's address.
               if (device.DeviceType == typeof(SST))
               {
-                foreach (IChannel channel in FrequencyChart.GetChannelsOfType(new Type[] { typeof(SSTReplyChannel) }, Frequency_Band.B10kHz))
+                foreach (IChannel channel in FrequencyChart.GetChannelsOfType(new Type[] { typeof(SSTReplyChannel) }, Frequency_Band.MF))
                 {
                   menuItemList.Add(channel);
                 }
               }
               else if (device.DeviceType == typeof(OBC) || device.DeviceType == typeof(LRT))
               {
-                foreach (IChannel channel in FrequencyChart.GetChannelsOfType(new Type[] { typeof(OBCReplyChannel) }, Frequency_Band.B10kHzC150ms_NoTxt))
+                foreach (IChannel channel in FrequencyChart.GetChannelsOfType(new Type[] { typeof(OBCReplyChannel) }, Frequency_Band.LF))
                 {
                   menuItemList.Add(channel);
                 }
@@ -635,7 +633,7 @@ namespace Ixmebex.BeaconSetup
     }
     /// <summary>
     /// Requests status from each selected Main-tab beacon by sending default properties marked
-    /// CommandMode.GetStatus, so no edited table values are sent. The request is refused under a UI
+    /// CommandMode.Get, so no edited table values are sent. The request is refused under a UI
     /// lock, and refused outright when no selected beacon has telemetry or all selected rows are of
     /// the listed types.
     /// </summary>
@@ -649,7 +647,7 @@ namespace Ixmebex.BeaconSetup
 
       try
       {
-        if (AllSelectedBeaconsDontHaveTelemetry(suppressMessages: false) || AllSelectedRowsAre_WSM_WSM6_HPR_Nano_AODC_SST_OBC_LRT())
+        if (AllSelectedBeaconsDontHaveTelemetry() || AllSelectedRowsAre_WSM_WSM6_HPR_Nano_AODC_SST_OBC_LRT())
         {
           ShowIncompatibleTelemetryMessage_NoOperationDone();
 
@@ -717,7 +715,7 @@ namespace Ixmebex.BeaconSetup
 
               // The command mode tells the property controller to fetch status instead of setting
               // values.
-              beaconBeaconProps.CommandMode = CommandMode.GetStatus;
+              beaconBeaconProps.CommandMode = CommandMode.Get;
               resetProperties.Add(beaconBeaconProps);
             }
           }
@@ -777,7 +775,7 @@ namespace Ixmebex.BeaconSetup
         return;
       }
 
-      if (AllSelectedBeaconsDontHaveTelemetry(suppressMessages: false) || AllSelectedRowsAre_WSM_WSM6_HPR_Nano_AODC_SST_OBC_LRT())
+      if (AllSelectedBeaconsDontHaveTelemetry() || AllSelectedRowsAre_WSM_WSM6_HPR_Nano_AODC_SST_OBC_LRT())
       {
         ShowIncompatibleTelemetryMessage_NoOperationDone();
 
@@ -813,7 +811,7 @@ namespace Ixmebex.BeaconSetup
       try
       {
 
-        if (AllSelectedBeaconsDontHaveTelemetry(suppressMessages: false) || AllSelectedRowsAre_WSM_WSM6_HPR_Nano_AODC_SST_OBC_LRT())
+        if (AllSelectedBeaconsDontHaveTelemetry() || AllSelectedRowsAre_WSM_WSM6_HPR_Nano_AODC_SST_OBC_LRT())
         {
           ShowIncompatibleTelemetryMessage_NoOperationDone();
 
@@ -894,7 +892,7 @@ namespace Ixmebex.BeaconSetup
                 }
               }
 
-              beaconPropsCopy.CommandMode = CommandMode.SetAndGetStatus;
+              beaconPropsCopy.CommandMode = CommandMode.Set | CommandMode.Get;
               allBeaconProperties.Add(beaconPropsCopy);
             }
           }

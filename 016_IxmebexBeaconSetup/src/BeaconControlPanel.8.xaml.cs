@@ -20,14 +20,10 @@ using System;
 using System.Windows;
 using Ixmebex.DeviceManager.Interface;
 using System.Windows.Threading;
-using Ixmebex.IPrimitives;
-using Ixmebex.IAcoustics;
-using Ixmebex.ICommunication;
 using System.Collections.Generic;
 using System.Windows.Controls.Primitives;
 using System.Windows.Documents;
 using Ixmebex.Tracking;
-using Ixmebex.PostProcessing.BeaconDiscovery;
 using Ixmebex.WpfControls;
 using Ixmebex.UID;
 using Ixmebex.UI;
@@ -258,7 +254,7 @@ namespace Ixmebex.BeaconSetup
 						{
 							// A wideband navigation channel selects wideband interrogation; every
 							// other channel type selects downlook interrogation.
-							newBeaconProperties.InterrogateMode = (selectedChannel.ChannelType == typeof(WidebandNavigationChannel)) ? InterrogateMode.WidebandInterrogate : InterrogateMode.DownlookInterrogate;
+							newBeaconProperties.InterrogateMode = (selectedChannel.ChannelType == typeof(WidebandNavigationChannel)) ? InterrogateMode.NAV : InterrogateMode.STANDARD;
 							newBeaconProperties.InterrogateChannel = selectedChannel;
 
 							if (selectedChannel.SignalType == SignalType.Sig14)
@@ -285,7 +281,7 @@ namespace Ixmebex.BeaconSetup
 							newBeaconProperties.ResponderTrigger = false;
 
 							//ensure range-only responders don't send position
-							if (iBeaconProperties != null && iBeaconProperties.DataReplyType != CompattDataReplyType.RangeOnly)
+							if (iBeaconProperties != null && iBeaconProperties.DataReplyType != CompattDataReplyType.DisablePPReplies)
 							{
 								// A beacon that is not already range-only is switched to
 								// range-only only when its new interrogate channel is a wideband
@@ -294,14 +290,14 @@ namespace Ixmebex.BeaconSetup
 								{
 									if (newBeaconProperties.InterrogateChannel.ChannelType == typeof(WidebandIndividualInterrogateChannel))
 									{
-										newBeaconProperties.DataReplyType = CompattDataReplyType.RangeOnly;
+										newBeaconProperties.DataReplyType = CompattDataReplyType.DisablePPReplies;
 									}
 								}
 							}
 
 							// The channel branch passes an empty port string, while the responder
 							// branch below passes the port taken from the cell.
-							m_DeviceProvider.AssignDataChannel(iDevice.UID, String.Empty, PortAllocation.Auto);
+							m_DeviceProvider.AssignDataChannel(iDevice.UID, String.Empty, PortAllocation.AssignToAddress);
 
 							m_UserTransactionLog.LogUserTransaction("Beacon Table : Applying : " + name + " : " + columnIdentifier + " = " + ((selectedChannel != null) ? selectedChannel.ToString() : "null"));
 							m_UserTransactionLog.LogUserTransaction("Beacon Table : Applying : " + name + " ResponderTrigger = implicitly FALSE");
@@ -317,7 +313,7 @@ namespace Ixmebex.BeaconSetup
 							//set trigger flag, to allow bind to work
 							newBeaconProperties.ResponderTrigger = true;
 
-							m_DeviceProvider.AssignDataChannel(iDevice.UID, strippedPortString, PortAllocation.Auto);
+							m_DeviceProvider.AssignDataChannel(iDevice.UID, strippedPortString, PortAllocation.AssignToAddress);
 
 							m_UserTransactionLog.LogUserTransaction("Beacon Table : Applying : " + name + " : " + columnIdentifier + " = " + strippedPortString);
 							m_UserTransactionLog.LogUserTransaction("Beacon Table : Applying : " + name + " ResponderTrigger = implicitly TRUE");
@@ -365,7 +361,7 @@ namespace Ixmebex.BeaconSetup
 					{
 						// Checked maps to Active and unchecked to Inactive. If the frame is
 						// already in that state, nothing is set or logged.
-						State setState = dataCellState.GetChecked() ? State.Active : State.Inactive;
+						State setState = dataCellState.GetChecked() ? State.Active : State.NotTracking;
 
 						if (iRF.GetState() == setState)
 						{
@@ -392,7 +388,7 @@ namespace Ixmebex.BeaconSetup
 						// and Apply is disabled.
 						if (m_ReferenceFrameManager.IsSystemTrackingAcoustically() &&
 						    iRF.GetParentUID() is ArrayReferenceFrameUID &&
-						    iRF.GetBeaconCalibrationState() == BeaconCalibrationState.DuringCalibration)
+						    iRF.GetBeaconCalibrationState() == BeaconCalibrationState.Calibrating)
 						{
 							dataCellState.UndoChanges();
 							EnableDisableApplyButton(false);
@@ -431,7 +427,7 @@ namespace Ixmebex.BeaconSetup
 
 						if (m_ReferenceFrameManager.IsSystemTrackingAcoustically() &&
 						    iRF.GetParentUID() is ArrayReferenceFrameUID &&
-						    iRF.GetBeaconCalibrationState() == BeaconCalibrationState.DuringCalibration)
+						    iRF.GetBeaconCalibrationState() == BeaconCalibrationState.Calibrating)
 						{
 							dataCellState.UndoChanges();
 							EnableDisableApplyButton(false);
@@ -463,7 +459,7 @@ namespace Ixmebex.BeaconSetup
 
 						if (m_ReferenceFrameManager.IsSystemTrackingAcoustically() &&
 						    iRF.GetParentUID() is ArrayReferenceFrameUID &&
-						    iRF.GetBeaconCalibrationState() == BeaconCalibrationState.DuringCalibration)
+						    iRF.GetBeaconCalibrationState() == BeaconCalibrationState.Calibrating)
 						{
 							dataCellState.UndoChanges();
 							EnableDisableApplyButton(false);
@@ -513,7 +509,7 @@ namespace Ixmebex.BeaconSetup
 						{
 							// Any clashing mode other than the depth one is reported as the angle
 							// mode. CheckAddressOverlap only returns clashes for those two modes.
-							bool isDepth = selectedOption.ID == (long) CompattDataReplyType.DepthWithIndividualRange;
+							bool isDepth = selectedOption.ID == (long) CompattDataReplyType.EnablePulsePositionDepth;
 							string msg = "You cannot set " + (isDepth ? "Pulse Position Depth" : "Pulse Position Angle") + " on beacon " + iBeacon.Address.Value + " because the\r\n" +
 							             "required adjacent beacon addresses are already occupied by beacon(s)";
 							foreach (int clashingAddress in clashingAddresses)
@@ -729,7 +725,7 @@ namespace Ixmebex.BeaconSetup
 			// the neighbouring addresses.
 			int selectedOption = iBeacon.Address.Value;
 
-			if (ppm.ID == (long) CompattDataReplyType.DepthWithIndividualRange)
+			if (ppm.ID == (long) CompattDataReplyType.EnablePulsePositionDepth)
 			{
 				int addressMin1 = GenerateModulo14Address(selectedOption, 1);
 
@@ -738,7 +734,7 @@ namespace Ixmebex.BeaconSetup
 					clashingAddresses.Add(addressMin1);
 				}
 			}
-			else if (ppm.ID == (long) CompattDataReplyType.PositionWithIndividualRange)
+			else if (ppm.ID == (long) CompattDataReplyType.PulsedPositionalDataAngle)
 			{
 				// generate our adjacent addresses
 				int addressMin1 = GenerateModulo14Address(selectedOption, 1);

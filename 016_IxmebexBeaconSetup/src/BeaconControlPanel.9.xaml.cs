@@ -34,7 +34,7 @@ namespace Ixmebex.BeaconSetup
     /// <summary>
     /// Interaction logic for BeaconControlPanel.xaml
     /// </summary>
-    public partial class BeaconControlPanel : UserControl, System.Windows.Markup.IComponentConnector
+    public partial class BeaconControlPanel : UserControl
     {
         /// <summary>
         /// Some tables have units in the header, update them when we change settings
@@ -71,7 +71,7 @@ namespace Ixmebex.BeaconSetup
                             // UnitType.Depth; for example, a unit string of m gives "Eastings
                             // (m)". Any other format gives the geographic title "Longitude" with
                             // no unit.
-                            if ((int)DisplayUnits.CurrentWorldFramePositionDisplayFormat == (int)WorldFramePositionDisplayFormat.CartesianGridBased)
+                            if ((int)DisplayUnits.CurrentWorldFramePositionDisplayFormat == (int)WorldFramePositionDisplayFormat.Metres)
                             {
                                 headerCell.Text = "Eastings" + " (" + DisplayUnits.GetCurrentDisplayUnitAsString(UnitType.Depth) + ")";
                             }
@@ -88,7 +88,7 @@ namespace Ixmebex.BeaconSetup
                         // otherwise "Latitude".
                         if (headerCell.ColumnIndex == headerCell.HeaderDefinition.GetColumnIndexFromIdentifier("Northings"))
                         {
-                            if ((int)DisplayUnits.CurrentWorldFramePositionDisplayFormat == (int)WorldFramePositionDisplayFormat.CartesianGridBased)
+                            if ((int)DisplayUnits.CurrentWorldFramePositionDisplayFormat == (int)WorldFramePositionDisplayFormat.Metres)
                             {
                                 headerCell.Text = "Northings" + " (" + DisplayUnits.GetCurrentDisplayUnitAsString(UnitType.Depth) + ")";
                             }
@@ -648,7 +648,7 @@ namespace Ixmebex.BeaconSetup
                         // condition is false.
                         if (transceiver != null && transceiver.GetType4DeviceInterface() == null &&
                             (trackingAddress.ChannelInformation.SignalType == SignalType.Tone ||
-                             trackingAddress.ChannelInformation.SignalType == SignalType.HPR400 ||
+                             trackingAddress.ChannelInformation.SignalType == SignalType.HPR ||
                              trackingAddress.ChannelInformation.SignalType == SignalType.Chirp))
                         {
                             trackingStateControlTracking.IsVisible = false;
@@ -749,8 +749,8 @@ namespace Ixmebex.BeaconSetup
                     // The interrogate channel is read again from the Main cell. The two
                     // capabilities decide whether pulse position can be offered at all.
                     LPTBeaconProperties lptProperties = beaconProperties as LPTBeaconProperties;
-                    CapabilityStatus extendedPulsePositionStatus = device.GetCapability(DeviceCapability.ExtendedPulsePositionMode);
-                    CapabilityStatus pulsePositionStatus = device.GetCapability(DeviceCapability.PulsePositionMode);
+                    CapabilityStatus extendedPulsePositionStatus = device.GetCapability(DeviceCapability.PulsePositionAngle);
+                    CapabilityStatus pulsePositionStatus = device.GetCapability(DeviceCapability.PulsePositionDepth);
                     IChannel interrogateChannel = GetCell(BeaconTab.Main, deviceUID.Value, "InterrogateChannel").GetData() as IChannel;
 
                     // Wideband navigation or individual interrogate channels and SST6 leave pulse
@@ -778,7 +778,7 @@ namespace Ixmebex.BeaconSetup
                         {
                             pulsePositionModeControl.IsVisible = false;
                         }
-                        else if (pulsePositionStatus == CapabilityStatus.NotSupported && extendedPulsePositionStatus == CapabilityStatus.NotSupported)
+                        else if (pulsePositionStatus == CapabilityStatus.NotApplicable && extendedPulsePositionStatus == CapabilityStatus.NotApplicable)
                         {
                             pulsePositionModeControl.IsVisible = false;
                         }

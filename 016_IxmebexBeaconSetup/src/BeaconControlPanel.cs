@@ -10,54 +10,16 @@
  */
 #region Using directives
 
-using iWANDTool;
 using Ixmebex;
-using Ixmebex.Calibration;
 using Ixmebex.Communication;
-using Ixmebex.ControlInterrogate;
-using Ixmebex.DeviceControl.NavInterrogate;
 using Ixmebex.DeviceManager;
-using Ixmebex.Discovery;
-using Ixmebex.DynamicDepth;
-using Ixmebex.Fernanda;
 using Ixmebex.Filters;
 using Ixmebex.Geodesy;
 using Ixmebex.Helpers;
-using Ixmebex.LocationCalculations;
 using Ixmebex.NReferenceFrame;
-using Ixmebex.ObservationManagement;
-using Ixmebex.OneFourDReporter;
 using Ixmebex.Scheduler;
-using Ixmebex.Sensors;
-using Ixmebex.Sensors.AuxFusion;
-using Ixmebex.Sensors.AuxPos;
-using Ixmebex.Sensors.BeaconDiscovery;
-using Ixmebex.Sensors.DataLogging;
-using Ixmebex.Sensors.DynamicDepth;
-using Ixmebex.Sensors.Interrogation;
-using Ixmebex.Sensors.NavInterrogation;
-using Ixmebex.Sensors.PressureTemperature;
-using Ixmebex.Sensors.Tracking;
-using Ixmebex.StaticPositioning;
 using Ixmebex.UIControls;
 using Ixmebex.WpfControls;
-using Ixmebex.WpfControls.BeaconDiscovery;
-using Ixmebex.WpfControls.Communication;
-using Ixmebex.WpfControls.ControlInterrogate;
-using Ixmebex.WpfControls.DeviceManager;
-using Ixmebex.WpfControls.DynamicDepth;
-using Ixmebex.WpfControls.NavInterrogate;
-using Ixmebex.WpfControls.NRefFrame;
-using Ixmebex.WpfControls.Sensors.AuxFusion;
-using Ixmebex.WpfControls.Sensors.AuxPos;
-using Ixmebex.WpfControls.Sensors.Common;
-using Ixmebex.WpfControls.Sensors.DataLogging;
-using Ixmebex.WpfControls.Sensors.DynamicDepth;
-using Ixmebex.WpfControls.Sensors.Interrogation;
-using Ixmebex.WpfControls.Sensors.NavInterrogation;
-using Ixmebex.WpfControls.Sensors.PressureTemperature;
-using Ixmebex.WpfControls.Sensors.Tracking;
-using Ixmebex.WpfControls.Status;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -93,7 +55,7 @@ namespace Ixmebex.BeaconSetup
                 DataCellState cell = GetCell(tabType, id, columnIdentifier);
                 if (cell != null)
                 {
-                    cell.SetBitmapImage(image, BitmapField.Image, requiredModification, toolTipText);
+                    cell.SetBitmapImage(image, BitmapField.Left, requiredModification, toolTipText);
                     cell.SetData(data, requiredModification, toolTipText);
                     cell.SetSwatchColor(Colors.Transparent, requiredModification);
                 }
@@ -526,9 +488,9 @@ namespace Ixmebex.BeaconSetup
                 WpfTable table = new WpfTable();
                 // The name combines the tab and the category; for example, the Main tab and
                 // category "Alpha" give "tableMain_" followed by the result of
-                // Keyboard.GetSafeName("Alpha"). WPF rejects a Name that is not a valid
+                // GetSafeName("Alpha"). WPF rejects a Name that is not a valid
                 // identifier, so the raw category text is not used directly.
-                table.Name = "table" + beaconTab.ToString() + "_" + Ixmebex.Helpers.Keyboard.GetSafeName(category.Name);
+                table.Name = "table" + beaconTab.ToString() + "_" + GetSafeName(category.Name);
                 table.Category = category;
                 // TabID stores the enum as an int so that RemoveBeaconTableTreeItem(WpfTable) can
                 // cast it back and find the tab that holds the table.

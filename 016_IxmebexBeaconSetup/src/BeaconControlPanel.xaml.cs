@@ -19,35 +19,17 @@ using Ixmebex;
 using Ixmebex.UI;
 using Ixmebex.Helpers;
 using Ixmebex.Geodesy;
-using Ixmebex.Comms;
 using Ixmebex.UID;
 using Ixmebex.Time;
 using Ixmebex.Filters;
 using Ixmebex.Scheduler;
 using Ixmebex.UIControls;
-using Ixmebex.Processing;
 using Ixmebex.FilterMgr;
 using Ixmebex.WpfControls;
-using Ixmebex.Devices.DiTT;
 using Ixmebex.ApplicationSettings;
-using Ixmebex.BaseDevice.Common;
-using Ixmebex.BaseDevice.Beacon;
-using Ixmebex.BaseNReferenceFrame;
-using Ixmebex.BaseDevice.Beacon.Interface;
-using Ixmebex.BaseDevice.Beacon.Interface.Mob;
-using Ixmebex.BaseDevice.Beacon.Interface.Ref;
-using Ixmebex.BaseDevice.Beacon.Interface.Cal;
-using Ixmebex.BaseDevice.Beacon.Interface.Telemetry;
-using Ixmebex.BaseTrackerObservations;
-using Ixmebex.NBeacons;
-using Ixmebex.NBeaconCommon;
-using Ixmebex.NBeaconCommon.DataTypes;
 using Ixmebex.NReferenceFrame;
-using Ixmebex.ProductSettings;
 using Ixmebex.TrackerObservations;
 using Ixmebex.DeviceManager.Interface;
-using Ixmebex.DeviceManager.Interface.Nav;
-using Ixmebex.BeaconDiscoveryTool;
 using Ixmebex.Generic.DataTypes.Primitives;
 
 using WpfShaderEffectLibrary;
@@ -80,7 +62,6 @@ namespace Ixmebex.BeaconSetup
         private static BitmapImage s_RedStatusImage;
         private static BitmapImage s_OrangeStatusImage;
         private static BitmapImage s_GreenStatusImage;
-        private static BitmapImage s_GreyStatusImage;
 
         private static BitmapImage s_Cal00Image;
         private static BitmapImage s_Cal01Image;
@@ -170,9 +151,6 @@ namespace Ixmebex.BeaconSetup
         // Application Settings & Persistence
         private ApplicationSerializer m_AppSerializer;
 
-        // For updating the array beacon update rate
-        private static string s_ArrayBeaconUpdateRateAdvice;
-
         // Text / Table Output
         // ----------------------------------------------------------------------
         private static readonly ApplicationSerializer s__ApplicationSettings;
@@ -183,25 +161,6 @@ namespace Ixmebex.BeaconSetup
         #endregion
 
         #region Private Variables
-
-        /// <summary>
-        /// Service references are per instance and stay null until assigned. Any handler that uses
-        /// one, such as the filter manager in the frame change, fails inside its try block and only
-        /// logs if the service is still unset.
-        /// </summary>
-        private IMainUIHost m_MainUIHost;
-        private IGeodesyManager m_GeodesyManager;
-        private IFilterManager m_FilterManager;
-        private IScheduler m_Scheduler;
-
-
-        private IDeviceProvider m_DeviceProvider;
-
-
-        private IReferenceFrameManager m_ReferenceFrameManager;
-        private IObservationManager m_ObservationManager;
-        private ITimeProvider m_TimeProvider;
-        private IUserTransactionLog m_UserTransactionLog;
 
         // Terminology Window
         private TerminologyWindow m_TerminologyWindow = null;

@@ -117,10 +117,10 @@ namespace Ixmebex.BeaconSetup
         public SignalType                           ReplySignalType;
         public IChannel                             ReplyChannel;
         public double                               TurnAroundTimeMS;
-        public TransceiverInterface.Transmit_Power  BeaconRangingPower;
-        public TransceiverInterface.Gain_Levels     GainLevel;
+        public DeviceManager.TransceiverInterface.Transmit_Power BeaconRangingPower;
+        public DeviceManager.TransceiverInterface.Gain_Levels GainLevel;
         public DateTime                             BatteryLastUpdate;
-        public TransducerType                       Transducer;
+        public DeviceManager.BeaconInterface.TransducerType Transducer;
         public string                               FirmwareVersion;
         public Frequency_Band                       FreqBand;
     }

@@ -6,11 +6,9 @@
  */
 using System;
 using System.Windows;
-using Ixmebex.Plexus;
 using System.Xml;
 
 using Ixmebex.Geodesy;
-using Ixmebex.IO;
 using System.Windows.Controls;
 
 namespace Ixmebex.BeaconSetup

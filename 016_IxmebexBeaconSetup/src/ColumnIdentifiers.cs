@@ -6,7 +6,6 @@
  * Comparisons in the shown code use string equality, so the stored value, not the member name, is
  * what must match.
  */
-using Ixmebex.ServiceExtensionCollection;
 
 namespace Ixmebex.BeaconSetup
 {

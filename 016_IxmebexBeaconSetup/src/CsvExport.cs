@@ -13,7 +13,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text;
 
-using Ixmebex.CommonResources;
 using Ixmebex.DeviceManager.BeaconInterface;
 using Ixmebex.DeviceManager.Sensors;
 using Ixmebex.Generic.DataTypes.Primitives;
@@ -451,7 +450,7 @@ namespace Ixmebex.BeaconSetup
             string sBattery = "";
             try
             {
-                if (beaconProperties.BatteryType != Ixmebex.DeviceManager.Battery.BatteryType.Unknown)   //Only if Battery type known to us
+                if (beaconProperties.BatteryType != Battery_Type.Unknown)   //Only if Battery type known to us
                 {
                     string sBatteryName = beaconProperties.BatteryType.GetBatteryType();
                     if (!string.IsNullOrEmpty(sBatteryName))

@@ -178,7 +178,7 @@ namespace Ixmebex.BeaconSetup
             try
             {
                 // Go through all the existing beacons looking for any address in the given beacon data (from the import)
-                IDeviceList beacons = m_iDeviceProvider.GetDevicesByType(typeof(BeaconDeviceUID));
+                List<IDevice> beacons = m_iDeviceProvider.GetDevicesByType(typeof(BeaconDeviceUID));
                 // If there are no beacon devices, or an exception is thrown, the list is empty or
                 // partial, so the matching rows are later treated as new beacons.
                 if (beacons != null)
@@ -192,7 +192,7 @@ namespace Ixmebex.BeaconSetup
                             // The key format must match ParseData exactly: the address alone for
                             // NM_LF, otherwise the address, a space and the band. For example,
                             // address 12 gives "12" in NM_LF and "12 B" in some other band B.
-                            if (props.FrequencyBand != Frequency_Band.NM_LF)
+                            if (props.FrequencyBand != Frequency_Band.MF)
                             {
                                 sFreqBand = " " + props.FrequencyBand;
                             }
@@ -230,7 +230,7 @@ namespace Ixmebex.BeaconSetup
             // Go through all the existing beacons looking for the address in the given beacon data (from the import)
             try
             {
-                IDeviceList beacons = m_iDeviceProvider.GetDevicesByType(typeof(BeaconDeviceUID));
+                List<IDevice> beacons = m_iDeviceProvider.GetDevicesByType(typeof(BeaconDeviceUID));
                 if (beacons != null)
                 {
                     foreach (IDevice device in beacons)
@@ -239,7 +239,7 @@ namespace Ixmebex.BeaconSetup
                         if (props != null)
                         {
                             string sFreqBand = string.Empty;
-                            if (props.FrequencyBand != Frequency_Band.NM_LF)
+                            if (props.FrequencyBand != Frequency_Band.MF)
                             {
                                 sFreqBand = " " + props.FrequencyBand;
                             }
@@ -352,7 +352,7 @@ namespace Ixmebex.BeaconSetup
                     if (result.Success)
                     {
                         string sFreqBand = string.Empty;
-                        if (importData.FreqBand != Frequency_Band.NM_LF)
+                        if (importData.FreqBand != Frequency_Band.MF)
                         {
                             sFreqBand = " " + importData.FreqBand;
                         }
@@ -433,7 +433,7 @@ namespace Ixmebex.BeaconSetup
                 {
                     // Check if the beacon already exists
                     string sFreqBand = string.Empty;
-                    if (importData.FreqBand != Frequency_Band.NM_LF)
+                    if (importData.FreqBand != Frequency_Band.MF)
                     {
                         sFreqBand = " " + importData.FreqBand;
                     }
@@ -454,9 +454,9 @@ namespace Ixmebex.BeaconSetup
                         importBeacon.UID = importData.UID;
                         importBeacon.BeaconType = importData.BeaconType;
                         importBeacon.SensorsFitted = importData.SensorsFitted;
-                        importBeacon.State = DiscoveredBeaconState.Polling;
+                        importBeacon.State = DiscoveredBeaconState.New;
                         importBeacon.ImportAsDefaultBeacon = true;
-                        importBeacon.Supported = DiscoveredBeaconSupported.FullySupported;
+                        importBeacon.Supported = DiscoveredBeaconSupported.Supported;
 
                         importBeacon.TurnAroundTimeMS = importData.TurnAroundTimeMS;
 
@@ -467,10 +467,10 @@ namespace Ixmebex.BeaconSetup
                         // For new beacons, both channels are worked out from the address and band
                         // instead of being taken from the file; UpdateBeaconSettingsData instead
                         // copies the imported channel values.
-                        int interrogateChannel = FrequencyChart.GetIndividualInterrogateChannelForAddress(importData.Address, importData.FreqBand);
+                        IChannel interrogateChannel = FrequencyChart.GetIndividualInterrogateChannelForAddress(importData.Address, importData.FreqBand);
                         importBeacon.InterrogateChannel = interrogateChannel;
                         importBeacon.ReplySignalType = importData.ReplySignalType;
-                        int replyChannel = FrequencyChart.GetCommonReplyChannelForAddress(importData.Address, importData.FreqBand);
+                        IChannel replyChannel = FrequencyChart.GetCommonReplyChannelForAddress(importData.Address, importData.FreqBand);
                         importBeacon.ReplyChannel = replyChannel;
 
                         importBeacon.TransducerType = importData.Transducer;
@@ -573,7 +573,7 @@ namespace Ixmebex.BeaconSetup
                         device.SetName(props.BeaconNamePrefix);
 
                         string sFreqBand = string.Empty;
-                        if (props.FrequencyBand != Frequency_Band.NM_LF)
+                        if (props.FrequencyBand != Frequency_Band.MF)
                         {
                             sFreqBand = " " + props.FrequencyBand;
                         }
@@ -586,7 +586,7 @@ namespace Ixmebex.BeaconSetup
                             // Defaults for the new transducer are applied first so that the
                             // imported gain and ranging power written next overwrite them, not the
                             // other way round.
-                            props.SetDefaultPowerAndGain(true, DeviceGeneration.Indus_verbose, props.TransducerType);
+                            props.SetDefaultPowerAndGain(true, DeviceGeneration.Six, props.TransducerType);
                             props.BeaconReceiveGain = updatedData.GainLevel;
                             props.BeaconRangingPower = updatedData.BeaconRangingPower;
 
@@ -676,7 +676,7 @@ namespace Ixmebex.BeaconSetup
                                     // The state and the new parent are set before the UTM
                                     // conversion, so a beacon whose conversion fails still joins
                                     // the array without being given a position.
-                                    referenceFrame.SetState(State.Calibrated);
+                                    referenceFrame.SetState(State.Active);
                                     referenceFrame.SetParentUID(newBeaconArray, false);
                                     double x = locationData.X;
                                     double y = locationData.Y;
@@ -696,7 +696,7 @@ namespace Ixmebex.BeaconSetup
 
                                     double northing = 0;
                                     double easting = 0;
-                                    if (m_iGeodesyManager.ConvertLatLongToUTMUsingCurrentUTMZone(x, y, ref northing, ref easting))
+                                    if (m_iGeodesyManager.ConvertLatLongToUTMUsingCurrentUTMZone(x, y, out northing, out easting))
                                     {
                                         if (firstBeaconImported)
                                         {
@@ -716,7 +716,7 @@ namespace Ixmebex.BeaconSetup
                                             }
                                         }
 
-                                        referenceFrame.Data.BeaconCalibrationState = BeaconCalibrationState.Moved;
+                                        referenceFrame.Data.BeaconCalibrationState = BeaconCalibrationState.ProvisionalPosition;
                                         // Each beacon is placed relative to the world, whatever
                                         // its parents are, with easting and northing followed by
                                         // the negated depth.
@@ -767,7 +767,7 @@ namespace Ixmebex.BeaconSetup
                                 IReferenceFrame referenceFrame = m_iReferenceFrameManager.GetReferenceFrame(uid);
                                 if (referenceFrame != null)
                                 {
-                                    referenceFrame.SetState(State.Calibrated);
+                                    referenceFrame.SetState(State.Active);
                                     referenceFrame.SetParentUID(newBeaconArray, false);
                                     // Here X holds northing and Y easting, as read by
                                     // UpdateLocationInfoFromDictionary. Passing (y, x) therefore
@@ -794,7 +794,7 @@ namespace Ixmebex.BeaconSetup
                                         }
                                     }
 
-                                    referenceFrame.Data.BeaconCalibrationState = BeaconCalibrationState.Moved;
+                                    referenceFrame.Data.BeaconCalibrationState = BeaconCalibrationState.ProvisionalPosition;
                                     referenceFrame.SetDistanceFromGivenReferenceFrame(WorldReferenceFrameUID.WorldUID, y, x, -z);
 
                                     referenceFrame.Data.BeaconCalibrationState = locationData.CalibrationState;
@@ -1078,7 +1078,7 @@ namespace Ixmebex.BeaconSetup
                             else
                             {
                                 // Treat all others as mobile
-                                locatonData.CalibrationState = BeaconCalibrationState.Moved;
+                                locatonData.CalibrationState = BeaconCalibrationState.ProvisionalPosition;
                             }
                         }
                     }

@@ -17,9 +17,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 
-using Ixmebex.Plexus;
-using Ixmebex.IO;
-using Ixmebex.ServiceExtensionCollection;
 using Ixmebex.UI;
 using Ixmebex.Geodesy;
 using Ixmebex.NReferenceFrame;

@@ -8,9 +8,9 @@ namespace Ixmebex.BeaconSetup
     {
         public string NavigationSignal;
         public string BeaconAddress;
-        public Ixmebex.WpfControlGrid.Status Status;
+        public WpfControlGrid.Status Status;
 
-        public NavigationChannelDetails(string signal, string addr, Ixmebex.WpfControlGrid.Status status)
+        public NavigationChannelDetails(string signal, string addr, WpfControlGrid.Status status)
         {
             NavigationSignal = signal;
             BeaconAddress = addr;

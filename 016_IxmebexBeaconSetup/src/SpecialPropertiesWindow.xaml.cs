@@ -161,7 +161,7 @@ namespace Ixmebex.BeaconSetup
                         string strParentVesselName = String.Empty;
                         ReferenceFrameUID uidParentRF = rf.GetParentUID();
 
-                        if (bD.GetCurrentSettings().Functionality.Contains(Functionality.HPRTransponder))
+                        if (bD.GetCurrentSettings().Functionality.Contains(Functionality.SMS))
                         {
                             // The stored int is cast to SMSPort and shown by its Description; for
                             // example a stored 1 appears as "Port 1".
@@ -647,7 +647,7 @@ namespace Ixmebex.BeaconSetup
 
                     // The status box is not changed here; it follows later through
                     // DevicePropertyChangedHandler when the beacon reports a new gyro status.
-                    iBeacon.EnableSensor(SensorType.Gyro);
+                    iBeacon.EnableSensor(SensorType.HeadingRollPitch);
 
                     m_UserTransactionLog.LogUserTransaction(strBeaconAlias, "Gyro", "Enable");
                 }
@@ -679,7 +679,7 @@ namespace Ixmebex.BeaconSetup
 
                     // Same flow as the On button, but it calls DisableSensor; the status display
                     // again updates only through property-change events.
-                    iBeacon.DisableSensor(SensorType.Gyro);
+                    iBeacon.DisableSensor(SensorType.HeadingRollPitch);
 
                     m_UserTransactionLog.LogUserTransaction(strBeaconAlias, "Gyro", "Disable");
                 }

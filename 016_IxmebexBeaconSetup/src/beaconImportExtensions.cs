@@ -33,7 +33,7 @@ namespace Ixmebex.BeaconSetup
 		/// </summary>
 		/// <param name="beaconImportDict">Dictionary to be validated and used to update the beacon with, to be send to the beacon.</param>
 		/// <param name="info">Beacon properties which has to be validated and updated with the dictionary if selected.</param>
-		public static ResultInfo UpdateFromDictionary(Dictionary<string, string> beaconImportDict, out BeaconImportData info)
+		public static ResultInfo UpdateFromDictionary(this Dictionary<string, string> beaconImportDict, out BeaconImportData info)
 		{
 			// NaN battery values and the default type and transducer stay in the record whenever
 			// the matching key is absent, empty or rejected.
@@ -42,7 +42,7 @@ namespace Ixmebex.BeaconSetup
 			info.BatteryRemaining = Double.NaN;
 			info.BatteryVoltage = Double.NaN;
 			info.BeaconType = "Compatt 6"; // keep returning this default type.
-			info.Transducer = TransducerType.Omni;
+			info.Transducer = DeviceManager.BeaconInterface.TransducerType.Omni;
 			// Only a valid "Beacon Address" sets this flag, so a missing key and a rejected value
 			// both end with the mandatory-address reason.
 			var addressDone = false;
@@ -626,7 +626,7 @@ namespace Ixmebex.BeaconSetup
 		{
 			var eBatteryType = (Battery_Type)(-1);
 			if (String.Equals(sBatteryType, "LI_ION"))
-				eBatteryType = Battery_Type.Lithium_Ion;
+				eBatteryType = Battery_Type.LithiumIon;
 			else if (String.Equals(sBatteryType, "LI"))
 				eBatteryType = Battery_Type.Lithium;
 			else if (String.Equals(sBatteryType, "ALK"))
@@ -640,10 +640,10 @@ namespace Ixmebex.BeaconSetup
 		/// Inverse of the string overload for the four named types. Any other value gives an empty
 		/// string.
 		/// </summary>
-		public static string GetBatteryType(Battery_Type ebatteryType)
+		public static string GetBatteryType(this Battery_Type ebatteryType)
 		{
 			var sBatteryType = string.Empty;
-			if (ebatteryType == Battery_Type.Lithium_Ion)
+			if (ebatteryType == Battery_Type.LithiumIon)
 				sBatteryType = "LI_ION";
 			else if (ebatteryType == Battery_Type.Lithium)
 				sBatteryType = "LI";
@@ -729,7 +729,7 @@ namespace Ixmebex.BeaconSetup
 		/// LPTBeaconProperties. That object then maps the numeric power to its Transmit_Power
 		/// value. Non-numeric text gives the -1 sentinel without any lookup.
 		/// </summary>
-		private static Transmit_Power GetEnumPowerFromValue(string sPower, TransducerType Transducer, bool bIsCompatt6)
+		private static Transmit_Power GetEnumPowerFromValue(string sPower, DeviceManager.BeaconInterface.TransducerType Transducer, bool bIsCompatt6)
 		{
 			var eRanging = (Transmit_Power)(-1);
 			// get the Power numeric value
@@ -805,7 +805,7 @@ namespace Ixmebex.BeaconSetup
 		private static ResultInfo ValidateFrequencyBand(string valueToValidate, out Frequency_Band freqBand)
 		{
 			var result = new ResultInfo();
-			freqBand = Frequency_Band.Mf;
+			freqBand = Frequency_Band.MF;
 
 			if (String.IsNullOrEmpty(valueToValidate))
 				return result;
@@ -820,19 +820,19 @@ namespace Ixmebex.BeaconSetup
 				// map to Mf.
 				if (sValue.Contains("LMF"))
 				{
-					freqBand = Frequency_Band.Lmf;
+					freqBand = Frequency_Band.LMF;
 				}
 				else if (sValue.Contains("HMF"))
 				{
-					freqBand = Frequency_Band.Hmf;
+					freqBand = Frequency_Band.HMF;
 				}
 				else if (sValue.Contains("MF"))
 				{
-					freqBand = Frequency_Band.Mf;
+					freqBand = Frequency_Band.MF;
 				}
 				else if (sValue.Contains("HF"))
 				{
-					freqBand = Frequency_Band.Hf;
+					freqBand = Frequency_Band.HF;
 				}
 				else
 				{
@@ -877,15 +877,15 @@ namespace Ixmebex.BeaconSetup
 				}
 				else if (sType.Contains("Ixmebex Tone"))
 				{
-					sigTyp = SignalType.IxmebexTone;
+					sigTyp = SignalType.Tone;
 				}
 				else if (sType.Contains("AODC"))
 				{
-					sigTyp = SignalType.Aodc;
+					sigTyp = SignalType.AODC;
 				}
 				else if (sType.Contains("HPR 300/400"))
 				{
-					sigTyp = SignalType.HPR30X_40X;
+					sigTyp = SignalType.HPR;
 				}
 				else if (sType.Contains("Wideband 1"))
 				{
@@ -893,7 +893,7 @@ namespace Ixmebex.BeaconSetup
 				}
 				else if (sType.Contains("QuickSet (WB1)"))
 				{
-					sigTyp = SignalType.QuickSet;
+					sigTyp = SignalType.Wideband1Quickset;
 				}
 				else if (sType.Contains("Wideband 2+"))
 				{
@@ -905,27 +905,27 @@ namespace Ixmebex.BeaconSetup
 				}
 				else if (sType.Contains("QuickSet (WB2)"))
 				{
-					sigTyp = SignalType.QuickSetWb;
+					sigTyp = SignalType.Wideband2Quickset;
 				}
 				else if (sType.Contains("SST"))
 				{
-					sigTyp = SignalType.Sst;
+					sigTyp = SignalType.SST;
 				}
 				else if (sType.Contains("VLCT"))
 				{
-					sigTyp = SignalType.Vlct;
+					sigTyp = SignalType.VLCT;
 				}
 				else if (sType.Contains("Navigation Channel (WB2)"))
 				{
-					sigTyp = SignalType.NavigationWB2;
+					sigTyp = SignalType.Wideband2Navigation;
 				}
 				else if (sType.Contains("Navigation Channel (WB2+)"))
 				{
-					sigTyp = SignalType.NavigationWB2plus;
+					sigTyp = SignalType.Wideband2PlusNavigation;
 				}
 				else if (sType.Contains("Nodal Channel (WB2)"))
 				{
-					sigTyp = SignalType.NodalWB2;
+					sigTyp = SignalType.Nodal;
 				}
 				else
 				{
@@ -996,24 +996,24 @@ namespace Ixmebex.BeaconSetup
 		/// The tests are case-sensitive Contains checks. "TiDirectional" is tested before
 		/// "Directional", which it contains. Text matching none of the names gives Omni.
 		/// </summary>
-		private static TransducerType GetTransducerType(string sReply)
+		private static DeviceManager.BeaconInterface.TransducerType GetTransducerType(string sReply)
 		{
-			var eType = TransducerType.Omni;
+			var eType = DeviceManager.BeaconInterface.TransducerType.Omni;
 			if (sReply.Contains("Omni"))
 			{
-				eType = TransducerType.Omni;
+				eType = DeviceManager.BeaconInterface.TransducerType.Omni;
 			}
 			else if (sReply.Contains("TiDirectional"))
 			{
-				eType = TransducerType.Tidirectional;
+				eType = DeviceManager.BeaconInterface.TransducerType.TiDirectional;
 			}
 			else if (sReply.Contains("Directional"))
 			{
-				eType = TransducerType.Directional;
+				eType = DeviceManager.BeaconInterface.TransducerType.Directional;
 			}
 			else if (sReply.Contains("Volumetric"))
 			{
-				eType = TransducerType.Volumetric;
+				eType = DeviceManager.BeaconInterface.TransducerType.Volumetric;
 			}
 
 			return eType;
@@ -1023,24 +1023,24 @@ namespace Ixmebex.BeaconSetup
 		/// The texts returned for Omni, Directional, TiDirectional and Volumetric are the ones
 		/// GetTransducerType recognises, so those four convert back to the same value.
 		/// </summary>
-		public static string GetTransducerTypeDescription(TransducerType transducerType)
+		public static string GetTransducerTypeDescription(this DeviceManager.BeaconInterface.TransducerType transducerType)
 		{
 			var sType = "Unknown";
 			switch (transducerType)
 			{
-				case TransducerType.Omni:
+				case DeviceManager.BeaconInterface.TransducerType.Omni:
 					sType = "Omni";
 					break;
-				case TransducerType.Directional:
+				case DeviceManager.BeaconInterface.TransducerType.Directional:
 					sType = "Directional";
 					break;
-				case TransducerType.Tidirectional:
+				case DeviceManager.BeaconInterface.TransducerType.TiDirectional:
 					sType = "TiDirectional";
 					break;
-				case TransducerType.Transceiver:
+				case DeviceManager.BeaconInterface.TransducerType.Transceiver:
 					sType = "Transceiver";
 					break;
-				case TransducerType.Volumetric:
+				case DeviceManager.BeaconInterface.TransducerType.Volumetric:
 					sType = "Volumetric";
 					break;
 				default:

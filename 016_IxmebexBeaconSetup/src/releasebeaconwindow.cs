@@ -94,7 +94,7 @@ namespace Ixmebex.BeaconSetup
          IsEmergency = false;
          if (ReleaseInformations != null)
          {
-            ReleaseModule releaseModule = ReleaseModule.ReleaseModule1;
+            ReleaseModule releaseModule = ReleaseModule.Primary;
             ReleaseType   releaseType   = ReleaseType.Standard;
 
             // TryGetValue always assigns its out value: the stored type when module 1 is present,
@@ -127,7 +127,7 @@ namespace Ixmebex.BeaconSetup
          IsEmergency = true;
          if (ReleaseInformations != null)
          {
-            ReleaseModule releaseModule = ReleaseModule.ReleaseModule2;
+            ReleaseModule releaseModule = ReleaseModule.Secondary;
             ReleaseType   releaseType   = ReleaseType.Standard;
 
             ReleaseInformations.TryGetValue(releaseModule, out releaseType);

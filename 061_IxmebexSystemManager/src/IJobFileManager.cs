@@ -62,7 +62,13 @@ namespace Ixmebex.SystemManager
         /// Job undergoing unloading following 5G reconfiguration
         /// </summary>
         [Description("UnLoaded5G")]
-        UnLoaded5G = 5
+        UnLoaded5G = 5,
+
+        /// <summary>
+        /// Started without a job to restore, and no new job begun yet
+        /// </summary>
+        [Description("NewJobNotStartedLoading")]
+        NewJobNotStartedLoading = 6
     }
 
     /// <summary>

@@ -177,4 +177,8 @@ public enum CommandMode : long
     /// The beacon is not commanded after creation; it listens for replies only.
     /// </summary>
     AutoListen = 0x100000000,
+    Configure_Enable = 0x200000000,
+    Configure_Enable_CallInDialOutChannel = 0x400000000,
+    Store_and_Execute_v2_Plus_SMS = 0x800000000,
+    SingleChannel = 0x1000000000,
 }

@@ -25,7 +25,9 @@ namespace Ixmebex.UIControls
         INS1DRMS = 10,
         INSTimeSinceLastAiding = 11,
         Range = 12,
-        Bearing = 13
+        Bearing = 13,
+        XDefRmsCEP68 = 14,
+        Timestamp = 15
     }
 
 

@@ -48,6 +48,7 @@ namespace Ixmebex.Acoustics.Interfaces
         /// </summary>
         [System.ComponentModel.Description("118kHz")]
         WB_ST_118kHz,
+        HA,
         [System.ComponentModel.Description("Unknown")]
         FB_Undefined = Unknown,
         [System.ComponentModel.Description("Unknown")]

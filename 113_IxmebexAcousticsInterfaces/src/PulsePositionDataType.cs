@@ -14,6 +14,8 @@ namespace Ixmebex.Acoustics.Interfaces
         SST,
         CST,
         ePulsePosition,
-        ePulsePositionSecondaryEscapement
+        ePulsePositionSecondaryEscapement,
+        PPM32Data,
+        PPMFastData
     }
 }

@@ -133,6 +133,12 @@ namespace Ixmebex.Acoustics.Interfaces
         /// telegrams take as the target's default index.
         /// </summary>
         [System.ComponentModel.Description("Ceres")]
-        Ceres = 0x400000000
+        Ceres = 0x400000000,
+        [System.ComponentModel.Description("Chirp")]
+        Chirp = 0x800000000,
+        [System.ComponentModel.Description("Sig 14")]
+        Sig14 = 0x1000000000,
+        [System.ComponentModel.Description("Type 4")]
+        Type4 = 0x2000000000
     }
 }

@@ -78,18 +78,18 @@ namespace Ixmebex.SystemManager
                                         // Raises turn a signal on only when the tower has that
                                         // alarm's enable flag set: MRAMSAlarmEnabled for 4009 and
                                         // 4025, WatchCircleAlarmEnabled for 4008.
-                                        if (asc.AlarmTypeID == 4009 && asc.NewState == eState.Raised && properties.MRAMSAlarmEnabled)
+                                        if (asc.AlarmTypeID == 4009 && asc.NewState == eState.Active && properties.MRAMSAlarmEnabled)
                                         {
                                             sig.SetSignal(SignalTowerAlarmType.Local);
                                         }
 
-                                        if (asc.AlarmTypeID == 4025 && asc.NewState == eState.Raised && properties.MRAMSAlarmEnabled)
+                                        if (asc.AlarmTypeID == 4025 && asc.NewState == eState.Active && properties.MRAMSAlarmEnabled)
                                         {
                                             sig.SetSignal(SignalTowerAlarmType.Remote);
                                         }
 
                                         // NTP alarm
-                                        if (asc.AlarmTypeID == 4008 && asc.NewState == eState.Raised && properties.WatchCircleAlarmEnabled)
+                                        if (asc.AlarmTypeID == 4008 && asc.NewState == eState.Active && properties.WatchCircleAlarmEnabled)
                                         {
                                             sig.SetSignal(SignalTowerAlarmType.NTP);
                                         }
@@ -97,17 +97,17 @@ namespace Ixmebex.SystemManager
                                         // Clears ignore the enable flags and show the matching
                                         // error signal, unless the alarm was purged, in which case
                                         // the tower is left unchanged.
-                                        if (asc.AlarmTypeID == 4009 && asc.NewState == eState.Cleared && !asc.AlarmPurged)
+                                        if (asc.AlarmTypeID == 4009 && asc.NewState == eState.Inactive && !asc.AlarmPurged)
                                         {
                                             sig.SetSignal(SignalTowerAlarmType.LocalError);
                                         }
 
-                                        if (asc.AlarmTypeID == 4025 && asc.NewState == eState.Cleared && !asc.AlarmPurged)
+                                        if (asc.AlarmTypeID == 4025 && asc.NewState == eState.Inactive && !asc.AlarmPurged)
                                         {
                                             sig.SetSignal(SignalTowerAlarmType.RemoteError);
                                         }
 
-                                        if (asc.AlarmTypeID == 4008 && asc.NewState == eState.Cleared && !asc.AlarmPurged)
+                                        if (asc.AlarmTypeID == 4008 && asc.NewState == eState.Inactive && !asc.AlarmPurged)
                                         {
                                             sig.SetSignal(SignalTowerAlarmType.NTPerror);
                                         }

@@ -112,7 +112,7 @@ namespace Ixmebex.SystemManager
                     {
                         // A raise of an alarm that is already active does nothing. Trace output
                         // follows only when the re-activation succeeds.
-                        if ((alarm.State == eState.Cleared) &&
+                        if ((alarm.State == eState.Inactive) &&
                             (m_AlarmMgr.ReActivateAlarm(m_ComponentUID, null, new PhysicalObjectUID(m_ComponentUID.Value), alarmTypeID, new System.Collections.Generic.List<string>())))
                             AlarmTrace("Re-Activate Alarm", alarm.Summary);
                     }
@@ -151,7 +151,7 @@ namespace Ixmebex.SystemManager
                 {
                     // Clearing an alarm that is already cleared, or has never been raised, changes
                     // nothing. Its UID is kept, so a later raise re-activates the same alarm.
-                    if (Alarm.State != eState.Cleared)
+                    if (Alarm.State != eState.Inactive)
                     {
                         m_AlarmMgr.ClearAlarm(m_ComponentUID, AlarmUID, null, 0);
                         AlarmTrace("Clear Alarm", Alarm.Summary);

@@ -68,9 +68,9 @@ namespace Ixmebex.SystemManager
 			m_iFilterManager = iTracker.FilterManagerInterface;
 
 			RegisterWithEventMgr();
-			m_iDeviceProviderCore.SubscribeTo_DeviceAlarms(ChildDeviceAlarmHandler);
-			m_iDeviceProviderCore.SubscribeTo_DeviceEvents(ChildDeviceEventHandler);
-			m_iDeviceProviderCore.SubscribeTo_DeviceInstanceRemoved(DeviceInstanceRemovedEventHandler);
+			m_iDeviceProviderCore.SubscribeTo_DeviceAlarms(ChildDeviceAlarmHandler, 0);
+			m_iDeviceProviderCore.SubscribeTo_DeviceEvents(ChildDeviceEventHandler, 0);
+			m_iDeviceProviderCore.SubscribeTo_DeviceInstanceRemoved(DeviceInstanceRemovedEventHandler, 0);
 
 			Device_Base.m_queryDeviceStatusInterface = this;
 
@@ -296,7 +296,7 @@ namespace Ixmebex.SystemManager
 
 								if (bCanReactivateAlarm && !m_AlarmMgrClient.ReActivateAlarm(m_ComponentUID, null, new PhysicalObjectUID(deviceAlarmEventArgs.UID.Value), (int)deviceAlarmEventArgs.AlarmType, keyValue))
 								{
-									m_AlarmMgrClient.RaiseAlarm(m_ComponentUID, new PhysicalObjectUID(deviceAlarmEventArgs.UID.Value), null as ReferenceFrameUID, null, Ixmebex.AlarmModel.eSeverity.eWarning, (int)deviceAlarmEventArgs.AlarmType, keyValue);
+									m_AlarmMgrClient.RaiseAlarm(m_ComponentUID, new PhysicalObjectUID(deviceAlarmEventArgs.UID.Value), null as ReferenceFrameUID, null, Ixmebex.AlarmModel.eSeverity.Warning, (int)deviceAlarmEventArgs.AlarmType, keyValue);
 								}
 								break;
 						}
@@ -325,7 +325,7 @@ namespace Ixmebex.SystemManager
 					IReferenceFrame refFrame = m_iReferenceFrameManager.GetReferenceFrame(outputRefFrameUid);
 					if (refFrame?.GetParentUID() != null)
 					{
-						bIsFixedBeacon = refFrame.GetBeaconCalibrationState() == BeaconCalibrationState.eFixed;
+						bIsFixedBeacon = refFrame.GetBeaconCalibrationState() == BeaconCalibrationState.Calibrated;
 					}
 				}
 			}
@@ -350,7 +350,7 @@ namespace Ixmebex.SystemManager
 				IReferenceFrame refFrame = m_iReferenceFrameManager.GetReferenceFrame(uid);
 				if (refFrame != null)
 				{
-					bIsTracked = refFrame.GetState() == State.eTracked;
+					bIsTracked = refFrame.GetState() == State.Tracking;
 				}
 			}
 			catch (Exception ex)

@@ -17,7 +17,6 @@ using System.Threading;
 using System.Xml;
 using System.Windows.Forms;
 
-using Ixmebex.Event;
 using Ixmebex.Helpers;
 using Ixmebex.NLogger;
 using Ixmebex.UID;
@@ -82,7 +81,7 @@ namespace Ixmebex.SystemManager
                     // If a job with the same UID is already open, this method saves nothing and
                     // reloads nothing; UpdateJobFromMaster is the method that handles changes to
                     // the loaded job.
-                    if (this.JobState == Ixmebex.JobState.Loaded)
+                    if (this.JobState == JobState.Loaded)
                     {
                         DataObjectUID jobUID = GetJobUID();
                         if ((jobUID != null) && (jobUID == jobFileDetails.JobUID))
@@ -381,7 +380,7 @@ namespace Ixmebex.SystemManager
                 // raised with an empty string argument.
                 bOK = true;
 
-                this.RaiseEvent(Ixmebex.EventID.TemplateReplaced, string.Empty);
+                this.RaiseEvent(SystemManagerEventsEnum.eTemplateReplaced, string.Empty);
             }
             return bOK;
         }

@@ -22,9 +22,9 @@ using System.Timers;
 using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.AlarmModel;
 using Ixmebex.EventModel;
-using Ixmebex.ALMAnalyser.DRComms;
 using Ixmebex.Time;
 using Ixmebex.UID;
+using Ixmebex.DeviceManager.Interface;
 
 using Ixmebex.Helpers;
 
@@ -98,7 +98,7 @@ namespace Ixmebex.SystemManager
         /// Updated by JobStateChangedHandler, sent to peers in every health message, and checked so
         /// a slave does not request a job while one is already Loading.
         /// </summary>
-        private JobState m_JobState = JobState.NoJob;
+        private JobState m_JobState = JobState.UnLoaded;
         
         /// <summary>
         /// Outgoing notifications to subscribers elsewhere in the system, registered through the
@@ -281,7 +281,7 @@ namespace Ixmebex.SystemManager
         public void Uninitialise()
         {
             // Set the state of this node to Shutdown, and the handler will stop the DualRedundancyStateMachine
-            DualRedundantState = Ixmebex.DualRedundantManager.DualRedundantState.Shutdown;
+            DualRedundantState = DualRedundantState.Shutdown;
             m_DualRedundantStateMachine.Uninitialise();
             m_RemoteSystems.Uninitialise();
 
@@ -635,10 +635,10 @@ namespace Ixmebex.SystemManager
             IDeviceProvider deviceProvider = m_ISystemManagerCore.GetDeviceManager();
             if (deviceProvider != null)
             {
-                deviceProvider.SubscribeTo_DeviceInstanceAdded(new BaseSuperDelegate(m_remoteTransceiverState.DeviceInstanceAddedEventHandler));
-                deviceProvider.SubscribeTo_DeviceInstanceRemoved(new BaseSuperDelegate(m_remoteTransceiverState.DeviceInstanceRemovedEventHandler));
+                deviceProvider.SubscribeTo_DeviceInstanceAdded(new BaseSuperDelegate(m_remoteTransceiverState.DeviceInstanceAddedEventHandler), 0);
+                deviceProvider.SubscribeTo_DeviceInstanceRemoved(new BaseSuperDelegate(m_remoteTransceiverState.DeviceInstanceRemovedEventHandler), 0);
                 deviceProvider.SubscribeTo_RemoteTcvrCommsPresent(new BaseSuperDelegate(RemoteTcvrCommsPresentHandler), 1000);
-                deviceProvider.SubscribeTo_NavigationControllerHealth(new BaseSuperDelegate(NavigationControllerHealthHandler));
+                deviceProvider.SubscribeTo_NavigationControllerHealth(new BaseSuperDelegate(NavigationControllerHealthHandler), 0);
             }
         }
 
@@ -874,7 +874,7 @@ namespace Ixmebex.SystemManager
                                     SystemHealthCheckState Health = XMLHelper.LoadEnumAttribute(xmlDoc.DocumentElement, XML_ATT_HEALTH_STATE, SystemHealthCheckState.Unknown);
                                     DualRedundantState dualRedundantState = XMLHelper.LoadEnumAttribute(xmlDoc.DocumentElement, XML_ATT_DR_STATE, DualRedundantState.Unknown);
                                     long durationInCurrentState = XMLHelper.LoadAttribute(xmlDoc.DocumentElement, XML_ATT_DURATION_IN_STATE, (long)(0));
-                                    JobState jobState = XMLHelper.LoadEnumAttribute(xmlDoc.DocumentElement, XML_ATT_JOB_STATE, JobState.NoJob);
+                                    JobState jobState = XMLHelper.LoadEnumAttribute(xmlDoc.DocumentElement, XML_ATT_JOB_STATE, JobState.UnLoaded);
                                     String jobUID = XMLHelper.LoadAttribute(xmlDoc.DocumentElement, XML_ATT_JOB_UID, string.Empty);
 
                                     // The save count check runs only when we are slave, and a

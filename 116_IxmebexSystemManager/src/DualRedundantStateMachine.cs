@@ -40,7 +40,7 @@ namespace Ixmebex.SystemManager
         /// Starts healthy and changes only when set from outside; the new value is used at the next
         /// evaluation.
         /// </summary>
-        private SystemHealthCheckState m_LocalHealthState = SystemHealthCheckState.eComponentsHealthy;
+        private SystemHealthCheckState m_LocalHealthState = SystemHealthCheckState.OK;
         private string m_sHostName = string.Empty;
         /// <summary>
         /// Created but not started, so GetDurationInState returns 0 until the first state change
@@ -119,7 +119,7 @@ namespace Ixmebex.SystemManager
         private DualRedundantState DetermineNextDRState(RemoteMarksman RemoteMarksMan)
         {
             DualRedundantState nState = DualRedundantState.eDRState_Unknown;
-            SystemHealthCheckState nHealthState = SystemHealthCheckState.eComponentsAllReplied;
+            SystemHealthCheckState nHealthState = SystemHealthCheckState.Unknown;
             long nMilliSecsInState = 0;
             long nRemoteHagglerID = 0;
             if (RemoteMarksMan != null)
@@ -206,11 +206,11 @@ namespace Ixmebex.SystemManager
         {
             bool bMasterAlarmCondition = false;
             bool bSlaveAlarmCondition = false;
-            if ((RemoteSystem.DRState == DualRedundantState.eDRState_Master) && (RemoteSystem.HealthCheckState == SystemHealthCheckState.eComponentsFailEvaluationTimeExpired))
+            if ((RemoteSystem.DRState == DualRedundantState.eDRState_Master) && (RemoteSystem.HealthCheckState == SystemHealthCheckState.Failed))
             {
                 bMasterAlarmCondition = true;
             }
-            else if ((RemoteSystem.DRState == DualRedundantState.eDRState_Slave) && (RemoteSystem.HealthCheckState == SystemHealthCheckState.eComponentsFailEvaluationTimeExpired))
+            else if ((RemoteSystem.DRState == DualRedundantState.eDRState_Slave) && (RemoteSystem.HealthCheckState == SystemHealthCheckState.Failed))
             {
                 bSlaveAlarmCondition = true;
             }

@@ -100,9 +100,9 @@ namespace Ixmebex.SystemManager
             {
                 case DualRedundantState.eDRState_Master:
                     {
-                        if ((LocalHealth == SystemHealthCheckState.eComponentsHealthy) &&
-                            (RemoteHealth == SystemHealthCheckState.eComponentsFailEvaluationTimeExpired) &&
-                            (LocalJobState == JobState.eAuthorized))
+                        if ((LocalHealth == SystemHealthCheckState.OK) &&
+                            (RemoteHealth == SystemHealthCheckState.Failed) &&
+                            (LocalJobState == JobState.Loaded))
                         {
                             NewState = DualRedundantState.eDRState_PreparingToBecomeMaster;
                         }
@@ -110,24 +110,24 @@ namespace Ixmebex.SystemManager
                     break;
                 case DualRedundantState.eDRState_Slave:
                     {
-                        if (LocalHealth == SystemHealthCheckState.eComponentsHealthy)
+                        if (LocalHealth == SystemHealthCheckState.OK)
                         {
-                            if (RemoteHealth == SystemHealthCheckState.eComponentsHealthy)
+                            if (RemoteHealth == SystemHealthCheckState.OK)
                             {
                                 if (nLocalHagglerID <= nRemoteHagglerID)
                                 {
                                     NewState = DualRedundantState.eDRState_Master;
                                 }
                             }
-                            else if (RemoteHealth == SystemHealthCheckState.eComponentsFailEvaluationTimeExpired)
+                            else if (RemoteHealth == SystemHealthCheckState.Failed)
                             {
                                 NewState = DualRedundantState.eDRState_Master;
                             }
                         }
-                        else if (LocalHealth == SystemHealthCheckState.eComponentsFailEvaluationTimeExpired)
+                        else if (LocalHealth == SystemHealthCheckState.Failed)
                         {
-                            if ((RemoteHealth != SystemHealthCheckState.eComponentsHealthy) &&
-                                (RemoteHealth == SystemHealthCheckState.eComponentsFailEvaluationTimeExpired))
+                            if ((RemoteHealth != SystemHealthCheckState.OK) &&
+                                (RemoteHealth == SystemHealthCheckState.Failed))
                             {
                                 if (nLocalHagglerID <= nRemoteHagglerID)
                                 {
@@ -167,9 +167,9 @@ namespace Ixmebex.SystemManager
                     // This will either happen at system startup when they are both masters or 
                     // worst cases where there is a fault in either the software, harware or communications
                     {
-                        if (LocalHealth == SystemHealthCheckState.eComponentsHealthy)
+                        if (LocalHealth == SystemHealthCheckState.OK)
                         {
-                            if (RemoteHealth == SystemHealthCheckState.eComponentsHealthy)
+                            if (RemoteHealth == SystemHealthCheckState.OK)
                             {
                                 // Both systems are fine ! 
                                 // They 'might' be confused as to which is master such as they will both enter this
@@ -194,7 +194,7 @@ namespace Ixmebex.SystemManager
                                 }
                             }
 #if DEBUG
-                            else if (RemoteHealth == SystemHealthCheckState.eComponentsFailEvaluationTimeExpired)
+                            else if (RemoteHealth == SystemHealthCheckState.Failed)
                             {
                                 // "We are healthy !" - well that's not what the remote thinks. 
                                 // They Master thinks they are Master,
@@ -203,9 +203,9 @@ namespace Ixmebex.SystemManager
                             }
 #endif
                         }
-                        else if (LocalHealth == SystemHealthCheckState.eComponentsFailEvaluationTimeExpired)
+                        else if (LocalHealth == SystemHealthCheckState.Failed)
                         {
-                            if (RemoteHealth == SystemHealthCheckState.eComponentsHealthy)
+                            if (RemoteHealth == SystemHealthCheckState.OK)
                             {
                                 // Hmm, local and remote are both Master. Local system is dead
                                 // Our system thinks it owns the ability to be a Master but this is not the case
@@ -213,7 +213,7 @@ namespace Ixmebex.SystemManager
                                 // decoded observation.
                                 NewState = DualRedundantState.eDRState_Slave;
                             }
-                            else if (RemoteHealth == SystemHealthCheckState.eComponentsFailEvaluationTimeExpired)
+                            else if (RemoteHealth == SystemHealthCheckState.Failed)
                             {
                                 // Both Marksmans are broken but both think they are healthy
                                 // Hopefully this is a race condition that will only exist at startup time !

@@ -312,7 +312,7 @@ namespace Ixmebex.SystemManager
 							// constructor, and the kept copies become the new previous set.
 							InstanceInfo info = new InstanceInfo(CurrInstance);
 							//Look for Remote Instance possible to connect to those in the list of InstancesOfInterest
-							if (info.State == InstanceState.eRunningTheRealThing && info.DualRedundantProtocolEndPoint != null && IsSystemOfInterest(info.Name))
+							if (info.State == InstanceState.Assigned && info.DualRedundantProtocolEndPoint != null && IsSystemOfInterest(info.Name))
 							{
 								InstancesOfInterest.Add(info);
 							}

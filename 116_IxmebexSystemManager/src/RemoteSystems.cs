@@ -529,7 +529,7 @@ namespace Ixmebex.SystemManager
                         // three peers, the same message is logged three times.
                         if (null != LogDualRedundantCommsSentEvent)
                         {
-                            PCInstrumentTime CommonNow = m_TimeProvider.GetApproximateCommonTime();
+                            PCInstrumentTime CommonNow = m_TimeProvider.ConvertToPCInstrumentTime(m_TimeProvider.GetApproximateCommonTime());
                             LogDualRedundantCommsSentEvent(CommonNow, sMessage);
                         }
                     }

@@ -65,6 +65,7 @@ namespace Ixmebex.SystemManager
         /// No member takes 10028.
         /// </summary>
         eJobSavedSuccessfully = 10029,
+        eTemplateReplaced = 10030,
 
         #endregion
     }

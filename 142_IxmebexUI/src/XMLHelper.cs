@@ -1108,6 +1108,14 @@ namespace Ixmebex.Helpers
             return attrib;
         }
 
+        /// <summary>
+        /// True when the element carries an attribute of that name, whatever its value.
+        /// </summary>
+        public static bool IsAttributePresent(XmlElement e, string sName)
+        {
+            return e != null && e.HasAttribute(sName);
+        }
+
 
         public static string LoadStringAttribute(XmlElement e, String sName, out bool bPresent)
         {

@@ -26,7 +26,6 @@ using Ixmebex.RemoteControl;
 using Ixmebex.Scheduler;
 using Ixmebex.Security;
 using Ixmebex.Time;
-using Ixmebex.Helpers.Diagnostics;
 using Ixmebex.UID;
 using Ixmebex.UsageCounters;
 using System;
@@ -40,6 +39,7 @@ using System.Threading;
 using System.Timers;
 using System.Windows.Forms;
 using System.Xml;
+using eSeverity = Ixmebex.AlarmModel.eSeverity;
 
 namespace Ixmebex.SystemManager
 {
@@ -1653,7 +1653,7 @@ namespace Ixmebex.SystemManager
 																  sourceCode,  // Physical Item UDI
 																  null,		   // Reference Frame
 																  null,		   // Station
-																  eSeverity.Normal,
+																  eSeverity.Default,
 																  (int)eLogEventIDs.LOG_DONGLE_EXPIRES_TODAY_ALARM,
 																  alarmParams);
 				}
@@ -1721,7 +1721,7 @@ namespace Ixmebex.SystemManager
 																  sourceCode,  // Physical Item UDI
 																  null,		   // Reference Frame
 																  null,		   // Station
-																  eSeverity.Normal,
+																  eSeverity.Default,
 																  nAlarmCode,
 																  alarmParams);
 				}
@@ -1746,7 +1746,7 @@ namespace Ixmebex.SystemManager
 																  sourceCode,  // Physical Item UDI
 																  null,		   // Reference Frame
 																  null,		   // Station
-																  eSeverity.Normal,
+																  eSeverity.Default,
 																  (int)eLogEventIDs.LOG_DONGLE_NO_CARRIER,
 																  alarmParams);
 				}
@@ -1771,7 +1771,7 @@ namespace Ixmebex.SystemManager
 																  sourceCode,  // Physical Item UDI
 																  null,		   // Reference Frame
 																  null,		   // Station
-																  eSeverity.Normal,
+																  eSeverity.Default,
 																  (int)eLogEventIDs.LOG_DONGLE_EXPIRES_WITHIN_5_DAYS_ALARM,
 																  alarmParams);
 				}
@@ -1795,7 +1795,7 @@ namespace Ixmebex.SystemManager
 																  sourceCode,  // Physical Item UDI
 																  null,		   // Reference Frame
 																  null,		   // Station
-																  eSeverity.Normal,
+																  eSeverity.Default,
 																  (int)eLogEventIDs.LOG_DONGLE_EXPIRES_TODAY_IN_60_MINS_ALARM,
 																  alarmParams);
 				}
@@ -1821,7 +1821,7 @@ namespace Ixmebex.SystemManager
 																  sourceCode,  // Physical Item UDI
 																  null,		   // Reference Frame
 																  null,		   // Station
-																  eSeverity.Normal,
+																  eSeverity.Default,
 																  (int)eLogEventIDs.LOG_DONGLE_NONE_ATTACHED,
 																  alarmParams);
 				}
@@ -1846,7 +1846,7 @@ namespace Ixmebex.SystemManager
 																  sourceCode,  // Physical Item UDI
 																  null,		   // Reference Frame
 																  null,		   // Station
-																  eSeverity.Normal,
+																  eSeverity.Default,
 																  (int)eLogEventIDs.LOG_DONGLE_CARRIER_UNIT_NOT_RESPONDING,
 																  alarmParams);
 				}
@@ -1871,7 +1871,7 @@ namespace Ixmebex.SystemManager
 																  sourceCode,  // Physical Item UDI
 																  null,		   // Reference Frame
 																  null,		   // Station
-																  eSeverity.Normal,
+																  eSeverity.Default,
 																  (int)eLogEventIDs.LOG_DONGLE_EXPIRED_ALARM,
 																  alarmParams);
 				}

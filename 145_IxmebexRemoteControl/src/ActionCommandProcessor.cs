@@ -4,7 +4,6 @@ using Ixmebex.DeviceManager.TransceiverInterface;
 using Ixmebex.DeviceManager.Sensors;
 
 using Ixmebex.Helpers;
-using Ixmebex.NAcoustics;
 using Ixmebex.NReferenceFrame;
 using Ixmebex.UID;
 
@@ -304,13 +303,13 @@ namespace Ixmebex.RemoteControl
 
 
                         string CheckBatteryVoltage =
-                            EnumSupport.GetDescriptionAttributeFromEnumValue(RemoteRequestType.CheckBatteryVoltage).ToUpper().Replace(" ", String.Empty);
+                            EnumSupport.GetDescriptionAttributeFromEnumValue(RemoteRequestType.Battery).ToUpper().Replace(" ", String.Empty);
 
                         string CheckLinkQuality =
-                            EnumSupport.GetDescriptionAttributeFromEnumValue(RemoteRequestType.CheckLinkQuality).ToUpper().Replace(" ", String.Empty);
+                            EnumSupport.GetDescriptionAttributeFromEnumValue(RemoteRequestType.LinkStatus).ToUpper().Replace(" ", String.Empty);
 
                         string CheckSensorValues =
-                            EnumSupport.GetDescriptionAttributeFromEnumValue(RemoteRequestType.CheckSensorValues).ToUpper().Replace(" ", String.Empty);
+                            EnumSupport.GetDescriptionAttributeFromEnumValue(RemoteRequestType.Sensors).ToUpper().Replace(" ", String.Empty);
 
                         string Disable =
                             EnumSupport.GetDescriptionAttributeFromEnumValue(RemoteRequestType.Disable).ToUpper().Replace(" ", String.Empty);

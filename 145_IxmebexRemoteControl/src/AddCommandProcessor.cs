@@ -27,15 +27,9 @@ using Ixmebex.DeviceManager.TransceiverInterface;
 using Ixmebex.DeviceManager.ReportsInterface;
 using Ixmebex.ApplicationSettings;
 using Ixmebex.RemoteControl;
-using Ixmebex.EventManagement;
-using Ixmebex.AlarmManagement;
-using Ixmebex.Scheduling;
 using Ixmebex.Acoustics;
 using Ixmebex.Acoustics.Interfaces;
-using Ixmebex.Coordinates;
 using Ixmebex.Geodesy;
-using Ixmebex.Logger;
-using Ixmebex.Export;
 using System.Threading;
 using System.Collections.ObjectModel;
 
@@ -794,22 +788,22 @@ namespace Ixmebex.RemoteControl
                                 // Example: "10325" gives "0325", so the label is "URS 0325",
                                 // matching the "UIS 0325" interrogate string from 490.
                                 String sUISNum = String.Format("{0:0000}", (UInt16.Parse(sBeaconAddress) % 10000));
-                                ainfo = new DM_BeaconAddressInfo("URS " + sUISNum, addBeaconSignalType, addBeaconFrequencyBand, "", "", DM_BeaconStatus.Available, CompattDataReplyType.Normal);
+                                ainfo = new DM_BeaconAddressInfo("URS " + sUISNum, addBeaconSignalType, addBeaconFrequencyBand, "", "", DM_BeaconStatus.Unused, CompattDataReplyType.HighDataRate);
                                 ainfo.FrequencyBand = addBeaconFrequencyBand;
                             }
                             else if (requiredDeviceSubType == typeof(SST))
                             {
-                                ainfo = new DM_BeaconAddressInfo("SST Int " + sBeaconAddress, addBeaconSignalType, addBeaconFrequencyBand, "", "", DM_BeaconStatus.Available, CompattDataReplyType.Normal);
+                                ainfo = new DM_BeaconAddressInfo("SST Int " + sBeaconAddress, addBeaconSignalType, addBeaconFrequencyBand, "", "", DM_BeaconStatus.Unused, CompattDataReplyType.HighDataRate);
                                 ainfo.FrequencyBand = addBeaconFrequencyBand;
                             }
                             else if (requiredDeviceSubType == typeof(OBC) || requiredDeviceSubType == typeof(LRT))
                             {
-                                ainfo = new DM_BeaconAddressInfo("Int " + sBeaconAddress, addBeaconSignalType, addBeaconFrequencyBand, "", "", DM_BeaconStatus.Available, CompattDataReplyType.Normal);
+                                ainfo = new DM_BeaconAddressInfo("Int " + sBeaconAddress, addBeaconSignalType, addBeaconFrequencyBand, "", "", DM_BeaconStatus.Unused, CompattDataReplyType.HighDataRate);
                                 ainfo.FrequencyBand = addBeaconFrequencyBand;
                             }
                             else
                             {
-                                ainfo = new DM_BeaconAddressInfo("IRS " + sBeaconAddress, addBeaconSignalType, addBeaconFrequencyBand, "", "", DM_BeaconStatus.Available, CompattDataReplyType.Normal);
+                                ainfo = new DM_BeaconAddressInfo("IRS " + sBeaconAddress, addBeaconSignalType, addBeaconFrequencyBand, "", "", DM_BeaconStatus.Unused, CompattDataReplyType.HighDataRate);
                                 ainfo.FrequencyBand = addBeaconFrequencyBand;
                             }
 
@@ -1036,7 +1030,7 @@ namespace Ixmebex.RemoteControl
                     XMLHelper.SaveAttribute(ref returnDoc, ref properties, XmlLabels.UpdateRate, rf.GetUpdateRateSeconds());
 
                     //Converting back to boolean so that if R.C. requests PPD, then also returns PPD, not PPDepth
-                    bool isPPD = (deviceProperties.DataReplyType == CompattDataReplyType.PPDepth);
+                    bool isPPD = (deviceProperties.DataReplyType == CompattDataReplyType.EnablePulsePositionDepth);
                     XMLHelper.SaveAttribute(ref returnDoc, ref properties, XmlLabels.PPD, isPPD);
 
                     //New Data Reply type returns exact format (Added for Job Mgmt GUI)
@@ -1159,11 +1153,11 @@ namespace Ixmebex.RemoteControl
                 {
                     // Normal is set first, so any text that matches none of the known labels ends
                     // as Normal.
-                    addressInfo.PulsePositionType = CompattDataReplyType.Normal;
+                    addressInfo.PulsePositionType = CompattDataReplyType.HighDataRate;
                     if (strDataReplyType == XmlLabels.DataReplyType_PPDepth)
-                        addressInfo.PulsePositionType = CompattDataReplyType.PPDepth;
+                        addressInfo.PulsePositionType = CompattDataReplyType.EnablePulsePositionDepth;
                     else if (strDataReplyType == XmlLabels.DataReplyType_PPAngle)
-                        addressInfo.PulsePositionType = CompattDataReplyType.PPAngle;
+                        addressInfo.PulsePositionType = CompattDataReplyType.PulsedPositionalDataAngle;
                     else if (strDataReplyType == XmlLabels.DataReplyType_WB3Depth)
                         addressInfo.PulsePositionType = CompattDataReplyType.WB3Depth;
                 }
@@ -1175,9 +1169,9 @@ namespace Ixmebex.RemoteControl
                     bool bPPD = XMLHelper.LoadBoolAttribute(sectionOfInterest, XmlLabels.PPD, out bPPDSpecified);
                     if (bPPDSpecified)
                     {
-                        addressInfo.PulsePositionType = CompattDataReplyType.Normal;
+                        addressInfo.PulsePositionType = CompattDataReplyType.HighDataRate;
                         if (bPPD)
-                            addressInfo.PulsePositionType = CompattDataReplyType.PPDepth;
+                            addressInfo.PulsePositionType = CompattDataReplyType.EnablePulsePositionDepth;
                     }
                 }
 
@@ -1283,7 +1277,7 @@ namespace Ixmebex.RemoteControl
             sName = rf.GetName();
             bSuccess = true;
 
-            CompattDataReplyType iDataReplyType = CompattDataReplyType.Normal;
+            CompattDataReplyType iDataReplyType = CompattDataReplyType.HighDataRate;
 
             // Both forms of the depth request are read here: the PPD flag and the DataReplyType
             // text.
@@ -1295,7 +1289,7 @@ namespace Ixmebex.RemoteControl
             if ((bCWPReturn && bPPD) || (bPPDSpecified && strDataReplyType == XmlLabels.DataReplyType_PPDepth))
             {
                 bSensorDepthEnabled = true;
-                iDataReplyType = CompattDataReplyType.PPDepth;
+                iDataReplyType = CompattDataReplyType.EnablePulsePositionDepth;
             }
 
             // WB3Depth also turns on sensor depth, with its own reply type.
@@ -1381,7 +1375,7 @@ namespace Ixmebex.RemoteControl
             }
 
             // Every report device takes part in setting the telegram index for the new beacon.
-            ReadOnlyCollection<IDevice> unsortedDevices = m_DeviceManagerCore.GetDevicesByType(typeof(ReportDeviceUID));
+            ReadOnlyCollection<IDevice> unsortedDevices = m_DeviceManagerCore.GetDevicesByType(typeof(ReportDeviceUID)).AsReadOnly();
             // The requested index is read once and applied to each report in turn.
             nRCClientIndex = XMLHelper.LoadInt32Attribute(sectionOfInterest, XmlLabels.TelegramIndex, out bTelegramIndexSpecified);
 
@@ -1460,7 +1454,7 @@ namespace Ixmebex.RemoteControl
             // The tracking state is applied last, after every other setting.
             bool bStateSpecified = false;
             // The state value is parsed from the attribute as a Tracking.State enum value.
-            Tracking.State rfState = XMLHelper.LoadEnumAttribute<Tracking.State>(sectionOfInterest, XmlLabels.State, ref bStateSpecified);
+            Tracking.State rfState = XMLHelper.LoadEnumAttribute<Tracking.State>(sectionOfInterest, XmlLabels.State, out bStateSpecified);
             if (bStateSpecified)
             {
                 rf.SetState(rfState);
@@ -1578,7 +1572,7 @@ namespace Ixmebex.RemoteControl
             bool bBeaconParamsOkay = true;
             // The address is checked first; on failure the channel and TAT checks are skipped, so
             // the client sees only the address error.
-            if (!validBeaconConfig.IsAddressValid(hexAddress, interrogateBand, ref beaconErrorMessage))
+            if (!validBeaconConfig.IsAddressValid(hexAddress, interrogateBand, out beaconErrorMessage))
             {
                 AddErrorToReturnDoc(returnDoc, returnErrors, XmlLabels.SyntaxError, beaconErrorMessage);
                 bBeaconParamsOkay = false;
@@ -1588,7 +1582,7 @@ namespace Ixmebex.RemoteControl
             // TAT are derived in ProcessPropertiesCommand.
             if (bBeaconParamsOkay && beaconName != "SST 6")
             {
-                if (!validBeaconConfig.IsInterrogateChannelValid(interrogateBand, ref beaconErrorMessage))
+                if (!validBeaconConfig.IsInterrogateChannelValid(interrogateBand, out beaconErrorMessage))
                 {
                     AddErrorToReturnDoc(returnDoc, returnErrors, XmlLabels.SyntaxError, beaconErrorMessage);
                     bBeaconParamsOkay = false;
@@ -1596,7 +1590,7 @@ namespace Ixmebex.RemoteControl
 
                 // The reply check is given the address and interrogate channel, so validity can
                 // depend on both.
-                if (!validBeaconConfig.IsReplyChannelValid(hexAddress, interrogateBand, replyBand, ref beaconErrorMessage))
+                if (!validBeaconConfig.IsReplyChannelValid(hexAddress, interrogateBand, replyBand, out beaconErrorMessage))
                 {
                     AddErrorToReturnDoc(returnDoc, returnErrors, XmlLabels.SyntaxError, beaconErrorMessage);
                     bBeaconParamsOkay = false;
@@ -1604,7 +1598,7 @@ namespace Ixmebex.RemoteControl
 
                 // TAT validity is judged against the interrogate channel, and the TAT is passed as
                 // the raw attribute text.
-                if (!validBeaconConfig.IsTurnAroundTimeValid(interrogateBand, tat, ref beaconErrorMessage))
+                if (!validBeaconConfig.IsTurnAroundTimeValid(interrogateBand, tat, out beaconErrorMessage))
                 {
                     AddErrorToReturnDoc(returnDoc, returnErrors, XmlLabels.SyntaxError, beaconErrorMessage);
                     bBeaconParamsOkay = false;

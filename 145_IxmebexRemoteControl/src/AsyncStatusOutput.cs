@@ -342,10 +342,10 @@ namespace Ixmebex.RemoteControl
             try
             {
                 m_iReferenceFrameManager = iTrackerCore.TrackerInterface.ReferenceFrameManagerInterface;
-                m_PositionStatus.OutputMode = DeviceManager.SystemStatusInterface.Position_OutputMode.GridCartesian;
+                m_PositionStatus.OutputMode = DeviceManager.SystemStatusInterface.Position_OutputMode.Projected;
                 m_PositionStatus.Subscribe(iTrackerCore);
                 m_DeviceStatus.Subscribe(iDeviceProvider, m_iReferenceFrameManager);
-                m_EventState.Subscribe(iEventManager);
+                m_EventState.Subscribe(iEventManager as IEventUI);
                 m_AlarmsState.Subscribe(iAlarmManager);
                 m_CasiusStatus.Subscribe(iTrackerCore);
                 // Without a frame manager from the tracker, frame deletions are never seen here,
@@ -453,7 +453,7 @@ namespace Ixmebex.RemoteControl
                 {
                     // ModifiedField is a bit set. This test is nonzero whenever the state flag is
                     // among the changed fields, even when other flags are set with it.
-                    if ((changedArgs.ModifiedField & ReferenceFrameChangeFlags.ReferenceFrameChangedEventArgsFlag_State) != 0)
+                    if ((changedArgs.ModifiedField & ReferenceFramePropertyField.TrackingState) != 0)
                     {
 
                         IReferenceFrame referenceFrame = m_iReferenceFrameManager.GetReferenceFrame(changedArgs.UID);

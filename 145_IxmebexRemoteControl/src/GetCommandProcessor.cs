@@ -24,8 +24,6 @@ using Ixmebex.NReferenceFrame;
 using Ixmebex.DeviceManager.BeaconInterface;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.DeviceManager;
-using Ixmebex.DeviceManager.Acquisitions;
-using Ixmebex.DeviceManager.AcquisitionsInterface;
 using Ixmebex.SystemManager;
 using Ixmebex.Geodesy;
 
@@ -795,7 +793,7 @@ namespace Ixmebex.RemoteControl
                             // calibration state below.
                             if (currentBeacon != null && currentBeacon.Address != null)
                             {
-                                int iBeaconAddress = (int)currentBeacon.Address;
+                                int iBeaconAddress = currentBeacon.Address.Value;
                                 XMLHelper.SaveAttribute(ref returnDoc, ref props, XmlLabels.BeaconAddress, iBeaconAddress);
 
                                 var beaconProp = currentDevice.GetPropertiesCopy() as BeaconProperties;
@@ -828,7 +826,7 @@ namespace Ixmebex.RemoteControl
                                     // PPD is true only when the data reply type is
                                     // PositionPoorOrTimeout; the reply type itself is written
                                     // separately as text.
-                                    XMLHelper.SaveAttribute(ref returnDoc, ref props, XmlLabels.PPD, (beaconProp.DataReplyType == Ixmebex.DeviceManager.BeaconInterface.CompattDataReplyType.PositionPoorOrTimeout));
+                                    XMLHelper.SaveAttribute(ref returnDoc, ref props, XmlLabels.PPD, (beaconProp.DataReplyType == Ixmebex.DeviceManager.BeaconInterface.CompattDataReplyType.EnablePulsePositionDepth));
 
                                     string sDataReplyType = XmlLabels.DataReplyTypeToString(beaconProp.DataReplyType);
 
@@ -875,7 +873,7 @@ namespace Ixmebex.RemoteControl
                             }
                             else
                             {
-                                sPort = currentDevice.DataPort(PortAllocation.Default);
+                                sPort = currentDevice.DataPort(PortAllocation.Primary);
                             }
                             
                             XMLHelper.SaveAttribute(ref returnDoc, ref props, XmlLabels.COMPort, sPort);
@@ -1139,15 +1137,15 @@ namespace Ixmebex.RemoteControl
 
                     switch (capStatus)
                     {
-                        case CapabilityStatus.Error:
+                        case CapabilityStatus.Bad:
                             strDeviceCheckCapability = "NonOperational";
                             break;
-                        case CapabilityStatus.None:
+                        case CapabilityStatus.Unknown:
                             break;
                         case CapabilityStatus.Init:
                             strDeviceCheckCapability = "Initializing";
                             break;
-                        case CapabilityStatus.Ok:
+                        case CapabilityStatus.Good:
                             strDeviceCheckCapability = "Operational";
                             break;
                         default:
@@ -1163,7 +1161,7 @@ namespace Ixmebex.RemoteControl
                     }
                     else if (tUidType.Equals(typeof(PositionDeviceUID)))
                     {
-                        if (kvp.Key == DeviceCapability.Positioning)
+                        if (kvp.Key == DeviceCapability.Position)
                         {
                             bStatusOK = true;
                         }
@@ -1178,11 +1176,11 @@ namespace Ixmebex.RemoteControl
                     }
                     else if (tUidType.Equals(typeof(INSDeviceUID)))
                     {
-                        if (kvp.Key == DeviceCapability.Positioning)
+                        if (kvp.Key == DeviceCapability.Position)
                         {
                             bStatusOK = true;
                         }
-                        else if (kvp.Key == DeviceCapability.Motion)
+                        else if (kvp.Key == DeviceCapability.PitchRoll)
                         {
                             bStatusOK = true;
                         }
@@ -1193,7 +1191,7 @@ namespace Ixmebex.RemoteControl
                     }
                     else if (tUidType.Equals(typeof(PitchRollDeviceUID)))
                     {
-                        if (kvp.Key == DeviceCapability.Motion)
+                        if (kvp.Key == DeviceCapability.PitchRoll)
                         {
                             bStatusOK = true;
                         }

@@ -61,7 +61,7 @@ namespace Ixmebex.RemoteControl
 		/// Mirrors the job file manager's state as the events report it; the device and frame
 		/// handlers only react while it is On.
 		/// </summary>
-		private static JobState m_LocalJobState = JobState.Off;
+		private static JobState m_LocalJobState = JobState.UnLoaded;
 
 		/// <summary>
 		/// This field is written only inside UpdateRCDDeviceAvailability under the write lock;
@@ -88,9 +88,9 @@ namespace Ixmebex.RemoteControl
 		private static ActionCommandProcessor	m_DeviceActionCommandProcessor = new ActionCommandProcessor();
 
 		/// <summary>
-		/// Only JobState.On counts, so Opening or Opened report false.
+		/// Only JobState.Loaded counts, so Opening or Opened report false.
 		/// </summary>
-		public bool IsJobLoaded { get { return (m_LocalJobState == JobState.On); } }
+		public bool IsJobLoaded { get { return (m_LocalJobState == JobState.Loaded); } }
 
 		public RemoteControl()
 		{
@@ -195,7 +195,7 @@ namespace Ixmebex.RemoteControl
 			// handlers are called directly to resolve the RCD device straight away.
 			try {
 				JobState js = m_JobFileManager.JobState;
-				if (js == JobState.On) {
+				if (js == JobState.Loaded) {
 					JobStateChangedHandler(this, new List<EventArgs>() { new JobStateChangedEventArgs(js) });
 					JobNameChangedHandler(this, new List<EventArgs>() { new JobNameChangedEventArgs(m_JobFileManager.LastJobName) });
 				}
@@ -304,16 +304,14 @@ namespace Ixmebex.RemoteControl
 					m_LocalJobState = (ea as JobStateChangedEventArgs).State;
 
 					switch (m_LocalJobState) {
-						case JobState.On:
+						case JobState.Loaded:
 							UpdateRCDDeviceAvailability();
 							break;
-						case JobState.Closed:
+						case JobState.UnLoading:
 							break;
-						case JobState.Off:
+						case JobState.UnLoaded:
 							break;
-						case JobState.Opened:
-							break;
-						case JobState.Opening:
+						case JobState.Loading:
 							break;
 					}
 				}
@@ -332,7 +330,7 @@ namespace Ixmebex.RemoteControl
 				try {
 					DeviceInstanceReadyEventArgs diea = ea as DeviceInstanceReadyEventArgs;
 					if (diea != null) {
-						if (m_LocalJobState == JobState.On) {
+						if (m_LocalJobState == JobState.Loaded) {
 							if (diea.InstanceUID is RCDDeviceUID)
 								flag = true;
 						}
@@ -352,7 +350,7 @@ namespace Ixmebex.RemoteControl
 			foreach (EventArgs ea in eaList) {
 				try {
 					ReferenceFrameAddedEventArgs rfae = ea as ReferenceFrameAddedEventArgs;
-					if (m_LocalJobState == JobState.On) {
+					if (m_LocalJobState == JobState.Loaded) {
 						if (rfae.UID is RCDDeviceUID)
 							flag = true;
 					}
@@ -403,9 +401,9 @@ namespace Ixmebex.RemoteControl
 				try {
 					ReferenceFrameChangedEventArgs rfsea = ea as ReferenceFrameChangedEventArgs;
 					if (rfsea.UID is RCDDeviceUID) {
-						if (((long)rfsea.ModifiedField & (long)ReferenceFrameModifiedFields.Disabled) != 0) {
+						if (((long)rfsea.ModifiedField & (long)ReferenceFramePropertyField.eENABLED) != 0) {
 						}
-						else if ((((long)rfsea.ModifiedField & (long)ReferenceFrameModifiedFields.DeviceStatus) != 0)) {
+						else if ((((long)rfsea.ModifiedField & (long)ReferenceFramePropertyField.OperationalStatus) != 0)) {
 						}
 					}
 				}
@@ -503,13 +501,13 @@ namespace Ixmebex.RemoteControl
 		private void UpdateAsyncPositionoutputMode()
 		{
 			if (GetRCDProperties()?.AsyncGeographicPositionOutputEnabled ?? false) {
-				m_AsyncStatusOutput.PositionOutputStatus.OutputMode = Position_OutputMode.GeographicPosition;
+				m_AsyncStatusOutput.PositionOutputStatus.OutputMode = Position_OutputMode.Geographic;
 			}
 			else if (GetRCDProperties()?.AsyncGridPositionOutputEnabled ?? false) {
-				m_AsyncStatusOutput.PositionOutputStatus.OutputMode = Position_OutputMode.GridPosition;
+				m_AsyncStatusOutput.PositionOutputStatus.OutputMode = Position_OutputMode.Projected;
 			}
 			else if (GetRCDProperties()?.AsyncShipGridPositionOutputEnabled ?? false) {
-				m_AsyncStatusOutput.PositionOutputStatus.OutputMode = Position_OutputMode.ShipRelativePosition;
+				m_AsyncStatusOutput.PositionOutputStatus.OutputMode = Position_OutputMode.ShipRelative;
 			}
 			else {
 				m_AsyncStatusOutput.PositionOutputStatus.OutputMode = Position_OutputMode.None;
@@ -834,7 +832,7 @@ namespace Ixmebex.RemoteControl
 					cmd = "RemoteControl: " + cmd;
 					args.Add(cmd);
 					m_EventManager.RaiseEvent(null, null, null, m_ComponentUIDForEvents,
-												(UInt32)StandardEvents.eType.ZenritroRemoteControl, args);
+												(int)StandardEvents.eType.ZenritroRemoteControl, args);
 				}
 			}
 			catch (Exception e) {

@@ -43,7 +43,6 @@ using Ixmebex.DeviceManager.Interface;
 using Ixmebex.DeviceManager.TransceiverInterface;
 using Ixmebex.DeviceManager.BeaconInterface;
 using Ixmebex.INS.Interface;
-using Ixmebex.DCC.Interface;
 using Ixmebex.SSProfile;
 using Ixmebex.Security;
 
@@ -343,13 +342,13 @@ namespace Ixmebex.RemoteControl
 
         /// <summary>
         /// Reports a device's operational status and whether its reference frame is cloaked. A null
-        /// device gives OperationalStatus.Default and cloaked, and a device whose reference frame
+        /// device gives OperationalStatus.Unknown and cloaked, and a device whose reference frame
         /// cannot be found is also treated as cloaked, so every prerequisite check that calls this
         /// fails for a missing input.
         /// </summary>
         private void GetInstrumentInfo(IDevice device, out OperationalStatus status, out bool bIsCloaked)
         {
-            status = OperationalStatus.Default;
+            status = OperationalStatus.Unknown;
             bIsCloaked = true;
 
             if (device == null)
@@ -383,7 +382,7 @@ namespace Ixmebex.RemoteControl
 
             // The transceiver fails this check when it is absent, not in Normal status, or
             // cloaked.
-            if (((transceiverDevice == null) || (transceiverStatus != OperationalStatus.Normal)) || bTransceiverIsCloaked)
+            if (((transceiverDevice == null) || (transceiverStatus != OperationalStatus.Operational)) || bTransceiverIsCloaked)
             {
                 // We need a transceiver and it must be uncloaked;
                 outputMessages.Add("No working USBL Transceiver");
@@ -395,7 +394,7 @@ namespace Ixmebex.RemoteControl
 
             GetInstrumentInfo(GNSSDevice, out GNSSstatus, out bGNSSIsCloaked);
 
-            if (((transceiverDevice == null) || (GNSSstatus != OperationalStatus.Normal)) || bGNSSIsCloaked)
+            if (((transceiverDevice == null) || (GNSSstatus != OperationalStatus.Operational)) || bGNSSIsCloaked)
             {
                 // We need a Gnss input and it must be uncloaked;
                 outputMessages.Add("No GNSS input");
@@ -426,7 +425,7 @@ namespace Ixmebex.RemoteControl
 
                 GetInstrumentInfo(pitchRollDevice, out pitchrollStatus, out bPitchrollisCloaked);
 
-                if ((pitchRollDevice != null) && (pitchrollStatus == OperationalStatus.Normal) && !bPitchrollisCloaked && bUsingInternalHeading)
+                if ((pitchRollDevice != null) && (pitchrollStatus == OperationalStatus.Operational) && !bPitchrollisCloaked && bUsingInternalHeading)
                 {
                     bHeadingInputIsAvailable = true;
                 }
@@ -435,7 +434,7 @@ namespace Ixmebex.RemoteControl
 
                 // Either source alone is enough; the message is added only when neither of them
                 // qualifies.
-                if ((headingDevice != null) && (headingStatus == OperationalStatus.Normal) && !bHeadingIsCloaked)
+                if ((headingDevice != null) && (headingStatus == OperationalStatus.Operational) && !bHeadingIsCloaked)
                 {
                     bHeadingInputIsAvailable = true;
                 }
@@ -455,7 +454,7 @@ namespace Ixmebex.RemoteControl
 
             GetInstrumentInfo(pitchRollAttitudeDevice, out pitchrollAttitudeStatus, out bPitchrollAttitudeIsCloaked);
 
-            if (((pitchRollAttitudeDevice == null) || (pitchrollAttitudeStatus != OperationalStatus.Normal)) || bPitchrollAttitudeIsCloaked)
+            if (((pitchRollAttitudeDevice == null) || (pitchrollAttitudeStatus != OperationalStatus.Operational)) || bPitchrollAttitudeIsCloaked)
             {
                 // We need a pitchroll input and it must be uncloaked;
                 outputMessages.Add("No Attitude input;");
@@ -680,7 +679,7 @@ namespace Ixmebex.RemoteControl
             try
             {
                 m_sErrorMsg = string.Empty;
-                m_bAllDeviceAvailable = m_Export.VerifyDevicesInEachLeg(m_TcvrDevice.UID, m_BeaconDevice.UID, m_GpsDevice.UID, m_HeadingDevice.UID, m_AttitudeDevice.UID, m_selectedLegsForExport, ref m_sErrorMsg);
+                m_bAllDeviceAvailable = m_Export.VerifyDevicesInEachLeg(m_TcvrDevice.UID, m_BeaconDevice.UID, m_GpsDevice.UID, m_HeadingDevice.UID, m_AttitudeDevice.UID, m_selectedLegsForExport, out m_sErrorMsg);
               
 
                 bRet = ExportPhase3();
@@ -793,7 +792,7 @@ namespace Ixmebex.RemoteControl
                     m_CasiusDataRetrievalCompleteEvent.Reset();
                     // Reads Event items forward over the range with full retrieval;
                     // ProcessLoggerRead receives the results and releases the wait below.
-                    m_ILoggerCore.LoggerInterface.Read(DataItemType.Event, null, null, null, new ReadDataLimits(m_LoggedDataDateTimeRange.From, m_LoggedDataDateTimeRange.To, eDirection.eForward, eLogType.All, 0),
+                    m_ILoggerCore.LoggerInterface.Read(DataItemType.Event, null, null, null, new ReadDataLimits(m_LoggedDataDateTimeRange.From, m_LoggedDataDateTimeRange.To, eDirection.Ascending, eLogType.eAllLogs, 0),
                                                         eDataRetrievalMethod.Full, 0, new BaseSuperDelegate(ProcessLoggerRead));
 
                     // Wait until ready
@@ -1825,7 +1824,7 @@ namespace Ixmebex.RemoteControl
                                         BeaconProperties bp = beacon.GetCurrentSettings();
                                         if (bp != null)
                                         {
-                                            bp.CommandMode = Ixmebex.DeviceManager.Commands.CommandMode.Store_and_Execute_v2_Plus_SMS;
+                                            bp.CommandMode = CommandMode.Store_and_Execute_v2_Plus_SMS;
                                             bp.ForceSettings = bSkipTelemetry;
                                             bp.IsFullySet = true;
 
@@ -1896,7 +1895,7 @@ namespace Ixmebex.RemoteControl
                                     beaconProperties = beacon.GetCurrentSettings();
                                 }
                                 double beaconTAT = double.Parse(beaconTATValue, CultureInfo.InvariantCulture);
-                                beaconProperties.CommandMode = Ixmebex.DeviceManager.Commands.CommandMode.Store_and_Execute_v2_Plus_SMS;
+                                beaconProperties.CommandMode = CommandMode.Store_and_Execute_v2_Plus_SMS;
                                 beaconProperties.TurnAroundTime = beaconTAT;
                                 beaconProperties.ForceSettings = bSkipTelemetry;
                                 // The Contains check keeps the object in the batch only once,
@@ -1932,7 +1931,7 @@ namespace Ixmebex.RemoteControl
                                 // helper returns no Transmit_Power value, the cast throws and the
                                 // method ends at its catch.
                                 Transmit_Power power = (Transmit_Power)EnumSupport.GetEnumFromDescriptionAttribute(typeof(Transmit_Power), beaconPowerValue);
-                                beaconProperties.CommandMode = Ixmebex.DeviceManager.Commands.CommandMode.Store_and_Execute_v2_Plus_SMS;
+                                beaconProperties.CommandMode = CommandMode.Store_and_Execute_v2_Plus_SMS;
                                 beaconProperties.BeaconRangingPower = power;
                                 beaconProperties.ForceSettings = bSkipTelemetry;
                                 if (devicePropertiesToModify.Contains(beaconProperties) == false)
@@ -1962,7 +1961,7 @@ namespace Ixmebex.RemoteControl
                                 // Gain uses the same description mapping for Gain_Levels, and
                                 // unmatched text ends the method the same way as for beacon power.
                                 Gain_Levels gain = (Gain_Levels)EnumSupport.GetEnumFromDescriptionAttribute(typeof(Gain_Levels), beaconGainValue);
-                                beaconProperties.CommandMode = Ixmebex.DeviceManager.Commands.CommandMode.Store_and_Execute_v2_Plus_SMS;
+                                beaconProperties.CommandMode = CommandMode.Store_and_Execute_v2_Plus_SMS;
                                 beaconProperties.BeaconReceiveGain = gain;
                                 beaconProperties.ForceSettings = bSkipTelemetry;
                                 if (devicePropertiesToModify.Contains(beaconProperties) == false)
@@ -2011,7 +2010,7 @@ namespace Ixmebex.RemoteControl
                                 {
                                     beaconProperties = beacon.GetCurrentSettings();
                                 }
-                                beaconProperties.CommandMode = Ixmebex.DeviceManager.Commands.CommandMode.Store_and_Execute_v2_Plus_SMS;
+                                beaconProperties.CommandMode = CommandMode.Store_and_Execute_v2_Plus_SMS;
                                 // Activity time must be an integer; int.Parse throws otherwise,
                                 // ending the method at its catch.
                                 beaconProperties.ActivityTime = int.Parse(beaconActivityValue);
@@ -2044,22 +2043,22 @@ namespace Ixmebex.RemoteControl
                                     beaconProperties = beacon.GetCurrentSettings();
                                 }
 
-                                CompattDataReplyType reply = CompattDataReplyType.No_data_available;
+                                CompattDataReplyType reply = CompattDataReplyType.NoPayload;
 
                                 if (dataReplyTypeValue == XmlLabels.DataReplyType_PPDepth)
                                 {
-                                    reply = CompattDataReplyType.PP_depth_bits;
+                                    reply = CompattDataReplyType.EnablePulsePositionDepth;
                                 }
                                 else if (dataReplyTypeValue == XmlLabels.DataReplyType_PPAngle)
                                 {
-                                    reply = CompattDataReplyType.PP_angle_mode;
+                                    reply = CompattDataReplyType.PulsedPositionalDataAngle;
                                 }
                                 else if (dataReplyTypeValue == XmlLabels.DataReplyType_WB3Depth)
                                 {
-                                    reply = CompattDataReplyType.WB3_depth_bits_32_bit;
+                                    reply = CompattDataReplyType.WB3Depth;
                                 }
 
-                                beaconProperties.CommandMode = Ixmebex.DeviceManager.Commands.CommandMode.Store_and_Execute_v2_Plus_SMS;
+                                beaconProperties.CommandMode = CommandMode.Store_and_Execute_v2_Plus_SMS;
                                 beaconProperties.DataReplyType = reply;
                                 beaconProperties.ForceSettings = bSkipTelemetry;
                                 if (devicePropertiesToModify.Contains(beaconProperties) == false)
@@ -2093,18 +2092,18 @@ namespace Ixmebex.RemoteControl
                                         beaconProperties = beacon.GetCurrentSettings();
                                     }
 
-                                    CompattDataReplyType reply = CompattDataReplyType.No_data_available;
+                                    CompattDataReplyType reply = CompattDataReplyType.NoPayload;
 
                                     if (pulsePositionMode.ToUpper() == "DEPTH")
                                     {
-                                        reply = CompattDataReplyType.PP_depth_bits;
+                                        reply = CompattDataReplyType.EnablePulsePositionDepth;
                                     }
                                     else if (pulsePositionMode.ToUpper() == "ANGLE")
                                     {
-                                        reply = CompattDataReplyType.PP_angle_mode;
+                                        reply = CompattDataReplyType.PulsedPositionalDataAngle;
                                     }
 
-                                    beaconProperties.CommandMode = Ixmebex.DeviceManager.Commands.CommandMode.Store_and_Execute_v2_Plus_SMS;
+                                    beaconProperties.CommandMode = CommandMode.Store_and_Execute_v2_Plus_SMS;
                                     beaconProperties.DataReplyType = reply;
                                     beaconProperties.ForceSettings = bSkipTelemetry;
                                     if (devicePropertiesToModify.Contains(beaconProperties) == false)
@@ -2327,7 +2326,7 @@ namespace Ixmebex.RemoteControl
                     }
 
                     // Tracking state;
-                    State state = XMLHelper.LoadEnumAttribute<State>(sectionOfInterest, XmlLabels.State, ref bPresent);
+                    State state = XMLHelper.LoadEnumAttribute<State>(sectionOfInterest, XmlLabels.State, out bPresent);
                     // State applies to both beacon and vehicle frames at once; the reply and log
                     // read the state back from the frame, so they show what the frame holds
                     // afterwards.
@@ -2443,7 +2442,7 @@ namespace Ixmebex.RemoteControl
                         TxRxMode mode = (TxRxMode)Enum.Parse(typeof(TxRxMode), cloakType);
                         // Only AcOff_AoOff cloaks the transceiver's reference frame; AcOn and
                         // AoOff leave it uncloaked.
-                        bool bEnable = (mode != TxRxMode.AcOff_AoOff);
+                        bool bEnable = (mode != TxRxMode.Disabled);
                         rf.SetCloak(!bEnable);
 
                         TransceiverProperties transceiver = devicePropertiesToModify.FirstOrDefault(x => x.DeviceUID == rfUID) as TransceiverProperties;

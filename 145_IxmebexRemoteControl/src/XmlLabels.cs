@@ -33,16 +33,16 @@ namespace Ixmebex.RemoteControl
             {
                 // No reply requested maps to "None", which is separate from "Other", so a reader
                 // of the message can tell no reply apart from a reply it does not model.
-                case (CompattDataReplyType.NO_REPLY_REQUESTED):
+                case (CompattDataReplyType.NoPayload):
                     outValue = DataReplyType_None;
                     break;
-                case (CompattDataReplyType.WB3_DEPTH_DATA):
+                case (CompattDataReplyType.WB3Depth):
                     outValue = DataReplyType_WB3Depth;
                     break;
-                case (CompattDataReplyType.PP_DEPTH_DATA):
+                case (CompattDataReplyType.EnablePulsePositionDepth):
                     outValue = DataReplyType_PPDepth;
                     break;
-                case (CompattDataReplyType.PP_ANGLE_DATA):
+                case (CompattDataReplyType.PulsedPositionalDataAngle):
                     outValue = DataReplyType_PPAngle;
                     break;
             }

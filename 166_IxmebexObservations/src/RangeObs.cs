@@ -43,7 +43,7 @@ namespace Ixmebex.Observations
 		/// added through Nodes.
 		/// </summary>
 		public RangeObs(TimeSpan traveltime, Boolean valid, double signallevel, double snr,
-						double doppler, TimeSpan pulselength, int nEventID) : base(new Ixmebex.UID.RangeObsUID())
+						double doppler, TimeSpan pulselength, int nEventID = 0) : base(new Ixmebex.UID.RangeObsUID())
 		{
 			m_TravelTime = traveltime;
 			m_ValidTravelTime = valid;
@@ -60,7 +60,7 @@ namespace Ixmebex.Observations
 		/// </summary>
 		public RangeObs(TimeSpan traveltime, Boolean valid, double signallevel, double snr, double doppler,
 						TimeSpan pulselength, DeviceUID node1, TimeSpan tat1,
-						DeviceUID node2, TimeSpan tat2, int nEventID) : base(new Ixmebex.UID.RangeObsUID())
+						DeviceUID node2, TimeSpan tat2, int nEventID = 0) : base(new Ixmebex.UID.RangeObsUID())
 		{
 			m_TravelTime = traveltime;
 			m_ValidTravelTime = valid;
@@ -77,7 +77,7 @@ namespace Ixmebex.Observations
         public RangeObs(TimeSpan traveltime, Boolean valid, double signallevel, double snr, double doppler,
                         TimeSpan pulselength, DeviceUID node1, TimeSpan tat1,
                         DeviceUID node2, TimeSpan tat2,
-                        DeviceUID node3, TimeSpan tat3, int nEventID) : base(new Ixmebex.UID.RangeObsUID())
+                        DeviceUID node3, TimeSpan tat3, int nEventID = 0) : base(new Ixmebex.UID.RangeObsUID())
         {
             m_TravelTime = traveltime;
             m_ValidTravelTime = valid;

@@ -25,7 +25,9 @@ namespace Ixmebex.UI.Interfaces
         /// ProteusCombo fires this after key input and in every validation branch, whether or not
         /// the value ended up differing from the baseline.
         /// </summary>
-        NewValue
+        NewValue,
+        EnabledChange,
+        HighLevelSetting
     }
 
     /// <summary>

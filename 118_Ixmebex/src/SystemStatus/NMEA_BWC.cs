@@ -65,7 +65,7 @@ namespace SystemStatus
 
             // Subscribe to device property changes
             (m_iDevice as Ixmebex.DeviceManager.Interface.IDevice)
-                ?.SubscribeTo_DevicePropertyChanged(DevicePropertyChangedHandler);
+                ?.SubscribeTo_DevicePropertyChanged(DevicePropertyChangedHandler, 0, false);
         }
 
         /// <summary>

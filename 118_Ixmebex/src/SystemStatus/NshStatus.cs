@@ -46,8 +46,8 @@ namespace SystemStatus
             // ReferenceFrameAddedHandler fills it in once a controller frame is added.
             m_iNavController = iDeviceProvider?.GetNavigationController();
             m_iNavController?.SubscribeTo_NavControllerPropertyChanged(this.NSHPropertyChanged);
-            m_iReferenceFrameManager.SubscribeTo_ReferenceFrameAdded(this.ReferenceFrameAddedHandler);
-            m_iReferenceFrameManager.SubscribeTo_ReferenceFrameDeleted(this.ReferenceFrameDeletedHandler);
+            m_iReferenceFrameManager.SubscribeTo_ReferenceFrameAdded(this.ReferenceFrameAddedHandler, 0);
+            m_iReferenceFrameManager.SubscribeTo_ReferenceFrameDeleted(this.ReferenceFrameDeletedHandler, 0);
         }
 
         /// <summary>
@@ -124,20 +124,20 @@ namespace SystemStatus
                     // ModifiedField is a bit set, so one event can mark several transceivers and
                     // each bit is tested on its own. For example, Tcvr3PSUStatus | Tcvr5PSUStatus
                     // updates records 3 and 5 and leaves 4 unchanged.
-                    if (((eventArgs.ModifiedField & NavControllerEventDataType.Tcvr3PSUStatus) !=
-                         NavControllerEventDataType.None))
+                    if (((eventArgs.ModifiedField & NavControllerPropertyField.Tcvr3SupplyInfo) !=
+                         NavControllerPropertyField.None))
                     {
                         // Status, voltage and current are read again from the controller; the
                         // event only signals which channel changed.
                         m_tcvr3Power.UpdateStatus(m_iNavController.GetTcvr3PSUStatus(), m_iNavController.GetTcvr3Voltage(), m_iNavController.GetTcvr3Current());
                     }
-                    if (((eventArgs.ModifiedField & NavControllerEventDataType.Tcvr4PSUStatus) !=
-                         NavControllerEventDataType.None))
+                    if (((eventArgs.ModifiedField & NavControllerPropertyField.Tcvr4SupplyInfo) !=
+                         NavControllerPropertyField.None))
                     {
                         m_tcvr4Power.UpdateStatus(m_iNavController.GetTcvr4PSUStatus(), m_iNavController.GetTcvr4Voltage(), m_iNavController.GetTcvr4Current());
                     }
-                    if (((eventArgs.ModifiedField & NavControllerEventDataType.Tcvr5PSUStatus) !=
-                         NavControllerEventDataType.None))
+                    if (((eventArgs.ModifiedField & NavControllerPropertyField.Tcvr5SupplyInfo) !=
+                         NavControllerPropertyField.None))
                     {
                         m_tcvr5Power.UpdateStatus(m_iNavController.GetTcvr5PSUStatus(), m_iNavController.GetTcvr5Voltage(), m_iNavController.GetTcvr5Current());
                     }

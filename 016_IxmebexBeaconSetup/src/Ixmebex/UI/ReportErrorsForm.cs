@@ -12,7 +12,6 @@ using System.Drawing;
 using System.Diagnostics;
 using Ixmebex.Colours;
 using Ixmebex.UIControls;
-using Ixmebex.WpfControls.WandControls;
 
 namespace Ixmebex.UI
 {

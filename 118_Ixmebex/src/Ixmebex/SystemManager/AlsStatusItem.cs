@@ -5,7 +5,6 @@
  */
 using Ixmebex.Helpers;
 using Ixmebex.Time;
-using Ixmebex.UIEntities;
 using System.Dynamic;
 
 namespace Ixmebex.SystemManager

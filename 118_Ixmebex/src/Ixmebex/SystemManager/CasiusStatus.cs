@@ -13,11 +13,9 @@ using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Helpers;
 using Ixmebex.NReferenceFrame;
 using Ixmebex.NTracker;
-using Ixmebex.NTrackerCore;
 using Ixmebex.Time;
 using Ixmebex.TrackerObservations;
 using Ixmebex.UID;
-using Ixmebex.UIEntities;
 using System;
 using System.Collections.Generic;
 using System.Xml;
@@ -132,8 +130,7 @@ namespace Ixmebex.SystemManager
                     //  1. two-way (SRX == PxcvrRX)
                     //  2. range not aborted
 
-                    if ((rdi.Status & (TrackerCommsStatus.SingleResponsePositiveAcknowledge | TrackerCommsStatus.RangeNotAborted)) == 
-                       (TrackerCommsStatus.SingleResponsePositiveAcknowledge | TrackerCommsStatus.RangeNotAborted))
+                    if ((rdi.Status & RangeStatus.RANGE_OK) == RangeStatus.RANGE_OK)
                     {
                         // With three or more nodes, the hop before the beacon must be the same
                         // transceiver, so only a trip out and back from one transceiver counts.

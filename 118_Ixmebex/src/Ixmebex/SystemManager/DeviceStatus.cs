@@ -848,7 +848,7 @@ namespace Ixmebex.SystemManager
                     if (rrea.RequestType == RemoteRequestType.Release)
                     {
                         if (iDevice is IBeacon && 
-                            ((IBeacon)iDevice).GetCurrentSettings().ReleaseFitted == ReleaseType.ReleaseAbsent)
+                            ((IBeacon)iDevice).GetCurrentSettings().ReleaseFitted == ReleaseType.None)
                         {
                             rrea.Result = false;
                         }
@@ -908,7 +908,7 @@ namespace Ixmebex.SystemManager
                 XmlElement prop = doc.CreateElement("Properties");
                 switch (requestType)
                 {
-                    case RemoteRequestType.GetSettings:
+                    case RemoteRequestType.GetAll:
                     case RemoteRequestType.Search:
                         // Both casts assume the settings are LPTBeaconProperties. Other settings
                         // throw InvalidCastException here, which GetRemoteRequestReplyXML catches,
@@ -936,7 +936,7 @@ namespace Ixmebex.SystemManager
                         XMLHelper.SaveAttribute(ref doc, ref prop, "BeaconTelemetrySpeed", properties.ReceiveTelemetrySpeed.GetDescriptionAttributeFromEnumValue());
                         // PPD is true only for BasicPPD; AdvancedPPD gives false, even though
                         // DataReplyType below names it.
-                        XMLHelper.SaveAttribute(ref doc, ref prop, "PPD", (properties.DataReplyType == CompattDataReplyType.BasicPPD));
+                        XMLHelper.SaveAttribute(ref doc, ref prop, "PPD", (properties.DataReplyType == CompattDataReplyType.EnablePulsePositionDepth));
                         string dataType = DataReplyTypeToString(properties.DataReplyType);
                         XMLHelper.SaveAttribute(ref doc, ref prop, "DataReplyType", dataType);
                         // ActivityTime holds an index, and the helper turns it into the activity
@@ -975,7 +975,7 @@ namespace Ixmebex.SystemManager
                         XMLHelper.SaveAttribute(ref doc, ref prop, "OperationalStatus", GetOperationalStatus(iDevice));
                         break;
 
-                    case RemoteRequestType.GetSensorValues:
+                    case RemoteRequestType.Sensors:
                         // Numeric readings use the invariant culture, and each one is followed by
                         // its Valid flag written as True or False.
                         IBeaconSensorObs iso = properties.SensorObservationsForRemoteRequest;
@@ -994,7 +994,7 @@ namespace Ixmebex.SystemManager
                         XMLHelper.SaveAttribute(ref doc, ref prop, "SoundSpeedValid", iso.SoundSpeedValid.ToString());
                         break;
 
-                    case RemoteRequestType.BatteryStatus:
+                    case RemoteRequestType.Battery:
                         AddBatteryStatus(ref doc, ref prop, properties);
                         break;
 
@@ -1038,10 +1038,10 @@ namespace Ixmebex.SystemManager
                 case CompattDataReplyType.NoPayload:
                     dataType = "None";
                     break;
-                case CompattDataReplyType.BasicPPD:
+                case CompattDataReplyType.EnablePulsePositionDepth:
                     dataType = "PulsePositionDepth";
                     break;
-                case CompattDataReplyType.AdvancedPPD:
+                case CompattDataReplyType.PulsedPositionalDataAngle:
                     dataType = "PulsePositionAngle";
                     break;
             }
@@ -1100,10 +1100,10 @@ namespace Ixmebex.SystemManager
                     // set it, or empty for the first capability.
                     switch (dcc.Value.CurrentStatus)
                     {
-                        case CapabilityStatus.NonOperational:
+                        case CapabilityStatus.Bad:
                             opStatus = "NonOperational";
                             break;
-                        case CapabilityStatus.Initializing:
+                        case CapabilityStatus.Init:
                             opStatus = "Initializing";
                             break;
 
@@ -1114,54 +1114,54 @@ namespace Ixmebex.SystemManager
 
                     if (t.Equals(typeof(TransceiverDeviceUID)))
                     {
-                        if (dcc.Key == DeviceCapability.TransceiverCapability)
+                        if (dcc.Key == DeviceCapability.Transceiver)
                         {
                             found = true;
                         }
                     }
                     else if (t.Equals(typeof(PositionDeviceUID)))
                     {
-                        if (dcc.Key == DeviceCapability.PositionCapability)
+                        if (dcc.Key == DeviceCapability.Position)
                         {
                             found = true;
                         }
                     }
                     else if (t.Equals(typeof(HeadingDeviceUID)))
                     {
-                        if (dcc.Key == DeviceCapability.HeadingCapability)
+                        if (dcc.Key == DeviceCapability.Heading)
                         {
                             found = true;
                         }
                     }
                     else if (t.Equals(typeof(INSDeviceUID)))
                     {
-                        if (dcc.Key == DeviceCapability.PositionCapability)
+                        if (dcc.Key == DeviceCapability.Position)
                         {
                             found = true;
                         }
-                        else if (dcc.Key == DeviceCapability.PitchRollCapability)
+                        else if (dcc.Key == DeviceCapability.PitchRoll)
                         {
                             found = true;
                         }
-                        else if (dcc.Key == DeviceCapability.HeadingCapability)
+                        else if (dcc.Key == DeviceCapability.Heading)
                         {
                             found = true;
                         }
                     }
                     else if (t.Equals(typeof(PitchRollDeviceUID)))
                     {
-                        if (dcc.Key == DeviceCapability.PitchRollCapability)
+                        if (dcc.Key == DeviceCapability.PitchRoll)
                         {
                             found = true;
                         }
-                        else if (dcc.Key == DeviceCapability.HeadingCapability)
+                        else if (dcc.Key == DeviceCapability.Heading)
                         {
                             found = true;
                         }
                     }
                     else if (t.Equals(typeof(BeaconDeviceUID)))
                     {
-                        if (dcc.Key == DeviceCapability.TransceiverCapability)
+                        if (dcc.Key == DeviceCapability.Transceiver)
                         {
                             found = true;
                         }
@@ -1423,7 +1423,7 @@ namespace Ixmebex.SystemManager
                         {
                             retVal++;
                         }
-                        else if (st == CapabilityStatus.NonOperational)
+                        else if (st == CapabilityStatus.Bad)
                         {
                             retVal += 2;
                         }
@@ -1431,7 +1431,7 @@ namespace Ixmebex.SystemManager
                         {
                             retVal++;
                         }
-                        else if (st == CapabilityStatus.Initializing)
+                        else if (st == CapabilityStatus.Init)
                         {
                             retVal++;
                         }

@@ -16,9 +16,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
-using Helpers;
 using Ixmebex.Observations;
-using Observations;
 using Ixmebex.NTracker;
 using Ixmebex.NReferenceFrame;
 using Ixmebex.Helpers;
@@ -191,15 +189,15 @@ namespace Ixmebex.SystemManager
       // Both world output modes follow WorldRfUid, and the vehicle mode follows
       // SurfaceVesselRfUid. If the needed uid is not known yet, or the mode matches neither
       // branch, nothing changes, so the previous subscription and stored data remain.
-      if (WorldRfUid != null && (m_outputMode == Position_OutputMode.World_Reference_Geographic_Output
-                              || m_outputMode == Position_OutputMode.World_Reference_Grid_Output))
+      if (WorldRfUid != null && (m_outputMode == Position_OutputMode.Geographic
+                              || m_outputMode == Position_OutputMode.Projected))
       {
         // SetFrame runs before subscribing so positions from the old frame are cleared before the
         // first update from the new one is stored.
         SetFrame(FrameOfReference.World);
         SubscribeToPositionChanged(WorldRfUid);
       }
-      else if (SurfaceVesselRfUid != null && (m_outputMode == Position_OutputMode.Vehicle_Reference_Output))
+      else if (SurfaceVesselRfUid != null && (m_outputMode == Position_OutputMode.ShipRelative))
       {
         SetFrame(FrameOfReference.Ship);
         SubscribeToPositionChanged(SurfaceVesselRfUid);
@@ -593,11 +591,11 @@ namespace Ixmebex.SystemManager
       {
         lock (m_MostRecentPositionObsDic)
         {
-          if (m_outputMode == Position_OutputMode.World_Reference_Geographic_Output)
+          if (m_outputMode == Position_OutputMode.Geographic)
           {
             data = ProcessGeographicObs(m_MostRecentPositionObsDic.Values.ToArray());
           }
-          else if (m_outputMode == Position_OutputMode.World_Reference_Grid_Output)
+          else if (m_outputMode == Position_OutputMode.Projected)
           {
             data = ProcessProjectedPositionObs(m_MostRecentPositionObsDic.Values.ToArray());
           }

@@ -51,8 +51,8 @@ namespace Ixmebex.SystemManager
 				IDeviceProvider iDeviceProvider = m_iSystemManager.DeviceProviderCore;
 				if (iDeviceProvider != null)
 				{
-					iDeviceProvider.SubscribeTo_DeviceInstanceRemoved(new BaseSuperDelegate(DeviceInstanceRemovedEventHandler));
-					iDeviceProvider.SubscribeTo_DeviceInstanceReady(new BaseSuperDelegate(DeviceInstanceReadyHandler));
+					iDeviceProvider.SubscribeTo_DeviceInstanceRemoved(new BaseSuperDelegate(DeviceInstanceRemovedEventHandler), 0);
+					iDeviceProvider.SubscribeTo_DeviceInstanceReady(new BaseSuperDelegate(DeviceInstanceReadyHandler), 0);
 				}
 			}
 			catch (Exception ex)

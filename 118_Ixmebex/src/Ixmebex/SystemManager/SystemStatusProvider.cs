@@ -31,7 +31,6 @@ using Ixmebex.AlarmModel;
 
 //Application Core Interfaces
 using Ixmebex.Helpers;
-using Ixmebex.NMobileHost.Interface;
 using Ixmebex.NReferenceFrame;
 using Ixmebex.NTracker;
 
@@ -158,9 +157,9 @@ namespace Ixmebex.SystemManager
                 // frames are deleted or change state.
                 if (null != m_referenceFrameManager)
                 {
-                    m_referenceFrameManager.SubscribeTo_ReferenceFrameDeleted(ReferenceFrameDeletedHandler);
-                    m_referenceFrameManager.SubscribeTo_ReferenceFrameChanged(ReferenceFrameChangedHandler);
-                    m_referenceFrameManager?.SubscribeTo_ReferenceFrameParentChanged(ReferenceFrameParentChangedHandler);
+                    m_referenceFrameManager.SubscribeTo_ReferenceFrameDeleted(ReferenceFrameDeletedHandler, 0);
+                    m_referenceFrameManager.SubscribeTo_ReferenceFrameChanged(ReferenceFrameChangedHandler, 0);
+                    m_referenceFrameManager?.SubscribeTo_ReferenceFrameParentChanged(ReferenceFrameParentChangedHandler, 0);
                 }
 
                 // Attaches Timer_Tick and starts the timer using whatever interval
@@ -300,10 +299,10 @@ namespace Ixmebex.SystemManager
             {
                 if (ea is ReferenceFrameChangedEventArgs changedEA)
                 {
-                    if ((changedEA.ModifiedField & (long)ReferenceFrameChangedEventArgs.ChangedField.TrackingState) != 0)
+                    if ((changedEA.ModifiedField & ReferenceFramePropertyField.TrackingState) != 0)
                     {
                         IReferenceFrame referenceFrame = m_referenceFrameManager.GetReferenceFrame(changedEA.UID);
-                        if (referenceFrame?.GetState() == State.SystemTracking)
+                        if (referenceFrame?.GetState() == State.Tracking)
                         {
                             m_PositionStatus.RemovePositionHistory(changedEA.UID);
                         }
@@ -369,8 +368,8 @@ namespace Ixmebex.SystemManager
                     m_DeviceStatus.DeviceStatusOutputEnabled = bDeviceOutputEnabled;
                     systemStatusSettings.DeviceStatusOutputEnabled = bDeviceOutputEnabled;
 
-                    m_PositionStatus.OutputMode = (bPositionOutputEnabled ? Position_OutputMode.Enabled : Position_OutputMode.Disabled);
-                    systemStatusSettings.PositionOutputMode = (bPositionOutputEnabled ? Position_OutputMode.Enabled : Position_OutputMode.Disabled);
+                    m_PositionStatus.OutputMode = (bPositionOutputEnabled ? Position_OutputMode.Enabled : Position_OutputMode.None);
+                    systemStatusSettings.PositionOutputMode = (bPositionOutputEnabled ? Position_OutputMode.Enabled : Position_OutputMode.None);
 
                     m_PositionStatus.HeadingOutputEnabled = bHeadingOutputEnabled;
                     systemStatusSettings.HeadingOutputEnabled = bHeadingOutputEnabled;
@@ -838,7 +837,7 @@ namespace Ixmebex.SystemManager
                         }
 
                         // Any position output mode other than Disabled includes positions.
-                        if (SystemStatusConfig.PositionOutputMode != Position_OutputMode.Disabled)
+                        if (SystemStatusConfig.PositionOutputMode != Position_OutputMode.None)
                         {
                             // Positioning data
                             posStatus = m_PositionStatus.GetMostRecentPositionData();

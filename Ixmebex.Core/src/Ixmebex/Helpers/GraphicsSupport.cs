@@ -1,7 +1,8 @@
 /*
  * Drawing helpers shared by the owner-drawn controls. CreateRoundedRectanglePath builds the closed
  * outline of a rectangle whose four corners are quarter circles of the given radius; the radius is
- * cut down to half the shorter side so that the arcs never overlap.
+ * cut down to half the shorter side so that the arcs never overlap. Convert turns a GDI+ colour
+ * into a WPF colour and back, keeping alpha, red, green and blue.
  */
 using System;
 using System.Drawing;
@@ -28,6 +29,16 @@ namespace Ixmebex.Helpers
             path.AddArc(rect.Left, rect.Bottom - d, d, d, 90.0f, 90.0f);
             path.CloseFigure();
             return path;
+        }
+
+        public static System.Windows.Media.Color Convert(Color color)
+        {
+            return System.Windows.Media.Color.FromArgb(color.A, color.R, color.G, color.B);
+        }
+
+        public static Color Convert(System.Windows.Media.Color color)
+        {
+            return Color.FromArgb(color.A, color.R, color.G, color.B);
         }
     }
 }

@@ -1,6 +1,7 @@
 /*
  * How far a beacon's position is established: provisional (READY for calibration), being
- * calibrated, calibrated (a FIXED position), or unlocked for recalibration.
+ * calibrated, calibrated (a FIXED position), or unlocked for recalibration; NotSet before a state
+ * is known.
  */
 using System;
 
@@ -14,6 +15,8 @@ namespace Ixmebex.Tracking
         Calibrating,
         Calibrated,
         FIXED = Calibrated,
-        Unlocked
+        Unlocked,
+        NotSet,
+        CalibrationFailed
     }
 }

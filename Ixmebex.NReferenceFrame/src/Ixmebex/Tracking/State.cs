@@ -17,6 +17,7 @@ namespace Ixmebex.Tracking
         Active = Tracking,
         ENABLED = Tracking,
         Operational = Tracking,
-        LOCATION_UPDATE_PENDING
+        LOCATION_UPDATE_PENDING,
+        Deleted
     }
 }

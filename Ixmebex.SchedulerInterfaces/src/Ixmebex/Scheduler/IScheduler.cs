@@ -10,5 +10,12 @@ namespace Ixmebex.Scheduler
         IMeasurement GetIFMeasurement();
 
         ITcvrCommand GetIFTcvrCommand();
+
+        ISchedulerConfig GetIFSchedulerConfig();
+
+        /// <summary>
+        /// When the transceivers' phases were last calibrated.
+        /// </summary>
+        Ixmebex.Helpers.PCInstrumentTime LastPhaseCalTime { get; }
     }
 }

@@ -1,6 +1,7 @@
 /*
  * The scheduler's configuration as the screens follow it: a subscriber is told, at most once per
- * given number of milliseconds, whenever a scheduler setting changes.
+ * given number of milliseconds, whenever a scheduler setting changes; the remote control reads and
+ * sets the time-synchronisation window and the acoustic suspension through it.
  */
 using Ixmebex.Generic.DataTypes.Primitives;
 
@@ -11,5 +12,15 @@ namespace Ixmebex.Scheduler
         void SubscribeTo_SchedulerConfigChanged(BaseSuperDelegate del, long nMaxNotifyRateMs);
 
         void UnSubscribeTo_SchedulerConfigChanged(BaseSuperDelegate del);
+
+        double TimeSyncWindowSeconds { get; set; }
+
+        double TimeSyncWindowOffsetSeconds { get; set; }
+
+        bool SuspendAllAcoustics { get; set; }
+
+        bool IsTimeSynchronised { get; set; }
+
+        SchedulerConfigData Data { get; }
     }
 }

@@ -51,7 +51,9 @@ namespace Ixmebex.DeviceManager.Interface
         SingleBeaconTracking, 
         MultipleBeaconTracking,
         eATTACHED,
-        eDETACHED
+        eDETACHED,
+        CIS,
+        CatchAll
     };
 
     public enum DM_BeaconStatus

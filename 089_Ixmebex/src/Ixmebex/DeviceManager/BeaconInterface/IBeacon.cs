@@ -477,6 +477,8 @@ namespace Ixmebex.DeviceManager.BeaconInterface
         /// mode.
         /// </summary>
         NAV,
+        WBS,
+        Narrowband,
     }
 
     /// <summary>
@@ -936,6 +938,18 @@ namespace Ixmebex.DeviceManager.BeaconInterface
         /// The default reply type of a new beacon address: ordinary replies, without pulse position data.
         /// </summary>
         HighDataRate = DisablePPReplies,
+        WB3Depth = 0x27,
+        CoreTracker = 0x28,
+        WB1Depth = 0x29,
+        Light = 0x2A,
+        NoPayload = 0x2B,
+        PPM8Data = 0x2C,
+        PPM16Data = 0x2D,
+        PPM32Data = 0x2E,
+        PPMFastData = 0x2F,
+        NON_COMPATT = 0x30,
+        COMPATT4 = 0x31,
+        COMPATT5 = 0x32
     }
 
     /// <summary>
@@ -981,7 +995,8 @@ namespace Ixmebex.DeviceManager.BeaconInterface
         ///<summary>
         /// Sphere
         ///</summary>
-        Sphere
+        Sphere,
+        CUSTOM_BEACON
 
     }
 

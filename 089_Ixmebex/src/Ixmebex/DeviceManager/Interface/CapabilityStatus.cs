@@ -70,6 +70,9 @@ namespace Ixmebex.DeviceManager.Interface
         /// </summary>
         Installed,
         Uninitialised = Unknown,
-        Operational = Good
+        Operational = Good,
+        SwitchingOn = 9,
+        ShuttingDown = 10,
+        Required = 11
     }
 }

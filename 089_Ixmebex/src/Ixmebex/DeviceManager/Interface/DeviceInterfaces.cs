@@ -99,7 +99,8 @@ namespace Ixmebex.DeviceManager.Interface
         /// </summary>
         BOPInstallation = 45,
         RiserInstallation = 46,
-        Data_Comms = Communication
+        Data_Comms = Communication,
+        GYRO = 47
     }
 
     /// <summary>
@@ -122,7 +123,14 @@ namespace Ixmebex.DeviceManager.Interface
         MagneticValveValveOpen = 0x200,
         MagneticValveValveClosed = 0x400,
         ControllerOffline = 0x800,
-        PowerEnable = 0x1000
+        PowerEnable = 0x1000,
+        DEPLOYMENT_MACHINE_GATE_INPUT = 0x2000,
+        DEPLOYMENT_MACHINE_POLE_INPUT = 0x4000,
+        DEPLOYMENT_MACHINE_GATE_OPEN = 0x8000,
+        DEPLOYMENT_MACHINE_GATE_CLOSED = 0x10000,
+        DEPLOYMENT_MACHINE_POLE_UP = 0x20000,
+        DEPLOYMENT_MACHINE_POLE_DOWN = 0x40000,
+        Inputs_NoPower = 0x80000
     };
 
     /// <summary>
@@ -172,6 +180,7 @@ namespace Ixmebex.DeviceManager.Interface
         Five,
         Six,
         iWand,
+        GenerationII,
         e5G = Five,
         e6G = Six,
         ix = iWand
@@ -206,7 +215,9 @@ namespace Ixmebex.DeviceManager.Interface
         /// <summary>
         /// An informative message during a sequence (retrying, ignoring a command); not an outcome.
         /// </summary>
-        Notification = 9
+        Notification = 9,
+        RejectedMismatch = 10,
+        RejectedCrcError = 11
     }
 
     /// <summary>
@@ -742,6 +753,7 @@ namespace Ixmebex.DeviceManager.SystemStatusInterface
         Projected = 2,
         ShipRelative = 3,
         POSITION_OP_MD_ECHO_SOUNDING = 4,
+        Enabled = 5,
     }
     #endregion SystemStatus Enums
     /// <summary>
@@ -849,7 +861,13 @@ namespace Ixmebex.DeviceManager.Sensors
         Compass = 8,
         Altimeter = 9,
         RangeAngle = 10,
-        eBarometricPressure = 11
+        eBarometricPressure = 11,
+        StrobeTemperature = 12,
+        StrobeBuoyancy = 13,
+        StrobePressure = 14,
+        BatteryVoltage = 15,
+        StrobeSalinity = 16,
+        STYPE_BOPMRAN_RAW = 17
     }
     #endregion Enums
 }
@@ -938,7 +956,10 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
         /// </summary>
         Seatex = 34,
         Ranger2UHPOnlyDeviceWithUSBL = 35,
-        UHPOnlyTransceiver = 36
+        UHPOnlyTransceiver = 36,
+        DynamicPositioning = 37,
+        Long_Range_Navigation = 38,
+        TelemetryTracking = 39
     }
 
     /// <summary>
@@ -1283,6 +1304,12 @@ namespace Ixmebex.DeviceManager.SignalTowerInterface
          WatchCircleClear           = 4,
          WarningClear               = 5,
          CriticalClear              = 6,
+         Local                      = 7,
+         Remote                     = 8,
+         NTP                        = 9,
+         LocalError                 = 10,
+         RemoteError                = 11,
+         NTPerror                   = 12,
      }
 
      /// <summary>
@@ -1376,7 +1403,16 @@ namespace Ixmebex.DeviceManager.Interface
         [Description("DIAGNOSTICS")]
         Diagnostics = 10,
         [Description("FACTORY")]
-        FACTORY = 11
+        FACTORY = 11,
+        TestTransceiver = 12,
+        BackgroundNoiseLevel = 13,
+        PnRSignalData = 14,
+        Force_1Hz_Updates = 15,
+        Search = 16,
+        DropWeight = 17,
+        Poll_0 = 18,
+        EnableCallInDialoutChannel = 19,
+        DeviceCommands = 20
     }
 
     /// <summary>

@@ -463,7 +463,11 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
         [System.ComponentModel.Description("50bps")]
         eT50 = 54,
         [System.ComponentModel.Description("Mobile")]
-        Mobile = 55
+        Mobile = 55,
+        [System.ComponentModel.Description("Battery Level")]
+        BatteryLevel = 56,
+        [System.ComponentModel.Description("TS9")]
+        TS9_TELEMETRY = 57
     };
 
     /// <summary>
@@ -555,7 +559,9 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
         [System.ComponentModel.Description("Both Telemetries")]
         eBothTelemetriesEnabled = 38,
         [System.ComponentModel.Description("50bps")]
-        eR50 = 39
+        eR50 = 39,
+        [System.ComponentModel.Description("Valid")]
+        Valid = 40
     };
 
     /// <summary>
@@ -581,7 +587,12 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
     public enum LinkStatusMode
     {
         Telemetry,
-        Navigation
+        Navigation,
+        AllDevices,
+        TrackedDevices,
+        Channel_A,
+        Sounder,
+        Responder
     }
 
     /// <summary>

@@ -203,6 +203,7 @@ namespace Ixmebex.INS.Interface
         NotReceived,
         Error,
         Good,
-        Unavailable
+        Unavailable,
+        Warning
     };
 }

@@ -1,0 +1,140 @@
+/*
+ * Beacon table logic under the WPF panel (016): the CSV beacon export row format read back through
+ * 097's parser into the import's field rules, the battery and transducer names both ways, and the
+ * user-defined group naming rules of UICategoryHelper.
+ */
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Ixmebex.Acoustics.Interfaces;
+using Ixmebex.BeaconSetup;
+using Ixmebex.DeviceManager.BeaconInterface;
+using Ixmebex.NReferenceFrame;
+using Ixmebex.UID;
+using Microsoft.VisualStudio.TestTools.UnitTesting;
+using Moq;
+using SimpleCsvReader;
+
+namespace Ixmebex.Tests
+{
+    [TestClass]
+    public class BeaconSetupTests
+    {
+        private static Dictionary<string, string> WriteAndReadBack(Dictionary<string, string> values)
+        {
+            List<string> header = CsvExport.GenerateHeaderFields();
+            List<string> row = header.Select(h => values.ContainsKey(h) ? values[h] : string.Empty).ToList();
+            string path = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllLines(path, new[] { CsvExport.CreateRowFromFields(header), CsvExport.CreateRowFromFields(row) });
+                using (TextReader reader = new StreamReader(path))
+                {
+                    CsvParser parser = new CsvParser(reader, ',');
+                    string[] names = parser.ReadLine();
+                    string[] fields = parser.ReadLine();
+                    Assert.AreEqual(names.Length, fields.Length);
+                    Dictionary<string, string> dict = new Dictionary<string, string>();
+                    for (int i = 0; i < names.Length; i++)
+                    {
+                        dict.Add(names[i], fields[i]);
+                    }
+                    return dict;
+                }
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        // M4: a beacon written in the export's row format comes back with its settings.
+        [TestMethod]
+        public void CsvExportRow_ImportsBackWithTheSameSettings()
+        {
+            Dictionary<string, string> dict = WriteAndReadBack(new Dictionary<string, string>
+            {
+                { "Beacon Address", "2405" },
+                { "Beacon Name Prefix", "Bcn, \"A\"" },
+                { "Frequency Band", "LMF" },
+                { "Interrogate SignalType", "Wideband 2+" },
+                { "Transducer", DeviceManager.BeaconInterface.TransducerType.Directional.GetTransducerTypeDescription() },
+                { "Comments", "[Exported at 2026-01-02 03:04:05 UTC] : " },
+            });
+
+            BeaconImportData info;
+            ResultInfo result = dict.UpdateFromDictionary(out info);
+
+            Assert.IsTrue(result.Success, result.Summary);
+            Assert.AreEqual(2405, (int)info.Address);
+            Assert.AreEqual("Bcn, \"A\"", info.BeaconPrefixName);
+            Assert.AreEqual(Frequency_Band.LMF, info.FreqBand);
+            Assert.AreEqual(SignalType.Wideband2Plus, info.InterrogateSignalType);
+            Assert.AreEqual(DeviceManager.BeaconInterface.TransducerType.Directional, info.Transducer);
+        }
+
+        // Import refusals: no address, an address outside the 14-address blocks (base 1800 to
+        // 3100 and 5000 to 6300 in steps of 100), a non-numeric address, an unknown band.
+        [TestMethod]
+        public void CsvImportRow_WithoutValidAddressOrWithBadBand_IsRefused()
+        {
+            BeaconImportData info;
+            Assert.IsFalse(new Dictionary<string, string> { { "Beacon Name Prefix", "B" } }.UpdateFromDictionary(out info).Success);
+            foreach (string address in new[] { "12", "2400", "2415", "3201", "abc" })
+            {
+                Assert.IsFalse(new Dictionary<string, string> { { "Beacon Address", address } }.UpdateFromDictionary(out info).Success, address);
+            }
+            foreach (string address in new[] { "1801", "3114", "5001", "6314" })
+            {
+                Assert.IsTrue(new Dictionary<string, string> { { "Beacon Address", address } }.UpdateFromDictionary(out info).Success, address);
+            }
+            Assert.IsFalse(new Dictionary<string, string> { { "Beacon Address", "2405" }, { "Frequency Band", "XYZ" } }.UpdateFromDictionary(out info).Success);
+        }
+
+        [TestMethod]
+        public void BatteryAndTransducerNames_RoundTrip()
+        {
+            foreach (Battery_Type type in new[] { Battery_Type.LithiumIon, Battery_Type.Lithium, Battery_Type.Alkaline, Battery_Type.NiMH })
+            {
+                Assert.AreEqual(type, beaconImportExtensions.GetBatteryType(type.GetBatteryType()));
+            }
+            Assert.AreEqual(string.Empty, Battery_Type.NiCad.GetBatteryType());
+            Assert.AreEqual((Battery_Type)(-1), beaconImportExtensions.GetBatteryType("UNKNOWN"));
+            Assert.AreEqual("TiDirectional", DeviceManager.BeaconInterface.TransducerType.TiDirectional.GetTransducerTypeDescription());
+        }
+
+        private static IReferenceFrameManager Categories(params string[] userGroups)
+        {
+            Mock<IReferenceFrameManager> rfm = new Mock<IReferenceFrameManager>();
+            List<long> ids = new List<long> { ReferenceFrameData.UICategoryDefinedByDeployment, ReferenceFrameData.UICategoryDiscovered };
+            rfm.Setup(m => m.GetUICategoryName(ReferenceFrameData.UICategoryDefinedByDeployment)).Returns("Defined By Deployment");
+            rfm.Setup(m => m.GetUICategoryName(ReferenceFrameData.UICategoryDiscovered)).Returns("Discovered");
+            for (int i = 0; i < userGroups.Length; i++)
+            {
+                long id = 100 + i;
+                ids.Add(id);
+                rfm.Setup(m => m.GetUICategoryName(id)).Returns(userGroups[i]);
+            }
+            rfm.Setup(m => m.GetAllUICategories()).Returns(ids);
+            rfm.Setup(m => m.GetAllReferenceFrames()).Returns(new List<ReferenceFrameUID>());
+            return rfm.Object;
+        }
+
+        // Group naming: the next free "Group n", and the names a user group may not take.
+        [TestMethod]
+        public void UICategoryHelper_GroupNamesAvoidTakenAndReservedNames()
+        {
+            IReferenceFrameManager rfm = Categories("group 1", "Group 2");
+            string reason;
+
+            Assert.AreEqual("Group 3", UICategoryHelper.GetNewUniqueCategoryName(rfm));
+            Assert.IsTrue(UICategoryHelper.NameAlreadyExists(rfm, "GROUP 2", out reason));
+            Assert.IsTrue(UICategoryHelper.NameAlreadyExists(rfm, "My discovered ones", out reason));
+            Assert.IsTrue(UICategoryHelper.NameAlreadyExists(rfm, "Mobiles", out reason));
+            Assert.IsTrue(UICategoryHelper.NameAlreadyExists(rfm, "North array", out reason));
+            Assert.IsFalse(UICategoryHelper.NameAlreadyExists(rfm, "North field", out reason));
+            Assert.AreEqual(2, UICategoryHelper.GetUserDefinedCategoryTupleList(rfm).Count);
+        }
+    }
+}
