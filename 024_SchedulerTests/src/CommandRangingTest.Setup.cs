@@ -1,6 +1,6 @@
 /*
  * The set-up half of 024's command-ranging tests: a command-ranging scheduler over a mocked system
- * in telemetry interrogation mode with one SMS-tracking beacon (address 7, update rate 5 s) and
+ * in telemetry interrogation mode with one beacon (address 7, update rate 5 s) and
  * the real time provider. The beacon's scheduled telemetry commands are collected into the send
  * time and payload lists. With synchronisation on, ranging is synchronised to a 1 s window with no
  * offset. With a prediction, the beacon is predicted at 1.2 deg N, 3.4 deg E, 5.6 m deep on
@@ -10,6 +10,7 @@ using System;
 using System.Collections.Generic;
 using Ixmebex.Acoustics.Interfaces;
 using Ixmebex.DeviceManager.BeaconInterface;
+using Ixmebex.DeviceManager.Interface;
 using Ixmebex.Helpers;
 using Ixmebex.Observations;
 using Ixmebex.Scheduler;
@@ -32,9 +33,10 @@ namespace SchedulerTests
             DeviceUID beaconUid = new DeviceUID(1001);
 
             Mock<IBeacon> beacon = new Mock<IBeacon>();
+            beacon.As<IDevice>();
             beacon.Setup(b => b.Address).Returns(new Beacon_Address(BeaconAddress, null));
             beacon.Setup(b => b.GetDeviceInstanceUID()).Returns(beaconUid);
-            beacon.Setup(b => b.GetCurrentSettings()).Returns(new BeaconProperties() { SmsTrackingEnabled = true });
+            beacon.Setup(b => b.GetCurrentSettings()).Returns(new BeaconProperties());
             beacon.Setup(b => b.ScheduleTelemetry(It.IsAny<PCInstrumentTime>(), It.IsAny<ICommandParameters>(), It.IsAny<IChannel>(),
                     It.IsAny<List<IReplyChannelInfo>>(), It.IsAny<ushort>()))
                 .Callback((PCInstrumentTime t, ICommandParameters p, IChannel i, List<IReplyChannelInfo> r, ushort e) => { sent.Add(t); payloads.Add(p); })
@@ -47,7 +49,7 @@ namespace SchedulerTests
             system.Setup(s => s.TimeSyncWindowOffsetSeconds).Returns(0.0);
             system.Setup(s => s.TimeProvider).Returns(time);
             system.Setup(s => s.GetMobileAndRefTransponders(true)).Returns(new List<DeviceUID>() { beaconUid });
-            system.Setup(s => s.GetDevice(beaconUid)).Returns(beacon.Object);
+            system.Setup(s => s.GetDevice(beaconUid)).Returns((IDevice)beacon.Object);
             system.Setup(s => s.GetTpdrsUpdateRate(beaconUid)).Returns(TimeSpan.FromSeconds(5));
 
             if (prediction)

@@ -934,7 +934,7 @@ namespace Ixmebex.Scheduler
                                     vehicleUID,
                                     null,
                                     null,
-                                    AlarmModel.eSeverity.WARNING,
+                                    AlarmModel.eSeverity.Warning,
                                     eSchedulerAlarms.VEHICLE_TAKEN_OFFLINE,
                                     alarmArgList);
                                 // Each alarm UID is recorded in the registers against the vehicle
@@ -952,7 +952,7 @@ namespace Ixmebex.Scheduler
                                 uDev,
                                 null,
                                 null,
-                                AlarmModel.eSeverity.WARNING,
+                                AlarmModel.eSeverity.Warning,
                                 eSchedulerAlarms.BEACON_TAKEN_OFFLINE,
                                 alarmArgList);
                             m_Registers.AddTransponderOfflineAlarm(uDev, alarmUID);

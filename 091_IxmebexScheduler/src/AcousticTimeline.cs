@@ -91,7 +91,7 @@ namespace Ixmebex.Scheduler
 
 			ApplicationSerializer ser = ApplicationSerializer.Open(false);
 			if (ser != null)
-			{ m_NSHResponseTime = TimeSpan.FromMilliseconds(int.Parse(ser.GetSettingsData("ScheduledWindowCommonSettings", "ReplySolicitationTiming", "Primary")));
+			{ m_NSHResponseTime = TimeSpan.FromMilliseconds(int.Parse(ser.GetSettingsData("ScheduledWindowCommonSettings", "ReplySolicitationTiming", "80")));
 			}
 		}
 

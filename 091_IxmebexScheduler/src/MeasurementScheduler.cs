@@ -116,7 +116,7 @@ namespace Ixmebex.Scheduler
             {
                 // A beacon with no device reference frame counts as LISTEN; see
                 // GetMRAMSNodeCollectionMethod.
-                if (GetMRAMSNodeCollectionMethod(BOP) == MonitoringCollectionMethod.LISTEN)
+                if (GetMRAMSNodeCollectionMethod(BOP) == MonitoringCollectionMethod.Opportunistic)
                 {
                     AddListenCollector(BOP);
                 }
@@ -128,7 +128,7 @@ namespace Ixmebex.Scheduler
             }
             if (LFJ != null)
             {
-                if (GetMRAMSNodeCollectionMethod(LFJ) == MonitoringCollectionMethod.LISTEN)
+                if (GetMRAMSNodeCollectionMethod(LFJ) == MonitoringCollectionMethod.Opportunistic)
                 {
                     AddListenCollector(LFJ);
                 }
@@ -334,7 +334,7 @@ namespace Ixmebex.Scheduler
         /// </summary>
         MonitoringCollectionMethod GetMRAMSNodeCollectionMethod(DeviceUID MRAMSNodeUID)
         {
-            MonitoringCollectionMethod eCollectionMethod = MonitoringCollectionMethod.LISTEN;
+            MonitoringCollectionMethod eCollectionMethod = MonitoringCollectionMethod.Opportunistic;
 
             IReferenceFrameManager pReferenceFrameManager = m_ISystem.ReferenceFrameManager;
             if (pReferenceFrameManager != null)

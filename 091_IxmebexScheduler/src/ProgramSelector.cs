@@ -87,7 +87,7 @@ namespace Ixmebex.Scheduler
             {
                 // RC is chosen only when RC.I returns true and fast start is allowed; every other
                 // case here uses ProgramVehicleStarter.
-                if (RC.I(m_ISystem, m_pFilterStatus, m_pRegisters))
+                if (RC.AreDevicesLocked(m_ISystem, m_pFilterStatus, m_pRegisters))
                 {
                     if (AllowFastStart)
                     {
@@ -108,7 +108,7 @@ namespace Ixmebex.Scheduler
                 if (!bMobileStarting)
                 {
                     // QC.I is evaluated first, even when fast start is off.
-                    if (QC.I(m_ISystem, m_pFilterStatus) && AllowFastStart)
+                    if (QC.AreDevicesLocked(m_ISystem, m_pFilterStatus) && AllowFastStart)
                     {
                         oProgrammer = new QC(pAcousticCycle, m_ISystem, m_pRegisters, m_pFilterStatus);
                     }

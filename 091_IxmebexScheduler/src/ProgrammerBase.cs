@@ -774,7 +774,7 @@ namespace Ixmebex.Scheduler
                 {
                     Ixmebex.Acoustics.Interfaces.ChannelEnumerate nChannelEnumerate = oReplyChannel.ChannelEnum;
 
-                    if (oReplyChannel.Band != Ixmebex.Acoustics.Interfaces.Frequency_Band.Band_16k)
+                    if (oReplyChannel.Band != Ixmebex.Acoustics.Interfaces.Frequency_Band.LMF)
                     {
                         if (oSeen.Contains(nChannelEnumerate))
                         {

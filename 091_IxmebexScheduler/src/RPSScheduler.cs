@@ -154,9 +154,9 @@ namespace Ixmebex.Scheduler
       {
             Ixmebex.DeviceManager.Sensors.SensorType.Depth,
             Ixmebex.DeviceManager.Sensors.SensorType.Temperature,
-            Ixmebex.DeviceManager.Sensors.SensorType.Battery,
-            Ixmebex.DeviceManager.Sensors.SensorType.Sound,
-            Ixmebex.DeviceManager.Sensors.SensorType.PitchRoll
+            Ixmebex.DeviceManager.Sensors.SensorType.BatteryVoltage,
+            Ixmebex.DeviceManager.Sensors.SensorType.SoundVelocity,
+            Ixmebex.DeviceManager.Sensors.SensorType.RollPitch
       };
 
       /// <summary>
@@ -361,14 +361,14 @@ namespace Ixmebex.Scheduler
                {
                   pcInstTimeMinimum = PCInstrumentTime.MinValue;
                }
-               else if( this.m_riserMode == RiserProfilingMode.Active && !this.m_RPSPriority )
+               else if( this.m_riserMode == RiserProfilingMode.Auto && !this.m_RPSPriority )
                {
                   // Waits for both the repeat period since the run started and the separation
                   // since the last interrogation. For example, start 10:00:00 + 600 s and last
                   // 10:03:00 + 30 s give max(10:10:00, 10:03:30) = 10:10:00.
                   pcInstTimeMinimum = PCInstrumentTime.Max(this.m_startRPSTime + this.m_riserCollectionInterval, this.m_transponderDataTime + this.m_riserSeparationInterval);
                }
-               else if( this.m_riserMode == RiserProfilingMode.Active )
+               else if( this.m_riserMode == RiserProfilingMode.Auto )
                {
                   // With priority set, the separation gap is dropped and only the repeat period is
                   // enforced.
@@ -379,7 +379,7 @@ namespace Ixmebex.Scheduler
             {
                // With the queues empty, a new fill is allowed at once in priority or Idle mode;
                // otherwise it waits one separation interval after the last interrogation.
-               if( this.m_RPSPriority || this.m_riserMode == RiserProfilingMode.Idle )
+               if( this.m_RPSPriority || this.m_riserMode == RiserProfilingMode.Manual )
                {
                   pcInstTimeMinimum = PCInstrumentTime.MinValue;
                }
@@ -485,7 +485,7 @@ namespace Ixmebex.Scheduler
                      }
                      foreach (Ixmebex.DeviceManager.Sensors.SensorData sensor in sensors)
                      {
-                        if (sensor.Sensor == Ixmebex.DeviceManager.Sensors.SensorType.Aquadopp)
+                        if (sensor.Sensor == Ixmebex.DeviceManager.Sensors.SensorType.CurrentMeter)
                         {
                            this.m_queue[2].Add(beacon);
                            this.m_queue[3].Add(beacon);
@@ -528,7 +528,7 @@ namespace Ixmebex.Scheduler
          IDeviceReferenceFrame riserBeacon = rf as IDeviceReferenceFrame;
          // Beacons whose riser node type is not Normal are not interrogated here; the call still
          // reports success.
-         if( riserBeacon != null && riserBeacon.GetRiserProfilingNodeType() != RiserProfilingNodeType.Normal )
+         if( riserBeacon != null && riserBeacon.GetRiserProfilingNodeType() != RiserProfilingNodeType.Riser )
          {
             return true;
          }
@@ -749,7 +749,7 @@ namespace Ixmebex.Scheduler
 
                      // TRANSPONDER passes true and 5 where a BEACON task passes false and null;
                      // the call blocks until the reply or a failure.
-                     success = beacon.GetSensorMeasurementSynchronously( sensors, oEvent.Start, false, ref observations, task == TaskTypes.TRANSPONDER, task == TaskTypes.TRANSPONDER ? 5 : (int?)null ); 
+                     success = beacon.GetSensorMeasurementSynchronously( sensors, oEvent.Start, false, out observations, task == TaskTypes.TRANSPONDER, task == TaskTypes.TRANSPONDER ? 5 : (int?)null ); 
                      Trace.WriteLine( "cmdMeasAndWaitResponse result = " + success );
                      // Set when any returned observation marks itself invalid. Kinds not listed
                      // below never set it.
@@ -975,7 +975,7 @@ namespace Ixmebex.Scheduler
                   bool hasAquadopp = false;
                   foreach( Ixmebex.DeviceManager.Sensors.SensorData sensor in sensors )
                   {
-                     if( sensor.Sensor == Ixmebex.DeviceManager.Sensors.SensorType.Aquadopp )
+                     if( sensor.Sensor == Ixmebex.DeviceManager.Sensors.SensorType.CurrentMeter )
                      {
                         hasAquadopp = true;
                         break;
@@ -998,7 +998,7 @@ namespace Ixmebex.Scheduler
 
                      List<IDataItem> observations = null;
                      // m_span is the value copied from the averaging setting at the last refill.
-                     success = beacon.StartOrReadAquadoppSynchronously( start, read, m_span, oEvent.Start, false, ref observations ); 
+                     success = beacon.StartOrReadAquadoppSynchronously( start, read, m_span, oEvent.Start, false, out observations ); 
                      Trace.WriteLine( "startOrReadAquadoppSynchronously result = " + success + " startVal=" + start.ToString() + " readVal=" + read.ToString());
 
                      // A successful start records the time that gates the matching read; a
@@ -1146,7 +1146,7 @@ namespace Ixmebex.Scheduler
             // The device name is passed as both alarm parameters.
             parameters.Add(name);
             parameters.Add( name );
-            rf.RaiseAlarm( alarm, Ixmebex.AlarmModel.eSeverity.ES_TRIP, parameters, null ); 
+            rf.RaiseAlarm( alarm, Ixmebex.AlarmModel.eSeverity.Critical, parameters, null ); 
          }
       }
 

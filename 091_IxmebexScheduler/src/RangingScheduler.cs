@@ -445,7 +445,7 @@ namespace Ixmebex.Scheduler
 
                             // The event carries the 1-based cycle number formatted invariantly, so
                             // index 2 is reported as "3".
-                            m_ISystem.RaiseEvent(null, null, null, SysIntEventsEnum.INTERROGATION_COMMAND_TIME_OUT, new List<string> { (i + 1).ToString(CultureInfo.InvariantCulture) });
+                            m_ISystem.RaiseEvent(null, null, null, SysIntEventsEnum.eSchAbortedAcouCycle, new List<string> { (i + 1).ToString(CultureInfo.InvariantCulture) });
                         }
                     }
                 }
@@ -488,7 +488,7 @@ namespace Ixmebex.Scheduler
 
                 // Find a free ranging cycle
                 if (pAcousticCycle != null &&
-                    pAcousticCycle.State == AcousticCycle.RangingState.Free)
+                    pAcousticCycle.State == AcousticCycle.RangingState.Available)
                 {
                     // Is it OK to do it now, in terms of dead time and guard time?
                     if (!IsTooSoonToStart())
@@ -603,7 +603,7 @@ namespace Ixmebex.Scheduler
             {
                 var voAcousticCycle = m_AcousticCycles[i];
                 if (voAcousticCycle != null &&
-                    voAcousticCycle.State == AcousticCycle.RangingState.Free)
+                    voAcousticCycle.State == AcousticCycle.RangingState.Available)
                 {
                     return false;
                 }
@@ -738,7 +738,7 @@ namespace Ixmebex.Scheduler
                     {
                         var message = "Range slot done but don't know which range event it is for";
                     
-                        this.m_ISystem.RaiseEvent(new EventModel.Event(null, null, null, eEventType.SCHEDULER, message, false));
+                        this.m_ISystem.RaiseEvent(new EventModel.Event(null, null, null, eEventType.acoustic, message, false));
                     }
                 }
                 catch (Exception ex)

@@ -248,7 +248,7 @@ namespace Ixmebex.Scheduler
                         // HasFlag only tests for this bit. For example, a change marked
                         // ACOUSTIC_COMMUNICATIONS_MODE together with any other fields still
                         // notifies the negotiator, and a change without that bit does not.
-                        if ((ea as ReferenceFrameManagerChangedEventArgs).ModifiedField.HasFlag(ReferenceFrameManagerModifiedField.ACOUSTIC_COMMUNICATIONS_MODE))
+                        if ((ea as ReferenceFrameManagerChangedEventArgs).ModifiedField.HasFlag(ReferenceFrameManagerPropertyField.MonitoringConfig))
                             m_Negotiator.NotifyMRAMSConfigChanged();
                     }
                         
@@ -276,7 +276,7 @@ namespace Ixmebex.Scheduler
                         // This is the per-frame counterpart of the manager check above: an
                         // ACOUSTIC_MODE bit on any frame change sends the same negotiator
                         // notification.
-                        if ((ea as ReferenceFrameChangedEventArgs).ModifiedField.HasFlag(ReferenceFrameModifiedField.ACOUSTIC_MODE))
+                        if ((ea as ReferenceFrameChangedEventArgs).ModifiedField.HasFlag(ReferenceFramePropertyField.MonitoringConfig))
                             m_Negotiator.NotifyMRAMSConfigChanged();
                     }
 
@@ -545,7 +545,7 @@ namespace Ixmebex.Scheduler
                     {
                         foreach (IDeviceList deviceList in args.DeviceList)
                         {
-                            uint nNavCount = deviceList.EnabledForTracking;
+                            bool nNavCount = deviceList.EnabledForTracking;
                             bool bMobile = deviceList.Mobile;
                             ReferenceFrameUID rfuid = deviceList.ReferenceFrameUID;
                         }
@@ -671,7 +671,7 @@ namespace Ixmebex.Scheduler
                                                     targetUID,
                                                     null,
                                                     null,
-                                                    eSeverity.SEVERITY_ERROR,
+                                                    eSeverity.Error,
                                                     eSchedulerAlarms.NO_TIME_SYNCHRONISATION,
                                                     null);
                                         }

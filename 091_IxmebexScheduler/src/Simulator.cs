@@ -723,7 +723,7 @@ namespace Ixmebex.Scheduler
                 foreach (DeviceUID deviceUID in pitchRollObs)
                 {
                     IPitchRollObs pitchRoll = new PitchRollObs();
-                    pitchRoll.AttitudeType = AttitudeType.MostAccurate;
+                    pitchRoll.AttitudeType = AttitudeType.Undefined;
                     pitchRoll.SourceUID = deviceUID;
                     pitchRoll.TimeStamp = TxTime;
                     pitchRollObsRequests.Add(pitchRoll);

@@ -174,7 +174,7 @@ namespace Ixmebex.Scheduler
             var oAppSet = ApplicationSettings.ApplicationSerializer.Open(false);
             if (null != oAppSet)
             {
-                m_bCanPingStack = bool.Parse(oAppSet.GetSettingsData("Observations       ", "can_ping_stack     ", "              0"));
+                m_bCanPingStack = bool.Parse(oAppSet.GetSettingsData("Observations       ", "can_ping_stack     ", "False"));
                 m_bForceSingleInterrogate = bool.Parse(oAppSet.GetSettingsData("Observations       ", "ForceSingleInterrogate"));
                 m_nRxWindow = int.Parse(oAppSet.GetSettingsData("Observations       ", "RxWindow_ms         "));
                 m_bHPTLockedPlanner = bool.Parse(oAppSet.GetSettingsData("Observations       ", "HPTLockedPlanner   "));
@@ -1665,7 +1665,7 @@ namespace Ixmebex.Scheduler
         /// </summary>
         public Range_Power GetTxPower(DeviceUID pUID)
         {
-            Range_Power nPower = Range_Power.Full_Power;
+            Range_Power nPower = Range_Power.Max;
 
             if (pUID is VirtualBeaconDeviceUID)
             {
@@ -1779,7 +1779,7 @@ namespace Ixmebex.Scheduler
             IDevice pDevice = GetDevice(pTransponderUID);
             if (null != pDevice)
             {
-                ICommunicationDevice icd = pDevice.GetCommsInterface(PortAllocation.Responder);
+                ICommunicationDevice icd = pDevice.GetCommsInterface(PortAllocation.Secondary);
                 if (null != icd)
                 {
                     u = FrequencyChart.GetResponderChannel(icd.GetName());
@@ -3096,7 +3096,7 @@ namespace Ixmebex.Scheduler
                 if (m_telemetryAndStandardRangingAlarm == null)
                 {
                     List<string> pValues = new List<string>() { message, message };
-                    m_telemetryAndStandardRangingAlarm = RaiseAlarm(sourceUID, null, null, eSeverity.Serious, eSchedulerAlarms.TELEMETRY_AND_STANDARD_RANGING, pValues);
+                    m_telemetryAndStandardRangingAlarm = RaiseAlarm(sourceUID, null, null, eSeverity.High, eSchedulerAlarms.TELEMETRY_AND_STANDARD_RANGING, pValues);
                 }
             }
             else

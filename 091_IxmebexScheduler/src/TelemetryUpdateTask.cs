@@ -162,7 +162,7 @@ namespace Ixmebex.Scheduler
 
             // Create an alarm if one is not present already
             if (m_Alarm_TrackingNotAvailable == null)
-                m_Alarm_TrackingNotAvailable = m_ISystem.RaiseAlarm(new UID.PhysicalObjectUID(m_ISystem.ComponentUID.Value), null, null, AlarmModel.eSeverity.eActivity, eSchedulerAlarms.TELEMETERY_TRACKING_NOT_AVAILABLE, new List<string>());
+                m_Alarm_TrackingNotAvailable = m_ISystem.RaiseAlarm(new UID.PhysicalObjectUID(m_ISystem.ComponentUID.Value), null, null, AlarmModel.eSeverity.INFO, eSchedulerAlarms.TELEMETERY_TRACKING_NOT_AVAILABLE, new List<string>());
         }
 
         /// <summary>
@@ -307,7 +307,7 @@ namespace Ixmebex.Scheduler
             InterrogationMode imode = m_ISystem.GetInterrogationMode();
 
             // Only telemetry track when in passive
-            if (imode != InterrogationMode.Passive)
+            if (imode != InterrogationMode.Telemetry)
             {
                 // Leaving passive mode clears both alarms, so no alarm about telemetry tracking
                 // stays raised while telemetry tracking is not in use.
@@ -536,7 +536,7 @@ namespace Ixmebex.Scheduler
                 if (!IsPositionDeviceAvailable() && m_Alarm_NoTelemetryRangingNoGNSS == null && isSMSTracking)
                 {
                     List<string> args = new List<string>();
-                    m_Alarm_NoTelemetryRangingNoGNSS = m_ISystem.RaiseAlarm(physicalUid, null, null, AlarmModel.eSeverity.eError, eSchedulerAlarms.NO_TELEMETRY_RANGING_NO_GNSS, args);
+                    m_Alarm_NoTelemetryRangingNoGNSS = m_ISystem.RaiseAlarm(physicalUid, null, null, AlarmModel.eSeverity.Error, eSchedulerAlarms.NO_TELEMETRY_RANGING_NO_GNSS, args);
                 }
                 else if (IsPositionDeviceAvailable() || !isSMSTracking)
                     ClearTrackingAlarm();

@@ -51,7 +51,7 @@ namespace Ixmebex.Scheduler
             {
                 // Subscribing here keeps m_NextInterval in step with interval edits made after
                 // construction.
-                refframeMgr.SubscribeTo_ReferenceFrameChanged(OnReferenceFrameChanged);
+                refframeMgr.SubscribeTo_ReferenceFrameChanged(OnReferenceFrameChanged, 0);
             }
 
             ApplicationSerializer serializer = ApplicationSerializer.Open(false);
@@ -232,7 +232,7 @@ namespace Ixmebex.Scheduler
                 if (Redundancy.IsMaster)
                 {
                     // Use the references frame as the 'device' the alarm is from. The alarm itself is managed and senf from the Reference Frame.
-                    oReferenceFrame.RaiseAlarm(eTrackerAlarms.UNABLE_TO_CORRECT_STABILITY_FOR_TRACKED_DEVICE, eSeverity.SEV_WARNING, oAlarmArgs);
+                    oReferenceFrame.RaiseAlarm(eTrackerAlarms.UNABLE_TO_CORRECT_STABILITY_FOR_TRACKED_DEVICE, eSeverity.Warning, oAlarmArgs, null);
                 }
             }
         }

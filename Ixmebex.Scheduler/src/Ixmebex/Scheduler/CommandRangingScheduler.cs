@@ -1,8 +1,8 @@
 /*
- * Ranges SMS-tracking beacons by command while the system is in telemetry interrogation mode: on
- * each pass it sends one beacon its predicted position (latitude, longitude, depth and the time of
- * the prediction) as a scheduled telemetry command, and the beacon's reply gives the range. The
- * send time is 100 ms ahead, or, when ranging is time-synchronised, the start of the next sync
+ * Ranges beacons by command while the system is in telemetry interrogation mode (the mode the
+ * system takes when its transponders are SMS-tracking): on each pass it sends one beacon its
+ * predicted position (latitude, longitude, depth and the time of the prediction) as a scheduled
+ * telemetry command, and the beacon's reply gives the range. The send time is 100 ms ahead, or, when ranging is time-synchronised, the start of the next sync
  * window; a send is committed only if that time falls within 200 ms, otherwise a later pass takes
  * it. Each beacon is commanded at most once per its update rate, counted between send times and
  * kept per beacon address in m_lastCommandRanging; of the beacons that are due, the one commanded
@@ -62,7 +62,7 @@ namespace Ixmebex.Scheduler
             foreach (DeviceUID uid in m_ISystem.GetMobileAndRefTransponders(true))
             {
                 IBeacon beacon = m_ISystem.GetDevice(uid) as IBeacon;
-                if (beacon == null || beacon.Address == null || !beacon.GetCurrentSettings().SmsTrackingEnabled)
+                if (beacon == null || beacon.Address == null)
                     continue;
 
                 PCInstrumentTime last;

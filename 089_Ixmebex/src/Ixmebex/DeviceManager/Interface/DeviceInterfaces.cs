@@ -167,6 +167,10 @@ namespace Ixmebex.DeviceManager.Interface
         Aiding = 0x80UL,
         Position = 0x100UL,
         Attitude = 0x200UL,
+        UpdateObservations = 0x400UL,
+        ParsedObservations = 0x800UL,
+        INSRawOutput = 0x1000UL,
+        INSCookedOutput = 0x2000UL,
         ConnectedAndSimulated = All
     }
 
@@ -181,6 +185,7 @@ namespace Ixmebex.DeviceManager.Interface
         Six,
         iWand,
         GenerationII,
+        DENOVO_TRANSCEIVER,
         e5G = Five,
         e6G = Six,
         ix = iWand
@@ -217,7 +222,13 @@ namespace Ixmebex.DeviceManager.Interface
         /// </summary>
         Notification = 9,
         RejectedMismatch = 10,
-        RejectedCrcError = 11
+        RejectedCrcError = 11,
+        Value_Integration = 12,
+        Value_Deployment = 13,
+        Value_Deployed = 14,
+        Value_Recovery = 15,
+        Value_Releasing = 16,
+        Value_Recovered = 17
     }
 
     /// <summary>

@@ -467,7 +467,8 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
         [System.ComponentModel.Description("Battery Level")]
         BatteryLevel = 56,
         [System.ComponentModel.Description("TS9")]
-        TS9_TELEMETRY = 57
+        TS9_TELEMETRY = 57,
+        Enabled = 58
     };
 
     /// <summary>
