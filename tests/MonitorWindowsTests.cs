@@ -28,6 +28,7 @@ namespace Tests
     using Ixmebex.UI;
     using Ixmebex.UID;
     using Ixmebex.UIControls;
+    using Point3D = Ixmebex.UIControls.Point3D;
     using Microsoft.VisualStudio.TestTools.UnitTesting;
     using Moq;
 

@@ -57,7 +57,7 @@ namespace PingerTrackingTool
             this.m_PingerLocationChart.BottomRightInfoTextDataFontHeight = 48F;
             this.m_PingerLocationChart.BottomRightInfoTextLabelFontHeight = 18F;
             this.m_PingerLocationChart.BottomRightLabel = "";
-            this.m_PingerLocationChart.ChartOrientation = Ixmebex.UI.ChartOrientation.HeadingUp;
+            this.m_PingerLocationChart.ChartOrientation = Ixmebex.UI.ChartOrientation.ShipBowUp;
             this.m_PingerLocationChart.GridStyle = Ixmebex.UI.GridStyle.NoGrid;
             this.m_PingerLocationChart.HighQualityRendering = true;
             this.m_PingerLocationChart.InteractionMode = Ixmebex.UI.UIMode.Normal;

@@ -90,7 +90,7 @@ namespace Ixmebex.UIPropertyControls
             bool isUdp = false;
 
             Ixmebex.Communication.ICommunicationDevice cs =
-                m_DeviceProvider.GetDataPortSettings(uid, PortAllocation.Port_A);
+                m_DeviceProvider.GetDataPortSettings(uid, PortAllocation.Primary);
 
             if (cs != null)
             {
@@ -121,7 +121,7 @@ namespace Ixmebex.UIPropertyControls
                     // through UpdateCommunicationsDisplay.
                     m_UDPRadioButton.Checked = true;
 
-                    string dataPortString = Device.DataPort(PortAllocation.Port_A);
+                    string dataPortString = Device.DataPort(PortAllocation.Primary);
                     if (!string.IsNullOrEmpty(dataPortString))
                         UpdateUdpSettings(dataPortString);
                 }
@@ -171,7 +171,7 @@ namespace Ixmebex.UIPropertyControls
                 {
                     m_UDPRadioButton.Checked = true;
 
-                    string dataPortString = Device.DataPort(PortAllocation.Port_A);
+                    string dataPortString = Device.DataPort(PortAllocation.Primary);
                     if (!string.IsNullOrEmpty(dataPortString))
                         UpdateUdpSettings(dataPortString);
                 }
@@ -224,7 +224,7 @@ namespace Ixmebex.UIPropertyControls
                 string comms =
                     EthernetHelpers.FormatUDPSettings(transferMode, ip.ToString(), (int)m_UDPTransmitPort.Value, transferMode, ip.ToString(), (int)m_UDPReceivePort.Value, "");
 
-                m_DeviceProvider.AssignDataChannel(Device.UID, comms, PortAllocation.Port_A);
+                m_DeviceProvider.AssignDataChannel(Device.UID, comms, PortAllocation.Primary);
             }
 
             // Only a copy of the properties is changed and then queued, so the enable flag takes

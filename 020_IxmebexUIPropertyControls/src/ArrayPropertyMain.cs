@@ -39,10 +39,10 @@ namespace Ixmebex.UIPropertyControls
             if (reference == null || args == null)
                 return;
 
-            if ((args.ModifiedField & ReferenceFrameChangedEventArgs.FieldEnum.WholeName) != 0)
+            if ((args.ModifiedField & ReferenceFramePropertyField.Name) != 0)
                 UpdateName(m_Name, reference);
 
-            if ((args.ModifiedField & ReferenceFrameChangedEventArgs.FieldEnum.State) != 0)
+            if ((args.ModifiedField & ReferenceFramePropertyField.TrackingState) != 0)
             {
                 m_TrackingStateCombo.Clear();
                 List<string> temp = new List<string>(EnumSupport.GetDescriptionAttributesFromEnumType(typeof(Tracking.State)));
@@ -57,7 +57,7 @@ namespace Ixmebex.UIPropertyControls
                 m_TrackingStateCombo.SelectedItem = EnumSupport.GetDescriptionAttributeFromEnumValue((reference.GetState()));
             }
 
-            if ((args.ModifiedField & ReferenceFrameChangedEventArgs.FieldEnum.Cloak) != 0)
+            if ((args.ModifiedField & ReferenceFramePropertyField.Cloak) != 0)
                 m_UseInTrackingCheckBox.Checked = !reference.GetCloak();
         }
         #endregion

@@ -14,8 +14,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.NReferenceFrame;
-using Ixmebex.Attitude;
-using Ixmebex.Core;
 using Ixmebex.UI;
 using System;
 using System.Windows;
@@ -114,7 +112,7 @@ namespace Ixmebex.UIPropertyControls {
             }
 
             // Only the Name field is shown here, so flags for any other field are ignored.
-            if (args.ModifiedField.IsFlagSet(
+            if (args.ModifiedField.HasFlag(
                 ReferenceFramePropertyField.Name)) {
                 UpdateName(m_Name, referenceFrame);
             }
@@ -131,7 +129,7 @@ namespace Ixmebex.UIPropertyControls {
             // can rely on framechanged
             ReferenceFrameChangedEventArgs convargs =
                 new ReferenceFrameChangedEventArgs(
-                args.ChildUID, ReferenceFramePropertyField.AllFields);
+                args.ChildUID, ReferenceFramePropertyField.All);
             // A parent change is turned into a change event carrying AllFields, which has the Name
             // flag set, so the name box is refreshed through the normal path.
             UpdateUIAfterReferenceFrameChanged(convargs);
@@ -184,10 +182,10 @@ namespace Ixmebex.UIPropertyControls {
                     // The first inputs update that arrives while the device is initialised
                     // replaces the red no-data label with the indicators and graphic.
                     UpdateDeploymentMachineControlVisibility(true);
-                    m_powerStatus = devProperties.GetInputStatus(DeploymentMachineInputs.PowerOn);
-                    m_faultStatus = devProperties.GetInputStatus(DeploymentMachineInputs.Fault);
-                    m_upStatus = devProperties.GetInputStatus(DeploymentMachineInputs.Up);
-                    m_downStatus = devProperties.GetInputStatus(DeploymentMachineInputs.Down);
+                    m_powerStatus = devProperties.GetInputStatus(DeploymentMachineInputs.PowerEnable);
+                    m_faultStatus = devProperties.GetInputStatus(DeploymentMachineInputs.HpuFault);
+                    m_upStatus = devProperties.GetInputStatus(DeploymentMachineInputs.SonarIn);
+                    m_downStatus = devProperties.GetInputStatus(DeploymentMachineInputs.SonarOut);
                     m_valveOpenStatus = devProperties.GetInputStatus(DeploymentMachineInputs.ValveOpen);
                     m_valveClosedStatus = devProperties.GetInputStatus(DeploymentMachineInputs.ValveClosed);
 
@@ -284,16 +282,16 @@ namespace Ixmebex.UIPropertyControls {
                         // disabled, as do actions missing from the list.
                         List<ActionAllowed> actions = DeploymentMachine.GetActionAllowed();
                         if (actions.Count > 0){
-                            if (actions.Contains(ActionAllowed.SonarUpAllowed)){
+                            if (actions.Contains(ActionAllowed.PollUp)){
                                 m_upButton.Enabled = true;
                             }
-                            if (actions.Contains(ActionAllowed.SonarDownAllowed)){
+                            if (actions.Contains(ActionAllowed.Polldown)){
                                 m_downButton.Enabled = true;
                             }
-                            if (actions.Contains(ActionAllowed.ValveOpenAllowed)){
+                            if (actions.Contains(ActionAllowed.OpenGate)){
                                 m_openValveButton.Enabled = true;
                             }
-                            if (actions.Contains(ActionAllowed.ValveCloseAllowed)){
+                            if (actions.Contains(ActionAllowed.CloseGate)){
                                 m_closeValveButton.Enabled = true;
                             }
                         }     
@@ -408,7 +406,7 @@ namespace Ixmebex.UIPropertyControls {
             // The device's current properties decide the picture on release. If the Up input is
             // not active yet, the pole returns to PreUpDown; if it is active, Raising stays until
             // the next inputs update sets Up.
-            if (!DeploymentMachine.GetCurrentProperties().GetInputStatus(DeploymentMachineInputs.Up)){
+            if (!DeploymentMachine.GetCurrentProperties().GetInputStatus(DeploymentMachineInputs.SonarIn)){
                 deploymentMachineGraphic1.PoleState = PoleState.PreUpDown;
             }
         }
@@ -448,7 +446,7 @@ namespace Ixmebex.UIPropertyControls {
             m_UserTransactionLog.LogUserTransaction("Deployment machine action", "Sonar Down - OFF");
             m_bUpdateButtonState = true;
             DeploymentMachine.SendDownCommand(false);
-            if (!DeploymentMachine.GetCurrentProperties().GetInputStatus(DeploymentMachineInputs.Down))
+            if (!DeploymentMachine.GetCurrentProperties().GetInputStatus(DeploymentMachineInputs.SonarOut))
             {
                 deploymentMachineGraphic1.PoleState = PoleState.PreUpDown;
             }

@@ -18,7 +18,7 @@ using System.Net;
 using System.Windows.Forms;
 
 using Ixmebex.DeviceManager.Interface;
-using Ixmebex.Environmental.Converters;
+using static Ixmebex.Environmental.Converters;
 using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Helpers;
 using Ixmebex.NReferenceFrame;
@@ -113,12 +113,12 @@ namespace Ixmebex.UIPropertyControls
                     return;
                 }
 
-                if ((args.ModifiedField & ReferenceFrameModifiedFields.NameModified) != 0)
+                if ((args.ModifiedField & ReferenceFramePropertyField.Name) != 0)
                 {
                     UpdateName(m_Name, iRF);
                 }
 
-                if ((args.ModifiedField & ReferenceFrameModifiedFields.DistanceFromParentModifiedFU) != 0)
+                if ((args.ModifiedField & ReferenceFramePropertyField.DistanceFromParent) != 0)
                 {
                     // The offset is copied one axis at a time into the box that
                     // ApplyChangedUISettings later reads back through SetDistanceFromParent.
@@ -128,7 +128,7 @@ namespace Ixmebex.UIPropertyControls
                     m_DistanceFromCRPBox.Z = offset.Z;
                 }
 
-                if ((args.ModifiedField & ReferenceFrameModifiedFields.CloakModified) != 0)
+                if ((args.ModifiedField & ReferenceFramePropertyField.Cloak) != 0)
                 {
                     // A cloaked frame shows as not used in tracking. ApplyChangedUISettings writes
                     // the inverse, so the box and the cloak stay opposite.
@@ -303,7 +303,7 @@ namespace Ixmebex.UIPropertyControls
                         // A fresh copy of the properties is fetched for each observation, only to
                         // check that the device is a pressure-depth sensor before touching the
                         // error box.
-                        IProperties properties = this.PropertyContainer.LookupDevice().GetPropertiesCopy();
+                        DeviceProperties properties = this.PropertyContainer.LookupDevice().GetPropertiesCopy();
                         if (properties is PressureDepthSensorProperties)
                         {
 

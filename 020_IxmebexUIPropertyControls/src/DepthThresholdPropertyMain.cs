@@ -86,7 +86,7 @@ namespace Ixmebex.UIPropertyControls
                     m_HysteresisRangeBox.Range = referenceFrame.GetDepthThresholdHysteresis();
 
                     // Candidates are uncloaked vehicles, beacons and vehicle reference points.
-                    ReferenceFrameUIDCollection allEligibleReferenceFrames = m_ReferenceFrameManager.GetAllUncloakedReferenceFrames();
+                    List<ReferenceFrameUID> allEligibleReferenceFrames = m_ReferenceFrameManager.GetAllUncloakedReferenceFrames();
                     List<ReferenceFrameUID> listAllEligibleReferenceFrames = allEligibleReferenceFrames.FindAll(delegate(ReferenceFrameUID u)
                     {
                         return ((u is VehicleReferenceFrameUID) ||
@@ -210,7 +210,7 @@ namespace Ixmebex.UIPropertyControls
                     referenceFrame.SetDepthThresholdTransition((DepthThresholdTransition)EnumSupport.GetEnumFromDescriptionAttribute(typeof(DepthThresholdTransition),m_RisesFallsComboBoxHost.SelectedItem.ToString()));
                     m_UserTransactionLog.LogUserTransaction(eventGroup, "Transition", m_RisesFallsComboBoxHost.SelectedItem.ToString());
 
-                    ReferenceFrameUIDCollection allEligibleReferenceFrames = m_ReferenceFrameManager.GetAllUncloakedReferenceFrames();
+                    List<ReferenceFrameUID> allEligibleReferenceFrames = m_ReferenceFrameManager.GetAllUncloakedReferenceFrames();
                     List<ReferenceFrameUID> listAllEligibleReferenceFrames = allEligibleReferenceFrames.FindAll(delegate(ReferenceFrameUID u)
                     {
                         return ((u is VehicleReferenceFrameUID) ||

@@ -74,7 +74,7 @@ namespace Ixmebex.UIPropertyControls
 
             // Only notifications whose ModifiedField bitmask has the WatchCircleSettings bit act
             // here; all other frame changes are ignored.
-            if ((args.ModifiedField & (long)ReferenceFrameChangedEventArgs.ChangedField.WatchCircleSettings) != 0)
+            if ((args.ModifiedField & ReferenceFramePropertyField.WatchCircle) != 0)
             {
                 // Each control is overwritten only when UserModified is false, so a value the
                 // operator typed but has not applied is kept across refreshes.

@@ -112,7 +112,7 @@ namespace Ixmebex.UIPropertyControls
 
             // ModifiedField is tested as a bit flag, so a change that sets several flags at once
             // still refreshes the name when the Name bit is among them.
-            if ((args.ModifiedField & ModifiedField.Name) != 0)
+            if ((args.ModifiedField & ReferenceFramePropertyField.Name) != 0)
             {
                 UpdateName(m_Name, RefFrame);
             }

@@ -8,12 +8,9 @@
  * keeping it in a field.
  */
 using Ixmebex.DeviceManager;
-using Ixmebex.DeviceManager.CommonProperties.IsolateSettingsWrapper;
 using Ixmebex.DeviceManager.GuidanceInterface;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.NReferenceFrame;
-using Ixmebex.Primitives;
-using Ixmebex.Primitives.Attitude;
 using Ixmebex.UID;
 using System;
 using System.Collections.Generic;

@@ -13,7 +13,6 @@ using System.Diagnostics.CodeAnalysis;
 using Ixmebex.UID;
 using Ixmebex.NReferenceFrame;
 using Ixmebex.UIControls;
-using Ixmebex.UIControls.Extensions;
 using Ixmebex.Helpers;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.DeviceManager.HeadingInterface;
@@ -84,13 +83,13 @@ namespace Ixmebex.UIPropertyControls
                 return;
 
             // These changed field flags indicate a change to the reference frame
-            if ((args.ModifiedField & Fields.Name) != 0) UpdateName(m_Name, refFrame);
+            if ((args.ModifiedField & ReferenceFramePropertyField.Name) != 0) UpdateName(m_Name, refFrame);
 
             // Deal with the Tracking flag
-            if ((args.ModifiedField & Fields.Cloaked) != 0) m_UseInTrackingCheckBox.Checked = !refFrame.GetCloak();
+            if ((args.ModifiedField & ReferenceFramePropertyField.Cloak) != 0) m_UseInTrackingCheckBox.Checked = !refFrame.GetCloak();
 
             // Deal with installation correction
-            if ((args.ModifiedField & Fields.Orientation) != 0)
+            if ((args.ModifiedField & ReferenceFramePropertyField.Orientation) != 0)
             {
                 // Mirrors ApplyChangedUISettings, which inverts the entered heading before storing
                 // it. Inverting the stored orientation here shows the heading in the same form it

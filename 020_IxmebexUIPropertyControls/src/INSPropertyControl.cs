@@ -11,17 +11,12 @@ using System.IO;
 using System.Windows.Forms;
 using System.Drawing;
 using Ixmebex.ApplicationSettings;
-using Ixmebex.DataProcessing;
 using Ixmebex.DeviceManager.Interface;
-using Ixmebex.Devices.Interface;
-using Ixmebex.Extras;
 using Ixmebex.Helpers;
 using Ixmebex.INS.Interface;
-using Ixmebex.NApplicationSettings;
 using Ixmebex.NReferenceFrame;
 using Ixmebex.UIControls;
 using System.IO.Ports;
-using Ixmebex.MathsHelper;
 
 namespace Ixmebex.UIPropertyControls
 {

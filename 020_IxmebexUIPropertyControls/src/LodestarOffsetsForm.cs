@@ -500,7 +500,7 @@ namespace Ixmebex.UIPropertyControls
             m_LodestarFromVesselDown.Value = LodestarFromVesselDown;
 
             // Any variety other than GyroUSBL selects the separate-housings button.
-            if (TransceiverVariety == TransceiverVarieties.GyroUSBL)
+            if (TransceiverVariety == TransceiverVarieties.GyroUsbl)
             {
                 // When setting Checked changes the state it raises CheckedChanged, which enables
                 // OK and Undo; ResetAll disables them again after this method returns.
@@ -689,7 +689,7 @@ namespace Ixmebex.UIPropertyControls
             }
             // Inputs are the transceiver-to-vessel angles followed by the ship-to-Lodestar angles,
             // each given as pitch, roll, heading.
-            ReferenceFrameHelpers.CalculateLodestarToTcvrOrientation(tvp, tvr, tvh, vtlp, vtlr, vtlh, ref ltvp, ref ltvr, ref ltvh);
+            ReferenceFrameHelpers.CalculateLodestarToTcvrOrientation(tvp, tvr, tvh, vtlp, vtlr, vtlh, out ltvp, out ltvr, out ltvh);
 
             // Results go through SetValueAndForceUserModified, the call used for every value
             // recalculated after an edit, and the heading is normalised as in LoadOriginalValues.
@@ -1030,11 +1030,11 @@ namespace Ixmebex.UIPropertyControls
             // saved even when no number was edited.
             if (m_radioButtonMountingGyroUSBL.Checked)
             {
-                TransceiverVariety = TransceiverVarieties.GyroUSBL;
+                TransceiverVariety = TransceiverVarieties.GyroUsbl;
             }
             else
             {
-                TransceiverVariety = TransceiverVarieties.LodestarUSBLSeparates;
+                TransceiverVariety = TransceiverVarieties.GyroWithSeparateUsbl;
             }
 
             // DialogResult is set before Close so a caller using ShowDialog receives OK.
@@ -1109,7 +1109,7 @@ namespace Ixmebex.UIPropertyControls
             double ltvr = 0;
             double ltvh = 0;
 
-            ReferenceFrameHelpers.CalculateLodestarToTcvrOrientation(tvp, tvr, tvh, vtlp, vtlr, vtlh, ref ltvp, ref ltvr, ref ltvh);
+            ReferenceFrameHelpers.CalculateLodestarToTcvrOrientation(tvp, tvr, tvh, vtlp, vtlr, vtlh, out ltvp, out ltvr, out ltvh);
 
             // SetValue is used here rather than the SetValueAndForceUserModified call made after
             // user edits, because this derivation is part of loading and not an edit.

@@ -77,14 +77,14 @@ namespace Ixmebex.UIPropertyControls
                 // The flags are a bit set, so a change that also carries other bits still counts
                 // as a rotation change. Here the boxes are overwritten even if the operator has
                 // edited them.
-                if ((args.ModifiedField & Ixmebex.NReferenceFrame.ReferenceFrameChange.RotationChanged) != 0)
+                if ((args.ModifiedField & Ixmebex.NReferenceFrame.ReferenceFramePropertyField.Orientation) != 0)
                 {
                     // Update our rotations.
                     Ixmebex.Generic.DataTypes.Primitives.IPitchRollHeading linkPrh = refFrame.GetOrientation();
                     // The frame holds the inverse of the installation correction. Inverting here,
                     // and again in ApplyChangedUISettings, keeps the boxes in the operator's
                     // terms.
-                    linkPrh = Ixmebex.DeviceManager.TransformationHomogeneous.InvertOrientation(linkPrh);
+                    linkPrh = Ixmebex.TransformationHomogeneous.InvertOrientation(linkPrh);
                     m_PitchRollCorrectionsBox.Pitch = linkPrh.Pitch;
                     m_PitchRollCorrectionsBox.Roll = linkPrh.Roll;
                     m_HeadingCorrectionsBox.Heading = linkPrh.Heading;
@@ -157,19 +157,19 @@ namespace Ixmebex.UIPropertyControls
                         statusLedToUpdate.On = false;
                         break;
                     }
-                case TelegramStatus.Unacceptable:
+                case TelegramStatus.Error:
                     {
                         statusLedToUpdate.ActiveColour = Color.Red;
                         statusLedToUpdate.On = true;
                         break;
                     }
-                case TelegramStatus.Caution:
+                case TelegramStatus.Warning:
                     {
                         statusLedToUpdate.ActiveColour = Color.Orange;
                         statusLedToUpdate.On = true;
                         break;
                     }
-                case TelegramStatus.Accepted:
+                case TelegramStatus.Good:
                     {
                         statusLedToUpdate.ActiveColour = Color.LimeGreen;
                         statusLedToUpdate.On = true;
@@ -199,7 +199,7 @@ namespace Ixmebex.UIPropertyControls
 
                 if (lsp.ArePropertiesModified(LodestarPropertyModified.AugmentedReplies))
                 {
-                    AugmentedFieldInfo augmentedFieldInfo = lsp.AugmentedReplies;
+                    TelegramStatus augmentedFieldInfo = lsp.AugmentedReplies;
                 }
             }
 
@@ -223,7 +223,7 @@ namespace Ixmebex.UIPropertyControls
             if (refFrame != null)
             {
                 ApplyName(m_Name, refFrame);
-                ApplyPortSettings(lodestar as Ixmebex.DeviceManager.Interface.IDevice, m_LodestarPortCombo, Ixmebex.DeviceManager.Interface.PortAllocation.All);
+                ApplyPortSettings(lodestar as Ixmebex.DeviceManager.Interface.IDevice, m_LodestarPortCombo, Ixmebex.DeviceManager.Interface.PortAllocation.Primary);
                 // Shared label for every log entry in this apply. For a frame named INS1 it reads
                 // "Change Lodestar Device INS1".
                 string strCommand = "Change Lodestar Device " + refFrame.GetName();
@@ -240,7 +240,7 @@ namespace Ixmebex.UIPropertyControls
                 {
                     Ixmebex.Generic.DataTypes.Primitives.IPitchRollHeading linkPrh = new Ixmebex.Generic.DataTypes.Primitives.PitchRollHeading(
                         m_PitchRollCorrectionsBox.Pitch, m_PitchRollCorrectionsBox.Roll, m_HeadingCorrectionsBox.Heading);
-                    linkPrh = Ixmebex.DeviceManager.TransformationHomogeneous.InvertOrientation(linkPrh);
+                    linkPrh = Ixmebex.TransformationHomogeneous.InvertOrientation(linkPrh);
                     refFrame.SetOrientation(linkPrh);
                     string strRotation = "P=" + m_PitchRollCorrectionsBox.Pitch.ToString() + " R=" + m_PitchRollCorrectionsBox.Roll.ToString() + " H=" + m_HeadingCorrectionsBox.Heading.ToString();
                     m_UserTransactionLog.LogUserTransaction(strCommand, "AttitudeCorrection", strRotation);

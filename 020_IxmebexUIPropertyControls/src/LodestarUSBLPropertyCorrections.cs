@@ -17,11 +17,8 @@ using Ixmebex.Helpers;
 using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.NReferenceFrame;
 using Ixmebex.UIControls;
-using Ixmebex.UIDataAccess;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.DeviceManager.TransceiverInterface;
-using Ixmebex.DataManager;
-using Ixmebex.RecoverableExceptions;
 
 namespace Ixmebex.UIPropertyControls
 {
@@ -279,7 +276,7 @@ namespace Ixmebex.UIPropertyControls
                     // through ref.
                     ReferenceFrameHelpers.CalculateLodestarToTcvrOrientation(frm.TcvrToVesselPitch, frm.TcvrToVesselRoll, frm.TcvrToVesselHeading,
                         frm.VesselToLodestarPitch, frm.VesselToLodestarRoll, frm.VesselToLodestarHeading,
-                        ref tcvrOffsetPitch, ref tcvrOffsetRoll, ref tcvrOffsetHeading);
+                        out tcvrOffsetPitch, out tcvrOffsetRoll, out tcvrOffsetHeading);
 
                     // If the device rejects the offsets, only a message is shown. The frame and
                     // property changes made above stay in place, and the distance updates below

@@ -102,7 +102,7 @@ namespace Ixmebex.UIPropertyControls {
             // The INS feed is subscribed independently of the transceiver, so inertial
             // observations still arrive when only the INS device is found.
             if (lodestar != null) {
-                m_UISubscriptionHub.SubscribeTo_DeviceObservationsExtended(lodestar, LodestarObservationHandler, 0, DeviceSubscriptionTypes.AnyExtended);
+                m_UISubscriptionHub.SubscribeTo_DeviceObservationsExtended(lodestar, LodestarObservationHandler, 0, DeviceSubscriptionTypes.All);
             }
         }
 
@@ -118,7 +118,7 @@ namespace Ixmebex.UIPropertyControls {
             var lodestar = PropertyContainer.LookupDevice(lodestarUID);
 
             if (lodestar != null) {
-                m_UISubscriptionHub.UnSubscribeTo_DeviceObservationsExtended(lodestar, LodestarObservationHandler, DeviceSubscriptionTypes.AnyExtended);
+                m_UISubscriptionHub.UnSubscribeTo_DeviceObservationsExtended(lodestar, LodestarObservationHandler, DeviceSubscriptionTypes.All);
             }
 
             if (tcvr != null) {
@@ -181,7 +181,7 @@ namespace Ixmebex.UIPropertyControls {
             IINS lodestar = (IINS)PropertyContainer.LookupDevice(lodestarUID);
 
             if (transceiver != null && lodestar != null) {
-                m_Name.Text = transceiver.Name;
+                m_Name.Text = ((IDevice)transceiver).Name;
 
                 // The INS unit gets only a port list, while the transceiver also gets baud rate
                 // and data-parity-stop lists filled from its primary port.
@@ -209,7 +209,7 @@ namespace Ixmebex.UIPropertyControls {
             // ModifiedField is a flag set; the checkbox is refreshed only when the cloaking bit is
             // among the changed fields. Use in tracking is the inverse of cloaked, e.g. GetCloak()
             // true leaves the box unchecked.
-            if ((args.ModifiedField & FrameModifications.Cloaking) != 0) {
+            if ((args.ModifiedField & ReferenceFramePropertyField.Cloak) != 0) {
                 this.m_UseInTrackingCheckBox.Checked = !rfTransceiver.GetCloak();
             }
         }
@@ -357,11 +357,11 @@ namespace Ixmebex.UIPropertyControls {
         /// </summary>
         private void UpdateLed(Led statusLEDToUpdate, TelegramStatus eTelegramStatus) {
             switch (eTelegramStatus) {
-                case TelegramStatus.Invalid:
+                case TelegramStatus.Error:
                     statusLEDToUpdate.On = false;
                     break;
 
-                case TelegramStatus.Missing:
+                case TelegramStatus.NotReceived:
                     statusLEDToUpdate.ActiveColour = Color.Red;
                     statusLEDToUpdate.On = true;
                     break;

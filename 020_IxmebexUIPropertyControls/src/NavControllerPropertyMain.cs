@@ -65,7 +65,7 @@ namespace Ixmebex.UIPropertyControls
             {
                 // (value & flag) == flag tests one bit of the combined mask, so an event naming
                 // several fields still updates the name when Name is among them.
-                if ((args.ModifiedField & ReferenceFrameField.Name) == ReferenceFrameField.Name)
+                if ((args.ModifiedField & ReferenceFramePropertyField.Name) == ReferenceFramePropertyField.Name)
                     UpdateNCUName(iRF);
             }
 

@@ -70,7 +70,7 @@ namespace Ixmebex.UIPropertyControls
         public override void UpdateUIAfterReferenceFrameParentChanged(ReferenceFrameParentChangedEventArgs args)
         {
             ReferenceFrameChangedEventArgs eventArg = new ReferenceFrameChangedEventArgs(args.ChildUID, ReferenceFramePropertyField.Name
-                | ReferenceFramePropertyField.Type | ReferenceFramePropertyField.ScaleFactor | ReferenceFramePropertyField.Mounting);
+                | ReferenceFramePropertyField.ConfigDataItem | ReferenceFramePropertyField.Orientation);
             this.UpdateUIAfterReferenceFrameChanged(eventArg);
         }
 
@@ -101,7 +101,7 @@ namespace Ixmebex.UIPropertyControls
                 {
                     m_UDPRadioButton.Checked = true;
 
-                    string name = device.DataPort(PortAllocation.Data);
+                    string name = device.DataPort(PortAllocation.Primary);
                     if (!string.IsNullOrEmpty(name))
                     {
                         UpdateUDPSettings(name);
@@ -201,7 +201,7 @@ namespace Ixmebex.UIPropertyControls
                 if (IsCurrentDevicePortUDP(device.UID))
                 {
                     m_UDPRadioButton.Checked = true;
-                    string name = device.DataPort(PortAllocation.Data);
+                    string name = device.DataPort(PortAllocation.Primary);
                     if (!string.IsNullOrEmpty(name))
                     {
                         UpdateUDPSettings(name);
@@ -319,7 +319,7 @@ namespace Ixmebex.UIPropertyControls
 
                 // The encoded string becomes the device's data channel. IsCurrentDevicePortUDP
                 // later recognises this channel when the panel is refreshed.
-                m_DeviceProvider.AssignDataChannel(device.UID, udpName, PortAllocation.Data);
+                m_DeviceProvider.AssignDataChannel(device.UID, udpName, PortAllocation.Primary);
             }
 
             // Starts from the device's default PAN properties, not its current copy. Fields the
@@ -508,7 +508,7 @@ namespace Ixmebex.UIPropertyControls
                 m_RS232GroupBox.Visible = false;
 
                 IDevice device = this.PropertyContainer.LookupDevice();
-                string name = device.DataPort(PortAllocation.Data);
+                string name = device.DataPort(PortAllocation.Primary);
                 if (!string.IsNullOrEmpty(name))
                 {
                     UpdateUDPSettings(name);
@@ -572,7 +572,7 @@ namespace Ixmebex.UIPropertyControls
         private bool IsCurrentDevicePortUDP(DeviceUID uid)
         {
             bool bUDPMode = false;
-            ICommunicationDevice dataDevice = m_DeviceProvider.GetDataPortSettings(uid, PortAllocation.Data);
+            ICommunicationDevice dataDevice = m_DeviceProvider.GetDataPortSettings(uid, PortAllocation.Primary);
             if (dataDevice != null)
             {
                 string name = dataDevice.GetName();

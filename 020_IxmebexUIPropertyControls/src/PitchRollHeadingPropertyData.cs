@@ -77,8 +77,8 @@ namespace Ixmebex.UIPropertyControls
                 {
                     // Only Sensors and SensorsAndGyro are accepted here, while the individual path
                     // accepts any type except Unknown.
-                    if (((IPitchRollObs)prhObs).AttitudeType == AttitudeType.Sensors ||
-                        ((IPitchRollObs)prhObs).AttitudeType == AttitudeType.SensorsAndGyro)
+                    if (((IPitchRollObs)prhObs).AttitudeType == AttitudeType.Directly_Measured ||
+                        ((IPitchRollObs)prhObs).AttitudeType == AttitudeType.GyroCompassed)
                     {
                         if (CompassVisible)
                         {

@@ -84,13 +84,13 @@ namespace Ixmebex.UIPropertyControls
             }
 
             // Update name if changed
-            if ((args.ModifiedField & IReferenceFrameModifiedFlags.ReferenceFrameName) != 0)
+            if ((args.ModifiedField & ReferenceFramePropertyField.Name) != 0)
             {
                 this.UpdateName(m_Name, specificRefFrame);
             }
 
             // Update UseInTracking if changed
-            if ((args.ModifiedField & IReferenceFrameModifiedFlags.Cloak) != 0)
+            if ((args.ModifiedField & ReferenceFramePropertyField.Cloak) != 0)
             {
                 // The frame stores a cloak flag while the panel shows the opposite, Use in
                 // Tracking. A cloaked frame therefore shows as unchecked.
@@ -100,7 +100,7 @@ namespace Ixmebex.UIPropertyControls
             // The corrections boxes show the inverse of the frame's stored orientation.
             // ApplyChangedUISettings inverts the edited values again before storing them, so the
             // two places must stay paired.
-            if ((args.ModifiedField & IReferenceFrameModifiedFlags.RelativeOrientation) != 0)
+            if ((args.ModifiedField & ReferenceFramePropertyField.Orientation) != 0)
             {
                 IPitchRollHeading readOnlyApproximateOrientation = specificRefFrame.GetOrientation();
                 readOnlyApproximateOrientation = TransformationHomogeneous.InvertOrientation(readOnlyApproximateOrientation);
@@ -158,7 +158,7 @@ namespace Ixmebex.UIPropertyControls
                 if (IsCurrentDevicePortUDP(specificDevice.UID))
                 {
                     m_UDPRadioButton.Checked = true;
-                    string udpSetting = specificDevice.DataPort(PortAllocation.Data);
+                    string udpSetting = specificDevice.DataPort(PortAllocation.Primary);
                     // An empty port string leaves the UDP controls at their constructor defaults.
                     if (!string.IsNullOrEmpty(udpSetting))
                     {
@@ -256,7 +256,7 @@ namespace Ixmebex.UIPropertyControls
                 string udpSettings = EthernetHelpers.FormatUDPSettings(mode, ip.ToString(), 0, mode, ip.ToString(),
                     (int)m_UDPReceivePort.Value, "");
                 //---device is reset here when changing from serial to UDP forcing reconfiguration of the port--//
-                m_DeviceProvider.AssignDataChannel(specificDevice.UID, udpSettings, PortAllocation.Data);
+                m_DeviceProvider.AssignDataChannel(specificDevice.UID, udpSettings, PortAllocation.Primary);
             }
             // Update UseInTracking
             if (m_UseInTrackingCheckBox.UserModified == true)
@@ -349,7 +349,7 @@ namespace Ixmebex.UIPropertyControls
         private bool IsCurrentDevicePortUDP(DeviceUID uid)
         {
             bool isUdpDevice = false;
-            ICommunicationDevice device = this.m_DeviceProvider.GetDataPortSettings(uid, PortAllocation.Data);
+            ICommunicationDevice device = this.m_DeviceProvider.GetDataPortSettings(uid, PortAllocation.Primary);
             if (device != null)
             {
                 string name = device.GetName();

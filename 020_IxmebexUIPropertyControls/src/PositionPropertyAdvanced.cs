@@ -11,8 +11,6 @@ using Ixmebex.Devices;
 
 using System.Windows.Forms;
 using System.ComponentModel;
-using Ixmebex.Devices.GPSDevices;
-using Ixmebex.Devices.Baseclasses;
 using Ixmebex.UIControls;
 using Ixmebex.DeviceManager.Interface;
 

@@ -24,7 +24,6 @@ using Ixmebex.NReferenceFrame;
 using Ixmebex.Observations;
 using Ixmebex.UID;
 using Ixmebex.UIControls;
-using Ixmebex.UserTransactionLogger;
 
 namespace Ixmebex.UIPropertyControls
 {
@@ -95,14 +94,14 @@ namespace Ixmebex.UIPropertyControls
             }
 
             // Update UI with changed property.
-            if ((args.ModifiedField & ReferenceFrameModified.Name) == ReferenceFrameModified.Name)
+            if ((args.ModifiedField & ReferenceFramePropertyField.Name) == ReferenceFramePropertyField.Name)
             {
                 UpdateName(m_Name, aIReferenceFrame);
             }
 
             // ModifiedField is a bit set, so one event can carry several changes; each flag is
             // tested on its own and only the matching controls are rewritten.
-            if ((args.ModifiedField & ReferenceFrameModified.OffsetToParentPoint) == ReferenceFrameModified.OffsetToParentPoint)
+            if ((args.ModifiedField & ReferenceFramePropertyField.DistanceFromParent) == ReferenceFramePropertyField.DistanceFromParent)
             {
                 IPositionXYZ anIPosition = aIReferenceFrame.GetDistanceFromParent();
 
@@ -111,7 +110,7 @@ namespace Ixmebex.UIPropertyControls
                 this.m_DistanceFromCRPBox.Z = anIPosition.Z;
             }
 
-            if ((args.ModifiedField & ReferenceFrameModified.CloakStatus) == ReferenceFrameModified.CloakStatus)
+            if ((args.ModifiedField & ReferenceFramePropertyField.Cloak) == ReferenceFramePropertyField.Cloak)
             {
                 // The checkbox is the inverse of the frame's cloak flag: a cloaked frame shows as
                 // not used in tracking.
@@ -161,7 +160,7 @@ namespace Ixmebex.UIPropertyControls
                if (this.IsCurrentDevicePortUDP(aDevice.UID))
                {
                    this.m_UDPRadioButton.Checked = true;
-                   string aDownLinkSettings = aDevice.DataPort(PortAllocation.GeneralPurpose);
+                   string aDownLinkSettings = aDevice.DataPort(PortAllocation.Primary);
                    if (!string.IsNullOrEmpty(aDownLinkSettings))
                    {
                        this.UpdateUDPSettings(aDownLinkSettings);
@@ -314,7 +313,7 @@ namespace Ixmebex.UIPropertyControls
                 string aUDPSettings = EthernetHelpers.FormatUDPSettings(transferMode, sIPAddress.ToString(), 0, transferMode, sIPAddress.ToString(), (int)m_UDPReceivePort.Value, string.Empty);
 
                 // Apply the UDP settings.
-                this.m_DeviceProvider.AssignDataChannel(aIDevice.UID, aUDPSettings, PortAllocation.GeneralPurpose);
+                this.m_DeviceProvider.AssignDataChannel(aIDevice.UID, aUDPSettings, PortAllocation.Primary);
             }
 
             // Handle cloak status change, if required.
@@ -368,7 +367,7 @@ namespace Ixmebex.UIPropertyControls
         {
             bool Result = false;
 
-            var comms = this.m_DeviceProvider.GetDataPortSettings(uid, PortAllocation.GeneralPurpose);
+            var comms = this.m_DeviceProvider.GetDataPortSettings(uid, PortAllocation.Primary);
             if (comms != null)
             {
                 string name = comms.GetName();

@@ -8,7 +8,6 @@ namespace Ixmebex.UIPropertyControls
 	using Ixmebex.UI;
 	using Ixmebex.UI.Helpers;
 	using Ixmebex.UIControls;
-	using Ixmebex.UIControls.AcousticBeacons;
 	using Ixmebex.NReferenceFrame;
 	using Ixmebex.Scheduler;
 	using Ixmebex.Geodesy;

@@ -1545,7 +1545,7 @@ namespace Ixmebex.UIPropertyControls
     private void ProteusComboChangeHandler( object sender, Ixmebex.UI.Interfaces.UACChangeEventArgs2 uacChangeEventArgs2 )
     {
       Ixmebex.UI.Interfaces.ChangeType2 changed = uacChangeEventArgs2.ChangeType;
-      if ( (changed == Ixmebex.UI.Interfaces.ChangeType2.UserChange) || (changed == Ixmebex.UI.Interfaces.ChangeType2.HighLevelSetting) )
+      if ( (changed == Ixmebex.UI.Interfaces.ChangeType2.NewValue) || (changed == Ixmebex.UI.Interfaces.ChangeType2.HighLevelSetting) )
       {
         bool bAtLeastOneChanged = false;
 
@@ -1971,7 +1971,7 @@ namespace Ixmebex.UIPropertyControls
 
                   // Sets Generation on the properties object carried by the event before any page
                   // reads it.
-                  direa.DeviceProperties.Generation = Ixmebex.DeviceManager.Interface.DeviceGeneration.Generation2;
+                  direa.DeviceProperties.Generation = Ixmebex.DeviceManager.Interface.DeviceGeneration.GenerationII;
 
                   foreach ( NavTabPage navTabPage in m_PropertyTabControl.Controls )
                   {
@@ -2396,7 +2396,7 @@ namespace Ixmebex.UIPropertyControls
           }
 
           // Flags all frame fields as changed, so pages reload everything the frame holds.
-          Ixmebex.NReferenceFrame.ReferenceFrameChangedEventArgs rfcChange= new Ixmebex.NReferenceFrame.ReferenceFrameChangedEventArgs( uid, Ixmebex.NReferenceFrame.ReferenceFramePropertyField.FrameFields );
+          Ixmebex.NReferenceFrame.ReferenceFrameChangedEventArgs rfcChange= new Ixmebex.NReferenceFrame.ReferenceFrameChangedEventArgs( uid, Ixmebex.NReferenceFrame.ReferenceFramePropertyField.All );
           Ixmebex.DeviceManager.Interface.DeviceInstanceReadyEventArgs  dirEaChange= null;
           Ixmebex.DeviceManager.Interface.DevicePropertyUpdateEventArgs dpuEaChange= null;
           // No old parent is given, and the new parent is the subject's current parent.
@@ -2504,7 +2504,7 @@ namespace Ixmebex.UIPropertyControls
                 {
                   if ( ( logDataItem.EventID == 25000 ) || ( logDataItem.EventID == 25001 ) )
                   {
-                    Ixmebex.DeviceManager.Interface.CommandSequenceState commandSequenceState = Ixmebex.DeviceManager.Interface.CommandSequenceState.Undefined;
+                    Ixmebex.DeviceManager.Interface.CommandSequenceState commandSequenceState = Ixmebex.DeviceManager.Interface.CommandSequenceState.Unknown;
 
                     if ( logDataItem.AssocUID != null )
                     {
@@ -2514,21 +2514,21 @@ namespace Ixmebex.UIPropertyControls
                       }
                       catch ( Exception )
                       {
-                        commandSequenceState = Ixmebex.DeviceManager.Interface.CommandSequenceState.Undefined;
+                        commandSequenceState = Ixmebex.DeviceManager.Interface.CommandSequenceState.Unknown;
                       }
                     }
 
                     switch ( commandSequenceState )
                     {
-                      case Ixmebex.DeviceManager.Interface.CommandSequenceState.Undefined:
+                      case Ixmebex.DeviceManager.Interface.CommandSequenceState.Unknown:
                         break;
-                      case Ixmebex.DeviceManager.Interface.CommandSequenceState.InFlight:
+                      case Ixmebex.DeviceManager.Interface.CommandSequenceState.Executing:
                         break;
-                      case Ixmebex.DeviceManager.Interface.CommandSequenceState.Acknowledged:
+                      case Ixmebex.DeviceManager.Interface.CommandSequenceState.Started_WithoutCancel:
                         break;
-                      case Ixmebex.DeviceManager.Interface.CommandSequenceState.Succeeded:
+                      case Ixmebex.DeviceManager.Interface.CommandSequenceState.Finished_OK:
                         break;
-                      case Ixmebex.DeviceManager.Interface.CommandSequenceState.Failed:
+                      case Ixmebex.DeviceManager.Interface.CommandSequenceState.Finished_WithError_NoRetryRequired:
                         break;
                       case Ixmebex.DeviceManager.Interface.CommandSequenceState.RejectedMismatch:
                         break;

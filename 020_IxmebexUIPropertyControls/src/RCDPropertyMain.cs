@@ -123,7 +123,7 @@ namespace Ixmebex.UIPropertyControls
 
             // Only ReferenceFrameName modifications refresh the panel; other changed fields are
             // ignored.
-            if (args.ModifiedField.IsPropertyModifiedOneOf(ReferenceFramePropertyModified.ReferenceFrameName))
+            if (args.ModifiedField.HasFlag(ReferenceFramePropertyField.Name))
             {
                 this.UpdateName(this.m_Name, currentReferenceFrame);
             }
@@ -133,7 +133,7 @@ namespace Ixmebex.UIPropertyControls
         {
             // A parent change is turned into a name-change notification for the child frame, so
             // reparenting refreshes the name through UpdateUIAfterReferenceFrameChanged.
-            ReferenceFrameChangedEventArgs newArgs = new ReferenceFrameChangedEventArgs(args.ChildUID, ReferenceFramePropertyModified.ReferenceFrameName);
+            ReferenceFrameChangedEventArgs newArgs = new ReferenceFrameChangedEventArgs(args.ChildUID, ReferenceFramePropertyField.Name);
             this.UpdateUIAfterReferenceFrameChanged(newArgs);
         }
 

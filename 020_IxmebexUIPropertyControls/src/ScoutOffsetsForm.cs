@@ -15,7 +15,6 @@ using Ixmebex.Helpers;
 using System.Drawing;
 using Ixmebex.Colours;
 using Ixmebex.NReferenceFrame;
-using Ixmebex.Settings;
 
 namespace Ixmebex.UIPropertyControls
 {
@@ -411,7 +410,7 @@ namespace Ixmebex.UIPropertyControls
             ReferenceFrameHelpers.CalculateLodestarToTcvrOrientation(
                 tcvrToVesselPitch, tcvrToVesselRoll, tcvrToVesselHeading, // Vessel to Tcvr == Tcvr to Vessel "backwards"
                 vesselToAHRSPitch, vesselToAHRSRoll, vesselToAHRSHeading,
-                ref ahrsToTcvrPitch, ref ahrsToTcvrRoll, ref ahrsToTcvrHeading);
+                out ahrsToTcvrPitch, out ahrsToTcvrRoll, out ahrsToTcvrHeading);
 
             // SetValueAndForceUserModified marks the derived boxes as changed. Only the heading is
             // passed through NormalizeHeading180; pitch and roll are shown as returned.
@@ -571,7 +570,7 @@ namespace Ixmebex.UIPropertyControls
             ReferenceFrameHelpers.CalculateLodestarToTcvrOrientation(
                 tcvrToVesselPitch, tcvrToVesselRoll, tcvrToVesselHeading, // Vessel to Tcvr == Tcvr to Vessel "backwards"
                 vesselToAHRSPitch, vesselToAHRSRoll, vesselToAHRSHeading,
-                ref ahrsToTcvrPitch, ref ahrsToTcvrRoll, ref ahrsToTcvrHeading );
+                out ahrsToTcvrPitch, out ahrsToTcvrRoll, out ahrsToTcvrHeading );
 
             m_AHRSToTcvrPitch.SetValue( ahrsToTcvrPitch );
             m_AHRSToTcvrRoll.SetValue( ahrsToTcvrRoll );

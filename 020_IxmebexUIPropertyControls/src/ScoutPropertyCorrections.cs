@@ -14,14 +14,12 @@ using System.ComponentModel;
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using Ixmebex.DeviceManager.Core;
 using Ixmebex.NReferenceFrame;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.Helpers;
 
 using DeviceInterfaces;
 
-using TracEnvironmentalHelpers = Ixmebex.EnvironmentalHelpers.PressureTemperatureHelpers;
 using Ixmebex.DeviceManager.TransceiverInterface;
 using Ixmebex.DeviceInterfaces;
 
@@ -173,7 +171,7 @@ public class ScoutPropertyCorrections : PropertyBase
 				// Whatever the property names say, the dialog's AHRS fields receive the inverted,
 				// AHRS-to-vessel orientation. The OK path inverts those values again before
 				// storing them.
-				Ixmebex.Generic.DataTypes.Primitives.IPitchRollHeading ahrsToVesselOrientation =
+				Ixmebex.Generic.DataTypes.Primitives.PitchRollHeading ahrsToVesselOrientation =
 					TransformationHomogeneous.InvertOrientation(vesselToAhrsOrientation);
 				f.VesselToAHRSPitch = ahrsToVesselOrientation.Pitch;
 				f.VesselToAHRSRoll = ahrsToVesselOrientation.Roll;
@@ -182,7 +180,7 @@ public class ScoutPropertyCorrections : PropertyBase
 				Ixmebex.Generic.DataTypes.Primitives.IPitchRollHeading vesselToTcvrOrientation = transceiverReferenceFrame.GetOrientation();
 				if (vesselToTcvrOrientation != null)
 				{
-					Ixmebex.Generic.DataTypes.Primitives.IPitchRollHeading tcvrToVesselOrientation =
+					Ixmebex.Generic.DataTypes.Primitives.PitchRollHeading tcvrToVesselOrientation =
 						TransformationHomogeneous.InvertOrientation(vesselToTcvrOrientation);
 					// The transceiver fields show the helper's combination of both inverted
 					// orientations, not the raw transceiver frame.
@@ -238,7 +236,7 @@ public class ScoutPropertyCorrections : PropertyBase
 				// Turns the dialog values back into a transceiver orientation. It is inverted
 				// before SetOrientation, undoing the inversion applied when the dialog was filled.
 				ReferenceFrameHelpers.CalculateLodestarToTcvrOrientation(f.TcvrToVesselPitch, f.TcvrToVesselRoll, f.TcvrToVesselHeading,
-					f.VesselToAHRSPitch, f.VesselToAHRSRoll, f.VesselToAHRSHeading, ref xx, ref yy, ref zz);
+					f.VesselToAHRSPitch, f.VesselToAHRSRoll, f.VesselToAHRSHeading, out xx, out yy, out zz);
 
 				Ixmebex.Generic.DataTypes.Primitives.IPitchRollHeading tcvrToVesselOrientation =
 					TransformationHomogeneous.InvertOrientation(new Ixmebex.Generic.DataTypes.Primitives.PitchRollHeading(xx, yy, zz));
@@ -266,7 +264,7 @@ public class ScoutPropertyCorrections : PropertyBase
 			if ( trans != null )
 			{
 				ReferenceFrameHelpers.CalculateLodestarToTcvrOrientation(f.TcvrToVesselPitch, f.TcvrToVesselRoll, f.TcvrToVesselHeading,
-					f.VesselToAHRSPitch, f.VesselToAHRSRoll, f.VesselToAHRSHeading, ref xx, ref yy, ref zz);
+					f.VesselToAHRSPitch, f.VesselToAHRSRoll, f.VesselToAHRSHeading, out xx, out yy, out zz);
 				// The device receives the helper result without the inversion applied to the
 				// frame. On a false result only a message is shown, and the frame changes already
 				// made stay in place.

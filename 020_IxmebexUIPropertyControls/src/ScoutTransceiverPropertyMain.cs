@@ -15,14 +15,12 @@ using Ixmebex.SCOUT;
 using System.Collections.Generic;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.UID;
-using Ixmebex.UI.Controls.Helpers;
 using Ixmebex.DeviceManager.TransceiverInterface;
+using Ixmebex.DeviceManager.Impl.Devices;
 using Ixmebex.NReferenceFrame;
 using Ixmebex.UIControls;
 using Ixmebex.UI.Controls.Simple;
 using System.Linq;
-using ProteusWindowsManaged.Controls;
-using Ixmebex.UI.Panels;
 
 namespace Ixmebex.UIPropertyControls
 {
@@ -37,9 +35,9 @@ namespace Ixmebex.UIPropertyControls
         {
             this.InitializeComponent();
             this.m_ModeCombo.SelectionChangedEvent += new System.Windows.Controls.SelectionChangedEventHandler(this.M_ModeCombo_SelectionChangedEvent);
-            this.m_ModeCombo.Add("Tx & Rx", DeviceManager.TransceiverInterface.TxRxMode.TxRxMode);
-            this.m_ModeCombo.Add("Rx only", DeviceManager.TransceiverInterface.TxRxMode.RxMode);
-            this.m_ModeCombo.Add("Disabled", DeviceManager.TransceiverInterface.TxRxMode.DisabledMode);
+            this.m_ModeCombo.Add("Tx & Rx", DeviceManager.TransceiverInterface.TxRxMode.TxRx);
+            this.m_ModeCombo.Add("Rx only", DeviceManager.TransceiverInterface.TxRxMode.RxOnly);
+            this.m_ModeCombo.Add("Disabled", DeviceManager.TransceiverInterface.TxRxMode.Disabled);
             // This is the starting picture only; UpdateTransceiverUIProperties can replace it once
             // properties arrive.
             this.m_PictureBox.Image = ImageProvider.GetHardwareImage(ImageProvider.eHardwareType.Scout300);
@@ -126,7 +124,7 @@ namespace Ixmebex.UIPropertyControls
             var refFrame = this.PropertyContainer.LookupReferenceFrame(GetUIDFromType(typeof(TransceiverDeviceUID)));
             // The tracking checkbox is updated only when the Cloak bit is set in ModifiedField. It
             // shows the inverse of the cloak, so a cloaked frame leaves the box unchecked.
-            if ((args.ModifiedField & NReferenceFrame.ReferenceFrameChangedFlags.Cloak) != 0)
+            if ((args.ModifiedField & NReferenceFrame.ReferenceFramePropertyField.Cloak) != 0)
             {
                 this.m_UseInTrackingCheckBox.Checked = !refFrame.GetCloak();
             }
@@ -309,14 +307,14 @@ namespace Ixmebex.UIPropertyControls
                         // port. The NSH power port text is included only on the NSH variant and is
                         // empty otherwise.
                         var portSettings = Communication.EthernetHelpers.FormatUDPSettings(Communication.UDPTransferMode.Server, this.m_IPAddress.IPAddressString, val1, Communication.UDPTransferMode.Client, this.m_IPAddress2.IPAddressString, val2, ProductSettings.IsRanger2MiniWithNSH() ? this.m_NSHPowerCombobox.Text : "");
-                        this.m_DeviceProvider.AssignDataChannel(transceiverUID, portSettings, PortAllocation.Proteus);
+                        this.m_DeviceProvider.AssignDataChannel(transceiverUID, portSettings, PortAllocation.Primary);
                     }
                 }
                 else
                 {
                     // On serial products, each device's own port combo is applied to that device.
-                    ApplyPortSettings(device, this.m_TransceiverPortCombo, PortAllocation.Proteus);
-                    ApplyPortSettings(scoutDevice, this.m_InternalHRPCombobox, PortAllocation.Proteus);     
+                    ApplyPortSettings(device, this.m_TransceiverPortCombo, PortAllocation.Primary);
+                    ApplyPortSettings(scoutDevice, this.m_InternalHRPCombobox, PortAllocation.Primary);     
                 }
 
                 //Update main scout
@@ -361,7 +359,7 @@ namespace Ixmebex.UIPropertyControls
                             // frame is cloaked, the tracking checkbox is locked, and the mode is
                             // set and logged. On No, the combo reverts to the current mode, the
                             // checkbox is re-enabled, and nothing is pushed.
-                            if (mod.Equals(DeviceManager.TransceiverInterface.TxRxMode.DisabledMode))
+                            if (mod.Equals(DeviceManager.TransceiverInterface.TxRxMode.Disabled))
                             {
                                 if (MessageForm.ShowDialog("      Are you sure you want to\n      disable the transceiver?    ", MessageBoxButtons.YesNo) == DialogResult.Yes)
                                 {
@@ -386,7 +384,7 @@ namespace Ixmebex.UIPropertyControls
                                 // Leaving Disabled uncloaks the transceiver frame again. For
                                 // example, Disabled to "Rx only" sets RxMode, logs "Rx only",
                                 // uncloaks the frame and re-enables the checkbox.
-                                if (currentMode == DeviceManager.TransceiverInterface.TxRxMode.DisabledMode)
+                                if (currentMode == DeviceManager.TransceiverInterface.TxRxMode.Disabled)
                                 {
                                     refFrame.SetCloak(false);
                                     this.m_UseInTrackingCheckBox.Enabled = true;
@@ -478,7 +476,7 @@ namespace Ixmebex.UIPropertyControls
             var mod = this.m_ModeCombo.SelectedItemTag;
             if (mod is DeviceManager.TransceiverInterface.TxRxMode)
             {
-                if (mod.Equals(DeviceManager.TransceiverInterface.TxRxMode.DisabledMode))
+                if (mod.Equals(DeviceManager.TransceiverInterface.TxRxMode.Disabled))
                 {
                     this.m_UseInTrackingCheckBox.Enabled = false;
                 }

@@ -118,7 +118,7 @@ namespace Ixmebex.UIPropertyControls
 
             // Masks the widened flags value with the name bit alone. For example, an event
             // carrying both a name change and another flag still passes.
-            if (((Int64)args.ModifiedField & (Int64)ReferenceFramePropertyModified.ReferenceFrameName) != 0)
+            if (((Int64)args.ModifiedField & (Int64)ReferenceFramePropertyField.Name) != 0)
                 UpdateName(m_Name, refFrame as IReferenceFrame);
         }
 

@@ -15,10 +15,7 @@ using Ixmebex.NReferenceFrame;
 using Ixmebex.UID;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.DeviceManager.SystemStatusInterface;
-using Ixmebex.DeviceManager.SSBLInterface;
 using Ixmebex.DeviceManager;
-using Ixmebex.Helpers.Environmental;
-using Ixmebex.DeviceManager.Helpers.DeviceWidgetInput;
 
 namespace Ixmebex.UIPropertyControls
 {
@@ -112,7 +109,7 @@ namespace Ixmebex.UIPropertyControls
                         // At most one comparison is true for a given mode, so the three buttons
                         // act as one choice; a mode that matches none of the three leaves all of
                         // them unchecked.
-                        m_RadioButtonPositionOutputOff.Checked = Properties.PositionOutputMode == Position_OutputMode.Off;
+                        m_RadioButtonPositionOutputOff.Checked = Properties.PositionOutputMode == Position_OutputMode.None;
                         m_RadioButtonPositionGeographic.Checked = Properties.PositionOutputMode == Position_OutputMode.Geographic;
                         m_RadioButtonPositionProjected.Checked = Properties.PositionOutputMode == Position_OutputMode.Projected;
                     }
@@ -137,7 +134,7 @@ namespace Ixmebex.UIPropertyControls
             // The target is looked up again on each apply, so the changes go to whichever device
             // the container points at now.
             IDevice target = this.PropertyContainer.LookupDevice();
-            NReferenceFrame.ReferenceFrame rf = this.PropertyContainer.LookupReferenceFrame();
+            NReferenceFrame.IReferenceFrame rf = this.PropertyContainer.LookupReferenceFrame();
 
             //check that the target device will accept the property change - its a system status device
             ISystemStatus systemStatusInterfaceToDevice = target as ISystemStatus;
@@ -165,7 +162,7 @@ namespace Ixmebex.UIPropertyControls
                     // the device.
                     if (m_RadioButtonPositionOutputOff.Checked)
                     {
-                        proposedProperties.PositionOutputMode = Position_OutputMode.Off;
+                        proposedProperties.PositionOutputMode = Position_OutputMode.None;
                     }
                     else if (m_RadioButtonPositionGeographic.Checked)
                     {

@@ -13,19 +13,10 @@ using System.Drawing;
 using System.Windows.Forms;
 using Ixmebex.NReferenceFrame;
 using Ixmebex.UID;
-using Ixmebex.IanReferenceFrameManager.Interface;
 using Ixmebex.UIControls;
-using Ixmebex.NGeodesy.Interface;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.DeviceManager.SystemStatusInterface;
-using Ixmebex.DeviceFactory;
 
-using Ixmebex.Helpers.DataIntegrityChecker;
-using Ixmebex.Calibration;
-using Ixmebex.Calibration.Calibrators;
-using Ixmebex.Devices.InternalObjects;
-using Ixmebex.Payload;
-using Ixmebex.VectorMath;
 
 using Ixmebex.Communication;
 using Ixmebex.UI.Controls.Simple;
@@ -89,8 +80,8 @@ namespace Ixmebex.UIPropertyControls
         /// </summary>
         public override void UpdateUIAfterReferenceFrameParentChanged(ReferenceFrameParentChangedEventArgs args)
         {
-            var eventArgs = new ReferenceFrameChangedEventArgs(args.ChildUID, ReferenceFramePropertyField.Origin | ReferenceFramePropertyField.Bearing |
-                                                               ReferenceFramePropertyField.Name | ReferenceFramePropertyField.Color);
+            var eventArgs = new ReferenceFrameChangedEventArgs(args.ChildUID, ReferenceFramePropertyField.DistanceFromParent | ReferenceFramePropertyField.Orientation |
+                                                               ReferenceFramePropertyField.Name | ReferenceFramePropertyField.EditorData);
 
             this.UpdateUIAfterReferenceFrameChanged(eventArgs);
         }

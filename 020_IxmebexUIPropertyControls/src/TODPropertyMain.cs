@@ -245,7 +245,7 @@ namespace Ixmebex.UIPropertyControls
                 return;
             }
             // Only a name change in the reference frame concerns this panel.
-            if (0 != (args.ModifiedField & ReferenceFrameChangedEventType.ModifiedName))
+            if (0 != (args.ModifiedField & ReferenceFramePropertyField.Name))
             {
                 UpdateName(m_Name, refFrame);
             }
@@ -287,7 +287,7 @@ namespace Ixmebex.UIPropertyControls
             if (args.UpdatedDeviceProperties == null)
             {
                 // Populate incoming settings port type
-                string incomingPort = device.DataPort(PortAllocation.DataPort);
+                string incomingPort = device.DataPort(PortAllocation.Primary);
                 // For SNTP the radio buttons are left untouched; only the server address box is
                 // filled from the data port.
                 if (device.DeviceType == typeof(SNTP))
@@ -322,7 +322,7 @@ namespace Ixmebex.UIPropertyControls
             // selected again if there is one.
             m_TriggerPortCombo.AddRange(m_DeviceProvider.GetAvailableSerialPorts("Trigger", false));
 
-            string sTriggerPort = device.DataPort(PortAllocation.Trigger);
+            string sTriggerPort = device.DataPort(PortAllocation.Secondary);
 
             if (!string.IsNullOrEmpty(sTriggerPort))
             {
@@ -360,7 +360,7 @@ namespace Ixmebex.UIPropertyControls
         private bool IsCurrentDevicePortUDP(DeviceUID uid)
         {
             bool isValidUdp = false;
-            ICommunicationDevice transmitDevice = m_DeviceProvider.GetDataPortSettings(uid, PortAllocation.DataPort);
+            ICommunicationDevice transmitDevice = m_DeviceProvider.GetDataPortSettings(uid, PortAllocation.Primary);
             if (transmitDevice != null)
             {
                 string deviceName = transmitDevice.GetName();
@@ -540,7 +540,7 @@ namespace Ixmebex.UIPropertyControls
                 string settingsString = EthernetHelpers.s__NetAddressPrefix + m_IpDomainAddress.Text;
 
                 // Update SNTP server IP/Domain address
-                m_DeviceProvider.AssignDataChannel(device.UID, settingsString, PortAllocation.DataPort);
+                m_DeviceProvider.AssignDataChannel(device.UID, settingsString, PortAllocation.Primary);
 
                 // Update update rate (parsed from UI)
                 if (int.TryParse(m_sntpUpdateRate.Text, out var updateRate))
@@ -567,12 +567,12 @@ namespace Ixmebex.UIPropertyControls
 
                     // always assign remote as not known by any this form
                     string settingsString = EthernetHelpers.FormatUDPSettings(udpTransferMode, receiveIPAddress.ToString(), 0, udpTransferMode, receiveIPAddress.ToString(), (int)m_UDPReceivePort.Value, "");
-                    m_DeviceProvider.AssignDataChannel(device.UID, settingsString, PortAllocation.DataPort);
+                    m_DeviceProvider.AssignDataChannel(device.UID, settingsString, PortAllocation.Primary);
                 }
             }
 
             // port for triggers
-            ApplyPortSettings(device, m_TriggerPortCombo, PortAllocation.Trigger);
+            ApplyPortSettings(device, m_TriggerPortCombo, PortAllocation.Secondary);
 
             if (tod != null)
             {
@@ -620,8 +620,8 @@ namespace Ixmebex.UIPropertyControls
 
             // A stored data port that the provider cannot resolve to settings makes the panel call
             // UndoAllModifications, yet the method still reports success.
-            if ((String.IsNullOrEmpty(device.DataPort(PortAllocation.DataPort)) == false) &&
-                (m_DeviceProvider.GetDataPortSettings(device.UID, PortAllocation.DataPort) == null))
+            if ((String.IsNullOrEmpty(device.DataPort(PortAllocation.Primary)) == false) &&
+                (m_DeviceProvider.GetDataPortSettings(device.UID, PortAllocation.Primary) == null))
             {
                 UndoAllModifications();
             }

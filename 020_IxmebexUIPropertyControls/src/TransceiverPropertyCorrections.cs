@@ -77,7 +77,7 @@ namespace Ixmebex.UIPropertyControls
 				return;
 
 			// Bitmask test, so any other changed field leaves the orientation boxes untouched.
-			if ((args.ModifiedField & FieldModifiedMask.RefFrameOrientation) != 0)
+			if ((args.ModifiedField & ReferenceFramePropertyField.Orientation) != 0)
 				{
 				// The same three angles are written back through SetOrientation when the user
 				// applies edits.

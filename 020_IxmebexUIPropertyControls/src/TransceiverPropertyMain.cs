@@ -27,7 +27,6 @@ using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Helpers;
 using Ixmebex.NReferenceFrame;
 using Ixmebex.UI.Controls.Simple;
-using Ixmebex.UI.Controls.Simple.ValueDisplay;
 using Ixmebex.UI.Interfaces;
 using Ixmebex.UIControls;
 using Ixmebex.UID;
@@ -57,7 +56,7 @@ namespace Ixmebex.UIPropertyControls
             // The tag is the value that counts. ApplyChangedUISettings only acts when
             // SelectedItemTag is a TxRxMode, so a new entry added without a TxRxMode tag would be
             // ignored on apply.
-            m_ModeCombo.Add("Tx & Rx", TxRxMode.TxAndRx);
+            m_ModeCombo.Add("Tx & Rx", TxRxMode.TxRx);
             m_ModeCombo.Add("Rx only", TxRxMode.RxOnly);
             m_ModeCombo.Add("Disabled", TxRxMode.Disabled);
 
@@ -145,7 +144,7 @@ namespace Ixmebex.UIPropertyControls
                             int findString = int.MinValue;
                             // A channel of eChannel.None maps straight to index 0, the first
                             // entry, without a text lookup.
-                            if (transceiverProperties.ImpliedResponderChannel.ChannelEnum == eChannel.None)
+                            if (transceiverProperties.ImpliedResponderChannel.ChannelEnum == ChannelEnumerate.None)
                             {
                                 findString = 0;
                             }
@@ -271,12 +270,12 @@ namespace Ixmebex.UIPropertyControls
                 return;
             }
 
-            if ((args.ModifiedField & ReferenceFrameModifiedDescription.Name) != 0)
+            if ((args.ModifiedField & ReferenceFramePropertyField.Name) != 0)
             {
                 UpdateName(m_Name, iReferenceFrame);
             }
 
-            if ((args.ModifiedField & ReferenceFrameModifiedDescription.DistanceFromParentUpdated) != 0)
+            if ((args.ModifiedField & ReferenceFramePropertyField.DistanceFromParent) != 0)
             {
                 IPositionXYZ distanceFromParent = iReferenceFrame.GetDistanceFromParent();
                 m_DistanceFromCRPBox.X = distanceFromParent.X;
@@ -287,7 +286,7 @@ namespace Ixmebex.UIPropertyControls
                 m_DistanceFromCRPBox.Z = -distanceFromParent.Z;
             }
 
-            if ((args.ModifiedField & ReferenceFrameModifiedDescription.CloakSet) != 0)
+            if ((args.ModifiedField & ReferenceFramePropertyField.Cloak) != 0)
             {
                 // Cloak is the inverse of "Use in Tracking": a cloaked frame shows the box
                 // unchecked.
@@ -340,7 +339,7 @@ namespace Ixmebex.UIPropertyControls
             // the two group boxes is shown; both sit at the same location.
             if (!m_PortCombo.UserModified)
             {
-                if (m_DeviceProvider.GetDataPortSettings(device.UID, PortAllocation.PrimaryPort) is UDPPort)
+                if (m_DeviceProvider.GetDataPortSettings(device.UID, PortAllocation.Primary) is UDPPort)
                 {
                     standardGroupBoxSerial.Visible = false;
                     standardGroupBoxUDP.Visible = true;
@@ -498,7 +497,7 @@ namespace Ixmebex.UIPropertyControls
             //----------------------------------------------------
             // Port settings
             //----------------------------------------------------
-            if (m_DeviceProvider.GetDataPortSettings(device.UID, PortAllocation.PrimaryPort) is UDPPort)
+            if (m_DeviceProvider.GetDataPortSettings(device.UID, PortAllocation.Primary) is UDPPort)
             {
                 // Cast from double; with DecimalPlaces 0 and a range of 0 to 65535, the value fits
                 // an int.
@@ -526,7 +525,7 @@ namespace Ixmebex.UIPropertyControls
                                                                          nRXPort,
                                                                          "");
                 
-                    m_DeviceProvider.AssignDataChannel(device.UID, myDataChannel, PortAllocation.PrimaryPort);
+                    m_DeviceProvider.AssignDataChannel(device.UID, myDataChannel, PortAllocation.Primary);
             }
             else
             {

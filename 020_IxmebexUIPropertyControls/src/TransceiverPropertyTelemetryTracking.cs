@@ -15,7 +15,6 @@ using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.DeviceManager.TransceiverInterface;
-using Ixmebex.NLOG;
 using Ixmebex.NReferenceFrame;
 using Ixmebex.UID;
 using Ixmebex.UIControls;

@@ -17,9 +17,7 @@ using System.IO;
 using Ixmebex.UIControls;
 using Ixmebex.Helpers;
 using Ixmebex.Colours;
-using Ixmebex.Event;
 using Ixmebex.NReferenceFrame;
-using Ixmebex.Maths;
 using Ixmebex.SystemManager;
 
 namespace Ixmebex.UIPropertyControls
@@ -94,7 +92,7 @@ namespace Ixmebex.UIPropertyControls
 
             // ModifiedField is a bit mask, so the controls refresh when any bit it shares with
             // ShapeOutlineAndColour is set; other updates leave the page untouched.
-            if ((args.ModifiedField & ReferenceFrameFields.ShapeOutlineAndColour) != 0)
+            if ((args.ModifiedField & ReferenceFramePropertyField.EditorData) != 0)
             {
                 // The frame stores sizes as floats; they are widened to double for the controls.
                 // Width maps to X and Height to Y, matching the Width and Length labels.

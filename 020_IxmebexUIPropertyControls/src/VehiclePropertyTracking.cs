@@ -113,7 +113,7 @@ namespace Ixmebex.UIPropertyControls
       IReferenceFrame referenceFrame = this.PropertyContainer.LookupReferenceFrame() as IReferenceFrame;
       if (referenceFrame == null || args == null)
         return;
-      if ((args.ModifiedField & ReferenceFramePropertyField.State) != ReferenceFramePropertyField.None)
+      if ((args.ModifiedField & ReferenceFramePropertyField.TrackingState) != ReferenceFramePropertyField.None)
       {
         this.m_TrackingStateCombo.Clear();
         // Fills the combo with the description text of every State value, rebuilding it from

@@ -32,12 +32,12 @@ namespace Ixmebex.UIPropertyControls
 
             // Bit 1 of ModifiedField selects the name and bit 2 the offset, so a ModifiedField of
             // 3 refreshes both.
-            if ((args.ModifiedField & 1) != 0)
+            if ((args.ModifiedField & ReferenceFramePropertyField.Name) != 0)
             {
                 UpdateName(m_Name, pReferenceFrame);
             }
 
-            if ((args.ModifiedField & 2) != 0)
+            if ((args.ModifiedField & ReferenceFramePropertyField.DistanceFromParent) != 0)
             {
                 IPositionXYZ pPosition = pReferenceFrame.GetDistanceFromParent();
 

@@ -95,7 +95,7 @@ namespace Ixmebex.UIPropertyControls
             // The display format shows which form the user just typed. A UTM edit is the source
             // for a new lat/long, and any other format is the source for new eastings and
             // northings. Outside the world frame both helpers do nothing.
-            if (DisplayUnits.CurrentWorldFramePositionDisplayFormat == WORLD_DISPLAY_FORMAT.UTM)
+            if (DisplayUnits.CurrentWorldFramePositionDisplayFormat == UnitValue.EastingsNorthings)
             {
                 // If we are updating Eastings and Northings we need to update Latlong as well
                 SafeUpdateLatLongFromEastingsNorthings();
@@ -114,7 +114,7 @@ namespace Ixmebex.UIPropertyControls
         public override void UpdateUIAfterReferenceFrameManagerChanged(ReferenceFrameManagerChangedEventArgs args)
         {
             // Update the editable state if the [DP REF waypoint exists flag has changed]
-            if ((ReferenceFrameManagerModified_e.REFERENCE_FRAME_MGR_MODIFIED_ADIPSIT_WAYPOINT_EXSIST & args.ModifiedField) != 0)
+            if ((ReferenceFrameManagerPropertyField.SystemTrackingAcousticallyChanged & args.ModifiedField) != 0)
                 SetEditableState();
 
         }
@@ -133,7 +133,7 @@ namespace Ixmebex.UIPropertyControls
                 return;
 
             // Update the name
-            if ((ReferenceFrameModified_e.REFERENCE_FRAME_NAME_MODIFIED & args.ModifiedField) != 0)
+            if ((ReferenceFramePropertyField.Name & args.ModifiedField) != 0)
             {
                 // Each field is refreshed only when its flag is set in ModifiedField, so a
                 // position-only change never resets a name the user is typing.
@@ -141,7 +141,7 @@ namespace Ixmebex.UIPropertyControls
             }
 
             // Update the position (NaN values handled internally).
-            if ((ReferenceFrameModified_e.REFERENCE_FRAME_POSITION_MODIFIED & args.ModifiedField) != 0)
+            if ((ReferenceFramePropertyField.DistanceFromParent & args.ModifiedField) != 0)
             {
                 // The position is shown relative to the selected frame of reference. Without one
                 // there is nothing to measure from, so both grid fields become NaN.
@@ -255,7 +255,7 @@ namespace Ixmebex.UIPropertyControls
 
                 // Ask the Geodesy manager for the convert lat and longs, on this condition that they have
                 // been successful.
-                if (m_GeodesyManager.ConvertUTMtoLatLongUsingCurrentUTMZone(m_CompoundPositionBox.Northings, m_CompoundPositionBox.Eastings, ref Latitude, ref Longitude))
+                if (m_GeodesyManager.ConvertUTMtoLatLongUsingCurrentUTMZone(m_CompoundPositionBox.Northings, m_CompoundPositionBox.Eastings, out Latitude, out Longitude))
                 {
                     // store the lat and longs which have been returned in their respecitive fields
                     m_CompoundPositionBox.DecimalLatitude = Latitude;
@@ -284,7 +284,7 @@ namespace Ixmebex.UIPropertyControls
 
                 // Ask the Geodesy manager for the convert lat and longs, on this condition that they have
                 // been successful.
-                if (m_GeodesyManager.ConvertLatLongToUTMUsingCurrentUTMZone(m_CompoundPositionBox.DecimalLatitude, m_CompoundPositionBox.DecimalLongitude, ref Easting, ref Northing))
+                if (m_GeodesyManager.ConvertLatLongToUTMUsingCurrentUTMZone(m_CompoundPositionBox.DecimalLatitude, m_CompoundPositionBox.DecimalLongitude, out Easting, out Northing))
                 {
                     // store the lat and longs which have been returned in their respecitive fields
                     m_CompoundPositionBox.Eastings = Northing;
@@ -351,7 +351,7 @@ namespace Ixmebex.UIPropertyControls
                 else
                 {
                     // Check the format of the UI data
-                    if (WORLD_DISPLAY_FORMAT.UTM != DisplayUnits.CurrentWorldFramePositionDisplayFormat)
+                    if (UnitValue.EastingsNorthings != DisplayUnits.CurrentWorldFramePositionDisplayFormat)
                     {
                         // value in degs min sec, convert to UTM and update table
                         SafeUpdateEastingsNorthingsFromLatLong();

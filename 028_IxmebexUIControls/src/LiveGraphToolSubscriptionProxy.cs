@@ -477,6 +477,20 @@ namespace Ixmebex.UIControls
 		}
 
 		/// <summary>
+		/// As above, passing the new device's creation details to the manager.
+		/// </summary>
+		public ReferenceFrameUID CreateReferenceFrame(ReferenceFrameUID parentUID, Type refFrameType, CreateNewDeviceInformation cndi)
+		{
+			ReferenceFrameUID res = null;
+			if (m_ReferenceFrameManager != null)
+			{
+				res = m_ReferenceFrameManager.Create(parentUID, refFrameType, cndi);
+			}
+
+			return res;
+		}
+
+		/// <summary>
 		/// Deletes through DeleteRecursive, so the frame's children are removed with it.
 		/// </summary>
 		public void DeleteReferenceFrame(ReferenceFrameUID uid)
@@ -1506,7 +1520,7 @@ namespace Ixmebex.UIControls
                             // Computed separately for each matching subscription, with magnetic
                             // deviation fixed at 0; the vertical component is computed but never
                             // delivered.
-                            Aquadopp.AquadoppResolver.CalculateWaterCurrentFromBeamData(wcObs.WaterCurrentSensorDataCollection, magneticDeviation, ref currentSpeed, ref heading, ref verticalCurrent);
+                            Aquadopp.AquadoppResolver.CalculateWaterCurrentFromBeamData(wcObs.WaterCurrentSensorDataCollection, magneticDeviation, out currentSpeed, out heading, out verticalCurrent);
 
                             double fullRotation = 360.0;
                             // The rotation is the sum of three offsets: the device frame's
@@ -1734,6 +1748,18 @@ namespace Ixmebex.UIControls
 		/// </summary>
 		public void InvokeBeaconTableWithAddBeaconWizard(ReferenceFrameUID parentUID)
 		{
+		}
+
+		/// <summary>
+		/// Opens the add-device window modally over formOwner, on the proxy's device provider,
+		/// frame manager and transaction log.
+		/// </summary>
+		public void InvokeAddDeviceWindow(Form formOwner, ReferenceFrameUID parentUID, Type suggestedDeviceType)
+		{
+			Ixmebex.CommsPortUI.AddDeviceWindow adw = new Ixmebex.CommsPortUI.AddDeviceWindow();
+			new System.Windows.Interop.WindowInteropHelper(adw).Owner = formOwner.Handle;
+			adw.Initialize(m_DeviceProvider, m_ReferenceFrameManager, m_UserTransactionLog, parentUID, suggestedDeviceType);
+			adw.ShowDialog();
 		}
 
 		/// <summary>

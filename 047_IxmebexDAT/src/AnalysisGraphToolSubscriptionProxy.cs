@@ -457,6 +457,19 @@ namespace Ixmebex.DAT
             return refret;
         }
 
+        /// <summary>
+        /// As above, passing the new device's creation details to the manager.
+        /// </summary>
+        public ReferenceFrameUID CreateReferenceFrame(ReferenceFrameUID parentUID, Type refFrameType, global::DeviceManager.Interface.CreateNewDeviceInformation cndi)
+        {
+            ReferenceFrameUID refret = null;
+
+            if (m_ReferenceFrameManager != null)
+                refret = m_ReferenceFrameManager.Create(parentUID, refFrameType, cndi);
+
+            return refret;
+        }
+
         public void DeleteReferenceFrame(ReferenceFrameUID uid)
         {
             if (m_ReferenceFrameManager != null)
@@ -642,7 +655,7 @@ namespace Ixmebex.DAT
                                     // the source and parent columns that PositionHandler uses to
                                     // build its key.
                                     Ixmebex.NLogger.Repository.ReadDataLimits rnl = new ReadDataLimits();
-                                    rnl.DataTypeRetrieval = eDataTypeRetrieval.eDataTypeRetrieval_RawDataOwnerTable;
+                                    rnl.DataTypeRetrieval = eDataTypeRetrieval.Raw;
                                     rnl.From = new CommonTime(m_EarliestTime);
                                     rnl.To = new CommonTime(m_LatestTime);
                                     rnl.OrderOfDecimation = m_OrderOfDecimation;
@@ -656,7 +669,7 @@ namespace Ixmebex.DAT
                                     // the two strings must change together. The cast to
                                     // PhysicalObjectUID throws InvalidCastException for a source
                                     // UID of another kind.
-                                    Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("RawGridPositionX", Ixmebex.NLogger.Repository.DataItemType.Grid, (PhysicalObjectUID)oss.ObservationSourceUID, oss.WithRespectToUID, null, rnl);
+                                    Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("RawGridPositionX", Ixmebex.NLogger.Repository.DataItemType.GridPositionObs, (PhysicalObjectUID)oss.ObservationSourceUID, oss.WithRespectToUID, null, rnl);
                                     rdp.UseAsReferenceBuffer = true;
 
 
@@ -668,14 +681,14 @@ namespace Ixmebex.DAT
                                 else if (oss.ObservationSubType == EObservationSubType.EObservationSubType_PositionY)
                                 {
                                     Ixmebex.NLogger.Repository.ReadDataLimits rnl = new ReadDataLimits();
-                                    rnl.DataTypeRetrieval = eDataTypeRetrieval.eDataTypeRetrieval_RawDataOwnerTable;
+                                    rnl.DataTypeRetrieval = eDataTypeRetrieval.Raw;
                                     rnl.From = new CommonTime(m_EarliestTime);
                                     rnl.To = new CommonTime(m_LatestTime);
 
                                     List<string> lFields = new List<string> { "SourceUID", "SourceUIDType", "ParentUID", "ParentUIDType", "Y", "YValid" };
                                     rnl.Fields = lFields;
 
-                                    Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("RawGridPositionY", Ixmebex.NLogger.Repository.DataItemType.Grid, (PhysicalObjectUID)oss.ObservationSourceUID, oss.WithRespectToUID, null, rnl);
+                                    Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("RawGridPositionY", Ixmebex.NLogger.Repository.DataItemType.GridPositionObs, (PhysicalObjectUID)oss.ObservationSourceUID, oss.WithRespectToUID, null, rnl);
                                     rdp.UseAsReferenceBuffer = true;
 
                                     m_OSE.AddDataToRetrieve(rdp);
@@ -684,7 +697,7 @@ namespace Ixmebex.DAT
                                 else if (oss.ObservationSubType == EObservationSubType.EObservationSubType_PositionZ)
                                 {
                                     Ixmebex.NLogger.Repository.ReadDataLimits rnl = new ReadDataLimits();
-                                    rnl.DataTypeRetrieval = eDataTypeRetrieval.eDataTypeRetrieval_RawDataOwnerTable;
+                                    rnl.DataTypeRetrieval = eDataTypeRetrieval.Raw;
                                     rnl.From = new CommonTime(m_EarliestTime);
                                     rnl.To = new CommonTime(m_LatestTime);
                                     rnl.OrderOfDecimation = m_OrderOfDecimation;
@@ -692,7 +705,7 @@ namespace Ixmebex.DAT
                                     List<string> lFields = new List<string> { "SourceUID", "SourceUIDType", "ParentUID", "ParentUIDType", "Z", "ZValid" };
                                     rnl.Fields = lFields;
 
-                                    Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("RawGridPositionZ", Ixmebex.NLogger.Repository.DataItemType.Grid, (PhysicalObjectUID)oss.ObservationSourceUID, oss.WithRespectToUID, null, rnl);
+                                    Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("RawGridPositionZ", Ixmebex.NLogger.Repository.DataItemType.GridPositionObs, (PhysicalObjectUID)oss.ObservationSourceUID, oss.WithRespectToUID, null, rnl);
                                     rdp.UseAsReferenceBuffer = true;
 
                                     m_OSE.AddDataToRetrieve(rdp);
@@ -708,7 +721,7 @@ namespace Ixmebex.DAT
                                     // table and carry m_FilterID as EstimateFilterUID, plus a
                                     // FilterUID column. PositionHandler compares that column with
                                     // the Kalman and least-squares IDs.
-                                    rnl.DataTypeRetrieval = Ixmebex.NLogger.Repository.eDataTypeRetrieval.eDataTypeRetrieval_DerivedDataOwnerTable;
+                                    rnl.DataTypeRetrieval = Ixmebex.NLogger.Repository.eDataTypeRetrieval.Estimates;
                                     rnl.From = new CommonTime(m_EarliestTime);
                                     rnl.To = new CommonTime(m_LatestTime);
                                     rnl.OrderOfDecimation = m_OrderOfDecimation;
@@ -719,7 +732,7 @@ namespace Ixmebex.DAT
 
                                     // Keyed "FilteredGridPositionX", which ProcessObsStateData
                                     // maps back to PositionFiltered with subtype PositionX.
-                                    Ixmebex.DataExport.RetrieveDataParams rdp = new Ixmebex.DataExport.RetrieveDataParams("FilteredGridPositionX", Ixmebex.NLogger.Repository.DataItemType.Grid, (PhysicalObjectUID)oss.ObservationSourceUID, oss.WithRespectToUID, null, rnl);
+                                    Ixmebex.DataExport.RetrieveDataParams rdp = new Ixmebex.DataExport.RetrieveDataParams("FilteredGridPositionX", Ixmebex.NLogger.Repository.DataItemType.GridPositionObs, (PhysicalObjectUID)oss.ObservationSourceUID, oss.WithRespectToUID, null, rnl);
                                     rdp.UseAsReferenceBuffer = true;
 
                                     m_OSE.AddDataToRetrieve(rdp);
@@ -728,7 +741,7 @@ namespace Ixmebex.DAT
                                 else if (oss.ObservationSubType == EObservationSubType.EObservationSubType_PositionY)
                                 {
                                     Ixmebex.NLogger.Repository.ReadDataLimits rnl = new Ixmebex.NLogger.Repository.ReadDataLimits();
-                                    rnl.DataTypeRetrieval = Ixmebex.NLogger.Repository.eDataTypeRetrieval.eDataTypeRetrieval_DerivedDataOwnerTable;
+                                    rnl.DataTypeRetrieval = Ixmebex.NLogger.Repository.eDataTypeRetrieval.Estimates;
                                     rnl.From = new CommonTime(m_EarliestTime);
                                     rnl.To = new CommonTime(m_LatestTime);
 
@@ -738,7 +751,7 @@ namespace Ixmebex.DAT
                                     List<string> lFields = new List<string> { "SourceUID", "SourceUIDType", "ParentUID", "ParentUIDType", "FilterUID", "Y", "YValid" };
                                     rnl.Fields = lFields;
 
-                                    Ixmebex.DataExport.RetrieveDataParams rdp = new Ixmebex.DataExport.RetrieveDataParams("FilteredGridPositionY", Ixmebex.NLogger.Repository.DataItemType.Grid, (PhysicalObjectUID)oss.ObservationSourceUID, oss.WithRespectToUID, null, rnl);
+                                    Ixmebex.DataExport.RetrieveDataParams rdp = new Ixmebex.DataExport.RetrieveDataParams("FilteredGridPositionY", Ixmebex.NLogger.Repository.DataItemType.GridPositionObs, (PhysicalObjectUID)oss.ObservationSourceUID, oss.WithRespectToUID, null, rnl);
                                     rdp.UseAsReferenceBuffer = true;
 
                                     m_OSE.AddDataToRetrieve(rdp);
@@ -747,7 +760,7 @@ namespace Ixmebex.DAT
                                 else if (oss.ObservationSubType == EObservationSubType.EObservationSubType_PositionZ)
                                 {
                                     Ixmebex.NLogger.Repository.ReadDataLimits rnl = new Ixmebex.NLogger.Repository.ReadDataLimits();
-                                    rnl.DataTypeRetrieval = Ixmebex.NLogger.Repository.eDataTypeRetrieval.eDataTypeRetrieval_DerivedDataOwnerTable;
+                                    rnl.DataTypeRetrieval = Ixmebex.NLogger.Repository.eDataTypeRetrieval.Estimates;
                                     rnl.From = new CommonTime(m_EarliestTime);
                                     rnl.To = new CommonTime(m_LatestTime);
                                     rnl.OrderOfDecimation = m_OrderOfDecimation;
@@ -756,7 +769,7 @@ namespace Ixmebex.DAT
                                     List<string> lFields = new List<string> { "SourceUID", "SourceUIDType", "ParentUID", "ParentUIDType", "FilterUID", "Z", "ZValid" };
                                     rnl.Fields = lFields;
 
-                                    Ixmebex.DataExport.RetrieveDataParams rdp = new Ixmebex.DataExport.RetrieveDataParams("FilteredGridPositionZ", Ixmebex.NLogger.Repository.DataItemType.Grid, (PhysicalObjectUID)oss.ObservationSourceUID, oss.WithRespectToUID, null, rnl);
+                                    Ixmebex.DataExport.RetrieveDataParams rdp = new Ixmebex.DataExport.RetrieveDataParams("FilteredGridPositionZ", Ixmebex.NLogger.Repository.DataItemType.GridPositionObs, (PhysicalObjectUID)oss.ObservationSourceUID, oss.WithRespectToUID, null, rnl);
                                     rdp.UseAsReferenceBuffer = true;
 
                                     m_OSE.AddDataToRetrieve(rdp);
@@ -767,7 +780,7 @@ namespace Ixmebex.DAT
                                     // The two standard deviation requests read the same table but,
                                     // unlike X, Y and Z, set no EstimateFilterUID.
                                     Ixmebex.NLogger.Repository.ReadDataLimits rnl = new Ixmebex.NLogger.Repository.ReadDataLimits();
-                                    rnl.DataTypeRetrieval = Ixmebex.NLogger.Repository.eDataTypeRetrieval.eDataTypeRetrieval_DerivedDataOwnerTable;
+                                    rnl.DataTypeRetrieval = Ixmebex.NLogger.Repository.eDataTypeRetrieval.Estimates;
                                     rnl.From = new CommonTime(m_EarliestTime);
                                     rnl.To = new CommonTime(m_LatestTime);
                                     rnl.OrderOfDecimation = m_OrderOfDecimation;
@@ -775,7 +788,7 @@ namespace Ixmebex.DAT
                                     List<string> lFields = new List<string> { "SourceUID", "SourceUIDType", "ParentUID", "ParentUIDType", "FilterUID","HoriPosSD" };
                                     rnl.Fields = lFields;
 
-                                    Ixmebex.DataExport.RetrieveDataParams rdp = new Ixmebex.DataExport.RetrieveDataParams("FilteredHorizontalPositionSD", Ixmebex.NLogger.Repository.DataItemType.Grid, (PhysicalObjectUID)oss.ObservationSourceUID, oss.WithRespectToUID, null, rnl);
+                                    Ixmebex.DataExport.RetrieveDataParams rdp = new Ixmebex.DataExport.RetrieveDataParams("FilteredHorizontalPositionSD", Ixmebex.NLogger.Repository.DataItemType.GridPositionObs, (PhysicalObjectUID)oss.ObservationSourceUID, oss.WithRespectToUID, null, rnl);
                                     rdp.UseAsReferenceBuffer = true;
 
                                     m_OSE.AddDataToRetrieve(rdp);
@@ -784,7 +797,7 @@ namespace Ixmebex.DAT
                                 else if (oss.ObservationSubType == EObservationSubType.EObservationSubType_VerticalPosSD)
                                 {
                                     Ixmebex.NLogger.Repository.ReadDataLimits rnl = new Ixmebex.NLogger.Repository.ReadDataLimits();
-                                    rnl.DataTypeRetrieval = Ixmebex.NLogger.Repository.eDataTypeRetrieval.eDataTypeRetrieval_DerivedDataOwnerTable;
+                                    rnl.DataTypeRetrieval = Ixmebex.NLogger.Repository.eDataTypeRetrieval.Estimates;
                                     rnl.From = new CommonTime(m_EarliestTime);
                                     rnl.To = new CommonTime(m_LatestTime);
                                     rnl.OrderOfDecimation = m_OrderOfDecimation;
@@ -792,7 +805,7 @@ namespace Ixmebex.DAT
                                     List<string> lFields = new List<string> { "SourceUID", "SourceUIDType", "ParentUID", "ParentUIDType", "FilterUID", "VertPosSD" };
                                     rnl.Fields = lFields;
 
-                                    Ixmebex.DataExport.RetrieveDataParams rdp = new Ixmebex.DataExport.RetrieveDataParams("FilteredVerticalPositionSD", Ixmebex.NLogger.Repository.DataItemType.Grid, (PhysicalObjectUID)oss.ObservationSourceUID, oss.WithRespectToUID, null, rnl);
+                                    Ixmebex.DataExport.RetrieveDataParams rdp = new Ixmebex.DataExport.RetrieveDataParams("FilteredVerticalPositionSD", Ixmebex.NLogger.Repository.DataItemType.GridPositionObs, (PhysicalObjectUID)oss.ObservationSourceUID, oss.WithRespectToUID, null, rnl);
                                     rdp.UseAsReferenceBuffer = true;
 
                                     m_OSE.AddDataToRetrieve(rdp);
@@ -827,7 +840,7 @@ namespace Ixmebex.DAT
                                 List<string> lFields = new List<string> { "SourceUID", "SourceUIDType", "Heading", "HeadingValid" };
                                 rnl.Fields = lFields;
 
-                                Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("Heading", Ixmebex.NLogger.Repository.DataItemType.Heading, (PhysicalObjectUID)oss.ObservationSourceUID, oss.WithRespectToUID, null, rnl);
+                                Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("Heading", Ixmebex.NLogger.Repository.DataItemType.HeadingObs, (PhysicalObjectUID)oss.ObservationSourceUID, oss.WithRespectToUID, null, rnl);
                                 rdp.UseAsReferenceBuffer = true;
 
 
@@ -849,7 +862,7 @@ namespace Ixmebex.DAT
                                 List<string> lFields = new List<string> { "SourceUID", "Pitch", "PitchValid" };
                                 rnl.Fields = lFields;
 
-                                Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("Pitch", Ixmebex.NLogger.Repository.DataItemType.Attitude, (PhysicalObjectUID)oss.ObservationSourceUID, oss.WithRespectToUID, null, rnl);
+                                Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("Pitch", Ixmebex.NLogger.Repository.DataItemType.PitchRollObs, (PhysicalObjectUID)oss.ObservationSourceUID, oss.WithRespectToUID, null, rnl);
                                 rdp.UseAsReferenceBuffer = true;
 
 
@@ -866,7 +879,7 @@ namespace Ixmebex.DAT
                                 List<string> lFields = new List<string> { "SourceUID", "Roll", "RollValid" };
                                 rnl.Fields = lFields;
 
-                                Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("Roll", Ixmebex.NLogger.Repository.DataItemType.Attitude, (PhysicalObjectUID)oss.ObservationSourceUID, oss.WithRespectToUID, null, rnl);
+                                Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("Roll", Ixmebex.NLogger.Repository.DataItemType.PitchRollObs, (PhysicalObjectUID)oss.ObservationSourceUID, oss.WithRespectToUID, null, rnl);
                                 rdp.UseAsReferenceBuffer = true;
 
 
@@ -889,7 +902,7 @@ namespace Ixmebex.DAT
                                 List<string> lFields = new List<string> { "SourceUID", "Pitch", "PitchValid" };
                                 rnl.Fields = lFields;
 
-                                Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("Pitch", Ixmebex.NLogger.Repository.DataItemType.Attitude, (PhysicalObjectUID)oss.ObservationSourceUID, oss.WithRespectToUID, null, rnl);
+                                Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("Pitch", Ixmebex.NLogger.Repository.DataItemType.PitchRollObs, (PhysicalObjectUID)oss.ObservationSourceUID, oss.WithRespectToUID, null, rnl);
                                 rdp.UseAsReferenceBuffer = true;
 
 
@@ -906,7 +919,7 @@ namespace Ixmebex.DAT
                                 List<string> lFields = new List<string> { "SourceUID", "Roll", "RollValid" };
                                 rnl.Fields = lFields;
 
-                                Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("Roll", Ixmebex.NLogger.Repository.DataItemType.Attitude, (PhysicalObjectUID)oss.ObservationSourceUID, oss.WithRespectToUID, null, rnl);
+                                Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("Roll", Ixmebex.NLogger.Repository.DataItemType.PitchRollObs, (PhysicalObjectUID)oss.ObservationSourceUID, oss.WithRespectToUID, null, rnl);
                                 rdp.UseAsReferenceBuffer = true;
 
 
@@ -925,7 +938,7 @@ namespace Ixmebex.DAT
                                 List<string> lFields = new List<string> { "SourceUID", "SourceUIDType", "Heading", "HeadingValid" };
                                 rnl.Fields = lFields;
 
-                                Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("Heading", Ixmebex.NLogger.Repository.DataItemType.Heading, (PhysicalObjectUID)oss.ObservationSourceUID, oss.WithRespectToUID, null, rnl);
+                                Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("Heading", Ixmebex.NLogger.Repository.DataItemType.HeadingObs, (PhysicalObjectUID)oss.ObservationSourceUID, oss.WithRespectToUID, null, rnl);
                                 rdp.UseAsReferenceBuffer = true;
 
 
@@ -947,7 +960,7 @@ namespace Ixmebex.DAT
                                 List<string> lFields = new List<string> { "SourceUID", "SourceUIDType", "Depth", "DepthValid" };
                                 rnl.Fields = lFields;
 
-                                Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("Depth", Ixmebex.NLogger.Repository.DataItemType.Depth, (PhysicalObjectUID)oss.ObservationSourceUID, oss.WithRespectToUID, null, rnl);
+                                Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("Depth", Ixmebex.NLogger.Repository.DataItemType.DepthObs, (PhysicalObjectUID)oss.ObservationSourceUID, oss.WithRespectToUID, null, rnl);
                                 rdp.UseAsReferenceBuffer = true;
 
 
@@ -969,7 +982,7 @@ namespace Ixmebex.DAT
                                 List<string> lFields = new List<string> { "SourceUID", "SourceUIDType", "Temperature", "TemperatureValid" };
                                 rnl.Fields = lFields;
 
-                                Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("Temperature", Ixmebex.NLogger.Repository.DataItemType.Temperature, (PhysicalObjectUID)oss.ObservationSourceUID, oss.WithRespectToUID, null, rnl);
+                                Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("Temperature", Ixmebex.NLogger.Repository.DataItemType.TemperatureObs, (PhysicalObjectUID)oss.ObservationSourceUID, oss.WithRespectToUID, null, rnl);
                                 rdp.UseAsReferenceBuffer = true;
 
 
@@ -991,7 +1004,7 @@ namespace Ixmebex.DAT
                                 List<string> lFields = new List<string> { "SourceUID", "SourceUIDType", "Temperature", "TemperatureValid" };
                                 rnl.Fields = lFields;
 
-                                Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("WaterCurrentHeading", Ixmebex.NLogger.Repository.DataItemType.WaterCurrent, (PhysicalObjectUID)oss.ObservationSourceUID, oss.WithRespectToUID, null, rnl);
+                                Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("WaterCurrentHeading", Ixmebex.NLogger.Repository.DataItemType.WaterCurrentObs, (PhysicalObjectUID)oss.ObservationSourceUID, oss.WithRespectToUID, null, rnl);
                                 rdp.UseAsReferenceBuffer = true;
 
 
@@ -1009,7 +1022,7 @@ namespace Ixmebex.DAT
                                 List<string> lFields = new List<string> { "SourceUID", "SourceUIDType", "Temperature", "TemperatureValid" };
                                 rnl.Fields = lFields;
 
-                                Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("WaterCurrentSpeed", Ixmebex.NLogger.Repository.DataItemType.WaterCurrent, (PhysicalObjectUID)oss.ObservationSourceUID, oss.WithRespectToUID, null, rnl);
+                                Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("WaterCurrentSpeed", Ixmebex.NLogger.Repository.DataItemType.WaterCurrentObs, (PhysicalObjectUID)oss.ObservationSourceUID, oss.WithRespectToUID, null, rnl);
                                 rdp.UseAsReferenceBuffer = true;
 
 
@@ -1050,7 +1063,7 @@ namespace Ixmebex.DAT
                             List<string> lFields = new List<string> { "SourceUID", "SourceUIDType", "Heading", "HeadingValid" };
                             rnl.Fields = lFields;
 
-                            Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("Heading", Ixmebex.NLogger.Repository.DataItemType.Heading, (PhysicalObjectUID)oss.ObservationSourceUID, null, null, rnl);
+                            Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("Heading", Ixmebex.NLogger.Repository.DataItemType.HeadingObs, (PhysicalObjectUID)oss.ObservationSourceUID, null, null, rnl);
                             rdp.UseAsReferenceBuffer = true;
 
 
@@ -1070,7 +1083,7 @@ namespace Ixmebex.DAT
                             List<string> lFields = new List<string> { "SourceUID", "SourceUIDType", "Pitch", "PitchValid" };
                             rnl.Fields = lFields;
 
-                            Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("Pitch", Ixmebex.NLogger.Repository.DataItemType.Attitude, (PhysicalObjectUID)oss.ObservationSourceUID, null, null, rnl);
+                            Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("Pitch", Ixmebex.NLogger.Repository.DataItemType.PitchRollObs, (PhysicalObjectUID)oss.ObservationSourceUID, null, null, rnl);
                             rdp.UseAsReferenceBuffer = true;
 
 
@@ -1087,7 +1100,7 @@ namespace Ixmebex.DAT
                             List<string> lFields = new List<string> { "SourceUID", "SourceUIDType", "Roll", "RollValid" };
                             rnl.Fields = lFields;
 
-                            Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("Roll", Ixmebex.NLogger.Repository.DataItemType.Attitude, (PhysicalObjectUID)oss.ObservationSourceUID, null, null, rnl);
+                            Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("Roll", Ixmebex.NLogger.Repository.DataItemType.PitchRollObs, (PhysicalObjectUID)oss.ObservationSourceUID, null, null, rnl);
                             rdp.UseAsReferenceBuffer = true;
 
 
@@ -1110,7 +1123,7 @@ namespace Ixmebex.DAT
                             // Combined device pitch, roll and heading use the
                             // PitchRollHeadingDevice item type, whereas the plain device Attitude
                             // branch above uses Attitude.
-                            Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("Pitch", Ixmebex.NLogger.Repository.DataItemType.PitchRollHeadingDevice, (PhysicalObjectUID)oss.ObservationSourceUID, null, null, rnl);
+                            Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("Pitch", Ixmebex.NLogger.Repository.DataItemType.PitchRollHeadingObs, (PhysicalObjectUID)oss.ObservationSourceUID, null, null, rnl);
                             rdp.UseAsReferenceBuffer = true;
 
 
@@ -1127,7 +1140,7 @@ namespace Ixmebex.DAT
                             List<string> lFields = new List<string> { "SourceUID", "SourceUIDType", "Roll", "RollValid" };
                             rnl.Fields = lFields;
 
-                            Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("Roll", Ixmebex.NLogger.Repository.DataItemType.PitchRollHeadingDevice, (PhysicalObjectUID)oss.ObservationSourceUID, null, null, rnl);
+                            Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("Roll", Ixmebex.NLogger.Repository.DataItemType.PitchRollHeadingObs, (PhysicalObjectUID)oss.ObservationSourceUID, null, null, rnl);
                             rdp.UseAsReferenceBuffer = true;
 
 
@@ -1144,7 +1157,7 @@ namespace Ixmebex.DAT
                             List<string> lFields = new List<string> { "SourceUID", "SourceUIDType", "Heading", "HeadingValid" };
                             rnl.Fields = lFields;
 
-                            Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("Heading", Ixmebex.NLogger.Repository.DataItemType.PitchRollHeadingDevice, (PhysicalObjectUID)oss.ObservationSourceUID, null, null, rnl);
+                            Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("Heading", Ixmebex.NLogger.Repository.DataItemType.PitchRollHeadingObs, (PhysicalObjectUID)oss.ObservationSourceUID, null, null, rnl);
                             rdp.UseAsReferenceBuffer = true;
 
 
@@ -1167,7 +1180,7 @@ namespace Ixmebex.DAT
                             List<string> lFields = new List<string> { "SourceUID", "SourceUIDType", "Latitude", "LatitudeValid" };
                             rnl.Fields = lFields;
 
-                            Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("Latitude", Ixmebex.NLogger.Repository.DataItemType.PositionDevice, (PhysicalObjectUID)oss.ObservationSourceUID, null, null, rnl);
+                            Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("Latitude", Ixmebex.NLogger.Repository.DataItemType.LatLongObs, (PhysicalObjectUID)oss.ObservationSourceUID, null, null, rnl);
                             rdp.UseAsReferenceBuffer = true;
 
 
@@ -1184,7 +1197,7 @@ namespace Ixmebex.DAT
                             List<string> lFields = new List<string> { "SourceUID", "SourceUIDType", "Longitude", "LongitudeValid" };
                             rnl.Fields = lFields;
 
-                            Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("Longitude", Ixmebex.NLogger.Repository.DataItemType.PositionDevice, (PhysicalObjectUID)oss.ObservationSourceUID, null, null, rnl);
+                            Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("Longitude", Ixmebex.NLogger.Repository.DataItemType.LatLongObs, (PhysicalObjectUID)oss.ObservationSourceUID, null, null, rnl);
                             rdp.UseAsReferenceBuffer = true;
 
 
@@ -1201,7 +1214,7 @@ namespace Ixmebex.DAT
                             List<string> lFields = new List<string> { "l.SourceUID", "l.SourceUIDType", "l.Altitude", "l.AltitudeValid" };
                             rnl.Fields = lFields;
 
-                            Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("Altitude", Ixmebex.NLogger.Repository.DataItemType.NMEADevice, (PhysicalObjectUID)oss.ObservationSourceUID, null, null, rnl);
+                            Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("Altitude", Ixmebex.NLogger.Repository.DataItemType.GPSLatLongObs, (PhysicalObjectUID)oss.ObservationSourceUID, null, null, rnl);
                             rdp.UseAsReferenceBuffer = true;
 
 
@@ -1218,7 +1231,7 @@ namespace Ixmebex.DAT
                             List<string> lFields = new List<string> { "l.SourceUID", "l.SourceUIDType", "l.HorizontalPosSD" };
                             rnl.Fields = lFields;
 
-                            Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("HorizontalPosSD", Ixmebex.NLogger.Repository.DataItemType.NMEADevice, (PhysicalObjectUID)oss.ObservationSourceUID, null, null, rnl);
+                            Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("HorizontalPosSD", Ixmebex.NLogger.Repository.DataItemType.GPSLatLongObs, (PhysicalObjectUID)oss.ObservationSourceUID, null, null, rnl);
                             rdp.UseAsReferenceBuffer = true;
 
 
@@ -1239,7 +1252,7 @@ namespace Ixmebex.DAT
                             List<string> lFields = new List<string> { "l.SourceUID", "l.SourceUIDType", "g.HDOP" };
                             rnl.Fields = lFields;
 
-                            Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("HDOP", Ixmebex.NLogger.Repository.DataItemType.NMEADevice, (PhysicalObjectUID)oss.ObservationSourceUID, null, null, rnl);
+                            Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("HDOP", Ixmebex.NLogger.Repository.DataItemType.GPSLatLongObs, (PhysicalObjectUID)oss.ObservationSourceUID, null, null, rnl);
                             rdp.UseAsReferenceBuffer = true;
 
 
@@ -1261,7 +1274,7 @@ namespace Ixmebex.DAT
                             List<string> lFields = new List<string> { "SourceUID", "SourceUIDType", "Heading", "HeadingValid" };
                             rnl.Fields = lFields;
 
-                            Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("CorrectedHeading", Ixmebex.NLogger.Repository.DataItemType.Heading, (PhysicalObjectUID)oss.ObservationSourceUID, null, null, rnl);
+                            Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("CorrectedHeading", Ixmebex.NLogger.Repository.DataItemType.HeadingObs, (PhysicalObjectUID)oss.ObservationSourceUID, null, null, rnl);
                             rdp.UseAsReferenceBuffer = true;
 
 
@@ -1281,7 +1294,7 @@ namespace Ixmebex.DAT
                             List<string> lFields = new List<string> { "SourceUID", "SourceUIDType", "Pitch", "PitchValid" };
                             rnl.Fields = lFields;
 
-                            Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("CorrectedPitch", Ixmebex.NLogger.Repository.DataItemType.PitchRollHeadingDevice, (PhysicalObjectUID)oss.ObservationSourceUID, null, null, rnl);
+                            Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("CorrectedPitch", Ixmebex.NLogger.Repository.DataItemType.PitchRollHeadingObs, (PhysicalObjectUID)oss.ObservationSourceUID, null, null, rnl);
                             rdp.UseAsReferenceBuffer = true;
 
 
@@ -1298,7 +1311,7 @@ namespace Ixmebex.DAT
                             List<string> lFields = new List<string> { "SourceUID", "SourceUIDType", "Roll", "RollValid" };
                             rnl.Fields = lFields;
 
-                            Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("CorrectedRoll", Ixmebex.NLogger.Repository.DataItemType.PitchRollHeadingDevice, (PhysicalObjectUID)oss.ObservationSourceUID, null, null, rnl);
+                            Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("CorrectedRoll", Ixmebex.NLogger.Repository.DataItemType.PitchRollHeadingObs, (PhysicalObjectUID)oss.ObservationSourceUID, null, null, rnl);
                             rdp.UseAsReferenceBuffer = true;
 
 
@@ -1315,7 +1328,7 @@ namespace Ixmebex.DAT
                             List<string> lFields = new List<string> { "SourceUID", "SourceUIDType", "Heading", "HeadingValid" };
                             rnl.Fields = lFields;
 
-                            Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("CorrectedHeading", Ixmebex.NLogger.Repository.DataItemType.PitchRollHeadingDevice, (PhysicalObjectUID)oss.ObservationSourceUID, null, null, rnl);
+                            Ixmebex.DataExport.RetrieveDataParams rdp = new RetrieveDataParams("CorrectedHeading", Ixmebex.NLogger.Repository.DataItemType.PitchRollHeadingObs, (PhysicalObjectUID)oss.ObservationSourceUID, null, null, rnl);
                             rdp.UseAsReferenceBuffer = true;
 
 
@@ -1343,6 +1356,55 @@ namespace Ixmebex.DAT
 			}
 		}
 
+        /// <summary>
+        /// Reverses SubscribeTo_Observation: removes del from the entry for oss, drops the entry
+        /// once no delegate is left, and when the key has no entry left releases the filter
+        /// manager hook its first subscription made and removes the key. A retrieval already
+        /// started runs on; its data then finds no key and is dropped.
+        /// </summary>
+        public void UnSubscribeTo_Observation(ObservationDataDelegate del, ObservationSubscriptionSource oss)
+        {
+            ObservationSubscriptionKey key = new ObservationSubscriptionKey(oss.ObservationSourceUID, oss.WithRespectToUID, oss.ObservationType, oss.ObservationSubType);
+            if (!m_ObservationsSubscribedTo.ContainsKey(key))
+            {
+                WindowsEvent.Log("UnSubscribeTo_Observation: m_ObservationsSubscribedTo.ContainsKey(key) == false");
+                return;
+            }
+
+            List<ObservationSubscriptionSourceAndItsDelegate> listOfSubscriptionSources = m_ObservationsSubscribedTo[key];
+            ObservationSubscriptionSourceAndItsDelegate ossdel = listOfSubscriptionSources.Find(o => o.ObservationSubscriptionSource == oss);
+            if (ossdel == null || !ossdel.IsValid())
+            {
+                WindowsEvent.Log("UnSubscribeTo_Observation: m_ObservationsSubscribedTo.ContainsKey(key) == true, but the subscription was not found");
+                return;
+            }
+
+            ossdel.ObservationDataEvent -= del;
+            if (ossdel.ObservationDataEvent != null)
+                return;
+
+            listOfSubscriptionSources.Remove(ossdel);
+            if (listOfSubscriptionSources.Count > 0)
+                return;
+
+            if (m_FilterManager != null && ((oss.ObservationSourceUID is VehicleReferenceFrameUID) || (oss.ObservationSourceUID is BeaconDeviceUID)))
+            {
+                if (oss.ObservationType == EObservationType.EObservationType_PositionEstimated || oss.ObservationType == EObservationType.EObservationType_PositionFiltered)
+                {
+                    m_FilterManager.UnSubscribeTo_ReferenceFramePositionChanged(VehicleObservationsHandler, oss.ObservationSourceUID, oss.WithRespectToUID, true);
+                }
+                else if (oss.ObservationType == EObservationType.EObservationType_Heading || oss.ObservationType == EObservationType.EObservationType_Attitude ||
+                    oss.ObservationType == EObservationType.EObservationType_Heading_Pitch_Roll || oss.ObservationType == EObservationType.EObservationType_Depth ||
+                    oss.ObservationType == EObservationType.EObservationType_Temperature || oss.ObservationType == EObservationType.EObservationType_WaterCurrent ||
+                    oss.ObservationType == EObservationType.EObservationType_CorrectedHeading || oss.ObservationType == EObservationType.EObservationType_HeaveRate)
+                {
+                    m_FilterManager.UnSubscribeTo_ReferenceFrameAttitudeChanged(VehicleObservationsHandler, oss.ObservationSourceUID);
+                }
+            }
+
+            m_ObservationsSubscribedTo.Remove(key);
+        }
+
         public List<IDevice> GetDeviceList()
         {
             return null;
@@ -1362,7 +1424,7 @@ namespace Ixmebex.DAT
                 JobStateChangedEventArgs jnfc = ea as JobStateChangedEventArgs;
 
                 if (JobStateChangedForwardingEvent != null)
-                    JobStateChangedForwardingEvent(null, jnfc.State == JobState.JobState_Opened);
+                    JobStateChangedForwardingEvent(null, jnfc.State == JobState.Loaded);
 
 
             }
@@ -2234,6 +2296,14 @@ namespace Ixmebex.DAT
             return false;
         }
         public void InvokeBeaconTableWithAddBeaconWizard(ReferenceFrameUID parentUID)
+        {
+        }
+
+        /// <summary>
+        /// Logged data has no device provider to add a device through, so, like the beacon
+        /// wizard above, no window opens.
+        /// </summary>
+        public void InvokeAddDeviceWindow(System.Windows.Forms.Form formOwner, ReferenceFrameUID parentUID, Type suggestedDeviceType)
         {
         }
 

@@ -21,7 +21,6 @@ using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.FilterMgr;
 using Ixmebex.Helpers;
 using Ixmebex.UI.Controls.Simple;
-using Entities;
 
 namespace Ixmebex.UIControls
 {

@@ -9,15 +9,9 @@
  * stored a manager.
  */
 using Ixmebex.Generic.DataTypes.Primitives;
-using Ixmebex.Generic.Interfaces.IDevice;
-using Ixmebex.Generic.Interfaces.IJob;
-using Ixmebex.Generic.Interfaces.IJob.NavControllerRiderManager;
-using Ixmebex.Generic.Interfaces.IReferenceFrame;
 using Ixmebex.Helpers;
-using Ixmebex.NDataFilter;
 using Ixmebex.NReferenceFrame;
 using Ixmebex.UID;
-using Ixmebex.UIUtilities;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -81,8 +75,8 @@ namespace Ixmebex.UIControls
 
             //Subscribe to events of interest we need to know about
             m_ReferenceFrameManager.SubscribeTo_ReferenceFrameAdded(ReferenceFrameAddedHandler, 0);
-            m_ReferenceFrameManager.SubscribeTo_ReferenceFrameAdded(ReferenceFrameDeletedHandler, 0);
-            m_ReferenceFrameManager.SubscribeTo_ReferenceFrameAdded(ReferenceFrameChangedHandler, 0);
+            m_ReferenceFrameManager.SubscribeTo_ReferenceFrameDeleted(ReferenceFrameDeletedHandler, 0);
+            m_ReferenceFrameManager.SubscribeTo_ReferenceFrameChanged(ReferenceFrameChangedHandler, 0);
         }
 
         /// <summary>
@@ -97,8 +91,8 @@ namespace Ixmebex.UIControls
                 // is skipped when Subscribe never ran, and the base class clean-up runs either
                 // way.
                 m_ReferenceFrameManager.UnSubscribeTo_ReferenceFrameAdded(ReferenceFrameAddedHandler);
-                m_ReferenceFrameManager.UnSubscribeTo_ReferenceFrameAdded(ReferenceFrameDeletedHandler);
-                m_ReferenceFrameManager.UnSubscribeTo_ReferenceFrameAdded(ReferenceFrameChangedHandler);
+                m_ReferenceFrameManager.UnSubscribeTo_ReferenceFrameDeleted(ReferenceFrameDeletedHandler);
+                m_ReferenceFrameManager.UnSubscribeTo_ReferenceFrameChanged(ReferenceFrameChangedHandler);
             }
 
             //Let the base class do it's thing too

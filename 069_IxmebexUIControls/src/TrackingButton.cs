@@ -100,7 +100,7 @@ namespace Ixmebex.UIControls
         /// Tracking.
         /// </summary>
         private StateQualifier m_StateQualifier;
-        private BeaconCalibrationState m_BeaconCalibrationState = BeaconCalibrationState.NotCalibrated;
+        private BeaconCalibrationState m_BeaconCalibrationState = BeaconCalibrationState.NotSet;
 
         private string m_LabelText = "";
 

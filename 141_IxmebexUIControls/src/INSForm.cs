@@ -14,7 +14,6 @@ using Ixmebex.Observations;
 using Ixmebex.UID;
 using Ixmebex.UI;
 using Ixmebex.NReferenceFrame;
-using Ixmebex.Primitives;
 using Ixmebex.TrackerObservations;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.Time;
@@ -194,15 +193,15 @@ namespace Ixmebex.UIControls
             if (m_INSDevice != null)
             {
                 m_UISubscriptionHub.UnSubscribeTo_DeviceObservationsExtended(m_INSDevice,
-                    INSDeviceObservationsHandler, DeviceSubscriptionTypes.ePacket_PositionsAndVelocitiesWithTimeSinceUpdate);
+                    INSDeviceObservationsHandler, DeviceSubscriptionTypes.Position);
                 m_UISubscriptionHub.UnSubscribeTo_DeviceObservationsExtended(m_INSDevice,
-                    INSDeviceObservationsHandler, DeviceSubscriptionTypes.ePacket_Attitudes);
+                    INSDeviceObservationsHandler, DeviceSubscriptionTypes.Attitude);
                 m_UISubscriptionHub.UnSubscribeTo_DeviceObservationsExtended(m_INSDevice,
-                    INSDeviceObservationsHandler, DeviceSubscriptionTypes.ePacket_AcousticAidingDiagnostics);
+                    INSDeviceObservationsHandler, DeviceSubscriptionTypes.MUSBL);
                 m_UISubscriptionHub.UnSubscribeTo_DeviceObservationsExtended(m_INSDevice,
-                    INSDeviceObservationsHandler, DeviceSubscriptionTypes.ePacket_Biases);
+                    INSDeviceObservationsHandler, DeviceSubscriptionTypes.DXMatrix);
                 m_UISubscriptionHub.UnSubscribeTo_DeviceObservationsExtended(m_INSDevice,
-                    INSDeviceObservationsHandler, DeviceSubscriptionTypes.ePacket_NavigationQuality);
+                    INSDeviceObservationsHandler, DeviceSubscriptionTypes.NavigationQuality);
                 // Clearing the device makes a later Subscribe or added event free to pick up an
                 // INS again.
                 m_INSDevice = null;
@@ -357,22 +356,22 @@ namespace Ixmebex.UIControls
                                     // register UISubscriptionHub callbacks
                                     m_UISubscriptionHub.SubscribeTo_DeviceObservationsExtended(m_INSDevice,
                                         INSDeviceObservationsHandler,
-                                        200, DeviceSubscriptionTypes.ePacket_PositionsAndVelocitiesWithTimeSinceUpdate);
+                                        200, DeviceSubscriptionTypes.Position);
                                     m_UISubscriptionHub.SubscribeTo_DeviceObservationsExtended(m_INSDevice,
                                         INSDeviceObservationsHandler,
-                                        200, DeviceSubscriptionTypes.ePacket_Attitudes);
+                                        200, DeviceSubscriptionTypes.Attitude);
                                     m_UISubscriptionHub.SubscribeTo_DeviceObservationsExtended(m_INSDevice,
                                         INSDeviceObservationsHandler,
-                                        200, DeviceSubscriptionTypes.ePacket_AcousticAidingDiagnostics);   //High Frequency
+                                        200, DeviceSubscriptionTypes.MUSBL);   //High Frequency
                                     // Biases and navigation quality use 0 where the other three
                                     // packet types use 200, per the frequency notes; all five must
                                     // also appear in both unsubscribe lists.
                                     m_UISubscriptionHub.SubscribeTo_DeviceObservationsExtended(m_INSDevice,
                                         INSDeviceObservationsHandler,
-                                        0, DeviceSubscriptionTypes.ePacket_Biases);   //Low frequency
+                                        0, DeviceSubscriptionTypes.DXMatrix);   //Low frequency
                                     m_UISubscriptionHub.SubscribeTo_DeviceObservationsExtended(m_INSDevice,
                                         INSDeviceObservationsHandler,
-                                        0, DeviceSubscriptionTypes.ePacket_NavigationQuality);   //Low frequency
+                                        0, DeviceSubscriptionTypes.NavigationQuality);   //Low frequency
 
                                     // The title now gains the INS frame's name.
                                     UpdateName();
@@ -425,19 +424,19 @@ namespace Ixmebex.UIControls
                                 // unsubscribe
                                 m_UISubscriptionHub.UnSubscribeTo_DeviceObservationsExtended(m_INSDevice,
                                     INSDeviceObservationsHandler,
-                                    DeviceSubscriptionTypes.ePacket_PositionsAndVelocitiesWithTimeSinceUpdate);
+                                    DeviceSubscriptionTypes.Position);
                                 m_UISubscriptionHub.UnSubscribeTo_DeviceObservationsExtended(m_INSDevice,
                                     INSDeviceObservationsHandler,
-                                    DeviceSubscriptionTypes.ePacket_Attitudes);
+                                    DeviceSubscriptionTypes.Attitude);
                                 m_UISubscriptionHub.UnSubscribeTo_DeviceObservationsExtended(m_INSDevice,
                                     INSDeviceObservationsHandler,
-                                    DeviceSubscriptionTypes.ePacket_AcousticAidingDiagnostics);
+                                    DeviceSubscriptionTypes.MUSBL);
                                 m_UISubscriptionHub.UnSubscribeTo_DeviceObservationsExtended(m_INSDevice,
                                     INSDeviceObservationsHandler,
-                                    DeviceSubscriptionTypes.ePacket_Biases);
+                                    DeviceSubscriptionTypes.DXMatrix);
                                 m_UISubscriptionHub.UnSubscribeTo_DeviceObservationsExtended(m_INSDevice,
                                     INSDeviceObservationsHandler,
-                                    DeviceSubscriptionTypes.ePacket_NavigationQuality);
+                                    DeviceSubscriptionTypes.NavigationQuality);
                                 if (m_GpsUID != null)
                                 {
                                     m_UISubscriptionHub.UnSubscribeTo_RawPositionObservations(GPSReferenceFramePositionHandler, m_GpsUID);
@@ -470,19 +469,19 @@ namespace Ixmebex.UIControls
                                         // unsubscribe
                                         m_UISubscriptionHub.UnSubscribeTo_DeviceObservationsExtended(m_INSDevice,
                                             INSDeviceObservationsHandler,
-                                            DeviceSubscriptionTypes.ePacket_PositionsAndVelocitiesWithTimeSinceUpdate);
+                                            DeviceSubscriptionTypes.Position);
                                         m_UISubscriptionHub.UnSubscribeTo_DeviceObservationsExtended(m_INSDevice,
                                             INSDeviceObservationsHandler,
-                                            DeviceSubscriptionTypes.ePacket_Attitudes);
+                                            DeviceSubscriptionTypes.Attitude);
                                         m_UISubscriptionHub.UnSubscribeTo_DeviceObservationsExtended(m_INSDevice,
                                             INSDeviceObservationsHandler,
-                                            DeviceSubscriptionTypes.ePacket_AcousticAidingDiagnostics);
+                                            DeviceSubscriptionTypes.MUSBL);
                                         m_UISubscriptionHub.UnSubscribeTo_DeviceObservationsExtended(m_INSDevice,
                                             INSDeviceObservationsHandler,
-                                            DeviceSubscriptionTypes.ePacket_Biases);
+                                            DeviceSubscriptionTypes.DXMatrix);
                                         m_UISubscriptionHub.UnSubscribeTo_DeviceObservationsExtended(m_INSDevice,
                                             INSDeviceObservationsHandler,
-                                            DeviceSubscriptionTypes.ePacket_NavigationQuality);
+                                            DeviceSubscriptionTypes.NavigationQuality);
                                         m_LastINSPosition = null;
                                         m_INSReferenceFrame = null;
                                         m_INSDevice = null;
@@ -529,7 +528,7 @@ namespace Ixmebex.UIControls
                     {
                         ReferenceFrameChangedEventArgs args = ea as ReferenceFrameChangedEventArgs;
                         if (args != null &&
-                            (args.ModifiedField & ReferenceFrameModifiedFields.eName) == ReferenceFrameModifiedFields.eName &&
+                            (args.ModifiedField & ReferenceFramePropertyField.Name) == ReferenceFramePropertyField.Name &&
                             args.UID is INSDeviceUID &&
                             m_INSReferenceFrame != null)
                         {
@@ -667,7 +666,7 @@ namespace Ixmebex.UIControls
                                     // and looked up in the other's history by the same timestamp,
                                     // so whichever of a matching pair arrives second writes the
                                     // delta; both branches subtract AHRS from INS.
-                                    if (prh.AttitudeType == AttitudeType.eAHRS)
+                                    if (prh.AttitudeType == AttitudeType.LodestarAHRS)
                                     {
                                         m_AHRSHistory?.Add(prh);
                                         m_OrientationAHRSHeadingBox.Heading = prh.Heading;
@@ -689,7 +688,7 @@ namespace Ixmebex.UIControls
                                             }
                                         }
                                     }
-                                    else if (prh.AttitudeType == AttitudeType.eINS)
+                                    else if (prh.AttitudeType == AttitudeType.LodeStarInertial)
                                     {
                                         m_INSHistory?.Add(prh);
                                         m_OrientationINSHeadingBox.Heading = prh.Heading;

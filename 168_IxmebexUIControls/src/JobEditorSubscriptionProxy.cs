@@ -207,7 +207,7 @@ namespace Ixmebex.UIControls
         }
 
         /// <summary>
-        /// True only when the job file manager exists and reports JobState.LOADED. Every other
+        /// True only when the job file manager exists and reports JobState.Loaded. Every other
         /// state, and a missing manager, reads as not loaded.
         /// </summary>
         public bool IsJobLoaded()
@@ -216,7 +216,7 @@ namespace Ixmebex.UIControls
 
             if (m_JobFileManager != null)
             {
-                bJobLoaded = m_JobFileManager.JobState == JobState.LOADED;
+                bJobLoaded = m_JobFileManager.JobState == JobState.Loaded;
             }
             return bJobLoaded;
         }
@@ -384,7 +384,7 @@ namespace Ixmebex.UIControls
                     JobStateChangedEventArgs e = ea as JobStateChangedEventArgs;
                     if (JobStateChangedForwardingEvent != null)
                     {
-                        JobStateChangedForwardingEvent(null, (e.State == JobState.LOADED));
+                        JobStateChangedForwardingEvent(null, (e.State == JobState.Loaded));
                     }
                 }
                 catch (Exception ex)
@@ -483,7 +483,7 @@ namespace Ixmebex.UIControls
         /// Makes the WinForms form the native owner of the WPF window through its handle, so the
         /// window stays above the form and is minimised with it.
         /// </summary>
-        private void SetOwner(Form ownerForm, Window window)
+        private void SetOwner(Form ownerForm, System.Windows.Window window)
         {
             WindowInteropHelper wih = new WindowInteropHelper(window);
             wih.Owner = ownerForm.Handle;

@@ -330,7 +330,7 @@ namespace Ixmebex.UIControls
         {
           ReferenceFrameChangedEventArgs refFrameChangeEvent = ea as ReferenceFrameChangedEventArgs;
 
-          if ((refFrameChangeEvent.ModifiedField & ReferenceFrameChangedEventArgs.ModifiedFields.Name) != 0)
+          if ((refFrameChangeEvent.ModifiedField & ReferenceFramePropertyField.Name) != 0)
           {
             foreach (NavTabPage tabPage in m_SpatialEditorTabControl.Controls)
             {
@@ -380,12 +380,12 @@ namespace Ixmebex.UIControls
     {
       if (iAlarm != null)
       {
-        if ((iAlarm.State == eState.Active || iAlarm.State == eState.ActiveAcked))
+        if ((iAlarm.State == eState.Active || iAlarm.State == eState.Acknowledged))
         {
           switch (iAlarm.Severity)
           {
             case eSeverity.Warning:
-            case eSeverity.Severe:
+            case eSeverity.Error:
               break;
 
             default:

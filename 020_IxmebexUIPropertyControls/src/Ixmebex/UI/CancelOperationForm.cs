@@ -102,7 +102,7 @@ namespace Ixmebex.UI
             {
                 // The error is logged and not rethrown, so a failed update stays inside the timer
                 // event and the count carries on.
-                Helpers.WindowsEvent.Log(ex);
+                Ixmebex.Helpers.WindowsEvent.Log(ex);
             }
         }
 

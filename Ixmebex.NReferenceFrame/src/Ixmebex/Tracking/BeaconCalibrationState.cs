@@ -17,6 +17,11 @@ namespace Ixmebex.Tracking
         FIXED = Calibrated,
         Unlocked,
         NotSet,
-        CalibrationFailed
+        CalibrationFailed,
+        NotInUse,
+        CostType,
+        IsFieldCalibrated,
+        IsSupraBeacon,
+        InReference
     }
 }

@@ -18,6 +18,9 @@ namespace Ixmebex.Tracking
         ENABLED = Tracking,
         Operational = Tracking,
         LOCATION_UPDATE_PENDING,
-        Deleted
+        Deleted,
+        NotInLOS,
+        RFTR,
+        ConfidentIterated
     }
 }

@@ -49,6 +49,7 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
     public interface ITransceiver : Ixmebex.DeviceManager.Interface.IDevice2
     {
         #region common properties
+        HashSet<Type> GetDeviceObservables();
         
         /// <summary>
         /// Helper - extracs the DeviceUID of the associated AttitudeController
