@@ -193,7 +193,7 @@ namespace Ixmebex.UI
 
             // The Relative button is hidden in the designer, but it still mirrors the value when
             // ChartCore uses RelativeToActiveAsset.
-            this.GridStyleNone.Checked = ChartCore.GridStyle == GridStyle.None;
+            this.GridStyleNone.Checked = ChartCore.GridStyle == GridStyle.NoGrid;
             this.GridStyleRelative.Checked = ChartCore.GridStyle == GridStyle.RelativeToActiveAsset;
             this.GridStyleAbsolute.Checked = ChartCore.GridStyle == GridStyle.Absolute;
 
@@ -436,7 +436,7 @@ namespace Ixmebex.UI
 
         private void GridStyleNone_CheckedChanged(object sender, EventArgs e)
         {
-            ChartCore.GridStyle = GridStyle.None;
+            ChartCore.GridStyle = GridStyle.NoGrid;
         }
 
         /// <summary>

@@ -18,6 +18,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 using Ixmebex;
+using Ixmebex.Helpers;
 
 namespace Ixmebex.UI
 {
@@ -309,7 +310,7 @@ namespace Ixmebex.UI
                     // Loading may change the interaction mode and orientation inside the core, so
                     // the toolbar state is rebuilt from the core instead of being read from the
                     // XML again.
-                    m_UIModeNormalButton.Checked = m_ChartCore.InteractionMode == UIMode.NormalThreeD;
+                    m_UIModeNormalButton.Checked = m_ChartCore.InteractionMode == UIMode.Normal;
                     m_UIModeDrawRangeBearingButton.Checked = m_ChartCore.InteractionMode == UIMode.RangeBearing;
                     m_UIModeAddWayPointButton.Checked = m_ChartCore.InteractionMode == UIMode.AddWayPoint;
                     m_UIModeMoveObjectButton.Checked = m_ChartCore.InteractionMode == UIMode.MoveObject;
@@ -581,7 +582,7 @@ namespace Ixmebex.UI
         private void m_UIModeNormalButton_Click(object sender, EventArgs e)
         {
             UnCheckAllButtons();
-            m_ChartCore.InteractionMode = UIMode.NormalThreeD;
+            m_ChartCore.InteractionMode = UIMode.Normal;
             m_UIModeNormalButton.Checked = true;
         }
 
@@ -956,14 +957,14 @@ namespace Ixmebex.UI
 			this.m_ChartCore.ChartOrientation = Ixmebex.UI.ChartOrientation.NorthUp;
 			this.m_ChartCore.GridStyle = Ixmebex.UI.GridStyle.Full;
 			this.m_ChartCore.HighQualityRendering = true;
-			this.m_ChartCore.InteractionMode = Ixmebex.UI.UIMode.NormalThreeD;
+			this.m_ChartCore.InteractionMode = Ixmebex.UI.UIMode.Normal;
 			this.m_ChartCore.Location = new System.Drawing.Point(0, 0);
 			this.m_ChartCore.MaximumHistoryForAllObjects = 200;
 			this.m_ChartCore.Name = "m_ChartCore";
             this.m_ChartCore.PinnedObject = -1;
 			this.m_ChartCore.SelectedRunLineCount = 8;
 			this.m_ChartCore.SelectedRunLineSpacingMetres = 20D;
-            this.m_ChartCore.SelectedRunLineType = RunLineType.Regular;
+            this.m_ChartCore.SelectedRunLineType = RunLineType.Standard;
 			this.m_ChartCore.ShowAcousticPaths = true;
 			this.m_ChartCore.ShowAnimatedAcousticPaths = true;
 			this.m_ChartCore.ShowBackdrop = true;
@@ -1000,7 +1001,7 @@ namespace Ixmebex.UI
 			this.m_ChartCore.TopRightInfoTextDataFontHeight = 48F;
 			this.m_ChartCore.TopRightInfoTextLabelFontHeight = 18F;
 			this.m_ChartCore.TopRightLabel = "";
-			this.m_ChartCore.Unit = Ixmebex.UI.Unit.SeaMileNM;
+			this.m_ChartCore.Unit = Ixmebex.UI.Unit.IntlNauticalMiles;
 			this.m_ChartCore.ZoomToFitDistanceRelativeToPinnedObject = 7500D;
 			// 
 			// m_SliderPad

@@ -3,7 +3,7 @@
  * button's Tag is cast to ChartOrientation when it is clicked. The click stores that value in
  * SelectedVesselOrientation, sets DialogResult to OK and closes the form. The caller reads
  * SelectedVesselOrientation after the dialog returns. If the form closes without a click, the
- * property keeps its HeadingUp default. InitializeComponent assigns no Tag, so each button needs
+ * property keeps its ShipBowUp default. InitializeComponent assigns no Tag, so each button needs
  * one set through its accessor before it is clicked.
  */
 using System;
@@ -54,7 +54,7 @@ namespace Ixmebex.UI
 
             // Default result, which stays in place when the popup is closed without any button
             // being clicked.
-            SelectedVesselOrientation = ChartOrientation.HeadingUp;
+            SelectedVesselOrientation = ChartOrientation.ShipBowUp;
 		}
 
 		/// <summary>

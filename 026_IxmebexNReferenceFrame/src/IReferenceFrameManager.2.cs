@@ -430,6 +430,15 @@ namespace Ixmebex.NReferenceFrame
         /// </summary>
         RefreshList = 1099511627776,
         ChildReferenceFrameUIDs = 2199023255552,
+        DISPLAY = 4398046511104,
+        TEXT_GROUP = 8796093022208,
+        TEXT_DISPLAY = 17592186044416,
+        POINT = 35184372088832,
+        WATCH_TRIGGERED_CIRCLE = 70368744177664,
+        WATCH_ENTER_TRIGGERED_CIRCLE = 140737488355328,
+        WATCH_EXIT_TRIGGERED_CIRCLE = 281474976710656,
+        WATCH_CIRCLE_MODE = 562949953421312,
+        WATCH_CIRCLE_CENTER = 1125899906842624,
         // Other names the callers use for the fields above
         eNAME = Name,
         eENABLED = TrackingState,
@@ -483,6 +492,7 @@ namespace Ixmebex.NReferenceFrame
         /// systems
         /// </summary>
         SystemTrackingAcousticallyChanged = 16777216,
+        MODIFIED_NAV_CONTROL_STATUS_ORDER = 33554432,
         /// <summary>
         /// The highest bit, 2^24, fits the uint backing type with room for seven more flags.
         /// </summary>

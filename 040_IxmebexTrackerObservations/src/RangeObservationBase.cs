@@ -40,6 +40,9 @@ namespace Ixmebex.TrackerObservations
         /// Direction is rejected
         /// </summary>
         DIRECTION_REJECTED = 0x00000010,
+        eAttitudeDetectTimeOut = 0x00000020,
+        ePointToPointTimeOut = 0x00000040,
+        eValidAttitudeDetectReply = 0x00000080,
         // The names the observation manager sets and the reply status viewer tests: a range with a
         // valid travel time is a measured range; a USBL range carries a direction, valid with Jx/Jy.
         Measured = RANGE_OK,

@@ -54,6 +54,11 @@ namespace Ixmebex.WpfControls
             Executing,
             Finished,
             Finished_RetryIgnoreRequired,
+            Integration,
+            Deployment,
+            Deployed,
+            Recovery,
+            Recovered
         }
 
         /// <summary>

@@ -20,7 +20,7 @@ namespace Ixmebex.UI
         public void ConvertGridToLatLong(double dEasting, double dNorthing, out string sLongitude, out string sLatitude)
         {
             // In grid format no conversion is attempted at all.
-            if (DisplayUnits.CurrentWorldFramePositionDisplayFormat != PositionDisplayFormat.Grid_m_1dp)
+            if (DisplayUnits.CurrentWorldFramePositionDisplayFormat != UnitValue.Cartesian)
             {
                 double dLatDec, dLongDec;
                 // The manager takes northing before easting.

@@ -19,40 +19,20 @@ using System.Drawing.Printing;
 using Ixmebex.UIControls;
 using Ixmebex.DeviceInterfaces;
 using Ixmebex.UID;
-using Ixmebex.CommsTable;
-using Ixmebex.Alarms;
-using Ixmebex.Events;
 using Ixmebex.EventModel;
-using Ixmebex.UIControl.WpfControls;
-using Ixmebex.GeodesyLibrary;
 using Ixmebex.Generic.DataTypes.Primitives;
-using Ixmebex.Generic.DataTypes.Geodetics;
-using Ixmebex.Generic.DataTypes.Inertial;
 using Ixmebex.UsageCounters;
 using Ixmebex.Helpers;
-using Ixmebex.FileDetails;
 using Ixmebex.Time;
 using Ixmebex.Colours;
 using Ixmebex.Filters;
-using Ixmebex.Cartesian;
-using ChinhDo.Transactions;
-using Ixmebex.UIControls.Wpf;
-using Ixmebex.CollapsedPlotting;
-using Ixmebex.UIControls.SubscriptionControlFormSupport;
-using Ixmebex.Logger;
 using Ixmebex.Scheduler;
 using Arction.Wpf.Charting.Views;
-using Ixmebex.CollapsedPlotting.SubscriptionSupport;
-using Ixmebex.Observations.Filters;
-using Ixmebex.ReferenceFrame;
 using Ixmebex.Observations;
-using Ixmebex.DeviceProvider;
-using Ixmebex.ObservationManager;
 using Ixmebex.ApplicationSettings;
 using Ixmebex.SystemManager;
-using Ixmebex.UIControl;
-using Ixmebex.Filters.Solvers;
 using Ixmebex.WpfControls;
+using NativePrintSupport = Ixmebex.UIControls.TimePlotWithLegendCtrl.NativePrintSupport;
 
 
 namespace Ixmebex.UI
@@ -71,7 +51,6 @@ namespace Ixmebex.UI
 
 		List<FormsMenuData> m_MenuData = new List<FormsMenuData>();
 
-		CmdLineParser m_CommandLineParser;
 
 		/// <summary>
 		/// Both start at MinValue, so any real observation time compares as newer.
@@ -89,7 +68,6 @@ namespace Ixmebex.UI
 
 		bool m_bWorldReferenceFrameAvailable = true;
 
-        MainUICore m_MainUICore = null;
 
 		NavTextManager m_NavTextManager = new NavTextManager();
 
@@ -344,7 +322,7 @@ namespace Ixmebex.UI
 
 
 
-                    m_LocalJobState = JobState.Closed;
+                    m_LocalJobState = JobState.UnLoaded;
 
 
                     // Hide the Frame of Reference Combo if the relevant licence isn't present...
@@ -519,7 +497,7 @@ namespace Ixmebex.UI
 			{
 				// The local-frame display format choice picks Cartesian mode; any other format
 				// gives range/bearing.
-				if (DisplayUnits.CurrentLocalFramePositionDisplayFormat == DisplayUnits.PositionDisplayFormat.Cartesian)
+				if (DisplayUnits.CurrentLocalFramePositionDisplayFormat == UnitValue.bho_LocalCartesian)
 					m_NavTextManager.SetCartesianMode(m_TextCurrentlySubscribedToFrameOfReference);
 				else
 					m_NavTextManager.SetRangeBearingMode(m_TextCurrentlySubscribedToFrameOfReference);

@@ -31,7 +31,6 @@ using Ixmebex.Scheduler;
 using Ixmebex.TrackerObservations;
 using Ixmebex.NTracker;
 using Ixmebex.SystemManager;
-using Ixmebex.NJobFileMgr;
 using Ixmebex.AlarmModel;
 using Ixmebex.NLogger;
 using Ixmebex.NLogger.Admin;
@@ -40,13 +39,7 @@ using Ixmebex.Wpf;
 using Ixmebex.Generic.DataTypes.Primitives;
 using _SN_ResourceMonitor;
 using Microsoft.Win32;
-using Ixmebex.UI.Generic;
-using Ixmebex.UI.DeviceInterfaces.ProductSpecific.BeaconSetup;
-using Ixmebex.UI.DeviceInterfaces.ProductSpecific.CommsViewerTool;
-using Ixmebex.UI.DeviceInterfaces.ProductSpecific.TrackerSpyTool;
-using Ixmebex.UI.DeviceInterfaces.ProductSpecific.ManualCommandTool;
-using Ixmebex.UI.DeviceInterfaces.ProductSpecific.INSGyroTool;
-using Ixmebex.Devices.GeodesyInterface;
+using NativePrintSupport = Ixmebex.UIControls.TimePlotWithLegendCtrl.NativePrintSupport;
 
 namespace Ixmebex.UI {
     public partial class MainUIForm : BaseForm, IMainUIHost, IUserTransactionLog {
@@ -569,7 +562,7 @@ namespace Ixmebex.UI {
 
                                 Cursor = Cursors.WaitCursor;
                                 FocusTool();
-                                if (m_ePrintAction == ePrintAction.PrintTrinoma) {
+                                if (m_ePrintAction == ePrintAction.SelectPrinter) {
                                     DoPrinterSelect();
                                 } else if (m_ePrintAction == ePrintAction.PrintPreview) {
                                     DoPrintPreview();

@@ -22,6 +22,8 @@ using Ixmebex.NReferenceFrame;
 using Ixmebex.SystemManager;
 using Ixmebex.UID;
 using Ixmebex.UIControls;
+using RFS = Ixmebex.NReferenceFrame.ReferenceFramePropertyField;
+using RFT = Ixmebex.NReferenceFrame.ReferenceFrameManagerPropertyField;
 
 namespace Ixmebex.UI
 {
@@ -228,7 +230,7 @@ namespace Ixmebex.UI
                             // Unsubscribing first keeps TriggerInHandler registered only once when
                             // the same TOD frame is added again.
                             m_TODDevice.UnSubscribeTo_TriggerIn(TriggerInHandler);
-                            m_TODDevice.SubscribeTo_TriggerIn(TriggerInHandler);
+                            m_TODDevice.SubscribeTo_TriggerIn(TriggerInHandler, 0);
                         }
                     }
                     else if (refFrameAddedEventArgs.UID is INSDeviceUID)
@@ -582,7 +584,7 @@ namespace Ixmebex.UI
                         } 
 
                         //did the name/status changed (Select or Track)
-                        if ((refFrameChangedEventArgs.ModifiedField & (RFS.NAME | RFS.STATUS | RFS.DISPLAY)) != RFS.NONE)
+                        if ((refFrameChangedEventArgs.ModifiedField & (RFS.Name | RFS.TrackingState | RFS.DISPLAY)) != RFS.None)
                         {
                             if (b_ShouldAppearOnTrackingBar)
                             {
@@ -595,7 +597,7 @@ namespace Ixmebex.UI
                         // On a text group, text display or point change, the group state is
                         // refreshed for the frame and for each vehicle reference point child the
                         // manager still resolves; children it returns null for are skipped.
-                        if ((refFrameChangedEventArgs.ModifiedField & (RFS.TEXT_GROUP | RFS.TEXT_DISPLAY | RFS.POINT)) != RFS.NONE)
+                        if ((refFrameChangedEventArgs.ModifiedField & (RFS.TEXT_GROUP | RFS.TEXT_DISPLAY | RFS.POINT)) != RFS.None)
                         {
                             if (b_ShouldAppearInNavControlsTextDisplay)
                             {
@@ -617,7 +619,7 @@ namespace Ixmebex.UI
                         }
 
                         //watch circle status changed
-                        if ((refFrameChangedEventArgs.ModifiedField & (RFS.WATCH_TRIGGERED_CIRCLE | RFS.WATCH_ENTER_TRIGGERED_CIRCLE | RFS.WATCH_EXIT_TRIGGERED_CIRCLE)) != RFS.NONE)
+                        if ((refFrameChangedEventArgs.ModifiedField & (RFS.WATCH_TRIGGERED_CIRCLE | RFS.WATCH_ENTER_TRIGGERED_CIRCLE | RFS.WATCH_EXIT_TRIGGERED_CIRCLE)) != RFS.None)
                         {
                             // Watch-circle trigger changes only update beacon frames that belong
                             // on the chart.
@@ -628,7 +630,7 @@ namespace Ixmebex.UI
                         }
 
                         //watch circle radius or mode changed
-                        if ((refFrameChangedEventArgs.ModifiedField & (RFS.WATCH_CIRCLE | RFS.WATCH_CIRCLE_MODE)) != RFS.NONE)
+                        if ((refFrameChangedEventArgs.ModifiedField & (RFS.WatchCircle | RFS.WATCH_CIRCLE_MODE)) != RFS.None)
                         {
                             // Radius or mode changes redraw the frame's shape, and a centre change
                             // repositions the watch circle; both only when the frame belongs on
@@ -640,7 +642,7 @@ namespace Ixmebex.UI
                         }
 
                         //watch circle center changed
-                        if ((refFrameChangedEventArgs.ModifiedField & (RFS.WATCH_CIRCLE_CENTER)) != RFS.NONE)
+                        if ((refFrameChangedEventArgs.ModifiedField & (RFS.WATCH_CIRCLE_CENTER)) != RFS.None)
                         {
                             if (b_ShouldAppearInChart)
                             {
@@ -649,7 +651,7 @@ namespace Ixmebex.UI
                         }
 
                         //depth threshold changed
-                        if ((refFrameChangedEventArgs.ModifiedField & (RFS.DEPTH_THRESHOLD_ALARM_INFO)) != RFS.NONE)
+                        if ((refFrameChangedEventArgs.ModifiedField & (RFS.DepthThreshold)) != RFS.None)
                         {
                             // Depth threshold changes are pushed to both the chart and the text
                             // display, with no check on where the frame should appear.
@@ -658,18 +660,18 @@ namespace Ixmebex.UI
                         }
 
                         //is on tracking bar changed
-                        if ((refFrameChangedEventArgs.ModifiedField & (RFS.IS_ON_TRACKING_BAR)) != RFS.NONE)
+                        if ((refFrameChangedEventArgs.ModifiedField & (RFS.IsOnTrackingBar)) != RFS.None)
                         {
                             bool isOnTrackingBar = iUpDatedRefFrame.GetIsOnTrackingBar();
                         }
 
                         //is on text display changed
-                        if ((refFrameChangedEventArgs.ModifiedField & (RFS.IS_ON_TEXT_DISPLAY)) != RFS.NONE)
+                        if ((refFrameChangedEventArgs.ModifiedField & (RFS.IsOnTextDisplay)) != RFS.None)
                         {
                             bool isOntextDisplay2 = iUpDatedRefFrame.GetIsOnTextDisplay();
                         }
 
-                        if ((refFrameChangedEventArgs.ModifiedField & (RFS.JOB_EDIT)) != RFS.NONE)
+                        if ((refFrameChangedEventArgs.ModifiedField & (RFS.EditorData)) != RFS.None)
                         {
                             bWasJobEdited = true;
                         }
@@ -740,19 +742,19 @@ namespace Ixmebex.UI
                         // The else-if chain acts only on the first matching flag; if both
                         // REFRESH_BACKDROP and REFRESH_BACKDROP_OFFSET are set, only
                         // Chart_BackdropChanged runs.
-                        if ((rManChangedEventArgs.ModifiedField & RFT.REFRESH_BACKDROP) != RFT.NONE)
+                        if ((rManChangedEventArgs.ModifiedField & RFT.Backdrop) != RFT.None)
                         {
                             //backdrop changed - need to update Nav Chart
                             if(ProductSettings.SupportsBackdrops)
                                 Chart_BackdropChanged();
                         }
-                        else if ((rManChangedEventArgs.ModifiedField & RFT.REFRESH_BACKDROP_OFFSET) != RFT.NONE)
+                        else if ((rManChangedEventArgs.ModifiedField & RFT.BackdropOffset) != RFT.None)
                         {
                             if (ProductSettings.SupportsBackdrops)
                                 Chart_BackdropOffsetChanged();
                             //backdrop origin changed - need to update Nav Chart
                         }
-                        else if ((rManChangedEventArgs.ModifiedField & RFT.MODIFIED_NAV_CONTROL_STATUS_ORDER) != RFT.NONE)
+                        else if ((rManChangedEventArgs.ModifiedField & RFT.MODIFIED_NAV_CONTROL_STATUS_ORDER) != RFT.None)
                         {
                             m_NavTextManager.ClearAllStatusScrollers();
                         }

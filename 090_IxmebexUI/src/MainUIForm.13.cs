@@ -14,29 +14,13 @@ using System.Linq;
 using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.Filters;
-using Ixmebex.Generic.DataStructures;
-using Ixmebex.Generic.Filters;
-using Ixmebex.Generic.Servers.System.SystemManager;
 using Ixmebex.Observations;
 using Ixmebex.UID;
 using Ixmebex.UIControls;
 using Ixmebex.Helpers;
-using Ixmebex.Enumerations;
-using Ixmebex.Logging;
 using Ixmebex.Time;
-using Ixmebex.Events;
-using Ixmebex.NavChart;
-using Ixmebex.UI.NavChart;
-using Ixmebex.UI.NavText;
-using Ixmebex.UI.PositionScroller;
 using Ixmebex.SystemManager;
-using Ixmebex.UI.NodalStatusScroller;
-using Ixmebex.UI.AlarmCountScroller;
-using Ixmebex.UI.Toolbox;
-using Ixmebex.UI.WpfControl;
-using Ixmebex.PortManager;
 using Ixmebex.NReferenceFrame;
-using Ixmebex.UI.Core;
 
 namespace Ixmebex.UI
 {
@@ -268,12 +252,12 @@ namespace Ixmebex.UI
                         // When the world-frame display format is not Grid, world-frame entries are
                         // taken as latitude/longitude observations instead of grid positions.
                         // Kalman entries are sent first, then INS passthrough entries.
-                        foreach (IDataItem gridPositionObservation in GetMostRecentGridPositionObservationsWithFilterType(e.PositionUpdates, m_KalmanUID, WorldFramePositionDisplayFormat.Grid != DisplayUnits.CurrentWorldFramePositionDisplayFormat))
+                        foreach (IDataItem gridPositionObservation in GetMostRecentGridPositionObservationsWithFilterType(e.PositionUpdates, m_KalmanUID, WorldFramePositionDisplayFormat.Metres != DisplayUnits.CurrentWorldFramePositionDisplayFormat))
                         {
                             m_NavTextManager.UpdateTextData(gridPositionObservation);
                         }
 
-                        foreach (IDataItem gridPositionObservation in GetMostRecentGridPositionObservationsWithFilterType(e.PositionUpdates, m_InsPassThroughUID, WorldFramePositionDisplayFormat.Grid != DisplayUnits.CurrentWorldFramePositionDisplayFormat))
+                        foreach (IDataItem gridPositionObservation in GetMostRecentGridPositionObservationsWithFilterType(e.PositionUpdates, m_InsPassThroughUID, WorldFramePositionDisplayFormat.Metres != DisplayUnits.CurrentWorldFramePositionDisplayFormat))
                         {
                             m_NavTextManager.UpdateTextData(gridPositionObservation);
                         }
@@ -392,7 +376,7 @@ namespace Ixmebex.UI
                     {
                         foreach (IDataItem gridPositionObservation in GetMostRecentGridPositionObservationsWithFilterType(e.PositionUpdates,
                             m_InsPassThroughUID,
-                            WorldFramePositionDisplayFormat.Grid != DisplayUnits.CurrentWorldFramePositionDisplayFormat))
+                            WorldFramePositionDisplayFormat.Metres != DisplayUnits.CurrentWorldFramePositionDisplayFormat))
                         {
                             m_NavTextManager.UpdateTextData(gridPositionObservation);
                         }

@@ -17,95 +17,26 @@ using System.Drawing.Drawing2D;
 using System.Drawing.Text;
 using System.Windows.Forms;
 using System.Windows.Threading;
-using System.FormattedMessage;
-using Ixmebex.Xml;
 using Ixmebex.Helpers;
 using Ixmebex.DeviceManager;
 using Ixmebex.Generic.DataTypes.Primitives;
-using Ixmebex.Primitives;
 using Ixmebex.UIControls;
 using Ixmebex.UID;
-using Ixmebex.IRemoteControl;
-using Ixmebex.Localization;
-using Ixmebex.DataHelpers;
-using Ixmebex.NetworkTree;
-using Ixmebex.Comms;
 using Ixmebex.TrackerObservations;
+using Ixmebex.FilterMgr;
 using Ixmebex.Observations;
-using Ixmebex.Alarm;
 using Ixmebex.NReferenceFrame;
-using Ixmebex.NRF.AbstractDrawables;
-using Ixmebex.NRF.CompoundDrawables;
-using Ixmebex.NRF.MathElements;
-using Ixmebex.NReferenceFrame.ReferenceFrameNode;
-using Ixmebex.TrackerSubscriptions;
-using Ixmebex.TrackerSubscriptionStructs;
-using Ixmebex.GeodesyUtils;
-using Ixmebex.TrackingDeviceStatus;
-using Ixmebex.FileDetails;
 using Ixmebex.SystemManager;
-using Ixmebex.IScheduler;
-using Ixmebex.INSTool;
-using Ixmebex.INSTool.DataTypes;
-using Ixmebex.Events;
 using Ixmebex.Filters;
-using Ixmebex.MainForm;
-using Ixmebex.Telemetry.Provision;
-using Ixmebex.Telemetry;
-using Ixmebex.MasterAssemblyStandard;
 using Ixmebex.Security;
-using Ixmebex.Log;
-using Ixmebex.NavChart;
 using Ixmebex.Wpf;
-using MainUICore;
 using System.Windows.Threading;
-using UISubscriptionHubProxy;
-using LiveGraphToolSubscriptionProxy;
 
 namespace Ixmebex.UI
 {
     public partial class MainUIForm : Ixmebex.UIControls.BaseForm, IMainUIHost, IUserTransactionLog
     {
-        /// <summary>
-        /// Chart control that receives the chart position subscriptions. It may be null, so every
-        /// use is null-checked.
-        /// </summary>
-        private NavChart m_W7Chart;
 
-        /// <summary>
-        /// Raised at the end of a frame-of-reference update with the frame actually chosen, which
-        /// can be null.
-        /// </summary>
-        private FrameOfReferenceSelectionChangedDelegate FrameOfReferenceSelectionChangedEvent;
-        /// <summary>
-        /// Stays false until the form has loaded. Until then the authentication handler skips the
-        /// splash window updates.
-        /// </summary>
-        private bool m_bFormWellAndTruelyLoaded;
-        /// <summary>
-        /// Vehicle frame whose raw pitch, roll and heading feed the chart. When null, no such
-        /// subscription is made.
-        /// </summary>
-        private VehicleReferenceFrameUID m_ReferenceFrameForPitchRollHeadingBoxes;
-
-        /// <summary>
-        /// Splash window that shows licensed options and key expiry. Each splash helper does
-        /// nothing while it is null.
-        /// </summary>
-        WpfSplashWindow m_WpfSplashWindow;
-
-        /// <summary>
-        /// Source of the filter, observation and reference-frame managers used throughout the form.
-        /// </summary>
-        MainUICore m_MainUICore;
-
-        public AlarmButtonForm AlarmButton
-        {
-            get
-            {
-                return m_AlarmButton;
-            }
-        }
         /// <summary>
         /// Switches the chart and text position feeds to a new frame of reference. In products
         /// without frame-of-reference support the frame is picked from the combo's chains.
@@ -448,23 +379,6 @@ namespace Ixmebex.UI
         }
 
         /// <summary>
-        /// World frame identity. It is compared against the subscribed frames to tell world mode
-        /// from vehicle mode.
-        /// </summary>
-        private WorldReferenceFrameUID m_WorldUID;
-        /// <summary>
-        /// Frame the chart handlers are currently attached to. It must hold the old value until the
-        /// unsubscribe calls have run.
-        /// </summary>
-        private ReferenceFrameUID m_ChartCurrentlySubscribedToFrameOfReference;
-        private ReferenceFrameUID m_TextCurrentlySubscribedToFrameOfReference;
-
-        /// <summary>
-        /// Chart object the operator last selected. The waypoint delete acts on it.
-        /// </summary>
-        private ReferenceFrameUID m_SelectedChartObject;
-
-        /// <summary>
         /// Works only while the local job is running: it opens the alarm history and then hides and
         /// switches off the alarm button. The sender and arguments are ignored, which lets the
         /// status-bar handlers pass nulls.
@@ -493,18 +407,6 @@ namespace Ixmebex.UI
         {
             m_AlarmButton_Click(null, null);
         }
-
-        private AlarmButtonForm m_AlarmButton;
-
-        /// <summary>
-        /// Job state as this form last saw it. The alarm and licence handlers check it for Running.
-        /// </summary>
-        private JobState m_LocalJobState;
-        /// <summary>
-        /// Records that the licence was found invalid. This lets the next valid check detect the
-        /// recovery once and force a menu restore.
-        /// </summary>
-        private bool m_DongleDisabled;
 
         /// <summary>
         /// Flashes the trigger indicator for each trigger-in event in the batch. Other event types
@@ -839,7 +741,7 @@ namespace Ixmebex.UI
         public bool IsBeaconTrackingAcoustically(Ixmebex.NReferenceFrame.IReferenceFrame iRF)
         {
             bool bIsSystemTrackingAcoustically = m_MainUICore.ReferenceFrameManager.IsSystemTrackingAcoustically();
-            return (iRF.GetState() == Ixmebex.Tracking.State.eRF_Enabled && bIsSystemTrackingAcoustically);
+            return (iRF.GetState() == Ixmebex.Tracking.State.Tracking && bIsSystemTrackingAcoustically);
         }
 
         /// <summary>
@@ -925,57 +827,5 @@ namespace Ixmebex.UI
             }
         }
 
-        /// <summary>
-        /// Panel holding the tracking bar. Its visibility follows licence validity.
-        /// </summary>
-        FlowLayoutPanel m_NavTrackingBarPanel;
-
-        /// <summary>
-        /// Must be true for the automatic frame choice to pick the world frame or the vessel
-        /// through a world-linked chain.
-        /// </summary>
-        private bool m_bWorldReferenceFrameAvailable;
-        /// <summary>
-        /// Pitch, roll and heading update rate. A value of zero or less disables that feed and
-        /// gives a pass-through interval of 0.
-        /// </summary>
-        private int m_nPitchRollHeadingUpdateRateHertz;
-        /// <summary>
-        /// Combo that provides the frame chains and the current selection. It is shown only when
-        /// frame-of-reference selection is supported.
-        /// </summary>
-        private FrameOfReferenceComboHost m_FrameOfReferenceCombo;
-
-        /// <summary>
-        /// Source of the named switches that can block each event handler.
-        /// </summary>
-        private SubscriptionControlForm m_SubscriptionControlForm;
-
-        /// <summary>
-        /// Hub through which the chart and text position handlers subscribe and unsubscribe per
-        /// frame.
-        /// </summary>
-        private UISubscriptionHub m_UISubscriptionHub;
-
-        /// <summary>
-        /// Context menu that the beacon items are added to.
-        /// </summary>
-        private ContextMenuStrip m_BeaconCalibrationStateContextMenu;
-
-        /// <summary>
-        /// Time of the most recent trigger pulse, updated on every trigger-in event.
-        /// </summary>
-        private PCInstrumentTime m_LastTODPulseTimeUTC;
-        private ToolStripLed m_TODIndicator;
-
-        /// <summary>
-        /// Label prefixes used when listing beacon parents: the make-mobile entry, the
-        /// unresolved-array entry and the prefix before a parent's name.
-        /// </summary>
-        private readonly string m_sMakeMobile;
-        private readonly string m_sAddToArray;
-        private readonly string m_sAddTo;
-
-        Ixmebex.UIControls.NavText m_NavTextControl1;
     }
 }

@@ -18,21 +18,14 @@ using System.Windows.Forms;
 
 using Microsoft.Win32;
 
-using Ixmebex.Calculations;
 using Ixmebex.UIControls;
-using Ixmebex.NChart;
 using Ixmebex.NReferenceFrame;
 using Ixmebex.Tracking;
-using Ixmebex.DeviceManager.DeviceInterface;
 using Ixmebex.DeviceManager.TransceiverInterface;
 using Ixmebex.UID;
 using Ixmebex.Observations;
 using Ixmebex.Helpers;
-using Ixmebex.Primitives;
-using Ixmebex.DeviceManager.EnvironmentalManagerInterface;
-using Ixmebex.DeniSpecificUI;
 using Ixmebex.SystemManager;
-using Ixmebex.NNavigationServices;
 using System.Windows.Interop;
 
 namespace Ixmebex.UI
@@ -100,7 +93,7 @@ namespace Ixmebex.UI
 						string newParent = parentRefFrame == null ? "null" : parentRefFrame.GetName();
 						// The change still goes ahead when the beacon is not tracked; the dialog
 						// only tells the user about it.
-						if (selectedChartObjRefFrame.GetState() != State.TRACKING)
+						if (selectedChartObjRefFrame.GetState() != State.Tracking)
 						{
 							MessageForm.ShowDialog("Please note that " + selectedChartObjRefFrame.GetName() + " is not being tracked", MessageBoxButtons.OK, false);
 						}
@@ -116,7 +109,7 @@ namespace Ixmebex.UI
 					else
 					{
 						IReferenceFrame selectedChartObjRefFrame = referenceFrameManager.GetReferenceFrame(m_SelectedChartObject);
-						if (selectedChartObjRefFrame.GetState() != State.TRACKING)
+						if (selectedChartObjRefFrame.GetState() != State.Tracking)
 						{
 							MessageForm.ShowDialog("Please note that " + selectedChartObjRefFrame.GetName() + " is not being tracked", MessageBoxButtons.OK, false);
 						}
@@ -174,7 +167,7 @@ namespace Ixmebex.UI
 				{
 					State state = referenceFrame.GetState();
 
-					if (state == State.TRACKING)
+					if (state == State.Tracking)
 					{
 						// Stopping needs confirmation when the product setting asks for it, and
 						// always for the surface vessel itself. Without confirmation tracking
@@ -217,7 +210,7 @@ namespace Ixmebex.UI
 							referenceFrame.StopTracking();
 						}
 					}
-					else if (state == State.NOT_TRACKING)
+					else if (state == State.NotTracking)
 					{
 						bool bStartTracking = true;
 
@@ -404,7 +397,7 @@ namespace Ixmebex.UI
                     }
 					break;
 
-				case GuidedCommand.AddPitchRollSensor:
+				case GuidedCommand.AddAttitude:
                     if (InvokeAddDeviceDialogForSurfaceVessel(typeof(PitchRollDeviceUID)))
                     {
                         wnd.FinishGuidedCommand(gc);
@@ -426,7 +419,7 @@ namespace Ixmebex.UI
                     }
                     break;
 
-				case GuidedCommand.AddBeacon:
+				case GuidedCommand.AddBeacons:
 					// Adding a beacon goes to the beacon table wizard, and this method reports
 					// neither finish nor cancel to the guide window for it.
 					InvokeBeaconTableWithAddBeaconWizard(null);

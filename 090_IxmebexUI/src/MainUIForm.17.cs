@@ -20,6 +20,7 @@ using Ixmebex.Time;
 using Ixmebex.Helpers;
 using Ixmebex.UIControls;
 using Ixmebex.UID;
+using Ixmebex.UITools;
 
 namespace Ixmebex.UI
 {

@@ -195,7 +195,7 @@ namespace Ixmebex.UI
     {
       if (iAlarm != null)
       {
-        if ((iAlarm.State == eState.eIsActive) || (iAlarm.State == eState.eIsNew))
+        if ((iAlarm.State == eState.Active) || (iAlarm.State == eState.eIsNew))
         {
           bool bShouldFlash = false;
 
@@ -203,13 +203,13 @@ namespace Ixmebex.UI
           // steady lit button.
           switch (iAlarm.Severity)
           {
-            case eSeverity.eWarning:
-            case eSeverity.eInformational:
+            case eSeverity.Warning:
+            case eSeverity.INFO:
               {
                 bShouldFlash = true;
                 break;
               }
-            case eSeverity.eError:
+            case eSeverity.Error:
             default:
               {
                 bShouldFlash = false;
@@ -742,7 +742,7 @@ namespace Ixmebex.UI
       bool bINSIsPresent = false;
 
       // If SST6 device that supports INS, is in the RFM
-      if ((m_LocalJobState == JobState.eLoaded)
+      if ((m_LocalJobState == JobState.Loaded)
           && (m_MainUICore != null)
           && (m_MainUICore.ReferenceFrameManager != null))
       {
@@ -773,7 +773,7 @@ namespace Ixmebex.UI
       bool bSystemIsTrackingAcoustically = false;
 
       // Acoustic tracking is queried only for a loaded job; otherwise it counts as not tracking.
-      if (m_LocalJobState == JobState.eLoaded)
+      if (m_LocalJobState == JobState.Loaded)
       {
         // will update button state first (could be a housekeeping callback that clears
         // the survey button state) then fetch result
@@ -785,9 +785,9 @@ namespace Ixmebex.UI
         }
       }
 
-      bool bJobEnabled = m_LocalJobState == JobState.eLoaded;
-      bool bJobIsNew = (m_LocalJobState == JobState.eNew);
-      bool bIsJobChanging = (m_LocalJobState == JobState.eOldJobLoading);
+      bool bJobEnabled = m_LocalJobState == JobState.Loaded;
+      bool bJobIsNew = (m_LocalJobState == JobState.NewJobNotStartedLoading);
+      bool bIsJobChanging = (m_LocalJobState == JobState.Loading);
       // bCanSave needs a loaded job on the master. bCanChangeJobStuff also needs no acoustic
       // tracking. bCanChangeJobStuffIfUnlocked swaps the master rule for an unlocked UI. Example:
       // on an unlocked slave that is not tracking, the array planner is enabled but the manual

@@ -22,29 +22,19 @@ using System.Xml.Serialization;
 
 using Ixmebex;
 using Ixmebex.Generic;
-using Ixmebex.Generic.Types;
 using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Helpers;
-using Ixmebex.Events;
 using Ixmebex.DeviceManager.Interface;
-using Ixmebex.Environmental.Profiler;
-using Ixmebex.Environmental.Profiler.States;
 using Ixmebex.BeaconSetup;
-using Ixmebex.DopplerSetup;
 using Ixmebex.DeviceManager;
-using Ixmebex.Job;
 using Ixmebex.Observations;
 using Ixmebex.TrackerObservations;
 using Ixmebex.UID;
-using Ixmebex.UI.DataTypes;
-using Ixmebex.UI.ReferenceFrame;
 using Ixmebex.UITools;
 using Ixmebex.WpfControls;
 using Ixmebex.Tracking;
 using Ixmebex.Colours;
 using Ixmebex.UIControls;
-using Ixmebex.Geo;
-using Ixmebex.ApplicationSettings.StringReplace;
 
 namespace Ixmebex.UI
 {
@@ -389,7 +379,7 @@ namespace Ixmebex.UI
             Ixmebex.NReferenceFrame.IReferenceFrameManager referenceFrameManager = m_MainUICore.ReferenceFrameManager;
 
             bool iRFWantsToBeOnGPSOnly = iRF.TrackedByGPSOnly;
-            bool iRFIsOnline = (iRF.GetState() == State.ONLINE);
+            bool iRFIsOnline = (iRF.GetState() == State.Tracking);
             bool iRFIsVisible = (iRF.GetCloak() == false);
             bool iRFIsNeededInSelectedFrameOfReferenceSet = this.IsReferenceFrameInSelectedFrameOfReferenceSet(iRF);
 
@@ -403,7 +393,7 @@ namespace Ixmebex.UI
             if (parentReferenceFrame != null)
             {
                 ParentWantsToBeOnGPSOnly = parentReferenceFrame.TrackedByGPSOnly;
-                ParentIsOnline = (parentReferenceFrame.GetState() == State.ONLINE);
+                ParentIsOnline = (parentReferenceFrame.GetState() == State.Tracking);
                 ParentIsVisible = (parentReferenceFrame.GetCloak() == false);
                 isParentNeededInSelectedFrameOfReferenceSet = this.IsReferenceFrameInSelectedFrameOfReferenceSet(parentReferenceFrame);
             }
@@ -576,7 +566,7 @@ namespace Ixmebex.UI
             Ixmebex.NReferenceFrame.IReferenceFrameManager referenceFrameManager = m_MainUICore.ReferenceFrameManager;
 
             bool iRFWantsToBeOnGPSOnly = iRF.TrackedByGPSOnly;
-            bool iRFIsOnline = (iRF.GetState() == State.ONLINE);
+            bool iRFIsOnline = (iRF.GetState() == State.Tracking);
             bool iRFIsVisible = (iRF.GetCloak() == false);
             bool iRFIsNeededInSelectedFrameOfReferenceSet = this.IsReferenceFrameInSelectedFrameOfReferenceSet(iRF);
 
@@ -590,7 +580,7 @@ namespace Ixmebex.UI
             if (parentReferenceFrame != null)
             {
                 ParentWantsToBeOnGPSOnly = parentReferenceFrame.TrackedByGPSOnly;
-                ParentIsOnline = (parentReferenceFrame.GetState() == State.ONLINE);
+                ParentIsOnline = (parentReferenceFrame.GetState() == State.Tracking);
                 ParentIsVisible = (parentReferenceFrame.GetCloak() == false);
                 isParentNeededInSelectedFrameOfReferenceSet = this.IsReferenceFrameInSelectedFrameOfReferenceSet(parentReferenceFrame);
             }

@@ -16,38 +16,12 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Windows.Media;
 using Microsoft.Win32;
-using NavChart;
-using NavDeviceStatusPanel;
-using NavJobEditor;
-using NavText;
-using Ixmebex.Applications;
-using Ixmebex.Applications.IJobFileManager;
-using Ixmebex.Applications.ILoggerAdmin;
-using Ixmebex.Applications.ISystemManager;
-using Ixmebex.Applications.IUserTransactionLog;
-using Ixmebex.Applications.ResourceMonitor;
-using Ixmebex.Comms;
-using Ixmebex.Comms.IFileDetails;
-using Ixmebex.Comms.INSTool;
-using Ixmebex.Comms.OperationsPanel;
-using Ixmebex.Core;
 using Ixmebex.Filters;
 using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Helpers;
 using Ixmebex.NReferenceFrame;
 using Ixmebex.Observations;
-using Ixmebex.Systems.Device;
-using Ixmebex.Systems.DeviceProvider;
-using Ixmebex.Systems.DualRedundancy;
-using Ixmebex.Systems.Primitives;
-using Ixmebex.Systems.RemoteControl;
-using Ixmebex.Systems.SubscriptionHub;
-using Ixmebex.Systems.Watchdog;
-using Ixmebex.Timing;
 using Ixmebex.Tracking;
-using Ixmebex.Tracking.IScheduler;
-using Ixmebex.UI.OutputTelegramEditor;
-using Ixmebex.UI.SystemManagerCore;
 using Ixmebex.UIControls;
 using Ixmebex.UID;
 using UnitValue = Ixmebex.UIControls.UnitValue;
@@ -69,7 +43,7 @@ namespace Ixmebex.UI
         private void CreateW7Chart()
         {
             SuspendLayout();
-                this.m_W7Chart = new NavChart.NavChart();
+                this.m_W7Chart = new NavChart();
                 // Must do this prior to CAD loading so the units are right!
                 m_W7Chart.InjectGeodesyInterface(new GeodesyHelper(m_MainUICore.GeodesyManager));
                 this.m_W7Chart.UserTransactionLog = this;
@@ -287,7 +261,7 @@ namespace Ixmebex.UI
                 WatchStatus wsCircleAlarmSet = iRF.GetWatchCircleAlarmSet() ? WatchStatus.AlarmSet : WatchStatus.AlarmNotSet;
                 WatchStatus wsCircleWarningSet = iRF.GetWatchCircleWarningSet() ? WatchStatus.WarningSet : WatchStatus.WarningNotSet;
 
-                if (iRF.GetWatchCircleTransition() == WatchCircleTransition.OuterToInner)
+                if (iRF.GetWatchCircleTransition() == WatchCircleTransition.Entering)
                 {
                     wsOuterStatus = wsCircleAlarmSet;
                     wsInnerStatus = wsCircleWarningSet;
@@ -433,8 +407,8 @@ namespace Ixmebex.UI
         /// </summary>
         private void ClearW7ChartInfoFields()
         {
-            m_W7Chart.ChartCore.SetInfoBoxData(InfoBox.User1, string.Empty, true);
-            m_W7Chart.ChartCore.SetInfoBoxLabel(InfoBox.User1, string.Empty, true);
+            m_W7Chart.ChartCore.SetInfoBoxData(Ixmebex.D2DChartCore.InfoBox.User1, string.Empty, true);
+            m_W7Chart.ChartCore.SetInfoBoxLabel(Ixmebex.D2DChartCore.InfoBox.User1, string.Empty, true);
         }
 
         /// <summary>
@@ -601,14 +575,14 @@ namespace Ixmebex.UI
 
             if (headingTimeSinceLastUpdate > m_PitchRollHeadingLongevity)
             {
-                m_W7Chart.ChartCore.SetInfoBoxData(Ixmebex.D2DChartCore.InfoBox.Heading, string.Empty, false /* refresh */);
+                m_W7Chart.ChartCore.SetInfoBoxData(Ixmebex.D2DChartCore.InfoBox.TopRight, string.Empty, false /* refresh */);
                 bChartRefreshRequired = true;
             }
             // If we go over 12s without receiving a MRU update or over 2s without receiving an ins observation then we consider INS lost in which case clear the info boxes
             if ((acousticPosTimeSinceLastUpdate.TotalMilliseconds > 12000) || (insPosTimeSinceLastUpdate.TotalMilliseconds > 2000))
             {
-                m_W7Chart.ChartCore.SetInfoBoxData(InfoBox.InsDifference, string.Empty, false);
-                m_W7Chart.ChartCore.SetInfoBoxLabel(InfoBox.InsDifference, string.Empty, false);
+                m_W7Chart.ChartCore.SetInfoBoxData(Ixmebex.D2DChartCore.InfoBox.InsDifference, string.Empty, false);
+                m_W7Chart.ChartCore.SetInfoBoxLabel(Ixmebex.D2DChartCore.InfoBox.InsDifference, string.Empty, false);
                 bChartRefreshRequired = true;
                 // In this state INS on this vehicle is lost, so ive ensured the vehicle should be terminated from INS
                 if (m_ReferenceFrameForPitchRollHeadingBoxes != null)
@@ -626,8 +600,8 @@ namespace Ixmebex.UI
             
             if (pitchRollTimeSinceLastUpdate > m_PitchRollHeadingLongevity)
             {
-                m_W7Chart.ChartCore.SetInfoBoxData(Ixmebex.D2DChartCore.InfoBox.Pitch, string.Empty, false /* refresh */);
-                m_W7Chart.ChartCore.SetInfoBoxData(Ixmebex.D2DChartCore.InfoBox.Roll, string.Empty, false /* refresh */);
+                m_W7Chart.ChartCore.SetInfoBoxData(Ixmebex.D2DChartCore.InfoBox.MiddleRight, string.Empty, false /* refresh */);
+                m_W7Chart.ChartCore.SetInfoBoxData(Ixmebex.D2DChartCore.InfoBox.BottomRight, string.Empty, false /* refresh */);
                 bChartRefreshRequired = true;
             }
             if (bChartRefreshRequired)
@@ -660,8 +634,8 @@ namespace Ixmebex.UI
 
                     if (m_W7Chart != null)
                     {
-                        m_W7Chart.ChartCore.SetInfoBoxLabel(InfoBox.InsDifference, "INS - Last Acoustic (2D)", true);
-                        m_W7Chart.ChartCore.SetInfoBoxData(InfoBox.InsDifference, dxy.ToString("F1") + "m", true);
+                        m_W7Chart.ChartCore.SetInfoBoxLabel(Ixmebex.D2DChartCore.InfoBox.InsDifference, "INS - Last Acoustic (2D)", true);
+                        m_W7Chart.ChartCore.SetInfoBoxData(Ixmebex.D2DChartCore.InfoBox.InsDifference, dxy.ToString("F1") + "m", true);
                     }
                 }
             }

@@ -19,6 +19,8 @@ using System.Windows.Threading;
 
 using Ixmebex.Filters;
 using Ixmebex.FilterMgr;
+using Ixmebex.Scheduler;
+using Ixmebex.TrackerObservations;
 using Ixmebex.Helpers;
 
 using Ixmebex.SystemManager;
@@ -33,9 +35,8 @@ using Ixmebex.DeviceManager.Interface;
 using Ixmebex.Generic.DataTypes.Primitives;
 
 using Ixmebex.DeviceManager.TODInterface;
-using Ixmebex.ArticulatedDevice;
-using Ixmebex.Calibration;
 using Ixmebex.AlarmModel;
+using NativePrintSupport = Ixmebex.UIControls.TimePlotWithLegendCtrl.NativePrintSupport;
 
 namespace Ixmebex.UI
 {
@@ -92,7 +93,7 @@ namespace Ixmebex.UI
                     }
                     break;
 
-                case JobState.UnLoadingAfterUnsupported5GJob:
+                case JobState.UnLoaded5G:
                     {
                         Ixmebex.Helpers.WindowsEvent.Log("UI received Job UnLoaded: Failed to load 5G job because no longer supported " + src, EventLogEntryType.Information);
 
@@ -120,7 +121,7 @@ namespace Ixmebex.UI
                     }
                     break;
 
-                case JobState.Unloaded:
+                case JobState.UnLoaded:
                     Ixmebex.Helpers.WindowsEvent.Log("UI received Job UnLoaded " + src, EventLogEntryType.Information);
 
                     if (m_WpfSplashWindow != null) { m_WpfSplashWindow.Close();   m_WpfSplashWindow = null; }
@@ -485,10 +486,10 @@ namespace Ixmebex.UI
             {
                 // When called off the UI thread, the same batch is queued back onto the UI thread
                 // and this call returns without handling it.
-                if (Helpers.FormHelper.InvokeRequired(this))
+                if (Ixmebex.Helpers.FormHelper.InvokeRequired(this))
                 {
                     // Cross thread begin invoke
-                    Helpers.FormHelper.BeginInvoke(this, new BaseSuperDelegate(JobStateChangedHandler), sender, eaList);
+                    Ixmebex.Helpers.FormHelper.BeginInvoke(this, new BaseSuperDelegate(JobStateChangedHandler), sender, eaList);
                 }
                 else
                 {
@@ -516,10 +517,10 @@ namespace Ixmebex.UI
 
             try
             {
-                if (Helpers.FormHelper.InvokeRequired(this))
+                if (Ixmebex.Helpers.FormHelper.InvokeRequired(this))
                 {
                     // Cross thread begin invoke
-                    Helpers.FormHelper.BeginInvoke(this, new BaseSuperDelegate(DualRedundantStateChangedHandler), sender, eaList);
+                    Ixmebex.Helpers.FormHelper.BeginInvoke(this, new BaseSuperDelegate(DualRedundantStateChangedHandler), sender, eaList);
                 }
                 else
                 {
@@ -656,8 +657,8 @@ namespace Ixmebex.UI
                     // scheduler core exists.
                     if (m_MainUICore.SchedulerCore != null)
                     {
-                        IScheduler.IScheduler iScheduler = m_MainUICore.SchedulerCore;
-                        IScheduler.IScheduler_Config iSchedulerConfig = iScheduler.GetIFSchedulerConfig();
+                        IScheduler iScheduler = m_MainUICore.SchedulerCore;
+                        ISchedulerConfig iSchedulerConfig = iScheduler.GetIFSchedulerConfig();
                         iSchedulerConfig.UnSubscribeTo_SchedulerConfigChanged(SchedulerConfigChangedHandler);
                     }
                     #endregion LiveGraphTool MUI

@@ -14,20 +14,17 @@ using System.Windows.Forms;
 using System.Drawing.Printing;
 using System.Runtime.InteropServices;
 using System.Drawing.Imaging;
-using Ixmebex.Logging;
-using Ixmebex.CAD;
 using Ixmebex.Helpers;
 using Ixmebex.Generic.DataTypes.Primitives;
-using Ixmebex.Generic.DataTypes.ReferenceFrames;
 using Ixmebex.Time;
 using Ixmebex.UID;
 using Ixmebex.UIControls;
 using Ixmebex.SystemManager;
 using Ixmebex.Observations;
 using Ixmebex.AlarmModel;
-using Ixmebex.Scheduling;
 using Ixmebex.DeviceManager;
 using Ixmebex.DeviceManager.TransceiverInterface;
+using NativePrintSupport = Ixmebex.UIControls.TimePlotWithLegendCtrl.NativePrintSupport;
 namespace Ixmebex.UI
 {
     /// <summary>
@@ -320,7 +317,7 @@ namespace Ixmebex.UI
             m_PreviousAlarm = null;
             m_AlarmPosition = AlarmStartScrollPosition;
             m_StatusBarAlarmText.Text = string.Empty;
-            UpdateAlarmImageOnStatusBar(eSeverity.Clear, eState.Acknowledged);
+            UpdateAlarmImageOnStatusBar(eSeverity.Default, eState.Acknowledged);
         }
 
 
@@ -364,7 +361,7 @@ namespace Ixmebex.UI
             foreach (IAlarm a in alarms)
             {
                 // ignore cleared & acknowledged
-                if (a.State != eState.Acknowledged && a.State != eState.Cleared)
+                if (a.State != eState.Acknowledged && a.State != eState.Inactive)
                 {
                     long key = a.ObsUID.Value;
                     m_SortedAlarms.Add(new AlarmInfo(a.Summary, a.Severity, a.State, key));
@@ -483,7 +480,7 @@ namespace Ixmebex.UI
                         // Critical is drawn red, Major orange, and every other severity yellow.
                         switch (severity)
                         {
-                            case eSeverity.Major:
+                            case eSeverity.Error:
                                 {
                                     m_StatusBarAlarmText.ForeColor = Color.Orange;
                                     break;
@@ -523,7 +520,7 @@ namespace Ixmebex.UI
                     // With no current alarm, the text is cleared and the empty icon is shown on
                     // every tick.
                     m_StatusBarAlarmText.Text = string.Empty;
-                    UpdateAlarmImageOnStatusBar(eSeverity.Clear, eState.Acknowledged);
+                    UpdateAlarmImageOnStatusBar(eSeverity.Default, eState.Acknowledged);
                 }
 
 
@@ -577,10 +574,10 @@ namespace Ixmebex.UI
                 case eSeverity.Critical:
                     alarmImage = ImageProvider.GetCriticalAlarmImage(ImageProvider.ImageSize.Medium);
                     break;
-                case eSeverity.Major:
+                case eSeverity.Error:
                     alarmImage = ImageProvider.GetMajorAlarmImage(ImageProvider.ImageSize.Medium);
                     break;
-                case eSeverity.Minor:
+                case eSeverity.Warning:
                     alarmImage = ImageProvider.GetMinorAlarmImage(ImageProvider.ImageSize.Medium);
                     break;
                 default:
@@ -588,7 +585,7 @@ namespace Ixmebex.UI
                     break;
             }
 
-            if (state == eState.Cleared)
+            if (state == eState.Inactive)
             {
                 Image clearFlag = ImageProvider.GetAcknowledgedAlarmOverlayImage(ImageProvider.ImageSize.Medium);
                 alarmImage = ImageProvider.AddImageBToImageA(alarmImage, clearFlag);
@@ -888,7 +885,7 @@ namespace Ixmebex.UI
         /// Makes the WinForms form the owner of the WPF window through its native handle, so the
         /// window stays above the form and minimises with it.
         /// </summary>
-        private void SetOwner(Form ownerForm, System.Windows.Window window)
+        private static void SetOwner(Form ownerForm, System.Windows.Window window)
         {
             System.Windows.Interop.WindowInteropHelper interopHelper = new System.Windows.Interop.WindowInteropHelper(window);
             interopHelper.Owner = ownerForm.Handle;
@@ -921,7 +918,7 @@ namespace Ixmebex.UI
                 var guideWindow = GetGuideWindow();
 
                 // The NewBeacon guided command is marked finished only when a guide window exists.
-                guideWindow?.FinishGuidedCommand(GuidedCommand.NewBeacon);
+                guideWindow?.FinishGuidedCommand(GuidedCommand.AddBeacons);
             }
         }
 

@@ -95,21 +95,21 @@ namespace Ixmebex.UI
 							{
 								// Error and Warning keep their severity; every other event type,
 								// including values not listed, is shown as Standard.
-								EventType type = EventType.Standard;
+								EventType type = EventType.Information;
 
 								switch (eventItem.EventType)
 								{
 									case eEventType.Error:
-										type = EventType.Error;
+										type = EventType.Alarm;
 										break;
 
-									case eEventType.Warning:
+									case eEventType.warning:
 										type = EventType.Warning;
 										break;
 
-									case eEventType.Standard:
+									case eEventType.information:
 									default:
-										type = EventType.Standard;
+										type = EventType.Information;
 										break;
 
 								}
@@ -133,7 +133,7 @@ namespace Ixmebex.UI
 									// source beacon 12 with state Deployed gives a snippet for
 									// beacon 12 in the Deployed state, while a missing or
 									// non-device source leaves -1 and a plain message.
-									CommandSequenceState sourceCmdSeqState = CommandSequenceState.Value_None;
+									CommandSequenceState sourceCmdSeqState = CommandSequenceState.Unknown;
 
 									if (eventItem.SourceUID != null)
 									{
@@ -152,7 +152,7 @@ namespace Ixmebex.UI
 										sourceCmdSeqState = (CommandSequenceState)eventItem.AssocUID.Value;
 									}
 
-									if (sourceCmdSeqState != CommandSequenceState.Value_None && deviceBeaconNumber != -1)
+									if (sourceCmdSeqState != CommandSequenceState.Unknown && deviceBeaconNumber != -1)
 									{
 										bProcessAsDeviceResponseSnippetAvailable = true;
 									}
@@ -161,7 +161,7 @@ namespace Ixmebex.UI
 									{
 										switch (sourceCmdSeqState)
 										{
-											case CommandSequenceState.Value_None:
+											case CommandSequenceState.Unknown:
 											default:
 												newDevState = Ixmebex.WpfControls.WpfMiniViewer.State.Unknown;
 												break;

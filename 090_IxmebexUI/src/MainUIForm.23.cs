@@ -26,19 +26,14 @@ using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.UID;
 using Ixmebex.Scheduler;
 
-using Ixmebex.UIComponents.SubscriptionHub;
 
 using Ixmebex.NReferenceFrame;
-using Ixmebex.NChart;
-using Ixmebex.EventManager;
 using Ixmebex.SystemManager;
 using Ixmebex.Geodesy;
 
 
-using Ixmebex.Generic.DataTypes.Observations;
 using Ixmebex.Observations;
 
-using Ixmebex.DeviceProvider.DeNovo;
 
 using Ixmebex.TrackerObservations;
 
@@ -46,10 +41,8 @@ using Ixmebex.TrackerObservations;
 using Ixmebex.FilterMgr;
 using Ixmebex.ApplicationSettings;
 
-using Ixmebex.Core.Interface;
 
 using Ixmebex.UIControls;
-using Ixmebex.UIComponents;
 
 using Ixmebex.UITools;
 using Ixmebex.BeaconSetup;
@@ -852,8 +845,8 @@ namespace Ixmebex.UI
 													double dEasting				= 0.0;
 
 													bool bLatLongToUtmOK = m_MainUICore.GeodesyManager.ConvertLatLongToUTMUsingCurrentUTMZone(dLatitude, dLongitude,
-																							ref dNorthing, 
-																							ref dEasting);
+																							out dNorthing, 
+																							out dEasting);
 
 													// Rows whose lat/long can't be converted in the
 													// current zone are dropped without a message.

@@ -18,32 +18,17 @@ using System.Timers;
 
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.DeviceManager.TransceiverInterface;
-using Ixmebex.DeviceProvider;
 using Ixmebex.Generic.DataTypes;
 using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Helpers;
-using Ixmebex.IOManager;
-using Ixmebex.NavCore;
-using Ixmebex.NChart;
 using Ixmebex.NReferenceFrame;
-using Ixmebex.NavText;
-using Ixmebex.Notifications;
 using Ixmebex.Observations;
-using Ixmebex.Schedule;
-using Ixmebex.SystemManager.Core;
 using Ixmebex.Time;
 using Ixmebex.UID;
 using Ixmebex.UIControls;
 
 using Microsoft.Win32;
 
-using TrackerSpyTool;
-using ManualCommandTool;
-using TcvrFactoryCalibrationTool;
-using TcvrPhaseCalibrationTool;
-using TcvrToShipCalibrationTool;
-using TcvrAdmittanceTestTool;
-using TcvrFirmwareDownloadTool;
 
 namespace Ixmebex.UI
 {
@@ -147,7 +132,7 @@ namespace Ixmebex.UI
             {
                 // Failures are only written to the Windows event log; the operator sees no
                 // message.
-                Helpers.WindowsEvent.Log( ex );
+                Ixmebex.Helpers.WindowsEvent.Log( ex );
             }
             finally
             {
@@ -214,7 +199,7 @@ namespace Ixmebex.UI
                         // gives "C:\wp\route42.csv". The ?? covers GetDirectoryName returning null
                         // for a root path, in which case Path.Combine uses the file name alone.
                         sExportFilePath = Path.Combine( Path.GetDirectoryName( sExportFilePath ) ?? String.Empty, Path.GetFileNameWithoutExtension( sExportFilePath ) + DateTime.UtcNow.ToString( "ss" ) + sExtension );
-                        Helpers.WindowsEvent.Log( ex );
+                        Ixmebex.Helpers.WindowsEvent.Log( ex );
                     }
                 }
                 List<ReferenceFrameUID> waypointUIDs = m_MainUICore.ReferenceFrameManager.GetReferenceFramesByType(typeof(WayPointReferenceFrameUID) );
@@ -251,7 +236,7 @@ namespace Ixmebex.UI
             }
             catch (Exception ex)
             {
-                Helpers.WindowsEvent.Log( ex );
+                Ixmebex.Helpers.WindowsEvent.Log( ex );
             }
             finally
             {
@@ -302,7 +287,7 @@ namespace Ixmebex.UI
                     }
                     catch (Exception ex)
                     {
-                        Helpers.WindowsEvent.Log( ex );
+                        Ixmebex.Helpers.WindowsEvent.Log( ex );
                     }
 
                 }
@@ -336,7 +321,7 @@ namespace Ixmebex.UI
                 }
                 catch (Exception ex)
                 {
-                    Helpers.WindowsEvent.Log( ex );
+                    Ixmebex.Helpers.WindowsEvent.Log( ex );
                 }
             }
             return wayPointList;

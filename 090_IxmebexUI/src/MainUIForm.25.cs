@@ -11,25 +11,11 @@ using System.Windows.Forms;
 
 // ixmebex components.
 using Ixmebex.Colours;
-using Ixmebex.Localisation;
-using Ixmebex.JobInformation;
 using Ixmebex.UIControls;
-using Ixmebex.Alarms;
 using Ixmebex.UID;
-using Ixmebex.Messaging;
-using Ixmebex.SplashWindow;
-using Ixmebex.UISubscriptionHub;
-using Ixmebex.System;
-using Ixmebex.Logging;
-using Ixmebex.License;
-using Ixmebex.UserTransactionLog;
 using Ixmebex.Devices;
-using Ixmebex.ProductSettings;
 using Ixmebex.AlarmModel;
-using Ixmebex.UIDataExperts;
-using Ixmebex.Api;
 using Ixmebex.SystemManager;
-using Ixmebex.IntelliLoad.Files;
 
 
 
@@ -57,7 +43,8 @@ namespace Ixmebex.UI
         public enum ePrintAction
         {
             SelectPrinter,
-            PrintPreview
+            PrintPreview,
+            ePrintActionNone
         }
 
         /// <summary>

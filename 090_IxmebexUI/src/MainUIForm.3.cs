@@ -112,15 +112,15 @@ namespace Ixmebex.UI
                             // true heading it reads "<frame name> Heading (True)", and for an
                             // unknown type it keeps the trailing space with no suffix.
                             string refFrameName = referenceFrame.GetName() + " Heading ";
-                            if (lrHeadingObs.HeadingType == HeadingType.GridOrCompass2DType)
+                            if (lrHeadingObs.HeadingType == HeadingType.Grid)
                             {
                                 refFrameName += "(Grid)";
                             }
-                            else if (lrHeadingObs.HeadingType == HeadingType.TrueType)
+                            else if (lrHeadingObs.HeadingType == HeadingType.True)
                             {
                                 refFrameName += "(True)";
                             }
-                            else if (lrHeadingObs.HeadingType == HeadingType.MagneticCompass3DType)
+                            else if (lrHeadingObs.HeadingType == HeadingType.Magnetic)
                             {
                                 refFrameName += "(Magnetic)";
                             }
@@ -131,8 +131,8 @@ namespace Ixmebex.UI
                             {
                                 // Label and value are written to the same box, so the box always
                                 // pairs a frame name with that frame's heading.
-                                m_W7Chart.ChartCore.SetInfoBoxLabel(InfoBox.TopRight, refFrameName, false);
-                                m_W7Chart.ChartCore.SetInfoBoxData(InfoBox.TopRight, heading, false);
+                                m_W7Chart.ChartCore.SetInfoBoxLabel(Ixmebex.D2DChartCore.InfoBox.TopRight, refFrameName, false);
+                                m_W7Chart.ChartCore.SetInfoBoxData(Ixmebex.D2DChartCore.InfoBox.TopRight, heading, false);
                             }
 
                             // Save the time this was received for 'non-live' chart estimation
@@ -177,12 +177,12 @@ namespace Ixmebex.UI
                             // Set information box data
                             if (m_W7Chart != null)
                             {
-                                m_W7Chart.ChartCore.SetInfoBoxLabel(InfoBox.MiddleRight, pitchRefFrameName, false);
-                                m_W7Chart.ChartCore.SetInfoBoxLabel(InfoBox.BottomRight, rollRefFrameName, false);
+                                m_W7Chart.ChartCore.SetInfoBoxLabel(Ixmebex.D2DChartCore.InfoBox.MiddleRight, pitchRefFrameName, false);
+                                m_W7Chart.ChartCore.SetInfoBoxLabel(Ixmebex.D2DChartCore.InfoBox.BottomRight, rollRefFrameName, false);
                                 // Pitch and roll are shown with two decimals and no wrapping.
                                 // Negative angles keep their sign, for example -1.25°.
-                                m_W7Chart.ChartCore.SetInfoBoxData(InfoBox.MiddleRight, pitchRollObs.Pitch.ToString("F2") + "°", false);
-                                m_W7Chart.ChartCore.SetInfoBoxData(InfoBox.BottomRight, pitchRollObs.Roll.ToString("F2") + "°", false);
+                                m_W7Chart.ChartCore.SetInfoBoxData(Ixmebex.D2DChartCore.InfoBox.MiddleRight, pitchRollObs.Pitch.ToString("F2") + "°", false);
+                                m_W7Chart.ChartCore.SetInfoBoxData(Ixmebex.D2DChartCore.InfoBox.BottomRight, pitchRollObs.Roll.ToString("F2") + "°", false);
                             }
 
                             // Save the time this was received for non-live chart estimation
@@ -293,14 +293,14 @@ namespace Ixmebex.UI
 
                             // A timeout flag overrides any reply flag, so a path with both a
                             // timeout and a valid reply stays grey.
-                            if ((rangeInfo.Status & (MeasuredRangeFlags.eAttitudeDetectTimeOut |
-                                                     MeasuredRangeFlags.ePointToPointTimeOut)) == 0)
+                            if ((rangeInfo.Status & (RangeStatus.eAttitudeDetectTimeOut |
+                                                     RangeStatus.ePointToPointTimeOut)) == 0)
                             {
                                 // Either reply flag on its own is enough for lime. If neither is
                                 // set and there is no timeout, the else branch colours the path
                                 // red.
-                                if ((rangeInfo.Status & (MeasuredRangeFlags.eValidReplyAvailable |
-                                                         MeasuredRangeFlags.eValidAttitudeDetectReply)) > 0)
+                                if ((rangeInfo.Status & (RangeStatus.RANGE_OK |
+                                                         RangeStatus.eValidAttitudeDetectReply)) > 0)
                                 {
                                     blobColour = System.Drawing.Color.Lime;
                                     acousticPathState = AcousticPathState.eValid;
@@ -447,7 +447,7 @@ namespace Ixmebex.UI
                                         string caption = string.Empty;
                                         // Only Fixed and Calibrating have captions. Any other
                                         // valid state is added with an empty caption.
-                                        if (beaconCalibrationState == BeaconCalibrationState.Fixed)
+                                        if (beaconCalibrationState == BeaconCalibrationState.Calibrated)
                                         {
                                             caption = m_sMakeFixed;
                                         }

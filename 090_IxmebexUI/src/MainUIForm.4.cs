@@ -187,102 +187,102 @@ namespace Ixmebex.UI
             // Create a product-variant entry and initialise the list of defaults
             ProductVariantMenuDefaults pvmd = new ProductVariantMenuDefaults(eDeNovoProductType.eDNPT_Unknown);
             // Add a MenuDefault entry for each menu item whose defaults you are going to control for this product variation
-            pvmd.MenuDefaults.Add(new MenuDefault(jobMenuItem, Option.On));
+            pvmd.MenuDefaults.Add(new MenuDefault(jobMenuItem, Option.Visible));
             // There is no try block here: an exception propagates to the caller. Since pvmd is
             // appended to m_AllDefaultMenuProductVariants only after the last entry, a failure
             // partway through leaves that collection unchanged. Every item from Setup down to
             // Print defaults to Off, so under this variant the System menu starts with just Exit
             // on.
-            pvmd.MenuDefaults.Add(new MenuDefault(editJobMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(becomeMasterMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(newJobMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(openJobMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(saveJobMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(saveAsToolStripMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(saveAsTemplateToolStripMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(temporaryUnlockToolStripMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(printScreenMenuItem, Option.Off));
+            pvmd.MenuDefaults.Add(new MenuDefault(editJobMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(becomeMasterMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(newJobMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(openJobMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(saveJobMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(saveAsToolStripMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(saveAsTemplateToolStripMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(temporaryUnlockToolStripMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(printScreenMenuItem, Option.Hidden));
             // Exit is On while the rest of the System menu's children are Off. Together with
             // jobMenuItem being On, this leaves the user a visible way to close the application.
-            pvmd.MenuDefaults.Add(new MenuDefault(exitMenuItem, Option.On));
+            pvmd.MenuDefaults.Add(new MenuDefault(exitMenuItem, Option.Visible));
             // The whole View menu and all its children default to Off. The same holds for Tools,
             // Advanced, Maintenance and Options further down, apart from the single On entry at
             // the end.
-            pvmd.MenuDefaults.Add(new MenuDefault(viewToolStripMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(viewBeaconsMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(reportsMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(viewCommsPortsMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(alarmsHistoryViewerMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(eventsHistoryViewerMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(viewINSMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(commsMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(viewClearPositionHistoryMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(toolsMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(ArrayPlannerMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(ERAMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(CASIUSMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(EnvironmentalMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(GeodesyMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(GroupInterrogateRootMenuItem, Option.Off));
+            pvmd.MenuDefaults.Add(new MenuDefault(viewToolStripMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(viewBeaconsMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(reportsMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(viewCommsPortsMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(alarmsHistoryViewerMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(eventsHistoryViewerMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(viewINSMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(commsMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(viewClearPositionHistoryMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(toolsMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(ArrayPlannerMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(ERAMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(CASIUSMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(EnvironmentalMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(GeodesyMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(GroupInterrogateRootMenuItem, Option.Hidden));
             // Entries here need not follow the order of m_MenuData.
             // GroupInterrogateStatusViewerMenuItem comes before GroupInterrogateMenuItem, and
             // removeAllUserWayPointsMenuItem before the import and export items, the reverse of
             // the master list.
-            pvmd.MenuDefaults.Add(new MenuDefault(GroupInterrogateStatusViewerMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(GroupInterrogateMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(QuickTrackToolMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(BSMMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(MRAMsMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(RPSMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(AdvancedToolStripMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(ManualCommandMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(WayPointsMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(removeAllUserWayPointsMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(importWayPointsMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(exportWayPointsMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(AcousticSynchronisationMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(AttitudeHeadingCalibrationToolMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(AverageFixToolStripMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(XSENSCalibrationMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(TransceiverToShipCalibrationToolMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(PhasecalibrationToolMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(FactoryCalibrationToolMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(TransceiverAdmittanceTestToolStripMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(TransceiverFirmwareDownloadToolMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(ESHSupportToolMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(NSHFirmwareDownloadToolMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(AcousticSignalAnalysisToolMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(AcousticTravelTimesToolStripMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(NoisePlotToolMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(GraphEditorMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(RemoteInstrumentSynchMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(SimulateToolStripMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(MaintenanceToolsMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(loggingMaintenanceMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(explorerToolStripMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(dataExportMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(importToolStripMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(diskCleanupToolStripMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(exportToolStripMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(OptionsMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(generalOptionsMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(menuOptionsMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(chartOptionsMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(backdropOptionsMenuItem, Option.Off));
+            pvmd.MenuDefaults.Add(new MenuDefault(GroupInterrogateStatusViewerMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(GroupInterrogateMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(QuickTrackToolMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(BSMMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(MRAMsMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(RPSMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(AdvancedToolStripMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(ManualCommandMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(WayPointsMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(removeAllUserWayPointsMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(importWayPointsMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(exportWayPointsMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(AcousticSynchronisationMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(AttitudeHeadingCalibrationToolMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(AverageFixToolStripMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(XSENSCalibrationMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(TransceiverToShipCalibrationToolMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(PhasecalibrationToolMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(FactoryCalibrationToolMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(TransceiverAdmittanceTestToolStripMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(TransceiverFirmwareDownloadToolMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(ESHSupportToolMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(NSHFirmwareDownloadToolMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(AcousticSignalAnalysisToolMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(AcousticTravelTimesToolStripMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(NoisePlotToolMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(GraphEditorMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(RemoteInstrumentSynchMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(SimulateToolStripMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(MaintenanceToolsMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(loggingMaintenanceMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(explorerToolStripMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(dataExportMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(importToolStripMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(diskCleanupToolStripMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(exportToolStripMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(OptionsMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(generalOptionsMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(menuOptionsMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(chartOptionsMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(backdropOptionsMenuItem, Option.Hidden));
             // Under Help, the parent, the operator and hardware manuals, the training videos and
             // About are On. Support, Guided Help and Frequency Chart are Off.
-            pvmd.MenuDefaults.Add(new MenuDefault(helpMenuItem, Option.On));
-            pvmd.MenuDefaults.Add(new MenuDefault(configurationExportHelpMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(showManualMenuItem, Option.On));
-            pvmd.MenuDefaults.Add(new MenuDefault(showHardwareManualMenuItem, Option.On));
-            pvmd.MenuDefaults.Add(new MenuDefault(showTrainingVideosMenuItem, Option.On));
-            pvmd.MenuDefaults.Add(new MenuDefault(guidedHelpMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(showFrequencyChartMenuItem, Option.Off));
-            pvmd.MenuDefaults.Add(new MenuDefault(aboutMenuItem, Option.On));
+            pvmd.MenuDefaults.Add(new MenuDefault(helpMenuItem, Option.Visible));
+            pvmd.MenuDefaults.Add(new MenuDefault(configurationExportHelpMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(showManualMenuItem, Option.Visible));
+            pvmd.MenuDefaults.Add(new MenuDefault(showHardwareManualMenuItem, Option.Visible));
+            pvmd.MenuDefaults.Add(new MenuDefault(showTrainingVideosMenuItem, Option.Visible));
+            pvmd.MenuDefaults.Add(new MenuDefault(guidedHelpMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(showFrequencyChartMenuItem, Option.Hidden));
+            pvmd.MenuDefaults.Add(new MenuDefault(aboutMenuItem, Option.Visible));
             // PingerLocatorMenuItem is added last, out of the master list's order, and is On. Each
             // call to this method appends another eDNPT_Unknown entry to
             // m_AllDefaultMenuProductVariants, with no check for one already there.
-            pvmd.MenuDefaults.Add(new MenuDefault(PingerLocatorMenuItem, Option.On));
+            pvmd.MenuDefaults.Add(new MenuDefault(PingerLocatorMenuItem, Option.Visible));
             // Add the product-variant defaults to the collection
             m_AllDefaultMenuProductVariants.Add(pvmd);
         }

@@ -14,56 +14,9 @@ using System.Security.Permissions;
 using System.Xml.Serialization;
 using System.Management;
 
-using Ixmebex.Common;
 using Ixmebex.Security;
-using Ixmebex.Settings;
-using Ixmebex.CoordinateConversion;
-using Ixmebex.Environment;
-using Ixmebex.Environment.StaveBackdropImage;
-using Ixmebex.ApplicationSettingsManager;
-using Ixmebex.JobFileManager;
-using Ixmebex.UI.JobFileManager;
-using Ixmebex.UI.GenericDialogs;
-using Ixmebex.UI.NavChartControl;
-using Ixmebex.UI.NavChartControl.Layers;
-using Ixmebex.UI.UISubscriptionHub;
-using Ixmebex.UI.MainUICore;
-using Ixmebex.UI.CustomControls;
-using Ixmebex.UI.SplashScreenHost;
-using Ixmebex.UI.AlarmsUI;
-using Ixmebex.UI.EventsUI;
-using Ixmebex.UI.TransceiverSetup;
-using Ixmebex.UI.NodalStatusScroller;
-using Ixmebex.UI.PingerLocator;
-using Ixmebex.UI.CommsViewerOperatorView;
-using Ixmebex.UI.NoisePlot;
-using Ixmebex.UI.INSTool;
-using Ixmebex.UI.EnvironmentalUI;
-using Ixmebex.UI.GeodesyUI;
-using Ixmebex.UI.BeaconSetup.UserControls;
-using Ixmebex.UI.VerticalBSMTool;
-using Ixmebex.UI.ChannelMapEditor;
-using Ixmebex.UI.pi9600_TransceiverSetup.NSH;
-using Ixmebex.UI.ExperimentalControl;
-using Ixmebex.UI.NavChartControl.Layers.BackdropLibrary;
-using Ixmebex.DeviceManagement.DeviceInterfaces;
-using Ixmebex.IScheduler;
 
-using Ixmebex.DSP;
 
-using Ixmebex.Licensing.LicencingPrimitives;
-using Ixmebex.Licensing;
-using Ixmebex.UI.LicencingControl;
-using Ixmebex.UI.BeaconSetup;
-using Ixmebex.UI.ERA;
-using Ixmebex.UI.WayPoints;
-using Ixmebex.UI.CommsPortTable;
-using Ixmebex.UI.BSMBeaconManagement;
-using Ixmebex.DeviceManagement;
-using Ixmebex.UI.AppLock;
-using Ixmebex.UI.CalibrationAnalysisTool;
-using Ixmebex.UI.VerticalBSMTool.Models;
-using Ixmebex.UI.REA;
 using Ixmebex.UIControls;
 
 namespace Ixmebex.UI

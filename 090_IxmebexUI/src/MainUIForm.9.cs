@@ -19,23 +19,10 @@ using System.Xml;
 using Ixmebex.Time;
 using Ixmebex.UID;
 using Ixmebex.UIControls;
-using Ixmebex.ForUserToriginBase;
-using Ixmebex.UISubscriptionHub;
-using Ixmebex.NavDeviceStatusPanel;
-using Ixmebex.NavChart;
-using Ixmebex.Comms.DeviceInterfaces;
-using Ixmebex.Logger.IUserTransactionLog;
 using Ixmebex.Scheduler;
-using Ixmebex.IFilterManager;
-using Ixmebex.ReferenceFrameManager;
 using Microsoft.Win32;
-using Ixmebex.Drawing2DCore;
-using Ixmebex.SystemManagerCore;
-using Ixmebex.IMessageEventManager;
 using Ixmebex.Security;
-using Ixmebex.MessageEventManager.ProcessIO;
-using Ixmebex.DeviceManagers.Core;
-using Ixmebex.JobFileManagement;
+using Ixmebex.Helpers;
 
 
 namespace Ixmebex.UI
@@ -100,7 +87,7 @@ namespace Ixmebex.UI
             }
             catch (Exception ex)
             {
-                Helpers.WindowsEvent.Log(ex);
+                Ixmebex.Helpers.WindowsEvent.Log(ex);
             }
         }
 
@@ -144,7 +131,7 @@ namespace Ixmebex.UI
             }
             catch (Exception ex)
             {
-                Helpers.WindowsEvent.Log(ex);
+                Ixmebex.Helpers.WindowsEvent.Log(ex);
             }
 
             return item;
@@ -191,13 +178,13 @@ namespace Ixmebex.UI
                     }
                     catch (Exception ex)
                     {
-                        Helpers.WindowsEvent.Log(ex);
+                        Ixmebex.Helpers.WindowsEvent.Log(ex);
                     }
                 }
             }
             catch (Exception ex)
             {
-                Helpers.WindowsEvent.Log(ex);
+                Ixmebex.Helpers.WindowsEvent.Log(ex);
             }
 
             return item;
@@ -214,7 +201,7 @@ namespace Ixmebex.UI
         private Option DonglesDecisionOnVisibility(string sFixedMenuIdentifier, Option eUIPersistenceVisibility)
         {
             // This starting value is overwritten on every path below.
-            Option eDongleOption = Option.eDisableMenu;
+            Option eDongleOption = Option.Hidden;
 
             if (ProductSettings.IsDongleValid)
             {
@@ -227,55 +214,55 @@ namespace Ixmebex.UI
                     case "JOB_IMPORT":
                     case "JOB_EXPORT":
                         {
-                            eDongleOption = (ProductSettings.SupportsMultipleJobs()) ? Option.eEnableMenu : Option.eDisableMenu;
+                            eDongleOption = (ProductSettings.SupportsMultipleJobs()) ? Option.Visible : Option.Hidden;
                             break;
                         }
 
                     case "SAVE_JOB":
                         {
-                            eDongleOption = Option.eEnableMenu;
+                            eDongleOption = Option.Visible;
                             break;
                         }
 
                     case "DR_BECOME_MASTER":
                         {
-                            eDongleOption = (ProductSettings.SupportsDualRedundancy()) ? Option.eEnableMenu : Option.eDisableMenu;
+                            eDongleOption = (ProductSettings.SupportsDualRedundancy()) ? Option.Visible : Option.Hidden;
                             break;
                         }
 
                     case "OVERRIDE_UI_LOCK":
                         {
-                            eDongleOption = ProductSettings.IsJobLockingEnforcedDuringTracking ? Option.eEnableMenu : Option.eDisableMenu;
+                            eDongleOption = ProductSettings.IsJobLockingEnforcedDuringTracking ? Option.Visible : Option.Hidden;
                             break;
                         }
 
                     case "ARRAY_PLANNER":
                         {
-                            eDongleOption = ProductSettings.SupportsArrayPlanner() ? Option.eEnableMenu : Option.eDisableMenu;
+                            eDongleOption = ProductSettings.SupportsArrayPlanner() ? Option.Visible : Option.Hidden;
                             break;
                         }
 
                     case "SENSOR_MONITORING":
                         {
-                            eDongleOption = ProductSettings.SupportsBeaconSensorMonitoring() ? Option.eEnableMenu : Option.eDisableMenu;
+                            eDongleOption = ProductSettings.SupportsBeaconSensorMonitoring() ? Option.Visible : Option.Hidden;
                             break;
                         }
 
                     case "MRAMS":
                         {
-                            eDongleOption = ProductSettings.SupportsMRAMS() ? Option.eEnableMenu : Option.eDisableMenu;
+                            eDongleOption = ProductSettings.SupportsMRAMS() ? Option.Visible : Option.Hidden;
                             break;
                         }
 
                     case "ERA":
                         {
-                            eDongleOption = ProductSettings.SupportsERA ? Option.eEnableMenu : Option.eDisableMenu;
+                            eDongleOption = ProductSettings.SupportsERA ? Option.Visible : Option.Hidden;
                             break;
                         }
 
                     case "RISER_PROFILING":
                         {
-                            eDongleOption = ProductSettings.SupportsRiserProfiling() ? Option.eEnableMenu : Option.eDisableMenu;
+                            eDongleOption = ProductSettings.SupportsRiserProfiling() ? Option.Visible : Option.Hidden;
                             break;
                         }
 
@@ -283,30 +270,30 @@ namespace Ixmebex.UI
                     // returns true.
                     case "CASIUS":
                         {
-                            eDongleOption = (ProductSettings.IsRanger2Micro()) ? Option.eDisableMenu : Option.eEnableMenu;
+                            eDongleOption = (ProductSettings.IsRanger2Micro()) ? Option.Hidden : Option.Visible;
                             break;
                         }
                     case "GEODESY":
                         {
-                            eDongleOption = ProductSettings.SupportsGeodesy() ? Option.eEnableMenu : Option.eDisableMenu;
+                            eDongleOption = ProductSettings.SupportsGeodesy() ? Option.Visible : Option.Hidden;
                             break;
                         }
 
                     case "BACKDROP_OPTIONS":
                         {
-                            eDongleOption = ProductSettings.SupportsBackdrops ? Option.eEnableMenu : Option.eDisableMenu;
+                            eDongleOption = ProductSettings.SupportsBackdrops ? Option.Visible : Option.Hidden;
                             break;
                         }
 
                     case "TRANSCEIVER_ADMITTANCE_TEST":
                         {
-                            eDongleOption = (ProductSettings.IsRanger2Micro()) ? Option.eDisableMenu : Option.eEnableMenu;
+                            eDongleOption = (ProductSettings.IsRanger2Micro()) ? Option.Hidden : Option.Visible;
                             break;
                         }
 
                     default:
                         {
-                            eDongleOption = Option.eEnableMenu;
+                            eDongleOption = Option.Visible;
                             break;
                         }
                 }
@@ -370,7 +357,7 @@ namespace Ixmebex.UI
                                     Option eDongleDecision = DonglesDecisionOnVisibility(fmd.FixedIdentifier, md.Visible);
 
                                     // Hide if one of them is hidden
-                                    if ((eDongleDecision & md.Visible) == Option.eEnableMenu)
+                                    if ((eDongleDecision & md.Visible) == Option.Visible)
                                     {
                                         if (fmd.AssociatedButton != null)
                                         {
@@ -391,7 +378,7 @@ namespace Ixmebex.UI
                                     }
 
                                     // if the dingle says don't edit, don't even load the setting from persistence, just pre-emtivly disable.
-                                    if (eDongleDecision == Option.eDisableMenu)
+                                    if (eDongleDecision == Option.Hidden)
                                     {
                                         // IsEditable is only ever cleared here, never set back to
                                         // true, so once the licence disables an entry it stays
@@ -424,7 +411,7 @@ namespace Ixmebex.UI
             }
             catch (Exception ex)
             {
-                Helpers.WindowsEvent.Log(ex);
+                Ixmebex.Helpers.WindowsEvent.Log(ex);
             }
         }
 
@@ -464,14 +451,14 @@ namespace Ixmebex.UI
                         {
                             FormsMenuData fmdData = mdItem.Tag as FormsMenuData;
 
-                            Option uiPersistenceVisibility = bVisible ? Option.eEnableMenu : Option.eDisableMenu;
+                            Option uiPersistenceVisibility = bVisible ? Option.Visible : Option.Hidden;
 
                             Option eDongleDecision = DonglesDecisionOnVisibility(sID, uiPersistenceVisibility);
                             // With an invalid licence the decision equals the saved option, so
                             // bVisible keeps the saved value.
-                            bVisible = (eDongleDecision & uiPersistenceVisibility) == Option.eEnableMenu;      // Donlges just override UIPersistence, hard restriction.
+                            bVisible = (eDongleDecision & uiPersistenceVisibility) == Option.Visible;      // Donlges just override UIPersistence, hard restriction.
                            
-                            if(eDongleDecision == Option.eDisableMenu)
+                            if(eDongleDecision == Option.Hidden)
                             {
                                 // fmdData is read from the item's tag; the lookup above only
                                 // succeeds for tagged items, because matching goes through
@@ -501,7 +488,7 @@ namespace Ixmebex.UI
             }
             catch (Exception ex)
             {
-                Helpers.WindowsEvent.Log(ex);
+                Ixmebex.Helpers.WindowsEvent.Log(ex);
             }
         }
 
@@ -527,7 +514,7 @@ namespace Ixmebex.UI
             }
             catch (Exception ex)
             {
-                Helpers.WindowsEvent.Log(ex);
+                Ixmebex.Helpers.WindowsEvent.Log(ex);
             }
 
             return listOfVisibleMenuItems;
@@ -645,7 +632,7 @@ namespace Ixmebex.UI
             }
             catch (Exception ex)
             {
-                Helpers.WindowsEvent.Log(ex);
+                Ixmebex.Helpers.WindowsEvent.Log(ex);
             }
         }
 
@@ -666,7 +653,7 @@ namespace Ixmebex.UI
             }
             catch (Exception ex)
             {
-                Helpers.WindowsEvent.Log(ex);
+                Ixmebex.Helpers.WindowsEvent.Log(ex);
             }
         }
         
@@ -753,7 +740,7 @@ namespace Ixmebex.UI
                                 // On No, only a warning is logged and the program carries on at
                                 // the current DPI. Nothing records the refusal, so the prompt
                                 // returns every time this runs.
-                                Helpers.WindowsEvent.Log("The user has been asked to set the screen DPI to 96, but has purposely left it at " + sDisplayDPI + ".", EventLogEntryType.Warning);
+                                Ixmebex.Helpers.WindowsEvent.Log("The user has been asked to set the screen DPI to 96, but has purposely left it at " + sDisplayDPI + ".", EventLogEntryType.Warning);
                             }
                         }
                     }
@@ -763,7 +750,7 @@ namespace Ixmebex.UI
             {
                 // Failures such as being refused write access to the key are logged, and startup
                 // continues without a prompt.
-                Helpers.WindowsEvent.Log(ex);
+                Ixmebex.Helpers.WindowsEvent.Log(ex);
             }
         }
     }

@@ -17,7 +17,6 @@ using System.Xml;
 
 using Ixmebex.Helpers;
 using DeviceInterfaces;
-using Ixmebex.Primitives;
 using Ixmebex.UIControls;
 using System.Collections.Generic;
 

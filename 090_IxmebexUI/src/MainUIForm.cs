@@ -27,84 +27,35 @@ using Microsoft.Win32;
 
 using Ixmebex;
 using Ixmebex.UID;
-using Ixmebex.Queue;
 using Ixmebex.Time;
 using Ixmebex.UIControls;
-using Ixmebex.Logging;
 using Ixmebex.Helpers;
-using Ixmebex.TOD.GTU;
-using Ixmebex.Bathy;
-using Ixmebex.Events;
-using Ixmebex.Guidance;
-using Ixmebex.Simulation;
 
-using Ixmebex.Rov;
 
 using Ixmebex.Filters;
-using Ixmebex.NUtility;
-using Ixmebex.NTrack;
-using Ixmebex.Alarms;
-using Ixmebex.Integration;
-using Ixmebex.NTide360;
 using Ixmebex.Scheduler;
 using Ixmebex.SystemManager;
-using Ixmebex.WeatherStation;
-using Ixmebex.MobileSpy;
-using Ixmebex.MiniSpy;
-using Ixmebex.EdgeRepeater;
-using Ixmebex.PressurevsGlider;
 using Ixmebex.Tracking;
-using Ixmebex.SmallDataTransfer;
-using Ixmebex.PRHtoPRHCalibration;
-using Ixmebex.TransceiverToShipCalibration;
-using Ixmebex.DualRedundant;
-using Ixmebex.Jobs;
 using Ixmebex.RemoteControl;
-using Ixmebex.RAMManager;
-using Ixmebex.OWStatusHistory;
 
-using Ixmebex.SPP;
 
 using Ixmebex.Wpf;
 using Ixmebex.WpfControls;
-using Ixmebex.UI.GroupInterrogate;
-using Ixmebex.GroupInterrogate;
-using Ixmebex.Jmos;
-using Ixmebex.RPS;
-using Ixmebex.GroupInterrogateMsg;
-using Ixmebex.DeNovoSpecificUI;
-using Ixmebex.PhotoOpportunityFinder;
-using Ixmebex.AbandonedRecovery;
 
 using Ixmebex.DeviceManager;
-using Ixmebex.DeviceManager.AlarmManager;
-using Ixmebex.DeviceManager.Primitives;
-using Ixmebex.DeviceManager.DualRedundantManager;
 using Ixmebex.DeviceManager.Interface;
-using Ixmebex.DeviceManager.RemoteInstrumentSynchInterface;
 
 using Ixmebex.DeviceManager.TODInterface;
-using Ixmebex.DeviceManager.INSInterface;
 using Ixmebex.DeviceManager.BeaconInterface;
-using Ixmebex.DeviceManager.SubSeaPowerInterface;
 
 using Ixmebex.DeviceManager.TransceiverInterface;
-using Ixmebex.DeviceManager.CommsPortTable;
-using Ixmebex.DeviceManager.OutputTelegramEditor;
-using Ixmebex.DeviceManager.NodalStatusScroller;
-using Ixmebex.DeviceManager.CommsViewer;
 
-using Ixmebex.FileManager;
-using Ixmebex.IOManager;
 
-using Ixmebex.Tools.ManualCommand;
 
 #endregion
 
 // Having using directives here is needed to disambiguate between the interface based intellisense of NChartWindow and class based intellisense of NChartCore
-using Ixmebex.NChartToolkit.D2D;
 
-using Ixmebex.NChartToolkit.NChartCore;
 using SharpDX.Direct2D1;
 
 using Ixmebex.BeaconSetup;
@@ -239,7 +190,7 @@ namespace Ixmebex.UI
         {
             if (m_W7Chart != null)
             {
-                if(DisplayUnits.CurrentWorldFramePositionDisplayFormat != Ixmebex.UIControls.WorldFramePositionDisplayFormat.ePos_Latitude_Longitude 
+                if(DisplayUnits.CurrentWorldFramePositionDisplayFormat != Ixmebex.UIControls.WorldFramePositionDisplayFormat.DecimalDegrees 
                    && Ixmebex.UIControls.DisplayUnits.IsSystemInWorldFrame)
                 {
                     // The return that follows keeps the unitValue switch below from replacing the
@@ -250,13 +201,13 @@ namespace Ixmebex.UI
                 switch (unitValue)
                 {
                     case Ixmebex.UIControls.UnitValue.Metric:
-                        m_W7Chart.ChartCore.Unit = Unit.Metre;
+                        m_W7Chart.ChartCore.Unit = Unit.Metres;
                         return;
                     case Ixmebex.UIControls.UnitValue.Imperial:
-                        m_W7Chart.ChartCore.Unit = Unit.Foot;
+                        m_W7Chart.ChartCore.Unit = Unit.FeetAndDecimalFeet;
                         return;
                     default:
-                        m_W7Chart.ChartCore.Unit = Unit.Metre;
+                        m_W7Chart.ChartCore.Unit = Unit.Metres;
                         return;
                 }
             }
@@ -492,7 +443,7 @@ namespace Ixmebex.UI
                 if (iRF.GetParentUID() == (Ixmebex.UID.ReferenceFrameUID)null)
                 {
                     // It's an orphan !
-                    otState = ObjectType.HiddenBeacon;
+                    otState = ObjectType.BeaconNotUsedForPositioning;
                 }
                 else
                 {
@@ -511,7 +462,7 @@ namespace Ixmebex.UI
 
                 // Both chart calls pass false, and a single RefreshAll follows at the end.
                 m_W7Chart.ChartCore.ChangeBeaconType (nUIDVal, otState, false);
-                if (otState == ObjectType.HiddenBeacon || otState == ObjectType.FieldCalibratedBeacon || otState == ObjectType.SupraBeacon)
+                if (otState == ObjectType.BeaconNotUsedForPositioning || otState == ObjectType.FieldCalibratedBeacon || otState == ObjectType.SupraBeacon)
                 {
                     m_W7Chart.ChartCore.SetObjectPrimaryColor (nUIDVal, iRF.GetKeyColor(), false);
                 }

@@ -11,7 +11,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using Ixmebex.Colors;
 using Ixmebex.Helpers;
 using Ixmebex.UIControls;
 using Ixmebex.UID;
@@ -530,7 +529,7 @@ namespace Ixmebex.UI
             group.CurrentGroupImageType = GeneralUIHelpers.GetImageTypeForReferenceFrameUID(uid);
             group.DeviceColor = iRF.Data.KeyColor;
 
-            utmEastingsInfoLine.Field = NavTextField.UTMEastings;
+            utmEastingsInfoLine.Field = NavTextField.Eastings;
             utmEastingsInfoLine.LabelText = "Eastings";
             utmEastingsInfoLine.Parent = group;
             // Each position line is marked invalid after 7 seconds without new data.
@@ -542,7 +541,7 @@ namespace Ixmebex.UI
             utmEastingsInfoLine.AgeAffectsStopwatch = true;
             utmEastingsInfoLine.HideDataWhenOld = false;// bug 20170323 Could break other stuff with this?
 
-            utmNorthingsInfoLine.Field = NavTextField.UTMNorthings;
+            utmNorthingsInfoLine.Field = NavTextField.Northings;
             utmNorthingsInfoLine.LabelText = "Northings";
             utmNorthingsInfoLine.Parent = group;
             utmNorthingsInfoLine.TimeToInvalidSeconds = 7.0;  // Need initial stare time in the NavText
@@ -574,7 +573,7 @@ namespace Ixmebex.UI
                 xyzErrorsInfoLine.AgeAffectsStopwatch = false;
 
                 // Set up the INS text blocks
-                insEastingsInfoLine.Field = NavTextField.INSXUTMEasting;
+                insEastingsInfoLine.Field = NavTextField.INSEastings;
                 insEastingsInfoLine.LabelText = "Eastings";
                 insEastingsInfoLine.Parent = group;
                 insEastingsInfoLine.TimeToInvalidSeconds = 7.0;  // Need initial stare time in the NavText
@@ -584,7 +583,7 @@ namespace Ixmebex.UI
                 insEastingsInfoLine.AgeAffectsStopwatch = false;
                 insEastingsInfoLine.HideDataWhenOld = false;// bug 20170323 Could break other stuff with this?      
 
-                insNorthingsInfoLine.Field = NavTextField.INSXYUTMNorthing;
+                insNorthingsInfoLine.Field = NavTextField.INSNorthings;
                 insNorthingsInfoLine.LabelText = "Northings";
                 insNorthingsInfoLine.Parent = group;
                 insNorthingsInfoLine.TimeToInvalidSeconds = 7.0;  // Need initial stare time in the NavText
@@ -595,7 +594,7 @@ namespace Ixmebex.UI
 
                 insNorthingsInfoLine.HideDataWhenOld = false;// bug 20170323 Could break other stuff with this?
 
-                insDepthInfoLine.Field = NavTextField.INSXDepth;
+                insDepthInfoLine.Field = NavTextField.INSDepth;
                 insDepthInfoLine.LabelText = "Depth";
                 insDepthInfoLine.Parent = group;
                 insDepthInfoLine.TimeToInvalidSeconds = 7.0;  // Need initial stare time in the NavText
@@ -606,7 +605,7 @@ namespace Ixmebex.UI
 
                 insDepthInfoLine.HideDataWhenOld = false;// bug 20170323 Could break other stuff with this?
 
-                ins1DrmsInfoLine.Field = NavTextField.INSXDefRmsCEP68;
+                ins1DrmsInfoLine.Field = NavTextField.INS1DRMS;
                 ins1DrmsInfoLine.LabelText = "1DRMS";
                 ins1DrmsInfoLine.Parent = group;
                 ins1DrmsInfoLine.TimeToInvalidSeconds = 7.0;  // Need initial stare time in the NavText
@@ -617,7 +616,7 @@ namespace Ixmebex.UI
 
                 ins1DrmsInfoLine.HideDataWhenOld = false;// bug 20170323 Could break other stuff with this?
 
-                insLastAidedInfoLine.Field = NavTextField.LastAiding;
+                insLastAidedInfoLine.Field = NavTextField.INSTimeSinceLastAiding;
                 insLastAidedInfoLine.LabelText = "Last Aided";
                 insLastAidedInfoLine.Parent = group;
                 insLastAidedInfoLine.TimeToInvalidSeconds = 7.0;  // Need initial stare time in the NavText
@@ -699,23 +698,23 @@ namespace Ixmebex.UI
                 foreach (NavTextString nts in group.InfoLines)
                 {
                     // this is the preferred set, it is also used by the INSpassthrough
-                    if (nts.Field == NavTextField.INSXUTMEasting)
+                    if (nts.Field == NavTextField.INSEastings)
                     {
                         nts.Visible = bVisible;
                     }
-                    else if (nts.Field == NavTextField.INSXYUTMNorthing)
+                    else if (nts.Field == NavTextField.INSNorthings)
                     {
                         nts.Visible = bVisible;
                     }
-                    else if (nts.Field == NavTextField.INSXDepth)
+                    else if (nts.Field == NavTextField.INSDepth)
                     {
                         nts.Visible = bVisible;
                     }
-                    else if (nts.Field == NavTextField.INSXDefRmsCEP68)
+                    else if (nts.Field == NavTextField.INS1DRMS)
                     {
                         nts.Visible = bVisible;
                     }
-                    else if (nts.Field == NavTextField.LastAiding)
+                    else if (nts.Field == NavTextField.INSTimeSinceLastAiding)
                     {
                         nts.Visible = bVisible;
                     }
@@ -731,23 +730,23 @@ namespace Ixmebex.UI
                 foreach (NavTextString nts in group2.InfoLines)
                 {
                     // this is the preferred set, it is also used by the INSpassthrough
-                    if (nts.Field == NavTextField.INSXUTMEasting)
+                    if (nts.Field == NavTextField.INSEastings)
                     {
                         nts.Visible = bVisible;
                     }
-                    else if (nts.Field == NavTextField.INSXYUTMNorthing)
+                    else if (nts.Field == NavTextField.INSNorthings)
                     {
                         nts.Visible = bVisible;
                     }
-                    else if (nts.Field == NavTextField.INSXDepth)
+                    else if (nts.Field == NavTextField.INSDepth)
                     {
                         nts.Visible = bVisible;
                     }
-                    else if (nts.Field == NavTextField.INSXDefRmsCEP68)
+                    else if (nts.Field == NavTextField.INS1DRMS)
                     {
                         nts.Visible = bVisible;
                     }
-                    else if (nts.Field == NavTextField.LastAiding)
+                    else if (nts.Field == NavTextField.INSTimeSinceLastAiding)
                     {
                         nts.Visible = bVisible;
                     }
@@ -778,15 +777,15 @@ namespace Ixmebex.UI
                     // exclude the master's nav text
                     foreach (NavTextString infoLine in group.InfoLines)
                     {
-                        if (infoLine.Field == NavTextField.HorizontalRange)
+                        if (infoLine.Field == NavTextField.Range)
                         {
-                            infoLine.Field = NavTextField.UTMEastings;
+                            infoLine.Field = NavTextField.Eastings;
                             infoLine.LabelText = "Eastings";
                             infoLine.DataText = m_EmptyNavText;
                         }
-                        else if (infoLine.Field == NavTextField.HorizontalBearing)
+                        else if (infoLine.Field == NavTextField.Bearing)
                         {
-                            infoLine.Field = NavTextField.UTMNorthings;
+                            infoLine.Field = NavTextField.Northings;
                             infoLine.LabelText = "Northings";
                             infoLine.DataText = m_EmptyNavText;
                         }
@@ -801,15 +800,15 @@ namespace Ixmebex.UI
                     // exclude the master's nav text
                     foreach (NavTextString infoLine in group.InfoLines)
                     {
-                        if (infoLine.Field == NavTextField.HorizontalRange)
+                        if (infoLine.Field == NavTextField.Range)
                         {
-                            infoLine.Field = NavTextField.UTMEastings;
+                            infoLine.Field = NavTextField.Eastings;
                             infoLine.LabelText = "Eastings";
                             infoLine.DataText = m_EmptyNavText;
                         }
-                        else if (infoLine.Field == NavTextField.HorizontalBearing)
+                        else if (infoLine.Field == NavTextField.Bearing)
                         {
-                            infoLine.Field = NavTextField.UTMNorthings;
+                            infoLine.Field = NavTextField.Northings;
                             infoLine.LabelText = "Northings";
                             infoLine.DataText = m_EmptyNavText;
                         }
@@ -835,15 +834,15 @@ namespace Ixmebex.UI
                     // exclude the master's nav text
                     foreach (NavTextString infoLine in group.InfoLines)
                     {
-                        if (infoLine.Field == NavTextField.UTMEastings)
+                        if (infoLine.Field == NavTextField.Eastings)
                         {
-                            infoLine.Field = NavTextField.HorizontalRange;
+                            infoLine.Field = NavTextField.Range;
                             infoLine.LabelText = "H. Range";
                             infoLine.DataText = m_EmptyNavText;
                         }
-                        else if (infoLine.Field == NavTextField.UTMNorthings)
+                        else if (infoLine.Field == NavTextField.Northings)
                         {
-                            infoLine.Field = NavTextField.HorizontalBearing;
+                            infoLine.Field = NavTextField.Bearing;
                             infoLine.LabelText = "Bearing";
                             infoLine.DataText = m_EmptyNavText;
                         }
@@ -858,15 +857,15 @@ namespace Ixmebex.UI
                     // exclude the master's nav text
                     foreach (NavTextString infoLine in group.InfoLines)
                     {
-                        if (infoLine.Field == NavTextField.UTMEastings)
+                        if (infoLine.Field == NavTextField.Eastings)
                         {
-                            infoLine.Field = NavTextField.HorizontalRange;
+                            infoLine.Field = NavTextField.Range;
                             infoLine.LabelText = "H. Range";
                             infoLine.DataText = m_EmptyNavText;
                         }
-                        else if (infoLine.Field == NavTextField.UTMNorthings)
+                        else if (infoLine.Field == NavTextField.Northings)
                         {
-                            infoLine.Field = NavTextField.HorizontalBearing;
+                            infoLine.Field = NavTextField.Bearing;
                             infoLine.LabelText = "Bearing";
                             infoLine.DataText = m_EmptyNavText;
                         }
@@ -1323,18 +1322,18 @@ namespace Ixmebex.UI
                             // timestamp line to the forced new-data colour and the Lion image.
                             // Otherwise they return to the red LED, so their look follows the
                             // current tracking on every update.
-                            navTextGroup.SetForceAlwaysNewColorForSpecificNavTextFields(bIsTrackedByGPSOnly, new List<NavTextField>() { NavTextField.UTMEastings, NavTextField.UTMNorthings, NavTextField.Depth, NavTextField.Timestamp });
+                            navTextGroup.SetForceAlwaysNewColorForSpecificNavTextFields(bIsTrackedByGPSOnly, new List<NavTextField>() { NavTextField.Eastings, NavTextField.Northings, NavTextField.Depth, NavTextField.Timestamp });
                             ImageProvider.ImageType lionOrLed = bIsTrackedByGPSOnly ? ImageProvider.ImageType.Lion : ImageProvider.ImageType.RedLED;
-                            navTextGroup.SetImageTypeForSpecificNavTextFields(lionOrLed, new List<NavTextField>() { NavTextField.UTMEastings, NavTextField.UTMNorthings, NavTextField.Depth, NavTextField.Timestamp });
+                            navTextGroup.SetImageTypeForSpecificNavTextFields(lionOrLed, new List<NavTextField>() { NavTextField.Eastings, NavTextField.Northings, NavTextField.Depth, NavTextField.Timestamp });
 
 
                             // The aiding attributes go on both the Kalman and INS depth lines, but
                             // only on the Kalman Eastings and Northings lines.
                             navTextGroup.SetLineAttributes(NavTextField.Depth, zAttributes);
-                            navTextGroup.SetLineAttributes(NavTextField.INSXDepth, zAttributes);
+                            navTextGroup.SetLineAttributes(NavTextField.INSDepth, zAttributes);
 
-                            navTextGroup.SetLineAttributes(NavTextField.UTMEastings, xyAttributes);
-                            navTextGroup.SetLineAttributes(NavTextField.UTMNorthings, xyAttributes);
+                            navTextGroup.SetLineAttributes(NavTextField.Eastings, xyAttributes);
+                            navTextGroup.SetLineAttributes(NavTextField.Northings, xyAttributes);
 
                             // Age is the current PC time minus the observation timestamp converted
                             // to PC time. With an invalid timestamp the age stays 0.
@@ -1363,21 +1362,21 @@ namespace Ixmebex.UI
                                 foreach (NavTextString infoLine in navTextGroup.InfoLines)
                                 {
                                     infoLine.ObservationUID = PositionObs.ObsUID as ObservationUID;
-                                    if (infoLine.Field == NavTextField.INSXUTMEasting)
+                                    if (infoLine.Field == NavTextField.INSEastings)
                                     {
                                         infoLine.LabelText = utmEastingsLabel;
                                         infoLine.DataText = rawX;
                                         infoLine.AgeSeconds = dataAgeSeconds;
                                         infoLine.UpdateRateSeconds = updateRateSeconds;
                                     }
-                                    else if (infoLine.Field == NavTextField.INSXYUTMNorthing)
+                                    else if (infoLine.Field == NavTextField.INSNorthings)
                                     {
                                         infoLine.LabelText = utmNorthingsLabel;
                                         infoLine.DataText = rawY;
                                         infoLine.AgeSeconds = dataAgeSeconds;
                                         infoLine.UpdateRateSeconds = updateRateSeconds;
                                     }
-                                    else if (infoLine.Field == NavTextField.INSXDepth)
+                                    else if (infoLine.Field == NavTextField.INSDepth)
                                     {
                                         infoLine.DataText = rawZ;
                                         infoLine.AgeSeconds = dataAgeSeconds;
@@ -1396,14 +1395,14 @@ namespace Ixmebex.UI
                                 {
                                     infoLine.ObservationUID = PositionObs.ObsUID as ObservationUID;
 
-                                    if (infoLine.Field == NavTextField.UTMEastings || infoLine.Field == NavTextField.HorizontalRange)
+                                    if (infoLine.Field == NavTextField.Eastings || infoLine.Field == NavTextField.Range)
                                     {
                                         infoLine.LabelText = utmEastingsLabel;
                                         infoLine.DataText = rawX;
                                         infoLine.AgeSeconds = dataAgeSeconds;
                                         infoLine.UpdateRateSeconds = updateRateSeconds;
                                     }
-                                    else if (infoLine.Field == NavTextField.UTMNorthings || infoLine.Field == NavTextField.HorizontalBearing)
+                                    else if (infoLine.Field == NavTextField.Northings || infoLine.Field == NavTextField.Bearing)
                                     {
                                         infoLine.LabelText = utmNorthingsLabel;
                                         infoLine.DataText = rawY;
@@ -1477,7 +1476,7 @@ namespace Ixmebex.UI
 
                             foreach (NavTextString infoLine in group.InfoLines)
                             {
-                                if (infoLine.Field == NavTextField.LastAiding)
+                                if (infoLine.Field == NavTextField.INSTimeSinceLastAiding)
                                 {
 
                                     // update the typography
@@ -1548,7 +1547,7 @@ namespace Ixmebex.UI
                             // is left alone.
                             foreach (NavTextString infoLine in group.InfoLines)
                             {
-                                if (infoLine.Field == NavTextField.INSXDefRmsCEP68)
+                                if (infoLine.Field == NavTextField.INS1DRMS)
                                 {
                                     // update the typography
                                     if (Double.IsNaN(m_LastINS1DRMS))

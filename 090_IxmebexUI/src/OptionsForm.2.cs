@@ -17,6 +17,7 @@ namespace Ixmebex.UI
     using Microsoft.Win32;
     using Ixmebex;
     using Ixmebex.DeviceManager;
+    using TransceiverInterface = Ixmebex.DeviceManager.TransceiverInterface;
     using Ixmebex.Helpers;
     using Ixmebex.NLogger;
     using Ixmebex.NLogger.Admin;
@@ -287,11 +288,11 @@ namespace Ixmebex.UI
                         eAutoSwitchMethod eSwitchMethod = new eAutoSwitchMethod();
                         if (m_ChangeLogOnAgeRadioButton.Checked)
                         {
-                            eSwitchMethod = eAutoSwitchMethod.eMonitorAge;
+                            eSwitchMethod = eAutoSwitchMethod.Time;
                         }
                         else
                         {
-                            eSwitchMethod = eAutoSwitchMethod.eMonitorSize;
+                            eSwitchMethod = eAutoSwitchMethod.Size;
                         }
                         UserTransactionLog.LogUserTransaction("Logger Settings", "LogMonitorCheckMethod", m_LoggerAdmin.SettingLMMethod.ToString(), eSwitchMethod.ToString());
                         m_LoggerAdmin.SettingLMMethod = eSwitchMethod;
@@ -384,11 +385,11 @@ namespace Ixmebex.UI
                         eHouseKeepingMethod eHouseKeepMethod = new eHouseKeepingMethod();
                         if (m_HouseKeepingLifespanRadioButton.Checked)
                         {
-                            eHouseKeepMethod = eHouseKeepingMethod.eLifespan;
+                            eHouseKeepMethod = eHouseKeepingMethod.Lifespan;
                         }
                         else
                         {
-                            eHouseKeepMethod = eHouseKeepingMethod.eLogNumber;
+                            eHouseKeepMethod = eHouseKeepingMethod.Number;
                         }
                         UserTransactionLog.LogUserTransaction("Logger Settings", "HouseKeepingMethod", m_LoggerAdmin.SettingHKMethod.ToString(), eHouseKeepMethod.ToString());
                         m_LoggerAdmin.SettingHKMethod = eHouseKeepMethod;
@@ -482,7 +483,7 @@ namespace Ixmebex.UI
                 // UNKNOWN. Otherwise nothing is stored, and OperatingRangePowerAndGain keeps its
                 // previous value.
                 if ((m_TransceiverGainCombo.SelectedItem != null) &&
-                    ((TransceiverInterface.Range_Power)EnumSupport.GetEnumFromDescriptionAttribute(typeof(TransceiverInterface.Range_Power), m_TransceiverPowerCombo.SelectedItem.ToString()) != TransceiverInterface.Range_Power.UNKNOWN))
+                    ((TransceiverInterface.Range_Power)EnumSupport.GetEnumFromDescriptionAttribute(typeof(TransceiverInterface.Range_Power), m_TransceiverPowerCombo.SelectedItem.ToString()) != TransceiverInterface.Range_Power.Unknown))
                 {
                     s__ApplicationSerializer.SetSettingsData("DeviceManager", "OperatingRangePowerAndGain", "true");
                     m_deviceProvider.GetAcousticConfigurationEngine().SetTransceiverPowerAndGainFromOperatingRange((double)m_environmentalManager.MaximumRange);
@@ -504,7 +505,7 @@ namespace Ixmebex.UI
 
                     // A power description that maps to UNKNOWN leaves the engine's default power
                     // as it was, while the gain below is still applied.
-                    if (range != TransceiverInterface.Range_Power.UNKNOWN)
+                    if (range != TransceiverInterface.Range_Power.Unknown)
                     {
                         m_deviceProvider.GetAcousticConfigurationEngine().SetDefaultTransceiverPower(range);
                     }
@@ -540,7 +541,7 @@ namespace Ixmebex.UI
             if (m_RxTelemetryCombo.SelectedItem != null)
             {
                 string telemetryItem = m_RxTelemetryCombo.SelectedItem.ToString();
-                TransceiverInterface.Receive_Telemetry rx = TransceiverInterface.Receive_Telemetry.Auto;
+                TransceiverInterface.Receive_Telemetry rx = TransceiverInterface.Receive_Telemetry.Automatic;
                 if (telemetryItem != null)
                 {
                     rx = (TransceiverInterface.Receive_Telemetry)EnumSupport.GetEnumFromDescriptionAttribute(typeof(TransceiverInterface.Receive_Telemetry), telemetryItem);

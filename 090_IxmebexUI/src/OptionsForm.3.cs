@@ -14,7 +14,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 
-using ns;
 
 using Ixmebex.Environmental;
 
@@ -22,17 +21,14 @@ using Ixmebex.DeviceManager;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.DeviceManager.TransceiverInterface;
 
-using Ixmebex.AlarmManagement.Data_Model;
 
 using Ixmebex.Helpers;
 
-using Ixmebex.Navigation.Measurements;
 
 using Ixmebex.UIControls;
 using Ixmebex.UI.Controls.Simple;
-using Ixmebex.Navigation.Filter;
-using Ixmebex.AlarmManagement.PortableDataStore;
 using Ixmebex.ApplicationSettings;
+using Ixmebex.Communication;
 
 #endregion
 
@@ -68,7 +64,7 @@ namespace Ixmebex.UI
                     // The engine writes the gain and power for the current maximum range into
                     // these ref locals, so each combo holds exactly one item, and index 0 selects
                     // it.
-                    acousticConfigurationEngine.GetTransceiverPowerAndGainFromOperatingRange(m_environmentalManager.MaximumRange, ref gain, ref power);
+                    acousticConfigurationEngine.GetTransceiverPowerAndGainFromOperatingRange(m_environmentalManager.MaximumRange, out gain, out power);
                     m_TransceiverGainCombo.Add(gain);
                     m_TransceiverPowerCombo.Add(EnumSupport.GetDescriptionAttributeFromEnumValue(power));
                     m_TransceiverGainCombo.SelectedIndex = 0;

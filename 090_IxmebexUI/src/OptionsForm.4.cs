@@ -19,19 +19,9 @@ using System.Text;
 using System.Windows.Forms;
 using System.Windows.Forms.Integration;
 
-using Helpers;
-using IMainUIHost;
-using NavChart;
-using NavText;
-using NodalStatusScroller;
-using Primitives;
-using Resources;
-using Ixmebex.Logger;
-using Ixmebex.ProductSettings;
 using Ixmebex.UIControls;
 using Ixmebex.UI.Controls.Simple;
 
-using static Primitives.SystemMode;
 
 using Application = System.Windows.Forms.Application;
 
@@ -39,146 +29,12 @@ namespace Ixmebex.UI
 {
     public partial class OptionsForm : BaseForm
     {
-        private System.ComponentModel.IContainer components = null;
-
         /// <summary>
         /// Options shared with the rest of the UI through AppSettingsPages; Load takes it from
         /// there or creates a default, and OK publishes it back after filling in the server and
         /// transceiver values.
         /// </summary>
         private Store_Options m_StoreOptions;
-        /// <summary>
-        /// The seven ProteusCombo fields are WPF controls shown through ElementHost children; their
-        /// ItemsSource lists come from MainUICore in the constructor.
-        /// </summary>
-        private ProteusCombo m_TelemetryWaitCombo;
-        private ProteusCombo m_TxTelemetryCombo;
-        private ProteusCombo m_RxTelemetryCombo;
-        private ProteusCombo m_TransceiverGainCombo;
-        private ProteusCombo m_TransceiverPowerCombo;
-        private ProteusCombo m_LocalFramePositionDisplayFormatComboBox;
-        private ProteusCombo m_WorldFramePositionDisplayFormatComboBox;
-
-        private StandardButton m_CancelButton;
-        /// <summary>
-        /// Created disabled, so the dialog can only be confirmed after one of the change handlers
-        /// below has run.
-        /// </summary>
-        private StandardButton m_OKButton;
-        private NavTabControl m_OptionsTabControl;
-        private NavTabPage m_UIOptionsPage;
-        private NavTabPage m_LoggingOptionsPage;
-        private StandardTextBox m_ServerTextBox;
-        private StandardLabel m_ServerLabel;
-        private StandardGroupBox m_HouseKeepingGB;
-        private StandardLabel m_OfflineLabel;
-        private NumericBox m_HouseKeepingNumberOfflineNumericBox;
-        private NumericBox m_HouseKeepingLifespanHoursOfflineNumericBox;
-        private StandardLabel m_OnlineLabel;
-        private NumericBox m_HouseKeepingNumberOnlineNumericBox;
-        private StandardLabel m_HouseKeepingLifespanHoursLBLNumericBox;
-        private StandardLabel m_HouseKeepingCheckPeriodSizeLabel;
-        private NumericBox m_HouseKeepingCheckPeriodNumericBox;
-        private NumericBox m_HouseKeepingLifespanHoursOnlineNumericBox;
-        private StandardRadioButton m_HouseKeepingLifespanRadioButton;
-        private StandardLabel m_HouseKeepingCheckPeriodLabel;
-        private StandardRadioButton m_HouseKeepingNumberRadioButton;
-        private StandardGroupBox m_ChangeLogFileOnGB;
-        private StandardLabel m_LogAgeMinsLabel;
-        private NumericBox m_LogPeriodCheckPeriodSecondsNumericBox;
-        private StandardLabel m_LMCheckPeriodSizeLabel;
-        private NumericBox m_LogAgeMinsNumericBox;
-        private StandardLabel m_CheckLogPeriodLabel;
-        private NumericBox m_LogAgeHoursNumericBox;
-        private NumericBox m_ChangeLogFileOnEnforcedMaxSizeNumericBox;
-        private NumericBox m_ChangeLogFileOnSizeMBNumericBox;
-        private StandardLabel m_MBLabel;
-        private StandardRadioButton m_ChangeLogOnSizeRadioButton;
-        private StandardLabel label2;
-        private StandardRadioButton m_ChangeLogOnAgeRadioButton;
-        private StandardLabel m_LogAgeHrsLabel;
-        private StandardLabel m_EnforcedNaxSizeLabel;
-        private StandardGroupBox m_DiskSpaceMonitorGB;
-        private StandardLabel m_WarningThresholdLabel;
-        private NumericBox m_DiskSpaceCheckPeriodMinuteNumericBox;
-        private StandardLabel m_CriticalThresholdLabel;
-        private StandardLabel m_DSMCheckPeriodSizeLabel;
-        private StandardLabel m_DSMCheckPeriodLabel;
-        private StandardLabel m_MinimumThresholdLabel;
-        private NumericBox m_CriticalThresholdNumericBox;
-        private StandardLabel m_CriticalSizeLabel;
-        private StandardLabel m_MinSizeLabel;
-        private NumericBox m_WarningThresholdNumericBox;
-        private StandardLabel m_WarnSizeLabel;
-        private NumericBox m_MinimumThresholdNumericBox;
-        /// <summary>
-        /// Designer range is 0 to 10 with no decimals; 0 is the value Load uses when the stored
-        /// maximum rate is 0.
-        /// </summary>
-        private NumericBox m_MaxPRHUpdateRateNumericBox;
-        private NavTabPage m_AcousticOptions;
-        private StandardGroupBox standardGroupBox4;
-        private StandardRadioButton m_UserDefinedPowerGainRadioButton;
-        private StandardRadioButton m_UseOperatingRangeRadioButton;
-        private StandardLabel standardLabel10;
-        private StandardLabel standardLabel9;
-
-
-
-        private StandardGroupBox standardGroupBox2;
-        private StandardCheckBox m_ShowRawPositionsOnChartCheckBox;
-        private ElementHost elementHost1;
-        private ProteusCombo m_AvailabledVehiclesValidatingComboBox;
-        private StandardLabel standardLabel5;
-        private StandardLabel standardLabel3;
-        private StandardLabel standardLabel2;
-        private StandardLabel standardLabel13;
-        private StandardLabel standardLabel12;
-        private StandardLabel standardLabel7;
-        private StandardLabel standardLabel11;
-        private StandardGroupBox standardGroupBox6;
-        private StandardLabel standardLabel8;
-        private ElementHost elementHost8;
-        private ElementHost elementHost6;
-        private ElementHost elementHost7;
-        private ElementHost elementHost5;
-        private ElementHost elementHost2;
-
-        private StandardGroupBox m_AlarmNotifyGB;
-        private StandardCheckBox m_ViewFullScreenCheckBox;
-        private StandardCheckBox m_ShowFlashingAlarmButtonCheckBox;
-        private StandardCheckBox m_AudioNotificationCheckBox;
-        private StandardCheckBox m_EnableDualRedundancyCheckBox;
-        private StandardCheckBox m_LockJobTemplateCheckBox;
-        private StandardCheckBox m_AutoStartCheckBox;
-        private StandardCheckBox m_DisableFastTrackingCheckBox;
-        private StandardGroupBox insTrackingGroupBox;
-        private StandardCheckBox m_AllowTelegramsWRTReferencePointsCheckBox;
-        private StandardLabel standardLabel4;
-        private NumericBox m_INSErrorEllipseScaleFactorNumericBox;
-        private StandardCheckBox m_INSErrorEllipseCheckBox;
-        private StandardGroupBox standardGroupBox5;
-        private StandardLabel standardLabel1;
-        private ElementHost elementHost4;
-        private ElementHost elementHost3;
-        private StandardLabel standardLabel6;
-        private StandardGroupBox standardGroupBox3;
-        private StandardRadioButton m_AllUSRadioButton;
-        private StandardRadioButton m_AllMetricRadioButton;
-        private RoundedTabDrawer m_RoundedTabDrawer;
-
-
-
-
-
-        private NumericBox m_HouseKeepingLifespanHoursNumericBox;
-
-        /// <summary>
-        /// Shared tooltip provider; its short delays and long auto-pop are set in
-        /// InitializeComponent.
-        /// </summary>
-        private ToolTip toolTip1;
-
 
         /// <summary>
         /// Resolves MainUICore through the service provider passed to BaseForm, then binds each
@@ -1962,7 +1818,7 @@ namespace Ixmebex.UI
         /// Fills every control from stored values; it runs on the form's Load event, after the
         /// constructor has bound the combo item lists.
         /// </summary>
-        private void OptionsForm_Load(Object sender, EventArgs e)
+        private void OptionsForm_LoadViaServices(Object sender, EventArgs e)
         {
             // Reuses the options kept by AppSettingsPages so edits from an earlier visit carry
             // over; a fresh Store_Options gives defaults otherwise.
@@ -2195,7 +2051,7 @@ namespace Ixmebex.UI
         /// <summary>
         /// Any change to the power and gain choice makes the dialog confirmable.
         /// </summary>
-        private void m_UserDefinedPowerGainRadioButton_CheckedChanged(object sender, EventArgs e)
+        private void m_UserDefinedPowerGainRadioButton_CheckedChangedViaServices(object sender, EventArgs e)
         {
             m_OKButton.Enabled = true;
         }
@@ -2356,7 +2212,7 @@ namespace Ixmebex.UI
         /// <summary>
         /// Mirror of the manual power and gain handler: any change enables OK.
         /// </summary>
-        private void m_UseOperatingRangeRadioButton_CheckedChanged(object sender, EventArgs e)
+        private void m_UseOperatingRangeRadioButton_CheckedChangedViaServices(object sender, EventArgs e)
         {
             m_OKButton.Enabled = true;
         }
@@ -2365,7 +2221,7 @@ namespace Ixmebex.UI
         /// Each housekeeping handler acts only when its own radio becomes checked, so the handler
         /// of the radio being unchecked does not undo the new enable state.
         /// </summary>
-        private void m_HouseKeepingLifespanRadioButton_CheckedChanged(object sender, EventArgs e)
+        private void m_HouseKeepingLifespanRadioButton_CheckedChangedViaServices(object sender, EventArgs e)
         {
             if (m_HouseKeepingLifespanRadioButton.Checked)
             {
@@ -2380,7 +2236,7 @@ namespace Ixmebex.UI
 
         }
 
-        private void m_HouseKeepingNumberRadioButton_CheckedChanged(object sender, EventArgs e)
+        private void m_HouseKeepingNumberRadioButton_CheckedChangedViaServices(object sender, EventArgs e)
         {
             if (m_HouseKeepingNumberRadioButton.Checked)
             {
@@ -2398,7 +2254,7 @@ namespace Ixmebex.UI
         /// Size mode enables the rotation size and enforced maximum boxes together and greys out
         /// both age boxes.
         /// </summary>
-        private void m_ChangeLogOnSizeRadioButton_CheckedChanged(object sender, EventArgs e)
+        private void m_ChangeLogOnSizeRadioButton_CheckedChangedViaServices(object sender, EventArgs e)
         {
             if (m_ChangeLogOnSizeRadioButton.Checked)
             {
@@ -2416,7 +2272,7 @@ namespace Ixmebex.UI
         /// Age mode is the reverse of Size mode: the age boxes are editable and both size boxes are
         /// greyed out.
         /// </summary>
-        private void m_ChangeLogOnAgeRadioButton_CheckedChanged(object sender, EventArgs e)
+        private void m_ChangeLogOnAgeRadioButton_CheckedChangedViaServices(object sender, EventArgs e)
         {
             if (m_ChangeLogOnAgeRadioButton.Checked)
             {
@@ -2433,7 +2289,7 @@ namespace Ixmebex.UI
         /// Keeps the rotation age between 0 h 1 min and 6 h 0 min and matches the check period to
         /// it, but only while Age mode is checked; it runs on text changes of either age box.
         /// </summary>
-        private void LogAge_ValueChanged(object sender, EventArgs e)
+        private void LogAge_ValueChangedViaServices(object sender, EventArgs e)
         {
             if (m_ChangeLogOnAgeRadioButton.Checked)
             {

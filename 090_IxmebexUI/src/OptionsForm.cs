@@ -498,7 +498,7 @@ namespace Ixmebex.UI
             // Cleared before refilling, so the combo lists exactly the vehicle frames that
             // currently resolve. UIDs for which GetReferenceFrame returns null are skipped.
             m_AvailabledVehiclesValidatingComboBox.Clear();
-            IReferenceFrameUIDList vehicles = m_ReferenceFrameManager.GetReferenceFramesByType(typeof(VehicleReferenceFrameUID));
+            System.Collections.Generic.List<ReferenceFrameUID> vehicles = m_ReferenceFrameManager.GetReferenceFramesByType(typeof(VehicleReferenceFrameUID));
             foreach (ReferenceFrameUID vehicleUID in vehicles)
             {
                 IReferenceFrame vehicleFrame = m_ReferenceFrameManager.GetReferenceFrame(vehicleUID);
@@ -636,7 +636,7 @@ namespace Ixmebex.UI
         /// </summary>
         private void PopulateLogMonitorMethod()
         {
-            if (m_LoggerAdmin.SettingLMMethod == eAutoSwitchMethod.CheckAge)
+            if (m_LoggerAdmin.SettingLMMethod == eAutoSwitchMethod.Time)
             {
                 m_ChangeLogOnSizeRadioButton.Checked = false;
                 m_ChangeLogOnAgeRadioButton.Checked = true;
@@ -784,7 +784,7 @@ namespace Ixmebex.UI
         /// </summary>
         private void PopulateLogHouseKeepingMethod()
         {
-            if (m_LoggerAdmin.SettingHKMethod == eHouseKeepingMethod.CheckAge)
+            if (m_LoggerAdmin.SettingHKMethod == eHouseKeepingMethod.Lifespan)
             {
                 m_HouseKeepingNumberRadioButton.Checked = false;
                 m_HouseKeepingLifespanRadioButton.Checked = true;

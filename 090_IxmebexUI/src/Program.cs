@@ -7,7 +7,6 @@ using System;
 using System.Diagnostics;
 using System.Windows.Forms;
 using Ixmebex.Time;
-using Ixmebex.UI.Forms;
 using Ixmebex.UsageCounters;
 using Ixmebex.Utility.Helpers;
 

@@ -15,6 +15,7 @@ namespace Ixmebex.AlarmModel
         Active = 1,
         Acknowledged = 2,
         Purged = 3,
+        eIsNew = 4,
         Set = Inactive,
         Ack = Acknowledged
     }

@@ -9,5 +9,6 @@ namespace Ixmebex.UIControls
 		RectangleGroup,
 		RoundedRectangleGroup,
 		SeparatorLine,
+		GroupFullyCached
 	}
 }

@@ -39,7 +39,8 @@ namespace Ixmebex.UIControls
     public enum NavTextAttribute : uint
     {
         None = (uint)0,
-        Underline = (uint)1
+        Underline = (uint)1,
+        Barometer = (uint)2
     }
 
 }

@@ -24,6 +24,7 @@ namespace Ixmebex.UIControls
         private readonly NavTextStringCollection m_InfoLines;
         private readonly StatusScroller m_StatusScroller;
         private Rectangle m_Bounds;
+        private readonly HashSet<DepthThresholdReferenceFrameUID> m_ActiveDepthAlarms = new HashSet<DepthThresholdReferenceFrameUID>();
 
         public NavTextGroup()
         {
@@ -397,6 +398,23 @@ namespace Ixmebex.UIControls
                     line.CurrentImageType = imageType;
                 }
             }
+        }
+
+        /// <summary>
+        /// Records whether the given depth threshold alarm is raised for this group; the depth lines
+        /// show the depth threshold picture while any alarm is raised. Returns true when the state
+        /// changed.
+        /// </summary>
+        public bool SetDepthAlarmState(DepthThresholdReferenceFrameUID depthAlarmUid, bool bAlarmActive)
+        {
+            bool bChanged = bAlarmActive ? m_ActiveDepthAlarms.Add(depthAlarmUid) : m_ActiveDepthAlarms.Remove(depthAlarmUid);
+            if (bChanged)
+            {
+                SetImageTypeForSpecificNavTextFields(m_ActiveDepthAlarms.Count > 0 ? ImageProvider.ImageType.DepthThreshold : ImageProvider.ImageType.None,
+                    new List<NavTextField> { NavTextField.Depth, NavTextField.INSDepth });
+                Parent?.ForceRepaint(this, false);
+            }
+            return bChanged;
         }
 
         public void SetLineAttributes(NavTextField field, NavTextAttribute attributes)

@@ -13,6 +13,8 @@ namespace Ixmebex.Observations
 	{
 		None      = 0x00,
 		Measurement   = 0x01,
-		Manual   = 0x02
+		Manual   = 0x02,
+		Barometer = 0x04,
+		Velocity = 0x08
 	}
 }

@@ -81,6 +81,7 @@ namespace Ixmebex.UIControls
         bho_WorldSurfaceRangeBearingDepth = 63,
         bho_LocalCartesian = 64,
         bho_LocalCartesianDepth = 65,
-        VESSEL = 66
+        VESSEL = 66,
+        WorldInTableWithErrors = 67
     }
 }

@@ -12,7 +12,7 @@ namespace Ixmebex.UIControls
     {
         ReferenceFrameUID FrameOfReferenceToUseAfterNextUpdate { get; set; }
 
-        ReferenceFrameUID UserPreferentialFrameOfReference { get; }
+        ReferenceFrameUID UserPreferentialFrameOfReference { get; set; }
 
         void SetSelectedFrameOfReference(long selectedFrameOfReferenceUid, bool bUserAction);
 
@@ -21,5 +21,7 @@ namespace Ixmebex.UIControls
         ReferenceFrameUID GetSelectedReferenceFrame();
 
         void SubscribeTo_SelectedReferenceFrameChanged(BaseSuperDelegate del, long nMaxNotifyRateMs);
+
+        void UnSubscribeTo_SelectedReferenceFrameChanged(BaseSuperDelegate del);
     }
 }
