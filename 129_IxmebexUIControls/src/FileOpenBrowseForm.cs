@@ -19,7 +19,7 @@ namespace Ixmebex.UIControls
     {
         private readonly ListView m_FileList = new ListView();
         private readonly StandardTextBox m_NameBox = new StandardTextBox();
-        private readonly StandardButton m_BrowseButton = new StandardButton();
+        protected readonly StandardButton m_BrowseButton = new StandardButton();
         private readonly StandardButton m_OKButton = new StandardButton();
         private readonly StandardButton m_CancelButton = new StandardButton();
 
