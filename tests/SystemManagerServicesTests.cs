@@ -291,7 +291,7 @@ namespace Tests
             sm.Setup(s => s.GetJobDetails()).Returns(details);
             JobFileManager jfm = new JobFileManager(sm.Object, new TimeProvider());
             List<JobState> states = new List<JobState>();
-            jfm.SubscribeTo_JobStateChanged((o, l) => { lock (states) { states.Add(((JobStateChangedEventArgs)l[0]).State); } });
+            jfm.SubscribeTo_JobStateChanged((o, l) => { lock (states) { states.AddRange(l.Select(a => ((JobStateChangedEventArgs)a).State)); } });
 
             string name = "SmTest" + Guid.NewGuid().ToString("N").Substring(0, 8);
             jfm.NewJob(name, "a test job", false);
