@@ -1,7 +1,6 @@
 /*
  * Communication ports over loopback: UDP and SNTP on 127.0.0.1, TCP client and server streams,
- * and the RC data frame with its CRC. (No serial test: Mono 6.8's SerialPort.Open always sets DTR
- * through TIOCMGET/TIOCMSET, which a pseudo-terminal refuses on Linux 5.13 and later.)
+ * and the RC data frame with its CRC. (The serial port over a pseudo-terminal is in SerialPtyTests.)
  */
 namespace Tests
 {

@@ -190,9 +190,10 @@ namespace Ixmebex.UI {
                     if (eventArgs == null)
                         continue;
 
-                    // ModifiedField is a bit set. Only a change that includes the tracking-mode
-                    // bit updates the pause-tracking control, whatever other bits are also set.
-                    if ((eventArgs.ModifiedField & SchedulerConfigUI.SchedulerConfigDataModified.eTrackingMode) != 0)
+                    // ModifiedField is a bit set. Only a change that includes a tracking-mode bit
+                    // (suspend or simulate) updates the pause-tracking control, whatever other bits
+                    // are also set.
+                    if ((eventArgs.ModifiedField & (SchedulerConfigPropertyField.AcousticSuspend | SchedulerConfigPropertyField.Simulate)) != 0)
                         Chart_ShowHidePauseTracking(eventArgs.Data);
                 }
             } catch (Exception ex) {

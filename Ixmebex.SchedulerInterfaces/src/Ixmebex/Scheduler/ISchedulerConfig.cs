@@ -21,6 +21,10 @@ namespace Ixmebex.Scheduler
 
         bool IsTimeSynchronised { get; set; }
 
+        bool Simulate { get; set; }
+
+        bool CanPingStack { get; set; }
+
         SchedulerConfigData Data { get; }
     }
 }

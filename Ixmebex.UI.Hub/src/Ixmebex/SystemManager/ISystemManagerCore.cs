@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using Ixmebex.AlarmModel;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.EventModel;
+using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.IBase;
 using Ixmebex.NTracker;
 using Ixmebex.Scheduler;
@@ -47,6 +48,10 @@ namespace Ixmebex.SystemManager
         List<InterfaceBase> GetServers();
 
         void CheckAttachedSecurityKey();
+
+        void SubscribeTo_AuthenticationChanged(BaseSuperDelegate del);
+
+        void SubscribeTo_DongleActivationRequest(BaseSuperDelegate del);
 
         IEventManager GetEventManager();
 
