@@ -747,8 +747,8 @@ namespace Ixmebex.NLogger.Repository
         }
 
         /// <summary>
-        /// The result is ASC unless DataLimits is present with Direction set to Descending, so a
-        /// null DataLimits gives ascending order.
+        /// The result is ASC unless DataLimits is present with Direction set to Descending or asks
+        /// for the TopN most recent records, so a null DataLimits gives ascending order.
         /// </summary>
         protected string GetOrderDirection(IReadDataLimits DataLimits)
         {
@@ -756,7 +756,7 @@ namespace Ixmebex.NLogger.Repository
 
             try
             {
-                if (DataLimits != null && DataLimits.Direction == eDirection.Descending)
+                if (DataLimits != null && (DataLimits.Direction == eDirection.Descending || DataLimits.DataTypeRetrieval == eDataTypeRetrieval.TopNRecords))
                 {
                     OrderDirection = "DESC";
                 }
