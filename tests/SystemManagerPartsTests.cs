@@ -4,8 +4,7 @@
  * the NMEA checksum the ALR device adds) and passes a device acknowledgement back to the alarm
  * manager; the latitude, longitude and distance fields the BWC and RMB sentences are built from;
  * the instance record the Haggler exchanges survives its XML; the hardware ID is the masked sum
- * of MACs and disk serials. (The Haggler's fixed multicast group has no setting to point it at
- * this machine, so no test sends on it.)
+ * of MACs and disk serials.
  */
 using System;
 using System.Collections.Concurrent;

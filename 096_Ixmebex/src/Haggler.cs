@@ -80,6 +80,8 @@ namespace Ixmebex
 
 		// Haggle settings
 		private long m_LowestHaggleValue;
+		private string m_MulticastAddress;
+		private bool m_bMulticastOnLocalHost;
 		private long m_HighestHaggleValue;
 		private int m_HaggleValueStepSize;
 
@@ -286,27 +288,33 @@ namespace Ixmebex
 			}
 			Trace.WriteLine("Haggler.Start() m_MyInstanceInfo created !!");
 
+			// The group, and whether to haggle on the loopback adapter alone (instances on one PC),
+			// may be set in the DualRedundancy section of the application settings
+			ApplicationSettings.ApplicationSerializer appSettings = ApplicationSettings.ApplicationSerializer.Open(true);
+			m_MulticastAddress = appSettings?.GetSettingsData("DualRedundancy", "HagglerMulticastAddress", HagglerMulticastAddress) ?? HagglerMulticastAddress;
+			bool.TryParse(appSettings?.GetSettingsData("DualRedundancy", "HagglerMulticastOnLocalHost", "false"), out m_bMulticastOnLocalHost);
+
 			// Create and start the multicast sender
 			// Must do this before starting receiver otherwise we will never see our own instance info
 			m_IPMulticastSender = new IPMulticastSender();
-			m_IPMulticastSender.MultiCastGroupDottedAddress = HagglerMulticastAddress;
+			m_IPMulticastSender.MultiCastGroupDottedAddress = m_MulticastAddress;
 			m_IPMulticastSender.MulticastTTL = HagglerMulticastTTL;
 			m_IPMulticastSender.MulticastSendPortStart = HagglerMulticastPort;
 			m_IPMulticastSender.MulticastSendPortEnd = HagglerMulticastPort;
-			m_IPMulticastSender.MulticastOnLocalHost = false;
+			m_IPMulticastSender.MulticastOnLocalHost = m_bMulticastOnLocalHost;
 			m_IPMulticastSender.Start();
 
 			// Create and start the multicast receiver
 			m_IPMulticastReceiver = new IPMulticastReceiver();
-			m_IPMulticastReceiver.MultiCastGroupDottedAddress = HagglerMulticastAddress;
+			m_IPMulticastReceiver.MultiCastGroupDottedAddress = m_MulticastAddress;
 			m_IPMulticastReceiver.MaxMulticastReceiveSize = 8192;
 			m_IPMulticastReceiver.MulticastReceivePort = HagglerMulticastPort;
 			m_IPMulticastReceiver.ReceivedIPMulticastEvent += new IPMulticastReceiver.ReceivedIPMulticastDelegate(m_IPMulticastReceiver_ReceivedIPMulticastEvent);
-			m_IPMulticastReceiver.MulticastOnLocalHost = false;
+			m_IPMulticastReceiver.MulticastOnLocalHost = m_bMulticastOnLocalHost;
 			m_IPMulticastReceiver.Start();  
 			
 			// Create AND START a TCP/IP listener and reply-thread on each viable adapter 
-			List<IPAddress> knownAddresses = IPHelpers.GetAvailableIPAddresses(false);
+			List<IPAddress> knownAddresses = m_bMulticastOnLocalHost ? new List<IPAddress> { IPAddress.Loopback } : IPHelpers.GetAvailableIPAddresses(false);
 			using (m_AdapterThreadInfoLock.EnterWrite(33000))
 			{
 				foreach(IPAddress knownAddr in knownAddresses)
@@ -379,7 +387,7 @@ namespace Ixmebex
 			using (m_AdapterThreadInfoLock.EnterWrite(33000))
 			{
 				// Get the latest set of available IP Addresses
-				List<IPAddress> availableAddrs = IPHelpers.GetAvailableIPAddresses(false);
+				List<IPAddress> availableAddrs = m_bMulticastOnLocalHost ? new List<IPAddress> { IPAddress.Loopback } : IPHelpers.GetAvailableIPAddresses(false);
 
 				// For any that are not already present we need to create a network adapter thread for Tx and Rx
 				foreach (IPAddress ipAddr in availableAddrs)
