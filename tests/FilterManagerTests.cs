@@ -27,7 +27,7 @@ using Moq;
 namespace Tests
 {
     [TestClass]
-    public class FilterManagerTests
+    public partial class FilterManagerTests
     {
         private const double SoundSpeed = 1500.0;
         private const double Tat = 0.05;

@@ -1,6 +1,7 @@
 /*
  * Runs the small console programs through their own entry points, as their users start them:
- * the restarter (TorbeNia) and the installation logger.
+ * the restarter (TorbeNia) and the installation logger; and the main program (DalmeNix), which
+ * under Mono gets as far as its main window and stops there for want of WPF.
  */
 using System;
 using System.Diagnostics;
@@ -47,6 +48,20 @@ namespace Tests
                 Thread.Sleep(100);
             Thread.Sleep(200);
             Assert.AreEqual("-x 1 UseExistingPerflog", File.ReadAllText(outFile).Trim());
+        }
+
+        [TestMethod]
+        public void MainProgram_StartsUpToTheMainWindow_WhichMonoCannotLoadForWantOfWpf()
+        {
+            string exe = Path.Combine(Path.GetDirectoryName(typeof(ProgramStartTests).Assembly.Location), "DalmeNix.exe");
+            ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + exe + "\"") { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
+            using (Process program = Process.Start(start))
+            {
+                string output = program.StandardOutput.ReadToEndAsync().Result + program.StandardError.ReadToEnd();
+                Assert.IsTrue(program.WaitForExit(60000));
+                StringAssert.Contains(output, "Ixmebex.UI.MainUIForm");
+                StringAssert.Contains(output, "PresentationFramework");
+            }
         }
 
         [TestMethod]
