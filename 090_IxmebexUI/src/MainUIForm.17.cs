@@ -978,11 +978,11 @@ namespace Ixmebex.UI
             foreach (ReferenceFrameUID uid in list)
             {
                 // Only vehicle and beacon frames are considered, and of those only frames in state
-                // RFTR are stopped and recorded.
+                // Tracking are stopped and recorded.
                 if ((uid is VehicleReferenceFrameUID) || (uid is BeaconDeviceUID))
                 {
                     NReferenceFrame.IReferenceFrame rf = rfm.GetReferenceFrame(uid);
-                    if (rf.GetState() == Tracking.State.RFTR)
+                    if (rf.GetState() == Tracking.State.Tracking)
                     {
                         tracking.Add(uid);
                         rf.StopTracking();
@@ -1016,10 +1016,10 @@ namespace Ixmebex.UI
                 if ((uid is VehicleReferenceFrameUID) || (uid is BeaconDeviceUID))
                 {
                     NReferenceFrame.IReferenceFrame rf = rfm.GetReferenceFrame(uid);
-                    // A frame restarts only if it is both in the stopped list and now in NotInLOS.
+                    // A frame restarts only if it is both in the stopped list and now NotTracking.
                     // A stopped frame found in any other state is left as is, and frames no longer
                     // returned by GetAllReferenceFrames are skipped.
-                    if (rf.GetState() == Tracking.State.NotInLOS && whatWasStopped.Contains(uid))
+                    if (rf.GetState() == Tracking.State.NotTracking && whatWasStopped.Contains(uid))
                     {
                         rf.StartTracking(true);
                         // As when stopping, each restart is followed by a 100 ms pause on the

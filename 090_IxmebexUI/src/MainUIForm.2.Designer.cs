@@ -633,7 +633,7 @@ namespace Ixmebex.UI
             // helpMenuItem
             // 
             helpMenuItem.BackgroundImage = (System.Drawing.Image)resources.GetObject("helpMenuItem.BackgroundImage");
-            helpMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] { configurationExportHelpMenuItem, toolStripSeparator3, showFrequencyChartMenuItem, showManualMenuItem, showHardwareManualMenuItem, showTrainingVideosMenuItem, aboutMenuItem });
+            helpMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] { configurationExportHelpMenuItem, toolStripSeparator3, showFrequencyChartMenuItem, showManualMenuItem, showHardwareManualMenuItem, showTrainingVideosMenuItem, guidedHelpMenuItem, aboutMenuItem });
             helpMenuItem.ForeColor = System.Drawing.Color.SteelBlue;
             helpMenuItem.Name = "helpMenuItem";
             helpMenuItem.Size = new System.Drawing.Size(72, 58);

@@ -58,8 +58,7 @@ namespace Ixmebex.UI
                 return;
             }
             LogUserTransaction("Guided Help Opened");
-            wnd = new BeaconSetup.GuideWindow();
-            SetOwner(this, wnd);
+            wnd = (BeaconSetup.GuideWindow)CreateChildWpfWindow(typeof(BeaconSetup.GuideWindow));
             wnd.Initialize("Set up the system step by step.",
                            new[] { GuidedCommand.AddTransceiver, GuidedCommand.AddAttitude, GuidedCommand.AddGNSS, GuidedCommand.AddBeacons },
                            this);

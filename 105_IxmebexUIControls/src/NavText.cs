@@ -1392,13 +1392,13 @@ namespace Ixmebex.UIControls
                             groupLabelFont.Dispose();
                         }
 
-                        // Strictly narrower raises the floor and strictly wider lowers the
-                        // ceiling; an exact match moves neither.
-                        if (worstBounds.Width < nWidthAvailable)
+                        // A fit (narrower or exact) raises the floor and wider lowers the
+                        // ceiling, so every pass moves one bound and the search ends.
+                        if (worstBounds.Width <= nWidthAvailable)
                         {
                             fMin = fGroupLabelFontSizeToFit;
                         }
-                        else if (worstBounds.Width > nWidthAvailable)
+                        else
                         {
                             fMax = fGroupLabelFontSizeToFit;
                         }
@@ -1487,11 +1487,11 @@ namespace Ixmebex.UIControls
                             infoLineLabelFont.Dispose();
                         }
 
-                        if (worstBounds.Width < nWidthAvailable)
+                        if (worstBounds.Width <= nWidthAvailable)
                         {
                             fMin = dataFontSize;
                         }
-                        else if (worstBounds.Width > nWidthAvailable)
+                        else
                         {
                             fMax = dataFontSize;
                         }

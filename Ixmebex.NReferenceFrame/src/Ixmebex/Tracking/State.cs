@@ -19,8 +19,6 @@ namespace Ixmebex.Tracking
         Operational = Tracking,
         LOCATION_UPDATE_PENDING,
         Deleted,
-        NotInLOS,
-        RFTR,
         ConfidentIterated
     }
 }
