@@ -68,16 +68,7 @@ namespace Ixmebex.SystemManager
         /// Started without a job to restore, and no new job begun yet
         /// </summary>
         [Description("NewJobNotStartedLoading")]
-        NewJobNotStartedLoading = 6,
-
-        [Description("Live")]
-        Live = 7,
-
-        [Description("Running")]
-        Running = 8,
-
-        [Description("ShipTrackAndSurvey")]
-        ShipTrackAndSurvey = 9
+        NewJobNotStartedLoading = 6
     }
 
     /// <summary>

@@ -186,9 +186,9 @@ namespace Ixmebex.UI
                 if (refFrameAddedEventArgs == null)
                     continue;
 
-                // Additions outside the Live job state are skipped one by one, but the
+                // Additions while no job is loaded are skipped one by one, but the
                 // tracking-bar rebuild and menu refresh after the loop still run.
-                if (m_LocalJobState != JobState.Live)
+                if (m_LocalJobState != JobState.Loaded)
                     continue;
 
                 try

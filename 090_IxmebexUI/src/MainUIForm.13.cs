@@ -508,14 +508,14 @@ namespace Ixmebex.UI
         }
 
         /// <summary>
-        /// Reacts to the world frame becoming unavailable or available again, but only in the
-        /// ShipTrackAndSurvey job state. This check happens before the thread marshalling.
+        /// Reacts to the world frame becoming unavailable or available again, but only while a job
+        /// is loaded. This check happens before the thread marshalling.
         /// </summary>
         public void ReferenceFrameAvailabilityHandler(
             object sender,
             IList<EventArgs> eaList)
         {
-            if (m_LocalJobState != JobState.ShipTrackAndSurvey)
+            if (m_LocalJobState != JobState.Loaded)
             {
                 return;
             }

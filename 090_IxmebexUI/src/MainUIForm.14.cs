@@ -379,13 +379,13 @@ namespace Ixmebex.UI
         }
 
         /// <summary>
-        /// Works only while the local job is running: it opens the alarm history and then hides and
+        /// Works only while a job is loaded: it opens the alarm history and then hides and
         /// switches off the alarm button. The sender and arguments are ignored, which lets the
         /// status-bar handlers pass nulls.
         /// </summary>
         private void m_AlarmButton_Click(object sender, AlarmButtonPressedEventArgs e)
         {
-            if (m_LocalJobState == JobState.Running)
+            if (m_LocalJobState == JobState.Loaded)
             {
                 alarmsHistoryViewerMenuItem_Click(null, null);
                 m_AlarmButton.Hide();
@@ -509,12 +509,12 @@ namespace Ixmebex.UI
                     }
 
                     // An invalid key, or a key with no product type, disables the UI. Tracking is
-                    // stopped first if a job is running, and the menu restore is forced.
+                    // stopped first if a job is loaded, and the menu restore is forced.
                     if (!ProductSettings.IsDongleValid || ProductSettings.DeNovoDongleSettings.DeNovoType == eDeNovoProductType.NONE)
                     {
                         bCheckNulMenuState = true;
                         m_DongleDisabled = true;
-                        if (m_LocalJobState == JobState.Running)
+                        if (m_LocalJobState == JobState.Loaded)
                         {
                             StopAllTracking();
                         }

@@ -818,6 +818,7 @@ namespace Ixmebex.UI
                     EmptyClipboard();
 
                     NativePrintSupport.SetClipboardViewer((int)this.Handle);
+                    m_ePrintAction = ePrintAction.SelectPrinter;
                     m_bRequestedScreenDump = true;
                     CaptureAndSave();
                     break;

@@ -195,7 +195,7 @@ namespace Ixmebex.UIControls
             {
                 List<string> items = Directory.GetDirectories(path).Select(d => Path.GetFileName(d) + Path.DirectorySeparatorChar).OrderBy(d => d).ToList();
                 items.AddRange(Directory.GetFiles(path)
-                    .Where(f => ExtensionsOfInterest.Count == 0 || ExtensionsOfInterest.Any(x => string.Equals(Path.GetExtension(f).TrimStart('.'), x, StringComparison.OrdinalIgnoreCase)))
+                    .Where(f => ExtensionsOfInterest.Count == 0 || ExtensionsOfInterest.Any(x => x == "*" || string.Equals(Path.GetExtension(f).TrimStart('.'), x, StringComparison.OrdinalIgnoreCase)))
                     .Select(Path.GetFileName).OrderBy(f => f));
                 m_Path = path;
                 m_PathBox.Text = path;
