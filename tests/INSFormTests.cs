@@ -159,6 +159,40 @@ namespace Tests
             }
         }
 
+        // M6: the Lodestar's quality, bias and aiding telegrams reach the window through the hub
+        // on the subscription keys it sorts them by, and the navigation state's attitude shows as
+        // the INS attitude.
+        [TestMethod]
+        public void INSForm_ShowsTheLodestarsQualityBiasAidingAndINSAttitude()
+        {
+            Program program = new Program();
+            Lodestar driver;
+            program.AddINS(out driver);
+            using (INSForm form = new INSForm())
+            {
+                form.Subscribe(program.Hub, program.Devices.Object, program.Frames, program.Observations.Object, program.Filters.Object, program.Time);
+                form.Show();
+                byte[] quality = new byte[50], bias = new byte[126], aiding = new byte[126];
+                foreach (byte[] packet in new[] { quality, bias, aiding }) BitConverter.GetBytes(123456L).Take(6).ToArray().CopyTo(packet, 0);
+                BitConverter.GetBytes(0.3f).CopyTo(quality, 6);
+                BitConverter.GetBytes(0.4f).CopyTo(quality, 10);
+                BitConverter.GetBytes(9.81e-4).CopyTo(bias, 102);
+                BitConverter.GetBytes((ushort)1201).CopyTo(aiding, 6);
+                foreach (var decode in new[] { Tuple.Create("CheckAndDecodeNavigationState", NavigationState()), Tuple.Create("CheckAndDecodeNavigationQuality", quality),
+                                               Tuple.Create("CheckAndDecodeDXMatrix", bias), Tuple.Create("CheckAndDecodeMUSBL", aiding) })
+                {
+                    typeof(Lodestar).GetMethod(decode.Item1, BindingFlags.NonPublic | BindingFlags.Instance)
+                                    .Invoke(driver, new object[] { decode.Item2, new SortedList<InstrumentTime, string>() });
+                }
+
+                Assert.IsTrue(WaitFor(() => ((Label)Field(form, "m_Current")).Text.Contains("Bcn=1201")));
+                Assert.AreEqual(90.0, Read(form, "m_OrientationINSHeadingBox", "Heading"), 1e-6);
+                Assert.AreEqual(0.5, Read(form, "m_PositionQuality1DRMSDistanceBox", "Distance"), 1e-6);
+                Assert.AreEqual(100.0, ((NumericBox)Field(form, "m_BiasAccelXnumericBox")).GetValue(), 1e-6);
+                form.UnSubscribe();
+            }
+        }
+
         // The INS-to-GPS box is the horizontal distance between the last raw GPS position and the
         // last INS passthrough position (depth ignored); a passthrough batch is cut to the
         // passthrough filter's positions, and GPS loss blanks the box.
@@ -210,8 +244,8 @@ namespace Tests
                     items.Add(new MUSBLObs(new MUSBLObsUID(), ins.UID, null, null, PCInstrumentTime.Now) { BeaconAddr = 1201, RejectCode = code });
                 }
                 InstrumentTime when = new InstrumentTime(5000, 0);
-                items.Add(new PitchRollHeadingObs(new PitchRollHeadingObsUID(), ins.UID, null, null, when, 1.2, true, 0.4, true, 359.0, true) { AttitudeType = AttitudeType.LodeStarInertial });
-                items.Add(new PitchRollHeadingObs(new PitchRollHeadingObsUID(), ins.UID, null, null, when, 0.9, true, 0.1, true, 1.0, true) { AttitudeType = AttitudeType.LodestarAHRS });
+                items.Add(new PitchRollHeadingObs(new PitchRollHeadingObsUID(), ins.UID, null, null, when, 1.2, true, 0.4, true, 359.0, true) { AttitudeType = AttitudeType.MotionReferenceUnit });
+                items.Add(new PitchRollHeadingObs(new PitchRollHeadingObsUID(), ins.UID, null, null, when, 0.9, true, 0.1, true, 1.0, true) { AttitudeType = AttitudeType.GyroCompassed });
                 form.INSDeviceObservationsHandler(null, new List<EventArgs> { new DeviceObservationEventArgs(items) });
 
                 Assert.AreEqual(3.0, ((NumericBox)Field(form, "m_AcousticAidingAcousticObsNumericBox")).GetValue());

@@ -74,11 +74,9 @@ namespace Tests
                 Assert.IsTrue(PumpUntil(() => plot.Plot.Channels[traces[0].ChannelIndex].Count == 2), "both forward readings");
                 Assert.AreEqual(1, plot.Plot.Channels[traces[1].ChannelIndex].Count);
 
-                // A reading without a time stamp ends its batch: it and the readings after it in
-                // the same batch are not plotted.
+                // A reading without a time stamp is not plotted; the readings after it in the
+                // same batch are.
                 form.ReceiveNewRangeObservationForTravelTime(null, new List<EventArgs> { Range(tcvr, beacon, 252.0, InstrumentTime.MinValue), Range(tcvr, beacon, 253.0, PCInstrumentTime.Now) });
-                Assert.AreEqual(2, plot.Plot.Channels[traces[0].ChannelIndex].Count);
-                form.ReceiveNewRangeObservationForTravelTime(null, new List<EventArgs> { Range(tcvr, beacon, 253.0, PCInstrumentTime.Now) });
                 Assert.AreEqual(3, plot.Plot.Channels[traces[0].ChannelIndex].Count);
                 form.UnSubscribe();
                 form.Close();

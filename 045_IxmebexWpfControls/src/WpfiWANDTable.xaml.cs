@@ -143,7 +143,8 @@ namespace Ixmebex.WpfControls
         /// colours the address red and clears the preselection, and a TAT conflict only colours TAT
         /// orange. The unsupported, not enabled, frequency band and configuration errors lock and
         /// deselect the row. Messages are keyed by Severity in a SortedList, so they appear in key
-        /// order, not in arrival order.
+        /// order, not in arrival order. The frequency band and configuration errors share the
+        /// Critical key, so when both are present the later one's message is shown.
         /// </summary>
         private void ExtractErrorStates(List<ErrorStates> errorStates, out System.Windows.Media.Color cAddressColor,
             out System.Windows.Media.Color cTATColor, out bool bSelectRow, out bool bLockRow, out string sToolTipText)
@@ -178,12 +179,12 @@ namespace Ixmebex.WpfControls
                         bSelectRow = false;
                         break;
                     case ErrorStates.UnsupportedFrequencyBand:
-                        toolTipList.Add(Severity.Critical, s__InvalidFreqBand);
+                        toolTipList[Severity.Critical] = s__InvalidFreqBand;
                         bLockRow = true;
                         bSelectRow = false;
                         break;
                     case ErrorStates.InvalidConfiguration:
-                        toolTipList.Add(Severity.Critical, s__InvalidConfig);
+                        toolTipList[Severity.Critical] = s__InvalidConfig;
                         bLockRow = true;
                         bSelectRow = false;
                         break;

@@ -278,10 +278,13 @@ namespace Ixmebex.UITools
 
                         // The default telemetry wait's description attribute is parsed as seconds
                         // and passed on in milliseconds, so a description of "12" gives a 12000 ms
-                        // timeout.
+                        // timeout; one that is not a number, such as "Auto", keeps 12 s.
                         Telemetry_Wait telWait = m_DeviceProvider.GetAcousticConfigurationEngine().GetDefaultTransceiverTelemetryWait();
-                        int iTelPause = 12;
-                        Int32.TryParse(EnumSupport.GetDescriptionAttributeFromEnumValue(telWait), out iTelPause);
+                        int iTelPause;
+                        if (!Int32.TryParse(EnumSupport.GetDescriptionAttributeFromEnumValue(telWait), out iTelPause))
+                        {
+                            iTelPause = 12;
+                        }
 
                         // The transceiver is addressed by the selected frame's UID; the reply
                         // arrives later through ManualCommandReplyHandler, not through this return

@@ -504,8 +504,8 @@ namespace Ixmebex.UI
         }
 
         /// <summary>
-        /// Maps each UnitValue to the chart Unit of the same name. Any other value falls back to
-        /// Degrees.
+        /// Maps each UnitValue to the chart Unit of the same name, the distance units as 114's
+        /// scatter plot maps them. Any other value falls back to Degrees.
         /// </summary>
         private Unit ConvertUnitValueToChartUnit(UnitValue unitValue)
         {
@@ -532,6 +532,10 @@ namespace Ixmebex.UI
                         chartUnits = Unit.Cartesian;
                         break;
                     }
+                case UnitValue.Metres: chartUnits = Unit.Metres; break;
+                case UnitValue.Feet: chartUnits = Unit.FeetAndDecimalFeet; break;
+                case UnitValue.Yards: chartUnits = Unit.YardsFeetInches; break;
+                case UnitValue.IntlNauticalMiles: chartUnits = Unit.IntlNauticalMiles; break;
                 default:
                     {
                         chartUnits = Unit.Degrees;

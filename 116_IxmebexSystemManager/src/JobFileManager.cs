@@ -128,11 +128,11 @@ namespace Ixmebex.SystemManager
         }
 
         /// <summary>
-        /// A component is archived under its class name, so its type finds its element.
+        /// The logger is archived under its full class name, so its type finds its element.
         /// </summary>
         public static bool GetComponentXMLfromCache(Type componentType, out string sXml)
         {
-            return GetComponentXMLfromCache(componentType.Name, out sXml);
+            return GetComponentXMLfromCache(componentType.FullName, out sXml);
         }
 
         public static void AddComponentXMLtoCache(string sArchiveName, string sXml)

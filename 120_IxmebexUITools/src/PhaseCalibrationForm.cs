@@ -329,7 +329,7 @@ namespace Ixmebex.UITools
                                 // else branch.
                                 if (operationComplete && m_bStopPhaseCal == false)
                                 {
-                                    m_ProgressIndicator.Percent = (double)((PhaseCalFreq / 36000) * 100);
+                                    m_ProgressIndicator.Percent = (double)((PhaseCalFreq / 36000.0) * 100);
                                     // This path always averages five elements and builds 5-element
                                     // rows, whatever NumberofElements is.
                                     double avg = (m_ITransceiver.PhaseCalibrationData[(Double)PhaseCalFreq].GetPhaseCalibrationData()[0] + m_ITransceiver.PhaseCalibrationData[(Double)PhaseCalFreq].GetPhaseCalibrationData()[1] + m_ITransceiver.PhaseCalibrationData[(Double)PhaseCalFreq].GetPhaseCalibrationData()[2] + m_ITransceiver.PhaseCalibrationData[(Double)PhaseCalFreq].GetPhaseCalibrationData()[3] + m_ITransceiver.PhaseCalibrationData[(Double)PhaseCalFreq].GetPhaseCalibrationData()[4]) / 5;

@@ -605,7 +605,7 @@ namespace Ixmebex.UIControls
 				}
 
 				/// <summary>
-				/// Lets the user browse the manager's .pro files, opens the chosen one raw, and
+				/// Lets the user browse the manager's profile files, opens the chosen one raw, and
 				/// runs it through the reduction dialog. Demonstration profiles are refused and the
 				/// reduced profile is adopted as the working copy. Any cancel or failure, including
 				/// cancelling the browser itself, leaves bSuccessfullyLoaded false, and the radio
@@ -641,7 +641,7 @@ namespace Ixmebex.UIControls
 								oFileOpenForm.ExtensionsOfInterest =
 									new List<string>
 									{
-										"pro"
+										SoundSpeedProfile.FileExtension
 									};
 
 								oFileOpenForm.FileLargeImage		= ImageProvider.GetSSPIconLargeImage();

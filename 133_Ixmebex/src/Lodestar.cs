@@ -1588,7 +1588,7 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
 
                 // Pitch, heading and roll share the telegram time and one AssociationUID with the
                 // position and velocity observations, which ties the three together for consumers.
-                PitchRollHeadingObs pitchRollHeadingObs = new PitchRollHeadingObs(new PitchRollHeadingObsUID(), m_DeviceInstanceUID, null, assocUID, txTime, pitch, true, heading, true, Roll, true);
+                PitchRollHeadingObs pitchRollHeadingObs = new PitchRollHeadingObs(new PitchRollHeadingObsUID(), m_DeviceInstanceUID, null, assocUID, txTime, pitch, true, Roll, true, heading, true);
                 pitchRollHeadingObs.AttitudeType = AttitudeType.MotionReferenceUnit;
 
                 if (!initialised_bv)

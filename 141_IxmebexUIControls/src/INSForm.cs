@@ -666,7 +666,7 @@ namespace Ixmebex.UIControls
                                     // and looked up in the other's history by the same timestamp,
                                     // so whichever of a matching pair arrives second writes the
                                     // delta; both branches subtract AHRS from INS.
-                                    if (prh.AttitudeType == AttitudeType.LodestarAHRS)
+                                    if (prh.AttitudeType == AttitudeType.GyroCompassed)
                                     {
                                         m_AHRSHistory?.Add(prh);
                                         m_OrientationAHRSHeadingBox.Heading = prh.Heading;
@@ -688,7 +688,7 @@ namespace Ixmebex.UIControls
                                             }
                                         }
                                     }
-                                    else if (prh.AttitudeType == AttitudeType.LodeStarInertial)
+                                    else if (prh.AttitudeType == AttitudeType.MotionReferenceUnit)
                                     {
                                         m_INSHistory?.Add(prh);
                                         m_OrientationINSHeadingBox.Heading = prh.Heading;

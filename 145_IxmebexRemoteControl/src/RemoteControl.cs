@@ -648,6 +648,7 @@ namespace Ixmebex.RemoteControl
 							m_RCDInterface.UnSubscribeTo_RemoteControlData(RemoteControlDataHandler);
 							m_RCDInterface.SubscribeTo_RemoteControlData(RemoteControlDataHandler);
 
+							DeleteAsyncStatusOutput();
 							CreateAsyncStatusOutput();
 						}
 						catch {

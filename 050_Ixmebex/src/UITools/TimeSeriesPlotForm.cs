@@ -1860,9 +1860,9 @@ namespace Ixmebex.UITools
                 }
                 else
                 {
-                    // Entries are handled in order. An entry of another type, or one with an unset
-                    // time stamp, returns from the handler, so entries after it in the same batch
-                    // are not plotted.
+                    // Entries are handled in order. An entry of another type returns from the
+                    // handler, so entries after it in the same batch are not plotted; one with an
+                    // unset time stamp is skipped.
                     foreach (EventArgs ea in eaList)
                     {
                         NewRangeObservationEventArgs rangeObsEventArgs = ea as NewRangeObservationEventArgs;
@@ -1873,7 +1873,7 @@ namespace Ixmebex.UITools
                         // A reading stamped InstrumentTime.MinValue is not plotted.
                         if (rangeObsEventArgs.RangeObservation.TimeStamp == InstrumentTime.MinValue)
                         {
-                            return;
+                            continue;
                         }
 
                         // Get the Node List pathname
@@ -2015,8 +2015,8 @@ namespace Ixmebex.UITools
                 }
                 else
                 {
-                    // As for travel time, a non-matching entry or unset time stamp returns and
-                    // skips the rest of the batch.
+                    // As for travel time, a non-matching entry returns and skips the rest of the
+                    // batch, and an unset time stamp skips only its entry.
                     foreach (EventArgs ea in eaList)
                     {
                         NewRangeObservationEventArgs rangeObsEventArgs = ea as NewRangeObservationEventArgs;
@@ -2026,7 +2026,7 @@ namespace Ixmebex.UITools
                         }
                         if (rangeObsEventArgs.RangeObservation.TimeStamp == InstrumentTime.MinValue)
                         {
-                            return;
+                            continue;
                         }
 
                         // Get the Node List pathname
@@ -2151,7 +2151,7 @@ namespace Ixmebex.UITools
                         }
                         if (rangeObsEventArgs.RangeObservation.TimeStamp == InstrumentTime.MinValue)
                         {
-                            return;
+                            continue;
                         }
 
                         // Get the Node List pathname
@@ -2276,7 +2276,7 @@ namespace Ixmebex.UITools
                         }
                         if (rangeObsEventArgs.RangeObservation.TimeStamp == InstrumentTime.MinValue)
                         {
-                            return;
+                            continue;
                         }
 
                         // Get the Node List pathname
@@ -2398,7 +2398,7 @@ namespace Ixmebex.UITools
                         }
                         if (rangeObsEventArgs.RangeObservation.TimeStamp == InstrumentTime.MinValue)
                         {
-                            return;
+                            continue;
                         }
 
                         // Get the Node List pathname
@@ -2522,7 +2522,7 @@ namespace Ixmebex.UITools
                         }
                         if (rangeObsEventArgs.RangeObservation.TimeStamp == InstrumentTime.MinValue)
                         {
-                            return;
+                            continue;
                         }
 
                         // Get the Node List pathname
@@ -2767,7 +2767,7 @@ namespace Ixmebex.UITools
                         }
                         if (rangeObsEventArgs.RangeObservation.TimeStamp == InstrumentTime.MinValue)
                         {
-                            return;
+                            continue;
                         }
 
                         // Get the Node List pathname

@@ -1319,13 +1319,13 @@ namespace TypeIVCommandSet
             {
                 eTransducerType = TransducerType.Omni;
             }
-            else if (sReply.Contains("DIR"))
-            {
-                eTransducerType = TransducerType.Directional;
-            }
             else if (sReply.Contains("DIR_TI"))
             {
                 eTransducerType = TransducerType.TiDirectional;
+            }
+            else if (sReply.Contains("DIR"))
+            {
+                eTransducerType = TransducerType.Directional;
             }
             else if (sReply.Contains("PA"))
             {

@@ -32,8 +32,9 @@ namespace Ixmebex.UIControls
             double dNumerator = NMathFunctions.Dot(Normal, (P2 - line.P0));
             double dDenomenator = NMathFunctions.Dot(Normal, line.Vector);
 
-            // Null is returned when either dot product is NaN.
-            if (double.IsNaN(dNumerator) || double.IsNaN(dDenomenator) || Math.Abs(dDenomenator) < double.NegativeInfinity)
+            // Null is returned when either dot product is NaN, or when the line runs parallel to
+            // the plane (a zero denominator).
+            if (double.IsNaN(dNumerator) || double.IsNaN(dDenomenator) || Math.Abs(dDenomenator) < double.Epsilon)
             {
                 pRet = null;
             }

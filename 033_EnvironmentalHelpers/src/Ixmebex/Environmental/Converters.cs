@@ -142,6 +142,16 @@ namespace Ixmebex.Environmental
             {
                 P = dPressureValue * m_kgPerM2PerDecibar;
             }
+            else if (ePressureUnit == PressureUnit.Pascals)
+            {
+                P = dPressureValue * m_PaPerDecibar;
+            }
+            else if (ePressureUnit == PressureUnit.Depth || ePressureUnit == PressureUnit.Fsw)
+            {
+                // A depth reading, in metres or in feet of sea water, goes back to decibars
+                // through DepthToBar at the same latitude.
+                P = DepthToBar(ePressureUnit == PressureUnit.Fsw ? dPressureValue * m_metresPerFoot : dPressureValue, Latitude) * m_barPerDecibar;
+            }
 
             if (bDeductAtmosphericPressure)
             {
@@ -216,6 +226,12 @@ namespace Ixmebex.Environmental
 
         // decibars = Kg value * 9.80665
         private const double m_kgPerM2PerDecibar = 9.80665;
+
+        // decibars = Pa * 0.0001
+        private const double m_PaPerDecibar = 0.0001;
+
+        // metres = feet * 0.3048
+        private const double m_metresPerFoot = 0.3048;
 
         private static double s_atmosphericPressureInKPa = 100.0;
 

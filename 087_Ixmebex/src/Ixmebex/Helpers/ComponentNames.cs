@@ -10,18 +10,18 @@ namespace Ixmebex.Helpers
         public const string TrackerCoreName = "TrackerCore";
         public const string DeviceManagerCoreName = "DeviceManagerCore";
         public const string SchedulerCoreName = "SchedulerCore";
-        public const string LoggerCoreName = "LoggerCore";
-        public const string LoggerAdminName = "LoggerAdmin";
+        public const string LoggerCoreName = "Ixmebex.NLogger.LoggerCore";
+        public const string LoggerAdminName = "Ixmebex.NLogger.Admin.LoggerAdmin";
         public const string EnvironmentalManagerName = "EnvironmentalManager";
         public const string FilterManagerName = "FilterManager";
         public const string ObservationManagerName = "ObservationManager";
         public const string ReferenceFrameManagerName = "ReferenceFrameManager";
 
         public const string JOBDETAILS_ELEMENT = "JobDetails";
-        public const string JOBUID_ELEMENT = "JobUID";
+        public const string JOBUID_ELEMENT = "UID";
         public const string s_sUISettingsXMLElementName = "UISettings";
         public const string VERSION_ATTRIBUTE = "Version";
-        public const string sCONFIGNAME_ATTRIBUTE = "ConfigName";
+        public const string sCONFIGNAME_ATTRIBUTE = "Name";
         public const string s_sDESCRIPTION_ATTRIBUTE = "Description";
         public const string sCreatedFromTemplateAttributeName = "CreatedFromTemplate";
     }

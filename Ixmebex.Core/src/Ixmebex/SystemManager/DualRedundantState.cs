@@ -1,29 +1,24 @@
 /*
  * The dual-redundancy state of one system of a master/standby pair. Peers exchange it by name in
- * their state messages, so every member keeps its own name and value. Unknown is the default. The
- * eDRState_ members are the states the redundancy state machine steps through; the e-prefixed
- * members without it are the link states shown on the status bar; the rest are the roles and
- * conditions that the device, filter, reference-frame and job code test.
+ * their state messages (a name read back gives its value). Unknown is the default. The eDRState_
+ * members are the states the redundancy state machine steps through; the e-prefixed members
+ * without it are the link states shown on the status bar; the rest are the roles and conditions
+ * that the device, filter, reference-frame and job code test. The last six are the names the
+ * dual-redundancy manager, the peer list and the system manager give the machine's own states.
  */
 namespace Ixmebex.SystemManager
 {
     public enum DualRedundantState
     {
         Unknown = 0,
-        Uninitialised,
         Initialising,
         UnSupported,
         NotDualRedundant,
         Standalone,
-        Disabled,
         DisabledUnprompted,
         Shutdown,
         Aborted,
 
-        Master,
-        LocalMaster,
-        RemoteMaster,
-        Slave,
         NotSlave,
         Standby,
         BecomingHotStandby,
@@ -53,6 +48,13 @@ namespace Ixmebex.SystemManager
         eNotPromoteable,
         eOnline,
         eMaster,
-        eForcedMaster
+        eForcedMaster,
+
+        Uninitialised = eDRState_Startup,
+        Disabled = eDRState_Disabled,
+        Master = eDRState_Master,
+        LocalMaster = eDRState_Master,
+        Slave = eDRState_Slave,
+        RemoteMaster = eDRState_Slave
     }
 }

@@ -55,8 +55,6 @@ namespace Ixmebex.SystemManager
             {
                 switch (s_eState)
                 {
-                    case DualRedundantState.RemoteMaster:
-                    case DualRedundantState.Slave:
                     case DualRedundantState.Standby:
                     case DualRedundantState.BecomingHotStandby:
                     case DualRedundantState.SlaveRunning:

@@ -592,9 +592,9 @@ namespace Ixmebex.DeviceManager.BeaconInterface
 				dfDepth = 4.0 * (nPulseDelayus - 125000) / 1000.0;
 			}
 
-			// The raw value is converted to pressure and back to depth through Converters with bar
-			// units, so the published depth follows that converter pair.
-			dfDepth = Converters.ConvertPressureToDepth(Converters.ConvertDepthToPressure(dfDepth), Converters.PressureUnit.Bar, true);
+			// The raw value is converted to pressure (kPa) and back to depth through Converters, so
+			// the published depth follows that converter pair.
+			dfDepth = Converters.ConvertPressureToDepth(Converters.ConvertDepthToPressure(dfDepth), Converters.PressureUnit.kPa, true);
 
 			// Only depths strictly between 0 and 12000 are published. Anything else raises
 			// PulsePositionDepthInvalid instead.

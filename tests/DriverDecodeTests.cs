@@ -1,0 +1,70 @@
+/*
+ * Driver decoders (133) through the first commit's own paths: the Lodestar made by the device
+ * manager's INS plug-in decodes a navigation-state telegram into the attitude it publishes, and the
+ * FS reply parser that beacon identification (GWD) calls reads the TDR transducer token.
+ */
+namespace Tests
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Linq;
+    using System.Reflection;
+    using Devices;
+    using Ixmebex.DeviceInterfaces;
+    using Ixmebex.DeviceManager.BeaconInterface;
+    using Ixmebex.DeviceManager.Interface;
+    using Ixmebex.Helpers;
+    using Ixmebex.Observations;
+    using Ixmebex.Time;
+    using Ixmebex.UID;
+    using Microsoft.VisualStudio.TestTools.UnitTesting;
+
+    [TestClass]
+    public class DriverDecodeTests
+    {
+        // The navigation-state telegram's heading (raw 16384, 90°) and roll (raw 8192, 45°) land in
+        // the published attitude's Heading and Roll, not the other way round.
+        [TestMethod]
+        public void Lodestar_NavigationStateAttitudeKeepsHeadingAndRollApart()
+        {
+            _INS plugin = new _INS();
+            DeviceUID uid = plugin.CreateInstance();
+            Device device = (Device)plugin.GetInterface(uid);
+            device.TimeProvider = new TimeProvider();
+            Assert.IsTrue(device.SetDeviceType(typeof(Lodestar)));
+            object driver = device.GetType().GetField("m_INS", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(device);
+            IPitchRollHeadingObs attitude = null;
+            device.SubscribeTo_DeviceObservations((s, eaList) =>
+            {
+                foreach (DeviceObservationEventArgs ea in eaList.OfType<DeviceObservationEventArgs>())
+                    attitude = attitude ?? ea.DeviceObservations.OfType<IPitchRollHeadingObs>().FirstOrDefault();
+            }, 0, DeviceSubscriptionTypes.Position);
+
+            byte[] packet = new byte[46];
+            BitConverter.GetBytes(123456L).Take(6).ToArray().CopyTo(packet, 0);
+            BitConverter.GetBytes((short)16384).CopyTo(packet, 20);
+            BitConverter.GetBytes((ushort)8192).CopyTo(packet, 24);
+            packet[44] = 0x01;
+            typeof(Lodestar).GetMethod("CheckAndDecodeNavigationState", BindingFlags.NonPublic | BindingFlags.Instance)
+                            .Invoke(driver, new object[] { packet, new SortedList<InstrumentTime, string>() });
+
+            DateTime end = DateTime.Now.AddSeconds(3);
+            while (attitude == null && DateTime.Now < end) System.Threading.Thread.Sleep(20);
+            Assert.IsNotNull(attitude);
+            Assert.AreEqual(90.0, attitude.Heading, 1e-6);
+            Assert.AreEqual(45.0, attitude.Roll, 1e-6);
+            Assert.AreEqual(0.0, attitude.Pitch, 1e-6);
+        }
+
+        // A TDR field naming DIR_TI gives a TiDirectional transducer; plain DIR stays Directional.
+        [TestMethod]
+        public void FS_TdrTokenTellsTiDirectionalFromDirectional()
+        {
+            LPTBeaconProperties properties = PropertyFactory.CreateDefaultProperties<LPTBeaconProperties>(null);
+            TypeIVCommandSet.FS_Command.PopulateBeaconProperties("TDR;MF;DIR_TI;200", ref properties, null);
+            Assert.AreEqual(TransducerType.TiDirectional, properties.TransducerType);
+            TypeIVCommandSet.FS_Command.PopulateBeaconProperties("TDR;MF;DIR;200", ref properties, null);
+            Assert.AreEqual(TransducerType.Directional, properties.TransducerType);
+        }
+    }
+}
