@@ -102,7 +102,7 @@ namespace Ixmebex.UIPropertyControls {
             // The INS feed is subscribed independently of the transceiver, so inertial
             // observations still arrive when only the INS device is found.
             if (lodestar != null) {
-                m_UISubscriptionHub.SubscribeTo_DeviceObservationsExtended(lodestar, LodestarObservationHandler, 0, DeviceSubscriptionTypes.All);
+                m_UISubscriptionHub.SubscribeTo_DeviceObservationsExtended(lodestar, LodestarObservationHandler, 0, DeviceSubscriptionTypes.MUSBL);
             }
         }
 
@@ -118,7 +118,7 @@ namespace Ixmebex.UIPropertyControls {
             var lodestar = PropertyContainer.LookupDevice(lodestarUID);
 
             if (lodestar != null) {
-                m_UISubscriptionHub.UnSubscribeTo_DeviceObservationsExtended(lodestar, LodestarObservationHandler, DeviceSubscriptionTypes.All);
+                m_UISubscriptionHub.UnSubscribeTo_DeviceObservationsExtended(lodestar, LodestarObservationHandler, DeviceSubscriptionTypes.MUSBL);
             }
 
             if (tcvr != null) {

@@ -605,8 +605,8 @@ namespace Ixmebex.UI
             else if (referenceFrameUID is BeaconDeviceUID)//BeaconUID
             {
                 // Unlike the navigation-text rule, there is no parent or CostType condition here.
-                // A calibrated beacon therefore can appear on the chart while staying off the
-                // navigation text.
+                // A beacon with a parent that is not calibrated therefore can appear on the chart
+                // while staying off the navigation text.
                 referenceFrameShouldAppear = (iRFIsNeededInSelectedFrameOfReferenceSet && iRFIsVisible && iRFIsOnline);
             }
             else if (referenceFrameUID is WayPointReferenceFrameUID)

@@ -1,6 +1,7 @@
 /*
  * Enumerates the data fields a readout can show, with Unknown as the zero default, and the text
- * attributes a field can carry.
+ * attributes a field can carry. Barometer, the mark the nav text manager sets on aided values,
+ * is drawn as the underline.
  */
 using System;
 
@@ -40,7 +41,7 @@ namespace Ixmebex.UIControls
     {
         None = (uint)0,
         Underline = (uint)1,
-        Barometer = (uint)2
+        Barometer = Underline
     }
 
 }

@@ -1,7 +1,7 @@
 /*
  * How far a beacon's position is established: provisional (READY for calibration), being
  * calibrated, calibrated (a FIXED position), or unlocked for recalibration; NotSet before a state
- * is known.
+ * is known. CostType is the name the main window's nav text rule gives the calibrated state.
  */
 using System;
 
@@ -19,9 +19,9 @@ namespace Ixmebex.Tracking
         NotSet,
         CalibrationFailed,
         NotInUse,
-        CostType,
         IsFieldCalibrated,
         IsSupraBeacon,
-        InReference
+        InReference,
+        CostType = Calibrated
     }
 }

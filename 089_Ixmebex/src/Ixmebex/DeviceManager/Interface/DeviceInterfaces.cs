@@ -167,10 +167,10 @@ namespace Ixmebex.DeviceManager.Interface
         Aiding = MUSBL,
         Position = 0x100UL,
         Attitude = 0x200UL,
-        UpdateObservations = 0x400UL,
-        ParsedObservations = 0x800UL,
-        INSRawOutput = 0x1000UL,
-        INSCookedOutput = 0x2000UL,
+        UpdateObservations = Position,
+        ParsedObservations = NavigationQuality,
+        INSRawOutput = UpdateObservations,
+        INSCookedOutput = ParsedObservations,
         ConnectedAndSimulated = All
     }
 
