@@ -281,7 +281,7 @@ namespace Tests
             ReferenceFrameUID vessel = rfm.GetAllReferenceFrames().First(uid => uid is VehicleReferenceFrameUID);
             ReferenceFrameUID waypoint = rfm.GetAllReferenceFrames().First(uid => !(uid is WorldReferenceFrameUID) && !(uid is VehicleReferenceFrameUID));
             IReferenceFrame ship = rfm.GetReferenceFrame(vessel);
-            ship.SetState(State.ConfidentIterated);
+            typeof(ReferenceFrame).GetMethod("StartTrackingForce", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(ship, null); // tracked, as a loaded job forces it
 
             DataObjectUID kalman = new DataObjectUID(4100);
             DataObjectUID passThrough = new DataObjectUID(4101);

@@ -37,7 +37,7 @@ namespace Tests
             rfm.New();
             ReferenceFrameUID world = rfm.GetAllReferenceFrames().First(uid => uid is WorldReferenceFrameUID);
             ReferenceFrameUID vessel = rfm.GetAllReferenceFrames().First(uid => uid is VehicleReferenceFrameUID);
-            rfm.GetReferenceFrame(vessel).SetState(State.ConfidentIterated);
+            typeof(ReferenceFrame).GetMethod("StartTrackingForce", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(rfm.GetReferenceFrame(vessel), null); // tracked, as a loaded job forces it
             DataObjectUID kalman = new DataObjectUID(4200);
             var filters = new Mock<IFilterManager> { DefaultValue = DefaultValue.Mock };
             filters.Setup(f => f.GetKalmanID()).Returns(kalman);

@@ -422,9 +422,10 @@ namespace Ixmebex.UI
 
         /// <summary>
         /// Chooses the chart symbol for a beacon frame. A beacon with no parent frame becomes
-        /// HiddenBeacon; otherwise its calibration state picks FieldCalibratedBeacon, SupraBeacon
-        /// or plain Beacon. Only the three special types get the frame's key colour, so a plain
-        /// beacon keeps whatever colour the chart already gives it.
+        /// BeaconNotUsedForPositioning; otherwise its calibration state picks
+        /// FieldCalibratedBeacon, SupraBeacon or plain Beacon. Only the three special types get
+        /// the frame's key colour, so a plain beacon keeps whatever colour the chart already gives
+        /// it.
         /// </summary>
         private void Chart_UpdateBeaconState(Ixmebex.NReferenceFrame.IReferenceFrame iRF)
         {

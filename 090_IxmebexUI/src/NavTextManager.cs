@@ -1284,13 +1284,13 @@ namespace Ixmebex.UI
                         {
                             double updateRateSeconds = 0;
 
-                            // A beacon in an array whose calibration state is InReference gets no
+                            // A calibrated beacon in an array (a fixed reference) gets no
                             // stopwatch and keeps an update rate of 0. Every other frame shows the
                             // stopwatch and uses its own update rate.
                             if ((uid is BeaconDeviceUID)
                                  && (parentUid != null)
                                  && (parentUid is ArrayReferenceFrameUID)
-                                 && (iRF.GetBeaconCalibrationState() == BeaconCalibrationState.InReference))
+                                 && (iRF.GetBeaconCalibrationState() == BeaconCalibrationState.Calibrated))
                             {
                                 // This is never measured, turn it off
                                 navTextGroup.StopwatchVisible = false;
@@ -1638,7 +1638,7 @@ namespace Ixmebex.UI
             if (iRF.GetUID() is BeaconDeviceUID
                  && (iRF.GetParentUID() != null)
                  && (iRF.GetParentUID() is ArrayReferenceFrameUID)
-                 && (iRF.GetBeaconCalibrationState() == BeaconCalibrationState.InReference))
+                 && (iRF.GetBeaconCalibrationState() == BeaconCalibrationState.Calibrated))
             {
                 // This is never measured, turn it off
                 navTextGroup.StopwatchVisible = false;

@@ -21,7 +21,6 @@ namespace Ixmebex.Tracking
         NotInUse,
         IsFieldCalibrated,
         IsSupraBeacon,
-        InReference,
         CostType = Calibrated
     }
 }

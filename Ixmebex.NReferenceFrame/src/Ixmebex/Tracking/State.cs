@@ -1,7 +1,7 @@
 /*
- * Whether a reference frame is being tracked. Tracked, Active, ENABLED and Operational are the
- * other names callers use for Tracking; LOCATION_UPDATE_PENDING is a new frame's state before its
- * first update.
+ * Whether a reference frame is being tracked. Tracked, Active, ENABLED, Operational and
+ * ConfidentIterated (the main window's nav text) are the other names callers use for Tracking;
+ * LOCATION_UPDATE_PENDING is a new frame's state before its first update.
  */
 using System;
 
@@ -19,6 +19,6 @@ namespace Ixmebex.Tracking
         Operational = Tracking,
         LOCATION_UPDATE_PENDING,
         Deleted,
-        ConfidentIterated
+        ConfidentIterated = Tracking
     }
 }
