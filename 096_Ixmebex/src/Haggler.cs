@@ -80,7 +80,6 @@ namespace Ixmebex
 
 		// Haggle settings
 		private long m_LowestHaggleValue;
-		private string m_MulticastAddress;
 		private bool m_bMulticastOnLocalHost;
 		private long m_HighestHaggleValue;
 		private int m_HaggleValueStepSize;
@@ -291,13 +290,13 @@ namespace Ixmebex
 			// The group, and whether to haggle on the loopback adapter alone (instances on one PC),
 			// may be set in the DualRedundancy section of the application settings
 			ApplicationSettings.ApplicationSerializer appSettings = ApplicationSettings.ApplicationSerializer.Open(true);
-			m_MulticastAddress = appSettings?.GetSettingsData("DualRedundancy", "HagglerMulticastAddress", HagglerMulticastAddress) ?? HagglerMulticastAddress;
+			string sMulticastAddress = appSettings?.GetSettingsData("DualRedundancy", "HagglerMulticastAddress", HagglerMulticastAddress) ?? HagglerMulticastAddress;
 			bool.TryParse(appSettings?.GetSettingsData("DualRedundancy", "HagglerMulticastOnLocalHost", "false"), out m_bMulticastOnLocalHost);
 
 			// Create and start the multicast sender
 			// Must do this before starting receiver otherwise we will never see our own instance info
 			m_IPMulticastSender = new IPMulticastSender();
-			m_IPMulticastSender.MultiCastGroupDottedAddress = m_MulticastAddress;
+			m_IPMulticastSender.MultiCastGroupDottedAddress = sMulticastAddress;
 			m_IPMulticastSender.MulticastTTL = HagglerMulticastTTL;
 			m_IPMulticastSender.MulticastSendPortStart = HagglerMulticastPort;
 			m_IPMulticastSender.MulticastSendPortEnd = HagglerMulticastPort;
@@ -306,7 +305,7 @@ namespace Ixmebex
 
 			// Create and start the multicast receiver
 			m_IPMulticastReceiver = new IPMulticastReceiver();
-			m_IPMulticastReceiver.MultiCastGroupDottedAddress = m_MulticastAddress;
+			m_IPMulticastReceiver.MultiCastGroupDottedAddress = sMulticastAddress;
 			m_IPMulticastReceiver.MaxMulticastReceiveSize = 8192;
 			m_IPMulticastReceiver.MulticastReceivePort = HagglerMulticastPort;
 			m_IPMulticastReceiver.ReceivedIPMulticastEvent += new IPMulticastReceiver.ReceivedIPMulticastDelegate(m_IPMulticastReceiver_ReceivedIPMulticastEvent);
@@ -314,7 +313,7 @@ namespace Ixmebex
 			m_IPMulticastReceiver.Start();  
 			
 			// Create AND START a TCP/IP listener and reply-thread on each viable adapter 
-			List<IPAddress> knownAddresses = m_bMulticastOnLocalHost ? new List<IPAddress> { IPAddress.Loopback } : IPHelpers.GetAvailableIPAddresses(false);
+			List<IPAddress> knownAddresses = GetHaggleAddresses();
 			using (m_AdapterThreadInfoLock.EnterWrite(33000))
 			{
 				foreach(IPAddress knownAddr in knownAddresses)
@@ -376,6 +375,15 @@ namespace Ixmebex
 		}
 
 		/// <summary>
+		/// The adapters to haggle on: the loopback adapter alone when the settings keep the haggle on
+		/// this PC, otherwise every available one
+		/// </summary>
+		private List<IPAddress> GetHaggleAddresses()
+		{
+			return m_bMulticastOnLocalHost ? new List<IPAddress> { IPAddress.Loopback } : IPHelpers.GetAvailableIPAddresses(false);
+		}
+
+		/// <summary>
 		/// OnNetworkChanged
 		/// 
 		/// DeNovoFramework to call this method whenever it receives notification that the
@@ -387,7 +395,7 @@ namespace Ixmebex
 			using (m_AdapterThreadInfoLock.EnterWrite(33000))
 			{
 				// Get the latest set of available IP Addresses
-				List<IPAddress> availableAddrs = m_bMulticastOnLocalHost ? new List<IPAddress> { IPAddress.Loopback } : IPHelpers.GetAvailableIPAddresses(false);
+				List<IPAddress> availableAddrs = GetHaggleAddresses();
 
 				// For any that are not already present we need to create a network adapter thread for Tx and Rx
 				foreach (IPAddress ipAddr in availableAddrs)
