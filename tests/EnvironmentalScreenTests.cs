@@ -50,6 +50,21 @@ namespace Tests
             return (T)owner.GetType().GetField(name, Any).GetValue(owner);
         }
 
+        /// <summary>
+        /// Runs the WinForms loop until the condition holds or the time runs out; returns the
+        /// condition.
+        /// </summary>
+        public static bool PumpUntil(Func<bool> condition, int milliseconds)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(milliseconds);
+            while (!condition() && DateTime.Now < end)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            }
+            return condition();
+        }
+
         public static void Call(object owner, string method)
         {
             owner.GetType().GetMethod(method, Any).Invoke(owner, new object[] { null, EventArgs.Empty });

@@ -27,17 +27,6 @@ namespace Tests
     [TestClass]
     public class MainProgramDialogsTests
     {
-        private static bool PumpUntil(Func<bool> condition, int milliseconds = 10000)
-        {
-            DateTime end = DateTime.Now.AddMilliseconds(milliseconds);
-            while (!condition() && DateTime.Now < end)
-            {
-                Application.DoEvents();
-                System.Threading.Thread.Sleep(10);
-            }
-            return condition();
-        }
-
         private static T BaseField<T>(object owner, Type declaring, string name)
         {
             return (T)declaring.GetField(name, FormDriver.Any).GetValue(owner);
@@ -99,7 +88,7 @@ namespace Tests
                     // The handler saves under the trimmed name with the summary.
                     jfm.SaveJobAsAsync(dialog.NameText.Trim(), dialog.SummaryText);
                 }
-                Assert.IsTrue(PumpUntil(() => jfm.GetAvailableJobs().Any(j => j.Name == name + "-B")));
+                Assert.IsTrue(FormDriver.PumpUntil(() => jfm.GetAvailableJobs().Any(j => j.Name == name + "-B"), 10000));
                 Assert.AreEqual(name + "-B", details.Name);
                 Assert.AreEqual("second survey", details.Description);
             }
@@ -162,7 +151,7 @@ namespace Tests
 
                     // The handler starts the capture with what the form hands back.
                     jfm.ExportSysConfig(form.ExportJobDateTime, form.m_sExportFileName);
-                    Assert.IsTrue(PumpUntil(() => { lock (completed) { return completed.Count == 1; } }));
+                    Assert.IsTrue(FormDriver.PumpUntil(() => { lock (completed) { return completed.Count == 1; } }, 10000));
                     string expected = Path.Combine(folder, "Capture_" + form.ExportJobDateTime.DateTime.ToString("yyyyMMdd_HHmmss") + ".cfg");
                     Assert.IsTrue(completed[0].Success);
                     Assert.AreEqual(expected, completed[0].UserExportFilePath);
@@ -199,12 +188,12 @@ namespace Tests
                 Assert.AreEqual(1500, FormDriver.Field<List<List<ConsumingThing>>>(form, "m_Memory").Count);
                 log.Verify(l => l.LogUserTransaction("FORCED TO GROW MEMORY"), Times.Once());
                 HashSet<string> added = null;
-                Assert.IsTrue(PumpUntil(() => (added = new HashSet<string>(ThreadIds().Except(before))).Count >= started), "threads started");
+                Assert.IsTrue(FormDriver.PumpUntil(() => (added = new HashSet<string>(ThreadIds().Except(before))).Count >= started, 10000), "threads started");
 
                 FormDriver.Field<Button>(form, "CloseButton").PerformClick();
                 Assert.IsTrue(form.IsDisposed);
                 // Threads the run started meanwhile may live on; the form's own all end.
-                Assert.IsTrue(PumpUntil(() => added.Count - ThreadIds().Count(added.Contains) >= started), "threads left: " + ThreadIds().Count(added.Contains));
+                Assert.IsTrue(FormDriver.PumpUntil(() => added.Count - ThreadIds().Count(added.Contains) >= started, 10000), "threads left: " + ThreadIds().Count(added.Contains));
             }
             finally
             {

@@ -53,22 +53,6 @@ namespace Tests
             "0\nLINE\n8\n0\n10\n0.0\n20\n0.0\n30\n0.0\n11\n0.0\n21\n30.0\n31\n0.0\n" +
             "0\nENDSEC\n0\nEOF\n";
 
-        private static bool PumpUntil(Func<bool> condition, int milliseconds = 5000)
-        {
-            DateTime end = DateTime.Now.AddMilliseconds(milliseconds);
-            while (!condition() && DateTime.Now < end)
-            {
-                Application.DoEvents();
-                System.Threading.Thread.Sleep(10);
-            }
-            return condition();
-        }
-
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
-        }
-
         private static int CountPixels(Control control, Color colour)
         {
             int n = 0;
@@ -123,12 +107,12 @@ namespace Tests
                     form.ReferenceFrameManager = rfm;
                     form.FileDetailsList = rfm.GetAvailableBackdropFileNames();
                     form.Show();
-                    Assert.IsTrue(PumpUntil(() => form.Visible));
+                    Assert.IsTrue(FormDriver.PumpUntil(() => form.Visible, 5000));
 
-                    TableModel model = Field<TableModel>(form, "m_FileTableModel");
-                    StandardButton apply = Field<StandardButton>(form, "m_ApplyButton");
-                    GridPositionBox offset = Field<GridPositionBox>(form, "m_OffsetBox");
-                    DxfPreview preview = Field<DxfPreview>(form, "m_DxfPreview");
+                    TableModel model = FormDriver.Field<TableModel>(form, "m_FileTableModel");
+                    StandardButton apply = FormDriver.Field<StandardButton>(form, "m_ApplyButton");
+                    GridPositionBox offset = FormDriver.Field<GridPositionBox>(form, "m_OffsetBox");
+                    DxfPreview preview = FormDriver.Field<DxfPreview>(form, "m_DxfPreview");
                     string[] names = model.Rows.Cast<Row>().Select(r => r.Cells[0].Text).ToArray();
                     CollectionAssert.AreEquivalent(new[] { "«None»", "harbour", "pier" }, names, "the .dxf drawings and the none entry");
 
@@ -150,7 +134,7 @@ namespace Tests
                     NumericBox eastings = offset.Controls.OfType<NumericBox>().First();
                     form.Activate();
                     eastings.Focus();
-                    Assert.IsTrue(PumpUntil(() => eastings.Focused, 2000), "the eastings box takes the focus");
+                    Assert.IsTrue(FormDriver.PumpUntil(() => eastings.Focused, 2000), "the eastings box takes the focus");
                     eastings.Text = "15";
                     Application.DoEvents();
                     Assert.IsTrue(offset.UserModified);
@@ -169,8 +153,8 @@ namespace Tests
                     model.Selections.SelectCells(pier, 0, pier, 0);
                     Assert.IsFalse(apply.Enabled);
 
-                    Field<StandardButton>(form, "m_CloseButton").PerformClick();
-                    Assert.IsTrue(PumpUntil(() => !form.Visible), "Close closes the chooser");
+                    FormDriver.Field<StandardButton>(form, "m_CloseButton").PerformClick();
+                    Assert.IsTrue(FormDriver.PumpUntil(() => !form.Visible, 5000), "Close closes the chooser");
                 }
             }
             finally
@@ -197,10 +181,10 @@ namespace Tests
                     {
                         shownAt = form.Location;
                         centre = new Point(owner.Left + (owner.Width - form.Width) / 2, owner.Top + (owner.Height - form.Height) / 2);
-                        Field<StandardButton>(form, button).PerformClick();
+                        FormDriver.Field<StandardButton>(form, button).PerformClick();
                     };
                     DialogResult result = form.ShowDialog();
-                    Assert.AreEqual("Exit  " + ProductSettings.Name, Field<Label>(form, "m_Label").Text);
+                    Assert.AreEqual("Exit  " + ProductSettings.Name, FormDriver.Field<Label>(form, "m_Label").Text);
                     Assert.AreEqual(centre, shownAt, "centred over the main window");
                     Assert.AreEqual(button == "m_ShutdownButton" ? DialogResult.Yes : DialogResult.Cancel, result, button);
                     form.Dispose();
@@ -222,9 +206,9 @@ namespace Tests
                 chart.Dock = DockStyle.Fill;
                 form.Controls.Add(chart);
                 form.Show();
-                Assert.IsTrue(PumpUntil(() => chart.ChartCore.IsInitialized), "Load initialises the core");
+                Assert.IsTrue(FormDriver.PumpUntil(() => chart.ChartCore.IsInitialized, 5000), "Load initialises the core");
 
-                Field<SimpleButton>(chart, "m_UIModeMouseCoordinatesButton").PerformClick();
+                FormDriver.Field<SimpleButton>(chart, "m_UIModeMouseCoordinatesButton").PerformClick();
                 Assert.AreEqual(UIMode.MouseCoords, chart.ChartCore.InteractionMode);
                 chart.ChartCore.ChartOrientation = ChartOrientation.ShipBowUp;
                 chart.ChartCore.ShowHistory = !chart.ChartCore.ShowHistory;
@@ -247,16 +231,16 @@ namespace Tests
                 chart.Dock = DockStyle.Fill;
                 form.Controls.Add(chart);
                 form.Show();
-                Assert.IsTrue(PumpUntil(() => chart.ChartCore.IsInitialized));
+                Assert.IsTrue(FormDriver.PumpUntil(() => chart.ChartCore.IsInitialized, 5000));
 
                 Assert.IsTrue(chart.LoadJobSpecificXML(chartDisplay, true));
                 Assert.AreEqual(UIMode.MouseCoords, chart.ChartCore.InteractionMode);
                 Assert.AreEqual(ChartOrientation.ShipBowUp, chart.ChartCore.ChartOrientation);
                 Assert.AreEqual(2.5f, chart.ChartCore.PixelsPerUnit, 1e-6);
-                Assert.IsTrue(Field<SimpleButton>(chart, "m_UIModeMouseCoordinatesButton").Checked, "the toolbar shows the loaded mode");
-                Assert.IsFalse(Field<SimpleButton>(chart, "m_UIModeNormalButton").Checked);
+                Assert.IsTrue(FormDriver.Field<SimpleButton>(chart, "m_UIModeMouseCoordinatesButton").Checked, "the toolbar shows the loaded mode");
+                Assert.IsFalse(FormDriver.Field<SimpleButton>(chart, "m_UIModeNormalButton").Checked);
                 Size core = chart.ChartCore.ClientSize;
-                Assert.AreEqual(Math.Min(core.Width, core.Height) / 2.5, Field<TouchScreenSlider>(chart, "m_SliderPad").SliderRange, 1e-3,
+                Assert.AreEqual(Math.Min(core.Width, core.Height) / 2.5, FormDriver.Field<TouchScreenSlider>(chart, "m_SliderPad").SliderRange, 1e-3,
                     "the slider shows the loaded zoom");
 
                 // Saved again, the chart writes the same settings.

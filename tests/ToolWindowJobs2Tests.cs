@@ -17,7 +17,6 @@ namespace Tests
     using System.Linq;
     using System.Net;
     using System.Net.Sockets;
-    using System.Reflection;
     using System.Text;
     using System.Threading;
     using System.Threading.Tasks;
@@ -35,8 +34,6 @@ namespace Tests
     [TestClass]
     public class ToolWindowJobs2Tests
     {
-        private const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
-
         // M23: an INS listed by the window (manual command interface, a primary port, no beacon)
         // gets the typed command as the Send button sends it: an escape byte, then the text framed
         // as message 0.
@@ -110,10 +107,10 @@ namespace Tests
                 form.ShowModeless();
                 Application.DoEvents();
 
-                StringAssert.StartsWith(Field<RichTextBox>(form, "m_CalibrationStatusRichTextBox").Text, "Device detected.");
-                Assert.IsTrue(Field<Control>(form, "m_StartRecordingButton").Enabled);
-                Assert.IsFalse(Field<Control>(form, "m_WriteDataToDeviceBtn").Enabled);
-                Assert.IsTrue(Field<Control>(form, "m_ConnectionSettingsBtn").Visible);
+                StringAssert.StartsWith(FormDriver.Field<RichTextBox>(form, "m_CalibrationStatusRichTextBox").Text, "Device detected.");
+                Assert.IsTrue(FormDriver.Field<Control>(form, "m_StartRecordingButton").Enabled);
+                Assert.IsFalse(FormDriver.Field<Control>(form, "m_WriteDataToDeviceBtn").Enabled);
+                Assert.IsTrue(FormDriver.Field<Control>(form, "m_ConnectionSettingsBtn").Visible);
                 CollectionAssert.AreEqual(new byte[] { 0x30, 0x30, 0x8E }, requests.ToArray(), "config mode, then the report type request");
 
                 form.Close();
@@ -182,9 +179,5 @@ namespace Tests
             return true;
         }
 
-        private static T Field<T>(object owner, string sName)
-        {
-            return (T)owner.GetType().GetField(sName, Private).GetValue(owner);
-        }
     }
 }
