@@ -1,8 +1,11 @@
 /*
- * The log highlighter (P5) through its own form: lines coloured by their first key
- * and find-next walking the matches.
+ * The log highlighter (P5) through its own form: a log opened with its Open button from a fresh
+ * start, lines coloured by their first key and find-next walking the matches.
  */
+using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Ixmebex.UIControls;
@@ -24,13 +27,23 @@ namespace Tests
         }
 
         [TestMethod]
-        public void LinesColouredByKeyAndFindNextWalksMatches()
+        public void LogOpenedFromAFreshStart_LinesColouredByKey_FindNextWalksMatches()
         {
+            string log = Path.Combine(Path.GetTempPath(), "comms_" + Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllLines(log, new[] { "EVT12 ping", "EVT7 reply", "EVT12 FAILED", "no key" });
             using (CommsHighlight.Form1 form = new CommsHighlight.Form1())
             {
-                List<string> lines = (List<string>)Field(form, "m_Lines");
-                lines.AddRange(new[] { "EVT12 ping", "EVT7 reply", "EVT12 FAILED", "no key" });
-                Call(form, "PopulateRichTextBox");
+                form.Show();
+                // A fresh start: the first Open starts from the public folder; the log is named in the dialog.
+                FormDriver.Answering(f =>
+                {
+                    ComboBox name = FormDriver.AllControls(f).OfType<ComboBox>().FirstOrDefault(c => c.DropDownStyle == ComboBoxStyle.DropDown);
+                    if (name == null)
+                        return DialogResult.OK;
+                    name.Text = log;
+                    FormDriver.AllControls(f).OfType<Button>().First(b => b.Text == "Open").PerformClick();
+                    return DialogResult.None;
+                }, () => Call(form, "m_OpenFileButton_Click", null, EventArgs.Empty), form);
 
                 Dictionary<string, RtfColor> colours = (Dictionary<string, RtfColor>)Field(form, "m_ColorMap");
                 Assert.AreEqual(RtfColor.Yellow, colours["EVT12"]);
@@ -45,6 +58,7 @@ namespace Tests
                 Call(form, "m_FindNextButton_Click", null, null);
                 Assert.AreEqual(box.Text.IndexOf("EVT12 FAILED") + 1, Field(form, "m_nLastFindStartPosition"));
             }
+            File.Delete(log);
         }
     }
 }

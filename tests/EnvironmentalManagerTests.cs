@@ -43,12 +43,22 @@ namespace Tests
             m_SettingsFiles = new[] { sSettingsFile, sSettingsFile + ".bak" };
             m_SavedSettings = m_SettingsFiles.Select(f => File.Exists(f) ? File.ReadAllBytes(f) : null).ToArray();
 
-            // A stored folder naming "Tracker" is taken as a full path.
-            m_sProfileFolder = Path.Combine(Path.GetTempPath(), "TrackerSSP_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(m_sProfileFolder);
-            Ixmebex.ApplicationSettings.ApplicationSerializer.Open(false).SaveSettingsData("Paths", "SoundSpeedProfiles", m_sProfileFolder);
+            m_sProfileFolder = NewProfileFolder();
 
             m_Tracker = new Mock<ITracker>();
+        }
+
+        /// <summary>
+        /// A new profile folder under the public folder, stored in the settings relative to it as
+        /// the profile readers (004, 083) take it.
+        /// </summary>
+        internal static string NewProfileFolder()
+        {
+            string root = FolderHelper.GetPublicFolderPath();
+            string folder = Path.Combine(root, "SSP_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            Ixmebex.ApplicationSettings.ApplicationSerializer.Open(false).SaveSettingsData("Paths", "SoundSpeedProfiles", folder.Substring(root.Length));
+            return folder;
         }
 
         [TestCleanup]

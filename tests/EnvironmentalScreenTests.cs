@@ -132,9 +132,7 @@ namespace Tests
             string sSettingsFile = FolderHelper.GetPrivateFolderPath() + @"\Ixmebex\" + ProductSettings.InstallName + @"\Config\ApplicationSettings.xml";
             m_SettingsFiles = new[] { sSettingsFile, sSettingsFile + ".bak" };
             m_SavedSettings = m_SettingsFiles.Select(f => File.Exists(f) ? File.ReadAllBytes(f) : null).ToArray();
-            m_sProfileFolder = Path.Combine(Path.GetTempPath(), "TrackerSSP_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(m_sProfileFolder);
-            Ixmebex.ApplicationSettings.ApplicationSerializer.Open(false).SaveSettingsData("Paths", "SoundSpeedProfiles", m_sProfileFolder);
+            m_sProfileFolder = EnvironmentalManagerTests.NewProfileFolder();
 
             m_Manager = new EnvironmentalManager(new Mock<ITracker>().Object);
             m_Manager.SaveSSPFile("Survey.cc", Encoding.ASCII.GetBytes(ProfileText));

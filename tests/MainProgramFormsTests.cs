@@ -76,12 +76,11 @@ namespace Tests
         [TestMethod]
         public void ChangeBackdropForm_ListsTheDxfBackdrops_PreviewsTheCurrent_ApplyHandsBackTheChosenFileAndOffset()
         {
-            // The backdrop folder is the "Paths/Backdrops" setting under the public folder (none
-            // under Mono: then the setting holds the whole path).
+            // The backdrop folder is the "Paths/Backdrops" setting under the public folder.
             ApplicationSerializer settings = ApplicationSerializer.Open(false);
             string previous = settings.GetSettingsData("Paths", "Backdrops");
             string root = FolderHelper.GetPublicFolderPath();
-            string folder = Path.Combine(root.Length > 0 ? root : Path.GetTempPath(), "Backdrops_" + Guid.NewGuid().ToString("N"));
+            string folder = Path.Combine(root, "Backdrops_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             try
             {

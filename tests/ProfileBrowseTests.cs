@@ -36,16 +36,14 @@ namespace Tests
             string sSettingsFile = FolderHelper.GetPrivateFolderPath() + @"\Ixmebex\" + ProductSettings.InstallName + @"\Config\ApplicationSettings.xml";
             string[] settingsFiles = { sSettingsFile, sSettingsFile + ".bak" };
             byte[][] savedSettings = settingsFiles.Select(f => File.Exists(f) ? File.ReadAllBytes(f) : null).ToArray();
-            string sStore = Path.Combine(Path.GetTempPath(), "TrackerSSP_" + Guid.NewGuid().ToString("N"));
+            string sStore = EnvironmentalManagerTests.NewProfileFolder();
             string sImport = Path.Combine(Path.GetTempPath(), "ImportSSP_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(sStore);
             Directory.CreateDirectory(sImport);
             File.WriteAllText(Path.Combine(sImport, "North.cc"), ProfileText, Encoding.ASCII);
             File.WriteAllText(Path.Combine(sImport, "South.pro"), ProfileText, Encoding.ASCII);
             EnvironmentalMainForm form = null;
             try
             {
-                Ixmebex.ApplicationSettings.ApplicationSerializer.Open(false).SaveSettingsData("Paths", "SoundSpeedProfiles", sStore);
                 EnvironmentalManager manager = new EnvironmentalManager(new Mock<ITracker>().Object);
                 Mock<IDeviceProvider> devices = new Mock<IDeviceProvider> { DefaultValue = DefaultValue.Mock };
                 devices.Setup(d => d.GetDevicesByType(It.IsAny<Type>())).Returns(new List<IDevice>());

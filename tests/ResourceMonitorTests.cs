@@ -26,11 +26,11 @@ namespace Tests
             return Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
         }
 
-        static string ProductFolder()
+        internal static string ProductFolder(string product = Product)
         {
             // The folder the CSV file manager builds from 174's (internal) Utilities.
             object publicFolder = typeof(Monitor).Assembly.GetType("Ixmebex.Utilities").GetMethod("GetPublicFolderPath").Invoke(null, null);
-            return publicFolder + "\\Ixmebex\\" + Product + "\\";
+            return publicFolder + "\\Ixmebex\\" + product + "\\";
         }
 
         // Each entry of a zip file as "name=content"; the zip tool's own unzip cannot be used under

@@ -10,7 +10,6 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using Ixmebex;
-using Ixmebex.Helpers;
 using Ixmebex.SystemManager;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 
@@ -39,13 +38,13 @@ namespace Tests
             ResourceMonitorControl.Save(control, new ResourceMonitorControl(DateTime.UtcNow, 1000, DateTime.UtcNow));
 
             string product = "P7Test" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            string productFolder = FolderHelper.GetPublicFolderPath() + "\\Ixmebex\\" + product;
+            string productFolder = ResourceMonitorTests.ProductFolder(product);
             string exe = Path.Combine(Path.GetDirectoryName(typeof(SystemMonitorTray).Assembly.Location), "_SN_ResourceMonitor.exe");
             Process tray = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + product + " CreateNewPerflog") { UseShellExecute = false });
             try
             {
                 // A header and at least one row of counter values, one row per second.
-                for (DateTime end = DateTime.UtcNow.AddSeconds(30); LogLines(productFolder + "\\System\\PerfLogs") < 2; Thread.Sleep(100))
+                for (DateTime end = DateTime.UtcNow.AddSeconds(30); LogLines(productFolder + "System\\PerfLogs") < 2; Thread.Sleep(100))
                     Assert.IsTrue(DateTime.UtcNow < end && !tray.HasExited, "no perf-log rows were written");
 
                 File.Delete(control);

@@ -1,8 +1,9 @@
 /*
  * Tests of the small programs: the performance-log viewer opens a perf log and an event log it is
- * given and zooms to fit, and the debug log viewer loads *.del logs written by WindowsEvent,
- * filters them and finds text in them; both drive the forms' own handlers, so they run under a
- * display (xvfb). The attitude-sensor driver asks a sensor played on a 127.0.0.1 port for its id.
+ * given and zooms to fit, and the debug log viewer, as started with no argument, lists what
+ * WindowsEvent writes to the public folder, filters it and finds text in it; both drive the forms'
+ * own handlers, so they run under a display (xvfb). The attitude-sensor driver asks a sensor
+ * played on a 127.0.0.1 port for its id.
  */
 using System;
 using System.Collections;
@@ -65,13 +66,9 @@ namespace Tests
         }
 
         [TestMethod]
-        public void DebugLogViewer_LoadsWindowsEventLogs_FiltersAndFinds()
+        public void DebugLogViewer_ListsWindowsEventLogsOfThePublicFolder_FiltersAndFinds()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "debuglog_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            const BindingFlags PrivateStatic = BindingFlags.Static | BindingFlags.NonPublic;
-            MethodInfo buildLine = typeof(Ixmebex.Helpers.WindowsEvent).GetMethod("BuildLine", PrivateStatic);
-            MethodInfo appendLine = typeof(Ixmebex.Helpers.WindowsEvent).GetMethod("AppendLine", PrivateStatic);
+            string tag = Guid.NewGuid().ToString("N");
             Exception thrown;
             try
             {
@@ -81,36 +78,36 @@ namespace Tests
             {
                 thrown = ex;
             }
-            object[][] entries =
-            {
-                new object[] { EventLogEntryType.Information, "Started", 0, null },
-                new object[] { EventLogEntryType.Warning, "Link lost", 5, null },
-                new object[] { EventLogEntryType.Error, "Port failed", 7, thrown },
-            };
-            foreach (object[] entry in entries)
-            {
-                string line = (string)buildLine.Invoke(null, new object[] { entry[0], entry[1], entry[2], entry[3], new StackTrace(true) });
-                appendLine.Invoke(null, new object[] { dir + Path.DirectorySeparatorChar, line });
-                System.Threading.Thread.Sleep(5);
-            }
+            Ixmebex.Helpers.WindowsEvent.Log("Started " + tag);
+            System.Threading.Thread.Sleep(5);
+            Ixmebex.Helpers.WindowsEvent.Log("Link lost " + tag, 5, EventLogEntryType.Warning);
+            System.Threading.Thread.Sleep(5);
+            Ixmebex.Helpers.WindowsEvent.Log(thrown, "Port failed " + tag, 7);
 
             Type formType = typeof(Ixmebex.Debug.MainForm);
             using (Ixmebex.Debug.MainForm form = new Ixmebex.Debug.MainForm())
             {
                 ListView view = (ListView)formType.GetField("m_DELView", Private).GetValue(form);
+                TextBox filter = (TextBox)formType.GetField("m_FilterTextBox", Private).GetValue(form);
+                // As MainForm_Load does when started with no argument: the local log folder.
+                string dir = (string)formType.GetMethod("GetLocalLoggingPath", Private).Invoke(form, null);
                 formType.GetField("m_CurrentLogFilesDirectory", Private).SetValue(form, dir);
                 formType.GetMethod("OpenLogFiles", Private).Invoke(form, new object[] { dir });
+
+                // The public log holds other runs' lines too: the tag keeps this run's three.
+                filter.Text = tag;
+                ((CheckBox)formType.GetField("m_FilterSummaryCheckBox", Private).GetValue(form)).Checked = true;
+                formType.GetMethod("m_ApplyFilterButton_Click", Private).Invoke(form, new object[] { null, EventArgs.Empty });
                 Assert.AreEqual(3, view.Items.Count);
                 Assert.AreEqual("Exception", view.Items[0].Text, "newest first; an error with exception text shows as an exception");
                 Assert.AreEqual("Information", view.Items[2].Text);
 
-                ((TextBox)formType.GetField("m_FilterTextBox", Private).GetValue(form)).Text = "link";
-                ((CheckBox)formType.GetField("m_FilterSummaryCheckBox", Private).GetValue(form)).Checked = true;
+                filter.Text = "link lost " + tag;
                 formType.GetMethod("m_ApplyFilterButton_Click", Private).Invoke(form, new object[] { null, EventArgs.Empty });
                 Assert.AreEqual(1, view.Items.Count);
-                Assert.AreEqual("Link lost", ((Ixmebex.Debug.DE)view.Items[0].Tag).Summary);
+                Assert.AreEqual("Link lost " + tag, ((Ixmebex.Debug.DE)view.Items[0].Tag).Summary);
 
-                ((TextBox)formType.GetField("m_FilterTextBox", Private).GetValue(form)).Text = "";
+                filter.Text = tag;
                 formType.GetMethod("m_ApplyFilterButton_Click", Private).Invoke(form, new object[] { null, EventArgs.Empty });
                 Assert.AreEqual(3, view.Items.Count);
 
@@ -120,11 +117,10 @@ namespace Tests
                 int hit = (int)formType.GetField("m_LastFoundListViewItemIndex", Private).GetValue(form);
                 Assert.IsTrue(view.Items[hit].Selected);
                 Ixmebex.Debug.DE found = (Ixmebex.Debug.DE)view.Items[hit].Tag;
-                Assert.AreEqual("Port failed", found.Summary);
+                Assert.AreEqual("Port failed " + tag, found.Summary);
                 StringAssert.Contains(found.Exception, "InvalidOperationException");
                 Assert.AreEqual("7", found.ID);
             }
-            Directory.Delete(dir, true);
         }
 
         [TestMethod]

@@ -3,7 +3,9 @@
  * the key stand-in (B2): no key is attached, so the no-key alarm is raised and nothing is licensed.
  */
 using System;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using Ixmebex;
 using Ixmebex.AlarmModel;
 using Ixmebex.SystemManager;
@@ -46,6 +48,12 @@ namespace Tests
             Assert.AreEqual(JobState.Loaded, jobs.JobState);
             Assert.AreEqual(name, core.GetJobDetails().Name);
             Assert.IsTrue(jobs.SaveJob(false));
+            using (Ixmebex.Debug.MainForm viewer = new Ixmebex.Debug.MainForm())
+            {
+                // The job lies in the public folder that the debug log viewer reads the suite's logs from.
+                string publicFolder = (string)typeof(Ixmebex.Debug.MainForm).GetMethod("GetPublicFolderPath", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(viewer, null);
+                Assert.IsTrue(File.Exists(Path.Combine(publicFolder, "Ixmebex", ProductSettings.InstallName, "Jobs", name, name + ".djf")));
+            }
             jobs.CloseJobOnShutDown();
             Assert.AreEqual(JobState.UnLoaded, jobs.JobState);
             Assert.IsTrue(jobs.LoadJob(name, false));

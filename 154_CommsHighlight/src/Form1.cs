@@ -299,7 +299,7 @@ namespace CommsHighlight
             OperatingSystem os = System.Environment.OSVersion;
             string path = System.Environment.SystemDirectory;
             //系统盘
-            string sysDisk = path.Substring(0, path.IndexOf("\\"));
+            string sysDisk = path.Substring(0, Math.Max(0, path.IndexOf("\\")));
 
             if (os.Version.Major == 6 && os.Version.Minor == 1)
 

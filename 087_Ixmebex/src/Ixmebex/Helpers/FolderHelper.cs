@@ -1,7 +1,8 @@
 /*
- * Root folders of the suite's data. The public folder (the all-users documents folder) holds what
- * users see, such as jobs, archives and the debug logs; the private folder (the common application
- * data folder) holds configuration and internal logs. Both are returned without a trailing
+ * Root folders of the suite's data. The public folder holds what users see, such as jobs, archives
+ * and the debug logs, and is built as the viewers build it: the public documents folder on the
+ * system drive, chosen by the OS version. The private folder (the common application data folder)
+ * holds configuration and internal logs. Both are returned without a trailing
  * backslash, so callers append "\Ixmebex\...". GetFilesAndDateTimeRange lists files by last write
  * time and reports the oldest and newest write times.
  */
@@ -15,7 +16,10 @@ namespace Ixmebex.Helpers
     {
         public static string GetPublicFolderPath()
         {
-            return Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments).TrimEnd('\\', '/');
+            Version version = Environment.OSVersion.Version;
+            string drive = Environment.SystemDirectory.Substring(0, Math.Max(0, Environment.SystemDirectory.IndexOf('\\')));
+            return version.Major >= 6 ? drive + @"\Users\Public\Documents"
+                : version.Major == 5 && version.Minor >= 1 ? drive + @"\Documents and Settings\All Users\Documents" : "";
         }
 
         public static string GetPrivateFolderPath()
