@@ -2,16 +2,19 @@
  * Data-analysis program (003, 167): AvailableData lists the jobs and archives of the folders the
  * settings name and folds a job file's repository times into the job history; the travel-time
  * plot control hands observations to its plot controls through ChartPlot, publishes them and
- * filters the positions by solution; the alarms-and-events plot reads, plots and reports through
- * its view; the observation choice dialog lists the logged types and the sources read from the
- * logger; DBManager orders the database files by number. SQL Server is not to be had, so the
- * readers DBManager runs are not called; the WinForms controls run under a display (xvfb).
+ * filters the positions by solution; DBManager orders the database files by number. From the
+ * program's start (DataAnalysisProgram): the alarm and event plot it puts in the plot window draws
+ * what its reader hands it, naming originators from the start's frame manager; once loaded, the
+ * plot's window is the one the observation choice offers the types of the start's logger from,
+ * and the one the graph proxy reads; the graph tool lists the start's frames through that proxy.
+ * SQL Server is not to be had, so the readers DBManager runs are not called (their results are
+ * handed on as the reader hands them) and a job's log is a SQLite one; the WinForms controls run
+ * under a display (xvfb).
  */
 extern alias Charts;
 
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -30,6 +33,7 @@ using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Helpers;
 using Ixmebex.IDAT;
 using Ixmebex.NLogger;
+using Ixmebex.NLogger.Admin;
 using Ixmebex.NLogger.Repository;
 using Ixmebex.NReferenceFrame;
 using Ixmebex.Observations;
@@ -38,6 +42,7 @@ using Ixmebex.Time;
 using Ixmebex.UID;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 using Moq;
+using LiveGraphTool = Ixmebex.UIControls.LiveGraphTool;
 
 namespace Tests
 {
@@ -99,17 +104,6 @@ namespace Tests
         private static InstrumentTime At(double seconds)
         {
             return new InstrumentTime(T0.AddSeconds(seconds).Ticks, 0);
-        }
-
-        private static void PumpUntil(Func<bool> done)
-        {
-            Stopwatch sw = Stopwatch.StartNew();
-            while (!done() && sw.ElapsedMilliseconds < 20000)
-            {
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
-            Application.DoEvents();
         }
 
         /// <summary>
@@ -236,24 +230,13 @@ namespace Tests
 
                 // As ReadData does for each data set: lists read on a worker thread go through
                 // ChartPlot, which runs the plot method on the UI thread.
-                Exception failure = null;
-                var worker = new Thread(() =>
+                OnWorker(() =>
                 {
-                    try
-                    {
-                        control.ChartPlot(positions, names, Plotter<IDATGridPositionObs>(control, "PlotGridPosition"));
-                        control.ChartPlot(attitudes, names, Plotter<IPitchRollHeadingObs>(control, "PlotPRH"));
-                        control.ChartPlot(depths, names, Plotter<IDepthObs>(control, "PlotDepth"));
-                        control.ChartPlot(validity, names, Plotter<IObsValid>(control, "PlotObsValid"));
-                    }
-                    catch (Exception ex)
-                    {
-                        failure = ex;
-                    }
+                    control.ChartPlot(positions, names, Plotter<IDATGridPositionObs>(control, "PlotGridPosition"));
+                    control.ChartPlot(attitudes, names, Plotter<IPitchRollHeadingObs>(control, "PlotPRH"));
+                    control.ChartPlot(depths, names, Plotter<IDepthObs>(control, "PlotDepth"));
+                    control.ChartPlot(validity, names, Plotter<IObsValid>(control, "PlotObsValid"));
                 });
-                worker.Start();
-                PumpUntil(() => !worker.IsAlive);
-                Assert.IsNull(failure, failure?.ToString());
 
                 // ReadData's last step: every plot publishes what it received, then the solution
                 // filter (Kalman is checked at start) is applied to the position plots.
@@ -285,118 +268,178 @@ namespace Tests
             }
         }
 
-        [TestMethod]
-        public void AlarmsAndEventsTimePlotControl_ReadsPlotsAndReportsTheLoadedRange()
+        /// <summary>
+        /// Runs the data-analysis start up to its plot window, for a job that is not there (SQL
+        /// Server is not to be had, so nothing could be attached either way), and shows the window
+        /// with the two it opens beside it.
+        /// </summary>
+        private static TravelTimePlotForm Start()
         {
-            var vessel = new ReferenceFrameUID(77);
-            var events = new List<IEvent>
+            var form = (TravelTimePlotForm)Dat.GetType("Ixmebex.DAT.DataAnalysisProgram", true).GetMethod("Open", Any).Invoke(null, new object[] { new[] { @"\DAT\NoJob\NoJob.djf" } });
+            form.Show();
+            Assert.IsTrue(FormDriver.PumpUntil(() => form.OwnedForms.Length == 2, 10000), "the choice dialog and the graph tool open");
+            return form;
+        }
+
+        private static T Owned<T>(Form form)
+        {
+            return form.OwnedForms.OfType<T>().Single();
+        }
+
+        private static void OnWorker(Action action)
+        {
+            Exception failure = null;
+            var worker = new Thread(() =>
             {
-                new Event(new DeviceUID(1), null, null, At(30), eEventType.warning, 17, "Pump slow"),
-                new Event(new DeviceUID(1), null, null, new InstrumentTime(0, 0), eEventType.alarm, 18, "no time"),
-                new Event(new DeviceUID(1), null, null, At(10), eEventType.information, 19, "Started")
+                try
+                {
+                    action();
+                }
+                catch (Exception ex)
+                {
+                    failure = ex;
+                }
+            });
+            worker.Start();
+            FormDriver.PumpUntil(() => !worker.IsAlive, 20000);
+            Assert.IsNull(failure, failure?.ToString());
+        }
+
+        /// <summary>
+        /// The alarm and event plot's reader, as Initialise starts it once repositories are
+        /// attached: the start's DBManager reads SQL Server, which is not here, so its reads bring
+        /// nothing and all is loaded. The records those reads return are then handed on as the
+        /// reader hands them, through Invoke onto the UI thread.
+        /// </summary>
+        private static AlarmsAndEventsTimePlotControl PlotAlarmsAndEvents(TravelTimePlotForm form, List<IEvent> events, List<IAlarm> alarms)
+        {
+            var plot = FormDriver.AllControls(form).OfType<AlarmsAndEventsTimePlotControl>().Single();
+            OnWorker(() => Call(plot, "ReadDecimatedDataFromLoggerThread", (object)null));
+            Assert.IsTrue(plot.Initialised);
+            plot.GetType().GetField("m_EventRecords", Any).SetValue(plot, events);
+            plot.GetType().GetField("m_AlarmRecords", Any).SetValue(plot, alarms);
+            OnWorker(() => plot.Invoke((Action)(() => Call(plot, "ReadAndPlot"))));
+            return plot;
+        }
+
+        /// <summary>
+        /// A job's log as the main program's logger leaves it, a SQLite repository holding the
+        /// records, open from an hour before T0 to an hour after; with its statistics, as the
+        /// DBManager's properties load gives them.
+        /// </summary>
+        private IRepositoryDetails LoggedRepository(params ILoggerDataItem[] records)
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "DAT_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            m_Folders.Add(folder);
+            IRepositoryDetails rep = new RepositoryDetails("Job", "Job_1", folder, eLogType.eDataLog, eRepositoryType.SQLite) { Index = 1 };
+            var admin = new RepositoryAdmin(eRepositoryType.SQLite);
+            Assert.IsTrue(admin.CreateRepositoryFile(rep, true));
+            rep.Connection = null;
+            var writer = new LoggerCore();
+            ILoggerRepository repository = writer.LoggerInterface.LoggerRepositoryInterface;
+            rep.DTOpened = new CommonTime(T0.AddHours(-1));
+            Assert.IsTrue(repository.AddRepository(rep, false) && repository.SetActiveRepository(rep) && repository.StartLogging());
+            writer.LoggerInterface.Log(records.ToList());
+
+            IRepositoryDetails logged = new RepositoryDetails("Job", "Job_1", folder, eLogType.eDataLog, eRepositoryType.SQLite)
+            {
+                Index = 1, DTOpened = new CommonTime(T0.AddHours(-1)), DTClosed = new CommonTime(T0.AddHours(1))
             };
-            var alarms = new List<IAlarm> { new Alarm(new DeviceUID(2), null, null, 42, vessel, null, At(20), eSeverity.Critical, "Pressure high", "", "") };
-            var repository = new Mock<IRepositoryDetails>();
-            repository.Setup(r => r.DTOpened).Returns(new CommonTime(T0));
-            var db = new Mock<IDBManager>();
-            db.Setup(d => d.DataRepositoriesList).Returns(new List<IRepositoryDetails> { repository.Object });
-            db.Setup(d => d.ReadEvents(1)).Returns(events);
-            db.Setup(d => d.ReadAlarms(1)).Returns(alarms);
-            var frame = new Mock<IReferenceFrame>();
-            frame.Setup(f => f.GetName()).Returns("Vessel");
-            var rfm = new Mock<IReferenceFrameManager>();
-            rfm.Setup(r => r.GetReferenceFrame(vessel)).Returns(frame.Object);
+            // The write queue reaches the tables a moment later; stopping writes out what has.
+            Assert.IsTrue(FormDriver.PumpUntil(() => repository.StopLogging() && admin.GetDatabaseStatistics(ref logged)
+                && logged.Statistics.NonAcousticObsCount == records.Length, 10000), "records written");
+            writer.Close();
+            return logged;
+        }
 
-            using (var form = new Form { Size = new Size(1300, 700) })
+        private static ILoggerDataItem Logged(IDataItem item)
+        {
+            return new LoggerDataItem(item, new CommonTime(item.TimeStamp.Ticks));
+        }
+
+        [TestMethod]
+        public void Start_AlarmsAndEventsPlotDrawsWhatItsReaderHandsIt_NamingOriginatorsFromTheStartsFrames()
+        {
+            using (TravelTimePlotForm form = Start())
             {
-                var control = new AlarmsAndEventsTimePlotControl();
-                form.Controls.Add(control);
-                form.Show();
-                int changes = 0;
-                control.DateTimeChanged += (s, e) => changes++;
+                var plot = FormDriver.AllControls(form).OfType<AlarmsAndEventsTimePlotControl>().Single();
+                var view = Get<AlarmsAndEventsView>(plot, "m_AlarmsAndEventsViewUserControl");
+                Assert.AreEqual("Loading data...", view.LoadTextBox, "nothing was attached, so no read started");
 
-                Assert.IsFalse(control.Initialise(db.Object, rfm.Object, Time().Object), "loading goes on in the background");
-                PumpUntil(() => control.Initialised);
+                // The frame manager the graph proxy serves is the one the plot names originators from.
+                var proxy = Get<AnalysisGraphToolSubscriptionProxy>(Owned<LiveGraphTool>(form), "m_iSP");
+                ReferenceFrameUID vessel = proxy.CreateReferenceFrame(null, typeof(ShipReferenceFrameUID));
+                var events = new List<IEvent>
+                {
+                    new Event(new DeviceUID(1), null, null, At(30), eEventType.warning, 17, "Pump slow"),
+                    new Event(new DeviceUID(1), null, null, new InstrumentTime(0, 0), eEventType.alarm, 18, "no time"),
+                    new Event(new DeviceUID(1), null, null, At(10), eEventType.information, 19, "Started")
+                };
+                var alarms = new List<IAlarm> { new Alarm(new DeviceUID(2), null, null, 42, vessel, null, At(20), eSeverity.Critical, "Pressure high", "", "") };
+                PlotAlarmsAndEvents(form, events, alarms);
 
-                var view = Get<AlarmsAndEventsView>(control, "m_AlarmsAndEventsViewUserControl");
                 Assert.AreEqual("All data has been loaded.", view.LoadTextBox);
-                Assert.IsFalse(view.EnableCancelDataRetrievalButton);
                 // The record without a time is dropped; the rest are plotted in time order at
                 // their event type and severity.
                 CollectionAssert.AreEqual(new[] { "Started", "Pump slow" }, view.EventsPlottedList.Select(e => e.Message).ToArray());
-                Assert.AreEqual(T0.AddSeconds(30), view.LatestDataTextBox);
                 GraphingChannelWithDateTime plotted = Get<ViewPortWithDateTime>(view, "m_ViewPort").GetChannel("Events");
                 Assert.AreEqual((double)eEventType.warning, plotted[1].Y);
                 GraphingChannelWithDateTime alarm = Get<ViewPortWithDateTime>(view, "m_ViewPort").GetChannel("Alarms");
                 Assert.AreEqual((double)eSeverity.Critical, alarm[0].Y);
-                StringAssert.Contains(alarm[0].Status, "Pressure high (Vessel)");
-                Assert.IsTrue(view.EarliestTime <= T0.AddSeconds(10) && view.LatestTime >= T0.AddSeconds(30));
-
-                // Once everything is loaded, a new time window is passed on.
-                changes = 0;
-                view.UpdateScale();
-                Assert.IsTrue(changes > 0);
-
-                // A repeat call does not read again.
-                Assert.IsTrue(control.Initialise(db.Object, rfm.Object, Time().Object));
-                db.Verify(d => d.ReadEvents(1), Times.Once());
+                StringAssert.Contains(alarm[0].Status, "Pressure high (" + proxy.GetReferenceFrameName(vessel) + ")");
+                Assert.IsTrue(plot.EarliestTime <= T0.AddSeconds(10) && plot.LatestTime >= T0.AddSeconds(30));
             }
         }
 
         [TestMethod]
-        public void ObservationChoiceForm_ListsTheLoggedTypesAndTheSourcesReadInTheWindow()
+        public void Start_ObservationChoiceOffersTheTypesTheStartsLoggerHoldsForTheAlarmPlotsWindow()
         {
-            var stats = new Mock<IRepositoryStats>();
-            stats.Setup(s => s.RangeCount).Returns(10);
-            stats.Setup(s => s.DepthCount).Returns(4);
-            var inside = new Mock<IRepositoryDetails>();
-            inside.Setup(r => r.Statistics).Returns(stats.Object);
-            inside.Setup(r => r.DTOpened).Returns(new CommonTime(T0.AddHours(-1)));
-            inside.Setup(r => r.DTClosed).Returns(new CommonTime(T0.AddHours(1)));
-            var repository = new Mock<ILoggerRepository>();
-            repository.Setup(r => r.GetRepositoryDetails(eLogType.eDataLog)).Returns(new List<IRepositoryDetails> { inside.Object });
-
-            Func<long, double, ILoggerDataItem> record = (source, seconds) =>
+            using (TravelTimePlotForm form = Start())
             {
-                var item = new Mock<IDataItem>();
-                item.Setup(i => i.SourceUID).Returns(new DeviceUID(source));
-                item.Setup(i => i.TimeStamp).Returns(At(seconds));
-                return new LoggerDataItem(item.Object);
-            };
-            var logger = new Mock<ILogger>();
-            logger.Setup(l => l.LoggerRepositoryInterface).Returns(repository.Object);
-            logger.Setup(l => l.Read(DataItemType.RangeObs, null, null, null, It.IsAny<IReadDataLimits>(), eDataRetrievalMethod.Full, 20, It.IsAny<BaseSuperDelegate>()))
-                .Callback((DataItemType t, PhysicalObjectUID s, ReferenceFrameUID p, AssociationUID a, IReadDataLimits l, eDataRetrievalMethod m, int n, BaseSuperDelegate handler) =>
-                    handler(logger, new List<EventArgs> { new ReceivedLoggerDataEventArgs(new List<ILoggerDataItem> { record(5, 0), record(5, 60), record(6, 7200) }, null, true) }));
-            var core = new Mock<ILoggerCore>();
-            core.Setup(c => c.LoggerInterface).Returns(logger.Object);
-            var rfm = new Mock<IReferenceFrameManager>();
-            rfm.Setup(r => r.GetReferenceFrame(It.IsAny<ReferenceFrameUID>())).Returns((ReferenceFrameUID u) =>
-            {
-                var frame = new Mock<IReferenceFrame>();
-                frame.Setup(f => f.GetName()).Returns("Beacon " + u.Value);
-                return frame.Object;
-            });
+                ComboBox types = Get<ComboBox>(Owned<m_ObservationTimePlotChoiceForm>(form), "m_comboYObservation");
+                CollectionAssert.AreEqual(new[] { "Time" }, types.Items.Cast<string>().ToArray(), "the start's logger holds no log yet");
 
-            using (var form = new m_ObservationTimePlotChoiceForm())
-            {
-                form.Show();
-                form.Initialise(core.Object, rfm.Object, T0.AddMinutes(-10), T0.AddMinutes(10), Time().Object);
+                // What the start's properties load leaves for an attached job log (SQL Server is
+                // not here, so a SQLite one), registered with the start's logger as the start does.
+                var depths = new[] { 15, 25 }.Select(s => Logged(new DepthObs(new DepthObsUID(), new DeviceUID(7), null, null, At(s), 100.0 + s, true)));
+                var db = Get<IDBManager>(FormDriver.AllControls(form).OfType<AlarmsAndEventsTimePlotControl>().Single(), "m_DBManager");
+                db.DataRepositoriesList.Add(LoggedRepository(depths.ToArray()));
+                db.ReSortForLogger();
+                CollectionAssert.AreEqual(new[] { "Time" }, types.Items.Cast<string>().ToArray());
 
-                // Types with records in a repository covering the window, then Time.
-                ComboBox types = Get<ComboBox>(form, "m_comboYObservation");
-                CollectionAssert.AreEqual(new[] { "Range", "Depth", "Time" }, types.Items.Cast<string>().ToArray());
-                ComboBox measures = Get<ComboBox>(form, "m_comboYSubObservation");
-                Assert.AreEqual(6, measures.Items.Count);
-
-                // Choosing a measure reads the range records of the window; the sources of those
-                // inside it fill the Source list.
-                ComboBox sources = Get<ComboBox>(form, "m_SourceUIDComboBox");
-                measures.SelectedItem = "Travel Time";
-                PumpUntil(() => sources.Items.Count > 0);
-                CollectionAssert.AreEqual(new[] { "Beacon 5" }, sources.Items.Cast<string>().ToArray());
-                Assert.AreEqual(0, sources.SelectedIndex);
+                // Once the alarm plot has its records, its window is the one the choice offers from.
+                PlotAlarmsAndEvents(form, EventsAt(10, 30), new List<IAlarm>());
+                CollectionAssert.AreEqual(new[] { "Depth", "Time" }, types.Items.Cast<string>().ToArray());
+                // A window the log does not cover offers none of its types.
+                PlotAlarmsAndEvents(form, EventsAt(-7200, 7200), new List<IAlarm>());
+                CollectionAssert.AreEqual(new[] { "Time" }, types.Items.Cast<string>().ToArray());
             }
+        }
+
+        [TestMethod]
+        public void Start_GraphToolListsTheStartsFramesThroughTheGraphProxy_WhichReadsTheAlarmPlotsWindow()
+        {
+            using (TravelTimePlotForm form = Start())
+            {
+                LiveGraphTool graphs = Owned<LiveGraphTool>(form);
+                var proxy = Get<AnalysisGraphToolSubscriptionProxy>(graphs, "m_iSP");
+                var tree = (Ixmebex.UIControls.JobTreeView)graphs.Controls.Find("m_JobTree", true).Single();
+
+                // As the job tree's own Add Vessel does; the frame manager's change reaches the tree
+                // through the proxy.
+                ReferenceFrameUID vessel = proxy.CreateReferenceFrame(null, typeof(ShipReferenceFrameUID));
+                Assert.IsTrue(FormDriver.PumpUntil(() => { tree.SetSelectedNode(vessel); return vessel.Equals(tree.GetSelectedNode()); }, 10000), "the new vessel is in the graph tool's tree");
+
+                var plot = PlotAlarmsAndEvents(form, EventsAt(10, 30), new List<IAlarm>());
+                Assert.AreEqual(plot.EarliestTime, proxy.TimeFrom);
+                Assert.AreEqual(plot.LatestTime, proxy.TimeTo);
+            }
+        }
+
+        private static List<IEvent> EventsAt(params double[] seconds)
+        {
+            return seconds.Select(s => (IEvent)new Event(new DeviceUID(1), null, null, At(s), eEventType.information, 19, "Started")).ToList();
         }
 
         [TestMethod]

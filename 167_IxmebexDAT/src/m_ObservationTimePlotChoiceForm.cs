@@ -116,6 +116,12 @@ namespace Ixmebex.DAT
             m_comboYObservation.Items.Clear();
             m_PickerStartTime.Value = startTime;
             m_PickerEndTime.Value = endTime;
+            // Totals from an earlier window are dropped, so only types logged for this one are offered.
+            m_RangeObsDataCount = m_BatteryObsDataCount = m_LatLongObsDataCount = m_AccelerationObsDataCount = m_DepthObsDataCount =
+                m_DisplacementObsDataCount = m_DXMatrixObsDataCount = m_GPSLatLongObsDataCount = m_GridPositionObsDataCount = m_HeadingObsDataCount =
+                m_LBLRangeObsDataCount = m_MUSBLObsDataCount = m_NavigationQualityObsDataCount = m_PitchRollObsDataCount = m_PitchRollHeadingObsDataCount =
+                m_PressureObsDataCount = m_SalinityObsDataCount = m_SoundSpeedObsDataCount = m_SpeedObsDataCount = m_TemperatureObsDataCount =
+                m_USBLRangeObsDataCount = m_WaterCurrentObsDataCount = m_VelocityObsDataCount = 0;
 
             if (m_LogCore != null)
             {

@@ -2,7 +2,8 @@
  * Reads the most recent logged record of a given type and source through an ITracker
  * implementation whose constructor builds a geodesy, reference frame, filter and observation
  * manager around it. Each manager is created with this tracker (and, apart from geodesy, the
- * caller's time provider) before they are wired to each other. The logger read is asynchronous:
+ * caller's time provider) before they are wired to each other; the offline device provider
+ * (DummyDeviceManager) is the reference frame manager's. The logger read is asynchronous:
  * GetLastSQLDatabaseRecord clears a shared list, starts the read with ReadDataHandler as its
  * callback, then blocks on an AutoResetEvent that the handler sets after copying the returned
  * items into that list. The event, alarm and logging members accept calls and do nothing.
@@ -95,6 +96,8 @@ namespace Ixmebex.DAT
             m_ObservationManager.ReferenceFrameManagerInterface = m_ReferenceFrameManager;
             m_ObservationManager.GeodesyManagerInterface = m_GeodesyManager;
             m_FilterManager.ReferenceFrameManagerInterface = m_ReferenceFrameManager;
+            m_IDeviceProvider = new DummyDeviceManager();
+            m_ReferenceFrameManager.DeviceProviderInterface = m_IDeviceProvider;
         }
 
         public LevelledReaderWriterLockSlim NMathRWLock { get { return m_NMathRWLock; } }
