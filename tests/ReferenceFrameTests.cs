@@ -4,21 +4,17 @@
  * job's frame tree is created (world, DP reference waypoint, vessel); a waypoint is added,
  * reparented and deleted with the matching events; the transformation between two frames gives
  * the offset and heading that were set; the job UID tree holds the new frame; the tree saved to
- * job XML loads back equal; a depth threshold raises its tracker alarm when the monitored object
- * crosses it and clears it only past the hysteresis band.
+ * job XML loads back equal (the depth threshold's alarm is tested from the system manager core,
+ * in SystemManagerCoreTests).
  */
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Ixmebex;
-using Ixmebex.AlarmModel;
 using Ixmebex.DeviceManager.Interface;
-using Ixmebex.Filters;
 using Ixmebex.Helpers;
 using Ixmebex.NReferenceFrame;
 using Ixmebex.NTracker;
-using Ixmebex.Observations;
-using Ixmebex.Tracking;
 using Ixmebex.Time;
 using Ixmebex.UID;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
@@ -148,50 +144,6 @@ namespace Tests
             BaseUIDNode node = tree.FindNodeByTreeUID(wp);
             Assert.IsNotNull(node);
             Assert.AreEqual("Target", node.Name);
-        }
-
-        [TestMethod]
-        public void DepthThresholdRaisesAndClearsWithHysteresis()
-        {
-            Mock<ITracker> tracker = new Mock<ITracker> { DefaultValue = DefaultValue.Mock };
-            ReferenceFrameManager rfm = NewManager(tracker);
-            rfm.New();
-            ReferenceFrameUID world = World(rfm);
-            ReferenceFrameUID vessel = rfm.GetAllReferenceFrames().First(uid => uid is ShipReferenceFrameUID);
-            ReferenceFrameUID monitored = rfm.Create(world, typeof(WayPointReferenceFrameUID));
-            ReferenceFrameUID thresholdUID = rfm.Create(world, typeof(WayPointReferenceFrameUID));
-            ReferenceFrame threshold = (ReferenceFrame)rfm.GetReferenceFrame(thresholdUID);
-            threshold.SetDepthThresholdAlarmEnabled(true);
-            threshold.SetDepthThresholdMonitoredObjectUID(monitored);
-            threshold.SetDepthThreshold(40.0);
-            threshold.SetDepthThresholdHysteresis(1.0);
-            threshold.SetDepthThresholdTransition(DepthThresholdTransition.Falling);
-
-            Action<double> depth = d => threshold.DepthThresholdMonitoredObjectReferenceFramePositionChanged(rfm, new List<EventArgs>
-            {
-                new ReferenceFramePositionChangedEventArgs(new GridPositionObs { ParentUID = monitored, Z = -d, ZValid = true }, vessel, false, false, null)
-            });
-            Func<Times, bool> raised = times =>
-            {
-                try { tracker.Verify(t => t.RaiseAlarm(thresholdUID, eTrackerAlarms.DepthThresholdCrossing, It.IsAny<eSeverity>(), It.IsAny<List<string>>()), times); return true; }
-                catch (MockException) { return false; }
-            };
-            Func<Times, bool> cleared = times =>
-            {
-                try { tracker.Verify(t => t.ClearAlarm(thresholdUID, eTrackerAlarms.DepthThresholdCrossing), times); return true; }
-                catch (MockException) { return false; }
-            };
-
-            depth(30.0);
-            Assert.IsTrue(raised(Times.Never()));
-            depth(40.5);
-            Assert.IsTrue(raised(Times.Once()));
-            Assert.IsTrue(threshold.GetDepthThresholdAlarmSet());
-            depth(39.5);
-            Assert.IsTrue(cleared(Times.Never()));
-            depth(38.5);
-            Assert.IsTrue(cleared(Times.Once()));
-            Assert.IsFalse(threshold.GetDepthThresholdAlarmSet());
         }
     }
 }
