@@ -3,6 +3,7 @@
  * the key stand-in (B2): no key is attached, so the no-key alarm is raised and nothing is licensed.
  * A frame carried past a waypoint's depth threshold raises the tracker's alarm in the core's alarm
  * manager, and clears it past the hysteresis band; a tracker event reaches the event subscribers.
+ * Scheduler settings saved with a job load back changed.
  */
 using System;
 using System.IO;
@@ -10,6 +11,7 @@ using System.Linq;
 using System.Reflection;
 using System.Collections.Generic;
 using System.Threading;
+using System.Xml;
 using Ixmebex;
 using Ixmebex.AlarmModel;
 using Ixmebex.EventModel;
@@ -19,6 +21,7 @@ using Ixmebex.NReferenceFrame;
 using Ixmebex.NTracker;
 using Ixmebex.Observations;
 using Ixmebex.Filters;
+using Ixmebex.Scheduler;
 using Ixmebex.SystemManager;
 using Ixmebex.Tracking;
 using Ixmebex.UID;
@@ -146,6 +149,36 @@ namespace Tests
                 jobs.CloseJobOnShutDown();
                 jobs.DeleteJobSynchronous(name);
             }
+        }
+
+        [TestMethod]
+        public void SchedulerSettings_SavedWithTheJob_LoadBackChanged()
+        {
+            JobFileManager jobs = (JobFileManager)s_Core.GetJobFileManager();
+            IArchive scheduler = ((SchedulerCore)s_Core.SchedulerCore).GetArchive();
+            ISchedulerConfig config = s_Core.SchedulerCore.GetIFSchedulerConfig();
+            string name = "SmcSched" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            jobs.NewJob(name, "34", false);
+            // Ping stacking and fast start change as a standby takes them from its master's job;
+            // the time-sync window as the main window and remote control set it.
+            Action<bool, double> set = (on, window) =>
+            {
+                scheduler.UpdateFromXML("<SchedulerCore PingStacking=\"" + on + "\" AllowFastStart=\"" + on + "\" />");
+                config.TimeSyncWindowSeconds = window;
+            };
+            set(false, 4.5);
+            Assert.IsTrue(jobs.SaveJob(false));
+            jobs.CloseJobOnShutDown();
+            set(true, 2.0);
+
+            Assert.IsTrue(jobs.LoadJob(name, false));
+            XmlDocument loaded = new XmlDocument();
+            loaded.LoadXml(scheduler.SaveToXML());
+            Assert.AreEqual("False", loaded.DocumentElement.GetAttribute("PingStacking"));
+            Assert.AreEqual("False", loaded.DocumentElement.GetAttribute("AllowFastStart"));
+            Assert.AreEqual(4.5, config.TimeSyncWindowSeconds, 1e-9);
+            jobs.CloseJobOnShutDown();
+            jobs.DeleteJobSynchronous(name);
         }
     }
 }

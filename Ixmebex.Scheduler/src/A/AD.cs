@@ -1,6 +1,7 @@
 /*
  * Stand-in for the scheduler's hidden string table, which no part holds. Each entry is returned
- * as its own number in text (the entry's number, invariant culture), so no entry is decoded.
+ * as the letter A followed by its own number (invariant culture), so no entry is decoded and each
+ * can still serve as an XML name, a thread name or a resource name.
  */
 using System.Globalization;
 
@@ -10,7 +11,7 @@ namespace A
     {
         public static string B(int n)
         {
-            return n.ToString(CultureInfo.InvariantCulture);
+            return "A" + n.ToString(CultureInfo.InvariantCulture);
         }
     }
 }
