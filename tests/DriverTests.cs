@@ -241,7 +241,7 @@ namespace Tests
                                       TimeSpan.FromSeconds(10), 0.0, double.NaN, double.NaN, double.NaN, false);
         }
 
-        private static string Nmea(string sSentence)
+        internal static string Nmea(string sSentence)
         {
             return sSentence + DataFormatters.GetNMEAChecksumString(sSentence);
         }
@@ -249,7 +249,7 @@ namespace Tests
         /// <summary>
         /// The instrument's end of a UDP link on 127.0.0.1; PortName is the device's side of it.
         /// </summary>
-        private sealed class Instrument : IDisposable
+        internal sealed class Instrument : IDisposable
         {
             private readonly UdpClient m_Socket = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
             private readonly int m_nDevicePort;

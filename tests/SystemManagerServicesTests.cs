@@ -1,7 +1,8 @@
 /*
  * Tests of the system manager and its services: start-up composition and the security key (B1,
- * B2), remote control (B17), the dual-redundancy role decision and its 127.0.0.1 link (B18), the
- * NMEA guidance output (B19), and the job file manager's save, close and reload.
+ * B2), remote control (B17), the dual-redundancy role decision and its 127.0.0.1 link (B18), and
+ * the job file manager's save, close and reload. The NMEA guidance output (B19) is tested on the
+ * program's path in ShipMovedByGpsTests.
  */
 using System;
 using System.Collections.Generic;
@@ -15,17 +16,12 @@ using System.Xml;
 using Ixmebex;
 using Ixmebex.AlarmModel;
 using Ixmebex.Communication;
-using Ixmebex.DeviceManager.GuidanceInterface;
 using Ixmebex.DeviceManager.Interface;
-using Ixmebex.DeviceManager.RMBInterface;
-using Ixmebex.FilterMgr;
 using Ixmebex.Generic.DataTypes.Primitives;
-using Ixmebex.Geodesy;
 using Ixmebex.Helpers;
 using Ixmebex.IBase;
 using Ixmebex.NReferenceFrame;
 using Ixmebex.NTracker;
-using Ixmebex.Observations;
 using Ixmebex.SystemManager;
 using Ixmebex.Time;
 using Ixmebex.UID;
@@ -174,85 +170,6 @@ namespace Tests
                 }
                 server.Stop();
             }
-        }
-
-        #endregion
-
-        #region B19 NMEA guidance output
-
-        private delegate bool UtmToLatLong(double northings, double eastings, out double latitude, out double longitude);
-
-        [TestMethod]
-        public void Nmea_BwcSentenceForShipAndWaypoint()
-        {
-            ReferenceFrameUID ship = new ReferenceFrameUID(101);
-            ReferenceFrameUID waypoint = new ReferenceFrameUID(202);
-            GuidanceDeviceUID guidanceUid = new GuidanceDeviceUID();
-
-            Mock<IReferenceFrameManager> frames = new Mock<IReferenceFrameManager>();
-            frames.Setup(f => f.GetTopMostReferenceFrameFromDevice(It.IsAny<DeviceUID>())).Returns(ship);
-            ReferenceFrameUID world;
-            frames.Setup(f => f.IsPositionableInWorldFrame(It.IsAny<ReferenceFrameUID>(), out world)).Returns(true);
-            frames.Setup(f => f.GetReferenceFrame(ship)).Returns(Frame("Ship", 0.0, 0.0).Object);
-            frames.Setup(f => f.GetReferenceFrame(waypoint)).Returns(Frame("WP1", 1.0, 0.0).Object);
-
-            Mock<IGeodesyManager> geodesy = new Mock<IGeodesyManager>();
-            double lat, lon;
-            geodesy.Setup(g => g.ConvertUTMtoLatLongUsingCurrentUTMZone(It.IsAny<double>(), It.IsAny<double>(), out lat, out lon))
-                .Returns(new UtmToLatLong((double n, double e, out double la, out double lo) => { la = n; lo = e; return true; }));
-
-            BaseSuperDelegate positionHandler = null;
-            Mock<IFilterManager> filters = new Mock<IFilterManager>();
-            filters.Setup(f => f.SubscribeTo_ReferenceFramePositionChanged(It.IsAny<BaseSuperDelegate>(), It.IsAny<long>(), waypoint, ship, It.IsAny<string>()))
-                .Callback<BaseSuperDelegate, long, ReferenceFrameUID, ReferenceFrameUID, string>((d, r, a, b, n) => positionHandler = d).Returns(true);
-
-            Mock<ITracker> tracker = new Mock<ITracker>();
-            tracker.Setup(t => t.ReferenceFrameManagerInterface).Returns(frames.Object);
-            tracker.Setup(t => t.FilterManagerInterface).Returns(filters.Object);
-            tracker.Setup(t => t.GeodesyManagerInterface).Returns(geodesy.Object);
-
-            TimeProvider time = new TimeProvider();
-            Mock<ISystemManagerCore> sm = new Mock<ISystemManagerCore>();
-            sm.Setup(s => s.TimeProvider).Returns(time);
-
-            GuidanceProperties props = new GuidanceProperties();
-            props.Enabled = true;
-            props.DestinationWayPointUID = waypoint;
-            List<string> sent = new List<string>();
-            Mock<IGuidance> guidance = new Mock<IGuidance>();
-            guidance.Setup(g => g.GetProperties()).Returns(props);
-            guidance.Setup(g => g.TransmitData(It.IsAny<string>())).Callback<string>(sent.Add);
-            guidance.As<IDevice>().Setup(d => d.UID).Returns(guidanceUid);
-
-            SystemStatus.NMEA_BWC bwc = new SystemStatus.NMEA_BWC(sm.Object, tracker.Object, guidance.Object);
-            bwc.JobFinishLoading("Job");
-            Assert.IsNotNull(positionHandler, "the output follows the waypoint relative to the ship");
-
-            Mock<IGridPositionObs> position = new Mock<IGridPositionObs>();
-            position.Setup(p => p.TimeStamp).Returns(PCInstrumentTime.Now);
-            position.Setup(p => p.ParentUID).Returns(waypoint);
-            positionHandler(this, new List<EventArgs> { new Ixmebex.Filters.ReferenceFramePositionChangedEventArgs(position.Object, ship, false, false, time) });
-
-            Assert.AreEqual(1, sent.Count);
-            StringAssert.StartsWith(sent[0], "$SNBWC,");
-            string[] fields = sent[0].TrimEnd('*').Split(',');
-            Assert.AreEqual("0.0", fields[6], "due north of the ship");
-            Assert.AreEqual("T", fields[7]);
-            Assert.AreEqual(60.0, double.Parse(fields[10], System.Globalization.CultureInfo.InvariantCulture), 0.5, "one degree of latitude is about 60 nautical miles");
-            Assert.AreEqual("N", fields[11]);
-            Assert.AreEqual("WP1", fields[12]);
-
-            // The same position time again is a duplicate and sends nothing.
-            positionHandler(this, new List<EventArgs> { new Ixmebex.Filters.ReferenceFramePositionChangedEventArgs(position.Object, ship, false, false, time) });
-            Assert.AreEqual(1, sent.Count);
-        }
-
-        private static Mock<IReferenceFrame> Frame(string name, double northing, double easting)
-        {
-            Mock<IReferenceFrame> frame = new Mock<IReferenceFrame>();
-            frame.Setup(f => f.GetName()).Returns(name);
-            frame.Setup(f => f.GetDistanceFromGivenReferenceFrame(It.IsAny<ReferenceFrameUID>())).Returns(new PositionXYZ(easting, northing, 0.0));
-            return frame;
         }
 
         #endregion

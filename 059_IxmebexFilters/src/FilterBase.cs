@@ -17,6 +17,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
+using System.Threading;
 using System.Xml;
 using Ixmebex.ApplicationSettings;
 using Ixmebex.DeviceManager.BeaconInterface;
@@ -193,6 +194,21 @@ namespace Ixmebex.Filters
             UpdatePositioningTree();
         }
 
+        /// <summary>
+        /// Frame changes are often fired under the frame tree's ParentChildLock, which ranks below
+        /// the filter lock: there the tree is tested again on a pool thread, so the filter lock is
+        /// always taken before the tree's.
+        /// </summary>
+        private void UpdateStatesInLockOrder()
+        {
+            if (m_filterChangeLock.WouldConflict)
+            {
+                ThreadPool.QueueUserWorkItem(state => UpdateStates());
+                return;
+            }
+            UpdateStates();
+        }
+
         private void PlaceFrame(ReferenceFrameUID rfuid, bool bPrimary, HashSet<StateInfo> states, bool bCanRejectHeading)
         {
             SingleFilterBase current = FilterHolding(rfuid);
@@ -267,17 +283,17 @@ namespace Ixmebex.Filters
 
         public void ReferenceFrameAddedEventHandler(object sender, IList<EventArgs> eaList)
         {
-            UpdateStates();
+            UpdateStatesInLockOrder();
         }
 
         public void ReferenceFrameBulkAddedEventHandler(object sender, IList<EventArgs> eaList)
         {
-            UpdateStates();
+            UpdateStatesInLockOrder();
         }
 
         public void ReferenceFrameDeletedEventHandler(object sender, IList<EventArgs> eaList)
         {
-            UpdateStates();
+            UpdateStatesInLockOrder();
         }
 
         /// <summary>
@@ -298,7 +314,7 @@ namespace Ixmebex.Filters
 
         public void ReferenceFrameParentChangedEventHandler(object sender, IList<EventArgs> eaList)
         {
-            UpdateStates();
+            UpdateStatesInLockOrder();
         }
 
         /// <summary>
@@ -315,7 +331,7 @@ namespace Ixmebex.Filters
             {
                 if (ea is ReferenceFrameChangedEventArgs changed && (changed.ModifiedField & relevant) != 0)
                 {
-                    UpdateStates();
+                    UpdateStatesInLockOrder();
                     return;
                 }
             }
@@ -323,7 +339,7 @@ namespace Ixmebex.Filters
 
         public void ReferenceFrameObservablesChangedHandler()
         {
-            UpdateStates();
+            UpdateStatesInLockOrder();
         }
 
         public void ResetWorldStates()
@@ -494,10 +510,11 @@ namespace Ixmebex.Filters
 
         /// <summary>
         /// Frame by frame (the given frames, the tracked beacons positioned with them, then any
-        /// other subscribed frame placed through a given frame), each subscriber in
-        /// the order it subscribed gets the frames it asked for: its own frame, or every given or
-        /// tracked one when it named none. Positions that rest on set offsets alone take the time
-        /// of the newest given position.
+        /// other subscribed frame placed through a given frame, or measured by its subscriber
+        /// against a frame placed through one), each subscriber in the order it subscribed gets
+        /// the frames it asked for: its own frame, or every given or tracked one when it named
+        /// none. Positions that rest on set offsets alone take the time of the newest given
+        /// position.
         /// </summary>
         private void Deliver(List<ReferenceFrameUID> frames, ITimeConverter timeConverter, bool bTrace)
         {
@@ -523,7 +540,7 @@ namespace Ixmebex.Filters
             List<ReferenceFrameUID> targets = new List<ReferenceFrameUID>(general);
             foreach (KeyValuePair<ReferenceFrameUID, PositionUpdateBaseInfo> subscription in subscriptions)
             {
-                if (subscription.Key != null && !targets.Contains(subscription.Key) && ChainRoots(subscription.Key).Any(frames.Contains))
+                if (subscription.Key != null && !targets.Contains(subscription.Key) && ChainRoots(subscription.Key).Concat(ChainRoots(subscription.Value.WrtReferenceFrame)).Any(frames.Contains))
                 {
                     targets.Add(subscription.Key);
                 }

@@ -71,6 +71,19 @@ namespace Ixmebex.Helpers
             }
         }
 
+        /// <summary>
+        /// True when the calling thread holds a lock of this level or lower (and not this one), so
+        /// taking this one now would be a lock conflict.
+        /// </summary>
+        public bool WouldConflict
+        {
+            get
+            {
+                List<LevelledReaderWriterLockSlim> held = t_HeldLocks;
+                return held != null && !held.Contains(this) && held.Exists(heldLock => heldLock.m_Level <= m_Level);
+            }
+        }
+
         private void CheckLevel()
         {
             List<LevelledReaderWriterLockSlim> held = t_HeldLocks;
