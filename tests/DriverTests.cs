@@ -272,18 +272,18 @@ namespace Tests
                 m_Socket.Send(bytes, bytes.Length, new IPEndPoint(IPAddress.Loopback, m_nDevicePort));
             }
 
+            /// <summary>
+            /// Polls for a datagram: a blocking receive with a timeout was seen under Mono to wait
+            /// far past its timeout in a busy process.
+            /// </summary>
             public string Receive(int nTimeoutMs = 5000)
             {
-                m_Socket.Client.ReceiveTimeout = nTimeoutMs;
-                try
-                {
-                    IPEndPoint from = null;
-                    return Encoding.ASCII.GetString(m_Socket.Receive(ref from));
-                }
-                catch (SocketException)
+                if (!SpinWait.SpinUntil(() => m_Socket.Available > 0, nTimeoutMs))
                 {
                     return null;
                 }
+                IPEndPoint from = null;
+                return Encoding.ASCII.GetString(m_Socket.Receive(ref from));
             }
 
             public void Dispose()

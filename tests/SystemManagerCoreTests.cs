@@ -4,6 +4,8 @@
  * A frame carried past a waypoint's depth threshold raises the tracker's alarm in the core's alarm
  * manager, and clears it past the hysteresis band; a tracker event reaches the event subscribers.
  * Scheduler settings saved with a job load back changed.
+ * Over the same core, with an iWAND transceiver played on 127.0.0.1: the pinger locator's start
+ * (M36) below its window, which holds WPF controls.
  */
 using System;
 using System.IO;
@@ -12,7 +14,9 @@ using System.Reflection;
 using System.Collections.Generic;
 using System.Threading;
 using System.Xml;
+using Devices;
 using Ixmebex;
+using Ixmebex.Acoustics.Interfaces;
 using Ixmebex.AlarmModel;
 using Ixmebex.EventModel;
 using Ixmebex.Generic.DataTypes.Primitives;
@@ -24,8 +28,13 @@ using Ixmebex.Filters;
 using Ixmebex.Scheduler;
 using Ixmebex.SystemManager;
 using Ixmebex.Tracking;
+using Ixmebex.DeviceManager.Interface;
+using Ixmebex.DeviceManager.TransceiverInterface;
+using Ixmebex.Helpers;
 using Ixmebex.UID;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
+using PingerTracking;
+using CreateNewDeviceInformation = global::DeviceManager.Interface.CreateNewDeviceInformation;
 
 namespace Tests
 {
@@ -179,6 +188,38 @@ namespace Tests
             Assert.AreEqual(4.5, config.TimeSyncWindowSeconds, 1e-9);
             jobs.CloseJobOnShutDown();
             jobs.DeleteJobSynchronous(name);
+        }
+
+        // M36: the pinger locator as the main window opens it (a transceiver is listed), taken
+        // below its window: the tracker starts on the wideband scan channel, Start reads back the
+        // channel the form shows and sets it in the high band, and tracking starts on the iWAND,
+        // which without a key refuses the scan before any byte reaches it.
+        [TestMethod]
+        public void PingerLocator_StartsOnTheWidebandScan_KeyRefusesTheScan()
+        {
+            IDeviceProvider devices = s_Core.DeviceProviderCore;
+            using (DriverTests.Instrument wand = new DriverTests.Instrument())
+            {
+                DeviceUID uid = devices.CreateDevice(typeof(TransceiverDeviceUID), new CreateNewDeviceInformation(typeof(iWAND), wand.PortName, "", false), "iWAND");
+                try
+                {
+                    Assert.AreEqual(1, devices.GetDeviceListByType<ITransceiver>().Count);
+                    IPingerTracker tracker = devices.GetPingerTracker();
+                    string shown = tracker.Channel.ChannelEnum.GetDescriptionAttributeFromEnumValue();
+                    Assert.AreEqual(26500, tracker.Frequency);
+                    Assert.AreEqual(8, tracker.Channel.PulseLengthMs);
+
+                    tracker.TransceiverUID = uid;
+                    tracker.SetFrequencyByEnum((ChannelEnumerate)EnumSupport.GetEnumFromDescriptionAttribute(typeof(ChannelEnumerate), shown), Frequency_Band.HIGH_BAND);
+                    Assert.AreEqual(ChannelEnumerate.eAMUInterrogateWBScan, tracker.Channel.ChannelEnum);
+                    tracker.StartPingerTracking();
+                    Assert.IsNull(wand.Receive(2000), "no key: the scan does not reach the transceiver");
+                }
+                finally
+                {
+                    devices.RemoveDevice(uid);
+                }
+            }
         }
     }
 }

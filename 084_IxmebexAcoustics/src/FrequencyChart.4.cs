@@ -5,8 +5,8 @@
  * higher IDs three, the third on frequency 1 in the lower enhanced half and on frequency 3 in the
  * upper. Wideband channels are built in MF and again in LMF: common interrogates for the 0, 1600
  * and 4800 blocks, and per family a common reply and, for codes 1 to 14, an individual interrogate
- * and reply. Then come the NAV100 navigation channels, the responder ports and the invalid and null
- * placeholders.
+ * and reply. Then come the pinger locator's wideband scan interrogate, the NAV100 navigation
+ * channels, the responder ports and the invalid and null placeholders.
  */
 using System;
 using System.Collections.Generic;
@@ -77,6 +77,10 @@ namespace Ixmebex.Acoustics
                     }
                 }
             }
+
+            // The pinger locator starts on the wideband scan: family 0 code 0, the 26.5 kHz interrogate
+            // (an 8 ms wideband pulse) that the individual interrogate class keeps for it, in band 2.
+            m_ChannelList.Add(new WidebandIndividualInterrogateChannel(ChannelEnumerate.eAMUInterrogateWBScan, 0, 0, Frequency_Band.Band2));
 
             // Channel numbers 0 to 127 are the reply groups P1 to P16, eight to a 1 kHz step;
             // interrogate Ik is channel 128 + 8(k - 1), so it sits on the step of group Pk.
