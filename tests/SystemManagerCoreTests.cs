@@ -5,7 +5,8 @@
  * manager, and clears it past the hysteresis band; a tracker event reaches the event subscribers.
  * Scheduler settings saved with a job load back changed.
  * Over the same core, with an iWAND transceiver played on 127.0.0.1: the pinger locator's start
- * (M36) below its window, which holds WPF controls.
+ * (M36) below its window, which holds WPF controls; and a transceiver's command sequence reaching
+ * the mini-view events that the main window's mini viewer and the property pages read.
  */
 using System;
 using System.IO;
@@ -14,6 +15,8 @@ using System.Reflection;
 using System.Collections.Generic;
 using System.Threading;
 using System.Xml;
+using System.Collections.Concurrent;
+using System.Threading.Tasks;
 using Devices;
 using Ixmebex;
 using Ixmebex.Acoustics.Interfaces;
@@ -31,6 +34,7 @@ using Ixmebex.Tracking;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.DeviceManager.TransceiverInterface;
 using Ixmebex.Helpers;
+using Ixmebex.UI;
 using Ixmebex.UID;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 using PingerTracking;
@@ -219,6 +223,46 @@ namespace Tests
                 {
                     devices.RemoveDevice(uid);
                 }
+            }
+        }
+
+        // Command sequences of an iWAND played on 127.0.0.1, as its driver runs them without a key:
+        // a refused command without operator feedback ends its sequence as cancelled; with
+        // feedback, the sequence starts by asking retry, ignore or cancel for its refused command
+        // (the driver holds back the plain start while the wand is not initialised), and removing
+        // the device cancels the wait. The main window's mini viewer and the property container
+        // read these mini-view events by number (25000 started, 25001 ended), with the device as
+        // source and the sequence state as association.
+        [TestMethod]
+        public void CommandSequence_StartAndEndReachTheMiniViewEvents()
+        {
+            ConcurrentQueue<IEvent> shown = new ConcurrentQueue<IEvent>();
+            UISubscriptionHub hub = new UISubscriptionHub { SystemManager = s_Core };
+            hub.SubscribeTo_EventManagerEvents((sender, list) =>
+            {
+                foreach (IEvent e in list.OfType<ReceivedLoggerDataEventArgs>().SelectMany(d => d.Data).Select(i => i.DataItem).OfType<IEvent>()) shown.Enqueue(e);
+            });
+            IDeviceProvider devices = s_Core.DeviceProviderCore;
+            using (DriverTests.Instrument wand = new DriverTests.Instrument())
+            {
+                DeviceUID uid = devices.CreateDevice(typeof(TransceiverDeviceUID), new CreateNewDeviceInformation(typeof(iWAND), wand.PortName, "", false), "iWAND");
+                TransceiverImpl transceiver = (TransceiverImpl)devices.GetDevice(uid);
+                Func<List<Command>> diagnostics = () => new List<Command> { new TypeIVCommandSet.DIAG_Command(transceiver, null, true) };
+                Func<int, CommandSequenceState, bool> seen = (nEventID, state) => shown.Any(e => e.EventID == nEventID && e.AssocUID?.Value == (long)state
+                                                                                              && (e.SourceUID as DeviceUID)?.Value == uid.Value && e.Message == "iWAND: Diagnostics command failed!");
+                Task<bool> sequence = null;
+                try
+                {
+                    Assert.IsFalse(transceiver.ExecuteCommands(diagnostics(), false));
+                    Assert.IsTrue(SpinWait.SpinUntil(() => seen(25001, CommandSequenceState.Cancelled), 5000), "ended");
+                    sequence = System.Threading.Tasks.Task.Run(() => transceiver.ExecuteCommands(diagnostics(), true));
+                    Assert.IsTrue(SpinWait.SpinUntil(() => seen(25000, CommandSequenceState.Finished_WithError_RetryIgnoreRequired), 5000), "started");
+                }
+                finally
+                {
+                    devices.RemoveDevice(uid);
+                }
+                Assert.IsTrue(sequence.Wait(5000), "removing the device cancels the waiting sequence");
             }
         }
     }

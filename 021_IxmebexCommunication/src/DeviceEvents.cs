@@ -1,6 +1,7 @@
 /*
  * The events a device driver can publish through the device's PublishEvent, each with an optional
- * list of parameter strings for its text.
+ * list of parameter strings for its text. The command sequence events keep the numbers the main
+ * window's mini viewer and the property pages read them by.
  */
 namespace Ixmebex.Communication
 {
@@ -26,8 +27,6 @@ namespace Ixmebex.Communication
         BeaconCommandSuccessWithNoReply,
         BeaconTelemetryPower,
         CIS_CHANNEL_UPDATED,
-        COMMAND_SEQUENCE_ENDED,
-        COMMAND_SEQUENCE_STARTED,
         ChangingTransceiverKey,
         ClassificationFail,
         ClassificationPass,
@@ -188,6 +187,8 @@ namespace Ixmebex.Communication
         eResponderEnable,
         eSettingInterrogateChannel,
         ModemNoResponse,
-        PhaseCalibrated
+        PhaseCalibrated,
+        COMMAND_SEQUENCE_STARTED = 25000,
+        COMMAND_SEQUENCE_ENDED = 25001
     }
 }
