@@ -177,7 +177,7 @@ namespace Tests
             Assert.IsTrue(factory.ReleaseDevice(sName));
             Assert.IsFalse(factory.ReleaseDevice(sName));
             factory.Close();
-            Assert.AreEqual(0, factory.GetControllers().Count);
+            Assert.AreEqual(1, factory.GetControllers().Count, "the PC's UDP controller outlives a job");
         }
 
         private class Received

@@ -292,7 +292,7 @@ namespace Tests
             }
         }
 
-        private sealed class Received
+        internal sealed class Received
         {
             private readonly List<IDataItem> m_Items = new List<IDataItem>();
             public readonly List<int> Events = new List<int>();

@@ -7,6 +7,8 @@
  * Over the same core, with an iWAND transceiver played on 127.0.0.1: the pinger locator's start
  * (M36) below its window, which holds WPF controls; and a transceiver's command sequence reaching
  * the mini-view events that the main window's mini viewer and the property pages read.
+ * A job's devices, added as the job tree adds them on UDP ports of 127.0.0.1, get their ports again
+ * when the job is loaded after a close, and so do the devices of the next new job.
  */
 using System;
 using System.IO;
@@ -90,6 +92,47 @@ namespace Tests
             Assert.AreEqual("B1", core.GetJobDetails().Description);
             jobs.CloseJobOnShutDown();
             jobs.DeleteJobSynchronous(name);
+        }
+
+        [TestMethod]
+        public void Job_SavedClosedAndLoaded_DevicesReceiveAgainAndTheNextJobGetsPorts()
+        {
+            JobFileManager jobs = (JobFileManager)s_Core.GetJobFileManager();
+            IReferenceFrameManager frames = s_Core.TrackerCore.TrackerInterface.ReferenceFrameManagerInterface;
+            string name = "PortsTest" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            using (DriverTests.Instrument gps = new DriverTests.Instrument())
+            using (DriverTests.Instrument gyro = new DriverTests.Instrument())
+            {
+                try
+                {
+                    jobs.NewJob(name, "30", false);
+                    DeviceUID gpsUid = (DeviceUID)frames.Create(null, typeof(PositionDeviceUID), new CreateNewDeviceInformation(typeof(Ixmebex.Devices.GPGGA), gps.PortName, "", false));
+                    DeviceUID gyroUid = (DeviceUID)frames.Create(null, typeof(HeadingDeviceUID), new CreateNewDeviceInformation(typeof(Devices.NMEA), gyro.PortName, "", false));
+                    Assert.IsTrue(jobs.SaveJob(false));
+                    jobs.CloseJobOnShutDown();
+                    Assert.IsTrue(jobs.LoadJob(name, false));
+                    Assert.IsTrue(Receives<IGPSLatLongObs>(gpsUid, gps, "$GPGGA,123519,4807.038,N,01131.000,E,1,08,0.9,545.4,M,46.9,M,,"), "the loaded GPS receives");
+                    Assert.IsTrue(Receives<IHeadingObs>(gyroUid, gyro, "$HEHDT,123.4,T"), "the loaded gyro receives");
+
+                    jobs.NewJob(name + "b", "30", false);
+                    gpsUid = (DeviceUID)frames.Create(null, typeof(PositionDeviceUID), new CreateNewDeviceInformation(typeof(Ixmebex.Devices.GPGGA), gps.PortName, "", false));
+                    Assert.IsTrue(Receives<IGPSLatLongObs>(gpsUid, gps, "$GPGGA,123520,4807.038,N,01131.000,E,1,08,0.9,545.4,M,46.9,M,,"), "the next job's GPS receives");
+                }
+                finally
+                {
+                    jobs.CloseJobOnShutDown();
+                    jobs.DeleteJobSynchronous(name);
+                    jobs.DeleteJobSynchronous(name + "b");
+                }
+            }
+        }
+
+        private static bool Receives<T>(DeviceUID uid, DriverTests.Instrument instrument, string sSentence)
+        {
+            DriverTests.Received received = new DriverTests.Received();
+            s_Core.DeviceProviderCore.GetDevice(uid).SubscribeTo_DeviceObservations(received.Handler, 0);
+            instrument.Send(DriverTests.Nmea(sSentence) + "\r\n");
+            return received.WaitFor<T>(1).Count == 1;
         }
 
         [TestMethod]

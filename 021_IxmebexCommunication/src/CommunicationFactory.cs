@@ -410,8 +410,8 @@ namespace Ixmebex.Communication
         }
 
         /// <summary>
-        /// Closes every open port except pass-through devices, then every controller, and forgets
-        /// them all.
+        /// Closes every open port except pass-through devices, then closes and forgets the job's
+        /// navigation controllers; the PC's own controllers stay for the next job.
         /// </summary>
         public void Close()
         {
@@ -420,7 +420,7 @@ namespace Ixmebex.Communication
             lock (m_Lock)
             {
                 devices = m_Devices.Values.Distinct().Where(d => !m_PassThroughDevices.Contains(d)).ToList();
-                controllers = m_Controllers.ToList();
+                controllers = m_Controllers.Where(c => c.Value is INavigationController).ToList();
                 m_Devices.Clear();
             }
             foreach (ICommunicationDevice device in devices)
