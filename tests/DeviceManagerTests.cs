@@ -11,6 +11,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using System.Threading;
 using Ixmebex.Acoustics;
 using Ixmebex.Acoustics.Interfaces;
@@ -111,11 +112,8 @@ namespace Tests
                 }
             }), 0);
 
-            string sSecondAddress = "10.0.0.5";
-            Mock<INavigationController> first = Hub("Hub A", () => "10.0.0.5");
-            Mock<INavigationController> second = Hub("Hub B", () => sSecondAddress);
-            Assert.IsTrue(factory.AddController(first.Object, first.Object.UID));
-            Assert.IsTrue(factory.AddController(second.Object, second.Object.UID));
+            INavigationController first = Hub(factory, "Hub A", IPAddress.Loopback);
+            INavigationController second = Hub(factory, "Hub B", IPAddress.Loopback);
 
             factory.CheckForAmbiguousNetworkConfiguration();
             factory.CheckForAmbiguousNetworkConfiguration();
@@ -123,14 +121,15 @@ namespace Tests
             Assert.IsTrue(raised.All(a => a.AlarmType == DeviceAlarms.AmbiguousNetworkConfiguration && a.AlarmState == DeviceAlarmState.RAISED));
             CollectionAssert.AreEquivalent(new[] { "Hub A", "Hub B" }, raised.Select(a => a.Params[0]).ToArray());
 
-            sSecondAddress = "10.0.0.6";
+            second.Connect(IPAddress.Parse("127.0.0.2"), second.GetMgmtPort());
             factory.CheckForAmbiguousNetworkConfiguration();
             List<DeviceAlarmEventArgs> cleared = Wait(alarms, 2);
             Assert.IsTrue(cleared.All(a => a.AlarmState == DeviceAlarmState.CLEARED));
-            CollectionAssert.AreEquivalent(new DeviceUID[] { first.Object.UID, second.Object.UID }, cleared.Select(a => a.UID).ToArray());
+            CollectionAssert.AreEquivalent(new DeviceUID[] { first.UID, second.UID }, cleared.Select(a => a.UID).ToArray());
 
             Thread.Sleep(200);
             Assert.IsTrue(alarms.IsEmpty);
+            factory.Close();
         }
 
         [TestMethod]
@@ -149,12 +148,17 @@ namespace Tests
             Assert.AreEqual(BeaconDepthSensorOffsets.XPTStandardOmniDepthSensorOffset_METERS, engine.GetStandardSensorOffsetForDiscoveredBeacon(beacon));
         }
 
-        private static Mock<INavigationController> Hub(string sName, Func<string> address)
+        /// <summary>
+        /// A hub added as the device manager adds one, named and given an address as its property
+        /// page does; nothing answers there, which the alarm does not need.
+        /// </summary>
+        private static INavigationController Hub(CommunicationFactory factory, string sName, IPAddress address)
         {
-            Mock<INavigationController> hub = new Mock<INavigationController>();
-            hub.Setup(h => h.UID).Returns(new NavControllerDeviceUID());
-            hub.Setup(h => h.Name).Returns(sName);
-            hub.Setup(h => h.GetIPAddress()).Returns(address);
+            NavControllerDeviceUID uid = new NavControllerDeviceUID();
+            Assert.IsTrue(factory.AddController(ControllerType.NSH, uid));
+            INavigationController hub = (INavigationController)factory.GetCommunicatonsController(uid);
+            hub.SetName(sName);
+            hub.Connect(address, hub.GetMgmtPort());
             return hub;
         }
 

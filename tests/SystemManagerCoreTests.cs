@@ -8,7 +8,10 @@
  * (M36) below its window, which holds WPF controls; and a transceiver's command sequence reaching
  * the mini-view events that the main window's mini viewer and the property pages read.
  * A job's devices, added as the job tree adds them on UDP ports of 127.0.0.1, get their ports again
- * when the job is loaded after a close, and so do the devices of the next new job.
+ * when the job is loaded after a close, and so do the devices of the next new job. A navigation
+ * sensor hub added as the job tree adds it, given a stand-in hub's address on 127.0.0.1, reports
+ * its state, firmware and supplies from the stand-in, is saved in the job and loaded back, and is
+ * reached by the main window's NSH firmware window.
  */
 using System;
 using System.IO;
@@ -20,12 +23,18 @@ using System.Xml;
 using System.Collections.Concurrent;
 using System.Threading.Tasks;
 using Devices;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Windows.Forms;
 using Ixmebex;
 using Ixmebex.Acoustics.Interfaces;
 using Ixmebex.AlarmModel;
 using Ixmebex.EventModel;
 using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.NLogger.Repository;
+using Ixmebex.Communication;
+using Ixmebex.DeviceManager.Interface;
 using Ixmebex.NReferenceFrame;
 using Ixmebex.NTracker;
 using Ixmebex.Observations;
@@ -33,11 +42,11 @@ using Ixmebex.Filters;
 using Ixmebex.Scheduler;
 using Ixmebex.SystemManager;
 using Ixmebex.Tracking;
-using Ixmebex.DeviceManager.Interface;
 using Ixmebex.DeviceManager.TransceiverInterface;
 using Ixmebex.Helpers;
 using Ixmebex.UI;
 using Ixmebex.UID;
+using Ixmebex.UITools;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 using PingerTracking;
 using CreateNewDeviceInformation = global::DeviceManager.Interface.CreateNewDeviceInformation;
@@ -133,6 +142,121 @@ namespace Tests
             s_Core.DeviceProviderCore.GetDevice(uid).SubscribeTo_DeviceObservations(received.Handler, 0);
             instrument.Send(DriverTests.Nmea(sSentence) + "\r\n");
             return received.WaitFor<T>(1).Count == 1;
+        }
+
+        [TestMethod]
+        public void Hub_AddedOnLoopback_ReportsFromTheHubIsSavedLoadedAndReachedByTheMainWindow()
+        {
+            JobFileManager jobs = (JobFileManager)s_Core.GetJobFileManager();
+            IDeviceProvider provider = s_Core.DeviceProviderCore;
+            IReferenceFrameManager frames = s_Core.TrackerCore.TrackerInterface.ReferenceFrameManagerInterface;
+            string name = "HubTest" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            using (StandInHub standIn = new StandInHub())
+            {
+                try
+                {
+                    jobs.NewJob(name, "41", false);
+                    DeviceUID uid = (DeviceUID)frames.Create(null, typeof(NavControllerDeviceUID));
+                    CollectionAssert.AreEqual(new[] { uid }, provider.GetNavControllerDeviceUIDs());
+                    // The hub's property page connects to the address typed in.
+                    provider.GetNavigationController(uid).Connect(IPAddress.Loopback, standIn.Port);
+                    Assert.IsTrue(FormDriver.PumpUntil(() => provider.GetNavigationController(uid).GetFirmware() == "2.1.0" &&
+                                                             provider.GetNavControllerStatus(uid) == OperationalStatus.Fully_Operationsal, 5000));
+                    SystemStatus.NshStatus status = new SystemStatus.NshStatus();
+                    status.Subscribe(provider, frames);
+                    IDictionary<string, object> reported = (IDictionary<string, object>)status.GetNSHStatus();
+                    Assert.AreEqual("2.1.0", reported["FW"]);
+                    Assert.AreEqual(1, reported["_48V"]);
+                    Assert.AreEqual(PSUStatus.On48V, provider.GetNavigationController(uid).GetTcvr3PSUStatus());
+                    Assert.IsTrue(jobs.SaveJob(false));
+                    jobs.CloseJobOnShutDown();
+                    Assert.AreEqual(0, provider.GetNavControllerDeviceUIDs().Count);
+
+                    Assert.IsTrue(jobs.LoadJob(name, false));
+                    CollectionAssert.AreEqual(new[] { uid }, provider.GetNavControllerDeviceUIDs());
+                    CollectionAssert.Contains(provider.GetAvailableSerialPorts("Serial", false), @"NSH\1", "the hub's port table comes back with the job");
+                    Assert.IsTrue(FormDriver.PumpUntil(() => provider.GetNavControllerStatus(uid) == OperationalStatus.Fully_Operationsal, 5000), "reconnected to the saved address");
+
+                    // MainUIForm's NSH firmware menu item, below the window.
+                    MainUICore ui = new MainUICore();
+                    ui.InitialiseMembers(s_Core);
+                    List<INavigationController> nshList = ui.DeviceProviderCore.GetNavControllerDeviceUIDs().Select(u => ui.DeviceProviderCore.GetNavigationController(u)).ToList();
+                    using (NSHFirmwareDownloadForm form = new NSHFirmwareDownloadForm(nshList))
+                    {
+                        form.Subscribe(ui.ReferenceFrameManager, ui.DeviceProviderCore, null);
+                        form.Show();
+                        ListView rows = FormDriver.Field<ListView>(form, "m_NSHList");
+                        Assert.IsTrue(FormDriver.PumpUntil(() => rows.Items.Count == 1 && rows.Items[0].SubItems[2].Text == "2.1.0", 5000));
+                        Assert.AreEqual(frames.GetReferenceFrame(uid).GetName(), rows.Items[0].Text);
+                        Assert.AreEqual("127.0.0.1", rows.Items[0].SubItems[1].Text);
+                        form.Close();
+                    }
+                }
+                finally
+                {
+                    jobs.CloseJobOnShutDown();
+                    jobs.DeleteJobSynchronous(name);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Plays a hub's management port on 127.0.0.1: one port in its table, its firmware version,
+        /// a good 48 V supply and transceiver slot 3 on 48 V.
+        /// </summary>
+        private sealed class StandInHub : IDisposable
+        {
+            private readonly TcpListener m_Listener = new TcpListener(IPAddress.Loopback, 0);
+
+            public StandInHub()
+            {
+                m_Listener.Start();
+                Task.Run(() =>
+                {
+                    try
+                    {
+                        while (true)
+                        {
+                            TcpClient client = m_Listener.AcceptTcpClient();
+                            Task.Run(() => Answer(client));
+                        }
+                    }
+                    catch (Exception e) when (e is SocketException || e is ObjectDisposedException)
+                    {
+                    }
+                });
+            }
+
+            public int Port => ((IPEndPoint)m_Listener.LocalEndpoint).Port;
+
+            private static void Answer(TcpClient client)
+            {
+                using (client)
+                using (StreamReader reader = new StreamReader(client.GetStream(), Encoding.ASCII))
+                using (StreamWriter writer = new StreamWriter(client.GetStream(), Encoding.ASCII) { NewLine = "\r\n", AutoFlush = true })
+                {
+                    try
+                    {
+                        for (string request = reader.ReadLine(); request != null; request = reader.ReadLine())
+                        {
+                            if (request == "network")
+                                writer.WriteLine(@"port NSH\1 4001 4101 Serial None 0 9600");
+                            else if (request == "version")
+                                writer.WriteLine("version 2.1.0");
+                            else if (request == "psu")
+                                writer.Write("psu 48v PSU_Enable_OK\r\npsu tcvr3 On48V 47.9 1.2\r\n");
+                        }
+                    }
+                    catch (IOException)
+                    {
+                    }
+                }
+            }
+
+            public void Dispose()
+            {
+                m_Listener.Stop();
+            }
         }
 
         [TestMethod]

@@ -17,6 +17,7 @@ namespace Ixmebex.Communication
     using System.Linq;
     using System.Xml;
     using Ixmebex.Generic.DataTypes.Primitives;
+    using Ixmebex.NSH;
     using Ixmebex.Time;
     using Ixmebex.UID;
 
@@ -49,6 +50,9 @@ namespace Ixmebex.Communication
                 case ControllerType.Secondary:
                 case ControllerType.Tertiary:
                     return AddController(new LocalPortController(eType, m_TimeProvider), uid);
+                case ControllerType.NSH:
+                case ControllerType.ESH:
+                    return AddController(new NavigationSensorHub(uid as NavControllerDeviceUID, m_TimeProvider, eType == ControllerType.ESH), uid);
                 default:
                     return false;
             }

@@ -3,7 +3,8 @@
  * its name, management address and the firmware version it reports. Opening the window asks each
  * hub for its version again and the rows follow the hubs' property updates. The suite has no
  * loader that reaches a hub's own firmware (the transceiver bootloader works only over a
- * transceiver's line), so the window shows the versions and starts no download.
+ * transceiver's line), so the window shows the versions, says under them that it downloads
+ * nothing, and starts no download.
  */
 using System;
 using System.Collections.Generic;
@@ -23,6 +24,7 @@ namespace Ixmebex.UITools
     {
         private readonly List<INavigationController> m_NSHs;
         private readonly ListView m_NSHList = new ListView();
+        private readonly Label m_NoLoader = new Label();
 
         public NSHFirmwareDownloadForm(List<INavigationController> nshList)
         {
@@ -38,6 +40,9 @@ namespace Ixmebex.UITools
             m_NSHList.Columns.Add("Address", 130);
             m_NSHList.Columns.Add("Firmware", 140);
             Controls.Add(m_NSHList);
+            m_NoLoader.SetBounds(12, 158, 416, 36);
+            m_NoLoader.Text = "This program holds no firmware loader for the hub: the list shows the firmware each hub reports, and nothing is downloaded.";
+            Controls.Add(m_NoLoader);
             FillList();
         }
 
