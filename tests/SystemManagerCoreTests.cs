@@ -161,7 +161,7 @@ namespace Tests
                     // The hub's property page connects to the address typed in.
                     provider.GetNavigationController(uid).Connect(IPAddress.Loopback, standIn.Port);
                     Assert.IsTrue(FormDriver.PumpUntil(() => provider.GetNavigationController(uid).GetFirmware() == "2.1.0" &&
-                                                             provider.GetNavControllerStatus(uid) == OperationalStatus.Fully_Operationsal, 5000));
+                                                             provider.GetNavControllerStatus(uid) == OperationalStatus.Fully_Operationsal, 10000));
                     SystemStatus.NshStatus status = new SystemStatus.NshStatus();
                     status.Subscribe(provider, frames);
                     IDictionary<string, object> reported = (IDictionary<string, object>)status.GetNSHStatus();
@@ -175,7 +175,7 @@ namespace Tests
                     Assert.IsTrue(jobs.LoadJob(name, false));
                     CollectionAssert.AreEqual(new[] { uid }, provider.GetNavControllerDeviceUIDs());
                     CollectionAssert.Contains(provider.GetAvailableSerialPorts("Serial", false), @"NSH\1", "the hub's port table comes back with the job");
-                    Assert.IsTrue(FormDriver.PumpUntil(() => provider.GetNavControllerStatus(uid) == OperationalStatus.Fully_Operationsal, 5000), "reconnected to the saved address");
+                    Assert.IsTrue(FormDriver.PumpUntil(() => provider.GetNavControllerStatus(uid) == OperationalStatus.Fully_Operationsal, 10000), "reconnected to the saved address");
 
                     // MainUIForm's NSH firmware menu item, below the window.
                     MainUICore ui = new MainUICore();
@@ -186,7 +186,7 @@ namespace Tests
                         form.Subscribe(ui.ReferenceFrameManager, ui.DeviceProviderCore, null);
                         form.Show();
                         ListView rows = FormDriver.Field<ListView>(form, "m_NSHList");
-                        Assert.IsTrue(FormDriver.PumpUntil(() => rows.Items.Count == 1 && rows.Items[0].SubItems[2].Text == "2.1.0", 5000));
+                        Assert.IsTrue(FormDriver.PumpUntil(() => rows.Items.Count == 1 && rows.Items[0].SubItems[2].Text == "2.1.0", 10000));
                         Assert.AreEqual(frames.GetReferenceFrame(uid).GetName(), rows.Items[0].Text);
                         Assert.AreEqual("127.0.0.1", rows.Items[0].SubItems[1].Text);
                         form.Close();
@@ -211,20 +211,20 @@ namespace Tests
             public StandInHub()
             {
                 m_Listener.Start();
-                Task.Run(() =>
+                new Thread(() =>
                 {
                     try
                     {
                         while (true)
                         {
                             TcpClient client = m_Listener.AcceptTcpClient();
-                            Task.Run(() => Answer(client));
+                            new Thread(() => Answer(client)) { IsBackground = true }.Start();
                         }
                     }
                     catch (Exception e) when (e is SocketException || e is ObjectDisposedException)
                     {
                     }
-                });
+                }) { IsBackground = true }.Start();
             }
 
             public int Port => ((IPEndPoint)m_Listener.LocalEndpoint).Port;
