@@ -83,7 +83,6 @@ namespace Tests
             var core = new LoggerCore();
             IRepositoryDetails rep = new RepositoryDetails("Job", "Job_1", m_Folder, eLogType.eDataLog, eRepositoryType.SQLite) { Index = 1 };
             Assert.IsTrue(new RepositoryAdmin(eRepositoryType.SQLite).CreateRepositoryFile(rep, true), "repository created");
-            rep.Connection = null;
             ILoggerRepository repository = core.LoggerInterface.LoggerRepositoryInterface;
             Assert.IsTrue(repository.AddRepository(rep, false));
             rep.DTOpened = At(-60);

@@ -174,7 +174,6 @@ namespace Tests
                 var core = new LoggerCore();
                 IRepositoryDetails rep = new RepositoryDetails("Job", "Job_1", folder, eLogType.eDataLog, eRepositoryType.SQLite) { Index = 1 };
                 Assert.IsTrue(new RepositoryAdmin(eRepositoryType.SQLite).CreateRepositoryFile(rep, true));
-                rep.Connection = null;
                 ILoggerRepository repository = core.LoggerInterface.LoggerRepositoryInterface;
                 Assert.IsTrue(repository.AddRepository(rep, false));
                 rep.DTOpened = new CommonTime(t0.AddMinutes(-1));

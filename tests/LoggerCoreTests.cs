@@ -73,7 +73,6 @@ namespace Tests
             var core = new LoggerCore();
             rep = new RepositoryDetails("Job", "Job_1", m_Folder, eLogType.eDataLog, eRepositoryType.SQLite) { Index = 1 };
             Assert.IsTrue(new RepositoryAdmin(eRepositoryType.SQLite).CreateRepositoryFile(rep, true), "repository created");
-            rep.Connection = null;
 
             ILoggerRepository repository = core.LoggerInterface.LoggerRepositoryInterface;
             Assert.IsTrue(repository.AddRepository(rep, false));
@@ -99,7 +98,7 @@ namespace Tests
             return core;
         }
 
-        private static List<ILoggerDataItem> Read(Func<BaseSuperDelegate, DataObjectUID> start)
+        internal static List<ILoggerDataItem> Read(Func<BaseSuperDelegate, DataObjectUID> start)
         {
             var items = new List<ILoggerDataItem>();
             var done = new ManualResetEventSlim(false);
@@ -205,9 +204,9 @@ namespace Tests
         /// Starts an export through the Logger with the parameters the data export screen builds
         /// and waits for its completion; returns the record count the completion reports.
         /// </summary>
-        private static int Export(ILogger logger, string file, List<DataItemType> types, int fromSecond, int toSecond)
+        internal static int Export(ILogger logger, string file, List<DataItemType> types, CommonTime from, CommonTime to)
         {
-            var limits = new ReadDataLimits(new CommonTime(s_T0.AddSeconds(fromSecond)), new CommonTime(s_T0.AddSeconds(toSecond)), 0);
+            var limits = new ReadDataLimits(from, to, 0);
             limits.DataTypeRetrieval = eDataTypeRetrieval.All;
             int count = -1;
             var done = new ManualResetEventSlim(false);
@@ -244,7 +243,7 @@ namespace Tests
             CollectionAssert.AreEqual(new[] { DataItemType.DepthObs, DataItemType.Event }, types);
 
             string file = Path.Combine(m_Folder, "Export.csv");
-            Assert.AreEqual(6, Export(core.LoggerInterface, file, types, 0, 10));
+            Assert.AreEqual(6, Export(core.LoggerInterface, file, types, new CommonTime(s_T0), new CommonTime(s_T0.AddSeconds(10))));
             string[] lines = File.ReadAllLines(file);
             StringAssert.StartsWith(lines[0], "Time,DisplayTime,");
             Assert.AreEqual(new DepthObs().ToString("csvheader", CommonTime.MinValue), lines[1]);
@@ -260,7 +259,7 @@ namespace Tests
 
             // A window with nothing logged completes with no records: the file has the header only.
             string empty = Path.Combine(m_Folder, "Empty.csv");
-            Assert.AreEqual(0, Export(core.LoggerInterface, empty, types, 60, 120));
+            Assert.AreEqual(0, Export(core.LoggerInterface, empty, types, new CommonTime(s_T0.AddSeconds(60)), new CommonTime(s_T0.AddSeconds(120))));
             Assert.AreEqual(3, File.ReadAllLines(empty).Length);
             core.Close();
         }

@@ -58,9 +58,6 @@ namespace Tests
             IRepositoryDetails rep = new RepositoryDetails("Job", name, m_Folder, eLogType.eDataLog, eRepositoryType.SQLite);
             Assert.IsTrue(new RepositoryAdmin(eRepositoryType.SQLite).CreateRepositoryFile(rep, true), "repository created");
             Assert.IsTrue(File.Exists(Path.Combine(m_Folder, name + ".db3")));
-            // Each read disposes the connection the creation left on the details, so the details
-            // go on without it, as when they are loaded from the job's settings.
-            rep.Connection = null;
             return rep;
         }
 

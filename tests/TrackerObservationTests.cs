@@ -133,7 +133,6 @@ namespace Tests
             Directory.CreateDirectory(folder);
             IRepositoryDetails rep = new RepositoryDetails("Job", "Job_1", folder, eLogType.eDataLog, eRepositoryType.SQLite);
             Assert.IsTrue(new RepositoryAdmin(eRepositoryType.SQLite).CreateRepositoryFile(rep, true));
-            rep.Connection = null;
             ITimeProvider itp = new TimeProvider();
             WriteData writer = new WriteData(new Mock<ILogger>().Object, itp, eRepositoryType.SQLite);
             Assert.IsTrue(writer.SetActiveLog(rep));

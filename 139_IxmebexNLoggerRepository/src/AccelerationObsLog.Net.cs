@@ -616,7 +616,7 @@ namespace Ixmebex.NLogger.Repository
                                 // extract the "common" values, i.e. 
                                 // those contained within IDataItem
                                 //--------------------------------
-                                ExtractSQLiteRecordsDataItem(column_info, bReducedSet, dictReaderColInfo);
+                                ExtractSQLiteRecordsDataItem(column_info, bReducedSet, dictReaderColInfo, out prior_QCTimeStamp);
 
                                 // A failing row is logged and skipped, and reading continues with
                                 // the next row.
@@ -676,10 +676,8 @@ namespace Ixmebex.NLogger.Repository
                                     //--------------------------------
                                     // add it to the return list
                                     //--------------------------------
-                                    prior_QCTimeStamp = CommonTime.MinValue;
                                     // Every item read from the file database is wrapped with
-                                    // CommonTime.MinValue as its QC timestamp, since the value is
-                                    // reset on each row.
+                                    // its row's record time as its QC timestamp.
                                     RetrievedData.Add(new LoggerDataItem(NewObsItem, prior_QCTimeStamp));
                                 }
                                 catch (Exception ex)

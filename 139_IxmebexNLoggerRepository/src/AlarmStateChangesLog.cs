@@ -724,9 +724,9 @@ namespace Ixmebex.NLogger.Repository
 
                             while (SQLiteReader.Read())
                             {
-                                // Unlike the server path, no insert time is returned, so every row
-                                // from SQLite gets CommonTime.MinValue as its insert time.
-                                ExtractSQLiteRecordsDataItem(ObsCommonInfo, bReducedSet, ColInfo, DataItemType.UnknownDataItemType);
+                                // As on the server path, the row's record time comes back as its
+                                // insert time.
+                                ExtractSQLiteRecordsDataItem(ObsCommonInfo, bReducedSet, ColInfo, out InsertTime, DataItemType.UnknownDataItemType);
 
                                 // A row that fails to convert is logged and skipped without
                                 // stopping the read.

@@ -487,15 +487,14 @@ namespace Ixmebex.NLogger.Repository
 							Dictionary<string, string> ColumnInfo = GetRetrievedSQLiteDataColumnInfo();
 
 
-							// As in the SQL Server reader, one DataItem is filled per row.
-							// ExtractSQLiteRecordsDataItem returns no received time, so every
-							// alarm here carries CommonTime.MinValue.
+							// As in the SQL Server reader, one DataItem is filled per row, and
+							// the row's record time comes back as the received time.
 							DataItem item = new DataItem();
 							CommonTime ReceivedTime = CommonTime.MinValue;
 
 							while ( SQLiteReader.Read() )
 							{
-								ExtractSQLiteRecordsDataItem( item, bReducedSet, ColumnInfo, DataItemType.UnknownDataItemType );
+								ExtractSQLiteRecordsDataItem( item, bReducedSet, ColumnInfo, out ReceivedTime, DataItemType.UnknownDataItemType );
 
 								try
 								{

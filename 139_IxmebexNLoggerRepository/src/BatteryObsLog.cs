@@ -450,7 +450,7 @@ namespace Ixmebex.NLogger.Repository
               while (SQLiteReader.Read())
               {
                 // Extract base class DataItem information from the row of data...
-                ExtractSQLiteRecordsDataItem(pcLogItem, bReducedSet, ColumnDictionary, DataItemType.UnknownDataItemType);
+                ExtractSQLiteRecordsDataItem(pcLogItem, bReducedSet, ColumnDictionary, out pcLoggedTime, DataItemType.UnknownDataItemType);
 
                 // Now extract the subclass specific DataItem information...
                 try

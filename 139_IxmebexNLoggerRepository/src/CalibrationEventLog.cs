@@ -726,7 +726,7 @@ namespace Ixmebex.NLogger.Repository
 							while (SQLiteReader.Read())
 							{
 								//Got someone to recycle the logger data item used in here?...
-								ExtractSQLiteRecordsDataItem(oRecordDataItem, bReducedSet, dicRetrievedDataColumnInfo);
+								ExtractSQLiteRecordsDataItem(oRecordDataItem, bReducedSet, dicRetrievedDataColumnInfo, out cArrivalTime);
 
 								try
 								{
@@ -750,9 +750,8 @@ namespace Ixmebex.NLogger.Repository
 
 									if (rcvdCal != null)
 									{
-										// cArrivalTime is never updated in this loop because the
-										// SQLite extraction returns no arrival time, so every item
-										// gets CommonTime.MinValue.
+										// cArrivalTime is the row's record time, from the SQLite
+										// extraction.
 										ILoggerDataItem ldi = new LoggerDataItem(rcvdCal, cArrivalTime);
 										RetrievedData.Add(ldi);
 									}

@@ -730,10 +730,9 @@ namespace Ixmebex.NLogger.Repository
                             CommonTime otmRx = CommonTime.MinValue;
                             while (SQLiteReader.Read()) {
                                 try {
-                                    // Unlike the SQL Server path, this extractor gives back no
-                                    // receive time. That is why otmRx is set again before each
-                                    // record is built.
-                                    ExtractSQLiteRecordsDataItem(oTics, bReducedSet, columns);
+                                    // As on the SQL Server path, this extractor gives back the
+                                    // receive time.
+                                    ExtractSQLiteRecordsDataItem(oTics, bReducedSet, columns, out otmRx);
 
                                     double x = ExtractSQLiteRecordsDataValue("Kx", 0.0D, bReducedSet, columns);
                                     double y = ExtractSQLiteRecordsDataValue("Ky", 0.0D, bReducedSet, columns);
@@ -860,9 +859,7 @@ namespace Ixmebex.NLogger.Repository
                                         CasiusAcousticData acoustic = new CasiusAcousticData(
                                             oTics.ObsUID as ObservationUID, oTics.SourceUID as PhysicalObjectUID, oTics.ParentUID, 
                                             oTics.AssocUID, oTics.TimeStamp, x, y, z, hz, qbS, tt, p, r, h, n1, n2, n3);
-                                        // SQLite records always carry CommonTime.MinValue as their
-                                        // receive time, and no FixNumber is copied onto them here.
-                                        otmRx = CommonTime.MinValue;
+                                        // No FixNumber is copied onto SQLite records here.
                                         RetrievedData.Add(new LoggerDataItem(acoustic, otmRx));
                                     }
                                 }

@@ -501,8 +501,8 @@ namespace Ixmebex.NLogger.Repository
 
                             // Holder for common logger data components.
                             DataItem Di_CasiusPositionData = new DataItem();
-                            // ExtractSQLiteRecordsDataItem below has no timestamp output, so
-                            // CtTimeStamp keeps this initial value for every row in this reader.
+                            // ExtractSQLiteRecordsDataItem below sets CtTimeStamp to each row's
+                            // record time.
                             CommonTime CtTimeStamp = CommonTime.MinValue;
 
                             while (SQLiteReader.Read())
@@ -511,7 +511,7 @@ namespace Ixmebex.NLogger.Repository
                                 {
                                     // Refills the shared DataItem with this row's identifiers and
                                     // timestamp before the position values are read.
-                                    ExtractSQLiteRecordsDataItem(Di_CasiusPositionData, bReducedSet, ColumnInfo);
+                                    ExtractSQLiteRecordsDataItem(Di_CasiusPositionData, bReducedSet, ColumnInfo, out CtTimeStamp);
 
                                     // Extract field specific data.
                                     // ============================

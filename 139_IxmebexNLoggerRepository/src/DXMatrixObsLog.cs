@@ -463,7 +463,7 @@ namespace Ixmebex.NLogger.Repository
                             while (SQLiteReader.Read())
                             {
                                 // Read content of Reader
-                                ExtractSQLiteRecordsDataItem(dataItem, bReducedSet, dataCol, DataItemType.UnknownDataItemType);
+                                ExtractSQLiteRecordsDataItem(dataItem, bReducedSet, dataCol, out timeStampNS, DataItemType.UnknownDataItemType);
                                 
                                 try
                                 {

@@ -2507,9 +2507,9 @@ namespace Ixmebex.NLogger.Repository
 
             if (rep.Connection != null)
             {
-                // An existing repository connection is returned as it is, and DBOptions are
-                // ignored on this path.
-                Con = rep.Connection.SQLiteCon;
+                // The repository's shared connection (kept by the administrator) is not handed
+                // out: each read disposes the connection it gets, so it opens its own.
+                Con = new System.Data.SQLite.SQLiteConnection(rep.ConnectionString + sConnOptions);
             }
             else if (rep.eConnectionType == eConnectionStringType.eTrustedConnection)
             {
@@ -2563,11 +2563,13 @@ namespace Ixmebex.NLogger.Repository
         /// Extracts records from the Reader object and places those values into a new instance of the IDataItem returned to the caller.
         /// </summary>
         /// <returns>IDataItem</returns>
-        protected void ExtractSQLiteRecordsDataItem(DataItem retDataItem, bool bReducedSet, Dictionary<string, string> ColumnNames, DataItemType diType = DataItemType.UnknownDataItemType)
+        protected void ExtractSQLiteRecordsDataItem(DataItem retDataItem, bool bReducedSet, Dictionary<string, string> ColumnNames, out CommonTime commonTime, DataItemType diType = DataItemType.UnknownDataItemType)
         {
             // Follows ExtractRecordsDataItem for SQLiteReader. Nulls are checked with IsDBNull on
-            // the column ordinal, and there is no schema-version branch and no commonTime output.
+            // the column ordinal, and there is no schema-version branch. commonTime is the row's
+            // TimeStamp, the record time the writer stamps it with.
             SetDataItemDefaults(retDataItem);
+            commonTime = CommonTime.MinValue;
 
             long nTimeStampTicks = 0;           
 
@@ -2602,6 +2604,7 @@ namespace Ixmebex.NLogger.Repository
                     retDataItem.TimeStamp = new InstrumentTime(nTimeStampTicks, 1);
                 }
                 ExtractSQLiteRecordsDataValue("PtpTimeStampNanoSeconds", 0L, bReducedSet, ColumnNames);
+                commonTime = new CommonTime(ExtractSQLiteRecordsDataValue("TimeStamp", DateTime.MinValue, bReducedSet, ColumnNames));
 
                 // GetOrdinal throws for a missing column. The && stops at ContainsKey when the
                 // column is absent, so the check order must stay as it is.

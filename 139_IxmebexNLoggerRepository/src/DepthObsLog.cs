@@ -417,14 +417,14 @@ namespace Ixmebex.NLogger.Repository
                             // shared by every extractor call in the loop.
                             Dictionary<String, String> colInfo = this.GetRetrievedSQLiteDataColumnInfo();
                             DataItem retrievedDataItem = new DataItem();
-                            // The SQLite item extractor does not fill StoreTime, so every item
-                            // built here carries CommonTime.MinValue as its world time.
+                            // The SQLite item extractor fills StoreTime with the row's record
+                            // time, the wrapped item's world time.
                             CommonTime StoreTime = CommonTime.MinValue;
                             while (SQLiteReader.Read())
                             {
-                                // Refills the shared DataItem in place for this row. Unlike the
-                                // server version it returns no store time.
-                                this.ExtractSQLiteRecordsDataItem(retrievedDataItem, bReducedSet, colInfo);
+                                // Refills the shared DataItem in place for this row and returns its
+                                // store time, as the server version does.
+                                this.ExtractSQLiteRecordsDataItem(retrievedDataItem, bReducedSet, colInfo, out StoreTime);
                                 try
                                 {
                                     // Now extract the DepthObs

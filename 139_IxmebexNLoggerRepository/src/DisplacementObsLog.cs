@@ -511,8 +511,8 @@ namespace Ixmebex.NLogger.Repository
                             // A single DataItem is refilled for each record by
                             // ExtractSQLiteRecordsDataItem.
                             DataItem dataItem = new DataItem();
-                            // This helper has no out parameter for the PTP nanoseconds, so the
-                            // value given to each LoggerDataItem is the one set here.
+                            // The helper sets this to each row's record time, which is given to
+                            // its LoggerDataItem.
                             CommonTime NanoSecondPartOfPtpTimeStamp = CommonTime.MinValue;
 
                             // Read through the data records
@@ -520,7 +520,7 @@ namespace Ixmebex.NLogger.Repository
                             {
                                 // Outside the inner try. A failure here ends the whole read
                                 // through the outer catch.
-                                ExtractSQLiteRecordsDataItem(dataItem, bReducedSet, dict);
+                                ExtractSQLiteRecordsDataItem(dataItem, bReducedSet, dict, out NanoSecondPartOfPtpTimeStamp);
 
                                 // A failure on one record is logged with id 51477, and reading
                                 // continues with the next row.

@@ -447,9 +447,8 @@ namespace Ixmebex.NLogger.Repository
                             {
                                 try
                                 {
-                                    // This helper has no receive-time output, so RxTime stays
-                                    // CommonTime.MinValue for every item read from SQLite.
-                                    this.ExtractSQLiteRecordsDataItem(Record, bReducedSet, DataColumnInfo, DataItemType.EstimateTrackerMetrics);
+                                    // This helper sets RxTime to the row's record time.
+                                    this.ExtractSQLiteRecordsDataItem(Record, bReducedSet, DataColumnInfo, out RxTime, DataItemType.EstimateTrackerMetrics);
 
                                     // The fallbacks are the same as in the server reader: -1 for
                                     // the estimate type, 0 for the UIDs and doubles.

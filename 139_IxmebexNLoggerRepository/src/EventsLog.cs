@@ -946,7 +946,7 @@ namespace Ixmebex.NLogger.Repository
 							while (SQLiteReader.Read())
 							{
 								//NOTE: This method sets the InstrumenttimeStamp using DateTime 
-								ExtractSQLiteRecordsDataItem(instDataItem, bReducedSet, ColumnInfoForSelectedData);
+								ExtractSQLiteRecordsDataItem(instDataItem, bReducedSet, ColumnInfoForSelectedData, out ReferenceFrameTimeStamp);
 
 								try
 								{

@@ -786,7 +786,7 @@ namespace Ixmebex.NLogger.Repository
 
                             while (SQLiteReader.Read())
                             {
-                                ExtractSQLiteRecordsDataItem(comObject, bReducedSet, RetrievedDataColumns, DataItemType.UnknownDataItemType);
+                                ExtractSQLiteRecordsDataItem(comObject, bReducedSet, RetrievedDataColumns, out ValueTimeStamp, DataItemType.UnknownDataItemType);
 
                                 try
                                 {

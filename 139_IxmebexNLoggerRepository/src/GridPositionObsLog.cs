@@ -893,9 +893,8 @@ namespace Ixmebex.NLogger.Repository
                             CommonTime logTime = CommonTime.MinValue;
                             while (SQLiteReader.Read())
                             {
-                                // This extractor has no out parameter for the log time, so logTime
-                                // stays CommonTime.MinValue for every item built on this path.
-                                ExtractSQLiteRecordsDataItem(dataItem, bReducedSet, ColumnInfo, DataItemType.UnknownDataItemType);
+                                // This extractor sets logTime to the row's record time.
+                                ExtractSQLiteRecordsDataItem(dataItem, bReducedSet, ColumnInfo, out logTime, DataItemType.UnknownDataItemType);
 
                                 try
                                 {

@@ -738,16 +738,14 @@ namespace Ixmebex.NLogger.Repository
 
                             DataItem PhysObsUIDArray = new DataItem();
 
-                            // No extraction call writes to this variable on this path, so every
-                            // item is wrapped with CommonTime.MinValue.
+                            // The extraction call sets this to each row's record time.
                             CommonTime ctTimeReLeapSec = CommonTime.MinValue;
 
 
                             while (SQLiteReader.Read())
                             {
-                                // Unlike the SQL Server path, this call has no out parameter for
-                                // the time.
-                                ExtractSQLiteRecordsDataItem(PhysObsUIDArray, bReducedSet, RetrievedColumns, DataItemType.UnknownDataItemType);
+                                // As on the SQL Server path, this call gives out the time.
+                                ExtractSQLiteRecordsDataItem(PhysObsUIDArray, bReducedSet, RetrievedColumns, out ctTimeReLeapSec, DataItemType.UnknownDataItemType);
 
                                 #region Actual Values
                                 // Read out the Heading Obs results

@@ -951,7 +951,7 @@ namespace Ixmebex.NLogger.Repository
                                 // Fills the shared obsDataItem outside the per-row try, so a
                                 // failure here ends the read through the outer catch instead of
                                 // skipping one row.
-                                ExtractSQLiteRecordsDataItem(obsDataItem, bReducedSet, colInfo, DataItemType.UnknownDataItemType);
+                                ExtractSQLiteRecordsDataItem(obsDataItem, bReducedSet, colInfo, out ctFirstRecordTimeStamp, DataItemType.UnknownDataItemType);
                                 try
                                 {
                                     // Column names and defaults match the SQL Server reader, using

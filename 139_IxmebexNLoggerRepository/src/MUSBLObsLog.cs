@@ -371,14 +371,13 @@ namespace Ixmebex.NLogger.Repository
                             Dictionary<string, string> dicColumns = GetRetrievedSQLiteDataColumnInfo();
 
                             DataItem item = new DataItem();
-                            // received keeps CommonTime.MinValue for every row here, since the
-                            // SQLite extractor takes no out parameter that would update it.
+                            // The SQLite extractor sets received to each row's record time.
                             CommonTime received = CommonTime.MinValue;
 
                             while (SQLiteReader.Read())
                             {
                                 // Read data from common columns
-                                ExtractSQLiteRecordsDataItem(item, bReducedSet, dicColumns, DataItemType.UnknownDataItemType);
+                                ExtractSQLiteRecordsDataItem(item, bReducedSet, dicColumns, out received, DataItemType.UnknownDataItemType);
 
                                 // As in the SQL Server reader, only the type-specific part is
                                 // guarded, so a failure in the common extraction ends the read

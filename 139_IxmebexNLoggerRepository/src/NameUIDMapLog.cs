@@ -339,8 +339,7 @@ namespace Ixmebex.NLogger.Repository
                                 Dictionary<string, string> dicColumns = GetRetrievedSQLiteDataColumnInfo();
 
                                 DataItem item = new DataItem();
-                                // received keeps CommonTime.MinValue for every row, since the
-                                // SQLite extractor has no out parameter to update it.
+                                // The SQLite extractor sets received to each row's record time.
                                 CommonTime received = CommonTime.MinValue;
 
                                 while (SQLiteReader.Read())
@@ -350,7 +349,7 @@ namespace Ixmebex.NLogger.Repository
                                     try
                                     {
                                         // Read data from common columns
-                                        ExtractSQLiteRecordsDataItem(item, bReducedSet, dicColumns, DataItemType.UnknownDataItemType);
+                                        ExtractSQLiteRecordsDataItem(item, bReducedSet, dicColumns, out received, DataItemType.UnknownDataItemType);
 
                                         //The type specific data item for this item type
                                         string name = ExtractSQLiteRecordsDataValue("Name", string.Empty, bReducedSet, dicColumns);

@@ -631,7 +631,7 @@ namespace Ixmebex.NLogger.Repository
                         while (this.SQLiteReader.Read())
                         {
                             // First: extract the very basic DataItem information
-                            ExtractSQLiteRecordsDataItem(DataItemInfo, bReducedSet, RetrievedDataColumnInfo, DataItemType.UnknownDataItemType);
+                            ExtractSQLiteRecordsDataItem(DataItemInfo, bReducedSet, RetrievedDataColumnInfo, out RecordedDataTimeStamp, DataItemType.UnknownDataItemType);
 
                             // A failure while building one row is logged as event 51700 and only
                             // that row is skipped.

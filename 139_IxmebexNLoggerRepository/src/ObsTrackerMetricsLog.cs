@@ -447,8 +447,7 @@ namespace Ixmebex.NLogger.Repository
 
                             // Common IDataItem stuff is stored in the following object, but needs copying to the Derived DataItem
                             Observations.DataItem CommonDataItem = new Observations.DataItem();
-                            // The SQLite extractor has no timestamp output, so every item from
-                            // this path carries CommonTime.MinValue here.
+                            // The SQLite extractor sets this to each row's record time.
                             CommonTime _DBLSTTimeStamp_ = CommonTime.MinValue;      // Record DB LST Timestamp for this derived class
 
                             // The shared CommonDataItem is refilled by
@@ -457,7 +456,7 @@ namespace Ixmebex.NLogger.Repository
                             {
                                 // Pass (&) on to the derived class
                                 ExtractSQLiteRecordsDataItem(CommonDataItem,
-                                    bReducedSet, dRetrievedDataColumnInfo,
+                                    bReducedSet, dRetrievedDataColumnInfo, out _DBLSTTimeStamp_,
                                     DataItemType.UnknownDataItemType);
 
                                 // Conversion errors are logged with event id 51533 and the row is

@@ -472,18 +472,16 @@ namespace Ixmebex.NLogger.Repository
 
                             var Corrections = new DataItem ();
 
-                            // No received time is read from SQLite rows, so every item built here
-                            // carries CommonTime.MinValue as its received time.
+                            // Each SQLite row's record time is its item's received time.
                             var timeReceived = CommonTime.MinValue;
 
                             while (this.SQLiteReader.Read ())
                             {
                                 try
                                 {
-                                    // Refills the shared DataItem from the current row; unlike the
-                                    // SQL Server version, this call does not return a received
-                                    // time.
-                                    ExtractSQLiteRecordsDataItem (Corrections, bReducedSet, ReadDataColumnInfo, DataItemType.UnknownDataItemType);
+                                    // Refills the shared DataItem from the current row and, like the
+                                    // SQL Server version, returns the received time.
+                                    ExtractSQLiteRecordsDataItem (Corrections, bReducedSet, ReadDataColumnInfo, out timeReceived, DataItemType.UnknownDataItemType);
 
                                     double Pitch =   ExtractSQLiteRecordsDataValue ("Pitch"  , double.NaN, bReducedSet, ReadDataColumnInfo);
                                     double Roll =    ExtractSQLiteRecordsDataValue ("Roll"   , double.NaN, bReducedSet, ReadDataColumnInfo);

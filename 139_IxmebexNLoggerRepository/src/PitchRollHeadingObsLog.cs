@@ -103,7 +103,7 @@ namespace Ixmebex.NLogger.Repository
             {
                 CommonTime timeOrSample = CommonTime.MinValue;
                 if (bSQLite)
-                    ExtractSQLiteRecordsDataItem(unpacker, bReducedSet, cols);
+                    ExtractSQLiteRecordsDataItem(unpacker, bReducedSet, cols, out timeOrSample);
                 else
                     ExtractRecordsDataItem(unpacker, bReducedSet, cols, out timeOrSample);
 

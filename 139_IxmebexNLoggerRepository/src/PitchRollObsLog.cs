@@ -419,14 +419,13 @@ namespace Ixmebex.NLogger.Repository
 
               Dictionary<string, string> ColumnNames = GetRetrievedSQLiteDataColumnInfo();
               DataItem DataItemUnpacker = new DataItem (); 
-              // This reader never updates TimeOrSample, so every item it adds carries
-              // CommonTime.MinValue.
+              // The extraction sets TimeOrSample to each row's record time.
               CommonTime TimeOrSample = CommonTime.MinValue;
               while (SQLiteReader.Read ())
               {
-                // Unlike the SQL Server extraction, this call returns no time or sample value; it
-                // only refills the reused DataItem.
-                ExtractSQLiteRecordsDataItem (DataItemUnpacker, bReducedSet, ColumnNames);
+                // Like the SQL Server extraction, this call refills the reused DataItem and
+                // returns the time.
+                ExtractSQLiteRecordsDataItem (DataItemUnpacker, bReducedSet, ColumnNames, out TimeOrSample);
 
                 // Now acquire the data values, which are present in both LatestOnly and HistoricSet datasets...
                 try

@@ -428,9 +428,8 @@ namespace Ixmebex.NLogger.Repository
 
                             // Mutual...
                             DataItem      TempDataItem = new DataItem() ;
-                            // ExtractSQLiteRecordsDataItem has no out time, so this stays
-                            // CommonTime.MinValue and every item from this path is wrapped with
-                            // that value.
+                            // ExtractSQLiteRecordsDataItem sets this to each row's record time,
+                            // which its item is wrapped with.
                             CommonTime    TempIntTime  = CommonTime.MinValue ;
 
                             // As in the SQL Server loop, a single DataItem is refilled per row,
@@ -438,7 +437,7 @@ namespace Ixmebex.NLogger.Repository
                             while ( SQLiteReader.Read() )
                             {
                                 // Extract the data item info.
-                                ExtractSQLiteRecordsDataItem( TempDataItem, bReducedSet, dColumnInfo, DataItemType.UnknownDataItemType ) ;
+                                ExtractSQLiteRecordsDataItem( TempDataItem, bReducedSet, dColumnInfo, out TempIntTime, DataItemType.UnknownDataItemType ) ;
 
                                 try
                                 {

@@ -606,7 +606,7 @@ namespace Ixmebex.NLogger.Repository
                             while (SQLiteReader.Read())
                             {
                                 //Read The Common bits
-                                ExtractSQLiteRecordsDataItem(dataItem, bReducedSet, headerInfo, DataItemType.UnknownDataItemType);
+                                ExtractSQLiteRecordsDataItem(dataItem, bReducedSet, headerInfo, out creationTime, DataItemType.UnknownDataItemType);
 
                                 #region One
                                 // As on the SQL Server path, a row that throws is logged and

@@ -1022,7 +1022,7 @@ namespace Ixmebex.NLogger.Repository
                             {
                                 // Fills the reused sourceData from the current row; unlike the SQL
                                 // Server helper it returns no separate timestamp.
-                                ExtractSQLiteRecordsDataItem(sourceData, bReducedSet, columnInfo);
+                                ExtractSQLiteRecordsDataItem(sourceData, bReducedSet, columnInfo, out retrievedTimeStamp);
                                 try
                                 {
                                     long TravelTimeTicks = ExtractSQLiteRecordsDataValue("TravelTime", (long)0, bReducedSet, columnInfo);

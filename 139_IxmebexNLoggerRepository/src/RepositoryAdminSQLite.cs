@@ -1468,14 +1468,13 @@ namespace Ixmebex.NLogger.Repository
             try
             {
                 // GetConnection runs before the null test, so a null Repository fails inside it
-                // and is logged as a delete failure. The connection is not opened here, and
-                // DeleteDatabase needs an open one. Deletion therefore happens only when the
-                // repository carries a shared Connection that is already open.
-                SQLiteConnection Con = GetConnection(Repository, false, SQLiteDatabaseOptions.fDefault);
+                // and is logged as a delete failure. The connection is opened on the database, as
+                // DeleteDatabase needs, which releases it and deletes its .db3 file.
+                SQLiteConnection Con = GetConnection(Repository, true, SQLiteDatabaseOptions.fDefault);
 
                 if (Repository != null)
                 {
-                    bDeleted = DeleteDatabase(Con, Repository.Name, Repository.PathName);
+                    bDeleted = DeleteDatabase(Con, Repository.Name, Repository.PathName + ".db3");
                 }
             }
             catch (Exception ex)

@@ -433,9 +433,9 @@ namespace Ixmebex.NLogger.Repository
 
                             while (SQLiteReader.Read())
                             {
-                                // Unlike the SQL Server extractor, this call returns no toggle, so
-                                // every record gets CommonTime.MinValue as its toggle value.
-                                ExtractSQLiteRecordsDataItem(dataItem, bReducedSet, dictRetrievedDataCols, 
+                                // Like the SQL Server extractor, this call returns the row's record
+                                // time as the toggle value.
+                                ExtractSQLiteRecordsDataItem(dataItem, bReducedSet, dictRetrievedDataCols, out timeStampToggle, 
                                                              DataItemType.UnknownDataItemType);
 
                                 try

@@ -533,9 +533,8 @@ namespace Ixmebex.NLogger.Repository
                             // but extracted through the SQLite-specific helpers.
                             Dictionary<string, string> dcRetrievedDataColumnInfo = GetRetrievedSQLiteDataColumnInfo();
                             DataItem diObs = new DataItem();
-                            // ExtractSQLiteRecordsDataItem has no out timestamp. Every SQLite
-                            // record is therefore stored with CommonTime.MinValue as its committed
-                            // time.
+                            // ExtractSQLiteRecordsDataItem sets this to each row's record time,
+                            // its committed time.
                             CommonTime ctLocalCommittedTS = CommonTime.MinValue;
 
                             while (SQLiteReader.Read())
@@ -543,7 +542,7 @@ namespace Ixmebex.NLogger.Repository
                                 // This call sits outside the per-row try. If it throws, the outer
                                 // catch logs 51601 and the read ends without delivering the rows
                                 // gathered so far.
-                                ExtractSQLiteRecordsDataItem(diObs, bReducedSet, dcRetrievedDataColumnInfo);
+                                ExtractSQLiteRecordsDataItem(diObs, bReducedSet, dcRetrievedDataColumnInfo, out ctLocalCommittedTS);
 
                                 // An extraction or construction failure drops only this row,
                                 // logging 51600.

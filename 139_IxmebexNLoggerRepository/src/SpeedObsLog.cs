@@ -399,14 +399,13 @@ namespace Ixmebex.NLogger.Repository
                             Dictionary<string, string> Columns = GetRetrievedSQLiteDataColumnInfo();
 
                             DataItem DataItem = new DataItem();
-                            // The SQLite extractor has no ReceivedTime output, so every item from
-                            // this path carries CommonTime.MinValue as its received time.
+                            // The SQLite extractor sets ReceivedTime to each row's record time.
                             CommonTime ReceivedTime = CommonTime.MinValue;
 
                             while (SQLiteReader.Read())
                             {
                                 // First of all, get the data item that's common to all data types
-                                ExtractSQLiteRecordsDataItem(DataItem, bReducedSet, Columns, DataItemType.UnknownDataItemType);
+                                ExtractSQLiteRecordsDataItem(DataItem, bReducedSet, Columns, out ReceivedTime, DataItemType.UnknownDataItemType);
 
                                 // As on the server path, a row that fails to convert is logged and
                                 // skipped without stopping the read.

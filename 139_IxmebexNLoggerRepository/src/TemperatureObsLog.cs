@@ -326,10 +326,10 @@ namespace Ixmebex.NLogger.Repository
               DataItem dataItem = new DataItem();
               while (this.SQLiteReader.Read())
               {
-                // ExtractSQLiteRecordsDataItem has no timestamp out value, so every LoggerDataItem
-                // built here carries CommonTime.MinValue.
+                // ExtractSQLiteRecordsDataItem gives out the row's record time for its
+                // LoggerDataItem.
                 CommonTime timeStamp = CommonTime.MinValue;
-                this.ExtractSQLiteRecordsDataItem(dataItem, bReducedSet, dictionary, DataItemType.UnknownDataItemType);
+                this.ExtractSQLiteRecordsDataItem(dataItem, bReducedSet, dictionary, out timeStamp, DataItemType.UnknownDataItemType);
                 try
                 {
                   double recValue = this.ExtractSQLiteRecordsDataValue("Temperature", (double)0.0, bReducedSet, dictionary);

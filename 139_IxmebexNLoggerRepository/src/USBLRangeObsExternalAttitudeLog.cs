@@ -1626,16 +1626,15 @@ namespace Ixmebex.NLogger.Repository
                             // One DataItem is reused for every row, as in the SQL Server reader.
                             DataItem objDataItem = new DataItem();
 
-                            // This overload of the shared-column extractor has no out timestamp.
-                            // RecTimeStamp is assigned only here and is stored with every record
-                            // below.
+                            // The shared-column extractor sets RecTimeStamp to each row's record
+                            // time, which is stored with its record below.
                             CommonTime RecTimeStamp = CommonTime.MinValue;
 
                             while (SQLiteReader.Read())
                             {
                                 // This call runs outside the per-row try block, so a failure here
                                 // ends the whole read, not just one row.
-                                ExtractSQLiteRecordsDataItem(objDataItem, bReducedSet, dictRetrievedDataColumnInfo, DataItemType.USBLRangeObsExternalAttitude);
+                                ExtractSQLiteRecordsDataItem(objDataItem, bReducedSet, dictRetrievedDataColumnInfo, out RecTimeStamp, DataItemType.USBLRangeObsExternalAttitude);
 
                                 // Add attitude obs external specifics into a new sequence.
 

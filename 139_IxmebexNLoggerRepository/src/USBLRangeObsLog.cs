@@ -1628,9 +1628,8 @@ namespace Ixmebex.NLogger.Repository
                             Dictionary<string, string> dicDataReaderColumnNames = GetRetrievedSQLiteDataColumnInfo();
 
                             DataItem KxKyKzItem = new DataItem();
-                            // ExtractSQLiteRecordsDataItem has no timestamp output, so this value
-                            // is never updated. Every LoggerDataItem from a SQLite repository
-                            // carries CommonTime.MinValue as its logger time.
+                            // ExtractSQLiteRecordsDataItem sets this to each row's record time,
+                            // the logger time of its LoggerDataItem.
                             CommonTime timeStamp = CommonTime.MinValue;
 
                             #region while loop
@@ -1639,7 +1638,7 @@ namespace Ixmebex.NLogger.Repository
                                 // This fills the reused DataItem from the SQLite reader. Like its
                                 // SQL Server counterpart, it sits outside the per-row try, so a
                                 // failure here ends the loop.
-                                ExtractSQLiteRecordsDataItem(KxKyKzItem, bReducedSet, dicDataReaderColumnNames, DataItemType.UnknownDataItemType);
+                                ExtractSQLiteRecordsDataItem(KxKyKzItem, bReducedSet, dicDataReaderColumnNames, out timeStamp, DataItemType.UnknownDataItemType);
 
                                 // Each row in the reader response contains blocks data from multiple sources
                                 // ensure that any issues with one block of data doesn't impact other blocks of data

@@ -484,8 +484,8 @@ namespace Ixmebex.NLogger.Repository
         {
             // Follows ReadSQLServerData step for step, with the same buffering, flushing, counting
             // and final event. The differences are that the connection comes from GetConnection
-            // for Repository, rows are read through the SQLite extract helpers, and no repository
-            // time offset is read, so every item carries CommonTime.MinValue.
+            // for Repository and rows are read through the SQLite extract helpers, which give
+            // each item its row's record time.
             int nRetrievedData = 0;
             int nExistingDataCount = 0;
 
@@ -533,7 +533,7 @@ namespace Ixmebex.NLogger.Repository
                             while (this.SQLiteReader.Read())
                             {
                                 // Extract the columns Data Item details for the observation frame
-                                this.ExtractSQLiteRecordsDataItem(obj, bReducedSet, DictSQLFieldNameType);
+                                this.ExtractSQLiteRecordsDataItem(obj, bReducedSet, DictSQLFieldNameType, out RepoTimeOffset);
 
                                 // The header extraction above is outside this try, so a failure
                                 // there ends the read through the outer catch. A failure here only

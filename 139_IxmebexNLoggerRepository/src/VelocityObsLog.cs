@@ -423,9 +423,8 @@ namespace Ixmebex.NLogger.Repository
 
                             DataItem GenericDataItem = new DataItem();
 
-                            // CTTime is never reassigned in this loop, because
-                            // ExtractSQLiteRecordsDataItem has no out parameter, so every item
-                            // read from SQLite carries CommonTime.MinValue.
+                            // ExtractSQLiteRecordsDataItem sets CTTime to each row's record
+                            // time.
                             CommonTime CTTime = CommonTime.MinValue;
 
                             while (SQLiteReader.Read())
@@ -433,7 +432,7 @@ namespace Ixmebex.NLogger.Repository
                                 // As in the SQL Server reader, this call is outside the inner try,
                                 // so an exception here ends the whole read instead of skipping the
                                 // row.
-                                ExtractSQLiteRecordsDataItem(GenericDataItem, bReducedSet, RetrievedDataColumnInfo);
+                                ExtractSQLiteRecordsDataItem(GenericDataItem, bReducedSet, RetrievedDataColumnInfo, out CTTime);
 
                                 try
                                 {

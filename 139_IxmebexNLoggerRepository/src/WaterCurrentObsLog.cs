@@ -423,12 +423,12 @@ namespace Ixmebex.NLogger.Repository
                             Dictionary<string, string> ColumnInfo = GetRetrievedSQLiteDataColumnInfo();
                             DataItem DataItem = new DataItem();
 
-                            // ExtractSQLiteRecordsDataItem has no time mark output, so every item
-                            // read here carries CommonTime.MinValue as its TimeMark.
+                            // ExtractSQLiteRecordsDataItem sets TimeMark to each row's record
+                            // time.
                             CommonTime TimeMark = CommonTime.MinValue;
                             while (SQLiteReader.Read())
                             {
-                                ExtractSQLiteRecordsDataItem(DataItem, bReducedSet, ColumnInfo, DataItemType.UnknownDataItemType);
+                                ExtractSQLiteRecordsDataItem(DataItem, bReducedSet, ColumnInfo, out TimeMark, DataItemType.UnknownDataItemType);
 
                                 // A failed row is logged and skipped, as in the SQL Server reader,
                                 // and the loop moves on to the batch check.

@@ -20,6 +20,7 @@ using System.Threading;
 
 using Ixmebex.EventModel;
 using Ixmebex.Helpers;
+using Ixmebex.Observations;
 using Ixmebex.UID;
 
 namespace Ixmebex.NLogger.Repository
@@ -722,6 +723,21 @@ namespace Ixmebex.NLogger.Repository
 											{
 												dataItemLog.AlarmEventMgrs = this.m_AlarmEventMgrs;
 												dataItemLog.SQLiteBulkInsert(bucket);
+												// As on SQL Server, a row's TimeStamp is the record time it was logged against.
+												using (SQLiteCommand cmdTime = new SQLiteCommand(string.Format("UPDATE [{0}] SET [TimeStamp] = @TimeStamp WHERE [ObsUID] = @ObsUID;", bucket.TableName), con, tra))
+												{
+													CommonTime recordTime;
+													foreach (IDataItem item in bucket.DataBuffer)
+													{
+														if (item.ObsUID != null && m_SQLiteRecordTimes.TryGetValue(item, out recordTime))
+														{
+															cmdTime.Parameters.Clear();
+															cmdTime.Parameters.AddWithValue("@TimeStamp", new DateTime(recordTime.Ticks));
+															cmdTime.Parameters.AddWithValue("@ObsUID", item.ObsUID.Value);
+															cmdTime.ExecuteNonQuery();
+														}
+													}
+												}
 												tra.Commit();
 												// Blocks until the writer signals that its commit is
 												// complete, while both _SQLiteLock and the bucket

@@ -39,6 +39,12 @@ namespace Ixmebex.NLogger.Repository
       protected static readonly Object _SQLiteLock = new Object();
 
       /// <summary>
+      /// The record time each item buffered for a SQLite log was logged against; the SQLite
+      /// buffers hold the items alone, and the bulk insert stamps their rows with it.
+      /// </summary>
+      private readonly System.Runtime.CompilerServices.ConditionalWeakTable<IDataItem, CommonTime> m_SQLiteRecordTimes = new System.Runtime.CompilerServices.ConditionalWeakTable<IDataItem, CommonTime>();
+
+      /// <summary>
       /// Static like the counters around it, so the count and the limit of three apply to all
       /// instances together, and the public properties change them for every instance at once.
       /// </summary>

@@ -352,7 +352,7 @@ namespace Ixmebex.NLogger.Repository
 				// Every event except FilterResponsibilityChanged is also passed to WriteRecord
 				// with m_EventsRepository. This runs after the lock is released, and also when the
 				// events table was not found or the row could not be added.
-				if ((oObs != null) && (oObs.EventType != eEventType.information))
+				if ((oObs != null) && (oObs.EventType != eEventType.FilterResponsibilityChanged))
 				{
 					WriteRecord(oObs, m_EventsRepository);
 				}

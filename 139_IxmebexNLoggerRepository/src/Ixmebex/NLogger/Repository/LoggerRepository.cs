@@ -2,7 +2,8 @@
  * The logger's repository component: the job's collection of repository details (data, event and
  * calibration logs), the writer and the reader over them, and the job archive of the details.
  * Setting a repository active hands it to the writer for its log type. Every repository that is
- * not waiting is registered with the reader, oldest first, so reads span all the job's logs.
+ * not waiting is registered with the reader, oldest first, so reads span all the job's logs; a
+ * read of all logs runs over the data logs and then the calibration event logs.
  * Logging runs while the writer's batched updates run: StopLogging flushes and stops them,
  * StartLogging restarts them, and the critical disk latch keeps them stopped and the writer
  * read-only until it is cleared. The archive is an element named after this type holding the job
@@ -383,6 +384,10 @@ namespace Ixmebex.NLogger.Repository
 
         public virtual DataObjectUID ReadDataSet(DataItemType dataItemType, PhysicalObjectUID Source, ReferenceFrameUID Parent, AssociationUID Association, IReadDataLimits DataLimits, eDataRetrievalMethod RetrievalMethod, int BufferSize, BaseSuperDelegate DataHandler)
         {
+            if (DataLimits != null && DataLimits.eType == eLogType.eAllLogs)
+            {
+                return ReadAllLogs(dataItemType, Source, Parent, Association, (ReadDataLimits)DataLimits, RetrievalMethod, BufferSize, DataHandler);
+            }
             return m_ReadData.ReadDataSet(dataItemType, Source, Parent, Association, DataLimits, RetrievalMethod, BufferSize, DataHandler);
         }
 
@@ -598,6 +603,29 @@ namespace Ixmebex.NLogger.Repository
         #endregion IArchive
 
         #region Private methods
+
+        /// <summary>
+        /// An all-logs read runs over the job's data logs and then over its calibration event logs
+        /// (the logs the reader reads sets from), as one read: the handler gets the data of both
+        /// and a single completion, at the end of the second.
+        /// </summary>
+        private DataObjectUID ReadAllLogs(DataItemType dataItemType, PhysicalObjectUID Source, ReferenceFrameUID Parent, AssociationUID Association, ReadDataLimits DataLimits, eDataRetrievalMethod RetrievalMethod, int BufferSize, BaseSuperDelegate DataHandler)
+        {
+            ReadDataLimits dataLogLimits = new ReadDataLimits(DataLimits) { eType = eLogType.eDataLog };
+            ReadDataLimits calLogLimits = new ReadDataLimits(DataLimits) { eType = eLogType.eCalEventLog };
+            return m_ReadData.ReadDataSet(dataItemType, Source, Parent, Association, dataLogLimits, RetrievalMethod, BufferSize, (sender, eaList) =>
+            {
+                foreach (EventArgs ea in eaList)
+                {
+                    ReceivedLoggerDataEventArgs args = ea as ReceivedLoggerDataEventArgs;
+                    DataHandler(sender, new List<EventArgs> { (args != null && args.RetrievalComplete) ? new ReceivedLoggerDataEventArgs(args.Data, args.DataTypes, false) : ea });
+                    if (args != null && args.RetrievalComplete)
+                    {
+                        m_ReadData.ReadDataSet(dataItemType, Source, Parent, Association, calLogLimits, RetrievalMethod, BufferSize, DataHandler);
+                    }
+                }
+            });
+        }
 
         /// <summary>
         /// Repositories are matched by name within their log type. Call under the collection lock.
