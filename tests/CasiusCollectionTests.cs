@@ -1,12 +1,12 @@
 /*
  * Casius data collection and export (job M13 and issue "Calibration tool v5, Casius data collection
  * and export"): CasiusExport2 builds its .cas2 file from a logger over SQLite. A LoggerCore over a
- * new SQLite repository (as the system manager makes one) holds logged USBL ranges, GNSS fixes,
- * attitudes and the tracker's beacon position estimates; a reference-frame manager holds the
- * transceiver, beacon, GNSS and attitude frames. The exported file loads back with the ranges of
- * the used leg only, the instruments, the sound speed and the chosen beacon and any other ranged in
- * that leg, placed at their surveyed positions. (The logger's SQLite reads drop the GNSS fixes, the
- * record times and the filter UIDs, so those parts are not checked here.) The calibration window's export (CASIUS_MainForm, job M13: its
+ * new SQLite repository (as the system manager makes one) holds the USBL ranges, GNSS fixes,
+ * attitudes and tracker beacon estimates of a calibration made from a known truth, each logged
+ * against its record time; a reference-frame manager holds the transceiver, beacon, GNSS and
+ * attitude frames. The exported file holds each recorded line's ranges, fixes and attitudes at
+ * their record times and the instruments where their frames put them, and solves in the v6 tool's
+ * engine to that truth. The calibration window's export (CASIUS_MainForm, job M13: its
  * Process button runs CasiusExport over the saved legs, then opens the v5 tool on the .cas file)
  * writes the legs' CASIUS acoustic and GNSS records, which the v5 tool lists on opening and then,
  * with no security key, refuses to solve. The window itself cannot load under Mono (it holds the
@@ -78,14 +78,14 @@ namespace Tests
         }
 
         /// <summary>A LoggerCore logging into a new, active SQLite repository.</summary>
-        private LoggerCore NewLoggingCore()
+        private LoggerCore NewLoggingCore(CommonTime opened)
         {
             var core = new LoggerCore();
             IRepositoryDetails rep = new RepositoryDetails("Job", "Job_1", m_Folder, eLogType.eDataLog, eRepositoryType.SQLite) { Index = 1 };
             Assert.IsTrue(new RepositoryAdmin(eRepositoryType.SQLite).CreateRepositoryFile(rep, true), "repository created");
             ILoggerRepository repository = core.LoggerInterface.LoggerRepositoryInterface;
             Assert.IsTrue(repository.AddRepository(rep, false));
-            rep.DTOpened = At(-60);
+            rep.DTOpened = opened;
             Assert.IsTrue(repository.SetActiveRepository(rep));
             Assert.IsTrue(repository.StartLogging());
             return core;
@@ -120,13 +120,13 @@ namespace Tests
             return rfm;
         }
 
-        private static Mock<ITracker> NewTracker(ReferenceFrameManager rfm, GeodesyManager geodesy)
+        private static Mock<ITracker> NewTracker(ReferenceFrameManager rfm, GeodesyManager geodesy, double surfaceSoundSpeed = 1501.0, double averageSoundSpeed = 1492.0)
         {
             var environment = new Mock<IEnvironmentalManager> { DefaultValue = DefaultValue.Mock };
             environment.Setup(m => m.SurfaceSoundSpeed).Returns(1500.0);
             environment.Setup(m => m.MeanSoundSpeed).Returns(1490.0);
-            environment.Setup(m => m.GetSV(It.IsAny<double>())).Returns(1501.0);
-            environment.Setup(m => m.GetAverageSVForRange(It.IsAny<double>(), It.IsAny<double>())).Returns(1492.0);
+            environment.Setup(m => m.GetSV(It.IsAny<double>())).Returns(surfaceSoundSpeed);
+            environment.Setup(m => m.GetAverageSVForRange(It.IsAny<double>(), It.IsAny<double>())).Returns(averageSoundSpeed);
             environment.Setup(m => m.SoundSpeedProfile).Returns((ISoundSpeedProfile)null);
             var tracker = new Mock<ITracker> { DefaultValue = DefaultValue.Mock };
             tracker.Setup(t => t.ReferenceFrameManagerInterface).Returns(rfm);
@@ -141,97 +141,112 @@ namespace Tests
             Thread.Sleep(1000);
         }
 
+        /// <summary>
+        /// The records of a calibration made from a known truth (037's TestCase1.cas2: two lines
+        /// of pings from one transceiver to one beacon, with GNSS fixes and attitudes) are logged
+        /// into a SQLite log as the observations they were made from, each against its record
+        /// time, and the tracker's sprint-filter (4) and Kalman (2) estimates of the beacon beside
+        /// them; the instruments stand in the job's frame tree where the file puts them. The two
+        /// lines are recorded as legs and CasiusExport2 writes its .cas2 from the log: each line's
+        /// ranges, fixes and attitudes come back with their record times, the instruments as
+        /// their frames place them, and the file solves in the v6 tool's engine (below its WPF
+        /// window) to the truth it was made from.
+        /// </summary>
         [TestMethod]
-        public void CasiusExport2_BuildsItsFileFromALoggerOverSqlite()
+        public void CasiusExport2_FileFromALoggerOverSqlite_SolvesToTheTruthOfTheLoggedRecords()
         {
-            LoggerCore core = NewLoggingCore();
+            Casius2XMLFile truth = Casius2XMLFile.Load(Path.Combine(Path.GetDirectoryName(typeof(CasiusCollectionTests).Assembly.Location), "TestCase1.cas2"));
+            CommonTime start = truth.DataSets[0].StartTime;
+            LoggerCore core = NewLoggingCore(new CommonTime(start.Ticks - TimeSpan.TicksPerMinute));
             ILogger logger = core.LoggerInterface;
             Mock<IDeviceProvider> provider;
             ReferenceFrameManager rfm = NewJob(out provider);
             ReferenceFrameUID world = rfm.GetAllReferenceFrames().First(uid => uid is WorldReferenceFrameUID);
             ReferenceFrameUID vessel = rfm.GetAllReferenceFrames().First(uid => uid is ShipReferenceFrameUID);
             var tcvr = (DeviceUID)rfm.Create(vessel, typeof(TransceiverDeviceUID));
-            // Two seabed beacons hang from the world at their surveyed positions; only the chosen
-            // one and any other ranged in the used leg go into the file.
             var beacon = (DeviceUID)rfm.Create(world, typeof(BeaconDeviceUID));
-            var other = (DeviceUID)rfm.Create(world, typeof(BeaconDeviceUID));
-            var unused = (DeviceUID)rfm.Create(world, typeof(BeaconDeviceUID));
             var gps = (DeviceUID)rfm.Create(vessel, typeof(PositionDeviceUID));
             var attitude = (DeviceUID)rfm.Create(vessel, typeof(PitchRollDeviceUID));
             rfm.GetReferenceFrame(tcvr).SetName("Hull USBL");
-            rfm.GetReferenceFrame(tcvr).SetDistanceFromParent(1.5, -2.0, -4.0);
-            rfm.GetReferenceFrame(beacon).SetDistanceFromParent(500100.0, 5700200.0, -1150.0);
-            rfm.GetReferenceFrame(other).SetDistanceFromParent(500020.0, 5700000.0, -1200.0);
-            rfm.GetReferenceFrame(gps).SetName("Primary GNSS");
-            rfm.GetReferenceFrame(gps).SetDistanceFromParent(0.5, 3.0, 12.0);
+            rfm.GetReferenceFrame(tcvr).SetDistanceFromParent(0.0, 0.0, -truth.Transceivers[0].DepthOffset);
+            var geodesy = new GeodesyManager(null);
+            geodesy.SetUTMZoneAndConvergence("30U", 0.0);
+            double northing, easting;
+            Assert.IsTrue(geodesy.ConvertLatLongToUTMUsingCurrentUTMZone(truth.Beacons[0].Latitude, truth.Beacons[0].Longitude, out northing, out easting));
+            rfm.GetReferenceFrame(beacon).SetDistanceFromParent(easting, northing, -truth.Beacons[0].Depth);
 
             var items = new List<ILoggerDataItem>();
-            // Ranges at 1..4 s lie in the used leg (0..10 s), to the chosen beacon and then to the
-            // other; the one at 20 s, to a third beacon, lies in an unused leg.
-            foreach (double t in new[] { 1.0, 2.0, 3.0, 4.0, 20.0 })
+            foreach (Casius2XMLFileDataSet line in truth.DataSets)
             {
-                DeviceUID target = t == 20.0 ? unused : (t > 2.0 ? other : beacon);
-                var range = new RangeObs(TimeSpan.FromSeconds(1.0 + t / 100.0), true, 120.0, 20.0, 0.0, TimeSpan.FromMilliseconds(10), tcvr, TimeSpan.Zero, target, TimeSpan.FromMilliseconds(20), 0);
-                var vector = new USBLVectorObs(new USBLVectorObsUID(), tcvr, null, null, Stamp(t), 0.1, -0.2, 0.9, true, true, true, 21000.0, 0.5, 8, 0.01);
-                items.Add(new LoggerDataItem(new USBLRangeObs(new USBLRangeObsUID(), tcvr, null, null, Stamp(t), range, vector, 0.0, 0.0, 0), At(t)));
-                items.Add(new LoggerDataItem(new GPSLatLongObs(new GPSLatLongObsUID(), gps, null, null, Stamp(t), 51.5 + t / 1e5, true, -1.25, true, 45.0, true, GPSFixQuality.DGPS, 0.9, 9, s_T0.AddSeconds(t)), At(t)));
-                items.Add(new LoggerDataItem(new PitchRollHeadingObs(new PitchRollHeadingObsUID(), attitude, null, null, Stamp(t), 1.0, true, -0.5, true, 90.0 + t, true), At(t)));
-            }
-            // The tracker's sprint-filter (4) and Kalman (2) estimates of the chosen beacon.
-            foreach (var e in new[] { Tuple.Create(2.0, 4L, 500110.0), Tuple.Create(3.0, 2L, 500090.0) })
-            {
-                var estimate = new GridPositionObs(new GridPositionObsUID(), beacon, null, null, Stamp(e.Item1), e.Item3, true, 5700200.0, true, -1150.0, true);
-                estimate.FilterUID = new DataObjectUID(e.Item2);
-                items.Add(new LoggerDataItem(estimate, At(e.Item1)));
+                foreach (Casius2XMLFileAcousticRecord r in line.AcousticDataList)
+                {
+                    var range = new RangeObs(TimeSpan.FromTicks((long)(r.TravelTimeMs * TimeSpan.TicksPerMillisecond)), true, r.SNR, r.SL, r.XC, TimeSpan.FromTicks((long)(r.SigmaTT * TimeSpan.TicksPerMillisecond)),
+                                             tcvr, TimeSpan.Zero, beacon, TimeSpan.Zero, 0);
+                    var vector = new USBLVectorObs(new USBLVectorObsUID(), tcvr, null, null, new InstrumentTime(r.Time.Ticks, 1), r.Jx, r.Jy, r.Jz, true, true, true, 21000.0, r.SigmaUSBL, 8, r.QjSum);
+                    items.Add(new LoggerDataItem(new USBLRangeObs(new USBLRangeObsUID(), tcvr, null, null, new InstrumentTime(r.Time.Ticks, 1), range, vector, 0.0, 0.0, 0), r.Time));
+                }
+                foreach (Casius2XMLFileGNSSRecord g in line.GNSSDataList)
+                {
+                    var fix = new GPSLatLongObs(new GPSLatLongObsUID(), gps, null, null, new InstrumentTime(g.Time.Ticks, 1), g.Latitude, true, g.Longitude, true, g.Altitude, true, GPSFixQuality.DGPS, 0.9, 9, g.GNSSTime);
+                    fix.GeoidalSeparation = g.GeoidalSeparation;
+                    items.Add(new LoggerDataItem(fix, g.Time));
+                }
+                foreach (Casius2XMLFileAHRSRecord a in line.AHRSDataList)
+                {
+                    items.Add(new LoggerDataItem(new PitchRollHeadingObs(new PitchRollHeadingObsUID(), attitude, null, null, new InstrumentTime(a.Time.Ticks, 1), a.Pitch, true, a.Roll, true, a.Heading, true), a.Time));
+                }
+                // The tracker's sprint-filter (4) and Kalman (2) estimates of the beacon.
+                foreach (long filter in new[] { 4L, 2L })
+                {
+                    var estimate = new GridPositionObs(new GridPositionObsUID(), beacon, null, null, new InstrumentTime(line.StartTime.Ticks, 1), easting + filter, true, northing, true, -truth.Beacons[0].Depth, true);
+                    estimate.FilterUID = new DataObjectUID(filter);
+                    items.Add(new LoggerDataItem(estimate, line.StartTime));
+                }
             }
             logger.Log(items);
             WaitForWrites();
 
-            var geodesy = new GeodesyManager(null);
-            geodesy.SetUTMZoneAndConvergence("30U", 0.0);
-            Mock<ITracker> tracker = NewTracker(rfm, geodesy);
-
-            string sFile = Path.Combine(m_Folder, "HULL0501_1200.CAS2");
-            var legs = new List<IFromToDateTime> { new FromToDateTime(true, At(0), At(10), ""), new FromToDateTime(false, At(15), At(25), "") };
-            CasiusExport2.GenerateCasiusXMLFile(logger, tracker.Object, provider.Object, sFile, tcvr, beacon, gps, attitude, attitude, legs);
+            string sFile = Path.Combine(m_Folder, "HULL0120_1000.CAS2");
+            var legs = truth.DataSets.Select(d => (IFromToDateTime)new FromToDateTime(true, d.StartTime, d.EndTime, "")).ToList();
+            CasiusExport2.GenerateCasiusXMLFile(logger, NewTracker(rfm, geodesy, 1500.0, 1500.0).Object, provider.Object, sFile, tcvr, beacon, gps, attitude, attitude, legs);
             core.Close();
 
             Casius2XMLFile file = Casius2XMLFile.Load(sFile);
             Assert.IsNotNull(file, "the exported file loads");
-            Casius2XMLFileDataSet set = file.DataSets.Single();
-            Assert.AreEqual("Casius Data 1", set.SeriesName);
-            CollectionAssert.AreEqual(new[] { 1010.0, 1020.0, 1030.0, 1040.0 }, set.AcousticDataList.Select(r => Math.Round(r.TravelTimeMs, 3)).ToArray(), "the used leg's ranges, in milliseconds");
-            CollectionAssert.AreEqual(new[] { beacon.Value, beacon.Value, other.Value, other.Value }, set.AcousticDataList.Select(r => r.Node3Uid).ToArray());
-            Assert.IsTrue(set.AcousticDataList.All(r => r.Node2Uid == tcvr.Value));
-            Assert.IsTrue(set.AHRSDataList.Count > 0, "attitudes read back");
-
-            Casius2XMLFileTransceiver transceiver = file.Transceivers.Single();
-            Assert.AreEqual(tcvr.Value, transceiver.UID);
-            Assert.AreEqual("Hull USBL", transceiver.Name);
-            Assert.AreEqual(1.5, transceiver.StarboardOffset, 1e-9);
-            Assert.AreEqual(4.0, transceiver.Depth, 1e-9, "the frame's Z is height, the file's depth is down");
-            Assert.AreEqual("Primary GNSS", file.GNSSs.Single().Name);
+            CollectionAssert.AreEqual(new[] { "Casius Data 1", "Casius Data 2" }, file.DataSets.Select(d => d.SeriesName).ToArray());
+            for (int i = 0; i < truth.DataSets.Count; i++)
+            {
+                Casius2XMLFileDataSet logged = truth.DataSets[i], exported = file.DataSets[i];
+                CollectionAssert.AreEqual(logged.AcousticDataList.Select(r => r.Time.Ticks).ToArray(), exported.AcousticDataList.Select(r => r.Time.Ticks).ToArray(), "the line's ranges, at their record times");
+                CollectionAssert.AreEqual(logged.GNSSDataList.Select(r => r.Time.Ticks).ToArray(), exported.GNSSDataList.OrderBy(r => r.Time.Ticks).Select(r => r.Time.Ticks).ToArray(), "the line's GNSS fixes, at their record times");
+                CollectionAssert.AreEqual(logged.AHRSDataList.Select(r => r.Time.Ticks).ToArray(), exported.AHRSDataList.OrderBy(r => r.Time.Ticks).Select(r => r.Time.Ticks).ToArray(), "the line's attitudes, at their record times");
+                Assert.IsTrue(exported.AcousticDataList.All(r => r.Node2Uid == tcvr.Value && r.Node3Uid == beacon.Value));
+            }
+            Assert.AreEqual("Hull USBL", file.Transceivers.Single().Name);
+            Assert.AreEqual(truth.Transceivers[0].DepthOffset, file.Transceivers.Single().Depth, 1e-9, "the frame's Z is height, the file's depth is down");
+            Assert.AreEqual(gps.Value, file.GNSSs.Single().UID);
             Assert.AreEqual(attitude.Value, file.AHRSs.Single().UID);
-            Assert.AreEqual(1501.0, file.SoundSpeed.SurfaceSoundSpeed);
-            Assert.AreEqual(1492.0, file.SoundSpeed.AverageSoundSpeed);
+            Assert.AreEqual(beacon.Value, file.Beacons.Single().UID);
+            Assert.AreEqual(truth.Beacons[0].Latitude, file.Beacons[0].Latitude, 1e-7, "the beacon at its frame's place");
+            Assert.AreEqual(truth.Beacons[0].Depth, file.Beacons[0].Depth, 1e-9, "depth positive down");
 
-            // The chosen beacon comes first; each is placed at its frame's offset from the world.
-            CollectionAssert.AreEqual(new[] { beacon.Value, other.Value }, file.Beacons.Select(b => b.UID).ToArray());
-            double lat, lon;
-            Assert.IsTrue(geodesy.ConvertUTMtoLatLongUsingCurrentUTMZone(5700200.0, 500100.0, out lat, out lon));
-            Assert.AreEqual(lat, file.Beacons[0].Latitude, 1e-9);
-            Assert.AreEqual(lon, file.Beacons[0].Longitude, 1e-9);
-            Assert.AreEqual(1150.0, file.Beacons[0].Depth, 1e-9, "depth positive down");
-            Assert.IsTrue(geodesy.ConvertUTMtoLatLongUsingCurrentUTMZone(5700000.0, 500020.0, out lat, out lon));
-            Assert.AreEqual(lat, file.Beacons[1].Latitude, 1e-9);
-            Assert.AreEqual(lon, file.Beacons[1].Longitude, 1e-9);
-            Assert.AreEqual(1200.0, file.Beacons[1].Depth, 1e-9);
+            // Solved as 037 solves the file the records came from, the export gives its truth.
+            var settings = new CASIUS6.EngineSettings { m_use_priors = false, m_Mode = CASIUS6.EngMode.Calibration, m_two_step = true, m_refraction_correct = false, m_Conv_Threshold = 0.00001 };
+            var selection = new CASIUS6.DataSelection(new List<long> { beacon.Value }, attitude.Value, attitude.Value, gps.Value, new List<long> { tcvr.Value }, new[] { 0, 1 });
+            List<CASIUS6.DataSet> sets;
+            CASIUS6.Xstate first;
+            CASIUS6.Xstate solved = CASIUS6.Calibration.CasiusProcess(file, settings, selection, out sets, out first);
+            Assert.IsNotNull(solved, "the file solves");
+            Assert.AreEqual(51.330641, solved.m_BPosLLH[0, 0], 1e-6);
+            Assert.AreEqual(-0.83569, solved.m_BPosLLH[1, 0], 1e-6);
+            Assert.AreEqual(-2465, solved.m_BPosLLH[2, 0], 0.01);
+            Assert.AreEqual(1500, solved.m_SoS, 0.01);
         }
 
         [TestMethod]
         public void ProcessExportsTheSavedLegsAndOpensTheV5ToolOnThem()
         {
-            LoggerCore core = NewLoggingCore();
+            LoggerCore core = NewLoggingCore(At(-60));
             ILogger logger = core.LoggerInterface;
             Mock<IDeviceProvider> provider;
             ReferenceFrameManager rfm = NewJob(out provider);

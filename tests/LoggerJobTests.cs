@@ -103,7 +103,7 @@ namespace Tests
             Assert.IsTrue(FormDriver.PumpUntil(() => readDepths().Length == 2, 10000), "the logged depths are read back with their record times");
             CollectionAssert.AreEqual(new[] { 101.5, 102.5 }, readDepths(), "a second read");
             List<ILoggerDataItem> events = LoggerCoreTests.Read(h => Logger.ReadEvents(null, null, null, limits, eDataRetrievalMethod.Full, 100, h));
-            Assert.IsTrue(events.Any(e => ((IEvent)e.DataItem).Message == "Depth sensor 31 drifting"), "the event is read back");
+            Assert.IsTrue(events.Any(e => ((IEvent)e.DataItem).Message == "Depth sensor 31 drifting" && e.CommonTime >= from && e.CommonTime <= to), "the event is read back with its record time");
 
             string file = Path.Combine(Path.GetTempPath(), s_Job + "_Export.csv");
             Assert.IsTrue(LoggerCoreTests.Export(Logger, file, new List<DataItemType> { DataItemType.DepthObs, DataItemType.Event }, from, to) >= 3, "the export completes");

@@ -681,19 +681,19 @@ namespace Ixmebex.Casius
                         m_GPSRecords.Clear();
                         m_USBLRangeRecords.Clear();
 
-                        eDataRetrievalMethod eMethod = eDataRetrievalMethod.Buffered;
+                        eDataRetrievalMethod eMethod = eDataRetrievalMethod.Cooked;
                         // Every read here uses cooked data and a limit of 200 items.
                         int maxItems = 200;
-                        m_Logger.Read(Ixmebex.NLogger.Repository.DataItemType.PitchRollHeadingObs, null, null, null, new Ixmebex.NLogger.Repository.ReadDataLimits(pair.From, pair.To, 0), eMethod, maxItems, ProcessPitchRollHeadingData);
+                        m_Logger.Read(Ixmebex.NLogger.Repository.DataItemType.PitchRollHeading, null, null, null, new Ixmebex.NLogger.Repository.ReadDataLimits(pair.From, pair.To, 0), eMethod, maxItems, ProcessPitchRollHeadingData);
                         bool bResult1 = m_DataRetrievalCompleteEvents[(int)DataSet.ePitchRollHeadingObs].WaitOne(20000);
 
-                        m_Logger.Read(Ixmebex.NLogger.Repository.DataItemType.PitchRollObs, null, null, null, new Ixmebex.NLogger.Repository.ReadDataLimits(pair.From, pair.To, 0), eMethod, maxItems, ProcessPitchRollData);
+                        m_Logger.Read(Ixmebex.NLogger.Repository.DataItemType.PitchRoll, null, null, null, new Ixmebex.NLogger.Repository.ReadDataLimits(pair.From, pair.To, 0), eMethod, maxItems, ProcessPitchRollData);
                         bool bResult2 = m_DataRetrievalCompleteEvents[(int)DataSet.ePitchRollObs].WaitOne(20000);
 
-                        m_Logger.Read(Ixmebex.NLogger.Repository.DataItemType.HeadingObs, null, null, null, new Ixmebex.NLogger.Repository.ReadDataLimits(pair.From, pair.To, 0), eMethod, maxItems, ProcessHeadingData);
+                        m_Logger.Read(Ixmebex.NLogger.Repository.DataItemType.Heading, null, null, null, new Ixmebex.NLogger.Repository.ReadDataLimits(pair.From, pair.To, 0), eMethod, maxItems, ProcessHeadingData);
                         bool bResult3 = m_DataRetrievalCompleteEvents[(int)DataSet.eHeadingObs].WaitOne(20000);
 
-                        m_Logger.Read(Ixmebex.NLogger.Repository.DataItemType.GPSLatLongObs, null, null, null, new Ixmebex.NLogger.Repository.ReadDataLimits(pair.From, pair.To, 0), eMethod, maxItems, ProcessGPSPositionData);
+                        m_Logger.Read(Ixmebex.NLogger.Repository.DataItemType.GPSPosition, null, null, null, new Ixmebex.NLogger.Repository.ReadDataLimits(pair.From, pair.To, 0), eMethod, maxItems, ProcessGPSPositionData);
                         bool bResult4 = m_DataRetrievalCompleteEvents[(int)DataSet.eGPSObs].WaitOne(20000);
 
                         m_Logger.Read(Ixmebex.NLogger.Repository.DataItemType.USBLRangeObs, null, null, null, new ReadDataLimits(pair.From, pair.To, 0), eMethod, maxItems, ProcessUSBLRangeObsData);
@@ -701,7 +701,7 @@ namespace Ixmebex.Casius
 
                         // Grid positions are read only for filter UID 4, matching the filter
                         // GetAveragePosition keeps.
-                        m_Logger.Read(Ixmebex.NLogger.Repository.DataItemType.GridPositionObs, null, null, null, new ReadDataLimits(pair.From, pair.To, Ixmebex.NLogger.Repository.eDataTypeRetrieval.Estimates, 4L, 0), eMethod, maxItems, ProcessGridPositionData);
+                        m_Logger.Read(Ixmebex.NLogger.Repository.DataItemType.GridPositionObs, null, null, null, new ReadDataLimits(pair.From, pair.To, Ixmebex.NLogger.Repository.eDataTypeRetrieval.ByFilterUID, 4L, 0), eMethod, maxItems, ProcessGridPositionData);
                         bool bResult6 = m_DataRetrievalCompleteEvents[(int)DataSet.eGridPositionObs].WaitOne(20000);
                         // Attitude counts as complete when the combined pitch-roll-heading read
                         // finished, or when both the separate pitch-roll and heading reads did.

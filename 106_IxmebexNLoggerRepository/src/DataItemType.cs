@@ -115,6 +115,13 @@ namespace Ixmebex.NLogger.Repository
         /// unchanged.
         /// </summary>
         [Description("UID to Name mapping")]
-        NameUIDMap
+        NameUIDMap,
+        /// <summary>
+        /// The names the Casius export reads attitude and GNSS records by: the same kinds.
+        /// </summary>
+        PitchRollHeading = PitchRollHeadingObs,
+        PitchRoll = PitchRollObs,
+        Heading = HeadingObs,
+        GPSPosition = GPSLatLongObs
     }
 }

@@ -42,7 +42,11 @@ namespace Ixmebex.NLogger.Repository
         /// <summary>
         /// Only the TopN most recent records.
         /// </summary>
-        TopNRecords
+        TopNRecords,
+        /// <summary>
+        /// Position estimates of one filter: the Casius export's name for Estimates.
+        /// </summary>
+        ByFilterUID = Estimates
     }
 
     /// <summary>

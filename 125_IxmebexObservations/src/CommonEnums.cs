@@ -16,7 +16,8 @@ namespace Ixmebex.Observations
         TimeSliced,             // Retrieve Only a Time Slice
         TimeInterleaved,        // Retrieve Evenly Time Measurementd Data across Observed Time
         Buffered,               // Retrieve Full Set, handed over in batches of the buffer size
-        FromStorage             // Retrieve from the stored records only
+        FromStorage,            // Retrieve from the stored records only
+        Cooked = Buffered       // The Casius export's name for a buffered read
     }
 
     /// <summary>

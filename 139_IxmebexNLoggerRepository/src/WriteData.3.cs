@@ -337,11 +337,7 @@ namespace Ixmebex.NLogger.Repository
               // Runs for every non-null item before any writer, using the item's common time and
               // its concrete type name for diagnostics.
               CheckForValidPTPDateTime(loggerData.CommonTime, "WriteDataSetThread", dataItem.GetType().Name);
-              if (RepositoryType == eRepositoryType.SQLite)
-              {
-                m_SQLiteRecordTimes.Remove(dataItem);
-                m_SQLiteRecordTimes.Add(dataItem, loggerData.CommonTime);
-              }
+              KeepSQLiteRecordTime(loggerData);
 
               // Job data and events do not need a source UID. Any other item with a null SourceUID
               // is given UID 0, so it is still written and can be picked out later by that value.

@@ -777,6 +777,7 @@ namespace Ixmebex.NLogger.Repository
                 {
                     // Only the observation UID is checked here; events get no source UID check.
                     CheckForInvalidObsUID(item, "WriteEventThread", "Event");
+                    KeepSQLiteRecordTime(loggerData);
 
                     try
                     {

@@ -49,6 +49,7 @@ namespace Ixmebex.NLogger.Repository
                 if (alarm != null)
                 {
                     CheckForInvalidObsUID(alarm, "WriteAlarmThread", "Alarm");
+                    KeepSQLiteRecordTime(parmobj);
 
                     // An alarm whose source UID fails the check is still logged, but with its
                     // SourceUID replaced by UID 0. The invalid-source alarm is raised only while
@@ -166,6 +167,7 @@ namespace Ixmebex.NLogger.Repository
                 if (alarmstatechange != null)
                 {
                     CheckForInvalidObsUID(alarmstatechange, "WriteAlarmStateChangeThread", "AlarmStateChange");
+                    KeepSQLiteRecordTime(parmobj);
                     CheckForInvalidUID(alarmstatechange.alarmUID, "WriteAlarmStateChangeThread", "AlarmUID");
 
                     // As with alarms, a bad source UID is replaced with UID 0 so the state change

@@ -44,6 +44,15 @@ namespace Ixmebex.NLogger.Repository
       /// </summary>
       private readonly System.Runtime.CompilerServices.ConditionalWeakTable<IDataItem, CommonTime> m_SQLiteRecordTimes = new System.Runtime.CompilerServices.ConditionalWeakTable<IDataItem, CommonTime>();
 
+      private void KeepSQLiteRecordTime(ILoggerDataItem loggerData)
+      {
+         if (RepositoryType == eRepositoryType.SQLite)
+         {
+            m_SQLiteRecordTimes.Remove(loggerData.DataItem);
+            m_SQLiteRecordTimes.Add(loggerData.DataItem, loggerData.CommonTime);
+         }
+      }
+
       /// <summary>
       /// Static like the counters around it, so the count and the limit of three apply to all
       /// instances together, and the public properties change them for every instance at once.
