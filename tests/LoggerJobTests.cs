@@ -37,6 +37,7 @@ namespace Tests
         private static SystemManagerCore s_Core;
         private static JobFileManager s_Jobs;
         private static string s_Job;
+        private static string s_JobFolder;
 
         [ClassInitialize]
         public static void StartOnSqlite(TestContext context)
@@ -52,6 +53,7 @@ namespace Tests
             Assert.IsTrue(s_Jobs.LoadJob(s_Job, false), "the job loads");
             IRepositoryDetails dataLog = s_Core.LoggerCore.LoggerInterface.LoggerRepositoryInterface.GetActiveRepository(eLogType.eDataLog);
             Assert.AreEqual(eRepositoryType.SQLite, dataLog?.RepositoryType, "the job logs to a SQLite data log");
+            s_JobFolder = dataLog.Path.Substring(0, dataLog.Path.LastIndexOf('\\'));
         }
 
         [ClassCleanup]
@@ -60,6 +62,15 @@ namespace Tests
             s_Jobs?.CloseJobOnShutDown();
             s_Jobs?.DeleteJobSynchronous(s_Job);
             s_Core?.Shutdown();
+            try
+            {
+                // Deleting the job leaves its log files.
+                if (s_JobFolder != null)
+                    Directory.Delete(s_JobFolder, true);
+            }
+            catch (IOException)
+            {
+            }
             if (s_SavedSettings != null)
                 File.WriteAllBytes(s_SettingsFile, s_SavedSettings);
         }
