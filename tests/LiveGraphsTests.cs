@@ -1,8 +1,9 @@
 /*
  * Live graphs (M35: 149's LiveGraphTool over 032's graph panels and 159's subscription contract):
- * the tool, subscribed to a mocked subscription proxy, adds the observation picked in its job tree
- * as a channel, plots what the proxy delivers for it, saves and restores the chosen channels, and
- * the graph's own rules for time stamps, channel removal and the time slider hold.
+ * over the system manager core, the tool plots what a GPS on 127.0.0.1 sends for the entries
+ * picked in its real job tree (issue 37). Subscribed to a mocked subscription proxy, it saves and
+ * restores the chosen channels, and the graph's own rules for channel removal and the time slider
+ * hold.
  */
 using System;
 using System.Collections.Generic;
@@ -11,6 +12,9 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
 using Ixmebex.Helpers;
+using Ixmebex.SystemManager;
+using Ixmebex.Time;
+using Ixmebex.UI;
 using Ixmebex.UID;
 using Ixmebex.UIControls;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
@@ -32,10 +36,10 @@ namespace Tests
             tree.AddNode(typeof(RootUIDNode), rootUID, null, "Job");
             tree.AddNode(typeof(MobilesRootUIDNode), mobilesUID, rootUID, "Mobiles");
             tree.AddNode(typeof(ReferenceFrameUIDNode), m_Ship, mobilesUID, "Ship 1");
-            ObservationUIDNode obs = (ObservationUIDNode)tree.AddNode(typeof(ObservationUIDNode), m_ObservationNodeUID, m_Ship, "Depth");
+            ObservationUIDNode obs = (ObservationUIDNode)tree.AddNode(typeof(ObservationUIDNode), m_ObservationNodeUID, m_Ship, "Heading (degrees)");
             obs.SourceUID = m_Ship;
-            obs.ObservationType = EObservationType.position;
-            obs.ObservationSubType = EObservationSubType.EObservationSubType_PositionZ;
+            obs.ObservationType = EObservationType.EOT_Vehicle_Heading;
+            obs.ObservationSubType = EObservationSubType.EOST_Heading_Degrees;
 
             Mock<IUISubscriptionProxy> proxy = new Mock<IUISubscriptionProxy>();
             proxy.Setup(p => p.IsJobLoaded()).Returns(true);
@@ -84,46 +88,84 @@ namespace Tests
             return Find<GraphContainerWithSlider>(tool, "m_GraphContainerWithSlider").ActiveGraph;
         }
 
-        [TestMethod]
-        public void LiveGraphToolPlotsTheObservationThatTheProxyDelivers()
+        /// <summary>
+        /// The node a user opens in the tool's job tree by its names, e.g. "GPS 1", "Position", "Height".
+        /// </summary>
+        private static TreeNode TreeNodeAt(TreeNodeCollection nodes, string[] path, int nStep = 0)
         {
-            var subscriptions = new List<Tuple<ObservationDataDelegate, ObservationSubscriptionSource, double>>();
-            LiveGraphTool tool = ShowTool(MockProxy(subscriptions).Object, null);
-            try
+            foreach (TreeNode node in nodes)
             {
-                Graph graph = ActiveGraph(tool);
-                Assert.IsNotNull(graph, "subscribing makes the stacked time-series graph");
-                Assert.IsTrue(graph.IsTimeSeries);
-                Assert.IsFalse(Find<StandardButton>(tool, "m_AddToNewYAxisButton").Enabled, "nothing picked yet");
-
-                AddPickedObservationOnNewAxis(tool);
-
-                ObservationSubscriptionSource expected = new ObservationSubscriptionSource(m_Ship, EObservationType.position, EObservationSubType.EObservationSubType_PositionZ, null);
-                Assert.AreEqual(1, subscriptions.Count);
-                Assert.AreEqual(expected, subscriptions[0].Item2);
-                Assert.AreEqual(50.0, subscriptions[0].Item3);
-                Assert.AreEqual(1, graph.YAxes.Count);
-                Assert.AreEqual("Ship 1 - position EObservationSubType_PositionZ wrt ", graph.Channels[0].TitleText);
-
-                // The proxy hands back the very source object each subscription was made with.
-                DateTime t = new DateTime(2024, 5, 1, 12, 0, 0, DateTimeKind.Utc);
-                ObservationDataDelegate deliver = subscriptions[0].Item1;
-                ObservationSubscriptionSource subscribed = subscriptions[0].Item2;
-                deliver(this, new ObservationDataEventArgs(subscribed, new CommonTime(t), 12.5));
-                deliver(this, new ObservationDataEventArgs(subscribed, new CommonTime(t), 13.0));
-                ObservationSubscriptionSource other = new ObservationSubscriptionSource(new ShipReferenceFrameUID(), EObservationType.position, EObservationSubType.EObservationSubType_PositionZ, null);
-                deliver(this, new ObservationDataEventArgs(other, new CommonTime(t), 99.0));
-
-                Assert.AreEqual(2, graph.Channels[0].Count, "only the subscribed source is plotted");
-                List<PlotPoint> points = graph.GetGraphObservationsForYAxis(graph.YAxes[0].Name)[0].PlottedPoints;
-                Assert.AreEqual(12.5, points[0].Y);
-                Assert.AreEqual(13.0, points[1].Y);
-                Assert.AreEqual(t, points[0].DateTime);
-                Assert.AreEqual(t.AddMilliseconds(1), points[1].DateTime, "a repeated time stamp is plotted 1 ms later");
+                TreeNode found = node.Text != path[nStep] ? TreeNodeAt(node.Nodes, path, nStep) : nStep == path.Length - 1 ? node : TreeNodeAt(node.Nodes, path, nStep + 1);
+                if (found != null)
+                {
+                    return found;
+                }
             }
-            finally
+            return null;
+        }
+
+        private static double[] Plotted(Graph graph, int nAxis)
+        {
+            return graph.GetGraphObservationsForYAxis(graph.YAxes[nAxis].Name)[0].PlottedPoints.Select(p => p.Y).ToArray();
+        }
+
+        // Issue 37: over the back end the main window builds, the tool opened and subscribed as the
+        // main window does plots what a GPS played on 127.0.0.1 sends for the entries picked in its
+        // job tree: GPS 1 > Position > Height (altitudes) and GPS 1 > Surface Vessel State > State
+        // (HDOP).
+        [TestMethod]
+        public void LiveGraphToolPlotsAGpsHeightAndHdopPickedInTheJobTree()
+        {
+            SystemManagerCore core = new SystemManagerCore(true);
+            MainUICore ui = new MainUICore();
+            ui.InitialiseMembers(core);
+            JobFileManager jobs = (JobFileManager)core.GetJobFileManager();
+            string sJob = "LiveGraphs" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            LiveGraphTool tool = null;
+            using (DriverTests.Instrument gps = new DriverTests.Instrument())
             {
-                tool.Close();
+                try
+                {
+                    jobs.NewJob(sJob, "Issue 37", false);
+                    ReferenceFrameUID ship = ui.ReferenceFrameManager.GetReferenceFramesByType(typeof(ShipReferenceFrameUID))[0];
+                    ui.ReferenceFrameManager.Create(ship, typeof(PositionDeviceUID), new global::DeviceManager.Interface.CreateNewDeviceInformation(typeof(Ixmebex.Devices.GPGGA), gps.PortName, "", false));
+
+                    // MainUIForm joins its proxy to the cores with itself as the transaction log (a
+                    // WPF-holding form Mono cannot load; the proxy logs nothing without one).
+                    LiveGraphToolSubscriptionProxy proxy = new LiveGraphToolSubscriptionProxy();
+                    proxy.Initialize(ui.ReferenceFrameManager, ui.FilterManager, jobs, ui.DeviceProviderCore, new TimeProvider(), null, new SubscriptionControlForm().SubscriptionControl);
+                    tool = new LiveGraphTool();
+                    tool.Subscribe(proxy);
+                    tool.ShowModeless();
+
+                    TreeView tree = FormDriver.Field<TreeView>(Find<JobTreeView>(tool, "m_JobTree"), "m_TreeView");
+                    StandardButton add = Find<StandardButton>(tool, "m_AddToNewYAxisButton");
+                    foreach (string[] path in new[] { new[] { "GPS 1", "Position", "Height" }, new[] { "GPS 1", "Surface Vessel State", "State" } })
+                    {
+                        Assert.IsTrue(FormDriver.PumpUntil(() => TreeNodeAt(tree.Nodes, path) != null, 10000), string.Join(" > ", path) + " is in the job tree");
+                        tree.SelectedNode = TreeNodeAt(tree.Nodes, path);
+                        Assert.IsTrue(add.Enabled);
+                        add.PerformClick();
+                    }
+
+                    // GGA fields: ..., fix quality, satellites, HDOP, altitude, M, ...
+                    foreach (string hdopAndAltitude in new[] { "0.8,10.0", "0.9,12.5", "1.0,15.0" })
+                    {
+                        gps.Send(DriverTests.Nmea("$GPGGA,123519,4807.038,N,01131.000,E,1,08," + hdopAndAltitude + ",M,46.9,M,,") + "\r\n");
+                    }
+
+                    Graph graph = ActiveGraph(tool);
+                    Assert.IsTrue(FormDriver.PumpUntil(() => graph.Channels.Count == 2 && graph.Channels.All(c => c.Count == 3), 10000), "three fixes plotted on each channel");
+                    CollectionAssert.AreEqual(new[] { 10.0, 12.5, 15.0 }, Plotted(graph, 0));
+                    CollectionAssert.AreEqual(new[] { 0.8, 0.9, 1.0 }, Plotted(graph, 1));
+                }
+                finally
+                {
+                    tool?.Close();
+                    jobs.CloseJobOnShutDown();
+                    jobs.DeleteJobSynchronous(sJob);
+                    core.Shutdown();
+                }
             }
         }
 

@@ -402,16 +402,17 @@ namespace Ixmebex.TypeInformation
         }
 
         /// <summary>
-        /// Finds the enum member field whose name is value.ToString() and reads its
-        /// DescriptionAttribute without inheritance. It returns the first one's text, so a member
-        /// marked Description("Range") yields Range, and an unmarked one yields an empty string.
+        /// Reads the DescriptionAttribute, without inheritance, of the enum members that have the
+        /// value (an alias shares its kind's value, and value.ToString() may give either name). It
+        /// returns the first one's text, so a member marked Description("Range") yields Range, and
+        /// a value no member marks yields an empty string.
         /// </summary>
         private static string GetDescriptionAttributeFromEnumValue(Enum value)
         {
             string lString = "";
-            DescriptionAttribute[] lAttributes =
-              (DescriptionAttribute[])value.GetType().GetField(value.ToString()).GetCustomAttributes(
-                typeof(DescriptionAttribute), false);
+            DescriptionAttribute[] lAttributes = value.GetType().GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static)
+              .Where(f => value.Equals(f.GetValue(null))).SelectMany(f => (DescriptionAttribute[])f.GetCustomAttributes(
+                typeof(DescriptionAttribute), false)).ToArray();
             // Only the first attribute is used, since DescriptionAttribute cannot be applied twice
             // to one member.
             if (lAttributes.Length > 0)
