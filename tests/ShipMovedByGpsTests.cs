@@ -3,18 +3,27 @@
  * played on 127.0.0.1 (added as the add-device window adds it) that moves the ship north. Devices
  * added, changed and deleted under the tracked ship never hang the frame tree against the filters,
  * and the lock checker records no conflict with the filter lock. BWC and RMB guidance outputs
- * added to the ship (B19) send the bearing and range to a chart waypoint on 127.0.0.1, and both
- * follow the ship. The job is made once: a job change closes the communication layer, after which
- * no new device hears its port.
+ * added to the ship (B19) send the bearing and range to a chart waypoint on 127.0.0.1, RMB with a
+ * valid status, and both follow the ship. A waypoint moved past another's depth threshold raises
+ * the tracker's alarm in the core's alarm manager, and clears it past the hysteresis band; a
+ * tracker event reaches the event subscribers. The job is made once: a job change closes the
+ * communication layer, after which no new device hears its port.
  */
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using Ixmebex;
+using Ixmebex.AlarmModel;
+using Ixmebex.EventModel;
+using Ixmebex.Generic.DataTypes.Primitives;
+using Ixmebex.NLogger.Repository;
+using Ixmebex.NTracker;
+using Ixmebex.Tracking;
 using Ixmebex.DeviceManager.GuidanceInterface;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.Helpers;
@@ -134,9 +143,9 @@ namespace Tests
                     device.BroadcastDevicePropertyUpdate(new DevicePropertyUpdateEventArgs(device.UID, guidance.GetProperties()));
                 }
 
-                // Bearing and range: BWC fields 6 and 10, RMB fields 11 and 10. The ship heads
-                // north, so the bearing to the waypoint grows from 45° and the range falls from
-                // 1414 m (0.76 nautical miles).
+                // Bearing and range: BWC fields 6 and 10, RMB fields 11 and 10; RMB's status (field
+                // 1) is A, the ship's fix being valid. The ship heads north, so the bearing to the
+                // waypoint grows from 45° and the range falls from 1414 m (0.76 nautical miles).
                 string name = s_Frames.GetReferenceFrame(destination).GetName();
                 foreach (Tuple<DriverTests.Instrument, string, int> output in new[] { Tuple.Create(bwcPort, "$SNBWC", 6), Tuple.Create(rmbPort, "$SNRMB", 11) })
                 {
@@ -145,6 +154,10 @@ namespace Tests
                     CollectionAssert.Contains(first, name);
                     Assert.AreEqual(45.0, Number(first[output.Item3]), 5.0, output.Item2 + " bearing");
                     Assert.AreEqual(0.76, Number(first[10]), 0.05, output.Item2 + " range");
+                    if (output.Item2 == "$SNRMB")
+                    {
+                        Assert.AreEqual("A", first[1], "RMB status");
+                    }
                     string[] later = first;
                     for (int i = 0; i < 50 && later != null && Number(later[10]) >= Number(first[10]); i++)
                     {
@@ -152,6 +165,59 @@ namespace Tests
                     }
                     Assert.IsTrue(later != null && Number(later[10]) < Number(first[10]) && Number(later[output.Item3]) > Number(first[output.Item3]), output.Item2 + " follows the ship");
                 }
+            }
+        }
+
+        [TestMethod]
+        public void DepthThresholdCrossing_RaisesAndClearsTheTrackerAlarm_AndTrackerEventsReachSubscribers()
+        {
+            List<IEvent> events = new List<IEvent>();
+            BaseSuperDelegate record = (sender, args) =>
+            {
+                lock (events) events.AddRange(args.OfType<ReceivedLoggerDataEventArgs>().SelectMany(e => e.Data).Select(i => (IEvent)i.DataItem));
+            };
+            s_Core.GetEventManagerUI().SubscribeTo_RxEvents(new List<eEventType> { eEventType.warning }, record);
+            ReferenceFrameUID monitored = s_Frames.Create(WorldReferenceFrameUID.WorldUID, typeof(WayPointReferenceFrameUID));
+            try
+            {
+                Assert.IsTrue(SpinWait.SpinUntil(() => s_Core.TrackerCore.TrackerInterface.FilterManagerInterface.Predict(s_Ship)?.XValid == true, 20000), "the GPS places the ship");
+                // A waypoint put on the chart at the ship and given a depth as its property page
+                // gives it; a second waypoint watches it against 40 m with 1 m of hysteresis. The
+                // filters deliver the waypoint's position relative to the ship as the GPS moves it.
+                s_Frames.GetReferenceFrame(monitored).SetDistanceFromGivenReferenceFrameFromChart(s_Ship, 0.0, 0.0);
+                IPositionXYZ at = s_Frames.GetReferenceFrame(monitored).GetDistanceFromParent();
+                Action<double> depth = d => s_Frames.GetReferenceFrame(monitored).SetDistanceFromParent(at.X, at.Y, -d);
+                depth(30.0);
+                ReferenceFrame threshold = (ReferenceFrame)s_Frames.GetReferenceFrame(s_Frames.Create(WorldReferenceFrameUID.WorldUID, typeof(WayPointReferenceFrameUID)));
+                threshold.SetDepthThresholdAlarmEnabled(true);
+                threshold.SetDepthThreshold(40.0);
+                threshold.SetDepthThresholdHysteresis(1.0);
+                threshold.SetDepthThresholdTransition(DepthThresholdTransition.Falling);
+                threshold.SetDepthThresholdMonitoredObjectUID(monitored);
+                Func<IAlarm> active = () => (s_Core.GetAlarmManagerUI().GetAlarms() ?? new List<IAlarm>()).SingleOrDefault(a =>
+                    a.AlarmTypeID == (int)eTrackerAlarms.DepthThresholdCrossing && a.SourceUID == threshold.GetUID() && a.State == eState.Active);
+
+                Assert.IsTrue(SpinWait.SpinUntil(() => threshold.GetDepthThresholdMonitoredObjectLocation() == DepthThresholdMonitoredObjectLocation.Below, 20000), "the waypoint's depth below the ship reaches the monitor");
+                Assert.IsNull(active());
+                depth(45.0);
+                Assert.IsTrue(SpinWait.SpinUntil(() => active() != null, 20000), "the crossing raises the tracker's alarm");
+                Assert.AreEqual(eSeverity.Error, active().Severity);
+                Assert.AreEqual("Depth threshold crossing: " + s_Frames.GetReferenceFrameName(monitored) + " has fallen below 40.0 " + threshold.GetName(), active().Summary);
+                depth(39.5);
+                Thread.Sleep(1000);
+                Assert.IsNotNull(active(), "inside the hysteresis band the alarm stays");
+                depth(35.0);
+                Assert.IsTrue(SpinWait.SpinUntil(() => active() == null, 20000), "past the hysteresis band the alarm clears");
+
+                // A frame reports a tracker event as the RPS scheduler does.
+                threshold.RaiseEvent((int)TrackerEvents.MEASUREMENT_TIMEOUT_RETRYING, threshold.GetName());
+                Func<IEvent> retrying = () => { lock (events) return events.FirstOrDefault(e => e.EventID == (int)TrackerEvents.MEASUREMENT_TIMEOUT_RETRYING); };
+                Assert.IsTrue(SpinWait.SpinUntil(() => retrying() != null, 5000));
+                Assert.AreEqual("Measurement timeout retrying: " + threshold.GetName(), retrying().Message);
+            }
+            finally
+            {
+                s_Core.GetEventManagerUI().UnSubscribeTo_RxEvents(new List<eEventType> { eEventType.warning }, record);
             }
         }
 

@@ -1,8 +1,6 @@
 /*
  * Tests of the system manager core as the main window creates it (B1) and of the security key with
  * the key stand-in (B2): no key is attached, so the no-key alarm is raised and nothing is licensed.
- * A frame carried past a waypoint's depth threshold raises the tracker's alarm in the core's alarm
- * manager, and clears it past the hysteresis band; a tracker event reaches the event subscribers.
  * Scheduler settings saved with a job load back changed.
  * Over the same core, with an iWAND transceiver played on 127.0.0.1: the pinger locator's start
  * (M36) below its window, which holds WPF controls; and a transceiver's command sequence reaching
@@ -267,68 +265,6 @@ namespace Tests
             Assert.AreEqual(0, s_Core.GetAttachedSecurityKeys().Length);
             Assert.IsTrue(s_Core.GetAlarmManagerUI().GetAlarms().Any(a => a.AlarmTypeID == (int)eLogEventIDs.LOG_DONGLE_NONE_ATTACHED && a.State == eState.Active),
                           "the no-key alarm is raised");
-        }
-
-        [TestMethod]
-        public void DepthThresholdCrossing_RaisesAndClearsTheTrackerAlarm_AndTrackerEventsReachSubscribers()
-        {
-            JobFileManager jobs = (JobFileManager)s_Core.GetJobFileManager();
-            string name = "SmcDepth" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            jobs.NewJob(name, "33", false);
-            List<IEvent> events = new List<IEvent>();
-            BaseSuperDelegate record = (sender, args) =>
-            {
-                lock (events) events.AddRange(args.OfType<ReceivedLoggerDataEventArgs>().SelectMany(e => e.Data).Select(i => (IEvent)i.DataItem));
-            };
-            s_Core.GetEventManagerUI().SubscribeTo_RxEvents(new List<eEventType> { eEventType.warning }, record);
-            try
-            {
-                // In the tracker's frame tree a waypoint watches another's depth against 40 m with
-                // 1 m of hysteresis; the monitored waypoint's positions relative to the vessel are
-                // handed to the frame's handler as the filter manager hands them.
-                IReferenceFrameManager rfm = s_Core.TrackerCore.TrackerInterface.ReferenceFrameManagerInterface;
-                ReferenceFrameUID world = rfm.GetReferenceFramesByType(typeof(WorldReferenceFrameUID))[0];
-                ReferenceFrameUID vessel = rfm.GetReferenceFramesByType(typeof(ShipReferenceFrameUID))[0];
-                ReferenceFrameUID monitored = rfm.Create(world, typeof(WayPointReferenceFrameUID));
-                ReferenceFrame threshold = (ReferenceFrame)rfm.GetReferenceFrame(rfm.Create(world, typeof(WayPointReferenceFrameUID)));
-                threshold.SetDepthThresholdAlarmEnabled(true);
-                threshold.SetDepthThresholdMonitoredObjectUID(monitored);
-                threshold.SetDepthThreshold(40.0);
-                threshold.SetDepthThresholdHysteresis(1.0);
-                threshold.SetDepthThresholdTransition(DepthThresholdTransition.Falling);
-                Action<double> depth = d => threshold.DepthThresholdMonitoredObjectReferenceFramePositionChanged(rfm, new List<EventArgs>
-                {
-                    new ReferenceFramePositionChangedEventArgs(new GridPositionObs { ParentUID = monitored, Z = -d, ZValid = true }, vessel, false, false, null)
-                });
-                Func<IAlarm> active = () => s_Core.GetAlarmManagerUI().GetAlarms().SingleOrDefault(a =>
-                    a.AlarmTypeID == (int)eTrackerAlarms.DepthThresholdCrossing && a.SourceUID == threshold.GetUID() && a.State == eState.Active);
-
-                depth(30.0);
-                Assert.IsNull(active());
-                depth(40.5);
-                Assert.IsNotNull(active(), "the crossing raises the tracker's alarm");
-                Assert.AreEqual(eSeverity.Error, active().Severity);
-                Assert.AreEqual("Depth threshold crossing: " + rfm.GetReferenceFrameName(monitored) + " has fallen below 40.0 " + threshold.GetName(), active().Summary);
-                depth(39.5);
-                Assert.IsNotNull(active(), "inside the hysteresis band the alarm stays");
-                depth(38.5);
-                Assert.IsNull(active(), "past the band the alarm clears");
-
-                // A frame reports a tracker event as the RPS scheduler does.
-                threshold.RaiseEvent((int)TrackerEvents.MEASUREMENT_TIMEOUT_RETRYING, threshold.GetName());
-                Func<IEvent> retrying = () => { lock (events) return events.FirstOrDefault(e => e.EventID == (int)TrackerEvents.MEASUREMENT_TIMEOUT_RETRYING); };
-                for (int i = 0; i < 100 && retrying() == null; i++)
-                {
-                    Thread.Sleep(50);
-                }
-                Assert.AreEqual("Measurement timeout retrying: " + threshold.GetName(), retrying()?.Message);
-            }
-            finally
-            {
-                s_Core.GetEventManagerUI().UnSubscribeTo_RxEvents(new List<eEventType> { eEventType.warning }, record);
-                jobs.CloseJobOnShutDown();
-                jobs.DeleteJobSynchronous(name);
-            }
         }
 
         [TestMethod]

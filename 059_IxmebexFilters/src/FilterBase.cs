@@ -668,8 +668,10 @@ namespace Ixmebex.Filters
         /// its top-level frame is turned by that frame's heading, then each estimated position on
         /// the way up is added, with the offset of the frame it is measured against. The first
         /// estimate decides which axes are known; an axis a frame further up does not estimate
-        /// counts as zero there, as the filters' equations take it. Fails when a frame is unknown,
-        /// or when an estimate is not good for prediction and bWhenBad is false.
+        /// counts as zero there, as the filters' equations take it. A surface vessel is given no
+        /// height state: it rides at the surface, height zero, so its height counts as known.
+        /// Fails when a frame is unknown, or when an estimate is not good for prediction and
+        /// bWhenBad is false.
         /// </summary>
         private bool TryChain(ReferenceFrameUID rfuid, bool bWhenBad, out ReferenceFrameUID root, out double[] xyz, out bool[] valid, out IGridPositionObs firstEstimate)
         {
@@ -696,7 +698,7 @@ namespace Ixmebex.Filters
                 if (firstEstimate == null)
                 {
                     firstEstimate = position;
-                    valid = new[] { position.XValid, position.YValid, position.ZValid };
+                    valid = new[] { position.XValid, position.YValid, position.ZValid || root is SurfaceVesselReferenceFrameUID };
                 }
                 xyz[0] += position.XValid ? position.X : 0;
                 xyz[1] += position.YValid ? position.Y : 0;
