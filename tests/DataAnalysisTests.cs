@@ -335,7 +335,6 @@ namespace Tests
             IRepositoryDetails rep = new RepositoryDetails("Job", "Job_1", folder, eLogType.eDataLog, eRepositoryType.SQLite) { Index = 1 };
             var admin = new RepositoryAdmin(eRepositoryType.SQLite);
             Assert.IsTrue(admin.CreateRepositoryFile(rep, true));
-            rep.Connection = null;
             var writer = new LoggerCore();
             ILoggerRepository repository = writer.LoggerInterface.LoggerRepositoryInterface;
             rep.DTOpened = new CommonTime(T0.AddHours(-1));

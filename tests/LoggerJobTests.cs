@@ -32,7 +32,6 @@ namespace Tests
     [TestClass]
     public class LoggerJobTests
     {
-        private static string s_SettingsFile;
         private static byte[] s_SavedSettings;
         private static SystemManagerCore s_Core;
         private static JobFileManager s_Jobs;
@@ -42,37 +41,58 @@ namespace Tests
         [ClassInitialize]
         public static void StartOnSqlite(TestContext context)
         {
-            s_SettingsFile = FolderHelper.GetPrivateFolderPath() + @"\Ixmebex\" + ProductSettings.InstallName + @"\Config\ApplicationSettings.xml";
-            s_SavedSettings = File.Exists(s_SettingsFile) ? File.ReadAllBytes(s_SettingsFile) : null;
-            ApplicationSerializer.Open(false).SaveSettingsData("Logger", "RepositoryType", ((int)eRepositoryType.SQLite).ToString());
-            s_Core = new SystemManagerCore(true);
-            s_Jobs = (JobFileManager)((ISystemManagerCore)s_Core).GetJobFileManager();
             s_Job = "LogJob" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            s_Jobs.NewJob(s_Job, "Logger on SQLite", false);
-            s_Jobs.CloseJobOnShutDown();
-            Assert.IsTrue(s_Jobs.LoadJob(s_Job, false), "the job loads");
-            IRepositoryDetails dataLog = s_Core.LoggerCore.LoggerInterface.LoggerRepositoryInterface.GetActiveRepository(eLogType.eDataLog);
-            Assert.AreEqual(eRepositoryType.SQLite, dataLog?.RepositoryType, "the job logs to a SQLite data log");
-            s_JobFolder = dataLog.Path.Substring(0, dataLog.Path.LastIndexOf('\\'));
+            s_Core = StartOnSqlite(s_Job, out s_SavedSettings, out s_JobFolder);
+            s_Jobs = (JobFileManager)((ISystemManagerCore)s_Core).GetJobFileManager();
         }
 
         [ClassCleanup]
         public static void ShutDown()
         {
-            s_Jobs?.CloseJobOnShutDown();
-            s_Jobs?.DeleteJobSynchronous(s_Job);
-            s_Core?.Shutdown();
+            ShutDown(s_Core, s_Job, s_JobFolder, s_SavedSettings);
+        }
+
+        /// <summary>
+        /// The core built as the main window builds it, with the logger set to SQLite, and a new job
+        /// made and loaded; the settings file as it was and the job's log folder are handed back.
+        /// </summary>
+        internal static SystemManagerCore StartOnSqlite(string job, out byte[] savedSettings, out string logFolder)
+        {
+            savedSettings = File.Exists(SettingsFile) ? File.ReadAllBytes(SettingsFile) : null;
+            ApplicationSerializer.Open(false).SaveSettingsData("Logger", "RepositoryType", ((int)eRepositoryType.SQLite).ToString());
+            var core = new SystemManagerCore(true);
+            var jobs = (JobFileManager)((ISystemManagerCore)core).GetJobFileManager();
+            jobs.NewJob(job, "Logger on SQLite", false);
+            jobs.CloseJobOnShutDown();
+            Assert.IsTrue(jobs.LoadJob(job, false), "the job loads");
+            IRepositoryDetails dataLog = core.LoggerCore.LoggerInterface.LoggerRepositoryInterface.GetActiveRepository(eLogType.eDataLog);
+            Assert.AreEqual(eRepositoryType.SQLite, dataLog?.RepositoryType, "the job logs to a SQLite data log");
+            logFolder = dataLog.Path.Substring(0, dataLog.Path.LastIndexOf('\\'));
+            return core;
+        }
+
+        internal static void ShutDown(SystemManagerCore core, string job, string logFolder, byte[] savedSettings)
+        {
+            var jobs = (JobFileManager)((ISystemManagerCore)core)?.GetJobFileManager();
+            jobs?.CloseJobOnShutDown();
+            jobs?.DeleteJobSynchronous(job);
+            core?.Shutdown();
             try
             {
                 // Deleting the job leaves its log files.
-                if (s_JobFolder != null)
-                    Directory.Delete(s_JobFolder, true);
+                if (logFolder != null)
+                    Directory.Delete(logFolder, true);
             }
             catch (IOException)
             {
             }
-            if (s_SavedSettings != null)
-                File.WriteAllBytes(s_SettingsFile, s_SavedSettings);
+            if (savedSettings != null)
+                File.WriteAllBytes(SettingsFile, savedSettings);
+        }
+
+        private static string SettingsFile
+        {
+            get { return FolderHelper.GetPrivateFolderPath() + @"\Ixmebex\" + ProductSettings.InstallName + @"\Config\ApplicationSettings.xml"; }
         }
 
         private static ILogger Logger

@@ -777,8 +777,8 @@ namespace Ixmebex.NLogger.Repository
                     foreach (GridPositionObs obsItem in bucket.DataBuffer)
                     {
                         // The source UID and its type are written through the NoNulls helpers. The
-                        // parent and association values use the AllowingNulls helpers, so they may
-                        // be stored as NULL.
+                        // parent, association and filter values use the AllowingNulls helpers, so
+                        // they may be stored as NULL.
                         ObsUID.Value = ExtractUIDValueNoNulls(obsItem.ObsUID);
                         SourceUID.Value = ExtractUIDValueNoNulls(obsItem.SourceUID);
                         SourceUIDType.Value = ExtractUIDTypeNoNulls(obsItem.SourceUID);
@@ -787,7 +787,7 @@ namespace Ixmebex.NLogger.Repository
                         AssocUID.Value = ExtractUIDValueAllowingNulls(obsItem.AssocUID);
                         TimeStampNanoSeconds.Value = obsItem.TimeStamp.Ticks;
                         FixNumber.Value = obsItem.FixNumber;
-                        FilterUID.Value = obsItem.FilterUID.Value;
+                        FilterUID.Value = ExtractUIDValueAllowingNulls(obsItem.FilterUID);
                         // ExtractDoubleNoNulls receives the field name and errorMsgs. The messages
                         // it collects are passed to the bounds check after the loop.
                         X.Value = ExtractDoubleNoNulls(obsItem.X, "X", errorMsgs);

@@ -823,8 +823,8 @@ namespace Ixmebex.NLogger.Repository
                                 prmSigLev.Value = ExtractDoubleNoNulls(obs.SignalLevel, "SignalLevel", danteWarnings);
                                 prmSigNoise.Value = ExtractDoubleNoNulls(obs.SignalNoiseRatio, "SignalNoiseRatio", danteWarnings);
                                 prmDopp.Value = ExtractDoubleNoNulls(obs.Doppler, "Doppler", danteWarnings);
-                                prmPulse.Value = obs.PulseLength;
-                                prmRangeSD.Value = obs.RangeSD;
+                                prmPulse.Value = obs.PulseLength.Ticks;
+                                prmRangeSD.Value = obs.RangeSD.Ticks;
                                 prmObsCrossCorr.Value = obs.Diagnostics.CrossCorrelationValue;
                                 prmObsDecibel.Value = obs.Diagnostics.AmplitudeValue;
                                 prmObsIntLevel.Value = obs.Diagnostics.InterferenceLevelValue;

@@ -723,8 +723,14 @@ namespace Ixmebex.NLogger.Repository
 											{
 												dataItemLog.AlarmEventMgrs = this.m_AlarmEventMgrs;
 												dataItemLog.SQLiteBulkInsert(bucket);
-												// As on SQL Server, a row's TimeStamp is the record time it was logged against.
-												using (SQLiteCommand cmdTime = new SQLiteCommand(string.Format("UPDATE [{0}] SET [TimeStamp] = @TimeStamp WHERE [ObsUID] = @ObsUID;", bucket.TableName), con, tra))
+												// As on SQL Server, a row's TimeStamp is the record time it was logged against;
+												// a GPS fix's LatLongObs row too.
+												string sTimeSql = string.Format("UPDATE [{0}] SET [TimeStamp] = @TimeStamp WHERE [ObsUID] = @ObsUID;", bucket.TableName);
+												if (table == ApplicationTables.GPSLatLongObs)
+												{
+													sTimeSql += " UPDATE [LatLongObs] SET [TimeStamp] = @TimeStamp WHERE [ObsUID] = @ObsUID;";
+												}
+												using (SQLiteCommand cmdTime = new SQLiteCommand(sTimeSql, con, tra))
 												{
 													CommonTime recordTime;
 													foreach (IDataItem item in bucket.DataBuffer)
