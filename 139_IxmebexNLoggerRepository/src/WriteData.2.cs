@@ -722,24 +722,31 @@ namespace Ixmebex.NLogger.Repository
 											if (dataItemLog != null)
 											{
 												dataItemLog.AlarmEventMgrs = this.m_AlarmEventMgrs;
-												dataItemLog.SQLiteBulkInsert(bucket);
 												// As on SQL Server, a row's TimeStamp is the record time it was logged against;
-												// a GPS fix's LatLongObs row too.
-												string sTimeSql = string.Format("UPDATE [{0}] SET [TimeStamp] = @TimeStamp WHERE [ObsUID] = @ObsUID;", bucket.TableName);
+												// a GPS fix's LatLongObs row too. Only the rows this insert adds, after each
+												// table's last rowid, are searched for an item's ObsUID.
+												string sTimeSql = string.Format("UPDATE [{0}] SET [TimeStamp] = @TimeStamp WHERE rowid > @LastRow AND [ObsUID] = @ObsUID;", bucket.TableName);
 												if (table == ApplicationTables.GPSLatLongObs)
 												{
-													sTimeSql += " UPDATE [LatLongObs] SET [TimeStamp] = @TimeStamp WHERE [ObsUID] = @ObsUID;";
+													sTimeSql += " UPDATE [LatLongObs] SET [TimeStamp] = @TimeStamp WHERE rowid > @LastLatLongRow AND [ObsUID] = @ObsUID;";
 												}
 												using (SQLiteCommand cmdTime = new SQLiteCommand(sTimeSql, con, tra))
 												{
+													cmdTime.Parameters.AddWithValue("@LastRow", LastRowID(bucket.TableName, con, tra));
+													if (table == ApplicationTables.GPSLatLongObs)
+													{
+														cmdTime.Parameters.AddWithValue("@LastLatLongRow", LastRowID("LatLongObs", con, tra));
+													}
+													SQLiteParameter prmTime = cmdTime.Parameters.Add("@TimeStamp", DbType.DateTime);
+													SQLiteParameter prmObsUID = cmdTime.Parameters.Add("@ObsUID", DbType.Int64);
+													dataItemLog.SQLiteBulkInsert(bucket);
 													CommonTime recordTime;
 													foreach (IDataItem item in bucket.DataBuffer)
 													{
 														if (item.ObsUID != null && m_SQLiteRecordTimes.TryGetValue(item, out recordTime))
 														{
-															cmdTime.Parameters.Clear();
-															cmdTime.Parameters.AddWithValue("@TimeStamp", new DateTime(recordTime.Ticks));
-															cmdTime.Parameters.AddWithValue("@ObsUID", item.ObsUID.Value);
+															prmTime.Value = new DateTime(recordTime.Ticks);
+															prmObsUID.Value = item.ObsUID.Value;
 															cmdTime.ExecuteNonQuery();
 														}
 													}

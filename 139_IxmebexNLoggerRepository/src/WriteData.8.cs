@@ -44,6 +44,14 @@ namespace Ixmebex.NLogger.Repository
       /// </summary>
       private readonly System.Runtime.CompilerServices.ConditionalWeakTable<IDataItem, CommonTime> m_SQLiteRecordTimes = new System.Runtime.CompilerServices.ConditionalWeakTable<IDataItem, CommonTime>();
 
+      private static long LastRowID(string sTableName, SQLiteConnection con, SQLiteTransaction tra)
+      {
+         using (SQLiteCommand cmd = new SQLiteCommand("SELECT IFNULL(MAX(rowid), 0) FROM [" + sTableName + "];", con, tra))
+         {
+            return Convert.ToInt64(cmd.ExecuteScalar());
+         }
+      }
+
       private void KeepSQLiteRecordTime(ILoggerDataItem loggerData)
       {
          if (RepositoryType == eRepositoryType.SQLite)
