@@ -86,12 +86,12 @@ namespace Ixmebex.Helpers
 
         private void CheckLevel()
         {
-            List<LevelledReaderWriterLockSlim> held = t_HeldLocks;
-            if (held == null || held.Count == 0 || held.Contains(this))
+            if (!WouldConflict)
             {
                 return;
             }
 
+            List<LevelledReaderWriterLockSlim> held = t_HeldLocks;
             LevelledReaderWriterLockSlim lowest = held[0];
             foreach (LevelledReaderWriterLockSlim heldLock in held)
             {
@@ -101,7 +101,7 @@ namespace Ixmebex.Helpers
                 }
             }
 
-            if (m_Level >= lowest.m_Level && s_ReportedConflicts.TryAdd(lowest.m_Name + "|" + m_Name, true))
+            if (s_ReportedConflicts.TryAdd(lowest.m_Name + "|" + m_Name, true))
             {
                 s_PendingConflictLogs.Enqueue(string.Format(
                     "Lock level conflict: '{0}' (level {1}) taken while holding '{2}' (level {3}).\r\n{4}",
