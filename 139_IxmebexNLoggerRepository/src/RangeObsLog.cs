@@ -1020,8 +1020,8 @@ namespace Ixmebex.NLogger.Repository
 
                             while (SQLiteReader.Read() == true)
                             {
-                                // Fills the reused sourceData from the current row; unlike the SQL
-                                // Server helper it returns no separate timestamp.
+                                // Fills the reused sourceData from the current row and, as the SQL
+                                // Server helper does, returns the row's record time.
                                 ExtractSQLiteRecordsDataItem(sourceData, bReducedSet, columnInfo, out retrievedTimeStamp);
                                 try
                                 {

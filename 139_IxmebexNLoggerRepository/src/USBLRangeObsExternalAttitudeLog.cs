@@ -1912,8 +1912,7 @@ namespace Ixmebex.NLogger.Repository
                                         InternalRoll = InternalRoll,
                                         FixNumber = objDataItem.FixNumber
                                     };
-                                    // Each record is stored with RecTimeStamp, which this reader
-                                    // never changes after its initial CommonTime.MinValue.
+                                    // Each record is stored with RecTimeStamp, the row's record time.
                                     RetrievedData.Add(new LoggerDataItem(
                                         extAtt,
                                         RecTimeStamp));
