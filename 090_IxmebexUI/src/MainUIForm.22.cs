@@ -166,6 +166,28 @@ namespace Ixmebex.UI
 												newDevState = Ixmebex.WpfControls.WpfMiniViewer.State.Unknown;
 												break;
 
+											case CommandSequenceState.Started_WithoutCancel:
+												newDevState = Ixmebex.WpfControls.WpfMiniViewer.State.StartedWithoutCancel;
+												break;
+
+											case CommandSequenceState.Started_WithCancel:
+												newDevState = Ixmebex.WpfControls.WpfMiniViewer.State.StartedWithCancel;
+												break;
+
+											case CommandSequenceState.Executing:
+												newDevState = Ixmebex.WpfControls.WpfMiniViewer.State.Executing;
+												break;
+
+											case CommandSequenceState.Finished_OK:
+											case CommandSequenceState.Finished_WithError_NoRetryRequired:
+											case CommandSequenceState.Cancelled:
+												newDevState = Ixmebex.WpfControls.WpfMiniViewer.State.Finished;
+												break;
+
+											case CommandSequenceState.Finished_WithError_RetryIgnoreRequired:
+												newDevState = Ixmebex.WpfControls.WpfMiniViewer.State.Finished_RetryIgnoreRequired;
+												break;
+
 											case CommandSequenceState.Value_Integration:
 												newDevState = Ixmebex.WpfControls.WpfMiniViewer.State.Integration;
 												break;
