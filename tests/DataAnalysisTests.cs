@@ -7,6 +7,8 @@
  * what its reader hands it, naming originators from the start's frame manager; once loaded, the
  * plot's window is the one the observation choice offers the types of the start's logger from,
  * and the one the graph proxy reads; the graph tool lists the start's frames through that proxy.
+ * The start lists and opens a job the main program's core saved, whose logs lie in its folder,
+ * with the default folder settings and with JobFolder set to another folder.
  * SQL Server is not to be had, so the readers DBManager runs are not called (their results are
  * handed on as the reader hands them) and a job's log is a SQLite one; the WinForms controls run
  * under a display (xvfb).
@@ -433,6 +435,66 @@ namespace Tests
                 var plot = PlotAlarmsAndEvents(form, EventsAt(10, 30), new List<IAlarm>());
                 Assert.AreEqual(plot.EarliestTime, proxy.TimeFrom);
                 Assert.AreEqual(plot.LatestTime, proxy.TimeTo);
+            }
+        }
+
+        /// <summary>
+        /// A job the main program's core saves (logger on SQLite), with the default folder settings
+        /// and then with JobFolder naming another folder under the public one: the logger keeps its
+        /// logs in its folder, and the start lists it and opens it by name. The job folder lies on
+        /// the system drive, so no disk monitor but that drive's fails to start (under Mono, which
+        /// has no drive letter and no WMI, that one fails "on .").
+        /// </summary>
+        [TestMethod]
+        public void Start_ListsAndOpensAJobTheCoreSaved_WhoseLogsLieInItsFolder()
+        {
+            m_SettingsFiles.Where(File.Exists).ToList().ForEach(File.Delete); // as installed: the defaults
+            foreach (string setting in new[] { null, @"\DAT_" + Guid.NewGuid().ToString("N") })
+            {
+                if (setting != null)
+                {
+                    m_Folders.Add(FolderHelper.GetPublicFolderPath() + setting);
+                    Ixmebex.ApplicationSettings.ApplicationSerializer.Open(false).SaveSettingsData("Paths", "JobFolder", setting);
+                }
+                string job = "DatJob" + Guid.NewGuid().ToString("N").Substring(0, 8);
+                m_Folders.Add(FolderHelper.GetPublicFolderPath() + @"\Ixmebex\Jobs\" + job); // 140's RPS logs stay in the default folder
+                string jobs = FolderHelper.GetPublicFolderPath() + (setting ?? @"\Ixmebex\Jobs");
+                SystemManagerCore core = LoggerJobTests.StartOnSqlite(job, out byte[] saved, out string logFolder);
+                try
+                {
+                    Assert.IsTrue(((JobFileManager)((ISystemManagerCore)core).GetJobFileManager()).SaveJob(false));
+                    Assert.AreEqual(jobs + @"\" + job, logFolder, "the logger keeps the job's logs in its folder");
+                    Assert.AreEqual(1, Directory.GetFiles(logFolder + @"\LogFiles", "*.db3").Length);
+                    string events = logFolder + @"\LogFiles\" + job + "Events_1.csv";
+                    Assert.IsTrue(FormDriver.PumpUntil(() => File.ReadAllText(events).Contains("Started logging to " + job + "CalibrationEvents_1"), 10000));
+                    string systemDrive = Environment.SystemDirectory.Substring(0, Environment.SystemDirectory.IndexOf(':') + 1);
+                    Assert.IsTrue(File.ReadAllLines(events).Where(l => l.Contains("Failed to start disk space monitor")).All(l => l.EndsWith(" on " + systemDrive + ".")));
+
+                    var output = new StringWriter();
+                    TextWriter console = Console.Out;
+                    Console.SetOut(output);
+                    TravelTimePlotForm form = null;
+                    try
+                    {
+                        // No SQL Server log is there to attach: its message box is answered.
+                        FormDriver.Answering(f => DialogResult.OK, () => form = (TravelTimePlotForm)Dat.GetType("Ixmebex.DAT.DataAnalysisProgram", true).GetMethod("Open", Any).Invoke(null, new object[] { new[] { job } }));
+                    }
+                    finally
+                    {
+                        Console.SetOut(console);
+                    }
+                    using (form)
+                    {
+                        Assert.IsNotNull(form, "the travel-time window opens");
+                        StringAssert.Contains(output.ToString(), "Jobs in " + jobs + ":");
+                        StringAssert.Contains(output.ToString(), Environment.NewLine + "  " + job + "  ", "listed");
+                        StringAssert.Contains(output.ToString(), "Analysing " + jobs + @"\" + job + @"\" + job + ".djf from ", "opened by name");
+                    }
+                }
+                finally
+                {
+                    LoggerJobTests.ShutDown(core, job, logFolder, saved);
+                }
             }
         }
 

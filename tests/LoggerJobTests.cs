@@ -79,7 +79,7 @@ namespace Tests
             core?.Shutdown();
             try
             {
-                // Deleting the job leaves its log files.
+                // The job's logs lie in its folder: what deleting the job left of them.
                 if (logFolder != null)
                     Directory.Delete(logFolder, true);
             }

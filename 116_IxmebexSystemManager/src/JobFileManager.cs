@@ -1,6 +1,6 @@
 /*
  * Keeps the jobs on disk and the running system in step. A job is one XML file, <name>.djf in its
- * own folder under the product's Jobs folder, whose root holds one element per system component,
+ * own folder under the settings' JobFolder, whose root holds one element per system component,
  * written by that component's archive (the components are the system manager's servers that
  * archive). Loading closes every component, hands each its element and tells them the job has
  * loaded; saving gathers every component's element again. The last element of every component is
@@ -62,9 +62,20 @@ namespace Ixmebex.SystemManager
         {
             m_ISystemManager = sm;
             string sProductFolder = Path.Combine(FolderHelper.GetPublicFolderPath(), "Ixmebex", ProductSettings.InstallName);
-            m_sJobPath = Path.Combine(sProductFolder, "Jobs");
+            ApplicationSerializer settings = ApplicationSerializer.Open(false);
+            m_sJobPath = GetFolderFromSettings(settings, "JobFolder");
             m_sInstallationDataFilePath = Path.Combine(sProductFolder, "Template");
-            JobExportPath = Path.Combine(sProductFolder, "Archives");
+            JobExportPath = GetFolderFromSettings(settings, "ArchiveFolder");
+        }
+
+        /// <summary>
+        /// A Paths setting as the logger and the data-analysis program read it: the value itself
+        /// when it names a drive or a network path, else the public folder followed by the value.
+        /// </summary>
+        private static string GetFolderFromSettings(ApplicationSerializer settings, string sName)
+        {
+            string sFolder = settings.GetSettingsData("Paths", sName);
+            return sFolder.Contains(@":\") || sFolder.Contains(@"\\") ? sFolder : FolderHelper.GetPublicFolderPath() + sFolder;
         }
 
         public IAlarmManager AlarmMgr { get; set; }

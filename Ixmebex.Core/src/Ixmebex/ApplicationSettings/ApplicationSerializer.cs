@@ -34,7 +34,7 @@ namespace Ixmebex.ApplicationSettings
 
         /// <summary>
         /// Built-in values of the settings read without a caller default; folder values are
-        /// completed with the product's install name when read.
+        /// completed with the product's install name when read (without one, \Ixmebex\Jobs).
         /// </summary>
         private static readonly Dictionary<string, Dictionary<string, string>> s_Defaults = new Dictionary<string, Dictionary<string, string>>
         {
@@ -316,7 +316,7 @@ namespace Ixmebex.ApplicationSettings
 
         private static string ResolveDefault(string value)
         {
-            return value.Replace(InstallNameToken, ProductSettings.InstallName)
+            return value.Replace(InstallNameToken, ProductSettings.InstallName).Replace(@"\\", @"\")
                         .Replace(MaximumRangeToken, ProductSettings.GetMaximumOperatingRangePossible().ToString(CultureInfo.InvariantCulture));
         }
 
