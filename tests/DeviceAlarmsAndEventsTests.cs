@@ -3,7 +3,9 @@
  * manager core as the main window creates it, with a new job whose ship carries a GPS added as the
  * add-device window adds it, on 127.0.0.1 where nothing is sent at first. Silent for over 10 s,
  * the GPS raises its data-receiving alarm; a sentence with a bad checksum gives its checksum event
- * and leaves the alarm standing; GGA fixes clear it.
+ * and leaves the alarm standing; GGA fixes clear it. An INS (issue 52), a Lodestar added the same
+ * way on its own port, whose BIST telegram sets the IMU status bit raises its IMU status fault; a BIST with the bit
+ * clear clears it.
  */
 using System;
 using System.Collections.Generic;
@@ -15,6 +17,8 @@ using Ixmebex.AlarmModel;
 using Ixmebex.Communication;
 using Ixmebex.EventModel;
 using Ixmebex.Generic.DataTypes.Primitives;
+using Ixmebex.INS.Interface;
+using Ixmebex.INS.LodestarStatus;
 using Ixmebex.NLogger.Repository;
 using Ixmebex.NReferenceFrame;
 using Ixmebex.SystemManager;
@@ -46,11 +50,7 @@ namespace Tests
             {
                 try
                 {
-                    IReferenceFrameManager frames = core.TrackerCore.TrackerInterface.ReferenceFrameManagerInterface;
-                    ReferenceFrameUID ship = frames.GetReferenceFramesByType(typeof(ShipReferenceFrameUID))[0];
-                    DeviceUID gps = null;
-                    Task add = Task.Run(() => gps = (DeviceUID)frames.Create(ship, typeof(PositionDeviceUID), new CreateNewDeviceInformation(typeof(Ixmebex.Devices.GPGGA), gnss.PortName, "", false, false, null)));
-                    Assert.IsTrue(add.Wait(20000), "adding the GPS hangs");
+                    DeviceUID gps = AddOnShip(core, typeof(PositionDeviceUID), new CreateNewDeviceInformation(typeof(Ixmebex.Devices.GPGGA), gnss.PortName, "", false, false, null));
                     string name = core.DeviceProviderCore.GetDevice(gps).GetComputedDeviceDisplayName();
                     Func<IAlarm> silent = () => (core.GetAlarmManagerUI().GetAlarms() ?? new List<IAlarm>()).SingleOrDefault(a =>
                         a.AlarmTypeID == (int)DeviceAlarms.DataReceiving && a.SourceUID.Value == gps.Value && a.State == eState.Active);
@@ -82,6 +82,59 @@ namespace Tests
                     core.Shutdown();
                 }
             }
+        }
+
+        [TestMethod]
+        public void InsBistWithImuStatusBit_RaisesItsImuStatusFaultUntilTheBitClears()
+        {
+            SystemManagerCore core = new SystemManagerCore(true);
+            string job = "InsAlarms" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            JobFileManager jobs = (JobFileManager)core.GetJobFileManager();
+            jobs.NewJob(job, "INS status alarms", false);
+            using (DriverTests.Instrument unit = new DriverTests.Instrument())
+            {
+                try
+                {
+                    DeviceUID ins = AddOnShip(core, typeof(INSDeviceUID), new CreateNewDeviceInformation(typeof(Lodestar), unit.PortName, "", false, true));
+                    Func<IAlarm> imu = () => (core.GetAlarmManagerUI().GetAlarms() ?? new List<IAlarm>()).SingleOrDefault(a =>
+                        a.AlarmTypeID == (int)INSDeviceAlarms.IMUStatus && a.SourceUID.Value == ins.Value && a.State == eState.Active);
+                    // A BIST frame: no timestamp, its status block from payload byte 6; status byte 8 bit 0 is the IMU status.
+                    Action<bool> bist = bImuFault =>
+                    {
+                        List<byte> frame = new List<byte> { 0, (byte)LodestarMessages.BIST };
+                        byte[] payload = new byte[48];
+                        payload[6 + 8] = (byte)(bImuFault ? 1 : 0);
+                        frame.AddRange(payload);
+                        unit.Send(new DataFormatters().ByteStuffNoCrLf(frame, true).ToArray());
+                    };
+
+                    bist(true);
+                    Assert.IsTrue(SpinWait.SpinUntil(() => imu() != null, 10000), "the IMU status bit raises its alarm");
+                    Assert.AreEqual("INS IMU status fault", imu().Summary);
+
+                    bist(false);
+                    Assert.IsTrue(SpinWait.SpinUntil(() => imu() == null, 10000), "a BIST with the bit clear clears it");
+                }
+                finally
+                {
+                    jobs.CloseJobOnShutDown();
+                    jobs.DeleteJobSynchronous(job);
+                    core.Shutdown();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Adds a device on the ship as the add-device window adds it.
+        /// </summary>
+        private static DeviceUID AddOnShip(SystemManagerCore core, Type uidType, CreateNewDeviceInformation information)
+        {
+            IReferenceFrameManager frames = core.TrackerCore.TrackerInterface.ReferenceFrameManagerInterface;
+            ReferenceFrameUID ship = frames.GetReferenceFramesByType(typeof(ShipReferenceFrameUID))[0];
+            DeviceUID uid = null;
+            Task add = Task.Run(() => uid = (DeviceUID)frames.Create(ship, uidType, information));
+            Assert.IsTrue(add.Wait(20000), "adding the device hangs");
+            return uid;
         }
     }
 }

@@ -268,7 +268,11 @@ namespace Tests
 
             public void Send(string sText)
             {
-                byte[] bytes = Encoding.ASCII.GetBytes(sText);
+                Send(Encoding.ASCII.GetBytes(sText));
+            }
+
+            public void Send(byte[] bytes)
+            {
                 m_Socket.Send(bytes, bytes.Length, new IPEndPoint(IPAddress.Loopback, m_nDevicePort));
             }
 
