@@ -52,8 +52,7 @@ namespace Tests
                 {
                     DeviceUID gps = AddOnShip(core, typeof(PositionDeviceUID), new CreateNewDeviceInformation(typeof(Ixmebex.Devices.GPGGA), gnss.PortName, "", false, false, null));
                     string name = core.DeviceProviderCore.GetDevice(gps).GetComputedDeviceDisplayName();
-                    Func<IAlarm> silent = () => (core.GetAlarmManagerUI().GetAlarms() ?? new List<IAlarm>()).SingleOrDefault(a =>
-                        a.AlarmTypeID == (int)DeviceAlarms.DataReceiving && a.SourceUID.Value == gps.Value && a.State == eState.Active);
+                    Func<IAlarm> silent = () => ActiveAlarm(core, (int)DeviceAlarms.DataReceiving, gps);
 
                     Assert.IsTrue(SpinWait.SpinUntil(() => silent() != null, 15000), "the silent GPS raises its alarm");
                     Assert.AreEqual(name + ": no data received", silent().Summary);
@@ -96,8 +95,7 @@ namespace Tests
                 try
                 {
                     DeviceUID ins = AddOnShip(core, typeof(INSDeviceUID), new CreateNewDeviceInformation(typeof(Lodestar), unit.PortName, "", false, true));
-                    Func<IAlarm> imu = () => (core.GetAlarmManagerUI().GetAlarms() ?? new List<IAlarm>()).SingleOrDefault(a =>
-                        a.AlarmTypeID == (int)INSDeviceAlarms.IMUStatus && a.SourceUID.Value == ins.Value && a.State == eState.Active);
+                    Func<IAlarm> imu = () => ActiveAlarm(core, (int)INSDeviceAlarms.IMUStatus, ins);
                     // A BIST frame: no timestamp, its status block from payload byte 6; status byte 8 bit 0 is the IMU status.
                     Action<bool> bist = bImuFault =>
                     {
@@ -135,6 +133,15 @@ namespace Tests
             Task add = Task.Run(() => uid = (DeviceUID)frames.Create(ship, uidType, information));
             Assert.IsTrue(add.Wait(20000), "adding the device hangs");
             return uid;
+        }
+
+        /// <summary>
+        /// The device's active alarm of that type in the core's alarm manager, or null.
+        /// </summary>
+        private static IAlarm ActiveAlarm(SystemManagerCore core, int nAlarmTypeID, DeviceUID device)
+        {
+            return (core.GetAlarmManagerUI().GetAlarms() ?? new List<IAlarm>()).SingleOrDefault(a =>
+                a.AlarmTypeID == nAlarmTypeID && a.SourceUID.Value == device.Value && a.State == eState.Active);
         }
     }
 }
