@@ -528,8 +528,10 @@ namespace Ixmebex.UI
         /// </summary>
         private Image GetImage(string name, float gamma)
         {
-            Image image = m_ResourceManager.GetObject(name) as Image;
-            return ApplyGamma(image, gamma);
+            using (Image image = m_ResourceManager.GetObject(name) as Image)
+            {
+                return ApplyGamma(image, gamma);
+            }
         }
 
         /// <summary>
@@ -555,6 +557,8 @@ namespace Ixmebex.UI
                 Graphics graphics = Graphics.FromImage(gammaImage);
                 var imageRectangle = new Rectangle(0, 0, image.Width, image.Height);
                 graphics.DrawImage(image, imageRectangle, 0, 0, image.Width, image.Height, GraphicsUnit.Pixel, imageAttributes);
+                graphics.Dispose();
+                imageAttributes.Dispose();
             }
             return gammaImage;
         }
