@@ -64,8 +64,8 @@ namespace Ixmebex.DAT
         int m_AlarmOrderOfDecimation = 1;
 
         /// <summary>
-        /// Set by the cancel handler and read by the worker and ProgessUpdater; once true, the
-        /// cancelled state takes precedence in ProgessUpdater.
+        /// Set by the cancel handler or by a failed read, and read by the worker and ProgessUpdater;
+        /// once true, the cancelled state takes precedence in ProgessUpdater.
         /// </summary>
         private bool m_bThreadCancelled;
 
@@ -269,6 +269,7 @@ namespace Ixmebex.DAT
                 catch (Exception exception)
                 {
                     WindowsEvent.Log(exception);
+                    m_bThreadCancelled = true;
                 }
 
                 #region Plot Data
@@ -417,7 +418,7 @@ namespace Ixmebex.DAT
 
                 //Update the display with the latest downloaded data time and the earlist downloaded data time
                 CommonTime latestDataTime = m_TimeProvider.ConvertToCommonTime(m_EventRecords.Max(t => t.TimeStamp));
-                CommonTime earliestDataTime = m_TimeProvider.ConvertToCommonTime(m_EventRecords.Min(t => t.TimeStamp));
+                CommonTime earliestDataTime = m_TimeProvider.ConvertToCommonTime(m_EventRecords.Select(t => t.TimeStamp).Where(t => t.Ticks > 0).DefaultIfEmpty().Min());
                 m_AlarmsAndEventsViewUserControl.LatestDataTextBox = latestDataTime.DateTime;
                 m_AlarmsAndEventsViewUserControl.EarliestDataTextBox = earliestDataTime.DateTime;
             }
