@@ -135,10 +135,20 @@ namespace Ixmebex.DAT
                         DateTime dt = File.GetLastWriteTime(file);
 
                         // Get description of job from the Job
-                        string sDescription = GetJobDescriptionFromJobFile(file);
+                        string sDescription;
+                        try
+                        {
+                            sDescription = GetJobDescriptionFromJobFile(file);
+                        }
+                        catch (Exception ex)
+                        {
+                            // A file that cannot be read is logged and left out, and the files
+                            // after it are still listed.
+                            WindowsEvent.Log(ex, "", 111001);
+                            continue;
+                        }
 
-                        // Each job file is fully parsed as XML to get its description. A file that
-                        // fails to load throws out of the loop, so files after it are not listed.
+                        // Each job file is fully parsed as XML to get its description.
                         IFileDetails jobDetails = new JobDetails(sName, sDescription, string.Empty, dt);
                         availJobs.Add(jobDetails);
                     }
@@ -546,9 +556,9 @@ namespace Ixmebex.DAT
 
             string sFullFileName = string.Empty;
             // A name containing a backslash is taken as a full file path. Otherwise the file is
-            // looked for at JobFolder\Name\Name.djf, using the whole name for the folder too. So
-            // Survey1 resolves to JobFolder\Survey1\Survey1.djf, and Survey1.djf resolves to
-            // JobFolder\Survey1.djf\Survey1.djf.
+            // looked for at JobFolder\Name\Name.djf, with the folder named without the .djf
+            // extension. So Survey1 and Survey1.djf both resolve to
+            // JobFolder\Survey1\Survey1.djf.
             if(sJobName.Contains('\\'))
             {
                 // Contains a path separator, hence treated as a fully qualified filename
@@ -556,7 +566,7 @@ namespace Ixmebex.DAT
             }
             else if(sJobName.Contains(".djf"))
             {
-                sFullFileName = m_JobFolder + @"\" + sJobName + @"\" + sJobName;
+                sFullFileName = m_JobFolder + @"\" + Path.GetFileNameWithoutExtension(sJobName) + @"\" + sJobName;
             }
             else
             {
