@@ -59,7 +59,7 @@ namespace Ixmebex.DAT
         public override void Write(string value)
         {
             // Bare newlines are changed to the writer's NewLine so the TextBox shows line breaks.
-            string sOutput = value.Replace("\n", base.NewLine);
+            string sOutput = (value ?? string.Empty).Replace("\r\n", "\n").Replace("\n", base.NewLine);
 
             //
             // Thread safe for performance purposes
@@ -78,6 +78,16 @@ namespace Ixmebex.DAT
             }
         }
         
+        public override void Write(char value)
+        {
+            this.Write(value.ToString());
+        }
+
+        public override void Write(char[] buffer, int index, int count)
+        {
+            this.Write(new string(buffer, index, count));
+        }
+
         public override void WriteLine(string value)
         {
             value += base.NewLine;
