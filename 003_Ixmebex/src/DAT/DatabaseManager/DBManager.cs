@@ -143,8 +143,8 @@ namespace Ixmebex.DAT.DatabaseManager
 			Dictionary<string, RefFrameProperties> uid2name = new Dictionary<string, RefFrameProperties>();
 			// A fresh SQL-authenticated connection whose database is the repository name; the
 			// repository must already be attached on m_Server.
-			SqlConnection targetConnection = new SqlConnection(string.Format("Server={0};Database={1};User ID={2};Password={3};Trusted_Connection=False;", m_Server, repository, m_User, m_Password));
-			SqlCommand myCommand = new SqlCommand();
+			using (SqlConnection targetConnection = new SqlConnection(string.Format("Server={0};Database={1};User ID={2};Password={3};Trusted_Connection=False;", m_Server, repository, m_User, m_Password)))
+			using (SqlCommand myCommand = new SqlCommand())
 
 			if (targetConnection != null && myCommand != null)
 			{
@@ -238,8 +238,8 @@ namespace Ixmebex.DAT.DatabaseManager
 			// modulo fail, and that exception leaves the method.
 			string decimationclause = String.Format("((({0} + r.RecordUID) % {1}) = 0) ", usblrangeobs.Count, orderofdecimation);
 
-			SqlConnection targetConnection = new SqlConnection(string.Format("Server={0};Database={1};User ID={2};Password={3};Trusted_Connection=False;", m_Server, repository, m_User, m_Password));
-			SqlCommand myCommand = new SqlCommand();
+			using (SqlConnection targetConnection = new SqlConnection(string.Format("Server={0};Database={1};User ID={2};Password={3};Trusted_Connection=False;", m_Server, repository, m_User, m_Password)))
+			using (SqlCommand myCommand = new SqlCommand())
 
 			if (targetConnection != null && myCommand != null)
 			{
@@ -748,8 +748,8 @@ namespace Ixmebex.DAT.DatabaseManager
 			string decimationclause = String.Format("((({0} + RecordUID) % {1}) = 0) ", prhobs.Count, orderofdecimation);
 			string filterclause = String.Format("(FilterUID = {0} OR FilterUID IS NULL)", (int)eFilterID.eUSBL);
 
-			SqlConnection targetConnection = new SqlConnection(string.Format("Server={0};Database={1};User ID={2};Password={3};Trusted_Connection=False;", m_Server, repository, m_User, m_Password));
-			SqlCommand myCommand = new SqlCommand();
+			using (SqlConnection targetConnection = new SqlConnection(string.Format("Server={0};Database={1};User ID={2};Password={3};Trusted_Connection=False;", m_Server, repository, m_User, m_Password)))
+			using (SqlCommand myCommand = new SqlCommand())
 
 			if (targetConnection != null && myCommand != null)
 			{
@@ -1425,7 +1425,6 @@ namespace Ixmebex.DAT.DatabaseManager
                 ", l.[AltitudeValid]" +
                 ", NULL, NULL, NULL" +
                 " FROM [LatLongObs] l" +
-                " , [GPSLatLongObs] g" +
                 " WHERE l.ParentUID is null" +
                 " AND l.AssocUID NOT IN (select AssocUID from GPSLatLongObs)" +
                 " and {1} AND {2}" +
@@ -1841,8 +1840,8 @@ namespace Ixmebex.DAT.DatabaseManager
 				if (rep != null)
 				{
 					string repository = rep.Name;
-					SqlConnection targetConnection = new SqlConnection(string.Format("Server={0};Database={1};User ID={2};Password={3};Trusted_Connection=False;", m_Server, repository, m_User, m_Password));
-					SqlCommand myCommand = new SqlCommand();
+					using (SqlConnection targetConnection = new SqlConnection(string.Format("Server={0};Database={1};User ID={2};Password={3};Trusted_Connection=False;", m_Server, repository, m_User, m_Password)))
+					using (SqlCommand myCommand = new SqlCommand())
 
 					if (targetConnection != null && myCommand != null)
 					{
@@ -1895,8 +1894,8 @@ namespace Ixmebex.DAT.DatabaseManager
                 // filtered by ((7 + RecordUID) % 5) = 0, keeping RecordUID 3, 8, 13 and so on.
                 string decimationclause = String.Format("((({0} + RecordUID) % {1}) = 0) ", obsvalid.Count, orderofdecimation);
 
-                SqlConnection targetConnection = new SqlConnection(string.Format("Server={0};Database={1};User ID={2};Password={3};Trusted_Connection=False;", m_Server, repository, m_User, m_Password));
-                SqlCommand myCommand = new SqlCommand();
+                using (SqlConnection targetConnection = new SqlConnection(string.Format("Server={0};Database={1};User ID={2};Password={3};Trusted_Connection=False;", m_Server, repository, m_User, m_Password)))
+                using (SqlCommand myCommand = new SqlCommand())
 
                 if (targetConnection != null && myCommand != null)
                 {
@@ -2032,8 +2031,8 @@ namespace Ixmebex.DAT.DatabaseManager
                 string timeClause = string.Format("([TimeStamp] <= '{0}')", new CommonTime(System.DateTime.UtcNow).ToString("yyyyMMdd HH:mm:ss.FFF"));
                 string decimationclause = String.Format("((({0} + RecordUID) % {1}) = 0) ", obsvalid.Count, orderofdecimation);
 
-                SqlConnection targetConnection = new SqlConnection(string.Format("Server={0};Database={1};User ID={2};Password={3};Trusted_Connection=False;", m_Server, repository, m_User, m_Password));
-                SqlCommand myCommand = new SqlCommand();
+                using (SqlConnection targetConnection = new SqlConnection(string.Format("Server={0};Database={1};User ID={2};Password={3};Trusted_Connection=False;", m_Server, repository, m_User, m_Password)))
+                using (SqlCommand myCommand = new SqlCommand())
 
                 if (targetConnection != null && myCommand != null)
                 {
@@ -2290,6 +2289,7 @@ namespace Ixmebex.DAT.DatabaseManager
 						}
 					}
 				}
+				result = true;
 			}
 			catch (Exception e)
 			{
@@ -2850,8 +2850,8 @@ namespace Ixmebex.DAT.DatabaseManager
 		private string ReadDatabaseVersion(string repository)
 		{
 			string version = "";
-			SqlConnection targetConnection = new SqlConnection(string.Format("Server={0};Database={1};User ID={2};Password={3};Trusted_Connection=False;", m_Server, repository, m_User, m_Password));
-			SqlCommand myCommand = new SqlCommand();
+			using (SqlConnection targetConnection = new SqlConnection(string.Format("Server={0};Database={1};User ID={2};Password={3};Trusted_Connection=False;", m_Server, repository, m_User, m_Password)))
+			using (SqlCommand myCommand = new SqlCommand())
 
 			if (targetConnection != null && myCommand != null)
 			{
