@@ -222,7 +222,11 @@ namespace Ixmebex.DAT
             {
                 // Emptied first so that items from an earlier request cannot be counted as this
                 // request's result.
-                m_ReadDataList.Clear();
+                lock (m_ReadDataList)
+                {
+                    m_ReadDataList.Clear();
+                    m_ReadDataEvent.Reset();
+                }
 
                 // TopN of 1 with descending direction asks the logger for only the newest matching
                 // record.
@@ -238,9 +242,12 @@ namespace Ixmebex.DAT
                 {
                     // For example, if the handler collected two items the count is 2 and null is
                     // returned; only a single item is taken as the answer.
-                    if (m_ReadDataList.Count == 1)
+                    lock (m_ReadDataList)
                     {
-                        loggerDataItem = m_ReadDataList[0];
+                        if (m_ReadDataList.Count == 1)
+                        {
+                            loggerDataItem = m_ReadDataList[0];
+                        }
                     }
                 }
             }
@@ -254,18 +261,21 @@ namespace Ixmebex.DAT
         /// </summary>
         public void ReadDataHandler(object sender, IList<EventArgs> eaList)
         {
-            foreach (EventArgs e in eaList)
+            lock (m_ReadDataList)
             {
-                ReceivedLoggerDataEventArgs args = e as ReceivedLoggerDataEventArgs;
-                if (args.Data != null)
+                foreach (EventArgs e in eaList)
                 {
-                    foreach (var o in args.Data)
+                    ReceivedLoggerDataEventArgs args = e as ReceivedLoggerDataEventArgs;
+                    if (args.Data != null)
                     {
-                        m_ReadDataList.Add(o);
+                        foreach (var o in args.Data)
+                        {
+                            m_ReadDataList.Add(o);
+                        }
                     }
                 }
-                m_ReadDataEvent.Set();
             }
+            m_ReadDataEvent.Set();
         }
 
         /// <summary>
