@@ -156,7 +156,9 @@ namespace Ixmebex.DAT.TravelTimePlot
             // Win32_Processor returns one row per physical processor, so cores are summed across
             // rows; two rows of 4 cores give 8, reduced to 7. A single core stays 1.
             int coreCount = 0;
-            foreach (var item in new ManagementObjectSearcher("Select * from Win32_Processor").Get())
+            using (var searcher = new ManagementObjectSearcher("Select * from Win32_Processor"))
+            using (var results = searcher.Get())
+            foreach (var item in results)
             {
                 coreCount += int.Parse(item["NumberOfCores"].ToString());
             }
@@ -225,6 +227,8 @@ namespace Ixmebex.DAT.TravelTimePlot
 
                 // Parallel.ForEach returns only after every data set is done or skipped, so
                 // publishing sees everything received; it also runs after a cancel.
+                Invoke((MethodInvoker)delegate
+                {
                 SuspendLayout();
                 m_TravelTimeJxJySeriesPlotControl.PublishPoints(this, null);
                 m_GridPositionPlotControl.PublishPoints(this, null);
@@ -242,6 +246,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                 m_FilterBox_SelectedIndexChanged(this, null);
 
                 ResumeLayout();
+                });
 
             }
             catch (Exception exc)
@@ -362,6 +367,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                 // ReadData needs the concrete DBManager; the as-cast gives null for any other
                 // IDBManager.
                 m_DBManager = dbmanager as DBManager;
+                bOk = true;
             }
             catch (Exception e)
             {
@@ -466,7 +472,7 @@ namespace Ixmebex.DAT.TravelTimePlot
             sd.FileName       = string.Format("{0}{1:D2}{2:D2}{3:D2}{4:D2}{5:D2}{6:D3}", dt.Year, dt.Month, dt.Day, dt.Hour, dt.Minute, dt.Second, dt.Millisecond); 
             sd.DefaultExt     = "*.CSV";
             sd.Multiselect    = false;
-            sd.Filter         = "CSV Files(*.CSV)|.CSV|All files (*.*)|*.*";
+            sd.Filter         = "CSV Files(*.CSV)|*.CSV|All files (*.*)|*.*";
             sd.FilterIndex    = 0;
             // With existence checks and name validation off, the open dialog accepts a new file
             // name to create.
