@@ -40,7 +40,7 @@ namespace Ixmebex.UIControls
     /// <summary>
     /// Shared by the information labels and the status line in the constructor.
     /// </summary>
-    Color TextThemeColour = Color.FromArgb( 0x00, 55, 160, 150 );
+    Color TextThemeColour = Color.FromArgb( 0xFF, 55, 160, 150 );
 
     /// <summary>
     /// Constructor.
