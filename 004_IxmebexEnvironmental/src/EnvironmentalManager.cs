@@ -1846,27 +1846,31 @@ namespace Ixmebex.Environmental
                     m_dSurfaceSoundSpeedDepth = XMLHelper.LoadAttribute(
                         soundSensor, EnvironmentalManager.SurfaceSoundSpeedDepthAttribute, EnvironmentalManager.dDepth);
 
-                    // Speeds and latitude are reset to their defaults before parsing. TryParse
-                    // writes straight into the fields, which bypasses their setters and events.
+                    // Speeds and latitude are reset to their defaults before parsing. A parsed
+                    // value is written straight into the field, which bypasses the setters and events.
                     m_MeanSoundSpeed = dSVmean;
                     attr = soundSensor.Attributes[EnvironmentalManager.MeanSoundSpeedAttribute];
+                    double dParsed;
                     if (attr != null)
                     {
-                        double.TryParse(attr.Value.ToString(), out m_MeanSoundSpeed);
+                        if (double.TryParse(attr.Value.ToString(), out dParsed))
+                            m_MeanSoundSpeed = dParsed;
                     }
 
                     m_SurfaceSoundSpeed = dSVsurface;
                     attr = soundSensor.Attributes[EnvironmentalManager.SurfaceSoundSpeedAttribute];
                     if (attr != null)
                     {
-                        double.TryParse(attr.Value.ToString(), out m_SurfaceSoundSpeed);
+                        if (double.TryParse(attr.Value.ToString(), out dParsed))
+                            m_SurfaceSoundSpeed = dParsed;
                     }
 
                     m_AutoLatitude = dLatitude;
                     attr = soundSensor.Attributes[EnvironmentalManager.AutoLatitudeAttribute];
                     if (attr != null)
                     {
-                        double.TryParse(attr.Value.ToString(), out m_AutoLatitude);
+                        if (double.TryParse(attr.Value.ToString(), out dParsed))
+                            m_AutoLatitude = dParsed;
                     }
 
                     attr = soundSensor.Attributes[EnvironmentalManager.AutoLatLongAttribute];
@@ -1881,10 +1885,15 @@ namespace Ixmebex.Environmental
 
                     // Create the Tracker Sound Speed profile		
 
+                    if (m_ITrackerSSP != null)
+                        m_ITrackerSSP.UnSubscribeTo_SSProfileChanged(SSProfileChangedHandler);
+
                     m_ITrackerSSP = new TrackerSoundSpeedProfile(m_tracker);
 
                     if (m_ITrackerSSP != null)
                     {
+                        m_ITrackerSSP.SubscribeTo_SSProfileChanged(SSProfileChangedHandler, 0);
+
                         // A fresh profile object is filled from the element's inner XML, and it is
                         // kept only if its file name passes the checks below.
                         m_ITrackerSSP.LoadFromXML(soundSensor.InnerXml);
@@ -2093,10 +2102,9 @@ namespace Ixmebex.Environmental
                     }
                 }
             }
-            catch (Exception) { }
+            catch (Exception) { ssp = null; }
 
-            // Any exception is swallowed, and ssp is returned as it stands at that moment: null,
-            // or the profile built so far.
+            // Any exception is swallowed, and null is returned in that case.
             return ssp;
         }
 
