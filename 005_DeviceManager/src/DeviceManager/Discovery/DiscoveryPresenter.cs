@@ -314,7 +314,10 @@ namespace DeviceManager.Discovery
             {
                 // The view is not updated here. Its rows remain until the next merge sends a fresh
                 // list, and a merge only sends when the list is non-empty.
-                m_CurrentDiscoveredBeaconsList.Clear();
+                using (var write = m_DiscoveredBeaconsLock.EnterWrite(33000))
+                {
+                    m_CurrentDiscoveredBeaconsList.Clear();
+                }
             }
             catch (Exception ex)
             {
@@ -549,14 +552,17 @@ namespace DeviceManager.Discovery
                 // Handles come from the view's last update. Handles with no matching entry are
                 // skipped, and only entries still Undecided are queried, so Supported or Unknown
                 // beacons are not asked again.
-                foreach (long handle in hnds)
+                using (var readLock = m_DiscoveredBeaconsLock.EnterRead())
                 {
-                    DiscoveredBeacon db = m_CurrentDiscoveredBeaconsList.Find(d=>d.Handle == handle);
-                    if(db != null)
+                    foreach (long handle in hnds)
                     {
-                        if(db.Supported == DiscoveredBeaconSupported.Undecided)
+                        DiscoveredBeacon db = m_CurrentDiscoveredBeaconsList.Find(d=>d.Handle == handle);
+                        if(db != null)
                         {
-                            clBeacons.Add(db);
+                            if(db.Supported == DiscoveredBeaconSupported.Undecided)
+                            {
+                                clBeacons.Add(db);
+                            }
                         }
                     }
                 }
@@ -654,7 +660,10 @@ namespace DeviceManager.Discovery
                 foreach (long rowID in listOfSelectedColumnIdentifiers)
                 {
                     // check whether we need to warn the user regarding this discovered beacon
-                    currentDiscovered = m_CurrentDiscoveredBeaconsList.Find(db => db.Handle == rowID);
+                    using (var readLock = m_DiscoveredBeaconsLock.EnterRead())
+                        currentDiscovered = m_CurrentDiscoveredBeaconsList.Find(db => db.Handle == rowID);
+                    if (currentDiscovered == null)
+                        return false;
                     // Unknown types are collected once each for the warning text. Undecided
                     // entries still count toward the default-type warning but add no type name.
                     if (currentDiscovered.Supported == DiscoveredBeaconSupported.Unknown && !unsupportedBeaconsTypes.Contains(currentDiscovered.BeaconType))
@@ -724,7 +733,10 @@ namespace DeviceManager.Discovery
                     foreach (long rowID in listOfSelectedColumnIdentifiers)
                     {                        
                         //Add the selected beacons to the list to be imported.
-                        currentDiscovered = m_CurrentDiscoveredBeaconsList.Find(db => db.Handle == rowID);
+                        using (var readLock = m_DiscoveredBeaconsLock.EnterRead())
+                            currentDiscovered = m_CurrentDiscoveredBeaconsList.Find(db => db.Handle == rowID);
+                        if (currentDiscovered == null)
+                            return false;
 
                         // Default imports are relabelled to the default type's name before
                         // hand-off. This changes the entry in the discovered list itself, so later
