@@ -68,7 +68,7 @@ namespace IWandControls
 		private long m_nLocalHandle;
 		/// <summary>
 		/// Set by RetrieveFromFile so an empty import can be reported as a file failure; cleared by
-		/// that report or by Import with handles.
+		/// the next batch or by Import with handles.
 		/// </summary>
 		private bool m_bImportingFromFile;
 		/// <summary>
@@ -270,6 +270,7 @@ namespace IWandControls
 					}
 					else
 					{
+						m_bImportingFromFile = false;
 						if (iWandEventArgs != null)
 						{
 							//Get the currently configured Frequency Bands
@@ -665,7 +666,7 @@ namespace IWandControls
 							}
 							break;
 
-						// Finds the registered beacon with the same BeaconID, compared exactly,
+						// Finds the registered beacon with the same BeaconID, compared ignoring case,
 						// and forces the imported settings onto it. This happens only when the
 						// reference frame manager returns that device.
 						case iWandImportMode.Update:
@@ -674,7 +675,7 @@ namespace IWandControls
 								DeviceUID beaconDevice = null;
 								for (int i = 0; i < beaconsList.Count(); i++)
 								{
-									if (string.CompareOrdinal(beaconsList[i].GetCurrentSettings().BeaconID, beaconPropertires.BeaconID) == 0)
+									if (string.Compare(beaconsList[i].GetCurrentSettings().BeaconID, beaconPropertires.BeaconID, StringComparison.OrdinalIgnoreCase) == 0)
 									{
 										beaconDevice = beaconsList[i].GetCurrentSettings().DeviceUID;
 										break;
