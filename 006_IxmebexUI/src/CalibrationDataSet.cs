@@ -163,7 +163,7 @@ namespace Ixmebex.UI
             // On the first sample dfRaw has just been set to dfValue, so the previous value equals
             // the current one.
             dfLastRaw = dfRaw;
-            dfLastRawTime = dfRawTime;
+            dfLastRawTime = m_dfRawTime;
             dfRaw = dfValue;
             m_dfRawTime = dfRawTime;
             if (dfRaw > dfMax)
@@ -177,14 +177,14 @@ namespace Ixmebex.UI
             // The mean is recomputed from the sums on every call; for samples 1, 2, 3, 4 the sum
             // is 10 and the mean is 2.5, with a spread of 4 - 1 = 3.
             dfMean = dfSumValues / nNumValues;
-            // The standard deviation is only updated once there are at least four samples and both
-            // sums are non-zero; otherwise it keeps its previous value, which is zero after Reset.
-            if ((dfSumValues != 0.0) && (dfSumSqrValues != 0.0) && (nNumValues > 3))
+            // The standard deviation is only updated once there are at least four samples and the
+            // sum of squares is non-zero; otherwise it keeps its previous value, which is zero after Reset.
+            if ((dfSumSqrValues != 0.0) && (nNumValues > 3))
             {
                 // This is the sample variance (sumSq - sum²/n)/(n - 1) split into two terms; for
                 // 1, 2, 3, 4 it gives 30/3 - 100/12 = 1.667, so the standard deviation is about
                 // 1.291.
-                Double dfDenominator = (dfSumSqrValues / (nNumValues - 1)) - ((dfSumValues * dfSumValues) / (nNumValues * (nNumValues - 1)));
+                Double dfDenominator = (dfSumSqrValues / (nNumValues - 1)) - ((dfSumValues * dfSumValues) / ((Double)nNumValues * (nNumValues - 1)));
                 // When all samples are equal, rounding can make this zero or slightly negative;
                 // the square root is then skipped and the old value is kept.
                 if (dfDenominator > 0.0)
