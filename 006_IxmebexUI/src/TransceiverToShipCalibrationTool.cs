@@ -33,12 +33,11 @@ namespace Ixmebex.UI
         private const double   cMaxTimeWithoutObservations = 4.0;
         #endregion Constants
         /// <summary>
-        /// These stopwatches are static, so every instance of the tool shares them; Start replaces
-        /// all three.
+        /// These stopwatches belong to each instance of the tool; Start replaces all three.
         /// </summary>
-        private static Stopwatch m_TotalCalibrationStopwatch;
-        private static Stopwatch m_LastObsStopwatchForVRU = null;
-        private static Stopwatch m_LastObsStopwatchForTcvr = null;
+        private Stopwatch m_TotalCalibrationStopwatch;
+        private Stopwatch m_LastObsStopwatchForVRU = null;
+        private Stopwatch m_LastObsStopwatchForTcvr = null;
         private double m_dMaxCalibrationSeconds = 0.0;
         private IDevice m_VRUToCalibrate;
         private ITransceiver m_TransceiverToCalibrate;
@@ -246,7 +245,8 @@ namespace Ixmebex.UI
                 try
                 {
                     Thread.Sleep(1000);
-                    CheckTimeoutsAndBroadcastIfNecessary();
+                    if (m_TimerActive)
+                        CheckTimeoutsAndBroadcastIfNecessary();
                 }
                 catch (Exception ex)
                 {
