@@ -288,7 +288,7 @@ namespace Ixmebex.UI
             // 
             // Pitch plot -> plotChannelTraceXY4
             // 
-            plotChannelTraceXY4.Color = System.Drawing.Color.Red;
+            plotChannelTraceXY4.Color = System.Drawing.Color.Blue;
             plotChannelTraceXY4.ContextMenuEnabled = false;
             plotChannelTraceXY4.Markers.Size = 2;
             plotChannelTraceXY4.Name = "TCVR_PITCH";
