@@ -324,8 +324,8 @@ namespace Ixmebex.UI
                 IDevice aDev1 = null;
                 IDevice aDev2 = null;
 
-                observationsList1 = m_TcvrShipCalibrationTool.GetTransceiverObservations();
-                observationsList2 = m_TcvrShipCalibrationTool.GetVruObservations();
+                observationsList1 = m_TcvrShipCalibrationTool.GetVruObservations();
+                observationsList2 = m_TcvrShipCalibrationTool.GetTransceiverObservations();
 
                 // The device frames come from the selector's current selection, while the
                 // observation lists come from the tool.
