@@ -941,7 +941,15 @@ namespace Ixmebex.UIControls
                 m_JobUIDTree = replacementTree;
                 try
                 {
-                    m_JobUIDTree.MergeSubTree(replacementTree);
+                    // Keep the local state (expanded flags) of the nodes shown so far
+                    foreach (BaseUIDNode uidNode in m_JobUIDTree.FindNodesByTreeUIDType(typeof(BaseUID)))
+                    {
+                        JobTreeNode shownNode = FindTreeViewNodeByUID(uidNode.TreeNodeUID);
+                        if (shownNode != null)
+                        {
+                            uidNode.Expanded = shownNode.BaseUIDNode.Expanded;
+                        }
+                    }
                 }
                 catch (Exception ex)
                 {
@@ -1196,7 +1204,7 @@ namespace Ixmebex.UIControls
             foreach (TreeNode treeNode in treeNodes)
             {
                 // Cloaked nodes keep their grey text
-                if (treeNode.ImageIndex < 45)
+                if (treeNode.ImageIndex < 45 || (treeNode.ImageIndex >= 90 && treeNode.ImageIndex < 135))
                 {
                     treeNode.ForeColor = textColor;
                 }
