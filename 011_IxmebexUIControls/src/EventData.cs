@@ -65,7 +65,7 @@ namespace Ixmebex.UIControls
             try
             {
                 // Split the string on comma
-                string[] data = eventLogLine.Split(new string[] { "," }, StringSplitOptions.None);
+                string[] data = eventLogLine.Split(new string[] { "," }, (int)EventDataField.Description + 1, StringSplitOptions.None);
 
                 // A null line or one with fewer than ten fields throws here and ends in the catch,
                 // so Parse returns false instead of throwing.
