@@ -349,7 +349,7 @@ namespace Ixmebex.UIControls
 				// then Magenta.
 				if (!instanceNameToColor.ContainsKey(instanceName))
 				{
-					Color color = m_AvailableColors[colorIndex++];
+					Color color = m_AvailableColors[colorIndex++ % m_AvailableColors.Count];
 					instanceNameToColor.Add(instanceName, color);
 					AddItemToLegendPanel(instanceName, color);
 				}
@@ -596,6 +596,7 @@ namespace Ixmebex.UIControls
 							{
 								MessageBox.Show("Error parsing channel data: number of data fields != number of header fields");
 								this.ClearChart();
+								this.Cursor = Cursors.Arrow;
 								return;
 							}
 							DateTime time = DateTime.MinValue;
@@ -660,9 +661,10 @@ namespace Ixmebex.UIControls
 						m_ShowCursorCheckBox.Visible = true;
 						m_ShowDataPointsCheckBox.Visible = true;
 						m_TabControl.Visible = true;
-						// This switches the cursor on for all charts through its CheckedChanged
-						// handler, but only when the box was not already checked.
+						// This switches the cursor on for all charts. The handler is also called
+						// directly, because no change event fires when the box was already checked.
 						m_ShowCursorCheckBox.Checked = true;
+						m_ShowCursorCheckBox_CheckedChanged(m_ShowCursorCheckBox, EventArgs.Empty);
 					}
 					catch (Exception ex)
 					{
