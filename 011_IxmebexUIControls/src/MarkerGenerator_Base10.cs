@@ -355,13 +355,15 @@ namespace Ixmebex.UIControls
 
 			m_MarkerInfo.Clear();
 			int lineCounter = 0;
+			// allow for rounding when a tick should land exactly on a range end
+			double tickTolerance = m_MarkerGapUnits * 1.0e-9;
 
 			// lineCounter advances for every step, including those before StartUnits that are not
 			// kept, so a tick's grade depends on its value rather than on being the first visible
 			// one.
-			for (double i = RequiredStart; i <= RequiredEnd; i += m_MarkerGapUnits)
+			for (double i = RequiredStart; i <= RequiredEnd + tickTolerance; i = RequiredStart + lineCounter * m_MarkerGapUnits)
 			{
-				if (m_StartUnits <= i && i <= EndUnits)
+				if (m_StartUnits - tickTolerance <= i && i <= EndUnits + tickTolerance)
 				{
 
 					double AdjustedUnits = i - m_StartUnits;
