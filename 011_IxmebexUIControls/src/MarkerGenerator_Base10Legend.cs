@@ -368,7 +368,9 @@ namespace Ixmebex.UIControls
 			// keeping lineCounter in step with absolute values (13 with a major gap of 10 begins
 			// at 10). It ends at the first step multiple at or above the end, e.g. 35 for an end
 			// of 33; values outside the range are skipped below.
-			double RequiredEnd = (m_MarkerGapUnits * Math.Ceiling(EndUnits / m_MarkerGapUnits));
+			// Tick values are rounded to one decimal place below the step's order of magnitude.
+			int roundDecimals = Math.Min(15, Math.Max(0, 1 - (int)Math.Floor(Math.Log10(m_MarkerGapUnits))));
+			double RequiredEnd = Math.Round(m_MarkerGapUnits * Math.Ceiling(EndUnits / m_MarkerGapUnits), roundDecimals);
 
 
 			m_MarkerInfo.Clear();
@@ -376,7 +378,7 @@ namespace Ixmebex.UIControls
 
 			// lineCounter counts skipped steps too, so a value's grade depends on its position
 			// relative to the aligned start.
-			for (double i = RequiredStart; i <= RequiredEnd; i += m_MarkerGapUnits)
+			for (double i = RequiredStart; i <= RequiredEnd; i = Math.Round(RequiredStart + lineCounter * m_MarkerGapUnits, roundDecimals))
 			{
 				if (m_StartUnits <= i && i <= EndUnits)
 				{
