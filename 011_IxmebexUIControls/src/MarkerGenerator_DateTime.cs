@@ -622,7 +622,7 @@ namespace Ixmebex.UIControls
             double ticksTo1Hour;
             double ticksTo1Day;
 
-            if (requiredGapInTicks <= TimeSpan.MinValue.Ticks)
+            if (requiredGapInTicks <= 0)
             {
                 throw new Exception("requiredGapInTicks zero or negative: " + requiredGapInTicks);
             }
