@@ -1588,8 +1588,8 @@ namespace Ixmebex.UIControls
             try
             {
                 // Any exception while building the arguments or inside a handler is caught and
-                // dropped here, so it never reaches the mouse or resize code that raised the
-                // event.
+                // written to the trace output here, so it never reaches the mouse or resize code
+                // that raised the event.
                 if (ScaleChangedEvent != null)
                 {
                     ScaleChangedEventArgs args = new ScaleChangedEventArgs(reason);
@@ -1600,8 +1600,9 @@ namespace Ixmebex.UIControls
                     ScaleChangedEvent.Invoke(this, args);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                System.Diagnostics.Trace.TraceError("ScaleChangedEvent handler failed ({0}): {1}", reason, ex);
             }
         }
 
