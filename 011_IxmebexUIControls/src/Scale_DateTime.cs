@@ -927,7 +927,7 @@ namespace Ixmebex.UIControls
                     break;
                 case ZoomReferencePoint.EndPoint:
                     m_ZoomReferenceUnitAtBeginningOfDrag = this.StartUnits + this.SpanUnits;
-                    m_ZoomReferencePixelAtBeginningOfDrag = m_MarkerGenerator.SpanPixels - 1.0;
+                    m_ZoomReferencePixelAtBeginningOfDrag = m_MarkerGenerator.SpanPixels;
                     break;
             }
 
