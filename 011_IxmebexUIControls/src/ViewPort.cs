@@ -354,7 +354,7 @@ namespace Ixmebex.UIControls
                 }
 
                 // these reside on graphs with common scale
-                if (anyXChangeDetected)
+                if (anyXChangeDetected && gch.XScale == xfirstScale)
                 {
                     // Shared X scale: this channel only widens the common range, and the scale
                     // itself is written once after the loop.
@@ -413,7 +413,7 @@ namespace Ixmebex.UIControls
                 }
 
                 // same as above for y-axis
-                if (anyYChangeDetected)
+                if (anyYChangeDetected && gch.YScale == yfirstScale)
                 {
                     // Same collection as for X: shared Y scales are widened here and written after
                     // the loop.
@@ -823,6 +823,7 @@ namespace Ixmebex.UIControls
                             // here, detect flipped scale, 
                             // but put the zoomrect according to rc back into normal "unflipped" space
 
+                            rc = Normalize(m_DragRect);
                             int iY0 = this.ConvertYPixelForDisplay(gch.YScale, rc.Top);
                             // Mirrors the screen edges through each scale's reversal, giving
                             // positions in unreversed pixel space that map directly to units.
