@@ -763,7 +763,7 @@ namespace Ixmebex.UIControls
 
                     // Either we had a min/max value across all channels involved OR if we couldn't get this we had separate ranges
                     // for each channel.  The 3 sections below determine the XScale ranges ....
-                    if (bUseMinMaxXinAll)
+                    if (bUseMinMaxXinAll && channel.XScale == xScaleForAll)
                     {
                         // Shared X: fold this channel's data range into the pooled one, or its
                         // preferred start and start plus span when it has no items.
@@ -836,7 +836,7 @@ namespace Ixmebex.UIControls
 
 
                     // Depending on whether we're using min/max for all or individual channels, calculate the Y range
-                    if (bUseMinMaxYinAll)
+                    if (bUseMinMaxYinAll && channel.YScale == yScaleForAll)
                     {
                         // Shared Y: the same pooling as for X, using only values that are not NaN
                         // and falling back to the preferred range.
@@ -906,7 +906,7 @@ namespace Ixmebex.UIControls
             }
 
             // Now set the scales for all channels that need the adjusted X range
-            if (bUseMinMaxXinAll)
+            if (bUseMinMaxXinAll && bDoitForX && dtMinForAll <= dtMaxforAll)
             {
                 // The pooled range gets the same 1/50 margin on each side; it is written only to
                 // the first channel's scales, which reaches every channel holding that same scale
@@ -933,7 +933,7 @@ namespace Ixmebex.UIControls
             }
 
             // Now set the scales for all channels that need the adjusted Y range
-            if (bUseMinMaxYinAll)
+            if (bUseMinMaxYinAll && bDoitForY && dMinYforAll <= dMaxYforAll)
             {
                 double dSpanAll = dMaxYforAll - dMinYforAll;
 
@@ -1381,7 +1381,7 @@ namespace Ixmebex.UIControls
             // now we're going to search through the visible values
             // 
             int nCount = gch.Count;
-            for (int i = nCount - 1; i > 0; i--)
+            for (int i = nCount - 1; i >= 0; i--)
             {
                 DateTime dtT = gch[i].X;
                 double d = gch[i].Y;
@@ -1591,6 +1591,8 @@ namespace Ixmebex.UIControls
 
                         foreach (GraphingChannelWithDateTime ch in m_Channels)
                         {
+                            rcZoom = Normalize(m_DragRect);
+
                             // need to transform rectangle into logical
                             int nTopLogical = ConvertYPixelForDisplay(ch.YScale, rcZoom.Top);
                             // Mirroring is its own inverse, so the same conversion used for
@@ -2299,7 +2301,7 @@ namespace Ixmebex.UIControls
                                     }
                                     else
                                     {
-                                        return;
+                                        continue;
                                     }
                                     graphics.DrawLine(penDraw, new PointF(displayPt.X, rcPlot.Height), new PointF(displayPt.X, 0));
                                 }
@@ -2458,6 +2460,19 @@ namespace Ixmebex.UIControls
                 components.Dispose();
             }
             base.Dispose(disposing);
+            if (disposing)
+            {
+                m_BeaconNameFont.Dispose();
+                m_InfoFont.Dispose();
+                if (m_DragZoomCursor != null)
+                {
+                    m_DragZoomCursor.Dispose();
+                }
+                if (m_DrawLineCursor != null)
+                {
+                    m_DrawLineCursor.Dispose();
+                }
+            }
         }
 
 
