@@ -101,16 +101,15 @@ namespace Ixmebex.FilterMgr {
             if (value.Length != sd.Length || value.Length != m_Pg.Cols) {
                 throw new Exception("Wrong length");
             }
-            // Reset if the observation comes from a different originator
-            if (m_LastUpdateTime.Originator != ObsTime.Originator) {
-                m_LastUpdateTime = InstrumentTime.MinValue;
-                m_RejectCount = 0;
-                ResetMessage();
-            }
             bool FilterAccepted = true;
-            // The originator check above runs before the lock is taken. Only prediction, update
-            // and seeding are serialised against readers.
+            // The originator check, prediction, update and seeding are serialised against readers.
             using (m_BaseObsFilterUpdateLock.EnterWrite(33000)) {
+                // Reset if the observation comes from a different originator
+                if (m_LastUpdateTime.Originator != ObsTime.Originator) {
+                    m_LastUpdateTime = InstrumentTime.MinValue;
+                    m_RejectCount = 0;
+                    ResetMessage();
+                }
                 if (m_LastUpdateTime != InstrumentTime.MinValue && m_Mode != FilterMode.NO_FILTER) {
                     double dT = (ObsTime - m_LastUpdateTime).TotalSeconds;
                     Predict(dT, out m_X, out m_P);
@@ -177,8 +176,9 @@ namespace Ixmebex.FilterMgr {
         bool Update(double dT, DoubleVector value, DoubleVector sd) {
             InitPlantNoise();
             bool FilterAccepted = true;
-            // H is the identity, plus dT on each rate column in velocity mode. The innovation Z is
-            // taken directly against the component entries of m_X.
+            // H is the identity, with zero on each rate column in velocity mode because m_X is
+            // already predicted. The innovation Z is taken directly against the component entries
+            // of m_X.
             DoubleMatrix H = new DoubleMatrix(m_Pg.Cols, m_X.Length, 0);
             DoubleMatrix R = new DoubleMatrix(m_Pg.Cols, m_Pg.Cols, 0);
             DoubleVector Z = new DoubleVector(m_Pg.Cols, 0);
@@ -189,7 +189,7 @@ namespace Ixmebex.FilterMgr {
                 H[i, i] = 1;
                 Z[i] = value[i] - m_X[i];
                 if (m_Mode == FilterMode.WITH_VELOCITY) {
-                    H[i, i + m_Pg.Cols] = dT;
+                    H[i, i + m_Pg.Cols] = 0;
                 }
             }
 
