@@ -2517,6 +2517,8 @@ namespace Ixmebex.FilterMgr
                     }
                 }
 
+                ITimeConverter itc = m_TimeProvider.GetTimeConverterSnapshot();
+                headingResult = m_IDeviceProvider.GetObservation(headingObservations, itc);
                 if (headingResult.Count > 0)
                 {
                     heading = m_tracker.ObservationManagerInterface.TransformPitchRollHeading(headingResult[0]) as IHeadingObs;
@@ -2542,6 +2544,7 @@ namespace Ixmebex.FilterMgr
                         }
                     }
 
+                    result = m_IDeviceProvider.GetObservation(observations, itc);
                     if (result.Count > 0)
                     {
                         pitchRollObs = m_tracker.ObservationManagerInterface.TransformPitchRollHeading(result[0]) as IPitchRollObs;
