@@ -3,7 +3,7 @@
  * as one batch when FilterUpdatesComplete is called. Each frame holds one upstream subscription to
  * the filter manager, added with its first subscriber and removed with its last. The handler
  * appends matching position, heading, pitch-roll and lat-long items to the frame's buffer under
- * its lock. FilterUpdatesComplete copies the buffer, fires subscribers, then clears it.
+ * its lock. FilterUpdatesComplete copies and clears the buffer, then fires subscribers.
  */
 using System;
 using System.Collections.Concurrent;
@@ -38,7 +38,7 @@ namespace Ixmebex.FilterMgr {
             if (WithRespectToReferenceFrameUID != null && m_SubscriptionDictionary.TryGetValue(WithRespectToReferenceFrameUID, out posSub)) {
                 posSub.Subscription.UnSubscribeTo(del);
                 if (posSub.Subscription.SubscriberCount == 0) {
-                    m_SubscriptionDictionary.Remove(WithRespectToReferenceFrameUID);
+                    m_SubscriptionDictionary.TryRemove(WithRespectToReferenceFrameUID, out posSub);
                     m_iFM.UnSubscribeTo_ReferenceFramePositionChanged(BufferedReferenceFramePositionChangedEventHandler, null, WithRespectToReferenceFrameUID, true, false, true);
                 }
                 retVal = true;
@@ -54,7 +54,7 @@ namespace Ixmebex.FilterMgr {
             PositionSubscription posSub;
             if (!m_SubscriptionDictionary.TryGetValue(WithRespectToReferenceFrameUID, out posSub)) {
                 posSub = new PositionSubscription();
-                m_SubscriptionDictionary.Add(WithRespectToReferenceFrameUID, posSub);
+                m_SubscriptionDictionary.TryAdd(WithRespectToReferenceFrameUID, posSub);
                 m_iFM.SubscribeTo_ReferenceFramePositionChanged(BufferedReferenceFramePositionChangedEventHandler, 0, null, WithRespectToReferenceFrameUID, true, false, true, "PositionBuffering.BufferedReferenceFramePositionChangedEventHandler");
             }
             posSub.Subscription.SubscribeTo(del);
@@ -68,15 +68,13 @@ namespace Ixmebex.FilterMgr {
             foreach (KeyValuePair<ReferenceFrameUID, PositionSubscription> positionSub in m_SubscriptionDictionary) {
                 BufferedReferenceFramePositionChangedEventArgs newEventArgs = new BufferedReferenceFramePositionChangedEventArgs(positionSub.Key);
                 List<IDataItem> toSend = newEventArgs.PositionUpdates;
-                // The copy is made under the lock and subscribers are fired outside it, so the
+                // The copy and clear are made under the lock and subscribers are fired outside it, so the
                 // handler is not blocked while they run.
                 using (positionSub.Value.PositionBufferLock.EnterWrite()) {
                     toSend.AddRange(positionSub.Value.PositionBuffer);
-                }
-                positionSub.Value.Subscription.Fire(this, newEventArgs);
-                using (positionSub.Value.PositionBufferLock.EnterWrite()) {
                     positionSub.Value.PositionBuffer.Clear();
                 }
+                positionSub.Value.Subscription.Fire(this, newEventArgs);
             }
         }
 
@@ -89,7 +87,7 @@ namespace Ixmebex.FilterMgr {
                 try {
                     ReferenceFramePositionChangedEventArgs args = ea as ReferenceFramePositionChangedEventArgs;
                     if (args == null) {
-                        return;
+                        continue;
                     }
                     foreach (KeyValuePair<ReferenceFrameUID, PositionSubscription> positionSub in m_SubscriptionDictionary) {
                         if (positionSub.Key == args.RelativeTo) {
