@@ -59,8 +59,8 @@ namespace PingerTrackingTool
         /// </summary>
         private CommonTime m_lastUpdateTime;
         /// <summary>
-        /// Ticks every 500 ms so the age text refreshes twice a second; it is stopped only by the
-        /// Close button.
+        /// Ticks every 500 ms so the age text refreshes twice a second; it is stopped when the form
+        /// closes.
         /// </summary>
         private NonReEntrantTimer m_updateAgeTimer;
 
@@ -264,6 +264,11 @@ namespace PingerTrackingTool
                 m_iPingerTracker.TransceiverGain = (int)(m_GainSlider.SliderMaxPosition - m_GainSlider.SliderMinPosition - m_GainSlider.SliderPosition);
             }
 
+            if (m_iPingerTracker == null)
+            {
+                return;
+            }
+
             // Selects the first transceiver and may narrow the gain slider to that transceiver's
             // limits.
             PopulateTransceiverCombo();
@@ -300,14 +305,11 @@ namespace PingerTrackingTool
                 return;
             }
 
-            // Prepare the temporary Waterfall data storage
-            List<double> noiseValues = new List<double>();
-
-            // noiseValues is declared outside this loop, so it keeps growing across the arguments
-            // of one batch; dominantNoiseFrequency and mainNoise restart at zero for each
-            // argument.
+            // noiseValues, dominantNoiseFrequency and mainNoise restart for each argument.
             foreach (var arg in eventArgs)
             {
+                // Prepare the temporary Waterfall data storage
+                List<double> noiseValues = new List<double>();
                 double dominantNoiseFrequency = 0;
                 double mainNoise = 0;
 
@@ -704,8 +706,7 @@ namespace PingerTrackingTool
         /// <param name="e"></param>
         private void m_CloseButton_Click_1(object sender, EventArgs e)
         {
-            // The age timer is stopped only here, so closing through other routes leaves it
-            // running.
+            // The age timer is also stopped when the form closes by any route.
             if (m_updateAgeTimer != null)
             {
                 m_updateAgeTimer.Stop();
@@ -793,8 +794,8 @@ namespace PingerTrackingTool
 
             if (cs.ShowDialog() == DialogResult.OK)
             {
-                // The third argument reads Channel.Band before the null check below.
-                m_iPingerTracker.SetFrequencyByAddressAndBand(cs.AddressCell, cs.Band, m_iPingerTracker.Channel.Band);
+                // The third argument reads Channel.Band when a channel is set.
+                m_iPingerTracker.SetFrequencyByAddressAndBand(cs.AddressCell, cs.Band, m_iPingerTracker.Channel != null ? m_iPingerTracker.Channel.Band : Frequency_Band.Unknown);
 
                 if (m_iPingerTracker.Channel != null)
                 {
@@ -805,7 +806,7 @@ namespace PingerTrackingTool
                 }
                 else
                 {
-                    m_Frequency.Text = m_iPingerTracker.Frequency.ToString(CultureInfo.InvariantCulture) + " kHz";
+                    m_Frequency.Text = m_iPingerTracker.Frequency.ToString(CultureInfo.InvariantCulture);
                     m_PulseLengthBox.Value = m_iPingerTracker.DefaultPulseLengthMs;
                 }
             }
@@ -817,6 +818,11 @@ namespace PingerTrackingTool
         /// </summary>
         private void PingerToolForm_FormClosing(object sender, FormClosingEventArgs e)
         {
+            if (m_updateAgeTimer != null)
+            {
+                m_updateAgeTimer.Stop();
+                m_updateAgeTimer.Elapsed -= UpdateAgeTimerOnElapsed;
+            }
             ((IPingerTrackerEvents)m_iPingerTracker).UnSubscribeTo_NoiseMeasurments(this.NoisePlotDataEventHandler);
             ((IPingerTrackerEvents)m_iPingerTracker).UnSubscribeTo_UsblVectorObservations(this.USBLPlotPositionEventHandler);
             // Shutdown stops tracking only; the FFT stream is stopped separately here.
