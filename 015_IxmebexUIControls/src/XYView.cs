@@ -148,6 +148,9 @@ namespace Ixmebex.UIControls
                 }
             }
 
+            if (minX > maxX)
+                return;
+
             // Pads each side by 1/50 of the range: X data from 0 to 100 gives padX = 2, so XMin
             // becomes -2 and XSpan 104.
             float padX = Math.Abs((maxX - minX) / 50);
@@ -1140,9 +1143,12 @@ namespace Ixmebex.UIControls
 
                         // DrawLines connects the points in list order, so channel data is drawn in
                         // stored order, not sorted by X.
-                        using (Pen pen = new Pen(ch.Colour, ch.Width))
+                        if (nChannelCount > 1)
                         {
-                            graphics.DrawLines(pen, ptsPixels);
+                            using (Pen pen = new Pen(ch.Colour, ch.Width))
+                            {
+                                graphics.DrawLines(pen, ptsPixels);
+                            }
                         }
 
                         // Draw Markers
