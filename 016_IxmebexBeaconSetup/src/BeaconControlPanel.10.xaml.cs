@@ -379,8 +379,10 @@ namespace Ixmebex.BeaconSetup
             catch (Exception ex)
             {
                 // Any failure in the dialogs or in the export is logged to the Windows event log
-                // only. The user sees no error.
+                // and reported to the user.
                 Ixmebex.Helpers.WindowsEvent.Log(ex);
+                WpfMessage.ShowDialog("Export to CSV failed: " + ex.Message,
+                    Ixmebex.WpfControls.WpfMessageBoxStyle.OK, System.Windows.Window.GetWindow(this));
             }
         }
 
