@@ -95,6 +95,10 @@ namespace Ixmebex.BeaconSetup
                                                                                         {
                                                                                             // See if the reference frame needs to be added to the tables
                                                                                             BeaconDeviceUID beaconUID = referenceFrameUID as BeaconDeviceUID;
+                                                                                            if (beaconUID == null)
+                                                                                            {
+                                                                                                continue;
+                                                                                            }
 
                                                                                             // Add the beacon to the tables (regardless of whether it's a sub beacon or not)
                                                                                             treeItemsChanged.Add(AddBeacon(beaconUID));
@@ -516,14 +520,14 @@ namespace Ixmebex.BeaconSetup
 
                                                                                         // Only beacon children are handled. When the child
                                                                                         // is an array, the as cast gives null and the check
-                                                                                        // below ends the action.
+                                                                                        // below skips the event.
                                                                                         BeaconDeviceUID beaconUID = eventArgs.ChildUID as BeaconDeviceUID;
                                                                                         ReferenceFrameUID newParentUID = eventArgs.NewParentUID;
                                                                                         ReferenceFrameUID oldParentUID = eventArgs.OldParentUID;
 
                                                                                         if (beaconUID == null || m_ReferenceFrameManager == null || m_DeviceProvider == null)
                                                                                         {
-                                                                                            return;
+                                                                                            continue;
                                                                                         }
 
                                                                                         // True when exactly one of the two parents is null,
