@@ -91,7 +91,7 @@ namespace Ixmebex.BeaconSetup
                             if (beacon != null)
                             {
                                 IReferenceFrame rf = m_ReferenceFrameManager.GetReferenceFrame(beaconUID);
-                                String deviceName = rf.GetName();
+                                String deviceName = rf?.GetName();
                                                                 
                                 if (IsCompatibleTelemetryPossible(beacon))
                                 {
@@ -580,7 +580,6 @@ namespace Ixmebex.BeaconSetup
                                                 }
                                                 m_UserTransactionLog.LogUserTransaction("Beacon Table : " + deviceName + " has been released");
                                             }
-                                            m_UserTransactionLog.LogUserTransaction("Beacon Table : " + deviceName + " has been released");
 
                                             // The selection is cleared only after a confirmed
                                             // release.
