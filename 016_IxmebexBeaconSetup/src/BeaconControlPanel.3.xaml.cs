@@ -365,7 +365,7 @@ namespace Ixmebex.BeaconSetup
                 // A missing previous value, or a null value, leaves PriorData empty, and it is
                 // then treated as NaN.
                 if (cell.PreviousDataCellData != null && cell.PreviousDataCellData.Data != null)
-                    PriorData = cell.PreviousDataCellData.Data.ToString();
+                    PriorData = Convert.ToString(cell.PreviousDataCellData.Data, CultureInfo.InvariantCulture);
                 string CurrentData = nb.Text;
                 double PriorValue = double.NaN;
                 if (PriorData != "")
