@@ -836,7 +836,7 @@ namespace Ixmebex.BeaconSetup
 
                 // The device checks run separately from the frame check, so a beacon with no
                 // reference frame can still qualify through its own settings.
-                if (iBeacon != null)
+                if (iBeacon != null && iBeacon.GetCurrentSettings() != null)
                 {
                     BeaconProperties beaconProperties = iBeacon.GetCurrentSettings();
 
