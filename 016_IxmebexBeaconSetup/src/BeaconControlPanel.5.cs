@@ -47,17 +47,15 @@ namespace Ixmebex.BeaconSetup
             // values passed in the object array at the end.
             Dispatcher.BeginInvoke(new Action<object, IList<EventArgs>>(delegate(object s, IList<EventArgs> _eaList)
             {
-                // isLastUpdate is recomputed on every pass. Only its value on the final pass
-                // decides whether the table is re-sorted.
-                bool isLastUpdate = false;
+                // Set by each property block that writes the column that currently orders the
+                // table. It is kept across the whole batch and checked once after the loop.
+                bool resortRequired = false;
                 // Starts true and is AND-ed with IsFullySet for every update that carries
                 // BeaconProperties. A single update that is not fully set therefore leaves it
                 // false and enables the apply button after the loop. Updates without
                 // BeaconProperties never change it.
                 bool allFullySet = true;
-                // The incoming list is filtered first so that "last update" refers to the last
-                // DevicePropertyUpdateEventArgs, not to the last entry of the raw list. Other
-                // EventArgs types are dropped silently.
+                // The incoming list is filtered first. Other EventArgs types are dropped silently.
                 List<DevicePropertyUpdateEventArgs> updateArgsList = new List<DevicePropertyUpdateEventArgs>();
                 foreach (EventArgs eventArgs in _eaList)
                 {
@@ -73,11 +71,6 @@ namespace Ixmebex.BeaconSetup
                 {
                     try
                     {
-                        // Example: with three property updates, this is true only when i is 2.
-                        isLastUpdate = i == updateArgsList.Count - 1;
-                        // Reset for each update. Each property block below sets it when it writes
-                        // the column that currently orders the table.
-                        bool resortRequired = false;
                         DevicePropertyUpdateEventArgs devicePropertyUpdateEventArgs = updateArgsList[i];
                         if (devicePropertyUpdateEventArgs.UpdatedDeviceUID != null)
                         {
@@ -87,12 +80,12 @@ namespace Ixmebex.BeaconSetup
                             IBeacon beacon = device as IBeacon;
                             IReferenceFrame referenceFrame = m_ReferenceFrameManager.GetReferenceFrame(devicePropertyUpdateEventArgs.UpdatedDeviceUID);
                             IDeviceReferenceFrame deviceReferenceFrame = referenceFrame as IDeviceReferenceFrame;
-                            // A return here leaves the whole dispatched delegate, not just this
-                            // iteration. Any later updates in the batch are not processed, and the
-                            // apply-button check after the loop is not reached.
+                            // A continue here skips only this update. Later updates in the batch
+                            // are still processed, and the apply-button check after the loop is
+                            // still reached.
                             if (device == null || beacon == null || deviceReferenceFrame == null)
                             {
-                                return;
+                                continue;
                             }
                             if (devicePropertyUpdateEventArgs.UpdatedDeviceProperties != null)
                             {
@@ -221,11 +214,11 @@ namespace Ixmebex.BeaconSetup
                                     }
                                     if (beaconProperties.ArePropertiesModified(new DevicePropertyModified[] { BeaconPropertyModified.InterrogateChannel }))
                                     {
-                                        // This assignment replaces any resort flag raised earlier
-                                        // in this update rather than combining with it. The out
+                                        // This result is combined with any resort flag raised
+                                        // earlier rather than replacing it. The out
                                         // flag tells the fallback call near the end that the cell
                                         // has already been handled.
-                                        resortRequired = UpdateInterrogateCell(currentSortColumnIdentifier, devicePropertyUpdateEventArgs.UpdatedDeviceUID, device, beaconProperties, out interrogateUpdated);
+                                        resortRequired |= UpdateInterrogateCell(currentSortColumnIdentifier, devicePropertyUpdateEventArgs.UpdatedDeviceUID, device, beaconProperties, out interrogateUpdated);
                                         _ = beacon.GetCurrentSettings().SmsTrackingEnabled;
                                     }
                                     if (beaconProperties.ArePropertiesModified(new DevicePropertyModified[] { BeaconPropertyModified.SmsTrackingEnabled }))
@@ -478,11 +471,11 @@ namespace Ixmebex.BeaconSetup
                                     }
                                     // The interrogate cell is checked on every update, even when
                                     // InterrogateChannel was not flagged. This keeps the responder
-                                    // trigger port text current. Its result replaces the resort
-                                    // flag raised so far in this update.
+                                    // trigger port text current. Its result is combined with the
+                                    // resort flag raised so far.
                                     if (!interrogateUpdated)
                                     {
-                                        resortRequired = UpdateInterrogateCell(currentSortColumnIdentifier, devicePropertyUpdateEventArgs.UpdatedDeviceUID, device, beaconProperties, out interrogateUpdated);
+                                        resortRequired |= UpdateInterrogateCell(currentSortColumnIdentifier, devicePropertyUpdateEventArgs.UpdatedDeviceUID, device, beaconProperties, out interrogateUpdated);
                                     }
                                     // Controls are shown or hidden again after all writes, so they
                                     // reflect the final state of this update.
@@ -490,13 +483,6 @@ namespace Ixmebex.BeaconSetup
                                     // Recomputes the beacon's user-modified state from the new
                                     // properties, tagged with the reason "DevicePropertyChanged".
                                     UpdateBeaconUserModifiedState(beacon, beaconProperties, "DevicePropertyChanged");
-                                }
-                                // The flag is local to each update, so only the final update's
-                                // flag can trigger ReFrameAndReSort. This limits re-framing and
-                                // sorting to at most once per batch.
-                                if (resortRequired && isLastUpdate)
-                                {
-                                    ReFrameAndReSort();
                                 }
                             }
                         }
@@ -508,8 +494,12 @@ namespace Ixmebex.BeaconSetup
                         WindowsEvent.Log(ex);
                     }
                 }
-                // Evaluated once after the loop. It is reached only if no update hit the early
-                // return.
+                // Evaluated once after the loop, so re-framing and sorting happen at most once
+                // per batch, whichever update raised the flag.
+                if (resortRequired)
+                {
+                    ReFrameAndReSort();
+                }
                 if (!allFullySet)
                 {
                     EnableApplyButton();
@@ -589,7 +579,7 @@ namespace Ixmebex.BeaconSetup
                         }
                         // The cell is rewritten only when the text to compare differs from what it
                         // shows. This avoids needless writes and resorts on every device update.
-                        if (BeaconControlPanel.s_ResponderPrefix + " " + triggerPort != currentCellText)
+                        if (BeaconControlPanel.s_ResponderPrefix + triggerPort != currentCellText)
                         {
                             string newInterrogateText = BeaconControlPanel.s_ResponderPrefix + triggerPort;
                             SetCell(BeaconTab.Main, updatedDeviceUID.Value, "InterrogateChannel", newInterrogateText, modState);
