@@ -405,8 +405,8 @@ namespace Ixmebex.BeaconSetup
             m_UserTransactionLog.LogUserTransaction("Beacon Table : Terminology Button pressed.");
 
             // Only one terminology window exists at a time: the field holds the open window and
-            // the Closed handler clears it, so a click while it is open calls BringIntoView on the
-            // existing window and a click after closing builds a new one.
+            // the Closed handler clears it, so a click while it is open activates the existing
+            // window and a click after closing builds a new one.
             if (m_TerminologyWindow == null)
             {
                 m_TerminologyWindow = new TerminologyWindow();
@@ -415,7 +415,7 @@ namespace Ixmebex.BeaconSetup
             }
             else
             {
-                m_TerminologyWindow.BringIntoView();
+                m_TerminologyWindow.Activate();
 
             }
         }
