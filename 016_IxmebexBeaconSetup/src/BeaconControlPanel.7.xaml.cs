@@ -251,14 +251,15 @@ namespace Ixmebex.BeaconSetup
             }
 
             // The responder group joins the root only after all its port entries are built, so an
-            // exception while listing ports leaves it off. The catch below discards that
+            // exception while listing ports leaves it off. The catch below logs that
             // exception, and the menu built so far is still returned.
             menuRoot.Items.Add(respMenuItem);
           }
         }
       }
-      catch (Exception)
+      catch (Exception ex)
       {
+        WindowsEvent.Log(ex);
       }
 
 
