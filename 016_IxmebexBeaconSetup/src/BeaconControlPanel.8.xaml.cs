@@ -212,7 +212,7 @@ namespace Ixmebex.BeaconSetup
 							m_DeviceProvider.AssociateDevices(iDevice.UID, iNewTransceiver.UID);
 						}
 
-						IReferenceFrame selectedTransceiverRF = m_ReferenceFrameManager.GetReferenceFrame(iNewTransceiver.UID as ReferenceFrameUID);
+						IReferenceFrame selectedTransceiverRF = (iNewTransceiver != null) ? m_ReferenceFrameManager.GetReferenceFrame(iNewTransceiver.UID as ReferenceFrameUID) : null;
 
 						if (selectedTransceiverRF == null)
 						{
