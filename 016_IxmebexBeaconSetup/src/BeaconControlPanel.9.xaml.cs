@@ -603,8 +603,8 @@ namespace Ixmebex.BeaconSetup
                 bool bShowTrackingState = false;
                 // A frame with no parent counts as standalone and shows both tracking state and
                 // deployment. An array parent shows both only when the product supports LUSBL. A
-                // vehicle parent shows deployment but leaves bShowTrackingState false, so tracking
-                // state is hidden. Any other parent hides deployment.
+                // vehicle parent shows both tracking state and deployment. Any other parent hides
+                // deployment.
                 if (referenceFrame.GetParentUID() != null)
                 {
                     if (referenceFrame.GetParentUID() is ArrayReferenceFrameUID)
@@ -621,6 +621,7 @@ namespace Ixmebex.BeaconSetup
                     }
                     else if (referenceFrame.GetParentUID() is VehicleReferenceFrameUID)
                     {
+                        bShowTrackingState = true;
                         deploymentControl.IsVisible = true;
                     }
                     else
