@@ -86,9 +86,9 @@ namespace Ixmebex.BeaconSetup
             m_AppSerializer = ApplicationSettings.ApplicationSerializer.Open(false);
             if (m_AppSerializer != null)
             {
-               // Boolean.Parse accepts only "true" or "false" (case-insensitive); any other text,
-               // or null, throws, and the catch below logs it and skips the remaining setup steps.
-               m_bAllowAddingBeaconsToSurfaceVessels = Boolean.Parse(m_AppSerializer.GetSettingsData("Job", "AllowAddingBeaconsToSurfaceVessels"));
+               // Boolean.TryParse accepts only "true" or "false" (case-insensitive); any other text,
+               // or null, leaves the setting false.
+               Boolean.TryParse(m_AppSerializer.GetSettingsData("Job", "AllowAddingBeaconsToSurfaceVessels"), out m_bAllowAddingBeaconsToSurfaceVessels);
             }
 
 
@@ -106,9 +106,14 @@ namespace Ixmebex.BeaconSetup
 
 
              // Return runs OK and Escape runs Cancel through the command bindings.
-             OKCommand.InputGestures.Add(new KeyGesture(Key.Return, ModifierKeys.None));
-            OKCommand.InputGestures.Add(new KeyGesture(Key.Return, ModifierKeys.None));
-            CancelCommand.InputGestures.Add(new KeyGesture(Key.Escape, ModifierKeys.None));
+            if (OKCommand.InputGestures.Count == 0)
+            {
+               OKCommand.InputGestures.Add(new KeyGesture(Key.Return, ModifierKeys.None));
+            }
+            if (CancelCommand.InputGestures.Count == 0)
+            {
+               CancelCommand.InputGestures.Add(new KeyGesture(Key.Escape, ModifierKeys.None));
+            }
 
 
             m_WarningTextBlock.Text = "";
