@@ -259,6 +259,7 @@ namespace Ixmebex.WpfControls
         {
             // Passing true means the handler also runs when controls inside the table have already
             // marked the wheel event handled.
+            m_WpfTable.RemoveHandler(MouseWheelEvent, new RoutedEventHandler(LocalMouseWheelHandler));
             m_WpfTable.AddHandler(MouseWheelEvent, new RoutedEventHandler(LocalMouseWheelHandler), true);
         }
 
