@@ -87,9 +87,15 @@ namespace Ixmebex.BeaconSetup
                 m_GroupsTable.CellStateChangedEvent += new ManageBeaconGroupsTable.CellStateChangedDelegate(m_GroupsTable_CellStateChangedEvent);
 
                 //The following gives the ability use the enter and escape key from the keyboard to operate the actions
-                OKCommand.InputGestures.Add(new KeyGesture(Key.Enter));
-                OKCommand.InputGestures.Add(new KeyGesture(Key.Return));               
-                CancelCommand.InputGestures.Add(new KeyGesture(Key.Escape));                
+                if (OKCommand.InputGestures.Count == 0)
+                {
+                    OKCommand.InputGestures.Add(new KeyGesture(Key.Enter));
+                    OKCommand.InputGestures.Add(new KeyGesture(Key.Return));
+                }
+                if (CancelCommand.InputGestures.Count == 0)
+                {
+                    CancelCommand.InputGestures.Add(new KeyGesture(Key.Escape));
+                }
             }
             catch (Exception e)
             {
@@ -114,7 +120,6 @@ namespace Ixmebex.BeaconSetup
         {
             try
             {
-                ShowHelpMessage();
                 // OK stays disabled until a cell change passes the checks in
                 // m_GroupsTable_CellStateChangedEvent.
                 m_OKButton.IsEnabled = false;
@@ -122,6 +127,7 @@ namespace Ixmebex.BeaconSetup
                 List<UIGroupCategoryTuple> list = UICategoryHelper.GetUserDefinedCategoryTupleList(m_ReferenceFrameManager);
 
                 m_GroupsTable.AddGroups(list);
+                ShowHelpMessage();
             }
             catch (Exception ex) 
             {
@@ -155,12 +161,25 @@ namespace Ixmebex.BeaconSetup
                 m_WarningTextBlock.Text = string.Empty;
             }
         }
+
+        private bool HasPendingUserEdits()
+        {
+            foreach (DataRowState drs in m_GroupsTable.GetDataRows())
+            {
+                foreach (DataCellState dcs in drs.DataCells)
+                {
+                    if (dcs.CurrentState == ModificationState.UserModified)
+                        return true;
+                }
+            }
+            return false;
+        }
         #endregion
 
         /// <summary>
         /// Called by the table with the cells that just changed, and only UserModified cells count.
-        /// The OK button's state is recomputed from this batch alone, so it ends enabled only if at
-        /// least one of these cells is an accepted rename or a range gate toggle.
+        /// The OK button ends enabled if one of these cells is an accepted rename or a range gate
+        /// toggle, or if any cell in the table still holds a user edit.
         /// </summary>
         private void m_GroupsTable_CellStateChangedEvent(List<Ixmebex.WpfControls.DataCellState> listOfChangedCells)
         {
@@ -208,7 +227,7 @@ namespace Ixmebex.BeaconSetup
                     }
                 }
             }
-            m_OKButton.IsEnabled = bEnableOK;
+            m_OKButton.IsEnabled = bEnableOK || HasPendingUserEdits();
         }
 
         #region Controls
