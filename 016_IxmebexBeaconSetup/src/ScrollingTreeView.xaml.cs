@@ -32,6 +32,7 @@ namespace Ixmebex.BeaconSetup
         private void m_ScrollViewer_Loaded(object sender, RoutedEventArgs e)
         {
             // Passing true makes the handler run even for wheel events already marked handled.
+            m_TreeView.RemoveHandler(MouseWheelEvent, new RoutedEventHandler(LocalMouseWheelHandler));
             m_TreeView.AddHandler(MouseWheelEvent, new RoutedEventHandler(LocalMouseWheelHandler), true);
         }
 
