@@ -712,9 +712,9 @@ namespace Ixmebex.BeaconSetup
                         IBeacon iBeacon = iDevice as IBeacon; // Transceiver
                         IDeviceReferenceFrame rf = m_ReferenceFrameManager.GetReferenceFrame(dpmea.UpdatedDeviceUID) as IDeviceReferenceFrame;
 
-                        if (iDevice == null || iBeacon == null || rf == null)
+                        if (iDevice == null || iBeacon == null || rf == null || iDevice != m_DeviceProvider.GetDevice(new BeaconDeviceUID(m_SelectedBeaconRows[0].ID)))
                         {
-                            return;
+                            continue;
                         }
 
                         // Only BeaconProperties carry a gyro status. Passing false means only
