@@ -557,7 +557,7 @@ namespace Ixmebex.BeaconSetup
                     {
                         // This is a substring test rather than an equality test: if a reserved
                         // category were named "Spare", then "Spare 2" would also be rejected.
-                        if (cat.ID <= 0 && sName.Contains(cat.Name.ToUpper()))
+                        if (cat.ID <= 0 && cat.Name != null && sName.Contains(cat.Name.ToUpper()))
                         {
                             bAlreadyExists = true;
                             sReason = "That is too similar to the reserved \"" + cat.Name + "\" category.";
@@ -624,6 +624,8 @@ namespace Ixmebex.BeaconSetup
             catch (Exception ex)
             {
                 WindowsEvent.Log(ex);
+                bAlreadyExists = true;
+                sReason = "That name could not be checked.";
             }
             return bAlreadyExists;
         }
