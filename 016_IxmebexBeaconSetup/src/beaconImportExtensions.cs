@@ -294,6 +294,11 @@ namespace Ixmebex.BeaconSetup
 									// number. Any reasons from that check are added to the overall
 									// result.
 									var gainResult = ValidateGain(sGain, out gain);
+									if (gainResult)
+									{
+										info.GainLevel = (Gain_Levels)PowerAndGainLookupTable.GetGainEnumFromInt(gain);
+										break;
+									}
 									importResult.AddFailureReason(gainResult);
 									break;
 								}
@@ -543,10 +548,13 @@ namespace Ixmebex.BeaconSetup
 			// IsMatch throws on null, so the caller's empty check must come first.
 			if (myRegex.IsMatch(valueToValidate))
 			{
-				// More than eight hex digits, or eight digits whose value does not fit in Int32,
-				// make Parse throw OverflowException instead of adding a reason.
-				intUid = Int32.Parse(myRegex.Match(valueToValidate).Groups["UID"].Value,
-				System.Globalization.NumberStyles.HexNumber);
+				// More than eight hex digits cannot be parsed and add a reason.
+				if (!Int32.TryParse(myRegex.Match(valueToValidate).Groups["UID"].Value,
+				System.Globalization.NumberStyles.HexNumber, System.Globalization.CultureInfo.InvariantCulture, out intUid))
+				{
+					intUid = Int32.MinValue;
+					result.AddFailureReason("Unique Identifier: " + valueToValidate + " - value out of range.");
+				}
 			}
 			else
 			{
@@ -606,10 +614,10 @@ namespace Ixmebex.BeaconSetup
 			if (matches.Count > 0)
 			{
 				eBatteryType = GetBatteryType(matches[0].Groups["Type"].Value);
-				// The regex only admits digits and a dot, but TryParse uses the current culture.
+				// The regex only admits digits and a dot, and TryParse uses the invariant culture.
 				// If a parse fails, the out value becomes 0 rather than NaN.
-				Double.TryParse(matches[0].Groups["Voltage"].Value, out dVoltage);
-				Double.TryParse(matches[0].Groups["BatteryPercentage"].Value, out dPercentageRemaining);
+				Double.TryParse(matches[0].Groups["Voltage"].Value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out dVoltage);
+				Double.TryParse(matches[0].Groups["BatteryPercentage"].Value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out dPercentageRemaining);
 			}
 			else
 			{
