@@ -288,7 +288,7 @@ namespace Ixmebex.UIControls {
                 short firstSegment = Convert.ToInt16(ipSegment[3]);
 
                 if ((fourthSegment >= 224) && (fourthSegment <= 239) && ((thirdSegment >= 0) && (thirdSegment <= 255))) {
-                    if ((fourthSegment == 224 && secondSegment >= 1 && secondSegment <= 255) || ((fourthSegment > 224 && secondSegment >= 0 && secondSegment <= 255)))
+                    if ((fourthSegment == 224 && (thirdSegment >= 1 || secondSegment >= 1) && secondSegment <= 255) || ((fourthSegment > 224 && secondSegment >= 0 && secondSegment <= 255)))
                         if (firstSegment >= 0 && firstSegment <= 255) {
                             bRetVal = true;
                         }
