@@ -188,14 +188,16 @@ namespace Ixmebex.EventModel
         public void Register(DataObjectUID ComponentUID, string ComponentName, string sAbbrevName, string sEventResourceFile)
         {
             XmlDocument xmlDoc = null;
+            bool bXmlLoaded = false;
 
-            // If the XML cannot be parsed, the exception goes to WindowsEvent.Log and registration
-            // still goes ahead with the XmlDocument that was created before LoadXml, left empty by
-            // the failed load.
+            // If the XML cannot be parsed, the exception goes to WindowsEvent.Log and a new
+            // registration still goes ahead with the XmlDocument that was created before LoadXml,
+            // left empty by the failed load, while an existing one keeps its definitions.
             try
             {
                 xmlDoc = new XmlDocument();
                 xmlDoc.LoadXml(sEventResourceFile);
+                bXmlLoaded = true;
             }
             catch (Exception e)
             {
@@ -225,7 +227,7 @@ namespace Ixmebex.EventModel
             else
             {
                 // update the existing one if there was one
-                registeredComponent.EventResourceFile = xmlDoc;
+                if (bXmlLoaded) registeredComponent.EventResourceFile = xmlDoc;
                 // Only the resource XML and the name are refreshed. The abbreviated name from the
                 // first registration stays, and GetEventInfo returns it as the raiser prefix.
                 registeredComponent.Name = ComponentName;
@@ -1298,7 +1300,7 @@ namespace Ixmebex.EventModel
         /// <summary>
         /// Matches c# format items ({0},{1:N2}) etc
         /// </summary>
-        private static Regex ParamNumCheck = new Regex(@"{\d\:?\w?\d?}",
+        private static Regex ParamNumCheck = new Regex(@"{\d+(\:[^{}]*)?}",
                                                        RegexOptions.CultureInvariant
                                                      | RegexOptions.IgnorePatternWhitespace
                                                      | RegexOptions.Compiled
