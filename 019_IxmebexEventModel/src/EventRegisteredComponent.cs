@@ -136,7 +136,7 @@ namespace Ixmebex.EventModel
 
             // XmlDocument.Name is "#document" for a document node, so this shows the node name
             // rather than a file name.
-            return String.Format("EventRegisteredComponent (ComponentUID={0}, ComponentName={1}, XMLDocName={2})", uid, Name, EventResourceFile.Name);
+            return String.Format("EventRegisteredComponent (ComponentUID={0}, ComponentName={1}, XMLDocName={2})", uid, Name, EventResourceFile?.Name);
 
         }
 
