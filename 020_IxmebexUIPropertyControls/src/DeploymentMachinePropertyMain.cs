@@ -171,6 +171,13 @@ namespace Ixmebex.UIPropertyControls {
             // further down only runs when the received properties disagree with the current copy.
             if (currentProps != null && !currentProps.Initialised){
                 UpdateDeploymentMachineControlVisibility(false);
+                m_EnableCheckBox.Checked = false;
+                m_PowerLED.On = false;
+                m_FaultLED.On = false;
+                m_UpLED.On = false;
+                m_DownLED.On = false;
+                m_ValveOpenLED.On = false;
+                m_ValveClosedLED.On = false;
                 return;
             }
             
