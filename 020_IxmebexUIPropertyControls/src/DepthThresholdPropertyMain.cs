@@ -125,9 +125,9 @@ namespace Ixmebex.UIPropertyControls
                         {
                             for(var x =0;x < m_MonitoredObjectComboBoxHost.Count;x++)
                             {
-                                // The selection is matched by display name, not by UID, and the
-                                // first item with that name wins.
-                                if((m_MonitoredObjectComboBoxHost.Items[x] as NameUIDPair).Name == monitoredObject.GetName())
+                                // The selection is matched by UID, so items sharing a display
+                                // name are told apart.
+                                if(Equals((m_MonitoredObjectComboBoxHost.Items[x] as NameUIDPair).UID, monitoredObject.GetUID()))
                                 {
                                     m_MonitoredObjectComboBoxHost.SelectedIndex = x;
                                     break;
@@ -236,9 +236,8 @@ namespace Ixmebex.UIPropertyControls
             catch (Exception ex)
             {
                 WindowsEvent.Log(ex);
-                // Returns true after logging, the same result as success; the finally block still
-                // clears the guard.
-                return true;
+                // Returns false after logging; the finally block still clears the guard.
+                return false;
             }
 
             finally
