@@ -152,10 +152,10 @@ namespace Ixmebex.UIPropertyControls
 
                     // By default, monitor the first item in the list if none is specified in the settings
                     if (!m_MonitoredObjectComboBoxHost.UserModified && m_MonitoredObjectComboBoxHost.SelectedIndex < 0
-                        && referenceFrames.Count == 1)
+                        && pairs.Count == 1)
                     {
                         // Item 0 is chosen only when nothing is selected, the operator has not
-                        // touched the combo, and the unfiltered candidate query returned exactly
+                        // touched the combo, and the filtered candidate list holds exactly
                         // one frame.
                         m_MonitoredObjectComboBoxHost.SelectedIndex = 0;
                     }
@@ -264,7 +264,7 @@ namespace Ixmebex.UIPropertyControls
             catch (Exception e)
             {
                 // An exception partway through leaves the settings written so far in place; it is
-                // logged, and the method still returns true.
+                // logged, and the method returns false.
                 WindowsEvent.Log(e);
             }
             finally
@@ -273,7 +273,7 @@ namespace Ixmebex.UIPropertyControls
                 m_bPreventUpdateDuringApply = false;
             }
 
-            return true;
+            return false;
 
         }
 
