@@ -159,6 +159,7 @@ namespace Ixmebex.UIPropertyControls
                     // Setting Checked raises the CheckedChanged handler, which switches the
                     // visible settings box to UDP.
                     m_UDPRadioButton.Checked = true;
+                    m_SerialRadioButton.Checked = false;
 
                     string portName = Device.DataPort(PortAllocation.Primary);
 
@@ -172,6 +173,7 @@ namespace Ixmebex.UIPropertyControls
                 else
                 {
                     m_SerialRadioButton.Checked = true;
+                    m_UDPRadioButton.Checked = false;
                 }
 
                 // Serial
