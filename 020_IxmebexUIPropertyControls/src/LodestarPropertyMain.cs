@@ -75,8 +75,8 @@ namespace Ixmebex.UIPropertyControls
                 m_sLodestarFirmware.Text = lodestar.LodestarFirmwareVersion;
 
                 // The flags are a bit set, so a change that also carries other bits still counts
-                // as a rotation change. Here the boxes are overwritten even if the operator has
-                // edited them.
+                // as a rotation change. A box the operator has edited is left alone until it is
+                // applied.
                 if ((args.ModifiedField & Ixmebex.NReferenceFrame.ReferenceFramePropertyField.Orientation) != 0)
                 {
                     // Update our rotations.
@@ -85,9 +85,15 @@ namespace Ixmebex.UIPropertyControls
                     // and again in ApplyChangedUISettings, keeps the boxes in the operator's
                     // terms.
                     linkPrh = Ixmebex.TransformationHomogeneous.InvertOrientation(linkPrh);
-                    m_PitchRollCorrectionsBox.Pitch = linkPrh.Pitch;
-                    m_PitchRollCorrectionsBox.Roll = linkPrh.Roll;
-                    m_HeadingCorrectionsBox.Heading = linkPrh.Heading;
+                    if (!m_PitchRollCorrectionsBox.UserModified)
+                    {
+                        m_PitchRollCorrectionsBox.Pitch = linkPrh.Pitch;
+                        m_PitchRollCorrectionsBox.Roll = linkPrh.Roll;
+                    }
+                    if (!m_HeadingCorrectionsBox.UserModified)
+                    {
+                        m_HeadingCorrectionsBox.Heading = linkPrh.Heading;
+                    }
                 }
             }
         }
