@@ -123,7 +123,7 @@ namespace Ixmebex.UIPropertyControls
                      {
                         // For pitch 2 and roll -1 the log entry is "P=2 R=-1".
                         string sChanges = "P=" + m_dFactoryCorrectionPitch.Value.ToString() + " R=" + m_dFactoryCorrectionRoll.Value.ToString();
-                        m_UserTransactionLog.LogUserTransaction(aTcvrRefFrame.GetName(), "GyroUSBLFactoryCorrection", sChanges);
+                        m_UserTransactionLog.LogUserTransaction(null != aTcvrRefFrame ? aTcvrRefFrame.GetName() : string.Empty, "GyroUSBLFactoryCorrection", sChanges);
                     }
                 }
             }
@@ -223,6 +223,7 @@ namespace Ixmebex.UIPropertyControls
             if (isSufficientInfoForDialogBox)
             {
                 WindowsEvent.Log("Failed to open the Lodestar Offsets form");
+                frm.Dispose();
                 return;
             }
 
