@@ -83,9 +83,9 @@ namespace Ixmebex.UIPropertyControls {
 
                 if (tcvr != null && lodestar != null) {
                     ((BaseUISubscriptionHub)m_UISubscriptionHub).SubscribeTo_DevicePropertyChanged(tcvr, TransceiverDevicePropertyChangedHandler, 0, false);
-                    // Works on a copy of the INS properties, so marking every field modified does
-                    // not alter the live device state.
-                    DeviceProperties props = lodestar.GetPropertiesCopy();
+                    // Works on a copy of the transceiver properties, so marking every field
+                    // modified does not alter the live device state.
+                    DeviceProperties props = tcvr.GetPropertiesCopy();
                     if (props != null) {
                         // Flags everything as modified so the handler's ArePropertiesModified
                         // tests pass on this first, synthetic call.
@@ -561,11 +561,10 @@ namespace Ixmebex.UIPropertyControls {
                     this.m_UserTransactionLog.LogUserTransaction(deviceLogString, "UseInTracking", this.m_UseInTrackingCheckBox.Checked.ToString());
                 }
 
-                // This lookup uses the same transceiver UID as rfTransceiver, so when the box was
-                // changed the cloak is written to that frame again and a second log entry with the
-                // same values is made.
+                // This lookup uses the same transceiver UID as rfTransceiver, so the block below
+                // only acts when it resolves to a frame other than rfTransceiver.
                 IReferenceFrame rfXpdr = this.PropertyContainer.LookupReferenceFrame(this.GetUIDFromType(typeof(TransceiverDeviceUID)));
-                if (this.m_UseInTrackingCheckBox.UserModified) {
+                if (this.m_UseInTrackingCheckBox.UserModified && rfXpdr != rfTransceiver) {
                     rfXpdr.SetCloak(!this.m_UseInTrackingCheckBox.Checked);
                     this.m_UserTransactionLog.LogUserTransaction(deviceLogString, "UseInTracking", this.m_UseInTrackingCheckBox.Checked.ToString());
                 }
