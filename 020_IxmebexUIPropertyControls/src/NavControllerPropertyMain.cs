@@ -73,9 +73,12 @@ namespace Ixmebex.UIPropertyControls
 
             // Address and port are copied from the controller before the reconnect below, so this
             // path reconnects with what the controller already holds rather than with typed text.
-            m_ManagementPort.SetValue(iNC.GetMgmtPort());
-            m_Firmware.Text = iNC.GetFirmware();
-            m_IPAddress.Text = iNC.GetIPAddress();
+            if (iNC != null)
+            {
+                m_ManagementPort.SetValue(iNC.GetMgmtPort());
+                m_Firmware.Text = iNC.GetFirmware();
+                m_IPAddress.Text = iNC.GetIPAddress();
+            }
 
             if (iRF != null && iNC != null)
             {
