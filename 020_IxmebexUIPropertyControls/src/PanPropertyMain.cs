@@ -90,7 +90,7 @@ namespace Ixmebex.UIPropertyControls
                 return;
             }
 
-            string infoString = "Change Pan Device " + refFrame.GetName();
+            string infoString = "Change Pan Device " + (refFrame != null ? refFrame.GetName() : string.Empty);
 
             if (args.UpdatedDeviceProperties == null)
             {
@@ -184,7 +184,7 @@ namespace Ixmebex.UIPropertyControls
                 return;
             }
 
-            string infoString = "Change Pan Device " + refFrame.GetName();
+            string infoString = "Change Pan Device " + (refFrame != null ? refFrame.GetName() : string.Empty);
 
             DeviceProperties properties = device.GetPropertiesCopy();
             // palProperties is null when the copy is not a PANProperties; it decides below whether
