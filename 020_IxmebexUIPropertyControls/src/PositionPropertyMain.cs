@@ -159,6 +159,7 @@ namespace Ixmebex.UIPropertyControls
                // fills the UDP fields from the stored string only when one exists.
                if (this.IsCurrentDevicePortUDP(aDevice.UID))
                {
+                   this.m_SerialRadioButton.Checked = false;
                    this.m_UDPRadioButton.Checked = true;
                    string aDownLinkSettings = aDevice.DataPort(PortAllocation.Primary);
                    if (!string.IsNullOrEmpty(aDownLinkSettings))
@@ -168,6 +169,7 @@ namespace Ixmebex.UIPropertyControls
                 }
                else
                {
+                   this.m_UDPRadioButton.Checked = false;
                    this.m_SerialRadioButton.Checked = true;
                }
 
