@@ -172,7 +172,6 @@ namespace Ixmebex.UIPropertyControls
 			// SystemManager.Redundancy is static, so the event keeps a reference to this panel
 			// until UnSubscribeLocal removes the handler during Dispose.
 			SystemManager.Redundancy.ChangedEvent += RedundancyActivePassiveUI_ChangedEvent;
-			SystemManager.Redundancy.ChangedEvent += RedundancyActivePassiveUI_ChangedEvent;
         }
 
 		/// <summary>
@@ -769,6 +768,7 @@ namespace Ixmebex.UIPropertyControls
                         // Baud and framing are not gated on UserModified, unlike the port. Any
                         // non-zero baud and any non-empty framing selection is written and logged
                         // on every call.
+                        int iAppliedBaudrate = iCurrentSettings.BaudRate;
                         if (baudCombo.SelectedItem != null)
                         {
                             int iBaudrate = (int)baudCombo.SelectedItem;
@@ -779,6 +779,7 @@ namespace Ixmebex.UIPropertyControls
                                 // and DataParityStop are passed through from iCurrentSettings.
                                 iDevice.SetSerialPortSettings(iBaudrate, iCurrentSettings.Databits, iCurrentSettings.Parity, iCurrentSettings.Stopbits, iCurrentSettings.DataParityStop);
                                 m_UserTransactionLog.LogUserTransaction("Change Device " + iDevice.Name, "Baud Rate=", iBaudrate.ToString());
+                                iAppliedBaudrate = iBaudrate;
                             }
                         }
 
@@ -788,10 +789,10 @@ namespace Ixmebex.UIPropertyControls
                             if (!string.IsNullOrEmpty(sDataBitsParityStopBits))
                             {
                                 // Maps the selected description back to its enum value. The baud
-                                // and other fields are taken from iCurrentSettings as read before
-                                // the baud call above.
+                                // is the one just applied above, and the other fields are taken
+                                // from iCurrentSettings.
                                 DataParityStop dps = (DataParityStop)EnumSupport.GetEnumFromDescriptionAttribute(typeof(DataParityStop), sDataBitsParityStopBits);
-                                iDevice.SetSerialPortSettings(iCurrentSettings.BaudRate, iCurrentSettings.Databits, iCurrentSettings.Parity, iCurrentSettings.Stopbits, dps);
+                                iDevice.SetSerialPortSettings(iAppliedBaudrate, iCurrentSettings.Databits, iCurrentSettings.Parity, iCurrentSettings.Stopbits, dps);
                                 m_UserTransactionLog.LogUserTransaction("Change Device " + iDevice.Name, "DataParityStop=", sDataBitsParityStopBits);
                             }
                         }
@@ -934,7 +935,6 @@ namespace Ixmebex.UIPropertyControls
         {
             // Removes the handler added in the constructor, so the static redundancy event no
             // longer keeps a reference to this panel after disposal.
-            SystemManager.Redundancy.ChangedEvent -= RedundancyActivePassiveUI_ChangedEvent;
             SystemManager.Redundancy.ChangedEvent -= RedundancyActivePassiveUI_ChangedEvent;
         }
 
