@@ -341,9 +341,12 @@ namespace Ixmebex.UIPropertyControls
     ///
     public void UpdatePropertyViewToReflect( ReferenceFrameUID refFrameUID )
     {
-      // Cancels any pending wait for a previous device's instance-ready event. It is set again
-      // further down only if the new device is not yet fully created.
-      m_bSubscribeToDeviceAfterDeviceInstanceReady= false;
+      // Cancels any pending wait for a previous device's instance-ready event when the subject
+      // changes. It is set again further down only if the new device is not yet fully created.
+      if ( refFrameUID != m_UID )
+      {
+        m_bSubscribeToDeviceAfterDeviceInstanceReady= false;
+      }
 
       // The mask is switched off while pages are torn down and rebuilt. The caller re-enables it
       // afterwards through EnableMasker.
@@ -1205,7 +1208,7 @@ namespace Ixmebex.UIPropertyControls
             m_UISubscriptionHub.UnSubscribeTo_NavControllerPropertyChanged( navController, new Ixmebex.Generic.DataTypes.Primitives.BaseSuperDelegate( NavControllerPropertyChangedChangedHandler ) );
           }
 
-          Ixmebex.NReferenceFrame.IReferenceFrame rf = LookupReferenceFrame();
+          Ixmebex.NReferenceFrame.IReferenceFrame rf = LookupReferenceFrame( rfUID );
 
           if ( rf != null )
           {
@@ -1395,6 +1398,8 @@ namespace Ixmebex.UIPropertyControls
       catch ( Exception ex )
       {
         Ixmebex.Helpers.WindowsEvent.Log( ex );
+        m_bSuppressEventHandlersOnApply = false;
+        ProcessAllEventsCaughtOnApply();
       }
     }   /* m_ApplyButton_Click() */
 
@@ -1458,6 +1463,10 @@ namespace Ixmebex.UIPropertyControls
             {
               SchedulerConfigChangedHandler( null, eaList );
             }
+            else if ( ea is Ixmebex.NReferenceFrame.ReferenceFrameManagerChangedEventArgs )
+            {
+              ReferenceFrameManagerChangedHandler( null, eaList );
+            }
           }
           // The list is cleared only after every entry has been dispatched. Events queued during
           // the replay itself would be added to this same list.
@@ -1485,9 +1494,9 @@ namespace Ixmebex.UIPropertyControls
       if ( false != device.InBlockingTransaction() )
       {
         // cannot reapply RCD or PAN or System Status display settings
-        if ( ( m_UID is TransceiverDeviceUID ) || ( m_UID is BeaconDeviceUID ) )
+        if ( ( m_UID is TransceiverDeviceUID ) || ( m_UID is INSDeviceUID ) )
         {
-          // Reached only when the device reports a blocking transaction. Transceiver and beacon
+          // Reached only when the device reports a blocking transaction. Transceiver and INS
           // subjects stop here with the busy message; other subjects continue.
           ShowUserInteractionPreventedMessage();
           return;
@@ -2093,8 +2102,8 @@ namespace Ixmebex.UIPropertyControls
           {
             if ( m_bSuppressEventHandlersOnApply == false )
             {
-              // This type is not among those ProcessAllEventsCaughtOnApply routes, so the replay
-              // skips an entry of this type.
+              // ProcessAllEventsCaughtOnApply routes a queued entry of this type back to this
+              // handler.
               Ixmebex.NReferenceFrame.ReferenceFrameManagerChangedEventArgs rfcma = ea as Ixmebex.NReferenceFrame.ReferenceFrameManagerChangedEventArgs;
 
               foreach ( NavTabPage navTabPage in m_PropertyTabControl.Controls )
