@@ -309,8 +309,8 @@ namespace Ixmebex.UIPropertyControls
 
         /// <summary>
         /// Values supplied by the caller before showing the form and read back after OK. The
-        /// calculation in CalculateTcvrToVesselOrientation also writes the three TcvrToVessel
-        /// values directly.
+        /// calculation in CalculateTcvrToVesselOrientation only updates the three TcvrToVessel
+        /// boxes.
         /// </summary>
         public double TcvrToVesselPitch { get; set; }
         public double TcvrToVesselRoll { get; set; }
@@ -449,14 +449,11 @@ namespace Ixmebex.UIPropertyControls
                 vesselToAHRSPitch, vesselToAHRSRoll, vesselToAHRSHeading,
                 ahrsToTcvrPitch, ahrsToTcvrRoll, ahrsToTcvrHeading, // Vessel to Tcvr == Tcvr to Vessel "backwards"
                 out tcvrToVesselPitch, out tcvrToVesselRoll, out tcvrToVesselHeading);
-            // The results are stored in the public properties as well as shown in the boxes.
-            TcvrToVesselPitch = tcvrToVesselPitch;
-            TcvrToVesselRoll = tcvrToVesselRoll;
-            TcvrToVesselHeading = tcvrToVesselHeading;
+            // The results are shown in the boxes only; OK copies them into the public properties.
 
-            m_TcvrToVesselPitch.SetValueAndForceUserModified( TcvrToVesselPitch );
-            m_TcvrToVesselRoll.SetValueAndForceUserModified( TcvrToVesselRoll );
-            m_TcvrToVesselHeading.SetValueAndForceUserModified( ReferenceFrameHelpers.NormalizeHeading180(TcvrToVesselHeading) );
+            m_TcvrToVesselPitch.SetValueAndForceUserModified( tcvrToVesselPitch );
+            m_TcvrToVesselRoll.SetValueAndForceUserModified( tcvrToVesselRoll );
+            m_TcvrToVesselHeading.SetValueAndForceUserModified( ReferenceFrameHelpers.NormalizeHeading180(tcvrToVesselHeading) );
         }
 
         private void CalculateAHRSFromVesselXYZ(NumericBox numericBoxThatChanged, double newValue)
