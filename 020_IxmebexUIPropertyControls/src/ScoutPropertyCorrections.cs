@@ -210,6 +210,7 @@ public class ScoutPropertyCorrections : PropertyBase
 		if (bFailed)
 		{
 			WindowsEvent.Log("Failed to open the AHRS Offsets form");
+			f.Dispose();
 			return;
 		}
 
