@@ -331,7 +331,7 @@ namespace Ixmebex.UIPropertyControls
 
                 //Update transceiver
                 var refFrame2 = this.PropertyContainer.LookupReferenceFrame(GetUIDFromType(typeof(TransceiverDeviceUID)));
-                if (this.m_UseInTrackingCheckBox.UserModified)
+                if (this.m_UseInTrackingCheckBox.UserModified && !object.ReferenceEquals(refFrame2, refFrame))
                 {
                     refFrame2.SetCloak(!this.m_UseInTrackingCheckBox.Checked);
                     m_UserTransactionLog.LogUserTransaction(changeDescription, "UseInTracking", this.m_UseInTrackingCheckBox.Checked.ToString());
