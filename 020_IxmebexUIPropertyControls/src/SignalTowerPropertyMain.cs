@@ -155,11 +155,9 @@ namespace Ixmebex.UIPropertyControls
 
                 m_GreenLED.On = signalTowerProps.SignalGreen;
                 m_OrangeLED.On = signalTowerProps.SignalOrange;
-                m_RedLED.On = signalTowerProps.SignalRed;
-                m_RedLED.On = signalTowerProps.SignalRedBuzzer;
+                m_RedLED.On = signalTowerProps.SignalRed || signalTowerProps.SignalRedBuzzer;
 
-                m_BuzzerPictureBox.Image = signalTowerProps.SignalBuzzer ? ImageProvider.GetBuzzerOn() : ImageProvider.GetBuzzerOff();
-                m_BuzzerPictureBox.Image = signalTowerProps.SignalRedBuzzer ? ImageProvider.GetBuzzerOn() : ImageProvider.GetBuzzerOff();
+                m_BuzzerPictureBox.Image = (signalTowerProps.SignalBuzzer || signalTowerProps.SignalRedBuzzer) ? ImageProvider.GetBuzzerOn() : ImageProvider.GetBuzzerOff();
 
                 m_SignalTowerEnabledCheckbox.Checked = signalTowerProps.SignalTowerEnabled;
 
@@ -210,6 +208,7 @@ namespace Ixmebex.UIPropertyControls
                 if (IsCurrentDevicePortUDP(device.UID))
                 {
                     m_UDPRadioButton.Checked = true;
+                    m_SerialRadioButton.Checked = false;
                     // The port string is decoded only when it is non-empty. Otherwise the UDP
                     // panel keeps the defaults set in the constructor.
                     string dataPortSettings = device.DataPort(PortAllocation.Primary);
@@ -217,7 +216,10 @@ namespace Ixmebex.UIPropertyControls
                         UpdateUDPSettings(dataPortSettings);
                 }
                 else
+                {
                     m_SerialRadioButton.Checked = true;
+                    m_UDPRadioButton.Checked = false;
+                }
 
                 // The serial fields are filled whichever link is active, so the hidden serial
                 // panel still holds current values.
