@@ -180,11 +180,14 @@ namespace Ixmebex.UIPropertyControls
                 }
 
                 //apply the change to the target device
-                List<DeviceProperties> temp = new List<DeviceProperties>();
-                temp.Add(proposedProperties as DeviceProperties);
-                // The controller takes a list, so the single properties object is wrapped in a
-                // one-element list.
-                m_DeviceProvider.GetPropertyController().UpdateDeviceProperties(temp);
+                if (proposedProperties != null)
+                {
+                    List<DeviceProperties> temp = new List<DeviceProperties>();
+                    temp.Add(proposedProperties as DeviceProperties);
+                    // The controller takes a list, so the single properties object is wrapped in a
+                    // one-element list.
+                    m_DeviceProvider.GetPropertyController().UpdateDeviceProperties(temp);
+                }
             }
 
             // True is returned on every path, including when the target is not a system-status
