@@ -848,7 +848,7 @@ namespace Ixmebex.UIPropertyControls
             this.m_IpDomainAddress.HighlightOnUserModify = true;
             this.m_IpDomainAddress.Location = new System.Drawing.Point(128, 23);
             this.m_IpDomainAddress.Margin = new System.Windows.Forms.Padding(5);
-            this.m_IpDomainAddress.MaxLength = 16;
+            this.m_IpDomainAddress.MaxLength = 253;
             this.m_IpDomainAddress.Multiline = true;
             this.m_IpDomainAddress.MultilineSupportsEnter = false;
             this.m_IpDomainAddress.Name = "m_IpDomainAddress";
