@@ -144,6 +144,8 @@ namespace Ixmebex.UIPropertyControls
 			if (m_PitchRollTransceiverToShipCorrectionsBox.UserModified ||
 				m_HeadingTransceiverToShipCorrectionsBox.UserModified)
 				{
+				if (!m_PitchRollTransceiverToShipCorrectionsBox.Valid || !m_HeadingTransceiverToShipCorrectionsBox.Valid)
+					return false;
 				referenceFrame.SetOrientation(m_PitchRollTransceiverToShipCorrectionsBox.Pitch,
 					m_PitchRollTransceiverToShipCorrectionsBox.Roll, m_HeadingTransceiverToShipCorrectionsBox.Heading);
 				// For example, pitch 0.5, roll -1 and heading 90 give "P=0.5 R=-1 H=90".
