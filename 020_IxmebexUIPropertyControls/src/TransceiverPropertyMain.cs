@@ -441,7 +441,7 @@ namespace Ixmebex.UIPropertyControls
             if (m_PortCombo.SelectedIndex < 0)
             {
                 m_PortCombo.SelectedIndex = m_PortCombo.FindString("Lodestar");
-                if (m_PortCombo.SelectedIndex > 0)
+                if (m_PortCombo.SelectedIndex >= 0)
                 {
                     m_PortCombo.UserModified = true;
                 }
