@@ -389,7 +389,7 @@ namespace Ixmebex.UIPropertyControls
 
 			// Only controls flagged UserModified are written, so untouched settings leave the
 			// frame as it is.
-			if( m_SelectedPitchRollDeviceCombo.UserModified )
+			if( m_SelectedPitchRollDeviceCombo.UserModified && (m_SelectedPitchRollDeviceCombo.SelectedItem as NameUIDPair) != null )
 			{
 				// Try to apply the cached pitch / roll device UID
 				refFrame.SetSelectedPitchRollDeviceUID( (m_SelectedPitchRollDeviceCombo.SelectedItem as NameUIDPair).UID as DeviceUID );				
