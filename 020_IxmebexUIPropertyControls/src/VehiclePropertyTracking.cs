@@ -77,7 +77,10 @@ namespace Ixmebex.UIPropertyControls
         {
           this.m_UpdateRateNumericEdit.ReadOnly = false;
           this.m_TimeSyncActiveLabel.Visible = false;
-          double updateRateSeconds = this.PropertyContainer.LookupReferenceFrame().GetUpdateRateSeconds();
+          IReferenceFrame schedulerFrame = this.PropertyContainer.LookupReferenceFrame();
+          if (schedulerFrame == null)
+            return;
+          double updateRateSeconds = schedulerFrame.GetUpdateRateSeconds();
           // NaN, or a magnitude below 5E-323 (in practice zero), is shown as 0, and values above
           // 30 are capped. For example, 45 shows as 30, 12.5 shows as 12.5 and NaN shows as 0.
           if (double.IsNaN(updateRateSeconds) || Math.Abs(updateRateSeconds) < 5E-323)
