@@ -138,7 +138,7 @@ namespace Ixmebex.Communication
             }
             catch (Exception e)
             {
-
+                return false;
             }
             // Returns the flag shared with the setters without clearing it. It therefore also
             // reflects earlier changes, including the address and socket set by the base
