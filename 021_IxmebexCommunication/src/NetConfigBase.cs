@@ -20,7 +20,7 @@ namespace Ixmebex.Communication
         {
             set
             {
-                if( this.m_IpAddress != value)
+                if( !object.Equals(this.m_IpAddress, value))
                 {
                     this.m_IpAddress = value;
                     m_bChanged = true;
