@@ -128,7 +128,7 @@ namespace Ixmebex.Communication
             }
             catch (Exception e)
             {
-
+                return false;
             }
             // Returns the setters' shared flag without clearing it, so a true result can come from
             // earlier changes, such as those made during construction.
