@@ -19,7 +19,7 @@ namespace Ixmebex.Communication
         static public object[] Paritybits = new Object[]{Parity.Even, Parity.Mark, 
                                                          Parity.None, Parity.Odd, 
                                                          Parity.Space};
-        static public object[] Stopbits = new Object[]{StopBits.None, StopBits.One,
+        static public object[] Stopbits = new Object[]{StopBits.One,
                                                        StopBits.OnePointFive, StopBits.Two};
         public PortSettings()
         {
