@@ -25,6 +25,7 @@ namespace Ixmebex.Communication
                 if (m_Port != value)
                 {
                     m_Port = value;
+                    m_bChanged = true;
                 }
             }
         }
