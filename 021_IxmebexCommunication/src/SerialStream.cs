@@ -42,6 +42,8 @@ namespace Ixmebex.Communication
                     m_Port.Parity = m_PortConfig.Parity;
                     m_Port.StopBits = m_PortConfig.StopBits;
                     m_Port.PortName = m_PortConfig.Port;
+                    m_Port.UnsubscribeToConnectionStatus(this.ConnectionUpdate);
+                    m_Port.UnSubscribeForReception(this.DataReceived);
                     m_Port.SubscribeToConnectionStatus(this.ConnectionUpdate);
                     m_Port.SubscribeForReception(this.DataReceived);
                     // Because m_Port is typed as Serialport, this resolves to Serialport.Open,
