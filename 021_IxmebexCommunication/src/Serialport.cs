@@ -118,10 +118,6 @@ namespace Ixmebex.Communication
                 // read is pending, or to Failed if any step throws.
                 UpdateConnectionState(ConnectionStatus.Connecting);
                 base.Open();
-                DataBits = 8;
-                Parity = System.IO.Ports.Parity.None;
-                StopBits = System.IO.Ports.StopBits.One;
-                Handshake = System.IO.Ports.Handshake.None;
                 // The first read is armed before Connected is reported; while the port stays open,
                 // OnCompleteRead keeps one read pending.
                 BaseStream.BeginRead(m_ReceiveBuffer, 0, m_ReceiveBuffer.Length, this.m_AsyncReadCallback, this);
@@ -172,7 +168,7 @@ namespace Ixmebex.Communication
                     BaseStream.BeginWrite(DataToWrite, 0, DataToWrite.Length, m_AsyncWriteCallback, this);
                     // Bytes count toward the rate when the write starts, not when it finishes. If
                     // starting the write throws, the status becomes Failed.
-                    m_totalSentBytes += DataToWrite.Length;
+                    System.Threading.Interlocked.Add(ref m_totalSentBytes, DataToWrite.Length);
                 }
             }
             catch (Exception e)
@@ -249,7 +245,7 @@ namespace Ixmebex.Communication
         /// <param name="data"></param>
         protected void SendDataReceived(ref byte[] data)
         {
-            m_totalReceivedBytes += data.Length;
+            System.Threading.Interlocked.Add(ref m_totalReceivedBytes, data.Length);
             // check to see if anyone is wired up to the Received data event.
             if (m_ReceiveDataEvent != null)
             {
@@ -367,10 +363,8 @@ namespace Ixmebex.Communication
         {
             // Each tick moves the running totals into the per-second values and restarts the
             // totals at zero.
-            m_BpsSent = m_totalSentBytes;
-            m_BpsRead = m_totalReceivedBytes;
-            m_totalReceivedBytes = 0;
-            m_totalSentBytes = 0;
+            m_BpsSent = System.Threading.Interlocked.Exchange(ref m_totalSentBytes, 0);
+            m_BpsRead = System.Threading.Interlocked.Exchange(ref m_totalReceivedBytes, 0);
 
         }
 
@@ -393,7 +387,7 @@ namespace Ixmebex.Communication
                     {
                         // Bytes are counted even when nobody listens, so the rates still reflect
                         // traffic without subscribers.
-                        m_totalReceivedBytes += NbBytesRead;
+                        System.Threading.Interlocked.Add(ref m_totalReceivedBytes, NbBytesRead);
                         if (this.m_ReceiveDataEvent != null)
                         {
                             // The bytes are copied into a right-sized array because the next read
