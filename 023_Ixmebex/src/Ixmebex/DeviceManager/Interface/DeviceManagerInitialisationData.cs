@@ -753,13 +753,13 @@ namespace Ixmebex.DeviceManager.Interface
                             isValid = false;
                         }
                     }
-                    else if (!m_channelInformation[0].ReplyChannels.ToList().Exists((c) => c.ToString() == sReplyChannel))
+                    else if (!channelInformation.ReplyChannels.ToList().Exists((c) => c.ToString() == sReplyChannel))
                     {
                         sError = string.Format(
                             "{0} is invalid. Acceptable values are {1} - {2}\r\n",
                             sReplyChannel,
-                            m_channelInformation[0].ReplyChannels[0],
-                            m_channelInformation[0].ReplyChannels[m_channelInformation[0].ReplyChannels.Length - 1]
+                            channelInformation.ReplyChannels[0],
+                            channelInformation.ReplyChannels[channelInformation.ReplyChannels.Length - 1]
                             );
 
                         isValid = false;
@@ -769,8 +769,8 @@ namespace Ixmebex.DeviceManager.Interface
                 {
                     // When the frequency chart does not contain the reply text at all, the message
                     // depends on the interrogation type. Common and individual quote the matched
-                    // entry's first reply channel; other types quote the reply range of the first
-                    // entry.
+                    // entry's first reply channel; other types quote the matched entry's reply
+                    // range.
                     if (isCommonInterrogation)
                     {
                         sError =
@@ -788,8 +788,8 @@ namespace Ixmebex.DeviceManager.Interface
                         sError = string.Format(
                             "Reply {0} is invalid acceptable values are {1} to {2}\r\n",
                             sReplyChannel,
-                            m_channelInformation[0].ReplyChannels[0],
-                            m_channelInformation[0].ReplyChannels[m_channelInformation[0].ReplyChannels.Length - 1]);
+                            channelInformation.ReplyChannels[0],
+                            channelInformation.ReplyChannels[channelInformation.ReplyChannels.Length - 1]);
                     }
                     isValid = false;
                 }
