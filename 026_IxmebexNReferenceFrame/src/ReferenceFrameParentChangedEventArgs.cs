@@ -89,7 +89,7 @@ namespace Ixmebex.NReferenceFrame
                     wasMobile = false;
                 }
                 
-                else if (m_OldParentUID != null && m_OldParentUID != null)
+                else if (m_OldParentUID != null && ((m_OldParentUID is WorldReferenceFrameUID) || (m_OldParentUID is BeaconGroupReferenceFrameUID)))
                 {                        
                     wasMobile = false;
                 }                
