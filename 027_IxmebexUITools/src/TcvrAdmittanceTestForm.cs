@@ -52,8 +52,8 @@ namespace Ixmebex.UITools
         /// </summary>
         string m_sFileName;
         /// <summary>
-        /// True from the Start click until an update with Complete set arrives; while it is true
-        /// CloseButtonClicked does nothing.
+        /// True from the Start click until an update with Complete set arrives or the begin call
+        /// fails; while it is true CloseButtonClicked does nothing.
         /// </summary>
         bool m_bIsRunning;
 
@@ -175,7 +175,7 @@ namespace Ixmebex.UITools
 
         /// <summary>
         /// Locks the transceiver combo, the file button and the close button, so only a completion
-        /// update can return the form to its idle state.
+        /// update or a failed begin call can return the form to its idle state.
         /// </summary>
         private void sbStart_Click(object sender, EventArgs e)
         {
@@ -203,6 +203,11 @@ namespace Ixmebex.UITools
             catch (Exception ex)
             {
                 WindowsEvent.Log(ex);
+                m_bIsRunning = false;
+                sbStart.Enabled = true;
+                sbOpenFile.Enabled = true;
+                m_TransceiversCombo.Enabled = true;
+                m_CloseButton.Enabled = true;
             }
             UseWaitCursor = false;
         }
@@ -246,6 +251,8 @@ namespace Ixmebex.UITools
                         IDevice Device = m_DeviceProvider.GetDevice(Item.GetUID() as DeviceUID);
                         if (Device != null)
                         {
+                            if (m_ITransceiver != null)
+                                m_ITransceiver.UnSubscribeTo_AdmittanceTestUpdates(this.ReceiveAdmittanceUpdates);
                             m_ITransceiver = Device as Ixmebex.DeviceManager.TransceiverInterface.ITransceiver;
                             if (m_ITransceiver != null)
                             {
