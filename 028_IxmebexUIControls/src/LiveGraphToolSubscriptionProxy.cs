@@ -3,7 +3,7 @@
  * turns upstream change notifications into callbacks that each carry one value. A client registers
  * an ObservationDataDelegate for an ObservationSubscriptionSource. SubscribeTo_Observation files
  * it in m_ObservationsSubscribedTo under a key made of the source and its reference frame, and the
- * first subscription on a key also hooks the filter manager or the device. Upstream batches then
+ * first subscription of each hook kind on a key also hooks the filter manager or the device. Upstream batches then
  * reach the vehicle, waypoint, beacon and device handlers, which take the read lock and pass each
  * observation to a handler for its kind. Those handlers drop observations with invalid timestamps,
  * convert the time to common time, match subscriptions by source, observation type and subtype,
@@ -614,8 +614,13 @@ namespace Ixmebex.UIControls
 			using (m_ObservationsSubscribedToLock.EnterWrite(33000))
 			{
 				// The key ignores type and subtype, so every subscription on the same source and
-				// frame shares one list and one upstream hook.
+				// frame shares one list, and each kind of upstream hook is installed once per key.
 				ObservationSubscriptionKey key = new ObservationSubscriptionKey(oss.ObservationSourceUID, oss.WithRespectToUID);
+				bool keyExisted = m_ObservationsSubscribedTo.ContainsKey(key);
+				int hookKind = GetUpstreamHookKind(oss);
+				bool needsHook = !keyExisted ||
+				                 (m_ObservationsSubscribedTo[key] != null && m_ObservationsSubscribedTo[key].Count > 0 &&
+				                  !m_ObservationsSubscribedTo[key].Exists(o => GetUpstreamHookKind(o.ObservationSubscriptionSource) == hookKind));
 				if (m_ObservationsSubscribedTo.ContainsKey(key))
 				{
 					List<ObservationSubscriptionSourceAndItsDelegate> listOfSubscriptionSources = m_ObservationsSubscribedTo[key];
@@ -649,12 +654,12 @@ namespace Ixmebex.UIControls
 						WindowsEvent.Log("SubscribeTo_Observation (1): m_ObservationsSubscribedTo.ContainsKey(key) == true, but listOfSubscriptionSources is empty");
 					}
 				}
-				else
+				if (needsHook)
 				{
-					// First subscription on this key: hook the upstream source once, choosing by
-					// the kind of source UID and the requested observation type. Later
-					// subscriptions on the same key reuse this hook even when they ask for a
-					// different observation type.
+					// First subscription of its hook kind on this key: hook the upstream source
+					// once, choosing by the kind of source UID and the requested observation type.
+					// Later subscriptions on the same key reuse this hook when they need the same
+					// kind of hook.
 					if (oss.ObservationSourceUID is VehicleReferenceFrameUID)
 					{
                         if (oss.ObservationType == EObservationType.XPosition ||
@@ -725,6 +730,9 @@ namespace Ixmebex.UIControls
 						 }
 					 }
 
+				}
+				if (!keyExisted)
+				{
 					// The new key always starts with a one-item list, which keeps the rule that a
 					// stored key never has an empty list.
 					ObservationSubscriptionSourceAndItsDelegate ossD = new ObservationSubscriptionSourceAndItsDelegate();
@@ -742,8 +750,8 @@ namespace Ixmebex.UIControls
 
 		/// <summary>
 		/// Reverses SubscribeTo_Observation: removes the delegate, drops the entry once no delegate
-		/// is left, and when the key's list empties it releases the upstream hook and removes the
-		/// key.
+		/// is left, releases each upstream hook that no remaining entry needs, and removes the key
+		/// once its list empties.
 		/// </summary>
 		public void UnSubscribeTo_Observation(ObservationDataDelegate del, ObservationSubscriptionSource oss)
 		{
@@ -770,10 +778,10 @@ namespace Ixmebex.UIControls
 							if (existingOssD.ObservationDataEvent == null || existingOssD.ObservationDataEvent.GetInvocationList().Count() == 0)
 							{
 								m_ObservationsSubscribedTo[key].Remove(existingOssD);
-								// The upstream hook belongs to the key, so it is released only
-								// when no entry for any type on this source and frame remains; the
-								// branch is chosen from the oss of this last removal.
-								if (m_ObservationsSubscribedTo[key].Count == 0)
+								// Each kind of upstream hook is released only when no entry on
+								// this source and frame still needs that kind; the branch is
+								// chosen from the oss of this removal.
+								if (!m_ObservationsSubscribedTo[key].Exists(o => GetUpstreamHookKind(o.ObservationSubscriptionSource) == GetUpstreamHookKind(oss)))
 								{
 									// unsubscribe from RF position changes
 									if (oss.ObservationSourceUID is VehicleReferenceFrameUID)
@@ -834,7 +842,8 @@ namespace Ixmebex.UIControls
 									// Removing the key keeps the rule that every stored key has a
 									// non-empty list, which the handlers rely on when they index
 									// the dictionary.
-									m_ObservationsSubscribedTo.Remove(key);
+									if (m_ObservationsSubscribedTo[key].Count == 0)
+										m_ObservationsSubscribedTo.Remove(key);
 								}
 							}
 						}
@@ -857,6 +866,48 @@ namespace Ixmebex.UIControls
 					WindowsEvent.Log("UnSubscribeTo_Observation (3): m_ObservationsSubscribedTo.ContainsKey(key) == false");
 				}
 			}
+		}
+
+		/// <summary>
+		/// Names the upstream hook a subscription needs: 0 none, 1 vehicle position, 2 vehicle
+		/// attitude, 3 waypoint position, 4 beacon position, 5 device observations.
+		/// </summary>
+		private static int GetUpstreamHookKind(ObservationSubscriptionSource oss)
+		{
+			bool isPosition = oss.ObservationType == EObservationType.XPosition ||
+			                  oss.ObservationType == EObservationType.KalmanZPosition ||
+			                  oss.ObservationType == EObservationType.InsZPosition;
+			if (oss.ObservationSourceUID is VehicleReferenceFrameUID)
+			{
+				if (isPosition)
+					return 1;
+				if (oss.ObservationType == EObservationType.INSThetaHeading ||
+				    oss.ObservationType == EObservationType.PsiRoll ||
+				    oss.ObservationType == EObservationType.PsiRollPhiPitchLSQTheta)
+					return 2;
+			}
+			else if (oss.ObservationSourceUID is WayPointReferenceFrameUID)
+			{
+				if (isPosition)
+					return 3;
+			}
+			else if (oss.ObservationSourceUID is BeaconDeviceUID)
+			{
+				if (isPosition)
+					return 4;
+				if (oss.ObservationType == EObservationType.LSQThetaHeading ||
+				    oss.ObservationType == EObservationType.PhiPitch ||
+				    oss.ObservationType == EObservationType.PsiRollPhiPitch ||
+				    oss.ObservationType == EObservationType.DepthObservable ||
+				    oss.ObservationType == EObservationType.Temperature ||
+				    oss.ObservationType == EObservationType.WaterCurrent)
+					return 5;
+			}
+			else if (oss.ObservationSourceUID is DeviceUID)
+			{
+				return 5;
+			}
+			return 0;
 		}
 
 		/// <summary>
