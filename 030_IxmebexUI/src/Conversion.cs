@@ -87,7 +87,10 @@ namespace Ixmebex.UI
             foreach (string sValue in arrValues)
             {
                 string sTrim = sValue.Trim();
-                System.ComponentModel.DescriptionAttribute[] arrDescs = (System.ComponentModel.DescriptionAttribute[])enumValue.GetType().GetField(sTrim.ToString()).GetCustomAttributes(typeof(System.ComponentModel.DescriptionAttribute), false);
+                System.Reflection.FieldInfo oField = enumValue.GetType().GetField(sTrim.ToString());
+                if (oField == null)
+                    continue;
+                System.ComponentModel.DescriptionAttribute[] arrDescs = (System.ComponentModel.DescriptionAttribute[])oField.GetCustomAttributes(typeof(System.ComponentModel.DescriptionAttribute), false);
                 if ((arrDescs.Length > 0))
                 {
                     string sDescription = arrDescs[0].Description.ToString();
