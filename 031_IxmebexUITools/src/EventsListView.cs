@@ -354,7 +354,7 @@ namespace Ixmebex.UITools
           }
         }
       }
-      else if(e.Button == MouseButtons.Right && m_Cache.AtLeastOneItemSelected())
+      else if(e.Button == MouseButtons.Right && m_Cache != null && m_Cache.AtLeastOneItemSelected())
       {
         m_ContextMenu.Show(this, new Point(e.X, e.Y));
       }
