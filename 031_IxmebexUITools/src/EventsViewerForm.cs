@@ -130,7 +130,7 @@ namespace Ixmebex.UITools
 
                 if (ClientSize.Height > minimumHeightWithoutButtons)
                 {
-                    m_SidePanel.TimeGroupBox.Visible = false;
+                    m_SidePanel.TimeGroupBox.Visible = true;
                 }
                 else
                 {
