@@ -323,6 +323,13 @@ namespace Ixmebex.UIControls
                 {
                     components.Dispose();
                 }
+                m_FlashTimer.Dispose();
+                m_PulseTimer.Dispose();
+                if (m_TransparencyKeyBrush != null)
+                {
+                    m_TransparencyKeyBrush.Dispose();
+                    m_TransparencyKeyBrush = null;
+                }
             }
             base.Dispose( disposing );
         }
