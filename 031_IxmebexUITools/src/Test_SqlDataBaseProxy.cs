@@ -237,7 +237,7 @@ namespace Ixmebex.UITools
         sDESC = "DESC";   
    
       string sOrderBy = "ORDER BY [TimeStamp] " + sDESC;
-      sql = "SELECT TOP " + PageSize.ToString() + " " + "RecordUID, [TimeStamp], [Type], [Message] FROM " + m_sTableToUse + " \n" +
+      sql = "SELECT TOP " + PageSize.ToString() + " " + "RecordUID, [TimeStamp], [InstrumentTimeStampTicks], [TimeOriginatorUID], [Type], [Message] FROM " + m_sTableToUse + " \n" +
             sql + sOrderBy;
       return sql;
     }
