@@ -113,10 +113,11 @@ namespace Ixmebex.UIControls
                 return;
             }
 
-            // The sub-panels receive formElement itself, not the ChannelControlPanel child. Their
+            // The sub-panels receive the ChannelControlPanel child, where their settings were saved. Their
             // settings are restored before the expanded state is applied.
-            m_XYChannelPanel.LoadXML(formElement);
-            m_TimeSeriesChannelPanel.LoadXML(formElement);
+            XmlElement thisElement = (formElement.SelectSingleNode("ChannelControlPanel") as XmlElement) ?? formElement;
+            m_XYChannelPanel.LoadXML(thisElement);
+            m_TimeSeriesChannelPanel.LoadXML(thisElement);
 
             // The third argument is the fallback value. Any result other than true collapses the
             // panel, so loading always leaves it in a definite expanded or collapsed state.
