@@ -904,11 +904,11 @@ namespace Ixmebex.UIControls
         }
         public void SetButtonStates(List<ButtonState> value)
         {
+            // Ensure the data is played..
+            ResumeButton.Pushed = true;
+            m_Plot.ToolBarAdapter.DoButtonClickTrackingResumeAll();
             foreach (ButtonState state in value)
             {
-                // Ensure the data is played..
-                ResumeButton.Pushed = state.Pushed;
-                m_Plot.ToolBarAdapter.DoButtonClickTrackingResumeAll();
 
                 // Only the cursor, grid, marker and legend entries restore anything here. Each
                 // sets both the button and the plot element it controls, and unknown names are
