@@ -254,6 +254,7 @@ namespace Ixmebex.UIControls
 				{
 					graph.UnSubscribe();
 					m_GraphContainer.Controls.RemoveAt(i);
+					graph.Dispose();
 					break;
 				}
 			}
