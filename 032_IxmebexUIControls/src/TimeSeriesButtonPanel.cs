@@ -196,6 +196,7 @@ namespace Ixmebex.UIControls
                 activeGraph.AddTimeChannelToNewStackingYAxis(newObservationSubscriptionSource);
                 // Rebuilds so that a group appears for the axis just created.
                 PopulateButtons();
+                JobTree_NodeSelectedEventHandler(JobTree.SelectedJobTreeNode);
             }                     
         }
 
@@ -281,12 +282,14 @@ namespace Ixmebex.UIControls
                     if (graph.RemoveChannel(rcf.SelectedItem as GraphObservation))
                     {
                         PopulateButtons();
+                        JobTree_NodeSelectedEventHandler(JobTree.SelectedJobTreeNode);
                     }                                            
                 }
                 else if (rcf.SelectedItem is String)
                 {
                     graph.RemoveAllChannels(rcf.SelectedItem as String);
                     PopulateButtons();
+                    JobTree_NodeSelectedEventHandler(JobTree.SelectedJobTreeNode);
                 }
             }
         }
@@ -360,6 +363,10 @@ namespace Ixmebex.UIControls
         {
             // Old groups are discarded on every rebuild, and with no active graph the panel stays
             // empty.
+            while (m_DistributePanel.Controls.Count > 0)
+            {
+                m_DistributePanel.Controls[0].Dispose();
+            }
             m_DistributePanel.Controls.Clear();
 
             var graph = GraphContainerWithSlider.ActiveGraph;
