@@ -159,7 +159,9 @@ namespace EnvironmentalHelpers
             {
                 return Double.NaN;
             }
-            else if ((dPressure < SoundVelocityComputations.MINPRESSURE_UNESCO) || (dPressure > SoundVelocityComputations.MAXPRESSURE_UNESCO))
+            // DepthToBar stops within 0.0001 m and depths are given to the millimetre, so the pressure
+            // is rounded to 0.0001 bar before the check; the depth of exactly 1000 bar stays in range.
+            else if ((dPressure < SoundVelocityComputations.MINPRESSURE_UNESCO) || (Math.Round(dPressure, 4) > SoundVelocityComputations.MAXPRESSURE_UNESCO))
             {
                 return Double.NaN;
             }
@@ -442,7 +444,7 @@ namespace EnvironmentalHelpers
         static double MINTEMPERATURE_UNESCO = 0.0;
         static double MAXTEMPERATURE_UNESCO = 40.0;
         static double MINPRESSURE_UNESCO = 0.0;
-        static double MAXPRESSURE_UNESCO = 10000.0;
+        static double MAXPRESSURE_UNESCO = 1000.0;
         static double MINSALINITY_UNESCO = 5.0;
         static double MAXSALINITY_UNESCO = 40.0;
 
