@@ -305,7 +305,7 @@ namespace CASIUS6
                     m_WpfSplashWindow = new WpfSplashWindow();
                     m_WpfSplashWindow.WindowStartupLocation = WindowStartupLocation.CenterScreen;
                     m_WpfSplashWindow.ProductName = "CASIUS 6";
-                    m_WpfSplashWindow.MajoritySoftwareVersion = Assembly.GetCallingAssembly().ImageRuntimeVersion;
+                    m_WpfSplashWindow.MajoritySoftwareVersion = Assembly.GetExecutingAssembly().GetName().Version.ToString();
                     m_WpfSplashWindow.PatchesFilePath = "";
                     m_WpfSplashWindow.SetExpiresInfo("", false);
                     m_WpfSplashWindow.HideOptions();
@@ -1553,7 +1553,7 @@ namespace CASIUS6
                 m_WpfSplashWindow = new WpfSplashWindow();
                 m_WpfSplashWindow.WindowStartupLocation = WindowStartupLocation.CenterScreen;
                 m_WpfSplashWindow.ProductName = "CASIUS 6";
-                m_WpfSplashWindow.MajoritySoftwareVersion = Assembly.GetCallingAssembly().ImageRuntimeVersion;
+                m_WpfSplashWindow.MajoritySoftwareVersion = Assembly.GetExecutingAssembly().GetName().Version.ToString();
                 m_WpfSplashWindow.PatchesFilePath = "";
                 m_WpfSplashWindow.SetExpiresInfo("", false);
                 m_WpfSplashWindow.HideOptions();
@@ -1725,13 +1725,18 @@ namespace CASIUS6
                         return;
                     }
 
-                    // m_xsStart is rebuilt on every run, and m_xsEst only when an estimate exists.
+                    // m_xsStart is rebuilt on every run, and m_xsEst only when an estimate exists;
+                    // otherwise m_xsEst is cleared.
                     m_xsStart = Calibration.xsAtt2xsShip(m_xsStartAtt,m_casiusData,m_dataSelect);
                     if(m_xsEstAtt != null)
                     {
                         m_xsEst = Calibration.xsAtt2xsShip(m_xsEstAtt,m_casiusData,m_dataSelect);
                         // One pitch-roll-heading entry per transceiver, filled in the loop below.
                         m_xsEst.CasiusPitchRollHeading = new double[m_xsEst.m_UidUsbl.Count()][];
+                    }
+                    else
+                    {
+                        m_xsEst = null;
                     }
 
                     // Check if it converged.
@@ -1776,10 +1781,12 @@ namespace CASIUS6
                         // The state machine restarts at stage 0, beacon 0.
                         m_nPlotIndex = 0;
                         m_nPlotTypeIndex = 0;
+                        m_bDoBeaconBackPlot = true;
 
                         // Add updated plot data
                         m_PlotsWindow.Show();
                         // The handler is attached for each run and detached again in FinishUp.
+                        m_PlotCreationTimer.Tick -= M_PlotCreationTimer_Tick;
                         m_PlotCreationTimer.Tick += M_PlotCreationTimer_Tick;
                         m_PlotCreationTimer.Start();
                     }
