@@ -138,8 +138,9 @@ namespace CASIUS6
                 // The logo is embedded in the assembly; if the resource is missing the header is
                 // drawn without it.
                 if (stream != null)
+                using (stream)
+                using (var image = new Bitmap(stream))
                 {
-                    var image = new Bitmap(stream);
                     PdfImage pdfImage = m_pdf.NewImage(image);
                     // Draws the logo at x 140 mm, y 20 mm, to the right of the title box (x 20 to
                     // 140).
