@@ -77,9 +77,10 @@ namespace CASIUS6
                 // Clear
                 m_sZone = "";
                 m_casiusData = casiusData;
-                // Only the children are removed here; each section appended afterwards adds its
-                // own new row definition.
+                // The children and row definitions are removed here; each section appended
+                // afterwards adds its own new row definition.
                 m_Grid.Children.Clear();
+                m_Grid.RowDefinitions.Clear();
                 // Each section builder catches and logs its own exceptions, so one failing section
                 // still lets the later ones be added.
                 SoundVelocityResult(xsStart, xsEst);
