@@ -378,7 +378,25 @@ namespace Ixmebex.UIControls
 
 			// Everything is cleared, including the header labels and the column and row styles, so
 			// each call rebuilds the table from nothing.
+			List<Control> oldControls = new List<Control>();
+			List<System.Drawing.Font> oldFonts = new List<System.Drawing.Font>();
+			foreach (Control oldControl in m_Table.Controls)
+			{
+				oldControls.Add(oldControl);
+				if (oldControl.Font != m_Table.Font)
+				{
+					oldFonts.Add(oldControl.Font);
+				}
+			}
 			m_Table.Controls.Clear();
+			foreach (Control oldControl in oldControls)
+			{
+				oldControl.Dispose();
+			}
+			foreach (System.Drawing.Font oldFont in oldFonts)
+			{
+				oldFont.Dispose();
+			}
 			m_Table.RowCount = 0;
 			m_Table.RowStyles.Clear();
 			m_Table.ColumnCount = 0;
@@ -1417,7 +1435,7 @@ namespace Ixmebex.UIControls
 			// age the hh:mm:ss part is 00:01:05.
 			if (ts != TimeSpan.MaxValue)
 			{
-				str = ts.Ticks.ToString("\\") + ts.ToString("hh\\:mm\\:ss");
+				str = (ts.Days > 0 ? ts.Days.ToString() + "." : String.Empty) + ts.ToString("hh\\:mm\\:ss");
 			}
 			else
 			{
