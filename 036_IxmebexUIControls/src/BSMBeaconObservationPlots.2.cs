@@ -435,8 +435,8 @@ namespace Ixmebex.UIControls
             {
                 return;
             }
-            channelSoundSpeed.AlarmThresholdLower = (float)(iDRF.GetBeaconSensorMonitoringCalibratedSoundSpeed() + m_ReferenceFrameManager.GetBeaconSensorMonitoringDeltaSoundSpeed());
-            channelSoundSpeed.AlarmThresholdUpper = (float)(iDRF.GetBeaconSensorMonitoringCalibratedSoundSpeed() - m_ReferenceFrameManager.GetBeaconSensorMonitoringDeltaSoundSpeed());
+            channelSoundSpeed.AlarmThresholdLower = (float)(iDRF.GetBeaconSensorMonitoringCalibratedSoundSpeed() - m_ReferenceFrameManager.GetBeaconSensorMonitoringDeltaSoundSpeed());
+            channelSoundSpeed.AlarmThresholdUpper = (float)(iDRF.GetBeaconSensorMonitoringCalibratedSoundSpeed() + m_ReferenceFrameManager.GetBeaconSensorMonitoringDeltaSoundSpeed());
         }
 
         /// <summary>
@@ -450,8 +450,8 @@ namespace Ixmebex.UIControls
             {
                 return;
             }
-            channelTemperature.AlarmThresholdLower = (float)(iDRF.GetBeaconSensorMonitoringCalibratedTemperature() + m_ReferenceFrameManager.GetBeaconSensorMonitoringDeltaTemperature());
-            channelTemperature.AlarmThresholdUpper = (float)(iDRF.GetBeaconSensorMonitoringCalibratedTemperature() - m_ReferenceFrameManager.GetBeaconSensorMonitoringDeltaTemperature());
+            channelTemperature.AlarmThresholdLower = (float)(iDRF.GetBeaconSensorMonitoringCalibratedTemperature() - m_ReferenceFrameManager.GetBeaconSensorMonitoringDeltaTemperature());
+            channelTemperature.AlarmThresholdUpper = (float)(iDRF.GetBeaconSensorMonitoringCalibratedTemperature() + m_ReferenceFrameManager.GetBeaconSensorMonitoringDeltaTemperature());
         }
 
         /// <summary>
@@ -465,8 +465,8 @@ namespace Ixmebex.UIControls
             {
                 return;
             }
-            channelTilt.AlarmThresholdLower = (float)(iDRF.GetBeaconSensorMonitoringCalibratedTilt() + m_ReferenceFrameManager.GetBeaconSensorMonitoringDeltaAngle());
-            channelTilt.AlarmThresholdUpper = (float)(iDRF.GetBeaconSensorMonitoringCalibratedTilt() - m_ReferenceFrameManager.GetBeaconSensorMonitoringDeltaAngle());
+            channelTilt.AlarmThresholdLower = (float)(iDRF.GetBeaconSensorMonitoringCalibratedTilt() - m_ReferenceFrameManager.GetBeaconSensorMonitoringDeltaAngle());
+            channelTilt.AlarmThresholdUpper = (float)(iDRF.GetBeaconSensorMonitoringCalibratedTilt() + m_ReferenceFrameManager.GetBeaconSensorMonitoringDeltaAngle());
         }
 
         /// <summary>
@@ -497,8 +497,8 @@ namespace Ixmebex.UIControls
                 return;
             }
             channelSoundSpeed.AlarmThresholdsVisible = bVisible;
-            channelSoundSpeed.AlarmThresholdLower = (float)(iDRF.GetBeaconSensorMonitoringCalibratedSoundSpeed() + m_ReferenceFrameManager.GetBeaconSensorMonitoringDeltaSoundSpeed());
-            channelSoundSpeed.AlarmThresholdUpper = (float)(iDRF.GetBeaconSensorMonitoringCalibratedSoundSpeed() - m_ReferenceFrameManager.GetBeaconSensorMonitoringDeltaSoundSpeed());
+            channelSoundSpeed.AlarmThresholdLower = (float)(iDRF.GetBeaconSensorMonitoringCalibratedSoundSpeed() - m_ReferenceFrameManager.GetBeaconSensorMonitoringDeltaSoundSpeed());
+            channelSoundSpeed.AlarmThresholdUpper = (float)(iDRF.GetBeaconSensorMonitoringCalibratedSoundSpeed() + m_ReferenceFrameManager.GetBeaconSensorMonitoringDeltaSoundSpeed());
 
         }
 
@@ -514,8 +514,8 @@ namespace Ixmebex.UIControls
                 return;
             }
             channelTemperature.AlarmThresholdsVisible = bVisible;
-            channelTemperature.AlarmThresholdLower = (float)(iDRF.GetBeaconSensorMonitoringCalibratedTemperature() + m_ReferenceFrameManager.GetBeaconSensorMonitoringDeltaTemperature());
-            channelTemperature.AlarmThresholdUpper = (float)(iDRF.GetBeaconSensorMonitoringCalibratedTemperature() - m_ReferenceFrameManager.GetBeaconSensorMonitoringDeltaTemperature());
+            channelTemperature.AlarmThresholdLower = (float)(iDRF.GetBeaconSensorMonitoringCalibratedTemperature() - m_ReferenceFrameManager.GetBeaconSensorMonitoringDeltaTemperature());
+            channelTemperature.AlarmThresholdUpper = (float)(iDRF.GetBeaconSensorMonitoringCalibratedTemperature() + m_ReferenceFrameManager.GetBeaconSensorMonitoringDeltaTemperature());
         }
 
         /// <summary>
@@ -530,8 +530,8 @@ namespace Ixmebex.UIControls
                 return;
             }
             channelTilt.AlarmThresholdsVisible = bVisible;
-            channelTilt.AlarmThresholdLower = (float)(iDRF.GetBeaconSensorMonitoringCalibratedTilt() + m_ReferenceFrameManager.GetBeaconSensorMonitoringDeltaAngle());
-            channelTilt.AlarmThresholdUpper = (float)(iDRF.GetBeaconSensorMonitoringCalibratedTilt() - m_ReferenceFrameManager.GetBeaconSensorMonitoringDeltaAngle());
+            channelTilt.AlarmThresholdLower = (float)(iDRF.GetBeaconSensorMonitoringCalibratedTilt() - m_ReferenceFrameManager.GetBeaconSensorMonitoringDeltaAngle());
+            channelTilt.AlarmThresholdUpper = (float)(iDRF.GetBeaconSensorMonitoringCalibratedTilt() + m_ReferenceFrameManager.GetBeaconSensorMonitoringDeltaAngle());
         }
 
         /// <summary>
