@@ -196,7 +196,11 @@ namespace Ixmebex.UIControls
     {
       try
       {
+        Control[] oldItems = new Control[m_FlowLayoutPanel.Controls.Count];
+        m_FlowLayoutPanel.Controls.CopyTo(oldItems, 0);
         m_FlowLayoutPanel.Controls.Clear();
+        foreach (Control oldItem in oldItems)
+          oldItem.Dispose();
 
         foreach (IReferenceFrame rf in m_ReferenceFrameManager.GetDepthOrderedRiserBeacons(true))
         {
