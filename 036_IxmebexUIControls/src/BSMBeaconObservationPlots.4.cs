@@ -585,7 +585,7 @@ namespace Ixmebex.UIControls
                     30 + vHeight + m_ViewPortVerticalGap, rightHeight, vHeight);
                 // Third row: two plot heights plus two gaps below y = 30. With vHeight 196 and a
                 // gap of 10: 2 × 206 + 30 = 442, while the roll plot sits at 236.
-                Rectangle newViewPortPRHeadingRect      = new Rectangle(m_YScaleHeading_Base10.Right,
+                Rectangle newViewPortPRHeadingRect      = new Rectangle(m_YScalePRHeading_Base10.Right,
                     2 * (vHeight + m_ViewPortVerticalGap) + 30, rightHeight, vHeight);
                 m_ViewPortPitch.Bounds = newViewPortPitchRect;
                 m_ViewPortRoll.Bounds = newViewPortRollRect;
@@ -606,7 +606,7 @@ namespace Ixmebex.UIControls
                 // of the three in its column.
                 m_ViewPortPRHeading.AlignScaleToSide(m_XScalePitchRollHeading_DateTime, AnchorStyles.Bottom);
                 m_ViewPortTemperature.AlignScaleToSide(m_YScaleTemperature_Base10, AnchorStyles.Left);
-                m_ViewPortTemperature.AlignScaleToSide(m_XScalePitchRollHeading_DateTime, AnchorStyles.Bottom);
+                m_ViewPortTemperature.AlignScaleToSide(m_XScaleTemperature_DateTime, AnchorStyles.Bottom);
 
                 m_ViewPortTilt.AlignScaleToSide(m_YScaleTilt_Base10, AnchorStyles.Left);
                 m_ViewPortVector.AlignScaleToSide(m_YScaleHeading_Base10, AnchorStyles.Left);
