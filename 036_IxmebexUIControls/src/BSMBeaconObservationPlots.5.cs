@@ -133,7 +133,7 @@ namespace Ixmebex.UIControls
                             as IDeviceReferenceFrame;
                         if (devReferenceFrame == null)
                         {
-                            return;
+                            continue;
                         }
 
                         // ModifiedField is treated as a bit set, and each tested bit selects one
