@@ -168,6 +168,7 @@ namespace Ixmebex.UIControls
       m_BeaconObservationPlot.UnSubscribe();
 
       m_UISubscriptionHub.UnSubscribeTo_ReferenceFrameManagerChanged(ReferenceFrameManagerChangedHandler);
+      m_UISubscriptionHub.UnSubscribeTo_ReferenceFrameDeleted(ReferenceFrameDeletedHandler);
       m_UISubscriptionHub.UnSubscribeTo_MeasurementRPSStatusChanged(SchedulerRPSStatusChangedHandler);
 
       m_BeaconObservationPlot.AlarmThresholdToggle -= new BSMBeaconObservationPlots.AlarmsThresholdToggleHandler(m_BeaconObservationPlot_AlarmThresholdToggle);
