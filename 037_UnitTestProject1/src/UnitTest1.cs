@@ -347,8 +347,8 @@ namespace UnitTestProject1
             // The last two arguments, 720 and 1440, are passed unchanged in every searchSSP test.
             WoA.WoA.SspData ssp = WoA.WoA.searchSSP(tlat, tlon, month, tdepth, daysbackward, 720, 1440);
 
-            Assert.IsTrue((expSoSavctd - ssp.m_SoSaverage) < 0.001);
-            Assert.IsTrue((expSoSsurf - ssp.m_SoSsurf) < 0.001);
+            Assert.IsTrue((Math.Abs(expSoSavctd - ssp.m_SoSaverage) < 0.001));
+            Assert.IsTrue((Math.Abs(expSoSsurf - ssp.m_SoSsurf) < 0.001));
 
             ssp = WoA.WoA.searchSSP(tlat, tlon, month, tdepth, daysbackward, 720, 1440);
 
