@@ -571,7 +571,7 @@ namespace Ixmebex.Casius
 
                 if (KnownHeadingCorrectionDegrees != 0)
                 {
-                    XmlElement xmlPC1 = doc.CreateElement("TransceiverToShipPitchCorrection");
+                    XmlElement xmlPC1 = doc.CreateElement("KnownHeadingCorrection");
                     xmlPC1.InnerText = KnownHeadingCorrectionDegrees.ToString();
                     xmlSettings.AppendChild(xmlPC1);
                 }
