@@ -113,7 +113,7 @@ namespace Acoustics_UnitTest
             }
 
             // The message is built for every channel, not only for failing ones.
-            string output = string.Format( "Address: {0}, Expected nb of pulses: 2 acutal nb of pulse {1}, Expected frequencies: {2} - {3} Actual frequencies: {4} - {5}" , channels.ChannelID , channels.FrequencyHz.Count , PULSE_FREQUENCY_1 , PULSE_FREQUENCY_2 , channels.FrequencyHz[ 0 ] , channels.FrequencyHz[ 1 ] );
+            string output = string.Format( "Address: {0}, Expected nb of pulses: 2 acutal nb of pulse {1}, Expected frequencies: {2} - {3} Actual frequencies: {4} - {5}" , channels.ChannelID , channels.FrequencyHz.Count , PULSE_FREQUENCY_1 , PULSE_FREQUENCY_2 , channels.FrequencyHz.Count > 0 ? channels.FrequencyHz[ 0 ].ToString() : "-" , channels.FrequencyHz.Count > 1 ? channels.FrequencyHz[ 1 ].ToString() : "-" );
 
             //Assert
             Assert.IsTrue( bCorrectlyConfigured , output );
@@ -137,7 +137,7 @@ namespace Acoustics_UnitTest
                bCorrectlyConfigured = false;
             }
 
-            string output = string.Format( "Address: {0}, Expected nb of pulses: 3 acutal nb of pulse {1}, Expected frequencies: {2} - {3} - {4} Actual frequencies: {5} - {6} - {7}" , channels.ChannelID , channels.FrequencyHz.Count , PULSE_FREQUENCY_1 , PULSE_FREQUENCY_2 , PULSE_FREQUENCY_1 , channels.FrequencyHz[ 0 ] , channels.FrequencyHz[ 1 ] , channels.FrequencyHz[ 2 ] );
+            string output = string.Format( "Address: {0}, Expected nb of pulses: 3 acutal nb of pulse {1}, Expected frequencies: {2} - {3} - {4} Actual frequencies: {5} - {6} - {7}" , channels.ChannelID , channels.FrequencyHz.Count , PULSE_FREQUENCY_1 , PULSE_FREQUENCY_2 , PULSE_FREQUENCY_1 , channels.FrequencyHz.Count > 0 ? channels.FrequencyHz[ 0 ].ToString() : "-" , channels.FrequencyHz.Count > 1 ? channels.FrequencyHz[ 1 ].ToString() : "-" , channels.FrequencyHz.Count > 2 ? channels.FrequencyHz[ 2 ].ToString() : "-" );
 
             //Assert
             Assert.IsTrue( bCorrectlyConfigured , output );
@@ -160,7 +160,7 @@ namespace Acoustics_UnitTest
                bCorrectlyConfigured = false;
             }
 
-            string output = string.Format( "Address: {0}, Expected nb of pulses: 3 acutal nb of pulse {1}, Expected frequencies: {2} - {3} - {4} Actual frequencies: {5} - {6} - {7}" , channels.ChannelID , channels.FrequencyHz.Count , PULSE_FREQUENCY_1 , PULSE_FREQUENCY_2 , PULSE_FREQUENCY_3 , channels.FrequencyHz[ 0 ] , channels.FrequencyHz[ 1 ] , channels.FrequencyHz[ 2 ] );
+            string output = string.Format( "Address: {0}, Expected nb of pulses: 3 acutal nb of pulse {1}, Expected frequencies: {2} - {3} - {4} Actual frequencies: {5} - {6} - {7}" , channels.ChannelID , channels.FrequencyHz.Count , PULSE_FREQUENCY_1 , PULSE_FREQUENCY_2 , PULSE_FREQUENCY_3 , channels.FrequencyHz.Count > 0 ? channels.FrequencyHz[ 0 ].ToString() : "-" , channels.FrequencyHz.Count > 1 ? channels.FrequencyHz[ 1 ].ToString() : "-" , channels.FrequencyHz.Count > 2 ? channels.FrequencyHz[ 2 ].ToString() : "-" );
 
             //Assert
             Assert.IsTrue( bCorrectlyConfigured , output );
