@@ -212,8 +212,9 @@ namespace Acoustics_UnitTest
       }
 
       /// <summary>
-      /// Applies delay formulas measured from channel 221 to the pulse-2 and pulse-3 entries of the
-      /// channels that pass the ID filter below.
+      /// Checks channels 222 to 410, which take the delays of the first enhanced range with pulses 2
+      /// and 3 swapped: the pulse-3 delay cycles through 21 steps while the pulse-2 delay holds one
+      /// value per cycle.
       /// </summary>
       [TestMethod]
       public void CheckChannelSpacing_EnhancedRange2()
@@ -226,23 +227,25 @@ namespace Acoustics_UnitTest
 
             var list = sstChannel.InterrogationChannelListAndDelay;
 
-            if ( sstChannel.ChannelID > SSTChannelParameters._ENHANCED_INTERROGATE_RANGE_2 && sstChannel.ChannelID <= SSTChannelParameters._ENHANCED_INTERROGATE_RANGE_2 )
+            if ( sstChannel.ChannelID > SSTChannelParameters._ENHANCED_INTERROGATE_RANGE_1 && sstChannel.ChannelID <= SSTChannelParameters._ENHANCED_INTERROGATE_RANGE_2 )
             {
                foreach ( var item in list )
                {
-                  if ( item.Key == SSTChannelParameters._SECOND_PULSE )
+                  if ( item.Key == SSTChannelParameters._THIRD_PULSE )
                   {
-                     // Unlike the first enhanced range, the offset from 221 is used modulo 21
-                     // without a shift of one, so an offset that is a multiple of 21 gives 60.
-                     int calc_delay = 60 + 10 * ( ( sstChannel.ChannelID - SSTChannelParameters._ENHANCED_INTERROGATE_RANGE_1 ) % 21 );
+                     // The offset from channel 222 is taken modulo 21, so this delay runs from 70
+                     // to 270: channel 222 gives 70, channel 242 gives 270, and channel 243 wraps
+                     // back to 70.
+                     int calc_delay = 60 + 10 * ( ( sstChannel.ChannelID - SSTChannelParameters._ENHANCED_INTERROGATE_RANGE_1 - 1 ) % 21 + 1 );
 
                      Assert.IsTrue( item.Value == calc_delay ,
                         string.Format( SSTChannelParameters._FREQUENCY_SPACING_OUTPUT , sstChannel.ChannelID , item.Key , item.Value , calc_delay ) );
                   }
-                  else if ( item.Key == SSTChannelParameters._THIRD_PULSE )
+                  else if ( item.Key == SSTChannelParameters._SECOND_PULSE )
                   {
-                     // Steps by 10 for each completed block of 21 IDs past 221, starting at 310.
-                     int calc_delay = 300 + 10 * ( ( sstChannel.ChannelID - SSTChannelParameters._ENHANCED_INTERROGATE_RANGE_1 ) / 21 + 1 );
+                     // Steps by 10 for each completed block of 21 IDs from 222: channels 222 to
+                     // 242 give 310, and channel 410 (offset 188, block 8) gives 390.
+                     int calc_delay = 300 + 10 * ( ( sstChannel.ChannelID - SSTChannelParameters._ENHANCED_INTERROGATE_RANGE_1 - 1 ) / 21 + 1 );
 
                      Assert.IsTrue( item.Value == calc_delay ,
                         string.Format( SSTChannelParameters._FREQUENCY_SPACING_OUTPUT , sstChannel.ChannelID , item.Key , item.Value , calc_delay ) );
