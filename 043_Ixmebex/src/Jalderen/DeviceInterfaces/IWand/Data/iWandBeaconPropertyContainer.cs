@@ -94,9 +94,10 @@ namespace Jalderen.DeviceInterfaces.IWand.Data
             }
             catch (System.Exception ex)
             {
-                // The exception is only logged and not rethrown, so the caller gets a partly
-                // filled container with no sign of the failure.
+                // The exception is logged and rethrown, so the caller never receives a partly
+                // filled container.
                 WindowsEvent.Log(ex.Message);
+                throw;
             }
         }
 
