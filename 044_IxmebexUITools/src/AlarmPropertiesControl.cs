@@ -88,7 +88,7 @@ namespace Ixmebex.UITools
             // Quotes are stripped from the path before it is wrapped in quotes, so a path with
             // spaces such as C:\My Docs\a.htm is passed as one argument.
             startInfo.Arguments = "\"" + m_URL.Replace("\"", string.Empty) + "\"";
-            Process.Start(startInfo);
+            using (Process.Start(startInfo)) { }
         }
 
         #endregion
