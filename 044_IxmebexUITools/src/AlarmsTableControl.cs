@@ -783,10 +783,10 @@ namespace Ixmebex.UITools
             m_EventsCache.Clear();
             OnNumberAlarmsSelectedChanged();
 
-            // Clear empties the list held until now. The control then keeps a reference to the
-            // caller's list rather than a copy, so later changes to that list change the filter.
+            // Clear empties the list held until now. The control then keeps a copy of the
+            // caller's list, so later changes to that list do not change the filter.
             m_InterestedAlarmSeverities.Clear();
-            m_InterestedAlarmSeverities = severities;
+            m_InterestedAlarmSeverities = new List<eSeverity>(severities);
 
             RequestLiveAlarms();
         }
@@ -905,21 +905,23 @@ namespace Ixmebex.UITools
                                         ,
                                         alarm.State.ToString()
                                         ,
-                                        alarm.Summary
+                                        (alarm.Summary ?? string.Empty).Replace("\"", "\"\"")
                                         ,
-                                        alarm.Description
+                                        (alarm.Description ?? string.Empty).Replace("\"", "\"\"")
                                         );
 
                     entries.Add(strEntry);
                 }
             }
 
-            TextWriter tw = new StreamWriter(filePathName, false);
-            foreach (string strEntry in entries)
+            using (TextWriter tw = new StreamWriter(filePathName, false))
             {
-                tw.WriteLine(strEntry);
+                foreach (string strEntry in entries)
+                {
+                    tw.WriteLine(strEntry);
+                }
+                tw.Close();
             }
-            tw.Close();
         }
 
         /// <summary>
