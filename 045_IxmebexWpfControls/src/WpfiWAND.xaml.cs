@@ -77,7 +77,7 @@ namespace Ixmebex.WpfControls
         private void m_PortComboBox_SelectionChangeEvent(object sender, object newValue)
         {
             m_Presenter.CommunicationsPort = m_PortComboBox.SelectedItem as string;
-            m_Log.LogUserTransaction("iWAND Tool : Port Combo selection changed : " + m_Presenter.CommunicationsPort.ToString());
+            m_Log.LogUserTransaction("iWAND Tool : Port Combo selection changed : " + m_Presenter.CommunicationsPort?.ToString());
         }
 
         /// <summary>
