@@ -83,8 +83,8 @@ namespace Ixmebex.DAT
         /// <summary>
         /// Maps each source, frame, type and subtype key to its subscription entries.
         /// SubscribeTo_Observation adds to it. Every typed handler reads it with the indexer, which
-        /// throws KeyNotFoundException for a key never subscribed. ProcessObsStateData's catch logs
-        /// that exception, and the rest of that event's entries are skipped.
+        /// throws KeyNotFoundException for a key never subscribed. ProcessObsStateData logs that
+        /// exception for the entry, and the remaining entries still run.
         /// </summary>
         private Dictionary<ObservationSubscriptionKey, List<ObservationSubscriptionSourceAndItsDelegate>> m_ObservationsSubscribedTo;	
 
@@ -93,6 +93,12 @@ namespace Ixmebex.DAT
 		/// ExportData. CancelDataRetrieval walks the whole list, and entries are never removed.
 		/// </summary>
 		List<DataObjectUID> m_ActiveObservationSubscriptions = new List<DataObjectUID>();
+
+		/// <summary>
+		/// The exporter that started each export, at the same index as its UID in
+		/// m_ActiveObservationSubscriptions.
+		/// </summary>
+		List<ObsStateExport> m_ActiveObservationExporters = new List<ObsStateExport>();
 
         /// <summary>
         /// Converts the raw timestamps of logged observations into CommonTime in every typed
@@ -137,8 +143,8 @@ namespace Ixmebex.DAT
         /// <summary>
         /// The exporter that runs retrievals and delivers batches to ProcessObsStateData. It is
         /// built here and replaced by a fresh, rewired instance on every SubscribeTo_Observation
-        /// call, so CancelDataRetrieval and later requests always go through the instance created
-        /// last.
+        /// call, so later requests always go through the instance created last. CancelDataRetrieval
+        /// reaches each export through the exporter that started it.
         /// </summary>
         ObsStateExport m_OSE;
 
@@ -242,15 +248,15 @@ namespace Ixmebex.DAT
 		}
 
         /// <summary>
-        /// Cancels every export started so far through the current exporter. The list is not
-        /// cleared, so a second call passes the same UIDs again.
+        /// Cancels every export started so far through the exporter that started it. The list is
+        /// not cleared, so a second call passes the same UIDs again.
         /// </summary>
         public void CancelDataRetrieval()
         {
             if (m_ActiveObservationSubscriptions != null)
             {
-                foreach (DataObjectUID duid in m_ActiveObservationSubscriptions)
-                    m_OSE.CancelExport(duid);
+                for (int i = 0; i < m_ActiveObservationSubscriptions.Count; i++)
+                    m_ActiveObservationExporters[i].CancelExport(m_ActiveObservationSubscriptions[i]);
             }
             
          
@@ -684,6 +690,7 @@ namespace Ixmebex.DAT
                                     rnl.DataTypeRetrieval = eDataTypeRetrieval.Raw;
                                     rnl.From = new CommonTime(m_EarliestTime);
                                     rnl.To = new CommonTime(m_LatestTime);
+                                    rnl.OrderOfDecimation = m_OrderOfDecimation;
 
                                     List<string> lFields = new List<string> { "SourceUID", "SourceUIDType", "ParentUID", "ParentUIDType", "Y", "YValid" };
                                     rnl.Fields = lFields;
@@ -817,7 +824,10 @@ namespace Ixmebex.DAT
                         // Starts the export and keeps its UID so that CancelDataRetrieval can
                         // reach it.
                         if (isvalid)
+                        {
                             m_ActiveObservationSubscriptions.Add(m_OSE.ExportData(null));
+                            m_ActiveObservationExporters.Add(m_OSE);
+                        }
                     }
                     else if (oss.ObservationType == EObservationType.EObservationType_Heading || oss.ObservationType == EObservationType.EObservationType_Attitude || 
                         oss.ObservationType == EObservationType.EObservationType_Heading_Pitch_Roll || oss.ObservationType == EObservationType.EObservationType_Depth ||
@@ -1036,7 +1046,10 @@ namespace Ixmebex.DAT
                         // subscription below is made whenever a filter manager exists, even when
                         // nothing was queued.
                         if (isvalid)
+                        {
                             m_ActiveObservationSubscriptions.Add(m_OSE.ExportData(null));
+                            m_ActiveObservationExporters.Add(m_OSE);
+                        }
 
                         if (m_FilterManager != null)
                             m_FilterManager.SubscribeTo_ReferenceFrameAttitudeChanged(VehicleObservationsHandler, lMaxDataRateMs, oss.ObservationSourceUID, "LiveGraphToolSubscriptionProxy.VehicleObservationsHandler(2)");
@@ -1340,7 +1353,10 @@ namespace Ixmebex.DAT
                     // Device subscriptions start their export here, under the same rule as the
                     // other branches: only when a request was queued.
                     if (isvalid)
+                    {
                         m_ActiveObservationSubscriptions.Add(m_OSE.ExportData(null));
+                        m_ActiveObservationExporters.Add(m_OSE);
+                    }
                 }
 
                 // Every first subscription to a key ends here, whether or not a request was
@@ -1761,7 +1777,7 @@ namespace Ixmebex.DAT
                             }
                             else if (subscriptionSource.ObservationSubType == EObservationSubType.EObservationSubType_HorizontalPosSD && m_LastHorizPosSDTime < ct)
                             {
-                                m_LastHDOPTime = ct;
+                                m_LastHorizPosSDTime = ct;
                                 subscriber.ObservationDataEvent(this, new ObservationDataEventArgs(subscriptionSource, ct, latLongObs.HorizontalPositionSD));
                             }
                         }
@@ -1880,13 +1896,10 @@ namespace Ixmebex.DAT
 
                     if (e != null && e.Data != null && e != null && e.Data != null)
                     {
-                        // The inner loop walks every entry on each of the Count passes, so with
-                        // three entries each entry is handed to its handler three times. Paths
-                        // that check a last-sent time forward it only on the first pass.
-                        for (int i = 0; i < e.Data.Count; i++)
-                        {
                             foreach (KeyValuePair<string, ILoggerDataItem> kvp in e.Data)
                             {
+                                try
+                                {
                                 IDataItem data = kvp.Value.DataItem;
                                 // Matching uses the simple class name, so a class with another
                                 // name that implements the same interface is not routed.
@@ -1990,8 +2003,13 @@ namespace Ixmebex.DAT
                                         TemperatureHandler(tobs, tobs.SourceUID as ReferenceFrameUID, EObservationType.EObservationType_Temperature, EObservationSubType.EObservationSubType_Temperature);
 
                                 }
+                                }
+                                catch (Exception entryEx)
+                                {
+                                    // An entry that fails is logged, and the next entry still runs.
+                                    Ixmebex.Helpers.WindowsEvent.Log(entryEx, "[AGTSP]:ProcessObsStateData thrown an exception.", 51652);
+                                }
                             }
-                        }
                     }
                                         
                     // On completion, every last-sent time goes back to MinValue, so a later
