@@ -29,8 +29,8 @@ namespace Ixmebex.UIControls
         //All measurements in pixels.
         private int m_InitialBlobWidth = 1;
         /// <summary>
-        /// Full width an epoch grows to; the column count and the mouse hit-test also divide by
-        /// this value.
+        /// Full width an epoch grows to; the column count divides by this value, and the mouse
+        /// hit-test by this value plus the 1-pixel gap between columns.
         /// </summary>
         private int m_FinalBlobWidth = 17;
         private readonly Timer m_Timer = new Timer();
@@ -243,15 +243,14 @@ namespace Ixmebex.UIControls
         public void MouseMove(int eX, int eY)
         {
             bool bMouseOverSomething = false;
-            int nm = GetMaxNumberOfRectanglesPossible();
             int numberOfBlobsDown = (eY / (m_BlobHeight + 1)) + 1;
             // Work out how many epochs to the right are available.
-            int numberOfBlobsRight = nm - (eX / m_FinalBlobWidth);
+            int numberOfBlobsRight = eX < Bounds.Right - m_TextWidth ? (Bounds.Right - m_TextWidth - eX) / (m_FinalBlobWidth + 1) + 1 : 0;
             if (numberOfBlobsRight > 0)
             {
-                // The row is counted 1-based from the 7-pixel pitch and columns from the right:
-                // with 21 columns and eX = 340, 340 / 17 = 20 leaves 1, which maps to the newest
-                // epoch at Count - 1.
+                // The row is counted 1-based from the 7-pixel pitch and columns from the right at
+                // an 18-pixel pitch: with the label strip at 355 and eX = 340, 15 / 18 = 0 gives 1,
+                // which maps to the newest epoch at Count - 1.
                 int groupReplyEpochIndex = m_groupReplyEpoches.Count - numberOfBlobsRight;
                 if (groupReplyEpochIndex >= 0)
                 {
