@@ -316,7 +316,8 @@ namespace Ixmebex.UI
             {
               try
               {
-                System.IO.Directory.Delete(s, true);
+                if (System.IO.Directory.Exists(s))
+                  System.IO.Directory.Delete(s, true);
               }
               catch (Exception)
               {
@@ -347,7 +348,8 @@ namespace Ixmebex.UI
             {
               try
               {
-                System.IO.Directory.Delete(s, true);
+                if (System.IO.Directory.Exists(s))
+                  System.IO.Directory.Delete(s, true);
               }
               catch (Exception)
               {
