@@ -268,6 +268,7 @@ namespace Ixmebex.WpfControls
     {      
       // Passing true for handledEventsToo makes the handler run even when an element inside the
       // table has already marked the wheel event handled.
+      m_WpfTable.RemoveHandler(UIElement.MouseWheelEvent, new RoutedEventHandler(LocalMouseWheelHandler));
       m_WpfTable.AddHandler(UIElement.MouseWheelEvent, new RoutedEventHandler(LocalMouseWheelHandler), true);            
     }
     
