@@ -80,8 +80,8 @@ namespace Ixmebex.UITools
 		{
 			int xPos			= Y_AXIS_MARGIN;
 			int yPos			= 0;
-			// e.g. width 210 gives 20 px per segment.
-			int xSegmentSize	= (width - NUMBER_CHANNEL_SEGMENTS)/NUMBER_CHANNEL_SEGMENTS;	// account for margin
+			// e.g. width 215 gives 20 px per segment.
+			int xSegmentSize	= (width - Y_AXIS_MARGIN)/NUMBER_CHANNEL_SEGMENTS;	// account for margin
 			int gapSize = 0;
 			if (axisObs.Count > 0)
 			{
@@ -148,6 +148,7 @@ namespace Ixmebex.UITools
 			g.TranslateTransform(size.Width, size.Height);
 			g.RotateTransform(180);
 			g.DrawString(axisDescription, font, brushText, rectText, stringFormat);
+			stringFormat.Dispose();
 			// Needed because the drag prompt is drawn next with the same Graphics and would
 			// otherwise be rotated too.
 			g.ResetTransform();
@@ -170,7 +171,8 @@ namespace Ixmebex.UITools
 			// The box is grown by a pixel and filled with the background colour to blank the grid
 			// and traces behind the text, then shrunk back to place the text.
 			dropTextRect.Inflate(1, 1);
-			g.FillRectangle(new SolidBrush(ApplicationColours.Scheme.MainBackColor), dropTextRect);
+			using (SolidBrush backBrush = new SolidBrush(ApplicationColours.Scheme.MainBackColor))
+				g.FillRectangle(backBrush, dropTextRect);
 			dropTextRect.Inflate(-1, -1);
 			g.DrawString(dropText, font, brushText, dropTextRect.Location.X, dropTextRect.Location.Y);
 		}
@@ -188,7 +190,8 @@ namespace Ixmebex.UITools
 		{
 			Image axisImage						= new Bitmap(width, height, PixelFormat.Format32bppArgb);
 			Graphics g							= Graphics.FromImage(axisImage);
-			g.FillRectangle(new SolidBrush(ApplicationColours.Scheme.MainBackColor), 0, 0, width, height);
+			using (SolidBrush backBrush = new SolidBrush(ApplicationColours.Scheme.MainBackColor))
+				g.FillRectangle(backBrush, 0, 0, width, height);
 
 			// Draw Axis
 			DrawAxisLines(g, width, height);
@@ -208,6 +211,7 @@ namespace Ixmebex.UITools
 				DrawAxisTypeText(g, width, height, axisType.Description, drawFont, brushText);
 				DrawDragPromptText(g, width, height, textY, drawFont, brushText);
 			}
+			g.Dispose();
 			return axisImage;
 		}
 	}
