@@ -362,6 +362,7 @@ namespace Ixmebex.UITools
 					&&  m_WithRespectToRefUID				== that.m_WithRespectToRefUID
 					&&  m_ObsType							== that.ObservationType
 					&&  m_ObservationName					== that.ObservationName
+					&&  m_SubObservationName				== that.SubObservationName
 					&&  m_YAxisIndex						== that.YAxisIndex);
 			}
 			return false;
@@ -477,6 +478,7 @@ namespace Ixmebex.UITools
 
 				// The label starts with the sub observation name when one is set, and each node
 				// name is then appended in list order after an arrow.
+				m_AcousticNodePath = string.Empty;
 				if (string.IsNullOrEmpty(m_SubObservationName) == false)
 				{
 					m_AcousticNodePath = m_SubObservationName;
