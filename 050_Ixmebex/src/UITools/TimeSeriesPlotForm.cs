@@ -564,6 +564,20 @@ namespace Ixmebex.UITools
                     }
                 }
 
+                // Keep the path-to-channel map in step with the renumbered channels.
+                int removedChannelIndex = m_TravelTimePlottedObservations[index].ChannelIndex;
+                foreach (string key in new List<string>(m_TravelTimeObservationsSubscribedTo.Keys))
+                {
+                    if (m_TravelTimeObservationsSubscribedTo[key] == removedChannelIndex)
+                    {
+                        m_TravelTimeObservationsSubscribedTo.Remove(key);
+                    }
+                    else if (m_TravelTimeObservationsSubscribedTo[key] > removedChannelIndex)
+                    {
+                        m_TravelTimeObservationsSubscribedTo[key] = m_TravelTimeObservationsSubscribedTo[key] - 1;
+                    }
+                }
+
                 // Removed only after renumbering, because the loop above compares against this
                 // entry's channel index.
                 m_TravelTimePlottedObservations.RemoveAt(index);
@@ -1887,7 +1901,7 @@ namespace Ixmebex.UITools
                             // A failure to read the node list is logged and theNodes stays null.
                             try { theNodes = rangeObsEventArgs.RangeObservation.Nodes; }
                             catch (Exception) { WindowsEvent.Log("XXXX nodeList = rangeObsEventArgs.RangeObservation.Nodes"); }
-                            if (theNodes == null) { WindowsEvent.Log("XXXX nodeList == null"); }
+                            if (theNodes == null) { WindowsEvent.Log("XXXX nodeList == null"); continue; }
 
                             // Each resolvable node adds its frame name to the key. Nodes that are
                             // null, lack an ID or have no frame are logged and skipped. For nodes
@@ -3284,7 +3298,7 @@ namespace Ixmebex.UITools
         /// <summary>
         /// Removes the event handlers registered by Subscribe. The device and reference-frame
         /// handlers are removed only when both the manager and the device provider exist. The
-        /// range-observation handlers also need the tracker and its observation manager. The base
+        /// range-observation handlers are removed whenever a hub was stored. The base
         /// UnSubscribe runs afterwards unless one of these calls throws.
         /// </summary>
         public override void UnSubscribe()
@@ -3296,17 +3310,16 @@ namespace Ixmebex.UITools
                     m_UISubscriptionHub.UnSubscribeTo_DeviceInstanceReady(DeviceInstanceReadyHandler);
                     m_UISubscriptionHub.UnSubscribeTo_ReferenceFrameDeleted(ReferenceFrameDeletedHandler);
                     m_UISubscriptionHub.UnSubscribeTo_ReferenceFrameChanged(ReferenceFrameChangedHandler);
-
-                    if ((m_Tracker != null) && (m_Tracker.ObservationManagerInterface != null))
-                    {
-                        m_UISubscriptionHub.UnSubscribeTo_NewRangeObservation(ReceiveNewRangeObservationForTravelTime);
-                        m_UISubscriptionHub.UnSubscribeTo_NewRangeObservation(ReceiveNewRangeObservationForDBV);
-                        m_UISubscriptionHub.UnSubscribeTo_NewRangeObservation(ReceiveNewRangeObservationForSNR);
-                        m_UISubscriptionHub.UnSubscribeTo_NewRangeObservation(ReceiveNewRangeObservationForIFL);
-                        m_UISubscriptionHub.UnSubscribeTo_NewRangeObservation(ReceiveNewRangeObservationForXC);
-                        m_UISubscriptionHub.UnSubscribeTo_NewRangeObservation(ReceiveNewRangeObservationForJxJy);
-                        m_UISubscriptionHub.UnSubscribeTo_NewRangeObservation(ReceiveNewRangeObservationForQJSum);
-                    }
+                }
+                if (m_UISubscriptionHub != null)
+                {
+                    m_UISubscriptionHub.UnSubscribeTo_NewRangeObservation(ReceiveNewRangeObservationForTravelTime);
+                    m_UISubscriptionHub.UnSubscribeTo_NewRangeObservation(ReceiveNewRangeObservationForDBV);
+                    m_UISubscriptionHub.UnSubscribeTo_NewRangeObservation(ReceiveNewRangeObservationForSNR);
+                    m_UISubscriptionHub.UnSubscribeTo_NewRangeObservation(ReceiveNewRangeObservationForIFL);
+                    m_UISubscriptionHub.UnSubscribeTo_NewRangeObservation(ReceiveNewRangeObservationForXC);
+                    m_UISubscriptionHub.UnSubscribeTo_NewRangeObservation(ReceiveNewRangeObservationForJxJy);
+                    m_UISubscriptionHub.UnSubscribeTo_NewRangeObservation(ReceiveNewRangeObservationForQJSum);
                 }
                 base.UnSubscribe();
             }
