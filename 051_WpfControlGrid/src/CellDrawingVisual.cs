@@ -160,9 +160,9 @@ namespace WpfControlGrid
                                 foreBrush, VisualTreeHelper.GetDpi(this).PixelsPerDip);
 
             var formattedRect = WinformUtils.ConvertDIUToPixels(new Size(formattedText.Width, formattedText.Height));
-            // Centred across the cell using the converted width, and placed three units below the
+            // Centred across the cell using the text width, and placed three units below the
             // inset top.
-            var pt = new Point(rc.Left + (rc.Width - formattedRect.Width) / 2, rc.Top + 3);
+            var pt = new Point(rc.Left + (rc.Width - formattedText.Width) / 2, rc.Top + 3);
             dc.DrawText(formattedText, pt);
 
             // Only these four states get the extra state label and beacon tag. The tag reads
@@ -182,8 +182,8 @@ namespace WpfControlGrid
 
                 var stateRect = WinformUtils.ConvertDIUToPixels(new Size(formattedState.Width, formattedState.Height));
                 // Centred both ways, one unit below the exact centre; the vertical offset uses the
-                // unconverted text height, while the horizontal offset uses the converted width.
-                var ptState = new Point(rc.Left + (rc.Width - stateRect.Width) / 2, (double)(1 + rc.Top + (rc.Height - formattedState.Height) / 2)); //hook state
+                // unconverted text height, and the horizontal offset uses the unconverted width.
+                var ptState = new Point(rc.Left + (rc.Width - formattedState.Width) / 2, (double)(1 + rc.Top + (rc.Height - formattedState.Height) / 2)); //hook state
                 dc.DrawText(formattedState, ptState);
 
                 // first beacon assigned? --- really it will just be the user assigned type, or the internal beacon list
@@ -208,7 +208,7 @@ namespace WpfControlGrid
                 var beaconRect = WinformUtils.ConvertDIUToPixels(new Size(formattedBeacon.Width, formattedBeacon.Height));
                 // The tag is drawn at a fixed size of 8, three units above the inset bottom,
                 // whatever the host's font size.
-                var ptBeacon = new Point(rc.Left + (rc.Width - beaconRect.Width) / 2, rc.Bottom - 3 - formattedBeacon.Height); //  beacon type
+                var ptBeacon = new Point(rc.Left + (rc.Width - formattedBeacon.Width) / 2, rc.Bottom - 3 - formattedBeacon.Height); //  beacon type
                 dc.DrawText(formattedBeacon, ptBeacon);
             }
             // Close commits the new drawing; until then the visual keeps showing its earlier
