@@ -52,8 +52,8 @@ namespace WpfControlGrid
                 for (int xx = 0; xx <= m_VisualHost.RowCount; xx++)
                 {
                     int YY = (int)(xx * m_VisualHost.RowHeight);
-                    Point ptLeft = new Point(0.0 + halfPenOffset, YY + round_value);
-                    Point ptRight = new Point(boundaryBox.Right + halfPenOffset, YY + round_value);
+                    Point ptLeft = new Point(0.0 + round_value, YY + halfPenOffset);
+                    Point ptRight = new Point(boundaryBox.Right + round_value, YY + halfPenOffset);
 
                     // get the border lines to be solid
                     Pen pen = (xx == 0) || (xx == m_VisualHost.RowCount) ? norm_pen : thin_pen;
