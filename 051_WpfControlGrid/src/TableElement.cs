@@ -178,7 +178,7 @@ namespace WpfControlGrid
                     m_ActiveDataComboBox.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
 
                     m_ActiveDataComboBox.Margin = new Thickness(cellRect.Left + 2, cellRect.Top + 2,
-                                                                cellRect.Right - 2, cellRect.Bottom - 2);
+                                                                0, 0);
                     m_ActiveDataComboBox.IsDropDownOpen = true;
                     m_ActiveDataComboBox.SetValue(System.Windows.Controls.Panel.ZIndexProperty, 0);
                     List<Object> comboItems = new List<Object>();
