@@ -35,7 +35,8 @@ namespace WpfControlGrid
 
         public string ProductType { get; set; }
 
-        public bool HideMinimizeButton { get; set; }
+        // True by default: the dialog is shown modal and has no minimize button unless cleared.
+        public bool HideMinimizeButton { get; set; } = true;
 
         public bool HideMaximizeButton { get; set; }
 
@@ -56,7 +57,14 @@ namespace WpfControlGrid
         /// </summary>
         void WpfNAVInterrogateReplyWindow_SourceInitialized(object sender, EventArgs e)
         {
-            WindowExtensions.HideMinimizeButton(this);
+            if (HideMinimizeButton)
+            {
+                WindowExtensions.HideMinimizeButton(this);
+            }
+            if (HideMaximizeButton)
+            {
+                WindowExtensions.HideMaximizeButton(this);
+            }
         }
 
         #endregion
