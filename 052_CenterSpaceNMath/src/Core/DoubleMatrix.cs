@@ -406,7 +406,20 @@ namespace CenterSpace.NMath.Core
 
         public string ToTabDelimited()
         {
-            return ToString();
+            if (m_matrix == null)
+                return string.Empty;
+            System.Text.StringBuilder sb = new System.Text.StringBuilder();
+            for (int i = 0; i < m_matrix.RowCount; i++)
+            {
+                for (int j = 0; j < m_matrix.ColumnCount; j++)
+                {
+                    if (j > 0)
+                        sb.Append('\t');
+                    sb.Append(m_matrix[i, j]);
+                }
+                sb.AppendLine();
+            }
+            return sb.ToString();
         }
 
         /// <summary>
