@@ -307,7 +307,7 @@ namespace CenterSpace.NMath.Core
         /// </summary>
         public virtual string ToString(String sFormat)
         {
-            return this.m_vector.ToString(null, null);
+            return this.m_vector.ToString(sFormat, null);
         }
 
         public virtual void GetObjectData(SerializationInfo si,
