@@ -206,9 +206,9 @@ namespace CEFViewer
                             {
                                 m_Server = sLastSelectedServer.Replace("localhost", ".");
                             }
-                            else if (sLastSelectedServer.Contains(Environment.MachineName.ToString()))
+                            else if (sLastSelectedServer.StartsWith(Environment.MachineName.ToString() + "\\", StringComparison.Ordinal))
                             {
-                                m_Server = sLastSelectedServer.Replace(Environment.MachineName.ToString(), ".");
+                                m_Server = "." + sLastSelectedServer.Substring(Environment.MachineName.ToString().Length);
                             }
                             else
                             {
@@ -867,6 +867,7 @@ namespace CEFViewer
         private bool ListCEFFileContents(String sZipFile)
         {
             bool bReturnResult  = true;
+            ZipInputStream    zipInputStream  = null;
 
             try
             {
@@ -875,7 +876,7 @@ namespace CEFViewer
                 CEFContentsTV.Nodes.Clear();
                 CEFContentsLB.Items.Clear();
 
-                ZipInputStream    zipInputStream  = new ZipInputStream(File.OpenRead(sZipFile));
+                zipInputStream  = new ZipInputStream(File.OpenRead(sZipFile));
                 ZipEntry          zipEntry;
                 // GetNextEntry skips any unread data of the previous entry, so only names are read
                 // here and no file content is decompressed.
@@ -900,6 +901,10 @@ namespace CEFViewer
             catch (Exception e)
             {
                 bReturnResult = false;
+                if (zipInputStream != null)
+                {
+                    zipInputStream.Close();
+                }
             }
 
             return bReturnResult;
@@ -1294,9 +1299,9 @@ namespace CEFViewer
         }
 
         /// <summary>
-        /// Accepts an entry when its name equals a selected string, or when it starts with one. For
-        /// example, a selected tree folder "Jobs\Site1" accepts "Jobs\Site1\a.djf". Both tests are
-        /// case-sensitive. Null or empty input returns false.
+        /// Accepts an entry when its name equals a selected string, or when it lies inside one as a
+        /// folder. For example, a selected tree folder "Jobs\Site1" accepts "Jobs\Site1\a.djf" but
+        /// not "Jobs\Site10\a.djf". Both tests are case-sensitive. Null or empty input returns false.
         /// </summary>
         private bool IsFileSelected(List<string> FilesSelected, string sFileName)
         {
@@ -1315,7 +1320,7 @@ namespace CEFViewer
                 {
                     foreach (string theFilesSelected in FilesSelected)
                     {
-                        if (sFileName.IndexOf(theFilesSelected) == 0)
+                        if ((sFileName.IndexOf(theFilesSelected) == 0) && (theFilesSelected.EndsWith("\\") || sFileName.StartsWith(theFilesSelected + "\\")))
                         {
                             bIsFileSelected = true;
                             break;
@@ -1364,7 +1369,10 @@ namespace CEFViewer
                         // search runs on the original casing.
                         int iIndexOf    = sFile.LastIndexOf("\\") + 1;
                         int iLength     = sFile.LastIndexOf("_backup.") - iIndexOf;
-                        DatabaseFiles.Add(sFile.Substring(iIndexOf, iLength));
+                        if (iLength >= 0)
+                        {
+                            DatabaseFiles.Add(sFile.Substring(iIndexOf, iLength));
+                        }
                     }
                     else if (sFileToTest.IndexOf(".mdf") > 0)
                     {
@@ -1373,7 +1381,10 @@ namespace CEFViewer
                         // data file for the same database both add the name, so it can appear
                         // twice.
                         int iLength     = sFile.LastIndexOf("_Data.") - iIndexOf;
-                        DatabaseFiles.Add(sFile.Substring(iIndexOf, iLength));
+                        if (iLength >= 0)
+                        {
+                            DatabaseFiles.Add(sFile.Substring(iIndexOf, iLength));
+                        }
                     }
                     else if (sFileToTest.IndexOf("calibrationevents") > 0 && sFileToTest.IndexOf(".csv") > 0)
                     {
@@ -1421,10 +1432,10 @@ namespace CEFViewer
             // Remember to also save (unzip) the files in path ...\Jobs...
             int iTotalFilesUnzipped     = UnZipFiles(sZipFileName, sUnZipToFolder, false, FilesSelectedForDJF);
             // Job-folder siblings are flattened into the same folder as the job file.
-            iTotalFilesUnzipped         += UnZipFiles(sZipFileName, sUnZipToFolder, false, FilesSelectedForDJB);
+            iTotalFilesUnzipped         += (FilesSelectedForDJB.Count > 0) ? UnZipFiles(sZipFileName, sUnZipToFolder, false, FilesSelectedForDJB) : 0;
             // Log files are flattened into a LogFiles subfolder, which UnZipFiles creates when it
             // is missing.
-            iTotalFilesUnzipped         += UnZipFiles(sZipFileName, sFilesSelectedForDJLogPath, false, FilesSelectedForDJLog);
+            iTotalFilesUnzipped         += (FilesSelectedForDJLog.Count > 0) ? UnZipFiles(sZipFileName, sFilesSelectedForDJLogPath, false, FilesSelectedForDJLog) : 0;
 
             // Restore and job rewrite run only when at least one file was written.
             if (iTotalFilesUnzipped > 0)
@@ -1611,8 +1622,9 @@ namespace CEFViewer
         /// <summary>
         /// Takes the first flat-list name containing "\jobs\" (any case) and splits it on the
         /// sPathSign and sJobsSign markers. For example, "...\&lt;marker&gt;\App\Jobs\Site1\a.djf"
-        /// gives app "App" and job "Site1". The two markers are searched case-sensitively on the
-        /// original text. Both outputs stay empty when no name contains "\jobs\".
+        /// gives app "App" and job "Site1". The two markers are searched ignoring case, and a name
+        /// with no folder below "\Jobs\" is passed over. Both outputs stay empty when no name
+        /// contains "\jobs\" with a folder below it.
         /// </summary>
         private void DetermineAppTypeAndJobNameFromJobPath(out string sAppName, out string sJobName)
         {
@@ -1629,8 +1641,8 @@ namespace CEFViewer
 
                     // Break string by '\Ixmebex\' and '\Jobs\'
                     //
-                    int    iIndexOfFirstPath            = sFileToTest.IndexOf(sPathSign) + sPathSign.Length;
-                    int    iIndexOfSecondPath           = sFileToTest.IndexOf(sJobsSign);
+                    int    iIndexOfFirstPath            = sFileToTest.IndexOf(sPathSign, StringComparison.OrdinalIgnoreCase) + sPathSign.Length;
+                    int    iIndexOfSecondPath           = sFileToTest.IndexOf(sJobsSign, StringComparison.OrdinalIgnoreCase);
                     int    iIndexOfEndPath              = iIndexOfSecondPath + sJobsSign.Length;
                     
                     // The app part is the text between the end of the first marker and the start
@@ -1640,6 +1652,10 @@ namespace CEFViewer
                     // If there is another back slash the the file name ends there
                     //
                     int    iEndPath                     = sFileToTest.IndexOf('\\', iIndexOfEndPath);
+                    if (iEndPath < 0)
+                    {
+                        continue;
+                    }
 
                     sAppName                            = sFileToTest.Substring(iIndexOfFirstPath, iLengthOfAppPart);
                     sJobName                            = sFileToTest.Substring(iIndexOfEndPath, (iEndPath - iIndexOfEndPath));
