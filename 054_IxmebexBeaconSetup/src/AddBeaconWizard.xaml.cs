@@ -129,13 +129,17 @@ namespace Ixmebex.BeaconSetup
                         // Parsed with the invariant culture, so a stored "25.5" reads the same
                         // under any regional setting. A value below the product minimum is raised
                         // to that minimum; for example, a stored 0 becomes the minimum.
-                        double fDefaultOperatingRange = double.Parse(
+                        double fDefaultOperatingRange;
+                        if (double.TryParse(
                             oSerializer.GetSettingsData("Job", "DefaultOperatingDepthMetres"), 
-                            System.Globalization.CultureInfo.InvariantCulture);
-                        if (fDefaultOperatingRange < ProductSettings.GetMinimumOperatingRangePossible())
-                            fDefaultOperatingRange = ProductSettings.GetMinimumOperatingRangePossible();
+                            System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands,
+                            System.Globalization.CultureInfo.InvariantCulture, out fDefaultOperatingRange))
+                        {
+                            if (fDefaultOperatingRange < ProductSettings.GetMinimumOperatingRangePossible())
+                                fDefaultOperatingRange = ProductSettings.GetMinimumOperatingRangePossible();
 
-                        m_BeaconSetupInformation.OperatingRange = fDefaultOperatingRange;
+                            m_BeaconSetupInformation.OperatingRange = fDefaultOperatingRange;
+                        }
                     }
                 }
 
@@ -457,7 +461,7 @@ namespace Ixmebex.BeaconSetup
             }
             else
             {
-                m_TerminologyWindow.BringIntoView();
+                m_TerminologyWindow.Activate();
             }
         }
 
