@@ -433,7 +433,7 @@ namespace Ixmebex.BeaconSetup
 
 				s_DirectionalWRTImage = new BitmapImage();
 				s_DirectionalWRTImage.BeginInit();
-				s_DirectionalWRTImage.UriSource = new Uri(s_ImageURIbase + "WRT6_6000_Dir_200_S.png");
+				s_DirectionalWRTImage.UriSource = new Uri(s_ImageURIbase + "WRT6_Dir_200_S.png");
 				s_DirectionalWRTImage.EndInit();
 
 				s_DirectionalPGT6Image = new BitmapImage();
