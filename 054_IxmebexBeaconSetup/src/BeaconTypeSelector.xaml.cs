@@ -106,6 +106,7 @@ namespace Ixmebex.BeaconSetup
 				}
 
 				this.m_StackPanel.Children.Clear();
+				this.m_SelectedItem = null;
 			}
 			catch (Exception ex)
 			{
