@@ -288,7 +288,7 @@ namespace Ixmebex.UI
       //////////////////////////////////////////////////////////////
       // Scale graph.
       //////////////////////////////////////////////////////////////
-      m_chart.ViewXY.YAxes[0].SetRange( highestY, lowestY + ( ( lowestY - highestY ) * 0.05 ) ) ;
+      m_chart.ViewXY.YAxes[0].SetRange( 0, lowestY + ( lowestY * 0.05 ) ) ;
       // The X range is fixed and does not use the computed X bounds.
       m_chart.ViewXY.XAxes[0].SetRange( 1000, 1020 ) ;
 
@@ -369,6 +369,7 @@ namespace Ixmebex.UI
         // The chart is saved at its current on-screen size, with each dimension truncated to whole
         // pixels.
         m_chart.SaveToStream( stream, TargetImageFormat.Bmp, options, (int)m_chart.ActualWidth, (int)m_chart.ActualHeight, true ) ;
+        stream.Position = 0 ;
 
         // The stream is not disposed: a GDI+ Bitmap built from a stream needs that stream for its
         // whole lifetime. The caller owns the returned bitmap.
