@@ -213,7 +213,7 @@ namespace Ixmebex.UITools
                     {
                         if (!(ea is DeviceInstanceAddedEventArgs eventArgs))
                         {
-                            return;
+                            continue;
                         }
 
                         // if the new device is a comms device then add it to the device combo list
