@@ -118,7 +118,6 @@ namespace Ixmebex
                     m_bSevereTripHasOccurred = true;
                     m_RestartDownCountLabel.Visible = true;
                     m_GeneralDescriptionLabel.ForeColor = System.Drawing.Color.Yellow;
-                    m_RestartDownCountLabel.Text = m_ProductName + " will automatically restart in:     " + m_nDownCountSeconds.ToString() + " secs";
                     m_RestartDownCountLabel.ForeColor = System.Drawing.Color.Yellow;
                     m_Icon.Visible = true;
 
@@ -130,6 +129,7 @@ namespace Ixmebex
                         m_nDownCountSeconds = AutomaticRestartPeriodSeconds;
                         m_Timer.Start();
                     }
+                    m_RestartDownCountLabel.Text = m_ProductName + " will automatically restart in:     " + m_nDownCountSeconds.ToString() + " secs";
 
                     m_GeneralDescription = m_ProductName + " is very low on resources and needs to restart immediately.";
 
@@ -334,6 +334,7 @@ namespace Ixmebex
                 {
                     // We ran out of time to decide if we want to restart or not, so we automatically restart
                     WindowsEvent.Log("TIMEOUT ACTION: " + m_ThisProcessName + ":  Timer expiry for automatic restart.", EventLogEntryType.Warning);
+                    PlayAlarmSound(false);
                     Restart();
                 }
         }
@@ -408,7 +409,8 @@ namespace Ixmebex
                     }
                     catch
                     {
-                        // Do nothing if this exception has occurred
+                        // Only release the process handle if this exception has occurred
+                        process.Close();
                     }
                 }
             }
