@@ -62,13 +62,15 @@ namespace Ixmebex.SystemManager
         public static ProcessRestartInfo Load( string path )
         {
             ProcessRestartInfo ret_val = null;
+            StreamReader sr = null;
+            XmlTextReader reader = null;
 
             try
             {
                 if ( File.Exists( path ) == true )
                 {
-                    var sr = new StreamReader( path );
-                    var reader = new XmlTextReader( sr );
+                    sr = new StreamReader( path );
+                    reader = new XmlTextReader( sr );
                     // A null resolver stops external DTDs and entities from being fetched while
                     // reading.
                     reader.XmlResolver = null;
@@ -100,6 +102,17 @@ namespace Ixmebex.SystemManager
             {
                 WindowsEvent.Log( e, "ProcessRestartInfo.Load() exception" );
                 ret_val = null;
+            }
+            finally
+            {
+                if ( reader != null )
+                {
+                    reader.Close();
+                }
+                if ( sr != null )
+                {
+                    sr.Close();
+                }
             }
             return ret_val;
         }
