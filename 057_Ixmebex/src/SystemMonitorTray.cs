@@ -54,8 +54,8 @@ namespace Ixmebex
                 WindowsEvent.Log( $"{m_ThisProcessName}: Starting.", EventLogEntryType.Information );
 
                 // This must run before the tray icon is created, so that only the surviving
-                // instance ever shows one; an exception from Kill ends this call and lands in the
-                // catch below, skipping tray and monitor setup.
+                // instance ever shows one; a copy that cannot be killed is logged and skipped, so
+                // tray and monitor setup still run.
                 CheckAndKillOldInstancesOfThisProcess();
 
                 InitializeSystemTray();
@@ -98,8 +98,15 @@ namespace Ixmebex
                         // Every other match is killed whatever its start time, so the copy
                         // launched last, this one, is the survivor; WaitForExit makes it carry on
                         // only once each old copy is gone.
-                        p.Kill();
-                        p.WaitForExit();
+                        try
+                        {
+                            p.Kill();
+                            p.WaitForExit();
+                        }
+                        catch ( Exception ex )
+                        {
+                            WindowsEvent.Log( ex, m_ThisProcessName + " : could not end an older instance of " + m_FriendlyName );
+                        }
                     }
                 }
 
