@@ -60,7 +60,7 @@ namespace Ixmebex.Filters
             {
                 hash = m_referenceFrameUID.GetHashCode();
             }
-            return hash ^ m_headingUpdated.GetHashCode() ^ (m_headingUpdated.GetHashCode() << 1);
+            return hash ^ m_positionUpdated.GetHashCode() ^ (m_headingUpdated.GetHashCode() << 1);
         }
     }
 }
