@@ -162,7 +162,7 @@ namespace Ixmebex.Filters
                 }
 
 
-                if (trackerobs.HeadingObs != null)
+                if (trackerobs?.HeadingObs != null)
                 {
                     // The heading is cloned and reattributed the same way as the grid position, so
                     // the tracker's own heading observation is left unchanged.
@@ -410,7 +410,7 @@ namespace Ixmebex.Filters
             if (!m_PositionUpdateDelegates.TryGetValue(referenceFrameUID, out l))
             {
                 l = new List<PositionUpdateBaseInfo>();
-                m_PositionUpdateDelegates.Add(referenceFrameUID, l);
+                l = m_PositionUpdateDelegates.GetOrAdd(referenceFrameUID, l);
             }
 
             // No duplicate check is made, so subscribing twice adds two entries; a matching
@@ -472,7 +472,7 @@ namespace Ixmebex.Filters
             if (!m_PositionUpdateDelegates.TryGetValue(referenceFrameUID, out l))
             {
                 l = new List<PositionUpdateBaseInfo>();
-                m_PositionUpdateDelegates.Add(referenceFrameUID, l);
+                l = m_PositionUpdateDelegates.GetOrAdd(referenceFrameUID, l);
             }
 
             l.Add(pud);
