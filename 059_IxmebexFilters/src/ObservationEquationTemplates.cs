@@ -16,7 +16,7 @@ namespace Ixmebex.Filters
         public ObservationEquationTemplates()
         {
             // A symbol's index is its slot in ObservationEquation2.Arguments, which holds 45
-            // values, so indices run from 0 to 44; indices 17 to 20 get no symbol here.
+            // values, so indices run from 0 to 44.
             SymbolNode vesselX = new SymbolNode("vesselX", 0);
             SymbolNode vesselY = new SymbolNode("vesselY", 1);
             SymbolNode vesselZ = new SymbolNode("vesselZ", 2);
@@ -34,13 +34,11 @@ namespace Ixmebex.Filters
             SymbolNode beaconVelocityX = new SymbolNode("beaconVelocityX", 14);
             SymbolNode beaconVelocityY = new SymbolNode("beaconVelocityY", 15);
             SymbolNode beaconVelocityZ = new SymbolNode("beaconVelocityZ", 16);
-            // The remote symbols are the beacon symbols themselves, so remote and beacon geometry
-            // read and differentiate the same slots 4 to 7, and the derivative for remoteX is the
-            // one for beaconX.
-            SymbolNode remoteX = beaconX;
-            SymbolNode remoteY = beaconY;
-            SymbolNode remoteZ = beaconZ;
-            SymbolNode remoteHeading = beaconHeading;
+            // The remote symbols have their own slots 17 to 20, apart from the beacon slots 4 to 7.
+            SymbolNode remoteX = new SymbolNode("remoteX", 17);
+            SymbolNode remoteY = new SymbolNode("remoteY", 18);
+            SymbolNode remoteZ = new SymbolNode("remoteZ", 19);
+            SymbolNode remoteHeading = new SymbolNode("remoteHeading", 20);
             SymbolNode leverArmErrorX = new SymbolNode("leverArmErrorX", 21);
             SymbolNode leverArmErrorY = new SymbolNode("leverArmErrorY", 22);
             SymbolNode leverArmErrorZ = new SymbolNode("leverArmErrorZ", 23);
@@ -131,11 +129,11 @@ namespace Ixmebex.Filters
             // 300 at 1500 and a beacon leg of 1500 at 1500 give 0.2 + 1 + dt4.
             ObservationEquation2 threeNodeRanging = new ObservationEquation2(remoteRange / soundVelocity1 + beaconRange / soundVelocity2 + dt4);
             // Each symbol listed must occur in the expression, or AddDerivatives throws. Each may
-            // appear only once, because derivatives are keyed by symbol index; the beacon symbols
-            // also cover the remote position.
+            // appear only once, because derivatives are keyed by symbol index.
             threeNodeRanging.AddDerivatives(
                 vesselX, vesselY, vesselZ, vesselHeading,
                 beaconX, beaconY, beaconZ, beaconHeading,
+                remoteX, remoteY, remoteZ, remoteHeading,
                 leverArmErrorX, leverArmErrorY, leverArmErrorZ,
                 remoteVelocityX, remoteVelocityY, remoteVelocityZ,
                 vesselVelocityX, vesselVelocityY, vesselVelocityZ,
@@ -198,7 +196,7 @@ namespace Ixmebex.Filters
 
             #region Remote USBL direction models
 
-            // The remote direction models depend on the vessel and on the remote (beacon) slots,
+            // The remote direction models depend on the vessel and on the remote slots,
             // but not on beacon velocity, which does not occur in remoteRange.
             SymbolNode[] remoteDerivatives =
             {
