@@ -1778,8 +1778,9 @@ public abstract class SingleFilterBase
         for (int node = 0; node < 2; node++)
         {
             nodeUIDs[node] = rangeObs.Nodes[node].NodeID;
-            // The node name is read without checking that the frame exists.
-            string sNodeName = m_IReferenceFrameManager.GetReferenceFrame(nodeUIDs[node]).GetName();
+            // An unknown node frame is named "Unknown".
+            IReferenceFrame nodeFrame = m_IReferenceFrameManager.GetReferenceFrame(nodeUIDs[node]);
+            string sNodeName = nodeFrame != null ? nodeFrame.GetName() : "Unknown";
             sNodeNames = sNodeNames + "," + sNodeName.Replace(",", "_");
             ReferenceFrameUID topLevel = m_IReferenceFrameManager.GetTopLevelParent(nodeUIDs[node]);
             topNodes[node] = topLevel;
@@ -2060,6 +2061,8 @@ public abstract class SingleFilterBase
                 // constants. Horizontal velocity needs both X and Y valid, and a missing velocity
                 // leaves the previous argument value.
                 ConstantsDictionary velocityConstants = new ConstantsDictionary();
+                // Two-node equations index their symbols node + 1.
+                int symbolOffset = obsEqn.TopNodes.Length == 2 ? 1 : 0;
                 for (int node = 0; node < obsEqn.TopNodes.Length; node++)
                 {
                     if (PrimaryPosVels.TryGetValue(obsEqn.TopNodes[node], out PosVel posVel))
@@ -2069,12 +2072,12 @@ public abstract class SingleFilterBase
                         {
                             if (velObs.XValid && velObs.YValid)
                             {
-                                velocityConstants.Add((int)SymbolIndexer.ve(node), (Node)velObs.X);
-                                velocityConstants.Add((int)SymbolIndexer.vn(node), (Node)velObs.Y);
+                                velocityConstants.Add((int)SymbolIndexer.ve(node + symbolOffset), (Node)velObs.X);
+                                velocityConstants.Add((int)SymbolIndexer.vn(node + symbolOffset), (Node)velObs.Y);
                             }
                             if (velObs.ZValid)
                             {
-                                velocityConstants.Add((int)SymbolIndexer.vz(node), (Node)velObs.Z);
+                                velocityConstants.Add((int)SymbolIndexer.vz(node + symbolOffset), (Node)velObs.Z);
                             }
                         }
                     }
@@ -2280,6 +2283,7 @@ public abstract class SingleFilterBase
                     RemoveReferenceFrameFilterSpecific(i);
                     m_x.RemoveAt(i);
                     m_P.RemoveAt(i, i);
+                    m_StateSquare.RemoveAt(i, i);
                     m_StateInfo.RemoveAt(i);
                 }
             }
