@@ -646,7 +646,8 @@ namespace Ixmebex.Filters
                 }
 
                 // Update all reference frame states.
-                ProcessObservationEquationComponents(ref referenceFrameStates);
+                if (m_FilterRuleUseFilterRules)
+                    ProcessObservationEquationComponents(ref referenceFrameStates);
 
                 // Recorded only after the rules ran; the next cycle propagates from this time.
                 m_lastTimeUpdated = m_LatestObsTime;
