@@ -1198,7 +1198,7 @@ namespace Ixmebex.Filters
             if (!m_PositionUpdateDelegates.TryGetValue(referenceFrameUID, out listValue))
             {
                 listValue = new List<PositionUpdateBaseInfo>();
-                m_PositionUpdateDelegates.Add(referenceFrameUID, listValue);
+                listValue = m_PositionUpdateDelegates.GetOrAdd(referenceFrameUID, listValue);
             }
 
             listValue.Add(posUpdateDelegate);
@@ -1220,7 +1220,7 @@ namespace Ixmebex.Filters
             if (!m_PositionUpdateDelegates.TryGetValue(referenceFrameUID, out listValue))
             {
                 listValue = new List<PositionUpdateBaseInfo>();
-                m_PositionUpdateDelegates.Add(referenceFrameUID, listValue);
+                listValue = m_PositionUpdateDelegates.GetOrAdd(referenceFrameUID, listValue);
             }
 
             listValue.Add(posUpdateQueue);
@@ -1248,7 +1248,7 @@ namespace Ixmebex.Filters
             int count = listValue.RemoveAll(x => x == deleteCriterion);
             if(listValue.Count == 0)
             {
-                m_PositionUpdateDelegates.Remove(referenceFrameUID);
+                m_PositionUpdateDelegates.TryRemove(referenceFrameUID, out listValue);
             }
 
             return true;
@@ -1274,7 +1274,7 @@ namespace Ixmebex.Filters
             listValue.RemoveAll(x => x == deleteCriterion);
             if (listValue.Count == 0)
             {
-                m_PositionUpdateDelegates.Remove(referenceFrameUID);
+                m_PositionUpdateDelegates.TryRemove(referenceFrameUID, out listValue);
             }
 
             return true;
