@@ -118,8 +118,8 @@ namespace Ixmebex.Filters
 		}
 
         /// <summary>
-        /// The WRT frame given here is stored outside the pair, so it appears in ToString and
-        /// GetHashCode but not in Equals.
+        /// The WRT frame given here is stored outside the pair, so it appears in ToString but
+        /// not in Equals or GetHashCode.
         /// </summary>
         public StateInfo(
             ReferenceFrameUID rfuid,
@@ -402,9 +402,9 @@ namespace Ixmebex.Filters
 		/// <returns>The hash code value</returns>
 		public override int GetHashCode()
 		{
-            // Uses 1 for a null pair or a null WRT frame, then XORs the pair hash with the time
-            // order's integer value XORed with the WRT hash. Example: a pair hash h, VELOCITY (1)
-            // and no WRT frame give h ^ (1 ^ 1) = h.
+            // Uses 1 for a null pair, then XORs the pair hash with the time order's integer
+            // value; the WRT frame is left out, as in Equals. Example: a pair hash h and
+            // VELOCITY (1) give h ^ 1.
             int retVal = 1;
 
             if (m_RefFrameStateType != null)
@@ -412,12 +412,7 @@ namespace Ixmebex.Filters
                 retVal = m_RefFrameStateType.GetHashCode();
             }
 
-            int nTmp = 1;
-            if (m_WRTreferenceFrameUID != null)
-            {
-                nTmp = m_WRTreferenceFrameUID.GetHashCode();
-            }
-            retVal ^= (Int32)m_TimeDependency ^ nTmp;
+            retVal ^= (Int32)m_TimeDependency;
 
 			return retVal;
 		}
