@@ -23,16 +23,20 @@ namespace Ixmebex.UIControls
             set { Row(1).Value = value; }
         }
 
+        /// <summary>
+        /// Every page that sets the captions sets PitchLabel to "Roll" and RollLabel to "Pitch":
+        /// PitchLabel is the caption of the roll box and RollLabel that of the pitch box.
+        /// </summary>
         public string PitchLabel
         {
-            get { return GetCaption(0); }
-            set { SetCaption(0, value); }
+            get { return GetCaption(1); }
+            set { SetCaption(1, value); }
         }
 
         public string RollLabel
         {
-            get { return GetCaption(1); }
-            set { SetCaption(1, value); }
+            get { return GetCaption(0); }
+            set { SetCaption(0, value); }
         }
 
         public bool PitchReadOnly
