@@ -1686,9 +1686,9 @@ public abstract class SingleFilterBase
                 constants.Add(24, (Node)(m_LatestObsTime - obsTime).TotalSeconds);
                 constants.Add(25, (Node)outwardTime.TotalSeconds);
                 constants.Add(26, (Node)returnTime.TotalSeconds);
-                // Only nodes 1 and 2 enter the direction equations, so node 0's heading is not
-                // fixed here.
-                for (int node = 1; node < 3; node++)
+                // The beacon-vector equations use nodes 0 and 1 and the USBL equations nodes 1
+                // and 2, so every node's heading is fixed here.
+                for (int node = 0; node < 3; node++)
                 {
                     if (!headingInFilter[node])
                     {
