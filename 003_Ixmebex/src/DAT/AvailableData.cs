@@ -435,9 +435,16 @@ namespace Ixmebex.DAT
                     {
                         List<IRepositoryDetails> repositorieDetails = null;
                         // eAll reads the data, event and calibration event repositories from the
-                        // job file. A missing job file gives null, and that job's entries get no
-                        // ranges from this pass.
-                        repositorieDetails = GetJobRepositoryDetails(job, eLogType.eAllLogs);
+                        // job file. A missing or unreadable job file gives null, and that job's
+                        // entries get no ranges from this pass; the jobs after it still do.
+                        try
+                        {
+                            repositorieDetails = GetJobRepositoryDetails(job, eLogType.eAllLogs);
+                        }
+                        catch (Exception ex)
+                        {
+                            Trace.WriteLine(ex.ToString());
+                        }
                         if (repositorieDetails != null)
                         {
                             // Set some defaults for the times need for this job
@@ -532,9 +539,8 @@ namespace Ixmebex.DAT
                 }
                 catch (Exception ex)
                 {
-                    // An error here, such as a job file that is not well-formed XML, stops the
-                    // range pass for all remaining jobs. Entries not yet reached get no ranges,
-                    // and the history is still returned.
+                    // Any other error here stops the range pass for all remaining jobs. Entries
+                    // not yet reached get no ranges, and the history is still returned.
                     Trace.WriteLine(ex.ToString());
                 }
             }
