@@ -989,8 +989,8 @@ namespace Ixmebex.DAT.DatabaseManager
 			string decimationclause = String.Format("((({0} + this.RecordUID) % {1}) = 0) ", gpos.Count, orderofdecimation);
 			string filterclause = "";
 
-			SqlConnection targetConnection = new SqlConnection(string.Format("Server={0};Database={1};User ID={2};Password={3};Trusted_Connection=False;", m_Server, repository, m_User, m_Password));
-			SqlCommand myCommand = new SqlCommand();
+			using (SqlConnection targetConnection = new SqlConnection(string.Format("Server={0};Database={1};User ID={2};Password={3};Trusted_Connection=False;", m_Server, repository, m_User, m_Password)))
+			using (SqlCommand myCommand = new SqlCommand())
 
 			if (targetConnection != null && myCommand != null)
 			{
@@ -1214,8 +1214,8 @@ namespace Ixmebex.DAT.DatabaseManager
 			List<IDepthObs> depthobs = new List<IDepthObs>();
 			string decimationclause = String.Format("((({0} + RecordUID) % {1}) = 0) ", depthobs.Count, orderofdecimation);
 
-			SqlConnection targetConnection = new SqlConnection(string.Format("Server={0};Database={1};User ID={2};Password={3};Trusted_Connection=False;", m_Server, repository, m_User, m_Password));
-			SqlCommand myCommand = new SqlCommand();
+			using (SqlConnection targetConnection = new SqlConnection(string.Format("Server={0};Database={1};User ID={2};Password={3};Trusted_Connection=False;", m_Server, repository, m_User, m_Password)))
+			using (SqlCommand myCommand = new SqlCommand())
 
 			if (targetConnection != null && myCommand != null)
 			{
@@ -1358,8 +1358,8 @@ namespace Ixmebex.DAT.DatabaseManager
             List<IGPSLatLongObs> latlongobs = new List<IGPSLatLongObs>();
             string decimationclause = String.Format("((({0} + l.RecordUID) % {1}) = 0) ", latlongobs.Count, orderofdecimation);
 
-            SqlConnection targetConnection = new SqlConnection(string.Format("Server={0};Database={1};User ID={2};Password={3};Trusted_Connection=False;", m_Server, repository, m_User, m_Password));
-            SqlCommand myCommand = new SqlCommand();
+            using (SqlConnection targetConnection = new SqlConnection(string.Format("Server={0};Database={1};User ID={2};Password={3};Trusted_Connection=False;", m_Server, repository, m_User, m_Password)))
+            using (SqlCommand myCommand = new SqlCommand())
 
             if (targetConnection != null && myCommand != null)
             {
@@ -1613,8 +1613,8 @@ namespace Ixmebex.DAT.DatabaseManager
             // this does grab from tables we are interested in
             string decimationclause = String.Format("((({0} + RecordUID) % {1}) = 0) ", obsvalid.Count, orderofdecimation);
 
-            SqlConnection targetConnection = new SqlConnection(string.Format("Server={0};Database={1};User ID={2};Password={3};Trusted_Connection=False;", m_Server, repository, m_User, m_Password));
-            SqlCommand myCommand = new SqlCommand();
+            using (SqlConnection targetConnection = new SqlConnection(string.Format("Server={0};Database={1};User ID={2};Password={3};Trusted_Connection=False;", m_Server, repository, m_User, m_Password)))
+            using (SqlCommand myCommand = new SqlCommand())
 
             if (targetConnection != null && myCommand != null)
             {
