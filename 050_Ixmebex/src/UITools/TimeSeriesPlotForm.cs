@@ -565,18 +565,7 @@ namespace Ixmebex.UITools
                 }
 
                 // Keep the path-to-channel map in step with the renumbered channels.
-                int removedChannelIndex = m_TravelTimePlottedObservations[index].ChannelIndex;
-                foreach (string key in new List<string>(m_TravelTimeObservationsSubscribedTo.Keys))
-                {
-                    if (m_TravelTimeObservationsSubscribedTo[key] == removedChannelIndex)
-                    {
-                        m_TravelTimeObservationsSubscribedTo.Remove(key);
-                    }
-                    else if (m_TravelTimeObservationsSubscribedTo[key] > removedChannelIndex)
-                    {
-                        m_TravelTimeObservationsSubscribedTo[key] = m_TravelTimeObservationsSubscribedTo[key] - 1;
-                    }
-                }
+                RemoveSubscribedChannel(m_TravelTimeObservationsSubscribedTo, m_TravelTimePlottedObservations[index].ChannelIndex);
 
                 // Removed only after renumbering, because the loop above compares against this
                 // entry's channel index.
@@ -618,6 +607,7 @@ namespace Ixmebex.UITools
                     }
                 }
 
+                RemoveSubscribedChannel(m_DBVObservationsSubscribedTo, m_DBVPlottedObservations[index].ChannelIndex);
                 m_DBVPlottedObservations.RemoveAt(index);
 
                 if (GetDBVObservationsForYAxis(yAxisIndex).Count == 0)
@@ -652,6 +642,7 @@ namespace Ixmebex.UITools
                     }
                 }
 
+                RemoveSubscribedChannel(m_SNRObservationsSubscribedTo, m_SNRPlottedObservations[index].ChannelIndex);
                 m_SNRPlottedObservations.RemoveAt(index);
 
                 if (GetSNRObservationsForYAxis(yAxisIndex).Count == 0)
@@ -686,6 +677,7 @@ namespace Ixmebex.UITools
                     }
                 }
 
+                RemoveSubscribedChannel(m_IFLObservationsSubscribedTo, m_IFLPlottedObservations[index].ChannelIndex);
                 m_IFLPlottedObservations.RemoveAt(index);
 
                 if (GetIFLObservationsForYAxis(yAxisIndex).Count == 0)
@@ -719,6 +711,7 @@ namespace Ixmebex.UITools
                     }
                 }
 
+                RemoveSubscribedChannel(m_XCObservationsSubscribedTo, m_XCPlottedObservations[index].ChannelIndex);
                 m_XCPlottedObservations.RemoveAt(index);
 
                 if (GetXCObservationsForYAxis(yAxisIndex).Count == 0)
@@ -753,6 +746,7 @@ namespace Ixmebex.UITools
                     }
                 }
 
+                RemoveSubscribedChannel(m_JxJyObservationsSubscribedTo, m_JxJyPlottedObservations[index].ChannelIndex);
                 m_JxJyPlottedObservations.RemoveAt(index);
 
                 if (GetJxJyObservationsForYAxis(yAxisIndex).Count == 0)
@@ -786,6 +780,7 @@ namespace Ixmebex.UITools
                     }
                 }
 
+                RemoveSubscribedChannel(m_QJSumObservationsSubscribedTo, m_QJSumPlottedObservations[index].ChannelIndex);
                 m_QJSumPlottedObservations.RemoveAt(index);
 
                 if (GetQJSumObservationsForYAxis(yAxisIndex).Count == 0)
@@ -796,6 +791,25 @@ namespace Ixmebex.UITools
             catch (Exception ex)
             {
                 WindowsEvent.Log(ex);
+            }
+        }
+
+        /// <summary>
+        /// Drops the path of a removed channel from a path-to-channel map and moves the paths of
+        /// the channels after it down by one, as the traces are renumbered.
+        /// </summary>
+        private static void RemoveSubscribedChannel(Dictionary<string, int> subscribedTo, int removedChannelIndex)
+        {
+            foreach (string key in new List<string>(subscribedTo.Keys))
+            {
+                if (subscribedTo[key] == removedChannelIndex)
+                {
+                    subscribedTo.Remove(key);
+                }
+                else if (subscribedTo[key] > removedChannelIndex)
+                {
+                    subscribedTo[key] = subscribedTo[key] - 1;
+                }
             }
         }
 
@@ -2051,7 +2065,7 @@ namespace Ixmebex.UITools
                             List<INode> theNodes = null;
                             try { theNodes = rangeObsEventArgs.RangeObservation.Nodes; }
                             catch (Exception) { WindowsEvent.Log("XXXX nodeList = rangeObsEventArgs.RangeObservation.Nodes"); }
-                            if (theNodes == null) { WindowsEvent.Log("XXXX nodeList == null"); }
+                            if (theNodes == null) { WindowsEvent.Log("XXXX nodeList == null"); continue; }
 
                             // Builds the same "A ► B" style key. The amplitude chart has its own
                             // map, so the same path gets a separate trace here.
@@ -2176,7 +2190,7 @@ namespace Ixmebex.UITools
                             List<INode> theNodes = null;
                             try { theNodes = rangeObsEventArgs.RangeObservation.Nodes; }
                             catch (Exception) { WindowsEvent.Log("XXXX nodeList = rangeObsEventArgs.RangeObservation.Nodes"); }
-                            if (theNodes == null) { WindowsEvent.Log("XXXX nodeList == null"); }
+                            if (theNodes == null) { WindowsEvent.Log("XXXX nodeList == null"); continue; }
 
                             // Node resolution identical to the other handlers; only resolvable
                             // nodes shape the key and the node list.
@@ -2301,7 +2315,7 @@ namespace Ixmebex.UITools
                             List<INode> theNodes = null;
                             try { theNodes = rangeObsEventArgs.RangeObservation.Nodes; }
                             catch (Exception) { WindowsEvent.Log("XXXX nodeList = rangeObsEventArgs.RangeObservation.Nodes"); }
-                            if (theNodes == null) { WindowsEvent.Log("XXXX nodeList == null"); }
+                            if (theNodes == null) { WindowsEvent.Log("XXXX nodeList == null"); continue; }
 
                             foreach (INode aNode in theNodes)
                             {
@@ -2423,7 +2437,7 @@ namespace Ixmebex.UITools
                             List<INode> theNodes = null;
                             try { theNodes = rangeObsEventArgs.RangeObservation.Nodes; }
                             catch (Exception) { WindowsEvent.Log("XXXX nodeList = rangeObsEventArgs.RangeObservation.Nodes"); }
-                            if (theNodes == null) { WindowsEvent.Log("XXXX nodeList == null"); }
+                            if (theNodes == null) { WindowsEvent.Log("XXXX nodeList == null"); continue; }
 
                             foreach (INode aNode in theNodes)
                             {
@@ -2548,7 +2562,7 @@ namespace Ixmebex.UITools
                             List<INode> theNodes = null;
                             try { theNodes = rangeObsEventArgs.RangeObservation.Nodes; }
                             catch (Exception) { WindowsEvent.Log("XXXX nodeList = rangeObsEventArgs.RangeObservation.Nodes"); }
-                            if (theNodes == null) { WindowsEvent.Log("XXXX nodeList == null"); }
+                            if (theNodes == null) { WindowsEvent.Log("XXXX nodeList == null"); continue; }
 
                             // Builds the path part of the key; ProcessJxJySubObservation later
                             // prefixes it with the component name.
@@ -2794,7 +2808,7 @@ namespace Ixmebex.UITools
                             List<INode> theNodes = null;
                             try { theNodes = rangeObsEventArgs.RangeObservation.Nodes; }
                             catch (Exception) { WindowsEvent.Log("XXXX nodeList = rangeObsEventArgs.RangeObservation.Nodes"); }
-                            if (theNodes == null) { WindowsEvent.Log("XXXX nodeList == null"); }
+                            if (theNodes == null) { WindowsEvent.Log("XXXX nodeList == null"); continue; }
 
                             // Builds the path part of the key; ProcessQJSumSubObservation prefixes
                             // it with "QJSum" or "uQJSum".
@@ -3297,7 +3311,7 @@ namespace Ixmebex.UITools
         }       
         /// <summary>
         /// Removes the event handlers registered by Subscribe. The device and reference-frame
-        /// handlers are removed only when both the manager and the device provider exist. The
+        /// handlers are removed when the manager exists, as in Subscribe. The
         /// range-observation handlers are removed whenever a hub was stored. The base
         /// UnSubscribe runs afterwards unless one of these calls throws.
         /// </summary>
@@ -3305,7 +3319,7 @@ namespace Ixmebex.UITools
         {
             try
             {
-                if (m_ReferenceFrameManager != null && m_DeviceProvider != null)
+                if (m_ReferenceFrameManager != null)
                 {
                     m_UISubscriptionHub.UnSubscribeTo_DeviceInstanceReady(DeviceInstanceReadyHandler);
                     m_UISubscriptionHub.UnSubscribeTo_ReferenceFrameDeleted(ReferenceFrameDeletedHandler);
