@@ -242,7 +242,7 @@ namespace CenterSpace.NMath.Core
         #region Methods
         public virtual string ToString(String sFormat)
         {
-            return this.m_matrix.ToString(null, null);
+            return this.m_matrix.ToString(sFormat, null);
         }
 
         public virtual void GetObjectData(SerializationInfo si,
