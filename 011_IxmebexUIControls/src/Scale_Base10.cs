@@ -1255,9 +1255,9 @@ namespace Ixmebex.UIControls
                     case ZoomReferencePoint.EndPoint:
                         {
                             m_ZoomReferenceUnitAtBeginningOfDrag = StartUnits + SpanUnits;
-                            // For EndPoint the reference is the last pixel, SpanPixels − 1, for
-                            // example 499 for a 500 pixel scale.
-                            m_ZoomReferencePixelAtBeginningOfDrag = m_MarkerGenerator.SpanPixels - 1.0;
+                            // For EndPoint the reference is the end pixel, SpanPixels, for
+                            // example 500 for a 500 pixel scale.
+                            m_ZoomReferencePixelAtBeginningOfDrag = m_MarkerGenerator.SpanPixels;
                             break;
                         }
                 }

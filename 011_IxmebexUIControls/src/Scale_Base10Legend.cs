@@ -1074,7 +1074,7 @@ namespace Ixmebex.UIControls
                         break;
                     case ZoomReferencePoint.EndPoint:
                         m_ZoomReferenceUnitAtBeginningOfDrag = StartUnits + SpanUnits;
-                        m_ZoomReferencePixelAtBeginningOfDrag = m_MarkerGenerator.SpanPixels - 1;
+                        m_ZoomReferencePixelAtBeginningOfDrag = m_MarkerGenerator.SpanPixels;
                         break;
                 }
             }
@@ -1341,8 +1341,8 @@ namespace Ixmebex.UIControls
 
         /// <summary>
         /// Builds args only when there are subscribers. Any exception from building the args or
-        /// from a handler is caught and dropped, so it does not reach the paint, mouse or property
-        /// code that fired the event.
+        /// from a handler is caught and written to the trace output, so it does not reach the
+        /// paint, mouse or property code that fired the event.
         /// </summary>
         private void FireScaleChangedEvent(ScaleChangeReason reason)
         {
@@ -1356,9 +1356,9 @@ namespace Ixmebex.UIControls
                     ScaleChangedEvent(this, ea);
                 }
             }
-            catch (System.Exception)
+            catch (System.Exception ex)
             {
-
+                System.Diagnostics.Trace.TraceError("ScaleChangedEvent handler failed ({0}): {1}", reason, ex);
             }
         }
 

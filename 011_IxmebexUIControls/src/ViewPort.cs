@@ -1305,8 +1305,8 @@ namespace Ixmebex.UIControls
         private System.Windows.Forms.ToolStripMenuItem zoomToFitToolStripMenuItem;
 
         /// <summary>
-        /// Disposes the designer components only when called from Dispose, then lets the base class
-        /// release the window.
+        /// Disposes the designer components and the label font only when called from Dispose, then
+        /// lets the base class release the window.
         /// </summary>
         protected override void Dispose(bool disposing)
         {
@@ -1315,6 +1315,10 @@ namespace Ixmebex.UIControls
                 components.Dispose();
             }
             base.Dispose(disposing);
+            if (disposing)
+            {
+                m_BeaconNameFont.Dispose();
+            }
         }
 
         /// <summary>
