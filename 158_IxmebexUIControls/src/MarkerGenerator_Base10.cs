@@ -421,17 +421,19 @@ namespace Ixmebex.UIControls
             // Generate the markers
             this.m_MarkerInfo.Clear();
             int sequentialMarkerIndex = 0;
+            // allow for rounding when a marker should land exactly on a range end
+            double markerTolerance = m_MarkerGapUnits * 1.0e-9;
 
             // The index advances on every step, including skipped markers below the start, so in
             // the start-3 example the value 5 still gets index 2 and becomes semi-major.
             for (double currentValue = startMarkerCalculatedInUnits;
-                 currentValue <= endMarkerCalculatedInUnits;
-                 currentValue += m_MarkerGapUnits, sequentialMarkerIndex++)
+                 currentValue <= endMarkerCalculatedInUnits + markerTolerance;
+                 sequentialMarkerIndex++, currentValue = startMarkerCalculatedInUnits + sequentialMarkerIndex * m_MarkerGapUnits)
             {
 
                 //filter unneeded markers - don't include any markers if they're not in view
                 //keep index going as marker mods need it
-                if (m_StartUnits <= currentValue && currentValue <= endUnits)
+                if (m_StartUnits - markerTolerance <= currentValue && currentValue <= endUnits + markerTolerance)
                 {
                     double scaleValue = currentValue - m_StartUnits;
 

@@ -685,7 +685,7 @@ namespace Ixmebex.UIControls
             var powerOf10Multiplier = 1d;
 
 
-            if (requiredGapInTicks <= TimeSpan.MinValue.Ticks)
+            if (requiredGapInTicks <= 0)
             {
                 throw new Exception("requiredGapInTicks zero or negative: " + requiredGapInTicks.ToString());
             }

@@ -1056,8 +1056,8 @@ namespace Ixmebex.UIControls
 
 				
 				// Fixes the reference pair for zoom. For example, MidPoint with start 0, span 100
-				// and 500 span pixels gives unit 50 at pixel 250. EndPoint uses the last pixel,
-				// span pixels minus 1.
+				// and 500 span pixels gives unit 50 at pixel 250. EndPoint uses the end pixel,
+				// span pixels.
 				switch(ZoomReference)
 				{
 					case ZoomReferencePoint.StartPoint:
@@ -1070,7 +1070,7 @@ namespace Ixmebex.UIControls
 						break;
 					case ZoomReferencePoint.EndPoint:
 						m_ZoomReferenceUnitAtBeginningOfDrag = StartUnits + this.SpanUnits;
-						m_ZoomReferencePixelAtBeginningOfDrag = m_MarkerGenerator.SpanPixels - 1.0;
+						m_ZoomReferencePixelAtBeginningOfDrag = m_MarkerGenerator.SpanPixels;
 						break;
 				}
 			}
@@ -1305,8 +1305,8 @@ namespace Ixmebex.UIControls
 		}
 
 		/// <summary>
-		/// An exception from a handler is discarded, so input handling continues. Handlers after
-		/// the failing one in the invocation list are not called.
+		/// An exception from a handler is written to the trace output, so input handling continues.
+		/// Handlers after the failing one in the invocation list are not called.
 		/// </summary>
 		private void FireScaleChangedEvent(ScaleChangeReason reason)
 		{
@@ -1320,7 +1320,10 @@ namespace Ixmebex.UIControls
 					ScaleChangedEvent(this, ea);
 				}
 			}
-			catch (Exception){ }
+			catch (Exception ex)
+			{
+				System.Diagnostics.Trace.TraceError("ScaleChangedEvent handler failed ({0}): {1}", reason, ex);
+			}
 		}
 
 		/// <summary>
