@@ -180,10 +180,10 @@ namespace Ixmebex.UI
 			}
 
             // The previous latest value is saved before it is overwritten. On the first sample it
-            // equals the new value because of the branch above. The last-time field gets the new
-            // sample's time.
+            // equals the new value because of the branch above. The last-time field gets the
+            // previous sample's time.
             dfLastRaw = dfRaw;
-            dfLastRawTime = dfRawTime;
+            dfLastRawTime = m_dfRawTime;
             dfRaw = dfValue;
             m_dfRawTime = dfRawTime;
 
@@ -205,9 +205,9 @@ namespace Ixmebex.UI
 			nNumValues++;
 			// The count is raised before the division, so the mean never divides by zero.
 			dfMean = (dfSumValues / nNumValues);
-			// The deviation is recomputed only from the fourth sample on, and only when both sums
-			// are nonzero. Otherwise SD keeps its previous value, which is zero after Reset.
-			if((dfSumValues != 0.0f) && (dfSumSqrValues != 0.0f) && (nNumValues > 3))
+			// The deviation is recomputed only from the fourth sample on, and only when the sum of
+			// squares is nonzero. Otherwise SD keeps its previous value, which is zero after Reset.
+			if((dfSumSqrValues != 0.0f) && (nNumValues > 3))
 			{
 				// Sample variance with n-1, computed from the sums. For 1, 2, 3 and 4 the sums are
 				// 10 and 30, giving 30/3 - 100/12 ≈ 1.667 and SD ≈ 1.29. A result that is not
