@@ -131,7 +131,7 @@ namespace Ixmebex.UIPropertyControls
                     // Select monitored object
                     if (referenceFrame.GetWatchCircleMonitoredObjectUID() != null)
                     {
-                        // The stored UID is resolved to a frame so its name can be compared with
+                        // The stored UID is resolved to a frame so its UID can be compared with
                         // the combo entries.
                         IReferenceFrame frame = m_ReferenceFrameManager.GetReferenceFrame(referenceFrame.GetWatchCircleMonitoredObjectUID());
                         if (frame != null)
@@ -139,9 +139,9 @@ namespace Ixmebex.UIPropertyControls
                             for (int i = 0; i < m_MonitoredObjectComboBoxHost.Count; ++i)
                             {
                                 NameUIDPair pair = m_MonitoredObjectComboBoxHost.Items[i] as NameUIDPair;
-                                // Matching is by name, and the first item with an equal name is
-                                // selected; entries that share a name cannot be told apart here.
-                                if (pair.Name == frame.GetName())
+                                // Matching is by UID, so entries that share a name are told
+                                // apart.
+                                if (pair.UID == frame.GetUID())
                                 {
                                     m_MonitoredObjectComboBoxHost.SelectedIndex = i;
                                     break;
