@@ -209,6 +209,7 @@ namespace Ixmebex.UIPropertyControls
                     if (IsCurrentDevicePortUDP(iDevice.UID))
                     {
                         m_UDPRadioButton.Checked = true;
+                        m_SerialRadioButton.Checked = false;
                         string currentPortChannelSettings = iDevice.DataPort(PortAllocation.Primary);
                         if (!string.IsNullOrEmpty(currentPortChannelSettings))
                         {
@@ -220,6 +221,7 @@ namespace Ixmebex.UIPropertyControls
                     else
                     {
                         m_SerialRadioButton.Checked = true;
+                        m_UDPRadioButton.Checked = false;
                     }
 
                     // Serial settings are filled in both cases, so switching the radio to Serial

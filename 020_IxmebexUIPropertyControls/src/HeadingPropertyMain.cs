@@ -134,6 +134,7 @@ namespace Ixmebex.UIPropertyControls
                     // Setting Checked raises CheckedChanged, which runs
                     // UpdateCommunicationsDisplay and shows the matching group box.
                     m_UDPRadioButton.Checked = true;
+                    m_SerialRadioButton.Checked = false;
                     string udpName = device.DataPort(PortAllocation.Primary);
                     if(!String.IsNullOrEmpty(udpName))
                         UpdateUDPSettings(udpName);
@@ -141,6 +142,7 @@ namespace Ixmebex.UIPropertyControls
                 else
                 {
                     m_SerialRadioButton.Checked = true;
+                    m_UDPRadioButton.Checked = false;
                 }
 
                 // Runs on both paths, so the serial combos are filled even when UDP is active.

@@ -100,6 +100,7 @@ namespace Ixmebex.UIPropertyControls
                 if (IsCurrentDevicePortUDP(device.UID))
                 {
                     m_UDPRadioButton.Checked = true;
+                    m_SerialRadioButton.Checked = false;
 
                     string name = device.DataPort(PortAllocation.Primary);
                     if (!string.IsNullOrEmpty(name))
@@ -110,6 +111,7 @@ namespace Ixmebex.UIPropertyControls
                 else
                 {
                     m_SerialRadioButton.Checked = true;
+                    m_UDPRadioButton.Checked = false;
                 }
 
                 // This runs for both link types, so the hidden serial box also holds the device's
@@ -201,6 +203,7 @@ namespace Ixmebex.UIPropertyControls
                 if (IsCurrentDevicePortUDP(device.UID))
                 {
                     m_UDPRadioButton.Checked = true;
+                    m_SerialRadioButton.Checked = false;
                     string name = device.DataPort(PortAllocation.Primary);
                     if (!string.IsNullOrEmpty(name))
                     {
@@ -210,6 +213,7 @@ namespace Ixmebex.UIPropertyControls
                 else
                 {
                     m_SerialRadioButton.Checked = true;
+                    m_UDPRadioButton.Checked = false;
                 }
 
                 PopulatePrimaryRS232Settings(device, m_PortCombo, m_BaudRateComboBox, m_DataParityStopComboBox, false);

@@ -158,6 +158,7 @@ namespace Ixmebex.UIPropertyControls
                 if (IsCurrentDevicePortUDP(specificDevice.UID))
                 {
                     m_UDPRadioButton.Checked = true;
+                    m_SerialRadioButton.Checked = false;
                     string udpSetting = specificDevice.DataPort(PortAllocation.Primary);
                     // An empty port string leaves the UDP controls at their constructor defaults.
                     if (!string.IsNullOrEmpty(udpSetting))
@@ -168,6 +169,7 @@ namespace Ixmebex.UIPropertyControls
                 else
                 {
                     m_SerialRadioButton.Checked = true;
+                    m_UDPRadioButton.Checked = false;
                 }
                 this.PopulatePrimaryRS232Settings(specificDevice, m_PortCombo, m_BaudRateComboBox,
                     m_DataParityStopComboBox, false);

@@ -185,6 +185,7 @@ namespace Ixmebex.UIPropertyControls
                 if(this.IsCurrentDevicePortUDP(selectedDevice.UID))
                 {
                     this.m_UDPRadioButton.Checked = true;
+                    this.m_SerialRadioButton.Checked = false;
                     // The UDP fields are refreshed only when the port description is non-empty;
                     // otherwise they keep their previous or constructor values.
                     String currentSettings = selectedDevice.DataPort(PortAllocation.Primary);
@@ -197,6 +198,7 @@ namespace Ixmebex.UIPropertyControls
                 else
                 {
                     this.m_SerialRadioButton.Checked = true;
+                    this.m_UDPRadioButton.Checked = false;
                 }
 
                 // The serial combos are populated in both branches, so switching back to Serial
@@ -245,6 +247,7 @@ namespace Ixmebex.UIPropertyControls
                 if(this.IsCurrentDevicePortUDP(selectedDevice.UID))
                 {
                     this.m_UDPRadioButton.Checked = true;
+                    this.m_SerialRadioButton.Checked = false;
                     String currentSettings = selectedDevice.DataPort(PortAllocation.Primary);
 
                     if (!String.IsNullOrEmpty(currentSettings))
@@ -255,6 +258,7 @@ namespace Ixmebex.UIPropertyControls
                 else
                 {
                     this.m_SerialRadioButton.Checked = true;
+                    this.m_UDPRadioButton.Checked = false;
                 }
 
                 this.PopulatePrimaryRS232Settings(selectedDevice, this.m_PortCombo, this.m_BaudRateComboBox, this.m_DataParityStopComboBox, false);

@@ -106,6 +106,7 @@ namespace Ixmebex.UIPropertyControls
                 if (IsCurrentDevicePortUDP(inst_device.UID))
                 {
                     m_UDPRadioButton.Checked = true;
+                    m_SerialRadioButton.Checked = false;
                     string dataport_name = inst_device.DataPort(PortAllocation.Primary);
                     if (!string.IsNullOrEmpty(dataport_name))
                     {
@@ -115,6 +116,7 @@ namespace Ixmebex.UIPropertyControls
                 else
                 {
                     m_SerialRadioButton.Checked = true;
+                    m_UDPRadioButton.Checked = false;
                 }
 
                 // The RS232 combos are filled in both branches, so switching the radio button to

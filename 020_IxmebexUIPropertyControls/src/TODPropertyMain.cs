@@ -301,6 +301,7 @@ namespace Ixmebex.UIPropertyControls
                 else if (IsCurrentDevicePortUDP(device.UID) == true)
                 {
                     m_UDPRadioButton.Checked = true;
+                    m_SerialRadioButton.Checked = false;
                     
                     if (!string.IsNullOrEmpty(incomingPort))
                     {
@@ -310,6 +311,7 @@ namespace Ixmebex.UIPropertyControls
                 else
                 {
                     m_SerialRadioButton.Checked = true;
+                    m_UDPRadioButton.Checked = false;
                 }
 
                 // update RS232 com settings
