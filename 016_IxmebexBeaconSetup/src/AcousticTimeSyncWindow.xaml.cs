@@ -104,9 +104,15 @@ namespace Ixmebex.BeaconSetup
 				// differs from the stored values.
 				m_OKButton.IsEnabled = false;
 
-				OKCommand.InputGestures.Add(new KeyGesture(Key.Enter, ModifierKeys.None));
-				OKCommand.InputGestures.Add(new KeyGesture(Key.Return, ModifierKeys.None));
-				CancelCommand.InputGestures.Add(new KeyGesture(Key.Escape, ModifierKeys.None));
+				if (OKCommand.InputGestures.Count == 0)
+				{
+					OKCommand.InputGestures.Add(new KeyGesture(Key.Enter, ModifierKeys.None));
+					OKCommand.InputGestures.Add(new KeyGesture(Key.Return, ModifierKeys.None));
+				}
+				if (CancelCommand.InputGestures.Count == 0)
+				{
+					CancelCommand.InputGestures.Add(new KeyGesture(Key.Escape, ModifierKeys.None));
+				}
 
 				// Runs the handler once so the effects, read-only flags and OK state are set
 				// before loading. The handler ignores bNewState and reads IsChecked directly.

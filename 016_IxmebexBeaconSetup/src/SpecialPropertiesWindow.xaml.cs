@@ -81,12 +81,17 @@ namespace Ixmebex.BeaconSetup
                 // SMS tab.
                 this.m_PayloadId.Value = 0;
 
-                // The gestures are added to the static commands, so they are shared by every
+                // The gestures are added once to the static commands, so they are shared by every
                 // instance of this window; the CommandBindings in the XAML route them to
                 // OKCommandHandler and CancelCommandHandler.
-                SpecialPropertiesWindow.OKCommand.InputGestures.Add(new KeyGesture(Key.Return));
-                SpecialPropertiesWindow.OKCommand.InputGestures.Add(new KeyGesture(Key.Return));
-                SpecialPropertiesWindow.CancelCommand.InputGestures.Add(new KeyGesture(Key.Escape));
+                if (SpecialPropertiesWindow.OKCommand.InputGestures.Count == 0)
+                {
+                    SpecialPropertiesWindow.OKCommand.InputGestures.Add(new KeyGesture(Key.Return));
+                }
+                if (SpecialPropertiesWindow.CancelCommand.InputGestures.Count == 0)
+                {
+                    SpecialPropertiesWindow.CancelCommand.InputGestures.Add(new KeyGesture(Key.Escape));
+                }
 
                 // Always disable the OK button until the user enters a value that is not the current one!
                 this.m_OKButton.IsEnabled = false;

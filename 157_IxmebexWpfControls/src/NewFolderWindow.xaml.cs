@@ -24,8 +24,14 @@ namespace Ixmebex.WpfControls
 
             // The gestures go on static commands shared by every instance, and the XAML bindings
             // send them to the handlers below, so Enter and Escape work anywhere in this window.
-            s_OKCommand.InputGestures.Add(new KeyGesture(Key.Return));
-            s_CancelCommand.InputGestures.Add(new KeyGesture(Key.Escape));
+            if (s_OKCommand.InputGestures.Count == 0)
+            {
+                s_OKCommand.InputGestures.Add(new KeyGesture(Key.Return));
+            }
+            if (s_CancelCommand.InputGestures.Count == 0)
+            {
+                s_CancelCommand.InputGestures.Add(new KeyGesture(Key.Escape));
+            }
         }
 
         private void OKCommandExecuted(object sender, ExecutedRoutedEventArgs e)

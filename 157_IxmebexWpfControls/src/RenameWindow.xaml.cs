@@ -22,8 +22,14 @@ namespace Ixmebex.WpfControls
         {
             InitializeComponent();
 
-            s_OKCommand.InputGestures.Add(new KeyGesture(Key.Return));
-            s_CancelCommand.InputGestures.Add(new KeyGesture(Key.Escape));
+            if (s_OKCommand.InputGestures.Count == 0)
+            {
+                s_OKCommand.InputGestures.Add(new KeyGesture(Key.Return));
+            }
+            if (s_CancelCommand.InputGestures.Count == 0)
+            {
+                s_CancelCommand.InputGestures.Add(new KeyGesture(Key.Escape));
+            }
         }
 
         private void OKCommandExecuted(object sender, ExecutedRoutedEventArgs e)

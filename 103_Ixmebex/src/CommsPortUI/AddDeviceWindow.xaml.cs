@@ -87,9 +87,15 @@ namespace Ixmebex.CommsPortUI
 
             // Enter and Return map to OK and Escape maps to Cancel. The command handlers still
             // check button state, so pressing Enter while OK is disabled does nothing.
-            OKCommand.InputGestures.Add(new KeyGesture(Key.Enter));
-            OKCommand.InputGestures.Add(new KeyGesture(Key.Return));
-            CancelCommand.InputGestures.Add(new KeyGesture(Key.Escape));
+            if (OKCommand.InputGestures.Count == 0)
+            {
+                OKCommand.InputGestures.Add(new KeyGesture(Key.Enter));
+                OKCommand.InputGestures.Add(new KeyGesture(Key.Return));
+            }
+            if (CancelCommand.InputGestures.Count == 0)
+            {
+                CancelCommand.InputGestures.Add(new KeyGesture(Key.Escape));
+            }
 
             m_eAutoCloseCondition = AutoCloseWindowCondition.DontAutoCloseWindow;
             ProductType = ProductSettings.GetProductName();
