@@ -514,6 +514,7 @@ namespace Ixmebex.WpfControls
         private void m_ScrollViewer_Loaded(object sender, RoutedEventArgs e)
         {
             // Trap the mouse scroll wheel.
+            m_WpfTable.RemoveHandler(UserControl.MouseWheelEvent, new RoutedEventHandler(LocalMouseWheelHandler));
             m_WpfTable.AddHandler(UserControl.MouseWheelEvent, new RoutedEventHandler(LocalMouseWheelHandler), true);
         }
 

@@ -370,6 +370,7 @@ namespace Ixmebex.WpfControls
         {
             // Registered with handledEventsToo set to true, so wheel events that the grid has
             // already marked as handled still reach LocalMouseWheelHandler.
+            m_WpfTable.RemoveHandler(MouseWheelEvent, new RoutedEventHandler(LocalMouseWheelHandler));
             m_WpfTable.AddHandler(MouseWheelEvent, new RoutedEventHandler(LocalMouseWheelHandler), true);
         }
 

@@ -370,6 +370,7 @@ namespace Ixmebex.WpfControls
         {
             // Redirect intervening normal mousewheel scrolling to override and control it directly
             // (the default scroll step size is too sluggish).
+            m_WpfTable.RemoveHandler(MouseWheelEvent, new RoutedEventHandler(LocalMouseWheelHandler));
             m_WpfTable.AddHandler(MouseWheelEvent, new RoutedEventHandler(LocalMouseWheelHandler), true);
         }
 

@@ -413,6 +413,7 @@ namespace Ixmebex.UI
       {
          // Passing true lets the table receive wheel events even after inner controls mark them
          // handled, so the outer ScrollViewer scrolls from anywhere over the table.
+         m_WpfTable.RemoveHandler(MouseWheelEvent, new RoutedEventHandler(LocalMouseWheelHandler));
          m_WpfTable.AddHandler(MouseWheelEvent, new RoutedEventHandler(LocalMouseWheelHandler), true);
       }
 

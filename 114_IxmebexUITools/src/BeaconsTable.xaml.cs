@@ -22,6 +22,7 @@ namespace Ixmebex.UITools
         {
             // Registered with handledEventsToo set to true so wheel events the table has already
             // marked handled still scroll the outer viewer.
+            m_WpfTable.RemoveHandler(MouseWheelEvent, new RoutedEventHandler(LocalMouseWheelHandler));
             m_WpfTable.AddHandler(MouseWheelEvent,
                new RoutedEventHandler(LocalMouseWheelHandler), true);
         }

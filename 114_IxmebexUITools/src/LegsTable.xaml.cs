@@ -21,6 +21,7 @@ namespace Ixmebex.UITools
         private void m_ScrollViewer_Loaded(object sender, RoutedEventArgs e)
         {
             // Also receives wheel events the table has already handled.
+            m_WpfTable.RemoveHandler(MouseWheelEvent, new RoutedEventHandler(LocalMouseWheelHandler));
             m_WpfTable.AddHandler(MouseWheelEvent,
                new RoutedEventHandler(LocalMouseWheelHandler), true);
         }

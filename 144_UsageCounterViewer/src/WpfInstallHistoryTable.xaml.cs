@@ -307,6 +307,7 @@ namespace UsageCounterViewer
         {
             // Passing true as the last argument makes the handler run even after the table has
             // marked the wheel event as handled.
+            m_WpfTable.RemoveHandler(MouseWheelEvent, new RoutedEventHandler(LocalMouseWheelHandler));
             m_WpfTable.AddHandler(MouseWheelEvent, new RoutedEventHandler(LocalMouseWheelHandler), true);
         }
 

@@ -298,6 +298,7 @@ namespace UsageCounterViewer
         {
             // Registering with handledEventsToo set to true lets the viewer scroll even when the
             // table marks the wheel event as handled.
+            m_WpfTable.RemoveHandler(MouseWheelEvent, new RoutedEventHandler(LocalMouseWheelHandler));
             m_WpfTable.AddHandler(MouseWheelEvent, new RoutedEventHandler(LocalMouseWheelHandler), true);
         }
 

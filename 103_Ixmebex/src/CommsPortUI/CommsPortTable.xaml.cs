@@ -483,6 +483,7 @@ namespace Ixmebex.CommsPortUI
         {
             // Registered with handledEventsToo set to true, so this handler still runs after an
             // element inside the table has already marked the wheel event handled.
+            m_WpfTable.RemoveHandler(UIElement.MouseWheelEvent, new RoutedEventHandler(LocalMouseWheelHandler));
             m_WpfTable.AddHandler(UIElement.MouseWheelEvent, new RoutedEventHandler(LocalMouseWheelHandler), true);
         }
         private void LocalMouseWheelHandler(object sender, RoutedEventArgs e)
