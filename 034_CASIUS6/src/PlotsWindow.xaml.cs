@@ -559,6 +559,7 @@ namespace CASIUS6
                 // exist only in the black style.
                 StylePlotWhite(chart);
                 chart.SaveToStream(memoryStream, TargetImageFormat.PNG, bitmapAntialiasOptions, 1000, 700, true);
+                memoryStream.Position = 0;
                 StylePlotBlack(chart);
                 try
                 {
