@@ -533,9 +533,9 @@ namespace Ixmebex.AlarmModel
                     // define start of list of Parameter numbers found within the format string
                     foreach (Match m in ParamNumCheck.Matches(sFmtString))
                     {
-                        // Stripping the braces from "{2}" leaves "2", so nParamNumber is 3, the
+                        // The index of "{2}" or "{2:N1}" is 2, so nParamNumber is 3, the
                         // count of arguments String.Format needs for that placeholder.
-                        int nParamNumber = (Convert.ToInt32(m.Value.Replace("{", "").Replace("}", ""))) + 1;
+                        int nParamNumber = Convert.ToInt32(m.Groups[1].Value) + 1;
                         if (nParamNumber > nParamCount)
                         {
                             nParamCount = nParamNumber;
@@ -1224,14 +1224,16 @@ namespace Ixmebex.AlarmModel
                     {
                         // load alarm resource file
                         XmlDocument ContributedDoc = null;
+                        bool bXmlLoaded = false;
                         try
                         {
                             // LoadXml parses the resource text itself, not a file path;
-                            // ContributedDoc is created first, so a parse failure is logged and
-                            // registration still goes on with that document object rather than
-                            // null.
+                            // ContributedDoc is created first, so a parse failure is logged and a
+                            // new registration still goes on with that document object rather than
+                            // null, while an existing one keeps its definitions.
                             ContributedDoc = new XmlDocument();
                             ContributedDoc.LoadXml(sAlarmResourceFile);
+                            bXmlLoaded = true;
                         }
                         catch (Exception ex)
                         {
@@ -1275,7 +1277,7 @@ namespace Ixmebex.AlarmModel
                         else
                         {
                             // update existing registration
-                            aarc.AlarmResourceFile = ContributedDoc;
+                            if (bXmlLoaded) aarc.AlarmResourceFile = ContributedDoc;
                             // Re-registering keeps the component's existing alarms and only swaps
                             // the definitions and name, so later raises and message checks use the
                             // new resource text.
@@ -2996,12 +2998,12 @@ namespace Ixmebex.AlarmModel
         }
 
         /// <summary>
-        /// Matches a literal opening brace, one decimal digit and a closing brace, such as "{3}";
-        /// "{12}" and "{0:N2}" are not matched. The pattern is compiled once and shared by all
+        /// Matches a format item: braces round an index and an optional format, such as "{3}",
+        /// "{12}" or "{0:N2}"; group 1 is the index. The pattern is compiled once and shared by all
         /// instances, and Multiline, Singleline and IgnorePatternWhitespace change nothing for a
         /// pattern with no anchors, dots or whitespace.
         /// </summary>
-        private static Regex ParamNumCheck = new Regex(@"{\d}", RegexOptions.CultureInvariant | RegexOptions.Compiled
+        private static Regex ParamNumCheck = new Regex(@"{(\d+)(\:[^{}]*)?}", RegexOptions.CultureInvariant | RegexOptions.Compiled
                                                        | RegexOptions.IgnorePatternWhitespace | RegexOptions.Multiline | RegexOptions.Singleline);
     }
 }

@@ -38,7 +38,7 @@ namespace Ixmebex.AlarmModel
         /// </summary>
         public override string ToString()
         {
-            return string.Format("AlarmRegisteredComponent (ComponentUID={0}, ComponentName={1}, XMLDocName={2})", this.uid, this.Name, this.AlarmResourceFile.Name);
+            return string.Format("AlarmRegisteredComponent (ComponentUID={0}, ComponentName={1}, XMLDocName={2})", this.uid, this.Name, this.AlarmResourceFile?.Name);
         }
 
         /// <summary>
