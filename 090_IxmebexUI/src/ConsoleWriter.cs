@@ -39,9 +39,8 @@ namespace Ixmebex.UI
 
 		public override void Write(string value)
 		{
-			// Bare "\n" becomes NewLine, so the TextBox shows line breaks. A null value throws
-			// here.
-			string sOut = value.Replace("\n", NewLine);
+			// Bare "\n" becomes NewLine, so the TextBox shows line breaks.
+			string sOut = (value ?? string.Empty).Replace("\r\n", "\n").Replace("\n", NewLine);
 
 			if (m_TextBox.InvokeRequired)
 			{
@@ -53,6 +52,16 @@ namespace Ixmebex.UI
 			{
 				DelegatedMethod(sOut);
 			}
+		}
+
+		public override void Write(char value)
+		{
+			this.Write(value.ToString());
+		}
+
+		public override void Write(char[] buffer, int index, int count)
+		{
+			this.Write(new string(buffer, index, count));
 		}
 
 		public override void WriteLine(string value)
