@@ -266,8 +266,8 @@ namespace Ixmebex.NLogger.Admin
                     {
                         if (strServer.Contains("localhost"))
                             m_Server = strServer.Replace("localhost", ".");
-                        else if (strServer.Contains(Environment.MachineName.ToString()))
-                            m_Server = strServer.Replace(Environment.MachineName.ToString(), ".");
+                        else if (strServer.StartsWith(Environment.MachineName.ToString() + @"\", StringComparison.Ordinal))
+                            m_Server = "." + strServer.Substring(Environment.MachineName.ToString().Length);
                         else
                             m_Server = strServer;
 
