@@ -309,13 +309,16 @@ namespace Tests
 
         /// <summary>
         /// The alarm and event plot's reader, as Initialise starts it once repositories are
-        /// attached: the start's DBManager reads SQL Server, which is not here, so its reads bring
+        /// attached: the start's DBManager reads SQL Server, which is not here, so it is given no
+        /// database to read (as LoadRepositories leaves it when none attach), its reads bring
         /// nothing and all is loaded. The records those reads return are then handed on as the
         /// reader hands them, through Invoke onto the UI thread.
         /// </summary>
         private static AlarmsAndEventsTimePlotControl PlotAlarmsAndEvents(TravelTimePlotForm form, List<IEvent> events, List<IAlarm> alarms)
         {
             var plot = FormDriver.AllControls(form).OfType<AlarmsAndEventsTimePlotControl>().Single();
+            object db = Get<IDBManager>(plot, "m_DBManager");
+            db.GetType().GetField("m_RepositoryList", Any).SetValue(db, new List<IRepositoryDetails>());
             OnWorker(() => Call(plot, "ReadDecimatedDataFromLoggerThread", (object)null));
             Assert.IsTrue(plot.Initialised);
             plot.GetType().GetField("m_EventRecords", Any).SetValue(plot, events);
@@ -390,6 +393,19 @@ namespace Tests
                 Assert.AreEqual((double)eSeverity.Critical, alarm[0].Y);
                 StringAssert.Contains(alarm[0].Status, "Pressure high (" + proxy.GetReferenceFrameName(vessel) + ")");
                 Assert.IsTrue(plot.EarliestTime <= T0.AddSeconds(10) && plot.LatestTime >= T0.AddSeconds(30));
+            }
+        }
+
+        [TestMethod]
+        public void Start_AlarmsAndEventsPlotWhoseReadFails_SaysSoAndIsNotLoaded()
+        {
+            using (TravelTimePlotForm form = Start())
+            {
+                // The start attached no job, so its DBManager's reads throw.
+                var plot = FormDriver.AllControls(form).OfType<AlarmsAndEventsTimePlotControl>().Single();
+                OnWorker(() => Call(plot, "ReadDecimatedDataFromLoggerThread", (object)null));
+                Assert.AreEqual("Data retrieval cancelled.", Get<AlarmsAndEventsView>(plot, "m_AlarmsAndEventsViewUserControl").LoadTextBox);
+                Assert.IsFalse(plot.Initialised);
             }
         }
 
