@@ -96,5 +96,20 @@ namespace Tests
             }
             Directory.Delete(dir, true);
         }
+
+        // Export Job names the app and job from the first entry under a jobs folder, whatever the
+        // case of that folder's name.
+        [TestMethod]
+        public void CefViewer_ExportJob_NamesAppAndJobFromLowerCaseJobsFolder()
+        {
+            using (CEFViewer.CEFViewerForm form = new CEFViewer.CEFViewerForm())
+            {
+                ListBox list = (ListBox)typeof(CEFViewer.CEFViewerForm).GetField("CEFContentsLB", Private).GetValue(form);
+                list.Items.Add("Users\\Public\\Documents\\Ixmebex\\Marksman\\jobs\\Site1\\Site1.djf");
+                object[] names = { null, null };
+                typeof(CEFViewer.CEFViewerForm).GetMethod("DetermineAppTypeAndJobNameFromJobPath", Private).Invoke(form, names);
+                CollectionAssert.AreEqual(new[] { "Marksman", "Site1" }, names);
+            }
+        }
     }
 }
