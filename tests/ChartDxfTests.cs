@@ -191,5 +191,40 @@ namespace Tests
                 form.Close();
             }
         }
+
+        [TestMethod]
+        public void XYView_NoDataOrOnePointChannelKeepsViewAndLaterSeries()
+        {
+            using (Form form = new Form())
+            using (XYView view = new XYView())
+            {
+                view.Size = new Size(300, 200);
+                form.Controls.Add(view);
+                form.Show();
+                view.ZoomToFit();
+                Assert.IsFalse(float.IsInfinity(view.XSpan) || float.IsInfinity(view.YSpan), "no data keeps a finite view");
+
+                GraphingChannel dot = new GraphingChannel();
+                dot.Name = "dot";
+                dot.Add(new PointF(5, 50));
+                GraphingChannel ch = new GraphingChannel();
+                ch.Name = "profile";
+                ch.Colour = Color.FromArgb(0, 255, 255);
+                ch.Width = 2f;
+                for (int i = 0; i <= 10; i++)
+                {
+                    ch.Add(new PointF(i, i * i));
+                }
+                view.AddChannel(dot);
+                view.AddChannel(ch);
+                view.ZoomToFit();
+                using (Bitmap bmp = new Bitmap(view.Width, view.Height))
+                {
+                    view.DrawToBitmap(bmp, new Rectangle(0, 0, bmp.Width, bmp.Height));
+                    Assert.IsTrue(CountPixels(bmp, ch.Colour) > 100, "a one-point channel does not stop the series after it");
+                }
+                form.Close();
+            }
+        }
     }
 }
