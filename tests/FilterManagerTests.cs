@@ -127,6 +127,20 @@ namespace Tests
             Assert.IsFalse(Cycle(8, 0).RejectRange);
         }
 
+        // The three-node travel time runs from node 0 (slots e0 to h0) to node 1, then from node 1
+        // to node 2 (slots e2 to h2): node 0 300 m east of node 1 and node 2 1500 m below it give
+        // 0.2 s + 1 s.
+        [TestMethod]
+        public void ThreeNodeRangeTakesEachLegFromItsOwnNode()
+        {
+            Ixmebex.Filters.ObservationEquation2 range = new Ixmebex.Filters.ObservationEquationTemplates().GetEquation(Ixmebex.Filters.ObservationEquationTypes.THREE_NODE_RANGE);
+            range.Arguments[(int)Ixmebex.Filters.SymbolIndex.e0] = 300.0;
+            range.Arguments[(int)Ixmebex.Filters.SymbolIndex.z2] = -1500.0;
+            range.Arguments[(int)Ixmebex.Filters.SymbolIndex.sv1] = SoundSpeed;
+            range.Arguments[(int)Ixmebex.Filters.SymbolIndex.sv2] = SoundSpeed;
+            Assert.AreEqual(1.2, range.EquationFunctor.evaluate(range.Arguments), 1e-9);
+        }
+
         /// <summary>
         /// One cycle at i seconds: the GPS fix with heading, and the round trip to the beacon with
         /// the given travel-time error; returns the round trip after screening.
