@@ -2,11 +2,14 @@
  * The group reply status viewer (048) as the main form opens it: Initialise subscribes to the
  * observation manager's measured ranges, and a measured range whose replier (the node before the
  * receiver) is a beacon on a nodal unique reply channel shows as a bar in that group's colour on
- * the member's row of the newest column; a range that was not measured shows nothing.
+ * the member's row of the newest column; a range that was not measured shows nothing. Hovering a
+ * column names that column's group in the legend.
  */
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Ixmebex.Acoustics.Interfaces;
 using Ixmebex.DeviceManager.BeaconInterface;
@@ -72,6 +75,32 @@ namespace Tests
                     Assert.AreEqual(Color.FromArgb(0, 255, 0).ToArgb(), bmp.GetPixel(x, 11 * 7 + 3).ToArgb());   // member 12: group 3's green
                     Assert.AreEqual(Color.Black.ToArgb(), bmp.GetPixel(x, 12 * 7 + 3).ToArgb());                 // member 13: no reply
                 }
+            }
+        }
+
+        [TestMethod]
+        public void StatusScrollerForm_HoverOverOlderColumn_NamesItsGroupInLegend()
+        {
+            using (var form = new StatusScrollerForm())
+            {
+                form.ShowModeless();
+                Control canvas = form.Controls[0];
+                for (int group = 0; group < 12; group++)
+                {
+                    ((StatusScrollerCanvas)canvas).AddGroupReplyEpoch(new Ixmebex.UIControls.GroupReplyEpoch(group, new List<int> { 1 }));
+                }
+                canvas.GetType().GetMethod("showLegendToolStripMenuItem_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(canvas, new object[] { null, EventArgs.Empty });
+                Legend legend = form.OwnedForms.OfType<Legend>().Single();
+                MethodInfo onMouseMove = typeof(Control).GetMethod("OnMouseMove", BindingFlags.NonPublic | BindingFlags.Instance);
+
+                // Columns are 17 pixels wide and 18 apart, the newest (group 11) ending at the 20-pixel label strip.
+                for (int column = 1; column <= 12; column++)
+                {
+                    int x = canvas.Width - 20 - 18 * (column - 1) - 9;
+                    onMouseMove.Invoke(canvas, new object[] { new MouseEventArgs(MouseButtons.None, 0, x, 3, 0) });
+                    Assert.AreEqual("Group = " + (12 - column) + "\r\nIndex = 1", legend.MouseOverText, "column " + column + " from the right");
+                }
+                legend.Close();
             }
         }
     }
