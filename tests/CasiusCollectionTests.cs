@@ -9,7 +9,8 @@
  * them, and its export phases 1 and 4 write the .cas and .cas2 files; its Process step then opens
  * the v5 tool on the .cas, which lists the legs and, with no key, refuses to solve. The window
  * itself cannot load under Mono (it holds the WPF v6 window and ElementHost device combos as
- * fields), so its steps are run here as they run.
+ * fields), so its steps are run here as they run. The .cas settings carry a known heading
+ * correction under its own element, which the v5 tool reads.
  */
 using System;
 using System.Collections.Generic;
@@ -179,6 +180,15 @@ namespace Tests
                     LoggerJobTests.ShutDown(core, job, logFolder, saved);
                 }
             }
+        }
+
+        [TestMethod]
+        public void CasSettings_KnownHeadingCorrection_IsWrittenUnderItsOwnElement()
+        {
+            var settings = new CasiusXMLFileSettings { KnownHeadingCorrectionDegrees = 1.5, TransceiverToShipPitchCorrectionDegrees = 0.25 };
+            System.Xml.XmlElement xml = settings.CreateSettings(new System.Xml.XmlDocument());
+            Assert.AreEqual(1.5.ToString(), xml["KnownHeadingCorrection"]?.InnerText);
+            Assert.AreEqual(0.25.ToString(), xml.GetElementsByTagName("TransceiverToShipPitchCorrection").Cast<System.Xml.XmlNode>().Single().InnerText);
         }
     }
 }
