@@ -353,6 +353,45 @@ namespace Tests
             }
         }
 
+        [TestMethod]
+        public void JobTree_KeepsACollapsedNodeCollapsed_WhenTheJobTreeChanges()
+        {
+            ReferenceFrameManager rfm = NewJob();
+            ReferenceFrameUID vessel = rfm.GetAllReferenceFrames().First(uid => uid is ShipReferenceFrameUID);
+            var hub = new UISubscriptionHub { ReferenceFrameManager = rfm, SubscriptionControl = new SubscriptionControlDictionary() };
+            var proxy = new Mock<IUISubscriptionProxy>();
+            proxy.Setup(p => p.IsJobLoaded()).Returns(true);
+            proxy.Setup(p => p.GetJobUIDTree()).Returns(() => rfm.JobUIDTree);
+            proxy.Setup(p => p.CreateReferenceFrame(It.IsAny<ReferenceFrameUID>(), It.IsAny<Type>()))
+                .Returns<ReferenceFrameUID, Type>((parent, type) => rfm.Create(parent, type));
+            proxy.Setup(p => p.SubscribeTo_JobUIDTreeChanged(It.IsAny<JobUIDTreeChangedDelegate>()))
+                .Callback<JobUIDTreeChangedDelegate>(del => hub.SubscribeTo_JobUIDTreeChanged((s, l) =>
+                {
+                    foreach (JobUIDTreeChangedEventArgs e in l.OfType<JobUIDTreeChangedEventArgs>())
+                    {
+                        del(null, e.BaseUIDTree);
+                    }
+                }));
+
+            using (var form = new Form())
+            {
+                var tree = new JobTreeView { Dock = DockStyle.Fill };
+                form.Controls.Add(tree);
+                form.Show();
+                tree.Subscribe(proxy.Object);
+                TreeView view = Field<TreeView>(tree, "m_TreeView");
+                Func<Func<BaseUIDNode, bool>, JobTreeNode> find = match => Flatten(view.Nodes).FirstOrDefault(n => n.BaseUIDNode != null && match(n.BaseUIDNode));
+
+                BaseUID vesselsUID = ((JobTreeNode)find(n => n.TreeNodeUID == vessel).Parent).BaseUIDNode.TreeNodeUID;
+                find(n => n.TreeNodeUID == vesselsUID).Collapse();
+                MenuItemNamed(find(n => n is DepthThresholdsRootUIDNode).ContextMenuStrip, "DepthAlarm", "Add").PerformClick();
+                ReferenceFrameUID depthAlarm = rfm.GetAllReferenceFrames().Single(uid => uid is DepthThresholdReferenceFrameUID);
+                Assert.IsTrue(PumpUntil(() => find(n => n.TreeNodeUID == depthAlarm) != null), "the added depth alarm is not shown");
+                Assert.IsFalse(find(n => n.TreeNodeUID == vesselsUID).IsExpanded, "the collapsed node was expanded again by the rebuild");
+                form.Close();
+            }
+        }
+
         private static IEnumerable<JobTreeNode> Flatten(TreeNodeCollection nodes)
         {
             foreach (TreeNode node in nodes)
