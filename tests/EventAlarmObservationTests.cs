@@ -101,6 +101,30 @@ namespace Tests
         }
 
         [TestMethod]
+        public void Event_WithAFormatItemThatHasAPrecision_IsFormatted()
+        {
+            var eventManager = new EventManager(RecordingLogger(new List<ILoggerDataItem>()).Object, new TimeProvider());
+            eventManager.LoggerAvailable();
+            var component = new DataObjectUID();
+            eventManager.Register(component, "Depth sensor", "DPT", EventXml.Replace("{0}", "{0:0.00}"));
+            var received = new List<IEvent>();
+            var gotEvent = new ManualResetEventSlim(false);
+            eventManager.SubscribeTo_RxEvents(eEventType.warning, (sender, args) =>
+            {
+                lock (received)
+                {
+                    received.AddRange(args.OfType<ReceivedLoggerDataEventArgs>().SelectMany(e => e.Data).Select(i => (IEvent)i.DataItem));
+                }
+                gotEvent.Set();
+            });
+
+            eventManager.RaiseEvent(new PhysicalObjectUID(), null, null, component, 101, new List<string> { "120" });
+
+            Assert.IsTrue(gotEvent.Wait(5000), "subscriber not called");
+            Assert.AreEqual("Depth 120 m exceeded", received[0].Message);
+        }
+
+        [TestMethod]
         public void Alarm_RaisedAcknowledgedCleared_RecordsEachStateChange()
         {
             var logged = new List<ILoggerDataItem>();
