@@ -48,6 +48,18 @@ namespace Tests
             Assert.IsTrue(double.IsNaN(SoundVelocityComputations.ComputeSoundSpeed(SoundSpeedComputationFormula.Mackenzie, 35, 100, double.NaN, 0)));
         }
 
+        [TestMethod]
+        public void ChenAndMilleroMaxDepthIsTheDepthOf1000Bar()
+        {
+            Converters.Latitude = 30.0;
+
+            SoundVelocityComputations.GetSvCalculationBoundaryValues(SoundSpeedComputationFormula.ChenAndMillero,
+                out _, out _, out _, out double maxDepth, out _, out _);
+
+            Assert.AreEqual(9712.653, maxDepth, 0.001);
+            Assert.IsTrue(double.IsNaN(SoundVelocityComputations.ComputeSoundSpeed(SoundSpeedComputationFormula.ChenAndMillero, 35, 11000, 2, 30)));
+        }
+
         [DataTestMethod]
         [DataRow(10000.0, Converters.PressureUnit.DBar, false)]
         [DataRow(1000.0, Converters.PressureUnit.Bar, false)]
