@@ -1343,6 +1343,8 @@ namespace Ixmebex.UIControls
                         }
                         foreach (var gc in m_Channels)
                         {
+                            rcDrag = Normalize(m_DragRect);
+
                             // The edges go through the reversal mirror, so a reversed axis zooms
                             // to the data under the box. rcDragLeft and rcDragRight hold the
                             // mirrored top and bottom, while rcDragTop and rcDragBottom hold the
@@ -2235,6 +2237,10 @@ namespace Ixmebex.UIControls
                 components.Dispose();
             }
             base.Dispose(disposing);
+            if (disposing)
+            {
+                m_BeaconNameFont.Dispose();
+            }
         }
 
         /// <summary>
