@@ -92,6 +92,19 @@ namespace Ixmebex.UIPropertyControls {
 
             }
         }
+
+        /// <summary>
+        /// Turns every status LED off, so no stale input state shows while the device is not
+        /// initialised.
+        /// </summary>
+        private void ResetIndicators(){
+            m_PowerLED.On = false;
+            m_FaultLED.On = false;
+            m_UpLED.On = false;
+            m_DownLED.On = false;
+            m_ValveOpenLED.On = false;
+            m_ValveClosedLED.On = false;
+        }
         #endregion
         #region overidden methods
         //------------------------------------------------------------------------
@@ -172,12 +185,7 @@ namespace Ixmebex.UIPropertyControls {
             if (currentProps != null && !currentProps.Initialised){
                 UpdateDeploymentMachineControlVisibility(false);
                 m_EnableCheckBox.Checked = false;
-                m_PowerLED.On = false;
-                m_FaultLED.On = false;
-                m_UpLED.On = false;
-                m_DownLED.On = false;
-                m_ValveOpenLED.On = false;
-                m_ValveClosedLED.On = false;
+                ResetIndicators();
                 return;
             }
             
@@ -267,13 +275,7 @@ namespace Ixmebex.UIPropertyControls {
                     // Clearing the LEDs hides stale input states once the device reports that it
                     // is not initialised.
                     if (!devInited){
-                        // reset indicators
-                        m_PowerLED.On = false;
-                        m_FaultLED.On = false;
-                        m_UpLED.On = false;
-                        m_DownLED.On = false;
-                        m_ValveOpenLED.On = false;
-                        m_ValveClosedLED.On = false;
+                        ResetIndicators();
                     }
                 }
                 // Initially disable all buttons
