@@ -595,25 +595,7 @@ namespace Ixmebex.UIControls
             m_Table.SuspendLayout();
 
             // Remove all the controls/styles, so that we can rebuild the table from sratch.
-            Control[] oldControls = new Control[m_Table.Controls.Count];
-            m_Table.Controls.CopyTo(oldControls, 0);
-            List<Font> oldFonts = new List<Font>();
-            foreach (Control oldControl in oldControls)
-            {
-                if (oldControl.Font != m_Table.Font)
-                {
-                    oldFonts.Add(oldControl.Font);
-                }
-            }
-            m_Table.Controls.Clear();
-            foreach (Control oldControl in oldControls)
-            {
-                oldControl.Dispose();
-            }
-            foreach (Font oldFont in oldFonts)
-            {
-                oldFont.Dispose();
-            }
+            BSMBeaconDataTable.ClearAndDisposeControls(m_Table);
             // Row and column counts and styles are cleared as well as the controls, so no sizes
             // are kept from the designer layout or from a previous build.
             m_Table.RowCount = 0;

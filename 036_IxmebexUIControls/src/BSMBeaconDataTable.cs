@@ -369,6 +369,33 @@ namespace Ixmebex.UIControls
 			}
 		}
 
+		/// <summary>
+		/// Removes every control from the table and disposes them, with the fonts they hold that
+		/// are not the table's own. BSMBeaconConfigTable rebuilds its table the same way.
+		/// </summary>
+		internal static void ClearAndDisposeControls(Control table)
+		{
+			List<Control> oldControls = new List<Control>();
+			List<System.Drawing.Font> oldFonts = new List<System.Drawing.Font>();
+			foreach (Control oldControl in table.Controls)
+			{
+				oldControls.Add(oldControl);
+				if (oldControl.Font != table.Font)
+				{
+					oldFonts.Add(oldControl.Font);
+				}
+			}
+			table.Controls.Clear();
+			foreach (Control oldControl in oldControls)
+			{
+				oldControl.Dispose();
+			}
+			foreach (System.Drawing.Font oldFont in oldFonts)
+			{
+				oldFont.Dispose();
+			}
+		}
+
 		public void PopulateGrid()
 		{
 			// Layout is suspended during the whole rebuild so the table lays out once at
@@ -378,25 +405,7 @@ namespace Ixmebex.UIControls
 
 			// Everything is cleared, including the header labels and the column and row styles, so
 			// each call rebuilds the table from nothing.
-			List<Control> oldControls = new List<Control>();
-			List<System.Drawing.Font> oldFonts = new List<System.Drawing.Font>();
-			foreach (Control oldControl in m_Table.Controls)
-			{
-				oldControls.Add(oldControl);
-				if (oldControl.Font != m_Table.Font)
-				{
-					oldFonts.Add(oldControl.Font);
-				}
-			}
-			m_Table.Controls.Clear();
-			foreach (Control oldControl in oldControls)
-			{
-				oldControl.Dispose();
-			}
-			foreach (System.Drawing.Font oldFont in oldFonts)
-			{
-				oldFont.Dispose();
-			}
+			ClearAndDisposeControls(m_Table);
 			m_Table.RowCount = 0;
 			m_Table.RowStyles.Clear();
 			m_Table.ColumnCount = 0;
