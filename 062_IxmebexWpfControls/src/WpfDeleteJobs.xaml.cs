@@ -160,19 +160,24 @@ namespace Ixmebex.WpfControls
                     System.Drawing.Point splashScreenCentre = new System.Drawing.Point((int)(parentWindow.Left + (parentWindow.Width - formSize.Width) / 2), (int)(parentWindow.Top + (parentWindow.Height - formSize.Height) / 2));
                     WaitForCompletionForm.ShowWaitForCompletionFormThreaded(System.Windows.Forms.FormStartPosition.Manual, splashScreenCentre);
 
-                    foreach (DataRowState drs in drsList)
+                    try
                     {
-                        String jobName = drs.GetCell(ColumnIdentifiers.Name).GetData() as String;
-                        WaitForCompletionForm.UpdateStatusStringThreaded("Deleting Job: " + jobName);
+                        foreach (DataRowState drs in drsList)
+                        {
+                            String jobName = drs.GetCell(ColumnIdentifiers.Name).GetData() as String;
+                            WaitForCompletionForm.UpdateStatusStringThreaded("Deleting Job: " + jobName);
 
-                        // Jobs are deleted in the order the table returned them, and each is
-                        // logged only after its delete call returns.
-                        m_JobFileManager.DeleteJobSynchronous(jobName);
-                        m_Log.LogUserTransaction("Delete Jobs Tool: Deleted: " + jobName);
+                            // Jobs are deleted in the order the table returned them, and each is
+                            // logged only after its delete call returns.
+                            m_JobFileManager.DeleteJobSynchronous(jobName);
+                            m_Log.LogUserTransaction("Delete Jobs Tool: Deleted: " + jobName);
+                        }
                     }
-
-                    WaitForCompletionForm.CloseSplashScreenThreaded();
-                    WpfMouse.OverrideCursor = null;
+                    finally
+                    {
+                        WaitForCompletionForm.CloseSplashScreenThreaded();
+                        WpfMouse.OverrideCursor = null;
+                    }
                     Window parentWindow2 = Window.GetWindow(this);
                     if (parentWindow2 != null)
                     {
@@ -213,27 +218,32 @@ namespace Ixmebex.WpfControls
                 Window parentWindow = Window.GetWindow(this);
                 System.Drawing.Point splashScreenCentre = new System.Drawing.Point((int)(parentWindow.Left + (parentWindow.Width - formSize.Width) / 2), (int)(parentWindow.Top + (parentWindow.Height - formSize.Height) / 2));
                 WaitForCompletionForm.ShowWaitForCompletionFormThreaded(System.Windows.Forms.FormStartPosition.Manual, splashScreenCentre);
-                WaitForCompletionForm.UpdateStatusStringThreaded("Please wait...");
-
-                // The job list is fetched before the table is cleared, so a failure here leaves
-                // the old rows in place and is only logged.
-                List<IJobFileDetails> jobList = m_JobFileManager.GetAvailableJobs();
-
-                // Ticks are cleared before the rows are removed, and the table is rebuilt from
-                // scratch on every call.
-                m_WpfDeleteJobsTable.DeselectAllRows();
-                m_WpfDeleteJobsTable.Clear();
-
-                for (int n = 0; n < jobList.Count; n++)
+                try
                 {
-                    IJobFileDetails ijfd = jobList[n];
-                    m_WpfDeleteJobsTable.AddJobRow(ijfd);
-                }
-                m_WpfDeleteJobsTable.SortOnField(ColumnIdentifiers.LastModified);
-                m_WpfDeleteJobsTable.SortOnField(ColumnIdentifiers.LastModified); //Do it twice to force a decending sort becuase it defaults to ascending.
+                    WaitForCompletionForm.UpdateStatusStringThreaded("Please wait...");
 
-                WaitForCompletionForm.CloseSplashScreenThreaded();
-                WpfMouse.OverrideCursor = null;
+                    // The job list is fetched before the table is cleared, so a failure here leaves
+                    // the old rows in place and is only logged.
+                    List<IJobFileDetails> jobList = m_JobFileManager.GetAvailableJobs();
+
+                    // Ticks are cleared before the rows are removed, and the table is rebuilt from
+                    // scratch on every call.
+                    m_WpfDeleteJobsTable.DeselectAllRows();
+                    m_WpfDeleteJobsTable.Clear();
+
+                    for (int n = 0; n < jobList.Count; n++)
+                    {
+                        IJobFileDetails ijfd = jobList[n];
+                        m_WpfDeleteJobsTable.AddJobRow(ijfd);
+                    }
+                    m_WpfDeleteJobsTable.SortOnField(ColumnIdentifiers.LastModified);
+                    m_WpfDeleteJobsTable.SortOnField(ColumnIdentifiers.LastModified); //Do it twice to force a decending sort becuase it defaults to ascending.
+                }
+                finally
+                {
+                    WaitForCompletionForm.CloseSplashScreenThreaded();
+                    WpfMouse.OverrideCursor = null;
+                }
 
             }
             catch (Exception ex)
