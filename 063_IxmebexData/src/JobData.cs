@@ -88,9 +88,9 @@ namespace Ixmebex.Data
                 }
                 else if (type == "csv")
                 {
-                    // The XML goes into the row as is, without quoting or escaping.
-                    r = string.Format("JobData,{0},{1}", base.ToString("csv", commonTime),
-                        JobXML);
+                    // The XML goes into the row as one quoted field, with inner quotes doubled.
+                    r = string.Format("JobData,{0},\"{1}\"", base.ToString("csv", commonTime),
+                        (JobXML ?? string.Empty).Replace("\"", "\"\""));
                 }
                 else
                 {
