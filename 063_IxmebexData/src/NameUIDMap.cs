@@ -98,7 +98,7 @@ namespace Ixmebex.Data
                 else if (type == "csv")
                 {
                     // Row is the base csv columns followed by the name, written without quoting.
-                    r = string.Format("Name,{0},{1}", base.ToString("csv", commonTime),
+                    r = string.Format("NameUIDMap,{0},{1}", base.ToString("csv", commonTime),
                         Name);
                 }
                 else
