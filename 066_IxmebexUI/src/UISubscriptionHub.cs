@@ -176,8 +176,8 @@ namespace Ixmebex.UI
             {
                 if (m_SchedulerConfigChangedDelegate == null)
                 {
-                    m_SchedulerConfigChangedDelegate = new SuperDelegate("m_SchedulerConfigChangedDelegate");
                     m_SchedulerConfig.SubscribeTo_SchedulerConfigChanged(GeneralSchedulerConfigChangedEventHandler, rate);
+                    m_SchedulerConfigChangedDelegate = new SuperDelegate("m_SchedulerConfigChangedDelegate");
                 }
 
                 // Runs for every caller, the first included, so the creator is registered on the
@@ -1367,13 +1367,12 @@ namespace Ixmebex.UI
                     if (doea != null && doea.DeviceObservations.Count > 0)
                     {
                         IDataItem idi = doea.DeviceObservations.First();
-                        // A missing or non-DeviceUID source on the first observation ends the
-                        // handler through return, so the rest of the batch is not delivered
-                        // either.
+                        // A missing or non-DeviceUID source on the first observation skips this
+                        // item, and the rest of the batch is still delivered.
                         if (idi.SourceUID == null)
-                            return;
+                            continue;
                         DeviceUID du = idi.SourceUID as DeviceUID;
-                        if (du == null) return;
+                        if (du == null) continue;
                         SuperDelegate sd = null;
                         using (m_RawPositionObservationsSubscriptionMapLock.EnterRead())
                         {
@@ -1943,15 +1942,14 @@ namespace Ixmebex.UI
                     ReferenceFrameDeletedAllEventArgs rfdaea = ea as ReferenceFrameDeletedAllEventArgs;
                     if (rfdea != null)
                     {
+                        // Fires with the full args once, however many UIDs the list names.
+                        if (m_ReferenceFrameDeletedDelegate != null) m_ReferenceFrameDeletedDelegate.Fire(sender, ea);
+
                         foreach (ReferenceFrameUID referenceFrameUID in rfdea.UIDs)
                         {
                             // A null UID ends the whole handler through return, skipping the
                             // remaining UIDs and batch items.
                             if (referenceFrameUID == null) return;
-
-                            // Fires with the full args once per UID in the list, so args naming
-                            // frames A and B reach each subscriber twice.
-                            if (m_ReferenceFrameDeletedDelegate != null) m_ReferenceFrameDeletedDelegate.Fire(sender, ea);
 
                             // The changed map is pruned under its own write lock, then the
                             // parent-changed map under its lock; the two are never held together.
