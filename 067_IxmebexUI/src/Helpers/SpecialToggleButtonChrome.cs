@@ -469,7 +469,7 @@ namespace Ixmebex.UI.Helpers
         /// <summary>
         /// Picks the left shadow brush. A disabled chrome gets none. Without animation, the shared
         /// brush is returned only while pressed. With animation, the result is the per-instance
-        /// copy in m_localResources, or none while that cache is absent.
+        /// copy in m_localResources, which is created when absent.
         /// </summary>
         private LinearGradientBrush LeftDropShadowBrush
         {
@@ -492,16 +492,15 @@ namespace Ixmebex.UI.Helpers
                 // Animate
                 if (m_localResources == null)
                 {
-                    return null;
+                    m_localResources = new LocalResources();
                 }
 
                 if (m_localResources.LeftDropShadowBrush == null)
                 {
                     // Cloning leaves the frozen shared brush intact and yields an unfrozen copy
-                    // whose Opacity can change. Setting it to 0 makes the copy invisible as
-                    // created.
+                    // whose Opacity can change. Its opacity follows RenderPressed as created.
                     LinearGradientBrush brush = CommonPressedLeftDropShadowBrush.Clone();
-                    brush.Opacity = 0.0;
+                    brush.Opacity = RenderPressed ? 1.0 : 0.0;
 
                     m_localResources.LeftDropShadowBrush = brush;
                 }
@@ -535,13 +534,13 @@ namespace Ixmebex.UI.Helpers
                 // Animate
                 if (m_localResources == null)
                 {
-                    return null;
+                    m_localResources = new LocalResources();
                 }
 
                 if (m_localResources.TopDropShadowBrush == null)
                 {
                     LinearGradientBrush brush = CommonPressedTopDropShadowBrush.Clone();
-                    brush.Opacity = 0.0;
+                    brush.Opacity = RenderPressed ? 1.0 : 0.0;
 
                     m_localResources.TopDropShadowBrush = brush;
                 }
@@ -644,7 +643,7 @@ namespace Ixmebex.UI.Helpers
         static void OnRenderCheckedChanged(DependencyObject o, DependencyPropertyChangedEventArgs e)
         {
             // Render flags without AffectsRender rely on these callbacks to request a redraw.
-            // Dropping the cache makes the animated shadow getters return null while it is absent.
+            // Dropping the cache makes the animated shadow getters rebuild it on the next render.
             SpecialToggleButtonChrome chrome = (SpecialToggleButtonChrome)o;
             chrome.m_localResources = null;  // Clear local resource cache since it may be stale w.r.t. colors.
             chrome.InvalidateVisual();
