@@ -91,7 +91,9 @@ namespace Ixmebex.UIControls
       for (int i = Controls.Count - 1; i >= 0; i--)
         if ((Controls[i] as LegendGroupItemCtrl).ChannelIndex == channelIndex) //we've found our item
         {
+          Control removedCtrl = Controls[i];
           Controls.RemoveAt (i);
+          removedCtrl.Dispose ();
 
           for (int j = i; j < Controls.Count; j++) //move the controls under this one up
           {
