@@ -176,23 +176,24 @@ namespace Ixmebex.UIControls
 
     public void YAxisRemoved (int yAxisIndex)
     {
-      // Tile numbers above the removed one are lowered first. Then, scanning from the end, the
-      // first group whose number equals yAxisIndex is removed, and the rest are laid out again.
-      for (int i = 0; i < Controls.Count; i++)
-      {
-        LegendGroupCtrl ctrl = (Controls[i] as LegendGroupCtrl);
-        if (ctrl.YAxisIndex > yAxisIndex)
-          ctrl.DecrementYAxisIndex ();
-      }
-      
+      // Scanning from the end, the first group whose number equals yAxisIndex is removed first.
+      // Then tile numbers above the removed one are lowered, and the rest are laid out again.
       for (int i = Controls.Count - 1; i >= 0; i--)
       {
         LegendGroupCtrl ctrl = (Controls[i] as LegendGroupCtrl);
         if (ctrl.YAxisIndex == yAxisIndex)
         {
           Controls.RemoveAt (i);
+          ctrl.Dispose ();
           break;
         }
+      }
+      
+      for (int i = 0; i < Controls.Count; i++)
+      {
+        LegendGroupCtrl ctrl = (Controls[i] as LegendGroupCtrl);
+        if (ctrl.YAxisIndex > yAxisIndex)
+          ctrl.DecrementYAxisIndex ();
       }
 
       ResizeLegendGroupControls ();
