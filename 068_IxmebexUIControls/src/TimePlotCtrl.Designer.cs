@@ -96,7 +96,7 @@ namespace Ixmebex.UIControls
       plotXAxis1.GridLines.Major.Style = Iocomp.Types.PlotPenStyle.Dot;
       plotXAxis1.GridLines.Visible = false;
       plotXAxis1.Name = "X-Axis 1";
-      plotXAxis1.ScaleDisplay.TextFormatting.DateTimeFormat = "hh:mm:ss.FFF";
+      plotXAxis1.ScaleDisplay.TextFormatting.DateTimeFormat = "HH:mm:ss.FFF";
       plotXAxis1.ScaleDisplay.TextFormatting.Precision = 0;
       plotXAxis1.ScaleDisplay.TextFormatting.PrecisionStyle = Iocomp.Types.PrecisionStyle.Fixed;
       plotXAxis1.ScaleDisplay.TextFormatting.Style = Iocomp.Types.TextFormatDoubleStyle.DateTime;
