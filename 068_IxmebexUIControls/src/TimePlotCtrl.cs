@@ -661,9 +661,15 @@ namespace Ixmebex.UIControls
       pyaxisNew.Title.MarginSpacing = 0;
       pyaxisNew.Title.Visible = true;
 
-      // The name comes from the current count, so the third axis added is "Y-Axis 3".
+      // The name starts from the current count, so the third axis added is "Y-Axis 3", and
+      // moves on to the next number not already used by another axis.
       // AddChannelTraceXY binds traces to axes through this name.
-      pyaxisNew.Name = string.Format("Y-Axis {0}", m_Plot.YAxes.Count + 1);
+      int nAxisNumber = m_Plot.YAxes.Count + 1;
+      while (YAxisNameInUse(string.Format("Y-Axis {0}", nAxisNumber)))
+      {
+        ++nAxisNumber;
+      }
+      pyaxisNew.Name = string.Format("Y-Axis {0}", nAxisNumber);
       pyaxisNew.Title.Text = yAxisTitle;
 
       // Grid visibility and pen styles follow the X axis, so a new axis matches the current
@@ -946,6 +952,18 @@ namespace Ixmebex.UIControls
     /// Point capacity given to each channel's ring buffer.
     /// </summary>
     private int m_RingBufferSize = 100;
+
+    private bool YAxisNameInUse(string name)
+    {
+      for (int i = 0; i < m_Plot.YAxes.Count; ++i)
+      {
+        if (m_Plot.YAxes[i].Name == name)
+        {
+          return true;
+        }
+      }
+      return false;
+    }
 
     private void SetZoomToFit()
     {
