@@ -115,6 +115,15 @@ namespace Ixmebex.UIControls
         /// </summary>
         IntPtr nextClipboardViewer;
         /// <summary>
+        /// True while the current window handle is registered in the clipboard viewer chain.
+        /// </summary>
+        bool m_bInClipboardChain;
+        /// <summary>
+        /// Set when the handle is destroyed while registered, so that a recreated handle joins the
+        /// chain again.
+        /// </summary>
+        bool m_bRejoinClipboardChain;
+        /// <summary>
         /// Set by Print and by the printer button, so that only a capture this control asked for
         /// opens a print dialog; other clipboard bitmaps just replace m_UserControlBitmap.
         /// </summary>
@@ -198,6 +207,7 @@ namespace Ixmebex.UIControls
                 // chain is kept so messages can be passed on. Failures are only logged, so the
                 // control still works without printing.
                 nextClipboardViewer = (IntPtr)NativePrintSupport.SetClipboardViewer((int)this.Handle);
+                m_bInClipboardChain = true;
             }
             catch (Exception ex)
             {
@@ -227,7 +237,8 @@ namespace Ixmebex.UIControls
             m_LegendCtrl.Size = new System.Drawing.Size(width, m_LegendCtrl.Height);
             // The plot ends where the legend begins: with a client width of 712 and a request of
             // 200, the legend sits at X 512, and the plot at X 0 becomes 512 wide.
-            m_TimePlot.Width = m_LegendCtrl.Location.X - m_TimePlot.Location.X;
+            if (m_bLegendVisible)
+                m_TimePlot.Width = m_LegendCtrl.Location.X - m_TimePlot.Location.X;
         }
 
         /// <summary>
@@ -336,11 +347,12 @@ namespace Ixmebex.UIControls
             {
                 case 0x308: // WM_DRAWCLIPBOARD  
 
+                    // Handle the WM_DRAWCLIPBOARD message.
+                    NativePrintSupport.SendMessage(nextClipboardViewer, m.Msg, m.WParam, m.LParam);
+
                     // See if it is  a bitmap...
                     if (GetImageFromClipboard())
                     {
-                        // Handle the WM_DRAWCLIPBOARD message.
-                        NativePrintSupport.SendMessage(nextClipboardViewer, m.Msg, m.WParam, m.LParam);
 
                         // A bitmap from any other clipboard change only refreshes
                         // m_UserControlBitmap. Printing happens only for a requested capture, and
@@ -399,7 +411,10 @@ namespace Ixmebex.UIControls
                 iData = Clipboard.GetDataObject();
                 if (iData.GetDataPresent(DataFormats.Bitmap))
                 {
-                    m_UserControlBitmap = (Bitmap)iData.GetData(DataFormats.Bitmap);
+                    Bitmap newBitmap = (Bitmap)iData.GetData(DataFormats.Bitmap);
+                    if (m_UserControlBitmap != null)
+                        m_UserControlBitmap.Dispose();
+                    m_UserControlBitmap = newBitmap;
                     ConvertToGreyScaleAndInvert();
                     return true;
                 }
@@ -439,6 +454,8 @@ namespace Ixmebex.UIControls
             Rectangle rc = new Rectangle(0, 0, m_UserControlBitmap.Width, m_UserControlBitmap.Height);
 
             g.DrawImage(m_UserControlBitmap, rc, 0, 0, m_UserControlBitmap.Width, m_UserControlBitmap.Height, GraphicsUnit.Pixel, imgAttribs);
+            g.Dispose();
+            imgAttribs.Dispose();
         }
 
         /// <summary>
@@ -486,22 +503,22 @@ namespace Ixmebex.UIControls
 
             nextY = loc.Y;
 
-            e.Graphics.DrawString("Source: ", m_FntBold, new SolidBrush(Color.DarkBlue), new PointF(loc.X, nextY));
+            e.Graphics.DrawString("Source: ", m_FntBold, Brushes.DarkBlue, new PointF(loc.X, nextY));
             SizeF stringSize = e.Graphics.MeasureString("Source: ", m_FntBold);
 
             if (this.ParentForm != null)
             {
-                e.Graphics.DrawString(BaseUserControl.GlobalName + " " + this.ParentForm.Text, m_FntRegular, new SolidBrush(Color.DarkBlue), new PointF(loc.X + 120, nextY));
+                e.Graphics.DrawString(BaseUserControl.GlobalName + " " + this.ParentForm.Text, m_FntRegular, Brushes.DarkBlue, new PointF(loc.X + 120, nextY));
             }
 
             nextY += stringSize.Height;
 
-            e.Graphics.DrawString("Date / Time: ", m_FntBold, new SolidBrush(Color.DarkBlue), new PointF(loc.X, nextY));
-            e.Graphics.DrawString(DateTime.Now.ToLongDateString() + " @ " + DateTime.Now.ToLongTimeString(), m_FntRegular, new SolidBrush(Color.DarkBlue), new PointF(loc.X + 120, nextY));
+            e.Graphics.DrawString("Date / Time: ", m_FntBold, Brushes.DarkBlue, new PointF(loc.X, nextY));
+            e.Graphics.DrawString(DateTime.Now.ToLongDateString() + " @ " + DateTime.Now.ToLongTimeString(), m_FntRegular, Brushes.DarkBlue, new PointF(loc.X + 120, nextY));
 
             nextY += stringSize.Height + 2;
 
-            e.Graphics.DrawLine(new Pen(new SolidBrush(Color.DarkBlue)), loc.X, nextY, loc.X + e.MarginBounds.Width, nextY);
+            e.Graphics.DrawLine(Pens.DarkBlue, loc.X, nextY, loc.X + e.MarginBounds.Width, nextY);
 
             // One more label height plus 10 is left blank below the rule; the resulting Y is what
             // ResizeImageToFitOnPage subtracts from the margin height.
@@ -600,16 +617,49 @@ namespace Ixmebex.UIControls
   
         #region Safe Disposal
 
+        protected override void OnHandleDestroyed(EventArgs e)
+        {
+            // Leaves the chain while the handle is still valid; a recreated handle joins again.
+            m_bRejoinClipboardChain = m_bInClipboardChain;
+            if (m_bInClipboardChain)
+            {
+                NativePrintSupport.ChangeClipboardChain(this.Handle, nextClipboardViewer);
+                m_bInClipboardChain = false;
+            }
+            base.OnHandleDestroyed(e);
+        }
+
+        protected override void OnHandleCreated(EventArgs e)
+        {
+            base.OnHandleCreated(e);
+            if (m_bRejoinClipboardChain)
+            {
+                m_bRejoinClipboardChain = false;
+                nextClipboardViewer = (IntPtr)NativePrintSupport.SetClipboardViewer((int)this.Handle);
+                m_bInClipboardChain = true;
+            }
+        }
+
         //Clean up any resources being used.
         protected override void Dispose(bool disposing)
         {
-            // Leaves the clipboard viewer chain and hands our successor to the previous viewer so
-            // the chain stays linked; this runs before base.Dispose releases the handle.
-            NativePrintSupport.ChangeClipboardChain(this.Handle, nextClipboardViewer);
+            // If the handle is still registered, leaves the clipboard viewer chain and hands our
+            // successor to the previous viewer so the chain stays linked; this runs before
+            // base.Dispose releases the handle.
+            if (m_bInClipboardChain && IsHandleCreated)
+                NativePrintSupport.ChangeClipboardChain(this.Handle, nextClipboardViewer);
+            m_bInClipboardChain = false;
 
             if (disposing && components != null)
             {
                 components.Dispose();
+            }
+
+            if (disposing)
+            {
+                m_FntBold.Dispose();
+                m_FntRegular.Dispose();
+                m_PrintDocument.Dispose();
             }
 
             base.Dispose(disposing);
