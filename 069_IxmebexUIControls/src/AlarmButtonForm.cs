@@ -341,6 +341,7 @@ namespace Ixmebex.UIControls
             pathBrush.FocusScales = new System.Drawing.PointF(0.8f, 0.8f);
 
             g.FillPath(pathBrush, path);
+            pathBrush.Dispose();
         }
 
 		/// <summary>
@@ -354,6 +355,20 @@ namespace Ixmebex.UIControls
 				{
 					components.Dispose();
 				}
+				m_FlashTimer.Dispose();
+				m_PulseTimer.Dispose();
+				if (m_SoundPlayer != null)
+				{
+					m_SoundPlayer.Stop();
+					m_SoundPlayer.Dispose();
+					m_SoundPlayer = null;
+				}
+				if (m_BigButtonImageOn != null) m_BigButtonImageOn.Dispose();
+				if (m_BigButtonImageOff != null) m_BigButtonImageOff.Dispose();
+				if (m_AlarmTextBrushOn != null) m_AlarmTextBrushOn.Dispose();
+				if (m_AlarmTextBrushOff != null) m_AlarmTextBrushOff.Dispose();
+				if (m_TransparencyKeyBrush != null) m_TransparencyKeyBrush.Dispose();
+				m_AlarmFont.Dispose();
 			}
 			base.Dispose( disposing );
 		}
@@ -505,6 +520,7 @@ namespace Ixmebex.UIControls
             // (55, 65), which is 10 px below the middle.
             Point ptText = new Point(this.Size.Width / 2, (this.Size.Height / 2) + 10);
             g.DrawString(strText, this.m_AlarmFont, bTextActive ? m_AlarmTextBrushOn : m_AlarmTextBrushOff, ptText, strFormat);
+            strFormat.Dispose();
         }
 
         bool m_LeftButtonDown = false;
