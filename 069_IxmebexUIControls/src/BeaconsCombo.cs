@@ -106,6 +106,10 @@ namespace Ixmebex.UIControls
 
 
             cmbBeacons.Items.Clear();
+            if (m_ReferenceFrameManager == null)
+            {
+                return;
+            }
             var rfUIDs = m_ReferenceFrameManager.GetAllReferenceFrames();
             List<IReferenceFrame> rfs = new List<IReferenceFrame>();
             foreach (var rfUID in rfUIDs)
