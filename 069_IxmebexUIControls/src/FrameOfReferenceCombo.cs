@@ -234,7 +234,7 @@ namespace Ixmebex.UIControls
                     // pending requests stay set for a later change.
                     if (!PositioningTreesDifferent(m_UIFramesOfReference, p_FOR))
                     {
-                        return;                                                     // nothing to do but exit
+                        continue;                                                   // nothing to do for this entry
                     }
 
                     // Did the user want a particular rf restored after the selection list has refreshed..
