@@ -364,10 +364,8 @@ namespace Ixmebex.UIControls
                     g.DrawImage(imgDevice, rDevRect);
                 }          
 
-                GeneralUIHelpers.GetStateImageTypeForReferenceFrameUID(m_UID, m_BeaconCalibrationState, m_ParentUID, m_UltimateParentUID);
-
-                // The state icon is always the small TrackObj image.
-                Image imgState = ImageProvider.GetJobImage(ImageProvider.ImageType.TrackObj, 
+                // The state icon is the small image for the frame's type, calibration and connection.
+                Image imgState = ImageProvider.GetJobImage(GeneralUIHelpers.GetStateImageTypeForReferenceFrameUID(m_UID, m_BeaconCalibrationState, m_ParentUID, m_UltimateParentUID), 
                     ImageProvider.ImageSize.Small, ImageProvider.ImageState.Normal);
 
                 // Draw a State icon if need be
