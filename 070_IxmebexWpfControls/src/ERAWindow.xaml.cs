@@ -37,6 +37,7 @@ namespace Ixmebex.WpfControls
         private ITimeProvider          m_TimeProvider;          // Required - supplied via Initialize()
 
         private bool m_bERADeviceSubscribedTo;      // Set to true only when we're subscribed to a known ERA device's observations
+        private DeviceUID m_SubscribedERADeviceUID; // UID of the ERA device whose observations we're subscribed to
 
         /// <summary>
         /// Per-pod seconds since the last observation, shared by UpdateRow, which zeroes them, and
@@ -131,6 +132,7 @@ namespace Ixmebex.WpfControls
                 // updates onto the dispatcher.
                 iDevice.SubscribeTo_DeviceObservations(new BaseSuperDelegate(DeviceObservationHandler), 0);
                 m_bERADeviceSubscribedTo = true;
+                m_SubscribedERADeviceUID = uid;
             }
         }
 
@@ -237,13 +239,10 @@ namespace Ixmebex.WpfControls
             m_ReferenceFrameManager.UnSubscribeTo_ReferenceFrameManagerChanged(new BaseSuperDelegate(ReferenceFrameManagerChangedHandler));
 
             // Unsubscribe to the device's observations if we're subscribed to them.
-            List<IDevice> lERADevices = m_DeviceProvider.GetDevicesByType(typeof(ERA_DeviceUID));
-
-            // Only a single device is unsubscribed, matching the single-device rule used when
-            // adding.
-            if (lERADevices.Count == 1)
+            // Only the device that was subscribed to is unsubscribed.
+            if (m_bERADeviceSubscribedTo)
             {
-                TryRemove_ERA_Device(lERADevices[0].UID);
+                TryRemove_ERA_Device(m_SubscribedERADeviceUID);
             }
         }
 
@@ -665,11 +664,14 @@ namespace Ixmebex.WpfControls
                         DeviceInstanceRemovedEventArgs diReadyRemovedArgs = ea as DeviceInstanceRemovedEventArgs;
                         if (diReadyRemovedArgs == null) return;
 
-                        // A removed ERA device clears both pod rows and the flag; the warning
+                        // Removing the subscribed ERA device clears both pod rows and the flag; the warning
                         // recomputes at once and shows the no-device text if none remain.
                         if (diReadyRemovedArgs.UID is ERA_DeviceUID)
                         {
-                            TryRemove_ERA_Device(diReadyRemovedArgs.UID);
+                            if (m_bERADeviceSubscribedTo && diReadyRemovedArgs.UID.Equals(m_SubscribedERADeviceUID))
+                            {
+                                TryRemove_ERA_Device(diReadyRemovedArgs.UID);
+                            }
                             CheckForWarningConditions();
                         }
                     }), System.Windows.Threading.DispatcherPriority.Render, sender, ea);
