@@ -373,7 +373,7 @@ namespace CenterSpace.NMath.Core
         public DoubleVector Diagonal()
         {
             // The diagonal is copied into a new one-column matrix and does not share storage.
-            return new DoubleVector() { m_matrix = Extract().Diagonal().ToColumnMatrix(), m_rows = Rows };
+            return new DoubleVector() { m_matrix = Extract().Diagonal().ToColumnMatrix(), m_rows = Math.Min(Rows, Cols) };
         }
 
         public DoubleVector Slice(int rowStart, int colStart, int n, int rowStride, int colStride)
