@@ -510,7 +510,13 @@ namespace Ixmebex.Utilities
 				// tmp is the squared horizontal length of that tilt. It scales the heading cosine
 				// c and sine s, which are combined from the third column and the bottom row.
 				double tmp = Math.Pow(rot[2, 0], 2) + Math.Pow(rot[2, 1], 2);
-				if (rot[2, 2] >= 0)
+				if (tmp == 0 && rot[2, 2] >= 0)
+				{
+					// Level orientation: only the heading turn remains in the top-left block.
+					c = rot[0, 0];
+					s = rot[0, 1];
+				}
+				else if (rot[2, 2] >= 0)
 				{
 					c = (-rot[2, 0] * rot[0, 2] - rot[2, 1] * rot[1, 2]) / tmp;
 					s = (rot[2, 0] * rot[1, 2] - rot[2, 1] * rot[0, 2]) / tmp;
@@ -536,7 +542,13 @@ namespace Ixmebex.Utilities
 				Pitch = Math.Asin(rot[1, 2]) * rad2deg;
 
 				double tmp = Math.Pow(rot[0, 2], 2) + Math.Pow(rot[1, 2], 2);
-				if (rot[2, 2] >= 0)
+				if (tmp == 0 && rot[2, 2] >= 0)
+				{
+					// Level orientation: only the heading turn remains in the top-left block.
+					c = rot[0, 0];
+					s = rot[0, 1];
+				}
+				else if (rot[2, 2] >= 0)
 				{
 					c = (-rot[0, 2] * rot[2, 0] - rot[1, 2] * rot[2, 1]) / tmp;
 					s = (-rot[0, 2] * rot[2, 1] + rot[1, 2] * rot[2, 0]) / tmp;
