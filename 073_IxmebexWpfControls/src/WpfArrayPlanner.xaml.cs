@@ -94,11 +94,17 @@ namespace Ixmebex.WpfControls
                 // handler.
                 DisplayUnits_ChangedEvent(UnitType.World, UnitValue.LatLong);
                 DisplayUnits.ChangedEvent += new DisplayUnits.UnitChangedDelegate(DisplayUnits_ChangedEvent);
+                this.Unloaded += new RoutedEventHandler(WpfArrayPlanner_Unloaded);
             }
             catch (Exception ex)
             {
                 Ixmebex.Helpers.WindowsEvent.Log(ex);
             }
+        }
+
+        private void WpfArrayPlanner_Unloaded(object sender, RoutedEventArgs e)
+        {
+            DisplayUnits.ChangedEvent -= new DisplayUnits.UnitChangedDelegate(DisplayUnits_ChangedEvent);
         }
         #endregion
         //===============================================================================
@@ -186,8 +192,8 @@ namespace Ixmebex.WpfControls
 
                 UpdateChartAndTableFromControlValues();
                 ApplicationSerializer settings = ApplicationSerializer.Open(false);
-                settings.SaveSettingsData("ArrayPlanning", "CentreEastingMetres", m_CompoundPositionBox.Eastings.ToString("F2"));
-                settings.SaveSettingsData("ArrayPlanning", "CentreNorthingMetres", m_CompoundPositionBox.Northings.ToString("F2"));
+                settings.SaveSettingsData("ArrayPlanning", "CentreEastingMetres", m_CompoundPositionBox.Eastings.ToString("F2", CultureInfo.InvariantCulture));
+                settings.SaveSettingsData("ArrayPlanning", "CentreNorthingMetres", m_CompoundPositionBox.Northings.ToString("F2", CultureInfo.InvariantCulture));
             }
 
             get
@@ -245,7 +251,7 @@ namespace Ixmebex.WpfControls
                     if (string.Compare(Path.GetExtension(sFileName), ".nav", StringComparison.OrdinalIgnoreCase) != 0)
                     {
                         string sFileNameWithoutExtension = Path.GetFileNameWithoutExtension(sFileName);
-                        sFilePath = browseSaveForm.SelectedPath + sFileNameWithoutExtension + ".nav";
+                        sFilePath = Path.Combine(browseSaveForm.SelectedPath, sFileNameWithoutExtension + ".nav");
                     }
 
                     ExportWaypointsToFile(sFilePath);
@@ -625,6 +631,10 @@ namespace Ixmebex.WpfControls
         /// </summary>
         void UserControl_Loaded(object sender, RoutedEventArgs ea)
         {
+            DisplayUnits.ChangedEvent -= new DisplayUnits.UnitChangedDelegate(DisplayUnits_ChangedEvent);
+            DisplayUnits.ChangedEvent += new DisplayUnits.UnitChangedDelegate(DisplayUnits_ChangedEvent);
+            DisplayUnits_ChangedEvent(UnitType.World, UnitValue.LatLong);
+
             ApplicationSerializer settings = ApplicationSerializer.Open(false);
             if (settings != null)
             {
@@ -715,9 +725,9 @@ namespace Ixmebex.WpfControls
 
             ApplicationSerializer settings = ApplicationSerializer.Open(false);
             settings.SaveSettingsData("ArrayPlanning", "NumberOfWaypoints", m_NumberOfWaypointsNumericBox.Value.ToString(CultureInfo.InvariantCulture));
-            settings.SaveSettingsData("ArrayPlanning", "CentreEastingMetres", dEastingsMetres.ToString("F2"));
-            settings.SaveSettingsData("ArrayPlanning", "CentreNorthingMetres", dNorthingsMetres.ToString("F2"));
-            settings.SaveSettingsData("ArrayPlanning", "WaterDepthMetres", dDepthMetres.ToString("F2"));
+            settings.SaveSettingsData("ArrayPlanning", "CentreEastingMetres", dEastingsMetres.ToString("F2", CultureInfo.InvariantCulture));
+            settings.SaveSettingsData("ArrayPlanning", "CentreNorthingMetres", dNorthingsMetres.ToString("F2", CultureInfo.InvariantCulture));
+            settings.SaveSettingsData("ArrayPlanning", "WaterDepthMetres", dDepthMetres.ToString("F2", CultureInfo.InvariantCulture));
             settings.SaveSettingsData("ArrayPlanning", "BoresightAngleDegrees", m_BoresightAngleNumericBox.Value.ToString(CultureInfo.InvariantCulture));
             settings.SaveSettingsData("ArrayPlanning", "CommonRotationAngleDegrees", m_CommonRotationAngleNumericBox.Value.ToString(CultureInfo.InvariantCulture));
         }
