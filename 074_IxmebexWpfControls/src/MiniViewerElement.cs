@@ -114,6 +114,7 @@ namespace Ixmebex.WpfControls
             MouseLeave += new System.Windows.Input.MouseEventHandler(MiniViewerElement_MouseLeave);
             
             Unloaded   += new RoutedEventHandler(MiniViewerElement_Unloaded);
+            Loaded     += new RoutedEventHandler(MiniViewerElement_Loaded);
 
             // The timer is only wired here; InitializeVisuals starts it.
             m_FadeTimer.Tick += new EventHandler(this.m_FadeTimer_Tick);
@@ -121,6 +122,13 @@ namespace Ixmebex.WpfControls
 
         void MiniViewerElement_Unloaded(object sender, RoutedEventArgs e)
         {
+            m_FadeTimer.Stop();
+        }
+
+        private void MiniViewerElement_Loaded(object sender, RoutedEventArgs e)
+        {
+            if (m_VisualCollection != null)
+                m_FadeTimer.Start();
         }
 
         //----------------------------
