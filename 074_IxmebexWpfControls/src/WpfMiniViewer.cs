@@ -250,6 +250,7 @@ namespace Ixmebex.WpfControls
         private void WpfMiniViewer_Unloaded(object sender, RoutedEventArgs e)
         {
             this.Effect = null;
+            m_DispatcherTimer.Stop();
         }
 
         private void m_StatusText_MouseLeave(object sender, MouseEventArgs e)
@@ -415,6 +416,8 @@ namespace Ixmebex.WpfControls
             try
             {
                 m_MiniViewerElement.InitializeVisuals();
+
+                this.Effect = m_GammaFilter;
 
                 m_DispatcherTimer.Interval = new TimeSpan(0, 0, 0, 0, 50);
                 m_DispatcherTimer.Start();
