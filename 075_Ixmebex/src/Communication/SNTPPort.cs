@@ -127,7 +127,6 @@ namespace Ixmebex.Communication
                 {
                     if (m_UDPClient != null)
                     {
-                        m_UDPClient = new UdpClient();
                         // Connect fixes the default remote end point, so Send needs no address and
                         // the socket only accepts datagrams from that end point.
                         m_UDPClient.Client.ReceiveTimeout = 10000;
@@ -166,6 +165,7 @@ namespace Ixmebex.Communication
                 {
                     WindowsEvent.Log(ex, "Failed to shut down UDP port");
                 }
+                m_UDPClient = null;
             }
         }
 
@@ -297,11 +297,13 @@ namespace Ixmebex.Communication
         /// </summary>
         public bool Transmit(Byte[] bData)
         {
+            bool bPending;
             lock (m_Lock)
             {
-                if (m_SheduledData.Count > 0)
-                    m_ScheduledCommsEvent.WaitOne(10000);
+                bPending = m_SheduledData.Count > 0;
             }
+            if (bPending)
+                m_ScheduledCommsEvent.WaitOne(10000);
 
             bool bTransmitSuccess = true;
             try
@@ -332,7 +334,9 @@ namespace Ixmebex.Communication
                 try
                 {
                     // ipEndPoint is filled with the sender's address but not used. A closed client
-                    // ends the receive with ObjectDisposedException, which returns quietly.
+                    // ends the receive with ObjectDisposedException, or Close has already cleared
+                    // the field; either returns quietly.
+                    if (m_UDPClient == null) return;
                     bData = m_UDPClient.EndReceive(ar, ref ipEndPoint);
                 }
                 catch (ObjectDisposedException)
