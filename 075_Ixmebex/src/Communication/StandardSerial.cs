@@ -274,8 +274,15 @@ namespace Ixmebex.Communication
                         {
                             // Execute runs while m_Lock is held, so a timed Transmit that wants to
                             // add an entry waits until this completes.
-                            sd.Execute();
                             RemoveList.Add(sd);
+                            try
+                            {
+                                sd.Execute();
+                            }
+                            catch (Exception ex)
+                            {
+                                WindowsEvent.Log(ex.ToString());
+                            }
                         }
                     }
 
@@ -406,7 +413,7 @@ namespace Ixmebex.Communication
             finally
             {
                 // After a failed write the port is closed and reopened, but only when its name
-                // contains one of the names the system currently lists. For example, with COM3
+                // equals one of the names the system currently lists. For example, with COM3
                 // listed and this port named COM3 it is reopened; if COM3 is no longer listed it
                 // is left as it is.
                 if (m_bExceptionThrown)
@@ -415,7 +422,7 @@ namespace Ixmebex.Communication
                     for(int i =0; i < lsExistingPorts.Count; i++)
                     {
                         string s = lsExistingPorts[i];
-                        if (s != null && m_Serialport.PortName.Contains(s))
+                        if (s != null && string.Equals(m_Serialport.PortName, s, StringComparison.OrdinalIgnoreCase))
                         {
                             m_Serialport.Close();
                             m_Serialport.Open();
@@ -703,11 +710,12 @@ namespace Ixmebex.Communication
                     // block.
                     m_MinimumTimeForNextByte = pcitpNextClosestByte;
 
-                    if (m_DataReceivedEvent != null)
+                    ReceiveData handler = m_DataReceivedEvent;
+                    if (handler != null)
                     {
                         DataPacket dpReceived = new DataPacket(lsDatabytes);
                         
-                        m_DataReceivedEvent.Invoke(this, new ReceivedDataEventArgs(dpReceived));
+                        handler.Invoke(this, new ReceivedDataEventArgs(dpReceived));
                     }
                 }
             }
