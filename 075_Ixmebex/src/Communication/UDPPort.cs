@@ -356,10 +356,12 @@ namespace Ixmebex.Communication
                     {
                         {
                             var ipE=new IPEndPoint(hostIpAddress, 0);
-                            var udpPort = new UdpClient(ipE);
-                            udpPort.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.DontRoute, 1);
-                            udpPort.Send(bData, bData.Length, m_epDestinationAddressInfo);
-                            udpPort.Close();
+                            using (var udpPort = new UdpClient(ipE))
+                            {
+                                udpPort.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.DontRoute, 1);
+                                udpPort.Send(bData, bData.Length, m_epDestinationAddressInfo);
+                                udpPort.Close();
+                            }
                             bResult = true;
                         }
                     }
@@ -465,13 +467,15 @@ namespace Ixmebex.Communication
         /// </summary>
         public bool Transmit(byte[] bData)
         {
+            bool bQueued;
             lock (m_Lock)
             {
-                if (m_SheduledData.Count > 0)
-                {
-                    //Only wait to 10S for the Tx scheduler method to time out and return.
-                    var ScheduleEventTimeout = m_ScheduledCommsEvent.WaitOne(10000);
-                }
+                bQueued = m_SheduledData.Count > 0;
+            }
+            if (bQueued)
+            {
+                //Only wait to 10S for the Tx scheduler method to time out and return.
+                var ScheduleEventTimeout = m_ScheduledCommsEvent.WaitOne(10000);
             }
             bool bSuccess = false;
             // A TxPort of 0 means sending is disabled.
@@ -490,10 +494,12 @@ namespace Ixmebex.Communication
                         {
                             var localEndpoint = GetLocalEndpointFromTargetAddress(m_IPSourceAddress, 0);
                             var destEndpoint = new IPEndPoint(IPAddress.Broadcast, m_nTxPort);
-                            var udpClient = new MyUdpClient(localEndpoint);
-                            udpClient.Send(bData, bData.Length, destEndpoint);
-                            udpClient.Client.Shutdown(SocketShutdown.Both);
-                            udpClient.Close();
+                            using (var udpClient = new MyUdpClient(localEndpoint))
+                            {
+                                udpClient.Send(bData, bData.Length, destEndpoint);
+                                udpClient.Client.Shutdown(SocketShutdown.Both);
+                                udpClient.Close();
+                            }
                             bSuccess = true;
                         }
                         break;
@@ -662,9 +668,10 @@ namespace Ixmebex.Communication
                     {
                         DataBytesList.Add(new DataByte(receivedData[nByte], PCInstrumentTime.Now));
                     }
-                    if (m_DataReceivedEvent != null)
+                    var dataReceivedEvent = m_DataReceivedEvent;
+                    if (dataReceivedEvent != null)
                     {
-                        m_DataReceivedEvent(this, new ReceivedDataEventArgs(new DataPacket(DataBytesList)));
+                        dataReceivedEvent(this, new ReceivedDataEventArgs(new DataPacket(DataBytesList)));
                     }
                 }
 
