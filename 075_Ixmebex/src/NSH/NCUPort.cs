@@ -38,6 +38,10 @@ namespace Ixmebex.NSH
         /// until the first call.
         /// </summary>
         private Boolean m_bPermitPermanentPower;
+        /// <summary>
+        /// True while this instance holds a reference in the slot power dictionary.
+        /// </summary>
+        private Boolean m_bHoldsSlotReference;
 
         #region Constuctors and Destructors
         public NCUPort( IPAddress ipAddress, Int32 nDataPort, Int32 nControlPort, String sName, Int32 nBaudRate, String sPortType, INavigationController iNavController, ITimeProvider itp, Boolean bHighPriority, Boolean bIsESH )
@@ -100,6 +104,7 @@ namespace Ixmebex.NSH
                 // from the name. The condition matches the one above, so only ports that own
                 // connections take a slot reference.
                 UpdateSlotPowerDictionary(true);
+                m_bHoldsSlotReference = true;
             }
         }
         #endregion
@@ -245,6 +250,12 @@ namespace Ixmebex.NSH
 
                     bConnected = true;
                 }
+
+                if (!m_bHoldsSlotReference)
+                {
+                    UpdateSlotPowerDictionary(true);
+                    m_bHoldsSlotReference = true;
+                }
             }
             catch ( Exception exception )
             {
@@ -281,7 +292,11 @@ namespace Ixmebex.NSH
         /// </summary>
         public Boolean Close()
         {
-            UpdateSlotPowerDictionary(false);
+            if (m_bHoldsSlotReference)
+            {
+                UpdateSlotPowerDictionary(false);
+                m_bHoldsSlotReference = false;
+            }
             if ( m_bIsESH )
             {
                 if ( m_NCUDataPortUDP != null )
@@ -485,11 +500,12 @@ namespace Ixmebex.NSH
 
                         Thread.Sleep(m_nVoltageDropOffDelay);
 
-                        bResult &= FlashPortVoltage(eVoltage);
+                        Boolean bFlashSent = FlashPortVoltage(eVoltage);
 
                         Thread.Sleep(500);
 
                         bResult = m_NCUControlPort.Transmit(System.Text.Encoding.ASCII.GetBytes(String.Format("power {0}\r\n", (Int32)eVoltage)));
+                        bResult &= bFlashSent;
                     }
                 }
                 catch ( Exception exception )
@@ -867,8 +883,11 @@ namespace Ixmebex.NSH
                 m_Parity = value;
                 // The enum name is lowercased, so Parity.None sends "parity none".
                 String strParameters = String.Format( "parity {0}\r\n", m_Parity );
-                m_NCUControlPort.Transmit(System.Text.Encoding.ASCII.GetBytes(strParameters.ToLower()));
-                Thread.Sleep( 200 );
+                if ( m_NCUControlPort != null )
+                {
+                    m_NCUControlPort.Transmit(System.Text.Encoding.ASCII.GetBytes(strParameters.ToLower()));
+                    Thread.Sleep( 200 );
+                }
             }
         }
 
@@ -884,8 +903,11 @@ namespace Ixmebex.NSH
                 // Sends the enum's number rather than its name; for example, StopBits.One sends
                 // "stop 1".
                 String strParameters = String.Format( "stop {0}\r\n", (Int32)m_StopBits );
-                m_NCUControlPort.Transmit(System.Text.Encoding.ASCII.GetBytes(strParameters.ToLower()));
-                Thread.Sleep( 200 );
+                if ( m_NCUControlPort != null )
+                {
+                    m_NCUControlPort.Transmit(System.Text.Encoding.ASCII.GetBytes(strParameters.ToLower()));
+                    Thread.Sleep( 200 );
+                }
             }
         }
         #endregion
@@ -1058,6 +1080,12 @@ namespace Ixmebex.NSH
             }
 
             m_NCUControlPort.Reconnect();
+
+            if (!m_bHoldsSlotReference)
+            {
+                UpdateSlotPowerDictionary(true);
+                m_bHoldsSlotReference = true;
+            }
         }
 
         public void SetHandshaking(Handshake eHandShake)
