@@ -243,7 +243,7 @@ namespace CASIUS
             this.label2.Name = "label2";
             this.label2.Size = new System.Drawing.Size(58, 26);
             this.label2.TabIndex = 5;
-            this.label2.Text = "Drag Chart\\r\\nto Rotate";
+            this.label2.Text = "Drag Chart\r\nto Rotate";
             this.label2.TextAlign = System.Drawing.ContentAlignment.TopCenter;
             // 
             // Chart2DTabPage
