@@ -1817,12 +1817,13 @@ namespace CASIUS
       // this branch while "RUN.CAS" falls through to the folder test and then to the not-found
       // message.
       if( File.Exists( m_sCommandArgument) && (string.Compare( m_sCommandArgument.Substring( m_sCommandArgument.Length-4), ".cas", false) == 0)) {
+        FileStream fileIn = null;
         try {
           System.Windows.Forms.Cursor.Current = Cursors.WaitCursor;
 
           XmlDocument document = new XmlDocument();
 
-          FileStream fileIn = File.OpenRead(m_sCommandArgument);
+          fileIn = File.OpenRead(m_sCommandArgument);
           GZipInputStream gzipInput = new ICSharpCode.SharpZipLib.GZip.GZipInputStream(fileIn);
           // Sessions given on the command line must be gzip-compressed; unlike the menu load there
           // is no second try as plain XML, so an uncompressed file lands in the catch block and
@@ -1848,6 +1849,9 @@ namespace CASIUS
           }
         }
         catch( Exception ex) {
+          if( fileIn != null) {
+            fileIn.Close();
+          }
           System.Windows.Forms.MessageBox.Show( "An error occurred whilst Processing the CASIUS data" + ex.ToString());
           m_bExiting = true;
           Close();
@@ -2230,6 +2234,7 @@ namespace CASIUS
       m_settings.AntennaHeightOffset = GARLATIXUtils.String2Double( AntennaHeightOffset.Text);
 
       m_settings.DGPS_Lag = GARLATIXUtils.String2Double( DGPS_Lag.Text);
+      m_settings.DGPSError = GARLATIXUtils.String2Double( DGPSPositionError.Text);
       m_settings.RangeError = GARLATIXUtils.String2Double( RangeError.Text);
       m_settings.RangeGateError = GARLATIXUtils.String2Double( RangeGateError.Text);
       m_settings.BeaconPositionError = GARLATIXUtils.String2Double( BeaconPositionError.Text);
@@ -2321,6 +2326,7 @@ namespace CASIUS
       AntennaHeightOffset.Text = GARLATIXUtils.Double2String( m_settings.AntennaHeightOffset, "F3");
 
       DGPS_Lag.Text = GARLATIXUtils.Double2String( m_settings.DGPS_Lag, "F3");
+      DGPSPositionError.Text = GARLATIXUtils.Double2String( m_settings.DGPSError, "F3");
       RangeError.Text = GARLATIXUtils.Double2String( m_settings.RangeError, "F3");
       RangeGateError.Text = GARLATIXUtils.Double2String( m_settings.RangeGateError, "F3");
       BeaconPositionError.Text = GARLATIXUtils.Double2String( m_settings.BeaconPositionError, "F3");
@@ -4051,7 +4057,14 @@ namespace CASIUS
               // The second attempt reads the same file uncompressed; if that also fails, the outer
               // handler reports it.
               FileStream sr = File.OpenRead(sFileName);
-              document.Load(sr);
+              try
+              {
+                document.Load(sr);
+              }
+              finally
+              {
+                sr.Close();
+              }
             }
             root = document.DocumentElement;
 
