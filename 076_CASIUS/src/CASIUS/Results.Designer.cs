@@ -1478,6 +1478,8 @@ namespace CASIUS
                     m_Chart2DBefore = null;
                     tab.Controls.Remove(chart);
                     tabControl1.Controls.Remove(tab);
+                    chart.Dispose();
+                    tab.Dispose();
                     tab = null;
                 }
                 else
