@@ -72,7 +72,7 @@ namespace Ixmebex.UITools
 
         /// <summary>
         /// The getter gives out the live list, so edits through it change what GetColour returns;
-        /// setting a new list keeps the current index.
+        /// setting a new list keeps the current index while it still lies inside the new list.
         /// </summary>
         public List<Color> AllColours
         {
@@ -83,6 +83,10 @@ namespace Ixmebex.UITools
             set
             {
                 m_Colours = value;
+                if (m_nNextAvailableColourIndex >= m_Colours.Count)
+                {
+                    m_nNextAvailableColourIndex = 0;
+                }
             }
         }
 
