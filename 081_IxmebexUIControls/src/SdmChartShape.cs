@@ -305,7 +305,8 @@ namespace Ixmebex.UIControls
             hitOffset = new PointF(0.0f, 0.0f);
             // Factor that stretches the box to the requested metre size in each direction; Draw
             // derives the same factor.
-            SizeF sizeOffsets = new SizeF(sizeMetres.Width / HorizontalExtent, sizeMetres.Height / VerticalExtent);
+            SizeF sizeOffsets = new SizeF(HorizontalExtent != 0.0f ? sizeMetres.Width / HorizontalExtent : 0.0f,
+                VerticalExtent != 0.0f ? sizeMetres.Height / VerticalExtent : 0.0f);
             // The left edge is MinX carried through the same scale and shifted by the pixel
             // offset; with MinX at 0 it sits exactly on offsetPixels.X.
             float fLeft = MinX * sizeOffsets.Width * fPixelsPerMetre + offsetPixels.X;
@@ -330,7 +331,8 @@ namespace Ixmebex.UIControls
         public void Draw(Graphics graphics, float fPixelsPerMetre, SizeF sizeMetres, PointF offsetPixels)
         {
             int nLineCount = this.LineCount;
-            SizeF sizeOffsets = new SizeF(sizeMetres.Width / HorizontalExtent, sizeMetres.Height / VerticalExtent);
+            SizeF sizeOffsets = new SizeF(HorizontalExtent != 0.0f ? sizeMetres.Width / HorizontalExtent : 0.0f,
+                VerticalExtent != 0.0f ? sizeMetres.Height / VerticalExtent : 0.0f);
 
             if (nLineCount > 0)
             {
@@ -548,6 +550,7 @@ namespace Ixmebex.UIControls
                     XmlNode ptrMesh = pMeshes[n];
                     LoadMesh(ptrMesh);
                 }
+                bRetval = true;
             }
             catch (Exception ex)
             {
@@ -586,7 +589,7 @@ namespace Ixmebex.UIControls
                 if (nMeshCount == 0)
                     return false;
 
-                for (int n = 1; n < nMeshCount; n++)
+                for (int n = nMeshCount - 1; n >= 1; n--)
                 {
                     XmlNode ptrMesh = pMeshes.Item(n);
                     pPrimitives.RemoveChild(ptrMesh);
@@ -687,7 +690,7 @@ namespace Ixmebex.UIControls
                 // GL_LINES takes the points in pairs: six points give three separate segments.
                 case GL_LINES:
                     //convert to lines in my format
-                    for (n = 0; n < rPointArray.Count; n+= 2)
+                    for (n = 0; n + 1 < rPointArray.Count; n+= 2)
                     {
                         PointF pt1 = rPointArray[n];
                         PointF pt2 = rPointArray[n + 1];
