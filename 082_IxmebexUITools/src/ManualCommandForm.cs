@@ -711,7 +711,7 @@ namespace Ixmebex.UITools
                         }
                         else
                         {
-                            this.m_RawModeCheckBox.Checked = false;
+                            this.m_RawModeCheckBox.Checked = true;
                             this.m_RawModeCheckBox.Enabled = false;
                         }
                     }
