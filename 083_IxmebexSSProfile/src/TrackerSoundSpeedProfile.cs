@@ -271,7 +271,7 @@ namespace Ixmebex.SSProfile
                         int nStopIndex = 0;
 
                         // Start index is the first sample at or deeper than depth1, stop index the
-                        // last sample not deeper than depth2.
+                        // first sample at or deeper than depth2, or one past the last sample.
                         GetProfileRange(depth1, depth2, out nStartIndex, out nStopIndex);
 
                         double depth, vz, thickness, vz_avg, arg;
@@ -293,8 +293,8 @@ namespace Ixmebex.SSProfile
 
                         for (int i = nStartIndex; i <= nStopIndex; i++)
                         {
-                            depth = SoundSpeedProfileSamples[i].Depth;
-                            vz = SoundSpeedProfileSamples[i].SoundSpeed;
+                            depth = SoundSpeedProfileSamples[Math.Min(i, SoundSpeedProfileSamples.Count - 1)].Depth;
+                            vz = SoundSpeedProfileSamples[Math.Min(i, SoundSpeedProfileSamples.Count - 1)].SoundSpeed;
 
                             // The stop sample's own point is replaced by depth2 and its
                             // interpolated speed, so the last layer runs from the sample before it
@@ -444,9 +444,9 @@ namespace Ixmebex.SSProfile
             {
                 XmlElement header = xmlDocument.CreateElement("Header");
                 xmlHeadersSection.AppendChild(header);
-                // InnerXml parses the header text as markup, so text that is not well-formed XML
-                // throws here; LoadFromXML reads it back as InnerText.
-                header.InnerXml = s;
+                // InnerText stores the header as escaped text; LoadFromXML reads it back as
+                // InnerText.
+                header.InnerText = s;
             }
 
 
@@ -797,15 +797,15 @@ namespace Ixmebex.SSProfile
                     // Step 2) Trapezoidal integration!
                     for (int i = nIndex1; i <= nIndex2; i++)
                     {
-                        depth = SoundSpeedProfileSamples[i].Depth;
-                        speed = SoundSpeedProfileSamples[i].SoundSpeed;
+                        depth = SoundSpeedProfileSamples[Math.Min(i, SoundSpeedProfileSamples.Count - 1)].Depth;
+                        speed = SoundSpeedProfileSamples[Math.Min(i, SoundSpeedProfileSamples.Count - 1)].SoundSpeed;
 
                         // If this is the end point, set to requested value
                         if (i == nIndex2)
                         {
                             // The stop sample's point is replaced by the end point. So with
                             // samples at 0, 10, 20 and 30 m and depths 5 to 25, the range is
-                            // indices 1 to 2, and the layers are 5–10 and 10–25.
+                            // indices 1 to 3, and the layers are 5–10, 10–20 and 20–25.
                             depth = depth2;
                             speed = speed2;
                             bUsedLastOne = true;
@@ -884,8 +884,8 @@ namespace Ixmebex.SSProfile
 
         /// <summary>
         /// Assumes samples in increasing depth. nIndex1 becomes the first sample at or deeper than
-        /// depth1, and nIndex2 the last sample not deeper than depth2; when nothing matches they
-        /// default to the first and last index.
+        /// depth1, and nIndex2 the first sample at or deeper than depth2; when nothing matches
+        /// nIndex1 defaults to the first index and nIndex2 to one past the last index.
         /// </summary>
         private void GetProfileRange(double depth1, double depth2, out int nIndex1, out int nIndex2)
         {
@@ -897,7 +897,7 @@ namespace Ixmebex.SSProfile
                 if (SoundSpeedProfileSamples[i].Depth >= depth1 && nIndex1 == -1)
                     nIndex1 = i;
 
-                if (SoundSpeedProfileSamples[i].Depth <= depth2)
+                if (SoundSpeedProfileSamples[i].Depth >= depth2 && nIndex2 == -1)
                     nIndex2 = i;
             }
 
@@ -905,13 +905,13 @@ namespace Ixmebex.SSProfile
                 nIndex1 = 0;
             
             if (nIndex2 == -1)
-                nIndex2 = SoundSpeedProfileSamples.Count - 1;
+                nIndex2 = SoundSpeedProfileSamples.Count;
 
             // Make sure that we have a right answer
             if (nIndex1 > nIndex2)
             {
                 // An inverted range raises the stop index to the start. For example, samples at 0,
-                // 10 and 20 with depths 12 to 15 give 2 and 1, corrected to 2 and 2, so the single
+                // 10 and 20 with depths 12 to 15 give 2 and 2, so the single
                 // layer runs 12 to 15.
                 nIndex2 = nIndex1;
             }           
