@@ -215,7 +215,7 @@ namespace Ixmebex.Acoustics
 
 				if( channelTag.Length > nMaxTagLength )
 				{
-					int nStartIndex = channelTag.Length - 1 - nMaxTagLength;
+					int nStartIndex = channelTag.Length - nMaxTagLength;
 					channelTag = channelTag.Substring( nStartIndex, nMaxTagLength );
 				}
 
