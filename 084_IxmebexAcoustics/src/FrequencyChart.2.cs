@@ -404,9 +404,9 @@ namespace Ixmebex.Acoustics
 		public static IEnumerable<IChannel> GetBasicNavInterrogateChannels(SignalType eSignalType, Frequency_Band band = Frequency_Band.High)
 		{
 			List<IChannel> list = new List<IChannel>();
-			// The cache key is the signal type alone, so band is only used when the list for that
-			// signal type is first built.
-			if (s__BasicNavChannelCache.ContainsKey(eSignalType) == false)
+			// The cache key is the signal type alone, so only High band lists are cached and
+			// other bands are built on every call.
+			if (band != Frequency_Band.High || s__BasicNavChannelCache.ContainsKey(eSignalType) == false)
 			{
 				// For CDMA and Dual, the list holds eight entries in a fixed order: channels 13
 				// and 14 long, then channels 13 and 14 short, each with Low before High. Any other
@@ -433,7 +433,10 @@ namespace Ixmebex.Acoustics
 					list.Add(GetChannelFromEnum(ChannelEnumerate.DUAL_CHANNEL_14_Short_Low, band));
 					list.Add(GetChannelFromEnum(ChannelEnumerate.DUAL_CHANNEL_14_Short_High, band));
 				}
-				s__BasicNavChannelCache.Add(eSignalType, list);
+				if (band == Frequency_Band.High)
+				{
+					s__BasicNavChannelCache.Add(eSignalType, list);
+				}
 			}
 			else {
 				list = s__BasicNavChannelCache[eSignalType];
