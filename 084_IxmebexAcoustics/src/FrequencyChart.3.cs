@@ -281,6 +281,11 @@ namespace Ixmebex.Acoustics
 
                 return retVal;
             }
+
+            public override int GetHashCode()
+            {
+                return (EqualityComparer<Type>.Default.GetHashCode(this.m_type) * 397) ^ this.m_frequencyBand.GetHashCode();
+            }
         }
     }
 }
