@@ -290,9 +290,9 @@ namespace Ixmebex.Acoustics
     }
 
     /// <summary>
-    /// Both branches accept only Advanced or Mixed channels with the given ID; the flag chooses the
-    /// scan direction, so true yields the first such channel in list order and false the last. With
-    /// no match it returns the value cast from -1, which callers must check for.
+    /// With the flag set, the first Advanced or Mixed channel with the given ID in list order is
+    /// returned; without it, the last basic navigation (IFMNCIS or IFMNIRS) or Mixed channel with
+    /// that ID. With no match it returns the value cast from -1, which callers must check for.
     /// </summary>
     public static ChannelEnumerate GetNavigationChannelFromIndex(int nIndex, bool bGetAdvancedChannels)
     {
@@ -318,7 +318,7 @@ namespace Ixmebex.Acoustics
         {
           if (m_ChannelList[i].ChannelID == nIndex)
           {
-            if (m_ChannelList[i].SignalType == SignalType.Advanced || m_ChannelList[i].SignalType == SignalType.Mixed)
+            if (m_ChannelList[i].SignalType == SignalType.IFMNCIS || m_ChannelList[i].SignalType == SignalType.IFMNIRS || m_ChannelList[i].SignalType == SignalType.Mixed)
             {
               channelEnumerate = m_ChannelList[i].ChannelEnum;
               break;
