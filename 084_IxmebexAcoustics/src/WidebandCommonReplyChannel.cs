@@ -11,7 +11,7 @@ using Ixmebex.Acoustics.Interfaces;
 namespace Ixmebex.Acoustics
 {
 	[Serializable()]
-	public class WidebandCommonReplyChannel : WidebandChannel, IWidebandInterrogateChannel 
+	public class WidebandCommonReplyChannel : WidebandChannel, IWidebandReplyChannel 
 	{
 		#region Constructor
 

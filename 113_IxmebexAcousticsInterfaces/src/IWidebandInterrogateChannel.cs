@@ -1,5 +1,5 @@
 /*
- * Marks a wideband common channel: the common interrogate shared by an address block and the common reply of a family.
+ * Marks a wideband common interrogate channel, shared by an address block.
  */
 namespace Ixmebex.Acoustics.Interfaces
 {

@@ -1,5 +1,5 @@
 /*
- * Marks a wideband individual reply channel, unique to one address.
+ * Marks a wideband reply channel: the individual reply unique to one address and the common reply of a family.
  */
 namespace Ixmebex.Acoustics.Interfaces
 {
