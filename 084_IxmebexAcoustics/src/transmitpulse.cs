@@ -15,9 +15,9 @@ namespace Ixmebex.Acoustics
         private Int32 m_nPowerLevel;
         private double m_nDelayTime;
         /// <summary>
-        /// Static, so every TransmitPulse reads and writes this one list.
+        /// Each TransmitPulse holds its own list.
         /// </summary>
-        private static List<int> m_WakeupToneList = new List<int>();
+        private List<int> m_WakeupToneList = new List<int>();
         /// <summary>
         /// Stays -1 only with the parameterless constructor; the channel constructor defaults the
         /// band to 0.
@@ -63,7 +63,7 @@ namespace Ixmebex.Acoustics
         public List<Int32> WakeupTones
         {
             get { return m_WakeupToneList; }
-            // Changes the shared list in place, so every instance sees the new tones. A null value
+            // Changes this pulse's list in place. A null value
             // throws from AddRange after the list has already been cleared.
             set
             {
