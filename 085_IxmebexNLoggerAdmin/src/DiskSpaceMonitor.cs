@@ -268,6 +268,19 @@ namespace Ixmebex.NLogger.Admin
     } // End of EscapeWql().
 
     /// <summary>
+    /// Stop and dispose a watcher.
+    /// </summary>
+    /// <param name="watcher">The watcher to release, may be null.</param>
+    private static void ReleaseWatcher(ManagementEventWatcher watcher)
+    {
+      if (watcher != null)
+      {
+        watcher.Stop();
+        watcher.Dispose();
+      } // if (watcher != null)
+    } // End of ReleaseWatcher().
+
+    /// <summary>
     /// Raise an alarm.
     /// </summary>
     private void RaiseMinimumThresholdAlarm()
@@ -473,10 +486,12 @@ namespace Ixmebex.NLogger.Admin
       {
         // The path selects the Win32_LogicalDisk instance whose DeviceID is the drive text, for
         // example win32_logicaldisk.deviceid="C:".
-        ManagementObject diskquery = new ManagementObject(String.Format("win32_logicaldisk.deviceid=\"{0}\"", EscapeWql(drive)));
-        diskquery.Get();
-        // FreeSpace is a WMI uint64 byte count; Convert.ToInt64 turns it into a long.
-        iResult = Convert.ToInt64(diskquery["FreeSpace"]);
+        using (ManagementObject diskquery = new ManagementObject(String.Format("win32_logicaldisk.deviceid=\"{0}\"", EscapeWql(drive))))
+        {
+          diskquery.Get();
+          // FreeSpace is a WMI uint64 byte count; Convert.ToInt64 turns it into a long.
+          iResult = Convert.ToInt64(diskquery["FreeSpace"]);
+        } // using (diskquery)
       } // End of try.
       catch (Exception ex)
       {
@@ -549,6 +564,12 @@ namespace Ixmebex.NLogger.Admin
 
         // New watchers replace whatever the fields held, so they always reflect the thresholds and
         // period in force when Initialise ran.
+        ReleaseWatcher(m_FreeDiskSpaceMinimumThresholdSetWatcher);
+        ReleaseWatcher(m_FreeDiskSpaceMinimumThresholdClearWatcher);
+        ReleaseWatcher(m_FreeDiskSpaceWarningThresholdSetWatcher);
+        ReleaseWatcher(m_FreeDiskSpaceWarningThresholdClearWatcher);
+        ReleaseWatcher(m_FreeDiskSpaceCriticalThresholdSetWatcher);
+        ReleaseWatcher(m_FreeDiskSpaceCriticalThresholdClearWatcher);
         m_FreeDiskSpaceMinimumThresholdSetWatcher = new ManagementEventWatcher(query1);
         m_FreeDiskSpaceMinimumThresholdClearWatcher = new ManagementEventWatcher(query2);
         m_FreeDiskSpaceWarningThresholdSetWatcher = new ManagementEventWatcher(query3);
