@@ -105,6 +105,7 @@ namespace Ixmebex.NLogger.Admin
         {
             AutoSwitchMethod = eAutoSwitchMethod.Size;
             AutoSwitchSize = autoSwitchSizeMB * nMB;
+            MaxSizeThreshold = AutoSwitchSize;
             Initialise(repository, LogEventDelegate, itp);
         }
 
@@ -595,8 +596,8 @@ namespace Ixmebex.NLogger.Admin
         }
 
         /// <summary>
-        /// Set by the size constructor in bytes; the checks shown compare against MaxSizeThreshold
-        /// and EnforcedMaxSizeThreshold rather than this value.
+        /// Set by the size constructor in bytes, which also copies it into MaxSizeThreshold for the
+        /// size check.
         /// </summary>
         public virtual long AutoSwitchSize
         {

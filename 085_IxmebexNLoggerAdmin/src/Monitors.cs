@@ -321,7 +321,7 @@ namespace Ixmebex.NLogger.Admin
         /// <param name="Log">details of the log to monitor</param>
         /// <param name="asMethod">whether the log is switched by size or by period</param>
         /// <param name="asPeriod">switching period</param>
-        /// <param name="asSizeMB">switching size in MB</param>
+        /// <param name="asSizeMB">switching size in bytes</param>
         /// <param name="asEnforcedMaxSize">enforced maximum size when switching by period</param>
         public bool CreateLogMonitor( Repository.IRepositoryDetails Log, TimeSpan MonitorPeriod, eAutoSwitchMethod asMethod, TimeSpan asPeriod, Int64 asSizeMB, Int64 asEnforcedMaxSize, BaseSuperDelegate LogEventDel )
         {
@@ -348,10 +348,12 @@ namespace Ixmebex.NLogger.Admin
                     // false.
                     if( asMethod == eAutoSwitchMethod.Size )
                     {
+                        // LoggerAdmin passes the size in bytes, while both size constructors take
+                        // megabytes.
                         if ( Log.LogType == NLogger.Repository.eLogType.eDataLog )
-                            LogMon = new LogMonitor( Log, asSizeMB, LogEventDel, m_TimeProvider );
+                            LogMon = new LogMonitor( Log, asSizeMB / (1024 * 1024), LogEventDel, m_TimeProvider );
                         else
-                            LogEvtMondata = new EventLogMonitor( Log, asSizeMB, LogEventDel, m_TimeProvider );
+                            LogEvtMondata = new EventLogMonitor( Log, asSizeMB / (1024 * 1024), LogEventDel, m_TimeProvider );
                     }
                     else if( asMethod == eAutoSwitchMethod.Time )
                     {
