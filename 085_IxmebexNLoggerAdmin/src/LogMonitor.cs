@@ -2,7 +2,7 @@
  * Watches a log repository on a timer and asks subscribers, through a delegate, to first create
  * and then switch to a new repository as the current one fills up or ages. A timer tick is ignored
  * unless StartMonitoring has set the monitoring flag. Each tick sends control, based on
- * AutoSwitchMethod, either to a size check against the repository's own maximum or to an age check
+ * AutoSwitchMethod, either to a size check against AutoSwitchSize or the repository's own maximum or to an age check
  * against AutoSwitchPeriod that also watches an enforced size ceiling. Two flags shared by all
  * checks make the requests a two-stage sequence, creation above 90% and switch at 100% or more,
  * each sent at most once until Reset clears them. Start, stop and enforced-size alarms go to an
@@ -478,10 +478,12 @@ namespace Ixmebex.NLogger.Admin
                 {
                     ra.GetDatabaseSize(LogRepository, ref dMaxSize, ref dCurrentDBSize, ref dMaxRecordsSize, ref dMaxLogSize);
 
-                    // Fill level as a percentage of the repository's own maximum, e.g. 9.5 GB used
+                    // Fill level as a percentage of AutoSwitchSize when it is set and smaller than
+                    // the repository's own maximum, else of that maximum, e.g. 9.5 GB used
                     // of 10 GB gives 95. A maximum of zero gives infinity or NaN, and a NaN fails
                     // every comparison below, so no request is made.
-                    double dPercentage = (double)((dCurrentDBSize / dMaxSize) * 100);
+                    double dLimit = (AutoSwitchSize > 0 && AutoSwitchSize < dMaxSize) ? AutoSwitchSize : dMaxSize;
+                    double dPercentage = (double)((dCurrentDBSize / dLimit) * 100);
 
                     // Stage one: above 90% and not yet requested. Because this branch and the next
                     // are exclusive, a jump from 80% to 105% fires only the creation request, and
