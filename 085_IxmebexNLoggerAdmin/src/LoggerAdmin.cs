@@ -812,11 +812,11 @@ namespace Ixmebex.NLogger.Admin
                 if (!ReadOnly)
                 {
                     if (repository.LogType == Repository.eLogType.eDataLog)
-                        m_Monitors.CreateLogMonitor(repository, m_LogMonitorPeriodDefault, m_LogMonitorMethodDefault, m_LogMonitorPeriodDefault, m_LogMonitorSizeDefault, m_LogMonitorEnforcedSizeDefault, MonitoredRepositoryHandler);
+                        m_Monitors.CreateLogMonitor(repository, m_LogMonitorCheckPeriodDefault, m_LogMonitorMethodDefault, m_LogMonitorPeriodDefault, m_LogMonitorSizeDefault, m_LogMonitorEnforcedSizeDefault, MonitoredRepositoryHandler);
                     else if (repository.LogType == Repository.eLogType.eEventLog)
-                        m_Monitors.CreateLogMonitor(repository, m_EventLogMonitorPeriodDefault, m_EventLogMonitorMethodDefault, m_EventLogMonitorPeriodDefault, m_EventLogMonitorSizeDefault, m_EventLogMonitorEnforcedSizeDefault, MonitoredRepositoryHandler);
+                        m_Monitors.CreateLogMonitor(repository, m_EventLogMonitorCheckPeriodDefault, m_EventLogMonitorMethodDefault, m_EventLogMonitorPeriodDefault, m_EventLogMonitorSizeDefault, m_EventLogMonitorEnforcedSizeDefault, MonitoredRepositoryHandler);
                     else if (repository.LogType == Repository.eLogType.eCalEventLog)
-                        m_Monitors.CreateLogMonitor(repository, m_CalEventLogMonitorPeriodDefault, m_CalEventLogMonitorMethodDefault, m_CalEventLogMonitorPeriodDefault, m_CalEventLogMonitorSizeDefault, m_CalEventLogMonitorEnforcedSizeDefault, MonitoredRepositoryHandler);
+                        m_Monitors.CreateLogMonitor(repository, m_CalEventLogMonitorCheckPeriodDefault, m_CalEventLogMonitorMethodDefault, m_CalEventLogMonitorPeriodDefault, m_CalEventLogMonitorSizeDefault, m_CalEventLogMonitorEnforcedSizeDefault, MonitoredRepositoryHandler);
                 }
             }
             catch (Exception e)
@@ -919,6 +919,7 @@ namespace Ixmebex.NLogger.Admin
                         if (localIndex == 0)
                         {
                             activeRepository.Path = m_JobFolder + @"\" + m_JobName + @"\LogFiles";
+                            repositorydetails.Path = activeRepository.Path;
                             localIndex = ra.GetRepositoriesLatestIndex(repositorydetails.Path, m_JobName, eType);
                         }
                         repositorydetails.Index = localIndex + 1;
@@ -1071,6 +1072,7 @@ namespace Ixmebex.NLogger.Admin
                     // Without this check we can end up creating multiple
                     // halves of each repository, causing a crash.
 
+                    lock (m_LogCreatedEvent)
                     if (m_LogCreatedEvent.WaitOne(1))
                     {
                         // Block subsequent calls
