@@ -589,6 +589,10 @@ namespace Ixmebex.NLogger.Admin
                                         {
                                             m_DiskMonitors.Add( DiskMon.DiskDrive, DiskMon );
                                         }
+                                        else
+                                        {
+                                            DiskMon.StopMonitoring();
+                                        }
                                     }
                                 }
                             }
