@@ -636,7 +636,7 @@ namespace Ixmebex.UIControls
       m_BoundingCompassCircle.Stroke         = this.Foreground;
       m_CompassArrow.Fill                    = CompassArrowBrush;
       System.Windows.Media.SolidColorBrush foreColour = this.Foreground as SolidColorBrush;
-      System.Windows.Media.Color fc = foreColour.Color;
+      System.Windows.Media.Color fc = foreColour != null ? foreColour.Color : default(System.Windows.Media.Color);
 
       m_MainPointLarge.Fill                  = MainPointLargeFill;
       m_MainPointSmall.Fill                  = MainPointSmallFill;
@@ -1186,7 +1186,7 @@ namespace Ixmebex.UIControls
       {
         Ellipse el = m_SnailTrail[i];
         double dSequenceIndex = (m_SnailTrail.Count - 1 - i);
-        int nNewAlpha = (int)(255 * dSequenceIndex / (m_SnailTrail.Count - 1));
+        int nNewAlpha = m_SnailTrail.Count > 1 ? (int)(255 * dSequenceIndex / (m_SnailTrail.Count - 1)) : 255;
         System.Windows.Media.Color NewColor = this.MainPointLargeFill.Color;
         NewColor.A = (byte)nNewAlpha;
         el.Fill = new System.Windows.Media.SolidColorBrush(NewColor);
