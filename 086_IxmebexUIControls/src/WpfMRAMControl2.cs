@@ -737,9 +737,9 @@ namespace Ixmebex.UIControls
                 // The bow is pointing upwards so we need to rotate the attitude diagram relative to this (by the BOP heading minus the course to steer)
                 RotateElementAboutItsCentre(m_AttitudeContentCanvas, m_dBopHeading - m_dCourseToSteer);
                 RotateElementAboutItsCentre(m_CompassRingCanvas, -m_dCourseToSteer);
-                RotateElementAboutItsCentre(m_LFJTextBlock,0);
-                RotateElementAboutItsCentre(m_BopTextBlock,0);
-                RotateElementAboutItsCentre(m_BopHeadingTextBlock,0);
+                RotateElementAboutItsCentre(m_LFJTextBlock, m_dCourseToSteer - m_dBopHeading);
+                RotateElementAboutItsCentre(m_BopTextBlock, m_dCourseToSteer - m_dBopHeading);
+                RotateElementAboutItsCentre(m_BopHeadingTextBlock, m_dCourseToSteer - m_dBopHeading);
                 // Individual compass text boxes are counter rotated
                 for (int i = 0; i < nNumDirections; i++)
                 {
