@@ -598,9 +598,9 @@ namespace Ixmebex.UIControls
                 foreach (var pair in m_BubbleDictionary)
                 {
                     Bubble bubble = (Bubble)pair.Value;
-                    RotateElementAboutItsCentre(bubble.TextBlock, 0);
+                    RotateElementAboutItsCentre(bubble.TextBlock, m_dCourseToSteer - m_dBopHeading);
                 }
-                RotateElementAboutItsCentre(m_BopHeadingTextBlock, 0);
+                RotateElementAboutItsCentre(m_BopHeadingTextBlock, m_dCourseToSteer - m_dBopHeading);
                 for (int nDirectionIndex = 0; nDirectionIndex < numDirections; nDirectionIndex++)
                 {
                     TextBlock textBlock = m_CompassTextBlock[nDirectionIndex];
@@ -1763,7 +1763,7 @@ namespace Ixmebex.UIControls
         /// call.
         /// </summary>
         private bool m_bInternalResizeTrigger = false;
-        private bool m_bShowNumericCompass = false;
+        private bool m_bShowNumericCompass = true;
         /// <summary>
         /// True turns the compass ring to keep the course at the top; false keeps north up and
         /// turns the content instead. See UpdateBopHeading.
