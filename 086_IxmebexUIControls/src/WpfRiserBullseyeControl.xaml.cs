@@ -455,11 +455,11 @@ namespace Ixmebex.UIControls
         RotateElementAboutItsCentre(m_CompassRingCanvas, -m_dCourseToSteer);
 
         foreach (BullseyeObject bo in m_BullseyeObjects)
-          RotateElementAboutItsCentre(bo.TextBlock, 0);
+          RotateElementAboutItsCentre(bo.TextBlock, m_dCourseToSteer - m_dBopHeading);
 
-        RotateElementAboutItsCentre(m_BopHeadingTextBlock, 0);
-        RotateElementAboutItsCentre(m_P_TextBlock, 0);
-        RotateElementAboutItsCentre(m_Q_TextBlock, 0);
+        RotateElementAboutItsCentre(m_BopHeadingTextBlock, m_dCourseToSteer - m_dBopHeading);
+        RotateElementAboutItsCentre(m_P_TextBlock, m_dCourseToSteer - m_dBopHeading);
+        RotateElementAboutItsCentre(m_Q_TextBlock, m_dCourseToSteer - m_dBopHeading);
 
         for (int n = 0; n < nDirections; n++)
         {
@@ -620,7 +620,7 @@ namespace Ixmebex.UIControls
           int nMinOpacity = 80;
           // Alpha falls linearly from 255 at index 0 to 80 at the last index, e.g. with three
           // objects: 255, 167 (87 from 175 × 1/2, plus 80) and 80.
-          int newOpacity = (int)((255 - nMinOpacity) * dRelativeDepth / (m_BullseyeObjects.Count - 1)) + nMinOpacity;
+          int newOpacity = m_BullseyeObjects.Count == 1 ? 255 : (int)((255 - nMinOpacity) * dRelativeDepth / (m_BullseyeObjects.Count - 1)) + nMinOpacity;
 
           WPFColor newColour = closestBrush.Color;
           newColour.A = (byte)newOpacity;
@@ -674,6 +674,8 @@ namespace Ixmebex.UIControls
       m_AttitudeContentCanvas.Children.Remove(bo.TextBlock);
       m_AttitudeContentCanvas.Children.Remove(bo.Line);
       m_AttitudeContentCanvas.Children.Remove(bo.ArrowLine);
+      foreach (Ellipse snailPoint in bo.SnailTrail)
+        m_AttitudeContentCanvas.Children.Remove(snailPoint);
 
 
       m_BullseyeObjects.Remove(bo);
@@ -690,6 +692,8 @@ namespace Ixmebex.UIControls
         m_AttitudeContentCanvas.Children.Remove(bo.TextBlock);
         m_AttitudeContentCanvas.Children.Remove(bo.Line);
         m_AttitudeContentCanvas.Children.Remove(bo.ArrowLine);
+        foreach (Ellipse snailPoint in bo.SnailTrail)
+          m_AttitudeContentCanvas.Children.Remove(snailPoint);
       }
 
       m_BullseyeObjects.Clear();
@@ -1762,7 +1766,7 @@ namespace Ixmebex.UIControls
 
           double dRelativeDepth = this.SnailTrail.Count - 1 - i;
 
-          int newOpacity = (int)(255.0 * dRelativeDepth/(this.SnailTrail.Count-1));
+          int newOpacity = this.SnailTrail.Count == 1 ? 255 : (int)(255.0 * dRelativeDepth/(this.SnailTrail.Count-1));
           WPFColor newColour = (this.MainPoint.Fill as SolidColorBrush).Color;
           newColour.A = (byte)newOpacity;
           snailPoint.Fill = new SolidColorBrush(newColour);
