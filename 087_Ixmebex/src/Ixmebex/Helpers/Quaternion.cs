@@ -290,12 +290,9 @@ namespace Ixmebex.Helpers
         /// <returns></returns>
         public override int GetHashCode()
         {
-            // A sum of component hashes, so the order of components does not matter; (1, 0, 0, 0)
-            // and (0, 1, 0, 0) hash alike.
-            return this.X.GetHashCode()
-                + this.Y.GetHashCode()
-                + this.Z.GetHashCode()
-                + this.W.GetHashCode();
+            // Equals compares within Epsilon, which is not transitive, so no component-based hash
+            // can agree with it; every quaternion hashes alike.
+            return 0;
         }
 
         /// <summary>
