@@ -481,9 +481,8 @@ namespace Ixmebex
             // The roll sine is negated, as in TransformationHomogeneousMatrix, so both produce the
             // same tilt.
             double sr = -Math.Sin((Math.PI / 180.0) * Roll);
-            // This version has no tR ≤ 1 check: when sp² + sr² exceeds 1 the square root is NaN,
-            // and so are all three outputs.
-            double cR = Math.Sqrt(1.0 - Math.Pow(sp, 2) - Math.Pow(sr, 2));
+            // When sp² + sr² exceeds 1, cR is held at 0, as in TransformationHomogeneousMatrix.
+            double cR = Math.Sqrt(Math.Max(0.0, 1.0 - Math.Pow(sp, 2) - Math.Pow(sr, 2)));
             double A = cR + 1;
             double x2;
             double y2;
