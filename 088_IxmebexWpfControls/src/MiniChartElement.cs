@@ -94,6 +94,7 @@ namespace Ixmebex.WpfControls
                 MouseLeave += MiniViewerElement_MouseLeave;
                 MouseWheel += MiniChartElement_MouseWheel;
                 Unloaded += MiniChartElement_Unloaded;
+                Loaded += MiniChartElement_Loaded;
             }
             catch (Exception ex)
             {
@@ -104,6 +105,11 @@ namespace Ixmebex.WpfControls
         private void MiniChartElement_Unloaded(object sender, RoutedEventArgs e)
         {
             this.Effect = null; // This should detach the shaders - and prevent an error with DLL unloading. We shouldn't have to do this...
+        }
+
+        private void MiniChartElement_Loaded(object sender, RoutedEventArgs e)
+        {
+            this.Effect = m_GammaFilter;
         }
 
         /// <summary>
@@ -265,6 +271,11 @@ namespace Ixmebex.WpfControls
                                 }
                             }
                         }
+                    }
+
+                    if (dMaximumX < dMinimumX)
+                    {
+                        return;
                     }
 
                     double dXRatio = 0.5;
