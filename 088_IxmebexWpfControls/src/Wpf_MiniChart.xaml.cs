@@ -47,11 +47,21 @@ namespace Ixmebex.WpfControls
 
                 // Common distance units across applications.
                 DisplayUnits.ChangedEvent += new DisplayUnits.UnitChangedDelegate(DisplayUnits_ChangedEvent);
+
+                Loaded += new RoutedEventHandler(WpfMiniChart_Loaded);
             }
             catch (Exception ex)
             {
                 WindowsEvent.Log(ex);
             }
+        }
+
+        // Restores the unit subscription when the control is loaded again; removing first keeps
+        // it to a single subscription.
+        private void WpfMiniChart_Loaded(object sender, RoutedEventArgs e)
+        {
+            DisplayUnits.ChangedEvent -= new DisplayUnits.UnitChangedDelegate(DisplayUnits_ChangedEvent);
+            DisplayUnits.ChangedEvent += new DisplayUnits.UnitChangedDelegate(DisplayUnits_ChangedEvent);
         }
 
         // Common distance units across applications.
