@@ -145,7 +145,7 @@ public class BellerophonProperties : LPTBeaconProperties
                 AddressLookupTable.GetAvailableAddresses(AddressingType, Address, ref availableAddresses);
                 AvailableAddresses = availableAddresses.ToArray();
 
-                if (ReplyChannel != null || ReplyChannel.ChannelEnum == ChannelEnumerate.NOT_SET)
+                // Runs for every new address, whatever the reply channel holds, so the unique channels follow it.
                 {
                     IChannel interrogateChannel = FrequencyChart.GetNodalUniqueInterrogateChannelForAddress(value.Value);
 
