@@ -259,9 +259,8 @@ public class DPTProperties : BeaconProperties
         // entry built below gets its own copy of the full set.
         List<double> turnaroundTime = new List<double>() { 62.5, 125, 187.5, 250, 312.5, 375, 437.5, 500, 562.5, 625, 687.5, 750, 812.5, 875 };
         List<ChannelInformation> channelInfo = new List<ChannelInformation>();
-        // Only low-frequency wideband common interrogate channels are gathered, whatever this
-        // beacon's FrequencyBand is.
-        List<IChannel> WBEInterrogateChannels = FrequencyChart.GetChannelsOfType(new Type[] { typeof(WidebandCommonInterrogateChannel) }, Frequency_Band.Low_Frequency);
+        // Only wideband common interrogate channels in this beacon's FrequencyBand are gathered.
+        List<IChannel> WBEInterrogateChannels = FrequencyChart.GetChannelsOfType(new Type[] { typeof(WidebandCommonInterrogateChannel) }, FrequencyBand);
         
         foreach (IChannel channel in WBEInterrogateChannels)
         {
