@@ -615,11 +615,10 @@ namespace Ixmebex.DeviceInterfaces
 						// from 5000 up to but not including 5001.
 						if (currentOtherAddress.Value <= 3300 || currentOtherAddress.Value >= 5000 && currentOtherAddress.Value < 5001)
 						{
-							// There is no firstAvailableAddress == null test here, so while the
-							// cache is first being built each later free match overwrites the
-							// result and the last one is returned. Once the cache exists, the loop
-							// stops at the first free match.
-							if (currentOtherAddress.Available)
+							// Only the first free match becomes the result, both while the cache
+							// is first being built and once it exists. Once the cache exists, the
+							// loop also stops at that first free match.
+							if (currentOtherAddress.Available && firstAvailableAddress == null)
 							{
 								firstAvailableAddress = currentOtherAddress;
 								if (s_WSM6Addresses.Count > 0)
