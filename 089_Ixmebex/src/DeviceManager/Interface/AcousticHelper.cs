@@ -14,9 +14,9 @@ namespace DeviceManager.Interface
         /// <returns>The calculated wait time in milliseconds.</returns>
         public static double CalculateWaitTimeInMilliseconsFromOperatingRange(double nOperatingRange)
         {
-            // The quotient is rounded to a whole number before scaling. For example, 2000 m gives
-            // 1.35, which rounds to 1, so the result is 2000 ms; 700 m rounds to 0 and gives 0.
-            double flightCycleTime = Math.Round(nOperatingRange / 1485) * 1000 * 2;
+            // The quotient is scaled to milliseconds before rounding. For example, 2000 m gives
+            // about 2694 ms; 700 m gives about 943 ms.
+            double flightCycleTime = Math.Round(nOperatingRange / 1485 * 1000 * 2);
             return flightCycleTime;
         }
     }
