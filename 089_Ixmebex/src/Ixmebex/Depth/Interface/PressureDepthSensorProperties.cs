@@ -4,7 +4,7 @@
  * of units offered. Each setter stores its value and then records its
  * PressureDepthSensorPropertyModified key through the base class's SetModifiedProperties.
  * LastUpdateTime is the exception and records nothing. Clone goes through the copy constructor,
- * which copies the values across but shares the units list with the source.
+ * which copies the values across and gives the copy its own units list.
  */
 using System;
 using System.Collections.Generic;
@@ -78,7 +78,7 @@ namespace Ixmebex.Depth.Interface
     public override DeviceProperties Clone()
     {
       // The copy has its own modified-state only as far as the base copy constructor provides it.
-      // The AvailableUnits list is shared with this instance.
+      // The AvailableUnits list is copied, not shared with this instance.
       return new PressureDepthSensorProperties(this);
     }
 
@@ -101,9 +101,9 @@ namespace Ixmebex.Depth.Interface
       m_LastUpdateTime = pressureDepthSensorProperties.LastUpdateTime;
       _mPressureDepthUnit = pressureDepthSensorProperties.PressureDepthUnit;
       m_bApplyAtmosphericPressure = pressureDepthSensorProperties.ApplyAtmosphericPressure;
-      // Copies the reference, not the contents. Adding or removing units through either instance
-      // changes both.
-      m_availableUnits = pressureDepthSensorProperties.AvailableUnits;
+      // Copies the contents into a new list, so adding or removing units through one instance
+      // does not change the other.
+      m_availableUnits = pressureDepthSensorProperties.AvailableUnits?.ToList();
     }
 
     /// <summary>
