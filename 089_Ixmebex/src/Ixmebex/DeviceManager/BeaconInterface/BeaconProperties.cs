@@ -439,8 +439,8 @@ namespace Ixmebex.DeviceManager.BeaconInterface
 
         /// <summary>
         /// Backs ProtocolVersion. UseTS9DepthMode parses it as a number, so the empty default reads
-        /// as no TS9 depth mode. The copy constructor copies it with string.Copy, which throws if
-        /// the source value is null.
+        /// as no TS9 depth mode. The copy constructor copies the source value as is, null
+        /// included.
         /// </summary>
         private string m_sProtocolVersion = string.Empty;
 
@@ -705,7 +705,7 @@ namespace Ixmebex.DeviceManager.BeaconInterface
                         AddressLookupTable.GetAvailableAddresses(AddressingType, Address, ref availableAddresses);               
                         this.AvailableAddresses = availableAddresses.ToArray();
                         //Check here because it's the only thing that references this. If this code is moved anywhere it will no longer crash if within a constructor ProductSettings.SerializeFields fails to serialize
-                        if (this.ReplyChannel != null || this.ReplyChannel.ChannelEnum == ChannelEnumerate.NULL) 
+                        if (this.ReplyChannel == null || this.ReplyChannel.ChannelEnum == ChannelEnumerate.NULL) 
                         {
                             //set this here just incase inzones fails before we actually get to the database - or this will never be set for new custom ATT zones
                             List<IChannel> chanlist = FrequencyChart.GetChannelsOfTypeAndChannel(typeof(WidebandIndividualReplyChannel), value.Value, this.FrequencyBand);
@@ -999,7 +999,7 @@ namespace Ixmebex.DeviceManager.BeaconInterface
                 {
                     if (this.Address.Value <= 1514)
                     {
-                        if ((this.InterrogateChannel.SignalType == SignalType.LowFrequencyRespond) || (this.InterrogateChannel.SignalType == SignalType.HighFrequencyRespond))
+                        if ((this.InterrogateChannel?.SignalType == SignalType.LowFrequencyRespond) || (this.InterrogateChannel?.SignalType == SignalType.HighFrequencyRespond))
                         {
                             if (this.ResponderTrigger)
                             {
@@ -2334,13 +2334,13 @@ namespace Ixmebex.DeviceManager.BeaconInterface
 
         public bool UseTS9DepthMode
         {
-            // Parses ProtocolVersion with the current culture and returns true when the number is
+            // Parses ProtocolVersion with the invariant culture and returns true when the number is
             // 2.04 or higher and the UsePPDInsteadOfTS9 setting read at type load was false. "2.1"
             // gives true, "2.03" gives false, and an empty or non-numeric version gives false.
             get
             {
                 double dProtocalVersion;
-                if (Double.TryParse(ProtocolVersion, out dProtocalVersion))
+                if (Double.TryParse(ProtocolVersion, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out dProtocalVersion))
                 {
                     if (dProtocalVersion >= 2.04 && !m_UsePPDInsteadOfTS9)
                         return true;
@@ -3347,7 +3347,7 @@ namespace Ixmebex.DeviceManager.BeaconInterface
                 this.m_eBeaconTransmitPower = beaconProperties.m_eBeaconTransmitPower;
                 this.m_eBeaconReceiveGain = beaconProperties.m_eBeaconReceiveGain;
                 this.m_TransceiverRangePower = beaconProperties.m_TransceiverRangePower;
-                this.m_sProtocolVersion = string.Copy(beaconProperties.m_sProtocolVersion);
+                this.m_sProtocolVersion = beaconProperties.m_sProtocolVersion;
                 this.m_nResponderLatency = beaconProperties.m_nResponderLatency;
                 this.m_MostRecentTemperatureObs = beaconProperties.m_MostRecentTemperatureObs;
                 this.m_MostRecentSoundSpeedObs = beaconProperties.m_MostRecentSoundSpeedObs;
