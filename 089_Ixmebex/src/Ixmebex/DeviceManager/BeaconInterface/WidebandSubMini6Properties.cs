@@ -5,8 +5,8 @@
  * lists read from the device, SetRangePowerLevelList for Transmit_Power and SetPowerLevelList for
  * Telemetry_Power. Every power lookup searches those maps, so the set calls must come first or the
  * lookups fall back to fixed defaults. GetChannelInfoForAddress clears HasTelemetry, which
- * IsCompatible then reads. Clone goes through the copy constructor, which shares the telemetry
- * power map with its source.
+ * IsCompatible then reads. Clone goes through the copy constructor, which gives the copy its own
+ * power maps.
  */
 using System;
 using System.Collections.Generic;
@@ -73,11 +73,10 @@ namespace Ixmebex.DeviceManager.BeaconInterface
                 // The receive gains get a new list, so changing either object's gains leaves the
                 // other alone.
                 m_ReceiveGains = new List<int>(wsmProperties.m_ReceiveGains);
-                m_TransmitPowerLevelList = wsmProperties.m_TransmitPowerLevelList;
-                // Unlike the gains, the telemetry map is assigned, not copied: source and clone
-                // hold the same Dictionary, so a later SetPowerLevelList on either one clears and
-                // refills the map that both of them read.
-                m_TelemetryPowerLevels = wsmProperties.m_TelemetryPowerLevels;
+                m_TransmitPowerLevelList = new Dictionary<int, Transmit_Power>(wsmProperties.m_TransmitPowerLevelList);
+                // Like the gains, the telemetry map is copied, so a later SetPowerLevelList on
+                // either object leaves the other's map alone.
+                m_TelemetryPowerLevels = new Dictionary<int, Telemetry_Power>(wsmProperties.m_TelemetryPowerLevels);
                 m_bFixedStatusFlag = wsmProperties.m_bFixedStatusFlag;
             }
         }
@@ -465,7 +464,7 @@ namespace Ixmebex.DeviceManager.BeaconInterface
         /// <returns>device specific power value in total counts</returns>
         public int GetTelemetryPowerFromEnum(Telemetry_Power telemPower)
         {
-            int devicePower = m_TransmitPowerLevelList.GetEnumerator().Current.Key;
+            int devicePower = m_TelemetryPowerLevels.FirstOrDefault().Key;
 
             // Iterate through the list until a match is found.
             foreach (var item in m_TelemetryPowerLevels)
