@@ -97,25 +97,25 @@ namespace Ixmebex.DeviceManager.BeaconInterface
 
             List<ChannelInformation> channelInfoList = new List<ChannelInformation>();
 
-            // Each of the fifteen fixed band b2 interrogate channels yields one entry;
+            // Each of the fifteen interrogate channels of the configured band yields one entry;
             // bGetFullList is not read.
             foreach (IChannel interrogateChannel in new List<IChannel>
             {
-                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S01_B1, Frequency_Band.b2),
-                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S02_B1, Frequency_Band.b2),
-                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S03_B1, Frequency_Band.b2),
-                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S04_B1, Frequency_Band.b2),
-                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S05_B1, Frequency_Band.b2),
-                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S06_B1, Frequency_Band.b2),
-                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S07_B1, Frequency_Band.b2),
-                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S08_B1, Frequency_Band.b2),
-                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S09_B1, Frequency_Band.b2),
-                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S10_B1, Frequency_Band.b2),
-                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S11_B1, Frequency_Band.b2),
-                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S12_B1, Frequency_Band.b2),
-                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S13_B1, Frequency_Band.b2),
-                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S14_B1, Frequency_Band.b2),
-                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S15_B1, Frequency_Band.b2),
+                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S01_B1, FrequencyBand),
+                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S02_B1, FrequencyBand),
+                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S03_B1, FrequencyBand),
+                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S04_B1, FrequencyBand),
+                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S05_B1, FrequencyBand),
+                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S06_B1, FrequencyBand),
+                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S07_B1, FrequencyBand),
+                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S08_B1, FrequencyBand),
+                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S09_B1, FrequencyBand),
+                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S10_B1, FrequencyBand),
+                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S11_B1, FrequencyBand),
+                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S12_B1, FrequencyBand),
+                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S13_B1, FrequencyBand),
+                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S14_B1, FrequencyBand),
+                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S15_B1, FrequencyBand),
             })
             {
                 ChannelInformation channelInfo = new ChannelInformation();
