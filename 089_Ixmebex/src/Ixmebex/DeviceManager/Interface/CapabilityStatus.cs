@@ -11,7 +11,6 @@ namespace Ixmebex.DeviceManager.Interface
     /// Bad is -1 and the other members count up from Unknown at 0 to Warning at 7, so an
     /// unset field reads as Unknown.
     /// </summary>
-    [Flags]
     public enum CapabilityStatus
     {
         /// <summary>
