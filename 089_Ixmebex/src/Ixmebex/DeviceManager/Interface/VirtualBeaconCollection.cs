@@ -99,10 +99,9 @@ namespace Ixmebex.DeviceManager.Interface
 
         IEnumerator IEnumerable.GetEnumerator()
         {
-            // The non-generic enumerator walks the dictionary's key/value pairs, whereas the
-            // generic one yields the property objects, so a loop over the non-generic IEnumerable
-            // sees KeyValuePair items.
-            return m_virtualBeaconProperties.GetEnumerator();
+            // The non-generic enumerator uses the generic one, so a loop over the non-generic
+            // IEnumerable also yields the property objects.
+            return GetEnumerator();
         }
 
         #endregion
