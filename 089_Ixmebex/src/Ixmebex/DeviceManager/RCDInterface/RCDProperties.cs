@@ -84,13 +84,14 @@ namespace Ixmebex.DeviceManager.RCDInterface
             // Keeps exclusive control on when the settings cannot be opened.
             s_EnableExclusiveControlOfSystem = true;
             var oAs = ApplicationSerializer.Open( false );
-            // The stored text goes through bool.Parse, so anything other than true or false in any
-            // letter case throws, and an exception in a static constructor leaves the type
-            // unusable for the rest of the app domain.
+            // The stored text goes through bool.TryParse, so anything other than true or false in
+            // any letter case leaves exclusive control on.
             if ( oAs != null )
             {
                 //get the degree of control of the production operation system
-                s_EnableExclusiveControlOfSystem = bool.Parse( oAs.GetSettingsData( "RemoteControl", "EnableExclusiveControlOfSystem" ) );
+                bool bExclusive;
+                if ( bool.TryParse( oAs.GetSettingsData( "RemoteControl", "EnableExclusiveControlOfSystem" ), out bExclusive ) )
+                    s_EnableExclusiveControlOfSystem = bExclusive;
             }
         }
 
