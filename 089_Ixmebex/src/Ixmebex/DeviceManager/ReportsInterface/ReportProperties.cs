@@ -68,7 +68,10 @@ namespace Ixmebex.DeviceManager.ReportsInterface
             m_TelegramOutputSDLimit_m = rp.TelegramOutputSDLimit_m;
             m_TelegramRepeatCount = rp.TelegramCount;
             m_dSDScaleFactor = rp.SDScaleFactor;
-            m_TrackableItemPropertyContainer = new Dictionary<ReferenceFrameUID, ReportTrackableItemProperties>(rp.m_TrackableItemPropertyContainer);
+            using (rp.m_TrackableItemPropertyContainerLock.EnterRead())
+            {
+                m_TrackableItemPropertyContainer = new Dictionary<ReferenceFrameUID, ReportTrackableItemProperties>(rp.m_TrackableItemPropertyContainer);
+            }
         }
         #endregion
 
@@ -474,6 +477,7 @@ namespace Ixmebex.DeviceManager.ReportsInterface
                     {
                         rp.RealIndex = index;
                     }
+                    rp.Index = index;
                     m_TrackableItemPropertyContainer.Add(trackableItemUID, rp);
                 }
                 else
