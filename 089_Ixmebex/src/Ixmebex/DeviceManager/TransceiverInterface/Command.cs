@@ -72,7 +72,7 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
 		/// </summary>
 		protected static void DecrementCommandTryCount()
 		{
-			m_nCommandTries = 0;
+			m_nCommandTries--;
 		}
 
 
