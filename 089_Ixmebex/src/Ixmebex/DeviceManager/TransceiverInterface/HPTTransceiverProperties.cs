@@ -213,9 +213,11 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
                 InterferenceLevel = hptTransceiverProperties.InterferenceLevel;
                 SignalInBandNoise = hptTransceiverProperties.SignalInBandNoise;
                 SignalLevel = hptTransceiverProperties.SignalLevel;
+                TrueTimeOfFlight = hptTransceiverProperties.TrueTimeOfFlight;
                 DetectionElementValue = hptTransceiverProperties.DetectionElementValue;
 
                 m_TxRxMode = hptTransceiverProperties.TxRxMode;
+                m_TransmitPowerList = new Dictionary<int, Transmit_Power>(hptTransceiverProperties.m_TransmitPowerList);
             }
         }
 
@@ -284,10 +286,8 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
 
               
                 XmlNodeList NavPowerLevelsSetup = xmlSettings.GetElementsByTagName("NavPowerLevels");
-                // Unlike the telemetry table, the ranging table is cleared whether or not a
-                // NavPowerLevels section exists. A file without that section leaves the table
-                // empty and discards the constructor defaults.
-                m_NavRangingPowerLevels.Clear();
+                // Like the telemetry table, the ranging table is cleared only when a
+                // NavPowerLevels section exists; without one, the table keeps what it held before.
                 if (NavPowerLevelsSetup.Count > 0)
                 {
                     XmlElement NavPowerLevelsElem = NavPowerLevelsSetup[0] as XmlElement;
@@ -783,9 +783,9 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
                 m_TelemetryPowerLevels.Add(PowerLevelList[(iNumLevels - 3)], Telemetry_Power.Med);
                 m_TelemetryPowerLevels.Add(PowerLevelList[(iNumLevels - 4)], Telemetry_Power.High);
 
-                // The fifth-from-end level itself is never stored. Both branches below add Max
-                // under 190, so with five or more entries Max is always 190. If 190 is already a
-                // key for a lower alias, no Max entry is added at all.
+                // The fifth-from-end level is stored as Max when below 190; from 190 up, Max is
+                // stored under 190. If that key is already used by a lower alias, no Max entry is
+                // added at all.
                 int iHPTC7Max = 190;
 
                 // If MD NVT value exceeds the max value of 190 into the Telemetry Power Alias dictionary
@@ -794,8 +794,8 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
                     if (!m_TelemetryPowerLevels.ContainsKey(iHPTC7Max))
                         m_TelemetryPowerLevels.Add(iHPTC7Max, Telemetry_Power.Max);
                 }
-                else if (!m_TelemetryPowerLevels.ContainsKey(190))
-                    m_TelemetryPowerLevels.Add(190, Telemetry_Power.Max);
+                else if (!m_TelemetryPowerLevels.ContainsKey(PowerLevelList[(iNumLevels - 5)]))
+                    m_TelemetryPowerLevels.Add(PowerLevelList[(iNumLevels - 5)], Telemetry_Power.Max);
             }
         }
 
