@@ -395,7 +395,7 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
                 // A null value is ignored and the current features stay; any other list replaces
                 // the contents of the existing one, keeping the reference that callers already
                 // hold.
-                if(value != null)
+                if(value != null && !ReferenceEquals(value, m_Functionality))
                 {
                     m_Functionality.Clear();
                     m_Functionality.AddRange(value);
@@ -411,6 +411,7 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
             set {
                 // Unlike Functionality, a null value here empties the list instead of being
                 // ignored.
+                if (ReferenceEquals(value, m_SensorsFitted)) value = new List<Sensors.SensorData>(value);
                 m_SensorsFitted.Clear();
 
                 if (value != null)
