@@ -353,9 +353,9 @@ namespace Ixmebex.INS.Interface
 
         m_eLodestarMode = properties.m_eLodestarMode;
 
-        // Copies the reference, so the clone and the source share one aiding-device list. A change
-        // through either one shows up in both.
-        m_AidingDevices = properties.m_AidingDevices;
+        // Copies into a new list, so the clone and the source each have their own aiding-device
+        // list.
+        m_AidingDevices = new List<DeviceUID>(properties.m_AidingDevices);
 
         // Each clone gets new lists, but the LodestarBeacon and LodestarLeverArm objects inside
         // are shared. Editing a beacon's latitude through one instance changes it in the other.
@@ -388,8 +388,8 @@ namespace Ixmebex.INS.Interface
     /// <inheritdoc />
     public override DeviceProperties Clone()
     {
-      // The result is only as independent as the copy constructor makes it: the aiding devices and
-      // the list elements are shared.
+      // The result is only as independent as the copy constructor makes it: the list elements are
+      // shared.
       return new LodestarProperties(this);
     }
 
@@ -399,11 +399,12 @@ namespace Ixmebex.INS.Interface
     /// <param name="deviceUID">The UID that need to be added to the collection.</param>
     public void AddAidingDeviceUID(DeviceUID deviceUID)
     {
-      // Uses List.Contains equality, so a UID already present is skipped. Neither adding nor
-      // removing records a modified key.
+      // Uses List.Contains equality, so a UID already present is skipped. Adding and removing
+      // record the AidingDevices key when the list changes.
       if(!m_AidingDevices.Contains(deviceUID))
       {
         m_AidingDevices.Add(deviceUID);
+        SetModifiedProperties(LodestarPropertyModified.AidingDevices);
       }
     }
 
@@ -417,6 +418,7 @@ namespace Ixmebex.INS.Interface
       if (m_AidingDevices.Contains(deviceUID))
       {
         m_AidingDevices.Remove(deviceUID);
+        SetModifiedProperties(LodestarPropertyModified.AidingDevices);
       }
     }
 
@@ -426,8 +428,7 @@ namespace Ixmebex.INS.Interface
     /// <returns>A list of UID's in the collection.</returns>
     public List<DeviceUID> GetAidingDeviceUIDList()
     {
-      // Returns the live list, not a copy. Changes made by the caller change this instance and any
-      // clone that shares the list.
+      // Returns the live list, not a copy. Changes made by the caller change this instance.
       return m_AidingDevices;
     }
 
