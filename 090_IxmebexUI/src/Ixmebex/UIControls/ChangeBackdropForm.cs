@@ -241,6 +241,8 @@ namespace Ixmebex.UIControls
             ff.ExtensionsOfInterest = this.ExtensionsOfInterest;
             ff.WindowState = FormWindowState.Maximized;
             ff.AllowMultiSelect = false;
+            try
+            {
             // Continues only on OK with at least one file; since multi-select is off, only the
             // first selected file is used.
             if (ff.ShowDialog() == DialogResult.OK && ff.SelectedFiles != null && ff.SelectedFiles.Count > 0)
@@ -290,6 +292,9 @@ namespace Ixmebex.UIControls
                     }
                 }
             }
+            }
+            finally
+            {
             try
             {
                 // The browse form is disposed whatever the outcome of the import, and any
@@ -297,6 +302,7 @@ namespace Ixmebex.UIControls
                 ff.Dispose();
             }
             catch { }
+            }
         }
 
         private void ChangeBackdropForm_Load(object sender, EventArgs e)
@@ -329,6 +335,7 @@ namespace Ixmebex.UIControls
                 // Filling the offset box marks it modified, so the flags are cleared here to keep
                 // Apply disabled until the user makes a real change.
                 Helpers.ClearUserModified(this.Controls);
+                SetApplyButtonState();
             }
         }
 
@@ -442,6 +449,7 @@ namespace Ixmebex.UIControls
                 // Any failure while fetching or parsing leaves the preview empty and is logged
                 // rather than shown.
                 m_DxfPreview.Clear();
+                this.Cursor = Cursors.Arrow;
                 WindowsEvent.Log(ex);
             }
         }
