@@ -180,7 +180,7 @@ namespace Ixmebex.UI
                                 for (int j = 0; j < listOfListOfRefFrames.Count; j++)
                                 {
                                     List<Ixmebex.UID.ReferenceFrameUID> listOfRefFrames = listOfListOfRefFrames[j];
-                                    if (listOfRefFrames.Contains(uid))
+                                    if (listOfRefFrames.Contains(uidFrameOfRefToUse))
                                     {
                                         if (listOfRefFrames.Contains(m_WorldUID))
                                         {
