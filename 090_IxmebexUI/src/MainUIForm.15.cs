@@ -237,6 +237,10 @@ namespace Ixmebex.UI
 						if (bTrackingReceiverPresent == false)
 						{
 							MessageForm.ShowDialog("Beacon cannot be tracked without a USBL Transceiver.", MessageBoxButtons.OK, false);
+							if (referenceFrame.GetUID() is BeaconDeviceUID)
+							{
+								bStartTracking = false;
+							}
 						}
 
 						// Cannot start a beacon tracking if a NAVtool is using a transceiver acoustic device
