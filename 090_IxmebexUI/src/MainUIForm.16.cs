@@ -589,11 +589,6 @@ namespace Ixmebex.UI {
                     if( foundDocFiles.Length == 1 ) {
                         sRequiredFileName = foundDocFiles[ 0 ].FullName;
                     }
-                    else {
-                        MessageForm.ShowDialog(
-                            "No Marksman or Ranger Manual was found in the installation directory",
-                            MessageBoxButtons.OK, false, FormStartPosition.CenterScreen );
-                    }
                     // An empty name is written to the Windows event log and reported to the user;
                     // otherwise the single PDF is opened through the shell.
                     if( string.IsNullOrEmpty( sRequiredFileName ) ) {
@@ -690,6 +685,7 @@ namespace Ixmebex.UI {
             else 
             {
                 LogUserTransaction("Ixmebex Support Closed (CANCEL)");
+                jobFileManager.UnSubscribeTo_ExportSysConfigComplete( ExportSysConfigComplete );
             }
 
             // The modal form is disposed whether the user chose OK or Cancel, and disposal errors
