@@ -428,8 +428,8 @@ namespace Ixmebex.UI
         {
             if(m_mfmTransceiverList != null)
             {
-                // All the restoring steps sit inside this check, so they run only when at least
-                // one transceiver was acquired for the latest opening.
+                // Releasing transceivers runs only when at least one transceiver was acquired
+                // for the latest opening.
                 if(m_mfmTransceiverList.Count > 0)
                 {
                     foreach(DeviceManager.TransceiverInterface.ITransceiver transceiver in m_mfmTransceiverList)
@@ -441,20 +441,21 @@ namespace Ixmebex.UI
                     // Once the field is null, a second closing notification finds nothing to
                     // release.
                     m_mfmTransceiverList = null;
-                    // The sender is tested with as, so a notification from any other source skips
-                    // the unsubscribe instead of throwing.
-                    XSensUI.MagFieldMapperForm mfmForm = sender as XSensUI.MagFieldMapperForm;
-                    if (mfmForm != null)
-                    {
-                        mfmForm.UnSubscribeTo_FormClosing(MFMClosing_Handler);
-                    }
-
-                    // Tell all Xsens AHRS modules to resume output of data
-                    foreach (DeviceInterfaces.IScoutAhrs curModem in m_MainUICore.DeviceProviderCore.GetDeviceListByType<DeviceInterfaces.IScoutAhrs>())
-                    {
-                        curModem.Calibrating = false;
-                    }
                 }
+            }
+
+            // The sender is tested with as, so a notification from any other source skips
+            // the unsubscribe instead of throwing.
+            XSensUI.MagFieldMapperForm closingForm = sender as XSensUI.MagFieldMapperForm;
+            if (closingForm != null)
+            {
+                closingForm.UnSubscribeTo_FormClosing(MFMClosing_Handler);
+            }
+
+            // Tell all Xsens AHRS modules to resume output of data
+            foreach (DeviceInterfaces.IScoutAhrs curModem in m_MainUICore.DeviceProviderCore.GetDeviceListByType<DeviceInterfaces.IScoutAhrs>())
+            {
+                curModem.Calibrating = false;
             }
         }
 
@@ -534,7 +535,7 @@ namespace Ixmebex.UI
             if (transceiverList.Count > 0)
             {
                 // The pattern match both tests and casts. The block runs only when no
-                // PingerToolForm is found, so when one already exists this handler shows nothing.
+                // PingerToolForm is found, so an existing one is shown again as is.
                 if (!(GetChildForm(typeof(PingerTrackingTool.PingerToolForm)) is PingerTrackingTool.PingerToolForm pingerLocatorForm))
                 {
                     pingerLocatorForm = (PingerTrackingTool.PingerToolForm)CreateChildForm(typeof(PingerTrackingTool.PingerToolForm));
@@ -542,6 +543,10 @@ namespace Ixmebex.UI
                     pingerLocatorForm.ShowModeless();
 
                     LogUserTransaction("Pinger Locator Window Closed");
+                }
+                else
+                {
+                    pingerLocatorForm.ShowModeless();
                 }
             }
             else
