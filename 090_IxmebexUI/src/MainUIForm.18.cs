@@ -305,7 +305,8 @@ namespace Ixmebex.UI
     /// <summary>
     /// Rebuilds the chart and navigation text display for the loaded job from the frame set that
     /// holds the selected frame of reference. m_bSuspendSavingOfChartStateDuringLoadFromExistingJob
-    /// is raised for the rebuild and lowered only after job-specific settings are reloaded. Any
+    /// is raised for the rebuild and lowered after job-specific settings are reloaded, or when the
+    /// rebuild throws. Any
     /// exception is logged and not rethrown.
     /// </summary>
     private void UpdateChartAndTextDisplayFromExistingJob(
@@ -484,6 +485,7 @@ namespace Ixmebex.UI
       }
       catch (Exception ex)
       {
+        m_bSuspendSavingOfChartStateDuringLoadFromExistingJob = false;
         WindowsEvent.Log(ex);
       }
     }
@@ -531,6 +533,8 @@ namespace Ixmebex.UI
         MessageBox.Show(
           "MainUIForm.UpdateTrackingBarFromExistingJob \niRFM == null\n"
           + DebugPlus.GetStackTrace(10));
+
+        return;
       }
 
       List<ReferenceFrameUID> allReferenceFrames = null;
