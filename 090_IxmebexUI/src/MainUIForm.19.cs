@@ -816,10 +816,9 @@ namespace Ixmebex.UI
                     wpfWindow.Close();
                 }
 
-                for (int i = 0; i < Application.OpenForms.Count; i++)
+                foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
                 {
-                    Form f = Application.OpenForms[i];
-                    if (f != this)
+                    if (f != this && !f.IsDisposed)
                     {
                         if (f is BaseForm)
                         {
