@@ -399,7 +399,8 @@ namespace Ixmebex.UI
                         // The accepted depth is clamped the same way and saved with no decimals,
                         // so 1234.6 is saved as "1235".
                         if (dlg.OperatingDepth < ProductSettings.GetMinimumOperatingRangePossible()) dlg.OperatingDepth = ProductSettings.GetMinimumOperatingRangePossible();
-                        appSettings.SaveSettingsData("Job", "DefaultOperatingDepthMetres", dlg.OperatingDepth.ToString("F0"));
+                        if (appSettings != null)
+                            appSettings.SaveSettingsData("Job", "DefaultOperatingDepthMetres", dlg.OperatingDepth.ToString("F0"));
                         LogUserTransaction("New Job form Closed (OK)");
 
                         CloseChildFormsBeforeClosingJob(false);
@@ -534,11 +535,10 @@ namespace Ixmebex.UI
                             // so _SetMenuStates reads the new value.
                             SystemManager.Redundancy.State = stateEventArgs.State;
                             // IsMaster is always true when dual redundancy is not supported.
-                            // Otherwise it is true for every state except Master and
-                            // DisabledUnprompted; for example, Master with dual redundancy
-                            // supported gives false.
+                            // Otherwise it is true only for Master and DisabledUnprompted;
+                            // for example, Master with dual redundancy supported gives true.
                             m_NavTextManager.IsMaster = (!ProductSettings.SupportsDualRedundancy() || 
-                                                        ((stateEventArgs.State != DualRedundantState.Master) && (stateEventArgs.State != DualRedundantState.DisabledUnprompted)));
+                                                        ((stateEventArgs.State == DualRedundantState.Master) || (stateEventArgs.State == DualRedundantState.DisabledUnprompted)));
 
                             _SetMenuStates();
                             UpdateActivePassiveTextOnUI();
