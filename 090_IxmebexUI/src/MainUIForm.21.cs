@@ -66,7 +66,9 @@ namespace Ixmebex.UI
                 // Source and destination are the same bitmap at the same size, so the matrix is
                 // applied in place.
                 g2.DrawImage(m_FormBitmap, r, 0, 0, m_FormBitmap.Width, m_FormBitmap.Height, GraphicsUnit.Pixel, attributes);
+                g2.Dispose();
             }
+            attributes.Dispose();
         }
         /// <summary>
         /// Synthesises an Alt+Print Screen keystroke pair through SendInput, so the operating
@@ -115,7 +117,7 @@ namespace Ixmebex.UI
             float headerY = topLeftMargin.Y;
 
             //Draw release string
-            e.Graphics.DrawString("Source: ", m_FntBold, new SolidBrush(Color.DarkBlue), new PointF(topLeftMargin.X, headerY));
+            e.Graphics.DrawString("Source: ", m_FntBold, Brushes.DarkBlue, new PointF(topLeftMargin.X, headerY));
 
             // The height of the bold label serves as the line height for every header row that
             // follows.
@@ -124,20 +126,20 @@ namespace Ixmebex.UI
             {
                 // The source line is written only when the form has a parent form, but the
                 // vertical advance below happens in either case.
-                e.Graphics.DrawString(ProductSettings.Name + " " + ParentForm.Text, m_FntRegular, new SolidBrush(Color.DarkBlue), new PointF(topLeftMargin.X + 120, headerY));
+                e.Graphics.DrawString(ProductSettings.Name + " " + ParentForm.Text, m_FntRegular, Brushes.DarkBlue, new PointF(topLeftMargin.X + 120, headerY));
             }
             headerY += headerSize.Height;
 
             //Draw time/date
-            e.Graphics.DrawString("Date / Time: ", m_FntBold, new SolidBrush(Color.DarkBlue), new PointF(topLeftMargin.X, headerY));
+            e.Graphics.DrawString("Date / Time: ", m_FntBold, Brushes.DarkBlue, new PointF(topLeftMargin.X, headerY));
 
 
-            e.Graphics.DrawString(DateTime.Now.ToLongDateString() + " @ " + DateTime.Now.ToLongTimeString(), m_FntRegular, new SolidBrush(Color.DarkBlue), new PointF(topLeftMargin.X + 120, headerY));
+            e.Graphics.DrawString(DateTime.Now.ToLongDateString() + " @ " + DateTime.Now.ToLongTimeString(), m_FntRegular, Brushes.DarkBlue, new PointF(topLeftMargin.X + 120, headerY));
             // The extra 2 units separate the date line from the rule drawn next.
             headerY += headerSize.Height + 2;
 
             //Draw underline
-            e.Graphics.DrawLine(new Pen(new SolidBrush(Color.DarkBlue)), topLeftMargin.X, headerY,
+            e.Graphics.DrawLine(Pens.DarkBlue, topLeftMargin.X, headerY,
                 topLeftMargin.X + e.MarginBounds.Width, headerY);
 
             //Create content
@@ -146,6 +148,7 @@ namespace Ixmebex.UI
             // not the full margin height.
             Bitmap contentImage = ResizeImageToFitOnPage(headerY, e);
             e.Graphics.DrawImage(contentImage, topLeftMargin.X, headerY, contentImage.Width, contentImage.Height);
+            contentImage.Dispose();
 
         }
 
@@ -683,8 +686,8 @@ namespace Ixmebex.UI
         /// <returns>bool, indicating whether the key has been handled</returns>
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
         {
-            // Only the Ctrl+Shift+L branch sets true. The other two shortcuts act but still return
-            // false, so normal key processing continues after them.
+            // Only the Ctrl+Shift+L branch sets true. The other two shortcuts act and, like every
+            // other key, still go through the base command-key processing.
             bool result = false;
             if (keyData == (Keys.L | Keys.Shift | Keys.Control))
             {
@@ -715,7 +718,7 @@ namespace Ixmebex.UI
                 m_MainUICore.SchedulerCore.GetIFSchedulerConfig().SuspendAllAcoustics = !m_MainUICore.SchedulerCore.GetIFSchedulerConfig().SuspendAllAcoustics;
             }
 
-            return result;
+            return result || base.ProcessCmdKey(ref msg, keyData);
         }
 
         private void m_TestResourceMonitorForm_FormClosing(object sender, FormClosingEventArgs e)
