@@ -961,7 +961,8 @@ namespace Ixmebex.UI
 						if(!String.IsNullOrEmpty(sExportFilePath))
 						{
 							// FileMode.Create overwrites any existing file at the path.
-							sw	= new StreamWriter(new FileStream(sExportFilePath, FileMode.Create, FileAccess.Write, FileShare.Write));
+							using(sw	= new StreamWriter(new FileStream(sExportFilePath, FileMode.Create, FileAccess.Write, FileShare.Write)))
+							{
 						
 							// file preamble must look identical to legacy format
 							sw.Write("// Fusion 6G Navigation File - version 1.00\r\n");
@@ -988,6 +989,7 @@ namespace Ixmebex.UI
 
 							sw.Close();
 							sw	= null;
+							}
 
 						}
 					}
@@ -1015,7 +1017,8 @@ namespace Ixmebex.UI
 						
 						if(!String.IsNullOrEmpty(sExportFilePath))
 						{
-							sw	= new StreamWriter(new FileStream(sExportFilePath, FileMode.Create, FileAccess.Write, FileShare.Write));
+							using(sw	= new StreamWriter(new FileStream(sExportFilePath, FileMode.Create, FileAccess.Write, FileShare.Write)))
+							{
 						
 							string sHeaderFields = Ixmebex.BeaconSetup.CsvExport.CreateRowFromFields(Ixmebex.BeaconSetup.CsvExport.GenerateHeaderFields());
 							sw.Write(sHeaderFields + "\r\n");
@@ -1061,6 +1064,7 @@ namespace Ixmebex.UI
 
 							sw.Close();
 							sw	= null;
+							}
 
 						}
 					}
