@@ -990,15 +990,11 @@ namespace Ixmebex.UI
             // Find All Reference Frames that use the depth alarm, and clear them
             // The depth alarm can only be being used by a reference frame, so let's find out who uses it
             List<ReferenceFrameUID> monitoredUIDs = m_ReferenceFrameManager.GetAllReferenceFrames();
-            // The loop stops at the first frame whose group reports a changed depth alarm state,
-            // so at most one group is cleared per call. Frames with no group return false and are
-            // passed over.
+            // Every frame's group is asked to clear the alarm, so all groups that use it are
+            // cleared. Frames with no group return false and are passed over.
             foreach (ReferenceFrameUID monitoredUID in monitoredUIDs)
             {
-                if (SetDepthAlarmState(monitoredUID, depthThresholdUid, false))
-                {
-                    break;
-                }
+                SetDepthAlarmState(monitoredUID, depthThresholdUid, false);
             }
         }
 
