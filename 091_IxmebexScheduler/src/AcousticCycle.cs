@@ -225,7 +225,7 @@ namespace Ixmebex.Scheduler
                             AcousticInstrumentCycle cycler = new
                             AcousticInstrumentCycle(m_ISystem, instrument,
                             m_CycleStartTime, m_EventNumber, m_CycleNumber,
-                            (int)m_AcousticTimeline.TotalTxDelay.Milliseconds);
+                            (int)m_AcousticTimeline.TotalTxDelay.TotalMilliseconds);
                             lstExecutors.Add(cycler);
                             cycler.StartRanging(converter);
                         }
@@ -1015,6 +1015,10 @@ namespace Ixmebex.Scheduler
             }
             foreach (NodeList nl in nodeList)
             {
+                if (nl == null)
+                {
+                    continue;
+                }
                 //write the transponder count information
                 NodeList node = nl;
                 if (!(node.MeasurementValid()))
@@ -1091,6 +1095,10 @@ namespace Ixmebex.Scheduler
             }
             foreach (NodeList nl in nodeList)
             {
+                if (nl == null)
+                {
+                    continue;
+                }
                 NodeList node = nl;
                 DeviceUID responder = node.ReplySourceNodeUID;
                 TimeSpan oTime = m_Registers.GetTravelTime(responder);
