@@ -178,7 +178,7 @@ namespace Ixmebex.Scheduler
 		private TransceiverTimeline GetTransceiverTimeline(DeviceUID pTcvrUID)
 		{
 			TransceiverTimeline transceiverTimeline = null;
-			using (m_AcousticTimeLineLock.EnterRead())
+			using (m_AcousticTimeLineLock.EnterWrite(33000))
 			{
 				if (m_pTransceiverTimelines != null)
 				{
@@ -193,13 +193,13 @@ namespace Ixmebex.Scheduler
 						}
 					}
 				}
-			}
-			// An unknown UID gets a new timeline appended to the list, so this method never
-			// returns null and its callers' null checks always pass.
-			if (transceiverTimeline == null)
-			{
-				transceiverTimeline = new TransceiverTimeline(pTcvrUID,m_ISystem);
-				m_pTransceiverTimelines.Add(transceiverTimeline);
+				// An unknown UID gets a new timeline appended to the list, so this method never
+				// returns null and its callers' null checks always pass.
+				if (transceiverTimeline == null)
+				{
+					transceiverTimeline = new TransceiverTimeline(pTcvrUID,m_ISystem);
+					m_pTransceiverTimelines.Add(transceiverTimeline);
+				}
 			}
 
 			return transceiverTimeline;
