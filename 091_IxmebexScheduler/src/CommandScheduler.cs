@@ -40,8 +40,8 @@ namespace Ixmebex.Scheduler
     private bool m_bSent;
 
     /// <summary>
-    /// Set by SendCommand and cleared by RunAcoustics after a single attempt, whether or not the
-    /// command went out.
+    /// Set by SendCommand and cleared by RunAcoustics when it takes the command for a single
+    /// attempt, whether or not the command goes out.
     /// </summary>
     private bool m_bPending;
 
@@ -51,8 +51,8 @@ namespace Ixmebex.Scheduler
     private DeviceUID m_CommandTransceiver;
 
     /// <summary>
-    /// Held only around the writes in SendCommand, so the transceiver, text and wait of one call
-    /// are stored together.
+    /// Held around the writes in SendCommand and the read in RunAcoustics, so the transceiver, text
+    /// and wait of one call are stored and taken together.
     /// </summary>
     private LevelledReaderWriterLockSlim m_SendCommandLock = new LevelledReaderWriterLockSlim(1.0, "SchedulerSendCommandLock");
 
@@ -99,16 +99,29 @@ namespace Ixmebex.Scheduler
 
     public override PCInstrumentTime RunAcoustics()
     {
-      if (m_bPending)
+      bool bPending;
+      DeviceUID oTransceiver;
+      string sCommand;
+      int nMaxCommandWait;
+      using (m_SendCommandLock.EnterWrite(33000))
+      {
+        bPending = m_bPending;
+        m_bPending = false;
+        oTransceiver = m_CommandTransceiver;
+        sCommand = m_sCommand;
+        nMaxCommandWait = m_nMaxCommandWait;
+      }
+
+      if (bPending)
       {
         m_bSent = false;
 
-        if (m_CommandTransceiver == null)
+        if (oTransceiver == null)
         {
           // Falls back to the first listed transceiver; when none is listed the UID stays null.
           List<DeviceUID> lsRoot = m_ISystem.GetTransceivers(false);
           if (lsRoot.Count > 0)
-            m_CommandTransceiver = lsRoot[0];
+            oTransceiver = lsRoot[0];
         }
 
         CommandInterrogation obCompattCommand = new CommandInterrogation(PCInstrumentTime.Now,
@@ -117,14 +130,12 @@ namespace Ixmebex.Scheduler
         // delay, and lasts the maximum wait. With the default 6000 ms and a 200 ms delay, a
         // command booked at time t listens from t+0.7 s to t+6.7 s.
         CommandReply obReplyEvent = new CommandReply(obCompattCommand.End + m_ISystem.GetReverbDelay(),
-          TimeSpan.FromMilliseconds(m_nMaxCommandWait));
+          TimeSpan.FromMilliseconds(nMaxCommandWait));
 
         // The command is transmitted only when the timeline accepts both events. A rejected
-        // booking is not retried, because pending is cleared below either way.
-        if (m_AcousticTimeline.AddCompattCommand(m_CommandTransceiver, obCompattCommand, obReplyEvent))
-          m_bSent = m_ISystem.SendCompattCommand(obCompattCommand, m_sCommand, m_CommandTransceiver);
-
-        m_bPending = false;
+        // booking is not retried, because pending was cleared above either way.
+        if (m_AcousticTimeline.AddCompattCommand(oTransceiver, obCompattCommand, obReplyEvent))
+          m_bSent = m_ISystem.SendCompattCommand(obCompattCommand, sCommand, oTransceiver);
       }
 
       return PCInstrumentTime.Now + TimeSpan.FromMilliseconds(100.0);
