@@ -104,9 +104,10 @@ namespace Ixmebex.Scheduler
 
         public void Run()
         {
-            // Starts at MinValue, and each scheduler's returned time replaces it only if that time
-            // compares lower.
+            // Starts at MinValue; the first scheduler's returned time replaces it, and each later
+            // one replaces it only if that time compares lower.
             PCInstrumentTime pcInstrumentTime = PCInstrumentTime.MinValue;
+            bool bHasTime = false;
 
 
 
@@ -121,9 +122,10 @@ namespace Ixmebex.Scheduler
                     // The schedulers run back to back on the shared timeline in this order:
                     // ranging, command ranging, measurement, command, phase calibration.
                     PCInstrumentTime rangingTime = m_pSchedulerRanging.RunAcoustics();
-                    if (rangingTime < pcInstrumentTime)
+                    if (!bHasTime || rangingTime < pcInstrumentTime)
                     {
                         pcInstrumentTime = rangingTime;
+                        bHasTime = true;
                     }
                 }
 
@@ -131,9 +133,10 @@ namespace Ixmebex.Scheduler
                 {
 
                     PCInstrumentTime cmdRangingTime = m_schedulerCommandRanging.RunAcoustics();
-                    if (cmdRangingTime < pcInstrumentTime)
+                    if (!bHasTime || cmdRangingTime < pcInstrumentTime)
                     {
                         pcInstrumentTime = cmdRangingTime;
+                        bHasTime = true;
                     }
                 }
 
@@ -141,9 +144,10 @@ namespace Ixmebex.Scheduler
                 {
 
                     PCInstrumentTime measurementTime = m_pSchedulerMeasurement.RunAcoustics();
-                    if (measurementTime < pcInstrumentTime)
+                    if (!bHasTime || measurementTime < pcInstrumentTime)
                     {
                         pcInstrumentTime = measurementTime;
+                        bHasTime = true;
                     }
 
                 }
@@ -152,9 +156,10 @@ namespace Ixmebex.Scheduler
                 {
 
                     PCInstrumentTime commandagingTime = m_pSchedulerCommand.RunAcoustics();
-                    if (commandagingTime < pcInstrumentTime)
+                    if (!bHasTime || commandagingTime < pcInstrumentTime)
                     {
                         pcInstrumentTime = commandagingTime;
+                        bHasTime = true;
                     }
 
                 }
@@ -163,9 +168,10 @@ namespace Ixmebex.Scheduler
                 {
 
                     PCInstrumentTime phaseCalTime = m_pSchedulerPhaseCal.RunAcoustics();
-                    if (phaseCalTime < pcInstrumentTime)
+                    if (!bHasTime || phaseCalTime < pcInstrumentTime)
                     {
                         pcInstrumentTime = phaseCalTime;
+                        bHasTime = true;
                     }
 
                 }
