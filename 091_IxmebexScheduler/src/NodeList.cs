@@ -818,7 +818,7 @@ namespace Ixmebex.Scheduler
                 // oTimeAfterP1 after the main window's start, with its travel time moved by the
                 // same amount. Example: a main window at 575 ms, a 40 ms offset and a 25 ms window
                 // give 615 to 665 ms.
-                if (_lstRxPulses[0].PredictedTT >= TimeSpan.Zero)
+                if (_lstRxPulses[0].PredictedTT > TimeSpan.Zero)
                 {
                 
                     TimeSpan oRxSize = _pISystem.GetRxWindow();
