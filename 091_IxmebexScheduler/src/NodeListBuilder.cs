@@ -103,7 +103,7 @@ namespace Ixmebex.Scheduler
                 // one group.
                 if(oChannel.ChannelEnum == oChannel2.ChannelEnum)
                 {
-                  if(!m_ISystem.IsResponder(oUID))
+                  if(!m_ISystem.IsResponder(oUID) && !m_ISystem.IsImpliedResponder(oUID))
                   {
                     oTransponders.Add(oUID);
                   }
