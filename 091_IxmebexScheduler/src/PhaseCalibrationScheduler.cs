@@ -67,7 +67,6 @@ namespace Ixmebex.Scheduler
           System.Diagnostics.Debug.WriteLine("ReCalibrateFailedTCVRs");
 #endif
           oTCVR.NotifyTransceiverReset();
-          break;
         }
       }
       m_TCVRstoRemove.Clear();
@@ -84,22 +83,14 @@ namespace Ixmebex.Scheduler
     public override void NotifyDeviceRemoved(DeviceUID instanceUID)
     {
       RemoveFromListOfSubscribedDevices(instanceUID);
-      bool bFound = false;
       for(int i = m_TCVRs.Count - 1; i >= 0; --i)
       {
         if(m_TCVRs[i] != null)
         {
           if(m_TCVRs[i].UID == instanceUID)
           {
-            bFound = true;
+            m_TCVRs.RemoveAt(i);
             break;
-          }
-          else
-          {
-            if(!bFound)
-            {
-              m_TCVRs.RemoveAt(i);
-            }
           }
         }
       }
