@@ -245,7 +245,7 @@ namespace Ixmebex.Scheduler
                                     // Removing the cycle deletes its node lists from the caller's
                                     // collection and sets the discarded flag that every later pass
                                     // checks.
-                                    using (NodeListsLock.EnterRead())
+                                    using (NodeListsLock.EnterWrite(33000))
                                     {
                                         SortedPulses[i].Remove(NodeLists);
                                     }
@@ -274,7 +274,7 @@ namespace Ixmebex.Scheduler
                                 {
                                     // A cycle with no start that satisfies every receiver is
                                     // removed from the node lists and marked discarded.
-                                    using (NodeListsLock.EnterRead())
+                                    using (NodeListsLock.EnterWrite(33000))
                                     {
                                         Cycles[i].Remove(NodeLists);
                                     }
