@@ -142,8 +142,8 @@ namespace Ixmebex.Scheduler
 
     /// <summary>
     /// True only when there is at most one transceiver and more than two unlocked mobiles, all
-    /// sharing one interrogation channel. The reference channel is taken from the first mobile in
-    /// the full list, which may itself be locked, and channels are compared as Channel values.
+    /// sharing one interrogation channel. The reference channel is taken from the first unlocked
+    /// mobile, and channels are compared as Channel values.
     /// </summary>
     public static bool AreDevicesLocked(ISystemInterface pISystem, FilterStatus pFilterStatus)
     {
@@ -167,7 +167,7 @@ namespace Ixmebex.Scheduler
         if(oNonLockedMobiles.Count > 2)
         {
           bool bSameChannels = true;
-          IChannel oICH0 = pISystem.GetInterrogateChannel(mobiles[0]);
+          IChannel oICH0 = pISystem.GetInterrogateChannel(oNonLockedMobiles[0]);
           foreach(DeviceUID oMobile in oNonLockedMobiles)
           {
             IChannel pIChannel = pISystem.GetInterrogateChannel(oMobile);
