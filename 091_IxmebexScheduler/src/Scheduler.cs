@@ -125,6 +125,10 @@ namespace Ixmebex.Scheduler
             // stays true and a stable time provider is required before negotiating.
             m_SchedulerThread = new Thread(new ThreadStart(Locals_SchedulerEngineThread));
             m_SchedulerThread.Name = A.AD.B(1301);
+            m_bStopped = false;
+            m_bRun = true;
+            m_bSuspend = false;
+            m_bSuspended = false;
             // m_Negotiator is created above, before this Start, because the loop uses it from its
             // first pass.
             m_SchedulerThread.Start();
@@ -550,9 +554,9 @@ namespace Ixmebex.Scheduler
                             ReferenceFrameUID rfuid = deviceList.ReferenceFrameUID;
                         }
                     }
-                    // This runs for every entry in the batch, including entries that did not match
-                    // the expected event type.
-                    m_CoreI.RegisterReferenceFrames(args.DeviceList);
+                    // This runs for every entry in the batch that matched the expected event type.
+                    if (args != null)
+                        m_CoreI.RegisterReferenceFrames(args.DeviceList);
                 }
 
                 // Both negotiator calls are made while holding the write lock, so they form one
@@ -581,12 +585,8 @@ namespace Ixmebex.Scheduler
         /// </summary>
         private void Locals_SchedulerEngineThread()
         {
-            // State is reset here when the thread starts. m_bStopped becomes true again only once
-            // the loop has exited.
-            m_bStopped = false;
-            m_bRun = true;
-            m_bSuspend = false;
-            m_bSuspended = false;
+            // State is set in the constructor before the thread starts. m_bStopped becomes true
+            // again only once the loop has exited.
 
             // Use this to reduce rate of timing alarms.
             PCInstrumentTime tStart = PCInstrumentTime.MinValue;
