@@ -2526,6 +2526,7 @@ namespace Ixmebex.Scheduler
             {
                 foreach (var oINS in oINSList)
                 {
+                    calibrationObsList = new List<IDataItem>();
                     foreach (var obs in observations)
                     {
                         var usblObs = obs as IUSBLRangeObs;
@@ -2569,7 +2570,11 @@ namespace Ixmebex.Scheduler
                     // thread and goes on to the INS without waiting for that thread.
                     if (bComplete)
                     {
-                        bool bTrackerNotBusy = m_TrackerIsNotBusy.WaitOne(); // YAWN
+                        lock (m_oClockLock)
+                        {
+                            bool bTrackerNotBusy = m_TrackerIsNotBusy.WaitOne(); // YAWN
+                            m_TrackerIsNotBusy.Reset();
+                        }
                         Thread oPauseTracker = SimpleThread.Start(new ParameterizedThreadStart(RunTracker), true, true, "");
 
                     }
@@ -3277,7 +3282,7 @@ namespace Ixmebex.Scheduler
         /// <returns></returns>
         public bool IsUSBLTransceiver(DeviceUID oTcvr)
         {
-            bool bUSBL = true;
+            bool bUSBL = false;
             DeviceProperties pTcvrProperties = GetDeviceProperties(oTcvr);
             if (null != pTcvrProperties)
             {
