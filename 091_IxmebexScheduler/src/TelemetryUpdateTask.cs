@@ -885,7 +885,7 @@ namespace Ixmebex.Scheduler
 
             // Ensure that any data associated with the transponder is purged only when all transponders
             // with that data are removed (e.g, any S/C transponders)
-            List<IBeacon> remainingMatchingBeacons = m_ISystem.DeviceManager.GetDeviceListByType<IBeacon>().FindAll(b => (Acoustics.Channel)b.InterrogateChannel == (Acoustics.Channel)removedBeacon.InterrogateChannel);
+            List<IBeacon> remainingMatchingBeacons = m_ISystem.DeviceManager.GetDeviceListByType<IBeacon>().FindAll(b => b != removedBeacon && (Acoustics.Channel)b.InterrogateChannel == (Acoustics.Channel)removedBeacon.InterrogateChannel);
             // The channel's time entry is removed only when no beacon shares the interrogate
             // channel any more, so a spatially correlated group keeps its spacing while any member
             // remains.
