@@ -113,7 +113,7 @@ namespace Ixmebex.Scheduler
                     // SynchronousCommand runs on a thread-pool thread so the blocking wait for the
                     // reply does not hold the scheduler, and it starts only when the timeline
                     // accepted the command.
-                    oDelegate.BeginInvoke(oInterrogation, null, null);
+                    oDelegate.BeginInvoke(oInterrogation, ar => { try { oDelegate.EndInvoke(ar); } catch (Exception ex) { WindowsEvent.Log(ex); } }, null);
                 }
             }
 
@@ -240,7 +240,7 @@ namespace Ixmebex.Scheduler
         public override void ClearAlarm()
         {
             // Reference frame is the device that the alarm is raised (and cleared) from.
-            IReferenceFrame oReferenceFrame = m_ISystem.ReferenceFrameManager.GetReferenceFrame(m_DeviceUID);
+            IReferenceFrame oReferenceFrame = m_ISystem.ReferenceFrameManager?.GetReferenceFrame(m_DeviceUID);
 
             if (oReferenceFrame != null)
             {
