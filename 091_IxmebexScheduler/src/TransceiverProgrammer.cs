@@ -18,8 +18,8 @@ namespace Ixmebex.Scheduler
     {
         ISystemInterface _iSystem;
         AcousticInstrument _transceiverInst;
-        static int _nEventID;
-        static int _nThreadID;
+        int _nEventID;
+        int _nThreadID;
         public bool m_bDoneSomething = false; // something was necessary in Scheduling.
         public bool m_bProgrammingFailure = false; // something went wrong in Scheduling.
 
