@@ -126,7 +126,7 @@ namespace Ixmebex.Scheduler
 
                         // two comms command interrogates to the same device or TOTDMA safety that overlap in time?
                         // This is a problem.
-                        if (ExistingEventEndTime >= EventStartTime)
+                        if (ExistingEventEndTime >= EventStartTime && ExistingEventStartTime <= EventEndTime)
                         {
 
                             if ( iExistingEvent.IsScheduledCommand )
