@@ -285,10 +285,10 @@ namespace SprintFilterTest
             usblRangeObs.Nodes.Add(new TrackerRangeNode());
             usblRangeObs.Nodes.Add(new TrackerRangeNode());
             PitchRollHeadingObs gha = GetPitchRollHeading(testData, usblObs.TimeStamp );
-            // Transmit attitude is sampled at the reception stamp minus the beacon turnaround time
-            // read back from Nodes[1], while the reception and USBL attitude use the reception
+            // Transmit attitude is sampled at the reception stamp minus the two-way travel time,
+            // while the reception and USBL attitude use the reception
             // stamp itself.
-            PitchRollHeadingObs twt = GetPitchRollHeading(testData, usblObs.TimeStamp - usblObs.Nodes[1].TurnAroundTime );
+            PitchRollHeadingObs twt = GetPitchRollHeading(testData, usblObs.TimeStamp - usblObs.TravelTime );
             usblRangeObs.Nodes[0].TxHeadingObs = twt;
             usblRangeObs.Nodes[0].TxPitchRollObs = twt;
             usblRangeObs.Nodes[2].RxHeadingObs = gha;
