@@ -316,6 +316,14 @@ namespace Ixmebex.UI
             // Subscribes through the type name, so this handler hears the shared limit warning
             // from every FastAddressGridElement, not only the eleven owned here.
             FastAddressGridElement.BeaconLimitWarningEvent += FastAddressGridElement_BeaconLimitWarningEvent;
+            // The subscription is dropped while unloaded and taken again on the next load, so the
+            // static event does not keep a discarded control alive.
+            Loaded += (s, e) =>
+            {
+                FastAddressGridElement.BeaconLimitWarningEvent -= FastAddressGridElement_BeaconLimitWarningEvent;
+                FastAddressGridElement.BeaconLimitWarningEvent += FastAddressGridElement_BeaconLimitWarningEvent;
+            };
+            Unloaded += (s, e) => FastAddressGridElement.BeaconLimitWarningEvent -= FastAddressGridElement_BeaconLimitWarningEvent;
 
             // Every grid reports ordinary selection changes to one handler, which is why
             // SelectedCells reflects whichever band changed last.
@@ -539,9 +547,12 @@ namespace Ixmebex.UI
 
                     break;
                 case BandType.HPR300_400:
-                    // The index counts visible WB1, WB2 and WB2+ tabs; the WB2 LMF tab is not
-                    // counted. Example: with WB1 and WB2+ showing and WB2 hidden, the path goes
+                    // The index counts visible WB1, WB2 and WB2+ tabs; a visible WB2 LMF tab is
+                    // counted through GetInsertIndex. Example: with WB1 and WB2+ showing and WB2 hidden, the path goes
                     // WB1 true, WB2 false, WB2+ true, and the tab is inserted at 2.
+                    if (IsTabVisible(BandType.WB2LMF) == true)
+                        m_TabControl.Items.Insert(GetInsertIndex(BandType.HPR300_400), m_HPR400TAB);
+                    else
                     if (IsTabVisible(BandType.WB1) == true)
                         if (IsTabVisible(BandType.WB2) == true)
                             if (IsTabVisible(BandType.WB2_Plus) == true)
@@ -728,6 +739,12 @@ namespace Ixmebex.UI
                 case BandType.VLCT:
                     m_TabControl.Items.Add(m_VLCTTAB);
                     break;
+                case BandType.WB2LMF:
+                    m_TabControl.Items.Insert(GetInsertIndex(BandType.WB2LMF), m_WB2_LmfTAB);
+                    break;
+                case BandType.QuickSetWB2LMF:
+                    m_TabControl.Items.Insert(GetInsertIndex(BandType.QuickSetWB2LMF), m_Quickset2LmfTAB);
+                    break;
                 default:
                     break;
             }
@@ -735,6 +752,22 @@ namespace Ixmebex.UI
             // index on an empty control.
             if (m_TabControl.Items.Count > 0)
             m_TabControl.SelectedIndex = 0;
+        }
+
+        /// <summary>
+        /// Counts the visible tabs declared before the given band, which is where its tab belongs.
+        /// </summary>
+        private int GetInsertIndex(BandType band)
+        {
+            int index = 0;
+            foreach (Tuple<BandType, TabItem> bandTypeTabItem in m_BandTypeTabAssociation)
+            {
+                if (bandTypeTabItem.Item1 == band)
+                    break;
+                if (IsTabVisible(bandTypeTabItem.Item1))
+                    ++index;
+            }
+            return index;
         }
 
         /// <summary>
