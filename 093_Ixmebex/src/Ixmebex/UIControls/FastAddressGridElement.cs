@@ -195,7 +195,7 @@ namespace Ixmebex.UIControls
         {
             // Set before the hit test, so a drag is started even by a press that lands outside
             // every cell.
-            m_bLeftMouseDown = true;
+            m_bLeftMouseDown = m_bEnabled;
 
             Point pt = e.GetPosition((FrameworkElement)sender);
             Rect CellRect;
