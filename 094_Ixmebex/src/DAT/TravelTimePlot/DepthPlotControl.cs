@@ -63,7 +63,13 @@ namespace Ixmebex.DAT.TravelTimePlot
         {
             m_ViewPortDepth.RemoveAllChannels();
             m_DepthObservationsSubscribedTo.Clear();
+            Control[] legendItems = new Control[m_LegendFlowControl.Controls.Count];
+            m_LegendFlowControl.Controls.CopyTo(legendItems, 0);
             m_LegendFlowControl.Controls.Clear();
+            foreach (Control legendItem in legendItems)
+            {
+                legendItem.Dispose();
+            }
             m_DepthPoints.Clear();
         }
 
@@ -235,11 +241,12 @@ namespace Ixmebex.DAT.TravelTimePlot
             {
                 var depthViewPort = m_ViewPortDepth.GetChannel(uidName);
                 if (depthViewPort == null)
-                    return;
+                    continue;
                 depthViewPort.AddRange(m_DepthPoints[uidName]);
                 // Sorting after appending keeps each channel's points in time order.
                 depthViewPort.Sort();
             }
+            m_DepthPoints.Clear();
 
             DATHelpers.SortLegend(m_LegendFlowControl);
 
