@@ -353,6 +353,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                 if (gChannel == null)
                     return;
                 gChannel.AddRange(m_GridPositionPoints[s]);
+                m_GridPositionPoints[s].Clear();
             }
 
             // After the new points are in place, the legend is re-sorted and the view is zoomed to
