@@ -268,6 +268,7 @@ namespace Ixmebex.DAT.TravelTimePlot
 
                 // Each channel receives the full buffered list for its path.
                 graphingChannel.AddRange(m_JxJyPoints[sUID]);
+                m_JxJyPoints[sUID].Clear();
             }
 
             //12/05/2014 Sort Legend
