@@ -661,9 +661,9 @@ namespace Ixmebex.DAT.TravelTimePlot
                     // Each latitude buffer key is a channel name, so it is looked up directly in
                     // the latitude viewport.
                     GraphingChannelWithDateTime channelLatitude = m_ViewPortLatitude.GetChannel(key);
-                    // A missing channel ends the whole call at once. The remaining buffers, the
-                    // legend sort and the zoom are all skipped until a later publish.
-                    if (channelLatitude == null) return;
+                    // A missing channel skips only this key; the remaining buffers, the legend
+                    // sort and the zoom still run.
+                    if (channelLatitude == null) continue;
 
                     // The whole buffered list for the key is appended to the channel.
                     channelLatitude.AddRange(m_LatitudePoints[key]);
@@ -679,8 +679,8 @@ namespace Ixmebex.DAT.TravelTimePlot
                     // The lookup uses the key from m_LongitudePoints, which UpdateLongitude builds
                     // with the " Longitude" suffix.
                     GraphingChannelWithDateTime channelLongitude = m_ViewPortLongitude.GetChannel(key);
-                    // As with latitude, a missing channel stops the whole publish.
-                    if (channelLongitude == null) return;
+                    // As with latitude, a missing channel skips only this key.
+                    if (channelLongitude == null) continue;
 
                     // The buffered longitude points are appended before sorting.
                     channelLongitude.AddRange(m_LongitudePoints[key]);
@@ -694,8 +694,8 @@ namespace Ixmebex.DAT.TravelTimePlot
                     // The lookup uses the key from m_AltitudePoints, which carries the " Altitude"
                     // suffix.
                     GraphingChannelWithDateTime channelAltitude = m_ViewPortAltitude.GetChannel(key);
-                    // As above, a missing channel stops the whole publish.
-                    if (channelAltitude == null) return;
+                    // As above, a missing channel skips only this key.
+                    if (channelAltitude == null) continue;
 
                     // The buffered altitude points are appended before sorting.
                     channelAltitude.AddRange(m_AltitudePoints[key]);
@@ -710,8 +710,8 @@ namespace Ixmebex.DAT.TravelTimePlot
                     // The lookup uses the key with the " GPSQual" suffix.
                     GraphingChannelWithDateTime channelQuality = m_ViewPortQC.GetChannel(key);
                     // If a unit's QC channels were never created but its QC points were buffered,
-                    // the lookup returns null here and the publish ends.
-                    if (channelQuality == null) return;
+                    // the lookup returns null here and only this key is skipped.
+                    if (channelQuality == null) continue;
 
                     // The buffered quality points are appended before sorting.
                     channelQuality.AddRange(m_QualityPoints[key]);
@@ -724,8 +724,8 @@ namespace Ixmebex.DAT.TravelTimePlot
                 {
                     // The lookup uses the key with the " HDOP" suffix.
                     GraphingChannelWithDateTime channelHdop = m_ViewPortQC.GetChannel(key);
-                    // As above, a missing channel stops the whole publish.
-                    if (channelHdop == null) return;
+                    // As above, a missing channel skips only this key.
+                    if (channelHdop == null) continue;
 
                     // The buffered HDOP points are appended before sorting.
                     channelHdop.AddRange(m_HdopPoints[key]);
@@ -738,14 +738,21 @@ namespace Ixmebex.DAT.TravelTimePlot
                 {
                     // The lookup uses the key with the " Satellites" suffix.
                     GraphingChannelWithDateTime channelSatellite = m_ViewPortQC.GetChannel(key);
-                    // As above, a missing channel stops the whole publish.
-                    if (channelSatellite == null) return;
+                    // As above, a missing channel skips only this key.
+                    if (channelSatellite == null) continue;
 
                     // The buffered satellite points are appended before sorting.
                     channelSatellite.AddRange(m_SatellitePoints[key]);
                     // The channel is sorted after the append.
                     channelSatellite.Sort();
                 }
+                // Empty the buffers once their points have been transferred.
+                m_LatitudePoints.Clear();
+                m_LongitudePoints.Clear();
+                m_AltitudePoints.Clear();
+                m_QualityPoints.Clear();
+                m_HdopPoints.Clear();
+                m_SatellitePoints.Clear();
                 // Sort the legend entries...
                 DATHelpers.SortLegend(m_LegendFlowControl);
 
