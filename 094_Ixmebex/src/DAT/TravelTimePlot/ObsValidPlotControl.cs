@@ -65,7 +65,7 @@ namespace Ixmebex.DAT.TravelTimePlot
 
         /// <summary>
         /// Legend entries are created as types first appear, but they only reach the flow panel in
-        /// PublishPoints, and only while that panel is empty.
+        /// PublishPoints, which re-adds them all whenever new entries are pending.
         /// </summary>
         private List<BSMLegendItem> m_LegendItems = new List<BSMLegendItem>();
 
@@ -86,7 +86,8 @@ namespace Ixmebex.DAT.TravelTimePlot
 
         /// <summary>
         /// Buffered points keyed by channel name (description + "Valid"/"Invalid"), written by
-        /// UpdateValid, read by PublishPoints and emptied only by ClearGraphs.
+        /// UpdateValid, read by PublishPoints, removed per name once published and emptied by
+        /// ClearGraphs.
         /// </summary>
         Dictionary<string, List<GraphingChannelItemWithDateTime>> m_ObsValidPoints = new Dictionary<string, List<GraphingChannelItemWithDateTime>>(); 
 
@@ -147,6 +148,12 @@ namespace Ixmebex.DAT.TravelTimePlot
         /// </summary>
         public void ReceiveNewObsValid(object sender, EventArgs ea, Dictionary<string, RefFrameProperties> uid2rfrm)
         {
+            if (this.InvokeRequired)
+            {
+                this.Invoke(new MethodInvoker(() => ReceiveNewObsValid(sender, ea, uid2rfrm)));
+                return;
+            }
+
             NewObsValidEventArgs args = ea as NewObsValidEventArgs;
 
             if (args != null)
@@ -299,38 +306,41 @@ namespace Ixmebex.DAT.TravelTimePlot
             }
             else
             {
-                if (m_LegendItems.Count > 0 && m_LegendFlowControl.Controls.Count == 0)
+                if (m_LegendItems.Count > 0 && m_LegendFlowControl.Controls.Count != m_LegendItems.Count)
                 {
+                    m_LegendFlowControl.Controls.Clear();
                     // Sorting parses the numeric prefix, so "3 …" comes before "12 …", which plain
                     // string order would reverse.
                     m_LegendFlowControl.Controls.AddRange(m_LegendItems.OrderBy(x => int.Parse(x.Text.Split(' ')[0])).ToArray());
                 }
 
                 // Rejected channels get their points in this first pass and accepted channels in
-                // the second; a buffered name with no channel ends the method at once, skipping
-                // the zoom.
-                foreach (string name in m_ObsValidPoints.Keys)
+                // the second; a buffered name with no channel is skipped and kept for a later
+                // publish.
+                foreach (string name in m_ObsValidPoints.Keys.ToList())
                 {
                     GraphingChannelWithDateTime ch = m_ViewPortObsValid.GetChannel(name.ToString());
                     if (ch == null)
-                        return;
+                        continue;
                     if (ch.Name.Contains("Invalid"))
                     {
                         ch.AddRange(m_ObsValidPoints[name]);
+                        m_ObsValidPoints.Remove(name);
                     }
                 }
 
-                foreach (string name in m_ObsValidPoints.Keys)
+                foreach (string name in m_ObsValidPoints.Keys.ToList())
                 {
                     GraphingChannelWithDateTime ch = m_ViewPortObsValid.GetChannel(name.ToString());
                     if (ch == null)
-                        return;
+                        continue;
                     // Contains is case-sensitive, so "Invalid" alone does not match "Valid"; the
                     // EndsWith test also keeps out rejected channels whose description itself
                     // contains "Valid".
                     if (ch.Name.Contains("Valid") && !ch.Name.EndsWith("Invalid"))
                     {
                         ch.AddRange(m_ObsValidPoints[name]);
+                        m_ObsValidPoints.Remove(name);
                     }
                 }
 
