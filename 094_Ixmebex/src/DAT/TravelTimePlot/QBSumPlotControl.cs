@@ -247,13 +247,13 @@ namespace Ixmebex.DAT.TravelTimePlot
 				// Load up the data into the graphs
 				GraphingChannelWithDateTime	graph = m_ViewPortQBSum.GetChannel(key.ToString());
 
-				// A key with no channel ends the whole method, so the legend sort, the zoom and
-				// the scale event are all skipped.
+				// A key with no channel is skipped, so the other keys are still drawn.
 				if (graph == null)
-					return;
+					continue;
 
 				// The whole buffered list for the key is added, then the channel is sorted.
 				graph.AddRange(m_QBSumPoints[key]);
+				m_QBSumPoints[key].Clear();
 				graph.Sort();
 			}
 
