@@ -61,6 +61,10 @@ namespace Ixmebex.DAT.TravelTimePlot
 			m_SLObservationsSubscribedTo.Clear();
 			m_XCObservationsSubscribedTo.Clear();
 
+			while(m_LegendFlowControl.Controls.Count > 0)
+			{
+				m_LegendFlowControl.Controls[0].Dispose();
+			}
 			m_LegendFlowControl.Controls.Clear();
 
 			// The buffers are cleared too, so the next PublishPoints does not push old points into
@@ -381,6 +385,7 @@ namespace Ixmebex.DAT.TravelTimePlot
 				}
 
 				chan.AddRange(m_SLPoints[uid]);
+				m_SLPoints[uid].Clear();
 				chan.Sort();
 			}
 
@@ -394,6 +399,7 @@ namespace Ixmebex.DAT.TravelTimePlot
 				}
 
 				chan.AddRange(m_SNRPoints[uid]);
+				m_SNRPoints[uid].Clear();
 				chan.Sort();
 			}
 
@@ -407,6 +413,7 @@ namespace Ixmebex.DAT.TravelTimePlot
 				}
 
 				chan.AddRange(m_XCPoints[uid]);
+				m_XCPoints[uid].Clear();
 				chan.Sort();
 			}
 
