@@ -418,7 +418,7 @@ namespace Ixmebex.DAT.TravelTimePlot
             this.m_YScaleRP_Base10.GuideVisible = false;
             this.m_YScaleRP_Base10.InvertMarkers = false;
             this.m_YScaleRP_Base10.Label = "Range Period";
-            this.m_YScaleRP_Base10.Location = new System.Drawing.Point(3, 488);
+            this.m_YScaleRP_Base10.Location = new System.Drawing.Point(3, 450);
             this.m_YScaleRP_Base10.Margin = new System.Windows.Forms.Padding(0);
             this.m_YScaleRP_Base10.MarkerLengthMajor = 16;
             this.m_YScaleRP_Base10.MarkerLengthMinor = 4;
@@ -433,7 +433,7 @@ namespace Ixmebex.DAT.TravelTimePlot
             this.m_YScaleRP_Base10.ScaleStartMarginPixels = 10;
             this.m_YScaleRP_Base10.ScaleTextColor = System.Drawing.Color.SteelBlue;
             this.m_YScaleRP_Base10.ScaleTextOrientation = System.Windows.Forms.Orientation.Horizontal;
-            this.m_YScaleRP_Base10.Size = new System.Drawing.Size(78, 62);
+            this.m_YScaleRP_Base10.Size = new System.Drawing.Size(78, 100);
             this.m_YScaleRP_Base10.SpanUnits = 10D;
             this.m_YScaleRP_Base10.StartUnits = 0D;
             this.m_YScaleRP_Base10.TabIndex = 4;
