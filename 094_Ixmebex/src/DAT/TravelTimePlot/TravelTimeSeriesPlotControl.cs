@@ -901,6 +901,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                         {
                             m_TTPoints.Add(sNodeListPath, new List<GraphingChannelItemWithDateTime>());
                             m_RangePeriodPoints.Add(sNodeListPath, new List<GraphingChannelItemWithDateTime>());
+                            m_TTPoints[sNodeListPath].Add(newPoint);
                         }
                     }
                     else
