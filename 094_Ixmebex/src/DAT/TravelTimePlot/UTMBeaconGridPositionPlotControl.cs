@@ -85,6 +85,10 @@ namespace Ixmebex.DAT.TravelTimePlot
         /// </summary>
         private Dictionary<string, List<GraphingChannelItemWithDateTime>> m_HorizSDPoints = new Dictionary<string, List<GraphingChannelItemWithDateTime>>();
         private Dictionary<string, List<GraphingChannelItemWithDateTime>> m_VertSDPoints = new Dictionary<string, List<GraphingChannelItemWithDateTime>>();
+        /// <summary>
+        /// Number of points of each staged list already handed to its channel by PublishPoints.
+        /// </summary>
+        private readonly Dictionary<List<GraphingChannelItemWithDateTime>, int> m_PublishedCounts = new Dictionary<List<GraphingChannelItemWithDateTime>, int>();
 
         public UTMBeaconGridPositionPlotControl()
         {
@@ -148,12 +152,12 @@ namespace Ixmebex.DAT.TravelTimePlot
                             // point at 10:30 is written and one at 09:59 is skipped.
                             if (time >= m_XScaleUTMPosition_DateTime.StartUnits)
                             {
-                                // The loop stops at the first point past the window end, which
-                                // treats the easting list as ascending in time; the list holds
-                                // points in the order they arrived.
+                                // Points past the window end are skipped; the list holds
+                                // points in the order they arrived, so later points may still
+                                // fall inside the window.
                                 if (time > m_XScaleUTMPosition_DateTime.StartUnits + m_XScaleUTMPosition_DateTime.SpanUnits)
                                 {
-                                    break;
+                                    continue;
                                 }                                
                                 // FFF prints up to three fractional digits and drops trailing
                                 // zeros, so 12:00:01.500 becomes '12:00:01.5'.
@@ -195,12 +199,18 @@ namespace Ixmebex.DAT.TravelTimePlot
             this.m_ViewPortUTMDepthGridPosition.RemoveAllChannels();
             this.m_ViewPortQCGridPosition.RemoveAllChannels();
             this.m_GridPositionObservationsSubscribedTo.Clear();
+            var legendItems = this.m_LegendFlowControl.Controls.Cast<Control>().ToList();
             this.m_LegendFlowControl.Controls.Clear();
+            foreach (var legendItem in legendItems)
+            {
+                legendItem.Dispose();
+            }
             this.m_DepthGridPositionPoints.Clear();
             this.m_EastingGridPositionPoints.Clear();
             this.m_NorthingGridPositionPoints.Clear();
             this.m_HorizSDPoints.Clear();
             this.m_VertSDPoints.Clear();
+            this.m_PublishedCounts.Clear();
         }
 
 		/// <summary>
@@ -380,7 +390,8 @@ namespace Ixmebex.DAT.TravelTimePlot
                         } else { 
                             UpdateNorthingGridPos(channelName, ObservationTime, NorthPos);
                             UpdateEastingGridPos(channelName, ObservationTime, EastPos);
-                            UpdateDepthGridPos(channelName, ObservationTime, -DepthPos);
+                            if (slantRange.ZValid)
+                                UpdateDepthGridPos(channelName, ObservationTime, -DepthPos);
                         }
                     }
                     else
@@ -551,7 +562,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                 return;
             }
 
-			// Each staged list is appended to the channel of the same name and re-sorted, since
+			// The not yet published part of each staged list is appended to the channel of the same name and re-sorted, since
 			// points were staged in arrival order.
 			foreach (var key in m_EastingGridPositionPoints.Keys)
 			{
@@ -562,7 +573,7 @@ namespace Ixmebex.DAT.TravelTimePlot
 					// sort and the zoom are skipped for this call.
 					return;
 				}
-				chan.AddRange(m_EastingGridPositionPoints[key]);
+				chan.AddRange(TakeUnpublished(m_EastingGridPositionPoints[key]));
                 chan.Sort();
 			}
             foreach (var key in m_NorthingGridPositionPoints.Keys)
@@ -572,7 +583,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                 {
                     return;
                 }
-                chan.AddRange(m_NorthingGridPositionPoints[key]);
+                chan.AddRange(TakeUnpublished(m_NorthingGridPositionPoints[key]));
                 chan.Sort();
             }
             foreach (var key in m_DepthGridPositionPoints.Keys)
@@ -582,7 +593,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                 {
                     return;
                 }
-                chan.AddRange(m_DepthGridPositionPoints[key]);
+                chan.AddRange(TakeUnpublished(m_DepthGridPositionPoints[key]));
                 chan.Sort();
             }
             foreach (var key in m_HorizSDPoints.Keys)
@@ -592,7 +603,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                 {
                     return;
                 }
-                chan.AddRange(m_HorizSDPoints[key]);
+                chan.AddRange(TakeUnpublished(m_HorizSDPoints[key]));
                 chan.Sort();
             }
             foreach (var key in m_VertSDPoints.Keys)
@@ -602,7 +613,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                 {
                     return;
                 }
-                chan.AddRange(m_VertSDPoints[key]);
+                chan.AddRange(TakeUnpublished(m_VertSDPoints[key]));
                 chan.Sort();
             }
             DATHelpers.SortLegend(m_LegendFlowControl);
@@ -612,6 +623,17 @@ namespace Ixmebex.DAT.TravelTimePlot
             this.m_ViewPortUTMNorthingGridPosition.ZoomToFit(true, true);
             this.m_ViewPortUTMDepthGridPosition.ZoomToFit(true, true);
             this.m_ViewPortQCGridPosition.ZoomToFit(true, true);
+        }
+
+        /// <summary>
+        /// Returns the points of a staged list not yet handed to its channel, and marks them as published.
+        /// </summary>
+        private List<GraphingChannelItemWithDateTime> TakeUnpublished(List<GraphingChannelItemWithDateTime> points)
+        {
+            int published;
+            m_PublishedCounts.TryGetValue(points, out published);
+            m_PublishedCounts[points] = points.Count;
+            return points.GetRange(published, points.Count - published);
         }
 
         /// <summary>
@@ -962,9 +984,11 @@ namespace Ixmebex.DAT.TravelTimePlot
                 BSMLegendItem legItem = null;
                 foreach (BSMLegendItem cnt in m_LegendFlowControl.Controls)
                 {
-                    // The first legend item whose check box text occurs anywhere in the channel
-                    // name is taken as its legend entry.
-                    if (sChName.Contains(cnt.CheckBox.Text))
+                    // The legend item whose check box text is the channel name, or the channel
+                    // name without its ' ShipFrame', ' HorizSD' or ' VertSD' suffix, is taken as
+                    // its legend entry.
+                    var legText = cnt.CheckBox.Text;
+                    if (sChName == legText || sChName == legText + " ShipFrame" || sChName == legText + " HorizSD" || sChName == legText + " VertSD")
                     {
                         legItem = cnt;
                         break;
