@@ -90,8 +90,11 @@ namespace Ixmebex.IDAT
         {
             foreach (BSMLegendItem ctrl in panel.Controls)
             {
-                // This is a substring test, so "Ch1" also ticks or unticks "Ch10".
-                if (ctrl.Text.Contains(sChName))
+                // The item's text is reduced as the name raised from a legend was, so "B1" reaches
+                // "B1(K)" and a "Tx > B1 > Tx" path but not "B10".
+                string sName;
+                RefFrameProperties.GetName(ctrl.Text, out sName);
+                if (sName == sChName)
                 {
                     ctrl.CheckBox.Checked = bVisible;
                 }
