@@ -11,6 +11,7 @@ namespace Ixmebex.UIControls
     public partial class BSMLegendItem : UserControl
     {
         private ReferenceFrameUID m_UID;
+        private ToolTip m_ToolTip;
 
         public string Text
         { 
@@ -19,16 +20,20 @@ namespace Ixmebex.UIControls
             {
                 m_CheckBox.Text = value;
 
-                // Each set builds a tooltip showing the new label after 250 ms, for 5 seconds.
-                ToolTip toolTip = new ToolTip
+                // The tooltip, built on the first set, shows the new label after 250 ms, for 5 seconds.
+                if (m_ToolTip == null)
                 {
-                    AutoPopDelay = 5000,
-                    InitialDelay = 250,
-                    ReshowDelay = 500,
-                    ShowAlways = true
-                };
+                    m_ToolTip = new ToolTip
+                    {
+                        AutoPopDelay = 5000,
+                        InitialDelay = 250,
+                        ReshowDelay = 500,
+                        ShowAlways = true
+                    };
+                    this.Disposed += (sender, e) => m_ToolTip.Dispose();
+                }
 
-                toolTip.SetToolTip(this.m_CheckBox, this.m_CheckBox.Text);
+                m_ToolTip.SetToolTip(this.m_CheckBox, this.m_CheckBox.Text);
             }
         }
 
