@@ -78,10 +78,10 @@ namespace Ixmebex.NLogger.Listener
                 if (hUDPListener != null)
                 {
                     m_Listeners.Add(hUDPListener);
+                    NextPortNumber++;
                     IPHostEntry hostEntry;
                     hostEntry = Dns.GetHostEntry(Dns.GetHostName());
                     ipaddress = IPAddress.Parse(hostEntry.AddressList.GetValue(0).ToString());
-                    NextPortNumber++;
                     success = true;
                 }
             }
@@ -138,6 +138,7 @@ namespace Ixmebex.NLogger.Listener
                     }
                 }
                 m_Listeners.Clear();
+                NextPortNumber = StartPortNumber;
                 success = true;
             }
             catch (Exception ex)
@@ -237,7 +238,8 @@ namespace Ixmebex.NLogger.Listener
         /// <summary>
         /// Handle to the ILogger interface
         /// </summary>
-        static ilogger m_ILogger;
+        [NonSerialized]
+        ilogger m_ILogger;
 
         /// <summary>
         /// Thread handle for the receive reading thread
@@ -320,6 +322,7 @@ namespace Ixmebex.NLogger.Listener
             catch (Exception ex)
             {
                 WindowsEvent.Log(ex);
+                throw;
             }
             return 0;
         }
@@ -340,7 +343,19 @@ namespace Ixmebex.NLogger.Listener
                 {
                     int nNumBytes = 0;
                     EndPoint from = m_fromEndPoint;
-                    nNumBytes = m_ReceiveDataSocket.ReceiveFrom(receiveBuffer, ref from);
+                    try
+                    {
+                        nNumBytes = m_ReceiveDataSocket.ReceiveFrom(receiveBuffer, ref from);
+                    }
+                    catch (SocketException socketException)
+                    {
+                        if (socketException.SocketErrorCode != SocketError.MessageSize)
+                        {
+                            throw;
+                        }
+                        WindowsEvent.Log(socketException);
+                        continue;
+                    }
 
                     MemoryStream memStreamInput = new MemoryStream(receiveBuffer);
                     BinaryFormatter formatter = new BinaryFormatter();
@@ -367,7 +382,8 @@ namespace Ixmebex.NLogger.Listener
             }
             catch (Exception ex)
             {
-                WindowsEvent.Log(ex, "[LOG]:[LUL] Unexpected exception thrown when trying to read UDP data items.", (int)ErrorCodes.LUL_READ_UDP_DATAITEMS_OUTER);
+                if (m_bLoggerReadUDPDataRunning)
+                    WindowsEvent.Log(ex, "[LOG]:[LUL] Unexpected exception thrown when trying to read UDP data items.", (int)ErrorCodes.LUL_READ_UDP_DATAITEMS_OUTER);
                 if (m_ReceiveDataSocket != null)
                 {
                     m_ReceiveDataSocket.Close();
@@ -394,6 +410,12 @@ namespace Ixmebex.NLogger.Listener
                     m_bLoggerReadUDPDataRunning = true;
                     if (m_ReadThread != null)
                     {
+                        if (m_ReceiveDataSocket == null)
+                        {
+                            m_ReceiveDataSocket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+                            m_ReceiveDataSocket.Bind(m_fromEndPoint);
+                        }
+                        m_ReadThread = new Thread(new ThreadStart(ReadUDPDataItems));
                         m_ReadThread.Start();
                         result = true;
                     }
@@ -417,15 +439,21 @@ namespace Ixmebex.NLogger.Listener
 
             try
             {
+                m_bLoggerReadUDPDataRunning = false;
+                if (m_ReceiveDataSocket != null)
+                {
+                    m_ReceiveDataSocket.Close();
+                }
                 if ((m_ReadThread != null) && (m_ReadThread.IsAlive))
                 {
-                    m_bLoggerReadUDPDataRunning = false;
+                    m_ReadThread.Join();
                     result = true;
                 }
                 else
                 {
                     result = true;
                 }
+                m_ReceiveDataSocket = null;
 
             }
             catch (Exception ex)
