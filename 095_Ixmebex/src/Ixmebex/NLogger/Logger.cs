@@ -31,7 +31,7 @@ namespace Ixmebex.NLogger
    /// Logger class deals with external components such as host etc.
    /// </summary>
    [Serializable]
-   public class Logger : MarshalByRefObject, ILogger, IWrite, IRead, IReplay, IExport
+   public class Logger : MarshalByRefObject, ILogger, IWrite, IRead, IReplay, IExport, IDisposable
    {
       #region Data
 
@@ -100,6 +100,13 @@ namespace Ixmebex.NLogger
             m_UDPListeners.DestroyAllUDPListeners();
             m_UDPListeners = null;
          }
+      }
+      /// <summary>
+      /// IDisposable implementation releasing the UDP listeners
+      /// </summary>
+      void IDisposable.Dispose()
+      {
+         Dispose();
       }
       #endregion Constructor/Destructor
 
