@@ -789,8 +789,11 @@ namespace Ixmebex.NLogger
         /// <param name="sJobName">The job name.</param>
         public virtual void JobStartLoading(string sJobName)
         {
-            m_JobActivityEvent.WaitOne();
-            m_JobActivityEvent.Reset();
+            lock (m_JobActivityEvent)
+            {
+                m_JobActivityEvent.WaitOne();
+                m_JobActivityEvent.Reset();
+            }
 
             try
             {
@@ -850,8 +853,11 @@ namespace Ixmebex.NLogger
         /// <param name="sJobName">The job name.</param>
         public virtual void NewJobStartLoading(string sJobName)
         {
-            m_JobActivityEvent.WaitOne();
-            m_JobActivityEvent.Reset();
+            lock (m_JobActivityEvent)
+            {
+                m_JobActivityEvent.WaitOne();
+                m_JobActivityEvent.Reset();
+            }
 
             try
             {
