@@ -266,6 +266,7 @@ namespace Ixmebex
 			m_LowestHaggleValue = lowestHaggleValue;
 			m_HighestHaggleValue = highestHaggleValue;
 			m_HaggleValueStepSize = haggleStepSize;
+			m_bHagglingComplete = false;
 
 			// Create lists
 			m_AdapterThreadInfo = new List<AdapterThreadInfo>();
@@ -346,6 +347,9 @@ namespace Ixmebex
 		{
 			if (IsStarted)  // only stop once.
 			{
+				// Stop the haggle timer
+				m_HaggleTimer.Stop();
+
 				// Stop the multicast sender
 				m_IPMulticastSender.Stop();
 
@@ -368,8 +372,11 @@ namespace Ixmebex
 
 				// Clean up instance variables
 				m_MyInstanceInfo = null;
-				m_ReceivedInstanceInfo.Clear();
-				m_ReceivedInstanceInfo = null;
+				using (m_ReceivedInstanceInfoLock.EnterWrite(33000))
+				{
+					m_ReceivedInstanceInfo.Clear();
+					m_ReceivedInstanceInfo = null;
+				}
 				IsStarted = false;
 			}
 		}
@@ -629,6 +636,7 @@ namespace Ixmebex
 			catch (Exception e)
 			{
 				WindowsEvent.Log(e, "ati.TcpServer.Start() failed");
+				ati.Accepting.Set();
 				return;
 			}
 			// Keep alive and reponding until the haggler thread is stopped
@@ -720,7 +728,12 @@ namespace Ixmebex
 				// BLOCK here until we get some data
 				try
 				{
-					networkStream.Read(data, 0, 4096);
+					int totalRead = 0;
+					int bytesRead;
+					while (totalRead < data.Length && (bytesRead = networkStream.Read(data, totalRead, data.Length - totalRead)) > 0)
+					{
+						totalRead += bytesRead;
+					}
 
 					// deserialise the buffer and if valid setting found in there then
 					// update the settings
@@ -967,11 +980,33 @@ namespace Ixmebex
 
 					// Create an array of bytes to send
 					Byte[] data = null;
+					IPAddress localAddr = ((IPEndPoint)clientSocket.Client.LocalEndPoint).Address;
+					// Not under m_AdapterThreadInfoLock: this runs on the multicast receive thread,
+					// which OnNetworkChanged joins while it holds that lock
+					AdapterThreadInfo myAdapter = m_AdapterThreadInfo.Find(ati => ati.TCPEndpoint.Address.Equals(localAddr));
 					using (m_MyInstanceInfoLock.EnterRead())
 					{
+						// Copy our instance info and fill out the endpoints for this adapter
+						InstanceInfo myUnicastInstanceInfo = new InstanceInfo(m_MyInstanceInfo);
+						if (myAdapter != null)
+						{
+							myUnicastInstanceInfo.HagglerEndPoint = myAdapter.TCPEndpoint;
+						}
+						if (m_DualRedundantServerEndPoints != null)
+						{
+							foreach (IPEndPoint ep in m_DualRedundantServerEndPoints)
+							{
+								if (ep.Address.Equals(localAddr))
+								{
+									myUnicastInstanceInfo.DualRedundantProtocolEndPoint = ep;
+									break;
+								}
+							}
+						}
+
 						// Serialise instance info to the XML string
 						// Then Convert this into to a byte array
-						data = CreateXMLByteBufferFromInstanceInfo(m_MyInstanceInfo);
+						data = CreateXMLByteBufferFromInstanceInfo(myUnicastInstanceInfo);
 					}
 
 					if (data != null)
