@@ -79,8 +79,7 @@ namespace Ixmebex.AlarmModel
         List<ILoggerDataItem> m_AlarmStateChanges = new List<ILoggerDataItem>();
         /// <summary>
         /// Signalled by GetAlarmStateChangesHandler when the logger reports a retrieval complete;
-        /// the synchronous GetAlarmStateChanges resets it and waits on it while the handler fills
-        /// m_AlarmStateChanges.
+        /// the handler fills m_AlarmStateChanges before setting it.
         /// </summary>
         AutoResetEvent m_AlarmStateChangesDone = new AutoResetEvent(false);
 
@@ -265,8 +264,8 @@ namespace Ixmebex.AlarmModel
             {
                 #region perform housekeeping task
                 // Events and state changes are gathered while the lock is held and published only
-                // after it is released, so the event manager and subscribers are never called from
-                // inside the lock by this handler.
+                // after it is released, so the event manager and state-change subscribers are never
+                // called from inside the lock by this handler.
                 List<EventModel.Event> aEventList = new List<EventModel.Event>();
                 List<AlarmStateChange> aAlarmStateChangeList = new List<AlarmStateChange>();
 
@@ -347,6 +346,18 @@ namespace Ixmebex.AlarmModel
                             }
                         }
                     }
+
+                    // When the store held no alarms at all on this tick, the cached latest alarm is
+                    // reset and new-alarm subscribers get a null alarm; the check on m_LatestAlarm
+                    // makes this happen once rather than on every idle tick.
+                    if (nAlarmCount == 0)
+                    {
+                        if ((m_LatestAlarm != null) && m_ReceivedNewAlarmDelegate != null)
+                        {
+                            m_LatestAlarm = null;
+                            m_ReceivedNewAlarmDelegate.Fire(this, new ReceivedAlarmsEventArgs(m_LatestAlarm));
+                        }
+                    }
                 }
 
                 // second create trace end message
@@ -394,17 +405,6 @@ namespace Ixmebex.AlarmModel
                     }
                 }
 
-                // When the store held no alarms at all on this tick, the cached latest alarm is
-                // reset and new-alarm subscribers get a null alarm; the check on m_LatestAlarm
-                // makes this happen once rather than on every idle tick.
-                if (nAlarmCount == 0)
-                {
-                    if ((m_LatestAlarm != null) && m_ReceivedNewAlarmDelegate != null)
-                    {
-                        m_LatestAlarm = null;
-                        m_ReceivedNewAlarmDelegate.Fire(this, new ReceivedAlarmsEventArgs(m_LatestAlarm));
-                    }
-                }
                 #endregion
             }
             catch (Exception ex)
@@ -1311,7 +1311,7 @@ namespace Ixmebex.AlarmModel
 
             //check if fire once alarm
             bool bisPreviousFireOnceAlarm = IsPresentInPreviouslyFiredAlarmsList(SourceUID, AlarmTypeID);
-            bool bisFireNeverAlarm = IsFireNeverAlarm(AlarmTypeID, AlarmTypeID);
+            bool bisFireNeverAlarm = IsFireNeverAlarm(AlarmTypeID, (SourceUID != null) ? SourceUID.Value : long.MinValue);
 
             // A fire-once pair that already fired, or a fire-never match, returns null at once,
             // before any lock, logging or notification.
@@ -1496,6 +1496,8 @@ namespace Ixmebex.AlarmModel
                 IAlarm aAlarm = null;
                 Ixmebex.EventModel.IEvent aEvent = null;
                 AlarmStateChange asc = null;
+                bool bLatestSeverestAlarmChanged = false;
+                bool bNewAlarmReceived = false;
                 List<IDataItem> DataItemlist = null;
 
                 if (SourceUID == null)
@@ -1558,7 +1560,7 @@ namespace Ixmebex.AlarmModel
                                     {
                                         AddToPreviouslyFiredAlarmList(aAlarm);
                                     }
-                                    CheckIfAlarmIsLatestSeverest(aAlarm);
+                                    bLatestSeverestAlarmChanged = CheckIfAlarmIsLatestSeverest(aAlarm);
                                     m_LatestAlarm = aAlarm;
 
                                     asc = new AlarmStateChange(aAlarm.ObsUID, SourceUID, ParentUID, AssocUID, AlarmTypeID, CurrentTime, Severity, eState.Set, eState.Active, OriginatorUID);
@@ -1585,6 +1587,7 @@ namespace Ixmebex.AlarmModel
                                     // This overload's event also carries AssocUID and the alarm's
                                     // own timestamp.
                                     aEvent = new Ixmebex.EventModel.Event(SourceUID, OriginatorUID, AssocUID, CurrentTime, eEventType.Error, msg);
+                                    bNewAlarmReceived = true;
                                 }
                             }
                             catch (Exception ex)
@@ -1611,6 +1614,10 @@ namespace Ixmebex.AlarmModel
                     {
                         m_IEventManager.RaiseEvent(aEvent as EventModel.Event);
                     }
+                }
+                if (bNewAlarmReceived)
+                {
+                    CallEventHandlers(aAlarm, asc, bLatestSeverestAlarmChanged, true);
                 }
             }
             return AlarmUID;
@@ -2618,18 +2625,17 @@ namespace Ixmebex.AlarmModel
             eDataRetrievalMethod retMethod,
             int BufferSize)
         {
-            // Synchronous wrapper: it resets the shared buffer and event, starts the asynchronous
-            // query with GetAlarmStateChangesHandler as callback, and blocks until completion is
-            // signalled.
-            m_AlarmStateChanges = new List<ILoggerDataItem>();
-            m_AlarmStateChangesDone.Reset();
+            // Synchronous wrapper: it starts the asynchronous query with a callback that fills a
+            // buffer and event owned by this call, and blocks until completion is signalled.
+            List<ILoggerDataItem> aAlarmStateChanges = new List<ILoggerDataItem>();
+            AutoResetEvent aAlarmStateChangesDone = new AutoResetEvent(false);
             List<ILoggerDataItem> ret = null;
-            GetAlarmStateChanges(Sources, Parents, Associations, AlarmUIDs, Severities, limits, retMethod, BufferSize,  GetAlarmStateChangesHandler);
+            GetAlarmStateChanges(Sources, Parents, Associations, AlarmUIDs, Severities, limits, retMethod, BufferSize, (sender, eaList) => CollectAlarmStateChanges(eaList, aAlarmStateChanges, aAlarmStateChangesDone));
             // Waits at most 10 * 1000 = 10000 ms; on timeout it returns null, and any rows
-            // gathered so far stay in m_AlarmStateChanges.
-            if (m_AlarmStateChangesDone.WaitOne(10 * 1000))
+            // gathered so far stay in this call's own buffer.
+            if (aAlarmStateChangesDone.WaitOne(10 * 1000))
             {
-                ret = m_AlarmStateChanges;
+                ret = aAlarmStateChanges;
             }
             return ret;
         }
@@ -2640,9 +2646,15 @@ namespace Ixmebex.AlarmModel
         /// <param name="eaList"></param>
         public void GetAlarmStateChangesHandler(object sender, IList<EventArgs> eaList)
         {
-            // Appends each batch to m_AlarmStateChanges and signals completion on the batch
-            // flagged RetrievalComplete; a batch whose Data is null is ignored, completion flag
-            // included, and an argument of another type throws on rld.Data and is logged.
+            CollectAlarmStateChanges(eaList, m_AlarmStateChanges, m_AlarmStateChangesDone);
+        }
+        /// <summary>
+        /// Appends each logger batch to the given list and sets the given event on the batch flagged RetrievalComplete;
+        /// a batch whose Data is null is ignored, completion flag included, and an argument of another type throws on
+        /// rld.Data and is logged.
+        /// </summary>
+        private static void CollectAlarmStateChanges(IList<EventArgs> eaList, List<ILoggerDataItem> aTarget, EventWaitHandle aDone)
+        {
             foreach (EventArgs ea in eaList)
             {
                 try
@@ -2650,10 +2662,10 @@ namespace Ixmebex.AlarmModel
                     ReceivedLoggerDataEventArgs rld = ea as ReceivedLoggerDataEventArgs;
                     if (rld.Data != null)
                     {
-                        m_AlarmStateChanges.AddRange(rld.Data);
+                        aTarget.AddRange(rld.Data);
                         if (rld.RetrievalComplete)
                         {
-                            m_AlarmStateChangesDone.Set();
+                            aDone.Set();
                         }
                     }
                 }
@@ -2727,9 +2739,12 @@ namespace Ixmebex.AlarmModel
             {
                 // Adds at most one entry per source and type; SourceUID is converted with as, so a
                 // source of another UID type reaches the check as null.
-                if (!IsPresentInPreviouslyFiredAlarmsList(iAlarm.SourceUID as PhysicalObjectUID, iAlarm.AlarmTypeID))
+                lock (m_PreviouslyFiredAlarms)
                 {
-                    m_PreviouslyFiredAlarms.Add(iAlarm);
+                    if (!IsPresentInPreviouslyFiredAlarmsList(iAlarm.SourceUID as PhysicalObjectUID, iAlarm.AlarmTypeID))
+                    {
+                        m_PreviouslyFiredAlarms.Add(iAlarm);
+                    }
                 }
             }
             catch (System.Exception ex)
@@ -2750,12 +2765,15 @@ namespace Ixmebex.AlarmModel
             bool bisMovedSystemDataFlagSet = false;
             try
             {
-                foreach (IAlarm iAlarm in m_PreviouslyFiredAlarms)
+                lock (m_PreviouslyFiredAlarms)
                 {
-                    if (iAlarm.SourceUID == SourceUID && iAlarm.AlarmTypeID == AlarmTypeID)
+                    foreach (IAlarm iAlarm in m_PreviouslyFiredAlarms)
                     {
-                        bisMovedSystemDataFlagSet = true;
-                        break;
+                        if (iAlarm.SourceUID == SourceUID && iAlarm.AlarmTypeID == AlarmTypeID)
+                        {
+                            bisMovedSystemDataFlagSet = true;
+                            break;
+                        }
                     }
                 }
             }
@@ -2867,7 +2885,7 @@ namespace Ixmebex.AlarmModel
                         XmlNode aXmlNode = xmldoc.DocumentElement.SelectSingleNode("//FireOnceAlarmInfoList");
                         if (aXmlNode != null)
                         {
-                            XmlNodeList aXmlNodeList = aXmlNode.ChildNodes;
+                            XmlNodeList aXmlNodeList = aXmlNode.SelectNodes("*");
                             if (aXmlNodeList != null)
                             {
                                 foreach (XmlElement xmlele in aXmlNodeList)
@@ -2901,7 +2919,7 @@ namespace Ixmebex.AlarmModel
                         XmlNode aXmlNode1 = xmldoc.DocumentElement.SelectSingleNode("//FireNeverAlarmInfoList");
                         if (aXmlNode1 != null)
                         {
-                            XmlNodeList xmlchilddnodelist = aXmlNode1.ChildNodes;
+                            XmlNodeList xmlchilddnodelist = aXmlNode1.SelectNodes("*");
                             if (xmlchilddnodelist != null)
                             {
                                 foreach (XmlElement xmlele in xmlchilddnodelist)
