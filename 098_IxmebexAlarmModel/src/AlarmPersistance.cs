@@ -160,7 +160,7 @@ namespace Ixmebex.AlarmModel
                 }
 
                 // only log the pre-stored alarm data if the log is available
-                if (m_bLoggerAvailable)
+                if (m_bLoggerAvailable && m_AlarmLoggers.Any(l => l is AlarmLogger))
                 {
                     List<IDataItem> alarmdatalist = new List<IDataItem>();
 
