@@ -31,6 +31,7 @@ namespace Ixmebex.DAT {
             props.Add("name", "IPC");
             props.Add("priority", "80");
             props.Add("portName", sPortName);
+            props.Add("authorizedGroup", System.Security.Principal.WindowsIdentity.GetCurrent().Name);
             var serverProvider = new BinaryServerFormatterSinkProvider();
             serverProvider.TypeFilterLevel = TypeFilterLevel.Low;
             IpcChannel ipcChannel = new IpcChannel(props, null, serverProvider);
