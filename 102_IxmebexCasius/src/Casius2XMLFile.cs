@@ -790,7 +790,7 @@ namespace Ixmebex.Casius
         {
             // Tries the file as gzip first; any exception, including the one raised when the file
             // is plain XML, leads to a second attempt that reads it as uncompressed XML. If that
-            // also fails, its exception is swallowed without logging and null is returned, the
+            // also fails, its exception is logged and null is returned, the
             // only case in which this method returns null.
             Casius2XMLFile casiusXMLFile = null;
             GZipInputStream gzipReadStream = null;
@@ -811,8 +811,9 @@ namespace Ixmebex.Casius
                     doc.Load(sFileName);
                     casiusXMLFile = Load(doc.DocumentElement);
                 }
-                catch (Exception)
+                catch (Exception exception)
                 {
+                    WindowsEvent.Log(exception);
                 }
             }
             finally
