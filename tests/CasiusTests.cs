@@ -120,7 +120,7 @@ namespace Tests
             Assert.AreEqual(2, ds.GNSSDataList.Count);
             Assert.AreEqual(51.3301234567891, ds.GNSSDataList[0].Latitude);
             Assert.AreEqual(0.7, ds.GNSSDataList[0].Sigma);
-            // An RTK fixed quality is stored as the enum and read back as its 0.05 m sigma.
+            // An RTK fixed quality is stored as the enum beside its 0.05 m sigma, and both read back.
             Assert.AreEqual(0.05, ds.GNSSDataList[1].Sigma);
             Assert.AreEqual(written.DataSets[0].GNSSDataList[1].GNSSTime, ds.GNSSDataList[1].GNSSTime);
             Assert.AreEqual(2, ds.AHRSDataList.Count);

@@ -1,6 +1,6 @@
 /*
  * Holds one timestamped GNSS position fix and converts it to and from a GNSSRecord XML element.
- * CreateGNSSRecord writes either an explicit sigma or the fix quality, never both. LoadGNSSRecords
+ * CreateGNSSRecord always writes sigma and adds the fix quality when it is known. LoadGNSSRecords
  * reverses this: it reads sigma when present and otherwise derives it from the fix quality. The
  * loader gathers every GNSSRecord element beneath the given element and sorts them by Time through
  * CompareTo, so callers get records in time order whatever their order in the file.
@@ -29,8 +29,8 @@ namespace Ixmebex.Casius
         private double m_dSigma;
         private DateTime m_GNSSTime = DateTime.MinValue;
         /// <summary>
-        /// This cast value stays in place when a record is loaded through the Sigma path, because
-        /// the loader sets the fix quality only when no Sigma element exists.
+        /// This cast value (Unknown) is also what the loader gives a record that has a Sigma
+        /// element but no FixQuality element.
         /// </summary>
         private GPSFixQuality m_FixQuality = (GPSFixQuality)255;
 
@@ -130,12 +130,10 @@ namespace Ixmebex.Casius
                 XMLHelper.SaveElement(ref doc, ref eGNSSRecord, "Altitude", m_dAltitude);
                 XMLHelper.SaveElement(ref doc, ref eGNSSRecord, "GeoidalSep", m_dGeoidalSep);
 
-                // Unknown keeps the caller's numeric sigma. Any other quality stores only the
-                // enum, so on reload sigma comes from the table in LoadGNSSRecords: a record built
-                // with RTK and sigma 0.3 reloads with sigma 0.05.
-                if (m_FixQuality == GPSFixQuality.Unknown)
-                    XMLHelper.SaveElement(ref doc, ref eGNSSRecord, "Sigma", m_dSigma);
-                else
+                // The numeric sigma is always kept. Any quality other than Unknown is stored as
+                // well; LoadGNSSRecords prefers Sigma when both are present.
+                XMLHelper.SaveElement(ref doc, ref eGNSSRecord, "Sigma", m_dSigma);
+                if (m_FixQuality != GPSFixQuality.Unknown)
                     XMLHelper.SaveEnumElement<GPSFixQuality>(ref doc, ref eGNSSRecord, "FixQuality", m_FixQuality);
 
                 XMLHelper.SaveElement(ref doc, ref eGNSSRecord, "GNSSTime", m_GNSSTime);
@@ -176,9 +174,13 @@ namespace Ixmebex.Casius
                         GNSSRecord.m_dGeoidalSep = XMLHelper.LoadElement(eGPSRecord, "GeoidalSep", Double.NaN, true);
 
                         // This only tests for presence, so a Sigma element wins over any
-                        // FixQuality element in the same record.
+                        // FixQuality element in the same record for the sigma; the quality is
+                        // still read, so the record saves again as it was.
                         if (eGPSRecord.GetElementsByTagName("Sigma").Count > 0)
+                        {
                             GNSSRecord.m_dSigma = XMLHelper.LoadElement(eGPSRecord, "Sigma", Double.NaN, true);
+                            GNSSRecord.m_FixQuality = XMLHelper.LoadEnumElement<GPSFixQuality>(eGPSRecord, "FixQuality", (GPSFixQuality)255, false);
+                        }
                         else
                         {
                             GNSSRecord.m_FixQuality = XMLHelper.LoadEnumElement<GPSFixQuality>(eGPSRecord, "FixQuality", (GPSFixQuality)255, true);
