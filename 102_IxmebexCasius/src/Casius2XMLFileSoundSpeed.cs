@@ -276,7 +276,11 @@ namespace Ixmebex.Casius
                 m_dSurfaceSoundSpeedErrorAuto = this.m_dSurfaceSoundSpeedErrorAuto,
                 m_dAverageSoundSpeedAuto = this.m_dAverageSoundSpeedAuto,
                 m_dAverageSoundSpeedErrorAuto = this.m_dAverageSoundSpeedErrorAuto,
-                m_bUseAutoSoundSpeed = this.m_bUseAutoSoundSpeed
+                m_bUseAutoSoundSpeed = this.m_bUseAutoSoundSpeed,
+                m_sProfileName = this.m_sProfileName,
+                m_SoundSpeedRecords = this.m_SoundSpeedRecords == null
+                    ? null
+                    : new List<SoundSpeedRecord>(this.m_SoundSpeedRecords)
             };
         }
     }
