@@ -232,7 +232,7 @@ namespace Ixmebex.UIControls
 					}
 					else
 					{
-						retVal = -1;
+						retVal = (strY == null) ? 0 : -1;
 					}
 				}
 				return retVal;
