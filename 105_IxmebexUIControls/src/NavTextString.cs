@@ -60,6 +60,7 @@ namespace Ixmebex.UIControls
 			clone.AgeSeconds = this.AgeSeconds;
 			clone.UpdateRateSeconds = this.UpdateRateSeconds;
 			clone.TimeToInvalidSeconds = this.TimeToInvalidSeconds;
+			clone.DefaultDataText = this.DefaultDataText;
 			clone.DataText = this.DataText;
 			clone.LabelText = this.LabelText;
 			clone.Visible = this.Visible;
