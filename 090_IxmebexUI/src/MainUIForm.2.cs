@@ -342,17 +342,14 @@ namespace Ixmebex.UI
 
         /// <summary>
         /// Clears every depth alarm state set by this threshold. It offers each known frame to the
-        /// chart as the monitored object and stops at the first one for which the chart call
-        /// returns true, then redraws once.
+        /// chart as the monitored object, so every object that uses the threshold is cleared, then
+        /// redraws once.
         /// </summary>
         private void Chart_ClearDepthAlarmStates(DepthThresholdReferenceFrameUID depthThresholdUid)
         {
             foreach (ReferenceFrameUID uid in m_MainUICore.ReferenceFrameManager.GetAllReferenceFrames())
             {
-                if (m_W7Chart.ChartCore.SetObjectDepthAlarmStatus(uid.Value, depthThresholdUid.Value, false, true /* clear all states */))
-                {
-                    break;
-                }
+                m_W7Chart.ChartCore.SetObjectDepthAlarmStatus(uid.Value, depthThresholdUid.Value, false, true /* clear all states */);
             }
             m_W7Chart.ChartCore.RefreshAll();
         }
