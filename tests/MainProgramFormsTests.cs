@@ -328,5 +328,54 @@ namespace Tests
                 form.Close();
             }
         }
+
+        [TestMethod]
+        public void NavTextManager_ClearingADepthAlarm_ClearsItInEveryFrameThatUsesIt()
+        {
+            var tracker = new Mock<ITracker> { DefaultValue = DefaultValue.Mock };
+            tracker.Setup(t => t.NMathRWLock).Returns(new LevelledReaderWriterLockSlim(1.0, "NMath"));
+            ReferenceFrameManager rfm = new ReferenceFrameManager(tracker.Object, new TimeProvider());
+            rfm.DeviceProviderInterface = new Mock<IDeviceProvider> { DefaultValue = DefaultValue.Mock }.Object;
+            rfm.New();
+            ReferenceFrameUID world = rfm.GetAllReferenceFrames().First(uid => uid is WorldReferenceFrameUID);
+            ReferenceFrameUID vessel = rfm.GetAllReferenceFrames().First(uid => uid is VehicleReferenceFrameUID);
+            ReferenceFrameUID rov = rfm.Create(world, typeof(ROVReferenceFrameUID));
+            DepthThresholdReferenceFrameUID alarm = (DepthThresholdReferenceFrameUID)rfm.Create(world, typeof(DepthThresholdReferenceFrameUID));
+            var host = new Mock<IMainUIHost> { DefaultValue = DefaultValue.Mock };
+            host.Setup(h => h.TextCurrentlySubscribedToFrameOfReference).Returns(world);
+
+            using (Form form = new Form { ClientSize = new Size(1000, 700) })
+            {
+                SplitContainer outer = new SplitContainer { Dock = DockStyle.Fill };
+                SplitContainer inner = new SplitContainer { Dock = DockStyle.Fill };
+                NavText nav1 = new NavText { Dock = DockStyle.Fill };
+                NavText nav2 = new NavText { Dock = DockStyle.Fill };
+                inner.Panel1.Controls.Add(nav1);
+                inner.Panel2.Controls.Add(nav2);
+                outer.Panel1.Controls.Add(inner);
+                form.Controls.Add(outer);
+                form.Show();
+                Application.DoEvents();
+
+                NavTextManager manager = new NavTextManager();
+                manager.Initialize(host.Object, rfm, new Mock<IFilterManager> { DefaultValue = DefaultValue.Mock }.Object, outer, inner, nav1, nav2, new TimeProvider());
+                manager.AddReferenceFrameToNavTextDisplay(rfm.GetReferenceFrame(vessel));
+                manager.AddReferenceFrameToNavTextDisplay(rfm.GetReferenceFrame(rov));
+                Func<ReferenceFrameUID, ImageProvider.ImageType> depthImage = frame => (nav1.GetGroup(frame) ?? nav2.GetGroup(frame)).InfoLines.Cast<NavTextString>()
+                    .First(l => l.Field == NavTextField.Depth).CurrentImageType;
+
+                // Both frames go below the one threshold, as the depth alarm handler reports them.
+                manager.SetDepthAlarmState(vessel, alarm, true);
+                manager.SetDepthAlarmState(rov, alarm, true);
+                Assert.AreEqual(ImageProvider.ImageType.DepthThreshold, depthImage(vessel));
+                Assert.AreEqual(ImageProvider.ImageType.DepthThreshold, depthImage(rov));
+
+                // Clearing the threshold clears it in both groups.
+                manager.ClearDepthAlarmStates(alarm);
+                Assert.AreEqual(ImageProvider.ImageType.None, depthImage(vessel));
+                Assert.AreEqual(ImageProvider.ImageType.None, depthImage(rov));
+                form.Close();
+            }
+        }
     }
 }
