@@ -578,9 +578,13 @@ namespace Ixmebex.UI
 
                     break;
                 case BandType.QuickSetWB1:
-                    // The index counts visible WB1, WB2, WB2+ and HPR400 tabs, from 0 to 4.
+                    // The index counts visible WB1, WB2, WB2+ and HPR400 tabs, from 0 to 4; a
+                    // visible WB2 LMF tab is counted through GetInsertIndex.
                     // Example: with only WB2 and HPR400 showing, the path goes WB1 false, WB2
                     // true, WB2+ false, HPR400 true, and the tab is inserted at 2.
+                    if (IsTabVisible(BandType.WB2LMF) == true)
+                        m_TabControl.Items.Insert(GetInsertIndex(BandType.QuickSetWB1), m_Quickset1TAB);
+                    else
                     if (IsTabVisible(BandType.WB1) == true)
                         if (IsTabVisible(BandType.WB2) == true)
                             if (IsTabVisible(BandType.WB2_Plus) == true)
@@ -632,7 +636,11 @@ namespace Ixmebex.UI
                 case BandType.QuickSetWB2:
                     // The same counting is extended to Quickset WB1, giving indexes 0 to 5. Each
                     // nesting level tests one earlier tab and adds one when it is present, so five
-                    // earlier tabs showing gives index 5.
+                    // earlier tabs showing gives index 5. A visible WB2 LMF tab is counted
+                    // through GetInsertIndex.
+                    if (IsTabVisible(BandType.WB2LMF) == true)
+                        m_TabControl.Items.Insert(GetInsertIndex(BandType.QuickSetWB2), m_Quickset2TAB);
+                    else
                     if (IsTabVisible(BandType.WB1) == true)
                         if (IsTabVisible(BandType.WB2) == true)
                             if (IsTabVisible(BandType.WB2_Plus) == true)
