@@ -90,6 +90,10 @@ namespace Ixmebex.DAT.TravelTimePlot
         {
             m_ViewPortGridPosition.RemoveAllChannels();
             m_GridPositionObservationsSubscribedTo.Clear();
+            while (m_LegendFlowControl.Controls.Count > 0)
+            {
+                m_LegendFlowControl.Controls[0].Dispose();
+            }
             m_LegendFlowControl.Controls.Clear();
 
             m_GridPositionPoints.Clear();

@@ -114,6 +114,10 @@ namespace Ixmebex.DAT.TravelTimePlot
             m_ObsValidSubscribedTo.Clear();
 
             m_LegendFlowControl.Controls.Clear();
+            foreach (BSMLegendItem legendItem in m_LegendItems)
+            {
+                legendItem.Dispose();
+            }
             m_LegendItems.Clear();
             m_ObsValidPoints.Clear();
         }

@@ -223,6 +223,10 @@ namespace Ixmebex.DAT.TravelTimePlot
             m_TravelTimeObservationsSubscribedTo.Clear();
             m_JxJyObservationsSubscribedTo.Clear();
 
+            while (m_LegendFlowControl.Controls.Count > 0)
+            {
+                m_LegendFlowControl.Controls[0].Dispose();
+            }
             m_LegendFlowControl.Controls.Clear();
 
             m_JxPoints.Clear();
