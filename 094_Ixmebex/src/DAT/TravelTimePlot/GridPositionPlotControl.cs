@@ -355,7 +355,7 @@ namespace Ixmebex.DAT.TravelTimePlot
             {
                 GraphingChannelXY gChannel = m_ViewPortGridPosition.GetChannel(s);
                 if (gChannel == null)
-                    return;
+                    continue;
                 gChannel.AddRange(m_GridPositionPoints[s]);
                 m_GridPositionPoints[s].Clear();
             }

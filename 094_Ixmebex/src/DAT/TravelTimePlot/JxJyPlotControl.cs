@@ -265,10 +265,10 @@ namespace Ixmebex.DAT.TravelTimePlot
                 //Add Points to Channel
                 GraphingChannelXY graphingChannel = m_ViewPortJxJy.GetChannel(sUID);
 
-                // A path without a channel ends the whole call, so later paths, the legend sort
-                // and the zoom are skipped.
+                // A path without a channel is skipped, so later paths, the legend sort and the
+                // zoom still run.
                 if (graphingChannel == null)
-                    return;
+                    continue;
 
                 // Each channel receives the full buffered list for its path.
                 graphingChannel.AddRange(m_JxJyPoints[sUID]);

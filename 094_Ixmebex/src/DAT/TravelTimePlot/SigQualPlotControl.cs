@@ -379,9 +379,9 @@ namespace Ixmebex.DAT.TravelTimePlot
 
 				if(chan == null)
 				{
-					// A uid with no channel returns from the whole method, so the remaining
-					// series, the legend sort and the zoom are skipped for this call.
-					return;
+					// A uid with no channel is skipped; the remaining series, the legend sort
+					// and the zoom still run.
+					continue;
 				}
 
 				chan.AddRange(m_SLPoints[uid]);
@@ -395,7 +395,7 @@ namespace Ixmebex.DAT.TravelTimePlot
 
 				if(chan == null)
 				{
-					return;
+					continue;
 				}
 
 				chan.AddRange(m_SNRPoints[uid]);
@@ -409,7 +409,7 @@ namespace Ixmebex.DAT.TravelTimePlot
 
 				if(chan == null)
 				{
-					return;
+					continue;
 				}
 
 				chan.AddRange(m_XCPoints[uid]);

@@ -714,7 +714,7 @@ namespace Ixmebex.DAT.TravelTimePlot
             {
                 GraphingChannelWithDateTime ch = m_ViewPortJxJy.GetChannel(name.ToString() + "X");
                 if (ch == null)
-                    return;
+                    continue;
 
                 // The whole buffered list for the path is handed to the channel and then sorted,
                 // because points arrive in observation order rather than strictly by time.
@@ -726,7 +726,7 @@ namespace Ixmebex.DAT.TravelTimePlot
             {
                 GraphingChannelWithDateTime ch = m_ViewPortJxJy.GetChannel(name.ToString() + "Y");
                 if (ch == null)
-                    return;
+                    continue;
 
                 ch.AddRange(m_JyPoints[name]);
                 ch.Sort();
@@ -736,7 +736,7 @@ namespace Ixmebex.DAT.TravelTimePlot
             {
                 GraphingChannelWithDateTime ch = m_ViewPortJxJy.GetChannel(name.ToString() + "Z");
                 if (ch == null)
-                    return;
+                    continue;
 
                 ch.AddRange(m_JzPoints[name]);
                 ch.Sort();
@@ -746,7 +746,7 @@ namespace Ixmebex.DAT.TravelTimePlot
             {
                 GraphingChannelWithDateTime ch = m_ViewPortRT.GetChannel(name.ToString() + "RT");
                 if (ch == null)
-                    return;
+                    continue;
 
                 ch.AddRange(m_RTPoints[name]);
                 ch.Sort();
@@ -756,7 +756,7 @@ namespace Ixmebex.DAT.TravelTimePlot
             {
                 GraphingChannelWithDateTime ch = m_ViewPortTravelTime.GetChannel(name.ToString());
                 if (ch == null)
-                    return;
+                    continue;
 
                 ch.AddRange(m_TTPoints[name]);
                 ch.Sort();
@@ -766,7 +766,7 @@ namespace Ixmebex.DAT.TravelTimePlot
             {
                 GraphingChannelWithDateTime ch = m_ViewPortRangePeriod.GetChannel(name.ToString());
                 if (ch == null)
-                    return;
+                    continue;
 
                 ch.AddRange(m_RangePeriodPoints[name]);
                 ch.Sort();

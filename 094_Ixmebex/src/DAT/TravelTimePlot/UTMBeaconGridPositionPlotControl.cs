@@ -569,9 +569,9 @@ namespace Ixmebex.DAT.TravelTimePlot
 				var chan = this.m_ViewPortUTMEastingGridPosition.GetChannel(key);
 				if (chan == null)
 				{
-					// A missing channel ends the whole method here, so later series, the legend
-					// sort and the zoom are skipped for this call.
-					return;
+					// A missing channel skips only this key; later series, the legend sort and
+					// the zoom still run.
+					continue;
 				}
 				chan.AddRange(TakeUnpublished(m_EastingGridPositionPoints[key]));
                 chan.Sort();
@@ -581,7 +581,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                 var chan = this.m_ViewPortUTMNorthingGridPosition.GetChannel(key);
                 if (chan == null)
                 {
-                    return;
+                    continue;
                 }
                 chan.AddRange(TakeUnpublished(m_NorthingGridPositionPoints[key]));
                 chan.Sort();
@@ -591,7 +591,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                 var chan = this.m_ViewPortUTMDepthGridPosition.GetChannel(key);
                 if (chan == null)
                 {
-                    return;
+                    continue;
                 }
                 chan.AddRange(TakeUnpublished(m_DepthGridPositionPoints[key]));
                 chan.Sort();
@@ -601,7 +601,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                 var chan = this.m_ViewPortQCGridPosition.GetChannel(key);
                 if (chan == null)
                 {
-                    return;
+                    continue;
                 }
                 chan.AddRange(TakeUnpublished(m_HorizSDPoints[key]));
                 chan.Sort();
@@ -611,7 +611,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                 var chan = this.m_ViewPortQCGridPosition.GetChannel(key);
                 if (chan == null)
                 {
-                    return;
+                    continue;
                 }
                 chan.AddRange(TakeUnpublished(m_VertSDPoints[key]));
                 chan.Sort();
