@@ -563,11 +563,12 @@ namespace Ixmebex.DAT.TravelTimePlot
             {
                 // Find the legend item that belongs to this channel.
                 BSMLegendItem item = null;
-                // Takes the first legend item whose checkbox text occurs within the channel name;
-                // if none matches, item stays null and the channel stays hidden.
+                // Takes the legend item whose checkbox text is the channel name, or the channel
+                // name without its " ShipFrame" suffix; if none matches, item stays null and the
+                // channel stays hidden.
                 foreach (BSMLegendItem itm in m_LegendFlowControl.Controls)
                 {
-                    if (sChName.Contains(itm.CheckBox.Text))
+                    if (sChName == itm.CheckBox.Text || sChName == itm.CheckBox.Text + " ShipFrame")
                     {
                         item = itm;
                         break;
