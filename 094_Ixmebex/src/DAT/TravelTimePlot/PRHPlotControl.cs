@@ -120,10 +120,10 @@ namespace Ixmebex.DAT.TravelTimePlot
                             // StartUnits + SpanUnits].
                             if (time >= m_XScalePRH_DateTime.StartUnits)
                             {
-                                // Stops at the first reading past the window end, which relies on
-                                // each list being in ascending time order as readings arrive.
+                                // Readings past the window end are skipped; the lists hold
+                                // readings in arrival order, so later ones may still fall inside.
                                 if (time > m_XScalePRH_DateTime.StartUnits + m_XScalePRH_DateTime.SpanUnits)
-                                    break;
+                                    continue;
 
                                 // FFF drops trailing zeros, so 14:03:07.250 prints as
                                 // "14:03:07.25" and a whole second prints with no fraction.

@@ -174,11 +174,11 @@ namespace Ixmebex.DAT.TravelTimePlot
                             // from 10:00:00 up to and including 10:05:00 are exported.
                             if (curDateTime >= m_XScaleTravelTimeJxJy_DateTime.StartUnits)
                             {
-                                // Stopping at the first point past the window end assumes the
-                                // travel-time list is in time order; points are appended in the
-                                // order observations arrive.
+                                // Points past the window end are skipped; points are appended in
+                                // the order observations arrive, so later ones may still fall
+                                // inside the window.
                                 if (curDateTime > m_XScaleTravelTimeJxJy_DateTime.StartUnits + m_XScaleTravelTimeJxJy_DateTime.SpanUnits)
-                                    break;
+                                    continue;
 
                                 // Compile the row of data to be written..
                                 sHeader = curDateTime.ToString("yyyy-MM-dd HH:mm:ss.FFF");
