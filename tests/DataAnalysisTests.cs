@@ -251,8 +251,8 @@ namespace Tests
                 Application.DoEvents();
 
                 GraphingChannelWithDateTime depth = Get<ViewPortWithDateTime>(Get<Control>(control, "m_DepthPlotControl"), "m_ViewPortDepth").GetChannel("Beacon 1");
-                Assert.AreEqual(2, depth.Count);
-                Assert.AreEqual(102.0, depth[1].Y);
+                Assert.AreEqual(3, depth.Count);
+                Assert.AreEqual(102.0, depth[2].Y);
                 GraphingChannelWithDateTime heading = Get<ViewPortWithDateTime>(Get<Control>(control, "m_PRHPlotControl"), "m_ViewPortHeading").GetChannel(beacon.ValueAsBase64String());
                 Assert.IsNotNull(heading);
 

@@ -66,10 +66,10 @@ namespace Tests
                 plot.PublishPoints(this, null);
                 Application.DoEvents();
 
-                // The first reading creates the channel; the later ones are buffered and drawn.
-                Assert.AreEqual(2, channel.Count);
-                Assert.AreEqual(t0.AddSeconds(1), channel[0].X);
-                Assert.AreEqual(102.0, channel[1].Y);
+                // The first reading creates the channel; every reading is buffered and drawn.
+                Assert.AreEqual(3, channel.Count);
+                Assert.AreEqual(t0, channel[0].X);
+                Assert.AreEqual(102.0, channel[2].Y);
 
                 plot.ClearGraphs();
                 Assert.IsNull(Field<ViewPortWithDateTime>(plot, "m_ViewPortDepth").GetChannel("Beacon 1"));

@@ -2,7 +2,7 @@
  * Plots depth readings against time, one scatter channel per source in the viewport.
  * ReceiveNewDepthObservation converts each timestamp through the time provider, so Subscribe must
  * come first. The first reading from a source adds a checked legend entry and, if valid, a
- * channel. Later readings are buffered in m_DepthPoints until PublishPoints, which runs on the UI
+ * channel. Every reading is buffered in m_DepthPoints until PublishPoints, which runs on the UI
  * thread, appends them to their channels, sorts the legend and zooms to fit. Legend checkbox
  * changes are only reported through ChannelVisibleChangedEvent; the host applies them by calling
  * ChangeChannelVisible, and x-axis or viewport changes are forwarded through
@@ -32,7 +32,7 @@ namespace Ixmebex.DAT.TravelTimePlot
 
         /// <summary>
         /// Names of sources that already have a legend entry; whether a name is in here decides if
-        /// a reading creates a channel or is buffered as a point.
+        /// a reading creates a legend entry and channel before it is buffered as a point.
         /// </summary>
         private List<string> m_DepthObservationsSubscribedTo = new List<string>();
         private ITimeProvider m_TimeProvider;
@@ -120,9 +120,9 @@ namespace Ixmebex.DAT.TravelTimePlot
                         m_LegendFlowControl.Controls.Add(item);
                         m_DepthObservationsSubscribedTo.Add(uidName);
 
-                        // The first reading becomes the channel's starting point (its time and
-                        // depth are passed to the constructor) and is not also buffered; if it is
-                        // invalid, the legend entry exists but no channel is created.
+                        // The first reading's time and depth are passed to the constructor as
+                        // its preferred view, and the reading is buffered below like every other;
+                        // if it is invalid, the legend entry exists but no channel is created.
                         if (obs.Valid)
                         {
                             try
@@ -166,11 +166,9 @@ namespace Ixmebex.DAT.TravelTimePlot
                             }
                         }
                     }
-                    else //Add points
-                    {
-                        // Buffered only; nothing is drawn until PublishPoints runs.
-                        UpdateDepth(uidName, dt.DateTime, obs.Depth);
-                    }
+
+                    // Buffered only; nothing is drawn until PublishPoints runs.
+                    UpdateDepth(uidName, dt.DateTime, obs.Depth);
                 }
             }
         }

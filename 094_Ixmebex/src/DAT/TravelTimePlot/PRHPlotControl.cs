@@ -2,7 +2,7 @@
  * Buffers heading, pitch and roll readings per sensor and draws them in three stacked graphs that
  * share one time axis. ReceiveNewPRHObservation registers a sensor the first time its ID appears:
  * it adds a legend tick and creates one graph channel for each value that is valid. After that,
- * UpdatePRH only appends the sensor's later readings to the per-sensor lists. PublishPoints then
+ * UpdatePRH appends each of the sensor's readings to the per-sensor lists. PublishPoints then
  * copies those lists into the channels on the control's thread and zooms each graph to fit.
  * ExportObs writes the buffered rows that fall inside the current time window, and ClearGraphs
  * resets channels, legend and lists together.
@@ -55,8 +55,8 @@ namespace Ixmebex.DAT.TravelTimePlot
 
         /// <summary>
         /// Per-sensor readings keyed by base64 ID, appended in arrival order. PublishPoints copies
-        /// these into the channels and ExportObs reads them, so they hold everything received after
-        /// a sensor's first reading.
+        /// these into the channels and ExportObs reads them, so they hold everything received from
+        /// a sensor, its first reading included.
         /// </summary>
         private Dictionary<string, List<GraphingChannelItemWithDateTime>> m_Heading = new Dictionary<string, List<GraphingChannelItemWithDateTime>>();
         private Dictionary<string, List<GraphingChannelItemWithDateTime>> m_Pitch = new Dictionary<string, List<GraphingChannelItemWithDateTime>>();
@@ -219,7 +219,7 @@ namespace Ixmebex.DAT.TravelTimePlot
 					m_LegendFlowControl.Controls.Add( item );
 
                     // The sensor is marked as subscribed before its channels are built. If
-                    // building a channel throws, later readings still go to UpdatePRH.
+                    // building a channel throws, the readings still go to UpdatePRH.
                     m_PRHObservationsSubscribedTo.Add(base64id);
 
                     // A channel is created only for values valid in the sensor's first reading.
@@ -230,8 +230,8 @@ namespace Ixmebex.DAT.TravelTimePlot
 		                try
 		                {
 			                // The channel is keyed by the sensor ID, uses the shared time scale
-			                // and the heading Y scale, and is seeded with this first reading's
-			                // time and value.
+			                // and the heading Y scale, and takes this first reading's time
+			                // and value as its preferred view.
 			                var chart = new GraphingChannelWithDateTime(
 				                GraphingChannelWithDateTime.Content.Heading,
 				                true,
@@ -355,11 +355,9 @@ namespace Ixmebex.DAT.TravelTimePlot
                         }
                     }
                 }
-                else
-                {
-                    //Already have the graphs so just update the PRH information with the new observationsw
-                    UpdatePRH(base64id, displayTime, PRHObservation);
-                }
+
+                // Every reading, the first included, updates the PRH information.
+                UpdatePRH(base64id, displayTime, PRHObservation);
             }
         }
 
