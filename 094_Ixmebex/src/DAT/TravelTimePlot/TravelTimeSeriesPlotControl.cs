@@ -716,8 +716,10 @@ namespace Ixmebex.DAT.TravelTimePlot
                 if (ch == null)
                     continue;
 
-                // The whole buffered list for the path is handed to the channel and then sorted,
-                // because points arrive in observation order rather than strictly by time.
+                // The channel is emptied and refilled from the whole buffered list, which export
+                // still reads, so a repeated call adds no duplicates; it is then sorted, because
+                // points arrive in observation order rather than strictly by time.
+                ch.Clear();
                 ch.AddRange(m_JxPoints[name]);
                 ch.Sort();
             }
@@ -728,6 +730,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                 if (ch == null)
                     continue;
 
+                ch.Clear();
                 ch.AddRange(m_JyPoints[name]);
                 ch.Sort();
             }
@@ -738,6 +741,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                 if (ch == null)
                     continue;
 
+                ch.Clear();
                 ch.AddRange(m_JzPoints[name]);
                 ch.Sort();
             }
@@ -748,6 +752,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                 if (ch == null)
                     continue;
 
+                ch.Clear();
                 ch.AddRange(m_RTPoints[name]);
                 ch.Sort();
             }
@@ -758,6 +763,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                 if (ch == null)
                     continue;
 
+                ch.Clear();
                 ch.AddRange(m_TTPoints[name]);
                 ch.Sort();
             }
@@ -768,6 +774,7 @@ namespace Ixmebex.DAT.TravelTimePlot
                 if (ch == null)
                     continue;
 
+                ch.Clear();
                 ch.AddRange(m_RangePeriodPoints[name]);
                 ch.Sort();
             }
