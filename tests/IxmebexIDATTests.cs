@@ -78,6 +78,85 @@ namespace Tests
         }
 
         [TestMethod]
+        public void DepthPlotControl_SourceWithoutChannelDoesNotStopTheOthersBeingDrawn()
+        {
+            DateTime t0 = new DateTime(2024, 5, 1, 12, 0, 0);
+            var time = new Mock<ITimeProvider>();
+            time.Setup(t => t.ConvertToCommonTime(It.IsAny<InstrumentTime>())).Returns((InstrumentTime it) => new CommonTime(it.Ticks));
+            var first = new DeviceUID(1111);
+            var second = new DeviceUID(2222);
+            var names = new Dictionary<string, RefFrameProperties>
+            {
+                { first.ValueAsBase64String(), new RefFrameProperties("Beacon 1", Color.Red) },
+                { second.ValueAsBase64String(), new RefFrameProperties("Beacon 2", Color.Blue) }
+            };
+            // Beacon 1's first reading is invalid, so it gets a legend entry but no channel.
+            var depths = new List<IDepthObs>
+            {
+                new DepthObs(new DepthObsUID(), first, null, null, new InstrumentTime(t0.Ticks, 0), 100.0, false),
+                new DepthObs(new DepthObsUID(), second, null, null, new InstrumentTime(t0.Ticks, 0), 200.0, true),
+                new DepthObs(new DepthObsUID(), first, null, null, new InstrumentTime(t0.AddSeconds(1).Ticks, 0), 101.0, true),
+                new DepthObs(new DepthObsUID(), second, null, null, new InstrumentTime(t0.AddSeconds(1).Ticks, 0), 201.0, true)
+            };
+
+            using (var form = new Form())
+            {
+                var plot = new DepthPlotControl { Dock = DockStyle.Fill };
+                form.Controls.Add(plot);
+                form.Show();
+                plot.Subscribe(time.Object);
+                plot.ReceiveNewDepthObservation(this, new NewDepthObservationEventArgs(depths), names);
+                plot.PublishPoints(this, null);
+                Application.DoEvents();
+
+                ViewPortWithDateTime viewPort = Field<ViewPortWithDateTime>(plot, "m_ViewPortDepth");
+                Assert.IsNull(viewPort.GetChannel("Beacon 1"));
+                GraphingChannelWithDateTime beacon2 = viewPort.GetChannel("Beacon 2");
+                Assert.AreNotEqual(0, beacon2.Count, "Beacon 2's readings are drawn though Beacon 1 has no channel");
+                Assert.AreEqual(201.0, beacon2[beacon2.Count - 1].Y);
+            }
+        }
+
+        [TestMethod]
+        public void GridPositionPlotControl_ChangeChannelVisibleUnticksTheNamedSourceOnly()
+        {
+            DateTime t0 = new DateTime(2024, 5, 1, 12, 0, 0);
+            var time = new Mock<ITimeProvider>();
+            time.Setup(t => t.ConvertToCommonTime(It.IsAny<InstrumentTime>())).Returns((InstrumentTime it) => new CommonTime(it.Ticks));
+            var one = new DeviceUID(1);
+            var ten = new DeviceUID(10);
+            var names = new Dictionary<string, RefFrameProperties>
+            {
+                { one.ValueAsBase64String(), new RefFrameProperties("Beacon 1", Color.Red) },
+                { ten.ValueAsBase64String(), new RefFrameProperties("Beacon 10", Color.Blue) }
+            };
+            var positions = new List<IDATGridPositionObs>
+            {
+                new DATGridPositionObs(one, new InstrumentTime(t0.Ticks, 0), 0, false, 0, false, 0, false, 10, true, 20, true, 0, false, 0.5, 0.5, null, eFilterID.Kalman),
+                new DATGridPositionObs(ten, new InstrumentTime(t0.Ticks, 0), 0, false, 0, false, 0, false, 30, true, 40, true, 0, false, 0.5, 0.5, null, eFilterID.Kalman)
+            };
+
+            using (var form = new Form())
+            {
+                var plot = new GridPositionPlotControl { Dock = DockStyle.Fill };
+                form.Controls.Add(plot);
+                form.Show();
+                plot.Subscribe(time.Object);
+                plot.ReceiveNewGridPositionObservation(this, new NewGridPositionObservationEventArgs(positions), names);
+                plot.PublishPoints(this, null);
+
+                // As the depth plot raises it when Beacon 1 is unticked there.
+                plot.ChangeChannelVisible("Beacon 1", false);
+
+                var legend = Field<FlowLayoutPanel>(plot, "m_LegendFlowControl");
+                foreach (Ixmebex.UIControls.BSMLegendItem item in legend.Controls)
+                {
+                    Assert.AreEqual(item.Text != "Beacon 1(K)", item.CheckBox.Checked, item.Text);
+                }
+            }
+        }
+
+        [TestMethod]
         public void RefFrameProperties_NamesFromPathsAndMap()
         {
             string name;
