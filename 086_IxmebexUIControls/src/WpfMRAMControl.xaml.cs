@@ -773,7 +773,7 @@ namespace Ixmebex.UIControls
             {
                 Ellipse ellipse = m_SnailTrail[i];
                 double dRatio = m_SnailTrail.Count - 1 - i;
-                int A = (int)((255 * dRatio) / (m_SnailTrail.Count - 1));
+                int A = m_SnailTrail.Count > 1 ? (int)((255 * dRatio) / (m_SnailTrail.Count - 1)) : 255;
                 Color bk = MainPointLargeFill.Color;
                 bk.A = (byte)A;
                 ellipse.Fill = new SolidColorBrush(bk);

@@ -1304,7 +1304,7 @@ namespace Ixmebex.UIControls
             {
                 Ellipse e = m_BopSnailTrail[i];
                 double dIndex = m_BopSnailTrail.Count - 1 - i;
-                int nAlpha = (int)(255 * dIndex / (m_BopSnailTrail.Count - 1));
+                int nAlpha = m_BopSnailTrail.Count > 1 ? (int)(255 * dIndex / (m_BopSnailTrail.Count - 1)) : 255;
                 Color c = BopPointLargeFill.Color;
                 c.A = (byte)nAlpha;
                 e.Fill = new SolidColorBrush(c);
@@ -1320,7 +1320,7 @@ namespace Ixmebex.UIControls
             {
                 Ellipse e = m_LFJSnailTrail[i];
                 double dIndex = m_LFJSnailTrail.Count - 1 - i;
-                int nAlpha = (int)(255 * dIndex / (m_LFJSnailTrail.Count - 1));
+                int nAlpha = m_LFJSnailTrail.Count > 1 ? (int)(255 * dIndex / (m_LFJSnailTrail.Count - 1)) : 255;
                 Color c = LFJPointLargeFill.Color;
                 c.A = (byte)nAlpha;
                 e.Fill = new SolidColorBrush(c);
