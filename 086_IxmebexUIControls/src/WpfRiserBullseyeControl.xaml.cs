@@ -45,7 +45,7 @@ namespace Ixmebex.UIControls
     /// <summary>
     /// Flipped by each click on the course arrow canvas, and chooses which label set is shown.
     /// </summary>
-    private bool m_bShowNumericCompass = false;
+    private bool m_bShowNumericCompass = true;
     /// <summary>
     /// When true, UpdateCoordinate and the AutoScale setter recompute the range from the objects'
     /// distances before drawing.
