@@ -195,5 +195,14 @@ namespace SchedulerTests
             Assert.AreEqual(ch1.ChannelEnum, listen.Channel.ChannelEnum);
             Assert.AreEqual(2000.0, listen.AcousticWindowStopTime, 1.0);
         }
+
+        // A navigation index picked in the NAV dialog without the advanced flag maps to the basic
+        // NAV100 channel of that number: 45 is reply R5 of group P6, 128 is interrogate I1.
+        [TestMethod]
+        public void NavigationIndex_WithoutAdvancedFlag_GivesBasicNavChannel()
+        {
+            Assert.AreEqual(ChannelEnumerate.NAV100_P6_R5, FrequencyChart.GetNavigationChannelFromIndex(45, false));
+            Assert.AreEqual(ChannelEnumerate.NAV100_I1, FrequencyChart.GetNavigationChannelFromIndex(128, false));
+        }
     }
 }
