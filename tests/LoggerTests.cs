@@ -182,6 +182,39 @@ namespace Tests
             repositories.Verify(r => r.RemoveRepository(activeRep), Times.Never());
         }
 
+        // The administrator gives the event log monitor its switch size in bytes (5 MB); an event
+        // CSV of 6 MB is past it, so the monitor asks for a new CSV file.
+        [TestMethod]
+        public void EventLogMonitor_SizeSwitch_RequestsNewCsvPastConfiguredSize()
+        {
+            const long nMB = 1024 * 1024;
+            IRepositoryDetails rep = new RepositoryDetails("Job", "Job_Events_1", m_Folder, eLogType.eEventLog, eRepositoryType.SQLite);
+            using (FileStream fs = File.Create(Path.Combine(m_Folder, "Job_Events_1.csv")))
+            {
+                fs.SetLength(6 * nMB);
+            }
+            var requested = new ManualResetEventSlim(false);
+            BaseSuperDelegate handler = (sender, args) =>
+            {
+                if (args.OfType<LogEventArgs>().Any(a => a.LogEvent == eLogEvent.NewCsv))
+                {
+                    requested.Set();
+                }
+            };
+            Type monitorsType = typeof(LoggerAdmin).Assembly.GetType("Ixmebex.NLogger.Admin.Monitors");
+            object monitors = Activator.CreateInstance(monitorsType, (BaseSuperDelegate)((sender, args) => { }), new TimeProvider());
+            try
+            {
+                Assert.IsTrue((bool)monitorsType.GetMethod("CreateLogMonitor").Invoke(monitors,
+                    new object[] { rep, TimeSpan.FromMinutes(5), eAutoSwitchMethod.Size, TimeSpan.FromDays(1), 5 * nMB, 10 * nMB, handler }));
+                Assert.IsTrue(requested.Wait(10000), "a new CSV file is requested");
+            }
+            finally
+            {
+                monitorsType.GetMethod("StopMonitors").Invoke(monitors, null);
+            }
+        }
+
         [TestMethod]
         public void Repository_WriteObservationsEventsAlarms_ReadBackByTimeRange()
         {
