@@ -151,25 +151,25 @@ namespace Ixmebex.DeviceManager.BeaconInterface
 
             List<ChannelInformation> channelInfoList = new List<ChannelInformation>();
 
-            // One entry is built for each of the fifteen fixed band b2 interrogate channels,
-            // whatever the address; bGetFullList plays no part.
+            // One entry is built for each of the fifteen interrogate channels of the configured
+            // band, whatever the address; bGetFullList plays no part.
             foreach (IChannel interrogateChannel in new List<IChannel>
             {
-                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S01_B1, Frequency_Band.b2),
-                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S02_B1, Frequency_Band.b2),
-                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S03_B1, Frequency_Band.b2),
-                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S04_B1, Frequency_Band.b2),
-                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S05_B1, Frequency_Band.b2),
-                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S06_B1, Frequency_Band.b2),
-                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S07_B1, Frequency_Band.b2),
-                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S08_B1, Frequency_Band.b2),
-                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S09_B1, Frequency_Band.b2),
-                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S10_B1, Frequency_Band.b2),
-                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S11_B1, Frequency_Band.b2),
-                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S12_B1, Frequency_Band.b2),
-                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S13_B1, Frequency_Band.b2),
-                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S14_B1, Frequency_Band.b2),
-                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S15_B1, Frequency_Band.b2),
+                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S01_B1, FrequencyBand),
+                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S02_B1, FrequencyBand),
+                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S03_B1, FrequencyBand),
+                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S04_B1, FrequencyBand),
+                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S05_B1, FrequencyBand),
+                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S06_B1, FrequencyBand),
+                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S07_B1, FrequencyBand),
+                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S08_B1, FrequencyBand),
+                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S09_B1, FrequencyBand),
+                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S10_B1, FrequencyBand),
+                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S11_B1, FrequencyBand),
+                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S12_B1, FrequencyBand),
+                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S13_B1, FrequencyBand),
+                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S14_B1, FrequencyBand),
+                FrequencyChart.GetChannelFromEnum(ChannelEnumerate.Wb_S15_B1, FrequencyBand),
             })
             {
                 ChannelInformation channelInfo = new ChannelInformation();
