@@ -30,17 +30,16 @@ namespace Ixmebex.DeviceManager.BeaconInterface
     {
         /// <summary>
         /// Copies this class's fields after the base copy; a null source leaves the defaults. The
-        /// list and dictionary fields are assigned by reference, so the copy and the source share
-        /// m_ReceiveGains and m_TelemetryPowerLevels, and a Clear or a Set call on one is seen by
-        /// the other.
+        /// two power dictionaries are copied, so a Set call on one leaves the other alone, while
+        /// m_ReceiveGains is assigned by reference and shared.
         /// </summary>
         public LPTBeaconProperties(LPTBeaconProperties lptBeaconProperties) : base(lptBeaconProperties)
         {
             if (lptBeaconProperties != null)
             {
-                m_TransmitPowerLevelList = lptBeaconProperties.m_TransmitPowerLevelList;
+                m_TransmitPowerLevelList = new Dictionary<int, Transmit_Power>(lptBeaconProperties.m_TransmitPowerLevelList);
                 m_ReceiveGains = lptBeaconProperties.m_ReceiveGains;
-                m_TelemetryPowerLevels = lptBeaconProperties.m_TelemetryPowerLevels;
+                m_TelemetryPowerLevels = new Dictionary<int, Telemetry_Power>(lptBeaconProperties.m_TelemetryPowerLevels);
                 m_iXPTTransducerType = lptBeaconProperties.m_iXPTTransducerType;
                 m_nDepthRatingMeters = lptBeaconProperties.m_nDepthRatingMeters;
                 m_bFixedStatusFlag = lptBeaconProperties.m_bFixedStatusFlag;
@@ -52,7 +51,7 @@ namespace Ixmebex.DeviceManager.BeaconInterface
         }
 
         /// <summary>
-        /// Builds the copy through the copy constructor, so the clone shares the two collections in
+        /// Builds the copy through the copy constructor, so the clone shares the receive gains in
         /// the way that constructor does.
         /// </summary>
         public override DeviceProperties Clone()
