@@ -469,11 +469,11 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
 				m_nCurrentTransceiverBaudrate = transceiverProperties.m_nCurrentTransceiverBaudrate;
 				m_nMaxGainRefNoise = transceiverProperties.m_nMaxGainRefNoise;
 				m_sTransceiverUID = transceiverProperties.m_sTransceiverUID;
-				// The three power dictionaries are shared by reference, and m_ModemProperties is
-				// assigned rather than cloned.
-				m_TelemetryPowerLevels = transceiverProperties.m_TelemetryPowerLevels;
-				m_RangingPowerLevels = transceiverProperties.m_RangingPowerLevels;
-				m_NavRangingPowerLevels = transceiverProperties.m_NavRangingPowerLevels;
+				// The three power dictionaries are copied, and m_ModemProperties is assigned rather
+				// than cloned.
+				m_TelemetryPowerLevels = new Dictionary<int, Telemetry_Power>(transceiverProperties.m_TelemetryPowerLevels);
+				m_RangingPowerLevels = new Dictionary<int, Transmit_Power>(transceiverProperties.m_RangingPowerLevels);
+				m_NavRangingPowerLevels = new Dictionary<int, Range_Power>(transceiverProperties.m_NavRangingPowerLevels);
 				m_ModemProperties = transceiverProperties.m_ModemProperties;
 				m_dBlockingPeriod = transceiverProperties.m_dBlockingPeriod;
 				// Fields not assigned in this block, such as m_extendedDoppler,
@@ -1442,9 +1442,8 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
 
 		public override DeviceProperties Clone()
 		{
-			// Returns a copy-constructor duplicate, so the functionality list and power
-			// dictionaries are shared with this instance. Copy gives a fully independent graph
-			// instead.
+			// Returns a copy-constructor duplicate, so the functionality list is shared with this
+			// instance. Copy gives a fully independent graph instead.
 			return new TransceiverProperties(this);
 		}
 	}
