@@ -1342,11 +1342,12 @@ namespace Ixmebex.DeviceManager.BeaconInterface
         {
             get { return m_SensorsList; }
             // The setter empties the held list and refills it from the given one, so the held list
-            // object never changes. Assigning the getter's own list leaves it empty, because Clear
-            // runs before AddRange reads it, and a null value makes AddRange throw after the list
-            // has already been cleared.
+            // object never changes. The getter's own list is copied first, so assigning it back
+            // keeps its items, and a null value makes AddRange throw after the list has already
+            // been cleared.
             set
             {
+                if (ReferenceEquals(value, m_SensorsList)) value = new List<SensorData>(value);
                 m_SensorsList.Clear();
                 m_SensorsList.AddRange(value);
                 SetModifiedProperties(BeaconPropertyModified.UpdateSensors);
@@ -1364,6 +1365,7 @@ namespace Ixmebex.DeviceManager.BeaconInterface
             // list or null.
             set
             {
+                if (ReferenceEquals(value, m_FunctionalityList)) value = new List<Functionality>(value);
                 m_FunctionalityList.Clear();
                 m_FunctionalityList.AddRange(value);
                 SetModifiedProperties(BeaconPropertyModified.Functionality);

@@ -1107,8 +1107,9 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
 			set
 			{
 				// The given elements are copied into the existing list rather than the list being
-				// stored, so anyone holding the old list sees the new contents. A null value
-				// throws from AddRange.
+				// stored, so anyone holding the old list sees the new contents; the list's own
+				// reference is copied first. A null value throws from AddRange.
+				if (ReferenceEquals(value, m_SensorsList)) value = new List<SensorData>(value);
 				m_SensorsList.Clear();
 				m_SensorsList.AddRange(value);
 			}
@@ -1120,6 +1121,7 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
 			set
 			{
 				// Refills the existing list in the same way as Sensors.
+				if (ReferenceEquals(value, m_FunctionalityList)) value = new List<Functionality>(value);
 				m_FunctionalityList.Clear();
 				m_FunctionalityList.AddRange(value);
 			}
