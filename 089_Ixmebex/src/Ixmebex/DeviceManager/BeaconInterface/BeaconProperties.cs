@@ -3091,15 +3091,15 @@ namespace Ixmebex.DeviceManager.BeaconInterface
 
 		/// <summary>
 		/// Runs once before first use of the class: it opens the shared settings serializer and
-		/// reads UsePPDInsteadOfTS9. bool.Parse throws unless the stored text is a boolean, and an
-		/// exception here makes the type unusable for the rest of the process.
+		/// reads UsePPDInsteadOfTS9 with bool.TryParse, so a missing or non-boolean value reads as
+		/// false.
 		/// </summary>
 		static BeaconProperties()
 		{
             //! Note this is temporary!
             m_AppSerializer = ApplicationSerializer.Open(false);
 
-            m_UsePPDInsteadOfTS9 = bool.Parse(m_AppSerializer.GetSettingsData("DeviceManager", "UsePPDInsteadOfTS9"));
+            bool.TryParse(m_AppSerializer.GetSettingsData("DeviceManager", "UsePPDInsteadOfTS9"), out m_UsePPDInsteadOfTS9);
 		}
 
         public InterrogateMode InterrogateMode
