@@ -113,9 +113,12 @@ namespace TypeIVCommandSet
 
             if (aS != null)
             {
-                // bool.Parse accepts only true or false, in any letter case, and "true" is passed
-                // as the fallback value for the GetTransceiverOffset entry.
-                m_bGetGyroOffsetFeature = bool.Parse(aS.GetSettingsData("DeviceManager", "GetTransceiverOffset", "true"));
+                // bool.TryParse accepts only true or false, in any letter case, and "true" is passed
+                // as the fallback value for the GetTransceiverOffset entry; any other text leaves
+                // the feature on.
+                bool bGetGyroOffset;
+                if (bool.TryParse(aS.GetSettingsData("DeviceManager", "GetTransceiverOffset", "true"), out bGetGyroOffset))
+                    m_bGetGyroOffsetFeature = bGetGyroOffset;
             }
         }
 
