@@ -801,9 +801,10 @@ namespace Ixmebex.DeviceInterfaces
 			{
 				if (currentSSTAddresses.ChannelInformation is SSTInterrogateChannel)
 				{
-					// Reassigned for each match, so the first build returns the last SST entry in
-					// table order, while a cached call returns the first entry in the cache.
-					firstAvailableAddress = currentSSTAddresses;
+					// Only the first match becomes the result, both while the cache is first
+					// built and once it exists.
+					if (firstAvailableAddress == null)
+						firstAvailableAddress = currentSSTAddresses;
 
 					if (s_SSTAddresses.Count > 0)
 					{
@@ -917,8 +918,8 @@ namespace Ixmebex.DeviceInterfaces
 		private static Beacon_Address GetAvailableOBCAddresses(ref List<Beacon_Address> addresses)
 		{
 			// Works like the SST helper, for OBC interrogate channels: availability is ignored,
-			// the first build returns the last OBC entry, and a cached call returns the first one
-			// together with the whole cache.
+			// and both the first build and a cached call return the first OBC entry, a cached
+			// call together with the whole cache.
 			Beacon_Address firstAvailableAddress = null;
 			addresses.Clear();
 			List<Beacon_Address> allAddresses;
@@ -933,7 +934,8 @@ namespace Ixmebex.DeviceInterfaces
 			{
 				if (currentOBCAddresses.ChannelInformation is OBCInterrogateChannel)
 				{
-					firstAvailableAddress = currentOBCAddresses;
+					if (firstAvailableAddress == null)
+						firstAvailableAddress = currentOBCAddresses;
 
 					if (s_OBCAddresses.Count > 0)
 					{
