@@ -947,9 +947,9 @@ namespace Ixmebex.BeaconSetup
                 //check on the telemetry transceiver
                 double proto_Version = 0;
                 //  no else case if version does not come back.
-                if (iBeacon.TelemetryTransceiver != null && Double.TryParse(iBeacon.TelemetryTransceiver.ProtocolVersion, out proto_Version) && proto_Version >= 2.04)
+                if (iBeacon.TelemetryTransceiver != null && Double.TryParse(iBeacon.TelemetryTransceiver.ProtocolVersion, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out proto_Version) && proto_Version >= 2.04)
                 {
-                    // The transceiver's ProtocolVersion is parsed with the current culture and
+                    // The transceiver's ProtocolVersion is parsed with the invariant culture and
                     // compared as a number. For example, "2.10" passes as 2.1, while "2.03" fails.
                     // A missing transceiver or a version that does not parse also fails.
                     bTS9DepthRequirement = true;

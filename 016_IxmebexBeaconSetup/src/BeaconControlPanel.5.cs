@@ -139,7 +139,7 @@ namespace Ixmebex.BeaconSetup
                                             // Example: "1.5" parses to 1.5, which is below 2.0, so
                                             // support becomes false; "2.1" keeps it true; an
                                             // unparsable string changes nothing.
-                                            if (double.TryParse(beacon.TelemetryTransceiver.ProtocolVersion, out protocolVersion))
+                                            if (double.TryParse(beacon.TelemetryTransceiver.ProtocolVersion, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out protocolVersion))
                                             {
                                                 double minimumProtocolVersion = 2.0;
                                                 telemetrySupported &= protocolVersion >= minimumProtocolVersion;

@@ -676,10 +676,10 @@ namespace Ixmebex.BeaconSetup
                 bool bType4Transceiver = transceiver != null && transceiver.GetType4DeviceInterface() != null;
                 bool bBeaconSupportsTelemetryTracking = beacon.GetCurrentSettings().Functionality.Contains(Functionality.TelemetryTracking);
                 double protocolVersion = 0;
-                // ProtocolVersion is parsed with double.TryParse in the current culture. If there
+                // ProtocolVersion is parsed with double.TryParse in the invariant culture. If there
                 // is no transceiver or the text does not parse, bHasProtocolVersion is false and
                 // the version gate below is skipped.
-                bool bHasProtocolVersion = transceiver != null && double.TryParse(transceiver.ProtocolVersion, out protocolVersion);
+                bool bHasProtocolVersion = transceiver != null && double.TryParse(transceiver.ProtocolVersion, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out protocolVersion);
 
                 bool bWidebandChannel = false;
                 // The wideband test reads the channel currently held by the interrogate cell, so a
