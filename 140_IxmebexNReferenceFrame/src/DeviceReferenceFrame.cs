@@ -1620,7 +1620,7 @@ namespace Ixmebex.NReferenceFrame
                         // TryParse overwrites this starting value; when the version string does
                         // not parse, neither branch runs and the alarm stays as it was.
                         version = double.MaxValue;
-                        if ((existingProperties != null) && double.TryParse(existingProperties.ProtocolVersion, out version))
+                        if ((existingProperties != null) && double.TryParse(existingProperties.ProtocolVersion, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out version))
                         {
                             if ((version < 2) && (this.Data.State == State.Tracked))
                             {
@@ -1642,7 +1642,7 @@ namespace Ixmebex.NReferenceFrame
                 // change with SMS off leaves the alarm alone.
                 if ((updatedProperties.ArePropertiesModified(BeaconPropertyModified.ProtocolVersion)) && (existingProperties != null) && existingProperties.SmsTrackingEnabled)
                 {
-                    if (double.TryParse(updatedProperties.ProtocolVersion, out version))
+                    if (double.TryParse(updatedProperties.ProtocolVersion, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out version))
                     {
                         if ((version < 2) && (this.Data.State == State.Tracked))
                         {
@@ -1686,7 +1686,7 @@ namespace Ixmebex.NReferenceFrame
                     if (bPExis.SmsTrackingEnabled)
                     {
                         double version;
-                        if (double.TryParse(bPExis.ProtocolVersion, out version))
+                        if (double.TryParse(bPExis.ProtocolVersion, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out version))
                         {
                             if (version < 2)
                             {
