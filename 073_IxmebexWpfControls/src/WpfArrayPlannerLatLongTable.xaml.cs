@@ -284,10 +284,11 @@ namespace Ixmebex.WpfControls
             // Just iterate, process external notifications
             foreach (var cell in listOfChangedCells)
             {
-                // For each changed cell, the cell's Data is unboxed to double and read with its
-                // row ID and column identifier, and one event is raised per cell. An empty list
-                // raises nothing.
-                double dValue = (double)cell.DataCellData.Data;
+                // For each changed cell holding a double, the value is read with its row ID and
+                // column identifier, and one event is raised per cell. Other cells, such as the
+                // name, are skipped; TextBoxChangedHandler reports those. An empty list raises
+                // nothing.
+                if (!(cell.DataCellData.Data is double dValue)) continue;
                 long nUID = cell.DataRowState.ID;
                 String sColumnID = ((BaseCellState)cell).GetColumnIdentifier();
 
