@@ -510,12 +510,14 @@ namespace Ixmebex.Communication
                         {
                             var localEndpoint = new IPEndPoint(IPAddress.Any, 0);
                             var destEndpoint = new IPEndPoint(m_IPSourceAddress, m_nTxPort);
-                            var udpClient = new MyUdpClient(localEndpoint);
-                            udpClient.JoinMulticastGroup(m_IPSourceAddress);
-                            udpClient.Send(bData, bData.Length, destEndpoint);
-                            udpClient.DropMulticastGroup(m_IPSourceAddress);
-                            udpClient.Client.Shutdown(SocketShutdown.Both);
-                            udpClient.Close();
+                            using (var udpClient = new MyUdpClient(localEndpoint))
+                            {
+                                udpClient.JoinMulticastGroup(m_IPSourceAddress);
+                                udpClient.Send(bData, bData.Length, destEndpoint);
+                                udpClient.DropMulticastGroup(m_IPSourceAddress);
+                                udpClient.Client.Shutdown(SocketShutdown.Both);
+                                udpClient.Close();
+                            }
                             bSuccess = true;
                         }
                         break;
@@ -531,15 +533,19 @@ namespace Ixmebex.Communication
                                 // system picks the source address.
                                 if (!m_IPDestinationAddress.Equals(IPAddress.Loopback))
                                 {
-                                    MyUdpClient udpClient = new MyUdpClient(localEndpoint);
-                                    udpClient.Send(bData, bData.Length, destEndpoint);
-                                    udpClient.Close();
+                                    using (MyUdpClient udpClient = new MyUdpClient(localEndpoint))
+                                    {
+                                        udpClient.Send(bData, bData.Length, destEndpoint);
+                                        udpClient.Close();
+                                    }
                                 }
                                 else
                                 {
-                                    MyUdpClient udpClient1 = new MyUdpClient();
-                                    udpClient1.Send(bData, bData.Length, destEndpoint);
-                                    udpClient1.Close();
+                                    using (MyUdpClient udpClient1 = new MyUdpClient())
+                                    {
+                                        udpClient1.Send(bData, bData.Length, destEndpoint);
+                                        udpClient1.Close();
+                                    }
                                 }
                                 bSuccess = true;
                             }
@@ -653,11 +659,12 @@ namespace Ixmebex.Communication
                 // none.
                 if (remoteIPEndPoint.Port == 30000)
                 {
-                    if (m_DeviceDiscoveredEvent != null)
+                    var deviceDiscoveredEvent = m_DeviceDiscoveredEvent;
+                    if (deviceDiscoveredEvent != null)
                     {
                         DiscoveredDeviceDetails ipflds = new DiscoveredDeviceDetails();
                         ipflds.DecodeFromBytes(receivedData, 0);
-                        m_DeviceDiscoveredEvent(this, ipflds);
+                        deviceDiscoveredEvent(this, ipflds);
                     }
                 }
                 else
