@@ -1577,6 +1577,8 @@ namespace CASIUS
                     m_Chart2DAfter = null;
                     tab.Controls.Remove(chart);
                     tabControl1.Controls.Remove(tab);
+                    chart.Dispose();
+                    tab.Dispose();
                     tab = null;
                 }
                 else
