@@ -95,7 +95,7 @@ namespace TrackerSSProfile.Test
             double bottom = 10;
             double k = 0.0005;
 
-            double expected = 1507.21926817965;
+            double expected = 1507.16126983202;
 
             double value = m_Profile.GetRefractedMeanSoundSpeed(top, bottom, k);
             Assert.AreEqual(expected, value, 1e-9);
@@ -139,7 +139,7 @@ namespace TrackerSSProfile.Test
             double bottom = 90;
             double k = 0.0005;
 
-            double expected = 1514.51674038428;
+            double expected = 1514.01453088940;
 
             double value = m_Profile.GetRefractedMeanSoundSpeed(top, bottom, k);
             Assert.AreEqual(expected, value, 1e-9);
@@ -162,12 +162,12 @@ namespace TrackerSSProfile.Test
         {
             InsertProfile2();
             double top = 20.0;
-            // The bottom is just above the 80 m sample. The expected value is about 0.66 higher
-            // than in RefractedMean_6, and this test fixes that result.
+            // The bottom is just above the 80 m sample, and the expected value differs from
+            // RefractedMean_6 by only about 1.5e-7.
             double bottom = 79.999999;
             double k = 0.0005;
 
-            double expected = 1513.68107771875;
+            double expected = 1513.01861719571;
 
             double value = m_Profile.GetRefractedMeanSoundSpeed(top, bottom, k);
             Assert.AreEqual(expected, value, 1e-9);
@@ -177,11 +177,11 @@ namespace TrackerSSProfile.Test
         {
             InsertProfile2();
             double top = 20.0;
-            // Just below 80 m, the expected value differs from RefractedMean_6 by only about 2e-7.
+            // Just below 80 m, the expected value differs from RefractedMean_6 by only about 1.5e-7.
             double bottom = 80.000001;
             double k = 0.0005;
 
-            double expected = 1513.01861756554;
+            double expected = 1513.01861749834;
 
             double value = m_Profile.GetRefractedMeanSoundSpeed(top, bottom, k);
             Assert.AreEqual(expected, value, 1e-9);
