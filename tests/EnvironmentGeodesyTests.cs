@@ -48,6 +48,18 @@ namespace Tests
         }
 
         [TestMethod]
+        public void SoundSpeedProfile_WeightedMeanBelowDeepestSampleKeepsThatSample()
+        {
+            TrackerSoundSpeedProfile profile = new TrackerSoundSpeedProfile((IEventAndAlarm)null);
+            profile.AddSample(0, 1500, 0, 0);
+            profile.AddSample(50, 1490, 0, 0);
+            profile.AddSample(100, 1495, 0, 0);
+
+            // Layers 50-100 m (mean 1492.5) and 100-150 m (held at 1495), 50 m each.
+            Assert.AreEqual(1493.75, profile.GetWeightedArithmeticMeanSoundSpeed(50.0, 150.0), 1e-9);
+        }
+
+        [TestMethod]
         public void GeodesyManager_ConvertsToUTMWithZoneAndConvergenceAndBack()
         {
             GeodesyManager geodesy = new GeodesyManager(null);
