@@ -131,6 +131,22 @@ namespace Tests
         }
 
         [TestMethod]
+        public void SntpPortSendsAgainAfterCloseAndReconnect()
+        {
+            SNTPPort port = new SNTPPort("127.0.0.1", null);
+            try
+            {
+                ((ICommunicationDevice)port).Close();
+                port.Reconnect();
+                Assert.IsTrue(port.Transmit(new byte[48]));
+            }
+            finally
+            {
+                ((ICommunicationDevice)port).Close();
+            }
+        }
+
+        [TestMethod]
         public void DataFormattersFrameAcrossChunksAndCheckNmea()
         {
             List<byte> frame = new DataFormatters().ByteStuffNoCrLf(new List<byte> { 0x01, 0x10, 0x41 }, true);
