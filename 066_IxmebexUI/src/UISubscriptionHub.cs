@@ -252,10 +252,10 @@ namespace Ixmebex.UI
             {
                 if (m_MeasurementRPSStatusChangedDelegate == null)
                 {
-                    m_MeasurementRPSStatusChangedDelegate = new SuperDelegate("m_MeasurementRPSStatusChangedDelegate");
                     // The status source takes no rate, so rate only applies per subscriber inside
                     // the SuperDelegate.
                     m_MeasurementRPS.SubscribeTo_StatusChanged(GeneralMeasurementRPSStatusChangedEventHandler);
+                    m_MeasurementRPSStatusChangedDelegate = new SuperDelegate("m_MeasurementRPSStatusChangedDelegate");
                 }
 
                 m_MeasurementRPSStatusChangedDelegate.SubscribeTo(del, rate);
@@ -319,8 +319,8 @@ namespace Ixmebex.UI
             {
                 if (m_JobUIDTreeChangedDelegate == null)
                 {
-                    m_JobUIDTreeChangedDelegate = new SuperDelegate("m_JobUIDTreeChangedDelegate");
                     m_ReferenceFrameManager.SubscribeTo_JobUIDTreeChanged(GeneralJobUIDTreeChangedEventHandler, 0);
+                    m_JobUIDTreeChangedDelegate = new SuperDelegate("m_JobUIDTreeChangedDelegate");
                 }
 
                 m_JobUIDTreeChangedDelegate.SubscribeTo(del, 0);
@@ -383,8 +383,8 @@ namespace Ixmebex.UI
                     // unsubscribe; both fetches must yield the object that holds the subscription
                     // for the detach to find it.
                     IJobFileManager jfm = m_SystemManager.GetJobFileManager();
-                    m_JobStateChangedDelegate = new SuperDelegate("m_JobStateChangedDelegate");
                     jfm.SubscribeTo_JobStateChanged(GeneralJobStateChangedEventHandler);
+                    m_JobStateChangedDelegate = new SuperDelegate("m_JobStateChangedDelegate");
                 }
 
                 m_JobStateChangedDelegate.SubscribeTo(del, 0);
@@ -449,8 +449,8 @@ namespace Ixmebex.UI
                 if (m_JobNameChangedDelegate == null)
                 {
                     IJobFileManager jfm = m_SystemManager.GetJobFileManager();
-                    m_JobNameChangedDelegate = new SuperDelegate("m_JobNameChangedDelegate");
                     jfm.SubscribeTo_JobNameChanged(GeneralJobNameChangedEventHandler);
+                    m_JobNameChangedDelegate = new SuperDelegate("m_JobNameChangedDelegate");
                 }
 
                 m_JobNameChangedDelegate.SubscribeTo(del, 0);
@@ -516,13 +516,12 @@ namespace Ixmebex.UI
             {
                 if (m_LatestSeverestAlarmsUpdateDelegate == null)
                 {
-                    m_LatestSeverestAlarmsUpdateDelegate = new SuperDelegate("m_LatestSeverestAlarmsUpdateDelegate");
-
                     // The as cast yields null when the alarm manager does not implement
                     // IAlarmManagerClientUI; the call on the next line then throws, and the catch
                     // logs it.
                     IAlarmManagerClientUI iAM = m_SystemManager.GetAlarmManager() as Ixmebex.AlarmModel.IAlarmManagerClientUI;
                     retVal = iAM.SubscribeToLatestSeverestAlarmsUpdate(GeneralLatestSeverestAlarmsUpdateEventHandler);
+                    m_LatestSeverestAlarmsUpdateDelegate = new SuperDelegate("m_LatestSeverestAlarmsUpdateDelegate");
 
                 }
 
@@ -590,9 +589,8 @@ namespace Ixmebex.UI
             {
                 if (m_EventManagerRxEventsDelegate == null)
                 {
-                    m_EventManagerRxEventsDelegate = new SuperDelegate("m_EventManagerRxEventsDelegate");
-
                     m_SystemManager.GetEventManagerUI().SubscribeTo_RxEvents(types, GeneralEventManagerRxEventsEventHandler);
+                    m_EventManagerRxEventsDelegate = new SuperDelegate("m_EventManagerRxEventsDelegate");
 
                 }
 
@@ -657,9 +655,8 @@ namespace Ixmebex.UI
             {
                 if (m_EventManagerEventsDelegate == null)
                 {
-                    m_EventManagerEventsDelegate = new SuperDelegate("m_EventManagerEventsDelegate");
-
                     m_SystemManager.GetEventManagerUI().SubscribeTo_MiniViewEvents(GeneralEventManagerEventsEventHandler);
+                    m_EventManagerEventsDelegate = new SuperDelegate("m_EventManagerEventsDelegate");
 
                 }
 
@@ -717,11 +714,10 @@ namespace Ixmebex.UI
             {
                 if (m_AlarmsUpdateDelegate == null)
                 {
-                    m_AlarmsUpdateDelegate = new SuperDelegate("m_AlarmsUpdateDelegate");
-
                     // Uses GetAlarmManagerUI directly, where the latest-severest path casts the
                     // result of GetAlarmManager.
                     m_SystemManager.GetAlarmManagerUI().SubscribeToAlarmsUpdate(GeneraAlarmsUpdateEventHandler);
+                    m_AlarmsUpdateDelegate = new SuperDelegate("m_AlarmsUpdateDelegate");
                 }
 
                 m_AlarmsUpdateDelegate.SubscribeTo(del, 0);
@@ -786,9 +782,8 @@ namespace Ixmebex.UI
             {
                 if (m_AlarmStateChangesDelegate == null)
                 {
-                    m_AlarmStateChangesDelegate = new SuperDelegate("m_AlarmStateChangesDelegate");
-
                     m_SystemManager.GetAlarmManagerUI().SubscribeToAlarmStateChangesUpdate(GeneraAlarmStateChangesEventHandler);
+                    m_AlarmStateChangesDelegate = new SuperDelegate("m_AlarmStateChangesDelegate");
                 }
 
                 m_AlarmStateChangesDelegate.SubscribeTo(del, 0);
@@ -851,9 +846,8 @@ namespace Ixmebex.UI
             {
                 if (m_NewRangeObservationDelegate == null)
                 {
-                    m_NewRangeObservationDelegate = new SuperDelegate("m_NewRangeObservationDelegate");
-
                     m_ObservationManager.SubscribeTo_NewRangeObservation(GeneralNewRangeObservationEventHandler);
+                    m_NewRangeObservationDelegate = new SuperDelegate("m_NewRangeObservationDelegate");
                 }
 
                 m_NewRangeObservationDelegate.SubscribeTo(del, 0);
@@ -1768,8 +1762,8 @@ namespace Ixmebex.UI
             {
                 if (m_ReferenceFrameManagerChangedDelegate == null)
                 {
-                    m_ReferenceFrameManagerChangedDelegate = new SuperDelegate("m_ReferenceFrameManagerChangedDelegate");
                     m_ReferenceFrameManager.SubscribeTo_ReferenceFrameManagerChanged(GeneralReferenceFrameManagerChangedEventHandler, rate);
+                    m_ReferenceFrameManagerChangedDelegate = new SuperDelegate("m_ReferenceFrameManagerChangedDelegate");
                 }
 
                 m_ReferenceFrameManagerChangedDelegate.SubscribeTo(del, rate);
@@ -1832,8 +1826,8 @@ namespace Ixmebex.UI
             {
                 if (m_ReferenceFrameAddedDelegate == null)
                 {
-                    m_ReferenceFrameAddedDelegate = new SuperDelegate("m_ReferenceFrameAddedDelegate");
                     m_ReferenceFrameManager.SubscribeTo_ReferenceFrameAdded(GeneralReferenceFrameAddedEventHandler, rate);
+                    m_ReferenceFrameAddedDelegate = new SuperDelegate("m_ReferenceFrameAddedDelegate");
                 }
 
                 m_ReferenceFrameAddedDelegate.SubscribeTo(del, rate);
@@ -1892,8 +1886,8 @@ namespace Ixmebex.UI
             {
                 if (m_ReferenceFrameDeletedDelegate == null)
                 {
-                    m_ReferenceFrameDeletedDelegate = new SuperDelegate("m_ReferenceFrameDeletedDelegate");
                     m_ReferenceFrameManager.SubscribeTo_ReferenceFrameDeleted(GeneralReferenceFrameDeletedEventHandler, rate);
+                    m_ReferenceFrameDeletedDelegate = new SuperDelegate("m_ReferenceFrameDeletedDelegate");
                 }
 
                 m_ReferenceFrameDeletedDelegate.SubscribeTo(del, rate);
@@ -2005,8 +1999,8 @@ namespace Ixmebex.UI
             {
                 if (m_ReferenceFrameChangedDelegate == null)
                 {
-                    m_ReferenceFrameChangedDelegate = new SuperDelegate("m_ReferenceFrameChangedDelegate");
                     m_ReferenceFrameManager.SubscribeTo_ReferenceFrameChanged(GeneralReferenceFrameChangedEventHandler, rate);
+                    m_ReferenceFrameChangedDelegate = new SuperDelegate("m_ReferenceFrameChangedDelegate");
                 }
 
                 m_ReferenceFrameChangedDelegate.SubscribeTo(del, rate);
@@ -2065,8 +2059,8 @@ namespace Ixmebex.UI
             {
                 if (m_ReferenceFrameParentChangedDelegate == null)
                 {
-                    m_ReferenceFrameParentChangedDelegate = new SuperDelegate("m_ReferenceFrameParentChangedDelegate");
                     m_ReferenceFrameManager.SubscribeTo_ReferenceFrameParentChanged(GeneralReferenceFrameParentChangedEventHandler, rate);
+                    m_ReferenceFrameParentChangedDelegate = new SuperDelegate("m_ReferenceFrameParentChangedDelegate");
                 }
 
                 m_ReferenceFrameParentChangedDelegate.SubscribeTo(del, rate);
@@ -2124,8 +2118,8 @@ namespace Ixmebex.UI
             {
                 if (m_PositioningTreeUpdateDelegate == null)
                 {
-                    m_PositioningTreeUpdateDelegate = new SuperDelegate("m_PositioningTreeUpdateDelegate");
                     m_FilterManager.SubscribeTo_PositioningTreeUpdate(GeneralPositioningTreeUpdateEventHandler);
+                    m_PositioningTreeUpdateDelegate = new SuperDelegate("m_PositioningTreeUpdateDelegate");
                 }
 
                 m_PositioningTreeUpdateDelegate.SubscribeTo(del, 0);
