@@ -283,8 +283,8 @@ namespace Ixmebex.UI
             {
                 if (m_DeviceInstanceReadyDelegate == null)
                 {
-                    m_DeviceInstanceReadyDelegate = new SuperDelegate("m_DeviceInstanceReadyDelegate");
                     m_DeviceManager.SubscribeTo_DeviceInstanceReady(GeneralDeviceInstanceReadyEventHandler, rate);
+                    m_DeviceInstanceReadyDelegate = new SuperDelegate("m_DeviceInstanceReadyDelegate");
                 }
 
                 m_DeviceInstanceReadyDelegate.SubscribeTo(del, rate);
@@ -356,8 +356,8 @@ namespace Ixmebex.UI
             {
                 if (m_DeviceInstanceAddedDelegate == null)
                 {
-                    m_DeviceInstanceAddedDelegate = new SuperDelegate("m_DeviceInstanceAddedDelegate");
                     m_DeviceManager.SubscribeTo_DeviceInstanceAdded(GeneralDeviceInstanceAddedEventHandler, rate);
+                    m_DeviceInstanceAddedDelegate = new SuperDelegate("m_DeviceInstanceAddedDelegate");
                 }
 
                 m_DeviceInstanceAddedDelegate.SubscribeTo(del, rate);
@@ -430,8 +430,8 @@ namespace Ixmebex.UI
             {
                 if (m_DeviceInstanceRemovedDelegate == null)
                 {
-                    m_DeviceInstanceRemovedDelegate = new SuperDelegate("m_DeviceInstanceRemovedDelegate");
                     m_DeviceManager.SubscribeTo_DeviceInstanceRemoved(GeneralDeviceInstanceRemovedEventHandler, rate);
+                    m_DeviceInstanceRemovedDelegate = new SuperDelegate("m_DeviceInstanceRemovedDelegate");
                 }
 
                 m_DeviceInstanceRemovedDelegate.SubscribeTo(del, rate);
@@ -534,8 +534,8 @@ namespace Ixmebex.UI
             {
                 if (m_DevicePropertyChangedDelegate == null)
                 {
-                    m_DevicePropertyChangedDelegate = new SuperDelegate("m_DevicePropertyChangedDelegate");
                     m_DeviceManager.SubscribeTo_DevicePropertyChanged(GeneralDevicePropertyChangedEventHandler, rate);
+                    m_DevicePropertyChangedDelegate = new SuperDelegate("m_DevicePropertyChangedDelegate");
                 }
 
                 m_DevicePropertyChangedDelegate.SubscribeTo(del, rate);
@@ -851,8 +851,8 @@ namespace Ixmebex.UI
             {
                 if (m_InitialisationCompleteDelegate == null)
                 {
-                    m_InitialisationCompleteDelegate = new SuperDelegate("m_InitialisationCompleteDelegate");
                     m_DeviceManager.SubscribeTo_InitialisationComplete(GeneralInitialisationCompleteEventHandler, rate);
+                    m_InitialisationCompleteDelegate = new SuperDelegate("m_InitialisationCompleteDelegate");
                 }
 
                 m_InitialisationCompleteDelegate.SubscribeTo(del, rate);
