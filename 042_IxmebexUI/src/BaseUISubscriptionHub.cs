@@ -241,13 +241,13 @@ namespace Ixmebex.UI
                         // values of the other items in the list are not checked.
                         IDataItem observation = deviceObservationEA.DeviceObservations.First();
                         if (observation.SourceUID == null)
-                            return;  // There is no point in queuing any more as we dont have a source UID
+                            continue;  // This item has no source UID, so it cannot be routed
 
-                        // Both early returns around this cast leave the method, so the items after
-                        // this one in eaList are not processed either.
+                        // Both early continues around this cast skip only this item; the items
+                        // after it in eaList are still processed.
                         DeviceUID sourceDeviceUID = observation.SourceUID as DeviceUID;
                         if (sourceDeviceUID == null)
-                          return;  // There is no point in queuing any more as the SourceUID isnt a DeviceUID (it might be a SensorUID)
+                          continue;  // The SourceUID isnt a DeviceUID (it might be a SensorUID), so this item cannot be routed
 
                         SuperDelegate superDel = null;
 
