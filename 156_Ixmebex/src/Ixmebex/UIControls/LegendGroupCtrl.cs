@@ -99,7 +99,9 @@ namespace Ixmebex.UIControls
             {
                 if((Controls[i] as LegendGroupItemCtrl).ChannelIndex == channelIndex)
                 {
+                    Control removedCtrl = Controls[i];
                     Controls.RemoveAt(i);
+                    removedCtrl.Dispose();
 
                     //Shift everything up.
                     for(int j = i; j < Controls.Count; j++)
