@@ -198,11 +198,22 @@ namespace Ixmebex.UIControls
         }
 
         /// <summary>
-        /// First lowers the index of every group above the removed axis. It then deletes one group
-        /// whose index equals yAxisIndex, searching from the last child, and relays out the rest.
+        /// First deletes one group whose index equals yAxisIndex, searching from the last child. It
+        /// then lowers the index of every group above the removed axis and relays out the rest.
         /// </summary>
         public void YAxisRemoved(int yAxisIndex)
         {
+            for (int i = Controls.Count - 1; i >= 0; i--)
+            {
+                LegendGroupCtrl p_Ctrl = Controls[i] as LegendGroupCtrl;
+                if (p_Ctrl.YAxisIndex == yAxisIndex)
+                {
+                    Controls.RemoveAt(i);
+                    p_Ctrl.Dispose();
+                    break;
+                }
+            }
+
             for (int i = 0; i < Controls.Count; i++)
             {
                 LegendGroupCtrl ctrl = Controls[i] as LegendGroupCtrl;
@@ -210,16 +221,6 @@ namespace Ixmebex.UIControls
                 if (ctrl.YAxisIndex > yAxisIndex)
                 {
                     ctrl.DecrementYAxisIndex();
-                }
-            }
-
-            for (int i = Controls.Count - 1; i >= 0; i--)
-            {
-                LegendGroupCtrl p_Ctrl = Controls[i] as LegendGroupCtrl;
-                if (p_Ctrl.YAxisIndex == yAxisIndex)
-                {
-                    Controls.RemoveAt(i);
-                    break;
                 }
             }
 
