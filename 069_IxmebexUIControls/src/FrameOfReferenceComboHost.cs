@@ -258,7 +258,7 @@ namespace Ixmebex.UIControls
                     // they are.
                     if (!PositioningTreesDifferent(m_UIFramesOfReference, p_FOR))
                     {
-                        return;                                                     // nothing to do but exit
+                        continue;                                                   // nothing to do for this entry
                     }
 
                     // Priority is FrameOfReferenceToUseAfterNextUpdate, then
