@@ -102,6 +102,10 @@ namespace Ixmebex.UIControls
 
             // Remove all
             cmbTransceivers.Items.Clear();
+            if (m_ReferenceFrameManager == null)
+            {
+                return;
+            }
 
             // Get all transceivers
             IList<TransceiverDeviceUID> factoryDevices = GetAllTransceivers();
