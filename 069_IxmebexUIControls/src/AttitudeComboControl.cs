@@ -98,6 +98,10 @@ namespace Ixmebex.UIControls
 
             // Clearing removes the current selection, which is why it is captured first.
             this.cmbAttitude.Items.Clear();
+            if (m_ReferenceFrameManager == null)
+            {
+                return;
+            }
 
             List<ReferenceFrameUID> uids = m_ReferenceFrameManager.GetAllReferenceFrames();
             List<IReferenceFrame> referenceFrames = new List<IReferenceFrame>();

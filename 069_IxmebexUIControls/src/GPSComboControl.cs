@@ -117,6 +117,10 @@ namespace Ixmebex.UIControls
             // Clearing drops the current selection, which is why the kept item is read before this
             // step.
             this.cmbGPS.Items.Clear();
+            if (m_ReferenceFrameManager == null)
+            {
+                return;
+            }
 
             //Get all available reference frames.  
             List<ReferenceFrameUID> allReferenceFrames = m_ReferenceFrameManager.GetAllReferenceFrames();

@@ -115,6 +115,10 @@ namespace Ixmebex.UIControls
 
             // Clearing drops the current selection, so the kept item is read before this step.
             this.cmbHeading.Items.Clear();
+            if (m_ReferenceFrameManager == null)
+            {
+                return;
+            }
 
             //Get all available reference frames.  
             List<ReferenceFrameUID> allReferenceFrames = m_ReferenceFrameManager.GetAllReferenceFrames();
