@@ -10,7 +10,9 @@ using System.Collections.Generic;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Helpers;
+using Ixmebex.NReferenceFrame;
 using Ixmebex.Observations;
+using Ixmebex.Scheduler;
 using Ixmebex.UI;
 using Ixmebex.UID;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
@@ -92,6 +94,44 @@ namespace Tests
 
             hub.UnSubscribeTo_DeviceObservations(device.Object, handler);
             device.Verify(d => d.UnSubscribeTo_DeviceObservations(upstream), Times.Once());
+        }
+
+        [TestMethod]
+        public void UIHub_FrameDeletionNamingTwoFramesReachesEachSubscriberOnce()
+        {
+            BaseSuperDelegate upstream = null;
+            var rfm = new Mock<IReferenceFrameManager>();
+            rfm.Setup(r => r.SubscribeTo_ReferenceFrameDeleted(It.IsAny<BaseSuperDelegate>(), It.IsAny<long>()))
+                .Callback<BaseSuperDelegate, long>((h, r) => upstream = h);
+            var hub = new UISubscriptionHub { ReferenceFrameManager = rfm.Object, SubscriptionControl = new SubscriptionControlDictionary() };
+
+            var got = new List<EventArgs>();
+            hub.SubscribeTo_ReferenceFrameDeleted((s, eas) => got.AddRange(eas), 0);
+            var deleted = new ReferenceFrameDeletedEventArgs(new List<ReferenceFrameUID> { new BeaconDeviceUID(1), new BeaconDeviceUID(2) });
+            upstream(new SyncSender(), new List<EventArgs> { deleted });
+            CollectionAssert.AreEqual(new List<EventArgs> { deleted }, got);
+        }
+
+        [TestMethod]
+        public void UIHub_SchedulerConfigSubscriberAfterTheSourceIsSetIsNotified()
+        {
+            var hub = new UISubscriptionHub { SubscriptionControl = new SubscriptionControlDictionary() };
+            var early = new List<EventArgs>();
+            // No scheduler config yet: the upstream hook fails and is only logged.
+            hub.SubscribeTo_SchedulerConfigChanged((s, eas) => early.AddRange(eas), 0);
+
+            BaseSuperDelegate upstream = null;
+            var config = new Mock<ISchedulerConfig>();
+            config.Setup(c => c.SubscribeTo_SchedulerConfigChanged(It.IsAny<BaseSuperDelegate>(), It.IsAny<long>()))
+                .Callback<BaseSuperDelegate, long>((h, r) => upstream = h);
+            hub.SchedulerConfig = config.Object;
+            var late = new List<EventArgs>();
+            hub.SubscribeTo_SchedulerConfigChanged((s, eas) => late.AddRange(eas), 0);
+
+            Assert.IsNotNull(upstream, "the first subscriber after the source is set hooks it");
+            var changed = new EventArgs();
+            upstream(new SyncSender(), new List<EventArgs> { changed });
+            CollectionAssert.AreEqual(new List<EventArgs> { changed }, late);
         }
 
         [TestMethod]
