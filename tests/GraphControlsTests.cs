@@ -72,6 +72,34 @@ namespace Tests
         }
 
         [TestMethod]
+        public void RemovingTheFirstTileRemovesItsOwnLegendGroup()
+        {
+            PlotLegendCtrl legend = new PlotLegendCtrl();
+            legend.AddItem(0, 0, "Depth m", Color.Lime, PlotMarkerStyle.Square);
+            legend.AddItem(1, 1, "Temp C", Color.Red, PlotMarkerStyle.Circle);
+            LegendGroupCtrl tempGroup = (LegendGroupCtrl)legend.Controls[1];
+
+            legend.YAxisRemoved(0);
+            Assert.AreEqual(1, legend.Controls.Count);
+            Assert.AreSame(tempGroup, legend.Controls[0], "the surviving tile keeps its legend");
+            Assert.AreEqual(0, tempGroup.YAxisIndex);
+        }
+
+        [TestMethod]
+        public void AxisAddedAfterARemovalTakesItsOwnTraces()
+        {
+            TimePlotWithLegendCtrl ctrl = new TimePlotWithLegendCtrl();
+            ctrl.CreateControl();
+            ctrl.CreateYAxis("Depth", 0, 10);
+            ctrl.CreateYAxis("Temp", 0, 30);
+            ctrl.TimePlot.RemoveYAxis(0);
+
+            int salinityAxis = ctrl.CreateYAxis("Salinity", 0, 40);
+            int salinity = ctrl.AddChannelToYAxis(salinityAxis, "Salinity psu", Color.Aqua, PlotMarkerStyle.Square, 3);
+            Assert.AreSame(ctrl.TimePlot.YAxes[salinityAxis], ctrl.TimePlot.YAxes[ctrl.TimePlot.Channels[salinity].YAxisName]);
+        }
+
+        [TestMethod]
         public void LegendRowsStackAndCloseUpOnRemoval()
         {
             LegendGroupCtrl group = new LegendGroupCtrl(0);
