@@ -204,5 +204,17 @@ namespace SchedulerTests
             Assert.AreEqual(ChannelEnumerate.NAV100_P6_R5, FrequencyChart.GetNavigationChannelFromIndex(45, false));
             Assert.AreEqual(ChannelEnumerate.NAV100_I1, FrequencyChart.GetNavigationChannelFromIndex(128, false));
         }
+
+        // B11: a manual command booked ahead of a command already on the transceiver's timeline,
+        // and clear of it in time, fits.
+        [TestMethod]
+        public void B11_TransceiverTimeline_CommandBeforeBookedCommand_Fits()
+        {
+            TransceiverTimeline line = new TransceiverTimeline(Tcvr, System().Object);
+            PCInstrumentTime t = PCInstrumentTime.Now + TimeSpan.FromSeconds(2);
+            line.AddAcousticEvent(new CommandInterrogation(t + TimeSpan.FromSeconds(5), TimeSpan.FromMilliseconds(500)), true);
+
+            Assert.IsTrue(line.AddAcousticEvent(new CommandInterrogation(t, TimeSpan.FromMilliseconds(500)), false));
+        }
     }
 }
