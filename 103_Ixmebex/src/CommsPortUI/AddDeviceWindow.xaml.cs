@@ -345,7 +345,8 @@ namespace Ixmebex.CommsPortUI
 
                         m_LocationMultiBox.IsReadOnly = true;
 
-                        UpdatePortCombosForNonTransceiverSelection(m_DeviceTypeMultiBox.CurrentData as Type);
+                        DeviceTypeInformation availableDevice = m_DeviceTypeMultiBox.CurrentData as DeviceTypeInformation;
+                        UpdatePortCombosForNonTransceiverSelection((availableDevice != null) ? availableDevice.Type : m_DeviceTypeMultiBox.CurrentData as Type);
                     }
                 }
             }
@@ -811,7 +812,7 @@ namespace Ixmebex.CommsPortUI
                     IReferenceFrame parentRF = m_ReferenceFrameManager.GetReferenceFrame(m_SuggestedParentUID);
                     m_LocationMultiBox.CurrentData = parentRF;
                 }
-                else
+                else if (allVehicles.Count > 0)
                 {
                     // Otherwise the first vehicle from GetAllVehicles becomes the default location
                     // and the box is unlocked. Because of the order in GetAllVehicles, that is the
