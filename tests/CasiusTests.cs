@@ -6,6 +6,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using ICSharpCode.SharpZipLib.GZip;
 using Ixmebex.Casius;
 using Ixmebex.Helpers;
@@ -131,6 +132,19 @@ namespace Tests
             read.CreateCasiusXMLFile();
             read.Save(second);
             Assert.AreEqual(Unzip(first), Unzip(second));
+        }
+
+        [TestMethod]
+        public void Cas2File_GnssRecordWithKnownQuality_KeepsItsSigma()
+        {
+            string file = Path.Combine(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName, "gnss.cas2");
+            CommonTime t0 = new CommonTime(new DateTime(2016, 1, 20, 10, 0, 0, DateTimeKind.Utc).Ticks);
+            Casius2XMLFile written = MakeFile();
+            written.DataSets[0].GNSSDataList[1] = new Casius2XMLFileGNSSRecord(t0, 34567, 51.33, -0.83, 45.6, 47.25, 2.5, new DateTime(2016, 1, 20, 10, 0, 1, DateTimeKind.Utc), GPSFixQuality.GPS);
+            written.CreateCasiusXMLFile();
+            written.Save(file);
+
+            Assert.AreEqual(2.5, Casius2XMLFile.Load(file).DataSets[0].GNSSDataList.Single(r => r.Latitude == 51.33).Sigma);
         }
     }
 }

@@ -73,5 +73,36 @@ namespace Tests
                     File.Delete(settingsFile);
             }
         }
+
+        [TestMethod]
+        public void Haggler_StartedAgainAfterStop_IsAssignedAgain()
+        {
+            string settingsFile = FolderHelper.GetPrivateFolderPath() + @"\Ixmebex\" + ProductSettings.InstallName + @"\Config\ApplicationSettings.xml";
+            byte[] savedSettings = File.Exists(settingsFile) ? File.ReadAllBytes(settingsFile) : null;
+            Random random = new Random();
+            ApplicationSerializer settings = ApplicationSerializer.Open(false);
+            settings.SaveSettingsData("DualRedundancy", "HagglerMulticastAddress", "239.255." + random.Next(256) + "." + random.Next(1, 255));
+            settings.SaveSettingsData("DualRedundancy", "HagglerMulticastOnLocalHost", "true");
+
+            Haggler haggler = new Haggler();
+            try
+            {
+                haggler.Start("only", "test", 1, 6000, 20000, 10);
+                WaitUntil(() => haggler.MyInstance.State == InstanceState.Assigned, "the instance was not assigned");
+                haggler.Stop();
+
+                haggler.Start("only", "test", 1, 6000, 20000, 10);
+                Assert.AreEqual(InstanceState.Unassigned, haggler.MyInstance.State);
+                WaitUntil(() => haggler.MyInstance.State == InstanceState.Assigned, "the instance was not assigned after a restart");
+            }
+            finally
+            {
+                haggler.Stop();
+                if (savedSettings != null)
+                    File.WriteAllBytes(settingsFile, savedSettings);
+                else if (File.Exists(settingsFile))
+                    File.Delete(settingsFile);
+            }
+        }
     }
 }

@@ -177,6 +177,45 @@ namespace Tests
         }
 
         [TestMethod]
+        public void Alarm_RaisedWithParentAndAssociation_ReachesNewAlarmSubscriber()
+        {
+            var alarmManager = new AlarmManager(new TimeProvider());
+            var component = new DataObjectUID();
+            alarmManager.Register(component, "Power monitor", AlarmXml);
+            var received = new List<IAlarm>();
+            var gotAlarm = new ManualResetEventSlim(false);
+            alarmManager.SubscribeToNewAlarmsUpdate((sender, args) =>
+            {
+                lock (received)
+                {
+                    received.AddRange(args.OfType<ReceivedAlarmsEventArgs>().SelectMany(e => e.Alarms));
+                }
+                gotAlarm.Set();
+            });
+
+            DataObjectUID alarmUID = alarmManager.RaiseAlarm(component, new PhysicalObjectUID(), new ReferenceFrameUID(), new AssociationUID(), null, null,
+                eSeverity.Default, 7, new List<string> { "B1", "B1" });
+
+            Assert.IsNotNull(alarmUID);
+            Assert.IsTrue(gotAlarm.Wait(5000), "new-alarm subscriber not called");
+            Assert.AreEqual(alarmUID, received.Single().ObsUID);
+        }
+
+        [TestMethod]
+        public void FireNeverAlarm_ForOneSource_IsNotRaisedFromThatSource()
+        {
+            var alarmManager = new AlarmManager(new TimeProvider());
+            var component = new DataObjectUID();
+            alarmManager.Register(component, "Power monitor", AlarmXml);
+            var source = new PhysicalObjectUID();
+            alarmManager.AddToFireNeverAlarmInfoList(7, source.Value);
+
+            Assert.IsNull(alarmManager.RaiseAlarm(component, source, null, null, eSeverity.Default, 7, new List<string> { "B1", "B1" }));
+            Assert.IsNotNull(alarmManager.RaiseAlarm(component, new PhysicalObjectUID(), null, null, eSeverity.Default, 7, new List<string> { "B2", "B2" }),
+                "another source still fires");
+        }
+
+        [TestMethod]
         public void HeadingObservation_InterpolatesBetweenTwoSamples_AcrossNorth()
         {
             long t0 = new DateTime(2024, 1, 2, 10, 0, 0).Ticks;
