@@ -53,6 +53,19 @@ namespace Ixmebex.IDAT
         }
 
         /// <summary>
+        /// Removes every legend item from the FlowLayoutPanel Legend and disposes it
+        /// </summary>
+        /// <param name="panel">Legend panel</param>
+        public static void ClearLegend(FlowLayoutPanel panel)
+        {
+            // Disposing a control removes it from its parent, so the panel empties as the loop runs.
+            while (panel.Controls.Count > 0)
+            {
+                panel.Controls[0].Dispose();
+            }
+        }
+
+        /// <summary>
         /// Sorts a FlowLayoutPanel Legend alphabetically
         /// </summary>
         /// <param name="panel">Legend panel</param>

@@ -63,13 +63,7 @@ namespace Ixmebex.DAT.TravelTimePlot
         {
             m_ViewPortDepth.RemoveAllChannels();
             m_DepthObservationsSubscribedTo.Clear();
-            Control[] legendItems = new Control[m_LegendFlowControl.Controls.Count];
-            m_LegendFlowControl.Controls.CopyTo(legendItems, 0);
-            m_LegendFlowControl.Controls.Clear();
-            foreach (Control legendItem in legendItems)
-            {
-                legendItem.Dispose();
-            }
+            DATHelpers.ClearLegend(m_LegendFlowControl);
             m_DepthPoints.Clear();
         }
 

@@ -90,11 +90,7 @@ namespace Ixmebex.DAT.TravelTimePlot
         {
             m_ViewPortGridPosition.RemoveAllChannels();
             m_GridPositionObservationsSubscribedTo.Clear();
-            while (m_LegendFlowControl.Controls.Count > 0)
-            {
-                m_LegendFlowControl.Controls[0].Dispose();
-            }
-            m_LegendFlowControl.Controls.Clear();
+            DATHelpers.ClearLegend(m_LegendFlowControl);
 
             m_GridPositionPoints.Clear();
         }

@@ -69,11 +69,7 @@ namespace Ixmebex.DAT.TravelTimePlot
         {
             m_ViewPortJxJy.RemoveAllChannels();
             m_JxJyObservationsSubscribedTo.Clear();
-            while (m_LegendFlowControl.Controls.Count > 0)
-            {
-                m_LegendFlowControl.Controls[0].Dispose();
-            }
-            m_LegendFlowControl.Controls.Clear();
+            DATHelpers.ClearLegend(m_LegendFlowControl);
             m_JxJyPoints.Clear();
         }
 

@@ -127,11 +127,7 @@ namespace Ixmebex.DAT.TravelTimePlot
             // Clearing the subscription list and the legend together means the next observation
             // from any unit is treated as new, so its legend item and channels are built again
             // from scratch.
-            while (m_LegendFlowControl.Controls.Count > 0)
-            {
-                m_LegendFlowControl.Controls[0].Dispose();
-            }
-            m_LegendFlowControl.Controls.Clear();
+            DATHelpers.ClearLegend(m_LegendFlowControl);
 
             // ... and all the data.
             m_AltitudePoints.Clear();

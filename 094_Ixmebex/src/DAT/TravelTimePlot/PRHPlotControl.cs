@@ -163,11 +163,7 @@ namespace Ixmebex.DAT.TravelTimePlot
             m_ViewPortPitch.RemoveAllChannels();
             m_ViewPortRoll.RemoveAllChannels();
             m_PRHObservationsSubscribedTo.Clear();
-            while (m_LegendFlowControl.Controls.Count > 0)
-            {
-                m_LegendFlowControl.Controls[0].Dispose();
-            }
-            m_LegendFlowControl.Controls.Clear();
+            DATHelpers.ClearLegend(m_LegendFlowControl);
 
             m_Heading.Clear();
             m_Pitch.Clear();

@@ -71,11 +71,7 @@ namespace Ixmebex.DAT.TravelTimePlot
 			m_ViewPortQBSum.RemoveAllChannels();
 			
 			m_QBSumObservationsSubscribedTo			.Clear();
-			while (m_LegendFlowControl.Controls.Count > 0)
-			{
-				m_LegendFlowControl.Controls[0].Dispose();
-			}
-			m_LegendFlowControl						.Controls.Clear();
+			DATHelpers.ClearLegend(m_LegendFlowControl);
 			m_QBSumPoints							.Clear();
 		}
 

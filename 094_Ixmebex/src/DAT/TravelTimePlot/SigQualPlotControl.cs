@@ -61,11 +61,7 @@ namespace Ixmebex.DAT.TravelTimePlot
 			m_SLObservationsSubscribedTo.Clear();
 			m_XCObservationsSubscribedTo.Clear();
 
-			while(m_LegendFlowControl.Controls.Count > 0)
-			{
-				m_LegendFlowControl.Controls[0].Dispose();
-			}
-			m_LegendFlowControl.Controls.Clear();
+			DATHelpers.ClearLegend(m_LegendFlowControl);
 
 			// The buffers are cleared too, so the next PublishPoints does not push old points into
 			// the new channels.

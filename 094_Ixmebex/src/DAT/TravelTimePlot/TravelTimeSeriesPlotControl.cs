@@ -223,11 +223,7 @@ namespace Ixmebex.DAT.TravelTimePlot
             m_TravelTimeObservationsSubscribedTo.Clear();
             m_JxJyObservationsSubscribedTo.Clear();
 
-            while (m_LegendFlowControl.Controls.Count > 0)
-            {
-                m_LegendFlowControl.Controls[0].Dispose();
-            }
-            m_LegendFlowControl.Controls.Clear();
+            DATHelpers.ClearLegend(m_LegendFlowControl);
 
             m_JxPoints.Clear();
             m_JyPoints.Clear();

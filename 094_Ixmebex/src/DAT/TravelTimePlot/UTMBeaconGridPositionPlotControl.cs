@@ -199,12 +199,7 @@ namespace Ixmebex.DAT.TravelTimePlot
             this.m_ViewPortUTMDepthGridPosition.RemoveAllChannels();
             this.m_ViewPortQCGridPosition.RemoveAllChannels();
             this.m_GridPositionObservationsSubscribedTo.Clear();
-            var legendItems = this.m_LegendFlowControl.Controls.Cast<Control>().ToList();
-            this.m_LegendFlowControl.Controls.Clear();
-            foreach (var legendItem in legendItems)
-            {
-                legendItem.Dispose();
-            }
+            DATHelpers.ClearLegend(this.m_LegendFlowControl);
             this.m_DepthGridPositionPoints.Clear();
             this.m_EastingGridPositionPoints.Clear();
             this.m_NorthingGridPositionPoints.Clear();
