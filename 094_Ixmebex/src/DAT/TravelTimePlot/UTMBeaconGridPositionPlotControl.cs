@@ -85,10 +85,6 @@ namespace Ixmebex.DAT.TravelTimePlot
         /// </summary>
         private Dictionary<string, List<GraphingChannelItemWithDateTime>> m_HorizSDPoints = new Dictionary<string, List<GraphingChannelItemWithDateTime>>();
         private Dictionary<string, List<GraphingChannelItemWithDateTime>> m_VertSDPoints = new Dictionary<string, List<GraphingChannelItemWithDateTime>>();
-        /// <summary>
-        /// Number of points of each staged list already handed to its channel by PublishPoints.
-        /// </summary>
-        private readonly Dictionary<List<GraphingChannelItemWithDateTime>, int> m_PublishedCounts = new Dictionary<List<GraphingChannelItemWithDateTime>, int>();
 
         public UTMBeaconGridPositionPlotControl()
         {
@@ -205,7 +201,6 @@ namespace Ixmebex.DAT.TravelTimePlot
             this.m_NorthingGridPositionPoints.Clear();
             this.m_HorizSDPoints.Clear();
             this.m_VertSDPoints.Clear();
-            this.m_PublishedCounts.Clear();
         }
 
 		/// <summary>
@@ -557,8 +552,9 @@ namespace Ixmebex.DAT.TravelTimePlot
                 return;
             }
 
-			// The not yet published part of each staged list is appended to the channel of the same name and re-sorted, since
-			// points were staged in arrival order.
+			// Each channel is emptied and refilled from the staged list of the same name, which export
+			// still reads, so a repeated call adds no duplicates; it is then re-sorted, since points
+			// were staged in arrival order.
 			foreach (var key in m_EastingGridPositionPoints.Keys)
 			{
 				var chan = this.m_ViewPortUTMEastingGridPosition.GetChannel(key);
@@ -568,7 +564,8 @@ namespace Ixmebex.DAT.TravelTimePlot
 					// the zoom still run.
 					continue;
 				}
-				chan.AddRange(TakeUnpublished(m_EastingGridPositionPoints[key]));
+				chan.Clear();
+				chan.AddRange(m_EastingGridPositionPoints[key]);
                 chan.Sort();
 			}
             foreach (var key in m_NorthingGridPositionPoints.Keys)
@@ -578,7 +575,8 @@ namespace Ixmebex.DAT.TravelTimePlot
                 {
                     continue;
                 }
-                chan.AddRange(TakeUnpublished(m_NorthingGridPositionPoints[key]));
+                chan.Clear();
+                chan.AddRange(m_NorthingGridPositionPoints[key]);
                 chan.Sort();
             }
             foreach (var key in m_DepthGridPositionPoints.Keys)
@@ -588,7 +586,8 @@ namespace Ixmebex.DAT.TravelTimePlot
                 {
                     continue;
                 }
-                chan.AddRange(TakeUnpublished(m_DepthGridPositionPoints[key]));
+                chan.Clear();
+                chan.AddRange(m_DepthGridPositionPoints[key]);
                 chan.Sort();
             }
             foreach (var key in m_HorizSDPoints.Keys)
@@ -598,7 +597,8 @@ namespace Ixmebex.DAT.TravelTimePlot
                 {
                     continue;
                 }
-                chan.AddRange(TakeUnpublished(m_HorizSDPoints[key]));
+                chan.Clear();
+                chan.AddRange(m_HorizSDPoints[key]);
                 chan.Sort();
             }
             foreach (var key in m_VertSDPoints.Keys)
@@ -608,7 +608,8 @@ namespace Ixmebex.DAT.TravelTimePlot
                 {
                     continue;
                 }
-                chan.AddRange(TakeUnpublished(m_VertSDPoints[key]));
+                chan.Clear();
+                chan.AddRange(m_VertSDPoints[key]);
                 chan.Sort();
             }
             DATHelpers.SortLegend(m_LegendFlowControl);
@@ -618,17 +619,6 @@ namespace Ixmebex.DAT.TravelTimePlot
             this.m_ViewPortUTMNorthingGridPosition.ZoomToFit(true, true);
             this.m_ViewPortUTMDepthGridPosition.ZoomToFit(true, true);
             this.m_ViewPortQCGridPosition.ZoomToFit(true, true);
-        }
-
-        /// <summary>
-        /// Returns the points of a staged list not yet handed to its channel, and marks them as published.
-        /// </summary>
-        private List<GraphingChannelItemWithDateTime> TakeUnpublished(List<GraphingChannelItemWithDateTime> points)
-        {
-            int published;
-            m_PublishedCounts.TryGetValue(points, out published);
-            m_PublishedCounts[points] = points.Count;
-            return points.GetRange(published, points.Count - published);
         }
 
         /// <summary>
