@@ -104,7 +104,6 @@ namespace Ixmebex.NSH
                 // from the name. The condition matches the one above, so only ports that own
                 // connections take a slot reference.
                 UpdateSlotPowerDictionary(true);
-                m_bHoldsSlotReference = true;
             }
         }
         #endregion
@@ -251,11 +250,7 @@ namespace Ixmebex.NSH
                     bConnected = true;
                 }
 
-                if (!m_bHoldsSlotReference)
-                {
-                    UpdateSlotPowerDictionary(true);
-                    m_bHoldsSlotReference = true;
-                }
+                UpdateSlotPowerDictionary(true);
             }
             catch ( Exception exception )
             {
@@ -292,11 +287,7 @@ namespace Ixmebex.NSH
         /// </summary>
         public Boolean Close()
         {
-            if (m_bHoldsSlotReference)
-            {
-                UpdateSlotPowerDictionary(false);
-                m_bHoldsSlotReference = false;
-            }
+            UpdateSlotPowerDictionary(false);
             if ( m_bIsESH )
             {
                 if ( m_NCUDataPortUDP != null )
@@ -384,10 +375,17 @@ namespace Ixmebex.NSH
         /// <summary>
         /// Adding a reference creates the entry at 1 and raises it by one at a time, up to at most
         /// 2. Removing lowers an existing entry with no lower bound, and does nothing for a slot
-        /// with no entry.
+        /// with no entry. Each port holds at most one reference, so adding while it holds one, or
+        /// removing while it holds none, does nothing.
         /// </summary>
         private void UpdateSlotPowerDictionary(Boolean bAddReference)
         {
+            if (bAddReference == m_bHoldsSlotReference)
+            {
+                return;
+            }
+            m_bHoldsSlotReference = bAddReference;
+
             int nSlotNumber = 0;
             if (m_SlotParser.IsMatch(m_sNCUPortName) && int.TryParse(m_SlotParser.Match(m_sNCUPortName).Groups["SlotNumber"].Value, out nSlotNumber))
             {
@@ -1081,11 +1079,7 @@ namespace Ixmebex.NSH
 
             m_NCUControlPort.Reconnect();
 
-            if (!m_bHoldsSlotReference)
-            {
-                UpdateSlotPowerDictionary(true);
-                m_bHoldsSlotReference = true;
-            }
+            UpdateSlotPowerDictionary(true);
         }
 
         public void SetHandshaking(Handshake eHandShake)
