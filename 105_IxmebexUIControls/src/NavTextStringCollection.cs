@@ -72,7 +72,7 @@ namespace Ixmebex.UIControls
 		/// </summary>
 		protected override void OnRemoveComplete(int index, object value)
 		{
-			(value as NavTextString).Parent = m_Parent;
+			(value as NavTextString).Parent = null;
 			base.OnRemoveComplete(index, value);
 			m_Parent.StringRemoved(value as NavTextString);
 		}
