@@ -148,6 +148,11 @@ namespace Ixmebex.UI
                     if (oSelectedRefFrame != null)
                     {
                         IDevice oDevice = m_DeviceProvider.GetDevice(oSelectedRefFrame.GetUID() as DeviceUID);
+                        // A SWorD's Transceiver is one level up...
+                        if (oDevice != null && oDevice.DeviceType == typeof(Everyone.Ixmebex.Devices.Scout_GDT))
+                        {
+                            oDevice = m_DeviceProvider.GetDevice(oSelectedRefFrame.GetParentUID() as DeviceUID);
+                        }
                         if (oDevice != null)
                         {
                             // The as cast yields null when the device does not implement
@@ -287,6 +292,10 @@ namespace Ixmebex.UI
             catch (Exception ex)
             {
                 WindowsEvent.Log(ex);
+
+                MessageForm.ShowDialog(ex.Message, MessageBoxButtons.OK, false, FormStartPosition.CenterScreen);
+
+                Reset();
             }
         }
 
@@ -421,6 +430,7 @@ namespace Ixmebex.UI
                                         sbStart.Enabled = true;
                                         sbCalculate.Enabled = true;
                                         m_PrintButton.Enabled = true;
+                                        m_TransceiversCombo.Enabled = true;
                                     }
                                     break;
 
