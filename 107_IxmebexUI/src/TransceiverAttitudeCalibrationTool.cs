@@ -278,11 +278,13 @@ namespace Ixmebex.UI
 
                             var pitchRoll = (IPitchRollObs)deviceObservation;
 
+                            var nDataSet = (int)m_eDataSet;
+
                             // The set is chosen per reading, so a switch to the second set takes
                             // effect from the next reading.
-                            m_CalibrationDataSets[(int)m_eDataSet].IntegrateRollValue(pitchRoll.Roll, 0);
+                            m_CalibrationDataSets[nDataSet].IntegrateRollValue(pitchRoll.Roll, 0);
 
-                            m_CalibrationDataSets[(int)m_eDataSet].IntegratePitchValue(pitchRoll.Pitch, 0);
+                            m_CalibrationDataSets[nDataSet].IntegratePitchValue(pitchRoll.Pitch, 0);
 
                             BroadcastCalibrationData();
                         }
@@ -292,18 +294,21 @@ namespace Ixmebex.UI
         }
 
         /// <summary>
-        /// Sleeps a second and then raises the tick. The flag is checked only between iterations,
-        /// so a tick whose sleep began before the flag was cleared is still raised.
+        /// Sleeps a second and then raises the tick. The flag and the instance's current thread are
+        /// checked again after the sleep, so a cleared flag or a replaced thread raises no tick.
         /// </summary>
         private void HighPriorityThreadTimer()
         {
-            while (m_TimerActive)
+            while (m_TimerActive && m_Thread == Thread.CurrentThread)
             {
                 try
                 {
                     Thread.Sleep(1000);
 
-                    HighPriorityTimerEvent?.Invoke(null, EventArgs.Empty);
+                    if (m_TimerActive && m_Thread == Thread.CurrentThread)
+                    {
+                        HighPriorityTimerEvent?.Invoke(null, EventArgs.Empty);
+                    }
                 }
                 catch (Exception exception)
 				{
