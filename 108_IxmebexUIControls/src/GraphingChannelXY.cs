@@ -231,8 +231,7 @@ namespace Ixmebex.UIControls
 
 		/// <summary>
 		/// Rebuilds each point with X and Y exchanged, so (2, 5) becomes (5, 2), and keeps UID,
-		/// Name and Status. Because the short constructor is used, Time goes back to
-		/// DateTime.MinValue and Highlighed, ItemState and Visible go back to their defaults. The
+		/// Name, Status, Time, Highlighed, ItemState and Visible. The
 		/// list is then replaced, which leaves earlier point objects detached from the channel.
 		/// </summary>
 		public void SwapXYs()
@@ -241,7 +240,10 @@ namespace Ixmebex.UIControls
 
       foreach (GraphingChannelItemXY xy in m_Data)
       {
-        GraphingChannelItemXY graphChannelItemXY = new GraphingChannelItemXY(xy.UID, xy.Name, xy.Y, xy.X, xy.Status);
+        GraphingChannelItemXY graphChannelItemXY = new GraphingChannelItemXY(xy.UID, xy.Name, xy.Time, xy.Y, xy.X, xy.Status);
+        graphChannelItemXY.Highlighed = xy.Highlighed;
+        graphChannelItemXY.ItemState = xy.ItemState;
+        graphChannelItemXY.Visible = xy.Visible;
         tempList.Add(graphChannelItemXY);
       }
 
