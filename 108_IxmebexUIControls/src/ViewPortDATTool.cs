@@ -414,7 +414,8 @@ namespace Ixmebex.UIControls
             Scale_Base10Legend yScale = null;
             // A scale counts as shared when a later channel holds the very same object as the
             // first channel, compared by reference, so two scales with equal settings are not
-            // shared. Once a flag is true, every channel's extent feeds the combined range.
+            // shared. Once a flag is true, every channel's value extent, and the time extent of
+            // each channel holding the shared time scale, feeds the combined range.
             bool bXScaleShared = false;
             bool bYScaleShared = false;
             foreach (GraphingChannelDATTool ch in m_Channels)
@@ -501,7 +502,7 @@ namespace Ixmebex.UIControls
 
                 // A channel with no items adds its preferred window instead of data, so an empty
                 // channel still widens a shared scale.
-                if (bXScaleShared == true)
+                if (bXScaleShared == true && ch.XScale == xScale)
                 {
                     if (bXInUse == true)
                     {
@@ -1006,6 +1007,8 @@ namespace Ixmebex.UIControls
         /// </summary>
         public void PlotToolTipPoints()
         {
+            m_ZoomData = new List<PointF>();
+            m_ObsUID = new List<string>();
             foreach (GraphingChannelDATTool gg in m_Channels)
             {
                 Rectangle rect = PlotRectangle;
@@ -1038,9 +1041,8 @@ namespace Ixmebex.UIControls
                             channelObsUID.Add(gg[i].ObsUID.ToString());
 
 
-                        // When a mouse release or RemoveChannel has nulled the shared lists, they
-                        // are replaced by this channel's own lists; otherwise the point is
-                        // appended to the existing ones.
+                        // The shared lists are rebuilt at the start of each call, so the point is
+                        // appended to them once.
                         if (ZoomData == null)
                         {
                             m_ZoomData = channelZoomData;
@@ -1364,6 +1366,7 @@ namespace Ixmebex.UIControls
                 if (m_bZoomRectDrag == true)
                 {
                     Rectangle rcZoom = Normalize(m_DragRect);
+                    Rectangle rcDrag = rcZoom;
                     // A box 3 pixels or smaller in either direction counts as a click and leaves
                     // every scale as it was, though the view-changed event still fires.
                     if (rcZoom.Width > 3 && rcZoom.Height > 3)
@@ -1382,14 +1385,14 @@ namespace Ixmebex.UIControls
 
 
                             // Convert flip Y Points and convert to world points
-                            int nY2 = ConvertYPixelForDisplay(ch.YScale, rcZoom.Top);
-                            int nY1 = ConvertYPixelForDisplay(ch.YScale, rcZoom.Bottom);
+                            int nY2 = ConvertYPixelForDisplay(ch.YScale, rcDrag.Top);
+                            int nY1 = ConvertYPixelForDisplay(ch.YScale, rcDrag.Bottom);
 
                             // Edges are mirrored for reversed scales so the box maps back to the
                             // data it covered on screen; mirroring the same pixel twice returns
                             // the original pixel.
-                            int nX1 = ConvertXPixelForDisplay(ch.XScale, rcZoom.Left);
-                            int nX2 = ConvertXPixelForDisplay(ch.XScale, rcZoom.Right);
+                            int nX1 = ConvertXPixelForDisplay(ch.XScale, rcDrag.Left);
+                            int nX2 = ConvertXPixelForDisplay(ch.XScale, rcDrag.Right);
 
                             rcZoom = new Rectangle(nX1, nY2, nX2 - nX1, nY1 - nY2);
 
@@ -1854,6 +1857,21 @@ namespace Ixmebex.UIControls
                                 pt[5] = new PointF(bar.Right - tri, bar.Bottom);
                                 pt[6] = new PointF(bar.Right - tri, bar.Bottom + tri / 2.0f);
                             }
+                            else if (anchor == AnchorStyles.Top || anchor == AnchorStyles.Bottom)
+                            {
+                                float xMid = (bar.Left + bar.Right) / 2.0f;
+                                float triV = Math.Min(2.0f * nArrowFeatherSize, bar.Height);
+                                float tip = (anchor == AnchorStyles.Top) ? bar.Top : bar.Bottom;
+                                float tail = (anchor == AnchorStyles.Top) ? bar.Bottom : bar.Top;
+                                float neck = (anchor == AnchorStyles.Top) ? bar.Top + triV : bar.Bottom - triV;
+                                pt[0] = new PointF(xMid, tip);
+                                pt[1] = new PointF(bar.Left - triV / 2.0f, neck);
+                                pt[2] = new PointF(bar.Left, neck);
+                                pt[3] = new PointF(bar.Left, tail);
+                                pt[4] = new PointF(bar.Right, tail);
+                                pt[5] = new PointF(bar.Right, neck);
+                                pt[6] = new PointF(bar.Right + triV / 2.0f, neck);
+                            }
 
                             graphics.FillPolygon(b, pt);
 
@@ -1972,7 +1990,8 @@ namespace Ixmebex.UIControls
                         PointF pt = pts[i];
                         float x = pt.X + gch.MarkerSize;
                         float y = pt.Y - sz.Height / 2;
-                        StringFormat stringFormat = new StringFormat();
+                        using (StringFormat stringFormat = new StringFormat())
+                        {
 
                         if (this.m_VerticalText)
                         {
@@ -1981,6 +2000,7 @@ namespace Ixmebex.UIControls
 
 
                         graphics.DrawString(labels[i], m_BeaconNameFont, b, new PointF(x, y), stringFormat);
+                        }
                     }
                 }
             }
