@@ -1349,6 +1349,7 @@ namespace Ixmebex.UIControls
                             // to the data under the box. rcDragLeft and rcDragRight hold the
                             // mirrored top and bottom, while rcDragTop and rcDragBottom hold the
                             // mirrored left and right.
+                            rcDrag = Normalize(m_DragRect);
                             int rcDragLeft = this.ConvertYPixelForDisplay(gc.YScale, rcDrag.Top);
                             int rcDragRight = ConvertYPixelForDisplay(gc.YScale, rcDrag.Bottom);
                             int rcDragTop = ConvertXPixelForDisplay(gc.XScale, rcDrag.Left);
@@ -1854,6 +1855,24 @@ namespace Ixmebex.UIControls
                                     driftpoints[4] = new PointF(barRect.Left, barRect.Bottom);
                                     driftpoints[5] = new PointF(barRect.Right - arrowWidth, barRect.Bottom);
                                     driftpoints[6] = new PointF(barRect.Right - arrowWidth, barRect.Bottom + arrowWidth / 2.0f);
+                                    break;
+                                case AnchorStyles.Top:
+                                    driftpoints[0] = new PointF(pt1Xpixels, barRect.Top);
+                                    driftpoints[1] = new PointF(barRect.Left - arrowWidth / 2.0f, barRect.Top + arrowWidth);
+                                    driftpoints[2] = new PointF(barRect.Left, barRect.Top + arrowWidth);
+                                    driftpoints[3] = new PointF(barRect.Left, barRect.Bottom);
+                                    driftpoints[4] = new PointF(barRect.Right, barRect.Bottom);
+                                    driftpoints[5] = new PointF(barRect.Right, barRect.Top + arrowWidth);
+                                    driftpoints[6] = new PointF(barRect.Right + arrowWidth / 2.0f, barRect.Top + arrowWidth);
+                                    break;
+                                case AnchorStyles.Bottom:
+                                    driftpoints[0] = new PointF(pt1Xpixels, barRect.Bottom);
+                                    driftpoints[1] = new PointF(barRect.Left - arrowWidth / 2.0f, barRect.Bottom - arrowWidth);
+                                    driftpoints[2] = new PointF(barRect.Left, barRect.Bottom - arrowWidth);
+                                    driftpoints[3] = new PointF(barRect.Left, barRect.Top);
+                                    driftpoints[4] = new PointF(barRect.Right, barRect.Top);
+                                    driftpoints[5] = new PointF(barRect.Right, barRect.Bottom - arrowWidth);
+                                    driftpoints[6] = new PointF(barRect.Right + arrowWidth / 2.0f, barRect.Bottom - arrowWidth);
                                     break;
                             }                                
                             graphics.FillPolygon(brush, driftpoints);
