@@ -20,7 +20,7 @@ namespace Ixmebex.UIControls
 {
     /// <summary>
     /// Channel order in m_Channels matters: it is the drawing order, hit tests stop at the first
-    /// channel that matches, and the shared-scale branch of ZoomToFit writes through m_Channels[0].
+    /// channel that matches, and the shared-scale branch of ZoomToFit reads preferred units from m_Channels[0].
     /// </summary>
     public class ViewPortXY : System.Windows.Forms.UserControl
     {
@@ -452,7 +452,7 @@ namespace Ixmebex.UIControls
         /// <summary>
         /// Refits scales to the visible samples of visible channels. If a later visible channel
         /// shares the first visible channel's scale object, the extents are merged and written
-        /// through m_Channels[0]; otherwise each channel's own scale gets its own padded extent. A
+        /// to that shared scale; otherwise each channel's own scale gets its own padded extent. A
         /// false flag for an axis resets that axis to the channel's preferred start and span
         /// instead. Any exception is swallowed, which skips ViewChangedEvent, but the control is
         /// still invalidated.
@@ -731,8 +731,7 @@ namespace Ixmebex.UIControls
                 }
 
                 // Same minimum-span widening and 2% padding as the per-channel path, then written
-                // to m_Channels[0].XScale; the shared scale is updated here only if the first
-                // listed channel holds it.
+                // to the shared X scale.
                 if (useCommonX == true)
                 {
                     double newSpan = commonEndXUnits - commonStartXUnits;
@@ -751,17 +750,17 @@ namespace Ixmebex.UIControls
                     newSpan = commonEndXUnits - commonStartXUnits;
                     if (bDoitForX == true)
                     {
-                        m_Channels[0].XScale.StartUnits = commonStartXUnits;
-                        m_Channels[0].XScale.SpanUnits = newSpan;
+                        commonScaleForAllXs.StartUnits = commonStartXUnits;
+                        commonScaleForAllXs.SpanUnits = newSpan;
                     }
                     else
                     {
-                        m_Channels[0].XScale.StartUnits = m_Channels[0].PreferredXStartUnits;
-                        m_Channels[0].XScale.SpanUnits = m_Channels[0].PreferredXSpanUnits;
+                        commonScaleForAllXs.StartUnits = m_Channels[0].PreferredXStartUnits;
+                        commonScaleForAllXs.SpanUnits = m_Channels[0].PreferredXSpanUnits;
                     }
                 }
 
-                // Y counterpart of the shared-scale write, also through m_Channels[0].
+                // Y counterpart of the shared-scale write, to the shared Y scale.
                 if (useCommonY == true)
                 {
                     double newSpan = commonEndYUnits - commonStartYUnits;
@@ -781,13 +780,13 @@ namespace Ixmebex.UIControls
 
                     if (bDoitForY == true)
                     {
-                        m_Channels[0].YScale.StartUnits = commonStartYUnits;
-                        m_Channels[0].YScale.SpanUnits = newSpan;
+                        commonScaleForAllYs.StartUnits = commonStartYUnits;
+                        commonScaleForAllYs.SpanUnits = newSpan;
                     }
                     else
                     {
-                        m_Channels[0].YScale.StartUnits = m_Channels[0].PreferredYStartUnits;
-                        m_Channels[0].YScale.SpanUnits = m_Channels[0].PreferredYSpanUnits;
+                        commonScaleForAllYs.StartUnits = m_Channels[0].PreferredYStartUnits;
+                        commonScaleForAllYs.SpanUnits = m_Channels[0].PreferredYSpanUnits;
                     }
                 }
 
@@ -1045,7 +1044,7 @@ namespace Ixmebex.UIControls
             double pixelsPerXUnit = (double)plotRect.Width / (double)gch.XScale.SpanUnits;
             double pixelsPerYUnit = (double)plotRect.Height / (double)gch.YScale.SpanUnits;
 
-            for (int i = gch.Count - 1; i > 0; --i)
+            for (int i = gch.Count - 1; i >= 0; --i)
             {
                 if (gch[i].Visible)
                 {
@@ -1340,12 +1339,13 @@ namespace Ixmebex.UIControls
                             // back to unmirrored offsets; the mirror is its own inverse and is the
                             // same call used for drawing.
                             int miny, maxy, minx, maxx;
+                            Rectangle dragRc = this.Normalize(m_DragRect);
 
                             //convert to y scale values
-                            miny = this.ConvertYPixelForDisplay(ch.YScale, tmpRc.Top);
-                            maxy = this.ConvertYPixelForDisplay(ch.YScale, tmpRc.Bottom);
-                            minx = this.ConvertXPixelForDisplay(ch.XScale, tmpRc.Left);
-                            maxx = this.ConvertXPixelForDisplay(ch.XScale, tmpRc.Right);
+                            miny = this.ConvertYPixelForDisplay(ch.YScale, dragRc.Top);
+                            maxy = this.ConvertYPixelForDisplay(ch.YScale, dragRc.Bottom);
+                            minx = this.ConvertXPixelForDisplay(ch.XScale, dragRc.Left);
+                            maxx = this.ConvertXPixelForDisplay(ch.XScale, dragRc.Right);
 
                             // Mirroring can swap edges, so the box is rebuilt and normalized, then
                             // shifted to be relative to the plot origin.
@@ -1841,6 +1841,8 @@ namespace Ixmebex.UIControls
                                 // Labels go 3 pixels right of the rectangle's right edge and 1
                                 // pixel above its top, in the beacon font.
                                 RectangleF r = stackOfRects[i];
+                                if (!gch[i].Visible || double.IsNaN(gch[i].X) || double.IsNaN(gch[i].Y))
+                                    continue;
                                 float x = r.Right + 3;
                                 float y = r.Top - 1;
                                 try
@@ -1926,7 +1928,7 @@ namespace Ixmebex.UIControls
                             catch { }
                         }
                         // Unlike the bar branch, a label brush is created for each sample.
-                        if (gch.LabelsVisible == true)
+                        if (gch.LabelsVisible == true && gch[i].Visible && !double.IsNaN(gch[i].X) && !double.IsNaN(gch[i].Y))
                         {
                             using (SolidBrush txtBrush = new SolidBrush(gch.LabelColor))
                             {
@@ -2215,9 +2217,8 @@ namespace Ixmebex.UIControls
                     {
                         foreach (PointF p2 in linesAndMarkers)
                         {
-                            // The circle's bounding box starts at the point and is r wide and
-                            // high, so it lies below and to the right of the point.
-                            try { graphics.DrawEllipse(p, p2.X, p2.Y, r, r); }
+                            // The circle's bounding box is 2r wide and high, centred on the point.
+                            try { graphics.DrawEllipse(p, p2.X - r, p2.Y - r, 2 * r, 2 * r); }
                             catch { }
                         }
                     }
@@ -2398,13 +2399,17 @@ namespace Ixmebex.UIControls
         
 
 /// <summary>
-/// Disposes the designer container, which owns the context menu, then the base control.
+/// Disposes the designer container, which owns the context menu, and the label font, then the base control.
 /// </summary>
 protected override void Dispose(bool disposing)
 {
 if (disposing && (components != null))
 {
 components.Dispose();
+}
+if (disposing)
+{
+m_BeaconNameFont.Dispose();
 }
 base.Dispose(disposing);
 }
