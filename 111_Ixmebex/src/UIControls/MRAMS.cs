@@ -836,8 +836,8 @@ namespace Ixmebex.UIControls
         /// Runs once per second from the timer and at the start of each UpdateContols. It decides
         /// which of three states the bottom bar shows, in this order: monitoring disabled, a
         /// configuration error, or the data age of each beacon. It also sets the BopNoData and
-        /// LFJNoData flags and the Get button's Enabled state. Any exception is swallowed, and
-        /// finally always restarts the timer.
+        /// LFJNoData flags and the Get button's Enabled state. Any exception after Subscribe is
+        /// logged and not rethrown, and finally always restarts the timer.
         /// </summary>
         private void CheckBOPLFJUpdateStatus()
         {
@@ -1049,8 +1049,10 @@ namespace Ixmebex.UIControls
                 // state.
                 m_GetButton.Enabled = bEnableGetButton && (m_bGetButtonDisabledByTimer == false);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                if (m_ReferenceFrameManager != null)
+                    WindowsEvent.Log(ex);
             }
             finally
             {
