@@ -856,10 +856,7 @@ namespace Ixmebex.UIControls
                         {
                             if (pro.PitchRollValid == true)
                             {
-                                // Stop followed by Start resets the 25 s countdown, giving the
-                                // other beacon a fresh full period to reply.
-                                m_CalibrationTimeoutTimer.Stop();
-                                m_CalibrationTimeoutTimer.Start();
+                                // The timer is restarted on the UI thread by the update.
                                 UpdateBOPPitchRollBox(pro.Pitch, pro.Roll);
                             }
                             else
@@ -901,8 +898,6 @@ namespace Ixmebex.UIControls
                         {
                             if (pro.PitchRollValid == true)
                             {
-                                m_CalibrationTimeoutTimer.Stop();
-                                m_CalibrationTimeoutTimer.Start();
                                 UpdateLFJPitchRollBox(pro.Pitch, pro.Roll);
                             }
                             else
@@ -964,6 +959,17 @@ namespace Ixmebex.UIControls
             }
             else
             {
+                // A reading that arrives after the wait has ended is not applied.
+                if (m_CancelCalibrationForm == null)
+                {
+                    return;
+                }
+
+                // Stop followed by Start resets the 25 s countdown, giving the
+                // other beacon a fresh full period to reply.
+                m_CalibrationTimeoutTimer.Stop();
+                m_CalibrationTimeoutTimer.Start();
+
                 m_BOP_PitchRollBox.Pitch = pitch;
                 m_BOP_PitchRollBox.Roll = roll;
                 m_BOP_PitchRollBox.UserModified = true;
@@ -988,6 +994,14 @@ namespace Ixmebex.UIControls
             }
             else
             {
+                if (m_CancelCalibrationForm == null)
+                {
+                    return;
+                }
+
+                m_CalibrationTimeoutTimer.Stop();
+                m_CalibrationTimeoutTimer.Start();
+
                 m_LFJ_PitchRollBox.Pitch = pitch;
                 m_LFJ_PitchRollBox.Roll = roll;
                 m_LFJ_PitchRollBox.UserModified = true;
@@ -1049,9 +1063,11 @@ namespace Ixmebex.UIControls
 
                 if (m_CancelCalibrationForm != null)
                 {
-                    // Closing the window raises its FormClosed handler, which clears the reply
-                    // flags before the field is set to null below.
-                    m_CancelCalibrationForm.Close();
+                    // The field is cleared before closing, so the window's FormClosed handler
+                    // only clears the reply flags.
+                    CancelCalibrationForm cancelForm = m_CancelCalibrationForm;
+                    m_CancelCalibrationForm = null;
+                    cancelForm.Close();
                 }
 
                 //restore LFJ monitoring to its original state
@@ -1069,6 +1085,12 @@ namespace Ixmebex.UIControls
         /// </summary>
         private void m_CancelCalibrationForm_FormClosed(object sender, FormClosedEventArgs e)
         {
+            if (m_CancelCalibrationForm != null)
+            {
+                // Closed by the operator: end the calibration wait.
+                m_CancelCalibrationForm = null;
+                CloseTimeoutDialog();
+            }
             m_bReceivedBOPReply = false;
             m_bReceivedLFJReply = false;
         }
@@ -1143,6 +1165,15 @@ namespace Ixmebex.UIControls
         /// </summary>
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                m_CalibrationTimeoutTimer.Elapsed -= m_CalibrationTimeoutTimer_Elapsed;
+                m_CalibrationTimeoutTimer.Stop();
+                if (m_CancelCalibrationForm != null)
+                {
+                    m_CancelCalibrationForm.Close();
+                }
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
