@@ -391,7 +391,7 @@ namespace Ixmebex.BeaconSetup
                 dValue = DisplayUnits.ConvertInternalToDisplayValue(UnitType.DU_DISTANCE, UnitValue.DU_U_S__FEET, dValue);
             }
 
-            m_dCurrentOperatingRangeMetres = dValue;
+            m_dCurrentOperatingRangeMetres = Convert.ToDouble(args.ControlValue);
 
             m_OperatingDepthSelector.Position = dValue;
 
