@@ -173,9 +173,9 @@ namespace Ixmebex.WpfControls
         }
 
         /// <summary>
-        /// This also hides the base property, so the highlight follows selection only when set
-        /// through this type. A selected item gets the focused colour if it already has focus, and
-        /// the unfocused selection colour otherwise.
+        /// This also hides the base property; a selection set through this type is painted here,
+        /// while focus and OnUnselected paint the changes the base makes. A selected item gets the
+        /// focused colour if it already has focus, and the unfocused selection colour otherwise.
         /// </summary>
         public bool IsSelected
         {
@@ -209,11 +209,13 @@ namespace Ixmebex.WpfControls
         #endregion FileTreeViewItem properties
 
         /// <summary>
-        /// Repaints the header for the focused state, then raises GotMouseFocusEvent with FullPath
-        /// before the base handler runs.
+        /// Lets the base handler select the item, then repaints the header for the focused state and
+        /// raises GotMouseFocusEvent with FullPath.
         /// </summary>
         protected override void OnGotFocus(RoutedEventArgs e)
         {
+            base.OnGotFocus(e);
+
             StackPanel headerPanel = this.Header as StackPanel;
 
             if (this.IsSelected == true)
@@ -229,8 +231,6 @@ namespace Ixmebex.WpfControls
             {
                 GotMouseFocusEvent(FullPath);
             }
-
-            base.OnGotFocus(e);
         }
 
         /// <summary>
@@ -251,6 +251,17 @@ namespace Ixmebex.WpfControls
             }
 
             base.OnLostFocus(e);
+        }
+
+        /// <summary>
+        /// Returns the header to the unselected colour whenever the base deselects the item.
+        /// </summary>
+        protected override void OnUnselected(RoutedEventArgs e)
+        {
+            StackPanel headerPanel = this.Header as StackPanel;
+            headerPanel.Background = (Brush)s_DeSelectedItemBrush;
+
+            base.OnUnselected(e);
         }
 
         /// <summary>
