@@ -199,7 +199,7 @@ namespace Ixmebex.WpfControls
                     // Take off ticks at the bottom which are too small
                     if (m_Minimum > 0.0)
                     {
-                        while (m_TicksVisual.Ticks[0] < m_Minimum)
+                        while (m_TicksVisual.Ticks.Count > 0 && m_TicksVisual.Ticks[0] < m_Minimum)
                         {
                             m_TicksVisual.Ticks.RemoveAt(0);
                         }
@@ -347,6 +347,20 @@ namespace Ixmebex.WpfControls
             this.ReleaseMouseCapture();
 
             base.OnMouseLeftButtonUp(e);
+        }
+
+        /// <summary>
+        /// Ends any drag when capture goes away, so later moves no longer change the value.
+        /// </summary>
+        protected override void OnLostMouseCapture(MouseEventArgs e)
+        {
+            m_bDragging = false;
+            if (m_ThumbVisual != null)
+            {
+                m_ThumbVisual.Update();
+            }
+
+            base.OnLostMouseCapture(e);
         }
 
         /// <summary>
