@@ -73,7 +73,7 @@ namespace Ixmebex.WpfControls
                         Brushes.LightSkyBlue,
 						VisualTreeHelper.GetDpi(this).PixelsPerDip);
 
-					Size size = ConvertDIUToPixels(new Size(txt.Width, txt.Height));
+					Size size = new Size(txt.Width, txt.Height);
 					// The label ends 5 units left of the tick line and is centred vertically on
 					// it.
 					Point point = new Point(p1.X - size.Width - 5, p1.Y - size.Height / 2);
