@@ -104,6 +104,12 @@ namespace Ixmebex.WpfControls
                     // later FindNode on the new path to succeed.
                     foundFileTreeViewItem.Text              =   newDirectoryName;
                     foundFileTreeViewItem.FullPath          =   newAbsoluteDirectoryPath;
+
+                    if (string.Compare(m_SelectedNodePath, originalFullyQualifiedDirectoryName.TrimEnd('\\'), true) == 0)
+                    {
+                        m_SelectedNodePath                  =   newAbsoluteDirectoryPath.TrimEnd('\\');
+                    }
+
                     bResult                                 =   true;
                 }
                 else
@@ -151,11 +157,11 @@ namespace Ixmebex.WpfControls
                 //  Remove the item from the tree view
                 FileTreeViewItem        itemToRemove                    =   FindNode(originalFullyQualifiedDirectoryName);
                 // Both lookups walk existing nodes only. If the parent has never been shown,
-                // foundParent is null, the removal throws into the catch, and nothing is deleted
-                // on disk.
+                // foundParent is null, reading its items throws into the catch, and nothing is
+                // deleted on disk.
                 FileTreeViewItem        foundParent                     =   FindNode(parentDirectory);
 
-                foundParent.Items.Remove(itemToRemove);
+                ItemCollection          parentItems                     =   foundParent.Items;
 
                 if (bDeleteDirectoryOnDisk == true)
                 {
@@ -165,6 +171,8 @@ namespace Ixmebex.WpfControls
 
                     directoryInfo.Delete(true);
                 }
+
+                parentItems.Remove(itemToRemove);
 
                 //  Reset the selected node to the one that the user had selected BEFORE they deleted the previous node 
                 if (sPreviousNodePath                                   !=  null &&
