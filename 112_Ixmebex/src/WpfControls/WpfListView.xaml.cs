@@ -365,7 +365,7 @@ namespace Ixmebex.WpfControls
                         {
                             // Given a bare file path, Process.Start on .NET Framework goes through
                             // the shell, which picks the program associated with the extension.
-                            Process.Start(sFileToOpen);
+                            using (Process.Start(sFileToOpen)) { }
                         }
                         
                         else if (string.Compare(fileInfo.Extension, ".exe", true)   ==  0)
@@ -382,6 +382,8 @@ namespace Ixmebex.WpfControls
                             appExecutable.StartInfo                     =   infoExecutable;
 
                             appExecutable.Start();
+
+                            appExecutable.Dispose();
                         }
                     }
                 }
