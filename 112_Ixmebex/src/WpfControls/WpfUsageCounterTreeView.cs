@@ -415,9 +415,9 @@ namespace Ixmebex.WpfControls
                 CategoryNode_ValveClosed.CreateCategoryNode( Category.ValveClosed, "Deployment Machine Close Valve Command", ValveClosed, ValveClosed.Sum(s => s.Count) );
                 m_TreeView.Items.Add( CategoryNode_ValveClosed );
 
-                List<Counter> AllOutputOff = UsageCounters.GetCounters( Category.ValveClosed, bFilter, sFilterText, bFilterEventID, nEventID );
+                List<Counter> AllOutputOff = UsageCounters.GetCounters( Category.AllOutputOff, bFilter, sFilterText, bFilterEventID, nEventID );
                 UsageCounterTreeViewItem    CategoryNode_AllOutputOff = new UsageCounterTreeViewItem();
-                CategoryNode_AllOutputOff.CreateCategoryNode( Category.ValveClosed, "Deployment Machine Turn All Output Off", AllOutputOff, AllOutputOff.Sum(s => s.Count) );
+                CategoryNode_AllOutputOff.CreateCategoryNode( Category.AllOutputOff, "Deployment Machine Turn All Output Off", AllOutputOff, AllOutputOff.Sum(s => s.Count) );
                 m_TreeView.Items.Add( CategoryNode_AllOutputOff );
 
 

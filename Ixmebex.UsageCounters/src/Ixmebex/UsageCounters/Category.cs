@@ -44,6 +44,7 @@ namespace Ixmebex.UsageCounters
         FailedNodeStateCommands,
         ValveOpen,
         ValveClosed,
+        AllOutputOff,
         FailedValveOpen,
         FailedValveClosed,
         FailedAllOutputOff,
