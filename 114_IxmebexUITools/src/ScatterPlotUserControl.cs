@@ -237,6 +237,7 @@ namespace Ixmebex.UITools
         {
             // delete all the pings and the average
             m_fixPoints.Clear();
+            AveragePosition = CalculateAverageOfFixPointsWithinProximity();
             ClearAllExceptFixPointArray();
         }
 
@@ -317,8 +318,8 @@ namespace Ixmebex.UITools
         }
 
         /// <summary>
-        /// Removes each matching fix from the chart and from the list, then recalculates the
-        /// statistics from the proximity counts as they stand.
+        /// Removes each matching fix from the chart and from the list, then recounts the
+        /// proximity counts and recalculates the statistics.
         /// </summary>
         public void RemoveAllFixPointsForLeg(long legID)
         {
@@ -340,6 +341,7 @@ namespace Ixmebex.UITools
 
                 // Fixes are removed from the chart with a flag set to true here, while the average
                 // marker elsewhere is removed with the flag set to false.
+                ReCalculateAllProximityCounts();
                 ReCalculateStatistics();
             }
             catch (Exception ex)
