@@ -145,9 +145,8 @@ namespace Ixmebex.SystemManager
                         }
 
                         string ErrorMsg = String.Empty;
-                        // The file is written only if the integrity check passes, but LoadJob
-                        // below runs either way, so after a failed check LoadJob works with
-                        // whatever file already exists for that name.
+                        // The file is written and loaded only if the integrity check passes;
+                        // otherwise the error message is traced.
                         if (JobFilemanagerUtils.CheckJobIntegrity(_currentJob, out ErrorMsg)==true)
                         {
                         // m_bBackUpRequired is set only on this branch, which means only when the
@@ -155,9 +154,13 @@ namespace Ixmebex.SystemManager
                         _currentJob.Save(SavePath);
                         //new job saved so a backup must be done before another save can occur
                         m_bBackUpRequired = true;
-                        }
 
                         LoadJob(jobFileDetails.Name, false);
+                        }
+                        else
+                        {
+                            Trace.WriteLine("DR_JobTest LoadJobFromMaster integrity check failed:" + ErrorMsg);
+                        }
                     }
                 }
             }
