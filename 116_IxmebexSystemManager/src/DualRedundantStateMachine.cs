@@ -47,6 +47,7 @@ namespace Ixmebex.SystemManager
         /// starts it.
         /// </summary>
         private Stopwatch m_DurationInStateStopWatch;
+        private readonly object m_StateLock = new object();
         private AutoResetEvent m_AllComponentsRepliedEvent = new AutoResetEvent(false);
         /// <summary>
         /// Signalled by the health update handler whenever the remote reports Slave; BecomeMaster
@@ -155,6 +156,8 @@ namespace Ixmebex.SystemManager
                     // Assigning the current value does nothing, so the stopwatch keeps running and
                     // time in state builds up across evaluations that keep the same role; this is
                     // what the two-masters tie-break compares.
+                    lock (m_StateLock)
+                    {
                     if(Redundancy.State != value)
                     {
                         // The stopwatch is restarted before the state is stored and handlers run,
@@ -173,6 +176,7 @@ namespace Ixmebex.SystemManager
                              // was supplied.
                              Events.RaiseLocalStateChangedEvent(Redundancy.OldState, DualRedundantState, m_sHostName); 
                         }
+                    }
                     }
                 }
                 catch (Exception e)
