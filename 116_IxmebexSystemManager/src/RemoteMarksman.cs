@@ -45,6 +45,8 @@ namespace Ixmebex.SystemManager
         private long m_nDurationInState = 0;
         private JobState m_JobState;
         private string m_sJobUID = null;
+        private readonly object m_StateLock = new object();
+        private DateTime m_LastUpdateTime = DateTime.MinValue;
 
         //-------------------------------------------------------------------------------------------------------------------
         public RemoteMarksman(IPAddress address)
@@ -134,13 +136,18 @@ namespace Ixmebex.SystemManager
             // update that later throws still counts as proof that the peer is alive.
             try
             {
+                DualRedundantState PreviousState;
+                lock (m_StateLock)
+                {
                 RestartHealthStateOverDueTimer();
+                m_LastUpdateTime = DateTime.Now;
 
                 // The old role is captured before it is overwritten, so a transition such as Slave
                 // to Master raises the state-changed event once; repeated identical reports raise
                 // nothing there.
-                DualRedundantState PreviousState = m_RemoteDRState;
+                PreviousState = m_RemoteDRState;
                 m_RemoteDRState = NewState;
+                }
                 m_nDurationInState = nDurationInState;
 
                 m_HealthCheckState = NewHealth;
@@ -177,8 +184,15 @@ namespace Ixmebex.SystemManager
             // reset; health, job state and duration keep their last reported values.
             try
             {
-                DualRedundantManager.LogDataToDisk("DR_Event:- health expired");
-                m_RemoteDRState = DualRedundantState.NotDualRedundant;
+                lock (m_StateLock)
+                {
+                    if (m_LastUpdateTime >= e.SignalTime)
+                    {
+                        return;
+                    }
+                    DualRedundantManager.LogDataToDisk("DR_Event:- health expired");
+                    m_RemoteDRState = DualRedundantState.NotDualRedundant;
+                }
 
                 // Subscribers are told so they see the reset role without waiting for the next
                 // report.
