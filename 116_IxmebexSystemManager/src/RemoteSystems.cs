@@ -36,10 +36,11 @@ namespace Ixmebex.SystemManager
         protected TCPIPServerManager m_ServerManager = new TCPIPServerManager();
         private List<IPEndPoint> m_ServerEndPoints = null;
         /// <summary>
-        /// Holds text received but not yet closed by the end tag. One buffer serves data from all
-        /// endpoints.
+        /// Holds text received but not yet closed by the end tag, for the endpoint being processed.
+        /// Pending text is kept per endpoint in m_MsgDataBuffers.
         /// </summary>
         private string m_sMsgDataBuffer = string.Empty; // hold the incoming strings to prepend to
+        private Dictionary<string, string> m_MsgDataBuffers = new Dictionary<string, string>();
 
         // contain all our recently visited systems indexed by IPAddress
         private Dictionary<string, RemoteMarksman> RemoteMarksmanList = new Dictionary<string, RemoteMarksman>();
@@ -340,7 +341,10 @@ namespace Ixmebex.SystemManager
                     RemoteMarksmanList.Clear();
                 }
 
-                RemoteMarksmanListChangedEvent(RemoteMarksmanList.Count);
+                if (null != RemoteMarksmanListChangedEvent)
+                {
+                    RemoteMarksmanListChangedEvent(RemoteMarksmanList.Count);
+                }
             }
             catch (Exception exp)
             {
@@ -452,7 +456,12 @@ namespace Ixmebex.SystemManager
 
             if (null != RemSys)
             {
-                m_sMsgDataBuffer = m_sMsgDataBuffer + sReceivedXML;
+              lock (m_MsgDataBuffers)
+              {
+                string sBufKey = ep.ToString();
+                string sPending;
+                m_MsgDataBuffers.TryGetValue(sBufKey, out sPending);
+                m_sMsgDataBuffer = (sPending ?? string.Empty) + sReceivedXML;
 
                 bool exitLoop = false;
                 // Example: a buffer of "<MarksmanMessage>A</MarksmanMessage><Mark" yields one
@@ -481,6 +490,11 @@ namespace Ixmebex.SystemManager
                     else
                         exitLoop = true;
                 }
+                if (m_sMsgDataBuffer.Length > 0)
+                    m_MsgDataBuffers[sBufKey] = m_sMsgDataBuffer;
+                else
+                    m_MsgDataBuffers.Remove(sBufKey);
+              }
             }
         }
         //-------------------------------------------------------------------------------------
@@ -645,6 +659,11 @@ namespace Ixmebex.SystemManager
 
                     foreach (RemoteMarksman obj in RMarray)
                     {
+                        if (null == obj.InstanceInfo)
+                        {
+                            continue;
+                        }
+
                         RemoteSystemsDiagnosticInfo rsd = new RemoteSystemsDiagnosticInfo();
 
                         rsd.Machine = obj.InstanceInfo.Name;
