@@ -101,8 +101,8 @@ namespace Ixmebex.SystemManager
             // called by the timer while on a threadpool thread.
             try
             {
-                // While disabled, an expiry changes nothing and raises nothing.
-                if (true == m_bEnabled)
+                // While traffic is not expected, an expiry changes nothing and raises nothing.
+                if (IsRemoteTransceiverCommsActivityExpected())
                 {
                     // Timer expired so Tcvr comms health declared to be dead
                     m_bIsTcvrCommsPresent = false;
