@@ -636,7 +636,7 @@ namespace Ixmebex.UI
                 return;
             }
 
-            m_WaterfallWindow.BringIntoView();
+            m_WaterfallWindow.Activate();
         }
 
         private void m_WaterfallWindow_Closing(object sender, CancelEventArgs e)
