@@ -299,17 +299,20 @@ namespace Ixmebex.UI
                 (m_TransceiverToTest as IDevice).UnSubscribeTo_DeviceObservations(new BaseSuperDelegate(ReceiveNoiseObservation));
             }
 
-            // reset min and max frequency members
-            m_dLowestFrequency = 0.0;
-            m_dHighestFrequency = 0.0;
+            using (m_NoisePlotLock.EnterWrite(33000))
+            {
+                // reset min and max frequency members
+                m_dLowestFrequency = 0.0;
+                m_dHighestFrequency = 0.0;
 
-            // clear previous peak and average data...
-            m_peakDictionary.Clear();
-            m_averageDictionary.Clear();
+                // clear previous peak and average data...
+                m_peakDictionary.Clear();
+                m_averageDictionary.Clear();
 
-            // A device that is not an ITransceiver leaves m_TransceiverToTest null, so nothing is
-            // subscribed or started, and ReceiveNoiseObservation ignores later events.
-            m_TransceiverToTest = transceiver as ITransceiver;
+                // A device that is not an ITransceiver leaves m_TransceiverToTest null, so nothing is
+                // subscribed or started, and ReceiveNoiseObservation ignores later events.
+                m_TransceiverToTest = transceiver as ITransceiver;
+            }
 
             if (m_TransceiverToTest != null)
             {
