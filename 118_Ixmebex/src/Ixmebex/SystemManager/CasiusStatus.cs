@@ -159,7 +159,7 @@ namespace Ixmebex.SystemManager
 
         /// <summary>
         /// Returns null when rdi is null or the range is not good. Otherwise it returns a
-        /// CasiusStatus element, which stays empty if the transceiver frame is missing or an
+        /// CasiusStatus element, which stays empty if either reference frame is missing or an
         /// exception is logged.
         /// </summary>
         public XmlElement GetMeasuredRangeInformation(ref XmlDocument doc, RangeDisplayInfo rdi)
@@ -187,7 +187,7 @@ namespace Ixmebex.SystemManager
                 IReferenceFrame rxFrame = m_iReferenceFrameManager.GetReferenceFrame(transceiverUID);
                 IReferenceFrame txFrame = m_iReferenceFrameManager.GetReferenceFrame(beaconUID);
 
-                if (rxFrame != null && beaconUID != null)
+                if (rxFrame != null && txFrame != null && beaconUID != null)
                 {
                     XmlElement xLeg = doc.CreateElement("LegInfo");
 
