@@ -40,8 +40,15 @@ namespace Ixmebex.SystemManager
         /// </summary>
         private void FireAsyncUpdateEvent()
         {
-            DataUpdateEventHandler?.BeginInvoke(null, null,
-                null, null);
+            EventHandler handler = DataUpdateEventHandler;
+            if (handler != null)
+            {
+                foreach (EventHandler h in handler.GetInvocationList())
+                {
+                    h.BeginInvoke(null, null,
+                        null, null);
+                }
+            }
         }
         public void Subscribe(IEventUI iEventUi)
         {
