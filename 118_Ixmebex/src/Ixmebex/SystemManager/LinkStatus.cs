@@ -151,6 +151,8 @@ namespace Ixmebex.SystemManager
             {
                 // Each entry becomes one record whose RX, TX, XC, SNR, DB and IL members are
                 // copied straight from the stored item.
+                lock (m_AlsStatusDic)
+                {
                 foreach (var item in m_AlsStatusDic)
                 {
                     dynamic node = new ExpandoObject();
@@ -165,6 +167,7 @@ namespace Ixmebex.SystemManager
                     // growing value until a new sample replaces the entry.
                     node.A = (int)Utils.GetAge(dItem.TimeLastUpdated);
                     retval.Add(node);
+                }
                 }
             }
             catch (Exception e)
@@ -246,7 +249,7 @@ namespace Ixmebex.SystemManager
                     Ixmebex.NReferenceFrame.IDeviceReferenceFrame referenceFrame = m_referenceFrameManager.GetReferenceFrame((ReferenceFrameUID)args.UpdatedDeviceUID) as Ixmebex.NReferenceFrame.IDeviceReferenceFrame;
                     if (dev == null || beacon == null || referenceFrame == null)
                     {
-                        return;
+                        continue;
                     }
                     if (args.UpdatedDeviceProperties != null)
                     {
@@ -319,6 +322,8 @@ namespace Ixmebex.SystemManager
                         string aAlsKey = tcvrUID.ValueAsBase64String() + beaconUID.ValueAsBase64String();
                         // Either branch leaves the new item under the key, so only the most recent
                         // sample per key is kept.
+                        lock (m_AlsStatusDic)
+                        {
                         if (!m_AlsStatusDic.ContainsKey(aAlsKey))
                         {
                             m_AlsStatusDic.Add(aAlsKey, aStatus);
@@ -326,6 +331,7 @@ namespace Ixmebex.SystemManager
                         else
                         {
                             m_AlsStatusDic[aAlsKey] = aStatus;
+                        }
                         }
                     }
                 }
@@ -371,6 +377,8 @@ namespace Ixmebex.SystemManager
                         // Beacon UID first, then transceiver UID, matching the key form that
                         // RemoveStatusItem finds by substring.
                         string aAlsKey = beaconUID.ValueAsBase64String() + tcvrUID.ValueAsBase64String();
+                        lock (m_AlsStatusDic)
+                        {
                         if (!m_AlsStatusDic.ContainsKey(aAlsKey))
                         {
                             m_AlsStatusDic.Add(aAlsKey, aStatus);
@@ -378,6 +386,7 @@ namespace Ixmebex.SystemManager
                         else
                         {
                             m_AlsStatusDic[aAlsKey] = aStatus;
+                        }
                         }
                     }
                 }
