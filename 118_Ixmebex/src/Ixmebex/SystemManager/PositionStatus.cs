@@ -1075,7 +1075,7 @@ namespace Ixmebex.SystemManager
 
     public void MeasuredRangesHandler(object sender, IList<EventArgs> eaList)
     {
-      // Each event argument is handled in its own try, so a failing argument is skipped silently
+      // Each event argument is handled in its own try, so a failing argument is logged and skipped
       // and the rest still run. This includes an argument that is not MeasuredRangesEventArgs,
       // whose null cast throws. Results are recorded only while the reference-frame manager
       // reports acoustic tracking.
@@ -1147,11 +1147,12 @@ namespace Ixmebex.SystemManager
                 }
               }
 
-              // Runs after every range rather than once per event, with counts accumulated over
-              // the event, so the destination gets one history entry per range once a VTM range
-              // has been seen. Example: a first accepted array range to the ship gives 1 good of
-              // 1, recorded as AllGood; a second, non-accepted one gives 1 good of 2, recorded as
-              // SomeBad.
+            }
+
+              // Runs once per event, after all its ranges, with counts accumulated over the
+              // event, so the destination gets one history entry per event once a VTM range has
+              // been seen. Example: an accepted and a non-accepted array range to the ship give
+              // 1 good of 2, recorded as SomeBad.
               if (VTMdestinationUid != null)//we have some acoustic ranging to VTM! 
               {
                 if (nNumberOfGoodBeaconsToVTM == nNumberOfBadBeaconsToVTM)
@@ -1167,11 +1168,11 @@ namespace Ixmebex.SystemManager
                   UpDateMeasureRangeHistory(VTMdestinationUid, (int)RangeResult.AllBad);
                 }
               }
-            }
           }
         }
-        catch (Exception)
+        catch (Exception ex)
         {
+          WindowsEvent.Log(ex);
         }
       }
     }
@@ -1199,9 +1200,12 @@ namespace Ixmebex.SystemManager
             m_MostRecentPositionObsDic.Remove(lGridTOWKey); // remove the position
           }
 
-          if (m_MeasuredRangeHistory.ContainsKey(rfuid) == true)
+          lock (m_MeasuredRangeHistory)
           {
-            m_MeasuredRangeHistory.Remove(rfuid); // remove the history
+            if (m_MeasuredRangeHistory.ContainsKey(rfuid) == true)
+            {
+              m_MeasuredRangeHistory.Remove(rfuid); // remove the history
+            }
           }
         }
         catch (Exception)
