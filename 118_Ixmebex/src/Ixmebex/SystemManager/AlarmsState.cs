@@ -48,6 +48,7 @@ namespace Ixmebex.SystemManager
 
         public void UnSubscribe()
         {
+            m_iAlarmManager?.UnSubscribeToAlarmDataUpdate(new BaseSuperDelegate(AlarmsStateUpdateEventHandler));
         }
 
         /// <summary>

@@ -215,7 +215,8 @@ namespace Ixmebex.SystemManager
                 m_nshStatus.UnSubscribe();
                 m_nshStatus = null;
             }
-            // Alarm state is only dropped here; no UnSubscribe call is made on it.
+            // Alarm state is unsubscribed and dropped here.
+            m_alarmsState?.UnSubscribe();
             m_alarmsState = null;
         }
 
@@ -489,7 +490,7 @@ namespace Ixmebex.SystemManager
         /// SYS is always written. Every other section is added only when it is non-null, so a
         /// disabled section is missing from the JSON rather than being null. With only positions
         /// and alarms present, the output is {"MMR2STAT":{"SYS":{...},"POS":...,"AS":...}}.
-        /// Exceptions thrown while building or serialising are discarded.
+        /// Exceptions thrown while building or serialising are logged.
         /// </summary>
         private void TransmitSystemStatusMessages(dynamic alarmItems, dynamic deviceItems, dynamic eventsItems, dynamic posStatus, dynamic headingStatus, dynamic batteryStatus,
             dynamic resStatus, dynamic linkStatus, dynamic phaseCal, dynamic nSH, dynamic hwData, dynamic deploymentMachineStatus)
@@ -559,9 +560,9 @@ namespace Ixmebex.SystemManager
                 TransmitWithFraming(writeData);
             }
 
-            catch (Exception)
+            catch (Exception e)
             {
-
+                WindowsEvent.Log(e);
             }
         }
 
