@@ -229,7 +229,8 @@ namespace SystemStatus
                     string sAlarmSentence = GenerateAlrMessage(iAlarm, nID);
 
                     // Output the sentence
-                    m_iAlrDevice.TransmitData(sAlarmSentence);
+                    if (!string.IsNullOrEmpty(sAlarmSentence))
+                        m_iAlrDevice.TransmitData(sAlarmSentence);
                 }
             }
             catch (Exception)
