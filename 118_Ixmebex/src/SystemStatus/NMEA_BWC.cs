@@ -222,7 +222,7 @@ namespace SystemStatus
                         CommonTime gt = m_iTimeProvider.ConvertToCommonTime(newPosition.TimeStamp);
 
                         // Trim off any duplicate messages - no point having the same info twice
-                        if (m_LastUpdateTime.Ticks == newPosition.TimeStamp.Ticks) return;
+                        if (m_LastUpdateTime.Ticks == newPosition.TimeStamp.Ticks) continue;
 
                         // The timestamp is recorded before the waypoint-parent check, so a later
                         // event with the same time is skipped even when no sentence was sent.
