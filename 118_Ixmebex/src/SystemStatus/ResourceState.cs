@@ -105,6 +105,8 @@ namespace SystemStatus
                         temp.MAX = maxTemperature;
                         temperatures.Add(temp);
                     }
+                    foreach (var counter in counters)
+                        counter.Dispose();
                 }
             }
             // The list is empty when the Hardware category is absent or no instance qualifies.
@@ -130,7 +132,8 @@ namespace SystemStatus
                 // If any read here throws, the exception is logged and the object is returned with
                 // only the members set before the failure, so receivers can see some fields
                 // missing.
-                status.AKB = (long)m_availableKbyteCounter.NextValue();
+                if (m_availableKbyteCounter != null)
+                    status.AKB = (long)m_availableKbyteCounter.NextValue();
                 status.CPU = (long)Math.Ceiling(m_cpuCounter.NextValue());
                 m_availableDiskSpace.Get(); // Updates the object with the latest information
                 // FreeSpace is in bytes; dividing by 1,000,000 gives decimal megabytes, e.g.
