@@ -16,8 +16,8 @@ namespace SystemStatus
     public class UIDProxyGenerator
     {
         /// <summary>
-        /// Starts at 0, so the first number issued is 1. After that it holds the last number handed
-        /// out, and each search resumes just past it.
+        /// Starts just below the minimum, so the first number issued is the minimum. After that it
+        /// holds the last number handed out, and each search resumes just past it.
         /// </summary>
         private short m_nLastUsedID;
         private Dictionary<short, DataObjectUID> m_ProxyIdToDataObjectUIDAssociation =
@@ -27,13 +27,14 @@ namespace SystemStatus
         private readonly short m_nMaxID = 999;
 
         /// <summary>
-        /// nMax replaces the default of 999 and sets both the wrap point and how many candidates a
-        /// search tries.
+        /// nMax replaces the default of 999 and sets the wrap point; with nMin it sets how many
+        /// candidates a search tries.
         /// </summary>
         public UIDProxyGenerator(short nMin, short nMax)
         {
             m_nMinID = nMin;
             m_nMaxID = nMax;
+            m_nLastUsedID = (short)(nMin - 1);
         }
 
         /// <summary>
@@ -67,7 +68,8 @@ namespace SystemStatus
                 {
                     shortId = GetNextUnusedShortId();
                     // if not then create a new mapping.
-                    m_ProxyIdToDataObjectUIDAssociation.Add(shortId, uid);
+                    if (shortId != -1)
+                        m_ProxyIdToDataObjectUIDAssociation.Add(shortId, uid);
                 }
             }
             catch (Exception)
@@ -122,15 +124,16 @@ namespace SystemStatus
             short nNextId = -1;
             try
             {
-                // Tries up to m_nMaxID - 1 candidates, starting one past the last number issued.
-                // Example with max 999 and last 998: i=1 gives 999, which is not above the max and
-                // is tried as is; i=2 gives 1000, which wraps to 1.
-                for (short i = 1; i < m_nMaxID; i++)
+                // Tries every number from m_nMinID to m_nMaxID once, starting one past the last number issued.
+                // Example with min 1, max 999 and last 998: i=1 gives 999, which is not above the max and
+                // is tried as is; i=2 gives 1000, which wraps to the minimum, 1.
+                for (int i = 1; i <= m_nMaxID - m_nMinID + 1; i++)
                 {
                     // The index of the new ID we're going to try
-                    short NewId = (short)(i + m_nLastUsedID);
-                    if (NewId > m_nMaxID)
-                        NewId -= m_nMaxID;
+                    int nCandidate = i + m_nLastUsedID;
+                    if (nCandidate > m_nMaxID)
+                        nCandidate -= m_nMaxID - m_nMinID + 1;
+                    short NewId = (short)nCandidate;
 
                     // If the new ID isn't already being used
                     if (!m_ProxyIdToDataObjectUIDAssociation.ContainsKey(NewId))
