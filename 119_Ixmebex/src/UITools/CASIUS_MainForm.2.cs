@@ -13,6 +13,7 @@ using System.Xml;
 using System.Threading;
 using System.IO;
 using System.Globalization;
+using System.Text.RegularExpressions;
 
 using Ixmebex.UIControls;
 using Ixmebex.UI;
@@ -334,9 +335,9 @@ namespace Ixmebex.UITools
                 {
                     // Export File is the same only with .CRS instead of .CAS
                     string sFile = m_OutputDirectoryTextBox.Text;
-                    // The result name swaps a lowercase .cas for .crs2, so survey.cas becomes
-                    // survey.crs2; the match is case-sensitive.
-                    sFile = sFile.Replace(".cas", ".crs2");
+                    // The result name swaps .cas in any letter case for .crs2, so survey.cas
+                    // becomes survey.crs2.
+                    sFile = Regex.Replace(sFile, @"\.cas", ".crs2", RegexOptions.IgnoreCase);
 
                     XmlDocument doc = new XmlDocument();
                     // A load or parse error is logged under its own event id and ends the loop.
@@ -911,8 +912,8 @@ namespace Ixmebex.UITools
 
                 // Check if an arhive already exists
                 string sFilename = this.m_OutputDirectoryTextBox.Text;
-                // Only a lowercase .cas is replaced, so legs.cas becomes legs.zip.
-                m_sArchiveFilename = sFilename.Replace(".cas", ".zip");
+                // .cas in any letter case is replaced, so legs.cas becomes legs.zip.
+                m_sArchiveFilename = Regex.Replace(sFilename, @"\.cas", ".zip", RegexOptions.IgnoreCase);
                 if (File.Exists(m_sArchiveFilename))
                 {
                     if (MessageForm.ShowDialog("Casius Data Archive file already exists. Select 'Yes' to replace\nthe file, or 'No' to cancel the archive.", MessageBoxButtons.YesNo, false,
@@ -991,8 +992,8 @@ namespace Ixmebex.UITools
             catch (Exception e)
             {
                 WindowsEvent.Log(e, "CASIUS data archive failed", 82017);
-                m_ExportPhase = 0;
-                this.Show();
+                m_ArchivePhase = 0;
+                FormHelper.BeginInvoke(this, new MethodInvoker(this.Show));
             }
         }
 
