@@ -74,7 +74,19 @@ namespace Ixmebex.UITools
                 m_BeaconsTable.AutoScroll = true;
                 // Clearing Controls drops every beacon row at once; the header labels are added
                 // back below, so they survive the reset.
+                List<Control> oldRowControls = new List<Control>();
+                foreach (Control c in m_BeaconsTable.Controls)
+                {
+                    if (c != m_NameLabel && c != m_LegCountLabel)
+                        oldRowControls.Add(c);
+                }
                 m_BeaconsTable.Controls.Clear();
+                foreach (Control c in oldRowControls)
+                {
+                    Font rowFont = c is StandardTextBoxWithImages ? (c as StandardTextBoxWithImages).TextBox.Font : (c is NumericBox ? c.Font : null);
+                    c.Dispose();
+                    if (rowFont != null) rowFont.Dispose();
+                }
 
                 m_BeaconsTable.RowCount = 0;
                 m_BeaconsTable.RowStyles.Clear();
@@ -450,7 +462,7 @@ namespace Ixmebex.UITools
                 //..UseFromToCheckBox
                 xxxUseFromToCheckBox.Anchor = ((AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left) | AnchorStyles.Right);
                 xxxUseFromToCheckBox.Checked = ftd.Use;
-                xxxUseFromToCheckBox.CheckState = System.Windows.Forms.CheckState.Checked;
+                xxxUseFromToCheckBox.CheckState = ftd.Use ? System.Windows.Forms.CheckState.Checked : System.Windows.Forms.CheckState.Unchecked;
                 xxxUseFromToCheckBox.Location = new System.Drawing.Point(3, 33);
                 xxxUseFromToCheckBox.ForeColor = System.Drawing.Color.SteelBlue;
                 xxxUseFromToCheckBox.Font = new System.Drawing.Font("Microsoft Sans Serif", 10F);
