@@ -6,8 +6,8 @@
  * reaches the auto-stop threshold, it calls the stop-recording handler. The logging methods share
  * m_CASIUS_CalibrationUID and m_bCalibrationSessionActive, so LogStartCalibration must run before
  * any stop or time-bracket event can be written. Retrieval first asks the logger for its time
- * range and then reads calibration events; both callbacks signal one shared wait handle and
- * rebuild m_FromToDateTimePairs.
+ * range and then reads calibration events; each callback signals its own wait handle, and the read
+ * callback rebuilds m_FromToDateTimePairs.
  */
 using System;
 using System.Collections.Generic;
@@ -301,8 +301,8 @@ namespace Ixmebex.UITools
                     CalibrationEvent kStartEvent = new CalibrationEvent(m_CASIUS_SourceUID, null, m_CASIUS_CalibrationUID, kStartTime, eCalibrationType.CASIUSStartDemarcation);
 
                     // Each logged item carries the event together with its timestamp converted to
-                    // common time.
-                    logDataItems.Add(new LoggerDataItem(kStartEvent, m_TimeProvider.ConvertToCommonTime(kStartEvent.TimeStamp)));
+                    // common time, or CommonTime.MinValue when there is no time provider.
+                    logDataItems.Add(new LoggerDataItem(kStartEvent, m_TimeProvider != null ? m_TimeProvider.ConvertToCommonTime(kStartEvent.TimeStamp) : CommonTime.MinValue));
 
                     try
                     {
@@ -411,9 +411,11 @@ namespace Ixmebex.UITools
 
         }
 
+        private readonly System.Threading.ManualResetEvent m_DateTimeRangeRetrievedEvent = new System.Threading.ManualResetEvent(false);
+
         /// <summary>
-        /// Rebuilds m_FromToDateTimePairs from the logger in two blocking steps that share
-        /// m_CasiusDataRetrievalCompleteEvent: first the logged time range, then all calibration
+        /// Rebuilds m_FromToDateTimePairs from the logger in two blocking steps, each with its own
+        /// wait handle: first the logged time range, then all calibration
         /// events within that range.
         /// </summary>
         private void RetrieveAllFromToDateTimePairs()
@@ -436,12 +438,12 @@ namespace Ixmebex.UITools
 
                     // The handle is reset before each request so that a signal left over from an
                     // earlier call cannot end the wait early.
-                    m_CasiusDataRetrievalCompleteEvent.Reset();
+                    m_DateTimeRangeRetrievedEvent.Reset();
 
                     m_LoggerInterface.ReadDateTimeRange(null, null, ProcessLoggerDateTimeRange);
                     // Waits at most two seconds. The result of the wait is not checked, so a
                     // timeout simply continues with whatever range is currently set.
-                    m_CasiusDataRetrievalCompleteEvent.WaitOne(2000, false);
+                    m_DateTimeRangeRetrievedEvent.WaitOne(2000, false);
 
                     m_CasiusDataRetrievalCompleteEvent.Reset();
 
@@ -472,7 +474,7 @@ namespace Ixmebex.UITools
 
         /// <summary>
         /// Logger callback that turns bracket and demarcation events into from-to pairs. The wait
-        /// handle is set after each EventArgs entry, even when processing that entry throws.
+        /// handle is set once after all EventArgs entries, even when processing an entry throws.
         /// </summary>
         public void ProcessLoggerRead(object sender, IList<EventArgs> eaList)
         {
@@ -538,9 +540,9 @@ namespace Ixmebex.UITools
                 {
                     WindowsEvent.Log(e, "CASIUS MainForm Exception", 82050);
                 }
-
-                m_CasiusDataRetrievalCompleteEvent.Set();
             }
+
+            m_CasiusDataRetrievalCompleteEvent.Set();
         }
 
         /// <summary>
@@ -564,7 +566,7 @@ namespace Ixmebex.UITools
                     WindowsEvent.Log(e, "CASIUS MainForm Exception", 82051);
                 }
 
-                m_CasiusDataRetrievalCompleteEvent.Set();
+                m_DateTimeRangeRetrievedEvent.Set();
             }
         }
 
