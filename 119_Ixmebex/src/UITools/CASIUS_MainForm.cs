@@ -305,9 +305,10 @@ namespace Ixmebex.UITools
 
 				if (ser != null)
 				{
-					// int.Parse throws if the setting is missing or not numeric, and that
-					// exception leaves the constructor.
-					int iPreferredVersion = int.Parse(ser.GetSettingsData("CasiusTool", "PreferredVersion"));
+					// A missing or non-numeric setting leaves the preferred version at 5.
+					int iPreferredVersion;
+					if (!int.TryParse(ser.GetSettingsData("CasiusTool", "PreferredVersion"), out iPreferredVersion))
+						iPreferredVersion = 5;
 					if (iPreferredVersion == 6)
 					{
 						if (ProductSettings.Windows7orLater)
