@@ -717,7 +717,10 @@ namespace Ixmebex.UIControls
 
     public void RemoveAll()
     {
-      this.m_Queue.Clear();
+      using (this.m_TimeDataQueueLock.EnterWrite(33000))
+      {
+        this.m_Queue.Clear();
+      }
     }
 
     public int GetSize()
@@ -820,7 +823,7 @@ namespace Ixmebex.UIControls
       {
         flag = this.m_NotEmptyEvent.WaitOne(nTimeout, true);
       }
-      if (!flag)
+      if (flag || this.m_Queue.Count != 0)
       {
         using (this.m_TimeDataQueueLock.EnterWrite(33000))
         {
