@@ -125,7 +125,7 @@ namespace KalmanTest
             m_gpsUID = m_rfm.Create(m_shipUID, typeof(PositionDeviceUID)) as PositionDeviceUID;
             m_headingUID = m_rfm.Create(m_shipUID, typeof(HeadingDeviceUID)) as HeadingDeviceUID;
             List<ITrackerObservation> trackerObservations = new List<ITrackerObservation>();
-            CreateTrackerUSBLRangeObservation();
+            trackerObservations.Add(CreateTrackerUSBLRangeObservation());
             TrackerObservation t1 = new TrackerObservation();
             t1.Observation = new GridPositionObs(new GridPositionObsUID(), m_gpsUID, m_shipUID, new AssociationUID(), new InstrumentTime((int)1000f, (Int64)10), 10000f, true, 20000f, true, 10f, true);
             t1.HeadingObs = new HeadingObs(new HeadingObsUID(), m_headingUID, m_shipUID, new AssociationUID(), new InstrumentTime((int)1000f, (Int64)10), 90f, true, HeadingType.Gyro);
