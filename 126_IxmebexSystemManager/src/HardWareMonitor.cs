@@ -88,8 +88,8 @@ namespace Ixmebex.SystemManager
                     {
                         if (sensor.SensorType == SensorType.Temperature)
                         {
-                            // Readings the sensor does not have yet are passed on as NaN instead
-                            // of being skipped.
+                            // Readings the sensor does not have yet are passed on as NaN, for
+                            // which SetHardwareCounterValue writes nothing.
                             double dValue = sensor.Value.HasValue ? sensor.Value.Value : double.NaN;
                             double dMin = sensor.Min.HasValue ? sensor.Min.Value : double.NaN;
                             double dMax = sensor.Max.HasValue ? sensor.Max.Value : double.NaN;
@@ -163,8 +163,9 @@ namespace Ixmebex.SystemManager
         {
             try
             {
-                // An empty instance name writes nothing and does not touch the failure count.
-                if (sInstanceName != string.Empty)
+                // An empty instance name or a missing (NaN) reading writes nothing and does not
+                // touch the failure count.
+                if (sInstanceName != string.Empty && !double.IsNaN(dValue))
                 {
                     int nException;
                     bool bException = m_PerformanceCounterException.TryGetValue(sCounter, out nException);
@@ -172,15 +173,20 @@ namespace Ixmebex.SystemManager
                     if (!bException || nException<3) 
                     {
                         PerformanceCounter counter = new PerformanceCounter();
-                        counter.CategoryName = "Hardware";
-                        counter.CounterName = sCounter;
-                        counter.InstanceName = sInstanceName;
-                        counter.ReadOnly = false;
-                        // Setting RawValue performs the write. The cast drops the fraction, so
-                        // 45.7 degrees is stored as 45.
-                        counter.RawValue = (long)dValue;
-
-                        counter.Close();
+                        try
+                        {
+                            counter.CategoryName = "Hardware";
+                            counter.CounterName = sCounter;
+                            counter.InstanceName = sInstanceName;
+                            counter.ReadOnly = false;
+                            // Setting RawValue performs the write. The cast drops the fraction, so
+                            // 45.7 degrees is stored as 45.
+                            counter.RawValue = (long)dValue;
+                        }
+                        finally
+                        {
+                            counter.Close();
+                        }
 
                         if (bException)
                         {
