@@ -221,6 +221,7 @@ namespace XSensUI
             {
                 // The decoder event is static, so Form1_FormClosed removes this handler; otherwise
                 // the static event would keep the form referenced and calling it after close.
+                XSensConfigMsgDecoder.ReceivingCalibrationData -= ReceivingCalibrationData;
                 XSensConfigMsgDecoder.ReceivingCalibrationData += ReceivingCalibrationData;
 
 
@@ -397,6 +398,10 @@ namespace XSensUI
             {
                 // Initialize the Xsens Mfm library
                 // Create the interface
+                if (m_mfm != null)
+                {
+                    m_mfm.Dispose();
+                }
                 m_mfm = new MagFieldMapperInterface();
 
                 // Create a callback object which will implement MfmCallback
@@ -495,6 +500,11 @@ namespace XSensUI
                         m_CalibrationDataTimeOutTimer.Start();
 
                         StartWait();
+                    }
+                    else
+                    {
+                        m_MagCalState = MagCalState.eStopped;
+                        UpdateButtonStates();
                     }
                 }
                 catch (Exception ex)
@@ -738,6 +748,7 @@ namespace XSensUI
                 // If log file was loaded, process it, else do nothing.
                 if (m_mfm.HasSensor)
                 {
+                    m_MagFieldMapperProcessCompleteEvent.Reset();
                     m_mfm.startProcessing();
 
                     //Wait for 30 secs for the mag field process to complete.
@@ -1003,10 +1014,14 @@ namespace XSensUI
                     {
                         DisplayMessage("Failed to stop after time-out..");
                     }
-
-                    DisplayMessage("Timed-out waiting for calibration data.");
+                    else
+                    {
+                        DisplayMessage("Timed-out waiting for calibration data.");
+                    }
 
                     StopWait();
+
+                    UpdateButtonStates();
                 }
 
                 // Cleared on every tick, so each following window must see fresh data for
@@ -1106,6 +1121,8 @@ namespace XSensUI
                         UpdateButtonStates();
                     }
                 }
+
+                connectionSettings.Dispose();
             }
             catch (Exception ex)
             {
@@ -1131,6 +1148,8 @@ namespace XSensUI
             string sConnectionStatus = string.Empty;
 
             m_MTComms.Disconnect();
+
+            m_bConnected = false;
 
             Connect(out sConnectionStatus);
 
