@@ -568,7 +568,10 @@ namespace XSensUI
                   m_MTBaudRateComboBox.UserModified ||
                   m_OutputRateComboBox.UserModified)
                 {
-                    GoToConfigMode();
+                    if (!GoToConfigMode())
+                    {
+                        return;
+                    }
                     if (m_ReportsSelectorControl.IsTelegramSelectionModified() ||
                       m_OutputRateComboBox.UserModified)
                     {
@@ -584,7 +587,8 @@ namespace XSensUI
                         SetDeviceBaudRate(nBaudRate);
                     }
                     // After a baud change, measurement mode is not requested here, because
-                    // SetDeviceBaudRate has already reset the device and reopened the link.
+                    // SetDeviceBaudRate has already reset the device and reopened the link, or
+                    // requested measurement mode itself when the change or reset failed.
                     if (!m_MTBaudRateComboBox.UserModified)
                     {
                         GoToMeasurementMode();
@@ -624,6 +628,10 @@ namespace XSensUI
                         }
                     }
                 }
+                if (!bOk)
+                {
+                    GoToMeasurementMode();
+                }
             }
             catch (Exception exception)
             {
@@ -637,6 +645,11 @@ namespace XSensUI
         /// </summary>
         private void AcknowledgeReportsTypeChange()
         {
+            if (InvokeRequired)
+            {
+                BeginInvoke(new AckEditFieldDelegate(AcknowledgeReportsTypeChange), new object[] { });
+                return;
+            }
             try
             {
                 m_ReportsSelectorControl.AcknowledgeReportUpdate();
@@ -648,11 +661,18 @@ namespace XSensUI
             }
         }
 
+        private delegate void UpdateReportsTypeDelegate(uint selectedTypes);
+
         /// <summary>
         /// Shows the report types the device reported as the selector's current selection.
         /// </summary>
         private void UpdateReportsType(uint selectedTypes)
         {
+            if (InvokeRequired)
+            {
+                BeginInvoke(new UpdateReportsTypeDelegate(UpdateReportsType), new object[] { selectedTypes });
+                return;
+            }
             try
             {
                 m_ReportsSelectorControl.Selection = selectedTypes;
@@ -704,6 +724,7 @@ namespace XSensUI
                 aForm.ShowDialog();
                 XSensConfigMsgDecoder.FirmWareVersionAction -= aForm.UpdateFirmwareVersionTextBox;
                 XSensConfigMsgDecoder.DeviceIDAction -= aForm.UpdateDeviceIDTextBox;
+                XSensConfigMsgDecoder.DeviceIDAction -= UpdateDeviceID;
                 XSensConfigMsgDecoder.WakeUp -= aForm.WakeUpReceived;
                 GoToMeasurementMode();
             }
