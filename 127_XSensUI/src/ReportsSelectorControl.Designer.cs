@@ -168,7 +168,7 @@ namespace XSensUI
 			this.HCHDMCheckBox.Location = new System.Drawing.Point(10, 148);
 			this.HCHDMCheckBox.Margin = new System.Windows.Forms.Padding(5);
 			this.HCHDMCheckBox.Name = "HCHDMCheckBox";
-			this.HCHDMCheckBox.RightToLeft = System.Windows.Forms.RightToLeft.Yes;
+			this.HCHDMCheckBox.RightToLeft = System.Windows.Forms.RightToLeft.No;
 			this.HCHDMCheckBox.Size = new System.Drawing.Size(240, 20);
 			this.HCHDMCheckBox.TabIndex = 0;
 			this.HCHDMCheckBox.Text = "HCHDM (NMEA): Heading Only";
