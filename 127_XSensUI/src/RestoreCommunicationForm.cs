@@ -1,7 +1,7 @@
 /*
  * Runs a port-selection and wake-up handshake over an MTComms link that the caller supplies. The
- * constructor fills the port combo, and user picks are stored in m_sPort. Connect restarts the
- * periodic timer and then opens that port at 115200 baud. Every tick writes one byte until the
+ * constructor fills the port combo, and user picks are stored in m_sPort. Connect opens that port
+ * at 115200 baud and, once it is open, restarts the periodic timer. Every tick writes one byte until the
  * form closes. WakeUpReceived acknowledges the unit and queues RequestMTSettings on the form's
  * thread. The update methods then fill the version panel, and the firmware update also reports
  * success.
@@ -255,10 +255,16 @@ namespace XSensUI
                 // Stopping before starting means repeated Connect clicks leave one running
                 // periodic schedule.
                 m_Timer.Stop();
-                m_Timer.Start();
 
-                m_MTComms.ConnectToSerial(m_sPort, DEFAULT_BAUDRATE);
-
+                // ConnectToSerial logs its own failure and returns false, so the user is told here.
+                if (m_MTComms.ConnectToSerial(m_sPort, DEFAULT_BAUDRATE))
+                {
+                    m_Timer.Start();
+                }
+                else
+                {
+                    MessageForm.ShowDialog("Unable to open the selected port", MessageBoxButtons.OK, false, FormStartPosition.CenterScreen);
+                }
 
 
 
