@@ -68,8 +68,8 @@ public class AsynchronousEthernetClient
     protected int m_nServerPort = Int32.MinValue;
     /// <summary>
     /// Signalled while no service loop is running. It starts signalled so the first
-    /// StartDataServiceThread does not wait; ServiceReceiveQueue resets it on entry and sets it on
-    /// exit.
+    /// StartDataServiceThread does not wait; StartDataServiceThread resets it before starting the
+    /// loop and ServiceReceiveQueue sets it on exit.
     /// </summary>
     private ManualResetEvent m_ThreadFinished = new ManualResetEvent(true);
     /// <summary>
@@ -120,9 +120,9 @@ public class AsynchronousEthernetClient
     /// </summary>
     BlockingCollection<byte[]> m_ByteStream = new BlockingCollection<byte[]>();
     /// <summary>
-    /// Run flag for the service loop. The loop sets it true on entry and StopDataServiceThread
-    /// clears it; the loop then exits within one 100 ms take timeout plus the time of any handler
-    /// still running.
+    /// Run flag for the service loop. StartDataServiceThread sets it true before starting the
+    /// loop and StopDataServiceThread clears it; the loop then exits within one 100 ms take
+    /// timeout plus the time of any handler still running.
     /// </summary>
     bool m_bServiceByteStream;
 
@@ -139,6 +139,10 @@ public class AsynchronousEthernetClient
             StopDataServiceThread();
             if (m_ThreadFinished.WaitOne(_THREAD_TIMEOUT))
             {
+                // Marks the loop as running before setting the run flag, so a later StartDataServiceThread
+                // waits for this loop to end.
+                m_ThreadFinished.Reset();
+                m_bServiceByteStream = true;
                 Ixmebex.Helpers.SimpleThread.Start(ServiceReceiveQueue, true, "Service Rx Queue");
             }
             else
@@ -289,10 +293,10 @@ public class AsynchronousEthernetClient
         }
         finally
         {
-            // A callback that arrives after Close has disposed the socket ends up here through the
-            // silent ObjectDisposedException catch, and calls Close again, which only resets
-            // state.
-            if (!bSuccess)
+            // A callback for a socket that is no longer the current one leaves the current
+            // connection alone; only a failure of the current socket calls Close.
+            StateObject owner = ar.AsyncState as StateObject;
+            if (!bSuccess && (owner == null || owner.WorkSocket == m_Socket))
                 Close();
         }
     }
@@ -396,11 +400,6 @@ public class AsynchronousEthernetClient
 /// </summary>
 void ServiceReceiveQueue()
     {
-        // Marks the loop as running before setting the run flag, so a later StartDataServiceThread
-        // waits for this loop to end.
-        m_ThreadFinished.Reset();
-        m_bServiceByteStream = true;
-
         while (m_bServiceByteStream)
         {
             try
