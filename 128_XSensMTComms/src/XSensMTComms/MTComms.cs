@@ -204,6 +204,11 @@ namespace XSensMTComms
                 m_nEthernetPort = nPort;
                 IPEndPoint ip = new IPEndPoint(IPAddress.Parse(sIPAddress), nPort);
 
+                if (m_AsynchronousEthernetClient != null)
+                {
+                    m_AsynchronousEthernetClient.Close();
+                }
+
                 m_AsynchronousEthernetClient = 
                     new AsynchronousEthernetClient(ip.Address, ip.Port);
                 m_AsynchronousEthernetClient.ReceivedData = new Action<byte[]>(EthernetDataReceived);
@@ -231,6 +236,11 @@ namespace XSensMTComms
                 // Same steps as the two-argument overload, but using the stored address and port,
                 // for example those read by LoadJob.
                 IPEndPoint ip = new IPEndPoint(IPAddress.Parse(m_sIPAddress), m_nEthernetPort);
+
+                if (m_AsynchronousEthernetClient != null)
+                {
+                    m_AsynchronousEthernetClient.Close();
+                }
 
                 m_AsynchronousEthernetClient =
                     new AsynchronousEthernetClient(ip.Address, ip.Port);
@@ -430,17 +440,17 @@ namespace XSensMTComms
                 // XBUS; on the Original protocol nothing is sent, because that branch needs a
                 // positive baud rate.
                 SetDeviceBaudRate(0, out sStatus, OutputMode.XBUS);
-                bOK = SetConfigurationForMagFieldMapping(out sStatus);
+                bOK &= SetConfigurationForMagFieldMapping(out sStatus);
 
                 // Get the Config, store as apriority for Ethernet Mode later
-                bOK = GetXSensConfiguration(out sStatus);
+                bOK &= GetXSensConfiguration(out sStatus);
                 // GetAllRequiredLoggedData later writes XSensConfigMsgDecoder.ConfigReply and
                 // ProprietaryMessageReply ahead of the captured bytes, so these two requests
                 // supply the head of the saved file.
-                bOK = GetXSensProprietaryInfo(out sStatus);
+                bOK &= GetXSensProprietaryInfo(out sStatus);
 
-                // Whether logging starts depends only on the result of GetXSensProprietaryInfo,
-                // the last value assigned to bOK.
+                // Logging starts only when configuration mode, the mapping configuration and both
+                // requests all succeeded.
                 if (bOK)
                 {
                     GoToMeasurementMode(out sStatus);
