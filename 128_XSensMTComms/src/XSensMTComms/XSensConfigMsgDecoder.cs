@@ -199,6 +199,19 @@ namespace XSensMTComms
                     // Received msg should have FA / FF at start and then have checksum value in last byte.
                     if (nBufferLen >= nDecodedMsgLength)
                     {
+                        // All bytes after the FA preamble, checksum included, must sum to zero.
+                        byte nChecksum = 0;
+                        for (int i = 1; i < nDecodedMsgLength; i++)
+                        {
+                            nChecksum += oBuffer[i];
+                        }
+                        if (nChecksum != 0)
+                        {
+                            // Not a valid frame: drop this preamble byte and search for the next header.
+                            this.PopData(0, 1);
+                            return true;
+                        }
+
                         // Retrieve configuration message
                         byte[] buffer = this.PopData(0, nDecodedMsgLength);
 
