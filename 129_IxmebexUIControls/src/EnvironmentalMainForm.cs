@@ -340,6 +340,7 @@ namespace Ixmebex.UIControls
 										if(Math.Abs(lpOut[i].X - lpOut[i + 1].X) < 1.4e-43f)
 										{
 												lpOut.RemoveAt(i + 1);
+												i--;
 										}
 								}
 						}
@@ -1126,7 +1127,7 @@ namespace Ixmebex.UIControls
 								m_AutoLatitudeFromGPSCheckBox.Checked		= m_EnvironmentalManagerInterface.AutoLatLong;
 
 								// Ensure the Environmental Manager is using the latest setting for this window.
-								m_EnvironmentalManagerInterface.AutoLatLong = true;
+								m_EnvironmentalManagerInterface.AutoLatLong = m_AutoLatitudeFromGPSCheckBox.Checked;
 						}
 						catch(Exception ex)
 						{
@@ -1472,6 +1473,7 @@ namespace Ixmebex.UIControls
 										m_OKButton.Enabled = true;
 								}
 						}
+						SsCalculatorTool.Dispose();
 				}
 
 				private void m_CalculateTransceiverSoundSpeedButton_Click(object sender, EventArgs e)
@@ -1493,6 +1495,7 @@ namespace Ixmebex.UIControls
 										m_OKButton.Enabled = true;
 								}
 						}
+						SsCalculatorTool.Dispose();
 				}
 		}
 }
