@@ -51,6 +51,7 @@ namespace Ixmebex.UIControls
 
         private IEnvironmentalManager m_iEnvironmentalManager;
         private IUserTransactionLog m_iUserTransactionLog;
+        private EnvironmentalHelpers.SoundSpeedComputationFormula m_LoadedFormula;
 
         /// <summary>
         /// Apply starts disabled because no speed has been calculated yet. Temperature and depth
@@ -121,6 +122,8 @@ namespace Ixmebex.UIControls
         /// </summary>
         private void LoadExistingSettings()
         {
+            m_LoadedFormula = m_iEnvironmentalManager.SoundSpeedComputationFormula;
+
             // Load avaiable sound speed fomulas to UI control
             var availableFormulas = EnumSupport.GetDescriptionAttributesFromEnumType(typeof(EnvironmentalHelpers.SoundSpeedComputationFormula));
             m_FormulaCombo.AddRange(availableFormulas);
@@ -171,13 +174,13 @@ namespace Ixmebex.UIControls
             var newFormula = m_FormulaCombo.SelectedItem as string;
             EnvironmentalHelpers.SoundSpeedComputationFormula newFormulaEnum = default(EnvironmentalHelpers.SoundSpeedComputationFormula);
 
-            // The log entry is written before the assignment so it records the manager's formula
-            // as it stands at this moment as the old value.
+            // The log entry records the manager's formula as it stood when the dialog loaded as
+            // the old value.
             if (newFormula != null && EnumSupport.TryParse(newFormula, out newFormulaEnum))
             {
                 // Log current formula transaction
                 m_iUserTransactionLog.LogUserTransaction("Change Environmental", "SoundSpeedComputationFormula",
-                    m_iEnvironmentalManager.SoundSpeedComputationFormula.ToString(), newFormula);
+                    m_LoadedFormula.ToString(), newFormula);
 
                 m_iEnvironmentalManager.SoundSpeedComputationFormula = newFormulaEnum;
             }
