@@ -104,7 +104,7 @@ namespace CASIUS
 			
 			// DGPS_Lag is multiplied by 1000 and then by 10000 ticks per millisecond, so it is
 			// taken in seconds: 0.25 gives 2,500,000 ticks.
-			TimeSpan LagApplied = new TimeSpan((long)(settings.DGPS_Lag * 1000.0 * 10000.0));
+			TimeSpan LagApplied = double.IsNaN(settings.DGPS_Lag) ? TimeSpan.Zero : new TimeSpan((long)(settings.DGPS_Lag * 1000.0 * 10000.0));
 			foreach(RawAcousticRecord ar in m_RawAcousticData)
 			{
 				// Apply the lag
