@@ -97,15 +97,18 @@ namespace CASIUS
 					if (line.IndexOf("HEAD", StringComparison.OrdinalIgnoreCase) == 0)
 					{
 						string[] bits = GARLATIXUtils.SplitCSVLine(line);
-						TheData.VesselName = bits[6]; 
-						TheData.Units = bits[3];
-						DateTime dt;
-						// LastTime changes only here, so every acoustic and position time is
-						// decoded against the most recent HEAD time; if the HEAD time fails to
-						// decode, the previous value stays.
-						if (DecodeDateTime(bits[2], out dt, LastTime))
+						if (bits.Length >= 7)
 						{
-							LastTime = dt;
+							TheData.VesselName = bits[6]; 
+							TheData.Units = bits[3];
+							DateTime dt;
+							// LastTime changes only here, so every acoustic and position time is
+							// decoded against the most recent HEAD time; if the HEAD time fails to
+							// decode, the previous value stays.
+							if (DecodeDateTime(bits[2], out dt, LastTime))
+							{
+								LastTime = dt;
+							}
 						}
 					}
 					else if (line.IndexOf("TPDR", StringComparison.OrdinalIgnoreCase) == 0)
@@ -141,11 +144,11 @@ namespace CASIUS
 								// Drops the first and last characters, the quotes, so a quoted
 								// 1,2,1 becomes 1,2,1 and is split into three ints; any other
 								// count of nodes rejects the line.
-								sNodes = sNodes.Substring(1, sNodes.Length - 2);
+								sNodes = (sNodes.Length >= 2) ? sNodes.Substring(1, sNodes.Length - 2) : null;
 
 								// We expect the nodes to  be of the *Transceivers* fleet...
 								// The parse them out
-								string[] nodes = GARLATIXUtils.SplitCSVLine(sNodes);
+								string[] nodes = (sNodes != null) ? GARLATIXUtils.SplitCSVLine(sNodes) : new string[0];
 								int node1 = int.MinValue;
 								int node2 = int.MinValue;
 								int node3 = int.MinValue;
