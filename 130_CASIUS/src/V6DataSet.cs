@@ -98,7 +98,7 @@ namespace CASIUS
 
 			// DGPS_Lag is in seconds: times 1000 gives milliseconds and times 10000 gives ticks,
 			// so 0.5 becomes 5,000,000 ticks added to each record time.
-			TimeSpan lag = new TimeSpan((long)(settings.DGPS_Lag*1000*10000));
+			TimeSpan lag = double.IsNaN(settings.DGPS_Lag) ? new TimeSpan(0) : new TimeSpan((long)(settings.DGPS_Lag*1000*10000));
 			double xTransceiver = 0, yTransceiver = 0, zTransceiver = 0;
 			double xShip = 0, yShip = 0, zShip = 0;
 			foreach (V6AcousticRecord record in m_V6AcousticData)
