@@ -136,7 +136,10 @@ namespace Nodes.Communication
         public void RemoveReadHandler(Action<byte[]> readHandler)
         {
             // Removes only the first matching registration; an unknown handler is ignored.
-            m_receivers.Remove(readHandler);
+            lock (m_receivers)
+            {
+                m_receivers.Remove(readHandler);
+            }
         }
 
         /// <summary>
@@ -145,7 +148,10 @@ namespace Nodes.Communication
         /// <param name="readHandler">The handler is a function that takes a byte buffer</param>
         public void Read(Action<byte[]> readHandler)
         {
-            m_receivers.Add(readHandler);
+            lock (m_receivers)
+            {
+                m_receivers.Add(readHandler);
+            }
         }
 
         /// <summary>
@@ -169,7 +175,7 @@ namespace Nodes.Communication
         {
             Socket receiveSocket = o as Socket;
 
-            // Any exception, including the one thrown when Close shuts a blocked socket, leaves
+            // Any socket exception, including the one thrown when Close shuts a blocked socket, leaves
             // the loop through the empty catch and stops receiving for good.
             try
             {
@@ -188,10 +194,20 @@ namespace Nodes.Communication
 
                     // Iterating over a copy means a handler that calls Read or RemoveReadHandler
                     // does not break the foreach.
-                    var receivers = new List<Action<byte[]>>(m_receivers);
+                    List<Action<byte[]>> receivers;
+                    lock (m_receivers)
+                    {
+                        receivers = new List<Action<byte[]>>(m_receivers);
+                    }
                     foreach (var receiver in receivers)
                     {
-                        receiver.Invoke(data);
+                        try
+                        {
+                            receiver.Invoke(data);
+                        }
+                        catch (Exception)
+                        {
+                        }
                     }
                 }
             }
