@@ -20,6 +20,7 @@ namespace Utility
     public class HistogramData
     {
         private static UdpNode m_udpNode;
+        private static readonly object m_nodeLock = new object();
         readonly SortedDictionary<double, double> m_histogramData = new SortedDictionary<double, double>();
         private readonly long m_nUid;
         private readonly String m_sName;
@@ -44,6 +45,7 @@ namespace Utility
             m_bEnableLogging = false;
 
             // Exceptions are discarded, and the next tick runs as normal.
+            lock (m_nodeLock)
             try
             {
                 if (m_bEnableLogging)
@@ -110,12 +112,17 @@ namespace Utility
             }
             catch (Exception)
             {
+                if (m_bStartLogging == false && m_udpNode != null)
+                {
+                    m_udpNode.Close();
+                    m_udpNode = null;
+                }
             }
         }
 
         /// <summary>
         /// Runs on the receive thread. With {"UID":5}, only an instance constructed with 5 clears
-        /// its counts. Malformed JSON throws into the receive loop and stops it.
+        /// its counts. Malformed JSON throws; the receive loop drops that datagram and goes on.
         /// </summary>
         private void ReadHandler(byte[] bytes)
         {
@@ -143,16 +150,13 @@ namespace Utility
                 return;
             }
 
-            if (m_histogramData.ContainsKey(dataItem))
+            lock (m_histogramData)
             {
-                lock(m_histogramData)
+                if (m_histogramData.ContainsKey(dataItem))
                 {
                     m_histogramData[dataItem]++;
                 }
-            }
-            else
-            {
-                lock (m_histogramData)
+                else
                 {
                     m_histogramData[dataItem] = 1;
                 }
