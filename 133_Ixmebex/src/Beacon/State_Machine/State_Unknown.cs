@@ -80,6 +80,8 @@ namespace Beacon.State_Machine
                         Compatt.CurrentSettings.TransmitTelemetrySpeed = Transmit_Telemetry.PulsePosition_TL100_P59;
 
                         //target retrieval to 6G
+                        try
+                        {
                         if (SetTelemetryUpScheme(TelemetryDevice, Compatt))
                         {
                             if (ExecuteCommands(new List<Command>() { new RD_Command(TelemetryDevice, Compatt) }, Compatt))
@@ -101,8 +103,11 @@ namespace Beacon.State_Machine
                                     }                                                                       
                                 }
                             }
-                            // Once the first SetTelemetryUpScheme call has succeeded, the saved
-                            // speeds are restored here whatever the command results were.
+                        }
+                        }
+                        finally
+                        {
+                            // The saved speeds are restored here whatever the results were.
                             Compatt.DesiredSettings.ReceiveTelemetrySpeed = previousReceiveSpeed;
                             Compatt.CurrentSettings.ReceiveTelemetrySpeed = previousReceiveSpeed;
                             Compatt.CurrentSettings.TransmitTelemetrySpeed = previousTransmitSpeed;
