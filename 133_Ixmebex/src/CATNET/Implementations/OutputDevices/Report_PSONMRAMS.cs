@@ -9,6 +9,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using System.Globalization;
 
 using Ixmebex;
 using Ixmebex.Time;
@@ -106,9 +107,9 @@ namespace CATNET.Implementations.OutputDevices
 			// 3.456 s ago is written as 3.46. A stale sensor shows as a growing age; the sentence
 			// is still sent.
 			strTemp = String.Format("{0},{1},{2},",
-				oMRAMS.BOPPitch.ToString("F2"),
-				oMRAMS.BOPRoll.ToString("F2"),
-				tsBOP.TotalSeconds.ToString("F2")
+				oMRAMS.BOPPitch.ToString("F2", CultureInfo.InvariantCulture),
+				oMRAMS.BOPRoll.ToString("F2", CultureInfo.InvariantCulture),
+				tsBOP.TotalSeconds.ToString("F2", CultureInfo.InvariantCulture)
 				);
 
 			strReport += strTemp;
@@ -117,9 +118,9 @@ namespace CATNET.Implementations.OutputDevices
 			
 			TimeSpan tsLFJ = ctNow - oMRAMS.LFJUpdateTime;
 			strTemp = String.Format("{0},{1},{2},",
-				oMRAMS.LFJPitch.ToString("F2"),
-				oMRAMS.LFJRoll.ToString("F2"),
-				tsLFJ.TotalSeconds.ToString("F2")
+				oMRAMS.LFJPitch.ToString("F2", CultureInfo.InvariantCulture),
+				oMRAMS.LFJRoll.ToString("F2", CultureInfo.InvariantCulture),
+				tsLFJ.TotalSeconds.ToString("F2", CultureInfo.InvariantCulture)
 				);
 
 			strReport += strTemp;
@@ -134,10 +135,10 @@ namespace CATNET.Implementations.OutputDevices
 			// The last field has no trailing comma because the checksum suffix follows it
 			// directly.
 			strTemp = String.Format("{0},{1},{2},{3}",
-				BOP_LFJ_DiffPitch.ToString("F2"),
-				BOP_LFJ_DiffRoll.ToString("F2"),
-				oMRAMS.DifferentialTilt.ToString("F2"),
-				oMRAMS.CourseToSteer.ToString("F2")
+				BOP_LFJ_DiffPitch.ToString("F2", CultureInfo.InvariantCulture),
+				BOP_LFJ_DiffRoll.ToString("F2", CultureInfo.InvariantCulture),
+				oMRAMS.DifferentialTilt.ToString("F2", CultureInfo.InvariantCulture),
+				oMRAMS.CourseToSteer.ToString("F2", CultureInfo.InvariantCulture)
 				);
 			strReport += strTemp;
 
