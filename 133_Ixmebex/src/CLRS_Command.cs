@@ -11,6 +11,7 @@ using Ixmebex.DeviceManager.BeaconInterface;
 using Ixmebex.Observations;
 using Ixmebex.UsageCounters;
 using System;
+using System.Globalization;
 using System.Text.RegularExpressions;
 using Ixmebex.DeviceManager.Devices.Signals;
 
@@ -121,7 +122,7 @@ public class CLRS_Command : Compatt_Command
                         {
                             Match parsedMatch = DetectionLevelParse.Match(sReply);
                             double dDetectionLevel = 0;
-                            if (double.TryParse(parsedMatch.Groups["DetectionLevel"].Value, out dDetectionLevel))
+                            if (double.TryParse(parsedMatch.Groups["DetectionLevel"].Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dDetectionLevel))
                             {
                                 diagnosticsInterface = GetBeaconDiagnostsInterface();
                                 if (diagnosticsInterface != null)
@@ -147,7 +148,7 @@ public class CLRS_Command : Compatt_Command
                         {
                             Match parsedMatch = InterferenceLevelParse.Match(sReply);
                             double dInterferenceLevel = 0.0;
-                            if (double.TryParse(parsedMatch.Groups["InterferenceLevel"].Value, out dInterferenceLevel))
+                            if (double.TryParse(parsedMatch.Groups["InterferenceLevel"].Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dInterferenceLevel))
                             {
                                 diagnosticsInterface = GetBeaconDiagnostsInterface();
                                 if (diagnosticsInterface != null)
