@@ -12,6 +12,7 @@ using Ixmebex.DeviceManager.TransceiverInterface;
 using Ixmebex.Environmental;
 using Ixmebex.Helpers;
 using Ixmebex.Observations;
+using System.Globalization;
 using System.Text.RegularExpressions;
 
     internal class CPR_Command : Compatt_Command
@@ -92,7 +93,7 @@ using System.Text.RegularExpressions;
                     if (IsForThisBeacon(sReply))
                     {
                         double dParsedPressure = double.MinValue;
-                        if (double.TryParse(parsedMatch.Groups["Pressure"].Value, out dParsedPressure))
+                        if (double.TryParse(parsedMatch.Groups["Pressure"].Value, NumberStyles.Float, CultureInfo.InvariantCulture, out dParsedPressure))
                         {
                             bResult = true;
 
