@@ -52,8 +52,8 @@ internal class CSL_Command : Compatt_Command
                     if (properties != null)
                     {
                         PopulateBeaconProperties(sReply, ref properties);
-                        // Reads the stored flag after the update. The update only ever sets it to
-                        // true, so a reply without L reports whatever value the flag already had.
+                        // Reads the stored flag after the update. A reply without a WDD field
+                        // reports whatever value the flag already had.
                         iBeacon.PublishEvent(DeviceEvents.GetLocked, properties.BeaconLockedStatus ? "locked" : "unlocked");
                         bResult = true;
                     }
@@ -69,6 +69,10 @@ internal class CSL_Command : Compatt_Command
             if ( s__ParseLockedFlag.IsMatch(sReply) && ( s__ParseLockedFlag.Match(sReply).Groups[ "LockedFlag" ].Value == "L" ) )
             {
                 properties.BeaconLockedStatus = true;
+            }
+            else if ( s__ParseLockedFlag.IsMatch(sReply) )
+            {
+                properties.BeaconLockedStatus = false;
             }
         }
     }
