@@ -872,11 +872,13 @@ using Ixmebex;
 			if(m_iTelemetryTransceiver != null)
 			{
 				double dOperatingRange = 2000; 
+				double dParsedRange;
 				// A DefaultOperatingDepthMetres setting that parses as a number replaces the
 				// transceiver's desired operating range.
 				if (double.TryParse(s__ApplicationSettings.GetSettingsData("Job", "DefaultOperatingDepthMetres"),
-					out dOperatingRange))
+					out dParsedRange))
 				{
+					dOperatingRange = dParsedRange;
 					m_iTelemetryTransceiver.GetDesiredSettings().OperatingRange = dOperatingRange;
 				}
 
