@@ -433,7 +433,6 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
 				dTurnAroundTimes.Add(250.0);
 				dTurnAroundTimes.Add(312.5);
 				dTurnAroundTimes.Add(375.0);
-				dTurnAroundTimes.Add(375.0);
 				dTurnAroundTimes.Add(437.5);
 				dTurnAroundTimes.Add(500);
 				dTurnAroundTimes.Add(562.5);
@@ -701,7 +700,7 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
 				if (pDeviceProperties != null)
 				{
 					// 	If the beacon is connected
-					if (m_iTelemetryTransceiver.GetType4DeviceInterface() != null)
+					if (m_iTelemetryTransceiver != null && m_iTelemetryTransceiver.GetType4DeviceInterface() != null)
 					{
 						// 	Place the beacon into slow start mode
 						EP_Command cmdDepthSettings = new EP_Command(m_iTelemetryTransceiver, this);
