@@ -103,7 +103,10 @@ using Ixmebex.UID;
                 {
                     CurrentSettings.ReplyChannel = DesiredSettings.ReplyChannel;
                 }
-                ((DeviceProperties)DesiredSettings).ArePropertiesModified(BeaconPropertyModified.TurnAroundTime);
+                if (((DeviceProperties)DesiredSettings).ArePropertiesModified(BeaconPropertyModified.TurnAroundTime))
+                {
+                    CurrentSettings.TurnAroundTime = DesiredSettings.TurnAroundTime;
+                }
                 if (((DeviceProperties)DesiredSettings).ArePropertiesModified(BeaconPropertyModified.BeaconTransmitPower))
                 {
                     CurrentSettings.BeaconRangingPower = DesiredSettings.BeaconRangingPower;
