@@ -153,15 +153,15 @@ namespace Devices
 
       m_speedObsHistory = new List<SpeedObs>(m_nMaxObservations);
 
-      // Speed alarm settings come from the DeviceManager section. double.TryParse uses the current
+      // Speed alarm settings come from the DeviceManager section. double.TryParse uses the invariant
       // culture, and a missing or unparsable value leaves the field default of 7.0 threshold or
       // 0.5 hysteresis.
       var applicationSerializer = ApplicationSerializer.Open(false);
       double speedAlarmThreshold = 0.0;
       double speedAlarmHysteresis = 0.0;
 
-      bool isAlarmThresholdValid = double.TryParse(applicationSerializer.GetSettingsData("DeviceManager", "DeploymentMachineSpeedAlarmThresholdKnots"), out speedAlarmThreshold);
-      bool isHysteresisValid = double.TryParse(applicationSerializer.GetSettingsData("DeviceManager", "DeploymentMachineSpeedAlarmHysteresisKnots"), out speedAlarmHysteresis);
+      bool isAlarmThresholdValid = double.TryParse(applicationSerializer.GetSettingsData("DeviceManager", "DeploymentMachineSpeedAlarmThresholdKnots"), NumberStyles.Float, CultureInfo.InvariantCulture, out speedAlarmThreshold);
+      bool isHysteresisValid = double.TryParse(applicationSerializer.GetSettingsData("DeviceManager", "DeploymentMachineSpeedAlarmHysteresisKnots"), NumberStyles.Float, CultureInfo.InvariantCulture, out speedAlarmHysteresis);
       if (isAlarmThresholdValid)
       {
         m_speedAlarmThresholdKnots = speedAlarmThreshold;
@@ -1112,6 +1112,8 @@ namespace Devices
       bool bTimedOut = !m_timeoutEvent.WaitOne(100);
       if (bTimedOut == true)
       {
+        lock (m_dataReceived)
+        {
         if (m_dataReceived.Count > 0)
         {
           Reply = new DataBuffer(m_dataReceived.ToArray(), m_dataReceivedTimestamp, 0, 0);
@@ -1120,6 +1122,7 @@ namespace Devices
 
         m_dataReceived.Clear();
         m_dataReceivedTimestamp = InstrumentTime.MinValue;
+        }
       }
     }
 
@@ -1151,12 +1154,15 @@ namespace Devices
 
               // The timestamp is taken from the first chunk only, so a reply split over several
               // packets carries the time its first bytes arrived.
+              lock (m_dataReceived)
+              {
               if (m_dataReceived.Count == 0)
               {
                 m_dataReceivedTimestamp = ReceivedData.DataPkt.Timestamp;
               }
 
               m_dataReceived.AddRange(buff);
+              }
               // The returned list holds only this chunk, rendered as text and keyed by its
               // timestamp.
               list.Add(ReceivedData.DataPkt.Timestamp, ReceivedData.DataPkt.GetBytes().RenderBytesToString());
