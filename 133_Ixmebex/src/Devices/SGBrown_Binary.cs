@@ -186,8 +186,8 @@ namespace Devices
         static Byte Tens = 32; //0b10
         static Byte Units = 16; //0b01
         /// <summary>
-        /// With a tag of zero, the tenths check in GetValueForMagnitude always passes and subtracts
-        /// nothing.
+        /// With a tag of zero, the tenths check in GetValueForMagnitude needs bits 4 and 5 clear
+        /// and subtracts nothing.
         /// </summary>
         static Byte Tenths = 0; //0b00
 
@@ -211,16 +211,16 @@ namespace Devices
         }
 
         /// <summary>
-        /// Succeeds when every bit of MagnitudeMask is set in val, and then returns val minus the
-        /// mask; e.g. 0x22 with mask 0x20 gives 2, while 0x12 with mask 0x20 fails and leaves
-        /// retval at 0.
+        /// Succeeds when the tag bits 4 and 5 of val equal MagnitudeMask, and then returns val minus
+        /// the mask; e.g. 0x22 with mask 0x20 gives 2, while 0x12 or 0x32 with mask 0x20 fails and
+        /// leaves retval at 0.
         /// </summary>
         bool GetValueForMagnitude(Byte val, Byte MagnitudeMask, out Byte retval)
         {
             bool bReturnValue = false;
             retval = 0;
 
-            if ((Byte)(val & MagnitudeMask) == MagnitudeMask)
+            if ((Byte)(val & Hundreds) == MagnitudeMask)
             {
                 retval = (Byte)(val - MagnitudeMask);
                 bReturnValue = true;
@@ -229,7 +229,7 @@ namespace Devices
             return bReturnValue;
         }
         /// <summary>
-        /// Same bit test as GetValueForMagnitude without the subtraction;
+        /// Tests that every bit of MagnitudeMask is set in val, without the subtraction;
         /// RemoveIncompleteTelegramData uses it with Hundreds to find a telegram start.
         /// </summary>
         bool IsMagnitude(Byte val, Byte MagnitudeMask)
@@ -243,8 +243,8 @@ namespace Devices
         }
         /// <summary>
         /// Returns false when fewer than four bytes follow the aligned start, or when the telegram
-        /// is rejected. A rejected telegram's four bytes are already gone, and the false result
-        /// ends the caller's loop, so any remaining bytes wait for the next receive event.
+        /// is rejected. Only a rejected telegram's start byte is gone, and the false result ends
+        /// the caller's loop, so the remaining bytes wait for the next receive event.
         /// </summary>
         private bool GetHeading(out double dHeading, out List<DataByte> TelegramAsBytes)
         {
@@ -259,10 +259,10 @@ namespace Devices
             //and pull them out of the buffer for parsing.
             if (m_Buffer.Count >= MsgLength)
             {
-                // The bytes are removed before validation, so a bad telegram is dropped whole
-                // rather than rescanned from its second byte.
+                // Only the start byte is removed before validation, so after a bad telegram the
+                // buffer is rescanned from its second byte and a following start byte is kept.
                 List<DataByte> localTelegramAsBytes = m_Buffer.GetRange(0, MsgLength);
-                m_Buffer.RemoveRange(0, MsgLength);
+                m_Buffer.RemoveAt(0);
 
                 //Parse the data and calculate the magnitudes.
                 Byte Hundredsmag = 0;
@@ -285,6 +285,7 @@ namespace Devices
                     //Headings can only accept values between 0 and 359.9 degrees.
                     if (dHeading >= 0.0 && dHeading <= 359.9)
                     {
+                        m_Buffer.RemoveRange(0, MsgLength - 1);
                         // A copy of the four bytes is handed back for timestamping and for the
                         // returned text.
                         TelegramAsBytes = localTelegramAsBytes.GetRange(0, MsgLength);
