@@ -89,13 +89,17 @@ namespace Devices
 
                         Match parseResults = m_TSS3Parser.Match(rawString);
 
-                        if (parseResults.Length > 0)
+                        double dRoll;
+                        double dPitch;
+                        if (parseResults.Length > 0
+                            && double.TryParse(parseResults.Groups["Roll"].Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dRoll)
+                            && double.TryParse(parseResults.Groups["Pitch"].Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dPitch))
                         {
                             // A leading space in a field such as " 0150" is accepted by
-                            // double.Parse as white space, so the sign character may be a space or
+                            // double.TryParse as white space, so the sign character may be a space or
                             // a minus.
-                            double dRoll = double.Parse(parseResults.Groups["Roll"].Value, CultureInfo.InvariantCulture) / 100.0;
-                            double dPitch = double.Parse(parseResults.Groups["Pitch"].Value, CultureInfo.InvariantCulture) / 100.0;
+                            dRoll /= 100.0;
+                            dPitch /= 100.0;
 
                             char cStatus;
                             // The pattern requires a status letter, so a successful match always
