@@ -24,7 +24,7 @@ namespace Ixmebex.DeviceManager.BeaconInterface
             + @"\s*(?<ReplyType>RF?|IRS?)" //Get the reply type, to set your receiver
             + @"\s*(?<ReplyChannel>\d*)/" // get the reply channel 
             + @"(?<TurnAroundTime>[0-9]*.?[0-9]+)\s*" //get the turn around time
-            + @"(?<BatteryType>[N|A|L|L2]?)" //get the battery type
+            + @"(?<BatteryType>L2|[N|A|L]?)" //get the battery type
             + @"(?<SimultaneousReceiver>S?)" //Get the state of the 8 channel receiver,
             + @"(?<JitterSupression>J?)" //supression 
             + @"(?<LowTransmitPower>P?)" //power
