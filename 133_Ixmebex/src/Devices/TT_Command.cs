@@ -5,6 +5,7 @@
  * current settings only when the acknowledged address matches.
  */
 using System;
+using System.Globalization;
 using System.Text.RegularExpressions;
 
 using Ixmebex.Communication;
@@ -77,9 +78,9 @@ namespace Devices
                 if (beacon !=  null && beacon.CurrentSettings.Address.Value == int.Parse(ResponseMatch.Groups["Address2"].ToString()))
                 {
                     double dTAT = 0;
-                    // TryParse here uses the thread's current culture. A value that fails to parse
+                    // TryParse here uses the invariant culture. A value that fails to parse
                     // leaves the settings unchanged and returns false.
-                    if (double.TryParse(ResponseMatch.Groups["TAT"].ToString(), out dTAT))
+                    if (double.TryParse(ResponseMatch.Groups["TAT"].ToString(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dTAT))
                     {
                         beacon.CurrentSettings.TurnAroundTime = dTAT;
                         bSuccess = true;
