@@ -78,8 +78,8 @@ namespace Ixmebex.Devices.Transceivers.RangingDisseminator
         }
 
         /// <summary>
-        /// Replies containing '&lt;' are rejected outright. The first token in dictionary order
-        /// whose DecodeReply accepts the reply wins. Removal happens after the loop because the
+        /// Replies containing '&lt;' are rejected outright. The first token of the receiving
+        /// transceiver, in dictionary order, whose DecodeReply accepts the reply wins. Removal happens after the loop because the
         /// dictionary cannot change while it is being enumerated. Returns null when nothing
         /// matches.
         /// </summary>
@@ -95,6 +95,11 @@ namespace Ixmebex.Devices.Transceivers.RangingDisseminator
 
             foreach (KeyValuePair<InstrumentTime, TelemetryToken> token in TelemetryTokens)
             {
+                if (iTransceiver != null && !Equals(token.Value.DeviceUid, iTransceiver.GetTransceiverUID()))
+                {
+                    continue;
+                }
+
                 if (token.Value.Command.DecodeReply(sTelemetry, time))
                 {
                     timeMatched = token.Key;
