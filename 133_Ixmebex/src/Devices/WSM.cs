@@ -262,7 +262,7 @@ using Devices;
         }
 
         /// <summary>
-        /// When the list is not null, fifteen fixed delays are appended to it without clearing it
+        /// When the list is not null, fourteen fixed delays are appended to it without clearing it
         /// first; a null list is skipped. The return value is the TurnAroundTime property,
         /// unaffected by the list or by the channel arguments.
         /// </summary>
@@ -275,7 +275,6 @@ using Devices;
                 dTurnAroundTimes.Add(187.5);
                 dTurnAroundTimes.Add(250);
                 dTurnAroundTimes.Add(312.5);
-                dTurnAroundTimes.Add(375);
                 dTurnAroundTimes.Add(375);
                 dTurnAroundTimes.Add(437.5);
                 dTurnAroundTimes.Add(500);
