@@ -4,6 +4,7 @@
  * first, then Padding turns it into a leading-space prefix clamped to the table's bounds.
  */
 using System;
+using System.Diagnostics;
 using System.Reflection;
 using Ixmebex.Helpers;
 
@@ -29,7 +30,7 @@ public class DiagnosticOutput
                         // Incrementing before formatting means the first entry, from the initial
                         // -1, lands at depth 0 with no padding.
                         m_nMethodEntryCount++;
-                        string.Format("{0}-[DM][MS] @ QPC:{1}] {2}", Padding(), TraceTime.ToString("HH:mm:ss.fff"), sDiagnosticMessage);
+                        sOutputString = string.Format("{0}-[DM][MS] @ QPC:{1}] {2}", Padding(), TraceTime.ToString("HH:mm:ss.fff"), sDiagnosticMessage);
                     }
                     break;
 
@@ -38,7 +39,7 @@ public class DiagnosticOutput
                         // Decrementing first indents an exit line one level less than its matching
                         // entry, clamped at zero.
                         m_nMethodEntryCount--;
-                        string.Format("{0}-[DM][ME] @ QPC:{1}] {2}", Padding(), TraceTime.ToString("HH:mm:ss.fff"), sDiagnosticMessage);
+                        sOutputString = string.Format("{0}-[DM][ME] @ QPC:{1}] {2}", Padding(), TraceTime.ToString("HH:mm:ss.fff"), sDiagnosticMessage);
                     }
                     break;
 
@@ -47,10 +48,15 @@ public class DiagnosticOutput
                         // Info is shown one level deeper than the current depth, which is restored
                         // afterwards.
                         m_nMethodEntryCount++;
-                        string.Format("{0}+---[DM][MI] {1}", Padding(), sDiagnosticMessage);
+                        sOutputString = string.Format("{0}+---[DM][MI] {1}", Padding(), sDiagnosticMessage);
                         m_nMethodEntryCount--;
                     }
                     break;
+            }
+
+            if (!string.IsNullOrEmpty(sOutputString))
+            {
+                Trace.WriteLine(sOutputString, m_ModuleName);
             }
         }
     }
