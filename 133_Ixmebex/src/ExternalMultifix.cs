@@ -238,7 +238,7 @@ public class ExternalMultifix
                         // The last resort rebuilds every column from the raw samples, as in the
                         // narrowband route.
                         CalcQ(naPhaseData, daCalibrationPhaseData, eResolverType, ref daQ);
-                        BestFit(ref daQ, dHeadSizeMeters, out daKx, out daKy, out daQbSum);
+                        BestFit(ref daQ, dHeadSizeMeters, out daKx, out daKy, out daQbSum, false);
                         nQualityControl = CalculateVectorBest(daKx, daKy, daQbSum, out dKx, out dKy, out dQbSum);
 
                         if (nQualityControl > 0)
@@ -288,7 +288,7 @@ public class ExternalMultifix
                     // The peak-phase fit also failed, so the per-sample narrowband construction is
                     // the remaining option.
                     CalcQ(naPhaseData, daCalibrationPhaseData, eResolverType, ref daQ);
-                    BestFit(ref daQ, dHeadSizeMeters, out daKx, out daKy, out daQbSum);
+                    BestFit(ref daQ, dHeadSizeMeters, out daKx, out daKy, out daQbSum, false);
 
                     nQualityControl = CalculateVectorBest(daKx, daKy, daQbSum, out dKx, out dKy, out dQbSum);
 
