@@ -27,11 +27,11 @@ public class IWandFileImporter
 			// With no resolver, the loader does not fetch external DTDs or entities.
 			doc.XmlResolver = null;
 			doc.Load(m_sFilename);
-			// Each child of the root is cast to XmlElement. A comment or text node there throws,
-			// and the whole import returns empty.
-			foreach (XmlElement node in doc.DocumentElement)
+			// Children of the root that are not elements, such as comments or text, are skipped.
+			foreach (XmlNode child in doc.DocumentElement)
 			{
-				if (node.Name == "Node")
+				XmlElement node = child as XmlElement;
+				if (node != null && node.Name == "Node")
 				{
 					XmlElement response = node.GetElementsByTagName("Response")[0] as XmlElement;
 					XmlElement current = node.GetElementsByTagName("Current")[0] as XmlElement;
@@ -55,14 +55,13 @@ public class IWandFileImporter
 						foreach (XmlNode value in values)
 						{
 							XmlAttribute attribute = value.Attributes[0];
-							// This test sits outside the else-if chain, so a value containing both
-							// "SC:" and "FS:" is appended twice.
+							// Each value is appended at most once, under the first marker it matches.
 							if (attribute.Value.Contains("SC:"))
 							{
 								sReply += string.Copy(attribute.Value);
 								bHasSC = true;
 							}
-							if (attribute.Value.Contains("FS:"))
+							else if (attribute.Value.Contains("FS:"))
 							{
 								sReply += string.Copy(attribute.Value);
 								bHasFS = true;
