@@ -2,7 +2,7 @@
  * A worker thread blocks in WaitForInstruction until another thread calls Ignore, Retry or Cancel,
  * each of which stores its choice and then signals the event. If the wait times out, the stored
  * request is returned, which is the constructor's default unless a choice was already made. Reset
- * restores that default but leaves any pending signal in place.
+ * restores that default and clears any pending signal.
  */
 using System.Threading;
 
@@ -76,6 +76,7 @@ public class IgnoreRetryCancel
 
     public void Reset()
     {
+        m_Instruction.Reset();
         m_eCurrentRequest = m_eDefaultRequest;
     }
 
