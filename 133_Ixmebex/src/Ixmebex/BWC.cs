@@ -253,10 +253,11 @@ namespace Ixmebex
 
                 public void TransmitData(string sText)
                 {
-                    int crc = GenerateCrc(sText);
-                    // Every character of sText enters the checksum and no separator is added, so
-                    // the caller supplies the leading $ and the trailing * as the sentence needs
-                    // them. The result is sText, two uppercase hex digits, then CR LF.
+                    int crc = GenerateCrc(sText.TrimStart('$').TrimEnd('*'));
+                    // The characters between the leading $ and the trailing * enter the checksum
+                    // and no separator is added, so the caller supplies the leading $ and the
+                    // trailing * as the sentence needs them. The result is sText, two uppercase hex
+                    // digits, then CR LF.
                     string strMessage = String.Format("{0}{1:X2}\r\n", sText, crc); //crc now in hex
 
                     byte[] bData = Encoding.ASCII.GetBytes(strMessage);
