@@ -89,7 +89,7 @@ namespace Ixmebex
         /// </param>
         internal override bool DecodeReply(string sReply)
         {
-            bool bRet = true;
+            bool bRet = m_SoundSpeedDecoder.IsMatch(sReply);
             // Cleared first so that the broadcast list holds only the observation from this reply.
             CommandResultList.Clear();
 
@@ -125,8 +125,8 @@ namespace Ixmebex
                     GetBeacon().BroadcastObservations(new DeviceObservationEventArgs(CommandResultList));
                 }
             }
-            // Always true, so a reply that does not match the pattern is not reported to the
-            // caller as a decode failure.
+            // False when the reply does not match the pattern, so the caller sees a decode
+            // failure.
             return bRet;
         }
 
