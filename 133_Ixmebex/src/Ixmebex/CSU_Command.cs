@@ -90,16 +90,19 @@ namespace Ixmebex
 
         private void PopulateBeaconProperties(string sReply, ref DPTProperties properties)
         {
-            // This can only clear the flag. An empty LockedFlag group sets the status to false,
-            // and a non-empty flag leaves the previous value, so the status is never set to true
-            // here.
+            // As in CSL_Command, an L LockedFlag sets the status to true and any other flag,
+            // including an empty one, sets it to false.
             if (CSL_Command.s__ParseLockedFlag.IsMatch(sReply))
             {
                 Match matchResult = CSL_Command.s__ParseLockedFlag.Match(sReply);
                 string lockedFlag = matchResult.Groups["LockedFlag"].Value;
-                if (string.IsNullOrEmpty(lockedFlag))
+                if (lockedFlag != "L")
                 {
                     properties.BeaconLockedStatus = false;
+                }
+                else
+                {
+                    properties.BeaconLockedStatus = true;
                 }
             }
         }
