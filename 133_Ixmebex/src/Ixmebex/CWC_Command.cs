@@ -52,15 +52,15 @@ namespace Ixmebex
     class CWC_Command : Compatt_Command
     {
         /// <summary>
-        /// Matches "C:" with an ack address, then a reply mode (CRF, FSI, RLY, or F plus a channel
-        /// number), then "T" with three slash-separated times, up to three W/E/D state letters, and
-        /// "E:" with the error code; ".*" absorbs the rest. For example, "C:1 FSI T0.0/0.0/20.4 EEW
+        /// Matches "C:" with an ack address, then the "CWC1" reply token or a reply mode (CRF, FSI,
+        /// RLY, or F plus a channel number), then "T" with three slash-separated times, up to three
+        /// W/E/D state letters, and "E:" with the error code; ".*" absorbs the rest. For example, "C:1 CWC1 T0.0/0.0/20.4 EEW
         /// E: 0" gives AckAddressB 1, times 0.0/0.0/20.4, states E, E, W, and PartB_Error " 0". The
         /// pattern is unanchored, so it can match anywhere in the reply.
         /// </summary>
         public static Regex CPCReply = new Regex(
             @"\s*C:\s*(?<AckAddressB>\d*)" +
-            @"\s*(?<ReplyMode>CRF|FSI|RLY|(F(?<IIFReplyChannel>\d*)))" +
+            @"\s*(?<ReplyMode>CWC1|CRF|FSI|RLY|(F(?<IIFReplyChannel>\d*)))" +
             @"\s*T(?<WaitBeforeTransmission>[0-9]*.?[0-9]+)/(?<WaitDuringReceive>[0-9]*.?[0-9]+)/(?<WaitCycles>[0-9]*.?[0-9]+)" +
             @"\s*(?<CIFReceiverState>[W|E|D]?)(?<IIFReceiverState>[W|E|D]?)(?<HPRReceiverState>[W|E|D]?)" +
             @"\s*E:(?<PartB_Error>\s*\d*)" +
