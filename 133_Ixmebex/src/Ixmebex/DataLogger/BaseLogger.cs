@@ -131,8 +131,8 @@ namespace Ixmebex.DataLogger
         }
 
         /// <summary>
-        /// Always returns true: a null stream, null data, a read-only stream or a write exception
-        /// (sent to Trace) all pass silently.
+        /// Returns true when a null stream, null data or a read-only stream passes silently; a
+        /// write exception is sent to Trace and returns false.
         /// </summary>
         public bool Write(byte[] DataToWrite)
         {
@@ -153,6 +153,7 @@ namespace Ixmebex.DataLogger
             {
                 // Log exception
                 Trace.WriteLine(ex.ToString());
+                bRetVal = false;
             }
 
             return bRetVal;
