@@ -131,6 +131,7 @@ namespace Ixmebex.DataLogger
                 m_iTimeProvider = iTimeProvider;
                 m_CurrentTime = PCInstrumentTime.Now;
                 m_nPrefix = GetLastUsedLogFileNamePrefix(sPathName, sFileName);
+                bRetVal = true;
             }
             else
             {
@@ -328,8 +329,14 @@ namespace Ixmebex.DataLogger
 
                             // set new path
                             JobFolder = sNewPath;
+                            m_sPathName = JobFolder;
 
                             // delete last logged file.
+                            if (m_iLoggerStream != null)
+                            {
+                                m_iLoggerStream.Close();
+                                m_iLoggerStream = null;
+                            }
                             ConfigureLoggerMethod(FileName, LoggingMethod);
                         }
                     }
@@ -397,8 +404,8 @@ namespace Ixmebex.DataLogger
         }
 
         /// <summary>
-        /// Scans m_sPathName, the folder given at setup, for generated logs whose Name occurs in
-        /// LogFileName. It deletes those numbered above the file count and the one numbered
+        /// Scans m_sPathName, the current job folder, for generated logs whose Name plus Log is
+        /// the base of LogFileName. It deletes those numbered above the file count and the one numbered
         /// m_nPrefix, the number about to be reused. Failures go to the console only.
         /// </summary>
         void DeleteExistingFile()
@@ -419,7 +426,7 @@ namespace Ixmebex.DataLogger
                             if (int.TryParse(m.Groups["LogNumber"].Value, out nLogFileNumber))
                             {
                                 string sLogName = m.Groups["Name"].Value;
-                                if (!String.IsNullOrEmpty(sLogName) && m_sLogFileName.Contains(sLogName))
+                                if (!String.IsNullOrEmpty(sLogName) && String.Equals(sLogName + "Log", Path.GetFileNameWithoutExtension(m_sLogFileName), StringComparison.OrdinalIgnoreCase))
                                 {
                                     if (nLogFileNumber > m_nNumberOfFiles)
                                     {
