@@ -312,9 +312,9 @@ namespace Ixmebex
             // Autodetect leaves the current inner device untouched and still reports success.
             if (type != typeof(Autodetect))
             {
-                // The existing device is shut down before the type comparison; the cast assumes
-                // every inner device derives from Device_Communicable.
-                if (m_deploymentMachine != null)
+                // The existing device is shut down only when the requested type differs; the cast
+                // assumes every inner device derives from Device_Communicable.
+                if ((m_deploymentMachine != null) && (m_deploymentMachine.GetType() != type))
                 {
                     (m_deploymentMachine as Device_Communicable).ShutDown();
                 }
