@@ -11,6 +11,7 @@ using System;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 
 using Ixmebex.Communication;
@@ -241,16 +242,16 @@ namespace Devices.Attitude
 						int minutes;
 						bool conversion2 = int.TryParse(match.Groups["Minutes"].Value, out minutes);
 						double seconds;
-						bool conversion3 = double.TryParse(match.Groups["Seconds"].Value, out seconds);
+						bool conversion3 = double.TryParse(match.Groups["Seconds"].Value, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds);
 						bool conversionResult = (conversion1 && conversion2 && conversion3);
 
 						UpdateTime(hours, minutes, seconds, pitchRollHeadingObs, telegram.Timestamp, conversionResult);
 
-						double dPitch = double.Parse(match.Groups["Pitch"].Value);
-						double dRoll = double.Parse(match.Groups["Roll"].Value);
+						double dPitch = double.Parse(match.Groups["Pitch"].Value, NumberStyles.Float, CultureInfo.InvariantCulture);
+						double dRoll = double.Parse(match.Groups["Roll"].Value, NumberStyles.Float, CultureInfo.InvariantCulture);
 
-						double dHeading = double.Parse(match.Groups["Heading"].Value);
-						double dHeadingSd = double.Parse(match.Groups["HeadingRMS"].Value);
+						double dHeading = double.Parse(match.Groups["Heading"].Value, NumberStyles.Float, CultureInfo.InvariantCulture);
+						double dHeadingSd = double.Parse(match.Groups["HeadingRMS"].Value, NumberStyles.Float, CultureInfo.InvariantCulture);
 
 						SetDeviceCapabilityAndStatus(DeviceCapability.PitchRoll, CapabilityStatus.Good);
 
