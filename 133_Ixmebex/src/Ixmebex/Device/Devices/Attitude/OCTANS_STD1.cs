@@ -148,7 +148,7 @@ namespace Devices.Attitude.Phins.Octans
 
         // update data items only till both messages are received...
 
-        if (bMatch && !(double.IsNaN(m_dPitch) || double.IsNaN(m_dRoll) || Double.IsNaN(m_dRoll)))
+        if (bMatch && !(double.IsNaN(m_dPitch) || double.IsNaN(m_dRoll) || Double.IsNaN(m_dHeading)))
         {
           IPitchRollHeadingObs pitchRollHeadingObs = new PitchRollHeadingObs();
           pitchRollHeadingObs.AttitudeType = AttitudeType.EulerAngleIntrinsicRotation_ZYX;
