@@ -7,6 +7,7 @@
  * status, so the last packet decides it.
  */
 using System;
+using System.Globalization;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Collections.Generic;
@@ -114,16 +115,16 @@ namespace Devices.Attitude
         {
           // Process the latest telegram
           double pitch = 0.0;
-          // A TryParse failure silently leaves 0.0, so an empty field yields 0; the current
+          // A TryParse failure silently leaves 0.0, so an empty field yields 0; the invariant
           // culture governs the parsing.
-          double.TryParse(pashr_Match.Groups["Pitch"].Value, out pitch);
+          double.TryParse(pashr_Match.Groups["Pitch"].Value, NumberStyles.Float, CultureInfo.InvariantCulture, out pitch);
           double roll = 0.0;
-          double.TryParse(pashr_Match.Groups["Roll"].Value, out roll);
+          double.TryParse(pashr_Match.Groups["Roll"].Value, NumberStyles.Float, CultureInfo.InvariantCulture, out roll);
 
           IDataItem dataItem = null;
 
           double heading = 0.0;
-          double.TryParse(pashr_Match.Groups["Heading"].Value, out heading);
+          double.TryParse(pashr_Match.Groups["Heading"].Value, NumberStyles.Float, CultureInfo.InvariantCulture, out heading);
 
 					dataItem = new PitchRollHeadingObs();
 					((PitchRollHeadingObs) dataItem).Heading = heading;
@@ -139,7 +140,7 @@ namespace Devices.Attitude
           double seconds;
           bool conversion1 = int.TryParse(pashr_Match.Groups["Hours"].Value, out hours);
           bool conversion2 = int.TryParse(pashr_Match.Groups["Minutes"].Value, out minutes);
-          bool conversion3 = double.TryParse(pashr_Match.Groups["Seconds"].Value, out seconds);
+          bool conversion3 = double.TryParse(pashr_Match.Groups["Seconds"].Value, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds);
           bool conversionResult = (conversion1 && conversion2 && conversion3);
 
           UpdateTime(hours, minutes, seconds, dataItem, telegram.Timestamp, conversionResult);
