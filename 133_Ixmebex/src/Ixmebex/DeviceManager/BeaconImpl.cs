@@ -711,7 +711,7 @@ namespace Ixmebex.DeviceManager
         {
             bool bResult = false;
             if (m_Beacon != null)
-                bResult = m_Beacon.RequestAcousticLinkStatus(eMode, true); 
+                bResult = m_Beacon.RequestAcousticLinkStatus(eMode, provideClientFeedback); 
             return bResult;
         }
 
