@@ -1196,8 +1196,8 @@ namespace Ixmebex.DeviceManager.BeaconInterface
 
 				// ResponderLatency defaults to 0. ResponderLatencyIntegerMilliseconds later clamps
 				// it to 0–5000 ms before use.
-				CurrentSettings.ResponderLatency = XMLHelper.LoadAttribute(e, "ResponderLatency", 0);
-				DesiredSettings.ResponderLatency = XMLHelper.LoadAttribute(e, "ResponderLatency", 0);
+				CurrentSettings.ResponderLatency = XMLHelper.LoadAttribute(e, "ResponderLatency", 0.0);
+				DesiredSettings.ResponderLatency = XMLHelper.LoadAttribute(e, "ResponderLatency", 0.0);
 
 				GetCurrentSettings().BeaconLockedStatus			= XMLHelper.LoadAttribute(e, "BeaconStatus", false);
 				GetDesiredSettings().BeaconLockedStatus			= XMLHelper.LoadAttribute(e, "BeaconStatus", false);
@@ -2812,7 +2812,7 @@ namespace Ixmebex.DeviceManager.BeaconInterface
 
 				m_IgnoreRetryCancel.Cancel();
 
-				if (m_IgnoreRetryCancel.CurrentRequest() != IgnoreRetryCancel.RequestState.Cancel && m_CurrentCommand != null)
+				if (m_IgnoreRetryCancel.CurrentRequest() == IgnoreRetryCancel.RequestState.Cancel && m_CurrentCommand != null)
 				{
 					String sCancellationMessage = "Command cancelling";
 					if (m_iTelemetryTransceiver != null && m_iTelemetryTransceiver.GetCurrentSettings() != null)
@@ -2860,7 +2860,7 @@ namespace Ixmebex.DeviceManager.BeaconInterface
 			//
 			// Is the beacon communicating yet, if not wait until you know whether it does not exist...
 			//
-			if(m_iTelemetryTransceiver.IsInitialised == false)
+			if(m_iTelemetryTransceiver != null && m_iTelemetryTransceiver.IsInitialised == false)
 			{
 				// A transceiver that is not yet initialised refuses the whole batch before the
 				// lock is taken.
