@@ -8,6 +8,7 @@
  * reply.
  */
 using System;
+using System.Globalization;
 using System.Text.RegularExpressions;
 using Ixmebex.Helpers;
 using Ixmebex.DeviceManager.BeaconInterface;
@@ -135,9 +136,9 @@ namespace Ixmebex.DeviceManager.Commands.xCompatt
                     // The groups are taken in the order heading, roll, pitch. The sample
                     // HRP=149.1108,0.3284,-1.0749 gives heading 149.1108, roll 0.3284 and pitch
                     // -1.0749.
-                    double.TryParse(m.Groups["Heading"].Value, out dHeading);
-                    double.TryParse(m.Groups["Roll"].Value, out dRoll);
-                    double.TryParse(m.Groups["Pitch"].Value, out dPitch);
+                    double.TryParse(m.Groups["Heading"].Value, NumberStyles.Float, CultureInfo.InvariantCulture, out dHeading);
+                    double.TryParse(m.Groups["Roll"].Value, NumberStyles.Float, CultureInfo.InvariantCulture, out dRoll);
+                    double.TryParse(m.Groups["Pitch"].Value, NumberStyles.Float, CultureInfo.InvariantCulture, out dPitch);
 
                     if ((dHeading != Double.MinValue) && (dRoll != Double.MinValue) && (dPitch != Double.MinValue))
                     {
@@ -219,9 +220,9 @@ namespace Ixmebex.DeviceManager.Commands.xCompatt
             else
             {
                 // Any other value, including a normal 0 to 360 heading, passes through unchanged
-                // with status Active and both alarms red.
-                GetBeacon().PublishAlarm(DeviceAlarms.RO_mode, DeviceAlarmState.ALARM_RED);
-                GetBeacon().PublishAlarm(DeviceAlarms.Sensor_On, DeviceAlarmState.ALARM_RED);
+                // with status Active and both alarms cleared.
+                GetBeacon().PublishAlarm(DeviceAlarms.RO_mode, DeviceAlarmState.ALARM_NONE);
+                GetBeacon().PublishAlarm(DeviceAlarms.Sensor_On, DeviceAlarmState.ALARM_NONE);
                 sGyroStatus = "Active";
             }
             #endregion
