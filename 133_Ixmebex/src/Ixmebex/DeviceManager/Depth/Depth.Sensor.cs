@@ -145,8 +145,8 @@ namespace Ixmebex.DeviceManager.Depth
             // Reuses the sound-velocity regex from SoundSpeed and reads only its Pressure group.
             if (SoundSpeed.Valeport2_Regex.IsMatch(sPacket))
             {
-                // Parsed with the current culture, unlike the DigiQuartz reading.
-                if (double.TryParse(SoundSpeed.Valeport2_Regex.Match(sPacket).Groups["Pressure"].Value, out Pressure))
+                // Parsed with the invariant culture, like the DigiQuartz reading.
+                if (double.TryParse(SoundSpeed.Valeport2_Regex.Match(sPacket).Groups["Pressure"].Value, NumberStyles.Float, CultureInfo.InvariantCulture, out Pressure))
                 {
                     // The unit passed is always Metre whatever the settings say, so only the
                     // atmospheric flag, off by default, affects the conversion.
