@@ -159,9 +159,13 @@ namespace Ixmebex.DeviceManager.Devices
 			// The test runs on its own thread, so this returns as soon as the thread starts, and
 			// callers learn of progress and the end of the run only through the subscribed events
 			// or IsRunning.
+			// Reset before the thread starts so an abort left over from a previous run does not
+			// end this one at its first command.
+			m_bAbort = false;
 			m_Thread = new Thread( new ThreadStart( ThreadMain ) );
 			m_Thread.Priority = ThreadPriority.Highest;
 			m_Thread.Start();
+			bStarted = true;
 
 			return bStarted;
         }
@@ -174,12 +178,9 @@ namespace Ixmebex.DeviceManager.Devices
         {
             try
             {
-                // Reset here so an abort left over from a previous run does not end this one at
-                // its first command.
-                m_bAbort = false;
-                m_bIsRunning = true;
                 if (m_Transceiver.AcquireExclusiveMode())
                 {
+                    m_bIsRunning = true;
                     try
                     {
                         // The raw writer is opened before the results writer, so if the results
@@ -257,8 +258,8 @@ namespace Ixmebex.DeviceManager.Devices
         }
 
         /// <summary>
-        /// Reads the flag without waiting; it only becomes true once the new thread enters
-        /// ThreadMain, so it can still be false just after StartTest returns.
+        /// Reads the flag without waiting; it only becomes true once the new thread has taken
+        /// exclusive mode in ThreadMain, so it can still be false just after StartTest returns.
         /// </summary>
         public bool IsRunning()
         {
@@ -280,6 +281,7 @@ namespace Ixmebex.DeviceManager.Devices
 
             // Headings and the ARCHIVE line are written before any command is sent, so even a
             // transceiver that cannot run the test leaves a headed file.
+            m_sADM_CAL = "";
             WriteLogfileHeader(sw);
 
             // Every command embeds the address from GetCurrentSettings, read again for each
@@ -633,7 +635,7 @@ namespace Ixmebex.DeviceManager.Devices
 
 						// Column order follows the ADM_MEAS heading, so non-resonance G is written
 						// before resonance G, the reverse of their order in the reply.
-						sw.WriteLine(String.Format("ADM_MEAS,{0},{1},{2},{3},{4},{5},{6},{7}",
+						sw.WriteLine(String.Format(System.Globalization.CultureInfo.InvariantCulture, "ADM_MEAS,{0},{1},{2},{3},{4},{5},{6},{7}",
 							m_nRecord, nElement, dfLossFactor, dfCapacitance, ReFreq, ReQA, dfNonResonanceG, dfResonantG ));
 					}
 				}
@@ -763,8 +765,8 @@ namespace Ixmebex.DeviceManager.Devices
                 string sTYPE = Chomp(ref sADMB).Remove(0, 1);	// RemoveElement[0] = eg Z
                 string sBUILD = Chomp(ref sADMB).Remove(0, 1);  // RemoveElement[0] = eg Y
 
-                // Written as type, build, serial, taken from the eighth, ninth and seventh fields.
-                sw.WriteLine("ADM_ARRAY," + sTYPE + "," + sBUILD + "," + sSN);
+                // Written as serial, type, build, taken from the seventh, eighth and ninth fields.
+                sw.WriteLine("ADM_ARRAY," + sSN + "," + sTYPE + "," + sBUILD);
                 // TESTED_BY is left empty, hence the trailing comma.
                 sw.WriteLine(String.Format("ADM_TEST,{0},", m_Transceiver.GetCurrentSettings().TransceiverID));
             }
@@ -833,13 +835,13 @@ namespace Ixmebex.DeviceManager.Devices
 
 				// Gain and frequency gain are scaled by 1E6, so 0.000012 is written as 12; this
 				// line is written now with RECORD 0.
-				string s = String.Format("ADM_CAL,{0},{1},{2},{3},{4},{5},{6},{7},{8},{9},{10}",
-					0, m_nStartFreq, m_nStepFreq, m_nSteps, dfGn * 1E6, dfRF * 1E6, dfVar, dfTim, dfTemp, dfPh, dfLos );
+				string s = String.Format(System.Globalization.CultureInfo.InvariantCulture, "ADM_CAL,{0},{1},{2},{3},{4},{5},{6},{7},{8},{9},{10}",
+					0, m_nStartFreq, m_nStepFreq, m_nSteps, dfGn * 1E6, dfRF * 1E6, dfVar, dfTim, dfLos, dfTemp, dfPh );
 
 				// The same values with RECORD 1 are kept for the recall pass, so both passes in
 				// the file carry a calibration line.
-				m_sADM_CAL = String.Format("ADM_CAL,{0},{1},{2},{3},{4},{5},{6},{7},{8},{9},{10}",
-					1, m_nStartFreq, m_nStepFreq, m_nSteps, dfGn * 1E6, dfRF * 1E6, dfVar, dfTim, dfTemp, dfPh, dfLos );
+				m_sADM_CAL = String.Format(System.Globalization.CultureInfo.InvariantCulture, "ADM_CAL,{0},{1},{2},{3},{4},{5},{6},{7},{8},{9},{10}",
+					1, m_nStartFreq, m_nStepFreq, m_nSteps, dfGn * 1E6, dfRF * 1E6, dfVar, dfTim, dfLos, dfTemp, dfPh );
 
 				sw.WriteLine(s);
 			}
@@ -885,12 +887,12 @@ namespace Ixmebex.DeviceManager.Devices
 
         /// <summary>
         /// Shared compiled pattern used only by ParseADMMReply. After {ADM it accepts any single
-        /// character, so ADMM and ADMR both match, then exactly one character after A, an integer
+        /// character, so ADMM and ADMR both match, then an address of any length after A, an integer
         /// element, L, C and F numbers each followed by one arbitrary character, G, Q and N
         /// numbers, the closing brace and exactly four more characters. Any number part may be
         /// empty, and the later Parse call then throws.
         /// </summary>
-        private static Regex s_sParser = new Regex(@"({ADM.;A.,E(?<nElement>[+-]?[0-9]*),L(?<dfLossFactor>[+-]?[0-9]*\.?[0-9]*).,C(?<dfCapacitance>[+-]?[0-9]*\.?[0-9]*).,F(?<nResonance>[+-]?[0-9]*).,G(?<dfResonantG>[+-]?[0-9]*\.?[0-9]*),Q(?<nResonantQ>[+-]?[0-9]*),N(?<dfNonResonanceG>[+-]?[0-9]*\.?[0-9]*)}....)",
+        private static Regex s_sParser = new Regex(@"({ADM.;A[^,]*,E(?<nElement>[+-]?[0-9]*),L(?<dfLossFactor>[+-]?[0-9]*\.?[0-9]*).,C(?<dfCapacitance>[+-]?[0-9]*\.?[0-9]*).,F(?<nResonance>[+-]?[0-9]*).,G(?<dfResonantG>[+-]?[0-9]*\.?[0-9]*),Q(?<nResonantQ>[+-]?[0-9]*),N(?<dfNonResonanceG>[+-]?[0-9]*\.?[0-9]*)}....)",
 			RegexOptions.Multiline |
 			RegexOptions.CultureInvariant |
 			RegexOptions.Compiled |
