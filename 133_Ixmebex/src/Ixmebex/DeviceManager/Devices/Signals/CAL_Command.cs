@@ -89,7 +89,7 @@ namespace Ixmebex.DeviceManager.Devices.Signals
                     // and a first value of 12.5 begin the frame with <CALD;A2B0F750ZA12.500000,
                     // before byte stuffing.
                     sCommand = m_DataFormatter.ByteStuff(
-                        string.Format("<CALD;A{0}B0F{1}ZA{2:F6}ZB{3:F6}ZC{4:F6}ZD{5:F6}ZE{6:F6}ZF0.0N1>",
+                        string.Format(CultureInfo.InvariantCulture, "<CALD;A{0}B0F{1}ZA{2:F6}ZB{3:F6}ZC{4:F6}ZD{5:F6}ZE{6:F6}ZF0.0N1>",
                             GDTTransceiver.GetCurrentSettings().Address,
                                 m_nFrequency,
                                     dCalibrationData[0],
