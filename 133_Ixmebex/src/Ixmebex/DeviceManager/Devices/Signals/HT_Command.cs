@@ -14,7 +14,7 @@ namespace Ixmebex.DeviceManager.Devices.Signals
     [Serializable]
     public class HT_Command : GDT_Command, IDisposable
 	{
-		static Regex ADReplyParser = new Regex(@"[<|{](?<Command>CB;)A(?<Address>\d*)[>|}]",
+		static Regex ADReplyParser = new Regex(@"[<|{](?<Command>HT;)A(?<Address>\d*)[>|}]",
 			RegexOptions.IgnoreCase
 							| RegexOptions.Compiled
 							| RegexOptions.Singleline
