@@ -203,9 +203,8 @@ namespace Ixmebex.DeviceManager.Devices.Signals
                             // 120.7, stop 2500, gain 30 and both thresholds at 50 percent give
                             // E120C{mnemonic}P2.500S1D16.2V16.2B0. After each sent pulse, the max
                             // close becomes the larger of that pulse's stop time and the
-                            // configured maximum close. The final value therefore comes from the
-                            // last sent pulse.
-                            sCommand += string.Format("E{0}C{1}P{2:F3}S{3}D{4:0.0}V{5:0.0}B{6}",
+                            // configured maximum close, kept if an earlier pulse gave more.
+                            sCommand += string.Format(CultureInfo.InvariantCulture, "E{0}C{1}P{2:F3}S{3}D{4:0.0}V{5:0.0}B{6}",
                                 (int)dEnableTimesMS,
                                 GetChannelMnemonic(receivePulse.Channel),
                                 receivePulse.AcousticWindowStopTime / 1000.0,
@@ -215,7 +214,7 @@ namespace Ixmebex.DeviceManager.Devices.Signals
                                 nReceiverType);
 
                             // Set max close.
-                            m_dMaxClose = Math.Max(receivePulse.AcousticWindowStopTime, transceiver.GetCurrentSettings().MaximumClose);
+                            m_dMaxClose = Math.Max(m_dMaxClose, Math.Max(receivePulse.AcousticWindowStopTime, transceiver.GetCurrentSettings().MaximumClose));
                         }
                     }
                     // End of interrogation data
@@ -261,27 +260,27 @@ namespace Ixmebex.DeviceManager.Devices.Signals
         //----------------------------------------------------------
         private static int ConvertSensitivityToThreshold(int nSensitivity)
         {
-            // Codes 3, 2, 1 and 0 map to 0, 1, 2 and 3, and any unknown code maps to 3. The result
+            // Codes 3, 2, 1 and 0 map to 50, 40, 30 and 20, and any unknown code maps to 20. The result
             // is the gain argument of each parsed ReceivePulse.
             int nRxGain_dB = 0;
 
             switch (nSensitivity)
             {
                 case 3:
-                    nRxGain_dB = 0; // 20
+                    nRxGain_dB = 50;
                     break;
 
                 case 2:
-                    nRxGain_dB = 1; // 30
+                    nRxGain_dB = 40;
                     break;
 
                 case 1:
-                    nRxGain_dB = 2; // 40
+                    nRxGain_dB = 30;
                     break;
 
                 case 0:
                 default:
-                    nRxGain_dB = 3; // 50
+                    nRxGain_dB = 20;
                     break;
             }
 
