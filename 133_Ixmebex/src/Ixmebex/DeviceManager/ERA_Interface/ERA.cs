@@ -128,17 +128,18 @@ namespace Ixmebex.DeviceManager.ERA_Interface
 
                     // A failed Match has Length zero, so a non-matching packet yields no
                     // observation but is still returned below.
-                    if (match.Length > 0)
+                    // Parsing uses the invariant culture, so the decimal separator is always
+                    // '.', whatever the machine locale. A packet with an unparsable angle yields
+                    // no observation but is still returned below.
+                    if (match.Length > 0
+                        && double.TryParse(match.Groups["RiserAngleX"].Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dRiserAngleX)
+                        && double.TryParse(match.Groups["RiserAngleY"].Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dRiserAngleY)
+                        && double.TryParse(match.Groups["StackAngleX"].Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dStackAngleX)
+                        && double.TryParse(match.Groups["StackAngleY"].Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dStackAngleY))
                     {
-                        // Parsing uses the invariant culture, so the decimal separator is always
-                        // '.', whatever the machine locale.
-                        dRiserAngleX = double.Parse(match.Groups["RiserAngleX"].Value, CultureInfo.InvariantCulture);
                         bRiserAngleXValid = GetValidity(match.Groups["RiserAngleXValidity"].Value);
-                        dRiserAngleY = double.Parse(match.Groups["RiserAngleY"].Value, CultureInfo.InvariantCulture);
                         bRiserAngleYValid = GetValidity(match.Groups["RiserAngleYValidity"].Value);
-                        dStackAngleX = double.Parse(match.Groups["StackAngleX"].Value, CultureInfo.InvariantCulture);
                         bStackAngleXValid = GetValidity(match.Groups["StackAngleXValidity"].Value);
-                        dStackAngleY = double.Parse(match.Groups["StackAngleY"].Value, CultureInfo.InvariantCulture);
                         bStackAngleYValid = GetValidity(match.Groups["StackAngleYValidity"].Value);
                         var sERAType = match.Groups["ERAType"].Value;
                         IERAObs ERAObservation = new ERAObs();
