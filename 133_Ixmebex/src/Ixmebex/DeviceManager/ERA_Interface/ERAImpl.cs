@@ -110,7 +110,7 @@ namespace Ixmebex.DeviceManager.ERA_Interface
             // Autodetect leaves the current decoder untouched and still returns true.
             if (ERAType != typeof(Autodetect))
             {
-                if (m_ERA != null)
+                if (m_ERA != null && m_ERA.GetType() != ERAType)
                 {
                     (m_ERA as Device_Communicable).ShutDown();
                 }
