@@ -226,9 +226,8 @@ namespace Ixmebex.DeviceManager.GDT.SOC
           //Get the transceiver adddress and event
           int nTransceiverAddress = Convert.ToInt32(eventMatch.Groups["TransceiverAddress"].Value);
           int nEventNumber = Convert.ToInt32(eventMatch.Groups["Event"].Value);
-          // Power comes from the first pulse that carries a P value and is reused for every later
-          // pulse. Pulses before it keep int.MinValue. For 'GM13P001…GV2P000', both pulses get
-          // power 1.
+          // Power is read for each pulse from its own P value. Pulses without one get
+          // int.MinValue. For 'GM13P001…GV2P000', the pulses get power 1 and 0.
           int nTransmitPower = int.MinValue;
 
           //Create empty list of Transmit pulses
@@ -240,6 +239,7 @@ namespace Ixmebex.DeviceManager.GDT.SOC
           foreach (Match pulseMatch in matches)
           {
             int nChannel = Convert.ToInt32(pulseMatch.Groups["Channel"].Value);
+            nTransmitPower = int.MinValue;
 
             //Get the power if it exists
             if (nTransmitPower == int.MinValue && pulseMatch.Groups["TransmitPower"].Value != string.Empty)
