@@ -145,7 +145,7 @@ namespace Ixmebex.DeviceManager.Reports
                             {
                                 IPitchRollHeadingObs iObs = (dataItem as IPitchRollHeadingObs);
                                 // A valid attitude item from a DeviceUID source writes heading
-                                // (normalised, two decimals), then roll and pitch (three
+                                // (normalised, two decimals), then pitch and roll (three
                                 // decimals).
                                 if (iObs.SourceUID as DeviceUID != null && iObs.PitchRollValid && iObs.HeadingValid)
                                 {
@@ -156,7 +156,7 @@ namespace Ixmebex.DeviceManager.Reports
                                     sReport += String.Format("{0},", time.ToString("HHmmss.ff"));
                                     sReport += AppendNameSensorType(iObs.SourceUID as DeviceUID, dataItem);
                                     sReport += String.Format("{0},{1},{2}",
-                                    NormalizeHeading(iObs.Heading, 2).ToString("F2"), iObs.Roll.ToString("F3"), iObs.Pitch.ToString("F3"));
+                                    NormalizeHeading(iObs.Heading, 2).ToString("F2"), iObs.Pitch.ToString("F3"), iObs.Roll.ToString("F3"));
                                 }
                                 else
                                 {
