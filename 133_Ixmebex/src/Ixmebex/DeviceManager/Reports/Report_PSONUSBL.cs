@@ -9,6 +9,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 
 using Ixmebex.Communication;
@@ -192,13 +193,13 @@ namespace Ixmebex.DeviceManager.Reports
             string sFormat;
             // X, Y and depth use two decimals. Depth is written as given, not negated as altitude
             // is in $PSONLLD.
-            sFormat = string.Format("{0},{1},{2},", oPosition.X.ToString("F2"), oPosition.Y.ToString("F2"), oPosition.Depth.ToString("F2"));
+            sFormat = string.Format("{0},{1},{2},", oPosition.X.ToString("F2", CultureInfo.InvariantCulture), oPosition.Y.ToString("F2", CultureInfo.InvariantCulture), oPosition.Depth.ToString("F2", CultureInfo.InvariantCulture));
             sReport += sFormat;
             // Only heading passes through NormalizeHeading. Pitch and roll are written as
             // received, in the order pitch, roll, heading.
             double dblHeading = NormalizeHeading(oPosition.ArbitrarySurfaceVehicleHeading, 2);
             sFormat = string.Format("{0},{1},{2},",
-                oPosition.ArbitrarySurfaceVehiclePitch.ToString("F2"), oPosition.ArbitrarySurfaceVehicleRoll.ToString("F2"), dblHeading.ToString("F2"));
+                oPosition.ArbitrarySurfaceVehiclePitch.ToString("F2", CultureInfo.InvariantCulture), oPosition.ArbitrarySurfaceVehicleRoll.ToString("F2", CultureInfo.InvariantCulture), dblHeading.ToString("F2", CultureInfo.InvariantCulture));
             sReport += sFormat;
 
             // Horizontal SD is used directly, not divided by √2, and is written with one decimal.
@@ -207,7 +208,7 @@ namespace Ixmebex.DeviceManager.Reports
             // Enforce minimum 10cm accuracy
             if (dblPosnSD < 0.1)
                 dblPosnSD = 0.1;
-            sFormat = string.Format("{0}", dblPosnSD.ToString("F1"));
+            sFormat = string.Format("{0}", dblPosnSD.ToString("F1", CultureInfo.InvariantCulture));
             // No comma follows this last field, so the checksum attaches directly to it.
             sReport += sFormat;
 
