@@ -575,7 +575,7 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
                 // UpdateDataRate; others use the base-class handling.
                 if (m_Transceiver is IType4Device)
                 {
-                    UpdateDataRate(nDataRate);
+                    bResult = UpdateDataRate(nDataRate);
                 }
                 else
                 {
