@@ -772,11 +772,14 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
                 {
                     ExecuteNoiseCommands();
                 }
-                m_NoiseMeasurmentCollectionTimer.Start();
             }
             catch (Exception ex)
             {
                 WindowsEvent.Log(ex.Message);
+            }
+            finally
+            {
+                m_NoiseMeasurmentCollectionTimer.Start();
             }
         }
 
@@ -793,11 +796,14 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
                 {
                     ExecuteAttitudeCommands();
                 }
-                m_AttitudeCollectionTimer.Start();
             }
             catch (Exception ex)
             {
                 WindowsEvent.Log(ex.Message);
+            }
+            finally
+            {
+                m_AttitudeCollectionTimer.Start();
             }
         }
 
@@ -935,15 +941,14 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
             //Issues can be thrown up here if the buffer is not initialised correctly
             if (m_BroadcastCommandBuffer != null)
             {
-                if (m_BroadcastCommandBuffer.ContainsKey(nEventID))
+                bool bFound;
+                lock (m_BroadcastCommandBuffer)
                 {
-                    lock (m_BroadcastCommandBuffer)
-                    {
-                        m_BroadcastCommandBuffer.TryGetValue(nEventID, out TxTime);
-                    }
+                    bFound = m_BroadcastCommandBuffer.TryGetValue(nEventID, out TxTime);
                 }
-                else
+                if (!bFound)
                 {
+                    TxTime = InstrumentTime.MinValue;
                     PublishEvent(DeviceEvents.ImpliedResponderScreenedInstrumentTime);
 
                 }
@@ -1337,7 +1342,7 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
                 command = new IR_Command(this, nEventID, receivePulses);
             }
 
-            if (IsInitialised && !InExclusiveMode())
+            if (IsInitialised && !InExclusiveMode() && command != null)
             {
                 // Same outcome rule as for transmit: success returns true and failure clears
                 // IsInitialised. When not initialised, nothing is sent and false is returned.
@@ -1613,6 +1618,7 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
                         // full time, acting as a sleep on this collector's thread.
                         sendIRGRequestEvent.WaitOne(nWaitFor);
                     }
+                    sendIRGRequestEvent.Dispose();
                     //  Given we were executing, we are not in exclusive mode, so 
                     //  then call extract ranges.
                     if (!ExecuteCommands(new List<Command>() { rangeReply as Command }, false))
