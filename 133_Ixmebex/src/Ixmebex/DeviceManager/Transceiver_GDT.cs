@@ -583,7 +583,7 @@ using SystemManager = Ixmebex.SystemManager;
                 if (IsInitialised && ExecuteCommands(new TW_Command(this, GetDesiredSettings().TelemetryWait, GetCurrentSettings().ExtraTimeRequiredForPulsePosition), false))
                 {
                     GetCurrentSettings().TelemetryWait = GetDesiredSettings().TelemetryWait;
-                    bResult = SetLBLWaitTimeout();
+                    bResult = SetLBLWaitTimeout() && bResult;
                 }
                 else
                 {
@@ -597,7 +597,7 @@ using SystemManager = Ixmebex.SystemManager;
                 if (IsInitialised && ExecuteCommands(new TW_Command(this, GetDesiredSettings().TelemetryWait,true), false))
                 {
                     GetCurrentSettings().TelemetryWait = GetDesiredSettings().TelemetryWait;
-                    bResult = SetLBLWaitTimeout();
+                    bResult = SetLBLWaitTimeout() && bResult;
                 }
                 else
                 {
@@ -1270,6 +1270,7 @@ using SystemManager = Ixmebex.SystemManager;
 
             if (GetCurrentSettings().UseLBLMode != bEnableLBLMode)
             {
+                bResult = false;
                 if (ExecuteCommands(new SR_Command(this, bEnableLBLMode)))
                 {
                     bResult = true;
@@ -1771,7 +1772,7 @@ using SystemManager = Ixmebex.SystemManager;
             // checks as TransmitReceive. The loop ends on an accepted reply or a timeout, and a
             // reply that fails a check breaks out with Reply still null.
             Reply = null;
-            Boolean bResult = true;
+            Boolean bResult = false;
             Boolean bExit = false;
 
             while (!bExit)
@@ -1955,7 +1956,7 @@ using SystemManager = Ixmebex.SystemManager;
 
             // Store the original timeout.
             Int32 nOrigonalTimeOut = nTimeout;
-            Boolean bResult = true;
+            Boolean bResult = false;
 
             Reply = null;
 
