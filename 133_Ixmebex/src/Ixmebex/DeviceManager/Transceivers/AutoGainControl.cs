@@ -586,7 +586,7 @@ namespace Ixmebex.Devices.Transceivers.RangingDisseminator
         {
             int nGain = 70;
 
-            if (iTransceiver != null)
+            if (iTransceiver != null && iTransceiver.GetCurrentSettings() != null)
             {
                 nGain = (173 - (iTransceiver.GetCurrentSettings().MaxGainRefNoise + 10));
             }
