@@ -241,7 +241,7 @@ namespace Ixmebex.Devices
             if (type != typeof(Autodetect))
             {
                 // Forward destroy the current instance of m_ALR
-                if (m_ALR != null)
+                if ((m_ALR != null) && (m_ALR.GetType() != type))
                 {
                     (m_ALR as Device_Communicable).ShutDown();
                 }
