@@ -713,9 +713,19 @@ using Ixmebex;
                                                                             m_TimeProvider);
                     // Activator needs a public constructor on DeviceType that takes exactly these
                     // seven arguments in this order. If construction throws, the exception is
-                    // logged and null is returned. If Initialise throws, the new driver is kept
-                    // but the alarm and event delegates below are not attached.
-                    m_DeviceBase.Initialise();
+                    // logged and null is returned. If Initialise throws, the new driver is shut
+                    // down and dropped, the exception is logged and null is returned.
+                    try
+                    {
+                        m_DeviceBase.Initialise();
+                    }
+                    catch
+                    {
+                        Device_Base failedDeviceBase = m_DeviceBase;
+                        m_DeviceBase = null;
+                        failedDeviceBase.ShutDown();
+                        throw;
+                    }
                 }
 
                 if (m_DeviceBase != null)
@@ -1222,12 +1232,12 @@ using Ixmebex;
                 {
                     // Failures while unsubscribing are logged and not rethrown.
                     m_PropertyUpdateDelegate.UnSubscribeTo(PropertyUpdateHandler);
+                    bRet = true;
                 }
                 catch (Exception e)
                 {
                     WindowsEvent.Log(e.ToString());
                 }
-                bRet = false;
             }
 
             return bRet;
@@ -1849,20 +1859,23 @@ using Ixmebex;
                             bChanged = true;
                         }
 
-                        // SetDataRate and SetSerialPortSettings then act on the primary port field
-                        // m_iCurrentCommsDevice, whatever ePortAllocation was, using the values
-                        // just loaded.
-                        SetDataRate(nNewBaudRate);
-                        SetSerialPortSettings(
-                            iCommsDevice.BaudRate, 
-                            iCommsDevice.Databits, 
-                            iCommsDevice.Parity,
-                            iCommsDevice.Stopbits, 
-                            PortSettings.CombineDataParityStop(
+                        // SetDataRate and SetSerialPortSettings act on the primary port field
+                        // m_iCurrentCommsDevice, so they are only called for the primary port,
+                        // using the values just loaded.
+                        if (ePortAllocation == PortAllocation.Primary)
+                        {
+                            SetDataRate(nNewBaudRate);
+                            SetSerialPortSettings(
+                                iCommsDevice.BaudRate, 
                                 iCommsDevice.Databits, 
                                 iCommsDevice.Parity,
-                                iCommsDevice.Stopbits
-                                ));
+                                iCommsDevice.Stopbits, 
+                                PortSettings.CombineDataParityStop(
+                                    iCommsDevice.Databits, 
+                                    iCommsDevice.Parity,
+                                    iCommsDevice.Stopbits
+                                    ));
+                        }
 
                         if (bChanged)
                         {
