@@ -423,6 +423,7 @@ namespace Ixmebex.Devices.DeviceBase
                         // wait with a null Reply.
                         if (m_DataBuffer == null)
                         {
+                            bDataReceived = false;
                             break;
                         }
                         Reply = m_DataBuffer;
@@ -439,6 +440,7 @@ namespace Ixmebex.Devices.DeviceBase
                             PublishEvent(DeviceEvents.WaitingForDeviceReply, m_CurrentCommand.ToString());
                     }
                     Reply = null;
+                    bDataReceived = false;
                     bReceivedReply = true;
                 }
             }
@@ -447,6 +449,7 @@ namespace Ixmebex.Devices.DeviceBase
                 // Exceptions from sending or waiting are logged, and the method still goes on to
                 // TransmitComplete.
                 WindowsEvent.Log(e.ToString());
+                bDataReceived = false;
             }
 
             bDataReceived = TransmitComplete(nTimeout, bDataReceived);
