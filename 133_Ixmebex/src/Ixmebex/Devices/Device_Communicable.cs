@@ -451,7 +451,7 @@ using Ixmebex;
             // Are these guaranteed to be on the same day? (within an hour when running ARTS)
             // Should probably only check for anomalies some of the time
             // It will at least work when the Scout OP and the DRTC are within 12 hours of each other.
-            if (ts < TimeSpan.FromDays(1))
+            if (ts.Duration() < TimeSpan.FromDays(1))
                 {
                 // Raises the alarm once, when the telegram is ahead of arrival by more than the
                 // set threshold. Example: with 2000 ms, a telegram stamped 12:00:13 that arrives
@@ -610,7 +610,9 @@ using Ixmebex;
                                         // Each branch resets the shared state before continuing,
                                         // so the next failure waits for a new instruction instead
                                         // of reusing this one.
-                                        switch (m_IgnoreRetryCancel.WaitForInstruction())
+                                        var eInstruction = m_IgnoreRetryCancel.WaitForInstruction();
+                                        AcquireExclusiveMode();
+                                        switch (eInstruction)
                                         {
                                             case IgnoreRetryCancel.RequestState.Retry:
                                                 {
@@ -1609,6 +1611,10 @@ using Ixmebex;
                 if (incomingMessage.Count > 1)
                 {
                     dataPacket = new DataPacket(incomingMessage);
+                }
+                else if (buffer.Count > 0)
+                {
+                    dataPacket = ParsePacketForCompleteMessage(buffer, PacketSequences);
                 }
             }
 
