@@ -571,6 +571,7 @@ namespace Ixmebex.Devices
                                                                 geoLatLongNED.Satellites = uSatellitesInUse;
                                                                 geoLatLongNED.HDOP = dHDOP;
                                                                 geoLatLongNED.GeoidalSeparation = dGeoidalSeparation;
+                                                                m_MostRecentLatLongObs = geoLatLongNED;
 
                                                                 // Standard deviations are fixed by fix quality: 1.0
                                                                 // for differential or PPS, 0.1 for RTK fixed or
