@@ -421,6 +421,7 @@ namespace Ixmebex.Devices
                 {
                     // Decode CRC formatted SystemStatus Frame    
                     recordings = this.m_FrameProcessor.DecodeFrame(ReceivedData.DataPkt.RawData);
+                    bDecodedOK = true;
 
                     foreach (InstrumentTime key in recordings.Keys)
                     {
