@@ -140,6 +140,10 @@ namespace Ixmebex.Devices
 
         public override T GetDefaultProperties<T>()
         {
+            if (this.m_SystemStatus == null)
+            {
+                return default(T);
+            }
             return ((this.m_SystemStatus as SystemStatus) as SystemStatus).GetDefaultProperties<T>();
         }
 
@@ -186,20 +190,20 @@ namespace Ixmebex.Devices
         }
 
         /// <summary>
-        /// Autodetect requests are ignored. For any other type, a held device is shut down first,
-        /// and a new one is created when none is held or the held one has a different type. Always
-        /// returns true.
+        /// Autodetect requests are ignored. For any other type, a new one is created when none is
+        /// held or the held one has a different type, and a held device is then shut down first.
+        /// Always returns true.
         /// </summary>
         public override bool SetDeviceType(Type type)
         {
             if (type != typeof(Autodetect))
             {
-                if (this.m_SystemStatus != null)
-                {
-                    ((Device_Communicable)this.m_SystemStatus).ShutDown();
-                }
                 if ((this.m_SystemStatus == null) || (!(this.m_SystemStatus.GetType() == type)))
                 {
+                    if (this.m_SystemStatus != null)
+                    {
+                        ((Device_Communicable)this.m_SystemStatus).ShutDown();
+                    }
                     // The as cast leaves m_SystemStatus null if the created object does not
                     // implement ISystemStatus, and in that case no ready event fires.
                     this.m_SystemStatus = this.CreateDevice(type) as ISystemStatus;
