@@ -539,7 +539,6 @@ namespace Ixmebex.Devices.Transceivers.RangingDisseminator
                   // subtracted from the travel time.
                   CalculateAcousticRangeTime(iTransceiver, ref suRange, iMaxTransmitPulseList[0], iMaxTransmitPulseList[0].Channel, false, usCycle, recieveLatency);
 
-                  iAllTelemetryRanges.AddRange(iTelemetryRangeList);
 
                   // Broadcast goes ahead when a transmit time was found, or when the travel time
                   // is zero.
@@ -579,6 +578,7 @@ namespace Ixmebex.Devices.Transceivers.RangingDisseminator
                     // 153.
                     itrRange.SignalLevel = itrRange.Diagnostics.AmplitudeValue + Tag_offset - iTransceiver.GetCurrentSettings().TelemetryGain;  
                     bHasTelemetryRanged = true;
+                    iAllTelemetryRanges.Add(iTelemetryRangeList[itr]);
                     // Broadcast observations.
 
                     iTransceiver.BroadcastObservations(new AcousticObservationEventArgs(ObservationList2, iTransceiver.GetCurrentSettings().AverageSoundSpeed, iTransceiver.GetCurrentSettings().SurfaceSoundSpeed));
@@ -845,11 +845,12 @@ namespace Ixmebex.Devices.Transceivers.RangingDisseminator
           TransmitterAcousticInfo TXinfo = m_TransmitConfigParsers[iUID](iUID, sTransmitConfigurationData, iTransceiver.TransceiverBand);
           if (TXinfo != null)
           {
-            // The buffer call is repeated once per transmit pulse in the configuration; a
+            // The buffer call is made once when the configuration has any transmit pulse; a
             // configuration with no pulses is never stored.
             foreach (ITransmitPulse iTXPulse in TXinfo.TransmitPulses)
             {
               AddTransmitConfigurationToBuffer(TXinfo);
+              break;
             }
           }
         }
@@ -1389,7 +1390,7 @@ namespace Ixmebex.Devices.Transceivers.RangingDisseminator
                 {
                   if (m_nReceivedRanges>0)
                   {
-                    iTransceiver.BroadcastObservations(new CycleCompleteEventArgs(nEventID));
+                    iTransceiver.BroadcastObservations(new CycleCompleteEventArgs(m_currentEvent));
                     m_nReceivedRanges = 0;
                     OutputDiagnostics(iTransceiver, DeviceEvents.AcousticConfiguration, new List<string> { $"Event {m_currentEvent} Cycle {m_currentCycle} Partial range cycle complete." });
 
@@ -1460,7 +1461,7 @@ namespace Ixmebex.Devices.Transceivers.RangingDisseminator
                         if (iTXPulse != null || iBeacon.GetCurrentSettings().ResponderTrigger)
                         {
                           TimeSpan recieveLatency;
-                          if (iRange.BeaconVectorObs != null && iRange.BeaconVectorObs.Vector != null)
+                          if (iTXPulse != null && iRange.BeaconVectorObs != null && iRange.BeaconVectorObs.Vector != null)
                           {
                             var x = iRange.BeaconVectorObs;
                             x.Vector.DirectionSD = TypeIVCommandSet.RR_Command.GetDirectionSD(x.Diagnostics.CrossCorrelationValue, x.Diagnostics.SignalToNoiseValue, iTXPulse.Channel, iBeacon as IDevice, 26000.0, 1500.0);
