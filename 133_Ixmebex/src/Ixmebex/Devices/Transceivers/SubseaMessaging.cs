@@ -271,7 +271,8 @@ namespace Ixmebex.Devices.Transceivers
             else if (nRxw > 6000 && nModemDelay < 6000) 
                 Timeout = 6000;
 
-            return Timeout;
+            // The telemetry wait is held in whole seconds, so round up to match it.
+            return (Timeout + 999) / 1000 * 1000;
             }
 
         /// <summary>
@@ -537,8 +538,10 @@ namespace Ixmebex.Devices.Transceivers
                 catch (Exception ex)
                     {
                     // Exceptions are logged and swallowed, so the callback below still runs with
-                    // whatever error text was set before the throw.
+                    // the error text set before the throw, or "FAILED" when none was set.
                     WindowsEvent.Log (ex);
+                    if (String.IsNullOrEmpty (sErr))
+                        sErr = "FAILED";
                     }
                 }
 
@@ -588,6 +591,8 @@ namespace Ixmebex.Devices.Transceivers
                 catch (Exception ex)
                     {
                     WindowsEvent.Log (ex);
+                    if (String.IsNullOrEmpty (sErr))
+                        sErr = "FAILED";
                     }
                 }
 
