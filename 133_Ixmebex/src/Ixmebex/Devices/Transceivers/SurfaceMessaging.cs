@@ -32,7 +32,7 @@ namespace Ixmebex.Devices.Transceivers
         private Action<string> m_actInitialiseResponse;
 
         /// <summary>
-        /// Each public call sets this before its thread starts, and the worker clears it just
+        /// It is set before each worker thread starts, and the worker clears it just
         /// before its callback, so isBusy reads true for the whole exchange.
         /// </summary>
         private bool m_bBusy;
@@ -344,7 +344,18 @@ namespace Ixmebex.Devices.Transceivers
         private void threadSetDB(object myParams)
             {
             var act = (Action<string>) myParams;
-            var sErr = SetDB ();
+            var sErr = "";
+            if (m_iTransceiver != null && m_iTransceiver.IsInitialised)
+                {
+                try
+                    {
+                    sErr = SetDB ();
+                    }
+                catch (Exception ex)
+                    {
+                    WindowsEvent.Log (ex);
+                    }
+                }
             m_bBusy = false;
             act(sErr);
             }
@@ -359,6 +370,7 @@ namespace Ixmebex.Devices.Transceivers
             if (m_MsgThread == null || !m_MsgThread.IsAlive)
                 {
                 m_MsgThread = new Thread (new ParameterizedThreadStart (oFunc));
+                m_bBusy = true;
                 m_MsgThread.Start (oParams);
                 bStarted = true;
                 }
@@ -385,31 +397,28 @@ namespace Ixmebex.Devices.Transceivers
         void ISurfaceMessaging.SetInitialiseOperation (Action<string> actResponse, InitialisingOperations ops)
             {
             m_actInitialiseResponse = actResponse;
+            m_InitialisingOperations = ops;
             m_iOperations.SetInitialiseOperation (OnInitialiseOperation);
             }
 
         /// <summary>
-        /// The busy flag is set before the worker starts. When StartThread refuses, the action gets
-        /// "BUSY" at once on the calling thread, and the flag stays set until the running worker
-        /// clears it.
+        /// The busy flag is set only when the worker starts. When StartThread refuses, the action
+        /// gets "BUSY" at once on the calling thread, and the flag is left to the running worker.
         /// </summary>
         void ISurfaceMessaging.GetFS (Action<string> actResponse)
             {
-            m_bBusy = true;
             if (!StartThread (threadGetFS, actResponse))
                 actResponse ("BUSY");
             }
 
         void ISurfaceMessaging.GetCS (Action<string> actResponse)
             {
-            m_bBusy = true;
             if (!StartThread (threadGetCS, actResponse))
                 actResponse ("BUSY");
             }
 
         void ISurfaceMessaging.GetMS (Action<string> actResponse)
             {
-            m_bBusy = true;
             if (!StartThread (threadGetMS, actResponse))
                 actResponse ("BUSY");
             }
@@ -421,7 +430,11 @@ namespace Ixmebex.Devices.Transceivers
         /// </summary>
         void ISurfaceMessaging.SetCS (Action<string> actResponse, int nPower, int nGain)
             {
-            m_bBusy = true;
+            if (m_MsgThread != null && m_MsgThread.IsAlive)
+                {
+                actResponse ("BUSY");
+                return;
+                }
 
             // Access local data to maintain consistency 
             TransceiverProperties tcvrProperties = m_iTransceiver.GetCurrentSettings ();
@@ -440,7 +453,11 @@ namespace Ixmebex.Devices.Transceivers
 
         void ISurfaceMessaging.SetDB (Action<string> actResponse)
             {
-            m_bBusy = true;
+            if (m_MsgThread != null && m_MsgThread.IsAlive)
+                {
+                actResponse ("BUSY");
+                return;
+                }
 
             // The settings must implement IDBProperties and the transceiver IDevice. Otherwise no
             // property changes, but the DB set is still sent.
@@ -464,7 +481,11 @@ namespace Ixmebex.Devices.Transceivers
         void ISurfaceMessaging.SetMS (Action<string> actResponse, byte nPort,  byte MasterMode,
                                              byte SubframesMissed, byte MasterRetries)
             {
-            m_bBusy = true;
+            if (m_MsgThread != null && m_MsgThread.IsAlive)
+                {
+                actResponse ("BUSY");
+                return;
+                }
 
             // Access local data to maintain consistency 
             IModemProperties modem = m_iTransceiver.GetCurrentSettings();
@@ -488,7 +509,6 @@ namespace Ixmebex.Devices.Transceivers
         /// </summary>
         void ISurfaceMessaging.SetAll (Action<string> actResponse)
             {
-            m_bBusy = true;
             if (!StartThread(threadSetAll, actResponse))
                 actResponse("BUSY");
             }
