@@ -1,7 +1,7 @@
 /*
- * Sends the addressed EP command and, unless the reply contains "NO REPLY", marks the beacon
- * enabled with the TX_TO_MT_WITH_PC telemetry speed. Any reply other than "NO REPLY" counts as
- * success; the "FIXED" text from the summary is never checked. On "NO REPLY" the desired speed is
+ * Sends the addressed EP command and, when the reply contains "FIXED", marks the beacon
+ * enabled with the TX_TO_MT_WITH_PC telemetry speed. Only a reply containing "FIXED" counts as
+ * success. On any other reply the desired speed is
  * rolled back to the current one. No status event is raised.
  */
 using System;
@@ -79,15 +79,15 @@ namespace Ixmebex.DeviceManager.BeaconInterface
         internal override bool DecodeReply(string sReply)
         {
             bool bRet = false;
-            if (sReply.Contains("NO REPLY"))
+            if (!sReply.Contains("FIXED"))
             {
                 // Keeps the desired speed equal to the current speed when the beacon did not
-                // answer.
+                // confirm the change.
                 GetBeacon().DesiredSettings.ReceiveTelemetrySpeed = GetBeacon().CurrentSettings.ReceiveTelemetrySpeed;
             }
             else
             {
-                // Reached for any reply text, including an empty string.
+                // Reached only when the reply contains "FIXED".
                 GetBeacon().CurrentSettings.Enabled = true;
                 GetBeacon().CurrentSettings.ReceiveTelemetrySpeed = Receive_Telemetry.AUTO;
                 bRet = true;
