@@ -45,7 +45,7 @@ namespace Ixmebex
                 /// decimals. The time needs six digits, and the field after it, plus an optional
                 /// second one, may be any single character.
                 /// </summary>
-                static Regex m_GLLParser = new Regex(@"(\$.*GLL,(?<LatitudeDeg>[0-9]{2})(?<LatitudeMin>[0-9]{2}\.?[0-9]*),(?<NS>[NS]),(?<LongitudeDeg>[0-9]{3})(?<LongitudeMin>[0-9]{2}\.?[0-9]*),(?<EW>[EW]),(?<Hour>\d{2})(?<Minute>\d{2})(?<Second>\d{2})(?<Milliseconds>\.\d*)?,.(,.)?\*(?<Checksum>[a-fA-F0-9]*))", RegexOptions.IgnoreCase | RegexOptions.Multiline | RegexOptions.Compiled | RegexOptions.IgnorePatternWhitespace | RegexOptions.CultureInvariant);
+                static Regex m_GLLParser = new Regex(@"(\$.*GLL,(?<LatitudeDeg>[0-9]{2})(?<LatitudeMin>[0-9]{2}\.?[0-9]*),(?<NS>[NS]),(?<LongitudeDeg>[0-9]{3})(?<LongitudeMin>[0-9]{2}\.?[0-9]*),(?<EW>[EW]),(?<Hour>\d{2})(?<Minute>\d{2})(?<Second>\d{2})(?<Milliseconds>\.\d*)?,(?<Status>.)(,.)?\*(?<Checksum>[a-fA-F0-9]*))", RegexOptions.IgnoreCase | RegexOptions.Multiline | RegexOptions.Compiled | RegexOptions.IgnorePatternWhitespace | RegexOptions.CultureInvariant);
                 IGPSLatLongObs m_MostRecentLatLongObs = null;
                 string m_sFormingBuffer = string.Empty;
 
@@ -137,8 +137,8 @@ namespace Ixmebex
                         byte[] bRepub = Encoding.ASCII.GetBytes(strData.Trim() + "\r\n");
                         
                         Match m = m_GLLParser.Match(strData);
-                        // A failed Match has Length zero, so this is the success test.
-                        if (m.Length > 0)
+                        // A failed Match has Length zero; a match also needs a valid status and checksum.
+                        if (m.Length > 0 && m.Groups["Status"].Value.ToUpperInvariant() == "A" && DataFormatters.CheckNMEAChecksum(m.Value, m.Groups["Checksum"].Value))
                         {
                             //After the data is decoded, the data is retransmitted to the assigned devices
 
@@ -209,6 +209,7 @@ namespace Ixmebex
                             obs.Quality = GPSFixQuality.BetterThan100Metres;
 
                             ObsList.Add(obs);
+                            m_MostRecentLatLongObs = obs;
 
                             bDecodedOk = true;
                         }//End if found a match
