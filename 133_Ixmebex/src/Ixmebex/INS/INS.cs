@@ -101,7 +101,7 @@ namespace Ixmebex.INS
 
             if (m_INS != null)
             {
-                m_INS.Apply();
+                bReturn = m_INS.Apply();
             }
 
             return bReturn;
@@ -176,6 +176,7 @@ namespace Ixmebex.INS
             if (m_INS != null)
             {
                 m_INS.ShutDown();
+                m_INS = null;
             }
 
             // The inner device is created only while m_INS is null. The return value is true only
