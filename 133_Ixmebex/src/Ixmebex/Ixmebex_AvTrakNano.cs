@@ -457,7 +457,7 @@ namespace Ixmebex
                     // Second pass: each individual interrogate channel for the address is paired
                     // with common reply channels. These entries always follow all of the
                     // first-pass entries in the list.
-                    foreach (IChannel interrogate in lIndividualInterrogate)
+                    foreach (IChannel interrogate in lIndividualInterrogate ?? new List<IChannel>())
                     {
                         // get the common reply channels associated with this turn-around address
                         {
@@ -1007,7 +1007,7 @@ namespace Ixmebex
                                    "(?<Address>\\d*)\\s*.*\r\nPWR:\r\nL(?<LBLReplyPower>\\d+)\\s*\r\nS(?<FirstTelemetryPulsePower>\\d+)\\s*\r\n" +
                                     "T(?<TelemetryPower>\\d+)\\s*\r\n" +
                                    "J(?<JitterSupressionPower>\\d+)\\s*\r\nU(?<USBLPower>\\d+)\\s*\r\nG(?<GainLevel>\\d+)\\s*\r\nE:\\s*(?<ErrorValue>\\d*)\r\n.*",
-                                        RegexOptions.Multiline | RegexOptions.Compiled | RegexOptions.IgnoreCase | RegexOptions.IgnorePatternWhitespace | RegexOptions.CultureInvariant);
+                                        RegexOptions.Multiline | RegexOptions.Compiled | RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
                     /// <summary>
                     /// The requested gain; CreateCommand sends its enum number.
                     /// </summary>
