@@ -133,44 +133,48 @@ namespace Ixmebex
                         // They are switched back on once the sequence ends, whether it succeeded
                         // or failed.
                         m_iTelemetryTransceiver.DisableNavigationCommands = true;
-
-                        LRT_Release lr = new LRT_Release(m_iTelemetryTransceiver, this);
-
-                        // Each step fills these with the command to send, the expected status
-                        // reply and a mask for comparing that reply.
-                        string commandHex;
-                        string statusResponseHex;
-                        string statusResponseHexMask;
-
-                        // first command set....
-                        lr.GetCommandsForRelease1(out commandHex, out statusResponseHex, out statusResponseHexMask);
-
-                        // The steps are nested, so a failed step stops the sequence. If step 2
-                        // fails, step 3 is never sent and the result stays false.
-                        if (lr.SendReleaseCommand(commandHex, statusResponseHex, statusResponseHexMask))
+                        try
                         {
-                            // second command set....
-                            lr.GetCommandsForRelease2(out commandHex, out statusResponseHex, out statusResponseHexMask);
+                            LRT_Release lr = new LRT_Release(m_iTelemetryTransceiver, this);
+
+                            // Each step fills these with the command to send, the expected status
+                            // reply and a mask for comparing that reply.
+                            string commandHex;
+                            string statusResponseHex;
+                            string statusResponseHexMask;
+
+                            // first command set....
+                            lr.GetCommandsForRelease1(out commandHex, out statusResponseHex, out statusResponseHexMask);
+
+                            // The steps are nested, so a failed step stops the sequence. If step 2
+                            // fails, step 3 is never sent and the result stays false.
                             if (lr.SendReleaseCommand(commandHex, statusResponseHex, statusResponseHexMask))
                             {
-
-                                // and third....
-                                lr.GetCommandsForRelease3(out commandHex, out statusResponseHex, out statusResponseHexMask);
+                                // second command set....
+                                lr.GetCommandsForRelease2(out commandHex, out statusResponseHex, out statusResponseHexMask);
                                 if (lr.SendReleaseCommand(commandHex, statusResponseHex, statusResponseHexMask))
                                 {
-                                    bResult = true;
+
+                                    // and third....
+                                    lr.GetCommandsForRelease3(out commandHex, out statusResponseHex, out statusResponseHexMask);
+                                    if (lr.SendReleaseCommand(commandHex, statusResponseHex, statusResponseHexMask))
+                                    {
+                                        bResult = true;
+                                    }
                                 }
                             }
                         }
+                        finally
+                        {
+                            // Exactly one sequence event is published: Completed after all three steps
+                            // succeed, Failed otherwise.
+                            if (bResult)
+                                PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
+                            else
+                                PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed to release");
 
-                        // Exactly one sequence event is published: Completed after all three steps
-                        // succeed, Failed otherwise.
-                        if (bResult)
-                            PublishCommandSequenceEvent(CommandSequenceState.Finished_OK, "Command sequence complete");
-                        else
-                            PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed to release");
-
-                        m_iTelemetryTransceiver.DisableNavigationCommands = false;
+                            m_iTelemetryTransceiver.DisableNavigationCommands = false;
+                        }
 
                     }
                     else
