@@ -311,7 +311,7 @@ using System.Xml;
 
             // Only the address is carried over, because the turnaround time below depends on it.
             properties.Address = CurrentSettings.Address;
-            if (CurrentSettings.Address.Value > 24)
+            if (CurrentSettings.Address != null && CurrentSettings.Address.Value > 23)
             {
                 properties.TurnAroundTime = 400;
             }
