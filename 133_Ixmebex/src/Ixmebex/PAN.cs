@@ -177,7 +177,10 @@ namespace Ixmebex
             }
             set
             {
-                m_PAN.ManualCommandInterface = value;
+                if (m_PAN != null)
+                {
+                    m_PAN.ManualCommandInterface = value;
+                }
             }
         }
 
@@ -204,7 +207,10 @@ namespace Ixmebex
             }
             else
             {
-                m_PAN.ManualCommandInterface = null;
+                if (m_PAN != null)
+                {
+                    m_PAN.ManualCommandInterface = null;
+                }
                 m_AssociatedDeviceUID = null;
                 retVal = true;
             }
@@ -214,14 +220,14 @@ namespace Ixmebex
         }
 
         /// <summary>
-        /// Autodetect is ignored, and the result is always true; any other type first shuts down
-        /// the existing inner device, which stops its forwarding queue.
+        /// Autodetect is ignored, and the result is always true; a type different from the inner
+        /// device's first shuts down the existing inner device, which stops its forwarding queue.
         /// </summary>
         public override bool SetDeviceType(Type PANType)
         {
             if (PANType != typeof(Autodetect))
             {
-                if (m_PAN != null)
+                if ((m_PAN != null) && (m_PAN.GetType() != PANType))
                 {
                     (m_PAN as Device_Communicable).ShutDown();
                 }
