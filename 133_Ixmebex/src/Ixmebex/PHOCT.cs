@@ -8,6 +8,7 @@ using Ixmebex.Time;
 using Ixmebex.UID;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text.RegularExpressions;
 
 namespace Devices.Attitude.Phins.Octans
@@ -116,16 +117,16 @@ namespace Devices.Attitude.Phins.Octans
 
                 // A failed Match has Length 0. A matched line with any heading, roll or pitch
                 // status other than T gives no observation but is still logged below.
-                if (regexMatch.Length > 0 && CheckPHOCTStatus(regexMatch))
+                if (regexMatch.Length > 0 && DataFormatters.CheckNMEAChecksum(regexMatch.Value, regexMatch.Groups["Checksum"].Value) && CheckPHOCTStatus(regexMatch))
                 {
                     double dHeading = 0.0;
                     double dRoll    = 0.0;
                     double dPitch   = 0.0;
-                    // TryParse uses the current culture and leaves 0.0 when a field does not
+                    // TryParse uses the invariant culture and leaves 0.0 when a field does not
                     // parse.
-                    double.TryParse(regexMatch.Groups["Heading"].Value, out dHeading);
-                    double.TryParse(regexMatch.Groups["Pitch"].Value, out dPitch);
-                    double.TryParse(regexMatch.Groups["Roll"].Value, out dRoll);
+                    double.TryParse(regexMatch.Groups["Heading"].Value, NumberStyles.Float, CultureInfo.InvariantCulture, out dHeading);
+                    double.TryParse(regexMatch.Groups["Pitch"].Value, NumberStyles.Float, CultureInfo.InvariantCulture, out dPitch);
+                    double.TryParse(regexMatch.Groups["Roll"].Value, NumberStyles.Float, CultureInfo.InvariantCulture, out dRoll);
                     IPitchRollHeadingObs  pHObs = new PitchRollHeadingObs();
                     if(pHObs != null)
                     {
@@ -143,7 +144,7 @@ namespace Devices.Attitude.Phins.Octans
                         bool bUTCTimeStatus = regexMatch.Groups["UTCTimeStatus"].Value == "T";
                         int iHours; bool bHour = int.TryParse(regexMatch.Groups["Hours"].Value, out iHours);
                         int iMinutes; bool bMinute = int.TryParse(regexMatch.Groups["Minutes"].Value, out iMinutes);
-                        double dSeconds; bool bSeconds = double.TryParse(regexMatch.Groups["Seconds"].Value, out dSeconds);
+                        double dSeconds; bool bSeconds = double.TryParse(regexMatch.Groups["Seconds"].Value, NumberStyles.Float, CultureInfo.InvariantCulture, out dSeconds);
                         bool bValidTime = bUTCTimeStatus && bHour && bMinute && bSeconds;
                         // No TimeStamp is assigned here, so the observation's time is left to
                         // UpdateTime, which gets the telegram clock, the packet arrival time and
