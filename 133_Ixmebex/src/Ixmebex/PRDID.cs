@@ -16,6 +16,7 @@ using Ixmebex.Time;
 using Ixmebex.UID;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text.RegularExpressions;
 
 namespace Devices.Attitude.Phins
@@ -77,15 +78,15 @@ namespace Devices.Attitude.Phins
                 if (regexMatch.Length > 0)
                 {
                     double dPitch = 0.0;
-                    // TryParse uses the current culture; an empty pitch or roll field leaves 0.0
+                    // TryParse uses the invariant culture; an empty pitch or roll field leaves 0.0
                     // without changing the observation type.
-                    double.TryParse(regexMatch.Groups["Pitch"].Value, out dPitch);
+                    double.TryParse(regexMatch.Groups["Pitch"].Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dPitch);
                     double dRoll = 0.0;
-                    double.TryParse(regexMatch.Groups["Roll"].Value, out dRoll);
+                    double.TryParse(regexMatch.Groups["Roll"].Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dRoll);
                     IDataItem dataItem  = null;
                     // Only heading decides the type: a parsable value gives PitchRollHeadingObs,
                     // while an empty or unparsable one takes the pitch-roll branch.
-                    if (double.TryParse(regexMatch.Groups["Heading"].Value, out double dHeading))
+                    if (double.TryParse(regexMatch.Groups["Heading"].Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out double dHeading))
                     {
                         dataItem = new PitchRollHeadingObs();
                         (dataItem as PitchRollHeadingObs).Heading      = dHeading;
