@@ -17,6 +17,7 @@ using Ixmebex.Time;
 using Ixmebex.UID;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text.RegularExpressions;
 
 namespace Devices.Attitude.Phins.Octans
@@ -111,15 +112,15 @@ namespace Devices.Attitude.Phins.Octans
                     UseHeadingFlag = true;
 
                     double dPitch = 0.0;
-                    // TryParse uses the current culture and leaves 0.0 on failure; these values
+                    // TryParse uses the invariant culture and leaves 0.0 on failure; these values
                     // are already in degrees.
-                    double.TryParse(m_PSXN23Parser.Match(unitTelegram).Groups["PitchInDeg"].Value, out dPitch);
+                    double.TryParse(m_PSXN23Parser.Match(unitTelegram).Groups["PitchInDeg"].Value, NumberStyles.Float, CultureInfo.InvariantCulture, out dPitch);
                     double dRoll = 0.0;
-                    double.TryParse(m_PSXN23Parser.Match(unitTelegram).Groups["RollInDeg"].Value, out dRoll);
+                    double.TryParse(m_PSXN23Parser.Match(unitTelegram).Groups["RollInDeg"].Value, NumberStyles.Float, CultureInfo.InvariantCulture, out dRoll);
 
                     PitchRollHeadingObs dataItem = new PitchRollHeadingObs();
                     double dHeading = 0.0;
-                    double.TryParse(m_PSXN23Parser.Match(unitTelegram).Groups["HeadingInDeg"].Value, out dHeading);
+                    double.TryParse(m_PSXN23Parser.Match(unitTelegram).Groups["HeadingInDeg"].Value, NumberStyles.Float, CultureInfo.InvariantCulture, out dHeading);
                     dataItem.Heading = dHeading;
                     // HeadingValid follows UseHeading, which the $PSXN,10 branch sets to false;
                     // this branch sets only UseHeadingFlag.
@@ -159,9 +160,9 @@ namespace Devices.Attitude.Phins.Octans
                     double dPitchInRad = 0.0;
                     // Roll and pitch arrive in radians and are converted when stored; a pitch of
                     // 0.05 rad becomes about 2.865 degrees.
-                    double.TryParse(m_PSXN10Parser.Match(unitTelegram).Groups["PitchInRad"].Value, out dPitchInRad);
+                    double.TryParse(m_PSXN10Parser.Match(unitTelegram).Groups["PitchInRad"].Value, NumberStyles.Float, CultureInfo.InvariantCulture, out dPitchInRad);
                     double dRollInRad = 0.0;
-                    double.TryParse(m_PSXN10Parser.Match(unitTelegram).Groups["RollInRad"].Value, out dRollInRad);
+                    double.TryParse(m_PSXN10Parser.Match(unitTelegram).Groups["RollInRad"].Value, NumberStyles.Float, CultureInfo.InvariantCulture, out dRollInRad);
 
                     PitchRollObs dataItem = new PitchRollObs();
                     // Heading support is withdrawn on every $PSXN,10 line, so a mixed stream
