@@ -198,6 +198,7 @@ namespace Ixmebex
                 // The exception is logged and swallowed; attributes read before the failing one
                 // keep their new values, and the rest keep whatever they held before.
                 WindowsEvent.Log(e);
+                bSucceeded = false;
             }
 
             return bSucceeded;
@@ -234,6 +235,7 @@ namespace Ixmebex
             catch (Exception e)
             {
                 WindowsEvent.Log(e);
+                bSucceeded = false;
             }
 
             return bSucceeded;
@@ -390,6 +392,7 @@ namespace Ixmebex
                         // entries from one receive may therefore reach subscribers out of order.
                         ThreadPool.QueueUserWorkItem(new WaitCallback(AsyncRemoteControlDataEventFire), RemoteControlData);
                     }
+                    bDecodedOk = observables.Count > 0;
                 }
             }
             catch (Exception e)
