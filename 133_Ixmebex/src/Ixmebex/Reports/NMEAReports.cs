@@ -649,14 +649,14 @@ namespace Ixmebex.Reports
         /// <summary>
         /// The alarm is cleared only when the selected beacon is tracked and either a fixed beacon
         /// has the world or DP reference frame selected, or
-        /// IsPositioningPossibleForSelectedFrameOfReference returns false. Every other case sets
+        /// IsPositioningPossibleForSelectedFrameOfReference returns true. Every other case sets
         /// the alarm active.
         /// </summary>
         protected override void CheckReportAlarmStatus()
         {
             if (IsSelectedBeaconTracked())
             {
-                if (IsFixedBeaconWithWorldOrDPRefSelected() || !IsPositioningPossibleForSelectedFrameOfReference())
+                if (IsFixedBeaconWithWorldOrDPRefSelected() || IsPositioningPossibleForSelectedFrameOfReference())
                 {
                     PublishAlarm(DeviceAlarms.FrameOfReferenceMissingForReports, DeviceAlarmState.Cleared);
                     return;
@@ -675,7 +675,7 @@ namespace Ixmebex.Reports
     class Report_PSONHYD : PositionReportBase
     {
         /// <summary>
-        /// Instance field used to convert the observation's latitude, longitude and altitude to
+        /// Instance field used to convert the observation's latitude and longitude to
         /// radians.
         /// </summary>
         double DegreesToRadians = Math.PI / 180;
@@ -880,11 +880,11 @@ namespace Ixmebex.Reports
                 {
                     if (llo != null)
                     {
-                        // Each observation value is multiplied by DegreesToRadians and written to
-                        // two decimals: latitude 45 degrees becomes 0.79.
+                        // Latitude and longitude are multiplied by DegreesToRadians and written to
+                        // two decimals: latitude 45 degrees becomes 0.79. Depth is the negated altitude.
                         dPositionX = llo.Latitude * DegreesToRadians;
                         dPositionY = llo.Longitude * DegreesToRadians;
-                        dPositionZ = llo.Altitude * DegreesToRadians;
+                        dPositionZ = -llo.Altitude;
                     }
                 }
                 else
