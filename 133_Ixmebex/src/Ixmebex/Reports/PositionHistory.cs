@@ -98,7 +98,7 @@ namespace Ixmebex.Reports
         {
             List<ReportPosition> repeatList = new List<ReportPosition>();
 
-            using (m_HistoryLock.EnterRead())
+            using (m_HistoryLock.EnterWrite())
             {
                 foreach (ReportPosition position in m_History)
                 {
