@@ -369,17 +369,20 @@ namespace Ixmebex.UI
         {
             if (m_CalibrationDataDelegate is not null)
             {
+                var eDataSet = m_eDataSet;
+                var dataSet = m_CalibrationDataSets[(int)eDataSet];
+
                 var calibrationDataSetEventArgs = 
                     new AttitudeCalibrationDataEventArgs(
-                        m_eDataSet,
-                        m_CalibrationDataSets[(int)m_eDataSet].RawPitch,
-                        m_CalibrationDataSets[(int)m_eDataSet].RawRoll,
-                        m_CalibrationDataSets[(int)m_eDataSet].MeanPitch,
-                        m_CalibrationDataSets[(int)m_eDataSet].MeanRoll,
-                        m_CalibrationDataSets[(int)m_eDataSet].SDPitch,
-                        m_CalibrationDataSets[(int)m_eDataSet].SDRoll,
-                        m_CalibrationDataSets[(int)m_eDataSet].SpreadPitch,
-                        m_CalibrationDataSets[(int)m_eDataSet].SpreadRoll);
+                        eDataSet,
+                        dataSet.RawPitch,
+                        dataSet.RawRoll,
+                        dataSet.MeanPitch,
+                        dataSet.MeanRoll,
+                        dataSet.SDPitch,
+                        dataSet.SDRoll,
+                        dataSet.SpreadPitch,
+                        dataSet.SpreadRoll);
 
                 m_CalibrationDataDelegate.Fire(
                         this, calibrationDataSetEventArgs);
