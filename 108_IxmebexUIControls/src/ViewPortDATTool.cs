@@ -414,8 +414,8 @@ namespace Ixmebex.UIControls
             Scale_Base10Legend yScale = null;
             // A scale counts as shared when a later channel holds the very same object as the
             // first channel, compared by reference, so two scales with equal settings are not
-            // shared. Once a flag is true, every channel's value extent, and the time extent of
-            // each channel holding the shared time scale, feeds the combined range.
+            // shared. Once a flag is true, the extent of each channel holding that shared scale
+            // feeds the combined range.
             bool bXScaleShared = false;
             bool bYScaleShared = false;
             foreach (GraphingChannelDATTool ch in m_Channels)
@@ -555,7 +555,7 @@ namespace Ixmebex.UIControls
                     }
                 }
 
-                if (bYScaleShared == true)
+                if (bYScaleShared == true && ch.YScale == yScale)
                 {
                     if (bYInUse == true)
                     {
@@ -719,7 +719,7 @@ namespace Ixmebex.UIControls
                     }
                 }
 
-                if (bYScaleShared == true)
+                if (bYScaleShared == true && ch.YScale == yScale)
                 {
                     if (bYInUse == true)
                     {

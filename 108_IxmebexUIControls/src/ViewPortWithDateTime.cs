@@ -513,7 +513,7 @@ namespace Ixmebex.UIControls
                     // On a combining X axis this channel adds either its preferred
                     // start..start+span or its data extremes into minx/maxx. The margin is added
                     // once, after the loop.
-                    if (bMultiXScale)
+                    if (bMultiXScale && ch.XScale == firstXScale)
                     {
                         if ((bHasValidX == false) || (ch.UsePreferredXUnits == true))
                         {
@@ -577,7 +577,7 @@ namespace Ixmebex.UIControls
 
                     // On a combining Y axis this channel adds either its preferred range or its
                     // data extremes into miny/maxy, the same way as X above.
-                    if (bMultiYScale)
+                    if (bMultiYScale && ch.YScale == firstYScale)
                     {
                         if ((bHasValidY == false) || (ch.UsePreferredYUnits == true))
                         {

@@ -584,7 +584,7 @@ namespace Ixmebex.UIControls
                         // With a shared X scale, this channel only contributes its extent, or its
                         // preferred range when it has no valid X or asks for preferred units; the
                         // scale itself is set after the loop.
-                        if (useCommonX == true)
+                        if (useCommonX == true && ch.XScale == commonScaleForAllXs)
                         {
                             if (validX == true && ch.UsePreferredXUnits == false)
                             {
@@ -650,7 +650,7 @@ namespace Ixmebex.UIControls
 
                         // Y follows the same shared-or-own logic as X, with its own flags and
                         // preferred values.
-                        if (useCommonY == true)
+                        if (useCommonY == true && ch.YScale == commonScaleForAllYs)
                         {
                             if (validY == true && ch.UsePreferredYUnits == false)
                             {
