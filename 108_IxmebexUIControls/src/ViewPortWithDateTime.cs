@@ -394,7 +394,7 @@ namespace Ixmebex.UIControls
         /// later such channel holds the very same object (compared by reference). The second pass
         /// works per channel: a combining axis has its data or preferred range added into minx/maxx
         /// or miny/maxy, and any other axis has the channel's own scale fitted at once. The
-        /// combined ranges get a margin and are written to index 0's scales. The flags choose
+        /// combined ranges get a margin and are written to the shared scales. The flags choose
         /// whether data-derived ranges are written.
         /// </summary>
         public void ZoomToFit(
@@ -648,9 +648,8 @@ namespace Ixmebex.UIControls
                 if (bMultiXScale)
                 {
                     // The combined X range gets the same 1 ms floor and one-fiftieth margin. It is
-                    // written to index 0's X scale, whatever that channel's visibility or point
-                    // count. Example: minx 10:00:00 and maxx 10:01:00 give 60,000 ms, so the
-                    // margin is 1,200 ms on each side.
+                    // written to the shared X scale. Example: minx 10:00:00 and maxx 10:01:00
+                    // give 60,000 ms, so the margin is 1,200 ms on each side.
                     TimeSpan span = maxx - minx;
                     if (span < TimeSpan.FromMilliseconds(1.0))
                     {
@@ -663,12 +662,12 @@ namespace Ixmebex.UIControls
                     span = maxx - minx;
                     if (bDoitForX)
                     {
-                        m_Channels[0].XScale.StartUnits = minx;
-                        m_Channels[0].XScale.SpanUnits = span;
+                        firstXScale.StartUnits = minx;
+                        firstXScale.SpanUnits = span;
                     }
                 }
                 // The combined Y range is widened by MinSpanUnits when too narrow, gets the
-                // one-fiftieth margin and is written to index 0's Y scale. miny and maxy are each
+                // one-fiftieth margin and is written to the shared Y scale. miny and maxy are each
                 // pushed out by MinSpanUnits, as in the single-scale case.
                 if (bMultiYScale)
                 {
@@ -687,8 +686,8 @@ namespace Ixmebex.UIControls
                     span = maxy - miny;
                     if (bDoitForY)
                     {
-                        m_Channels[0].YScale.StartUnits = miny;
-                        m_Channels[0].YScale.SpanUnits = span;
+                        firstYScale.StartUnits = miny;
+                        firstYScale.SpanUnits = span;
                     }
                 }
                 // Reached only when the fit finished without an exception.
