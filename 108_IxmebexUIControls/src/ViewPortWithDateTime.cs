@@ -1959,9 +1959,8 @@ namespace Ixmebex.UIControls
             if ((gch.ChannelStyle == GraphingChannelWithDateTime.Style.Markers) ||
                 (gch.ChannelStyle == GraphingChannelWithDateTime.Style.LinesAndMarkers))
             {
-                // Markers extend MarkerSize pixels from the point in each direction. The Circle
-                // marker instead uses the point as the top-left corner of a MarkerSize box, and
-                // the Y marker sits entirely above the point.
+                // Markers extend MarkerSize pixels from the point in each direction; the Y
+                // marker sits entirely above the point.
                 float markersize = gch.MarkerSize;
                 // we used to be smarter in saving extra settings in a Package / Dictionary etc and using generic for loops BUT it was
                 // was far too difficult to get the smart package to deserialize anything, let alone Color. This is especially important
@@ -2112,7 +2111,7 @@ namespace Ixmebex.UIControls
                     {
                         foreach (var pt in pts)
                         {
-                            graphics.DrawEllipse(p, pt.X, pt.Y, markersize, markersize);
+                            graphics.DrawEllipse(p, pt.X - markersize, pt.Y - markersize, 2 * markersize, 2 * markersize);
                         }
                     }
                 }
