@@ -1799,14 +1799,15 @@ namespace Ixmebex.UIControls
                                 // edge.
                                 float labelX = bar.Right + 3;
                                 float labelY = (bar.Top - 1);
-                                StringFormat stringFormat = new StringFormat();
-
-                                if (this.m_VerticalText)
+                                using (StringFormat stringFormat = new StringFormat())
                                 {
-                                    stringFormat.FormatFlags = StringFormatFlags.DirectionVertical;
-                                }
+                                    if (this.m_VerticalText)
+                                    {
+                                        stringFormat.FormatFlags = StringFormatFlags.DirectionVertical;
+                                    }
 
-                                graphics.DrawString(gch[i].Name, m_BeaconNameFont, textBrush, new PointF(labelX, labelY), stringFormat);
+                                    graphics.DrawString(gch[i].Name, m_BeaconNameFont, textBrush, new PointF(labelX, labelY), stringFormat);
+                                }
                             }
                         }
                     }
