@@ -2127,13 +2127,17 @@ namespace Ixmebex.UIControls
 
         /// <summary>
         /// Disposing components also releases the context menu and its item created in
-        /// InitializeComponent.
+        /// InitializeComponent; the label font is released too.
         /// </summary>
         protected override  void Dispose(bool disposing)
         {
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing)
+            {
+                m_BeaconNameFont.Dispose();
             }
             base.Dispose(disposing);
         }
