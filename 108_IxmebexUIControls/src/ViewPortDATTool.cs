@@ -1806,7 +1806,8 @@ namespace Ixmebex.UIControls
                                         stringFormat.FormatFlags = StringFormatFlags.DirectionVertical;
                                     }
 
-                                    graphics.DrawString(gch[i].Name, m_BeaconNameFont, textBrush, new PointF(labelX, labelY), stringFormat);
+                                    if (!double.IsNaN(gch[i].Y))
+                                        graphics.DrawString(gch[i].Name, m_BeaconNameFont, textBrush, new PointF(labelX, labelY), stringFormat);
                                 }
                             }
                         }
@@ -1878,12 +1879,12 @@ namespace Ixmebex.UIControls
 
                         }
 
-                        if (gch.LabelsVisible == true)
+                        if (gch.LabelsVisible == true && !double.IsNaN(gch[i].Y))
                         {
                             using (SolidBrush textBrush = new SolidBrush(gch.LabelColor))
                             {
-                                // Arrow labels are drawn for every item, including empty bars, and
-                                // always horizontally, because VerticalText is not applied here.
+                                // Arrow labels are drawn for every item with a value, and always
+                                // horizontally, because VerticalText is not applied here.
                                 float labelX = bar.Right + 3;
                                 float labelY = (bar.Top - 1);
 

@@ -1797,9 +1797,9 @@ namespace Ixmebex.UIControls
                                     labely = barRect.Top - 1;
                                 }
 
-                                // Labels are indexed like the points, so a NaN point still gets
-                                // its name drawn, at the zero-height bar's position.
-                                graphics.DrawString(gch[i].Name, m_BeaconNameFont, labelBrush, new PointF(labelx, labely));
+                                // Labels are indexed like the points; a NaN point gets no label.
+                                if (!double.IsNaN(gch[i].Y))
+                                    graphics.DrawString(gch[i].Name, m_BeaconNameFont, labelBrush, new PointF(labelx, labely));
                             }
                         }
                     }
@@ -1818,7 +1818,7 @@ namespace Ixmebex.UIControls
                         AnchorStyles GraphicsOrientation = arrows[i];
                         RectangleF barRect = barRects[i];
                         // Zero-height entries, which come from NaN points or values drawn at the
-                        // zero pixel, count as empty and get no shape, though they still get a
+                        // zero pixel, count as empty and get no shape; only the NaN ones get no
                         // label.
                         if (barRect.IsEmpty == false)
                         {
@@ -1876,7 +1876,7 @@ namespace Ixmebex.UIControls
                             }                                
                             graphics.FillPolygon(brush, driftpoints);
                         }
-                        if (gch.LabelsVisible)
+                        if (gch.LabelsVisible && !double.IsNaN(gch[i].Y))
                         {
                             using (SolidBrush labelBrush = new SolidBrush(gch.LabelColor))
                             {
