@@ -1899,8 +1899,8 @@ namespace Ixmebex.UIControls
 
                             PointF[] points = new PointF[7];
 
-                            // Heads are built for the Left and Right anchors, the ones horizontal
-                            // bars produce.
+                            // Horizontal bars give Left and Right anchors, vertical bars Top and
+                            // Bottom.
                             switch (style)
                             {
                                 case AnchorStyles.Left:
@@ -1921,6 +1921,21 @@ namespace Ixmebex.UIControls
                                     points[4] = new PointF(rc.Left, rc.Bottom);
                                     points[5] = new PointF(rc.Right - br, rc.Bottom);
                                     points[6] = new PointF(rc.Right - br, rc.Bottom + br / 2.0f);
+                                    break;
+
+                                case AnchorStyles.Top:
+                                case AnchorStyles.Bottom:
+                                    float bv = Math.Min(2 * thickness, rc.Height);
+                                    float tip = (style == AnchorStyles.Top) ? rc.Top : rc.Bottom;
+                                    float tail = (style == AnchorStyles.Top) ? rc.Bottom : rc.Top;
+                                    float neck = (style == AnchorStyles.Top) ? rc.Top + bv : rc.Bottom - bv;
+                                    points[0] = new PointF(xMid, tip);
+                                    points[1] = new PointF(rc.Left - bv / 2.0f, neck);
+                                    points[2] = new PointF(rc.Left, neck);
+                                    points[3] = new PointF(rc.Left, tail);
+                                    points[4] = new PointF(rc.Right, tail);
+                                    points[5] = new PointF(rc.Right, neck);
+                                    points[6] = new PointF(rc.Right + bv / 2.0f, neck);
                                     break;
                             }
 
