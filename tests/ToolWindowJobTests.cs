@@ -137,6 +137,35 @@ namespace Tests
             }
         }
 
+        // M31: a Stop followed at once by a Start leaves only the new run ticking, once a second,
+        // so a four-second run asks for the rotation after two ticks and not after one.
+        [TestMethod]
+        public void FactoryCalibration_RestartWithinASecondTicksOnceASecond()
+        {
+            TransceiverImpl transceiver = HptTransceiver();
+            TransceiverAttitudeCalibrationTool tool = new TransceiverAttitudeCalibrationTool(transceiver);
+            ConcurrentQueue<CalibrationState> states = new ConcurrentQueue<CalibrationState>();
+            tool.SubscribeTo_CalibrationState((sender, list) => { foreach (var e in list.OfType<AttitudeCalibrationStateEventArgs>()) states.Enqueue(e.State); });
+            try
+            {
+                tool.Start(4);
+                Thread.Sleep(400);
+                tool.Stop();
+                tool.Start(4);
+
+                Thread.Sleep(1500);
+                Assert.AreEqual(1, states.Count(s => s == CalibrationState.Progress));
+                Assert.IsFalse(states.Contains(CalibrationState.Rotate));
+                Assert.IsTrue(SpinWait.SpinUntil(() => states.Contains(CalibrationState.Rotate), 3000));
+            }
+            finally
+            {
+                tool.Stop();
+                tool.UnSubscribe();
+                transceiver.ShutDown();
+            }
+        }
+
         // M30: the admittance test of a transceiver driver (the device manager's proxy over an HPT
         // driver) writes its results file and reports progress to completion, which unlocks the
         // form. With no security key the driver sends nothing and every exchange comes back
