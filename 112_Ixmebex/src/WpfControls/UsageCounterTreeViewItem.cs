@@ -361,7 +361,7 @@ namespace Ixmebex.WpfControls {
       /// Because this hides the base property with new, the repaint below runs only when the
       /// property is set through a UsageCounterTreeViewItem reference. Selection changed through a
       /// TreeViewItem reference or by the TreeView itself skips it, and the background then follows
-      /// only the focus overrides.
+      /// the focus overrides and OnUnselected.
       /// </summary>
       public new bool IsSelected {
          get {
@@ -387,10 +387,12 @@ namespace Ixmebex.WpfControls {
       }
 
       /// <summary>
-      /// Repaints first, then notifies listeners, then runs the base handler. Despite the event's
-      /// name, it fires for keyboard focus as well as mouse clicks.
+      /// Runs the base handler, which selects the item, then repaints, then notifies listeners.
+      /// Despite the event's name, it fires for keyboard focus as well as mouse clicks.
       /// </summary>
       protected override void OnGotFocus (RoutedEventArgs e) {
+         base.OnGotFocus (e);
+
          StackPanel sp = Header as StackPanel;
 
          // Reads base.IsSelected directly; a focused item that is not selected keeps the plain
@@ -406,8 +408,6 @@ namespace Ixmebex.WpfControls {
          if (GotMouseFocusEvent != null) {
             GotMouseFocusEvent (FullPath);
          }
-
-         base.OnGotFocus (e);
       }
 
       /// <summary>
@@ -424,6 +424,16 @@ namespace Ixmebex.WpfControls {
          }
 
          base.OnLostFocus (e);
+      }
+
+      /// <summary>
+      /// Returns the header to the unselected colour whenever the base deselects the item.
+      /// </summary>
+      protected override void OnUnselected (RoutedEventArgs e) {
+         StackPanel sp = Header as StackPanel;
+         sp.Background = s_DeSelectedItemBrush;
+
+         base.OnUnselected (e);
       }
 
       /// <summary>
