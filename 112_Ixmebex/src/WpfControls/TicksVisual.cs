@@ -34,7 +34,7 @@ namespace Ixmebex.WpfControls
 			// 30 the list starts at 50.
 			if (m_SliderElement.Minimum > 0)
 			{
-				while (Ticks[0] < m_SliderElement.Minimum)
+				while (Ticks.Count > 0 && Ticks[0] < m_SliderElement.Minimum)
 				{
 					Ticks.RemoveAt(0);
 				}
