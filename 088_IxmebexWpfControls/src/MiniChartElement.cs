@@ -91,6 +91,7 @@ namespace Ixmebex.WpfControls
                 MouseDown += MiniViewerElement_MouseDown;
                 MouseMove += MiniViewerElement_MouseMove;
                 MouseUp += MiniViewerElement_MouseUp;
+                LostMouseCapture += (sender, e) => m_DraggedVisual = null;
                 MouseLeave += MiniViewerElement_MouseLeave;
                 MouseWheel += MiniChartElement_MouseWheel;
                 Unloaded += MiniChartElement_Unloaded;
@@ -596,7 +597,8 @@ namespace Ixmebex.WpfControls
         }
 
         /// <summary>
-        /// Non-null only between a left press on a moveable visual and the next left release.
+        /// Non-null only between a left press on a moveable visual and the next left release or
+        /// loss of mouse capture.
         /// MouseMove uses it to choose between dragging and hover tracking.
         /// </summary>
         IVisual m_DraggedVisual;
