@@ -140,7 +140,7 @@ public partial class QuickTrackToolWindow : BaseWindow
 		}
 		else
 		{
-			m_TerminologyWindow.BringIntoView();
+			m_TerminologyWindow.Activate();
 		}
 	}
 
