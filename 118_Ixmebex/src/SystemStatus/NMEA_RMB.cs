@@ -321,11 +321,11 @@ namespace SystemStatus
                         if (rfpea.RelativeTo == GetVesselUid())
                         {
                             IGridPositionObs observation = rfpea.Position;
-                            // This return leaves the whole method, so any remaining events in the
-                            // same batch are skipped as well.
+                            // A repeated timestamp skips only this event; later events in the
+                            // same batch are still handled.
                             if (m_LastUpdateTime.Ticks == observation.TimeStamp.Ticks)
                             {
-                                return;
+                                continue;
                             }
                             m_LastUpdateTime = observation.TimeStamp;
 
