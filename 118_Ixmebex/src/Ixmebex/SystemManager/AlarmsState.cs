@@ -43,7 +43,14 @@ namespace Ixmebex.SystemManager
             // BeginInvoke runs listeners on a thread-pool thread rather than on the alarm
             // manager's callback thread. They get a null sender and null args, so they must fetch
             // the alarms themselves.
-            DataUpdateEventHandler?.BeginInvoke(null, null, null, null);
+            EventHandler handler = DataUpdateEventHandler;
+            if (handler != null)
+            {
+                foreach (EventHandler h in handler.GetInvocationList())
+                {
+                    h.BeginInvoke(null, null, null, null);
+                }
+            }
         }
 
         public void UnSubscribe()

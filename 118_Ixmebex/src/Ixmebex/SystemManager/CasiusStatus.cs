@@ -80,7 +80,14 @@ namespace Ixmebex.SystemManager
 
                 if (args != null && m_bIsCasiusRunning)
                 {
-                    MeasuredRangeReceivedHandler?.BeginInvoke(null, args, null, null);
+                    EventHandler handler = MeasuredRangeReceivedHandler;
+                    if (handler != null)
+                    {
+                        foreach (EventHandler h in handler.GetInvocationList())
+                        {
+                            h.BeginInvoke(null, args, null, null);
+                        }
+                    }
                 }
             }
         }

@@ -95,12 +95,15 @@ namespace Ixmebex.SystemManager
             // Fire off an asynchronous event.
             // This is so if the event handling ends up calling us back - we don't
             // create deadlock.
-            if (DataUpdateEventHandler != null)
+            EventHandler handler = DataUpdateEventHandler;
+            if (handler != null)
             {
-                // Delegate.BeginInvoke runs the handler on a thread-pool thread and accepts only a
-                // delegate with a single target. A second subscriber makes it throw
-                // ArgumentException, which the caller's catch logs.
-                DataUpdateEventHandler.BeginInvoke(null, null, null, null);   // async
+                // Delegate.BeginInvoke runs a handler on a thread-pool thread and accepts only a
+                // delegate with a single target, so each subscriber is started on its own.
+                foreach (EventHandler h in handler.GetInvocationList())
+                {
+                    h.BeginInvoke(null, null, null, null);   // async
+                }
             }
         }
 
@@ -597,9 +600,13 @@ namespace Ixmebex.SystemManager
                     RemoteRequestEventArgs remoteRequestEventArgs = ea as RemoteRequestEventArgs;
                     if (remoteRequestEventArgs != null)
                     {
-                        if (DevicePropertyUpdateHandler != null)
+                        EventHandler handler = DevicePropertyUpdateHandler;
+                        if (handler != null)
                         {
-                            DevicePropertyUpdateHandler.BeginInvoke(null, remoteRequestEventArgs, null, null);   // async
+                            foreach (EventHandler h in handler.GetInvocationList())
+                            {
+                                h.BeginInvoke(null, remoteRequestEventArgs, null, null);   // async
+                            }
                         }
                     }
                 }
@@ -622,7 +629,14 @@ namespace Ixmebex.SystemManager
                 {
                     if (ea is ManualCommandReplyEventArgs || ea is SMSEventArgs || ea is MDFTEventArgs)
                     {
-                        CommandReplyReceivedHandler?.BeginInvoke(null, ea, null, null);
+                        EventHandler handler = CommandReplyReceivedHandler;
+                        if (handler != null)
+                        {
+                            foreach (EventHandler h in handler.GetInvocationList())
+                            {
+                                h.BeginInvoke(null, ea, null, null);
+                            }
+                        }
                     }
                 }          
             }
