@@ -2,11 +2,13 @@
  * Tests of the system manager's job sync and remote control where a slip was mended: the standby
  * reads the job details and finds the logger element under the names the system manager core and
  * the logger write them (B18), and a reloaded job leaves the remote control one async status
- * output (B17).
+ * output (B17); a peer that reconnects half-way through a message has its next message received
+ * whole.
  */
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
 using System.Reflection;
 using System.Runtime.Serialization;
 using System.Text;
@@ -33,6 +35,13 @@ namespace Tests
     [TestClass]
     public class SystemManagerSlipsTests
     {
+        private readonly List<string> m_PeerMessages = new List<string>();
+
+        private void PeerMessageReceived(RemoteMarksman peer, string message)
+        {
+            m_PeerMessages.Add(message);
+        }
+
         [TestMethod]
         public void DualRedundancy_StandbyStoresAndLoadsTheMastersJobKeepingItsOwnLogger()
         {
@@ -67,6 +76,35 @@ namespace Tests
             {
                 standby.CloseJobOnShutDown();
                 standby.DeleteJobSynchronous(name);
+            }
+        }
+
+        [TestMethod]
+        public void DualRedundancy_PeerReconnectingMidMessage_NextMessageArrivesWhole()
+        {
+            // The peer's connection drops half-way through a message; it reconnects from a new port
+            // and sends the next message whole.
+            Type remoteSystemsType = typeof(DualRedundantManager).Assembly.GetType("Ixmebex.SystemManager.RemoteSystems", true);
+            Mock<ISystemManagerCore> sm = new Mock<ISystemManagerCore>();
+            object remoteSystems = Activator.CreateInstance(remoteSystemsType, sm.Object, new TimeProvider());
+            Action<string, object[]> call = (name, args) => remoteSystemsType.GetMethod(name).Invoke(remoteSystems, args);
+            try
+            {
+                InstanceInfo peer = new InstanceInfo { Name = "peer", HagglerEndPoint = new IPEndPoint(IPAddress.Loopback, 1),
+                                                       DualRedundantProtocolEndPoint = new IPEndPoint(IPAddress.Loopback, 1) };
+                call("DualRedundantSystemAvailabilityEvent", new object[] { null, new List<EventArgs> { new DualRedundantSystemAvailabilityEventArgs(true, peer) } });
+                EventInfo dataReceived = remoteSystemsType.GetEvent("DataReceivedEvent");
+                dataReceived.AddEventHandler(remoteSystems, Delegate.CreateDelegate(dataReceived.EventHandlerType, this,
+                    typeof(SystemManagerSlipsTests).GetMethod("PeerMessageReceived", BindingFlags.NonPublic | BindingFlags.Instance)));
+
+                call("OnNotifyDataReceived", new object[] { new IPEndPoint(IPAddress.Loopback, 50001), Encoding.ASCII.GetBytes("<MarksmanMessage>A") });
+                call("OnNotifyDataReceived", new object[] { new IPEndPoint(IPAddress.Loopback, 50002), Encoding.ASCII.GetBytes("<MarksmanMessage>B</MarksmanMessage>") });
+
+                CollectionAssert.AreEqual(new[] { "<MarksmanMessage>B</MarksmanMessage>" }, m_PeerMessages);
+            }
+            finally
+            {
+                call("Uninitialise", new object[0]);
             }
         }
 
