@@ -124,7 +124,7 @@ namespace Ixmebex.UITools
             {
                 WindowsEvent.Log(e, "CASIUS export failed", 82009);
                 m_ExportPhase = 0;
-                this.Show();
+                FormHelper.BeginInvoke(this, new MethodInvoker(this.Show));
             }
         }
 
@@ -224,7 +224,7 @@ namespace Ixmebex.UITools
             {
                 WindowsEvent.Log(e, "CASIUS export failed", 82011);
                 m_ExportPhase = 0;
-                this.Show();
+                FormHelper.BeginInvoke(this, new MethodInvoker(this.Show));
             }
         }
 
