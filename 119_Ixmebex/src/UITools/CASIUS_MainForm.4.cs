@@ -859,9 +859,9 @@ namespace Ixmebex.UITools
             /// determine results filename from CASIUS forms filename ///
 
             string filePath = m_OutputDirectoryTextBox.Text;
-            // Replace changes every ".cas" in the path; for example, "out\TRX0307_0905.cas"
-            // becomes "out\TRX0307_0905.crs".
-            filePath = filePath.Replace(".cas", ".crs");
+            // Every ".cas" in the path, in any letter case, becomes ".crs"; for example,
+            // "out\TRX0307_0905.cas" becomes "out\TRX0307_0905.crs".
+            filePath = System.Text.RegularExpressions.Regex.Replace(filePath, @"\.cas", ".crs", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 
             XmlDocument doc = new XmlDocument();
 
