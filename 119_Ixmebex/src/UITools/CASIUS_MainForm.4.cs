@@ -344,7 +344,7 @@ namespace Ixmebex.UITools
 
                     CalibrationEvent kStopEvent = new CalibrationEvent(m_CASIUS_SourceUID, null, m_CASIUS_CalibrationUID, kStopTime, eCalibrationType.CASIUSStopDemarcation);
 
-                    logDataItems.Add(new LoggerDataItem(kStopEvent, m_TimeProvider.ConvertToCommonTime(kStopEvent.TimeStamp)));
+                    logDataItems.Add(new LoggerDataItem(kStopEvent, m_TimeProvider != null ? m_TimeProvider.ConvertToCommonTime(kStopEvent.TimeStamp) : CommonTime.MinValue));
 
                     try
                     {
