@@ -726,6 +726,7 @@ namespace XSensUI
                 XSensConfigMsgDecoder.DeviceIDAction -= aForm.UpdateDeviceIDTextBox;
                 XSensConfigMsgDecoder.DeviceIDAction -= UpdateDeviceID;
                 XSensConfigMsgDecoder.WakeUp -= aForm.WakeUpReceived;
+                aForm.Dispose();
                 GoToMeasurementMode();
             }
             catch (Exception exception)
@@ -886,6 +887,8 @@ namespace XSensUI
                         }
                     }
                 }
+
+                aForm.Dispose();
             }
             catch (Exception exception)
             {
