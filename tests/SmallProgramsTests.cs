@@ -126,6 +126,49 @@ namespace Tests
         [TestMethod]
         public void AttitudeSensorComms_RequestsDeviceIdOverTcp_DecodesReply()
         {
+            string status;
+            bool ok = RequestDeviceId((stream, frame) =>
+            {
+                CollectionAssert.AreEqual(new byte[] { 0xFA, 0xFF, 0x00, 0x00, 0x01 }, frame, "request id: preamble, address, id, length, checksum");
+                Assert.AreEqual(0, (frame[1] + frame[2] + frame[3] + frame[4]) % 256, "address to checksum sum to zero");
+                byte[] reply = DeviceIdReply();
+                stream.Write(reply, 0, reply.Length);
+            }, out status);
+            Assert.IsTrue(ok);
+            Assert.AreEqual("Device returned serial number: 037012AB", status);
+        }
+
+        // A reply with one byte changed on the line fails its checksum and is dropped, so the
+        // request is answered by the intact reply that follows it.
+        [TestMethod]
+        public void AttitudeSensorComms_DropsCorruptedReply_DecodesNextReply()
+        {
+            string status;
+            bool ok = RequestDeviceId((stream, frame) =>
+            {
+                byte[] reply = DeviceIdReply();
+                byte[] corrupted = (byte[])reply.Clone();
+                corrupted[7] = 0xAA;
+                stream.Write(corrupted, 0, corrupted.Length);
+                System.Threading.Thread.Sleep(300);
+                stream.Write(reply, 0, reply.Length);
+            }, out status);
+            Assert.IsTrue(ok);
+            Assert.AreEqual("Device returned serial number: 037012AB", status);
+        }
+
+        // The device-ID reply of serial 037012AB with its checksum.
+        private static byte[] DeviceIdReply()
+        {
+            byte[] reply = { 0xFA, 0xFF, XSensMTComms.Mtimessages.DID_REPLY, 0x04, 0x03, 0x70, 0x12, 0xAB, 0x00 };
+            reply[reply.Length - 1] = XSensMTComms.Mtimessages.CalcCheckSum(reply);
+            return reply;
+        }
+
+        // Connects the attitude sensor comms to a sensor listening on a loopback port, asks for the
+        // device ID, hands the request frame to the sensor side and returns the request's result.
+        private static bool RequestDeviceId(System.Action<System.Net.Sockets.NetworkStream, byte[]> sensorSide, out string status)
+        {
             System.Net.Sockets.TcpListener sensor = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
             sensor.Start();
             int port = ((System.Net.IPEndPoint)sensor.LocalEndpoint).Port;
@@ -137,8 +180,8 @@ namespace Tests
                 using (System.Net.Sockets.TcpClient link = accepted.Result)
                 {
                     System.Net.Sockets.NetworkStream stream = link.GetStream();
-                    string status = null;
-                    System.Threading.Tasks.Task<bool> request = System.Threading.Tasks.Task.Run(() => comms.ReqDID(out status));
+                    string reported = null;
+                    System.Threading.Tasks.Task<bool> request = System.Threading.Tasks.Task.Run(() => comms.ReqDID(out reported));
 
                     byte[] frame = new byte[5];
                     int read = 0;
@@ -146,15 +189,11 @@ namespace Tests
                     {
                         read += stream.Read(frame, read, frame.Length - read);
                     }
-                    CollectionAssert.AreEqual(new byte[] { 0xFA, 0xFF, 0x00, 0x00, 0x01 }, frame, "request id: preamble, address, id, length, checksum");
-                    Assert.AreEqual(0, (frame[1] + frame[2] + frame[3] + frame[4]) % 256, "address to checksum sum to zero");
+                    sensorSide(stream, frame);
 
-                    byte[] reply = { 0xFA, 0xFF, XSensMTComms.Mtimessages.DID_REPLY, 0x04, 0x03, 0x70, 0x12, 0xAB, 0x00 };
-                    reply[reply.Length - 1] = XSensMTComms.Mtimessages.CalcCheckSum(reply);
-                    stream.Write(reply, 0, reply.Length);
-
-                    Assert.IsTrue(request.Result);
-                    Assert.AreEqual("Device returned serial number: 037012AB", status);
+                    bool result = request.Result;
+                    status = reported;
+                    return result;
                 }
             }
             finally
