@@ -117,7 +117,7 @@ namespace CASIUS
 
             // DGPS_Lag is in seconds: times 1000 gives milliseconds, and times 10000 more gives
             // 100 ns ticks, so a lag of 0.25 s becomes 2,500,000 ticks.
-            TimeSpan GPSLag = new TimeSpan((long)(settings.DGPS_Lag * 1000.0 * 10000.0));
+            TimeSpan GPSLag = double.IsNaN(settings.DGPS_Lag) ? new TimeSpan(0) : new TimeSpan((long)(settings.DGPS_Lag * 1000.0 * 10000.0));
 
             foreach (V5AcousticRecord acrec in m_V5AcousticData)
             {
