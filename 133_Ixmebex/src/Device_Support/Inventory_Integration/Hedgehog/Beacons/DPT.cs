@@ -882,7 +882,7 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
 							PublishCommandSequenceEvent(CommandSequenceState.Executing, "Disabling HPR device", false);
 
 							// 	If the beacon is connected
-							if (m_iTelemetryTransceiver.GetType4DeviceInterface() != null)
+							if (m_iTelemetryTransceiver != null && m_iTelemetryTransceiver.GetType4DeviceInterface() != null)
 							{
 								// 	Place the beacon into slow start mode
 								EP_Command cmdDepthSettings = new EP_Command(m_iTelemetryTransceiver, this);
