@@ -2739,9 +2739,13 @@ public class Transceiver_HPT : Transceiver_Base, IType4Device, IManualCommand
 
         if (oAppSerializer != null)
         {
-            // The parsed depth overwrites the initial value only through TryParse, and the result
-            // is passed to the lookup table.
-            double.TryParse(oAppSerializer.GetSettingsData("Job", "DefaultOperatingDepthMetres"),out dOperatingDepthMetres);
+            // A depth that parses replaces the initial value, and the result is passed to the
+            // lookup table.
+            double dParsedDepth;
+            if (double.TryParse(oAppSerializer.GetSettingsData("Job", "DefaultOperatingDepthMetres"), out dParsedDepth))
+            {
+                dOperatingDepthMetres = dParsedDepth;
+            }
         }
 
         PowerAndGain pg = PowerAndGainLookupTable.GetPowerAndGain(DeviceGeneration.Six, TransducerType.Transceiver, dOperatingDepthMetres, true);

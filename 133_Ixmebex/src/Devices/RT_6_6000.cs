@@ -803,11 +803,13 @@ using Ixmebex.Acoustics;
             if (m_iTelemetryTransceiver != null)
             {
                 double maxRange = 6000.0;
+                double dParsedRange;
                 // The configured default operating depth is written to the transceiver's desired
                 // operating range only when it parses as a double; otherwise the transceiver's
                 // existing range stays.
-                if (double.TryParse(s__ApplicationSettings.GetSettingsData("Job", "DefaultOperatingDepthMetres"), out maxRange) == true)
+                if (double.TryParse(s__ApplicationSettings.GetSettingsData("Job", "DefaultOperatingDepthMetres"), out dParsedRange) == true)
                 {
+                    maxRange = dParsedRange;
                     m_iTelemetryTransceiver.GetDesiredSettings().OperatingRange = maxRange;
                 }
 
