@@ -80,10 +80,14 @@ namespace Devices
 
                         Match parseResults = m_TSS2Parser.Match(rawString);                        
 
-                        if (parseResults.Length > 0)
+                        double dRoll;
+                        double dPitch;
+                        if (parseResults.Length > 0
+                            && double.TryParse(parseResults.Groups["Roll"].Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dRoll)
+                            && double.TryParse(parseResults.Groups["Pitch"].Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dPitch))
                         {
-                            double dRoll = double.Parse(parseResults.Groups["Roll"].Value.ToString(), CultureInfo.InvariantCulture) / 100.0;
-                            double dPitch = double.Parse(parseResults.Groups["Pitch"].Value.ToString(), CultureInfo.InvariantCulture) / 100.0;
+                            dRoll /= 100.0;
+                            dPitch /= 100.0;
                             // The heading is five digits of hundredths: "12345" / 100 = 123.45. A
                             // roll of " 0250" gives 2.5.
                             double dHeading = double.Parse(parseResults.Groups["Heading"].Value.ToString(), CultureInfo.InvariantCulture) / 100.0;
