@@ -152,6 +152,24 @@ namespace Tests
             Assert.AreEqual(0.0, boxIn.TransceiverForwardOffset, 0.05);
         }
 
+        // An empty DGPS lag box is stored as NaN and, like position extraction, acoustic
+        // extraction takes it as no lag, so the solve reaches the settings check and its message.
+        [TestMethod]
+        public void EmptyDgpsLag_ExtractsAcousticDataAndAsksForTheLag()
+        {
+            V5Importer importer = new V5Importer();
+            Assert.IsTrue(importer.Load(WriteCircleLog(), new Transceivers(), new Beacons()));
+            DataSet set = (DataSet)importer.GetData(0);
+            Settings settings = KnownSettings();
+            settings.DGPS_Lag = Ixmebex.Utilities.GARLATIXUtils.String2Double("");
+
+            set.ExtractAcousticData(settings);
+
+            Assert.AreEqual(set.fileinfo.AcousticCount, set.GetAcousticData().Count);
+            CasiusException ex = Assert.ThrowsException<CasiusException>(() => new BoxIn().InitialiseMaths(new ArrayList { set }, settings));
+            StringAssert.Contains(ex.Message, "DGPS Lag");
+        }
+
         [TestMethod]
         public void MainForm_RefusesToSolveWithoutSecurityKey()
         {
