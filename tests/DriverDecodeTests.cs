@@ -1,7 +1,8 @@
 /*
  * Driver decoders (133) through the first commit's own paths: the Lodestar made by the device
  * manager's INS plug-in decodes a navigation-state telegram into the attitude it publishes, and the
- * FS reply parser that beacon identification (GWD) calls reads the TDR transducer token.
+ * FS reply parser that beacon identification (GWD) calls reads the TDR transducer token, and the
+ * SG Brown binary heading decoder drops a telegram that lost a byte without losing the next one.
  */
 namespace Tests
 {
@@ -10,6 +11,7 @@ namespace Tests
     using System.Linq;
     using System.Reflection;
     using Devices;
+    using Ixmebex.Communication;
     using Ixmebex.DeviceInterfaces;
     using Ixmebex.DeviceManager.BeaconInterface;
     using Ixmebex.DeviceManager.Interface;
@@ -54,6 +56,40 @@ namespace Tests
             Assert.AreEqual(90.0, attitude.Heading, 1e-6);
             Assert.AreEqual(45.0, attitude.Roll, 1e-6);
             Assert.AreEqual(0.0, attitude.Pitch, 1e-6);
+        }
+
+        // The SG Brown telegram 1,2,3 loses its tenths byte: it is dropped instead of taking the
+        // next telegram's hundreds byte as tenths, and that next telegram (245.6) still decodes.
+        [TestMethod]
+        public void SGBrownBinary_TelegramMissingItsTenthsByteIsDroppedAlone()
+        {
+            _Heading plugin = new _Heading();
+            DeviceUID uid = plugin.CreateInstance();
+            Device device = (Device)plugin.GetInterface(uid);
+            device.TimeProvider = new TimeProvider();
+            Assert.IsTrue(device.SetDeviceType(typeof(SGBrown_Binary)));
+            object driver = device.GetType().GetField("m_Heading", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(device);
+            var headings = new System.Collections.Concurrent.ConcurrentQueue<double>();
+            device.SubscribeTo_DeviceObservations((s, eaList) =>
+            {
+                foreach (DeviceObservationEventArgs ea in eaList.OfType<DeviceObservationEventArgs>())
+                    foreach (IHeadingObs h in ea.DeviceObservations.OfType<IHeadingObs>()) headings.Enqueue(h.Heading);
+            }, 0, DeviceSubscriptionTypes.Position);
+
+            MethodInfo decode = typeof(SGBrown_Binary).GetMethod("DecodeReceiveStream", BindingFlags.NonPublic | BindingFlags.Instance);
+            long t = 0;
+            foreach (byte[] chunk in new[] { new byte[] { 0x31, 0x22, 0x13, 0x32, 0x24, 0x15, 0x06 }, new byte[] { 0x31, 0x20, 0x11, 0x02 } })
+            {
+                List<DataByte> bytes = chunk.Select(b => new DataByte(b, new InstrumentTime(++t, 0))).ToList();
+                decode.Invoke(driver, new object[] { new ReceivedDataEventArgs(new DataPacket(bytes)), false, PortAllocation.Primary });
+            }
+
+            DateTime end = DateTime.Now.AddSeconds(3);
+            while (headings.Count < 2 && DateTime.Now < end) System.Threading.Thread.Sleep(20);
+            double[] decoded = headings.ToArray();
+            Assert.AreEqual(2, decoded.Length);
+            Assert.AreEqual(245.6, decoded[0], 1e-9);
+            Assert.AreEqual(101.2, decoded[1], 1e-9);
         }
 
         // A TDR field naming DIR_TI gives a TiDirectional transducer; plain DIR stays Directional.
