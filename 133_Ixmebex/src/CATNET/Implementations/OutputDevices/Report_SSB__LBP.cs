@@ -11,6 +11,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 
 using Ixmebex;
@@ -452,28 +453,28 @@ namespace CATNET.Implementations.OutputDevices
             {
 				if (oPosition.Orientation == ReportOrientation.Ned)
 				{
-					telegram.AppendFormat(",{0:0.00}", Clip(oPosition.Y, 0.05));
-					telegram.AppendFormat(",{0:0.00}", Clip(oPosition.X, 0.05));
+					telegram.AppendFormat(CultureInfo.InvariantCulture, ",{0:0.00}", Clip(oPosition.Y, 0.05));
+					telegram.AppendFormat(CultureInfo.InvariantCulture, ",{0:0.00}", Clip(oPosition.X, 0.05));
 				}
 				else if (oPosition.Orientation == ReportOrientation.GeocentricNed)
 				{
 					if (ll == null)
 					{
-						telegram.AppendFormat(",{0:0.000000000}", 0.0d);
-						telegram.AppendFormat(",{0:0.000000000}", 0.0d);
+						telegram.AppendFormat(CultureInfo.InvariantCulture, ",{0:0.000000000}", 0.0d);
+						telegram.AppendFormat(CultureInfo.InvariantCulture, ",{0:0.000000000}", 0.0d);
 					}
 					else
 					{
-						telegram.AppendFormat(",{0:0.000000000}", (ll.Latitude * DegreesToRadians));
-						telegram.AppendFormat(",{0:0.000000000}", (ll.Longitude * DegreesToRadians));
+						telegram.AppendFormat(CultureInfo.InvariantCulture, ",{0:0.000000000}", (ll.Latitude * DegreesToRadians));
+						telegram.AppendFormat(CultureInfo.InvariantCulture, ",{0:0.000000000}", (ll.Longitude * DegreesToRadians));
 					}
 				}
 				else
 				{
-					telegram.AppendFormat(",{0:0.00}", Clip(oPosition.X, 0.05));
-					telegram.AppendFormat(",{0:0.00}", Clip(oPosition.Y, 0.05));
+					telegram.AppendFormat(CultureInfo.InvariantCulture, ",{0:0.00}", Clip(oPosition.X, 0.05));
+					telegram.AppendFormat(CultureInfo.InvariantCulture, ",{0:0.00}", Clip(oPosition.Y, 0.05));
 				}
-                telegram.AppendFormat(",{0:0.00}", Clip(oPosition.Depth, 0.05));
+                telegram.AppendFormat(CultureInfo.InvariantCulture, ",{0:0.00}", Clip(oPosition.Depth, 0.05));
             }
             else
             {
@@ -488,38 +489,38 @@ namespace CATNET.Implementations.OutputDevices
             if (precision < (0.1 * 0.01))
                 precision = (0.1 * 0.01);
 
-            telegram.AppendFormat(",{0:0.000}", precision);
+            telegram.AppendFormat(CultureInfo.InvariantCulture, ",{0:0.000}", precision);
 
             if (SSBLegType == SSBType.MRAMS)
             {
 				telegram.AppendFormat(",I", new object[] { });
-				telegram.AppendFormat(",{0:0.0}", Clip(oPosition.LFJ_BOPDiffRoll, 0.05));
-				telegram.AppendFormat(",{0:0.0}", Clip(oPosition.LFJ_BOPDiffPitch, 0.05));
+				telegram.AppendFormat(CultureInfo.InvariantCulture, ",{0:0.0}", Clip(oPosition.LFJ_BOPDiffRoll, 0.05));
+				telegram.AppendFormat(CultureInfo.InvariantCulture, ",{0:0.0}", Clip(oPosition.LFJ_BOPDiffPitch, 0.05));
 			}
 			else if (SSBLegType == SSBType.DepthInfo)
 			{
 				telegram.Append(",D");
-				telegram.AppendFormat(",{0:0.000000}", Clip(oPosition.SingleDepthObs.Depth, (0.5 * 0.000001)));
+				telegram.AppendFormat(CultureInfo.InvariantCulture, ",{0:0.000000}", Clip(oPosition.SingleDepthObs.Depth, (0.5 * 0.000001)));
 				telegram.Append(",");
 			}
 			else if (SSBLegType == SSBType.RangeInfo)
 			{
 				telegram.Append(",T");
-				telegram.AppendFormat(",{0:0.000000}", Clip(oPosition.SingleRangeObs.Range, (0.5 * 0.000001)));
+				telegram.AppendFormat(CultureInfo.InvariantCulture, ",{0:0.000000}", Clip(oPosition.SingleRangeObs.Range, (0.5 * 0.000001)));
 				telegram.Append(",");
 			}
 			else if (SSBLegType == SSBType.SprintInfo)
 			{
 				SprintObs Sprint = oPosition.SprintObs;
 				telegram.Append(",t");
-				telegram.AppendFormat(",{0:0.000000}", Clip(Sprint.Range, (0.5 * 0.000001)));
+				telegram.AppendFormat(CultureInfo.InvariantCulture, ",{0:0.000000}", Clip(Sprint.Range, (0.5 * 0.000001)));
 
 				// Output 5 dp in Hot Towing style
 				double dfHead = Math.Round((NormalizeHeading(Sprint.Heading, 1)) * 10.0);
 				double dfBearing = Math.Round((NormalizeHeading(Sprint.Bearing, 1)) * 10.0);
 				double dfCombined = dfHead + (dfBearing / 10000.0);
 
-				telegram.AppendFormat(",{0:0.0000}", Clip(dfCombined, (5.0 * 0.00001)));
+				telegram.AppendFormat(CultureInfo.InvariantCulture, ",{0:0.0000}", Clip(dfCombined, (5.0 * 0.00001)));
 			}
 			else
             {
@@ -629,16 +630,16 @@ namespace CATNET.Implementations.OutputDevices
 					}
 					else
 					{
-						telegram.AppendFormat(",{0:0.000000000}", (ll.Latitude * DegreesToRadians));
-						telegram.AppendFormat(",{0:0.000000000}", (ll.Longitude * DegreesToRadians));
-						telegram.AppendFormat(",{0:0.00}", Clip(oPosition.Depth, 0.01));
+						telegram.AppendFormat(CultureInfo.InvariantCulture, ",{0:0.000000000}", (ll.Latitude * DegreesToRadians));
+						telegram.AppendFormat(CultureInfo.InvariantCulture, ",{0:0.000000000}", (ll.Longitude * DegreesToRadians));
+						telegram.AppendFormat(CultureInfo.InvariantCulture, ",{0:0.00}", Clip(oPosition.Depth, 0.01));
 					}
 				}
 				else
 				{
-					telegram.AppendFormat(",{0:0.00}", Clip(oPosition.Y, 0.01));
-					telegram.AppendFormat(",{0:0.00}", Clip(oPosition.X, 0.01));
-					telegram.AppendFormat(",{0:0.00}", Clip(oPosition.Depth, 0.01));
+					telegram.AppendFormat(CultureInfo.InvariantCulture, ",{0:0.00}", Clip(oPosition.Y, 0.01));
+					telegram.AppendFormat(CultureInfo.InvariantCulture, ",{0:0.00}", Clip(oPosition.X, 0.01));
+					telegram.AppendFormat(CultureInfo.InvariantCulture, ",{0:0.00}", Clip(oPosition.Depth, 0.01));
 				}
             }
             else
@@ -659,10 +660,10 @@ namespace CATNET.Implementations.OutputDevices
                 verticalPrecison = 0.01;
 
             // North, East, Inter-horizontal and depth SD
-            telegram.AppendFormat(",{0:0.00}", Clip(precision, 0.01));
-            telegram.AppendFormat(",{0:0.00}", Clip(precision, 0.01));
-            telegram.AppendFormat(",{0:0.00}", Clip(0.0 /* interhorz */, 0.01));
-            telegram.AppendFormat(",{0:0.00}", Clip(verticalPrecison, 0.01));
+            telegram.AppendFormat(CultureInfo.InvariantCulture, ",{0:0.00}", Clip(precision, 0.01));
+            telegram.AppendFormat(CultureInfo.InvariantCulture, ",{0:0.00}", Clip(precision, 0.01));
+            telegram.AppendFormat(CultureInfo.InvariantCulture, ",{0:0.00}", Clip(0.0 /* interhorz */, 0.01));
+            telegram.AppendFormat(CultureInfo.InvariantCulture, ",{0:0.00}", Clip(verticalPrecison, 0.01));
 
             // Produce checksum
             telegram.Append(NMEALibrary.GetNMEAChecksumString(telegram.ToString()));

@@ -9,6 +9,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 
 
@@ -199,7 +200,7 @@ namespace CATNET.Implementations.OutputDevices
 
 			// Bearing is right-aligned in five characters with one decimal, so 45 prints as a
 			// space followed by 45.0.
-			telegram.AppendFormat("{0,5:0.0}", Clip(bearing, 0.05));
+			telegram.AppendFormat(CultureInfo.InvariantCulture, "{0,5:0.0}", Clip(bearing, 0.05));
 			telegram.Append(" ");   // delimiter
 
 			// Write slant range RawSlantRange
@@ -207,22 +208,22 @@ namespace CATNET.Implementations.OutputDevices
 
 			// X 30, Y 40 and depth 120 give the square root of 16900, which is 130, printed as
 			// 130.0 right-aligned in seven characters. The unclamped depth is used here.
-			telegram.AppendFormat("{0,7:0.0}", Clip(range, 0.05));
+			telegram.AppendFormat(CultureInfo.InvariantCulture, "{0,7:0.0}", Clip(range, 0.05));
 			telegram.Append(" ");    // delimiter
 
 			// Write along track distance AlongTrackDistance - relative to the surface vessel heading
-			telegram.AppendFormat("{0,8:0.0}", Clip(x, 0.05));
+			telegram.AppendFormat(CultureInfo.InvariantCulture, "{0,8:0.0}", Clip(x, 0.05));
 			telegram.Append(" ");    // delimiter
 
 			// Write across track distance AcrossTrackDistance  - relative to the surface vessel heading
-			telegram.AppendFormat("{0,8:0.0}", Clip(y, 0.05));
+			telegram.AppendFormat(CultureInfo.InvariantCulture, "{0,8:0.0}", Clip(y, 0.05));
 			telegram.Append(" ");    // delimiter	
 
 			// Write depth below surface vessel reference frame
 			depth = Math.Max(depth, 0);
 			// Depth was clamped at zero just above, so a position above the reference prints 0.0
 			// while the slant range keeps the true depth.
-			telegram.AppendFormat("{0,7:0.0}", Clip(depth, 0.05));
+			telegram.AppendFormat(CultureInfo.InvariantCulture, "{0,7:0.0}", Clip(depth, 0.05));
 			// The fixed padding and the trailing 0 follow the depth column; receivers that read by
 			// column rely on every width above staying unchanged.
 			telegram.Append("           ");    // Some Spaces
