@@ -367,10 +367,11 @@ namespace Ixmebex
             {
                 try
                 {
-                    int nCrc = GenerateCrc(sText);
+                    int nCrc = GenerateCrc(sText.TrimStart('$').TrimEnd('*'));
 
-                    // The checksum covers sText exactly as passed and follows it with no
-                    // separator, and CR LF ends the line. Example: "AB" is sent as "AB03\r\n".
+                    // The checksum covers sText between the leading $ and the trailing * and
+                    // follows it with no separator, and CR LF ends the line. Example: "$AB*" is
+                    // sent as "$AB*03\r\n".
                     string CompleteString = String.Format("{0}{1:X2}\r\n", sText, nCrc);
 
                     byte[] byteArray = Encoding.ASCII.GetBytes(CompleteString);
