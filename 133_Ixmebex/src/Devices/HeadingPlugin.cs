@@ -233,9 +233,9 @@ namespace Devices
             // true.
             if (HeadingType != typeof(Autodetect))
             {
-                // The current decoder is shut down before any new one is created, and all four
-                // listed types derive from Device_Communicable.
-                if (m_Heading != null)
+                // The current decoder is shut down only when the requested type differs, and all
+                // four listed types derive from Device_Communicable.
+                if (m_Heading != null && m_Heading.GetType() != HeadingType)
                     (m_Heading as Device_Communicable).ShutDown();
 
                 if (m_Heading == null || m_Heading.GetType() != HeadingType)

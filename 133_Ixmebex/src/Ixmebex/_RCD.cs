@@ -321,7 +321,7 @@ namespace Ixmebex
             if (typeof(Autodetect) != RCDType)
             {
                 // Cleanup existing RCD
-                if (m_RCD != null)
+                if ((m_RCD != null) && (m_RCD.GetType() != RCDType))
                 {
                     ((Device_Communicable)m_RCD).ShutDown();
                 }

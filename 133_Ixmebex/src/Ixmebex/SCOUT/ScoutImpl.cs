@@ -83,17 +83,20 @@ namespace Ixmebex.SCOUT
         }
 
         /// <summary>
-        /// When no device is held, one is created through CreateDevice(t). If the result is a
-        /// Device_Communicable, the instance-ready delegate fires with this UID, a copy of the
-        /// properties and the observables, and true is returned. Any other result leaves m_Scout
-        /// null and returns false.
+        /// Any device already held is shut down and dropped, then one is created through
+        /// CreateDevice(t). If the result is a Device_Communicable, the instance-ready delegate
+        /// fires with this UID, a copy of the properties and the observables, and true is
+        /// returned. Any other result leaves m_Scout null and returns false.
         /// </summary>
         public override bool SetDeviceType(Type t)
         {
             bool result = false;
 
             if (m_Scout != null)
+            {
                 m_Scout.ShutDown();
+                m_Scout = null;
+            }
 
             if (m_Scout == null)
             {
