@@ -78,7 +78,7 @@ public class UM_Command : GDT_Command, IDisposable
 						}
 						// Example: "<UM;A2ON,R5Q1.5>" for unit 2 sets multifix on and QBSumLimit
 						// to 1.5. If there is no Q value, parsing fails and the old limit stays.
-						if (double.TryParse(match.Groups["QMSumLimit"].Value, NumberStyles.Float, CultureInfo.InvariantCulture, out dQBSumLimit))
+						if (double.TryParse(match.Groups["QMSumLimit"].Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dQBSumLimit))
 						{
 							transceiver.GetCurrentSettings().QBSumLimit = dQBSumLimit;
 						}

@@ -8,6 +8,7 @@
  * desired settings, then sets or clears the protocol-version alarm.
  */
 using System;
+using System.Globalization;
 using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -1152,9 +1153,9 @@ namespace TypeIVCommandSet
                                 double dMin = 0.0;
                                 double dMax = 180.0;
                                 double dAccuracy = 0.1;
-                                double.TryParse(sensorDatum.Groups["SensorMinimum"].Value, out dMin);
-                                double.TryParse(sensorDatum.Groups["SensorMaximum"].Value, out dMax);
-                                double.TryParse(sensorDatum.Groups["SensorAccuracy"].Value, out dAccuracy);
+                                double.TryParse(sensorDatum.Groups["SensorMinimum"].Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dMin);
+                                double.TryParse(sensorDatum.Groups["SensorMaximum"].Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dMax);
+                                double.TryParse(sensorDatum.Groups["SensorAccuracy"].Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dAccuracy);
 
                                 SensorList.Add(new SensorData(sensorType, dMin, dMax, dAccuracy));
 
@@ -1165,9 +1166,9 @@ namespace TypeIVCommandSet
                                 double dMin = 0.0;
                                 double dMax = 180.0;
                                 double dAccuracy = 0.1;
-                                double.TryParse(sensorDatum.Groups["SensorMinimum"].Value, out dMin);
-                                double.TryParse(sensorDatum.Groups["SensorMaximum"].Value, out dMax);
-                                double.TryParse(sensorDatum.Groups["SensorAccuracy"].Value, out dAccuracy);
+                                double.TryParse(sensorDatum.Groups["SensorMinimum"].Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dMin);
+                                double.TryParse(sensorDatum.Groups["SensorMaximum"].Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dMax);
+                                double.TryParse(sensorDatum.Groups["SensorAccuracy"].Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dAccuracy);
 
                                 SensorList.Add(new SensorData(sensorType, dMin, dMax, dAccuracy));
 
@@ -1178,9 +1179,9 @@ namespace TypeIVCommandSet
                                 double dMin = 0.0;
                                 double dMax = 180.0;
                                 double dAccuracy = 0.1;
-                                double.TryParse(sensorDatum.Groups["SensorMinimum"].Value, out dMin);
-                                double.TryParse(sensorDatum.Groups["SensorMaximum"].Value, out dMax);
-                                double.TryParse(sensorDatum.Groups["SensorAccuracy"].Value, out dAccuracy);
+                                double.TryParse(sensorDatum.Groups["SensorMinimum"].Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dMin);
+                                double.TryParse(sensorDatum.Groups["SensorMaximum"].Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dMax);
+                                double.TryParse(sensorDatum.Groups["SensorAccuracy"].Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dAccuracy);
 
                                 SensorList.Add(new SensorData(sensorType, dMin, dMax, dAccuracy));
 
@@ -1194,8 +1195,8 @@ namespace TypeIVCommandSet
                                 double dMin = Converters.ConvertPressureToDepth(0.0, Converters.PressureUnit.Bar,true);
                                 double dMax = 10000.0;
                                 double dAccuracy = 0.1;
-                                double.TryParse(sensorDatum.Groups["PressureMaximum"].Value, out dMax);
-                                double.TryParse(sensorDatum.Groups["PressureAccuracy"].Value, out dAccuracy);
+                                double.TryParse(sensorDatum.Groups["PressureMaximum"].Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dMax);
+                                double.TryParse(sensorDatum.Groups["PressureAccuracy"].Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dAccuracy);
                                 dMax = Converters.ConvertPressureToDepth(dMax, Converters.PressureUnit.Bar, true);
                                 dAccuracy = Converters.ConvertPressureToDepth(dAccuracy, Converters.PressureUnit.Bar, true);
                                 string sPressureType = sensorDatum.Groups["PressureType"].Value;

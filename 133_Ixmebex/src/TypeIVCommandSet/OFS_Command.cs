@@ -15,6 +15,7 @@ using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Helpers;
 using Ixmebex.Time;
 using System;
+using System.Globalization;
 using System.Text.RegularExpressions;
 
 namespace TypeIVCommandSet
@@ -194,9 +195,9 @@ namespace TypeIVCommandSet
                 // ROLL and PITCH fields must all be present for the three parses to succeed.
                 if (!sReply.Contains("NONE") && !sReply.Contains("?"))
                 {
-                    double dYaw = double.Parse(s__YawParser.Match(sReply).Groups["Yaw"].Value);
-                    double dRoll = double.Parse(s__RollParser.Match(sReply).Groups["Roll"].Value);
-                    double dPitch = double.Parse(s__PitchParser.Match(sReply).Groups["Pitch"].Value);
+                    double dYaw = double.Parse(s__YawParser.Match(sReply).Groups["Yaw"].Value, CultureInfo.InvariantCulture);
+                    double dRoll = double.Parse(s__RollParser.Match(sReply).Groups["Roll"].Value, CultureInfo.InvariantCulture);
+                    double dPitch = double.Parse(s__PitchParser.Match(sReply).Groups["Pitch"].Value, CultureInfo.InvariantCulture);
 
                     if (m_bGetGyroOffsetFeature)
                     {

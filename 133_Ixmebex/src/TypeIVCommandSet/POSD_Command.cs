@@ -7,6 +7,7 @@
  * then acts on the payload type, and the static regexes pick the fields back out of the reply.
  */
 using System.Text.RegularExpressions;
+using System.Globalization;
 using Ixmebex.DeviceManager.BeaconInterface;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.DeviceManager.TransceiverInterface;
@@ -182,15 +183,15 @@ namespace TypeIVCommandSet
                                 // Match returns the leftmost hit. LAT, LON and DPTH therefore pick
                                 // the integer fields as long as each comes before its DD_ or D_
                                 // counterpart, which is the order CreateCommand writes them in.
-                                double dMetersPart1 = double.Parse(Latitude.Match(sReply).Groups["Latitude"].Value);
+                                double dMetersPart1 = double.Parse(Latitude.Match(sReply).Groups["Latitude"].Value, CultureInfo.InvariantCulture);
                                 // Dividing by 1e+9 reverses the nine-digit scaling. Because the
                                 // digits carry no leading zeros, 0.05 sent as 50000000 comes back
                                 // as 0.05.
                                 double dFrap1 = double.Parse(DecimalLatitude.Match(sReply).Groups["DecimalLatitude"].Value) / 1e+9;
-                                double dMetersPart2 = double.Parse(Longitude.Match(sReply).Groups["Longitude"].Value);
+                                double dMetersPart2 = double.Parse(Longitude.Match(sReply).Groups["Longitude"].Value, CultureInfo.InvariantCulture);
                                 double dFrap2 = double.Parse(DecimalLongitude.Match(sReply).Groups["DecimalLongitude"].Value) / 1e+9;
-                                double dMetersPart3 = double.Parse(Depth.Match(sReply).Groups["Depth"].Value);
-                                double dFrap3 = double.Parse(DecimalDepth.Match(sReply).Groups["DecimalDepth"].Value);
+                                double dMetersPart3 = double.Parse(Depth.Match(sReply).Groups["Depth"].Value, CultureInfo.InvariantCulture);
+                                double dFrap3 = double.Parse(DecimalDepth.Match(sReply).Groups["DecimalDepth"].Value, CultureInfo.InvariantCulture);
 
                                 double dTempLatitude = dMetersPart1 + dFrap1;
                                 double dTempLongitude = dMetersPart2 + dFrap2;

@@ -469,7 +469,7 @@ namespace TypeIVCommandSet
         }
 
         /// <summary>
-        /// Returns the largest decimal in the SL list, parsed with the current culture, or
+        /// Returns the largest decimal in the SL list, parsed with the invariant culture, or
         /// double.MinValue when nothing is found.
         /// </summary>
         public static double GetSignalLevel(string sReply)
@@ -485,7 +485,7 @@ namespace TypeIVCommandSet
 
                 foreach (string s in ynValues)
                 {
-                    if (double.TryParse(s, out value))
+                    if (double.TryParse(s, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value))
                     {
                         if (value > dSL)
                         {
@@ -517,7 +517,7 @@ namespace TypeIVCommandSet
                 {
                     if (i != 0 || bUseFirstElement)
                     {
-                        if (Double.TryParse(ynValues[i], out double dValue))
+                        if (Double.TryParse(ynValues[i], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out double dValue))
                         {
                             // add 10 log(125 * 250) to convert to 1Hz
                             dValue += 10.0 * Math.Log10(125.0 * 250.0);
@@ -1875,10 +1875,10 @@ namespace TypeIVCommandSet
                     int nUXC = int.MinValue;
                     int nUVG = int.MinValue;
 
-                    double.TryParse(m_rgxExtendedVectorData.Match(sReply).Groups["UJx"].Value, out dUJx);
-                    double.TryParse(m_rgxExtendedVectorData.Match(sReply).Groups["UJy"].Value, out dUJy);
-                    double.TryParse(m_rgxExtendedVectorData.Match(sReply).Groups["USoundVelocity"].Value, out dUSV);
-                    double.TryParse(s__ParseUSNRData.Match(sReply).Groups["USignalToNoise"].Value, out dUSNR);
+                    double.TryParse(m_rgxExtendedVectorData.Match(sReply).Groups["UJx"].Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dUJx);
+                    double.TryParse(m_rgxExtendedVectorData.Match(sReply).Groups["UJy"].Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dUJy);
+                    double.TryParse(m_rgxExtendedVectorData.Match(sReply).Groups["USoundVelocity"].Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dUSV);
+                    double.TryParse(s__ParseUSNRData.Match(sReply).Groups["USignalToNoise"].Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dUSNR);
                     int.TryParse(m_rgxExtendedVectorData.Match(sReply).Groups["UCalibrationFlag"].Value, out nUCAL);
                     int.TryParse(s__ParseUXCData.Match(sReply).Groups["UCrossCorrelation"].Value, out nUXC);
                     int.TryParse(s__ParseUdBVData.Match(sReply).Groups["UVoltageGain"].Value, out nUVG);

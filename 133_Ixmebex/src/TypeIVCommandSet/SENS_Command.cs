@@ -1,6 +1,7 @@
 namespace TypeIVCommandSet
 {
 	using System;
+	using System.Globalization;
 	using System.Collections.Generic;
 	using System.Text.RegularExpressions;
 	using Ixmebex.ApplicationSettings;
@@ -201,7 +202,7 @@ namespace TypeIVCommandSet
 								{
 									Match temperatureMatch = SENS_Command.TemperatureParse.Match(s);
 									double dTemperature = 0;
-									if (!double.TryParse(temperatureMatch.Groups["Temperature"].Value, out dTemperature))
+									if (!double.TryParse(temperatureMatch.Groups["Temperature"].Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dTemperature))
 									{
 										bValidTemperature = true;
 									}
@@ -243,7 +244,7 @@ namespace TypeIVCommandSet
 								{
 									Match pressureMatch = SENS_Command.PressureParse.Match(s);
 									double dPressure = 0;
-									if (!double.TryParse(pressureMatch.Groups["Pressure"].Value, out dPressure))
+									if (!double.TryParse(pressureMatch.Groups["Pressure"].Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dPressure))
 									{
 										bValidPressure = true;
 									}
@@ -297,7 +298,7 @@ namespace TypeIVCommandSet
 									Match result = SENS_Command.SoundVelocityParse.Match(s);
 									double dSoundVelocity = 0;
 
-									if (!double.TryParse(result.Groups["SoundVelocity"].Value, out dSoundVelocity))
+									if (!double.TryParse(result.Groups["SoundVelocity"].Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dSoundVelocity))
 									{
 										bValidSoundSpeed = true;
 									}
@@ -341,13 +342,13 @@ namespace TypeIVCommandSet
 								{
 									Match inclinometerMatch = SENS_Command.InclinometerParse.Match(s);
 									double dInc_Roll = 0;
-									if (!double.TryParse(inclinometerMatch.Groups["InclinometerRoll"].Value, out dInc_Roll))
+									if (!double.TryParse(inclinometerMatch.Groups["InclinometerRoll"].Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dInc_Roll))
 									{
 										bValidInc = true;
 									}
 
 									double dInc_Pitch = 0;
-									if (!double.TryParse(inclinometerMatch.Groups["InclinometerPitch"].Value, out dInc_Pitch))
+									if (!double.TryParse(inclinometerMatch.Groups["InclinometerPitch"].Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dInc_Pitch))
 									{
 										bValidInc = true;
 									}
@@ -420,17 +421,17 @@ namespace TypeIVCommandSet
 									double dRoll = 0;
 									double dPitch = 0;
 
-									if (!double.TryParse(HRPMatch.Groups["Heading"].Value, out dHeading))
+									if (!double.TryParse(HRPMatch.Groups["Heading"].Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dHeading))
 									{
 										bValidHeading = true;
 									}
 
-									if (!double.TryParse(HRPMatch.Groups["Roll"].Value, out dRoll))
+									if (!double.TryParse(HRPMatch.Groups["Roll"].Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dRoll))
 									{
 										bValidHeading = true;
 									}
 
-									if (!double.TryParse(HRPMatch.Groups["Pitch"].Value, out dPitch))
+									if (!double.TryParse(HRPMatch.Groups["Pitch"].Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dPitch))
 									{
 										bValidHeading = true;
 									}

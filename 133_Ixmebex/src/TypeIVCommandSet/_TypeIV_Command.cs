@@ -1362,7 +1362,7 @@ namespace TypeIVCommandSet
                         double protocolVersion = 0.0;
                         // A version string that cannot be parsed becomes 0.0, which is not a key
                         // and is below every key, so the option is rejected.
-                        double.TryParse(iTransceiver.GetCurrentSettings().ProtocolVersion, out protocolVersion);
+                        double.TryParse(iTransceiver.GetCurrentSettings().ProtocolVersion, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out protocolVersion);
                         if (s__ProtocolOptions.ContainsKey(protocolVersion))
                         {
                             // Example: version 1.13 asking for Time finds only SMS under its own

@@ -7,6 +7,7 @@
  * each call blocks for several seconds.
  */
 using System;
+using System.Globalization;
 using System.Text;
 using Ixmebex.Helpers;
 using Ixmebex.Communication;
@@ -335,7 +336,7 @@ namespace Ixmebex.DeviceManager.Commands.xCompatt
                                 double range = 0;
                                 foreach (Match aMatch in aMatches)
                                 {
-                                    double.TryParse(aMatch.Groups["Range"].Value, out range);
+                                    double.TryParse(aMatch.Groups["Range"].Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out range);
                                     if (range > 0)
                                     {
                                         bSuccessful = true;
