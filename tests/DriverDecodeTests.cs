@@ -1,13 +1,15 @@
 /*
  * Driver decoders (133) through the first commit's own paths: the Lodestar made by the device
- * manager's INS plug-in decodes a navigation-state telegram into the attitude it publishes, and the
- * FS reply parser that beacon identification (GWD) calls reads the TDR transducer token, and the
- * SG Brown binary heading decoder drops a telegram that lost a byte without losing the next one.
+ * manager's INS plug-in decodes a navigation-state telegram into the attitude it publishes, the
+ * FS reply parser that beacon identification (GWD) calls reads the TDR transducer token, the
+ * SG Brown binary heading decoder drops a telegram that lost a byte without losing the next one,
+ * the wideband multifix falls back to a fit of every sample, and the iWAND file reader skips comments.
  */
 namespace Tests
 {
     using System;
     using System.Collections.Generic;
+    using System.IO;
     using System.Linq;
     using System.Reflection;
     using Devices;
@@ -101,6 +103,60 @@ namespace Tests
             Assert.AreEqual(TransducerType.TiDirectional, properties.TransducerType);
             TypeIVCommandSet.FS_Command.PopulateBeaconProperties("TDR;MF;DIR;200", ref properties, null);
             Assert.AreEqual(TransducerType.Directional, properties.TransducerType);
+        }
+
+        // Every sample of the five elements sees one plane wave (Kx 0.1, Ky 0.05 on a 1 m head),
+        // but the carrier phase jumps between samples and each element peaks at its own sample, so
+        // both peak-based wideband fits fail and the per-sample fallback must give the wave.
+        [TestMethod]
+        public void ExternalMultifix_WidebandFallbackFitsEverySample()
+        {
+            double head = Math.Sin(Math.PI / 5);
+            double[] carrier = { 1.8, 4.4, 5.4, 1.2, 3.5, 1.1, 1.6, 5.9 };
+            int[] peak = { 1, 3, 5, 2, 6 };
+            int[,,] samples = new int[2, 5, 8];
+            double phase = 0;
+            for (int e = 0; e < 5; e++)
+            {
+                for (int l = 0; l < 8; l++)
+                {
+                    double magnitude = 1000.0 / (1 + Math.Abs(l - peak[e]) * (1 + 0.3 * e)) + (l == peak[e] + 1 ? 300 : 0);
+                    samples[QuadratureType.Real, e, l] = (int)Math.Round(magnitude * Math.Cos(phase + carrier[l]));
+                    samples[QuadratureType.Imag, e, l] = (int)Math.Round(magnitude * Math.Sin(phase + carrier[l]));
+                }
+                double angle = (6 + 2 * e) * Math.PI / 5;
+                phase -= 2 * Math.PI * head * (0.1 * Math.Cos(angle) + 0.05 * Math.Sin(angle));
+            }
+
+            MultifixResult result = ExternalMultifix.Multifix(samples, 25000, true, new double[5], AmbiguityResolverType.Standard, 1.0);
+            Assert.AreEqual(4, result.GoodSamples);
+            Assert.AreEqual(0.1, result.MeanKx, 0.002);
+            Assert.AreEqual(0.05, result.MeanKy, 0.002);
+        }
+
+        // A comment under the root of an iWAND export does not cost the file's beacons.
+        [TestMethod]
+        public void IWandFileImporter_CommentUnderRootKeepsTheBeacons()
+        {
+            string sFile = Path.Combine(Path.GetTempPath(), "iWandComment" + Guid.NewGuid().ToString("N") + ".xml");
+            try
+            {
+                File.WriteAllText(sFile, "<?xml version=\"1.0\" encoding=\"utf-8\"?>\r\n<iWAND>\r\n  <!-- exported from the wand -->\r\n" +
+                                         "  <Node>\r\n    <Response>\r\n" +
+                                         "      <Value Text=\"SC:1305,U00C0FFEE,LKD0,OV0\" />\r\n" +
+                                         "      <Value Text=\"FS:FL005E;TDR;LMF;OMNI;180;187;190;FV1.2.3;PV1.00;US:TYPE8300,U00C0FFEE\" />\r\n" +
+                                         "      <Value Text=\"VS:BAT13.2\" />\r\n" +
+                                         "      <Value Text=\"CS:TAT50,BLK500\" />\r\n" +
+                                         "    </Response>\r\n    <Current>\r\n" +
+                                         "      <Value Text=\"GWT:TD10.20.30;17/12/26\" />\r\n" +
+                                         "    </Current>\r\n  </Node>\r\n</iWAND>\r\n");
+                List<LPTBeaconProperties> beacons = new IWandFileImporter(sFile).Import();
+                Assert.IsTrue(beacons.Any(b => b.BeaconID == "00C0FFEE"));
+            }
+            finally
+            {
+                File.Delete(sFile);
+            }
         }
     }
 }
