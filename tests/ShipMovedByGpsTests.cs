@@ -4,7 +4,7 @@
  * added, changed and deleted under the tracked ship never hang the frame tree against the filters,
  * and the lock checker records no conflict with the filter lock. BWC and RMB guidance outputs
  * added to the ship (B19) send the bearing and range to a chart waypoint on 127.0.0.1, RMB with a
- * valid status, and both follow the ship. A waypoint moved past another's depth threshold raises
+ * valid status, and both follow the ship; each sentence they send ends in its NMEA checksum. A waypoint moved past another's depth threshold raises
  * the tracker's alarm in the core's alarm manager, and clears it past the hysteresis band; a
  * tracker event reaches the event subscribers. The job is made once: a job change closes the
  * communication layer, after which no new device hears its port.
@@ -164,6 +164,43 @@ namespace Tests
                         later = Sentence(output.Item1, output.Item2);
                     }
                     Assert.IsTrue(later != null && Number(later[10]) < Number(first[10]) && Number(later[output.Item3]) > Number(first[output.Item3]), output.Item2 + " follows the ship");
+                }
+            }
+        }
+
+        [TestMethod]
+        public void GuidanceOutputsOnTheShip_EndEachSentenceWithItsNmeaChecksum()
+        {
+            using (DriverTests.Instrument bwcPort = new DriverTests.Instrument())
+            using (DriverTests.Instrument rmbPort = new DriverTests.Instrument())
+            {
+                IDeviceProvider devices = s_Core.DeviceProviderCore;
+                DeviceUID bwcUid = (DeviceUID)s_Frames.Create(s_Ship, typeof(GuidanceDeviceUID), new CreateNewDeviceInformation(typeof(BWC), bwcPort.PortName, "", false, false, null));
+                DeviceUID rmbUid = (DeviceUID)s_Frames.Create(s_Ship, typeof(GuidanceDeviceUID), new CreateNewDeviceInformation(typeof(Ixmebex.DeviceManager.RMB), rmbPort.PortName, "", false, false, null));
+                try
+                {
+                    // Sentences as the BWC and RMB senders build them, ending in '*'; the checksum
+                    // covers what lies between '$' and '*'.
+                    foreach (Tuple<DriverTests.Instrument, IGuidance, string> output in new[]
+                    {
+                        Tuple.Create(bwcPort, (IGuidance)devices.GetDevice(bwcUid), "$SNBWC,120000.00,0100.0000,N,00300.0000,E,45.0,T,,,0.76000,N,WP1,A"),
+                        Tuple.Create(rmbPort, (IGuidance)devices.GetDevice(rmbUid), "$SNRMB,A,0.0000,L,WP0,WP1,0100.0000,N,00300.0000,E,0.76000,45.0,0.000,V,A")
+                    })
+                    {
+                        string sent = null;
+                        for (int i = 0; i < 50 && sent == null; i++)
+                        {
+                            output.Item2.TransmitData(output.Item3 + "*");
+                            string text = output.Item1.Receive(200);
+                            sent = text?.Split(new[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries).FirstOrDefault(line => line.StartsWith(output.Item3 + "*"));
+                        }
+                        Assert.AreEqual(DriverTests.Nmea(output.Item3), sent);
+                    }
+                }
+                finally
+                {
+                    s_Frames.DeleteRecursive(bwcUid);
+                    s_Frames.DeleteRecursive(rmbUid);
                 }
             }
         }
