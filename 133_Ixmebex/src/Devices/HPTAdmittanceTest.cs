@@ -115,8 +115,8 @@ namespace Devices
         /// </summary>
         private bool m_bIsRunning = false;
         /// <summary>
-        /// Set by Abort to stop a run and by ThreadMain when a run fails. ThreadMain resets it at
-        /// the start of each run, so an earlier abort does not cancel a new one.
+        /// Set by Abort to stop a run and by ThreadMain when a run fails. StartTest resets it before
+        /// each run, so an earlier abort does not cancel a new one.
         /// </summary>
         private bool m_bAbort = false;
         private Thread m_Thread = null;
@@ -167,8 +167,8 @@ namespace Devices
         }
 
         /// <summary>
-        /// Starts the run and returns at once without waiting for it. The returned value stays
-        /// false, so callers learn the outcome only through the subscribed events. The raw log sits
+        /// Starts the run and returns true at once without waiting for it, so callers learn the
+        /// outcome only through the subscribed events. The raw log sits
         /// beside the archive under a fixed name: "D:\data\a.csv" gives
         /// "D:\data\HPTAdmittanceRAW.txt", so each run in the same folder overwrites that file. A
         /// name with no directory gives an empty directory part and the path
@@ -179,9 +179,11 @@ namespace Devices
             bool bSuccess = false;
             m_sFilename = sFilename;
             m_sRAWFilename = Path.GetDirectoryName(sFilename) + "\\HPTAdmittanceRAW.txt";
+            m_bAbort = false;
             m_Thread = new Thread(new ThreadStart(ThreadMain));
             m_Thread.Priority = ThreadPriority.Highest;
             m_Thread.Start();
+            bSuccess = true;
             return bSuccess;
         }
 
@@ -195,7 +197,6 @@ namespace Devices
         {
             try
             {
-                m_bAbort = false;
                 m_bIsRunning = true;
                 
                 try
@@ -254,7 +255,7 @@ namespace Devices
         /// checks the flag only after TransmitReceive returns, so the wait lasts at least until
         /// that exchange ends. With no run active, the do-while still sleeps once, so the call
         /// returns after about 100 ms. The result is always false, and the flag stays set until the
-        /// next ThreadMain resets it.
+        /// next StartTest resets it.
         /// </summary>
         public bool Abort()
         {
@@ -289,6 +290,7 @@ namespace Devices
             m_AdmittanceEventsDelegate.Fire(this, new AdmittanceTestStateEventArgs(0, m_sCurrentAction));
             // The header goes out before any command, so the column descriptions come before every
             // data row and the ARCHIVE timestamp records when the run started.
+            m_sADM_CAL = "";
             WriteLogfileHeader(sw);
 
             // ADMB comes first because its reply decides whether the rest of the test runs and
@@ -1514,7 +1516,7 @@ namespace Devices
                         // The column order follows the ADM_MEAS header: loss, capacitance,
                         // resonance, Q, non-resonant value, and G last under RESONANCE_G, which is
                         // not the order the fields arrive in.
-                        sw.WriteLine(string.Format("{0},{1},{2},{3},{4},{5},{6},{7},{8}", "ADM_MEAS", m_nRecord, Element, Loss, Capacitance, RsF, RsQ, NonResonant, G ));
+                        sw.WriteLine(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0},{1},{2},{3},{4},{5},{6},{7},{8}", "ADM_MEAS", m_nRecord, Element, Loss, Capacitance, RsF, RsQ, NonResonant, G ));
                     }
                 }
                 catch (Exception e)
@@ -1660,22 +1662,22 @@ namespace Devices
             else if (ADMCregex.IsMatch(m_sReply))
             {
                 Match match = ADMCregex.Match(m_sReply);
-                double dGainFactor = Convert.ToDouble(match.Groups["GainFactor"].Value);
-                double dFrequencyDependantGainFactor = Convert.ToDouble(match.Groups["FrequencyDependantGainFactor"].Value);
-                double dGainFactorError = Convert.ToDouble(match.Groups["GainFactorError"].Value);
-                double dTimeFactor = Convert.ToDouble(match.Groups["TimeFactor"].Value);
-                double dLossFactor = Convert.ToDouble(match.Groups["LossFactor"].Value);
-                double dTemperature = Convert.ToDouble(match.Groups["Temperature"].Value);
-                double dPhaseFactor = Convert.ToDouble(match.Groups["PhaseFactor"].Value);
+                double dGainFactor = Convert.ToDouble(match.Groups["GainFactor"].Value, System.Globalization.CultureInfo.InvariantCulture);
+                double dFrequencyDependantGainFactor = Convert.ToDouble(match.Groups["FrequencyDependantGainFactor"].Value, System.Globalization.CultureInfo.InvariantCulture);
+                double dGainFactorError = Convert.ToDouble(match.Groups["GainFactorError"].Value, System.Globalization.CultureInfo.InvariantCulture);
+                double dTimeFactor = Convert.ToDouble(match.Groups["TimeFactor"].Value, System.Globalization.CultureInfo.InvariantCulture);
+                double dLossFactor = Convert.ToDouble(match.Groups["LossFactor"].Value, System.Globalization.CultureInfo.InvariantCulture);
+                double dTemperature = Convert.ToDouble(match.Groups["Temperature"].Value, System.Globalization.CultureInfo.InvariantCulture);
+                double dPhaseFactor = Convert.ToDouble(match.Groups["PhaseFactor"].Value, System.Globalization.CultureInfo.InvariantCulture);
 
                 // Both gain factors are multiplied by 1,000,000, so 2.5e-7 is written as 0.25. The
                 // remaining values are written in header order GAIN_VAR, TIMING_FACTOR,
                 // LOSS_FACTOR_ERR, TEMP, PHASE_FACTOR, taken from V, T, L, C and P.
-                String cal = String.Format("{0},{1},{2},{3},{4},{5},{6},{7},{8},{9},{10},{11}", "ADM_CAL", 0, m_nStartFreq, m_nStepFreq, m_nSteps, dGainFactor * 1000000, dFrequencyDependantGainFactor * 1000000, dGainFactorError, dTimeFactor, dLossFactor, dTemperature, dPhaseFactor);
+                String cal = String.Format(System.Globalization.CultureInfo.InvariantCulture, "{0},{1},{2},{3},{4},{5},{6},{7},{8},{9},{10},{11}", "ADM_CAL", 0, m_nStartFreq, m_nStepFreq, m_nSteps, dGainFactor * 1000000, dFrequencyDependantGainFactor * 1000000, dGainFactorError, dTimeFactor, dLossFactor, dTemperature, dPhaseFactor);
                 sw.WriteLine(cal);
                 // Same values as the row above, with record 1. RunAdmittance writes it only when
                 // the factory recall begins.
-                m_sADM_CAL = String.Format("{0},{1},{2},{3},{4},{5},{6},{7},{8},{9},{10},{11}", "ADM_CAL", 1, m_nStartFreq, m_nStepFreq, m_nSteps, dGainFactor * 1000000, dFrequencyDependantGainFactor * 1000000, dGainFactorError, dTimeFactor, dLossFactor, dTemperature, dPhaseFactor);
+                m_sADM_CAL = String.Format(System.Globalization.CultureInfo.InvariantCulture, "{0},{1},{2},{3},{4},{5},{6},{7},{8},{9},{10},{11}", "ADM_CAL", 1, m_nStartFreq, m_nStepFreq, m_nSteps, dGainFactor * 1000000, dFrequencyDependantGainFactor * 1000000, dGainFactorError, dTimeFactor, dLossFactor, dTemperature, dPhaseFactor);
             }
             return bResult;
         }
