@@ -9,6 +9,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using System.Timers;
 using System.Text.RegularExpressions;
@@ -250,7 +251,7 @@ namespace Ixmebex
                     {
                         // Example: "$PSONSS,12.5,1498.3" gives 1498.3, which is inside the range
                         // and accepted; a reading of 1605.0 would be dropped without any message.
-                        double sv = double.Parse(PSONSS_Regex.Match(tmpString).Groups["SoundVelocity"].Value);
+                        double sv = double.Parse(PSONSS_Regex.Match(tmpString).Groups["SoundVelocity"].Value, CultureInfo.InvariantCulture);
 
                         if ((sv > _MIN_METERS_PER_SECOND) && (sv < _MAX_METERS_PER_SECOND))
                         {
@@ -268,7 +269,7 @@ namespace Ixmebex
                     double d;
                     // TryParse fails on an empty SoundSpeed group, so ValidSpeed is never set, but
                     // the line is still handled below.
-                    if (double.TryParse(Valeport2_Regex.Match(tmpString).Groups["SoundSpeed"].Value, out d))
+                    if (double.TryParse(Valeport2_Regex.Match(tmpString).Groups["SoundSpeed"].Value, NumberStyles.Float, CultureInfo.InvariantCulture, out d))
                     {
                         if ((d > _MIN_METERS_PER_SECOND) && (d < _MAX_METERS_PER_SECOND))
                         {
@@ -290,7 +291,7 @@ namespace Ixmebex
                     if (!String.IsNullOrEmpty(Valeport_Regex.Match(tmpString).Groups["SoundVelocity"].Value))
                     {
                         double d;
-                        if (double.TryParse(Valeport_Regex.Match(tmpString).Groups["SoundVelocity"].Value, out d))
+                        if (double.TryParse(Valeport_Regex.Match(tmpString).Groups["SoundVelocity"].Value, NumberStyles.Float, CultureInfo.InvariantCulture, out d))
                         {
                             if (d > 0)
                             {
