@@ -8,6 +8,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 
 using Ixmebex;
@@ -143,10 +144,10 @@ namespace Ixmebex.DeviceManager.Reports
             // fails, three empty fields keep the field count fixed.
             if (oPosition.HeadingOK || m_bReportsContainDataWhenInvalid)
             {
-                sReport += string.Format("{0},", oPosn.Latitude.ToString("F7"));
-                sReport += string.Format("{0},", oPosn.Longitude.ToString("F8"));
+                sReport += string.Format("{0},", oPosn.Latitude.ToString("F7", CultureInfo.InvariantCulture));
+                sReport += string.Format("{0},", oPosn.Longitude.ToString("F8", CultureInfo.InvariantCulture));
                 // Altitude is negated to give depth: an altitude of -120.5 is written as 120.500.
-                sReport += string.Format("{0},", (-1 * oPosn.Altitude).ToString("F3"));
+                sReport += string.Format("{0},", (-1 * oPosn.Altitude).ToString("F3", CultureInfo.InvariantCulture));
             }
             else
             {
@@ -165,10 +166,10 @@ namespace Ixmebex.DeviceManager.Reports
             
             // These defaults stand when no INS quality data is present: major and minor carry the
             // same value, direction is 0.00, and depth uses the floored vertical SD.
-            string sMajorAccuracy = dblMajorAccuracy.ToString("F2");
-            string sMinorAccuracy = dblMajorAccuracy.ToString("F2");
+            string sMajorAccuracy = dblMajorAccuracy.ToString("F2", CultureInfo.InvariantCulture);
+            string sMinorAccuracy = dblMajorAccuracy.ToString("F2", CultureInfo.InvariantCulture);
             string sAccuracyStdDev = ("0.00");
-            string sDepthAccuracy = dblDepthAccuracy.ToString("F2");
+            string sDepthAccuracy = dblDepthAccuracy.ToString("F2", CultureInfo.InvariantCulture);
 
             // An INS position with quality data replaces all four fields with its major and minor
             // error, the normalised direction of the major axis and the depth error, none of them
@@ -179,10 +180,10 @@ namespace Ixmebex.DeviceManager.Reports
                 INavigationQualityObs oInsQ = oINSPosn.NavigationQuality;
                 if (oInsQ != null)
                 {
-                    sMajorAccuracy = oInsQ.PositionErrorMajor.ToString("F2");
-                    sMinorAccuracy = oInsQ.PositionErrorMinor.ToString("F2");
-                    sAccuracyStdDev = (NormalizeHeading(oInsQ.PositionErrorDirectionMajor, 2).ToString("F2"));
-                    sDepthAccuracy = oInsQ.DepthError.ToString("F2");
+                    sMajorAccuracy = oInsQ.PositionErrorMajor.ToString("F2", CultureInfo.InvariantCulture);
+                    sMinorAccuracy = oInsQ.PositionErrorMinor.ToString("F2", CultureInfo.InvariantCulture);
+                    sAccuracyStdDev = (NormalizeHeading(oInsQ.PositionErrorDirectionMajor, 2).ToString("F2", CultureInfo.InvariantCulture));
+                    sDepthAccuracy = oInsQ.DepthError.ToString("F2", CultureInfo.InvariantCulture);
                 }
             }
 

@@ -11,6 +11,7 @@ using System;
 using System.Linq;
 using System.Text;
 using System.Collections.Generic;
+using System.Globalization;
 
 using Ixmebex.Communication;
 using Ixmebex.DeviceManager.Interface;
@@ -156,7 +157,7 @@ namespace Ixmebex.DeviceManager.Reports
                                     sReport += String.Format("{0},", time.ToString("HHmmss.ff"));
                                     sReport += AppendNameSensorType(iObs.SourceUID as DeviceUID, dataItem);
                                     sReport += String.Format("{0},{1},{2}",
-                                    NormalizeHeading(iObs.Heading, 2).ToString("F2"), iObs.Pitch.ToString("F3"), iObs.Roll.ToString("F3"));
+                                    NormalizeHeading(iObs.Heading, 2).ToString("F2", CultureInfo.InvariantCulture), iObs.Pitch.ToString("F3", CultureInfo.InvariantCulture), iObs.Roll.ToString("F3", CultureInfo.InvariantCulture));
                                 }
                                 else
                                 {
@@ -166,7 +167,7 @@ namespace Ixmebex.DeviceManager.Reports
                                     sReport += AppendNameSensorType(iObs.SourceUID as DeviceUID, dataItem);
                                     // This path writes an empty heading field, then pitch and
                                     // roll.
-                                    sReport += String.Format("{0:F2},{1},{2}", "", iObs.Pitch.ToString("F3"), iObs.Roll.ToString("F3"));
+                                    sReport += String.Format("{0:F2},{1},{2}", "", iObs.Pitch.ToString("F3", CultureInfo.InvariantCulture), iObs.Roll.ToString("F3", CultureInfo.InvariantCulture));
                                 }
                             }
                             else if (dataItem is IPitchRollObs)
@@ -180,7 +181,7 @@ namespace Ixmebex.DeviceManager.Reports
                                     sReport += AppendNameSensorType(iObs.SourceUID as DeviceUID, dataItem);
                                     // Pitch/roll items also leave the heading field empty; the F2
                                     // specifier on an empty string has no effect.
-                                    sReport += String.Format("{0:F2},{1},{2}", "", iObs.Pitch.ToString("F3"), iObs.Roll.ToString("F3"));
+                                    sReport += String.Format("{0:F2},{1},{2}", "", iObs.Pitch.ToString("F3", CultureInfo.InvariantCulture), iObs.Roll.ToString("F3", CultureInfo.InvariantCulture));
                                 }
                             }
                             else if (dataItem is IDepthObs)
@@ -197,7 +198,7 @@ namespace Ixmebex.DeviceManager.Reports
                                     // Depth fills the first value field with one decimal, and the
                                     // other two are the literal 0; for example, a depth of 12.345
                                     // gives 12.3,0,0.
-                                    sReport += String.Format("{0:F1},{1},{2}", iObs.Depth, 0.0, 0.0);
+                                    sReport += String.Format(CultureInfo.InvariantCulture, "{0:F1},{1},{2}", iObs.Depth, 0.0, 0.0);
                                 }
                             }
                             else if (dataItem is ITemperatureObs)
@@ -210,7 +211,7 @@ namespace Ixmebex.DeviceManager.Reports
                                     sReport += String.Format("{0},", time.ToString("HHmmss.ff"));
                                     sReport += AppendNameSensorType(iObs.SourceUID as DeviceUID, dataItem);
                                     // Temperature uses the same layout, so 8.96 gives 9.0,0,0.
-                                    sReport += String.Format("{0:F1},{1},{2}", iObs.Temperature, 0.0, 0.0);
+                                    sReport += String.Format(CultureInfo.InvariantCulture, "{0:F1},{1},{2}", iObs.Temperature, 0.0, 0.0);
                                 }
                             }
 
