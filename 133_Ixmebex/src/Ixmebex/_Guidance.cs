@@ -257,11 +257,11 @@ namespace Ixmebex
                 // An Autodetect request changes nothing and still returns true.
                 if (type != typeof(Autodetect))
                 {
-                    if (m_guidance != null)
+                    if ((m_guidance != null) && (m_guidance.GetType() != type))
                     {
                         // The hard cast throws InvalidCastException if the driver isn't a
-                        // Device_Communicable. Any existing driver is shut down here, before the
-                        // type comparison below.
+                        // Device_Communicable. An existing driver of another type is shut down
+                        // here.
                         Device_Communicable dev = (Device_Communicable)(m_guidance); //We need the base capability of a device that supportsthis setcion
                         dev.ShutDown();
                     }
