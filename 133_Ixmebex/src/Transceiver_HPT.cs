@@ -1832,7 +1832,7 @@ public class Transceiver_HPT : Transceiver_Base, IType4Device, IManualCommand
         // because its update step sets the trigger to true. A positive timeout gets 2000 ms extra,
         // so 3000 becomes 5000. Zero polls without waiting, and negative values go straight to
         // WaitOne.
-        bool result = true;
+        bool result = false;
         Reply = null;
 
         for (bool bCompletionTrigger = false; bCompletionTrigger == false; bCompletionTrigger = true)
@@ -1933,7 +1933,7 @@ public class Transceiver_HPT : Transceiver_Base, IType4Device, IManualCommand
             return true;
         }
 
-        bool bResult = true;
+        bool bResult = false;
         Reply = null;
 
         try
@@ -1994,6 +1994,7 @@ public class Transceiver_HPT : Transceiver_Base, IType4Device, IManualCommand
                             break;                            
                         }
                         Reply = new DataBuffer(true);
+                        bResult = true;
                         break;
                     }
                 }
