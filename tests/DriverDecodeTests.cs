@@ -3,7 +3,8 @@
  * manager's INS plug-in decodes a navigation-state telegram into the attitude it publishes, the
  * FS reply parser that beacon identification (GWD) calls reads the TDR transducer token, the
  * SG Brown binary heading decoder drops a telegram that lost a byte without losing the next one,
- * the wideband multifix falls back to a fit of every sample, and the iWAND file reader skips comments.
+ * the wideband multifix falls back to a fit of every sample, the iWAND file reader skips comments,
+ * and the GDT transceiver's IR and IT reply parsers read each pulse's gain and power.
  */
 namespace Tests
 {
@@ -17,6 +18,7 @@ namespace Tests
     using Ixmebex.DeviceInterfaces;
     using Ixmebex.DeviceManager.BeaconInterface;
     using Ixmebex.DeviceManager.Interface;
+    using Ixmebex.DeviceManager.TransceiverInterface;
     using Ixmebex.Helpers;
     using Ixmebex.Observations;
     using Ixmebex.Time;
@@ -157,6 +159,28 @@ namespace Tests
             {
                 File.Delete(sFile);
             }
+        }
+
+        // A GDT receive-window reply with sensitivity code 3 gives its pulse the gain that code 3
+        // is sent for, 50 dB, as the transceiver's receiver parser reads it.
+        [TestMethod]
+        public void GDT_IRReplySensitivityCodeGivesTheGain()
+        {
+            ReceiverAcousticInfo info = Ixmebex.DeviceManager.Devices.Signals.IR_Command.GenerateAcousticsFromString(null,
+                "{IR;A1Z5E120CM013P2.500S3D16.2V16.2B0}", Ixmebex.Acoustics.Interfaces.Frequency_Band.MF);
+            Assert.IsNotNull(info);
+            Assert.AreEqual(1, info.ReceivePulses.Count);
+            Assert.AreEqual(50, info.ReceivePulses[0].Gain);
+        }
+
+        // A GDT transmit reply listing two pulses gives each pulse its own power level.
+        [TestMethod]
+        public void GDT_ITReplyGivesEachPulseItsOwnPower()
+        {
+            TransmitterAcousticInfo info = Ixmebex.DeviceManager.GDT.SOC.IT_Command.GenerateAcousticsFromString(null,
+                "<IT;A11Z0D02000GM13P001L050D04000GV2P000L030{IT;0OK}>", Ixmebex.Acoustics.Interfaces.Frequency_Band.MF);
+            Assert.IsNotNull(info);
+            CollectionAssert.AreEqual(new[] { 1, 0 }, info.TransmitPulses.Select(p => p.PowerLevel).ToArray());
         }
     }
 }
