@@ -147,6 +147,10 @@ namespace Ixmebex
 
         public override T GetDefaultProperties<T>()
         {
+            if (m_PAN == null)
+            {
+                return default(T);
+            }
             return (m_PAN as PAN).GetDefaultProperties<T>();
         }
 

@@ -91,7 +91,10 @@ namespace Ixmebex.INS
 
         public override T GetDefaultProperties<T>()
         {
-            // No null check here either, so calling this before SetDeviceType throws.
+            if (m_INS == null)
+            {
+                return default(T);
+            }
             return m_INS.GetDefaultProperties<T>();
         }
 
