@@ -657,13 +657,12 @@ namespace Ixmebex.Devices.Transceivers
             }
 
         /// <summary>
-        /// Marks the object busy and starts the worker with a callback that clears the flag just
-        /// before passing the result on. When StartThread refuses, the caller gets "BUSY" at once
-        /// on its own thread, and the flag stays set until the running worker ends.
+        /// Starts the worker, marked busy, with a callback that clears the flag just before
+        /// passing the result on. When StartThread refuses, the caller gets "BUSY" at once on its
+        /// own thread, and the flag is left to the running worker.
         /// </summary>
         private void Start (Action<object> oFunc, Action<string> actResponse)
             {
-            m_bBusy = true;
             Action<string> act = sErr => { m_bBusy = false; actResponse (sErr); };
             if (!StartThread (oFunc, act))
                 actResponse ("BUSY");
@@ -706,18 +705,33 @@ namespace Ixmebex.Devices.Transceivers
         /// </summary>
         void ISubseaMessaging.SetCS (Action<string> actResponse, int nPower, int nGain)
             {
+            if (m_MsgThread != null && m_MsgThread.IsAlive)
+                {
+                actResponse ("BUSY");
+                return;
+                }
             UpdateCS (nPower, nGain);
             Start (threadSetCS, actResponse);
             }
 
         void ISubseaMessaging.SetMS (Action<string> actResponse, int nModemDelay, int nTelemetryScheme)
             {
+            if (m_MsgThread != null && m_MsgThread.IsAlive)
+                {
+                actResponse ("BUSY");
+                return;
+                }
             UpdateMS (nModemDelay, nTelemetryScheme);
             Start (threadSetMS, actResponse);
             }
 
         void ISubseaMessaging.SetAll (Action<string> actResponse, int nPower, int nGain, int nModemDelay, int nTelemetryScheme)
             {
+            if (m_MsgThread != null && m_MsgThread.IsAlive)
+                {
+                actResponse ("BUSY");
+                return;
+                }
             UpdateCS (nPower, nGain);
             UpdateMS (nModemDelay, nTelemetryScheme);
             Start (threadSetAll, actResponse);
@@ -725,7 +739,6 @@ namespace Ixmebex.Devices.Transceivers
 
         void ISubseaMessaging.SetBattery (Action<string, bool> actResponse, bool bSet)
             {
-            m_bBusy = true;
             Action<string, bool> act = (sErr, bOverride) => { m_bBusy = false; actResponse (sErr, bOverride); };
             if (!StartThread (threadSetBattery, Tuple.Create (act, bSet)))
                 actResponse ("BUSY", false);
@@ -738,7 +751,6 @@ namespace Ixmebex.Devices.Transceivers
 
         void ISubseaMessaging.SendData (Action<string, int, bool> actResponse, byte[] data, int nModemDelay)
             {
-            m_bBusy = true;
             Action<string, int, bool> act = (sErr, nAck, bMore) => { m_bBusy = false; actResponse (sErr, nAck, bMore); };
             if (!StartThread (threadSendData, Tuple.Create (act, data, nModemDelay)))
                 actResponse ("BUSY", 0, false);
@@ -746,7 +758,6 @@ namespace Ixmebex.Devices.Transceivers
 
         void ISubseaMessaging.ClearDataBuffer (Action<string, int, bool> actResponse)
             {
-            m_bBusy = true;
             Action<string, int, bool> act = (sErr, nAck, bMore) => { m_bBusy = false; actResponse (sErr, nAck, bMore); };
             if (!StartThread (threadClearDataBuffer, act))
                 actResponse ("BUSY", 0, false);
@@ -764,6 +775,7 @@ namespace Ixmebex.Devices.Transceivers
             if (m_MsgThread == null || !m_MsgThread.IsAlive)
                 {
                 m_MsgThread = new Thread (new ParameterizedThreadStart (oFunc));
+                m_bBusy = true;
                 m_MsgThread.Start (oParams);
                 bStarted = true;
                 }
