@@ -7,6 +7,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text.RegularExpressions;
 using System.Xml;
 
@@ -184,7 +185,7 @@ namespace Devices
                             double dMag;
                             // TryParse sends a bad value to the log branch instead of throwing,
                             // and that line then produces no observation.
-                            if (double.TryParse(match.Groups["Heading"].Value, out dMag))
+                            if (double.TryParse(match.Groups["Heading"].Value, NumberStyles.Float, CultureInfo.InvariantCulture, out dMag))
                             {
                                 SetDeviceCapabilityAndStatus(DeviceCapability.Heading, CapabilityStatus.Good);
 

@@ -418,17 +418,17 @@ namespace Ixmebex
             List<IDataItem> sensorData = new List<IDataItem>();
 
             double dPitch = 0.0;
-            double.TryParse(match.Groups["Pitch"].Value, out dPitch);
+            double.TryParse(match.Groups["Pitch"].Value, NumberStyles.Float, CultureInfo.InvariantCulture, out dPitch);
 
             double dRoll = 0.0;
-            double.TryParse(match.Groups["Roll"].Value, out dRoll);
+            double.TryParse(match.Groups["Roll"].Value, NumberStyles.Float, CultureInfo.InvariantCulture, out dRoll);
 
             IDataItem iobs = null;
 
             double dHeading = 0.0;
             // A parsable heading yields a PitchRollHeadingObs with the same offset, type and SD as
             // the other formats.
-            if (double.TryParse(match.Groups["Heading"].Value, out dHeading))
+            if (double.TryParse(match.Groups["Heading"].Value, NumberStyles.Float, CultureInfo.InvariantCulture, out dHeading))
             {
                 iobs = new PitchRollHeadingObs();
                 (iobs as PitchRollHeadingObs).Heading = dHeading + scoutProp.MagneticHeadingOffset;
