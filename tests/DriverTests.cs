@@ -95,6 +95,30 @@ namespace Tests
         }
 
         [TestMethod]
+        public void GllSentenceWithInvalidFixOrBadChecksumPublishesNoPosition()
+        {
+            using (Instrument gll = new Instrument())
+            {
+                Device gllDevice = Create(new _GPS(), typeof(Ixmebex.DeviceManager.GPSInterface.GPGLL), gll);
+                Received gllSeen = Subscribe(gllDevice);
+                try
+                {
+                    // Status V marks the fix invalid; the second line is the good one with a digit
+                    // changed on the link, so its checksum no longer fits.
+                    string sGood = Nmea("$GPGLL,4916.45,N,12311.12,W,225444,A,A");
+                    gll.Send(Nmea("$GPGLL,5000.00,N,00100.00,E,225443,V,N") + "\r\n" + sGood.Replace("4916.45", "4916.46") + "\r\n" + sGood + "\r\n");
+
+                    ILatLongObs gllFix = gllSeen.WaitFor<IGPSLatLongObs>(1).Single();
+                    Assert.AreEqual(49.0 + 16.45 / 60.0, gllFix.Latitude, 1e-9);
+                }
+                finally
+                {
+                    Remove(gllDevice, gll);
+                }
+            }
+        }
+
+        [TestMethod]
         public void HeadingAndAttitudeDecodersPublishTheirValues()
         {
             using (Instrument gyro = new Instrument())
