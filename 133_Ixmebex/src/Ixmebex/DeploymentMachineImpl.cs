@@ -57,6 +57,10 @@ namespace Ixmebex
         /// </summary>
         public override T GetDefaultProperties<T>()
         {
+            if (m_deploymentMachine == null)
+            {
+                return default(T);
+            }
             return (m_deploymentMachine as DeploymentMachine).GetDefaultProperties<T>();
         }
 

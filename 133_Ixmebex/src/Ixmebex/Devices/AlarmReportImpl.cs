@@ -77,8 +77,12 @@ namespace Ixmebex.Devices
 		/// <returns></returns>
 		public override T GetDefaultProperties<T>()
         {
-            // Throws NullReferenceException when m_ALR is null or is not an NMEA_AlarmReport,
-            // because the as-cast then gives null.
+            // Throws NullReferenceException when m_ALR is not an NMEA_AlarmReport, because the
+            // as-cast then gives null.
+            if (m_ALR == null)
+            {
+                return default(T);
+            }
             return (m_ALR as NMEA_AlarmReport).GetDefaultProperties<T>();
         }
 
