@@ -226,9 +226,6 @@ namespace Ixmebex.DeviceManager.GDT.SOC
           //Get the transceiver adddress and event
           int nTransceiverAddress = Convert.ToInt32(eventMatch.Groups["TransceiverAddress"].Value);
           int nEventNumber = Convert.ToInt32(eventMatch.Groups["Event"].Value);
-          // Power is read for each pulse from its own P value. Pulses without one get
-          // int.MinValue. For 'GM13P001…GV2P000', the pulses get power 1 and 0.
-          int nTransmitPower = int.MinValue;
 
           //Create empty list of Transmit pulses
           List<ITransmitPulse> transmitPulses = new List<ITransmitPulse>();
@@ -239,10 +236,12 @@ namespace Ixmebex.DeviceManager.GDT.SOC
           foreach (Match pulseMatch in matches)
           {
             int nChannel = Convert.ToInt32(pulseMatch.Groups["Channel"].Value);
-            nTransmitPower = int.MinValue;
+            // Power is read for each pulse from its own P value. Pulses without one get
+            // int.MinValue. For 'GM13P001…GV2P000', the pulses get power 1 and 0.
+            int nTransmitPower = int.MinValue;
 
             //Get the power if it exists
-            if (nTransmitPower == int.MinValue && pulseMatch.Groups["TransmitPower"].Value != string.Empty)
+            if (pulseMatch.Groups["TransmitPower"].Value != string.Empty)
             {
               nTransmitPower = Convert.ToInt32(pulseMatch.Groups["TransmitPower"].Value);
             }
