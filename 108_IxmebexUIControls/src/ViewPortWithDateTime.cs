@@ -1342,8 +1342,6 @@ namespace Ixmebex.UIControls
                         }
                         foreach (var gc in m_Channels)
                         {
-                            rcDrag = Normalize(m_DragRect);
-
                             // The edges go through the reversal mirror, so a reversed axis zooms
                             // to the data under the box. rcDragLeft and rcDragRight hold the
                             // mirrored top and bottom, while rcDragTop and rcDragBottom hold the
