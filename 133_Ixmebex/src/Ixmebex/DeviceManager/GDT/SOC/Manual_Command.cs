@@ -106,7 +106,7 @@ namespace Ixmebex.DeviceManager.GDT.SOC
       if (gdtTransceiver != null)
       {
         sCommand = string.Format("<CC;A{0}{1}>", gdtTransceiver.GetCurrentSettings().Address, m_sManualCommand);
-        sCommand = string.Format("{0}", m_DataFormatter.ByteStuff(sCommand, true));
+        sCommand = m_DataFormatter.ByteStuff(sCommand, true);
       }
 
       return sCommand;
