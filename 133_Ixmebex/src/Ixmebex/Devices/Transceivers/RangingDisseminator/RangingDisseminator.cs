@@ -847,10 +847,9 @@ namespace Ixmebex.Devices.Transceivers.RangingDisseminator
           {
             // The buffer call is made once when the configuration has any transmit pulse; a
             // configuration with no pulses is never stored.
-            foreach (ITransmitPulse iTXPulse in TXinfo.TransmitPulses)
+            if (TXinfo.TransmitPulses.Count > 0)
             {
               AddTransmitConfigurationToBuffer(TXinfo);
-              break;
             }
           }
         }
