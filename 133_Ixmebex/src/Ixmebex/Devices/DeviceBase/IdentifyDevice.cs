@@ -392,7 +392,7 @@ namespace Ixmebex.Devices.DeviceBase
             {
                 return true;
             }
-            bool bDataReceived = true; // True if no validation required, or Validity of the returned data otherwise
+            bool bDataReceived = false; // True if no validation required, or Validity of the returned data otherwise
             Reply = null;
             
             try
@@ -423,7 +423,6 @@ namespace Ixmebex.Devices.DeviceBase
                         // wait with a null Reply.
                         if (m_DataBuffer == null)
                         {
-                            bDataReceived = false;
                             break;
                         }
                         Reply = m_DataBuffer;
@@ -440,7 +439,6 @@ namespace Ixmebex.Devices.DeviceBase
                             PublishEvent(DeviceEvents.WaitingForDeviceReply, m_CurrentCommand.ToString());
                     }
                     Reply = null;
-                    bDataReceived = false;
                     bReceivedReply = true;
                 }
             }
@@ -449,7 +447,6 @@ namespace Ixmebex.Devices.DeviceBase
                 // Exceptions from sending or waiting are logged, and the method still goes on to
                 // TransmitComplete.
                 WindowsEvent.Log(e.ToString());
-                bDataReceived = false;
             }
 
             bDataReceived = TransmitComplete(nTimeout, bDataReceived);
