@@ -1270,11 +1270,7 @@ using SystemManager = Ixmebex.SystemManager;
 
             if (GetCurrentSettings().UseLBLMode != bEnableLBLMode)
             {
-                bResult = false;
-                if (ExecuteCommands(new SR_Command(this, bEnableLBLMode)))
-                {
-                    bResult = true;
-                }
+                bResult = ExecuteCommands(new SR_Command(this, bEnableLBLMode));
             }
 
             return bResult;
