@@ -98,14 +98,11 @@ namespace Ixmebex.SCOUT
                 m_Scout = null;
             }
 
-            if (m_Scout == null)
+            m_Scout = CreateDevice(t) as Device_Communicable;
+            if (m_Scout != null)
             {
-                m_Scout = CreateDevice(t) as Device_Communicable;
-                if (m_Scout != null)
-                {
-                    result = true;
-                    this.m_DeviceInstanceReadyDelegate.Fire(this, new DeviceInstanceReadyEventArgs(this.m_InstanceUID, GetPropertiesCopy(), GetDeviceObservables()));
-                }
+                result = true;
+                this.m_DeviceInstanceReadyDelegate.Fire(this, new DeviceInstanceReadyEventArgs(this.m_InstanceUID, GetPropertiesCopy(), GetDeviceObservables()));
             }
 
             return result;
