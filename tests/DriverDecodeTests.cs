@@ -73,12 +73,8 @@ namespace Tests
             device.TimeProvider = new TimeProvider();
             Assert.IsTrue(device.SetDeviceType(typeof(SGBrown_Binary)));
             object driver = device.GetType().GetField("m_Heading", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(device);
-            var headings = new System.Collections.Concurrent.ConcurrentQueue<double>();
-            device.SubscribeTo_DeviceObservations((s, eaList) =>
-            {
-                foreach (DeviceObservationEventArgs ea in eaList.OfType<DeviceObservationEventArgs>())
-                    foreach (IHeadingObs h in ea.DeviceObservations.OfType<IHeadingObs>()) headings.Enqueue(h.Heading);
-            }, 0, DeviceSubscriptionTypes.Position);
+            DriverTests.Received received = new DriverTests.Received();
+            device.SubscribeTo_DeviceObservations(received.Handler, 0, DeviceSubscriptionTypes.Position);
 
             MethodInfo decode = typeof(SGBrown_Binary).GetMethod("DecodeReceiveStream", BindingFlags.NonPublic | BindingFlags.Instance);
             long t = 0;
@@ -88,9 +84,7 @@ namespace Tests
                 decode.Invoke(driver, new object[] { new ReceivedDataEventArgs(new DataPacket(bytes)), false, PortAllocation.Primary });
             }
 
-            DateTime end = DateTime.Now.AddSeconds(3);
-            while (headings.Count < 2 && DateTime.Now < end) System.Threading.Thread.Sleep(20);
-            double[] decoded = headings.ToArray();
+            double[] decoded = received.WaitFor<IHeadingObs>(2).Select(h => h.Heading).ToArray();
             Assert.AreEqual(2, decoded.Length);
             Assert.AreEqual(245.6, decoded[0], 1e-9);
             Assert.AreEqual(101.2, decoded[1], 1e-9);
