@@ -182,23 +182,19 @@ namespace Ixmebex.INS
                 m_INS = null;
             }
 
-            // The inner device is created only while m_INS is null. The return value is true only
-            // when that creation succeeds.
-            if (m_INS == null)
+            // The return value is true only when the creation succeeds. The "as" cast gives null
+            // if the created object is not a Device_Communicable. In that case false is returned
+            // and no ready event fires.
+            m_INS = CreateDevice(t) as global::Device_Communicable;
+
+            if (m_INS != null)
             {
-                // The "as" cast gives null if the created object is not a Device_Communicable. In
-                // that case false is returned and no ready event fires.
-                m_INS = CreateDevice(t) as global::Device_Communicable;
+                bReturn = true;
 
-                if (m_INS != null)
-                {
-                    bReturn = true;
-
-                    // Listeners learn that the device is ready only after the inner device exists.
-                    // They receive this instance's UID, a copy of its properties and its
-                    // observables.
-                    m_DeviceInstanceReadyDelegate.Fire(this, new DeviceInstanceReadyEventArgs(m_InstanceUID, GetPropertiesCopy(), GetDeviceObservables()));
-                }
+                // Listeners learn that the device is ready only after the inner device exists.
+                // They receive this instance's UID, a copy of its properties and its
+                // observables.
+                m_DeviceInstanceReadyDelegate.Fire(this, new DeviceInstanceReadyEventArgs(m_InstanceUID, GetPropertiesCopy(), GetDeviceObservables()));
             }
 
             return bReturn;
