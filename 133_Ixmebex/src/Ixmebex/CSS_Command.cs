@@ -93,7 +93,7 @@ namespace Ixmebex
             // Cleared first so that the broadcast list holds only the observation from this reply.
             CommandResultList.Clear();
 
-            if (m_SoundSpeedDecoder.IsMatch(sReply))
+            if (bRet)
             {
                 Match matchResults = m_SoundSpeedDecoder.Match(sReply);
                 if (matchResults != null)
