@@ -96,14 +96,7 @@ namespace Ixmebex
             {
                 Match matchResult = CSL_Command.s__ParseLockedFlag.Match(sReply);
                 string lockedFlag = matchResult.Groups["LockedFlag"].Value;
-                if (lockedFlag != "L")
-                {
-                    properties.BeaconLockedStatus = false;
-                }
-                else
-                {
-                    properties.BeaconLockedStatus = true;
-                }
+                properties.BeaconLockedStatus = (lockedFlag == "L");
             }
         }
     }
