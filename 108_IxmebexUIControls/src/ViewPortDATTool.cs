@@ -1020,9 +1020,7 @@ namespace Ixmebex.UIControls
 
                 int nChannelDataCount = gg.Count; // No of records
 
-                List<PointF> channelZoomData = new List<PointF>();
                 List<string> channelNames = new List<string>();
-                List<string> channelObsUID = new List<string>();
 
                 for (int i = 0; i < nChannelDataCount; i++)
                 {
@@ -1035,25 +1033,13 @@ namespace Ixmebex.UIControls
                         // pixel Y, which is further down. ConvertForDisplay then mirrors the point
                         // inside the plot for any reversed scale.
                         PointF temp = new PointF((float)(rect.X + (X - gg.XScale.StartUnits).TotalMilliseconds * xScale), (float)(rect.Y + (Y - gg.YScale.StartUnits) * yScale));
-                        channelZoomData.Add(ConvertForDisplay(gg, temp));
                         channelNames.Add(gg[i].Name);
-                        if (gg[i].ObsUID != null)
-                            channelObsUID.Add(gg[i].ObsUID.ToString());
-
 
                         // The shared lists are rebuilt at the start of each call, so the point is
                         // appended to them once.
-                        if (ZoomData == null)
-                        {
-                            m_ZoomData = channelZoomData;
-                            m_ObsUID = channelObsUID;
-                        }
-                        else if (ZoomData != null)
-                        {
-                            m_ZoomData.Add(ConvertForDisplay(gg, temp));
-                            if (gg[i].ObsUID != null)
-                                m_ObsUID.Add(gg[i].ObsUID.ToString());
-                        }
+                        m_ZoomData.Add(ConvertForDisplay(gg, temp));
+                        if (gg[i].ObsUID != null)
+                            m_ObsUID.Add(gg[i].ObsUID.ToString());
                     }
                 }
             }
