@@ -159,7 +159,6 @@ namespace WpfControlGrid
                                 m_VisualHost.FontSize,
                                 foreBrush, VisualTreeHelper.GetDpi(this).PixelsPerDip);
 
-            var formattedRect = WinformUtils.ConvertDIUToPixels(new Size(formattedText.Width, formattedText.Height));
             // Centred across the cell using the text width, and placed three units below the
             // inset top.
             var pt = new Point(rc.Left + (rc.Width - formattedText.Width) / 2, rc.Top + 3);
@@ -180,7 +179,6 @@ namespace WpfControlGrid
                         m_VisualHost.FontSize,
                         foreBrush, VisualTreeHelper.GetDpi(this).PixelsPerDip);
 
-                var stateRect = WinformUtils.ConvertDIUToPixels(new Size(formattedState.Width, formattedState.Height));
                 // Centred both ways, one unit below the exact centre; the vertical offset uses the
                 // unconverted text height, and the horizontal offset uses the unconverted width.
                 var ptState = new Point(rc.Left + (rc.Width - formattedState.Width) / 2, (double)(1 + rc.Top + (rc.Height - formattedState.Height) / 2)); //hook state
@@ -205,7 +203,6 @@ namespace WpfControlGrid
                     8,
                     foreBrush, VisualTreeHelper.GetDpi(this).PixelsPerDip);
 
-                var beaconRect = WinformUtils.ConvertDIUToPixels(new Size(formattedBeacon.Width, formattedBeacon.Height));
                 // The tag is drawn at a fixed size of 8, three units above the inset bottom,
                 // whatever the host's font size.
                 var ptBeacon = new Point(rc.Left + (rc.Width - formattedBeacon.Width) / 2, rc.Bottom - 3 - formattedBeacon.Height); //  beacon type
