@@ -407,11 +407,7 @@ namespace Ixmebex.Filters
 
             List<PositionUpdateBaseInfo> l = null;
 
-            if (!m_PositionUpdateDelegates.TryGetValue(referenceFrameUID, out l))
-            {
-                l = new List<PositionUpdateBaseInfo>();
-                l = m_PositionUpdateDelegates.GetOrAdd(referenceFrameUID, l);
-            }
+            l = m_PositionUpdateDelegates.GetOrAdd(referenceFrameUID, key => new List<PositionUpdateBaseInfo>());
 
             // No duplicate check is made, so subscribing twice adds two entries; a matching
             // unsubscribe then removes every equal entry at once through RemoveAll.
@@ -469,11 +465,7 @@ namespace Ixmebex.Filters
 
             List<PositionUpdateBaseInfo> l = null;
 
-            if (!m_PositionUpdateDelegates.TryGetValue(referenceFrameUID, out l))
-            {
-                l = new List<PositionUpdateBaseInfo>();
-                l = m_PositionUpdateDelegates.GetOrAdd(referenceFrameUID, l);
-            }
+            l = m_PositionUpdateDelegates.GetOrAdd(referenceFrameUID, key => new List<PositionUpdateBaseInfo>());
 
             l.Add(pud);
 

@@ -1195,11 +1195,7 @@ namespace Ixmebex.Filters
                 bBowsUp, bWithHeading, sHandlerName);
             List<PositionUpdateBaseInfo> listValue = null;
 
-            if (!m_PositionUpdateDelegates.TryGetValue(referenceFrameUID, out listValue))
-            {
-                listValue = new List<PositionUpdateBaseInfo>();
-                listValue = m_PositionUpdateDelegates.GetOrAdd(referenceFrameUID, listValue);
-            }
+            listValue = m_PositionUpdateDelegates.GetOrAdd(referenceFrameUID, key => new List<PositionUpdateBaseInfo>());
 
             listValue.Add(posUpdateDelegate);
             return retVal;
@@ -1217,11 +1213,7 @@ namespace Ixmebex.Filters
                 bBowsUp, bWithHeading, sHandlerName);
             List<PositionUpdateBaseInfo> listValue = null;
 
-            if (!m_PositionUpdateDelegates.TryGetValue(referenceFrameUID, out listValue))
-            {
-                listValue = new List<PositionUpdateBaseInfo>();
-                listValue = m_PositionUpdateDelegates.GetOrAdd(referenceFrameUID, listValue);
-            }
+            listValue = m_PositionUpdateDelegates.GetOrAdd(referenceFrameUID, key => new List<PositionUpdateBaseInfo>());
 
             listValue.Add(posUpdateQueue);
             return retVal;
