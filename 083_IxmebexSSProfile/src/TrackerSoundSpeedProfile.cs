@@ -293,8 +293,9 @@ namespace Ixmebex.SSProfile
 
                         for (int i = nStartIndex; i <= nStopIndex; i++)
                         {
-                            depth = SoundSpeedProfileSamples[Math.Min(i, SoundSpeedProfileSamples.Count - 1)].Depth;
-                            vz = SoundSpeedProfileSamples[Math.Min(i, SoundSpeedProfileSamples.Count - 1)].SoundSpeed;
+                            ISSProfileSample sample = SoundSpeedProfileSamples[Math.Min(i, SoundSpeedProfileSamples.Count - 1)];
+                            depth = sample.Depth;
+                            vz = sample.SoundSpeed;
 
                             // The stop sample's own point is replaced by depth2 and its
                             // interpolated speed, so the last layer runs from the sample before it
@@ -797,8 +798,9 @@ namespace Ixmebex.SSProfile
                     // Step 2) Trapezoidal integration!
                     for (int i = nIndex1; i <= nIndex2; i++)
                     {
-                        depth = SoundSpeedProfileSamples[Math.Min(i, SoundSpeedProfileSamples.Count - 1)].Depth;
-                        speed = SoundSpeedProfileSamples[Math.Min(i, SoundSpeedProfileSamples.Count - 1)].SoundSpeed;
+                        ISSProfileSample sample = SoundSpeedProfileSamples[Math.Min(i, SoundSpeedProfileSamples.Count - 1)];
+                        depth = sample.Depth;
+                        speed = sample.SoundSpeed;
 
                         // If this is the end point, set to requested value
                         if (i == nIndex2)
