@@ -161,19 +161,6 @@ namespace Ixmebex.BeaconSetup
                 m_WarningTextBlock.Text = string.Empty;
             }
         }
-
-        private bool HasPendingUserEdits()
-        {
-            foreach (DataRowState drs in m_GroupsTable.GetDataRows())
-            {
-                foreach (DataCellState dcs in drs.DataCells)
-                {
-                    if (dcs.CurrentState == ModificationState.UserModified)
-                        return true;
-                }
-            }
-            return false;
-        }
         #endregion
 
         /// <summary>
@@ -227,7 +214,7 @@ namespace Ixmebex.BeaconSetup
                     }
                 }
             }
-            m_OKButton.IsEnabled = bEnableOK || HasPendingUserEdits();
+            m_OKButton.IsEnabled = bEnableOK || m_GroupsTable.GetModifiedCells().Count > 0;
         }
 
         #region Controls

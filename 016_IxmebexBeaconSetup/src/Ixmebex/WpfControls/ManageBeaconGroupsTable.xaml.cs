@@ -65,6 +65,11 @@ namespace Ixmebex.WpfControls
             return m_WpfTable.GetDataRows();
         }
 
+        public List<DataCellState> GetModifiedCells()
+        {
+            return m_WpfTable.GetModifiedCells();
+        }
+
         public void DeselectAllRows()
         {
             m_WpfTable.DeselectAllRows();
