@@ -196,11 +196,7 @@ namespace Ixmebex.UIControls
     {
       try
       {
-        Control[] oldItems = new Control[m_FlowLayoutPanel.Controls.Count];
-        m_FlowLayoutPanel.Controls.CopyTo(oldItems, 0);
-        m_FlowLayoutPanel.Controls.Clear();
-        foreach (Control oldItem in oldItems)
-          oldItem.Dispose();
+        BSMBeaconDataTable.ClearAndDisposeControls(m_FlowLayoutPanel);
 
         foreach (IReferenceFrame rf in m_ReferenceFrameManager.GetDepthOrderedRiserBeacons(true))
         {
