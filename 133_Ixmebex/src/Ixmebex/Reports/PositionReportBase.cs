@@ -133,13 +133,16 @@ namespace Ixmebex.Reports
         }
 
         /// <summary>
-        /// Because oPosition is passed by ref, the SD scaled here is what the caller keeps. For
-        /// example, with an SD of 0.5 and a factor of 2, OutputThread stores 1.0 in the history.
+        /// The SD is scaled only while the telegram is built, so the caller keeps the unscaled SD.
+        /// For example, with an SD of 0.5 and a factor of 2, the telegram carries 1.0 and
+        /// OutputThread stores 0.5 in the history.
         /// </summary>
         private void SendPositionTelegram(ref ReportPosition oPosition)
         {
+            var dUnscaledSD = oPosition.HorizontalPositionSD;
             oPosition.HorizontalPositionSD = oPosition.HorizontalPositionSD * m_ReportProperties.SDScaleFactor;
             byte[] buffer = BuildReportString(ref oPosition);
+            oPosition.HorizontalPositionSD = dUnscaledSD;
             if (buffer != null && buffer.Length != 0)
             {
                 // Serialises telegram writes with the watchdog's keep-alive writes.
