@@ -958,14 +958,16 @@ namespace Ixmebex.Reports
                     }
                     else
                     {
-                        // Here all available indices are searched, used or not, and there is no
-                        // fallback: an unmatched nAddress leaves Find's default of 0, which is
-                        // then set.
-                        index = GetAvailableIndices(outputRefFrameUID).Find(
+                        // Here all available indices are searched, used or not; an unmatched
+                        // nAddress falls back to the first free real index.
+                        List<int> availableIndices = GetAvailableIndices(outputRefFrameUID);
+                        int matchPosition = availableIndices.FindIndex(
                             delegate(int i)
                             {
                                 return (i % 100 == (nAddress));
                             });
+
+                        index = (matchPosition >= 0) ? availableIndices[matchPosition] : unusedRealIndicesCopy[0];
                     }
 
                     this.SetIndex(outputRefFrameUID, index);
@@ -1196,7 +1198,7 @@ namespace Ixmebex.Reports
                 // The broadcast happens only after a complete load; when an exception is caught
                 // nothing is broadcast.
                 DevicePropertyUpdateEventArgs arguments = new DevicePropertyUpdateEventArgs(this.GetDeviceInstanceUID(),
-                                                                                       this.m_ReportProperties);
+                                                                                       this.m_ReportProperties.CloneReport());
 
                 // Broadcast an update of the device properties
                 BroadcastDevicePropertyUpdate(arguments);
