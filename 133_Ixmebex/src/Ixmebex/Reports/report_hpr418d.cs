@@ -441,7 +441,7 @@ namespace Ixmebex.Reports
 			AddShipPosition(ref pTgrm, ref offset, oPosition);
 
 			// Depth
-			format_float(0.0f, ref pTgrm, ref offset);
+			format_float((float)oPosition.Depth, ref pTgrm, ref offset);
 
 			// Velocity
 			format_float(0, ref pTgrm, ref offset);
