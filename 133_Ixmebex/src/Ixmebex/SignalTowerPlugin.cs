@@ -209,8 +209,12 @@ namespace Ixmebex
         /// <returns>Default properties for the device.</returns>
         public override T GetDefaultProperties<T>()
         {
-            // Defaults come from the inner device and are cast to T, so SetDeviceType must have
-            // created the inner device first.
+            // Defaults come from the inner device and are cast to T; until SetDeviceType has
+            // created the inner device there are none and the default of T is returned.
+            if (m_SignalTower == null)
+            {
+                return default(T);
+            }
             return (T)(m_SignalTower as SignalTower).GetDefaultProperties<T>();
         }
 
