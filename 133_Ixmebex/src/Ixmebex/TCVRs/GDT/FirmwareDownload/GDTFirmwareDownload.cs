@@ -24,8 +24,9 @@ namespace Ixmebex.TCVRs.GDT.FirmwareDownload
     using System.Threading;
 
     /// <summary>
-    /// All state for one download lives in one instance. The caller's thread only sets m_bAbort and
-    /// reads m_bIsRunning, and the download thread does everything else.
+    /// All state for one download lives in one instance. Download clears m_bAbort and sets
+    /// m_bIsRunning before the download thread starts; after that the caller's thread only sets
+    /// m_bAbort and reads m_bIsRunning, and the download thread does everything else.
     /// </summary>
     [Serializable]
     internal class GDTFirmwareDownload : EverlastingMarshalByRefObject, IFirmwareDownload
@@ -150,6 +151,8 @@ namespace Ixmebex.TCVRs.GDT.FirmwareDownload
             }
             this.m_Thread = new System.Threading.Thread(new ThreadStart(this.ThreadMain));
             this.m_Thread.Priority = ThreadPriority.Highest;
+            this.m_bAbort = false;
+            this.m_bIsRunning = true;
             this.m_Thread.Start();
             return bOk;
         }
@@ -163,7 +166,6 @@ namespace Ixmebex.TCVRs.GDT.FirmwareDownload
         {
             try
             {
-                this.m_bAbort = false;
                 this.m_bIsRunning = true;
                 if (this.m_Transceiver.AcquireExclusiveMode())
                 {
@@ -201,6 +203,15 @@ namespace Ixmebex.TCVRs.GDT.FirmwareDownload
                     // SetTcvrAddress may have changed to 8.
                     this.m_Transceiver.ReleaseExclusiveMode();
                     this.m_Transceiver.BroadcastDevicePropertyUpdate(new DevicePropertyUpdateEventArgs(this.m_Transceiver.GetDeviceInstanceUID(), this.m_Transceiver.GetPropertiesCopy()));
+                }
+                else
+                {
+                    this.m_bIsRunning = false;
+                    this.m_sCurrentAction = "The transceiver firmware download has failed. Please try again.";
+                    FirmwareDownloadStateEventArgs args = new FirmwareDownloadStateEventArgs(0.0, this.m_sCurrentAction) {
+                        Complete = true
+                    };
+                    this.m_DownloadEventsDelegate.Fire(this, args);
                 }
             }
             catch (Exception ex)
@@ -406,6 +417,7 @@ namespace Ixmebex.TCVRs.GDT.FirmwareDownload
                 bOk = this.SendFFBCommand();
             }
             this.m_sCurrentAction = "Stage 4 of 5. Downloading part 2 of the firmware...";
+            this.m_DownloadEventsDelegate.Fire(this, new FirmwareDownloadStateEventArgs(0.0, this.m_sCurrentAction));
             if (bOk)
             {
                 // nFile2 is still 0 here, so this FMU lists only F{nFile1}; the call after part 2
