@@ -415,8 +415,10 @@ namespace Ixmebex
             m_bHealthCheckActive = false;
           }
         }
-        catch (Exception)
+        catch (Exception exc)
         {
+          m_bHealthCheckActive = false;
+          Ixmebex.Helpers.WindowsEvent.Log(exc.ToString());
         }
         finally
         {
