@@ -571,7 +571,7 @@ namespace Ixmebex
           m_triggerInDelegate.Fire(this, new TriggerInEventArgs(GetDeviceInstanceUID()));
 
           // The pulse is accepted when it comes less than 1500 ms after the last decoded sentence.
-          if (m_dtLastPulse == InstrumentTime.MinValue)
+          if (m_dtLastTimeString == InstrumentTime.MinValue)
             bDecodedOk = true;
           else if ((m_dtLastPulse - m_dtLastTimeString).TotalMilliseconds < 1500)
             bDecodedOk = true;
