@@ -148,15 +148,10 @@ namespace Ixmebex
                 }
 
                 // NanoResponder is enabled by SupportsNano6Responder, a setting separate from
-                // SupportsNano6Beacons, which gates the transponder entry that follows.
+                // SupportsNano6Beacons, which gates the Nano 6 transponder entry further down.
                 if (Ixmebex.ProductSettings.SupportsNano6Responder)
                 {
                     types.Add(new Ixmebex.FusionPluginInformation(typeof(NanoResponder), "NanoResponder", new List<string>() { "Telemetry Transceiver" }, false));
-                }
-
-                if (Ixmebex.ProductSettings.SupportsNano6Beacons)
-                {
-                    types.Add(new Ixmebex.FusionPluginInformation(typeof(NanoTransponderV2), "NanoTransponderV2", new List<string>() { "Telemetry Transceiver" }, true));
                 }
 
                 if (Ixmebex.ProductSettings.SupportsAvtrak6NanoBeacons)
@@ -463,7 +458,7 @@ namespace Ixmebex
 
             // Copies the list into a new array for the caller. With the flag false and no settings
             // enabled, the array is empty rather than null.
-            return types.ToArray();
+            return types.Distinct().ToArray();
         }
 
         #endregion
