@@ -281,7 +281,10 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
                 if (!string.IsNullOrEmpty(DirectoryName))
                 {
                     int nMaxNumberOfFiles = 4464;
-                    int.TryParse(m_AppSettings.GetSettingsData("DeviceManager", "INSDataLoggingNumberOfFiles"), out nMaxNumberOfFiles);
+                    if (!int.TryParse(m_AppSettings.GetSettingsData("DeviceManager", "INSDataLoggingNumberOfFiles"), out nMaxNumberOfFiles))
+                    {
+                        nMaxNumberOfFiles = 4464;
+                    }
                     // A time-based rolling file logger whose file count comes from the application
                     // settings. ParseLodestarData writes every raw received chunk to it before
                     // decoding.
@@ -443,6 +446,7 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
             // Sends beacon and lever-arm telegrams built from the loaded settings, and restarts
             // the 60 s PSonLvr timer.
             FirePSonLvrAndPSonBcn();
+            bXMLLoadedOK = true;
         }
         catch (Exception e)
         {
@@ -490,6 +494,7 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
 
                 BaseUID.SaveUIDToXML(ref doc, ref lodestarAidingDevice, DevicePropertyEnum.AidingDeviceUID.ToString(), lad);
             }
+            bXMLSavedOK = true;
         }
         catch (Exception e)
         {
@@ -1742,7 +1747,7 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
         try
         {
             //Log the data to disk
-            m_INSDataLogger.Write(data.GetBytes());
+            m_INSDataLogger?.Write(data.GetBytes());
 
             //UnByte Stuff the received data.
             DataByte[][] databytepackets = m_DF.UnByteStuffEx(data.RawData.ToArray());
