@@ -1220,6 +1220,8 @@ public class Transceiver_HPT : Transceiver_Base, IType4Device, IManualCommand
     /// </summary>
     private void FirmwareDownloadAsync(object o)
     {
+        bool bExclusiveHeld = false;
+
         try
         {
 
@@ -1227,6 +1229,8 @@ public class Transceiver_HPT : Transceiver_Base, IType4Device, IManualCommand
             // the Complete notice below still run.
             if (AcquireExclusiveMode())
             {
+                bExclusiveHeld = true;
+
                 if (m_iBootLoader != null && m_ICommunicationDevice != null)
                 {
                     m_ICommunicationDevice.SetPortVoltage(Voltages.Off);
@@ -1254,6 +1258,7 @@ public class Transceiver_HPT : Transceiver_Base, IType4Device, IManualCommand
                 }
 
                 ReleaseExclusiveMode();
+                bExclusiveHeld = false;
             }
 
             // Dereference the boot loader
@@ -1280,6 +1285,19 @@ public class Transceiver_HPT : Transceiver_Base, IType4Device, IManualCommand
         catch (Exception oEx)
         {
             WindowsEvent.Log(oEx);
+        }
+        finally
+        {
+            if (bExclusiveHeld)
+            {
+                ReleaseExclusiveMode();
+            }
+
+            if (m_iBootLoader != null)
+            {
+                m_iBootLoader.UnSubscribeForProgress(this.FirmwareStatusHandler);
+                m_iBootLoader = null;
+            }
         }
     }
 
