@@ -316,7 +316,7 @@ namespace TypeIVCommandSet
         {
             // Only the cross-correlation, interference, amplitude and SNR statuses are reset; the
             // stored detection element and FEC values stay as they were.
-            BeaconProperties iDeviceBeaconProperties = Beacon.GetCurrentSettings();
+            BeaconProperties iDeviceBeaconProperties = (Beacon != null) ? Beacon.GetCurrentSettings() : null;
             if (iDeviceBeaconProperties != null)
             {
                 iDeviceBeaconProperties.CrossCorrelationStatus = AcousticLinkStatus.Unknown;
