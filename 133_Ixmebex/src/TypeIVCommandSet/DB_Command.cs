@@ -121,10 +121,10 @@ namespace TypeIVCommandSet
         /// <returns>Debug settings as reported by the unit under control</returns>
         protected IDBProperties GetCurrentSettings()
         {
-            // The beacon's settings are read first and then replaced by the transceiver's for a
+            // The beacon's settings are read for a remote command and the transceiver's for a
             // local command. A result of null means the settings object does not implement
             // IDBProperties.
-            IDBProperties iProps = Beacon.GetCurrentSettings() as IDBProperties;
+            IDBProperties iProps = IsLocalCommand ? null : Beacon.GetCurrentSettings() as IDBProperties;
 
             if (IsLocalCommand)
             {
@@ -140,7 +140,7 @@ namespace TypeIVCommandSet
         /// <returns>Debug settings as configured by model</returns>
         protected IDBProperties GetDesiredSettings()
         {
-            IDBProperties iProps = Beacon.GetDesiredSettings() as IDBProperties;
+            IDBProperties iProps = IsLocalCommand ? null : Beacon.GetDesiredSettings() as IDBProperties;
 
             if (IsLocalCommand)
             {
