@@ -257,7 +257,7 @@ namespace TypeIVCommandSet
         /// </summary>
         public void UpdateDiagnostics(string sReply)
         {
-            if (ParseDiagnostic.Match(sReply) != null)
+            if (ParseDiagnostic.IsMatch(sReply))
             {
                 int nXC = 0, nSNR = 0, nIFL = 0, nTTF = 0;
 
