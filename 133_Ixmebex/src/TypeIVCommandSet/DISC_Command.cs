@@ -9,6 +9,7 @@
  */
 using System;
 using System.Text.RegularExpressions;
+using System.Globalization;
 using Ixmebex.Acoustics.Interfaces;
 using Ixmebex.Helpers;
 using Ixmebex.Acoustics;
@@ -215,17 +216,17 @@ namespace TypeIVCommandSet
                     {
                         if (JxParser.IsMatch(sTemp))
                         {
-                            newCandidate.Jx = Convert.ToDouble(JxParser.Match(sTemp).Groups["Jx"].Value);
+                            newCandidate.Jx = Convert.ToDouble(JxParser.Match(sTemp).Groups["Jx"].Value, CultureInfo.InvariantCulture);
                         }
 
                         if (JyParser.IsMatch(sTemp))
                         {
-                            newCandidate.Jy = Convert.ToDouble(JyParser.Match(sTemp).Groups["Jy"].Value);
+                            newCandidate.Jy = Convert.ToDouble(JyParser.Match(sTemp).Groups["Jy"].Value, CultureInfo.InvariantCulture);
                         }
 
                         if (QjSumParser.IsMatch(sTemp))
                         {
-                            newCandidate.QJSum = Convert.ToDouble(QjSumParser.Match(sTemp).Groups["QJSum"].Value);
+                            newCandidate.QJSum = Convert.ToDouble(QjSumParser.Match(sTemp).Groups["QJSum"].Value, CultureInfo.InvariantCulture);
                         }
                     }
 
