@@ -8,6 +8,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text.RegularExpressions;
 using Ixmebex.Acoustics.Interfaces;
 using Ixmebex.Helpers;
@@ -141,7 +142,7 @@ namespace TypeIVCommandSet
                         {
                             if (!string.IsNullOrEmpty(capture.Value))
                             {
-                                valueList.Add(Convert.ToDouble(capture.Value));
+                                valueList.Add(Convert.ToDouble(capture.Value, CultureInfo.InvariantCulture));
                             }
                         }
 
