@@ -36,7 +36,7 @@ namespace TypeIVCommandSet {
         /// and LG gain, with an optional TG tag. Alternatives are tried left to right, so HRE and
         /// HRO are tried before plain HR.
         /// </summary>
-        public static Regex IREventData = new Regex(@"(?<ChannelMnemonic>CI|L?M?CR|HRE|HRO|HR|HMAR|HVR|VR|N|II|IR|M|B|UR|GR)(?<Channel>\d+)?;RG(?<StartTimeMilliseconds>\d+);W(?<RangeWindowWidthMilliseconds>\d+);LG(?<LinearGain>\d+)(;TG)?(?<ChannelTag>\w+)?", RegexOptions.Compiled | RegexOptions.CultureInvariant | RegexOptions.IgnorePatternWhitespace | RegexOptions.Multiline);
+        public static Regex IREventData = new Regex(@"(?<ChannelMnemonic>CI|L?M?CR|HRE|HRO|HR|HMAR|HVR|VR|N|II|IR|M|B|UR|GR)(?<Channel>\d+)?;RG(?<StartTimeMilliseconds>\d+);W(?<RangeWindowWidthMilliseconds>\d+(?:\.\d+)?);LG(?<LinearGain>\d+)(;TG)?(?<ChannelTag>\w+)?", RegexOptions.Compiled | RegexOptions.CultureInvariant | RegexOptions.IgnorePatternWhitespace | RegexOptions.Multiline);
         /// <summary>
         /// Stays 0.0 until CreateCommand runs, so GetMaxReceiveWindow is meaningful only after the
         /// command has been built.
@@ -74,7 +74,7 @@ namespace TypeIVCommandSet {
                 m_dMaxClose = Transceiver.GetCurrentSettings().MaximumClose;
 
                 foreach (IReceivePulse pulse in m_ReceivePulses) {
-                    Frequency_Band freqResult = pulse.Channel.Band;
+                    Frequency_Band freqResult = pulse.Channel != null ? pulse.Channel.Band : Frequency_Band.Unknown;
                     string sModifier = "";
 
                     // A band prefix is added only when the pulse's band is known and differs from
@@ -245,7 +245,7 @@ namespace TypeIVCommandSet {
                         // truncated start to the stop time, plus the pulse length. With start
                         // 12.7, stop 40.5 and a 10 ms pulse this gives RG12;W38.50, so RG plus W
                         // comes to 50.5.
-                        command += string.Format(";RG{0};W{1:F2};LG{2}", (int)dRg, pulse.AcousticWindowStopTime - (int)pulse.AcousticWindowStartTime + nPulseLength, nGain);
+                        command += string.Format(";RG{0};W{1:F2};LG{2}", (int)dRg, pulse.AcousticWindowStopTime - (int)dRg + nPulseLength, nGain);
 
                         // A tag is added only for the channel types listed in IsTaggingRequired,
                         // and only if the protocol allows tagging for this command as local or
@@ -255,9 +255,9 @@ namespace TypeIVCommandSet {
                             command += string.Format(";TG{0}", pulse.Channel.ChannelTag);
                         }
 
-                        // Each pulse overwrites the value, so after the loop it holds the larger
-                        // of the last pulse's stop time and MaximumClose.
-                        m_dMaxClose = Math.Max(pulse.AcousticWindowStopTime, Transceiver.GetCurrentSettings().MaximumClose);
+                        // Each pulse raises the value if needed, so after the loop it holds the
+                        // largest of all pulses' stop times and MaximumClose.
+                        m_dMaxClose = Math.Max(pulse.AcousticWindowStopTime, m_dMaxClose);
                     }
                 }
             }
