@@ -273,6 +273,8 @@ namespace TypeIVCommandSet
                 List<int> channelsFromPulses = new List<int>();
                 foreach (Match m in OBCChannelParser.Matches(sReply))
                 {
+                    channelDelayDictionary = new Dictionary<int, int>();
+                    channelsFromPulses = new List<int>();
                     int channel1 = Int32.Parse(m.Groups["Channel1"].Value);
                     channelsFromPulses.Add(channel1);
                     int delay1 = Int32.Parse(m.Groups["Delay1"].Value);
@@ -324,6 +326,7 @@ namespace TypeIVCommandSet
                 Dictionary<int, int> channelDelayDictionary = new Dictionary<int, int>();
                 foreach (Match m in SSTChannelParser.Matches(sReply))
                 {
+                    channelDelayDictionary = new Dictionary<int, int>();
                     int channel1 = Int32.Parse(m.Groups["SSTChannel1"].Value);
                     int delay1 = Int32.Parse(m.Groups["Delay1"].Value);
 
