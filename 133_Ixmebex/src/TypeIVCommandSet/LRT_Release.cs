@@ -258,9 +258,8 @@ namespace TypeIVCommandSet
                                 // result, so a reply holding ;R1523 returns true.
                                 foreach (Match match in m_rangeRegex.Matches(s))
                                 {
-                                    double.TryParse(match.Groups["Range"].Value, out double dRange);
-
-                                    if (dRange >= 0.0)
+                                    if (double.TryParse(match.Groups["Range"].Value, out double dRange) &&
+                                        dRange >= 0.0)
                                     {
                                         bReleased = true;
                                         break;
