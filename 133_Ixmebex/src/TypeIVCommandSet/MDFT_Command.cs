@@ -59,7 +59,7 @@ namespace TypeIVCommandSet
 
         MDFT_Command.MDFT_Reset m_RS;
 
-        byte[] m_bDataReceived;
+        volatile byte[] m_bDataReceived;
         SuperDelegate m_ModemEvent;
         bool m_bMoreDataAvailable;
         /// <summary>
@@ -364,16 +364,18 @@ namespace TypeIVCommandSet
                         m_bMoreDataAvailable = sMoreAvailable == "1";
                         
                         if (sBits.EndsWith("|"))
-                            sBits.TrimEnd(new char[] { '|' });
+                            sBits = sBits.TrimEnd(new char[] { '|' });
 
                         int nBits;
                         if (Int32.TryParse(sBits, out nBits) && nBits > 0)
                         {
                             // With a positive count, this thread sleeps in 500 ms steps until
-                            // DataReceived has stored bytes; this wait has no timeout.
-                            while (m_bDataReceived == null)
+                            // DataReceived has stored bytes, for at most m_nTimeout ms.
+                            int nWaited = 0;
+                            while (m_bDataReceived == null && nWaited < m_nTimeout)
                             {
                                 System.Threading.Thread.Sleep(500);
+                                nWaited += 500;
                             }
                         }
                     }
