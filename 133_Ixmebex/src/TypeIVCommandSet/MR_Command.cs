@@ -65,7 +65,10 @@ namespace TypeIVCommandSet
 
                 // The range field is in microseconds and a tick is 100 ns, so multiplying by 10
                 // gives ticks: R500000 becomes 5,000,000 ticks, or 500 ms.
-                iGyroRangeObs.TravelTime = new TimeSpan(10 * Int64.Parse(matchMRData.Groups["RangeMicroSecs"].Value));
+                if (!String.IsNullOrEmpty(matchMRData.Groups["RangeMicroSecs"].Value))
+                {
+                    iGyroRangeObs.TravelTime = new TimeSpan(10 * Int64.Parse(matchMRData.Groups["RangeMicroSecs"].Value));
+                }
                 // A zero range is left invalid; any other has a fixed 320 ms taken off, so 500 ms
                 // becomes 180 ms before it is marked valid.
                 if (iGyroRangeObs.TravelTime.TotalMilliseconds != 0)
