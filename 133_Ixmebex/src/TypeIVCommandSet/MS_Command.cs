@@ -215,9 +215,9 @@ namespace TypeIVCommandSet
         /// <returns>Modem settings as reported by the unit under control</returns>
         protected IModemProperties GetCurrentSettings()
         {
-            // The beacon's settings are read first and then replaced by the transceiver's for a
-            // local command, so a local command ends up using the transceiver.
-            IModemProperties iProps = Beacon.GetCurrentSettings();
+            // A local command uses the transceiver's settings and a remote command uses the
+            // beacon's.
+            IModemProperties iProps = IsLocalCommand ? Transceiver.GetCurrentSettings() : Beacon.GetCurrentSettings();
 
             if (IsLocalCommand)
             {
@@ -233,7 +233,7 @@ namespace TypeIVCommandSet
         /// <returns>Modem settings as configured by model</returns>
         protected IModemProperties GetDesiredSettings()
         {
-            IModemProperties iProps = Beacon.GetDesiredSettings();
+            IModemProperties iProps = IsLocalCommand ? Transceiver.GetDesiredSettings() : Beacon.GetDesiredSettings();
 
             if (IsLocalCommand)
             {
