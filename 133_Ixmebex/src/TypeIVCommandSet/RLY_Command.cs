@@ -114,10 +114,10 @@ namespace TypeIVCommandSet
         #region Private Members
 
         /// <summary>
-        /// Captures exactly three word characters after CVT:, so CVT:OFF yields OFF.
+        /// Captures the word characters after CVT:, so CVT:OFF yields OFF and CVT:ON yields ON.
         /// </summary>
         public static Regex s__CovertStatus =
-            new Regex(@"CVT:(?<CovertStatus>\w{3})", RegexOptions.Multiline | RegexOptions.Compiled |
+            new Regex(@"CVT:(?<CovertStatus>\w+)", RegexOptions.Multiline | RegexOptions.Compiled |
                                                           RegexOptions.IgnorePatternWhitespace | RegexOptions.CultureInvariant);
 
         /// <summary>
