@@ -547,7 +547,7 @@ namespace TypeIVCommandSet
 
             if (s__ParseSINRCData.IsMatch(sReply))
             {
-                dSINR = Convert.ToDouble(s__ParseSINRCData.Match(sReply).Groups["SINR"].Value);
+                dSINR = Convert.ToDouble(s__ParseSINRCData.Match(sReply).Groups["SINR"].Value, CultureInfo.InvariantCulture);
             }
             else if ((nXC = GetCrossCorrelation(sReply, bUseFirstElement)) > int.MinValue)
             {
@@ -855,7 +855,7 @@ namespace TypeIVCommandSet
         /// Builds one observation per channel block, for a reply that contains '&gt;' and 'RR' and
         /// has an event number. The n-th block that passes the diagnostics check is paired with the
         /// n-th receive pulse returned for the event and cycle, so the pulse list and the block
-        /// order must line up. Any exception in the observation loop is caught and discarded, which
+        /// order must line up. Any exception in the observation loop is caught and logged, which
         /// leaves RangeReceivedInfo as it was. Returns true only when the resulting info holds at
         /// least one observation.
         /// </summary>
@@ -1265,8 +1265,9 @@ namespace TypeIVCommandSet
                             RangeReceivedInfo = new RangeReceivedInfo(USBLRangeObservations, nEventID, nCycleID);
                             RangeReceivedInfo.ReceivedAt = TimeOfArrival;
                         }
-                        catch (Exception)
+                        catch (Exception ex)
                         {
+                            WindowsEvent.Log(ex.Message);
                         }
                     }
                 }
@@ -1519,7 +1520,7 @@ namespace TypeIVCommandSet
         /// and the augmented flag, which decides the observation type for every block. Channel
         /// address, frequency and all diagnostics come from the whole reply rather than from each
         /// block, so all observations of one reply share them. Any exception in the loop is caught
-        /// and discarded, and true is returned only when the resulting info holds an observation.
+        /// and logged, and true is returned only when the resulting info holds an observation.
         /// </summary>
         public static bool ParseTelemetryForKxKyRange(ITransceiver iTransceiver, string sReply, InstrumentTime TimeOfArrival, ref RangeReceivedInfo RangeReceivedInfo, DeviceUID originatorUID, bool bIsAugmented, ushort nEventID)
         {
@@ -1743,8 +1744,9 @@ namespace TypeIVCommandSet
                     RangeReceivedInfo = new RangeReceivedInfo(USBLRangeObservations, (int)nEventID, (int)nEventID);
                     RangeReceivedInfo.ReceivedAt = TimeOfArrival;
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    WindowsEvent.Log(ex.Message);
                 }
             }
 
