@@ -5,6 +5,7 @@
  * constructor reads the EnableSMSAck setting once per instance, and that setting decides whether
  * each beacon entry carries its message exchange status.
  */
+using System;
 using System.Collections.Generic;
 using Ixmebex.ApplicationSettings;
 using Ixmebex.DeviceManager.BeaconInterface;
@@ -57,7 +58,7 @@ namespace TypeIVCommandSet
             var longitude = (double)Ship.LongituteDegrees;
             var latitude = (double)Ship.LatitudeDegrees;
 
-            return $"SPOS:{1};{latitude:F5};{longitude:F5}";
+            return FormattableString.Invariant($"SPOS:{1};{latitude:F5};{longitude:F5}");
         }
 
         private string ConvertBeaconParametersToSmsPayload()
@@ -87,13 +88,13 @@ namespace TypeIVCommandSet
                     // Example: address 12, depth 35.27 and drms 1.04 give 0012, then the time,
                     // then latitude and longitude to six decimals, then 35.3 and 1.0, followed by
                     // the status and spare values.
-                    result += $"{seperator}{address:D4};{time:HHmmss.fff};{latitude:F6};{longitude:F6};{depth:F1};{drms:F1};{messageExchangeStatus};{spare}";
+                    result += FormattableString.Invariant($"{seperator}{address:D4};{time:HHmmss.fff};{latitude:F6};{longitude:F6};{depth:F1};{drms:F1};{messageExchangeStatus};{spare}");
                 }
                 else
                 {
                     // Same layout without the message exchange status field, so each entry has one
                     // field fewer.
-                    result += $"{seperator}{address:D4};{time:HHmmss.fff};{latitude:F6};{longitude:F6};{depth:F1};{drms:F1};{spare}";
+                    result += FormattableString.Invariant($"{seperator}{address:D4};{time:HHmmss.fff};{latitude:F6};{longitude:F6};{depth:F1};{drms:F1};{spare}");
                 }
             }
             return result;
