@@ -9,6 +9,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text.RegularExpressions;
 using Ixmebex.AssetConversion;
 using Ixmebex.Communication;
@@ -116,19 +117,25 @@ namespace TypeIVCommandSet
                 if (s_ParseBatteryData.IsMatch(sReplyItem))
                 {
                     // Recorded for every battery element, even when the settings object is null.
-                    OriginatingBeacon.LastBatteryCheckTime = m_TimeConverter.GetApproximateCommonTime();
+                    if (OriginatingBeacon != null)
+                    {
+                        OriginatingBeacon.LastBatteryCheckTime = m_TimeConverter.GetApproximateCommonTime();
+                    }
                     var replyMatch = s_ParseBatteryData.Match(sReplyItem);
 
                     if (properties != null)
                     {
                         properties.BatteryType = GetBatteryType(replyMatch.Groups["Type"].Value);
-                        properties.BatteryVoltage = Convert.ToDouble(replyMatch.Groups["Voltage"].Value);
+                        if (replyMatch.Groups["Voltage"].Value != String.Empty)
+                        {
+                            properties.BatteryVoltage = Convert.ToDouble(replyMatch.Groups["Voltage"].Value, CultureInfo.InvariantCulture);
+                        }
                         // A reported remaining value is used as given; otherwise it is estimated
                         // from voltage or set to NaN.
                         if (replyMatch.Groups["Remaining"].Value != String.Empty)
                         {
                             properties.BatteryRemaining =
-                                Convert.ToDouble(replyMatch.Groups["Remaining"].Value);
+                                Convert.ToDouble(replyMatch.Groups["Remaining"].Value, CultureInfo.InvariantCulture);
                         }
                         //Calculate remaining if not available
                         else if (Beacon is WSM6Plus)
@@ -149,7 +156,7 @@ namespace TypeIVCommandSet
                             // Current at or below the threshold means the gyro is on: -900 <= -800
                             // is true. Without an IDC field, GyroHRPEnabled keeps its previous
                             // value.
-                            if (Convert.ToDouble(replyMatch.Groups["Current"].Value) <= s_dGyroOnThreshold)
+                            if (Convert.ToDouble(replyMatch.Groups["Current"].Value, CultureInfo.InvariantCulture) <= s_dGyroOnThreshold)
                             {
                                 properties.GyroHRPEnabled = true;
                             }
@@ -204,7 +211,7 @@ namespace TypeIVCommandSet
                     // Nano transponders get the tilt flag but never an active tilt alarm.
                     if (Beacon.GetCurrentSettings().IsNanoTransponder == false)
                     {
-                        OriginatingBeacon.PublishAlarm(DeviceAlarms.Tilt, DeviceAlarmState.Active);
+                        OriginatingBeacon?.PublishAlarm(DeviceAlarms.Tilt, DeviceAlarmState.Active);
                     }
 
                     break;
@@ -212,7 +219,7 @@ namespace TypeIVCommandSet
                 else
                 {
                     Beacon.GetCurrentSettings().TiltFlag = false;
-                    OriginatingBeacon.PublishAlarm(DeviceAlarms.Tilt, DeviceAlarmState.Normal);
+                    OriginatingBeacon?.PublishAlarm(DeviceAlarms.Tilt, DeviceAlarmState.Normal);
                 }
             }
 
@@ -224,7 +231,7 @@ namespace TypeIVCommandSet
                 if (!IsLocalCommand)
                 {
                     Beacon.GetCurrentSettings().BatteryTiltFlagOverride = true;
-                    OriginatingBeacon.PublishAlarm(DeviceAlarms.Tilt, DeviceAlarmState.Normal);
+                    OriginatingBeacon?.PublishAlarm(DeviceAlarms.Tilt, DeviceAlarmState.Normal);
                 }
             }
             else if (!IsLocalCommand)
@@ -280,19 +287,25 @@ namespace TypeIVCommandSet
             {
                 properties.BatteryType =
                     GetBatteryType(s_ParseBatteryData.Match(sReply).Groups["Type"].Value);
-                properties.BatteryVoltage =
-                    Convert.ToDouble(s_ParseBatteryData.Match(sReply).Groups["Voltage"].Value);
+                if (s_ParseBatteryData.Match(sReply).Groups["Voltage"].Value != String.Empty)
+                {
+                    properties.BatteryVoltage =
+                        Convert.ToDouble(s_ParseBatteryData.Match(sReply).Groups["Voltage"].Value, CultureInfo.InvariantCulture);
+                }
                 if (s_ParseBatteryData.Match(sReply).Groups["Remaining"].Value != String.Empty)
                 {
                     properties.BatteryRemaining =
-                        Convert.ToDouble(s_ParseBatteryData.Match(sReply).Groups["Remaining"].Value);
+                        Convert.ToDouble(s_ParseBatteryData.Match(sReply).Groups["Remaining"].Value, CultureInfo.InvariantCulture);
                 }
-                properties.NumberOfBatteries =
-                    Convert.ToInt32(s_ParseBatteryData.Match(sReply).Groups["NumberOfBatteries"].Value);
+                if (s_ParseBatteryData.Match(sReply).Groups["NumberOfBatteries"].Value != String.Empty)
+                {
+                    properties.NumberOfBatteries =
+                        Convert.ToInt32(s_ParseBatteryData.Match(sReply).Groups["NumberOfBatteries"].Value);
+                }
 
                 if (s_ParseBatteryData.Match(sReply).Groups["Current"].Value != String.Empty)
                 {
-                    if (Convert.ToDouble(s_ParseBatteryData.Match(sReply).Groups["Current"].Value) < s_dGyroOnThreshold)
+                    if (Convert.ToDouble(s_ParseBatteryData.Match(sReply).Groups["Current"].Value, CultureInfo.InvariantCulture) < s_dGyroOnThreshold)
                     {
                         properties.GyroHRPEnabled = true;
                     }
@@ -301,7 +314,7 @@ namespace TypeIVCommandSet
                 // BatteryLow is set only from a reported remaining value.
                 if (s_ParseBatteryData.Match(sReply).Groups["Remaining"].Value != String.Empty)
                 {
-                    if (Convert.ToDouble(s_ParseBatteryData.Match(sReply).Groups["Remaining"].Value) <=
+                    if (Convert.ToDouble(s_ParseBatteryData.Match(sReply).Groups["Remaining"].Value, CultureInfo.InvariantCulture) <=
                         s_BatteryLowThreshold)
                     {
                         properties.BatteryLow = true;
