@@ -195,7 +195,10 @@ public class WakeupToneControl
     /// </summary>
     public static void RemoveBeacon(DeviceUID deviceUID)
     {
-        m_LastBeaconInterrogateTime.Remove(deviceUID);
+        lock (m_LastBeaconInterrogateTime)
+        {
+            m_LastBeaconInterrogateTime.Remove(deviceUID);
+        }
     }
 
     /// <summary>
