@@ -369,13 +369,16 @@ namespace Ixmebex.UITools
                     {
                         double dX = usblObs.Jx * sv;
                         double dY = usblObs.Jy * sv;
-                        double dZ = 1 - (Math.Pow(dX, 2.0) + Math.Pow(dY, 2.0));
+                        double dSum = Math.Pow(dX, 2.0) + Math.Pow(dY, 2.0);
+                        double dZ = 1 - dSum;
 
-                        // A sum above one only clamps Z to zero here; X and Y keep their scaled
-                        // values and are not divided by sqrt(sum) as in CalculateLMN.
+                        // A sum above one clamps Z to zero and divides X and Y by sqrt(sum),
+                        // as in CalculateLMN.
                         if (dZ < 0.0)
                         {
                             dZ = 0.0;
+                            dX /= Math.Sqrt(dSum);
+                            dY /= Math.Sqrt(dSum);
                         }
                         else
                             dZ = -1.0 * Math.Sqrt(dZ);
