@@ -314,6 +314,8 @@ namespace Ixmebex.UITools
                 // display.
                 m_AnalysisTool.BeaconUID = transponderRF.GetUID();
                 m_AnalysisTool.SetBeaconMultifixMode(true);
+                // Resumes observations dropped by a cleared selection, once a transceiver is set.
+                if (m_AnalysisTool.Transceiver != null) m_AnalysisTool.SubscribeToObservations(transponderRF.GetUID());
             }
 
             // As in the transceiver handler, every display is reset and the colour scheme
@@ -659,8 +661,9 @@ namespace Ixmebex.UITools
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception caught)
             {
+                Ixmebex.Helpers.WindowsEvent.Log(caught);
             }            
         }
 
