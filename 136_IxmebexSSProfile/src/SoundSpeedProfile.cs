@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using System.IO;
+using System.Globalization;
 
 namespace Ixmebex.SSProfile
 {
@@ -126,8 +127,9 @@ namespace Ixmebex.SSProfile
       bool bResult = false;
       try
       {
-        FileStream fsSSP          = new FileStream(sFilePath, FileMode.Create);
-        StreamWriter swSSP        = new StreamWriter(fsSSP);
+        using (FileStream fsSSP          = new FileStream(sFilePath, FileMode.Create))
+        using (StreamWriter swSSP        = new StreamWriter(fsSSP))
+        {
 
         foreach (string sLine in m_Header)
         {
@@ -142,6 +144,7 @@ namespace Ixmebex.SSProfile
         swSSP.Close();
         fsSSP.Close();
         bResult = true;
+        }
       }
       catch (Exception except)
       {
@@ -161,7 +164,7 @@ namespace Ixmebex.SSProfile
       try
       {
         sLine = " " + sLine + sDelim;
-        Regex regxDoubles = new Regex(@"(?:\s*([0-9]+(?:\.[0-9]*)?)\s*" + sDelim + @"\s*)+", RegexOptions.Singleline);
+        Regex regxDoubles = new Regex(@"^(?:\s*(-?[0-9]+(?:\.[0-9]*)?)\s*" + sDelim + @"\s*)+$", RegexOptions.Singleline);
         Match m = regxDoubles.Match(sLine);
         if (m.Success)
         {
@@ -171,7 +174,7 @@ namespace Ixmebex.SSProfile
           Group g1 = m.Groups[1];
           foreach (var i in g1.Captures)
           {
-            double dvalue           = Convert.ToDouble(i.ToString());
+            double dvalue           = Convert.ToDouble(i.ToString(), CultureInfo.InvariantCulture);
             result.Add(dvalue);
           }
           return result;
@@ -260,6 +263,7 @@ namespace Ixmebex.SSProfile
       }
 
       // Now do the profile 
+      List<ISSProfileSample> samples = new List<ISSProfileSample>();
       for (int j = SoundSpeedProfile.LINES_IN_HEADER; j < lines.Count; j++)
       {
         string sLine = lines[j];
@@ -300,9 +304,9 @@ namespace Ixmebex.SSProfile
           }
 
           var sample = new SoundSpeedProfileSample(dDepth, dSnd, dResidue, dSalinity);
-          if (!m_SoundSpeedProfileSamples.Exists(iSSProfileSample => iSSProfileSample.Depth == dDepth))
+          if (!samples.Exists(iSSProfileSample => iSSProfileSample.Depth == dDepth))
           {
-            m_SoundSpeedProfileSamples.Add(sample);
+            samples.Add(sample);
           }
         }
         else
@@ -313,6 +317,8 @@ namespace Ixmebex.SSProfile
 
       }
 
+      m_SoundSpeedProfileSamples.Clear();
+      m_SoundSpeedProfileSamples.AddRange(samples);
       return(true);
     }
 
