@@ -63,10 +63,12 @@ namespace Ixmebex.Dxf
         // around that point as well as turning.
         m1.RotateAt((float)angleDegrees, new PointF((float)(xOffset * pixelsPerUnit), (float)(yOffset * pixelsPerUnit)));
         gp.Transform(m1);
+        m1.Dispose();
 
         // Flip vertically to fix the orientation.
         Matrix m = new Matrix(1F, 0F, 0F, -1F, 0, 0);
         gp.Transform(m);
+        m.Dispose();
         // Flattening replaces curves with line segments, so the points read below lie on the arc
         // rather than being Bezier control points.
         gp.Flatten();
