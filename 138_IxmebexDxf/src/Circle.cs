@@ -49,10 +49,12 @@ namespace Ixmebex.Dxf
         // circle's centre, and so its extent.
         m1.RotateAt((float)angleDegrees, new PointF((float)(xOffset * pixelsPerUnit), (float)(yOffset * pixelsPerUnit)));
         gp.Transform(m1);
+        m1.Dispose();
 
         // Flip vertically to fix the orientation.
         Matrix m = new Matrix(1F, 0F, 0F, -1F, 0, 0);
         gp.Transform(m);
+        m.Dispose();
         gp.Flatten();
 
         PathData pd = gp.PathData;
