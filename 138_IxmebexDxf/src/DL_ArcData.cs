@@ -69,6 +69,8 @@ namespace Ixmebex.Dxf
             System.Drawing.RectangleF rc = new System.Drawing.RectangleF((float)(0 - this.Radius),
                 (float)(0 - this.Radius), (float)(this.Radius * 2), (float)(this.Radius * 2));
             System.Drawing.Drawing2D.GraphicsPath pth = new System.Drawing.Drawing2D.GraphicsPath();
+            try
+            {
             // Both the start angle and the sweep are negated, and Y is mirrored below. Example
             // with radius 2, start 0 and end 90: the path runs from (2,0) to (0,-2), and the
             // mirror turns the end into (0,2).
@@ -102,7 +104,11 @@ namespace Ixmebex.Dxf
                 dMinY = Math.Min(dy, dMinY);
                 dMaxY = Math.Max(dy, dMaxY);
             }
-            pth.Dispose();
+            }
+            finally
+            {
+                pth.Dispose();
+            }
         }
     }
 }
