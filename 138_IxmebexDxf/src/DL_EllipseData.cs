@@ -110,7 +110,10 @@ namespace Ixmebex.Dxf
             // The sweep is the end polar angle minus the start polar angle: with a = 4, b = 2,
             // start π/4 and end 3π/4, the angles are 26.57 and 153.43, giving a sweep of 126.87.
             float sweepAngle = (float)this.CalcAngleDegrees(this.EndRadians) - startAngle;
+            if (sweepAngle <= 0) sweepAngle += 360;
             System.Drawing.Drawing2D.GraphicsPath pth = new System.Drawing.Drawing2D.GraphicsPath();
+            try
+            {
             // Both angles are negated for the same reason as in the arc, because Y is mirrored
             // below.
             pth.AddArc(r1, -startAngle, -sweepAngle);
@@ -126,11 +129,14 @@ namespace Ixmebex.Dxf
             // the Y-up frame.
             mr.Rotate((float)angleRotationRadians);
             pth.Transform(mr);
+            mr.Dispose();
             System.Drawing.Drawing2D.Matrix mty = new System.Drawing.Drawing2D.Matrix(1, 0, 0, -1, 0, 0);
             pth.Transform(mty);
+            mty.Dispose();
             System.Drawing.Drawing2D.Matrix mtrans = new System.Drawing.Drawing2D.Matrix();
             mtrans.Translate((float)this.CentreX, (float)this.CentreY);
             pth.Transform(mtrans);
+            mtrans.Dispose();
             // Flatten turns the Bézier segments into lines, so the box is taken over points that
             // lie on the curve.
             pth.Flatten();
@@ -150,7 +156,11 @@ namespace Ixmebex.Dxf
                 dMinY = Math.Min(dy, dMinY);
                 dMaxY = Math.Max(dy, dMaxY);
             }
-            pth.Dispose();
+            }
+            finally
+            {
+                pth.Dispose();
+            }
         }
     }
 }
