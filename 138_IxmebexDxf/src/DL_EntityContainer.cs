@@ -43,15 +43,15 @@ namespace Ixmebex.Dxf
 
       foreach (DL_Entity entity in this)
       {
-        // The locals start at zero before each call, so any bound an entity leaves unwritten takes
-        // part as zero.
-        double dlocalMinX = 0.0;
-        double dlocalMinY = 0.0;
-        double dlocalMinZ = 0.0;
+        // The locals start at the extreme values before each call, so any bound an entity leaves
+        // unwritten takes no part.
+        double dlocalMinX = double.MaxValue;
+        double dlocalMinY = double.MaxValue;
+        double dlocalMinZ = double.MaxValue;
 
-        double dlocalMaxX = 0.0;
-        double dlocalMaxY = 0.0;
-        double dlocalMaxZ = 0.0;
+        double dlocalMaxX = double.MinValue;
+        double dlocalMaxY = double.MinValue;
+        double dlocalMaxZ = double.MinValue;
 
         entity.CalculateExtent(ref dlocalMinX, ref dlocalMinY, ref dlocalMinZ, ref dlocalMaxX, ref dlocalMaxY, ref dlocalMaxZ);
 
