@@ -151,6 +151,7 @@ namespace Ixmebex.Dxf
                     dMaxY = Math.Max(dy, dMaxY);
                 }
                 pth.Dispose();
+                mr.Dispose(); ms.Dispose(); mty.Dispose(); mtrans.Dispose();
                 // Z is copied from the block's range as it is, with no ScaleZ and no
                 // InsertLocationZ added.
                 dMaxZ = maxZ;
