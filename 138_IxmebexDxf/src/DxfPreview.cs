@@ -71,7 +71,8 @@ namespace Ixmebex.Dxf
     catch
     {
       // Any failure while decoding or sizing drops the shape and restores the field defaults. The
-      // flag is not touched here, so the value returned is whatever the last paint left.
+      // flag is cleared here, so the value returned reports the failed load.
+      m_bDxfShapeRenderSuccess = false;
       m_DxfShape = null;
       m_SizeMetres = new SizeF(1.0f, 1.0f);        // constructor default
       m_PixelsPerMetre = 1.0f;                     // constructor default
