@@ -92,6 +92,10 @@ namespace Ixmebex.Dxf
 
 				region.Merge (x, y);
 			}
+			matrix.Dispose();
+			matrix2.Dispose();
+			matrix0.Dispose();
+			path.Dispose();
 			return region;
 		}
 
