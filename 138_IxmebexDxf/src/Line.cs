@@ -38,14 +38,17 @@ namespace Ixmebex.Dxf
 			// angleDegrees turns the whole drawing rather than each line about its own centre.
 			matrix2.RotateAt((float)angleDegrees, new PointF((float)(xOffset*pixelsPerUnit), (float)(yOffset*pixelsPerUnit)));
 			path.Transform(matrix2);
+			matrix2.Dispose();
 
 			// The y mirror here is undone by negating y when merging, so the merged points are the
 			// rotated pixel coordinates.
 			var matrix = new Matrix (1.0F, 0.0f, 0.0f, -1.0f, 0.0f, 0.0f);
 			path.Transform(matrix);
+			matrix.Dispose();
 			path.Flatten ();
 
 			var data2 = path.PathData;
+			path.Dispose();
 			for (int j = 0; j < data2.Points.Length; j++) {
 				double x = data2.Points [j].X;
 				double y = -data2.Points [j].Y;
