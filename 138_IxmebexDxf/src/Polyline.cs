@@ -47,13 +47,16 @@ namespace Ixmebex.Dxf
 			// together.
 			matrix2.RotateAt((float)angleDegrees, new PointF((float)(xOffset*pixelsPerUnit), (float)(yOffset*pixelsPerUnit)));
 			path.Transform(matrix2);
+			matrix2.Dispose();
 			var matrix = new Matrix (1.0F, 0.0f, 0.0f, -1.0f, 0.0f, 0.0f);
 			// Mirroring y here and negating it again at merge cancel out, and Flatten leaves
 			// straight segments unchanged.
 			path.Transform(matrix);
+			matrix.Dispose();
 			path.Flatten ();
 
 			var data3 = path.PathData;
+			path.Dispose();
 			for (int j = 0; j < data3.Points.Length; j++) {
 				double x = data3.Points [j].X;
 				double y = -data3.Points [j].Y;
