@@ -451,9 +451,10 @@ namespace Ixmebex.Dxf
             // twice offsetPixels.Y. With a height of 100 units, 2 pixels per unit and an offset Y
             // of 10, dy is 220, so y of 0 lands on pixel row 220 and y of 200 on row 20.
             graphics.Transform = matrix_;
+            matrix_.Dispose();
 
             // Root entities start at the unit offset with the scale taken from the extent; nested
-            // inserts override both.
+            // inserts add their scaled insertion point to the offset and multiply the scale.
             Render(graphics, pixelsPerUnit, this.Model.EntityContainer,
                     offsetUnits.X, offsetUnits.Y, scale.Width, scale.Height);
 
@@ -546,10 +547,10 @@ namespace Ixmebex.Dxf
                                 for (int k = 0; k < columns; k++)
                                 {
                                     // Each copy's origin is the parent's offset plus the insertion
-                                    // point plus its grid step, cast to float, so coordinates keep
-                                    // only about seven significant digits.
-                                    PointF offsetUnits = new PointF((float)(xOffsetUnits + i.InsertLocationX + k * colSpacing),
-                                                                    (float)(yOffsetUnits + i.InsertLocationY + j * rowSpacing));
+                                    // point and its grid step scaled by the parent's factors, cast
+                                    // to float, so coordinates keep only about seven significant digits.
+                                    PointF offsetUnits = new PointF((float)(xOffsetUnits + (i.InsertLocationX + k * colSpacing) * xScaleFactor),
+                                                                    (float)(yOffsetUnits + (i.InsertLocationY + j * rowSpacing) * yScaleFactor));
                                     // A container per copy keeps this copy's rotation from
                                     // carrying into the next copy or the next entity.
                                     GraphicsContainer container__ = graphics.BeginContainer();
@@ -566,10 +567,10 @@ namespace Ixmebex.Dxf
                                                                 -offsetUnits.Y * pixelsPerUnit, 
                                                                 MatrixOrder.Prepend);
                                     // The block's entities draw at this copy's origin with the
-                                    // insert's ScaleX and ScaleY, which take the place of
+                                    // insert's ScaleX and ScaleY, multiplied by
                                     // xScaleFactor and yScaleFactor.
                                     Render(graphics, pixelsPerUnit, i.Block.EntityContainer, offsetUnits.X, offsetUnits.Y,
-                                                                i.ScaleX, i.ScaleY);
+                                                                i.ScaleX * xScaleFactor, i.ScaleY * yScaleFactor);
                                     graphics.EndContainer(container__);
                                 }
                             }
