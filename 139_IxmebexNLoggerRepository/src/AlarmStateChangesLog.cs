@@ -573,7 +573,7 @@ namespace Ixmebex.NLogger.Repository
                         SQLiteSeverity.Value = (int)AlarmObs.Severity;
                         SQLitePrevState.Value = (int)AlarmObs.PreviousState;
                         SQLiteNewState.Value = (int)AlarmObs.NewState;
-                        SQLiteOwner.Value = ExtractUIDTypeAllowingNulls(AlarmObs.Owner);
+                        SQLiteOwner.Value = ExtractUIDValueAllowingNulls(AlarmObs.Owner);
                         
                         // One statement per item. Rows executed before a failure remain in the
                         // open transaction.
