@@ -208,7 +208,7 @@ namespace Ixmebex.NLogger.Repository
 						strBldMsg.Append(Columns[nMsgIdx]);
 					else for(int i=nMsgIdx; i<Columns.Length; i++)
 					{
-						strBldMsg.Append(",");
+						if(i > nMsgIdx) strBldMsg.Append(",");
 						strBldMsg.Append(Columns[i]);
 					}
 
@@ -284,7 +284,7 @@ namespace Ixmebex.NLogger.Repository
 						strMsg = Columns[nMsgIdx];
 					else for (int i = nMsgIdx; i < Columns.Length; i++)
 						{
-							strMsg += "," + Columns[i];
+							strMsg += (i > nMsgIdx ? "," : "") + Columns[i];
 						}
 
 					bool result = false;
@@ -427,10 +427,10 @@ namespace Ixmebex.NLogger.Repository
 				// returns a single space.
 				if(DataLimits.Index > 0)
 				{
-					string and = "";
+					string and = "WHERE ";
 					// AND joins the exclusion onto an existing WHERE, because the caller appends
 					// this fragment straight after sWhere.
-					if(!string.IsNullOrEmpty(sWhere))
+					if(!string.IsNullOrWhiteSpace(sWhere))
 						and = "AND ";
 						
 					strSql = string.Format(" {0} RecordUID NOT IN (SELECT TOP {1} RecordUID FROM Events {2} {3}) ", and, DataLimits.Index, sWhere, sOrderBy);
@@ -453,8 +453,8 @@ namespace Ixmebex.NLogger.Repository
 			{
 				if(DataLimits.Index > 0)
 				{
-					string and = "";
-					if(!string.IsNullOrEmpty(sWhere))
+					string and = "WHERE ";
+					if(!string.IsNullOrWhiteSpace(sWhere))
 						and = "AND ";
 						
 					// The subquery limits itself with LIMIT after its ORDER BY in place of TOP;
