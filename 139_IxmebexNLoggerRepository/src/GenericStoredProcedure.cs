@@ -112,10 +112,11 @@ namespace Ixmebex.NLogger.Repository
                         foreach (IStoredProcedureParamData item in SPData.Params)
                         {
                             SqlParameter param = null;
-                            // A size is given only for the Unicode string types, since SqlClient
+                            // A size is given only for the string and binary types, since SqlClient
                             // needs a size on variable-length parameters that return values. The
                             // other types use the constructor without a size.
-                            if (item.ParamDataType == SqlDbType.NVarChar || item.ParamDataType == SqlDbType.NChar || item.ParamDataType == SqlDbType.NText)
+                            if (item.ParamDataType == SqlDbType.NVarChar || item.ParamDataType == SqlDbType.NChar || item.ParamDataType == SqlDbType.NText
+                                || item.ParamDataType == SqlDbType.VarChar || item.ParamDataType == SqlDbType.Char || item.ParamDataType == SqlDbType.VarBinary)
                             {
                                 param = new SqlParameter(item.ParamName, item.ParamDataType, (int)item.ParamDataTypeSize);
                             }
