@@ -183,7 +183,7 @@ namespace Ixmebex.NLogger.Repository
 
                       XmlDocument doc = new XmlDocument();
                       // LoadXml throws on text that is not well-formed XML; the inner catch logs
-                      // it and the flag is left as it was.
+                      // it and clears the flag.
                       doc.LoadXml(sXmlData);
 
                       XmlNode rootNode = doc.DocumentElement;
@@ -202,6 +202,7 @@ namespace Ixmebex.NLogger.Repository
                     }
                     catch(Exception ex)
                     {
+                      bAllConditionsSatisfied = false;
                       WindowsEvent.Log(ex);
                     }
 
@@ -337,7 +338,7 @@ namespace Ixmebex.NLogger.Repository
                     {
 
                       XmlDocument doc = new XmlDocument();
-                      // Malformed XML throws into the inner catch, and the flag is left unchanged
+                      // Malformed XML throws into the inner catch, and the flag is cleared
                       // for that record.
                       doc.LoadXml(sXmlData);
 
@@ -356,6 +357,7 @@ namespace Ixmebex.NLogger.Repository
                     }
                     catch (Exception ex)
                     {
+                      bAllConditionsSatisfied = false;
                       WindowsEvent.Log(ex);
                     }
                     
