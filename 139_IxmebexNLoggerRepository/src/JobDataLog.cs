@@ -166,10 +166,11 @@ namespace Ixmebex.NLogger.Repository
             {
                 if((DataLimits != null) && (DataLimits.IncludePreviousRecord) && (DataLimits.To != DataLimits.From) && (DataLimits.From != CommonTime.MinValue))
                 {                    
-                    // The bound is always DataLimits.To, written in quotes with the format
-                    // yyyyMMdd HH:mm:ss.FFF. FFF drops trailing zero digits, so a To of
-                    // 14:05:07.250 prints its time as 14:05:07.25.
-                    sDate = $"([TimeStamp] {sGreatThanOrLessThan} '{DataLimits.To.ToString("yyyyMMdd HH:mm:ss.FFF")}')";
+                    // The bound is DataLimits.From for "<" and DataLimits.To otherwise, written in
+                    // quotes with the format yyyyMMdd HH:mm:ss.FFF. FFF drops trailing zero digits,
+                    // so a bound of 14:05:07.250 prints its time as 14:05:07.25.
+                    var Bound = (sGreatThanOrLessThan == "<") ? DataLimits.From : DataLimits.To;
+                    sDate = $"([TimeStamp] {sGreatThanOrLessThan} '{Bound.ToString("yyyyMMdd HH:mm:ss.FFF")}')";
                 }
             }
             catch(Exception ex)
@@ -973,9 +974,14 @@ namespace Ixmebex.NLogger.Repository
 
                 string sSQLPreRecord = string.Empty;
                 string sSQLPostRecord = string.Empty;
-                // This uses the same helper as T-SQL, so the previous and next queries are built
-                // in its TOP 1 derived-table form.
+                // This uses the same helper as T-SQL for the range test, then rebuilds the
+                // previous and next queries in a LIMIT 1 derived-table form.
                 bool bPrePostRecord = GetPreAndPostRecordTSQL(DataLimits, ref sSQLPreRecord, ref sSQLPostRecord, sSelect_Columns_SQL, sFrom, sWherePre, sWherePost);
+                if(bPrePostRecord)
+                {
+                    sSQLPreRecord = $"SELECT * FROM (SELECT {sSelect_Columns_SQL}{sFrom}{sWherePre} LIMIT 1) as PreviousRecord ";
+                    sSQLPostRecord = $"SELECT * FROM (SELECT {sSelect_Columns_SQL}{sFrom}{sWherePost} LIMIT 1) as PostRecord ";
+                }
 
                 if(!((DataLimits.IncludePreviousRecord || DataLimits.IncludePostRecord) && (bPrePostRecord)))
                 {
