@@ -809,6 +809,22 @@ namespace Ixmebex.NLogger.Repository
                                 NodesNodeID2Param.Value = -1;
                                 NodesNodeID2TypeParam.Value = -1;
                                 NodesNodeTAT2Param.Value = -1;
+                                // The associations and the slot three and four values start as
+                                // null, so no value carries over from the previous observation.
+                                NodesNodeTxAssocUIDParam1.Value = DBNull.Value;
+                                NodesNodeRxAssocUIDParam1.Value = DBNull.Value;
+                                NodesNodeTxAssocUIDParam2.Value = DBNull.Value;
+                                NodesNodeRxAssocUIDParam2.Value = DBNull.Value;
+                                NodesNodeID3Param.Value = DBNull.Value;
+                                NodesNodeID3TypeParam.Value = DBNull.Value;
+                                NodesNodeTAT3Param.Value = DBNull.Value;
+                                NodesNodeTxAssocUIDParam3.Value = DBNull.Value;
+                                NodesNodeRxAssocUIDParam3.Value = DBNull.Value;
+                                NodesNodeID4Param.Value = DBNull.Value;
+                                NodesNodeID4TypeParam.Value = DBNull.Value;
+                                NodesNodeTAT4Param.Value = DBNull.Value;
+                                NodesNodeTxAssocUIDParam4.Value = DBNull.Value;
+                                NodesNodeRxAssocUIDParam4.Value = DBNull.Value;
                                 // Null entries in obs.Nodes are skipped, and that slot's
                                 // parameters are not touched on this pass.
                                 for (int nodes = 0; nodes < obs.Nodes.Count; nodes++)
