@@ -755,7 +755,7 @@ namespace Ixmebex.NLogger.Repository
                             SQLiteParameter prmBvoFreq = CreateSQLiteParamWithValues(insertBvo, "@BvoFrequencyHz", DbType.Double, false);
                             SQLiteParameter prmBvoQBSum = CreateSQLiteParamWithValues(insertBvo, "@BvoQBSum", DbType.Double, false);
                             SQLiteParameter prmBvoGoodSamples = CreateSQLiteParamWithValues(insertBvo, "@BvoGoodSamples", DbType.Int16, false);
-                            SQLiteParameter prmBvoDirectSD = CreateSQLiteParamWithValues(insertBvo, "@BvoDirectionSD", DbType.Int16, false);
+                            SQLiteParameter prmBvoDirectSD = CreateSQLiteParamWithValues(insertBvo, "@BvoDirectionSD", DbType.Double, false);
                             SQLiteParameter prmBvoSoundVel = CreateSQLiteParamWithValues(insertBvo, "@BvoSoundVelocity", DbType.Double, false);
                             SQLiteParameter prmbvoCal = CreateSQLiteParamWithValues(insertBvo, "@BvoCalibrated", DbType.Boolean, false);
 
@@ -763,12 +763,12 @@ namespace Ixmebex.NLogger.Repository
                             insertBvo.CommandText = "INSERT INTO BeaconVectorObs (" +
                               "ObsUID, BvoCrossCorrelation, BvoDecibelVoltage, BvoSignalNoiseRatio, BvoInterferenceLevel, " +
                               "BvoKx, BvoKy, BvoKz, BvoKxValid, BvoKyValid, BvoKzValid, BvoValid, " +
-                              "BvoFrequencyHz, BvoQBSum, BvoGoodSamples, BvoDirectionSD, RxAssocUID3, " +
-                              "BvoSoundVelocity, NodeID4Type, BvoCalibrated) VALUES (" +
+                              "BvoFrequencyHz, BvoQBSum, BvoGoodSamples, BvoDirectionSD, " +
+                              "BvoSoundVelocity, BvoCalibrated) VALUES (" +
                               "@ObsUID, @BvoCrossCorrelation, @BvoDecibelVoltage, @BvoSignalNoiseRatio, @BvoInterferenceLevel, " +
                               "@BvoKx, @BvoKy, @BvoKz, @BvoKxValid, @BvoKyValid, @BvoKzValid, @BvoValid, " +
-                              "@BvoFrequencyHz, @BvoQBSum, @BvoGoodSamples, @BvoDirectionSD, @RxAssocUID3, " +
-                              "@BvoSoundVelocity, @NodeID4Type, @BvoCalibrated);";
+                              "@BvoFrequencyHz, @BvoQBSum, @BvoGoodSamples, @BvoDirectionSD, " +
+                              "@BvoSoundVelocity, @BvoCalibrated);";
                             // Same transaction as the other two commands, so beacon vector rows
                             // commit or roll back together with their observation.
                             insertBvo.Transaction = SQLiteTrans;
@@ -842,6 +842,20 @@ namespace Ixmebex.NLogger.Repository
                                 prmN2ID.Value = -1;
                                 prmN2IDType.Value = -1;
                                 prmN2TAT.Value = -1;
+                                prmN3ID.Value = DBNull.Value;
+                                prmN3IDType.Value = DBNull.Value;
+                                prmN3TAT.Value = DBNull.Value;
+                                prmN4ID.Value = DBNull.Value;
+                                prmN4IDType.Value = DBNull.Value;
+                                prmN4TAT.Value = DBNull.Value;
+                                prmN1TxAssocID.Value = DBNull.Value;
+                                prmN1RxAssocID.Value = DBNull.Value;
+                                prmN2TxAssocID.Value = DBNull.Value;
+                                prmN2RxAssocID.Value = DBNull.Value;
+                                prmN3TxAssocID.Value = DBNull.Value;
+                                prmN3RxAssocID.Value = DBNull.Value;
+                                prmN4TxAssocID.Value = DBNull.Value;
+                                prmN4RxAssocID.Value = DBNull.Value;
 
                                 // i is the zero-based node index and j its one-based slot number.
                                 // The loop handles at most four nodes, because a fifth would ask
