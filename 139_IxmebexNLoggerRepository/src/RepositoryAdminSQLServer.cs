@@ -945,12 +945,12 @@ namespace Ixmebex.NLogger.Repository
                             // path. This works only when the backup's logical names are "Name Data
                             // File" and "Name Log File", as CreateDatabase assigns, and sDatabase
                             // is that original name. Example: Rep1 restored to D:\Logs targets
-                            // D:\Logs\Rep1 Data File.mdf and D:\Logs\Rep1 Log File.ldf.
+                            // D:\Logs\Rep1_Data.mdf and D:\Logs\Rep1_Log.ldf.
                             string sLogDataName = sDatabase + " Data File";
-                            string sDataFolderFileName = sFolder + "\\" + sLogDataName + ".mdf";
+                            string sDataFolderFileName = sFolder + "\\" + sDatabase + "_Data.mdf";
 
                             string sLogLogName = sDatabase + " Log File";
-                            string sDataLogFileName = sFolder + "\\" + sLogLogName + ".ldf";
+                            string sDataLogFileName = sFolder + "\\" + sDatabase + "_Log.ldf";
 
                             dataFile = new Microsoft.SqlServer.Management.Smo.RelocateFile(sLogDataName, sDataFolderFileName);
                             logFile = new Microsoft.SqlServer.Management.Smo.RelocateFile(sLogLogName, sDataLogFileName);
@@ -1078,8 +1078,8 @@ namespace Ixmebex.NLogger.Repository
                                 {
                                     if (df.Name == sDatabase + " Data File")
                                     {
-                                        dDataFileSpaceAvailable = fg.Files[0].AvailableSpace * 1024;
-                                        dDataFileSize = fg.Files[0].Size * 1024;
+                                        dDataFileSpaceAvailable = fg.Files[df.Name].AvailableSpace * 1024;
+                                        dDataFileSize = fg.Files[df.Name].Size * 1024;
                                     }
 
                                     if (dDataFileSpaceAvailable != -1)
@@ -1149,9 +1149,9 @@ namespace Ixmebex.NLogger.Repository
                         {
                             System.DateTime TaskDateTime = db.CreateDate;
                             System.DateTime NowDateTime = System.DateTime.Now;
-                            Age = TaskDateTime - NowDateTime;
+                            Age = NowDateTime - TaskDateTime;
 
-                            bSuccess = false;
+                            bSuccess = true;
                         }
                     }
                 }
@@ -1535,7 +1535,7 @@ namespace Ixmebex.NLogger.Repository
                                 (Int64)accelCount.Value + (Int64)depthCount.Value + (Int64)displaceCount.Value + (Int64)headingCount.Value + (Int64)pitchRollCount.Value +
                                 (Int64)latLongCount.Value + (Int64)pitchRollHeadCount.Value + (Int64)gridPosCount.Value +
                                 (Int64)pressureCount.Value + (Int64)salinityCount.Value + (Int64)soundSpeedCount.Value + (Int64)speedCount.Value +
-                                (Int64)tempCount.Value + (Int64)velocityCount.Value + nUSBLVector + nUSBLRangeLocalisedObs,       // Recorded Non-Acoustic Obs
+                                (Int64)tempCount.Value + (Int64)velocityCount.Value + (nUseStoredProc == 3 ? nUSBLVector + nUSBLRangeLocalisedObs : 0),       // Recorded Non-Acoustic Obs
                                 (Int64)positionEstimatesCount.Value,
                                 (Int32)jobSaves.Value,
                                 (Int64)rangeCount.Value,        // count ranging obs (acoustic) deprecated
@@ -1574,7 +1574,8 @@ namespace Ixmebex.NLogger.Repository
                             repository.Statistics.NonAcousticObsCount = (Int64)accelCount.Value + (Int64)depthCount.Value + (Int64)displaceCount.Value + (Int64)headingCount.Value + (Int64)pitchRollCount.Value +
                                 (Int64)latLongCount.Value + (Int64)pitchRollHeadCount.Value + (Int64)gridPosCount.Value +
                                 (Int64)pressureCount.Value + (Int64)salinityCount.Value + (Int64)soundSpeedCount.Value + (Int64)speedCount.Value +
-                                (Int64)tempCount.Value + (Int64)velocityCount.Value;
+                                (Int64)tempCount.Value + (Int64)velocityCount.Value +
+                                (nUseStoredProc == 3 ? (Int64)usblVectorCount.Value + (Int64)usblLocalisedRangeCount.Value : 0);
                             repository.Statistics.PositionEstimatesCount = (Int64)positionEstimatesCount.Value;
                             repository.Statistics.JobSavesCount = (Int32)jobSaves.Value;
                             repository.Statistics.RangeCount = (Int64)rangeCount.Value;
@@ -1675,7 +1676,7 @@ namespace Ixmebex.NLogger.Repository
                                     {
                                         if (df.Name == sDBName)
                                         {
-                                            fg.Files[0].Shrink(nSizeMB, Microsoft.SqlServer.Management.Smo.ShrinkMethod.TruncateOnly);
+                                            fg.Files[df.Name].Shrink(nSizeMB, Microsoft.SqlServer.Management.Smo.ShrinkMethod.TruncateOnly);
                                             bSuccess = true;
                                         }
                                     }
@@ -3759,9 +3760,13 @@ namespace Ixmebex.NLogger.Repository
                 }
                 else if (x.Contains("IXMEBEX"))
                 {
-                    // A marked name sorts ahead of an unmarked one; every other pairing without a
-                    // marked x returns 1.
+                    // A marked name sorts ahead of an unmarked one, and two unmarked names
+                    // compare as equal.
                     result = -1;
+                }
+                else if (!y.Contains("IXMEBEX"))
+                {
+                    result = 0;
                 }
             }
             catch (System.Exception ex)
@@ -3804,10 +3809,14 @@ namespace Ixmebex.NLogger.Repository
                         // SQL Server named instances run as the service MSSQL$ followed by the
                         // instance name; for an instance called SQL01 the service is MSSQL$SQL01.
                         string sServiceName = "MSSQL$" + sInstance;
-                        ServiceController sis = new ServiceController(sServiceName);
+                        bool bRunning;
+                        using (ServiceController sis = new ServiceController(sServiceName))
+                        {
+                            bRunning = sis.Status.Equals(ServiceControllerStatus.Running);
+                        }
                         eSvcStartupType eSvcStartupType = GetServiceStartupType(sServiceName);
 
-                        if (sis.Status.Equals(ServiceControllerStatus.Running))
+                        if (bRunning)
                         {
                             sDefaultInstance = sInstance;
                             break;
@@ -3862,7 +3871,9 @@ namespace Ixmebex.NLogger.Repository
                     {
                         nRegLocation = 64;
                     }
+                    rkInstanceNames.Close();
                 }
+                rkReg64.Close();
             }
 
             if (nRegLocation == 0)
@@ -3876,7 +3887,9 @@ namespace Ixmebex.NLogger.Repository
                     {
                         nRegLocation = 32;
                     }
+                    rkInstanceNames.Close();
                 }
+                rkReg64.Close();
             }
 
             return nRegLocation;
