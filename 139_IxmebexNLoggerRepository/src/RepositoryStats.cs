@@ -444,37 +444,37 @@ namespace Ixmebex.NLogger.Repository
         NonAcousticObsCount = Convert.ToInt64(XMLHelper.LoadAttribute(e, "NonAcoustic", "0", false));
         PositionEstimatesCount = Convert.ToInt64(XMLHelper.LoadAttribute(e, "PositionEstimates", "0", false));
         JobSavesCount = Convert.ToInt32(XMLHelper.LoadAttribute(e, "JobSaves", "1", false));
-        // From here on the per-type counts are parsed as 32-bit integers before being stored in
-        // the long properties. A value outside the int range therefore throws and ends the load
+        // From here on the per-type counts are parsed as 64-bit integers, matching the long
+        // properties. A value outside the long range therefore throws and ends the load
         // like any other parse failure.
-        RangeCount = Convert.ToInt32(XMLHelper.LoadAttribute(e, "Range", "0", false));
-        BatteryCount = Convert.ToInt32(XMLHelper.LoadAttribute(e, "Battery", "0", false));
-        LatLongCount = Convert.ToInt32(XMLHelper.LoadAttribute(e, "LatLong", "0", false));
-        AccelCount = Convert.ToInt32(XMLHelper.LoadAttribute(e, "Acceler", "0", false));
-        DepthCount = Convert.ToInt32(XMLHelper.LoadAttribute(e, "Depth", "0", false));
-        DisplacementCount = Convert.ToInt32(XMLHelper.LoadAttribute(e, "Displace", "0", false));
-        DXMatrixCount = Convert.ToInt32(XMLHelper.LoadAttribute(e, "DXMatrix", "0", false));
-        GPSLatLongCount = Convert.ToInt32(XMLHelper.LoadAttribute(e, "GPSLatLong", "0", false));
-        GridPosCount = Convert.ToInt32(XMLHelper.LoadAttribute(e, "GridPos", "0", false));
-        HeadingCount = Convert.ToInt32(XMLHelper.LoadAttribute(e, "Heading", "0", false));
-        LBLRangeCount = Convert.ToInt32(XMLHelper.LoadAttribute(e, "LBLRange", "0", false));
-        MUSBLCount = Convert.ToInt32(XMLHelper.LoadAttribute(e, "MUSBL", "0", false));
-        NavQualityCount = Convert.ToInt32(XMLHelper.LoadAttribute(e, "NavQuality", "0", false));
-        PitchRollCount = Convert.ToInt32(XMLHelper.LoadAttribute(e, "PitchRoll", "0", false));
-        PitchRollHeadCount = Convert.ToInt32(XMLHelper.LoadAttribute(e, "PitchRollHead", "0", false));
-        PressureCount = Convert.ToInt32(XMLHelper.LoadAttribute(e, "Pressure", "0", false));
-        SalinityCount = Convert.ToInt32(XMLHelper.LoadAttribute(e, "Salinity", "0", false));
-        SoundSpeedCount = Convert.ToInt32(XMLHelper.LoadAttribute(e, "SoundSpeed", "0", false));
-        SpeedCount = Convert.ToInt32(XMLHelper.LoadAttribute(e, "Speed", "0", false));
-        TempCount = Convert.ToInt32(XMLHelper.LoadAttribute(e, "Temp", "0", false));
-        USBLRangeCount = Convert.ToInt32(XMLHelper.LoadAttribute(e, "USBLRange", "0", false));
-        WaterCurrentCount = Convert.ToInt32(XMLHelper.LoadAttribute(e, "WaterCurrent", "0", false));
-        VelocityCount = Convert.ToInt32(XMLHelper.LoadAttribute(e, "Velocity", "0", false));
+        RangeCount = Convert.ToInt64(XMLHelper.LoadAttribute(e, "Range", "0", false));
+        BatteryCount = Convert.ToInt64(XMLHelper.LoadAttribute(e, "Battery", "0", false));
+        LatLongCount = Convert.ToInt64(XMLHelper.LoadAttribute(e, "LatLong", "0", false));
+        AccelCount = Convert.ToInt64(XMLHelper.LoadAttribute(e, "Acceler", "0", false));
+        DepthCount = Convert.ToInt64(XMLHelper.LoadAttribute(e, "Depth", "0", false));
+        DisplacementCount = Convert.ToInt64(XMLHelper.LoadAttribute(e, "Displace", "0", false));
+        DXMatrixCount = Convert.ToInt64(XMLHelper.LoadAttribute(e, "DXMatrix", "0", false));
+        GPSLatLongCount = Convert.ToInt64(XMLHelper.LoadAttribute(e, "GPSLatLong", "0", false));
+        GridPosCount = Convert.ToInt64(XMLHelper.LoadAttribute(e, "GridPos", "0", false));
+        HeadingCount = Convert.ToInt64(XMLHelper.LoadAttribute(e, "Heading", "0", false));
+        LBLRangeCount = Convert.ToInt64(XMLHelper.LoadAttribute(e, "LBLRange", "0", false));
+        MUSBLCount = Convert.ToInt64(XMLHelper.LoadAttribute(e, "MUSBL", "0", false));
+        NavQualityCount = Convert.ToInt64(XMLHelper.LoadAttribute(e, "NavQuality", "0", false));
+        PitchRollCount = Convert.ToInt64(XMLHelper.LoadAttribute(e, "PitchRoll", "0", false));
+        PitchRollHeadCount = Convert.ToInt64(XMLHelper.LoadAttribute(e, "PitchRollHead", "0", false));
+        PressureCount = Convert.ToInt64(XMLHelper.LoadAttribute(e, "Pressure", "0", false));
+        SalinityCount = Convert.ToInt64(XMLHelper.LoadAttribute(e, "Salinity", "0", false));
+        SoundSpeedCount = Convert.ToInt64(XMLHelper.LoadAttribute(e, "SoundSpeed", "0", false));
+        SpeedCount = Convert.ToInt64(XMLHelper.LoadAttribute(e, "Speed", "0", false));
+        TempCount = Convert.ToInt64(XMLHelper.LoadAttribute(e, "Temp", "0", false));
+        USBLRangeCount = Convert.ToInt64(XMLHelper.LoadAttribute(e, "USBLRange", "0", false));
+        WaterCurrentCount = Convert.ToInt64(XMLHelper.LoadAttribute(e, "WaterCurrent", "0", false));
+        VelocityCount = Convert.ToInt64(XMLHelper.LoadAttribute(e, "Velocity", "0", false));
         // Load reads ExternalAttitude before USBLVector, while Save writes them the other way
         // round. Attributes are matched by name, so the order only decides which of the two is
         // already updated if parsing stops partway.
-        USBLRangeObsExternalAttitudeCount = Convert.ToInt32(XMLHelper.LoadAttribute(e, "ExternalAttitude", "0", false));
-        USBLVectorObsCount = Convert.ToInt32(XMLHelper.LoadAttribute(e, "USBLVector", "0", false));
+        USBLRangeObsExternalAttitudeCount = Convert.ToInt64(XMLHelper.LoadAttribute(e, "ExternalAttitude", "0", false));
+        USBLVectorObsCount = Convert.ToInt64(XMLHelper.LoadAttribute(e, "USBLVector", "0", false));
       }
       catch (Exception ex)
       {
