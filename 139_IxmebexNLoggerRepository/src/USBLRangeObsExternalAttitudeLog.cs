@@ -1189,7 +1189,7 @@ namespace Ixmebex.NLogger.Repository
                                         SQLiteParameter BeaconVectorObs_CrossCorrelation = this.CreateSQLiteParamWithValues(BeaconVectorObsInsertSQLiteCmd, "@BvoCrossCorrelation", DbType.Int32);
                                         SQLiteParameter BeaconVectorObs_DecibelVoltage = this.CreateSQLiteParamWithValues(BeaconVectorObsInsertSQLiteCmd, "@BvoDecibelVoltage", DbType.Int32);
                                         SQLiteParameter BeaconVectorObs_SignalNoiseRatio = this.CreateSQLiteParamWithValues(BeaconVectorObsInsertSQLiteCmd, "@BvoSignalNoiseRatio", DbType.Double);
-                                        SQLiteParameter BeaconVectorObs_InterferenceLevel = this.CreateSQLiteParamWithValues(BeaconVectorObsInsertSQLiteCmd, "@BvoInterfaceLevel", DbType.Int32);
+                                        SQLiteParameter BeaconVectorObs_InterferenceLevel = this.CreateSQLiteParamWithValues(BeaconVectorObsInsertSQLiteCmd, "@BvoInterferenceLevel", DbType.Int32);
                                         SQLiteParameter BeaconVectorObs_Jx = this.CreateSQLiteParamWithValues(BeaconVectorObsInsertSQLiteCmd, "@BvoKx", DbType.Double);
                                         SQLiteParameter BeaconVectorObs_Jy = this.CreateSQLiteParamWithValues(BeaconVectorObsInsertSQLiteCmd, "@BvoKy", DbType.Double);
                                         SQLiteParameter BeaconVectorObs_Jz = this.CreateSQLiteParamWithValues(BeaconVectorObsInsertSQLiteCmd, "@BvoKz", DbType.Double);
@@ -1197,16 +1197,16 @@ namespace Ixmebex.NLogger.Repository
                                         SQLiteParameter BeaconVectorObs_JyValid = this.CreateSQLiteParamWithValues(BeaconVectorObsInsertSQLiteCmd, "@BvoKyValid", DbType.Boolean);
                                         SQLiteParameter BeaconVectorObs_JzValid = this.CreateSQLiteParamWithValues(BeaconVectorObsInsertSQLiteCmd, "@BvoKzValid", DbType.Boolean);
                                         SQLiteParameter BeaconVectorObs_JxJyValid = this.CreateSQLiteParamWithValues(BeaconVectorObsInsertSQLiteCmd, "@BvoValid", DbType.Boolean);
-                                        SQLiteParameter BeaconVectorObs_FrequencyHz = this.CreateSQLiteParamWithValues(BeaconVectorObsInsertSQLiteCmd, "@FrequencyHz", DbType.Double);
+                                        SQLiteParameter BeaconVectorObs_FrequencyHz = this.CreateSQLiteParamWithValues(BeaconVectorObsInsertSQLiteCmd, "@BvoFrequencyHz", DbType.Double);
                                         SQLiteParameter BeaconVectorObs_QJSum = this.CreateSQLiteParamWithValues(BeaconVectorObsInsertSQLiteCmd, "@BvoQBSum", DbType.Double);
                                         SQLiteParameter BeaconVectorObs_GoodSamples = this.CreateSQLiteParamWithValues(BeaconVectorObsInsertSQLiteCmd, "@BvoGoodSamples", DbType.Int16);
-                                        SQLiteParameter BeaconVectorObs_DirectionSD = this.CreateSQLiteParamWithValues(BeaconVectorObsInsertSQLiteCmd, "@BvoDirectionSD", DbType.Int16);
+                                        SQLiteParameter BeaconVectorObs_DirectionSD = this.CreateSQLiteParamWithValues(BeaconVectorObsInsertSQLiteCmd, "@BvoDirectionSD", DbType.Double);
                                         SQLiteParameter BeaconVectorObs_SoundVelocity = this.CreateSQLiteParamWithValues(BeaconVectorObsInsertSQLiteCmd, "@BvoSoundVelocity", DbType.Double);
                                         SQLiteParameter BeaconVectorObs_Calibrated = this.CreateSQLiteParamWithValues(BeaconVectorObsInsertSQLiteCmd, "@BvoCalibrated", DbType.Boolean);
 
                                         BeaconVectorObsInsertSQLiteCmd.CommandText =
-                                            "INSERT INTO BeaconVectorObs (ObsUID, BvoCrossCorrelation, BvoDecibelVoltage, BvoSignalNoiseRatio, BvoInterferenceLevel, BvoKx, BvoKy, BvoKz, BvoKxValid, BvoKyValid, BvoKzValid, BvoValid, BvoFrequencyHz, BvoQBSum, BvoGoodSamples, BvoDirectionSD, RxAssocUID3, BvoSoundVelocity, NodeID4Type, BvoCalibrated) " +
-                                            "VALUES (@ObsUID, @BvoCrossCorrelation, @BvoDecibelVoltage, @BvoSignalNoiseRatio, @BvoInterferenceLevel, @BvoKx, @BvoKy, @BvoKz, @BvoKxValid, @BvoKyValid, @BvoKzValid, @BvoValid, @BvoFrequencyHz, @BvoQBSum, @BvoGoodSamples, @BvoDirectionSD, @RxAssocUID3, @BvoSoundVelocity, @NodeID4Type, @BvoCalibrated);";
+                                            "INSERT INTO BeaconVectorObs (ObsUID, BvoCrossCorrelation, BvoDecibelVoltage, BvoSignalNoiseRatio, BvoInterferenceLevel, BvoKx, BvoKy, BvoKz, BvoKxValid, BvoKyValid, BvoKzValid, BvoValid, BvoFrequencyHz, BvoQBSum, BvoGoodSamples, BvoDirectionSD, BvoSoundVelocity, BvoCalibrated) " +
+                                            "VALUES (@ObsUID, @BvoCrossCorrelation, @BvoDecibelVoltage, @BvoSignalNoiseRatio, @BvoInterferenceLevel, @BvoKx, @BvoKy, @BvoKz, @BvoKxValid, @BvoKyValid, @BvoKzValid, @BvoValid, @BvoFrequencyHz, @BvoQBSum, @BvoGoodSamples, @BvoDirectionSD, @BvoSoundVelocity, @BvoCalibrated);";
                                         BeaconVectorObsInsertSQLiteCmd.Transaction = SQLiteTrans;
                                         // Parameters are added in the order of the columns they
                                         // fill.
@@ -1331,6 +1331,20 @@ namespace Ixmebex.NLogger.Repository
                                             Nodes_NodeID2.Value = -1;
                                             Nodes_NodeID2Type.Value = -1;
                                             Nodes_TAT2.Value = -1;
+                                            Nodes_NodeID3.Value = DBNull.Value;
+                                            Nodes_NodeID3Type.Value = DBNull.Value;
+                                            Nodes_TAT3.Value = DBNull.Value;
+                                            Nodes_NodeID4.Value = DBNull.Value;
+                                            Nodes_NodeID4Type.Value = DBNull.Value;
+                                            Nodes_TAT4.Value = DBNull.Value;
+                                            Nodes_TxAssocUID1.Value = DBNull.Value;
+                                            Nodes_RxAssocUID1.Value = DBNull.Value;
+                                            Nodes_TxAssocUID2.Value = DBNull.Value;
+                                            Nodes_RxAssocUID2.Value = DBNull.Value;
+                                            Nodes_TxAssocUID3.Value = DBNull.Value;
+                                            Nodes_RxAssocUID3.Value = DBNull.Value;
+                                            Nodes_TxAssocUID4.Value = DBNull.Value;
+                                            Nodes_RxAssocUID4.Value = DBNull.Value;
 
                                             // nodeIndex is zero-based and drives the parameter
                                             // positions. nodeNumber is one-based and builds the
@@ -1596,7 +1610,7 @@ namespace Ixmebex.NLogger.Repository
                     // The command is created from the connection, so it is already bound to it and
                     // needs no Connection assignment.
                     SQLiteCmd = SQLiteCon.CreateCommand();
-                    if (Connection != null && Command != null)
+                    if (SQLiteCon != null && SQLiteCmd != null)
                     {
                         SQLiteCmd.CommandType = CommandType.Text;
                         SQLiteCmd.CommandText = sSQL;
