@@ -432,9 +432,9 @@ namespace Ixmebex.NLogger.Repository
                         // gathered in one list that is checked after the loop.
                         ParamKy.Value = ExtractDoubleNoNulls(obs.Jy, "Jy", nullsAndErrors);
                         ParamKz.Value = ExtractDoubleNoNulls(obs.Jz, "Jz", nullsAndErrors);
-                        ParamKxValid.Value = false;
-                        ParamKyValid.Value = false;
-                        ParamKzValid.Value = false;
+                        ParamKxValid.Value = obs.JxJyJz.ValidArray[0];
+                        ParamKyValid.Value = obs.JxJyJz.ValidArray[1];
+                        ParamKzValid.Value = obs.JxJyJz.ValidArray[2];
                         ParamValid.Value = obs.JxJyValid;
                         ParamFrequencyHz.Value = ExtractDoubleNoNulls(obs.FrequencyHz, "FrequencyHz", nullsAndErrors);
                         ParamQBSum.Value = ExtractDoubleNoNulls(obs.QJSum, "QBSum", nullsAndErrors);
