@@ -229,7 +229,7 @@ namespace Ixmebex.NLogger.Repository
 													int rowCount = bucket.RowCount;
 													int bupdatesWithErrors = BulkInsertDataWithErrors(bucket);
 													string logMsg = string.Format("[LOG]:[WD] BulkInsertDataWithErrors() successfully logged {0} records, with {1} failed updates to table {2} in repository {3}.",
-														rowCount - bupdatesWithErrors, bupdatesWithErrors, strTableName, m_Repository.Name);
+														rowCount - bupdatesWithErrors, bupdatesWithErrors, strTableName, (m_Repository != null) ? m_Repository.Name : "unknown");
 													WindowsEvent.Log(logMsg, EventLogEntryType.Warning);
 													if (m_AlarmEventMgrs != null)
 													{
@@ -275,7 +275,10 @@ namespace Ixmebex.NLogger.Repository
 												// the next call, and after a row-by-row retry this
 												// empty stops the rows already written from being
 												// sent again.
-												m_AlarmEventMgrs.RaiseEvent(null, null, null, 50056, args);
+												if (m_AlarmEventMgrs != null)
+												{
+													m_AlarmEventMgrs.RaiseEvent(null, null, null, 50056, args);
+												}
 												// Since to fail as without this the logger grinds to a halt.
 												bucket.Empty();
 											}
