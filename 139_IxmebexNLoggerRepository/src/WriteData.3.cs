@@ -37,12 +37,13 @@ namespace Ixmebex.NLogger.Repository
     /// Appends one text record for aDataItem to the repository's .csv file, creating the file if
     /// needed. The text comes from the item's "log" format with its time stamp converted to common
     /// time. Writers take turns through a ManualResetEvent: a caller waits up to 1000 for it to be
-    /// signalled, resets it while writing, and sets it again in the finally block, which runs on
-    /// every path, including when nothing was written.
+    /// signalled, resets it while writing, and sets it again in the finally block whenever it took
+    /// the event, including when nothing was written.
     /// </summary>
     private void WriteRecord(IDataItem aDataItem, IRepositoryDetails repository)
     {
       ManualResetEvent wait = null;
+      bool bHaveEvent = false;
 
       // Calibration-event repositories use their own event, so calibration CSV writes and all
       // other writes wait on different signals. A null repository falls through to the general
@@ -63,7 +64,8 @@ namespace Ixmebex.NLogger.Repository
         {
           // [PPR#2621]: We can have multiple instances of WriteData so we must ensure that only one is writing to the .csv
           // files at a time
-          if (wait.WaitOne(1000, false))
+          bHaveEvent = wait.WaitOne(1000, false);
+          if (bHaveEvent)
           {
             // Resetting right after a successful wait makes the next waiter block until this
             // call's finally block sets the event again.
@@ -154,7 +156,10 @@ namespace Ixmebex.NLogger.Repository
       finally
       {
         // ... and finally, signal event so the other WriteData instance can write it's details
-        wait.Set();
+        if (bHaveEvent)
+        {
+          wait.Set();
+        }
       }
     }
 
@@ -675,9 +680,9 @@ namespace Ixmebex.NLogger.Repository
     // JobData
     private void WriteDataSetThread_JobData(ILoggerDataItem loggerData)
     {
-      // Stores one job file, then raises or clears the job alarm. Success is set only after a
-      // Database row is added and JobXML is non-empty, so every other outcome, including flat-file
-      // buffering or a missing table, leaves it false. sJobLogFileError stays "unknown" unless one
+      // Stores one job file, then raises or clears the job alarm. Success is set after a Database
+      // row is added with a non-empty JobXML or after flat-file buffering, so every other outcome,
+      // including a missing table, leaves it false. sJobLogFileError stays "unknown" unless one
       // of the failures below replaces it.
       bool bJobTableWriteSuccess = false;  // #27199
       string sJobLogFileError = "unknown";
@@ -723,10 +728,12 @@ namespace Ixmebex.NLogger.Repository
               }
               else if (RepositoryType == eRepositoryType.SQLite && applicationDataTable.DataBuffer != null)
               {
-                // The flat-file branch leaves bJobTableWriteSuccess false, so the code after the
-                // try calls RaiseLogJobAlarm when no job alarm is active.
+                // Buffering the job counts as a successful write, so the code after the try
+                // clears any active job alarm.
                 applicationDataTable.DataBuffer.Add(jobData);
                 ++applicationDataTable.RowCount;
+
+                bJobTableWriteSuccess = true;
               }
             }
             catch (System.Exception e)
