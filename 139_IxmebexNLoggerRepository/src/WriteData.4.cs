@@ -764,7 +764,7 @@ namespace Ixmebex.NLogger.Repository
                                     INode node = rangeObs.Nodes[iCounter];
 
                                     // IF one or more of the NodeIDs of interest is NOT filled in...then raise an appropriate alarm                             
-                                    if (iCounter <= 1 && node.NodeID == null)
+                                    if (iCounter <= 1 && (node == null || node.NodeID == null))
                                     {
                                         string strWarning = string.Format("LoggerRepositorys WriteDataSetThread() persistence of RangeObs experienced invalid NodeID{0}", iCounter);
                                         // The event is raised only when an alarm manager is set,
