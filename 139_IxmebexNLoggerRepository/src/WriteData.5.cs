@@ -181,7 +181,7 @@ namespace Ixmebex.NLogger.Repository
                                         // carries on afterwards with that node.
                                         if (i <= 1)
                                         {
-                                            if (node.NodeID == null)
+                                            if (node == null || node.NodeID == null)
                                             {
                                                 string Msg = string.Format("LoggerRepositorys WriteDataSetThread() persistence of LBLRangeObs experienced invalid NodeID{0}", i);
                                                 if (m_AlarmEventMgrs != null)
@@ -574,7 +574,7 @@ namespace Ixmebex.NLogger.Repository
                                         // column NodeID1, and the write continues after the event.
                                         if (i <= 1)
                                         {
-                                            if (node.NodeID == null)
+                                            if (node == null || node.NodeID == null)
                                             {
                                                 string Msg = string.Format("LoggerRepositorys WriteDataSetThread() persistence of USBLRangeObs experienced invalid NodeID{0}", i);
                                                 if (m_AlarmEventMgrs != null)
@@ -601,13 +601,6 @@ namespace Ixmebex.NLogger.Repository
                                             newRow_Nodes[Column] = ExtractUIDValueAllowingNulls(node.RxAssocID);
                                         }
                                     }
-
-                                    // Unlike the LBL writer, the Nodes row is added and counted
-                                    // here, before the vector and beacon rows are filled, so it
-                                    // enters its table ahead of the other rows of this
-                                    // observation.
-                                    appDataTable_Nodes.DataTableBuffer.Rows.Add(newRow_Nodes);
-                                    appDataTable_Nodes.RowCount++;
 
                                     // The vector row uses the table name and column mapping of
                                     // WriteDataSetThread_USBLVectorObs, filled from the vector
@@ -681,11 +674,11 @@ namespace Ixmebex.NLogger.Repository
                                         newRow_BVOObs["BvoCalibrated"] = serverObs.BeaconVectorObs.Calibrated;
                                     }
 
-                                    // The remaining three rows are added together after all of
-                                    // them are filled; the beacon row follows only if it was
-                                    // built.
+                                    // The rows are added together after all of them are filled;
+                                    // the beacon row follows only if it was built.
                                     appDataTable_USBLRangeObs.DataTableBuffer.Rows.Add(newRow_USBLRangeObs);
                                     appDataTable_RangeObs.DataTableBuffer.Rows.Add(newRow_RangeObs);
+                                    appDataTable_Nodes.DataTableBuffer.Rows.Add(newRow_Nodes);
                                     appDataTable_Vobs.DataTableBuffer.Rows.Add(newRow_Vobs);
 
                                     if (newRow_BVOObs != null)
@@ -694,10 +687,10 @@ namespace Ixmebex.NLogger.Repository
                                         appDataTable_BVOObs.RowCount++;
                                     }
 
-                                    // Each RowCount increment pairs with the Rows.Add above it;
-                                    // the Nodes count was already raised when its row was added.
+                                    // Each RowCount increment pairs with the Rows.Add above it.
                                     appDataTable_USBLRangeObs.RowCount++;
                                     appDataTable_RangeObs.RowCount++;
+                                    appDataTable_Nodes.RowCount++;
                                     appDataTable_Vobs.RowCount++;
 
                                     bListDataItemProcessed = true;
