@@ -203,7 +203,7 @@ namespace Ixmebex.NLogger.Repository
                                     // the first node is reported as NodeID0 although its column is
                                     // NodeID1. The event is raised while all six write locks are
                                     // still held.
-                                    if ((nodeIndex <= 1) && (node.NodeID == null))
+                                    if ((nodeIndex <= 1) && ((node == null) || (node.NodeID == null)))
                                     {
                                         string eventMsg = string.Format("LoggerRepositorys WriteDataSetThread() persistence of USBLRangeObs experienced invalid NodeID{0}", nodeIndex);
                                         // With no alarm manager set the missing ID goes
@@ -233,15 +233,8 @@ namespace Ixmebex.NLogger.Repository
                                     }
                                 }
 
-                                // The nodes row is added and counted as soon as the loop ends,
-                                // before the other four rows, so a throw while filling the vector
-                                // or beacon rows leaves a nodes row with no matching rows in the
-                                // other tables.
-                                nodesTable.DataTableBuffer.Rows.Add(nodesSqlRow);
-                                // RowCount is raised together with every Rows.Add or
-                                // DataBuffer.Add on the same table and always inside that table's
-                                // write lock, keeping the count and the buffer in step.
-                                nodesTable.RowCount++;
+                                // The nodes row is added and counted together with the other
+                                // rows once every field has been set.
 
                                 // Now the vector table
                                 SetDataRowsDataItemData(ref vectorSqlRow, loggerData, ApplicationTables.USBLVectorObs, true);
@@ -320,17 +313,21 @@ namespace Ixmebex.NLogger.Repository
                                         beaconVectorSqlRow["BvoKzValid"] = usblObs.BeaconVectorObs.Vector.JxJyJz.ValidArray[2];
                                     }
                                     beaconVectorSqlRow["BvoValid"] = usblObs.BeaconVectorObs.Vector.JxJyValid;
-                                    beaconVectorSqlRow[" BvoFrequencyHz"] = ExtractDoubleAllowingNulls(usblObs.BeaconVectorObs.Vector.FrequencyHz, "BeaconVectorObs.FrequencyHz", exceptionMsgs);
-                                    beaconVectorSqlRow[" BvoQBSum"] = ExtractDoubleAllowingNulls(usblObs.BeaconVectorObs.Vector.QJSum, "BeaconVectorObs.QBSum", exceptionMsgs);
+                                    beaconVectorSqlRow["BvoFrequencyHz"] = ExtractDoubleAllowingNulls(usblObs.BeaconVectorObs.Vector.FrequencyHz, "BeaconVectorObs.FrequencyHz", exceptionMsgs);
+                                    beaconVectorSqlRow["BvoQBSum"] = ExtractDoubleAllowingNulls(usblObs.BeaconVectorObs.Vector.QJSum, "BeaconVectorObs.QBSum", exceptionMsgs);
                                     beaconVectorSqlRow["BvoGoodSamples"] = usblObs.BeaconVectorObs.Vector.GoodSamples;
-                                    beaconVectorSqlRow[" BvoDirectionSD"] = ExtractDoubleAllowingNulls(usblObs.BeaconVectorObs.Vector.DirectionSD, "BeaconVectorObs.DirectionSD", exceptionMsgs);
-                                    beaconVectorSqlRow[" BvoSoundVelocity"] = ExtractDoubleAllowingNulls(usblObs.BeaconVectorObs.SoundVelocity, "BeaconVectorObs.SoundVelocity", exceptionMsgs);
+                                    beaconVectorSqlRow["BvoDirectionSD"] = ExtractDoubleAllowingNulls(usblObs.BeaconVectorObs.Vector.DirectionSD, "BeaconVectorObs.DirectionSD", exceptionMsgs);
+                                    beaconVectorSqlRow["BvoSoundVelocity"] = ExtractDoubleAllowingNulls(usblObs.BeaconVectorObs.SoundVelocity, "BeaconVectorObs.SoundVelocity", exceptionMsgs);
                                     beaconVectorSqlRow["BvoCalibrated"] = usblObs.BeaconVectorObs.Calibrated;
                                 }
 
-                                // The remaining rows are added only after every field has been
-                                // set, so until this point the nodes table is the only one already
-                                // changed.
+                                // The rows are added only after every field has been set, so
+                                // until this point no table has been changed.
+                                nodesTable.DataTableBuffer.Rows.Add(nodesSqlRow);
+                                // RowCount is raised together with every Rows.Add or
+                                // DataBuffer.Add on the same table and always inside that table's
+                                // write lock, keeping the count and the buffer in step.
+                                nodesTable.RowCount++;
                                 externalAttitudeTable.DataTableBuffer.Rows.Add(externalAttitudeSqlRow);
                                 usblTable.DataTableBuffer.Rows.Add(usblSqlRow);
                                 rangesTable.DataTableBuffer.Rows.Add(rangesSqlRow);
