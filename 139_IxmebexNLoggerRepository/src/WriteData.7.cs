@@ -335,10 +335,13 @@ namespace Ixmebex.NLogger.Repository
                             // A null bucket is reported as a likely server problem. The message
                             // names m_Repository.Server when a repository is set and otherwise
                             // uses the text sql server.
-                            List<string> arguments = new List<string>();
-                            arguments.Add("WriteJobThread");
-                            arguments.Add("Unable to obtain application data table - (Check server is running)");
-                            m_AlarmEventMgrs.RaiseEvent(null, null, null, 50061, arguments);
+                            if (m_AlarmEventMgrs != null)
+                            {
+                                List<string> arguments = new List<string>();
+                                arguments.Add("WriteJobThread");
+                                arguments.Add("Unable to obtain application data table - (Check server is running)");
+                                m_AlarmEventMgrs.RaiseEvent(null, null, null, 50061, arguments);
+                            }
 
                             string sDataBase = "sql server";
                             if(m_Repository != null)
