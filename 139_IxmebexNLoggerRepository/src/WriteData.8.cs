@@ -419,6 +419,8 @@ namespace Ixmebex.NLogger.Repository
                {
                   DR["FixNumber"] = dataItem.FixNumber;
                }
+
+               bResult = true;
             }
          }
          catch (Exception ex)
