@@ -289,6 +289,7 @@ namespace Ixmebex.NLogger.Repository
                         String strLinkQualityUId = "NavigationQualityObsUID";
                         String strUSBLRangeObsExternalAttitudeUId = "USBLRangeObsExternalAttitudeObsUID";
                         String strNameUIDMapUId = "NameUIDMapUID";
+                        String strBeaconVectorObsUId = "BeaconVectorObsUID";
 
                         // Order is important, it must match the ApplicationTables index.
                         m_DataTables.Insert(0, new ApplicationDataTable("AccelerationObs",
@@ -510,7 +511,7 @@ namespace Ixmebex.NLogger.Repository
                         if (RepositoryVersion.CompareVersionNumbers("1.00.00.19", m_sDataTablesSchemaVersion) >= 0)
                         {
                             m_DataTables.Insert(36, new ApplicationDataTable("BeaconVectorObs",
-                                new DataObjectUID((long)strNameUIDMapUId.GetHashCode()),
+                                new DataObjectUID((long)strBeaconVectorObsUId.GetHashCode()),
                                 CreateEmptyDataTable("BeaconVectorObs"),
                                 0));
                             nDataTblIdx++;
@@ -759,15 +760,20 @@ namespace Ixmebex.NLogger.Repository
 
                 // The event was reset before this test, so a stop waits even for a tick that ends
                 // up skipping the flush; it is set again below.
-                if (m_bLogging && ReadOnly == false)
+                try
                 {
-                    using (m_DataTablesLock.EnterWrite(33000))
+                    if (m_bLogging && ReadOnly == false)
                     {
-                        BatchDatabaseUpdate();
+                        using (m_DataTablesLock.EnterWrite(33000))
+                        {
+                            BatchDatabaseUpdate();
+                        }
                     }
                 }
-
-                m_BatchUpdateEvent.Set();
+                finally
+                {
+                    m_BatchUpdateEvent.Set();
+                }
             }
             catch (Exception ex)
             {
