@@ -243,12 +243,12 @@ namespace Ixmebex.NLogger.Repository
 								// when longer than 255 characters. For example, a 300-character
 								// summary keeps characters 0 to 254, and one of exactly 255 is
 								// kept whole.
-								if (oObs.Summary.Length > 255)
+								if ((oObs.Summary != null) && (oObs.Summary.Length > 255))
 								{
 									oDataRow["Summary"] = oObs.Summary.Substring(0, 255);
 								}
 
-								if (oObs.URL.Length > 255)
+								if ((oObs.URL != null) && (oObs.URL.Length > 255))
 								{
 									oDataRow["URL"] = oObs.URL.Substring(0, 255);
 								}
