@@ -172,6 +172,7 @@ namespace Ixmebex.NReferenceFrame
                         {
                             var tcrfea = new ReferenceFrameChangedEventArgs(this.Data.UID, ReferenceFramePropertyField.Cloaked);
                             FireReferenceFrameChanged(tcrfea, fireFromMonitor: true);
+                            return;
                         }
                     }
 
