@@ -155,11 +155,16 @@ namespace Ixmebex.NReferenceFrame
                 {
                     var rfcea = eaList[i] as ReferenceFrameChangedEventArgs;
 
-                    // A beacon group or world frame anywhere in the batch ends the call; finally
-                    // still runs, but bForceRebuild is false, so a flag set by earlier elements
-                    // stays pending for the next batch.
+                    // A beacon group or world frame is skipped; the rest of the batch is still
+                    // examined, and reaching the last element still allows the rebuild.
                     if (rfcea.UID is BeaconGroupReferenceFrameUID || rfcea.UID is WorldReferenceFrameUID)
-                        return;
+                    {
+                        if (i == eaList.Count-1)
+                        {
+                            bForceRebuild = true;
+                        }
+                        continue;
+                    }
 
                     mask = rfcea.ModifiedField;
 
