@@ -83,11 +83,10 @@ namespace Ixmebex.NReferenceFrame
 
             // The first housekeeping run chooses or creates the current file; without it
             // s_CurrentFileName stays empty and every record is rejected below. The flag is set
-            // whatever housekeeping returned.
+            // only when housekeeping succeeded.
             if (!s_bFirstHouseKeepingDone)
             {
-                PerformHouseKeeping();
-                s_bFirstHouseKeepingDone = true;
+                s_bFirstHouseKeepingDone = PerformHouseKeeping();
             }
 
             if (!s_bInitialised)
@@ -143,8 +142,7 @@ namespace Ixmebex.NReferenceFrame
             bool bResult = false;
             if (!s_bFirstHouseKeepingDone)
             {
-                PerformHouseKeeping();
-                s_bFirstHouseKeepingDone = true;
+                s_bFirstHouseKeepingDone = PerformHouseKeeping();
             }
 
             if (!s_bInitialised)
@@ -198,13 +196,15 @@ namespace Ixmebex.NReferenceFrame
 
             try
             {
-                FileStream fs = new FileStream(s_LoggingPath + s_CurrentFileName, FileMode.Append, FileAccess.Write, FileShare.Read);
-                StreamWriter sw = new StreamWriter(fs);
-                sw.WriteLine(record);
-                sw.Flush();
-                fs.Flush();
-                sw.Close();
-                fs.Close();
+                using (FileStream fs = new FileStream(s_LoggingPath + s_CurrentFileName, FileMode.Append, FileAccess.Write, FileShare.Read))
+                using (StreamWriter sw = new StreamWriter(fs))
+                {
+                    sw.WriteLine(record);
+                    sw.Flush();
+                    fs.Flush();
+                    sw.Close();
+                    fs.Close();
+                }
 
                 // Rerunning housekeeping after each write is what rolls to a new weekly file and
                 // purges old ones while logging continues.
