@@ -651,7 +651,7 @@ namespace Ixmebex.NReferenceFrame
         /// </summary>
         private bool AreAllDeploymentMachinesDeployed(IReferenceFrame iSurfaceVesselRf)
         {
-            var bAllDeploymentMachinesDeployed = false;
+            var bAllDeploymentMachinesDeployed = true;
             List<IDeploymentMachine> rDM = m_ReferenceFrameManager.m_IDeviceProvider.GetDeviceListByType<IDeploymentMachine>();
             if (rDM == null || rDM.Count <= 0)
             {
@@ -665,7 +665,7 @@ namespace Ixmebex.NReferenceFrame
                     if (RF.GetParentUID() == iSurfaceVesselRf.GetUID())
                     {
                         var bIsDeployed = DM.GetCurrentProperties().GetInputStatus(DeploymentMachineInputs.SonarOut);
-                        bAllDeploymentMachinesDeployed = bIsDeployed;
+                        bAllDeploymentMachinesDeployed = bAllDeploymentMachinesDeployed && bIsDeployed;
                     }
                 }
             }
@@ -824,7 +824,7 @@ namespace Ixmebex.NReferenceFrame
                 // values pass through unquantised.
                 updateRateSeconds = 30.0;
             }
-            if (Data.UpdateRateSeconds != value)
+            if (Data.UpdateRateSeconds != updateRateSeconds)
             {
                 Data.UpdateRateSeconds = updateRateSeconds;
                 ReferenceFrameChangedEventArgs ea = new ReferenceFrameChangedEventArgs(Data.UID, ReferenceFramePropertyField.UpdateRateSeconds);
@@ -3237,7 +3237,7 @@ namespace Ixmebex.NReferenceFrame
             SetIsOnTrackingBar(IsOnTrackingBar);
             bool IsOnTextDisplay = XMLHelper.LoadAttribute(e, "IsOnTextDisplay", true);
             SetIsOnTextDisplay(IsOnTextDisplay);
-            bool bIsAutoCreatedNodalBeacon = XMLHelper.LoadAttribute(e, "IsAutoCreatedNodalBeacon", true);
+            bool bIsAutoCreatedNodalBeacon = XMLHelper.LoadAttribute(e, "IsAutoCreatedNodalBeacon", false);
             SetIsAutoCreatedNodalBeacon(bIsAutoCreatedNodalBeacon);
             bool bIsArrayPlannerWaypoint = XMLHelper.LoadAttribute(e, "IsArrayPlannerWaypoint", false);
             SetIsArrayPlannerWaypoint(bIsArrayPlannerWaypoint);
@@ -4443,7 +4443,7 @@ namespace Ixmebex.NReferenceFrame
         /// </summary>
         private void UpdateDepthThreshold(XmlElement e)
         {
-            double depthThreshold = XMLHelper.LoadAttribute(e, "DepthThreshold", 10.0);
+            double depthThreshold = XMLHelper.LoadAttribute(e, "DepthThreshold", 40.0);
             SetDepthThreshold(depthThreshold);
             double depthThresholdHysteresis = XMLHelper.LoadAttribute(e, "DepthThresholdHysteresis", 1.0);
             SetDepthThresholdHysteresis(depthThresholdHysteresis);
