@@ -928,8 +928,9 @@ namespace Ixmebex.NReferenceFrame
                 return;
             }
 
-            // A null or empty name, a missing file or a failed read leaves the previously cached
-            // drawing text in place.
+            // A null or empty name, a missing file or a failed read leaves the cached drawing
+            // text empty.
+            RFMData.EditorDataBackdropAsString = String.Empty;
             if (!String.IsNullOrEmpty(localFileName))
             {
                 try
