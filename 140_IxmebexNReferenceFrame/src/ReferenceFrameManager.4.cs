@@ -461,8 +461,9 @@ namespace Ixmebex.NReferenceFrame
                 RemoveAnyEmptyUserDefinedUICategories();
                 AssociateDeploymentMachinesAndGpsDevices();
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                WindowsEvent.Log(e);
             }
         }
 		
@@ -591,13 +592,18 @@ namespace Ixmebex.NReferenceFrame
                                     // The new frame is announced in this order: the tracker's
                                     // filter manager, then the job UID tree, then this manager's
                                     // listeners.
+                                    if (crf != null)
+                                    {
                                     ReferenceFrameAddedEventArgs ea = new ReferenceFrameAddedEventArgs(UID);
                                     // Tell the downstream guys
-                                    m_Tracker.FilterManagerInterface.ReferenceFrameAddedEventHandler(this, new List<EventArgs> { ea });
+                                    if (m_Tracker != null)
+                                        m_Tracker.FilterManagerInterface.ReferenceFrameAddedEventHandler(this, new List<EventArgs> { ea });
 
                                     // Tell the downstream guys
-                                    m_JobUIDTree.ReferenceFrameAddedHandler(this, new List<EventArgs> { ea });
+                                    if (m_JobUIDTree != null)
+                                        m_JobUIDTree.ReferenceFrameAddedHandler(this, new List<EventArgs> { ea });
                                     FireReferenceFrameAdded(ea);
+                                    }
                                 }
                             }
 
@@ -1018,7 +1024,7 @@ namespace Ixmebex.NReferenceFrame
         public bool UndoConvergence(ReferenceFrameUID rfuid, ref double x, ref double y, ref double z)
         {
             ReferenceFrameUID uid = WorldReferenceFrameUID.WorldUID;
-            IObservationManager obsManager = m_Tracker.ObservationManagerInterface;
+            IObservationManager obsManager = m_Tracker != null ? m_Tracker.ObservationManagerInterface : null;
             if (obsManager == null)
             {
                 return false;
