@@ -509,9 +509,9 @@ namespace Ixmebex.NReferenceFrame
                     //null check, some times we recieve an update prior to a device being fully initalised
                     if (refFrame == null)
                     {
-                        // As with the null properties check, this return ends the handler for the
-                        // rest of the batch.
-                        return;
+                        // Unlike the null properties check, this skips only the current event and
+                        // the rest of the batch still runs.
+                        continue;
                     }
 
 
@@ -1006,8 +1006,8 @@ namespace Ixmebex.NReferenceFrame
 
         public void NavigationControllerPropertiesChangedHandler(object sender, IList<EventArgs> eaList)
         {
-            // The list lives outside the loop and is fired after every event. With two name
-            // changes in one batch, the first change is therefore fired twice.
+            // The list lives outside the loop and is fired once, after every event has been
+            // handled.
             var evargsList = new List<EventArgs>();
 
             foreach (EventArgs ea in eaList)
@@ -1039,17 +1039,18 @@ namespace Ixmebex.NReferenceFrame
                     }
 
 
-                    //finish this loop by firing events off
-                    FireReferenceFrameChanged(evargsList, true); //effect kinematics as well
-
-                    //also let the Job UID tree know
-                    Invoke_Tracker_JobUIDTree_ReferenceFrameChanged(evargsList);
                 }
                 catch (Exception ex)
                 {
                     WindowsEvent.Log(ex);
                 }
             }
+
+            //finish this loop by firing events off
+            FireReferenceFrameChanged(evargsList, true); //effect kinematics as well
+
+            //also let the Job UID tree know
+            Invoke_Tracker_JobUIDTree_ReferenceFrameChanged(evargsList);
         }
 
         #endregion
