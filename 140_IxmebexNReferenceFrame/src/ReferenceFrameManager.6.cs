@@ -1039,7 +1039,7 @@ namespace Ixmebex.NReferenceFrame
                             // A frame matches when its UID type equals the requested type or
                             // derives from it, so asking for a base UID type returns all of its
                             // subtypes.
-                            if (localType.IsSubclassOf(type) || type.GetInterface(localType.Name) != null || type == localType)
+                            if (localType.IsSubclassOf(type) || localType.GetInterface(type.Name) != null || type == localType)
                             {
                                 filteredUIDs.Add(iREFE.Key);
                             }
