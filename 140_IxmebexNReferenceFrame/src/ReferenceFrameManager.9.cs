@@ -249,17 +249,19 @@ namespace Ixmebex.NReferenceFrame
 			IDeviceReferenceFrame drf = GetReferenceFrame(deviceUID) as
 				IDeviceReferenceFrame;
 
-			// Accepted when any one of heading, pitch or roll is valid, and then all three values
-			// are stored, including any that were flagged invalid.
+			// Accepted when any one of heading, pitch or roll is valid. Pitch and roll are stored,
+			// reported and checked only when both are flagged valid.
 			if (iPitchRollHeadingObs.HeadingValid || iPitchRollHeadingObs.PitchValid
 			                                   || iPitchRollHeadingObs.RollValid)
 			{
 				var pitch = iPitchRollHeadingObs.Pitch;
 				var roll = iPitchRollHeadingObs.Roll;
 				var heading = iPitchRollHeadingObs.Heading;
+				var pitchRollValid = iPitchRollHeadingObs.PitchValid && iPitchRollHeadingObs.RollValid;
 
 				drf.SetBeaconLastSensorReadingHeading(heading);
-				drf.SetBeaconLastSensorReadingPitchRoll(pitch, roll);
+				if (pitchRollValid)
+					drf.SetBeaconLastSensorReadingPitchRoll(pitch, roll);
 
 				if (GetRiserProfilingMode() != RiserProfilingMode.Off)
 				{
@@ -268,27 +270,31 @@ namespace Ixmebex.NReferenceFrame
 					     RiserProfilingNodeType.eNotRiserProfilingNode) ||
 						GetRiserProfilingMode() == RiserProfilingMode.All)
 					{
-						// Three separate events, one per quantity, each formatted to one decimal
+						// Separate events, one per quantity, each formatted to one decimal
 						// place.
 						var text = drf.GetName() + " : Heading=" +
 						           heading.ToString("F1");
 						m_Tracker.RaiseEvent(40013,
 							text);
 
-						text = drf.GetName() + " : Pitch=" +
-						       pitch.ToString("F1");
-						m_Tracker.RaiseEvent(40013,
-							text);
+						if (pitchRollValid)
+						{
+							text = drf.GetName() + " : Pitch=" +
+							       pitch.ToString("F1");
+							m_Tracker.RaiseEvent(40013,
+								text);
 
-						text = drf.GetName() + " : Roll=" +
-						       roll.ToString("F1");
-						m_Tracker.RaiseEvent(40013,
-							text);
+							text = drf.GetName() + " : Roll=" +
+							       roll.ToString("F1");
+							m_Tracker.RaiseEvent(40013,
+								text);
+						}
 					}
 
 					// Only the beacon sensor band check runs here. The riser threshold check is
 					// reached only from plain pitch/roll observations.
-					CheckBSMAngle(drf);
+					if (pitchRollValid)
+						CheckBSMAngle(drf);
 				}
 			}
 			else
