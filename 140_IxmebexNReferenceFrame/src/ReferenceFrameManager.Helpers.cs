@@ -822,9 +822,12 @@ namespace Ixmebex.NReferenceFrame
 
                 ReferenceFrameParentChangedEventArgs refFrameParentChangedEventArgs = new ReferenceFrameParentChangedEventArgs(childUID, previousParentUID, newParentUID);
 
-                // The filter manager is always told; the job tree only when the caller asked for
-                // it.
-                m_Tracker.FilterManagerInterface.ReferenceFrameParentChangedEventHandler(this, new List<EventArgs> { refFrameParentChangedEventArgs });
+                // The filter manager is told whenever a tracker is attached; the job tree only when
+                // the caller asked for it.
+                if (m_Tracker != null)
+                    {
+                    m_Tracker.FilterManagerInterface.ReferenceFrameParentChangedEventHandler(this, new List<EventArgs> { refFrameParentChangedEventArgs });
+                    }
 
                 if (bPleaseUpdateJobUIDTreeForMe)
                     {
