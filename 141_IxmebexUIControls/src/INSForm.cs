@@ -202,8 +202,9 @@ namespace Ixmebex.UIControls
                     INSDeviceObservationsHandler, DeviceSubscriptionTypes.DXMatrix);
                 m_UISubscriptionHub.UnSubscribeTo_DeviceObservationsExtended(m_INSDevice,
                     INSDeviceObservationsHandler, DeviceSubscriptionTypes.NavigationQuality);
-                // Clearing the device makes a later Subscribe or added event free to pick up an
-                // INS again.
+                // Clearing the device and frame makes a later Subscribe or added event free to
+                // pick up an INS again.
+                m_INSReferenceFrame = null;
                 m_INSDevice = null;
             }
             if (m_GpsUID != null)
@@ -415,8 +416,8 @@ namespace Ixmebex.UIControls
                 {
                     foreach (EventArgs ea in eaList)
                     {
-                        // Delete-all event: the teardown in this branch runs only when an INS
-                        // device is held.
+                        // Delete-all event: the INS teardown in this branch runs only when an INS
+                        // device is held; otherwise a followed position source is released.
                         if (ea is ReferenceFrameDeletedAllEventArgs)
                         {
                             if (m_INSDevice != null)
@@ -450,6 +451,13 @@ namespace Ixmebex.UIControls
                                 m_INSDevice = null;
                                 UpdateName();
                                 ClearAllFields();
+                            }
+                            else if (m_GpsUID != null)
+                            {
+                                m_UISubscriptionHub.UnSubscribeTo_RawPositionObservations(GPSReferenceFramePositionHandler, m_GpsUID);
+                                m_GpsUID = null;
+                                m_LastGPSPosition = null;
+                                UpdateINSGPSDeltaField();
                             }
                         }
                         else
