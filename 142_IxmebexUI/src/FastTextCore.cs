@@ -440,6 +440,8 @@ namespace Ixmebex.UI
         /// </summary>
         public void ClearLines()
         {
+            foreach (LineInfo line in m_Lines)
+                line.Dispose();
             m_Lines.Clear();
             m_nRenderStartLine = 0;
             m_nFirstSelectedLine = -1;
@@ -470,6 +472,11 @@ namespace Ixmebex.UI
                 {
                     m_Lines[ m_Lines.Count - 1 ].Dispose();
                     m_Lines.RemoveAt( m_Lines.Count - 1 );
+                }
+
+                if (m_nFirstSelectedLine > m_Lines.Count - 1)
+                {
+                    m_nFirstSelectedLine = m_Lines.Count - 1;
                 }
             }
         }
@@ -1167,14 +1174,17 @@ namespace Ixmebex.UI
         #endregion // Overrides
 
         /// <summary>
-        /// Replaces the DC target, then builds a new offscreen bitmap the size of the client area
-        /// on top of it and makes that bitmap current. Any failure is swallowed, which can leave
-        /// m_DCRenderTarget null.
+        /// Replaces the DC target, then in BitmapRenderTargetOnPaint mode builds a new offscreen
+        /// bitmap the size of the client area on top of it and makes that bitmap current;
+        /// otherwise the DC target becomes current. Resources are rebuilt for the new current
+        /// target. Any failure is swallowed, which can leave m_DCRenderTarget null.
         /// </summary>
         private void ReCreateDCRenderTarget()
         {
             try
             {
+                DestroyResources();
+
                 // Attempt to destroy the RT if it exists
                 if (m_DCRenderTarget != null)
                 {
@@ -1192,9 +1202,17 @@ namespace Ixmebex.UI
                 // Recreate the bitmap RT
                 if (m_DCRenderTarget != null)
                 {
-                    m_BitmapRenderTarget = new SharpDX.Direct2D1.BitmapRenderTarget( m_DCRenderTarget, CompatibleRenderTargetOptions.GdiCompatible, new Size2F( ClientSize.Width, ClientSize.Height ) );
-                    m_CurrentRenderTarget = m_BitmapRenderTarget;
-
+                    if (m_BitmapRenderTarget != null)
+                        m_BitmapRenderTarget.Dispose();
+                    m_BitmapRenderTarget = null;
+                    if (m_RenderMode == RenderModes.BitmapRenderTargetOnPaint)
+                    {
+                        m_BitmapRenderTarget = new SharpDX.Direct2D1.BitmapRenderTarget( m_DCRenderTarget, CompatibleRenderTargetOptions.GdiCompatible, new Size2F( ClientSize.Width, ClientSize.Height ) );
+                        m_CurrentRenderTarget = m_BitmapRenderTarget;
+                    }
+                    else
+                        m_CurrentRenderTarget = m_DCRenderTarget;
+                    CreateResources( m_CurrentRenderTarget );
                 }
             }
             catch
