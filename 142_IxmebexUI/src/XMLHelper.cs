@@ -1083,13 +1083,13 @@ namespace Ixmebex.Helpers
         public static double LoadDoubleAttribute(XmlElement e, String sName, out bool bPresent)
         {
             // NaN comes back only for a missing attribute; a failed parse leaves 0. Parsing uses
-            // the current culture and the default float styles, unlike the invariant overloads
-            // above.
+            // the invariant culture and the default float styles, so text saved by the
+            // invariant savers above reads back the same under any locale.
             double attrib = double.NaN;
             bPresent = false;
             if (e.Attributes[sName] != null)
             {
-                bPresent = double.TryParse(e.Attributes[sName].Value, out attrib);
+                bPresent = double.TryParse(e.Attributes[sName].Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out attrib);
             }
             return attrib;
         }
