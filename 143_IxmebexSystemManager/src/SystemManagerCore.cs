@@ -908,7 +908,7 @@ namespace Ixmebex.SystemManager
 		{
 			if (m_oJobDetails != null)
 			{
-				m_oJobDetails.CreatedFromTemplate = true;
+				m_oJobDetails.CreatedFromTemplate = bTemplate;
 			}
 		}
 		#endregion
@@ -1096,6 +1096,10 @@ namespace Ixmebex.SystemManager
 			// The resource monitor is disabled first, so its control file is deleted and no later
 			// OnTimeChanged call can rewrite it during the rest of the shutdown.
 			StopResourceMonitorSystem();
+
+			// Stop the usage counter timer and bring the counters up to date before shutting down.
+			m_oUsageCounterTimer.Stop();
+			OnUsageCounterTimerFired(this, null);
 
 			Stopwatch stopWatch = new Stopwatch();
 			stopWatch.Start();
@@ -1703,9 +1707,9 @@ namespace Ixmebex.SystemManager
 						int days = (int)hourTime;
 						double hours = ((hourTime - days) * 24.0);
 						if (hours > 1)
-							alarmParams.Add(String.Format("{0} days {1} hours", hourTime, hours));
+							alarmParams.Add(String.Format("{0} days {1} hours", days, hours));
 						else
-							alarmParams.Add(String.Format("{0} days", hourTime));
+							alarmParams.Add(String.Format("{0} days", days));
 					}
 					else if (nTimeValue >= 1.0)
 					{
