@@ -94,10 +94,13 @@ namespace UsageCounterViewer
 						break;
 
 					case WM_CHANGECBCHAIN:
-						// The window stores lParam as its next viewer and then forwards the same
-						// message to that window.
-						this.viewerHandle = lParam;
-						if (this.viewerHandle != IntPtr.Zero)
+						// When the removed window is the next viewer, the window stores lParam as its
+						// next viewer; otherwise it forwards the same message to the next viewer.
+						if (wParam == this.viewerHandle)
+						{
+							this.viewerHandle = lParam;
+						}
+						else if (this.viewerHandle != IntPtr.Zero)
 						{ // pass the message on to the next window.
 							SendMessage(this.viewerHandle, msg, wParam, lParam);
 						}
@@ -114,6 +117,16 @@ namespace UsageCounterViewer
 
 		private void OnClipboardChanged() 
 		{
+		}
+
+		protected override void OnClosed(EventArgs e)
+		{
+			if (this.installedHandle != IntPtr.Zero)
+			{
+				ChangeClipboardChain(this.installedHandle, this.viewerHandle);
+				this.installedHandle = IntPtr.Zero;
+			}
+			base.OnClosed(e);
 		}
 
 
