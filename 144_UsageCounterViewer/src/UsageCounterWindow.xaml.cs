@@ -937,15 +937,21 @@ namespace UsageCounterViewer
                 {
                     Directory.CreateDirectory(sTempFolder);
                 }
-                while ((theEntry = m_CELZipInputStreamReader.GetNextEntry()) != null)
+                try
                 {
-                    if (theEntry.Name.Contains(m_LogDataPath))
+                    while ((theEntry = m_CELZipInputStreamReader.GetNextEntry()) != null)
                     {
-                        fileList.Add(theEntry.Name);
+                        if (theEntry.Name.Contains(m_LogDataPath))
+                        {
+                            fileList.Add(theEntry.Name);
+                        }
                     }
                 }
-                // Closed before UnZipFiles opens the file again for its own pass.
-                m_CELZipInputStreamReader.Close();
+                finally
+                {
+                    // Closed before UnZipFiles opens the file again for its own pass.
+                    m_CELZipInputStreamReader.Close();
+                }
                 m_CELZipInputStreamReader = null;
                 if (0 < fileList.Count)
                 {
