@@ -86,7 +86,7 @@ namespace Ixmebex.RemoteControl
             {
                 if (setCommand.ChildNodes.Count > 0)
                 {
-                    foreach (System.Xml.XmlElement childNode in setCommand.ChildNodes)
+                    foreach (System.Xml.XmlElement childNode in System.Linq.Enumerable.OfType<System.Xml.XmlElement>(setCommand.ChildNodes))
                     {
                         if (childNode.Name == XmlLabels.Job)
                         {
