@@ -197,12 +197,13 @@ namespace Ixmebex.RemoteControl
 
                 if (sectionOfInterest != null && sectionOfInterest.ChildNodes.Count > 0)
                 {
-                    // Created once, before the loop, so every entry in the section writes its
-                    // FileName and Location attributes into the same SoundSpeedProfile element.
+                    // Declared before the loop; each entry writes its FileName and Location
+                    // attributes into its own SoundSpeedProfile element.
                     XmlElement e = returnDoc.CreateElement(XmlLabels.SoundSpeedProfile);
 
                     foreach (XmlElement xmlDataElement in sectionOfInterest.ChildNodes)
                     {
+                        e = returnDoc.CreateElement(XmlLabels.SoundSpeedProfile);
                         // These flags are reset on every entry, so a missing attribute on one
                         // entry never borrows the previous entry's value.
                         bool speedProfileTableNameSpecified = false;
@@ -215,7 +216,7 @@ namespace Ixmebex.RemoteControl
                         if (speedProfileTableNameSpecified && speedProfileDataSpecified)
                         {
                             // If the settings cannot be opened, nothing is written and no error is
-                            // reported; the shared element stays empty and is not appended.
+                            // reported; the entry's element stays empty and is not appended.
                             ApplicationSerializer settings = ApplicationSerializer.Open(false);
                             if (settings != null)
                             {
@@ -289,7 +290,7 @@ namespace Ixmebex.RemoteControl
                                 }
                             }
 
-                            // Appends the shared element only once it holds data. Appending a node
+                            // Appends the entry's element only once it holds data. Appending a node
                             // that is already in the tree moves it, so the reply keeps a single
                             // copy.
                             if (e.ChildNodes.Count > 0 || e.Attributes.Count > 0)
@@ -371,7 +372,7 @@ namespace Ixmebex.RemoteControl
                                     {
                                         if (!ProcessJobObjectCommand(xmlDataElement, returnDoc, d, returnErrors))
                                         {
-                                            RemoteControl.LogUserTransaction("ADD OBJECT " + XmlLabels.SyntaxError + returnErrors);
+                                            RemoteControl.LogUserTransaction("ADD OBJECT " + XmlLabels.SyntaxError + returnErrors.InnerXml);
                                         }
                                     }
                                     else
@@ -629,6 +630,7 @@ namespace Ixmebex.RemoteControl
                 // Filled only on success and appended to the Object element at 752.
                 XmlElement properties = returnDoc.CreateElement(XmlLabels.Properties);
                 bool bIsAddressAvailable = false;
+                m_CreatedBeaconUID = null;
                 //Always expected to add a beacon device
 
                 if (bDeviceType)
@@ -1189,7 +1191,11 @@ namespace Ixmebex.RemoteControl
                 // Range_Power.
                 if (bPowerSpecified)
                 {
-                    iPower = (Range_Power)EnumSupport.GetEnumFromDescriptionAttribute(typeof(Range_Power), strPower);
+                    Enum powerEnum = EnumSupport.GetEnumFromDescriptionAttribute(typeof(Range_Power), strPower);
+                    if (powerEnum != null)
+                    {
+                        iPower = (Range_Power)powerEnum;
+                    }
                 }
 
                 if (bGainSpecified)
@@ -1565,7 +1571,13 @@ namespace Ixmebex.RemoteControl
             string beaconErrorMessage = string.Empty;
 
             // The address text is parsed as a decimal integer to select the configuration.
-            ValidBeaconConfiguration validBeaconConfig = m_DeviceManagerCore.GetAcousticConfigurationEngine().GetValidBeaconConfiguration(beaconType, int.Parse(hexAddress), interrogateBand);
+            int nParsedAddress;
+            if (!int.TryParse(hexAddress, out nParsedAddress))
+            {
+                // An absent or non-numeric address is reported by the caller's own address check.
+                return true;
+            }
+            ValidBeaconConfiguration validBeaconConfig = m_DeviceManagerCore.GetAcousticConfigurationEngine().GetValidBeaconConfiguration(beaconType, nParsedAddress, interrogateBand);
             // At this stage very crude checks are made on the the parameters given by the client,
             // they are just checked to be valid in standards supported by beacon type.
             // For OEM, it is crucial for the aques device to validate it as extensively as possible.
