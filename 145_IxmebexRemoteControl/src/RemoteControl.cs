@@ -10,6 +10,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml;
 
 using Ixmebex.Helpers;
@@ -224,6 +225,7 @@ namespace Ixmebex.RemoteControl
 				if (m_RCDInterface != null) {
 					m_RCDInterface.UnSubscribeTo_RemoteControlData(RemoteControlDataHandler);
 				}
+				DeleteAsyncStatusOutput();
 			}
 			try {
 				m_DeviceManagerCore.UnSubscribeTo_DeviceInstanceReady(DeviceInstanceReadyHandler);
@@ -500,6 +502,7 @@ namespace Ixmebex.RemoteControl
 		/// </summary>
 		private void UpdateAsyncPositionoutputMode()
 		{
+			if (m_AsyncStatusOutput == null) return;
 			if (GetRCDProperties()?.AsyncGeographicPositionOutputEnabled ?? false) {
 				m_AsyncStatusOutput.PositionOutputStatus.OutputMode = Position_OutputMode.Geographic;
 			}
@@ -630,6 +633,7 @@ namespace Ixmebex.RemoteControl
 			using (m_RCDInterfaceLock.EnterWrite(33000))
 			{
 				try {
+					if (m_RCDInterface != null) m_RCDInterface.UnSubscribeTo_RemoteControlData(RemoteControlDataHandler);
 					bool found = false;
 					List<ReferenceFrameUID> referenceFrames = m_ReferenceFrameManager.GetAllReferenceFrames();
 					foreach (ReferenceFrameUID frameUID in referenceFrames) {
@@ -651,7 +655,8 @@ namespace Ixmebex.RemoteControl
 							DeleteAsyncStatusOutput();
 							CreateAsyncStatusOutput();
 						}
-						catch {
+						catch (Exception e) {
+							WindowsEvent.Log(e);
 						}
 					}
 					else {
@@ -702,11 +707,11 @@ namespace Ixmebex.RemoteControl
 
 					bool ThingsAreGood = false;
 					RemoteControlDataEventArgs data = ea as RemoteControlDataEventArgs;
-					// A missing argument or missing payload returns from the whole handler without
+					// A missing argument or missing payload skips this request without
 					// sending a reply.
 					if (data == null || data.Data == null) {
 						WindowsEvent.Log("RemoteControlDataEventArgs is null");
-						return;
+						continue;
 					}
 					
 					if (data.Data.CrcError) {
@@ -746,7 +751,7 @@ namespace Ixmebex.RemoteControl
 								// Child commands run in document order and all write into the same
 								// reply. Elements whose names match none of the five labels are
 								// skipped without an error entry.
-								foreach (XmlElement element in rootnode.ChildNodes) {
+								foreach (XmlElement element in rootnode.ChildNodes.OfType<XmlElement>()) {
 									if (element.Name == XmlLabels.Get) {
 										m_GetCommandProcessor.ProcessCommand(element, rxDoc, returnSyncStatus, returnErrors);
 									}
@@ -809,9 +814,10 @@ namespace Ixmebex.RemoteControl
 
 				string returnPacketText = returnDoc.InnerXml;
 
-				if (m_RCDInterface != null)
+				IRCD rcdInterface = m_RCDInterface;
+				if (rcdInterface != null)
 				{
-					m_RCDInterface.TransmitData(new RemoteControlData(returnPacketText));
+					rcdInterface.TransmitData(new RemoteControlData(returnPacketText));
 				}
 			}
 			catch (Exception e) {
