@@ -126,8 +126,11 @@ namespace Ixmebex.RemoteControl
 
                 if (sectionOfInterest != null && sectionOfInterest.ChildNodes.Count > 0)
                 {
-                    foreach (XmlElement objectToControl in sectionOfInterest.ChildNodes)
+                    foreach (XmlNode objectNode in sectionOfInterest.ChildNodes)
                     {
+                        XmlElement objectToControl = objectNode as XmlElement;
+                        if (objectToControl == null)
+                            continue;
                         try
                         {
                             // An element with a Type but no UID is a wildcard that removes every
