@@ -551,7 +551,7 @@ namespace Ixmebex.RemoteControl
             m_TcvrDevice = m_DeviceManagerCore?.GetDeviceList()?.FirstOrDefault(x => x.UID is TransceiverDeviceUID);
             m_BeaconDevice = m_DeviceManagerCore?.GetDeviceList()?.FirstOrDefault(x => x.UID is BeaconDeviceUID);
             m_GpsDevice = m_DeviceManagerCore?.GetDeviceList()?.FirstOrDefault(x => x.UID is PositionDeviceUID);
-            m_HeadingDevice = m_DeviceManagerCore?.GetDeviceList()?.FirstOrDefault(x => x.UID is PitchRollDeviceUID);
+            m_HeadingDevice = m_DeviceManagerCore?.GetDeviceList()?.FirstOrDefault(x => x.UID is HeadingDeviceUID) ?? m_DeviceManagerCore?.GetDeviceList()?.FirstOrDefault(x => x.UID is PitchRollDeviceUID);
             m_AttitudeDevice = m_DeviceManagerCore?.GetDeviceList()?.FirstOrDefault(x => x.UID is PitchRollDeviceUID);
 
             try
@@ -773,7 +773,7 @@ namespace Ixmebex.RemoteControl
                 {
                     // The list is cleared before reading, so a failed read leaves REQUEST LEGS
                     // with no legs rather than stale ones.
-                    m_legsFromLogger.Clear();
+                    lock (m_legsFromLogger) { m_legsFromLogger.Clear(); }
 
                     // Resetting to the widest span means that if the range reply misses its 2 s
                     // wait, the event read still covers all logged data.
@@ -840,7 +840,7 @@ namespace Ixmebex.RemoteControl
         /// start/end events, sorts them by common time, and pairs each stop with the most recent
         /// unmatched start to form a leg in m_legsFromLogger. Each item's batch is paired on its
         /// own, so a start in one batch and its stop in another are never joined. The wait is
-        /// released after the first item.
+        /// released once every item in the call has been processed.
         /// </summary>
         public void ProcessLoggerRead(object sender, IList<EventArgs> eaList)
         {
@@ -901,7 +901,7 @@ namespace Ixmebex.RemoteControl
                                         // The leg runs from the open start's common time to this
                                         // stop's; closing the start afterwards makes a second
                                         // consecutive stop get dropped.
-                                        m_legsFromLogger.Add(new FromToDateTime(lastStartCommonTime, loggerData.CommonTime, ""));
+                                        lock (m_legsFromLogger) { m_legsFromLogger.Add(new FromToDateTime(lastStartCommonTime, loggerData.CommonTime, "")); }
                                         lastStartCommonTime = CommonTime.MinValue;
                                     }
                                 }
@@ -914,9 +914,10 @@ namespace Ixmebex.RemoteControl
                     WindowsEvent.Log(ex);
                 }
 
-                // Finished processing return;
-                m_CasiusDataRetrievalCompleteEvent.Set();
             }
+
+            // Finished processing return;
+            m_CasiusDataRetrievalCompleteEvent.Set();
         }
 
         /// <summary>
@@ -1305,6 +1306,7 @@ namespace Ixmebex.RemoteControl
                             m_allLegsToReport.Clear();
                             // Positions are 1-based for the client, so two legs give entries
                             // starting "[1, From" and "[2, From", which the reply joins with ";".
+                            lock (m_legsFromLogger)
                             for (int legsFromLoggerIndex = 1; legsFromLoggerIndex <= m_legsFromLogger.Count; legsFromLoggerIndex++)
                             {
                                 IFromToDateTime ftd = m_legsFromLogger[legsFromLoggerIndex - 1];
@@ -1328,7 +1330,7 @@ namespace Ixmebex.RemoteControl
                             {
                                 List<IFromToDateTime> m_legsFromLoggerCopy = new List<IFromToDateTime>();
                                 // The selection is built from this copy of the logger list.
-                                m_legsFromLoggerCopy.InsertRange(0, m_legsFromLogger);
+                                lock (m_legsFromLogger) { m_legsFromLoggerCopy.InsertRange(0, m_legsFromLogger); }
                                 // "ALL", in any case, selects every leg; each selection is a new
                                 // FromToDateTime built with true and the leg's From and To.
                                 if (sCasiusLegsValue.ToUpper() == "ALL")
