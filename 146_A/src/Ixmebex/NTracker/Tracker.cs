@@ -2,7 +2,7 @@
  * Builds the environmental, geodesy, reference-frame, filter and observation managers once, wires
  * them to each other and to this instance, and then passes later device-provider and logger
  * assignments on to the managers that take them. Historical reads pass a callback to the logger,
- * gather the results in a list shared by both read methods, and block the caller on an
+ * gather the results in a list of their own, and block the caller on an
  * AutoResetEvent until a callback reports RetrievalComplete or 30 seconds pass. Registering with
  * alarms or events needs the matching manager property to be set first. Covariance and UTM zone
  * updates from the dual redundant manager are passed on to local subscribers through
@@ -53,14 +53,12 @@ namespace Ixmebex.NTracker
         private IDeviceProvider m_IDeviceProvider;
         private ILogger m_ILogger;
         /// <summary>
-        /// Each read replaces this event before it starts, and GetLastSQLDatabaseRecord closes it
-        /// and sets it to null afterwards, which is why the handlers check it for null before
-        /// calling Set.
+        /// Used only by the public read handlers, which check it for null before calling Set.
         /// </summary>
         private AutoResetEvent m_ReadDataEvent = new AutoResetEvent(false);
         /// <summary>
-        /// Both read methods and both handlers use this one list; GetTopNSQLDatabaseRecords returns
-        /// this same instance, so the next read clears the list a caller already holds.
+        /// Both public handlers use this one list; GetTopNSQLDatabaseRecords returns this instance
+        /// only when no logger is set.
         /// </summary>
         private List<ILoggerDataItem> m_ReadDataList = new List<ILoggerDataItem>();
         /// <summary>
@@ -146,58 +144,69 @@ namespace Ixmebex.NTracker
 
             if (LoggerInterface != null)
             {
-                // The list and the event are reset before Read so that the callback for this
-                // request fills a clean list and signals a new event.
-                m_ReadDataList.Clear();
-                m_ReadDataEvent = new AutoResetEvent(false);
+                // Each request gets its own list and event, so a callback for an earlier request
+                // cannot fill this list or signal this event.
+                List<ILoggerDataItem> readList = new List<ILoggerDataItem>();
+                AutoResetEvent readEvent = new AutoResetEvent(false);
+                bool finished = false;
                 // The window is five minutes either side of the time, limited to one item; for a
                 // time of 12:00 it spans 11:55 to 12:05, searching after the start first and then
                 // before.
                 ReadDataLimits readDataLimits = new ReadDataLimits(time - TimeSpan.FromMinutes(5), time + TimeSpan.FromMinutes(5), eDirection.AfterStartThenBefore, 1);
-                DataObjectUID RequestLimit1 = LoggerInterface.Read(dit, SrcUID, null, null, readDataLimits, eDataRetrievalMethod.FromStorage, 1, ReadDataHandler);
+                DataObjectUID RequestLimit1 = LoggerInterface.Read(dit, SrcUID, null, null, readDataLimits, eDataRetrievalMethod.FromStorage, 1,
+                    (s, e) => { lock (readList) { if (!finished) CollectReadData(e, readList, readEvent); } });
 
                 // WaitOne returns false after 30000 ms without a signal, and Rtn then stays null.
-                if (m_ReadDataEvent.WaitOne(30000))
+                bool fSignalled = readEvent.WaitOne(30000);
+                lock (readList)
                 {
-                    if (m_ReadDataList.Count == 1)
+                    finished = true;
+                    if (fSignalled && readList.Count == 1)
                     {
-                        Rtn = m_ReadDataList[0];
+                        Rtn = readList[0];
                     }
                 }
 
-                // Closing the event and setting it to null means a late callback sees null and
-                // skips Set.
-                m_ReadDataEvent.Close();
-                m_ReadDataEvent = null;
+                // A late callback sees finished and skips the closed event.
+                readEvent.Close();
             }
 
             return Rtn;
         }
 
         /// <summary>
-        /// Returns the shared list itself; when LoggerInterface is null, the list is returned as
-        /// the previous read left it, without being cleared.
+        /// Returns a list made for this request; when LoggerInterface is null, the shared field
+        /// list is returned as the handlers left it.
         /// </summary>
         public List<ILoggerDataItem> GetTopNSQLDatabaseRecords(DataItemType dit, PhysicalObjectUID SrcUID, int topN)
         {
+            List<ILoggerDataItem> Rtn = m_ReadDataList;
             if (LoggerInterface != null)
             {
-                m_ReadDataEvent = new AutoResetEvent(false);
-                m_ReadDataList.Clear();
+                List<ILoggerDataItem> readList = new List<ILoggerDataItem>();
+                AutoResetEvent readEvent = new AutoResetEvent(false);
+                bool finished = false;
                 ReadDataLimits readDataLimits = new ReadDataLimits();
                 readDataLimits.DataTypeRetrieval = eDataTypeRetrieval.TopNRecords;
                 readDataLimits.Direction = eDirection.AfterStartThenBefore;
                 readDataLimits.TopN = topN;
                 // The request asks for the topN most recent items and allows up to 100 per
-                // callback batch, so ReadTopNDataHandler may be called several times before
+                // callback batch, so the callback may be called several times before
                 // RetrievalComplete.
-                DataObjectUID limit = LoggerInterface.Read(dit, SrcUID, null, null, readDataLimits, eDataRetrievalMethod.FromStorage, 100, ReadTopNDataHandler);
+                DataObjectUID limit = LoggerInterface.Read(dit, SrcUID, null, null, readDataLimits, eDataRetrievalMethod.FromStorage, 100,
+                    (s, e) => { lock (readList) { if (!finished) CollectReadData(e, readList, readEvent); } });
 
                 // The result of the wait is not checked, so after a timeout the caller gets
                 // whatever items had arrived by then.
-                bool fResult = m_ReadDataEvent.WaitOne(30000);
+                bool fResult = readEvent.WaitOne(30000);
+                lock (readList)
+                {
+                    finished = true;
+                    Rtn = readList;
+                }
+                readEvent.Close();
             }
-            return m_ReadDataList;
+            return Rtn;
         }
 
         /// <summary>
@@ -238,9 +247,34 @@ namespace Ixmebex.NTracker
 
         }
 
+        private static void CollectReadData(IList<EventArgs> eaList, List<ILoggerDataItem> list, AutoResetEvent evt)
+        {
+            foreach (EventArgs ea in eaList)
+            {
+                try
+                {
+                    var RetrievalArgs = ea as ReceivedLoggerDataEventArgs;
+                    if (RetrievalArgs.Data != null)
+                    {
+                        foreach (ILoggerDataItem Data in RetrievalArgs.Data)
+                        {
+                            list.Add(Data);
+                        }
+                    }
+                    if (RetrievalArgs.RetrievalComplete)
+                    {
+                        evt.Set();
+                    }
+                }
+                catch (Exception exc)
+                {
+                    WindowsEvent.Log(exc);
+                }
+            }
+        }
+
         /// <summary>
-        /// Does the same work as ReadTopNDataHandler and serves single-record reads from
-        /// GetLastSQLDatabaseRecord.
+        /// Does the same work as ReadTopNDataHandler.
         /// </summary>
         public void ReadDataHandler(Object sender, IList<EventArgs> eaList)
         {
