@@ -296,9 +296,9 @@ namespace DeviceManager.Pinger_Tracking
         }
 
         /// <summary>
-        /// Returns the angle in degrees from atan(sqrt(x² + y²) / sqrt(1 - (x² - y²))). If either
+        /// Returns the angle in degrees from atan(sqrt(x² + y²) / sqrt(1 - (x² + y²))). If either
         /// component exceeds 1 in size, both are first scaled by 0.99 over it, checking x first, so
-        /// 1.5 and 0.3 become 0.99 and 0.198. A difference of squares beyond ±1 is replaced by
+        /// 1.5 and 0.3 become 0.99 and 0.198. A sum of squares beyond 1 is replaced by
         /// 0.99999. Worked: x 0.6 and y 0 give 0.36, a denominator of 0.8, a ratio of 0.75 and
         /// about 36.87 degrees.
         /// </summary>
@@ -320,7 +320,7 @@ namespace DeviceManager.Pinger_Tracking
                 dJx = dJx * dMult;
                 dJy = dJy * dMult;
 
-                double oldc = dJx * dJx - dJy * dJy;
+                double oldc = dJx * dJx + dJy * dJy;
                 if (Math.Abs(oldc) > 1)
                 {
                     oldc = 0.99999d;
@@ -348,6 +348,10 @@ namespace DeviceManager.Pinger_Tracking
         public void StartPingerTracking()
         {
             var m_oDevice = m_oDeviceProvider.GetDevice(TransceiverUID);
+            if (m_oDevice == null)
+            {
+                return;
+            }
             var retval = m_oDevice.UnSubscribeTo_DeviceObservations(NotifyDeviceObservationHandler);
             var retval2 = m_oDevice.SubscribeTo_DeviceObservations(NotifyDeviceObservationHandler, 0);
 
