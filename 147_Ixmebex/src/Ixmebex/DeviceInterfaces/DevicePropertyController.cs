@@ -35,6 +35,7 @@ namespace Ixmebex.DeviceInterfaces
         readonly LevelledReaderWriterLockSlim m_propertyUpdateLock = new LevelledReaderWriterLockSlim(4.5, "m_propertyUpdateLock");
 
         private static DevicePropertyController _singletonInstance;
+        private static readonly object _singletonLock = new object();
         /// <summary>
         /// Static, so each constructor call replaces the provider used by every instance, and
         /// GetInstance builds with whatever provider was stored last.
@@ -58,13 +59,16 @@ namespace Ixmebex.DeviceInterfaces
         /// <returns></returns>
         public static IDevicePropertyController GetInstance()
         {
-            if(_singletonInstance == null)
+            lock (_singletonLock)
             {
-                // Uses the provider stored by an earlier constructor call; a new instance is built
-                // only when none exists yet.
-                _singletonInstance = new DevicePropertyController(p_deviceProvider);
+                if(_singletonInstance == null)
+                {
+                    // Uses the provider stored by an earlier constructor call; a new instance is built
+                    // only when none exists yet.
+                    _singletonInstance = new DevicePropertyController(p_deviceProvider);
+                }
+                return _singletonInstance;
             }
-            return _singletonInstance;
         }
         /// <summary>
         /// Create the singleton instance, only to be used by OCIview apps with device list available to sync up with
@@ -74,11 +78,14 @@ namespace Ixmebex.DeviceInterfaces
         public static IDevicePropertyController CreateSingletonInstance(DeviceManagerCore dmc)
         {
             // Once an instance exists, dmc is ignored and the existing instance is returned.
-            if (_singletonInstance == null)
+            lock (_singletonLock)
             {
-                _singletonInstance = new DevicePropertyController(dmc);
+                if (_singletonInstance == null)
+                {
+                    _singletonInstance = new DevicePropertyController(dmc);
+                }
+                return _singletonInstance;
             }
-            return _singletonInstance;
         }
 
         /// <summary>
