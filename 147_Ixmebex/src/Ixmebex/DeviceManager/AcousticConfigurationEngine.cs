@@ -690,8 +690,8 @@ namespace Ixmebex.DeviceManager
 
                 IQuickSetChannel quickset = null;
                 // Apart from the attached narrowband nano responder case, a failed search ends
-                // creation with null. The device created above is still registered with the
-                // provider.
+                // creation with null. The device created above is removed from the provider
+                // first.
                 if (addressInfo.SignalType != SignalType.M20FSK || beaconSetupInformation.OperatingScenario != DM_BeaconScenario.eATTACHED)
                 {
                     if (tempAddress != null)
@@ -705,6 +705,7 @@ namespace Ixmebex.DeviceManager
                     else
                     {
                         //If the address does not exist in the list of available addresses, return a null beacon properties to indicate that the configuration is invalid
+                        m_iDeviceProvider.RemoveDevice(deviceUID, false, false);
                         return null;
                     }
                 }
@@ -848,7 +849,7 @@ namespace Ixmebex.DeviceManager
                         // The interrogate channel was initialized with a common interrogate on responder mode.
                         // When we are not in responder mode we need to change the interrogate from common to the individual (default value)
 
-                        if ((SYSTEM_INDEX_FOR_CHANNEL == 0 || (addressInfo.SignalType != SignalType.eWidebandWSMSubSeaRepeater || addressInfo.SignalType != SignalType.eWidebandWSMNanoResponder))) //nanoResponder and ISR cannot set to static
+                        if ((SYSTEM_INDEX_FOR_CHANNEL == 0 || (addressInfo.SignalType != SignalType.eWidebandWSMSubSeaRepeater && addressInfo.SignalType != SignalType.eWidebandWSMNanoResponder))) //nanoResponder and ISR cannot set to static
                         {
                             // Attached beacons get the first common interrogate for the address.
                             // Detached beacons get the individual interrogate, except SST6, which
