@@ -47,8 +47,8 @@ namespace Ixmebex.DeviceManager
             for (int i = 0; i < iChannelsToCheck.Count; i++)
             {
                 ConfigurationResult currentOperationResult = new ConfigurationResult();
-                // Order matters: a pulse-position match sets Valid and replaces a Failed from the
-                // individual check, and a common-reply match after it sets Failed again.
+                // Order matters: every check sets Failed on a match, and the last match found
+                // decides the Reason.
                 DoesIndividualReplySignalClash(iBeaconList, iChannelsToCheck[i], ref currentOperationResult);
                 DoesPulsePositionChannelClash(iBeaconList, iChannelsToCheck[i], ref currentOperationResult);
                 DoesCommonReplyClash(iBeaconList, iChannelsToCheck[i], ref currentOperationResult);
@@ -93,7 +93,7 @@ namespace Ixmebex.DeviceManager
                         if ((Acoustics.Channel)PulseList[j] == (Acoustics.Channel)iChannel)
                         {
                             result.Reason = string.Format(p_resultChannelInUse, iChannel.ChannelID, iBeaconList[i].Address.Value.ToString(), p_resultDepth);
-                            result.Result = Result.Valid;
+                            result.Result = Result.Failed;
                         }
                     }
                 }
@@ -105,7 +105,7 @@ namespace Ixmebex.DeviceManager
                         if ((Acoustics.Channel)PulseList[x] == (Acoustics.Channel)iChannel)
                         {
                             result.Reason = string.Format(p_resultChannelInUse, iChannel.ChannelID, iBeaconList[i].Address.Value.ToString(), p_resultAngle);
-                            result.Result = Result.Valid;
+                            result.Result = Result.Failed;
                         }
                     }
                 }
