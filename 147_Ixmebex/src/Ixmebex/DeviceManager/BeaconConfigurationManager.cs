@@ -3,8 +3,8 @@
  * CanBeaconBeAdded copies the candidate's properties and walks the list, skipping the entry whose
  * UID matches the candidate's DeviceUID. Each angle-measuring beacon's address is passed, with the
  * candidate's, to a checker chosen by that beacon's DataReplyType. Each checker returns a result
- * object or null, and every check replaces the previous result, so the caller gets only the last
- * one. A failed supplementary-angle check also publishes a multiple-configurations alarm on the
+ * object or null, and every check replaces the previous result unless that result is a failure, so
+ * the caller gets the first failure or else the last result. A failed supplementary-angle check also publishes a multiple-configurations alarm on the
  * candidate beacon.
  */
 using System.Collections.Generic;
@@ -51,16 +51,24 @@ namespace Ixmebex.DeviceManager
                                 {
                                     if(beaconPropertiesB.DataReplyType == CompattDataReplyType.RxMainAngle)
                                     {
-                                        iResult = CheckBeaconAddressPPA(beaconProperties.Address.Value, iBeaconB.Address.Value);
+                                        IDeviceManagerResult iResultPPA = CheckBeaconAddressPPA(beaconProperties.Address.Value, iBeaconB.Address.Value);
+                                        if (iResult == null || iResult.Succesful)
+                                        {
+                                            iResult = iResultPPA;
+                                        }
                                     }
 
                                     if(beaconPropertiesB.DataReplyType == CompattDataReplyType.RxSuppAngle)
                                     {
-                                        iResult = CheckBeaconAddressAPR(beaconProperties.Address.Value, iBeaconB.Address.Value);
+                                        IDeviceManagerResult iResultAPR = CheckBeaconAddressAPR(beaconProperties.Address.Value, iBeaconB.Address.Value);
+                                        if (iResult == null || iResult.Succesful)
+                                        {
+                                            iResult = iResultAPR;
+                                        }
 
                                         // The alarm is published once for each clashing beacon, so
                                         // several clashes publish it several times.
-                                        if (iResult != null && !iResult.Succesful)
+                                        if (iResultAPR != null && !iResultAPR.Succesful)
                                         {
                                             (iBeacon as IDevice).PublishAlarm(DeviceAlarms.BeaconAddressMultipleConfigurations, DeviceAlarmState.Set);
                                         }
@@ -113,7 +121,7 @@ namespace Ixmebex.DeviceManager
 
         private static IDeviceManagerResult CheckBeaconAddressPPA(int addressA, int addressB)
         {
-            // Always returns null, so an RxMainAngle beacon replaces any earlier result with null.
+            // Always returns null, so an RxMainAngle beacon replaces any earlier non-failing result with null.
             return null;
         }
 
