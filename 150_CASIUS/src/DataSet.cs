@@ -294,7 +294,8 @@ namespace CASIUS
 					System.Globalization.DateTimeStyles.AllowLeadingWhite |
 					System.Globalization.DateTimeStyles.AllowTrailingWhite |
 					System.Globalization.DateTimeStyles.AllowInnerWhite |
-					System.Globalization.DateTimeStyles.NoCurrentDateDefault,
+					System.Globalization.DateTimeStyles.NoCurrentDateDefault |
+					System.Globalization.DateTimeStyles.RoundtripKind,
 					out m_StartTime);
 				}
 				else if(ChildElement.Name.Equals("EndTime"))
@@ -303,7 +304,8 @@ namespace CASIUS
 					System.Globalization.DateTimeStyles.AllowLeadingWhite |
 					System.Globalization.DateTimeStyles.AllowTrailingWhite |
 					System.Globalization.DateTimeStyles.AllowInnerWhite |
-					System.Globalization.DateTimeStyles.NoCurrentDateDefault, out m_EndTime);
+					System.Globalization.DateTimeStyles.NoCurrentDateDefault |
+					System.Globalization.DateTimeStyles.RoundtripKind, out m_EndTime);
 				}
 				else if(ChildElement.Name.Equals("NoAcoustic"))
 				{
