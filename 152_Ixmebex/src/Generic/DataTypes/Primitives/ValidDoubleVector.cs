@@ -51,7 +51,7 @@ namespace Ixmebex.Generic.DataTypes.Primitives
       : base( si, context )
     {
       // Copies the stored flags into a new array; when the stored array is null or empty,
-      // m_ValidArray stays null.
+      // m_ValidArray is a new all-false array of the vector's length.
       bool[] boolarr = si.GetValue( "ValidArray", typeof( bool[] ) ) as bool[];
       if ( ( boolarr != null ) && ( boolarr.Length > 0 ) )
       {
@@ -60,6 +60,10 @@ namespace Ixmebex.Generic.DataTypes.Primitives
         {
           m_ValidArray[i] = boolarr[i];
         }
+      }
+      else
+      {
+        m_ValidArray = new bool[Length];
       }
       // Rebuilt here because serialization stores only the values and the flag array.
       m_arrayIndexerValid = new ArrayIndexerValid( this );
@@ -88,9 +92,10 @@ namespace Ixmebex.Generic.DataTypes.Primitives
     /// <returns>Returns a copy of this object.</returns>
     public virtual ValidDoubleVector Clone()
     {
-      // Goes through the copy constructor, which copies the values but sets every flag in the copy
-      // to true.
-      return new ValidDoubleVector( this );
+      // Goes through the copy constructor, which copies the values, then copies the flags.
+      ValidDoubleVector c = new ValidDoubleVector( this );
+      System.Array.Copy( m_ValidArray, c.m_ValidArray, m_ValidArray.Length );
+      return c;
     }
 
     /// <summary>
@@ -521,7 +526,12 @@ namespace Ixmebex.Generic.DataTypes.Primitives
     /// <returns>HashCode.</returns>
     public override int GetHashCode()
     {
-      return base.GetHashCode() ^ m_ValidArray.GetHashCode();
+      int h = base.GetHashCode();
+      for ( int i = 0; i < m_ValidArray.Length; i++ )
+      {
+        h = h * 31 + ( m_ValidArray[i] ? 1 : 0 );
+      }
+      return h;
     }
     #endregion
 
