@@ -228,7 +228,7 @@ namespace CommsHighlight
                     // The default text colour contrasts with the background: white on black, black
                     // on white.
                     RtfColor colorText = BackColor == System.Drawing.Color.Black ? RtfColor.White : RtfColor.Black;
-					if (mEVT.Groups.Count > 0)
+					if (mEVT.Success)
 					{
 						// The captured key; every line with the same key gets the same colour.
 						string strEVT = mEVT.Groups[1].Value;
@@ -288,8 +288,8 @@ namespace CommsHighlight
 		}
 
         /// <summary>
-        /// Builds the shared documents path on the system drive from the OS version. Versions 6.1
-        /// and 6.0 use Users\Public\Documents, 5.1 and later 5.x use Documents and Settings\All
+        /// Builds the shared documents path on the system drive from the OS version. Version 6.0
+        /// and later use Users\Public\Documents, 5.1 and later 5.x use Documents and Settings\All
         /// Users\Documents, and any other version gives an empty string. The drive is the part of
         /// SystemDirectory before its first backslash, e.g. C: from C:\Windows\system32.
         /// </summary>
@@ -301,7 +301,7 @@ namespace CommsHighlight
             //系统盘
             string sysDisk = path.Substring(0, Math.Max(0, path.IndexOf("\\")));
 
-            if (os.Version.Major == 6 && os.Version.Minor == 1)
+            if (os.Version.Major > 6 || (os.Version.Major == 6 && os.Version.Minor >= 1))
 
             {
                 all_users = sysDisk+"\\Users\\Public\\Documents";
