@@ -233,7 +233,7 @@ namespace CASIUS
 					double p1i = NMathFunctions.Mean(m_BoxStore.B2W);
 					m_BoxStore.BoxResidual = p1i;
 					m_BoxStore.ObsError = new Obs(NMathFunctions.Sqrt(ata.Diagonal()*p1i));
-					m_BoxStore.ObsError.SoundVelocity = m_BoxStore.ObsError.SoundVelocity/Math.Sqrt(soundVelocityScale);
+					m_BoxStore.ObsError.SoundVelocity = (m_BoxStore.ObsResult.SoundVelocity*m_BoxStore.ObsError.SoundVelocity)/soundVelocityScale;
 					// Corrections are subtracted because B was formed as measured minus computed,
 					// matching the sign of the partials.
 					m_BoxStore.ObsResult[Slice.All] = m_BoxStore.ObsResult - obsDel;
