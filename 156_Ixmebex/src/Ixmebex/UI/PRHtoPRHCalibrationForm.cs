@@ -1143,8 +1143,8 @@ namespace Ixmebex.UI
         /// Central validation. It reads the three selections, uses the observation types of the
         /// calibrating frame to decide which Reference 1 and Reference 2 combinations are
         /// acceptable, shows or hides the matching labels and boxes, and sets the status line. A
-        /// valid combination subscribes the tool to the chosen devices at once. Stop is always left
-        /// disabled, which is why this runs after Stop and after every processing outcome.
+        /// valid combination subscribes the tool to the chosen devices at once. Outside a run Stop is
+        /// left disabled, which is why this runs after Stop and after every processing outcome.
         /// </summary>
         private void CheckComboSelections()
         {
@@ -1411,15 +1411,19 @@ namespace Ixmebex.UI
                 // Reference 2 is passed only when the pitch-and-roll-only plus heading pairing was
                 // chosen. Otherwise the tool receives null for it, even if the Reference 2 combo
                 // has a selection.
-                if (bValid == true)
+                bool bRunInProgress = (m_CalibratingPitchRollHeadingComboBox.IsEnabled == false);
+                if (bValid == true && bRunInProgress == false)
                 {
                     m_PRHtoPRHCalibrationTool.SubscribeDevices(m_DeviceProvider, m_SelectedReferencePitchRollHeadingRF, (m_bUsingSecondReferenceDevice == true) ? m_SelectedReferenceHeadingRF : null, m_SelectedCalibratingPitchRollHeadingRF);
                 }
-                m_StartButton.Enabled = bValid;
-                // The period combo is re-enabled and Stop disabled on every validation, including
-                // the one that runs when Stop is clicked.
-                m_CalibrationPeriodComboBox.IsEnabled = true;
-                m_StopButton.Enabled = false;
+                // The period combo is re-enabled and Stop disabled on every validation outside a
+                // run, including the one that runs when Stop is clicked.
+                if (bRunInProgress == false)
+                {
+                    m_StartButton.Enabled = bValid;
+                    m_CalibrationPeriodComboBox.IsEnabled = true;
+                    m_StopButton.Enabled = false;
+                }
 
             }
             catch (Exception ex)
@@ -2439,6 +2443,7 @@ namespace Ixmebex.UI
             catch (Exception ex)
             {
                 WindowsEvent.Log(ex);
+                m_PRHtoPRHCalibrationTool.BroadcastCalibrationState(PRHCalibrationState.ProcessingFailed, "Calibration Processing failed");
             }
         }
 
