@@ -160,7 +160,7 @@ namespace Ixmebex.UI
 
         /// <summary>
         /// Called once a second by the monitoring thread. It broadcasts at most one state per call
-        /// and does nothing once the state is Stopped.
+        /// and does nothing once the state is neither Started nor Progress.
         /// </summary>
         private void CheckTimeoutsAndBroadcastIfNecessary()
         {
@@ -170,7 +170,7 @@ namespace Ixmebex.UI
                 // partway through the checks below.
                 using (m_CheckTimeoutsLock.EnterWrite())
                 {
-                    if (m_CalibrationState != PRHCalibrationState.Stopped)
+                    if ((m_CalibrationState == PRHCalibrationState.Started) || (m_CalibrationState == PRHCalibrationState.Progress))
                     {
                         // now check the time points where observations last came in for each
                         double dSecsSinceLastRefPRHObs = (double)m_LastObsStopwatchForReferencePitchRollHeadingDevice.ElapsedMilliseconds / 1000.0; // time since the last observation was received
@@ -974,6 +974,7 @@ namespace Ixmebex.UI
         {
             try
             {
+                m_bTimerActive = false;
                 if (m_LastObsStopwatchForReferencePitchRollHeadingDevice != null)
                 {
                     m_LastObsStopwatchForReferencePitchRollHeadingDevice.Stop();
