@@ -339,8 +339,8 @@ namespace Ixmebex.UI
                         Quaternion avgPreMultiplierQuaternion;
                         Quaternion avgPostMultiplierQuaternion;
 
-                        // Returns false only on cancellation. Both averages are produced, but only
-                        // the pre-multiplier is turned into the result below.
+                        // Returns false on cancellation or when no pair could be compared. Both
+                        // averages are produced, but only the pre-multiplier is turned into the result below.
                         if ( !CalculateAverageTransitionQuaternion( ct, referencePitchRollHeadingQuaternions, interpolatedQuaternions, out avgPreMultiplierQuaternion, out avgPostMultiplierQuaternion ) )
                         {
                             return false;
@@ -536,7 +536,7 @@ namespace Ixmebex.UI
         /// <param name="interpolatedCalibratingQuaternions"></param>
         /// <param name="avgPreMultiplierQuaternion"></param>
         /// <param name="avgPostMultiplierQuaternion"></param>
-        /// <returns>false if the process was cancelled</returns>
+        /// <returns>false if the process was cancelled or no pair could be compared</returns>
         private bool CalculateAverageTransitionQuaternion(
             CancellationToken ct,
             List<QuaternionTimeStamped> referenceQuaternions,
@@ -603,6 +603,11 @@ namespace Ixmebex.UI
                     }
                 }
 
+                if ( preMultipliersQuaternions.Count == 0 )
+                {
+                    return false;
+                }
+
                 //
                 // This algorithm averages the axis and the angle of
                 // each quaternion, hence reducing the scrambling of the
@@ -646,7 +651,7 @@ namespace Ixmebex.UI
                     // normalize
                     dAngle /= incepted_preMultipliersQuaternions.Count;
                     // Example: axes (0,0,1) and (0,0,1) with angles 2° and 4° average to the axis
-                    // (0,0,1) and 3°. An empty list divides by zero, which gives NaN components.
+                    // (0,0,1) and 3°. The list is never empty here.
                     vec[0] /= incepted_preMultipliersQuaternions.Count;
                     vec[1] /= incepted_preMultipliersQuaternions.Count;
                     vec[2] /= incepted_preMultipliersQuaternions.Count;
@@ -704,8 +709,8 @@ namespace Ixmebex.UI
                 WindowsEvent.Log( ex );
             }
 
-            // Returns true even when the averaging hit an exception. False means only that the
-            // work was cancelled.
+            // Returns true even when the averaging hit an exception. False means that the work
+            // was cancelled or that no pair could be compared.
             return true;
         }
 
@@ -1556,7 +1561,7 @@ namespace Ixmebex.UI
                 
                 // get the interploated quaternions
                 List<QuaternionTimeStamped> interpolatedQuaternions = 
-                    InterpolateQuaternionList( cts.Token, referencePitchRollHeadingQuaternions, qtsc.QTS );
+                    InterpolateQuaternionList( cts.Token, new List<QuaternionTimeStamped>( referencePitchRollHeadingQuaternions ), qtsc.QTS );
 
 
                 // These flags are sticky. Once a reference match lacks a component, that component
