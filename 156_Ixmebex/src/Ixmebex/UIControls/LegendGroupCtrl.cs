@@ -107,7 +107,7 @@ namespace Ixmebex.UIControls
                     for(int j = i; j < Controls.Count; j++)
                     {
                         Point pt = Controls[j].Location;
-                        pt.Y -= ITEM_HEIGHT;
+                        pt.Y -= ITEM_HEIGHT + VERTICAL_GAP_BETWEEN_CHILDREN;
                         Controls[j].Location = pt;
                     }
 
