@@ -165,7 +165,7 @@ namespace Ixmebex.WpfControls
 
 		[DllImport("user32.dll")]
 		private static extern IntPtr SetClipboardViewer(IntPtr hWnd);
-		[DllImport("user32.dll", CharSet = CharSet.Auto)]
+		[DllImport("user32.dll", CharSet = CharSet.Auto, SetLastError = true)]
 		private static extern int ChangeClipboardChain(IntPtr hWnd, IntPtr hWndNext);
 		[DllImport("user32.dll", CharSet = CharSet.Auto)]
 		private static extern int SendMessage(IntPtr hWnd, int wMsg, IntPtr wParam, IntPtr lParam);
@@ -226,7 +226,10 @@ namespace Ixmebex.WpfControls
 
 				// Capture any error
 				int retval = Marshal.GetLastWin32Error();
-				e.Cancel = retval != 0;
+				if (retval != 0)
+				{
+					WindowsEvent.Log("ChangeClipboardChain error: " + retval);
+				}
 
 				HwndSource hWndDownload = PresentationSource.FromVisual(this) as HwndSource;
 				if (hWndDownload != null)
@@ -270,8 +273,11 @@ namespace Ixmebex.WpfControls
 					m_WpfFileTreeView.UpdateTreeRoot();
 					break;
 				case WM_CHANGECBCHAIN:
-					viewerHandle = lParam;
-					if (viewerHandle != IntPtr.Zero)
+					if (wParam == viewerHandle)
+					{
+						viewerHandle = lParam;
+					}
+					else if (viewerHandle != IntPtr.Zero)
 					{						// Pass the message on
 						SendMessage(viewerHandle, msg, wParam, lParam);
 					}
@@ -838,11 +844,11 @@ namespace Ixmebex.WpfControls
 
 							if (Directory.Exists(path))
 							{
-								m_WpfFileTreeView.RenameItem(e.OldFullPath, e.Name, false);
+								m_WpfFileTreeView.RenameItem(e.OldFullPath.Replace("\\\\", "\\"), Path.GetFileName(path), false);
 							}
 							else if (File.Exists(path))
 							{
-								m_WpfListView.RenameItem(e.OldFullPath, e.Name, false);
+								m_WpfListView.RenameItem(e.OldFullPath.Replace("\\\\", "\\"), Path.GetFileName(path), false);
 							}
 						}
 						catch (Exception ex) { WindowsEvent.Log(ex); }
