@@ -154,16 +154,16 @@ namespace Ixmebex.NLogger.Helper
             string sLeg = "";
             try
             {
-                // The first derived table keeps TOP 1 of the records at or before the bound in
+                // The first derived table keeps one of the records at or before the bound in
                 // descending time order, which is the closest one at or below it.
                 sLeg = string.Format(
                                         "Select * " +
                                         "FROM " +
                                         "( " +
-                                        "SELECT TOP 1 {0} " +
+                                        "SELECT {3}{0} " +
                                         "from {1} " +
                                         "where [TimeStamp] <= {2} " +
-                                        "order by [TimeStamp] DESC) as FirstXMLField " +
+                                        "order by [TimeStamp] DESC {4}) as FirstXMLField " +
                                         "UNION ALL " +
                                         "Select * " +
                                         "FROM " +
@@ -172,7 +172,9 @@ namespace Ixmebex.NLogger.Helper
                                             "from {1} " +
                                             "where ([TimeStamp] >= {2})" +
                                         ") as XMLFieldsWithin ",
-                                        sXMLColumn, sTable, sFrom
+                                        sXMLColumn, sTable, sFrom,
+                                        RepositoryType == eRepositoryType.SQLServer ? "TOP 1 " : string.Empty,
+                                        RepositoryType == eRepositoryType.SQLite ? "LIMIT 1 " : string.Empty
                                    );
             }
             catch (Exception exc)
@@ -188,7 +190,7 @@ namespace Ixmebex.NLogger.Helper
             string sLeg = "";
             try
             {
-                // The last derived table sorts ascending from the upper bound and keeps TOP 1, the
+                // The last derived table sorts ascending from the upper bound and keeps one, the
                 // closest record at or after it.
                 sLeg = string.Format(
                                         "Select * " +
@@ -202,11 +204,13 @@ namespace Ixmebex.NLogger.Helper
                                         "Select * " +
                                         "FROM " +
                                         "(" +
-                                        "Select TOP 1 {0} " +
+                                        "Select {3}{0} " +
                                         "from {1} " +
                                         "where [TimeStamp] >= {2} " +
-                                        "order by [TimeStamp] ASC) as LastXMLField",
-                                        sXMLColumn, sTable, sTo
+                                        "order by [TimeStamp] ASC {4}) as LastXMLField",
+                                        sXMLColumn, sTable, sTo,
+                                        RepositoryType == eRepositoryType.SQLServer ? "TOP 1 " : string.Empty,
+                                        RepositoryType == eRepositoryType.SQLite ? "LIMIT 1 " : string.Empty
                                    );
             }
             catch (Exception exc)
