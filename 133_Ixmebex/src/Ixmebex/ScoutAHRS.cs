@@ -252,17 +252,17 @@ namespace Ixmebex
                 // TSS2.
                 if (match4.Success)
                 {
-                    sensorData = DecodeSON2Stream(match4, dataPacket);
+                    sensorData.AddRange(DecodeSON2Stream(match4, dataPacket));
                     bDecodedOk = true;
                 }
                 else if (match.Success)
                 {
-                    sensorData = DecodeTSS2Stream(match, dataPacket);
+                    sensorData.AddRange(DecodeTSS2Stream(match, dataPacket));
                     bDecodedOk = true;
                 }
                 else if (match2.Success)
                 {
-                    sensorData = DecodePRDIDStream(match2, dataPacket);
+                    sensorData.AddRange(DecodePRDIDStream(match2, dataPacket));
                     bDecodedOk = true;
                 }
                 // When two packets share a timestamp, the text of the first one is kept and later
@@ -408,7 +408,7 @@ namespace Ixmebex
         }
 
         /// <summary>
-        /// PRDID has no fixed scale: fields are parsed with the current culture, and a pitch or
+        /// PRDID has no fixed scale: fields are parsed with the invariant culture, and a pitch or
         /// roll that fails to parse becomes 0.0.
         /// </summary>
         private List<IDataItem> DecodePRDIDStream(Match match, DataPacket dataPacket)
