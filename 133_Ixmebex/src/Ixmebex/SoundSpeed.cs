@@ -251,9 +251,10 @@ namespace Ixmebex
                     {
                         // Example: "$PSONSS,12.5,1498.3" gives 1498.3, which is inside the range
                         // and accepted; a reading of 1605.0 would be dropped without any message.
-                        double sv = double.Parse(PSONSS_Regex.Match(tmpString).Groups["SoundVelocity"].Value, CultureInfo.InvariantCulture);
+                        double sv;
 
-                        if ((sv > _MIN_METERS_PER_SECOND) && (sv < _MAX_METERS_PER_SECOND))
+                        if (double.TryParse(PSONSS_Regex.Match(tmpString).Groups["SoundVelocity"].Value, NumberStyles.Float, CultureInfo.InvariantCulture, out sv)
+                            && (sv > _MIN_METERS_PER_SECOND) && (sv < _MAX_METERS_PER_SECOND))
                         {
                             svObs.Speed = sv;  // meters per second
                             svObs.ValidSpeed = true;
