@@ -196,6 +196,37 @@ namespace Tests
             }
         }
 
+        // With an SD scale factor of 2 and one repeat, the repeat carries the same HDOP as the
+        // first sentence (SD 0.5 sent as 1.0), not the stored SD scaled a second time.
+        [TestMethod]
+        public void GgaRepeatCarriesTheSDScaledOnce()
+        {
+            using (Instrument receiver = new Instrument())
+            {
+                _Reports reports = new _Reports();
+                Device device = Create(reports, reports.GetAvailablePluginTypes().Single(t => t.Name == "Report_GGA"), receiver);
+                IReport report = (IReport)device;
+                try
+                {
+                    SurfaceVesselReferenceFrameUID vessel = new SurfaceVesselReferenceFrameUID();
+                    report.AddReferences(new ReferenceFrameUID[] { vessel });
+                    report.SetIndex(vessel, 7);
+                    report.SDScaleFactor = 2.0;
+                    report.TelegramCount = 1;
+                    report.NewUpdateHandler(Position(device.UID, vessel, 48.1173, -(11.0 + 31.0 / 60.0), 1));
+
+                    Assert.AreEqual("1.0", receiver.Receive().Split(',')[8]);
+                    string repeat = receiver.Receive();
+                    Assert.IsNotNull(repeat, "the repeat is sent");
+                    Assert.AreEqual("1.0", repeat.Split(',')[8]);
+                }
+                finally
+                {
+                    Remove(device, receiver);
+                }
+            }
+        }
+
         [TestMethod]
         public void TransceiverWithoutSecurityKeySendsNothing()
         {
@@ -256,13 +287,13 @@ namespace Tests
             return received;
         }
 
-        private static ReportPosition Position(DeviceUID report, ReferenceFrameUID vessel, double dLatitude, double dLongitude)
+        private static ReportPosition Position(DeviceUID report, ReferenceFrameUID vessel, double dLatitude, double dLongitude, double dRepeatSeconds = 10)
         {
             GridPositionObs grid = new GridPositionObs { TimeStamp = PCInstrumentTime.Now, HorizontalPositionSD = 0.5 };
             LatLongObs latLong = new LatLongObs { Latitude = dLatitude, Longitude = dLongitude, Altitude = 12.5, AltitudeValid = true, TimeStamp = PCInstrumentTime.Now };
             return new ReportPosition(report, vessel, WorldReferenceFrameUID.WorldUID, ReportOrientation.NorthUp, grid, null, null, null, true, latLong,
                                       false, double.NaN, double.NaN, double.NaN, double.NaN, "Vessel", new List<ReferenceFrameUID>(), false, false, true,
-                                      TimeSpan.FromSeconds(10), 0.0, double.NaN, double.NaN, double.NaN, false);
+                                      TimeSpan.FromSeconds(dRepeatSeconds), 0.0, double.NaN, double.NaN, double.NaN, false);
         }
 
         internal static string Nmea(string sSentence)
