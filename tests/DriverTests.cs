@@ -227,6 +227,29 @@ namespace Tests
             }
         }
 
+        // A truncated PSONSS line (velocity only a sign) does not cost the good line that arrives
+        // with it.
+        [TestMethod]
+        public void SoundSpeedTruncatedPsonssLineKeepsTheNextLine()
+        {
+            using (Instrument probe = new Instrument())
+            {
+                Device sv = Create(new _SoundSpeed(), typeof(SoundSpeed), probe);
+                Received speeds = Subscribe(sv);
+                try
+                {
+                    probe.Send("$PSONSS,12.5,-\r\n$PSONSS,12.5,1498.3\r\n");
+
+                    ISoundSpeedObs speed = speeds.WaitFor<ISoundSpeedObs>(1).Single();
+                    Assert.AreEqual(1498.3, speed.Speed, 1e-9);
+                }
+                finally
+                {
+                    Remove(sv, probe);
+                }
+            }
+        }
+
         [TestMethod]
         public void TransceiverWithoutSecurityKeySendsNothing()
         {
