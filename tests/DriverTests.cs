@@ -250,6 +250,31 @@ namespace Tests
             }
         }
 
+        // Two SON2 telegrams arriving in one block give two attitude observations, not just the
+        // last one.
+        [TestMethod]
+        public void ScoutAhrsPublishesEveryTelegramOfABlock()
+        {
+            using (Instrument ahrs = new Instrument())
+            {
+                Device scout = Create(new _Scout(), typeof(ScoutAHRS), ahrs);
+                Received attitudes = Subscribe(scout);
+                try
+                {
+                    ahrs.Send(":123456789 001234-002345 123456 12A\r\n:123456889 001000-002000 100000 12A\r\n");
+
+                    List<IPitchRollHeadingObs> prh = attitudes.WaitFor<IPitchRollHeadingObs>(2);
+                    Assert.AreEqual(2, prh.Count);
+                    Assert.AreEqual(1.234, prh[0].Roll, 1e-9);
+                    Assert.AreEqual(1.0, prh[1].Roll, 1e-9);
+                }
+                finally
+                {
+                    Remove(scout, ahrs);
+                }
+            }
+        }
+
         [TestMethod]
         public void TransceiverWithoutSecurityKeySendsNothing()
         {
