@@ -112,10 +112,10 @@ namespace TypeIVCommandSet
         static int GetFractionalPart(double dValue, int nPrecision)
         {
             // dValue % 1 keeps the fraction with the value's sign, which is then scaled by
-            // 10^nPrecision, made absolute and truncated. For example, -12.25 at precision 9 gives
-            // 0.25 × 1e9 = 250000000. Digits beyond nPrecision are dropped, not rounded.
+            // 10^nPrecision, rounded to the nearest integer and made absolute. For example, -12.25
+            // at precision 9 gives 0.25 × 1e9 = 250000000. Digits beyond nPrecision are rounded.
             double dPower = System.Math.Pow(10, nPrecision);
-            return (int)System.Math.Abs(dValue % 1 * dPower);
+            return (int)System.Math.Abs(System.Math.Round(dValue % 1 * dPower));
         }
 
         /// <summary>
@@ -191,10 +191,10 @@ namespace TypeIVCommandSet
                                 double dMetersPart2 = double.Parse(Longitude.Match(sReply).Groups["Longitude"].Value, CultureInfo.InvariantCulture);
                                 double dFrap2 = double.Parse(DecimalLongitude.Match(sReply).Groups["DecimalLongitude"].Value) / 1e+9;
                                 double dMetersPart3 = double.Parse(Depth.Match(sReply).Groups["Depth"].Value, CultureInfo.InvariantCulture);
-                                double dFrap3 = double.Parse(DecimalDepth.Match(sReply).Groups["DecimalDepth"].Value, CultureInfo.InvariantCulture);
+                                double dFrap3 = double.Parse(DecimalDepth.Match(sReply).Groups["DecimalDepth"].Value, CultureInfo.InvariantCulture) / 100;
 
-                                double dTempLatitude = dMetersPart1 + dFrap1;
-                                double dTempLongitude = dMetersPart2 + dFrap2;
+                                double dTempLatitude = dMetersPart1 < 0 ? dMetersPart1 - dFrap1 : dMetersPart1 + dFrap1;
+                                double dTempLongitude = dMetersPart2 < 0 ? dMetersPart2 - dFrap2 : dMetersPart2 + dFrap2;
                                 double dTempDepth = dMetersPart3 + dFrap3;
 
                                 //Setting LAT LONG Depth on the beacon settings
@@ -237,9 +237,9 @@ namespace TypeIVCommandSet
         /// </summary>
         static RegexOptions RegexOption = RegexOptions.Multiline | RegexOptions.Compiled | RegexOptions.IgnorePatternWhitespace | RegexOptions.CultureInvariant;
         public static Regex Address = new Regex(@":(?<Address>\d+)", RegexOption);
-        public static Regex Latitude = new Regex(@"LAT(?<Latitude>\d+)", RegexOption);
+        public static Regex Latitude = new Regex(@"LAT(?<Latitude>-?\d+)", RegexOption);
         public static Regex DecimalLatitude = new Regex(@"DD_LAT(?<DecimalLatitude>\d+)", RegexOption);
-        public static Regex Longitude = new Regex(@"LON(?<Longitude>\d+)", RegexOption);
+        public static Regex Longitude = new Regex(@"LON(?<Longitude>-?\d+)", RegexOption);
         public static Regex DecimalLongitude = new Regex(@"DD_LON(?<DecimalLongitude>\d+)", RegexOption);
         public static Regex Depth = new Regex(@"DPTH(?<Depth>\d+)", RegexOption);
         public static Regex DecimalDepth = new Regex(@"D_DPTH(?<DecimalDepth>\d+)", RegexOption);
