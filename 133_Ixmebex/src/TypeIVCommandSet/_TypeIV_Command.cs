@@ -268,7 +268,7 @@ namespace TypeIVCommandSet
             }
             // Remote commands need an initialised transceiver; local ones are still allowed so
             // they can be used to bring the link back up.
-            if ((!Transceiver.IsInitialised) && (!IsLocalCommand))
+            if (Transceiver != null && (!Transceiver.IsInitialised) && (!IsLocalCommand))
             {
                 return false;
             }
