@@ -41,7 +41,7 @@ namespace TypeIVCommandSet
 
         public string ConvertToSmsHexPayload()
         {
-            return $"{Address:D4};{Time:HHmmss.fff};{LatitudeDegrees:F6};{LongituteDegrees:F6};{Depth:F1};{HorizontalSd:F1};{MessageExchangeStatus};{SpareDigits}";
+            return System.FormattableString.Invariant($"{Address:D4};{Time:HHmmss.fff};{LatitudeDegrees:F6};{LongituteDegrees:F6};{Depth:F1};{HorizontalSd:F1};{MessageExchangeStatus};{SpareDigits}");
         }
     }
 }
