@@ -155,6 +155,46 @@ namespace Tests
             }
         }
 
+        // A Type IV IR clause whose window width carries the two decimals CreateCommand writes
+        // (RG12;W38.50) still gives its pulse, with the window closing at 50.5 ms.
+        [TestMethod]
+        public void TypeIV_IRReplyWithDecimalWidthKeepsThePulse()
+        {
+            ReceiverAcousticInfo info = TypeIVCommandSet.IR_Command.GenerateAcousticsFromString(null,
+                ">U1,IR:EVT3,CR0007;RG12;W38.50;LG3", Ixmebex.Acoustics.Interfaces.Frequency_Band.MF);
+            Assert.IsNotNull(info);
+            Assert.AreEqual(1, info.ReceivePulses.Count);
+            Assert.AreEqual(50.5, info.ReceivePulses[0].AcousticWindowStopTime, 1e-9);
+        }
+
+        // A depth of 12.29 m goes out as DPTH12 and D_DPTH29, not D_DPTH28.
+        [TestMethod]
+        public void TypeIV_POSDDepthFractionIsNotCutShort()
+        {
+            TypeIVCommandSet.LatLongPositionParameters position = new TypeIVCommandSet.LatLongPositionParameters(new CommonTime(new DateTime(2026, 12, 19).Ticks), 1, 55.5, 3.25, 12.29, 0, 0, 0, 0);
+            string sCommand = new TypeIVCommandSet.POSD_Command(PCInstrumentTime.Now, null, null, true, position, null).CreateCommand();
+            StringAssert.Contains(sCommand, ",DPTH12,D_DPTH29,");
+        }
+
+        // On a PC whose culture writes a decimal comma, a VS reply's dotted battery voltage is
+        // still read as 13.2 V.
+        [TestMethod]
+        public void TypeIV_VSBatteryVoltageReadAlikeUnderDecimalCommaCulture()
+        {
+            System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                LPTBeaconProperties properties = PropertyFactory.CreateDefaultProperties<LPTBeaconProperties>(null);
+                TypeIVCommandSet.VS_Command.PopulateBeaconProperties("VS:BT2;LI;VLT13.2;CAP100/45.5", ref properties);
+                Assert.AreEqual(13.2, properties.BatteryVoltage, 1e-9);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
         // A GDT receive-window reply with sensitivity code 3 gives its pulse the gain that code 3
         // is sent for, 50 dB, as the transceiver's receiver parser reads it.
         [TestMethod]
