@@ -74,7 +74,9 @@ namespace Ixmebex.Dxf
             // Both the start angle and the sweep are negated, and Y is mirrored below. Example
             // with radius 2, start 0 and end 90: the path runs from (2,0) to (0,-2), and the
             // mirror turns the end into (0,2).
-            pth.AddArc(rc, (float)(-this.StartAngleDegrees), (float)(-(this.EndAngleDegrees - this.StartAngleDegrees)));
+            double sweep = this.EndAngleDegrees - this.StartAngleDegrees;
+            if (sweep < 0) sweep += 360;
+            pth.AddArc(rc, (float)(-this.StartAngleDegrees), (float)(-sweep));
             // The matrix (1,0,0,-1,0,0) maps (x,y) to (x,-y).
             System.Drawing.Drawing2D.Matrix mty = new System.Drawing.Drawing2D.Matrix(1, 0, 0, -1, 0, 0);
             pth.Transform(mty);
