@@ -29,7 +29,7 @@ namespace Ixmebex.Dxf
             string newtext = data.Text;
             if (newtext[0] == '{')
                 newtext = newtext.Remove(0, 1);
-            if (newtext[newtext.Length - 1] == '}')
+            if (newtext.Length > 0 && newtext[newtext.Length - 1] == '}')
                 newtext = newtext.Remove(newtext.Length - 1, 1);
             int formatEnd = newtext.IndexOf(';');
             if (formatEnd != -1)
