@@ -80,11 +80,13 @@ namespace Ixmebex.Dxf
             // The matrix (1,0,0,-1,0,0) maps (x,y) to (x,-y).
             System.Drawing.Drawing2D.Matrix mty = new System.Drawing.Drawing2D.Matrix(1, 0, 0, -1, 0, 0);
             pth.Transform(mty);
+            mty.Dispose();
             System.Drawing.Drawing2D.Matrix mtrans = new System.Drawing.Drawing2D.Matrix();
             // The translation comes after the mirror, so CentreY is added in the Y-up frame; with
             // centre (10,5) the 0..90 arc of radius 2 ends up spanning X 10..12 and Y 5..7.
             mtrans.Translate((float)this.CentreX, (float)this.CentreY);
             pth.Transform(mtrans);
+            mtrans.Dispose();
             // GraphicsPath stores an arc as Bézier curves; Flatten replaces them with line
             // segments, so the box is taken over points on the arc and not over control points
             // that lie off it.
