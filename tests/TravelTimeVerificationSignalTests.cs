@@ -206,10 +206,10 @@ namespace Tests
             Assert.AreEqual(0.6 / Math.Sqrt(1.17), steep.Y, 1e-9);
             Assert.AreEqual(0.0, steep.Z);
 
-            // The multifix bearings only clamp Z; one per phase sample.
+            // The multifix bearings are scaled back the same way; one per phase sample.
             Assert.IsTrue(analysis.Business.CalculateMultifixLMN(Usbl(0.0006, 0.0004, 4, 2), out PositionXYZ[] multifix));
             Assert.AreEqual(4, multifix.Length);
-            Assert.AreEqual(0.9, multifix[3].X, 1e-9);
+            Assert.AreEqual(0.9 / Math.Sqrt(1.17), multifix[3].X, 1e-9);
             Assert.AreEqual(0.0, multifix[3].Z);
             Assert.IsFalse(analysis.Business.CalculateMultifixLMN(Usbl(0.0006, 0.0004, 4, 0), out multifix));
             Assert.IsNull(multifix);
