@@ -8,7 +8,9 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using Ixmebex.Geodesy;
 using Ixmebex.Helpers;
@@ -43,6 +45,33 @@ namespace Tests
             }
             finally
             {
+                File.Delete(sFile);
+            }
+        }
+
+        [TestMethod]
+        public void SoundSpeedProfileFile_ReloadUnderCommaCultureReplacesSamples()
+        {
+            string sFile = Path.Combine(Path.GetTempPath(), "EnvironmentGeodesyTests2.ssp");
+            string[] header = { "* test profile", "m m/s", "2", "Depth SoundSpeed Residue Salinity", "v1" };
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                TrackerSoundSpeedProfile profile = new TrackerSoundSpeedProfile((IEventAndAlarm)null);
+                string sStatus;
+                File.WriteAllLines(sFile, header.Concat(new[] { "0 1500.5 0 35", "50 1490.5 0 35" }));
+                Assert.IsTrue(profile.Load(sFile, out sStatus), sStatus);
+                File.WriteAllLines(sFile, header.Concat(new[] { "10 1480 0 35", "20 1481 0 35" }));
+                Assert.IsTrue(profile.Load(sFile, out sStatus), sStatus);
+
+                CollectionAssert.AreEqual(new[] { 10.0, 20.0 }, profile.SoundSpeedProfileSamples.Select(s => s.Depth).ToArray());
+                File.WriteAllLines(sFile, header.Concat(new[] { "-5 1480 0 35", "20 1481 0 35" }));
+                Assert.IsFalse(profile.Load(sFile, out sStatus), "a negative depth is rejected");
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
                 File.Delete(sFile);
             }
         }
