@@ -84,6 +84,40 @@ namespace Tests
         }
 
         [TestMethod]
+        public void Dxf_BlockInsertDrawnAtFitScale()
+        {
+            // A circle of radius 2 in a block, inserted at (10,10): extent 8..12 on both axes.
+            Dxf dxf = new Dxf();
+            Assert.IsTrue(dxf.DecodeString(
+                "0\nSECTION\n2\nBLOCKS\n0\nBLOCK\n8\n0\n2\nB\n70\n0\n10\n0.0\n20\n0.0\n30\n0.0\n" +
+                "0\nCIRCLE\n8\n0\n10\n0.0\n20\n0.0\n30\n0.0\n40\n2.0\n0\nENDBLK\n0\nENDSEC\n" +
+                "0\nSECTION\n2\nENTITIES\n0\nINSERT\n8\n0\n2\nB\n10\n10.0\n20\n10.0\n30\n0.0\n0\nENDSEC\n0\nEOF\n"));
+            Assert.AreEqual(4.0, dxf.Extent.Width, 1e-3);
+
+            // Fitted into 100 units at one pixel per unit (scale 25), the circle fills 0..100.
+            dxf.Color = Color.Red;
+            using (Bitmap bmp = new Bitmap(101, 101))
+            using (Graphics g = Graphics.FromImage(bmp))
+            {
+                dxf.Render(g, 1f, new SizeF(100, 100), new PointF(-8 * 25f, 8 * 25f));
+                int minX = bmp.Width, maxX = -1;
+                for (int x = 0; x < bmp.Width; x++)
+                {
+                    for (int y = 0; y < bmp.Height; y++)
+                    {
+                        if (bmp.GetPixel(x, y).ToArgb() == Color.Red.ToArgb())
+                        {
+                            minX = System.Math.Min(minX, x);
+                            maxX = System.Math.Max(maxX, x);
+                        }
+                    }
+                }
+                Assert.AreEqual(0, minX, 2);
+                Assert.AreEqual(100, maxX, 2);
+            }
+        }
+
+        [TestMethod]
         public void MarkerGenerator_GradesTicksOfRange()
         {
             // 20 units over 200 pixels with a 20-pixel minimum gap: 2 units needed, so ticks every
