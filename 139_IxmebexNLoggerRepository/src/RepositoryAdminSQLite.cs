@@ -1035,7 +1035,7 @@ namespace Ixmebex.NLogger.Repository
                             repository.Statistics.EventsCount = nEvent;
                             repository.Statistics.AlarmsCount = nAlarms;
                             repository.Statistics.AcousticObsCount = nRange;
-                            repository.Statistics.NonAcousticObsCount = nAccel + nDepth + nDisplacement + nGridPos + nHeading + nLatLong + nPitchRollHead + nPitchRoll + nPressure + nSalinity + nSoundSpeed + nSpeed + nTemp + nVelocity;
+                            repository.Statistics.NonAcousticObsCount = nAccel + nDepth + nDisplacement + nGridPos + nHeading + nLatLong + nPitchRollHead + nPitchRoll + nPressure + nSalinity + nSoundSpeed + nSpeed + nTemp + nVelocity + nUSBLVector + nUSBLRangeExtAttitude;
                             repository.Statistics.PositionEstimatesCount = nPos;
                             repository.Statistics.JobSavesCount = (int)nJob;
 
