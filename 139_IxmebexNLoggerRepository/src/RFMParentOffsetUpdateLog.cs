@@ -580,7 +580,7 @@ namespace Ixmebex.NLogger.Repository
                     // No CommandTimeout is set here, so the provider's default applies.
                     SQLiteCmd = SQLiteCon.CreateCommand();
 
-                    if ((Connection != null) && (Command != null))
+                    if ((SQLiteCon != null) && (SQLiteCmd != null))
                     {
                         SQLiteCmd.CommandType = CommandType.Text;
                         SQLiteCmd.CommandText = sSQL;
