@@ -5,6 +5,9 @@
  * cancelled read before the next repository; lifespan housekeeping has the logger administrator
  * remove an old, offline repository and keeps the active one.
  * A depth read back from SQLite keeps its time stamp and parent frame.
+ * Range and USBL range observations with a beacon vector, after one with four nodes, read back
+ * with their own nodes and beacon values; USBL vectors keep their validity flags; an event log
+ * line whose message holds a comma parses back to the same message.
  */
 using System;
 using System.Collections.Generic;
@@ -282,6 +285,97 @@ namespace Tests
 
             var before = new ReadDataLimits(new CommonTime(t0.AddHours(-2)), new CommonTime(t0.AddHours(-1)));
             Assert.AreEqual(0, Read(h => reader.ReadDataSet(DataItemType.DepthObs, null, null, null, before, eDataRetrievalMethod.Full, 100, h)).Count);
+        }
+
+        private List<ILoggerDataItem> WriteAndReadBack(List<ILoggerDataItem> items, DataItemType type, DateTime t0)
+        {
+            IRepositoryDetails rep = CreateRepository("Job_1");
+            var itp = new TimeProvider();
+            var writer = new WriteData(new Mock<ILogger>().Object, itp, eRepositoryType.SQLite);
+            Assert.IsTrue(writer.SetActiveLog(rep));
+            Assert.IsTrue(writer.WriteDataSet(items));
+            Flush(writer);
+
+            rep.DTOpened = new CommonTime(t0.AddMinutes(-1));
+            rep.Online = true;
+            var reader = new ReadData(eRepositoryType.SQLite, itp);
+            Assert.IsTrue(reader.AddRepositoryLog(rep));
+            var around = new ReadDataLimits(new CommonTime(t0.AddMinutes(-1)), new CommonTime(t0.AddMinutes(1)));
+            return Read(h => reader.ReadDataSet(type, null, null, null, around, eDataRetrievalMethod.Full, 100, h));
+        }
+
+        // A range observation with two or four relay nodes and an optional beacon vector.
+        private static RangeObs Range(DateTime t, int nodes, BeaconVectorObs bvo)
+        {
+            TimeSpan tat = TimeSpan.FromMilliseconds(5);
+            var range = new RangeObs(new RangeObsUID(), new DeviceUID(), null, null, new InstrumentTime(t.Ticks, 1), TimeSpan.FromMilliseconds(100), true, 1.0, 2.0, 0.0,
+                TimeSpan.FromMilliseconds(10), TimeSpan.Zero, new DeviceUID(), tat, null, null, new DeviceUID(), tat, null, null,
+                nodes > 2 ? new DeviceUID() : null, tat, null, null, nodes > 2 ? new DeviceUID() : null, tat, null, null, 3);
+            range.BeaconVectorObs = bvo;
+            return range;
+        }
+
+        private static BeaconVectorObs Beacon()
+        {
+            var bvo = new BeaconVectorObs { SoundVelocity = 1500.0 };
+            bvo.Diagnostics.SignalToNoiseValue = 12.0;
+            bvo.Diagnostics.InterferenceLevelValue = 7;
+            bvo.Vector.Jx = 0.1;
+            bvo.Vector.Jy = 0.2;
+            bvo.Vector.Jz = 0.9;
+            bvo.Vector.FrequencyHz = 25000.0;
+            bvo.Vector.QJSum = 1.0;
+            bvo.Vector.DirectionSD = 1.5;
+            return bvo;
+        }
+
+        // A four-node range followed in the same bucket by a two-node range with a beacon vector:
+        // both are written, and the second reads back with its own two nodes and beacon values.
+        [TestMethod]
+        public void Repository_SQLiteRangeObs_BeaconVectorAfterFourNodes_ReadsBackOwnNodesAndBeacon()
+        {
+            var t0 = new DateTime(2024, 5, 1, 12, 0, 0);
+            RangeObs four = Range(t0, 4, null);
+            RangeObs two = Range(t0.AddSeconds(1), 2, Beacon());
+            List<ILoggerDataItem> read = WriteAndReadBack(new List<ILoggerDataItem> { new LoggerDataItem(four, new CommonTime(t0)), new LoggerDataItem(two, new CommonTime(t0.AddSeconds(1))) }, DataItemType.RangeObs, t0);
+
+            Assert.AreEqual(2, read.Count);
+            RangeObs readTwo = read.Select(i => (RangeObs)i.DataItem).Single(r => r.ObsUID.Value == two.ObsUID.Value);
+            Assert.AreEqual(2, readTwo.Nodes.Count);
+            Assert.AreEqual(1.5, readTwo.BeaconVectorObs.Vector.DirectionSD);
+        }
+
+        [TestMethod]
+        public void Repository_SQLiteUSBLRangeObs_BeaconVectorAfterFourNodes_ReadsBackOwnNodesAndInterference()
+        {
+            var t0 = new DateTime(2024, 5, 1, 12, 0, 0);
+            var vector = new USBLVectorObs(new USBLVectorObsUID(), new DeviceUID(), null, null, new InstrumentTime(t0.Ticks, 1), 0.1, 0.2, 0.9, true, true, true, 25000.0, 1.0, 10, 0.5);
+            var four = new USBLRangeObs(new USBLRangeObsUID(), new DeviceUID(), null, null, new InstrumentTime(t0.Ticks, 1), Range(t0, 4, null), vector, 0.0, 0.0, 3);
+            var two = new USBLRangeObs(new USBLRangeObsUID(), new DeviceUID(), null, null, new InstrumentTime(t0.AddSeconds(1).Ticks, 1), Range(t0, 2, Beacon()), vector, 0.0, 0.0, 3);
+            List<ILoggerDataItem> read = WriteAndReadBack(new List<ILoggerDataItem> { new LoggerDataItem(four, new CommonTime(t0)), new LoggerDataItem(two, new CommonTime(t0.AddSeconds(1))) }, DataItemType.USBLRangeObs, t0);
+
+            USBLRangeObs readTwo = read.Select(i => (USBLRangeObs)i.DataItem).Single(r => r.ObsUID.Value == two.ObsUID.Value);
+            Assert.AreEqual(2, readTwo.Nodes.Count);
+            Assert.AreEqual(7, readTwo.BeaconVectorObs.Diagnostics.InterferenceLevelValue);
+        }
+
+        [TestMethod]
+        public void Repository_SQLiteUSBLVectorObs_KeepsValidityFlags()
+        {
+            var t0 = new DateTime(2024, 5, 1, 12, 0, 0);
+            var obs = new USBLVectorObs(new USBLVectorObsUID(), new DeviceUID(), null, null, new InstrumentTime(t0.Ticks, 1), 0.1, 0.2, 0.9, true, false, true, 25000.0, 1.0, 10, 0.5);
+            var read = (USBLVectorObs)WriteAndReadBack(new List<ILoggerDataItem> { new LoggerDataItem(obs, new CommonTime(t0)) }, DataItemType.USBLVectorObs, t0).Single().DataItem;
+            CollectionAssert.AreEqual(new[] { true, false, true }, read.JxJyJz.ValidArray);
+        }
+
+        [TestMethod]
+        public void EventsLog_LogLineWithCommaInMessage_ParsesBackTheMessage()
+        {
+            var evt = new Event(new DeviceUID(), null, null, eEventType.warning, "Pump stopped, restarting", false);
+            string line = evt.ToString("log", new CommonTime(new DateTime(2024, 5, 1, 12, 0, 0))).Trim();
+            var parse = typeof(WriteData).Assembly.GetType("Ixmebex.NLogger.Repository.EventsLog").GetMethod("TryParse_RecordLogString");
+            var item = (ILoggerDataItem)parse.Invoke(null, new object[] { line });
+            Assert.AreEqual("Pump stopped, restarting", ((IEvent)item.DataItem).Message);
         }
     }
 }
