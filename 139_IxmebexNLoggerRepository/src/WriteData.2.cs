@@ -824,7 +824,10 @@ namespace Ixmebex.NLogger.Repository
 											else
 												args.Add("due to an unknown exception");
 
-											m_AlarmEventMgrs.RaiseEvent(null, null, null, 50056, args);
+											if (m_AlarmEventMgrs != null)
+											{
+												m_AlarmEventMgrs.RaiseEvent(null, null, null, 50056, args);
+											}
 											// Since to fail as without this the logger grinds to a halt.
 											bucket.Empty();
 										}
