@@ -104,11 +104,11 @@ namespace Ixmebex.NLogger.Repository
                                         // by their first 255 characters when they are longer. For
                                         // example, a 300-character summary is stored as characters
                                         // 0 to 254.
-                                        if (alarm.Summary.Length > 255)
+                                        if ((alarm.Summary != null) && (alarm.Summary.Length > 255))
                                         {
                                             dr["Summary"] = alarm.Summary.Substring(0, 255);
                                         }
-                                        if (alarm.URL.Length > 255)
+                                        if ((alarm.URL != null) && (alarm.URL.Length > 255))
                                         {
                                             dr["URL"] = alarm.URL.Substring(0, 255);
                                         }
