@@ -4,7 +4,8 @@
  * ReadData reads them back by time range, returns nothing for an empty time range and stops a
  * cancelled read before the next repository; lifespan housekeeping has the logger administrator
  * remove an old, offline repository and keeps the active one.
- * A depth read back from SQLite keeps its time stamp and parent frame.
+ * A depth read back from SQLite keeps its time stamp and parent frame. A job file in a data set
+ * raises no job logging alarm.
  * Range and USBL range observations with a beacon vector, after one with four nodes, read back
  * with their own nodes and beacon values; USBL vectors keep their validity flags; an event log
  * line whose message holds a comma parses back to the same message.
@@ -109,6 +110,23 @@ namespace Tests
             }
             Assert.IsTrue(writer.WriteDataSet(depths));
             Flush(writer);
+        }
+
+        private static ILoggerDataItem Job(DateTime t0)
+        {
+            return new LoggerDataItem(new Ixmebex.Data.JobData(new DataObjectUID(), new InstrumentTime(t0.Ticks, 1), "<Job><Vessel /></Job>"), new CommonTime(t0));
+        }
+
+        [TestMethod]
+        public void Repository_SQLiteJobInDataSet_RaisesNoJobLogAlarm()
+        {
+            var alarms = new Mock<IAlarmsAndEvents>();
+            var writer = new WriteData(new Mock<ILogger>().Object, new TimeProvider(), eRepositoryType.SQLite) { LoggerAlarmAndEvents = alarms.Object };
+            Assert.IsTrue(writer.SetActiveLog(CreateRepository("Job_1")));
+            Assert.IsTrue(writer.WriteDataSet(new List<ILoggerDataItem> { Job(new DateTime(2024, 5, 1, 12, 0, 0)) }));
+            Flush(writer);
+            alarms.Verify(a => a.RaiseAlarm(It.IsAny<PhysicalObjectUID>(), It.IsAny<ReferenceFrameUID>(), It.IsAny<DataObjectUID>(), It.IsAny<eSeverity>(),
+                (int)eAlarmID.DB_LOG_JOB_FAIL_ALARM, It.IsAny<List<string>>()), Times.Never());
         }
 
         [TestMethod]
