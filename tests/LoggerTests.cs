@@ -5,7 +5,7 @@
  * cancelled read before the next repository; lifespan housekeeping has the logger administrator
  * remove an old, offline repository and keeps the active one.
  * A depth read back from SQLite keeps its time stamp and parent frame. A job file in a data set
- * raises no job logging alarm.
+ * raises no job logging alarm, and an XPath read from only a lower bound reads a logged job file.
  * Range and USBL range observations with a beacon vector, after one with four nodes, read back
  * with their own nodes and beacon values; USBL vectors keep their validity flags; an event log
  * line whose message holds a comma parses back to the same message.
@@ -21,6 +21,7 @@ using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Helpers;
 using Ixmebex.NLogger;
 using Ixmebex.NLogger.Admin;
+using Ixmebex.NLogger.Helper;
 using Ixmebex.NLogger.Repository;
 using Ixmebex.Observations;
 using Ixmebex.Time;
@@ -127,6 +128,35 @@ namespace Tests
             Flush(writer);
             alarms.Verify(a => a.RaiseAlarm(It.IsAny<PhysicalObjectUID>(), It.IsAny<ReferenceFrameUID>(), It.IsAny<DataObjectUID>(), It.IsAny<eSeverity>(),
                 (int)eAlarmID.DB_LOG_JOB_FAIL_ALARM, It.IsAny<List<string>>()), Times.Never());
+        }
+
+        [TestMethod]
+        public void Repository_SQLiteXPathRead_FromLowerBoundOnly_ReadsTheJobFile()
+        {
+            IRepositoryDetails rep = CreateRepository("Job_1");
+            var itp = new TimeProvider();
+            var t0 = new DateTime(2024, 5, 1, 12, 0, 0);
+            var writer = new WriteData(new Mock<ILogger>().Object, itp, eRepositoryType.SQLite);
+            Assert.IsTrue(writer.SetActiveLog(rep));
+            Assert.IsTrue(writer.WriteJob(Job(t0)));
+            Flush(writer);
+
+            rep.DTOpened = new CommonTime(t0.AddMinutes(-1));
+            rep.Online = true;
+            var reader = new ReadData(eRepositoryType.SQLite, itp);
+            Assert.IsTrue(reader.AddRepositoryLog(rep));
+            var query = new GenericXPathQueriedXMLData(eRepositoryType.SQLite, "Job", "JobFile", new CommonTime(t0.AddSeconds(-1)), CommonTime.MinValue);
+            query.AddXPathQuery("//Missing");
+            List<List<object>> rows = null;
+            var done = new ManualResetEventSlim(false);
+            reader.ReadGenericData(new ReadDataLimits(new CommonTime(t0.AddMinutes(-1)), new CommonTime(t0.AddMinutes(1))), query, (sender, args) =>
+            {
+                rows = args.OfType<ReceivedGenericDataEventArgs>().First().Data;
+                done.Set();
+            });
+            Assert.IsTrue(done.Wait(30000), "read completed");
+            // Only a job file that was read can fail the XPath; with no rows the result stays true.
+            Assert.AreEqual(false, rows.Single().Single());
         }
 
         [TestMethod]
