@@ -225,6 +225,27 @@ namespace Tests
             }
         }
 
+        // The window unsubscribed and subscribed again follows the INS once more.
+        [TestMethod]
+        public void INSForm_SubscribedAgainAfterUnSubscribeShowsTheINSData()
+        {
+            Program program = new Program();
+            Lodestar driver;
+            program.AddINS(out driver);
+            using (INSForm form = new INSForm())
+            {
+                form.Subscribe(program.Hub, program.Devices.Object, program.Frames, program.Observations.Object, program.Filters.Object, program.Time);
+                form.Show();
+                form.UnSubscribe();
+                form.Subscribe(program.Hub, program.Devices.Object, program.Frames, program.Observations.Object, program.Filters.Object, program.Time);
+
+                typeof(Lodestar).GetMethod("CheckAndDecodeNavigationState", BindingFlags.NonPublic | BindingFlags.Instance)
+                                .Invoke(driver, new object[] { NavigationState(), new SortedList<InstrumentTime, string>() });
+                Assert.IsTrue(WaitFor(() => !double.IsNaN(Read(form, "m_PositionLatLongBox", "DecimalLatitude"))));
+                form.UnSubscribe();
+            }
+        }
+
         // Acoustic aiding: every MUSBL observation of the last minute counts, only reject code 0
         // counts as accepted, and the newest line shows the beacon and the code in hex. INS and
         // AHRS attitudes of one time give the delta (INS minus AHRS), heading the short way round.
