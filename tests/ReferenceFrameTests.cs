@@ -145,5 +145,24 @@ namespace Tests
             Assert.IsNotNull(node);
             Assert.AreEqual("Target", node.Name);
         }
+
+        // A GPS added while a beacon sits under an array is hidden, and un-hiding it is refused
+        // while that beacon remains.
+        [TestMethod]
+        public void GpsStaysHiddenWhileAnArrayBeaconForbidsIt()
+        {
+            Mock<IDeviceProvider> devices = new Mock<IDeviceProvider> { DefaultValue = DefaultValue.Mock };
+            devices.Setup(d => d.CreateDevice(typeof(BeaconDeviceUID), It.IsAny<string>(), It.IsAny<bool>())).Returns(new BeaconDeviceUID(2601));
+            devices.Setup(d => d.CreateDevice(typeof(PositionDeviceUID), It.IsAny<string>(), It.IsAny<bool>())).Returns(new PositionDeviceUID());
+            ReferenceFrameManager rfm = NewManager();
+            rfm.DeviceProviderInterface = devices.Object;
+            rfm.New();
+            rfm.Create(rfm.Create(null, typeof(ArrayReferenceFrameUID)), typeof(BeaconDeviceUID));
+            IReferenceFrame gps = rfm.GetReferenceFrame(rfm.Create(World(rfm), typeof(PositionDeviceUID)));
+            Assert.IsTrue(gps.GetCloak());
+
+            gps.SetCloak(false);
+            Assert.IsTrue(gps.GetCloak());
+        }
     }
 }
