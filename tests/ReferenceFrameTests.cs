@@ -164,5 +164,21 @@ namespace Tests
             gps.SetCloak(false);
             Assert.IsTrue(gps.GetCloak());
         }
+
+        // A frame element written before frames carried the auto-created nodal beacon flag reads
+        // the flag as false on update, as Load does.
+        [TestMethod]
+        public void UpdateWithoutNodalBeaconFlagLeavesItFalse()
+        {
+            ReferenceFrameManager rfm = NewJob();
+            ReferenceFrame rf = (ReferenceFrame)rfm.GetReferenceFrame(rfm.Create(World(rfm), typeof(WayPointReferenceFrameUID)));
+            System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+            System.Xml.XmlElement e = doc.CreateElement(typeof(ReferenceFrame).ToString());
+            rf.Save(ref doc, ref e);
+            e.RemoveAttribute("IsAutoCreatedNodalBeacon");
+
+            rf.Update(e);
+            Assert.IsFalse(rf.GetIsAutoCreatedNodalBeacon());
+        }
     }
 }
