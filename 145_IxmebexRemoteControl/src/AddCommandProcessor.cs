@@ -118,7 +118,7 @@ namespace Ixmebex.RemoteControl
                 // An empty add command produces no reply content at all, not even a Job element.
                 if (addCommand.ChildNodes.Count > 0)
                 {
-                    foreach (XmlElement xmlDataElement in addCommand.ChildNodes)
+                    foreach (XmlElement xmlDataElement in System.Linq.Enumerable.OfType<XmlElement>(addCommand.ChildNodes))
                     {
                         if (xmlDataElement.Name == XmlLabels.Job)
                         {
