@@ -58,7 +58,7 @@ namespace Ixmebex.RemoteControl
                 // gets its own Job reply element.
                 if (removeCommand.ChildNodes.Count > 0)
                 {
-                    foreach (XmlElement dpmec in removeCommand.ChildNodes)
+                    foreach (XmlElement dpmec in System.Linq.Enumerable.OfType<XmlElement>(removeCommand.ChildNodes))
                     {
 
                         if (dpmec.Name == XmlLabels.Job)
