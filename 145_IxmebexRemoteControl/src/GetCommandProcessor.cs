@@ -139,7 +139,7 @@ namespace Ixmebex.RemoteControl
             {
                 if (getCommand.ChildNodes.Count > 0)
                 {
-                    foreach (XmlElement getElement in getCommand.ChildNodes)
+                    foreach (XmlElement getElement in getCommand.ChildNodes.OfType<XmlElement>())
                     {
                         if (getElement.Name == XmlLabels.Job)
                         {
