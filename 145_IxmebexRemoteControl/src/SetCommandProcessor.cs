@@ -978,9 +978,9 @@ namespace Ixmebex.RemoteControl
             {
                 if (setCommand.ChildNodes.Count > 0)
                 {
-                    // The foreach casts each child node to XmlElement, so a comment or text node
-                    // among the children throws InvalidCastException, which the catch below logs.
-                    foreach (XmlElement sectionOfInterest in setCommand.ChildNodes)
+                    // Only element children are visited, so a comment or text node among the
+                    // children is skipped.
+                    foreach (XmlElement sectionOfInterest in setCommand.ChildNodes.OfType<XmlElement>())
                     {
 
                         if (sectionOfInterest.Name == XmlLabels.Job)
