@@ -148,6 +148,38 @@ namespace Tests
             Assert.AreEqual(BeaconDepthSensorOffsets.XPTStandardOmniDepthSensorOffset_METERS, engine.GetStandardSensorOffsetForDiscoveredBeacon(beacon));
         }
 
+        // The pinger tracker turns a transceiver's USBL vector into an elevation and offsets: a
+        // vector of 0.3 and 0.4 has the same tilt as 0.5 along x, so 30 degrees either way and
+        // 57.7 m off at the default 100 m depth.
+        [TestMethod]
+        public void PingerTracker_UsblVector_ElevationFromTheTiltWhateverTheBearing()
+        {
+            BaseSuperDelegate observations = null;
+            Mock<IDevice> transceiver = new Mock<IDevice>();
+            transceiver.Setup(d => d.SubscribeTo_DeviceObservations(It.IsAny<BaseSuperDelegate>(), It.IsAny<long>()))
+                .Callback<BaseSuperDelegate, long>((h, r) => observations = h).Returns(true);
+            Mock<IDeviceProvider> devices = new Mock<IDeviceProvider>();
+            DeviceUID uid = new TransceiverDeviceUID();
+            devices.Setup(p => p.GetDevice(uid)).Returns(transceiver.Object);
+            var tracker = new global::DeviceManager.Pinger_Tracking.PingerTracker(devices.Object);
+            Assert.IsTrue(tracker.SetTransceiver(uid));
+            BlockingCollection<PingerTracking.IPingerTrackerPositionObs> positions = new BlockingCollection<PingerTracking.IPingerTrackerPositionObs>();
+            tracker.SubscribeTo_UsblVectorObservations(new BaseSuperDelegate((s, list) =>
+            {
+                foreach (PingerTracking.PingerTrackerPositionObsEventArgs e in list) e.PositionObservations.ForEach(positions.Add);
+            }), 0);
+
+            foreach (double[] j in new[] { new[] { 0.3, 0.4 }, new[] { 0.5, 0.0 } })
+            {
+                Ixmebex.Observations.USBLRangeObs obs = new Ixmebex.Observations.USBLRangeObs { Jx = j[0] / tracker.SoundSpeed, Jy = j[1] / tracker.SoundSpeed, JxJyValid = true, FrequencyHz = tracker.Frequency };
+                observations(transceiver.Object, new List<EventArgs> { new DeviceObservationEventArgs(new List<Ixmebex.Observations.IDataItem> { obs }) });
+                PingerTracking.IPingerTrackerPositionObs position;
+                Assert.IsTrue(positions.TryTake(out position, 5000));
+                Assert.AreEqual(30.0, position.Elevation, 1e-6);
+                Assert.AreEqual(100.0 / Math.Sqrt(3.0), Math.Sqrt(position.L * position.L + position.M * position.M), 1e-6);
+            }
+        }
+
         /// <summary>
         /// A hub added as the device manager adds one, named and given an address as its property
         /// page does; nothing answers there, which the alarm does not need.
