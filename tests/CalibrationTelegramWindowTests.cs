@@ -137,6 +137,51 @@ namespace Tests
             reference.Verify(d => d.UnSubscribeTo_DeviceObservations(It.IsAny<BaseSuperDelegate>()));
         }
 
+        // M24: a Stop between two monitor passes ends the run: the next pass sends no Progress
+        // and a later reading is not recorded.
+        [TestMethod]
+        public void AttitudeToAttitude_StopEndsTheRunForLaterReadings()
+        {
+            new TimeProvider();
+            PitchRollDeviceUID refUid = new PitchRollDeviceUID();
+            ScoutAHRSDeviceUID calUid = new ScoutAHRSDeviceUID();
+            Mock<IDevice> reference = MockDevice(refUid, out Func<BaseSuperDelegate> refFeed);
+            Mock<IDevice> calibrating = MockDevice(calUid, out Func<BaseSuperDelegate> calFeed);
+            Mock<IDeviceProvider> provider = new Mock<IDeviceProvider>();
+            provider.Setup(p => p.GetDevice(refUid)).Returns(reference.Object);
+            provider.Setup(p => p.GetDevice(calUid)).Returns(calibrating.Object);
+
+            PRHtoPRHCalibrationTool tool = new PRHtoPRHCalibrationTool();
+            ConcurrentQueue<PRHtoPRHCalibrationStateEventArgs> states = new ConcurrentQueue<PRHtoPRHCalibrationStateEventArgs>();
+            tool.SubscribeTo_CalibrationState((s, list) => { foreach (var e in list.OfType<PRHtoPRHCalibrationStateEventArgs>()) states.Enqueue(e); });
+            tool.SubscribeDevices(provider.Object, Frame(refUid, "MRU").Object, null, Frame(calUid, "AHRS").Object);
+            tool.Start(30);
+            Thread.Sleep(300);
+            tool.Stop();
+            Thread.Sleep(2000);
+            refFeed()(reference.Object, Batch(Prh(PCInstrumentTime.Now, 10.0)));
+
+            Assert.AreEqual(PRHCalibrationState.DataAcquisitionComplete, states.Last().CalibrationState);
+            Assert.AreEqual(0, tool.GetReferencePitchRollHeadingObservations().Count);
+            tool.UnSubscribeDevices();
+        }
+
+        // M24: with fewer than three samples nothing can be compared, so the calculation fails
+        // instead of offering NaN corrections.
+        [TestMethod]
+        public void ResultCalculator_TwoSamplesGiveNoResult()
+        {
+            new TimeProvider();
+            long t0 = PCInstrumentTime.Now.Ticks;
+            InstrumentTime t1 = new PCInstrumentTime(t0 + TimeSpan.FromMilliseconds(100).Ticks);
+            List<IDataItem> reference = new List<IDataItem> { Prh(new PCInstrumentTime(t0), 10.0), Prh(t1, 15.0) };
+            List<IDataItem> calibrating = new List<IDataItem> { Prh(new PCInstrumentTime(t0), 13.0), Prh(t1, 18.0) };
+
+            ResultCalculator calculator = new ResultCalculator(null, reference, new List<IDataItem>(), calibrating);
+            Assert.IsFalse(calculator.Process(CancellationToken.None, out double p, out double r, out double h, null));
+            Assert.IsTrue(double.IsNaN(h));
+        }
+
         // M24: the preview lists the attitude and heading devices only and shows each one's
         // latest reading; UnSubscribe releases them.
         [TestMethod]
