@@ -152,6 +152,25 @@ namespace Tests
             Assert.AreEqual(0.0, boxIn.TransceiverForwardOffset, 0.05);
         }
 
+        // With a tight sound velocity prior the solved velocity's error is that prior, in m/s,
+        // times the root of the residual variance factor.
+        [TestMethod]
+        public void BoxIn_SoundVelocityErrorIsInMetresPerSecond()
+        {
+            V5Importer importer = new V5Importer();
+            Assert.IsTrue(importer.Load(WriteCircleLog(), new Transceivers(), new Beacons()));
+            Settings settings = KnownSettings();
+            settings.SoundVelocityError = 0.01;
+            DataSet set = (DataSet)importer.GetData(0);
+            set.ExtractAcousticData(settings);
+            set.ExtractPositionData(settings);
+
+            BoxIn boxIn = new BoxIn();
+            Assert.IsTrue(boxIn.InitialiseMaths(new ArrayList { set }, settings));
+            Assert.IsTrue(boxIn.DoBoxIn());
+            Assert.AreEqual(0.01 * Math.Sqrt(boxIn.BoxInResidual), boxIn.ObsError.SoundVelocity, 0.0005 * Math.Sqrt(boxIn.BoxInResidual));
+        }
+
         // An empty DGPS lag box is stored as NaN and, like position extraction, acoustic
         // extraction takes it as no lag, so the solve reaches the settings check and its message.
         [TestMethod]
