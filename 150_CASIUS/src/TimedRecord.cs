@@ -27,7 +27,8 @@ namespace CASIUS
 						System.Globalization.DateTimeStyles.AllowLeadingWhite |
 						System.Globalization.DateTimeStyles.AllowTrailingWhite |
 						System.Globalization.DateTimeStyles.AllowInnerWhite |
-						System.Globalization.DateTimeStyles.NoCurrentDateDefault,
+						System.Globalization.DateTimeStyles.NoCurrentDateDefault |
+						System.Globalization.DateTimeStyles.RoundtripKind,
 						out m_Time);
 				}
 			}
