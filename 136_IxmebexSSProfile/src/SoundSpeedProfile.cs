@@ -138,7 +138,7 @@ namespace Ixmebex.SSProfile
 
         foreach (ISSProfileSample sample in this.m_SoundSpeedProfileSamples)
         {
-          swSSP.WriteLine(string.Format("   {0}  {1}  {2}  {3}", sample.Depth.ToString(),sample.SoundSpeed.ToString(),sample.Salinity.ToString(),sample.Temperature.ToString()));
+          swSSP.WriteLine(string.Format("   {0}  {1}  {2}  {3}", sample.Depth.ToString(CultureInfo.InvariantCulture),sample.SoundSpeed.ToString(CultureInfo.InvariantCulture),sample.Salinity.ToString(CultureInfo.InvariantCulture),sample.Temperature.ToString(CultureInfo.InvariantCulture)));
         }
 
         swSSP.Close();
