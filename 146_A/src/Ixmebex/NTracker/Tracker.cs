@@ -53,7 +53,7 @@ namespace Ixmebex.NTracker
         private IDeviceProvider m_IDeviceProvider;
         private ILogger m_ILogger;
         /// <summary>
-        /// Used only by the public read handlers, which check it for null before calling Set.
+        /// Used only by the public read handlers.
         /// </summary>
         private AutoResetEvent m_ReadDataEvent = new AutoResetEvent(false);
         /// <summary>
@@ -215,6 +215,11 @@ namespace Ixmebex.NTracker
         /// </summary>
         public void ReadTopNDataHandler(Object sender, IList<EventArgs> eaList)
         {
+            CollectReadData(eaList, m_ReadDataList, m_ReadDataEvent);
+        }
+
+        private static void CollectReadData(IList<EventArgs> eaList, List<ILoggerDataItem> list, AutoResetEvent evt)
+        {
             foreach (EventArgs ea in eaList)
             {
                 try
@@ -227,40 +232,10 @@ namespace Ixmebex.NTracker
                     {
                         foreach (ILoggerDataItem Data in RetrievalArgs.Data)
                         {
-                            m_ReadDataList.Add(Data);
-                        }
-                    }
-                    //only want to set the event when all data has been (successfully) retrieved
-                    if (RetrievalArgs.RetrievalComplete)
-                    {
-                        if (m_ReadDataEvent != null)
-                        {
-                            m_ReadDataEvent.Set();
-                        }
-                    }
-                }
-                catch (Exception exc)
-                {
-                    WindowsEvent.Log(exc);
-                }
-            }
-
-        }
-
-        private static void CollectReadData(IList<EventArgs> eaList, List<ILoggerDataItem> list, AutoResetEvent evt)
-        {
-            foreach (EventArgs ea in eaList)
-            {
-                try
-                {
-                    var RetrievalArgs = ea as ReceivedLoggerDataEventArgs;
-                    if (RetrievalArgs.Data != null)
-                    {
-                        foreach (ILoggerDataItem Data in RetrievalArgs.Data)
-                        {
                             list.Add(Data);
                         }
                     }
+                    //only want to set the event when all data has been (successfully) retrieved
                     if (RetrievalArgs.RetrievalComplete)
                     {
                         evt.Set();
@@ -278,33 +253,7 @@ namespace Ixmebex.NTracker
         /// </summary>
         public void ReadDataHandler(Object sender, IList<EventArgs> eaList)
         {
-            foreach (EventArgs ea in eaList)
-            {
-                try
-                {
-                    var RetrievalArgs = ea as ReceivedLoggerDataEventArgs;
-                    if (RetrievalArgs.Data != null)
-                    {
-                        foreach (ILoggerDataItem Data in RetrievalArgs.Data)
-                        {
-                            m_ReadDataList.Add(Data);
-                        }
-                    }
-                    //only want to set the event when all data has been (successfully) retrieved
-                    if (RetrievalArgs.RetrievalComplete)
-                    {
-                        if (m_ReadDataEvent != null)
-                        {
-                            m_ReadDataEvent.Set();
-                        }
-                    }
-                }
-                catch (Exception exc)
-                {
-                    WindowsEvent.Log(exc);
-                }
-            }
-
+            CollectReadData(eaList, m_ReadDataList, m_ReadDataEvent);
         }
 
 
