@@ -197,13 +197,11 @@ namespace Ixmebex.RemoteControl
 
                 if (sectionOfInterest != null && sectionOfInterest.ChildNodes.Count > 0)
                 {
-                    // Declared before the loop; each entry writes its FileName and Location
-                    // attributes into its own SoundSpeedProfile element.
-                    XmlElement e = returnDoc.CreateElement(XmlLabels.SoundSpeedProfile);
-
                     foreach (XmlElement xmlDataElement in sectionOfInterest.ChildNodes)
                     {
-                        e = returnDoc.CreateElement(XmlLabels.SoundSpeedProfile);
+                        // Each entry writes its FileName and Location attributes into its own
+                        // SoundSpeedProfile element.
+                        XmlElement e = returnDoc.CreateElement(XmlLabels.SoundSpeedProfile);
                         // These flags are reset on every entry, so a missing attribute on one
                         // entry never borrows the previous entry's value.
                         bool speedProfileTableNameSpecified = false;
@@ -290,9 +288,7 @@ namespace Ixmebex.RemoteControl
                                 }
                             }
 
-                            // Appends the entry's element only once it holds data. Appending a node
-                            // that is already in the tree moves it, so the reply keeps a single
-                            // copy.
+                            // Appends the entry's element only once it holds data.
                             if (e.ChildNodes.Count > 0 || e.Attributes.Count > 0)
                             {
                                 environmentalElement.AppendChild(e);

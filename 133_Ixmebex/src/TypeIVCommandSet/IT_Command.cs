@@ -269,12 +269,10 @@ namespace TypeIVCommandSet
             Dictionary<IChannel, int> toReturn = new Dictionary<IChannel, int>();
             if (OBCChannelParser.IsMatch(sReply))
             {
-                Dictionary<int, int> channelDelayDictionary = new Dictionary<int, int>();
-                List<int> channelsFromPulses = new List<int>();
                 foreach (Match m in OBCChannelParser.Matches(sReply))
                 {
-                    channelDelayDictionary = new Dictionary<int, int>();
-                    channelsFromPulses = new List<int>();
+                    Dictionary<int, int> channelDelayDictionary = new Dictionary<int, int>();
+                    List<int> channelsFromPulses = new List<int>();
                     int channel1 = Int32.Parse(m.Groups["Channel1"].Value);
                     channelsFromPulses.Add(channel1);
                     int delay1 = Int32.Parse(m.Groups["Delay1"].Value);
@@ -323,10 +321,9 @@ namespace TypeIVCommandSet
             Dictionary<IChannel, int> toReturn = new Dictionary<IChannel, int>();
             if (SSTChannelParser.IsMatch(sReply))
             {
-                Dictionary<int, int> channelDelayDictionary = new Dictionary<int, int>();
                 foreach (Match m in SSTChannelParser.Matches(sReply))
                 {
-                    channelDelayDictionary = new Dictionary<int, int>();
+                    Dictionary<int, int> channelDelayDictionary = new Dictionary<int, int>();
                     int channel1 = Int32.Parse(m.Groups["SSTChannel1"].Value);
                     int delay1 = Int32.Parse(m.Groups["Delay1"].Value);
 
