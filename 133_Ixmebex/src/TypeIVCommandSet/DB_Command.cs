@@ -124,12 +124,7 @@ namespace TypeIVCommandSet
             // The beacon's settings are read for a remote command and the transceiver's for a
             // local command. A result of null means the settings object does not implement
             // IDBProperties.
-            IDBProperties iProps = IsLocalCommand ? null : Beacon.GetCurrentSettings() as IDBProperties;
-
-            if (IsLocalCommand)
-            {
-                iProps = Transceiver.GetCurrentSettings() as IDBProperties;
-            }
+            IDBProperties iProps = IsLocalCommand ? Transceiver.GetCurrentSettings() as IDBProperties : Beacon.GetCurrentSettings() as IDBProperties;
 
             return iProps;
         }
@@ -140,12 +135,7 @@ namespace TypeIVCommandSet
         /// <returns>Debug settings as configured by model</returns>
         protected IDBProperties GetDesiredSettings()
         {
-            IDBProperties iProps = IsLocalCommand ? null : Beacon.GetDesiredSettings() as IDBProperties;
-
-            if (IsLocalCommand)
-            {
-                iProps = Transceiver.GetDesiredSettings() as IDBProperties;
-            }
+            IDBProperties iProps = IsLocalCommand ? Transceiver.GetDesiredSettings() as IDBProperties : Beacon.GetDesiredSettings() as IDBProperties;
 
             return iProps;
         }

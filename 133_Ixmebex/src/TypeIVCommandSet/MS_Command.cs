@@ -219,11 +219,6 @@ namespace TypeIVCommandSet
             // beacon's.
             IModemProperties iProps = IsLocalCommand ? Transceiver.GetCurrentSettings() : Beacon.GetCurrentSettings();
 
-            if (IsLocalCommand)
-            {
-                iProps = Transceiver.GetCurrentSettings();
-            }
-
             return iProps;
         }
 
@@ -234,11 +229,6 @@ namespace TypeIVCommandSet
         protected IModemProperties GetDesiredSettings()
         {
             IModemProperties iProps = IsLocalCommand ? Transceiver.GetDesiredSettings() : Beacon.GetDesiredSettings();
-
-            if (IsLocalCommand)
-            {
-                iProps = Transceiver.GetDesiredSettings();
-            }
 
             return iProps;
         }
