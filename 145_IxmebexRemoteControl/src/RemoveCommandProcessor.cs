@@ -126,11 +126,8 @@ namespace Ixmebex.RemoteControl
 
                 if (sectionOfInterest != null && sectionOfInterest.ChildNodes.Count > 0)
                 {
-                    foreach (XmlNode objectNode in sectionOfInterest.ChildNodes)
+                    foreach (XmlElement objectToControl in System.Linq.Enumerable.OfType<XmlElement>(sectionOfInterest.ChildNodes))
                     {
-                        XmlElement objectToControl = objectNode as XmlElement;
-                        if (objectToControl == null)
-                            continue;
                         try
                         {
                             // An element with a Type but no UID is a wildcard that removes every
