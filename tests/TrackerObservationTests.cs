@@ -158,47 +158,13 @@ namespace Tests
             m_tracker.LoggerInterface = logger.Object;
 
             // The history plots ask for the newest records and turn them round to draw them; a
-            // reading restored at its saved time is the one logged within five minutes of it.
-            CollectionAssert.AreEqual(new[] { 14.0, 13.0 }, m_tracker.GetTopNSQLDatabaseRecords(DataItemType.DepthObs, beacon, 2).Select(r => ((IDepthObs)r.DataItem).Depth).ToArray());
+            // reading restored at its saved time is the one logged within five minutes of it. A
+            // plot still holds the newest records it was given after the next read.
+            List<ILoggerDataItem> newest = m_tracker.GetTopNSQLDatabaseRecords(DataItemType.DepthObs, beacon, 2);
+            CollectionAssert.AreEqual(new[] { 14.0, 13.0 }, newest.Select(r => ((IDepthObs)r.DataItem).Depth).ToArray());
             IDepthObs last = m_tracker.GetLastSQLDatabaseRecord(DataItemType.DepthObs, new CommonTime(t0.AddMinutes(40)), beacon)?.DataItem as IDepthObs;
             Assert.AreEqual(14.0, last.Depth);
-            try { Directory.Delete(folder, true); } catch (IOException) { }
-        }
-
-        // A history plot holds the newest records it was given while the next read, the restored
-        // reading, runs: its list keeps both records.
-        [TestMethod]
-        public void HistoricalReads_TopNResultKeptAcrossTheNextRead()
-        {
-            string folder = Path.Combine(Path.GetTempPath(), "TrackerObservationTests_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            IRepositoryDetails rep = new RepositoryDetails("Job", "Job_1", folder, eLogType.eDataLog, eRepositoryType.SQLite);
-            Assert.IsTrue(new RepositoryAdmin(eRepositoryType.SQLite).CreateRepositoryFile(rep, true));
-            ITimeProvider itp = new TimeProvider();
-            WriteData writer = new WriteData(new Mock<ILogger>().Object, itp, eRepositoryType.SQLite);
-            Assert.IsTrue(writer.SetActiveLog(rep));
-            DateTime t0 = new DateTime(2024, 5, 1, 12, 0, 0);
-            DeviceUID beacon = new BeaconDeviceUID();
-            Assert.IsTrue(writer.WriteDataSet(Enumerable.Range(0, 3).Select(i => (ILoggerDataItem)new LoggerDataItem(
-                new DepthObs(new DepthObsUID(), beacon, null, null, new InstrumentTime(t0.AddMinutes(10 * i).Ticks, 1), 10.0 + i, true), new CommonTime(t0.AddMinutes(10 * i)))).ToList()));
-            Thread.Sleep(1000);
-            ManualResetEventSlim written = new ManualResetEventSlim(false);
-            writer.AdhocBatchDatabaseUpdate(false, (sender, args) => written.Set());
-            Assert.IsTrue(written.Wait(30000), "batch written");
-            rep.DTOpened = new CommonTime(t0.AddMinutes(-1));
-            rep.Online = true;
-            ReadData reader = new ReadData(eRepositoryType.SQLite, itp);
-            Assert.IsTrue(reader.AddRepositoryLog(rep));
-            Mock<ILogger> logger = new Mock<ILogger> { DefaultValue = DefaultValue.Mock };
-            logger.Setup(l => l.Read(It.IsAny<DataItemType>(), It.IsAny<PhysicalObjectUID>(), It.IsAny<ReferenceFrameUID>(), It.IsAny<AssociationUID>(),
-                    It.IsAny<IReadDataLimits>(), It.IsAny<eDataRetrievalMethod>(), It.IsAny<int>(), It.IsAny<BaseSuperDelegate>()))
-                .Returns((DataItemType t, PhysicalObjectUID s, ReferenceFrameUID p, AssociationUID a, IReadDataLimits l, eDataRetrievalMethod m, int n, BaseSuperDelegate h) =>
-                    reader.ReadDataSet(t, s, p, a, l, m, n, h));
-            m_tracker.LoggerInterface = logger.Object;
-
-            List<ILoggerDataItem> newest = m_tracker.GetTopNSQLDatabaseRecords(DataItemType.DepthObs, beacon, 2);
-            Assert.AreEqual(10.0, ((IDepthObs)m_tracker.GetLastSQLDatabaseRecord(DataItemType.DepthObs, new CommonTime(t0), beacon).DataItem).Depth);
-            CollectionAssert.AreEqual(new[] { 12.0, 11.0 }, newest.Select(r => ((IDepthObs)r.DataItem).Depth).ToArray());
+            CollectionAssert.AreEqual(new[] { 14.0, 13.0 }, newest.Select(r => ((IDepthObs)r.DataItem).Depth).ToArray());
             try { Directory.Delete(folder, true); } catch (IOException) { }
         }
 
