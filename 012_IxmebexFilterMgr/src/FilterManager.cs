@@ -2501,7 +2501,6 @@ namespace Ixmebex.FilterMgr
 
                 IHeadingObs heading = null;
                 List<IDataItem> headingObservations = new List<IDataItem>();
-                List<IDataItem> headingResult = new List<IDataItem>();
                 // Only the vessel's in-use heading device is matched, stamped with the current PC
                 // time.
                 foreach (DeviceUID hdg in hdgDeviceUids)
@@ -2518,7 +2517,7 @@ namespace Ixmebex.FilterMgr
                 }
 
                 ITimeConverter itc = m_TimeProvider.GetTimeConverterSnapshot();
-                headingResult = m_IDeviceProvider.GetObservation(headingObservations, itc);
+                List<IDataItem> headingResult = m_IDeviceProvider.GetObservation(headingObservations, itc);
                 if (headingResult.Count > 0)
                 {
                     heading = m_tracker.ObservationManagerInterface.TransformPitchRollHeading(headingResult[0]) as IHeadingObs;
@@ -2527,7 +2526,6 @@ namespace Ixmebex.FilterMgr
                 List<IDataItem> observations = new List<IDataItem>();
                 IPitchRollObs pitchRollObs = null;
                 {
-                    List<IDataItem> result = new List<IDataItem>();
                     foreach (DeviceUID pr in prDeviceUids)
                     {
                         // The pitch/roll request uses combined attitude and the current PC time,
@@ -2544,7 +2542,7 @@ namespace Ixmebex.FilterMgr
                         }
                     }
 
-                    result = m_IDeviceProvider.GetObservation(observations, itc);
+                    List<IDataItem> result = m_IDeviceProvider.GetObservation(observations, itc);
                     if (result.Count > 0)
                     {
                         pitchRollObs = m_tracker.ObservationManagerInterface.TransformPitchRollHeading(result[0]) as IPitchRollObs;
