@@ -836,10 +836,9 @@ namespace Ixmebex.BeaconSetup
 
                 // The device checks run separately from the frame check, so a beacon with no
                 // reference frame can still qualify through its own settings.
-                if (iBeacon != null && iBeacon.GetCurrentSettings() != null)
+                BeaconProperties beaconProperties = (iBeacon != null) ? iBeacon.GetCurrentSettings() : null;
+                if (beaconProperties != null)
                 {
-                    BeaconProperties beaconProperties = iBeacon.GetCurrentSettings();
-
                     if (beaconProperties.ResponderTrigger)
                     {
                         bApplies = true;
