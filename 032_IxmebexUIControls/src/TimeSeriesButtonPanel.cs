@@ -367,7 +367,6 @@ namespace Ixmebex.UIControls
             {
                 m_DistributePanel.Controls[0].Dispose();
             }
-            m_DistributePanel.Controls.Clear();
 
             var graph = GraphContainerWithSlider.ActiveGraph;
             if (graph != null)
