@@ -405,9 +405,7 @@ namespace Ixmebex.Filters
                     sHandlerName
             );
 
-            List<PositionUpdateBaseInfo> l = null;
-
-            l = m_PositionUpdateDelegates.GetOrAdd(referenceFrameUID, key => new List<PositionUpdateBaseInfo>());
+            List<PositionUpdateBaseInfo> l = m_PositionUpdateDelegates.GetOrAdd(referenceFrameUID, key => new List<PositionUpdateBaseInfo>());
 
             // No duplicate check is made, so subscribing twice adds two entries; a matching
             // unsubscribe then removes every equal entry at once through RemoveAll.
@@ -463,9 +461,7 @@ namespace Ixmebex.Filters
                     sHandlerName
             );
 
-            List<PositionUpdateBaseInfo> l = null;
-
-            l = m_PositionUpdateDelegates.GetOrAdd(referenceFrameUID, key => new List<PositionUpdateBaseInfo>());
+            List<PositionUpdateBaseInfo> l = m_PositionUpdateDelegates.GetOrAdd(referenceFrameUID, key => new List<PositionUpdateBaseInfo>());
 
             l.Add(pud);
 

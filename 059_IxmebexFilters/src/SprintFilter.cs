@@ -1193,9 +1193,7 @@ namespace Ixmebex.Filters
                 referenceFrameUID = m_World;
             PositionUpdateBaseInfo posUpdateDelegate = new PositionUpdateDelegateInfo(del, WithRespectToReferenceFrameUID, nMaxNotifyRateMs,
                 bBowsUp, bWithHeading, sHandlerName);
-            List<PositionUpdateBaseInfo> listValue = null;
-
-            listValue = m_PositionUpdateDelegates.GetOrAdd(referenceFrameUID, key => new List<PositionUpdateBaseInfo>());
+            List<PositionUpdateBaseInfo> listValue = m_PositionUpdateDelegates.GetOrAdd(referenceFrameUID, key => new List<PositionUpdateBaseInfo>());
 
             listValue.Add(posUpdateDelegate);
             return retVal;
@@ -1211,9 +1209,7 @@ namespace Ixmebex.Filters
                 referenceFrameUID = m_World;
             PositionUpdateBaseInfo posUpdateQueue = new PositionUpdateQueueInfo(queue, WithRespectToReferenceFrameUID, nMaxNotifyRateMs,
                 bBowsUp, bWithHeading, sHandlerName);
-            List<PositionUpdateBaseInfo> listValue = null;
-
-            listValue = m_PositionUpdateDelegates.GetOrAdd(referenceFrameUID, key => new List<PositionUpdateBaseInfo>());
+            List<PositionUpdateBaseInfo> listValue = m_PositionUpdateDelegates.GetOrAdd(referenceFrameUID, key => new List<PositionUpdateBaseInfo>());
 
             listValue.Add(posUpdateQueue);
             return retVal;
