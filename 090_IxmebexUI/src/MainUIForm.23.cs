@@ -956,12 +956,10 @@ namespace Ixmebex.UI
 				{
 					if(allExistingWaypoints.Count > 0)
 					{
-						StreamWriter sw = null;
-						
 						if(!String.IsNullOrEmpty(sExportFilePath))
 						{
 							// FileMode.Create overwrites any existing file at the path.
-							using(sw	= new StreamWriter(new FileStream(sExportFilePath, FileMode.Create, FileAccess.Write, FileShare.Write)))
+							using(StreamWriter sw	= new StreamWriter(new FileStream(sExportFilePath, FileMode.Create, FileAccess.Write, FileShare.Write)))
 							{
 						
 							// file preamble must look identical to legacy format
@@ -987,8 +985,6 @@ namespace Ixmebex.UI
 								}
 							}
 
-							sw.Close();
-							sw	= null;
 							}
 
 						}
@@ -1013,11 +1009,9 @@ namespace Ixmebex.UI
 				{
 					if(allExistingWaypoints.Count > 0)
 					{
-						StreamWriter sw = null;
-						
 						if(!String.IsNullOrEmpty(sExportFilePath))
 						{
-							using(sw	= new StreamWriter(new FileStream(sExportFilePath, FileMode.Create, FileAccess.Write, FileShare.Write)))
+							using(StreamWriter sw	= new StreamWriter(new FileStream(sExportFilePath, FileMode.Create, FileAccess.Write, FileShare.Write)))
 							{
 						
 							string sHeaderFields = Ixmebex.BeaconSetup.CsvExport.CreateRowFromFields(Ixmebex.BeaconSetup.CsvExport.GenerateHeaderFields());
@@ -1062,8 +1056,6 @@ namespace Ixmebex.UI
 								}
 							}
 
-							sw.Close();
-							sw	= null;
 							}
 
 						}
