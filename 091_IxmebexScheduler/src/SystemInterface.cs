@@ -2520,13 +2520,12 @@ namespace Ixmebex.Scheduler
         private void OutputObservationsToINS(List<IDataItem> observations)
         {
             List<IINS> oINSList = GetINSSystems();
-            var calibrationObsList = new List<IDataItem>();
 
             if (null != m_pTracker)
             {
                 foreach (var oINS in oINSList)
                 {
-                    calibrationObsList = new List<IDataItem>();
+                    var calibrationObsList = new List<IDataItem>();
                     foreach (var obs in observations)
                     {
                         var usblObs = obs as IUSBLRangeObs;
