@@ -547,18 +547,13 @@ namespace Ixmebex.UI
 
                     break;
                 case BandType.HPR300_400:
-                    // The index counts the visible tabs declared before HPR400: WB1, WB2, WB2+ and WB2 LMF.
-                    // Example: with WB1 and WB2+ showing and the others hidden, the tab is inserted at 2.
-                    m_TabControl.Items.Insert(GetInsertIndex(BandType.HPR300_400), m_HPR400TAB);
-                    break;
                 case BandType.QuickSetWB1:
-                    // The same counting takes in HPR400 as well. Example: with only WB2 and HPR400
-                    // showing, the tab is inserted at 2.
-                    m_TabControl.Items.Insert(GetInsertIndex(BandType.QuickSetWB1), m_Quickset1TAB);
-                    break;
                 case BandType.QuickSetWB2:
-                    // The same counting extended to Quickset WB1, so six earlier tabs showing gives index 6.
-                    m_TabControl.Items.Insert(GetInsertIndex(BandType.QuickSetWB2), m_Quickset2TAB);
+                case BandType.WB2LMF:
+                case BandType.QuickSetWB2LMF:
+                    // ShowTab inserts the tab after the visible tabs declared before it. Example: with
+                    // WB1 and WB2+ showing and the others hidden, HPR400 is inserted at 2.
+                    ShowTab(tabToShow);
                     break;
                 // AODC, SST and VLCT are always appended at the end, whatever else is showing.
                 case BandType.AODC:
@@ -570,12 +565,6 @@ namespace Ixmebex.UI
                 case BandType.VLCT:
                     m_TabControl.Items.Add(m_VLCTTAB);
                     break;
-                case BandType.WB2LMF:
-                    m_TabControl.Items.Insert(GetInsertIndex(BandType.WB2LMF), m_WB2_LmfTAB);
-                    break;
-                case BandType.QuickSetWB2LMF:
-                    m_TabControl.Items.Insert(GetInsertIndex(BandType.QuickSetWB2LMF), m_Quickset2LmfTAB);
-                    break;
                 default:
                     break;
             }
@@ -583,22 +572,6 @@ namespace Ixmebex.UI
             // index on an empty control.
             if (m_TabControl.Items.Count > 0)
             m_TabControl.SelectedIndex = 0;
-        }
-
-        /// <summary>
-        /// Counts the visible tabs declared before the given band, which is where its tab belongs.
-        /// </summary>
-        private int GetInsertIndex(BandType band)
-        {
-            int index = 0;
-            foreach (Tuple<BandType, TabItem> bandTypeTabItem in m_BandTypeTabAssociation)
-            {
-                if (bandTypeTabItem.Item1 == band)
-                    break;
-                if (IsTabVisible(bandTypeTabItem.Item1))
-                    ++index;
-            }
-            return index;
         }
 
         /// <summary>
