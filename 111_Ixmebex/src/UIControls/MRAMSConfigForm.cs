@@ -1073,7 +1073,6 @@ namespace Ixmebex.UIControls
                 //restore LFJ monitoring to its original state
                 m_ReferenceFrameManager.SetBOPToLFJMonitoringEnabled(m_bPreviousLFJAngleMonitoringEnabledCheckBoxState);
 
-                m_CancelCalibrationForm = null;
                 m_bReceivedBOPReply = false;
                 m_bReceivedLFJReply = false;
             }
