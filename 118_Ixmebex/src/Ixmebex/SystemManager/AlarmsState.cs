@@ -43,14 +43,7 @@ namespace Ixmebex.SystemManager
             // BeginInvoke runs listeners on a thread-pool thread rather than on the alarm
             // manager's callback thread. They get a null sender and null args, so they must fetch
             // the alarms themselves.
-            EventHandler handler = DataUpdateEventHandler;
-            if (handler != null)
-            {
-                foreach (EventHandler h in handler.GetInvocationList())
-                {
-                    h.BeginInvoke(null, null, null, null);
-                }
-            }
+            Utils.BeginInvokeEach(DataUpdateEventHandler, null);
         }
 
         public void UnSubscribe()

@@ -80,14 +80,7 @@ namespace Ixmebex.SystemManager
 
                 if (args != null && m_bIsCasiusRunning)
                 {
-                    EventHandler handler = MeasuredRangeReceivedHandler;
-                    if (handler != null)
-                    {
-                        foreach (EventHandler h in handler.GetInvocationList())
-                        {
-                            h.BeginInvoke(null, args, null, null);
-                        }
-                    }
+                    Utils.BeginInvokeEach(MeasuredRangeReceivedHandler, args);
                 }
             }
         }

@@ -95,16 +95,7 @@ namespace Ixmebex.SystemManager
             // Fire off an asynchronous event.
             // This is so if the event handling ends up calling us back - we don't
             // create deadlock.
-            EventHandler handler = DataUpdateEventHandler;
-            if (handler != null)
-            {
-                // Delegate.BeginInvoke runs a handler on a thread-pool thread and accepts only a
-                // delegate with a single target, so each subscriber is started on its own.
-                foreach (EventHandler h in handler.GetInvocationList())
-                {
-                    h.BeginInvoke(null, null, null, null);   // async
-                }
-            }
+            Utils.BeginInvokeEach(DataUpdateEventHandler, null);
         }
 
         /// <summary>
@@ -600,14 +591,7 @@ namespace Ixmebex.SystemManager
                     RemoteRequestEventArgs remoteRequestEventArgs = ea as RemoteRequestEventArgs;
                     if (remoteRequestEventArgs != null)
                     {
-                        EventHandler handler = DevicePropertyUpdateHandler;
-                        if (handler != null)
-                        {
-                            foreach (EventHandler h in handler.GetInvocationList())
-                            {
-                                h.BeginInvoke(null, remoteRequestEventArgs, null, null);   // async
-                            }
-                        }
+                        Utils.BeginInvokeEach(DevicePropertyUpdateHandler, remoteRequestEventArgs);
                     }
                 }
             }
@@ -629,14 +613,7 @@ namespace Ixmebex.SystemManager
                 {
                     if (ea is ManualCommandReplyEventArgs || ea is SMSEventArgs || ea is MDFTEventArgs)
                     {
-                        EventHandler handler = CommandReplyReceivedHandler;
-                        if (handler != null)
-                        {
-                            foreach (EventHandler h in handler.GetInvocationList())
-                            {
-                                h.BeginInvoke(null, ea, null, null);
-                            }
-                        }
+                        Utils.BeginInvokeEach(CommandReplyReceivedHandler, ea);
                     }
                 }          
             }

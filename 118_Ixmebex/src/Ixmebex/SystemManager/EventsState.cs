@@ -40,15 +40,7 @@ namespace Ixmebex.SystemManager
         /// </summary>
         private void FireAsyncUpdateEvent()
         {
-            EventHandler handler = DataUpdateEventHandler;
-            if (handler != null)
-            {
-                foreach (EventHandler h in handler.GetInvocationList())
-                {
-                    h.BeginInvoke(null, null,
-                        null, null);
-                }
-            }
+            Utils.BeginInvokeEach(DataUpdateEventHandler, null);
         }
         public void Subscribe(IEventUI iEventUi)
         {

@@ -2,7 +2,8 @@
  * Provides stateless helpers for navigation output. They compute observation age and great-circle
  * bearing and distance on a spherical earth. They also write latitude and longitude as degrees and
  * decimal minutes with a hemisphere letter, and convert speeds and distances to knots and nautical
- * miles. Bearing returns radians, while the other angle helpers take degrees.
+ * miles. Bearing returns radians, while the other angle helpers take degrees. BeginInvokeEach
+ * starts each subscriber of an event on its own thread-pool thread.
  */
 using System;
 using Ixmebex.Helpers;
@@ -15,6 +16,21 @@ namespace Ixmebex.SystemManager
 		/// Mean earth radius in metres; passing it as R makes Haversine return metres.
 		/// </summary>
 		public const long EarthRadius = 6371000;
+
+		/// <summary>
+		/// Delegate.BeginInvoke runs a handler on a thread-pool thread and accepts only a delegate
+		/// with a single target, so each subscriber is started on its own, with a null sender.
+		/// </summary>
+		public static void BeginInvokeEach(EventHandler handler, EventArgs args)
+		{
+			if (handler != null)
+			{
+				foreach (EventHandler h in handler.GetInvocationList())
+				{
+					h.BeginInvoke(null, args, null, null);
+				}
+			}
+		}
 
 		/// <summary>
 		/// Get observation age
