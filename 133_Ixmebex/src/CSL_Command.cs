@@ -63,16 +63,14 @@ internal class CSL_Command : Compatt_Command
             return bResult;
         }
 
-        private void PopulateBeaconProperties(string sReply, ref DPTProperties properties)
+        internal static void PopulateBeaconProperties(string sReply, ref DPTProperties properties)
         {
-            // Only the first WDD match is examined.
-            if ( s__ParseLockedFlag.IsMatch(sReply) && ( s__ParseLockedFlag.Match(sReply).Groups[ "LockedFlag" ].Value == "L" ) )
+            // Only the first WDD match is examined: an L flag sets the status and any other flag,
+            // including an empty one, clears it.
+            Match lockedMatch = s__ParseLockedFlag.Match(sReply);
+            if ( lockedMatch.Success )
             {
-                properties.BeaconLockedStatus = true;
-            }
-            else if ( s__ParseLockedFlag.IsMatch(sReply) )
-            {
-                properties.BeaconLockedStatus = false;
+                properties.BeaconLockedStatus = ( lockedMatch.Groups[ "LockedFlag" ].Value == "L" );
             }
         }
     }

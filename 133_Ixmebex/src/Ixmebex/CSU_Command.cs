@@ -77,7 +77,7 @@ namespace Ixmebex
                 {
                     // Must run before the event, because the event text is taken from
                     // BeaconLockedStatus after this update.
-                    PopulateBeaconProperties(sReply, ref currentSettings);
+                    CSL_Command.PopulateBeaconProperties(sReply, ref currentSettings);
                     // The event text is "locked" or "unlocked", taken from the possibly updated
                     // flag.
                     beacon.PublishEvent(DeviceEvents.eNoiseLevelMeasured, currentSettings.BeaconLockedStatus ? "locked" : "unlocked");
@@ -86,18 +86,6 @@ namespace Ixmebex
             }
 
             return bRet;
-        }
-
-        private void PopulateBeaconProperties(string sReply, ref DPTProperties properties)
-        {
-            // As in CSL_Command, an L LockedFlag sets the status to true and any other flag,
-            // including an empty one, sets it to false.
-            if (CSL_Command.s__ParseLockedFlag.IsMatch(sReply))
-            {
-                Match matchResult = CSL_Command.s__ParseLockedFlag.Match(sReply);
-                string lockedFlag = matchResult.Groups["LockedFlag"].Value;
-                properties.BeaconLockedStatus = (lockedFlag == "L");
-            }
         }
     }
 }
