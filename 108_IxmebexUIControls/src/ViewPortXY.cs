@@ -1332,14 +1332,15 @@ namespace Ixmebex.UIControls
                             ch.YScale.Visited = false;
                         }
 
-
+                        // tmpRc is rebuilt for each channel below, so each channel starts from this
+                        // copy of the dragged box.
+                        Rectangle dragRc = tmpRc;
                         foreach (GraphingChannelXY ch in m_Channels)
                         {
                             // Box edges are mirrored for reversed scales so pixel positions map
                             // back to unmirrored offsets; the mirror is its own inverse and is the
                             // same call used for drawing.
                             int miny, maxy, minx, maxx;
-                            Rectangle dragRc = this.Normalize(m_DragRect);
 
                             //convert to y scale values
                             miny = this.ConvertYPixelForDisplay(ch.YScale, dragRc.Top);
