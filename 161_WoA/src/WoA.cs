@@ -87,6 +87,7 @@ namespace WoA
                 String fname2 = fnames[i].Replace(".txt", ".dat");
                 // FileMode.Create overwrites any existing .dat file; BinaryWriter stores each
                 // float as 4 little-endian bytes, which is the stride loadSSP seeks by.
+                using (fptr)
                 using (BinaryWriter outFile = new BinaryWriter(File.Open(GetDataPath() +  fname2, FileMode.Create)))
                 {
                     for (int k = 0; k < nWrite; k++)
@@ -133,6 +134,7 @@ namespace WoA
             {
                 StreamReader fptr = File.OpenText(GetDataPath() + fnames[i]);
                 String fname2 = fnames[i].Replace(".txt", ".dat");
+                using (fptr)
                 using (BinaryWriter outFile = new BinaryWriter(File.Open(GetDataPath() + fname2, FileMode.Create)))
                 {
                     for (int k = 0; k < nWrite; k++)
@@ -176,6 +178,7 @@ namespace WoA
             {
                 StreamReader fptr = File.OpenText(GetDataPath() + fnames[i]);
                 String fname2 = fnames[i].Replace(".txt", ".dat");
+                using (fptr)
                 using (BinaryWriter outFile = new BinaryWriter(File.Open(GetDataPath() + fname2, FileMode.Create)))
                 {
                     for (int k = 0; k < nWrite; k++)
@@ -575,9 +578,9 @@ namespace WoA
             int nDepth = -1;
             List<double> sspTemp = new List<double>();
             List<double> Ds = new List<double>();
-            // Collects levels shallower than targetDepth, excluding the deepest valid index. Since
-            // depths ascend, these are indices 0..nDepth.
-            for (int i = 0; i < lastIndex; i++)
+            // Collects levels shallower than targetDepth, up to and including the deepest valid
+            // index. Since depths ascend, these are indices 0..nDepth.
+            for (int i = 0; i <= lastIndex; i++)
             {
                 if (sspDat.m_depthVec[i] < targetDepth)
                 {
@@ -591,10 +594,10 @@ namespace WoA
             if (nDepth > -1)
             {
 
-                // Adds a point exactly at targetDepth when the column reaches below it. For
+                // Adds a point exactly at targetDepth when the column reaches it or below. For
                 // example, target 12 m lies between 10 m (index 2) and 15 m (index 3), giving s10
                 // + (s15 − s10) × 2/5.
-                if (sspDat.m_depthVec[lastIndex] > targetDepth)
+                if (sspDat.m_depthVec[lastIndex] >= targetDepth)
                 {
                     Ds.Add(targetDepth);
                     double newSspVal = sspDat.m_sspVec[nDepth] + (sspDat.m_sspVec[nDepth + 1] - sspDat.m_sspVec[nDepth]) * (targetDepth - sspDat.m_depthVec[nDepth]) / (sspDat.m_depthVec[nDepth + 1] - sspDat.m_depthVec[nDepth]);
@@ -727,9 +730,8 @@ namespace WoA
         public static double[] loadSSP(int iLong, int iLat, int nDepth, string fname, int nLat)
         {
             double[] vec = new double[nDepth];
-            // File.Open with only FileMode.Open requests read/write access with no sharing, so the
-            // file must be writable and not open elsewhere.
-            using (BinaryReader reader = new BinaryReader(File.Open(GetDataPath()  + fname, FileMode.Open)))
+            // The file is opened for reading only and may be shared with other readers.
+            using (BinaryReader reader = new BinaryReader(File.Open(GetDataPath()  + fname, FileMode.Open, FileAccess.Read, FileShare.Read)))
 	        {
 
 	                for (int i = 0; i < nDepth; i++)
