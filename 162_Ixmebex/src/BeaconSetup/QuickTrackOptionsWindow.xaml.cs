@@ -81,6 +81,7 @@ namespace Ixmebex.BeaconSetup
         {
             //disable the WakeUpCombo if the beacon type is WSM 6+
             string beaconType = m_BeaconTypeComboBox.SelectedItem as string;
+            m_WakeUpComboBox.IsEnabled = true;
             // For this one type the combo is set to None and locked, while m_eWakeUpTone keeps its
             // stored value.
             if(beaconType == "WSM 6+")
@@ -108,7 +109,7 @@ namespace Ixmebex.BeaconSetup
                 
             else
             {
-                // IsEnabled is set back to true only here, when neither list rebuild was needed.
+                // IsEnabled was already set back to true above for every type but the locked one.
                 m_WakeUpComboBox.IsEnabled = true;
             }
             
