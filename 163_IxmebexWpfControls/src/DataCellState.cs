@@ -193,7 +193,7 @@ namespace Ixmebex.WpfControls
 
         public void SetData(System.Windows.Media.Color color, object data, ModificationState requiredModification = ModificationState.Normal, string toolTipText = null)
         {
-            if (m_DataCellData.Data != data)
+            if (!object.Equals(m_DataCellData.Data, data) || m_DataCellData.SpecialTextColor != color)
             {
                 // The copy carries over every other field, so only the value changes, and the
                 // current object is replaced rather than edited in place.
@@ -214,7 +214,7 @@ namespace Ixmebex.WpfControls
         {
 
             // Same as the colour overload but leaves text colour settings as they were.
-            if (m_DataCellData.Data != data)
+            if (!object.Equals(m_DataCellData.Data, data))
             {
                 DataCellData NewData = new DataCellData(m_DataCellData);
                 NewData.Data = data;
