@@ -735,9 +735,9 @@ namespace Ixmebex.WpfControls
 
                                 case TextAlignment.Center:
                                     // Centred text is centred within the space to the right of the
-                                    // images. With fTextOffset 40, cell width 200 and text width
-                                    // 60, x = 40 + (200 - 40 - 60) / 2 = 90.
-                                    textpoint = new System.Windows.Point(fTextOffset + ((rClip.Width - fTextOffset - textsize.Width) / 2), rClip.Top + ((rClip.Height - textsize.Height) / 2) - 1);
+                                    // images. With fTextOffset 40, cell right edge 200 and text
+                                    // width 60, x = 40 + (200 - 40 - 60) / 2 = 90.
+                                    textpoint = new System.Windows.Point(fTextOffset + ((rClip.Right - fTextOffset - textsize.Width) / 2), rClip.Top + ((rClip.Height - textsize.Height) / 2) - 1);
                                     break;
 
                                 case TextAlignment.Right:
