@@ -180,14 +180,14 @@ namespace Ixmebex.WpfControls
                     {
                         // Reduces each value to its first number, such as "3.25" from "v 3.25 kg".
                         // Text without digits becomes empty, fails to parse and leaves the pair
-                        // equal. TryParse reads the extracted number by the current culture's
-                        // rules.
+                        // equal. TryParse reads the extracted number by invariant culture
+                        // rules, with a dot as the decimal separator.
                         valueA = ExtractNumberFromString(valueA);
                         valueB = ExtractNumberFromString(valueB);
                         double valueDoubleA = 0;
                         double valueDoubleB = 0;
-                        bool successA = double.TryParse(valueA, out valueDoubleA);
-                        bool successB = double.TryParse(valueB, out valueDoubleB);
+                        bool successA = double.TryParse(valueA, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out valueDoubleA);
+                        bool successB = double.TryParse(valueB, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out valueDoubleB);
                         if (successA && successB)
                         {
                             compareValue = valueDoubleA < valueDoubleB ? -1 : valueDoubleA == valueDoubleB ? 0 : 1;
@@ -232,7 +232,7 @@ namespace Ixmebex.WpfControls
                             break;
                         }
 
-                        compareValue = string.Compare(sSecondPrefix, sFirstPrefix, true);
+                        compareValue = string.Compare(sFirstPrefix, sSecondPrefix, true);
 
                         // With equal prefixes the port number decides, then the suffix
                         // case-insensitively: "COM3" comes before "COM10".
