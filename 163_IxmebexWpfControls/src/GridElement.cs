@@ -127,8 +127,7 @@ namespace Ixmebex.WpfControls
         /// </summary>
         private DataCellState m_SelectedDataCellState;
         /// <summary>
-        /// The header cell last clicked. SortOnField reads its sort direction, and the selection
-        /// combo and tristate toggles act on it.
+        /// The header cell last clicked. The selection combo and tristate toggles act on it.
         /// </summary>
         private HeaderCellState m_SelectedHeaderCellState;
         /// <summary>
@@ -302,18 +301,7 @@ namespace Ixmebex.WpfControls
                 }
                 else if (headerColumnSelected.SortType == SortType.Primary)
                 {
-                    // When a header cell is currently selected, the new direction is the opposite
-                    // of that cell's direction rather than this column's own. For example, if the
-                    // selected header is Descending, this column becomes Ascending even if it was
-                    // already Ascending.
-                    if (m_SelectedHeaderCellState != null)
-                    {
-                        headerColumnSelected.SortDirection = (m_SelectedHeaderCellState.SortDirection == SortDirection.Ascending) ? SortDirection.Descending : SortDirection.Ascending;
-                    }
-                    else
-                    {
-                        headerColumnSelected.SortDirection = (headerColumnSelected.SortDirection == SortDirection.Ascending) ? SortDirection.Descending : SortDirection.Ascending;
-                    }
+                    headerColumnSelected.SortDirection = (headerColumnSelected.SortDirection == SortDirection.Ascending) ? SortDirection.Descending : SortDirection.Ascending;
                 }
                 // Runs for every sort type. A column that is neither unsorted nor primary is
                 // sorted with its existing direction unchanged.
@@ -1222,9 +1210,10 @@ namespace Ixmebex.WpfControls
                         else
                         {
                             // Typing the previous value back resets the cell to Normal without
-                            // copying it to other rows, so the event below then carries an empty
-                            // list.
+                            // copying it to other rows, so the event below then carries only this
+                            // cell.
                             m_SelectedDataCellState.SetData(m_ActiveTextBox.Text, ModificationState.Normal);
+                            dataCellStateList.Add(m_SelectedDataCellState);
                         }
 
                         if (CellStateChangedEvent != null)
@@ -1273,6 +1262,7 @@ namespace Ixmebex.WpfControls
                         else
                         {
                             m_SelectedDataCellState.SetData(cNewValue, ModificationState.Normal);
+                            dataCellStateList.Add(m_SelectedDataCellState);
                         }
 
                         if (CellStateChangedEvent != null)
@@ -1347,6 +1337,7 @@ namespace Ixmebex.WpfControls
                         else
                         {
                             m_SelectedDataCellState.SetData(newValue, ModificationState.Normal);
+                            dataCellStateList.Add(m_SelectedDataCellState);
                         }
 
                         if (CellStateChangedEvent != null)
@@ -2012,7 +2003,7 @@ namespace Ixmebex.WpfControls
                         // Determine if the whole table is in read-only mode anyway
                         if (HeaderDefinition.GetIsStateDependentReadOnly(m_SelectedDataCellState.ColumnIndex))
                         {
-                            bReadOnly = FireIsStateDependentReadOnlyEvent(columnIdentifier, m_SelectedDataCellState.DataRowState.ID);
+                            bReadOnly = bReadOnly || FireIsStateDependentReadOnlyEvent(columnIdentifier, m_SelectedDataCellState.DataRowState.ID);
                         }
 
                         // Determine if the whole table is in read-only mode anyway
@@ -2095,6 +2086,11 @@ namespace Ixmebex.WpfControls
                                     m_ActiveDataMenu.SetValue(Panel.ZIndexProperty, 100);
 
                                     m_ActiveDataMenu.RootItem = FireGeneralMenuEnumeratorEvent(m_WpfTable, columnIdentifier, rowId);
+                                    if (m_ActiveDataMenu.RootItem == null)
+                                    {
+                                        m_ActiveDataMenu = null;
+                                        return;
+                                    }
                                     // The root item's header is replaced with the cell's current
                                     // text, paired with 0, so the closed menu shows the present
                                     // value.
@@ -2375,7 +2371,7 @@ namespace Ixmebex.WpfControls
                                     else if (DisplayUnits.CurrentWorldFramePositionDisplayFormat == WorldFramePositionDisplayFormat.DegreesMinutesSeconds)
                                     {
                                         UACDegreesMinutesSeconds uacDegreesMinutesSeconds = new UACDegreesMinutesSeconds();
-                                        if (m_SelectedDataCellState.UIControlType == UIControlType.DegreesMinutesSecondsNorth)
+                                        if (m_SelectedDataCellState.UIControlType == UIControlType.CurrentPositionDisplayFormat_North)
                                         {
                                             uacDegreesMinutesSeconds.Direction = LatLongDirection.NorthSouth;
                                         }
@@ -2406,7 +2402,7 @@ namespace Ixmebex.WpfControls
                                     else if (DisplayUnits.CurrentWorldFramePositionDisplayFormat == WorldFramePositionDisplayFormat.DegreesMinutes)
                                     {
                                         UACDegreesMinutes uacDegreesMinutes = new UACDegreesMinutes();
-                                        if (m_SelectedDataCellState.UIControlType == UIControlType.DegreesMinutesSecondsNorth)
+                                        if (m_SelectedDataCellState.UIControlType == UIControlType.CurrentPositionDisplayFormat_North)
                                         {
                                             uacDegreesMinutes.Direction = LatLongDirection.NorthSouth;
                                         }
@@ -2437,7 +2433,7 @@ namespace Ixmebex.WpfControls
                                     else if (DisplayUnits.CurrentWorldFramePositionDisplayFormat == WorldFramePositionDisplayFormat.DecimalDegrees)
                                     {
                                         UACDegrees uacDegrees = new UACDegrees();
-                                        if (m_SelectedDataCellState.UIControlType == UIControlType.DegreesMinutesSecondsNorth)
+                                        if (m_SelectedDataCellState.UIControlType == UIControlType.CurrentPositionDisplayFormat_North)
                                         {
                                             uacDegrees.Direction = LatLongDirection.NorthSouth;
                                         }
@@ -2508,6 +2504,7 @@ namespace Ixmebex.WpfControls
                 m_SelectedDataCellState = null;
                 m_SelectedHeaderCellState = null;
                 m_ActiveDataComboBox = null;
+                m_ActiveDataMenu = null;
                 m_ActiveHeaderSelectionComboBox = null;
                 m_ActiveNumericBox = null;
                 m_ActiveTextBox = null;
