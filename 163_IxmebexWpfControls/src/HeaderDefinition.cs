@@ -564,6 +564,7 @@ namespace Ixmebex.WpfControls
             if (HeaderRowCount == 0)
             {
                 MessageBox.Show("No header rows defined in table.");
+                return;
             }
 
             List<int> rowSizes = new List<int>();
