@@ -1065,9 +1065,9 @@ namespace Ixmebex.WpfControls
                 return false;
             }
             
-            // Data, bitmaps and frames are all compared with the object operators, which test
-            // reference identity.
-            if(this.Data != rhs.Data)
+            // Data is compared by value; bitmaps and frames are compared with the object operators,
+            // which test reference identity.
+            if(!object.Equals(this.Data, rhs.Data))
             {
                 return false;
             }
@@ -1203,6 +1203,8 @@ namespace Ixmebex.WpfControls
             clone.SwatchColor = this.SwatchColor;
             
             clone.ToolTipText = this.ToolTipText;
+
+            clone.ToStringText = this.ToStringText;
             
             clone.SpecialTextColor = this.SpecialTextColor;
             
