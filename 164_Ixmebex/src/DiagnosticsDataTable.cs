@@ -72,6 +72,7 @@ namespace Ixmebex
                     // A new delegate instance can remove the handler because delegate equality
                     // compares the target object and the method, not the instance.
                     DisplayUnits.ChangedEvent -= new DisplayUnits.UnitChangedDelegate(DisplayUnits_ChangedEvent);
+                    m_AgeTimer.Stop();
                 }
 
                 if (disposing && (components != null))
@@ -236,6 +237,7 @@ namespace Ixmebex
                 base.UnSubscribe();
 
                 m_AgeTimer.Elapsed -= new ElapsedEventHandler(m_AgeTimer_Elapsed);
+                m_AgeTimer.Stop();
             }
 
             /// <summary>
@@ -326,12 +328,12 @@ namespace Ixmebex
                                 ReferenceFrameChangedEventArgs rfcea = ea as ReferenceFrameChangedEventArgs;
 
                                 // Finds the row whose beacon cell Tag matches the changed frame.
-                                // If no row matches, the handler returns at once.
+                                // If no row matches, the handler moves on to the next change.
                                 int iRow = GetRowFromBeaconUID(rfcea.UID);
                                 if (iRow == -1)
                                 {
                                     // row for uid not found
-                                    return;
+                                    continue;
                                 }
 
                                 // The frame is fetched fresh from the manager, so cells show its
@@ -610,6 +612,16 @@ namespace Ixmebex
                 m_Table.AutoScroll = true;
                 // Clears the designer's and any earlier rows, columns and styles, so repeated
                 // calls never accumulate rows.
+                for (int i = m_Table.Controls.Count - 1; i >= 0; i--)
+                {
+                    Control oldControl = m_Table.Controls[i];
+                    Font oldFont = oldControl.Font;
+                    oldControl.Dispose();
+                    if (oldFont != m_Table.Font)
+                    {
+                        oldFont.Dispose();
+                    }
+                }
                 m_Table.Controls.Clear();
 
                 m_Table.RowCount = 0;
