@@ -129,7 +129,7 @@ namespace Ixmebex.UIControls
                 Label ctl = null;
                 //find the depth label
                 ctl = m_Table.GetControlFromPosition(DepthColumn, 0) as Label;
-                DisplayUnits.UpdateUnitTextLabelFromCurrentUnits("Manual Depth ", ctl, UnitType.Distance);
+                DisplayUnits.UpdateUnitTextLabelFromCurrentUnits("Depth ", ctl, UnitType.Distance);
             }
             catch (System.Exception ex)
             {
@@ -530,9 +530,16 @@ namespace Ixmebex.UIControls
         {
             m_Table.SuspendLayout();
             m_Table.AutoScroll = true;
-            // Removes the old row controls, including their event hookups to this control's
-            // handlers.
+            // Removes and disposes the old row controls and the fonts they own, including their
+            // event hookups to this control's handlers.
+            var theOldControls = m_Table.Controls.Cast<Control>().ToList();
+            var theOldFonts = theOldControls.Select(c => c.Font).Where(f => f != m_Table.Font).ToList();
             m_Table.Controls.Clear();
+            foreach (var theOldControl in theOldControls)
+            {
+                theOldControl.Dispose();
+            }
+            theOldFonts.ForEach(f => f.Dispose());
             m_Table.RowCount = 0;
             m_Table.RowStyles.Clear();
             m_Table.ColumnCount = 0;
@@ -1174,6 +1181,7 @@ namespace Ixmebex.UIControls
             catch (Exception ex)
             {
                 WindowsEvent.Log(ex);
+                bApplied = false;
             }
             finally
             {
