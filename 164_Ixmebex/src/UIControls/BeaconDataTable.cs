@@ -105,6 +105,8 @@ namespace Ixmebex.UIControls
             {
                 // Dispose managed resources.
                 DisplayUnits.ChangedEvent -= DisplayUnits_ChangedEvent;
+                m_AgeTimer.Stop();
+                m_AgeTimer.Elapsed -= m_AgeTimer_Elapsed;
             }
             if (disposing && (components != null))
             {
@@ -195,6 +197,7 @@ namespace Ixmebex.UIControls
 
             base.UnSubscribe();
 
+            m_AgeTimer.Stop();
             m_AgeTimer.Elapsed -= m_AgeTimer_Elapsed;
         }
 
@@ -390,8 +393,13 @@ namespace Ixmebex.UIControls
 
             m_Table.AutoScroll = true;
             // Clearing the controls also drops the header labels, which is why they are recreated
-            // below and their unit text is refreshed again at the end.
+            // below and their unit text is refreshed again at the end. The old controls and the
+            // fonts they own are disposed.
+            var oldControls = m_Table.Controls.Cast<Control>().ToList();
+            var oldFonts = oldControls.Select(c => c.Font).Where(f => f != m_Table.Font).ToList();
             m_Table.Controls.Clear();
+            oldControls.ForEach(c => c.Dispose());
+            oldFonts.ForEach(f => f.Dispose());
             m_Table.RowCount = 0;
             m_Table.RowStyles.Clear();
             m_Table.ColumnCount = 0;
