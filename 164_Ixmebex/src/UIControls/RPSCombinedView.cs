@@ -974,7 +974,7 @@ namespace Ixmebex.UIControls
                         IDeviceReferenceFrame idrf = m_ReferenceFrameManager.GetReferenceFrame(rfcea.UID) as IDeviceReferenceFrame;
                         if (idrf == null)
                         {
-                            return;
+                            continue;
                         }
 
                         // Name, depth, heading and attitude all feed the computed profile. Any of
@@ -994,7 +994,7 @@ namespace Ixmebex.UIControls
                             // depth. The same rule is used in every Populate method and in
                             // CalculateProfile.
                             double displayDepth = ( idrf.GetRiserProfilingManuaDepthEnabled() ? idrf.GetRiserProfilingManuaDepth() : idrf.GetBeaconLastSensorReadingDepth());
-                            UpdateDepth(rfcea.UID, displayDepth);
+                            UpdateDepth(rfcea.UID, DisplayUnits.ConvertInternalToDisplayValue(UnitType.Distance, displayDepth));
                             bRepopulateProfileGraph = true;
                         }
 
@@ -1023,7 +1023,7 @@ namespace Ixmebex.UIControls
                         if ((rfcea.ModifiedField & ReferenceFramePropertyField.RiserProfilingTemperature) != 0)
                         {
                             double displayTemperature = idrf.GetBeaconLastSensorReadingTemperature();
-                            UpdateTemperature(rfcea.UID, displayTemperature);
+                            UpdateTemperature(rfcea.UID, DisplayUnits.ConvertInternalToDisplayValue(UnitType.Temperature, displayTemperature));
                         }
 
                         if ((rfcea.ModifiedField & ReferenceFramePropertyField.RiserProfilingWaterCurrent) != 0)
@@ -1038,7 +1038,7 @@ namespace Ixmebex.UIControls
                             GetRotatedWaterCurrentData(idrf, out dWaterCurrentP, out dWaterCurrentQ, out status);
                             string statusDesciption = AquadoppResolver.GetStatusDescription(status);
 
-                            UpdateWaterCurrent(rfcea.UID, dWaterCurrentP, dWaterCurrentQ, statusDesciption);
+                            UpdateWaterCurrent(rfcea.UID, DisplayUnits.ConvertInternalToDisplayValue(UnitType.Speed, dWaterCurrentP / 1000.0), DisplayUnits.ConvertInternalToDisplayValue(UnitType.Speed, dWaterCurrentQ / 1000.0), statusDesciption);
                         }
 
                         if (bRepopulateProfileGraph)
@@ -1418,7 +1418,7 @@ namespace Ixmebex.UIControls
             }
 
 
-            m_WpfWaterCurrentBullseyeControl.UpdateCoordinate(uid, wcQ, wcP);
+            m_WpfWaterCurrentBullseyeControl.UpdateCoordinate(uid, wcQ, -wcP);
 
             if (m_bZoomToFit)
             {
@@ -1472,8 +1472,8 @@ namespace Ixmebex.UIControls
         public void UpdateDepth(ReferenceFrameUID uid, double depth)
         {
             {
-                GraphingChannelXY profilePViewPort = m_AttitudePViewPort.GetChannel(GraphingChannelXY.Content.ProfileP);
-                GraphingChannelXY profileQViewPort = m_AttitudeQViewPort.GetChannel(GraphingChannelXY.Content.ProfileQ);
+                GraphingChannelXY profilePViewPort = m_ProfilePViewPort.GetChannel(GraphingChannelXY.Content.ProfileP);
+                GraphingChannelXY profileQViewPort = m_ProfileQViewPort.GetChannel(GraphingChannelXY.Content.ProfileQ);
 
                 if (profilePViewPort != null && profileQViewPort != null)
                 {
@@ -1801,7 +1801,7 @@ namespace Ixmebex.UIControls
                 // The guide is moved to the last valid depth and replayed, so the elbow line and
                 // bullseyes match the new channels. Only the main depth scale handler is called
                 // here.
-                m_DepthScale.GuideUnits = depthValue;
+                m_DepthScale.GuideUnits = DisplayUnits.ConvertInternalToDisplayValue(UnitType.Distance, depthValue);
 
                 // trigger a redraw of the guides now all the info is to hand
                 ScaleChangedEventArgs sea = new ScaleChangedEventArgs(
@@ -2314,7 +2314,7 @@ namespace Ixmebex.UIControls
                         WaterCurrentSelectionChangedEvent(wcQItem1.Name, wcQItem1.Status);
                     }
 
-                    List<WpfRiserBullseyeControl.BullseyeObject> existingBullseyeObjects = m_WpfPitchRollBullseyeControl.GetBullseyeObjects();
+                    List<WpfRiserBullseyeControl.BullseyeObject> existingBullseyeObjects = m_WpfWaterCurrentBullseyeControl.GetBullseyeObjects();
                     if (!BullseyeListsIdentical(existingBullseyeObjects, bullseyeObjects))
                     {
                         m_WpfWaterCurrentBullseyeControl.RemoveAllBullseyeObjects();
