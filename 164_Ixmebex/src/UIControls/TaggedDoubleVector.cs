@@ -30,14 +30,14 @@ namespace Ixmebex.UIControls
         private TaggedDoubleVector() { }
 
         /// <summary>
-        /// Copies the stored flags into a fresh array. If the stored entry is null or empty,
+        /// Copies the stored flags into a fresh array. If the stored entry is null,
         /// m_ValidArray is not assigned here.
         /// </summary>
         public TaggedDoubleVector(SerializationInfo si, StreamingContext context) : base( si, context)
         {
 
             bool[] bValid = si.GetValue( "ValidArray", typeof(bool[])) as bool[];
-            if ( bValid != null && bValid.Length > 0 )
+            if ( bValid != null )
             {
                 m_ValidArray = new bool[bValid.Length];
                 for (int index = 0; index < bValid.Length; index++)
@@ -457,7 +457,10 @@ namespace Ixmebex.UIControls
         }
         public override int GetHashCode()
         {
-            return base.GetHashCode() ^ m_ValidArray.GetHashCode();
+            int nHash = base.GetHashCode();
+            for (int index = 0; index < m_ValidArray.Length; index++)
+                nHash = unchecked(nHash * 31 + (m_ValidArray[index] ? 1 : 0));
+            return nHash;
         }
         #endregion
     }
