@@ -264,6 +264,22 @@ namespace Tests
             core.Close();
         }
 
+        [TestMethod]
+        public void CSVDataExport_CancelledWhileAReadStillDelivers_ReleasesTheWaitingExport()
+        {
+            var types = new List<DataItemType> { DataItemType.DepthObs, DataItemType.Event };
+            var depth = new DepthObs(new DepthObsUID(), new DeviceUID(), null, null, new InstrumentTime(s_T0.Ticks, 1), 10.0, true);
+            var batch = new List<ILoggerDataItem> { new LoggerDataItem(depth, new CommonTime(s_T0)) };
+            var stop = new Ixmebex.NLogger.Helper.ThreadStop();
+            var export = new Ixmebex.DataExport.CSVDataExport(new Mock<ILogger>().Object, types) { CompletionEvent = new ManualResetEvent(false) };
+            Assert.IsTrue(export.ExportData(Path.Combine(m_Folder, "Cancelled.csv"), null, (s, a) => { }, stop));
+
+            export.ProcessRxData(null, new List<EventArgs> { new ReceivedLoggerDataEventArgs(batch, null, true) });
+            stop.CancelThread = true;
+            export.ProcessRxData(null, new List<EventArgs> { new ReceivedLoggerDataEventArgs(batch, null, false) });
+            Assert.IsTrue(export.CompletionEvent.WaitOne(0), "the export thread is released");
+        }
+
         private static bool PumpUntil(Func<bool> condition, int milliseconds)
         {
             DateTime end = DateTime.Now.AddMilliseconds(milliseconds);

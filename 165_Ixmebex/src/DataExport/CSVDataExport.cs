@@ -95,6 +95,9 @@ namespace Ixmebex.DataExport
         //Flags whether or not the export has been cancelled
         private bool m_bExportCancelled;
 
+        //Flags whether or not the export file has been written and completion signalled
+        private bool m_bExportCompleted;
+
         //stores the number of files output;
         private int m_nFileCount = 1;
 
@@ -199,8 +202,8 @@ namespace Ixmebex.DataExport
             m_To = ToTime;
             if (this.m_ExportThreads != null && dataitems != null)
             {
-                // The expected read count comes from the list given here. Replacing DataItems
-                // later does not change it.
+                // The expected read count comes from the list given here, or from a later
+                // non-null DataItems list.
                 this.m_ExportThreads.ThreadsRunning = dataitems.Count;
             }
         }
@@ -450,8 +453,8 @@ namespace Ixmebex.DataExport
         /// </summary>
         public virtual List<DataItemType> DataItems
         {
-            // Setting this does not change the expected read count set in the constructor, which
-            // ProcessRxData still uses to decide completion.
+            // Setting a non-null list also updates the expected read count, which ProcessRxData
+            // uses to decide completion.
             get
             {
                 return m_DataItems;
@@ -459,6 +462,10 @@ namespace Ixmebex.DataExport
             set
             {
                 m_DataItems = value;
+                if (this.m_ExportThreads != null && value != null)
+                {
+                    this.m_ExportThreads.ThreadsRunning = value.Count;
+                }
             }
         }
 
@@ -552,6 +559,7 @@ namespace Ixmebex.DataExport
                 ReadDataLimits readLimits = new ReadDataLimits(this.m_From, this.m_To);
                 readLimits.DataTypeRetrieval = eDataTypeRetrieval.All;
                 m_DataExportQueryThreads = new List<DataObjectUID>();
+                m_bExportCompleted = false;
 
                 if (this.m_DataItems != null)
                 {
@@ -639,10 +647,9 @@ namespace Ixmebex.DataExport
                 try
                 {
 
-                    // Once a stop is requested, later entries are skipped entirely, including
-                    // their RetrievalComplete flag. The inner cancel branch only runs when the
-                    // stop arrives between this check and that one.
-                    if (!m_ThreadStop.CancelThread)
+                    // Once a stop is requested and the export has completed, later entries are
+                    // skipped entirely. Until completion, each entry still reaches the check below.
+                    if (!m_ThreadStop.CancelThread || !m_bExportCompleted)
                     {
                         // A null entry casts to null and is skipped. A non-null entry of another
                         // EventArgs type throws and is logged by the outer catch.
@@ -692,18 +699,22 @@ namespace Ixmebex.DataExport
                                     // completed, it is false unless a stop was requested.
                                     if ((!m_ExportThreads.AllThreadsCompleted && !m_ThreadStop.CancelThread) == false)
                                     {
-                                        // Writing, signalling and notifying happen only when a
-                                        // completion handler was supplied. Clearing the handler
-                                        // afterwards makes later callbacks skip this block, so the
-                                        // file is written at most once.
-                                        if (m_CompletionHandler != null)
+                                        // Writing and signalling happen once per export; the
+                                        // completion handler is notified when one was supplied.
+                                        // Setting the completed flag makes later callbacks skip
+                                        // this block, so the file is written at most once.
+                                        if (!m_bExportCompleted)
                                         {
+                                            m_bExportCompleted = true;
                                             WriteLoggerDataToFile();
                                             this.CompletionEvent.Set();
-                                            m_CompletionHandler.Fire(this, new ReceivedLoggerDataEventArgs(m_nRecordCount, null, true));
-                                            // Nulling inside the write lock ensures that a
+                                            if (m_CompletionHandler != null)
+                                            {
+                                                m_CompletionHandler.Fire(this, new ReceivedLoggerDataEventArgs(m_nRecordCount, null, true));
+                                            }
+                                            // Clearing inside the write lock ensures that a
                                             // concurrent callback for another read sees the
-                                            // handler gone and does not write again.
+                                            // export completed and does not write again.
                                             m_CompletionHandler = null;
                                         }
                                     }
@@ -999,7 +1010,7 @@ namespace Ixmebex.DataExport
                                 // blank line.
                                 if (DataItem != null)
                                 {
-                                    m_HeaderList.Add(DataItem.ToString("csvheader", m_TimeProvider.GetApproximateCommonTime()));
+                                    m_HeaderList.Add(DataItem.ToString("csvheader", m_TimeProvider != null ? m_TimeProvider.GetApproximateCommonTime() : CommonTime.MinValue));
                                 }
                             }
                         }
@@ -1163,6 +1174,15 @@ namespace Ixmebex.DataExport
             catch (Exception exc)
             {
                 WindowsEvent.Log(exc);
+                try
+                {
+                    // Dispose closes the file even when flushing fails, e.g. on a full disk.
+                    if (m_OutputFile != null) m_OutputFile.Dispose();
+                }
+                catch (Exception closeExc)
+                {
+                    WindowsEvent.Log(closeExc);
+                }
             }
             
         }
