@@ -205,6 +205,35 @@ namespace Tests
         }
 
         [TestMethod]
+        public void ObsStateExport_GoesOnReplaying_WhenTheNextBatchArrivesAfterTheReplayCaughtUp()
+        {
+            DateTime t0 = new DateTime(2024, 5, 1, 12, 0, 0);
+            var beacon = new BeaconDeviceUID();
+            BaseSuperDelegate read = null;
+            var logger = new Mock<ILogger>();
+            logger.Setup(l => l.Read(It.IsAny<DataItemType>(), It.IsAny<PhysicalObjectUID>(), It.IsAny<ReferenceFrameUID>(), It.IsAny<AssociationUID>(),
+                                     It.IsAny<IReadDataLimits>(), It.IsAny<eDataRetrievalMethod>(), It.IsAny<int>(), It.IsAny<BaseSuperDelegate>()))
+                .Callback<DataItemType, PhysicalObjectUID, ReferenceFrameUID, AssociationUID, IReadDataLimits, eDataRetrievalMethod, int, BaseSuperDelegate>((t, s, p, a, l, m, n, h) => read = h)
+                .Returns(new DataObjectUID());
+            var export = new Ixmebex.DataExport.ObsStateExport(logger.Object);
+            export.AddDataToRetrieve(new Ixmebex.DataExport.RetrieveDataParams("Depth", DataItemType.DepthObs, beacon, null, null,
+                new ReadDataLimits(new CommonTime(t0.AddSeconds(-1)), new CommonTime(t0.AddSeconds(10)), 0)) { UseAsReferenceBuffer = true });
+            var values = new List<double>();
+            export.SetDataHandler((s, args) => { foreach (Ixmebex.DataExport.ReceivedStateDataEventArgs e in args) lock (values) values.Add(((DepthObs)e.Data["Depth"].DataItem).Depth); });
+            Assert.IsNotNull(export.ExportData(null));
+            Func<int, int, bool, List<EventArgs>> batch = (from, to, last) => new List<EventArgs> { new ReceivedLoggerDataEventArgs(Enumerable.Range(from, to - from)
+                .Select(i => (ILoggerDataItem)new LoggerDataItem(new DepthObs(new DepthObsUID(), beacon, null, null, new InstrumentTime(t0.AddSeconds(i).Ticks, 1), 10.0 + i, true),
+                                                                 new CommonTime(t0.AddSeconds(i)))).ToList(), null, last) };
+
+            // The replay catches up with the first batch before the logger delivers the second.
+            read(null, batch(0, 3, false));
+            Thread.Sleep(1000);
+            read(null, batch(3, 5, true));
+            Assert.IsTrue(PumpUntil(() => { lock (values) return values.Count == 5; }), "replayed: " + string.Join(",", values));
+            CollectionAssert.AreEqual(new[] { 10.0, 11.0, 12.0, 13.0, 14.0 }, values.ToArray());
+        }
+
+        [TestMethod]
         public void JobEditor_AddsAndDeletesADepthAlarm_FromItsJobTree()
         {
             ReferenceFrameManager rfm = NewJob();

@@ -184,9 +184,12 @@ namespace Ixmebex.DataExport
         public ILoggerDataItem GetAtIndex(int nIndex)
         {
             ILoggerDataItem Obj = null;
-            if (m_Data != null && m_Data.Count > nIndex)
+            lock (this)
             {
-                Obj = m_Data[nIndex];                
+                if (m_Data != null && m_Data.Count > nIndex)
+                {
+                    Obj = m_Data[nIndex];
+                }
             }
             return Obj;
         }
@@ -198,12 +201,15 @@ namespace Ixmebex.DataExport
         public InstrumentTime GetTimeAt(int nIndex)
         {
             InstrumentTime itTime = InstrumentTime.MinValue;
-            if (m_Data != null && nIndex < m_Data.Count)
+            lock (this)
             {
-                ILoggerDataItem ldi = m_Data[nIndex];
-                if (ldi != null)
+                if (m_Data != null && nIndex < m_Data.Count)
                 {
-                    itTime = ldi.DataItem.TimeStamp;
+                    ILoggerDataItem ldi = m_Data[nIndex];
+                    if (ldi != null)
+                    {
+                        itTime = ldi.DataItem.TimeStamp;
+                    }
                 }
             }
             return itTime;
@@ -224,10 +230,13 @@ namespace Ixmebex.DataExport
         /// </summary>
         public void RemoveTopToIndex()
         {
-            if (m_Data != null && m_Data.Count > m_Index)
+            lock (this)
             {
-                m_Data.RemoveRange(0, m_Index);
-                m_Index = 0;
+                if (m_Data != null && m_Data.Count > m_Index)
+                {
+                    m_Data.RemoveRange(0, m_Index);
+                    m_Index = 0;
+                }
             }
         }
 
@@ -783,9 +792,10 @@ namespace Ixmebex.DataExport
                 m_DataExportQueryThreads = new List<DataObjectUID>();
                 foreach (RetrieveDataParams rdp in m_RetrieveData)
                 {
+                    ObsDataBuffer odb = null;
                     try
                     {
-                        ObsDataBuffer odb = new ObsDataBuffer(rdp.Name, rdp.DItemType, rdp.RequiredForProcessing);
+                        odb = new ObsDataBuffer(rdp.Name, rdp.DItemType, rdp.RequiredForProcessing);
                         // Buffers are keyed by request name. That name is what snapshots,
                         // ReferenceBuffer and the special names RFM, RFUpdate and Estimates are
                         // matched against.
@@ -812,6 +822,12 @@ namespace Ixmebex.DataExport
                     catch (Exception ex)
                     {
                         WindowsEvent.Log(ex);
+                        ObsDataBuffer registered = null;
+                        if (odb != null && rdp.Name != null &&
+                            m_ObsDataBuffers.TryGetValue(rdp.Name, out registered) && registered == odb)
+                        {
+                            RemoveBuffer(rdp.Name);
+                        }
                     }
                 }
                 if (thrExport != null)
@@ -934,6 +950,20 @@ namespace Ixmebex.DataExport
                         // a later timestamp. The check below treats that as the end.
                         tempStateTime = GetNextObsStateTime(tempStateTime);
 
+                        // While reads are still delivering, wait for a later timestamp to arrive
+                        // rather than treating the data received so far as the end.
+                        while (tempStateTime <= tempCurrentStateTime && !m_ThreadStop.CancelThread &&
+                               !m_bExportCancelled && !m_ExportThreads.AllThreadsCompleted)
+                        {
+                            bool bAllReceived = AllBuffersRetrievalComplete();
+                            tempStateTime = GetNextObsStateTime(tempCurrentStateTime);
+                            if (bAllReceived || tempStateTime > tempCurrentStateTime)
+                            {
+                                break;
+                            }
+                            Thread.Sleep(200);
+                        }
+
                         // If the new time is the same as the current time then it means all
                         // the buffers are full of end of input data signals and we should
                         // drop out before processing that SRF or BFR time.
@@ -989,6 +1019,20 @@ namespace Ixmebex.DataExport
                 // state as a finished one. The query id list is cleared here, not set to null.
                 if (m_DataExportQueryThreads != null)
                 {
+                    foreach (DataObjectUID uid in m_DataExportQueryThreads)
+                    {
+                        try
+                        {
+                            if (uid != null && Logger != null)
+                            {
+                                Logger.CancelReadThread(uid);
+                            }
+                        }
+                        catch (Exception ex)
+                        {
+                            WindowsEvent.Log(ex);
+                        }
+                    }
                     m_DataExportQueryThreads.Clear();
                 }
                 ClearAllBuffers();
@@ -1204,11 +1248,11 @@ namespace Ixmebex.DataExport
                 {
                     foreach (KeyValuePair<string, ObsDataBuffer> kvp in m_ObsDataBuffers)
                     {
-                        // RFM, RFUpdates and Estimates buffers never set the pace; only the other
+                        // RFM, RFUpdate and Estimates buffers never set the pace; only the other
                         // buffers' next later timestamps compete. Example: at current 20, buffers
                         // whose next later times are 25 and 22 give 22.
                         if (kvp.Key.CompareTo("RFM") != 0 &&
-                            kvp.Key.CompareTo("RFUpdates") != 0 &&
+                            kvp.Key.CompareTo("RFUpdate") != 0 &&
                             !kvp.Key.Contains("Estimates"))
                         {
                             int nBuffIndex = kvp.Value.Index;
@@ -1271,6 +1315,23 @@ namespace Ixmebex.DataExport
             }
 
             return itNewTime;
+        }
+
+        private bool AllBuffersRetrievalComplete()
+        {
+            ObsDataBuffer odb = null;
+            if (!string.IsNullOrEmpty(ReferenceBuffer) && m_ObsDataBuffers.TryGetValue(ReferenceBuffer, out odb) && odb != null)
+            {
+                return odb.RetrievalComplete;
+            }
+            foreach (KeyValuePair<string, ObsDataBuffer> kvp in m_ObsDataBuffers)
+            {
+                if (kvp.Value != null && !kvp.Value.RetrievalComplete)
+                {
+                    return false;
+                }
+            }
+            return true;
         }
 
         // Update from all latest states in dictionary
