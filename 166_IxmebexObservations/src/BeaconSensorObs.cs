@@ -119,7 +119,7 @@ namespace Ixmebex.Observations
             }
             else if (type == "csv")
             {
-                retVal = String.Format("BeaconSensorObs,{0},{1},{2},{3},{4},{5},{6},{7},{8},{9},{10},{11},{12},{13}",
+                retVal = String.Format("BeaconSensorObs,{0},{1},{2},{3},{4},{5},{6},{7},{8},{9},{10},{11},{12},{13},{14}",
                     base.ToString("csv", commonTime), BeaconAddress, Depth, Pitch, Roll, Heading, Temperature, SoundSpeed, DepthValid, PitchValid, RollValid, HeadingValid, TemperatureValid, SoundSpeedValid, AttitudeType);
             }
             else
