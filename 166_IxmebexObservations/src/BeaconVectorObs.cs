@@ -155,9 +155,8 @@ namespace Ixmebex.Observations
                     break;
 
                 default:
-                    // Any other type, including null, goes to the parameterless ToString, not to
-                    // the commonTime overload above.
-                    stringValue = ToString();
+                    // Any other type, including null, goes to the commonTime overload above.
+                    stringValue = ToString(commonTime);
                     break;
             }
 
