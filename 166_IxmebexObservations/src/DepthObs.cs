@@ -47,6 +47,7 @@ namespace Ixmebex.Observations
             // the copy.
             tmp.Depth = this.Depth;
             tmp.Valid = this.Valid;
+            ((DepthObs)tmp).SD = this.SD;
 
             return tmp;
         }
