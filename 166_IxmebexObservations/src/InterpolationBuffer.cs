@@ -66,6 +66,11 @@ namespace Ixmebex.Observations
         /// </summary>
         int m_dMessageCount = 0;
         /// <summary>
+        /// Guards the failure counter and its throttle time, which lookups update under the
+        /// shared read lock.
+        /// </summary>
+        object m_MessageLock = new object();
+        /// <summary>
         /// Source of the most recent Add, whether or not that item was kept; names the device in
         /// failure messages, which are skipped while it is null.
         /// </summary>
@@ -475,6 +480,7 @@ namespace Ixmebex.Observations
                 }
                 // Every null result, including requests outside the span or past the limits,
                 // counts toward the next failure message.
+                lock (m_MessageLock)
                 if (interpolatedItem == null)
                 {
                     m_dMessageCount++;
