@@ -234,6 +234,17 @@ namespace Tests
         }
 
         [TestMethod]
+        public void Clone_KeepsDepthAndAttitudeStandardDeviations()
+        {
+            var depth = new DepthObs(new DepthObsUID(), new DeviceUID(), null, null, new InstrumentTime(1, 0), 10, true) { SD = 0.5 };
+            Assert.AreEqual(0.5, ((IDepthObs)depth.Clone()).SD);
+            var fix = new USBLRangeObsExternalAttitude { AttitudeSD = 0.7, AttitudeSrcUID = new DeviceUID() };
+            var copy = (USBLRangeObsExternalAttitude)fix.Clone();
+            Assert.AreEqual(0.7, copy.AttitudeSD);
+            Assert.AreEqual(fix.AttitudeSrcUID, copy.AttitudeSrcUID);
+        }
+
+        [TestMethod]
         public void UsageCounters_CountAlarmEventsBySeverity_AndRoundTripAsXml()
         {
             var counters = new Ixmebex.UsageCounters.UsageCounters();

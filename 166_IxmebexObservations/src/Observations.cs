@@ -947,7 +947,7 @@ namespace Ixmebex.Observations
         /// Constructor 
         /// </summary>
         public NoiseMeasurmentObs()
-            : base(new VelocityObsUID())
+            : base(new NoiseObsUID())
         {
             // MinValue marks the levels and gains as unset, and the per-frequency data is null
             // until supplied; readers must test for these markers before using the values.
@@ -1026,6 +1026,24 @@ namespace Ixmebex.Observations
         #endregion
         #region Operations
         /// <summary>
+        /// Writes the noise data entries as key:value pairs separated by semicolons, or an empty
+        /// string when there is no data.
+        /// </summary>
+        private static string NoiseDataToCsvField(Dictionary<double, double> data)
+        {
+            if (data == null)
+            {
+                return "";
+            }
+            List<string> entries = new List<string>();
+            foreach (KeyValuePair<double, double> entry in data)
+            {
+                entries.Add(String.Format("{0}:{1}", entry.Key, entry.Value));
+            }
+            return String.Join(";", entries.ToArray());
+        }
+
+        /// <summary>
         /// Provide a human readable String representation of the noise measurement data
         /// </summary>
         public override string ToString(CommonTime commonTime)
@@ -1056,12 +1074,12 @@ namespace Ixmebex.Observations
 			}
 			else if (type == "csv")
 			{
-                // The dictionary goes to String.Format as one argument, so it fills a single CSV
+                // The dictionary entries are joined without commas, so they fill a single CSV
                 // field after the four scalars.
                 dataString = String.Format("NoiseMeasurmentObs,{0},{1},{2},{3},{4},{5}",
                                             base.ToString("csv", commonTime), WidebandNoisedB,
                                             WidebandLeveldB, WidebandGaindB, NarrowBandGaindB,
-                                            NoiseMeasurementData); 
+                                            NoiseDataToCsvField(NoiseMeasurementData)); 
 			}	
 			else
 			{
@@ -1431,6 +1449,8 @@ namespace Ixmebex.Observations
             ((IHeadingObs)newObs).HeadingValid = this.HeadingValid;
             ((IHeadingObs)newObs).HeadingSD = this.HeadingSD;
             ((IHeadingObs)newObs).HeadingType = this.HeadingType;
+            ((USBLRangeObsExternalAttitude)newObs).AttitudeSD = this.AttitudeSD;
+            ((USBLRangeObsExternalAttitude)newObs).AttitudeSrcUID = this.AttitudeSrcUID;
             // INSTime and AttitudeType are the two values held by this class itself rather than by
             // the contained attitude observation.
             newObs.INSTime = this.INSTime;
