@@ -103,9 +103,9 @@ namespace Ixmebex.Observations
             m_QBSumArray = new double[NumberOfSamples];
             m_KxMultiFixData = new double[NumberOfSamples];
             m_KyMultiFixData = new double[NumberOfSamples];
-            // The object starts not valid, and validity is changed afterwards through
+            // The object starts with the given validity, which can be changed afterwards through
             // USBLPhaseDataValid.
-            m_Valid = false;
+            m_Valid = bValid;
             // All existence flags start raised here, unlike in the default constructor.
             m_PhaseDataExists = true;
             m_QBSumMultiFixDataExists = true;
@@ -295,11 +295,12 @@ namespace Ixmebex.Observations
 
             try
             {
-                // Rebuilds the phase and quality-sum arrays from the current counts, discarding
-                // their contents. The Kx and Ky arrays keep their existing size, and no existence
-                // flag changes.
+                // Rebuilds the phase, quality-sum, Kx and Ky arrays from the current counts,
+                // discarding their contents. No existence flag changes.
                 m_PhaseDataArray = new int[2, this.PhaseDataElementsNum, this.PhaseDataSamplesNum];
                 m_QBSumArray = new double[this.PhaseDataSamplesNum];
+                m_KxMultiFixData = new double[this.PhaseDataSamplesNum];
+                m_KyMultiFixData = new double[this.PhaseDataSamplesNum];
                 bReturn = true;
             }
             catch (Exception ex)
@@ -405,7 +406,7 @@ namespace Ixmebex.Observations
 
                 for (int i = 0; i < this.PhaseDataElementsNum; i++)
                 {
-                    strHeader += Convert.ToString(byElement) + "(Real,Imag)\t";
+                    strHeader += Convert.ToString((char)byElement) + "(Real,Imag)\t";
                     byElement += 0x1;
                 }
                 arrayString.AppendFormat("{0}\n", strHeader);
