@@ -187,6 +187,10 @@ namespace Ixmebex.Observations
             m_InternalPitch = dIntPitch;
             m_nEventID = nEventID;
             m_USBLPhaseData = new USBLPhaseDataObs();
+            if (null != m_USBLVector)
+            {
+                m_USBLVector.FrequencyHz = dFrequencyHz;
+            }
         }
 
         /// <summary>
