@@ -234,6 +234,18 @@ namespace Tests
         }
 
         [TestMethod]
+        public void ObservationCsvRows_HaveTheirHeadersColumnCount()
+        {
+            var noise = new NoiseMeasurmentObs(new NoiseObsUID(), new DeviceUID(), null, null, new InstrumentTime(1, 0), 1, 2, 3, 4,
+                                               new Dictionary<double, double> { { 20000, -90 }, { 21000, -91 } });
+            foreach (IDataItem item in new IDataItem[] { new BeaconSensorObs(), new USBLVectorObs { JxJyJz = new ValidDoubleVector(2) }, noise })
+            {
+                Assert.AreEqual(item.ToString("csvheader", CommonTime.MinValue).Split(',').Length,
+                                item.ToString("csv", CommonTime.MinValue).Split(',').Length, item.GetType().Name);
+            }
+        }
+
+        [TestMethod]
         public void Clone_KeepsDepthAndAttitudeStandardDeviations()
         {
             var depth = new DepthObs(new DepthObsUID(), new DeviceUID(), null, null, new InstrumentTime(1, 0), 10, true) { SD = 0.5 };

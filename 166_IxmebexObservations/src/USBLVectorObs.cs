@@ -307,7 +307,7 @@ namespace Ixmebex.Observations
             {
                 // Fallback used when the vector length is neither 3 nor 2, so the row gets only
                 // empty cells for the vector.
-                string vectorString = ",,";
+                string vectorString = ",,,,,";
                 if (m_JxJyJz.Length == 3)
                 {
                     // For a full vector, for example (0.1, -0.2, 0.97) with all flags set, this
@@ -319,7 +319,7 @@ namespace Ixmebex.Observations
                 else if (m_JxJyJz.Length == 2)
                 {
                     // A two-element vector leaves the Jz value cell and the Jz flag cell empty.
-                    vectorString = string.Format("{0},{1},,{2},{3},,", m_JxJyJz[0], m_JxJyJz[1],
+                    vectorString = string.Format("{0},{1},,{2},{3},", m_JxJyJz[0], m_JxJyJz[1],
                                     m_JxJyJz.ValidArray[0], m_JxJyJz.ValidArray[1]);
                 }
 
