@@ -93,6 +93,7 @@ namespace Ixmebex.DAT
         private int m_VelocityObsDataCount;
         private DateTime m_StartTime;
         private DateTime m_EndTime;
+        private readonly object m_ReadLock = new object();
 
         public m_ObservationTimePlotChoiceForm()
         {
@@ -254,6 +255,60 @@ namespace Ixmebex.DAT
                 m_comboYObservation.Items.Add("Pitch Roll");
             }
 
+            if (m_PitchRollHeadingObsDataCount != 0)
+            {
+                m_comboXObservation.Items.Add("Pitch Roll Heading");
+                m_comboYObservation.Items.Add("Pitch Roll Heading");
+            }
+
+            if (m_PressureObsDataCount != 0)
+            {
+                m_comboXObservation.Items.Add("Pressure");
+                m_comboYObservation.Items.Add("Pressure");
+            }
+
+            if (m_SalinityObsDataCount != 0)
+            {
+                m_comboXObservation.Items.Add("Salinity");
+                m_comboYObservation.Items.Add("Salinity");
+            }
+
+            if (m_SoundSpeedObsDataCount != 0)
+            {
+                m_comboXObservation.Items.Add("Sound Speed");
+                m_comboYObservation.Items.Add("Sound Speed");
+            }
+
+            if (m_SpeedObsDataCount != 0)
+            {
+                m_comboXObservation.Items.Add("Speed");
+                m_comboYObservation.Items.Add("Speed");
+            }
+
+            if (m_TemperatureObsDataCount != 0)
+            {
+                m_comboXObservation.Items.Add("Temperature");
+                m_comboYObservation.Items.Add("Temperature");
+            }
+
+            if (m_USBLRangeObsDataCount != 0)
+            {
+                m_comboXObservation.Items.Add("USBL Range");
+                m_comboYObservation.Items.Add("USBL Range");
+            }
+
+            if (m_WaterCurrentObsDataCount != 0)
+            {
+                m_comboXObservation.Items.Add("Water Current");
+                m_comboYObservation.Items.Add("Water Current");
+            }
+
+            if (m_VelocityObsDataCount != 0)
+            {
+                m_comboXObservation.Items.Add("Velocity");
+                m_comboYObservation.Items.Add("Velocity");
+            }
+
             // Time is appended unconditionally and last, so both combos always have at least one
             // item and index 0 is valid below.
             m_comboYObservation.Items.Add("Time");
@@ -372,6 +427,8 @@ namespace Ixmebex.DAT
         /// </summary>
         private void m_comboYSubObservation_SelectedValueChanged(object sender, EventArgs e)
         {
+            m_StartTime = m_PickerStartTime.Value;
+            m_EndTime = m_PickerEndTime.Value;
             SimpleThread.Start(ReadSourceUIDDataFromLoggerThread, true, true, "");
         }
 
@@ -382,6 +439,7 @@ namespace Ixmebex.DAT
         /// </summary>
         private void ReadSourceUIDDataFromLoggerThread(object o)
         {
+            lock (m_ReadLock)
             try
             {
                 var retrievalMethod = eDataRetrievalMethod.Full;
@@ -389,6 +447,7 @@ namespace Ixmebex.DAT
                 var numEngineeringItemsPerMessage = 20;
                 // Replaced before Read so the callback appends only this read's records.
                 m_DataItemRecords = new List<IDataItem>();
+                m_bDataRetrievalComplete = false;
 
                 // Requests all records of m_UIDDataType between m_StartTime and m_EndTime in
                 // forward order, 20 per message, delivered to RxProcessLoggerData.
@@ -445,6 +504,7 @@ namespace Ixmebex.DAT
 
             var numEngineeringItemsPerMessage = 20;
             m_DataItemRecords = new List<IDataItem>();
+            m_bDataRetrievalComplete = false;
 
             m_iLogger.Read(m_UIDDataType, null, null, null,
                 new ReadDataLimits(new CommonTime(m_StartTime), new CommonTime(m_EndTime), eDirection.Ascending, 0,
@@ -480,12 +540,14 @@ namespace Ixmebex.DAT
         /// </summary>
         private void ReadObservationDataFromLoggerThread(object o)
         {
+            lock (m_ReadLock)
             try
             {
                 var retrievalMethod = eDataRetrievalMethod.Full;
 
                 var numEngineeringItemsPerMessage = 20;
                 m_DataItemRecords = new List<IDataItem>();
+                m_bDataRetrievalComplete = false;
 
                 m_iLogger.Read(m_UIDDataType, null, null, null,
                     new ReadDataLimits(new CommonTime(m_StartTime), new CommonTime(m_EndTime), eDirection.Ascending, 0,
@@ -507,6 +569,7 @@ namespace Ixmebex.DAT
                     catch (Exception ex)
                     {
                         Trace.WriteLine(ex.ToString());
+                        MessageBox.Show(ex.Message);
                     }
                 }
             }
@@ -591,6 +654,7 @@ namespace Ixmebex.DAT
                 catch
                 {
                 }
+                m_PlottedGraphs = new PlottedGraphs();
             }
         }
 
@@ -600,6 +664,8 @@ namespace Ixmebex.DAT
         /// </summary>
         private void button1_Click(object sender, EventArgs e)
         {
+            m_StartTime = m_PickerStartTime.Value;
+            m_EndTime = m_PickerEndTime.Value;
             SimpleThread.Start(ReadObservationDataFromLoggerThread, true, true, "");
         }
 
