@@ -170,6 +170,7 @@ namespace Ixmebex.UIControls
                     else
                     {
                         m_SdmShape = null;
+                        m_DxfShape = null;
                     }
                 }
             }
@@ -259,6 +260,7 @@ namespace Ixmebex.UIControls
                 {
                     Ixmebex.Helpers.WindowsEvent.Log(e);
                     m_SdmShape = null;
+                    m_DxfShape = null;
                 }
             }
 
