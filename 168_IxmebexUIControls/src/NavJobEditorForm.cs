@@ -639,9 +639,11 @@ namespace Ixmebex.UIControls
           spatialEditor.SelectedObjectChangedEvent -= SpatialEditor_SelectedObjectChangedHandler;
           spatialEditor.UnSubscribe();
           page.Controls.RemoveAt(0);
+          spatialEditor.Dispose();
 
           // Remove page from tab control
           m_SpatialEditorTabControl.Controls.Remove(page);
+          page.Dispose();
 
           break;
         }
@@ -759,7 +761,7 @@ namespace Ixmebex.UIControls
     {
       // Important to use Panel1 and Panel2 to clear the controls of split containers
       // controls added to a split container go into Panel1 or Panel2.
-      // Note that manually disposing of the member variables here would just cause
+      // Note that manually disposing of the reused member controls here would just cause
       // exceptions when we try to use them later.
       if (m_StatusAreaToEditorSplitContainer != null)
       {
@@ -781,6 +783,11 @@ namespace Ixmebex.UIControls
         m_HorizontalLayoutSplitContainer.Panel1.Controls.Clear();
         m_HorizontalLayoutSplitContainer.Panel2.Controls.Clear();
       }
+
+      m_StatusAreaToEditorSplitContainer?.Dispose();
+      m_SpatialEditorToTreePropertiesSplitContainer?.Dispose();
+      m_PropertiesToTreeSplitContainer?.Dispose();
+      m_HorizontalLayoutSplitContainer?.Dispose();
 
       m_SpatialEditorToTreePropertiesSplitContainer = null;
       m_PropertiesToTreeSplitContainer = null;
