@@ -312,5 +312,15 @@ namespace Tests
             Assert.IsNotNull(item, verb + " " + part + " not in: " + string.Join(", ", menu.Items.Cast<ToolStripItem>().Select(i => i.Name + "=" + i.Text)));
             return item;
         }
+
+        [TestMethod]
+        public void SpatialEditor_Paints_WhileItsRootFrameIsMissing()
+        {
+            using (var editor = new SpatialEditor { Size = new System.Drawing.Size(200, 200), ThisSpatialEditorReferenceFrameUID = new ShipReferenceFrameUID() })
+            using (var bmp = new System.Drawing.Bitmap(200, 200))
+            {
+                editor.DrawToBitmap(bmp, new System.Drawing.Rectangle(0, 0, 200, 200));
+            }
+        }
     }
 }

@@ -439,11 +439,16 @@ namespace Ixmebex.UIControls
             }
             else if (ThisSpatialEditorReferenceFrameUID == ArraysSpatialEditorReferenceFrameUID)
             {
-                // Same placement arithmetic as the mobile objects branch, applied to arrays and
-                // beacons.
-                IPositionXYZ distFromParent = erf.GetDistanceFromParent();
-                offset.X += (float)(distFromParent.X - cbmOffset.X) * m_PixelsPerMetre;
-                offset.Y += (float)(-distFromParent.Y - cbmOffset.Y) * m_PixelsPerMetre;
+                // Same placement as Paint: arrays sit at the client centre offset itself, and a
+                // beacon is placed from its parent array's CRP.
+                if (erf.UID is Ixmebex.UID.BeaconDeviceUID)
+                {
+                    EditorReferenceFrame erfParent = m_EditorReferenceFrames[erf.ParentUID];
+                    PointF cbmOffsetParent = GetCRPtoTopLeftMetres(erfParent);
+                    IPositionXYZ distFromParent = erf.GetDistanceFromParent();
+                    offset.X += cbmOffsetParent.X * m_PixelsPerMetre + (float)(distFromParent.X - cbmOffset.X) * m_PixelsPerMetre;
+                    offset.Y += cbmOffsetParent.Y * m_PixelsPerMetre + (float)(-distFromParent.Y - cbmOffset.Y) * m_PixelsPerMetre;
+                }
                 hitTest = erf.HitTest(graphics, m_LButtonDownPoint, m_PixelsPerMetre, offset, compartmentOffset, true, out hitOffset);
             }
             else if (ThisSpatialEditorReferenceFrameUID == erf.ParentUID)
@@ -1207,8 +1212,12 @@ namespace Ixmebex.UIControls
 
       float shapeSizeXMetres, shapeSizeYMetres;
       // The scale is recomputed from the root frame's stored size on every paint and in every
-      // view, using the same fit-inside-the-margin rule as Resize. The root frame must be in the
-      // dictionary, because this lookup runs outside the try.
+      // view, using the same fit-inside-the-margin rule as Resize. Nothing is drawn while the root
+      // frame is not in the dictionary.
+      if (ThisSpatialEditorReferenceFrameUID == null || !m_EditorReferenceFrames.ContainsKey(ThisSpatialEditorReferenceFrameUID))
+      {
+        return;
+      }
       shapeSizeXMetres = m_EditorReferenceFrames[ThisSpatialEditorReferenceFrameUID].SizeMetres.Width;
       shapeSizeYMetres = m_EditorReferenceFrames[ThisSpatialEditorReferenceFrameUID].SizeMetres.Height;
 
