@@ -308,7 +308,7 @@ namespace Ixmebex.LoggerUI
             // characters, so a name such as a\b is rejected here.
             if (FullFileName.IndexOfAny(InvalidChars) > -1)
             {
-                MessageForm.ShowDialog("File name cannot contain any of the following:  " + InvalidChars.ToString(),
+                MessageForm.ShowDialog("File name cannot contain any of the following:  " + new string(Array.FindAll(InvalidChars, c => !char.IsControl(c))),
                                    MessageBoxButtons.OK,
                                    false,
                                    FormStartPosition.CenterScreen);
@@ -521,7 +521,7 @@ namespace Ixmebex.LoggerUI
                 m_CancelButton.Visible = false;
                 m_CloseButton.Enabled = true;
                 CSVObsCheckedListBox.Enabled = true;
-                DataExportFormatCombo.IsEnabled = false;
+                DataExportFormatCombo.IsEnabled = true;
             }
         }
 
