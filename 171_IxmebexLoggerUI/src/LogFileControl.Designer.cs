@@ -365,7 +365,7 @@ namespace Ixmebex.LoggerUI
         {
             var point = new Point(e.X, e.Y);
             ListViewHitTestInfo info = LogFilesListView.HitTest(point);
-            if (info != null && info.Item != null && info.Item.Index > 0) // We don't want item 0 (Total) to have a hook point.
+            if (info != null && info.Item != null && info.Item.Text != "Total") // We don't want the Total item to have a hook point.
             {
                 m_nFirstSelectedItem = info.Item.Index;
             }
