@@ -235,6 +235,7 @@ namespace Ixmebex.LoggerUI
             {
                 try
                 {
+                    LoggerAdministrator.UnSubscribeTo_AdhocHouseKeepingSessionComplete(AdhocHouseKeepingComplete);
                     if (m_bSubscribeToJobUpdateSaveRequest)
                     {
                         LoggerAdministrator.UnSubscribeToJobUpdateRequest(LogFilesUpdatedHandler);
@@ -477,8 +478,8 @@ namespace Ixmebex.LoggerUI
 
         /// <summary>
         /// The button is disabled so that only one session runs from this form. It is re-enabled
-        /// only by AdhocHouseKeepingComplete. The completion handler is subscribed before the
-        /// session starts, so a completion raised straight away is not missed.
+        /// by AdhocHouseKeepingComplete, or here if starting fails. The completion handler is
+        /// subscribed before the session starts, so a completion raised straight away is not missed.
         /// </summary>
         private void AdhocHouseKeepingPB_Click(object sender, EventArgs e)
         {
@@ -499,6 +500,7 @@ namespace Ixmebex.LoggerUI
                 }
                 catch (System.Exception ex)
                 {
+                    AdhocHouseKeepingPB.Enabled = true;
                     WindowsEvent.Log(ex);
                 }
             }
