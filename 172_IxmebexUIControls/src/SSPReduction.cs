@@ -358,13 +358,14 @@ namespace Ixmebex.UIControls
             {
                 m_ReducedSoundSpeedProfile.FileName = m_RawSoundSpeedProfile.FileName;
 
-                // Six header slots: raw header lines fill theirs by position, the last slot always
-                // receives the mean line, and unfilled slots stay null.
-                const int len = 6;
+                // At least six header slots, and always one more than the raw header lines: raw
+                // header lines fill theirs by position, the last slot always receives the mean
+                // line, and unfilled slots stay null.
+                int len = Math.Max(6, m_RawSoundSpeedProfile.Header.Count + 1);
                 string[] hgArray = new string[len];
-                foreach (String strHdgLine in m_RawSoundSpeedProfile.Header)
+                for (int i = 0; i < m_RawSoundSpeedProfile.Header.Count; i++)
                 {
-                    hgArray[m_RawSoundSpeedProfile.Header.IndexOf(strHdgLine)] = strHdgLine;
+                    hgArray[i] = m_RawSoundSpeedProfile.Header[i];
                 }
                 // Example: a mean of 1487.26 is written as "Mean Sound Speed: 1487.3 m/s".
                 hgArray[len - 1] = string.Format("Mean Sound Speed: {0:F1} m/s", mean);
@@ -738,8 +739,8 @@ namespace Ixmebex.UIControls
 
             foreach (PointF p in points)
             {
-                float x = p.X;
-                float y = p.Y;
+                double x = p.X;
+                double y = p.Y;
                 Sx += x;
                 Sy += y;
                 Sx2 += x * x;
