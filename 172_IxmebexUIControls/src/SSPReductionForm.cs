@@ -76,16 +76,18 @@ namespace Ixmebex.UIControls
         {
             this.DialogResult = DialogResult.OK;
             this.Close();
-            // Each exit path closes and then disposes the form, so one instance serves a single
-            // showing.
-            this.Dispose();
+            // Each exit path closes the form; a modal form is left for the caller to read and
+            // dispose, so one instance serves a single showing.
+            if (!this.Modal)
+                this.Dispose();
         }
 
         private void m_HiddenCancelButton_Click(object sender, EventArgs e)
         {
             this.DialogResult = DialogResult.Cancel;
             this.Close();
-            this.Dispose();
+            if (!this.Modal)
+                this.Dispose();
         }
 
         protected override void Dispose(bool disposing)
