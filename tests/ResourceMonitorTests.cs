@@ -132,6 +132,28 @@ namespace Tests
         }
 
         [TestMethod]
+        public void CsvFileManager_KeepsALogWhoseArchiveCannotBeCreated()
+        {
+            string root = ProductFolder();
+            if (Directory.Exists(root))
+                Directory.Delete(root, true);
+            CSVFileManager csv = new CSVFileManager();
+            Assert.IsTrue(csv.Initialize(Product, new List<CounterValue>(), true));
+            csv.Close();
+            string log = Directory.GetFiles(root + "System\\PerfLogs", "PerfLog*.cspv")[0];
+            DateTime written = DateTime.Today.AddDays(-2).AddHours(12);
+            File.SetLastWriteTime(log, written);
+            // A folder where the archive would be written makes creating the archive fail.
+            string stamp = written.ToString("yyyyMMdd_HHmmss");
+            Directory.CreateDirectory(root + "Archives\\PerfLogFrom_" + stamp + "_To_" + stamp + ".zip");
+            Thread.Sleep(1100);
+
+            Assert.IsTrue(csv.Initialize(Product, new List<CounterValue>(), true));
+            csv.Close();
+            Assert.IsTrue(File.Exists(log));
+        }
+
+        [TestMethod]
         public void ZipTool_ZipsListedFilesUnderTheirRootSkippingMissingOnes()
         {
             string folder = TempFolder() + "/";

@@ -59,10 +59,11 @@ namespace Ixmebex.SystemManager
             {
                 // StreamWriter(path) creates or overwrites the file. Any failure is logged and not
                 // rethrown, so callers cannot tell whether the settings were written.
-                StreamWriter writer = new StreamWriter(path);
-                XmlSerializer serializer = new XmlSerializer(plm.GetType());
-                serializer.Serialize(writer, plm);
-                writer.Close();
+                using (StreamWriter writer = new StreamWriter(path))
+                {
+                    XmlSerializer serializer = new XmlSerializer(plm.GetType());
+                    serializer.Serialize(writer, plm);
+                }
             }
             catch (Exception e)
             {
@@ -87,24 +88,30 @@ namespace Ixmebex.SystemManager
                 {
                     StreamReader reader = new StreamReader(path);
                     XmlTextReader textReader = new XmlTextReader(reader);
-                    // With no resolver, external resources referenced by the XML are not fetched
-                    // while reading.
-                    textReader.XmlResolver = null;
-                    XmlSerializer serializer = new XmlSerializer(typeof(PerfLogManagement));
-                    if (serializer.CanDeserialize(textReader))
+                    try
                     {
-                        try
+                        // With no resolver, external resources referenced by the XML are not fetched
+                        // while reading.
+                        textReader.XmlResolver = null;
+                        XmlSerializer serializer = new XmlSerializer(typeof(PerfLogManagement));
+                        if (serializer.CanDeserialize(textReader))
                         {
-                            plm = serializer.Deserialize(textReader) as PerfLogManagement;
-                        }
-                        catch (Exception e)
-                        {
-                            WindowsEvent.Log(e, "_SN_ResourceMonitor: PerfLogManagement.Load() exception");
-                            plm = new PerfLogManagement();
+                            try
+                            {
+                                plm = serializer.Deserialize(textReader) as PerfLogManagement;
+                            }
+                            catch (Exception e)
+                            {
+                                WindowsEvent.Log(e, "_SN_ResourceMonitor: PerfLogManagement.Load() exception");
+                                plm = new PerfLogManagement();
+                            }
                         }
                     }
-                    textReader.Close();
-                    reader.Close();
+                    finally
+                    {
+                        textReader.Close();
+                        reader.Close();
+                    }
                 }
             }
 
@@ -474,7 +481,9 @@ namespace Ixmebex.SystemManager
                         string sFromDateTime = dtFrom.ToString("yyyyMMdd_HHmmss"), sToDateTime = dtTo.ToString("yyyyMMdd_HHmmss");
                         // The archive is named PerfLogFrom_<from>_To_<to>.zip, with both times
                         // written as yyyyMMdd_HHmmss.
-                        ZipTool.ZipFilesList(m_ArchivePath + "PerfLogFrom_" + sFromDateTime + "_To_" + sToDateTime + ".zip", listOfFilesToArchive, "", 9);
+                        // ZipFilesList logs its own failures; logs it did not archive are not deleted.
+                        if (ZipTool.ZipFilesList(m_ArchivePath + "PerfLogFrom_" + sFromDateTime + "_To_" + sToDateTime + ".zip", listOfFilesToArchive, "", 9) != listOfFilesToArchive.Count)
+                            listOfFilesToArchive = new List<string>();
                     }
                 }
             }
@@ -482,6 +491,7 @@ namespace Ixmebex.SystemManager
             catch (Exception e)
             {
                 WindowsEvent.Log(e, "_SN_ResourceMonitor: CSVFileManager.ZipExistingPerfLogCSVFiles() exception");
+                listOfFilesToArchive = new List<string>();
             }
 
             // Initialize passes this list straight to DeletePerfLogCSVFiles, where null means
@@ -506,8 +516,8 @@ namespace Ixmebex.SystemManager
                     {
                         // Days mode compares calendar days only. A file qualifies if it was last
                         // written on a day before today, so files written today are not archived.
-                        // Today's date is taken in UTC, while file write times are local.
-                        DateTime dtToday = new DateTime(DateTime.UtcNow.Year, DateTime.UtcNow.Month, DateTime.UtcNow.Day, 0, 0, 0);
+                        // Today's date is taken in local time, like the file write times.
+                        DateTime dtToday = DateTime.Today;
                         DateTime dtFirstFileTime = new DateTime(dtFrom.Year, dtFrom.Month, dtFrom.Day, 0, 0, 0);
                         TimeSpan span = dtToday - dtFirstFileTime;
                         if (span.Days > 0)
@@ -536,11 +546,13 @@ namespace Ixmebex.SystemManager
                         // Session mode archives every log, but only during startup.
                         ret = filesToBeArchived.ToList<string>();
                     }
-                    else if (ret.Count >= m_Plm.PerfLogFilePerArchive)
+                    else if (m_Plm.ArchivePerfLogType != eArchiveByType.Session && filesToBeArchived.Length > m_Plm.PerfLogFilePerArchive)
                     {
+                        // The helper lists newest first; the oldest logs are taken, so the newest
+                        // (the open log after a rollover) is never archived or deleted.
                         dtTo = DateTime.MinValue;
                         int count = 0;
-                        foreach (string sFilePath in filesToBeArchived)
+                        foreach (string sFilePath in filesToBeArchived.Reverse())
                         {
                             count++;
                             if (count > m_Plm.PerfLogFilePerArchive)
@@ -581,7 +593,7 @@ namespace Ixmebex.SystemManager
                     // deleted, and 15 - 5 = 10 then stops the loop.
                     if (arch_files.Count > m_Plm.KeepMinArchNumberOfFiles)
                     {
-                        DateTime dtToday = new DateTime(DateTime.UtcNow.Year, DateTime.UtcNow.Month, DateTime.UtcNow.Day, 0, 0, 0);
+                        DateTime dtToday = DateTime.Today;
                         foreach (string sFilePath in arch_files)
                         {
                             if (m_Plm.ManageArchiveType == eArchiveByType.Day)
@@ -589,8 +601,8 @@ namespace Ixmebex.SystemManager
                                 FileInfo fileinfo = new FileInfo(sFilePath);
                                 // In Days mode the walk stops at the first archive created within
                                 // KeepArchiveNumberOfDays whole days. Only archives met before it,
-                                // in the helper's order, are deleted. Creation dates are local,
-                                // while today is UTC.
+                                // in the helper's order, are deleted. Creation dates and today
+                                // are both local.
                                 DateTime filesCreationTime = new DateTime(fileinfo.CreationTime.Year, fileinfo.CreationTime.Month, fileinfo.CreationTime.Day, 0, 0, 0);
                                 TimeSpan span = dtToday - filesCreationTime;
                                 if (span.Days <= m_Plm.KeepArchiveNumberOfDays || arch_files.Count - filesToBeDeleted.Count <= m_Plm.KeepMinArchNumberOfFiles)
