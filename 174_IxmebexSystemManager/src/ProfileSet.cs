@@ -55,10 +55,12 @@ namespace Ixmebex.SystemManager
         {
             try
             {
-                StreamWriter writer = new StreamWriter(path);
-                XmlSerializer x = new XmlSerializer(pp.GetType());
-                x.Serialize(writer, pp);
-                writer.Close();
+                using (StreamWriter writer = new StreamWriter(path))
+                {
+                    XmlSerializer x = new XmlSerializer(pp.GetType());
+                    x.Serialize(writer, pp);
+                    writer.Close();
+                }
             }
             catch (System.Exception theException)
             {
@@ -77,27 +79,29 @@ namespace Ixmebex.SystemManager
             {
                 if (File.Exists(path))
                 {
-                    StreamReader reader = new StreamReader(path);
-                    XmlTextReader xmlReader = new XmlTextReader(reader);
-                    // A null resolver stops the reader from fetching external DTDs or entities
-                    // that the file refers to.
-                    xmlReader.XmlResolver = null;
-
-                    XmlSerializer x = new XmlSerializer(typeof(ProfileSet));
-                    if (x.CanDeserialize(xmlReader))
+                    using (StreamReader reader = new StreamReader(path))
                     {
-                        try
+                        XmlTextReader xmlReader = new XmlTextReader(reader);
+                        // A null resolver stops the reader from fetching external DTDs or entities
+                        // that the file refers to.
+                        xmlReader.XmlResolver = null;
+
+                        XmlSerializer x = new XmlSerializer(typeof(ProfileSet));
+                        if (x.CanDeserialize(xmlReader))
                         {
-                            pp = x.Deserialize(xmlReader) as ProfileSet;
+                            try
+                            {
+                                pp = x.Deserialize(xmlReader) as ProfileSet;
+                            }
+                            catch (System.Exception theException)
+                            {
+                                WindowsEvent.Log(theException, "_SN_ResourceMonitor: ProfileSet.Load() exception");
+                                pp = null;
+                            }
                         }
-                        catch (System.Exception theException)
-                        {
-                            WindowsEvent.Log(theException, "_SN_ResourceMonitor: ProfileSet.Load() exception");
-                            pp = null;
-                        }
+                        xmlReader.Close();
+                        reader.Close();
                     }
-                    xmlReader.Close();
-                    reader.Close();
                 }
             }
             catch (System.Exception theException)
