@@ -815,7 +815,15 @@ namespace Ixmebex.SystemManager
                     // read while another process has it open for writing.
                     zipstream.PutNextEntry ( entry );
 
-                    StreamUtils.Copy ( streamReader, zipstream, buffer );
+                    // Copies only the length recorded in the entry, so data appended while the
+                    // file is read does not make the entry larger than its stated size.
+                    long nRemaining = entry.Size;
+                    int nRead;
+                    while ( nRemaining > 0 && ( nRead = streamReader.Read ( buffer, 0, ( int ) Math.Min ( buffer.Length, nRemaining ) ) ) > 0 )
+                    {
+                        zipstream.Write ( buffer, 0, nRead );
+                        nRemaining -= nRead;
+                    }
                 }
 
                 // end of the zip entry to record in the zip file

@@ -923,7 +923,15 @@ namespace Ixmebex.Helpers
                         //it has find the file
                         zipstream.PutNextEntry(zipEntry);
 
-                        StreamUtils.Copy(fs, zipstream, buffer);
+                        // Copies only the length recorded in the entry, so data appended while the
+                        // file is read does not make the entry larger than its stated size.
+                        long nRemaining = zipEntry.Size;
+                        int nRead;
+                        while (nRemaining > 0 && (nRead = fs.Read(buffer, 0, (int)Math.Min(buffer.Length, nRemaining))) > 0)
+                        {
+                            zipstream.Write(buffer, 0, nRead);
+                            nRemaining -= nRead;
+                        }
                     }
 
                     bAdded = true;
