@@ -1102,6 +1102,7 @@ public partial class QuickTrackToolWindow : BaseWindow
                                 //WSMBD-3009
                                 //If Auto,  the beacon is using the transceiver's RxGain (telemetry gain would be Auto for a transceiver).
                                 iGain = int.MinValue;   // -2147483648. Beacon CGI will translate this to the default Rx gain
+                                createdDeviceProperties.TransceiverGain = m_DeviceProvider.GetAcousticConfigurationEngine().GetDefaultTransceiverGain();
                             }
                             else
                             {
@@ -1114,7 +1115,6 @@ public partial class QuickTrackToolWindow : BaseWindow
                             // m_sPower holds a description such as "High", converted back to its
                             // enum value through the description attribute.
                             var tPower = (Telemetry_Power)EnumSupport.GetEnumFromDescriptionAttribute(typeof(Telemetry_Power), m_sPower); 
-                            createdDeviceProperties.TransceiverGain = m_DeviceProvider.GetAcousticConfigurationEngine().GetDefaultTransceiverGain();
                             createdDeviceProperties.TransceiverRangingPower = m_DeviceProvider.GetAcousticConfigurationEngine().GetDefaultTransceiverPower();   
                             createdDeviceProperties.TelemetryPower = tPower;
 
