@@ -611,18 +611,8 @@ namespace Ixmebex
 
                 m_Table.AutoScroll = true;
                 // Clears the designer's and any earlier rows, columns and styles, so repeated
-                // calls never accumulate rows.
-                for (int i = m_Table.Controls.Count - 1; i >= 0; i--)
-                {
-                    Control oldControl = m_Table.Controls[i];
-                    Font oldFont = oldControl.Font;
-                    oldControl.Dispose();
-                    if (oldFont != m_Table.Font)
-                    {
-                        oldFont.Dispose();
-                    }
-                }
-                m_Table.Controls.Clear();
+                // calls never accumulate rows. The old controls and their fonts are disposed.
+                BSMBeaconDataTable.ClearAndDisposeControls(m_Table);
 
                 m_Table.RowCount = 0;
                 m_Table.RowStyles.Clear();

@@ -532,14 +532,7 @@ namespace Ixmebex.UIControls
             m_Table.AutoScroll = true;
             // Removes and disposes the old row controls and the fonts they own, including their
             // event hookups to this control's handlers.
-            var theOldControls = m_Table.Controls.Cast<Control>().ToList();
-            var theOldFonts = theOldControls.Select(c => c.Font).Where(f => f != m_Table.Font).ToList();
-            m_Table.Controls.Clear();
-            foreach (var theOldControl in theOldControls)
-            {
-                theOldControl.Dispose();
-            }
-            theOldFonts.ForEach(f => f.Dispose());
+            BSMBeaconDataTable.ClearAndDisposeControls(m_Table);
             m_Table.RowCount = 0;
             m_Table.RowStyles.Clear();
             m_Table.ColumnCount = 0;

@@ -395,11 +395,7 @@ namespace Ixmebex.UIControls
             // Clearing the controls also drops the header labels, which is why they are recreated
             // below and their unit text is refreshed again at the end. The old controls and the
             // fonts they own are disposed.
-            var oldControls = m_Table.Controls.Cast<Control>().ToList();
-            var oldFonts = oldControls.Select(c => c.Font).Where(f => f != m_Table.Font).ToList();
-            m_Table.Controls.Clear();
-            oldControls.ForEach(c => c.Dispose());
-            oldFonts.ForEach(f => f.Dispose());
+            BSMBeaconDataTable.ClearAndDisposeControls(m_Table);
             m_Table.RowCount = 0;
             m_Table.RowStyles.Clear();
             m_Table.ColumnCount = 0;
