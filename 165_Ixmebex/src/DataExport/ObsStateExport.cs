@@ -1019,19 +1019,9 @@ namespace Ixmebex.DataExport
                 // state as a finished one. The query id list is cleared here, not set to null.
                 if (m_DataExportQueryThreads != null)
                 {
-                    foreach (DataObjectUID uid in m_DataExportQueryThreads)
+                    if (Logger != null)
                     {
-                        try
-                        {
-                            if (uid != null && Logger != null)
-                            {
-                                Logger.CancelReadThread(uid);
-                            }
-                        }
-                        catch (Exception ex)
-                        {
-                            WindowsEvent.Log(ex);
-                        }
+                        CancelReadThreads();
                     }
                     m_DataExportQueryThreads.Clear();
                 }
@@ -1363,32 +1353,40 @@ namespace Ixmebex.DataExport
 
         public virtual void CancelExport(DataObjectUID exportUID)
         {
-            // Stops each logger read that ExportData started, at most once per instance. A failure
-            // on one read is logged and the others are still cancelled.
+            // Stops each logger read that ExportData started, at most once per instance.
             if (!m_bExportCancelled)
             {
                 m_bExportCancelled = true;
                 if (m_DataExportQueryThreads != null && Logger != null)
                 {
-                    foreach (DataObjectUID uid in m_DataExportQueryThreads)
-                    {
-                        try
-                        {
-                            if (uid != null)
-                            {
-                                Logger.CancelReadThread(uid);
-                            }
-                        }
-                        catch (Exception ex)
-                        {
-                            WindowsEvent.Log(ex);
-                        }
-                    }
+                    CancelReadThreads();
                     // With the list set to null, the later finally block and CleanUp skip it.
                     m_DataExportQueryThreads.Clear();
                     m_DataExportQueryThreads = null;
                 }
             }           
+        }
+
+        /// <summary>
+        /// Cancels each logger read that ExportData started. A failure on one read is logged and
+        /// the others are still cancelled.
+        /// </summary>
+        private void CancelReadThreads()
+        {
+            foreach (DataObjectUID uid in m_DataExportQueryThreads)
+            {
+                try
+                {
+                    if (uid != null)
+                    {
+                        Logger.CancelReadThread(uid);
+                    }
+                }
+                catch (Exception ex)
+                {
+                    WindowsEvent.Log(ex);
+                }
+            }
         }
 
         // Methods to add and remove dictionary buffers
