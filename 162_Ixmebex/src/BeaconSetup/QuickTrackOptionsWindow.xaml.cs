@@ -106,12 +106,6 @@ namespace Ixmebex.BeaconSetup
                 m_eWakeUpTone = WakeUpTones.W1;
                 PopulateWakeUpComboBox(m_eWakeUpTone);
             }
-                
-            else
-            {
-                // IsEnabled was already set back to true above for every type but the locked one.
-                m_WakeUpComboBox.IsEnabled = true;
-            }
             
         }
         void ComboBox_UACChangeEvent(object sender, UACChangeEventArgs args)
