@@ -31,7 +31,7 @@ namespace Ixmebex.UIPropertyControls
   /// </summary>
   public class VehiclePropertyTracking : PropertyBase
   {
-    private System.ComponentModel.IContainer components = (System.ComponentModel.IContainer) null;
+    private System.ComponentModel.IContainer components = null;
     private NumericBox m_UpdateRateNumericEdit;
     private StandardLabel m_UpdateRateLabel1;
     private StandardGroupBox m_CurrentPositionGroupBox;
@@ -113,7 +113,7 @@ namespace Ixmebex.UIPropertyControls
 
     public override void UpdateUIAfterReferenceFrameChanged(ReferenceFrameChangedEventArgs args)
     {
-      IReferenceFrame referenceFrame = this.PropertyContainer.LookupReferenceFrame() as IReferenceFrame;
+      IReferenceFrame referenceFrame = this.PropertyContainer.LookupReferenceFrame();
       if (referenceFrame == null || args == null)
         return;
       if ((args.ModifiedField & ReferenceFramePropertyField.TrackingState) != ReferenceFramePropertyField.None)
@@ -121,13 +121,13 @@ namespace Ixmebex.UIPropertyControls
         this.m_TrackingStateCombo.Clear();
         // Fills the combo with the description text of every State value, rebuilding it from
         // scratch each time.
-        List<string> strList = new List<string>((IEnumerable<string>) EnumSupport.GetDescriptionAttributesFromEnumType(typeof (State)));
+        List<string> strList = new List<string>(EnumSupport.GetDescriptionAttributesFromEnumType(typeof (State)));
         // Drops the first description, so the first State value is never offered.
         strList.RemoveAt(0);
         this.m_TrackingStateCombo.AddRange<string>(strList.ToArray());
         // Selects the current state by its description text, which must match one of the combo
         // entries.
-        this.m_TrackingStateCombo.SelectedItem = (object) EnumSupport.GetDescriptionAttributeFromEnumValue((Enum) referenceFrame.GetState());
+        this.m_TrackingStateCombo.SelectedItem = EnumSupport.GetDescriptionAttributeFromEnumValue(referenceFrame.GetState());
       }
       if ((args.ModifiedField & ReferenceFramePropertyField.UpdateRateSeconds) == ReferenceFramePropertyField.None)
         return;
@@ -164,7 +164,7 @@ namespace Ixmebex.UIPropertyControls
         IGridPositionObs position = args.Position;
         // Ignores positions belonging to other frames. While Edit is checked, incoming positions
         // are also ignored so that values the user is typing are not overwritten.
-        if ((object) position != null && (BaseUID) position.ParentUID == (BaseUID) this.PropertyContainer.UID && !this.m_PositionIsEditableCheckBox.Checked)
+        if (position != null && position.ParentUID == this.PropertyContainer.UID && !this.m_PositionIsEditableCheckBox.Checked)
         {
           this.m_CurrentGridPositionBox.ReadOnly = !args.Editable;
           this.m_CurrentGridPositionBox.EastingsValid = position.XValid;
@@ -237,7 +237,7 @@ namespace Ixmebex.UIPropertyControls
       if (rf == null)
         return;
       ReferenceFrameUID parentUid = rf.GetParentUID();
-      if ((BaseUID) parentUid != (BaseUID) null && parentUid is VehicleReferenceFrameUID)
+      if (parentUid != null && parentUid is VehicleReferenceFrameUID)
       {
         this.PropertyContainer.LookupParentReferenceFrame();
       }
@@ -247,19 +247,19 @@ namespace Ixmebex.UIPropertyControls
         List<NameUIDPair> nameUidPairList = new List<NameUIDPair>();
         foreach (ReferenceFrameUID key in referenceFrameUidList)
         {
-          if ((BaseUID) key != (BaseUID) null)
+          if (key != null)
           {
             if (this.m_ReferenceFrameManager.GetReferenceFrame(key) is IReferenceFrame referenceFrame)
             {
-              nameUidPairList.Add(new NameUIDPair(referenceFrame.GetName(), (BaseUID) key));
+              nameUidPairList.Add(new NameUIDPair(referenceFrame.GetName(), key));
             }
             else
             {
-              nameUidPairList.Add(new NameUIDPair("«Array»", (BaseUID) key));
+              nameUidPairList.Add(new NameUIDPair("«Array»", key));
             }
           }
           else
-            nameUidPairList.Add(new NameUIDPair(ReferenceFrameData.UINameMobile, (BaseUID) null));
+            nameUidPairList.Add(new NameUIDPair(ReferenceFrameData.UINameMobile, null));
         }
       }
     }
@@ -330,10 +330,10 @@ namespace Ixmebex.UIPropertyControls
       this.m_UpdateRateLabel1.TabIndex = 3;
       this.m_UpdateRateLabel1.Text = "Update Period";
       this.m_CurrentPositionGroupBox.BackColor = Color.Black;
-      this.m_CurrentPositionGroupBox.Controls.Add((Control) this.m_CurrentDepthBox);
-      this.m_CurrentPositionGroupBox.Controls.Add((Control) this.m_CurrentGridPositionBox);
-      this.m_CurrentPositionGroupBox.Controls.Add((Control) this.m_PositionIsEditableCheckBox);
-      this.m_CurrentPositionGroupBox.Controls.Add((Control) this.m_WorldCoordinateHintLabel);
+      this.m_CurrentPositionGroupBox.Controls.Add(this.m_CurrentDepthBox);
+      this.m_CurrentPositionGroupBox.Controls.Add(this.m_CurrentGridPositionBox);
+      this.m_CurrentPositionGroupBox.Controls.Add(this.m_PositionIsEditableCheckBox);
+      this.m_CurrentPositionGroupBox.Controls.Add(this.m_WorldCoordinateHintLabel);
       this.m_CurrentPositionGroupBox.Font = new Font("Microsoft Sans Serif", 9f);
       this.m_CurrentPositionGroupBox.ForeColor = Color.SteelBlue;
       this.m_CurrentPositionGroupBox.Location = new Point(3, 3);
@@ -415,12 +415,12 @@ namespace Ixmebex.UIPropertyControls
       this.m_TrackingStateLabel.TabIndex = 3;
       this.m_TrackingStateLabel.Text = "Tracking";
       this.standardGroupBox2.BackColor = Color.Black;
-      this.standardGroupBox2.Controls.Add((Control) this.m_UpdateRateNumericEdit);
-      this.standardGroupBox2.Controls.Add((Control) this.m_UpdateRateLabel2);
-      this.standardGroupBox2.Controls.Add((Control) this.elementHost6);
-      this.standardGroupBox2.Controls.Add((Control) this.m_TimeSyncActiveLabel);
-      this.standardGroupBox2.Controls.Add((Control) this.m_UpdateRateLabel1);
-      this.standardGroupBox2.Controls.Add((Control) this.m_TrackingStateLabel);
+      this.standardGroupBox2.Controls.Add(this.m_UpdateRateNumericEdit);
+      this.standardGroupBox2.Controls.Add(this.m_UpdateRateLabel2);
+      this.standardGroupBox2.Controls.Add(this.elementHost6);
+      this.standardGroupBox2.Controls.Add(this.m_TimeSyncActiveLabel);
+      this.standardGroupBox2.Controls.Add(this.m_UpdateRateLabel1);
+      this.standardGroupBox2.Controls.Add(this.m_TrackingStateLabel);
       this.standardGroupBox2.Font = new Font("Microsoft Sans Serif", 9f);
       this.standardGroupBox2.ForeColor = Color.SteelBlue;
       this.standardGroupBox2.Location = new Point(209, 4);
@@ -443,7 +443,7 @@ namespace Ixmebex.UIPropertyControls
       this.elementHost6.Size = new Size(119, 26);
       this.elementHost6.TabIndex = 51;
       this.elementHost6.Text = "elementHost1";
-      this.elementHost6.Child = (System.Windows.UIElement) this.m_TrackingStateCombo;
+      this.elementHost6.Child = this.m_TrackingStateCombo;
       this.m_TimeSyncActiveLabel.AutoSize = true;
       this.m_TimeSyncActiveLabel.BackColor = Color.Black;
       this.m_TimeSyncActiveLabel.Font = new Font("Microsoft Sans Serif", 9f);
@@ -454,8 +454,8 @@ namespace Ixmebex.UIPropertyControls
       this.m_TimeSyncActiveLabel.TabIndex = 3;
       this.m_TimeSyncActiveLabel.Text = "Acoustic Time Sync is active.";
       this.AutoScaleMode = AutoScaleMode.None;
-      this.Controls.Add((Control) this.m_CurrentPositionGroupBox);
-      this.Controls.Add((Control) this.standardGroupBox2);
+      this.Controls.Add(this.m_CurrentPositionGroupBox);
+      this.Controls.Add(this.standardGroupBox2);
       this.ForeColor = Color.SteelBlue;
       this.Name = nameof (VehiclePropertyTracking);
       this.m_CurrentPositionGroupBox.ResumeLayout(false);
