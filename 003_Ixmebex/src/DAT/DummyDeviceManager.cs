@@ -298,7 +298,7 @@ namespace Ixmebex.DAT
 				FusionPlugin value = item.Value;
 				if (value != null && value.InstanceExists(deviceUID))
 				{
-					result = (IDevice)(object)value.GetInterface(deviceUID);
+					result = (IDevice)value.GetInterface(deviceUID);
 					break;
 				}
 			}
@@ -387,7 +387,7 @@ namespace Ixmebex.DAT
 				}
 				if (fusionPlugin != null)
 				{
-					IDevice device = (IDevice)(object)fusionPlugin.GetInterface(InstanceUID);
+					IDevice device = (IDevice)fusionPlugin.GetInterface(InstanceUID);
 					if (device != null)
 					{
 						device.ShutDown();
