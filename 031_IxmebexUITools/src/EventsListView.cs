@@ -403,7 +403,7 @@ namespace Ixmebex.UITools
             //Subtract image indent
             if (SmallImageList != null)
             {
-              Size imageSize = (Size)SmallImageList.ImageSize;
+              Size imageSize = SmallImageList.ImageSize;
               int indent = imageSize.Width + (2 * m_nHorizontalPadding);
 
               textSize.Width -= indent;
@@ -519,7 +519,7 @@ namespace Ixmebex.UITools
         if (e.ColumnIndex == 0)
         {
           //Subtract image indent
-          Size imageSize = (Size)SmallImageList.ImageSize;
+          Size imageSize = SmallImageList.ImageSize;
           int indent = imageSize.Width + (2 * m_nHorizontalPadding);
 
           textSize.Width -= indent;
