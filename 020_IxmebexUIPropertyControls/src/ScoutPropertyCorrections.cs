@@ -80,15 +80,15 @@ public class ScoutPropertyCorrections : PropertyBase
 	/// </summary>
 	public override bool ApplyChangedUISettings(bool bDontApplyToPhysicalDevice)
 	{
-		DeviceUID ahrsUid = (DeviceUID)GetUIDFromType(typeof(ScoutAHRSDeviceUID)) as DeviceUID;
-		DeviceUID transceiverUid = (DeviceUID)GetUIDFromType(typeof(TransceiverDeviceUID)) as DeviceUID;
+		DeviceUID ahrsUid = (DeviceUID)GetUIDFromType(typeof(ScoutAHRSDeviceUID));
+		DeviceUID transceiverUid = (DeviceUID)GetUIDFromType(typeof(TransceiverDeviceUID));
         bool bUpdateCanceled = false;
 
         if (ahrsUid != null)
         {
             // A fresh default property object is built for the AHRS UID, and only its heading
             // offset is set before it goes to the property controller.
-            ScoutAhrsProperties h = PropertyFactory.CreateDefaultProperties<ScoutAhrsProperties>(ahrsUid) as ScoutAhrsProperties;
+            ScoutAhrsProperties h = PropertyFactory.CreateDefaultProperties<ScoutAhrsProperties>(ahrsUid);
 
             if (h != null && MagneticHeadingBox.UserModified)
             {
@@ -114,7 +114,7 @@ public class ScoutPropertyCorrections : PropertyBase
         // receives the current box heading on every apply. Only an edit is logged.
         if (transceiverUid != null && !bUpdateCanceled)
         {
-            HPTTransceiverProperties h = PropertyFactory.CreateDefaultProperties<HPTTransceiverProperties>(transceiverUid) as HPTTransceiverProperties;
+            HPTTransceiverProperties h = PropertyFactory.CreateDefaultProperties<HPTTransceiverProperties>(transceiverUid);
 
             if (h != null)
             {
@@ -137,8 +137,8 @@ public class ScoutPropertyCorrections : PropertyBase
 	{
 		ScoutOffsetsForm f = new ScoutOffsetsForm();
 
-		DeviceUID ahrsUid = (DeviceUID)GetUIDFromType(typeof(ScoutAHRSDeviceUID)) as DeviceUID;
-		DeviceUID transceiverUid = (DeviceUID)GetUIDFromType(typeof(TransceiverDeviceUID)) as DeviceUID;
+		DeviceUID ahrsUid = (DeviceUID)GetUIDFromType(typeof(ScoutAHRSDeviceUID));
+		DeviceUID transceiverUid = (DeviceUID)GetUIDFromType(typeof(TransceiverDeviceUID));
 
 	
 		ITransceiver trans = PropertyContainer.LookupDevice(transceiverUid) as ITransceiver;
