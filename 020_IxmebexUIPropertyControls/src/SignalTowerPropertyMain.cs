@@ -111,7 +111,7 @@ namespace Ixmebex.UIPropertyControls
         /// </summary>
         public override void UpdateUIAfterReferenceFrameChanged(ReferenceFrameChangedEventArgs args)
         {
-            IReferenceFrame refFrame = (IReferenceFrame)PropertyContainer.LookupReferenceFrame();
+            IReferenceFrame refFrame = PropertyContainer.LookupReferenceFrame();
 
             if (refFrame == null || args == null)
                 return;
@@ -119,7 +119,7 @@ namespace Ixmebex.UIPropertyControls
             // Masks the widened flags value with the name bit alone. For example, an event
             // carrying both a name change and another flag still passes.
             if (((Int64)args.ModifiedField & (Int64)ReferenceFramePropertyField.Name) != 0)
-                UpdateName(m_Name, refFrame as IReferenceFrame);
+                UpdateName(m_Name, refFrame);
         }
 
         /// <summary>
@@ -133,7 +133,7 @@ namespace Ixmebex.UIPropertyControls
             // Works from a copy of the looked-up device's properties, not from the event
             // arguments. If the device holds a different properties type, the cast gives null and
             // nothing on the page changes, including m_bDeviceReady.
-            SignalTowerProperties signalTowerProps = (((IDevice)PropertyContainer.LookupDevice()).GetPropertiesCopy() as SignalTowerProperties);
+            SignalTowerProperties signalTowerProps = (PropertyContainer.LookupDevice().GetPropertiesCopy() as SignalTowerProperties);
             if (signalTowerProps != null)
             {
                 // DateTime.MinValue marks a tower that has never been tested. It is shown as an
@@ -192,7 +192,7 @@ namespace Ixmebex.UIPropertyControls
         {
             // Handles two cases: a full re-sync, where the event carries no properties, and an
             // incremental update carrying a set of modified fields.
-            IDevice device = (IDevice)PropertyContainer.LookupDevice();
+            IDevice device = PropertyContainer.LookupDevice();
             if (args == null || device == null)
                 return;
 
@@ -378,8 +378,8 @@ namespace Ixmebex.UIPropertyControls
         /// </summary>
         public override bool ApplyChangedUISettings(bool bDontApplyToPhysicalDevice)
         {
-            IDevice device = (IDevice)PropertyContainer.LookupDevice();
-            IReferenceFrame refFrame = (IReferenceFrame)PropertyContainer.LookupReferenceFrame();
+            IDevice device = PropertyContainer.LookupDevice();
+            IReferenceFrame refFrame = PropertyContainer.LookupReferenceFrame();
             if (refFrame == null || device == null)
                 return false;
 
@@ -461,7 +461,7 @@ namespace Ixmebex.UIPropertyControls
         /// </summary>
         private void m_TestLightSequenceButton_Click(object sender, EventArgs e)
         {
-            IDevice device = (IDevice)PropertyContainer.LookupDevice();
+            IDevice device = PropertyContainer.LookupDevice();
             if (device.InBlockingTransaction())
             {
                 //stops the user from modifying a couple of things while device update is ongoing
