@@ -142,7 +142,7 @@ namespace Ixmebex.UIPropertyControls
             {
                 if (transceiverProperties.Is6GTransceiver)
                 {
-                    var hrpDevice = this.PropertyContainer.LookupDevice(transceiverProperties.DeviceUID) as IDevice;
+                    var hrpDevice = this.PropertyContainer.LookupDevice(transceiverProperties.DeviceUID);
                     if (hrpDevice.DeviceType == typeof(MRT))
                     {
                         this.m_PictureBox.Image = ImageProvider.GetHardwareImage(ImageProvider.eHardwareType.MRT);
@@ -208,7 +208,7 @@ namespace Ixmebex.UIPropertyControls
                     // each UID is matched by its runtime type.
                     if (args.UpdatedDeviceUID is TransceiverDeviceUID)
                     {
-                        var device = this.PropertyContainer.LookupDevice(args.UpdatedDeviceUID) as IDevice;
+                        var device = this.PropertyContainer.LookupDevice(args.UpdatedDeviceUID);
                         if (device != null)
                         {
                           

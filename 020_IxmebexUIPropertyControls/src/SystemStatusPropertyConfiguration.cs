@@ -142,7 +142,7 @@ namespace Ixmebex.UIPropertyControls
             {
                 // The device's current properties are used as the starting point, so any field
                 // this panel does not set keeps its existing value when the object is sent back.
-                SystemStatusProperties proposedProperties = systemStatusInterfaceToDevice.GetSystemStatusProperties() as SystemStatusProperties;
+                SystemStatusProperties proposedProperties = systemStatusInterfaceToDevice.GetSystemStatusProperties();
 
                 //read the setting from the UI controls and update the property object reflecting the device change
                 if (proposedProperties != null)
@@ -183,7 +183,7 @@ namespace Ixmebex.UIPropertyControls
                 if (proposedProperties != null)
                 {
                     List<DeviceProperties> temp = new List<DeviceProperties>();
-                    temp.Add(proposedProperties as DeviceProperties);
+                    temp.Add(proposedProperties);
                     // The controller takes a list, so the single properties object is wrapped in a
                     // one-element list.
                     m_DeviceProvider.GetPropertyController().UpdateDeviceProperties(temp);

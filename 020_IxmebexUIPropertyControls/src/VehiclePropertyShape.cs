@@ -52,7 +52,7 @@ namespace Ixmebex.UIPropertyControls
 
             // Runs after InitializeComponent so the application colours are applied to controls
             // that already exist.
-            ApplicationColours.SetContainerControlColours(this as ContainerControl);
+            ApplicationColours.SetContainerControlColours(this);
         }
         #region Event handlers
 
