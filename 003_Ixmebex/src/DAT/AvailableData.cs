@@ -715,7 +715,7 @@ namespace Ixmebex.DAT
             XmlElement jobDetails = az.DocumentElement.GetElementsByTagName("JobDetails")[0] as XmlElement;
             if (jobDetails != null)
             {
-                sDescription = (string)jobDetails.Attributes["Description"].Value;
+                sDescription = jobDetails.Attributes["Description"].Value;
             }
 
             return sDescription;

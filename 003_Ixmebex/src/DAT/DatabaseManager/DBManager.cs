@@ -1779,7 +1779,7 @@ namespace Ixmebex.DAT.DatabaseManager
                             }
                             if (myReader["Name"] != System.DBNull.Value)
                             {
-                                string nameString = (string)myReader["Name"].ToString();
+                                string nameString = myReader["Name"].ToString();
                                 // Maps the literal Name, such as GNSS or Battery, to the ObsType
                                 // member whose description matches; any exception from the lookup
                                 // is caught below and skips the row.
@@ -1790,7 +1790,7 @@ namespace Ixmebex.DAT.DatabaseManager
                             // the constructor set it.
                             if (myReader["Description"] != System.DBNull.Value)
                             {
-                                obsvalid1.Description = (string)myReader["Description"].ToString();
+                                obsvalid1.Description = myReader["Description"].ToString();
                             }
                             obsvalid.Add(obsvalid1);
                         }
