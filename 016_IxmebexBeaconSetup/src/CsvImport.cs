@@ -104,7 +104,7 @@ namespace Ixmebex.BeaconSetup
                 string sFileToSave = Path.GetDirectoryName(sFilePath);
                 // The name is taken from the same path as the directory, so the report always sits
                 // beside the imported file.
-                string csvFileName = Path.GetFileName(sFilePath) as string;
+                string csvFileName = Path.GetFileName(sFilePath);
 
                 // replace '.' in file name with '_'
                 csvFileName = csvFileName.Replace('.', '_');

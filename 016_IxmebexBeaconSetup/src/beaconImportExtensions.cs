@@ -87,7 +87,7 @@ namespace Ixmebex.BeaconSetup
 									}
 
 									// Ensure chosen type is valid		
-									var strProtocol = ProtocolHelper.GetTypeFromString(type) as Type;
+									var strProtocol = ProtocolHelper.GetTypeFromString(type);
 									// An unknown type is dropped without adding a reason, and the
 									// record keeps "Compatt 6".
 									if (strProtocol == null)
