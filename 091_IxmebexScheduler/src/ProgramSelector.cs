@@ -165,10 +165,8 @@ namespace Ixmebex.Scheduler
             List<DeviceUID> lstTransponders = m_ISystem.GetMobileAndRefTransponders(true);
 
             //get the last interrogation time
-            foreach (DeviceUID oUID in lstTransponders)
+            foreach (DeviceUID oTransUID in lstTransponders)
             {
-                DeviceUID oTransUID = oUID;        
-
                 PCInstrumentTime NextInterrogateTime = m_pRegisters.GetNextInterrogateTime( oTransUID );
 
                 //If we need to update it before the next interrogation then update the next interrogation time

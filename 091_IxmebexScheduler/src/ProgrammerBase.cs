@@ -109,12 +109,10 @@ namespace Ixmebex.Scheduler
             // skipped, and a transceiver is kept only when IsTcvrReceiver says it can receive.
             List<DeviceUID> lstTcvrsUID = m_ISystem.GetTransceivers(true);
 
-            foreach (DeviceUID oUID in lstTcvrsUID)
+            foreach (DeviceUID oTcvrUID in lstTcvrsUID)
             {
-                if ( !(oUID == null) )
+                if ( !(oTcvrUID == null) )
                 {
-                    DeviceUID oTcvrUID = oUID;
-
                     if ( m_ISystem.IsTcvrReceiver( oTcvrUID ) )
                     {
                         //have found one, so add it to the set
@@ -287,9 +285,8 @@ namespace Ixmebex.Scheduler
         /// </summary>
         protected void SelectTcvrLBLModes()
         {
-            foreach (DeviceUID oUID in m_pCycleNodes.Receivers)
+            foreach (DeviceUID oTcvrUID in m_pCycleNodes.Receivers)
             {
-                DeviceUID oTcvrUID = oUID;
                 m_ISystem.SetUsingLBLMode(oTcvrUID);
             }
         }
@@ -740,10 +737,8 @@ namespace Ixmebex.Scheduler
                 // Removal comes after the scan because removing inside the index loop would skip
                 // the entry after each removal. lstTrans is the same list object as
                 // m_pCycleNodes.Transponders, so this edits the cycle's targets directly.
-                DeviceUID Ioteamtouse = oUID;
-
                 //actually remove
-                bool bRemoved = lstTrans.Remove(Ioteamtouse);
+                bool bRemoved = lstTrans.Remove(oUID);
             }
         }
 
@@ -806,10 +801,8 @@ namespace Ixmebex.Scheduler
             {
                 // This edits m_pCycleNodes.Transponders in place, leaving the first device on each
                 // reply channel.
-                DeviceUID Ioteamtouse = oUID2;
-
                 //actually remove
-                bool bRemoved = lstTrans.Remove(Ioteamtouse);
+                bool bRemoved = lstTrans.Remove(oUID2);
             }
         }
     }
