@@ -483,7 +483,7 @@ namespace Ixmebex.NLogger.Admin
                     // of 10 GB gives 95. A maximum of zero gives infinity or NaN, and a NaN fails
                     // every comparison below, so no request is made.
                     double dLimit = (AutoSwitchSize > 0 && AutoSwitchSize < dMaxSize) ? AutoSwitchSize : dMaxSize;
-                    double dPercentage = (double)((dCurrentDBSize / dLimit) * 100);
+                    double dPercentage = (dCurrentDBSize / dLimit) * 100;
 
                     // Stage one: above 90% and not yet requested. Because this branch and the next
                     // are exclusive, a jump from 80% to 105% fires only the creation request, and
@@ -554,7 +554,7 @@ namespace Ixmebex.NLogger.Admin
                     if (EnforcedMaxSizeThreshold > dMaxSize)
                         EnforcedMaxSizeThreshold = (long)(0.95 * dMaxSize);
 
-                    double dPercentageBasedOnEnforcedMaxSize = (double)((dCurrentDBSize / EnforcedMaxSizeThreshold) * 100);
+                    double dPercentageBasedOnEnforcedMaxSize = (dCurrentDBSize / EnforcedMaxSizeThreshold) * 100;
 
                     // Same two-stage test as CheckLogFileSize, but measured against the enforced
                     // ceiling; here it only marks a cause, and the request is made by the combined
@@ -580,7 +580,7 @@ namespace Ixmebex.NLogger.Admin
                     // Age as a percentage of AutoSwitchPeriod: with the default hour (3600 s), 55
                     // minutes (3300 s) gives about 91.7 and triggers creation, and 60 minutes
                     // gives 100 and allows the switch.
-                    double dPercentageBasedOnSwitchPeriod = (double)((dbAge.TotalSeconds / AutoSwitchPeriod.TotalSeconds) * 100);
+                    double dPercentageBasedOnSwitchPeriod = (dbAge.TotalSeconds / AutoSwitchPeriod.TotalSeconds) * 100;
 
                     // Creation is requested when either the age passes 90% or the size ceiling
                     // flagged it, and still only once and only with a subscriber.
@@ -698,7 +698,7 @@ namespace Ixmebex.NLogger.Admin
                     if (EnforcedMaxSizeThreshold > dMaxSize)
                         EnforcedMaxSizeThreshold = (long)(0.95 * dMaxSize);
 
-                    double dPercentageBasedOnEnforcedMaxSize = (double)((dCurrentDBSize / EnforcedMaxSizeThreshold) * 100);
+                    double dPercentageBasedOnEnforcedMaxSize = (dCurrentDBSize / EnforcedMaxSizeThreshold) * 100;
 
                     if (!m_bRequestedNewRepositoryCreation && (dPercentageBasedOnEnforcedMaxSize > 90.0d))
                     {
@@ -738,7 +738,7 @@ namespace Ixmebex.NLogger.Admin
                     // Percentage of a 24-hour day (86400 s) since that midnight: creation is
                     // requested once more than 77760 s have passed, i.e. after 21:36 on the
                     // opening day, and the switch from the next midnight on.
-                    double dPercentageBasedOnSwitchPeriod = (double)((span.TotalSeconds / size.TotalSeconds) * 100);
+                    double dPercentageBasedOnSwitchPeriod = (span.TotalSeconds / size.TotalSeconds) * 100;
 
                     // From here the request logic, alarms and flag order match CheckLogFileAge,
                     // with the day test taking the place of the AutoSwitchPeriod test.

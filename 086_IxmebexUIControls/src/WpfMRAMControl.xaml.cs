@@ -844,7 +844,7 @@ namespace Ixmebex.UIControls
         /// </summary>
         private Point GetCentrePoint(Canvas cv)
         {
-            Point p = new Point((int)Math.Round((double)cv.ActualWidth / 2), (int)Math.Round((double)cv.ActualHeight / 2));
+            Point p = new Point((int)Math.Round(cv.ActualWidth / 2), (int)Math.Round(cv.ActualHeight / 2));
             return p;
         }
 
@@ -1061,8 +1061,8 @@ namespace Ixmebex.UIControls
 
                 TextBlock text = m_CompassTextBlock[i];
                 text.FontSize = dTextHeight;
-                dX -= (double)text.ActualWidth / 2;
-                dY -= (double)text.ActualHeight / 2;
+                dX -= text.ActualWidth / 2;
+                dY -= text.ActualHeight / 2;
                 Canvas.SetLeft(text, dX);
                 Canvas.SetTop(text, dY);
             }
@@ -1373,7 +1373,7 @@ namespace Ixmebex.UIControls
             /// </summary>
             private Point GetCentrePoint()
             {
-                Point p = new Point((int)Math.Round((double)m_Canvas.ActualWidth / 2), (int)Math.Round((double)m_Canvas.ActualHeight / 2));
+                Point p = new Point((int)Math.Round(m_Canvas.ActualWidth / 2), (int)Math.Round(m_Canvas.ActualHeight / 2));
                 return p;
             }
 

@@ -1118,8 +1118,8 @@ namespace Ixmebex.UIControls
     {
       WPFPoint ptCentre;
 
-      int xCentre = (int)Math.Round((double)(cv.ActualWidth / 2));
-      int yCentre = (int)Math.Round((double)(cv.ActualHeight / 2));
+      int xCentre = (int)Math.Round(cv.ActualWidth / 2);
+      int yCentre = (int)Math.Round(cv.ActualHeight / 2);
 
       ptCentre = new WPFPoint(xCentre, yCentre);
 
@@ -2122,8 +2122,8 @@ namespace Ixmebex.UIControls
       {
         WPFPoint ptCentre;
 
-        int xCentre = (int)Math.Round((double)(m_Canvas.ActualWidth / 2));
-        int yCentre = (int)Math.Round((double)(m_Canvas.ActualHeight / 2));
+        int xCentre = (int)Math.Round(m_Canvas.ActualWidth / 2);
+        int yCentre = (int)Math.Round(m_Canvas.ActualHeight / 2);
 
         ptCentre = new WPFPoint(xCentre, yCentre);
 
@@ -2328,8 +2328,8 @@ namespace Ixmebex.UIControls
       {
         WPFPoint ptCentre;
 
-        int xCentre = (int)Math.Round((double)(m_Canvas.ActualWidth / 2));
-        int yCentre = (int)Math.Round((double)(m_Canvas.ActualHeight / 2));
+        int xCentre = (int)Math.Round(m_Canvas.ActualWidth / 2);
+        int yCentre = (int)Math.Round(m_Canvas.ActualHeight / 2);
 
         ptCentre = new WPFPoint(xCentre, yCentre);
 

@@ -2100,8 +2100,8 @@ namespace Ixmebex.Scheduler
                     var beacon = pDevice as IBeacon;
                     if (null != beacon)
                     {
-                        beacon.SetResponderDelay(TimeSpan.FromMilliseconds((double)TXPulseList[0].DelayTime), nEventID);
-                        beacon.TransmitTriggerInformation(TimeSpan.FromMilliseconds((double)TXPulseList[0].DelayTime), nEventID);
+                        beacon.SetResponderDelay(TimeSpan.FromMilliseconds(TXPulseList[0].DelayTime), nEventID);
+                        beacon.TransmitTriggerInformation(TimeSpan.FromMilliseconds(TXPulseList[0].DelayTime), nEventID);
                     }
                     bResult = true;
                 }

@@ -768,7 +768,7 @@ namespace Ixmebex.Scheduler
             double phaseOffset = m_ISystem.TimeSyncWindowOffsetSeconds * 1000.0;
 
             double timeOfDayDotPhase = (timeOfDay.TotalMilliseconds - phaseOffset);
-            double numWindowsThisDay = (double)timeOfDayDotPhase / syncWindowMs;
+            double numWindowsThisDay = timeOfDayDotPhase / syncWindowMs;
             // Finds the next window boundary after the phase-shifted time of day. For example, a 2
             // s window, a 0.5 s offset and a time of day of 10.3 s give (10300 - 500) / 2000 =
             // 4.9. That truncates to 4, so (1 + 4) × 2000 + 500 = 10500 ms. The cast truncates

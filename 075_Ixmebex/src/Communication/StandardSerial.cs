@@ -823,7 +823,7 @@ namespace Ixmebex.Communication
         #region "Constructor Helpers"
         public ITimeProvider GetTimeSource()
         {
-            return (ITimeProvider)m_TimeProvider;
+            return m_TimeProvider;
         }
 
         #endregion

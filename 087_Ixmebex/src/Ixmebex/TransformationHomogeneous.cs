@@ -543,7 +543,7 @@ namespace Ixmebex
             // The horizontal extent sr² + sp² is zero only for a level matrix. In that case the
             // matrix is R2 alone, so [0, 0] = cos and [0, 1] = sin of the heading are read
             // directly in the else branch.
-            dHorizExtent = System.Math.Pow((m[2, 0]), (int)2) + System.Math.Pow((m[2, 1]), (int)2);
+            dHorizExtent = System.Math.Pow((m[2, 0]), 2) + System.Math.Pow((m[2, 1]), 2);
             if (dHorizExtent > 0)
             {
                 // m[2, 2] holds +cR, or -cR when cos(pitch) was negative. In that case pitch is
