@@ -1530,8 +1530,7 @@ namespace Ixmebex.TrackerObservations
                     }
                 }
 
-                var usblOb = trackerObs;
-                if (usblOb.LMN != null)
+                if (trackerObs.LMN != null)
                 {
                     // LMN[0] = LMN[0] BUT incorporates a SV slant path correction using USBL depth and dLastDepth
                     double rLengthVector = Math.Sqrt(Math.Pow(jVector[0], 2) + Math.Pow(jVector[1], 2));
@@ -1573,9 +1572,9 @@ namespace Ixmebex.TrackerObservations
                     }
 
                     // The LMN is written only when the tracker observation already has one.
-                    usblOb.LMN.Value[0] = l;
-                    usblOb.LMN.Value[1] = m;
-                    usblOb.LMN.Value[2] = n;
+                    trackerObs.LMN.Value[0] = l;
+                    trackerObs.LMN.Value[1] = m;
+                    trackerObs.LMN.Value[2] = n;
                 }
             }
             #endregion
@@ -1773,8 +1772,7 @@ namespace Ixmebex.TrackerObservations
             TrackerObservation tObs = new TrackerObservation();
             if (tuid == null)
                 return bWasNewObs;
-            var devUIDRFUID = tuid;
-            IReferenceFrame parentRF = rfm.GetReferenceFrame(devUIDRFUID);
+            IReferenceFrame parentRF = rfm.GetReferenceFrame(tuid);
             if (parentRF == null)
                 return bWasNewObs;
             if (parentRF.GetCombinedCloak())

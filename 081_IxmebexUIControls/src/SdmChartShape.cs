@@ -347,7 +347,6 @@ namespace Ixmebex.UIControls
                 // A width of zero, which SaveXML always writes, is drawn with a width of 1.
                 if (fLineWidth == 0.0f)
                     fLineWidth = 1.0f;
-                bool bIsScalable = IsScalable;
 
                 Pen pen = new Pen(this.Color, fLineWidth);
 

@@ -409,7 +409,7 @@ namespace Ixmebex.UIControls
                 {
                     string enumName = str.Trim();
                     // query the attribute(s) from item
-                    DescriptionAttribute[] vals = (DescriptionAttribute[])enumValue.GetType().GetField( enumName.ToString() ).GetCustomAttributes(typeof(DescriptionAttribute), false);
+                    DescriptionAttribute[] vals = (DescriptionAttribute[])enumValue.GetType().GetField( enumName ).GetCustomAttributes(typeof(DescriptionAttribute), false);
                     if ( vals.Length > 0 )
                     { 
                         string strDes = vals[0].Description.ToString();

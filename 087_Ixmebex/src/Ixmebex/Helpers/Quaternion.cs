@@ -466,10 +466,9 @@ namespace Ixmebex.Helpers
                     "t < 0 or t > 1.0 is not allowed");
             }
             double t_comp = 1.0 - t;
-            double t_val = t;
             // Unlike Slerp there is no sign flip, so if qB ≈ -qA the blend nears zero length and
             // Normalize leaves it unchanged.
-            Quaternion qr = t_comp * qA + t_val * qB;
+            Quaternion qr = t_comp * qA + t * qB;
             qr.Normalize();
             return qr;
         }
