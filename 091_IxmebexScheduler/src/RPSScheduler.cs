@@ -612,7 +612,7 @@ namespace Ixmebex.Scheduler
       {
          task = this.taskType;
          // Guards against values past NONE that can result from task++ below.
-         if ((int)task > 4)
+         if (task > TaskTypes.NONE)
          {
             task = TaskTypes.NONE;
             this.taskType = TaskTypes.NONE;

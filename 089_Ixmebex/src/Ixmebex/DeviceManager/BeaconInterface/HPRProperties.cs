@@ -1,7 +1,7 @@
 /*
  * Describes an HPR beacon whose channel options come from the frequency chart rather than from its
  * address. GetChannelInfo builds one entry for every HPR300 interrogate channel, then one for
- * every HPR400 interrogate channel, in band (Frequency_Band)1. Each entry replies on its own
+ * every HPR400 interrogate channel, in band FB_V. Each entry replies on its own
  * interrogate channel with a single turnaround time. GetChannelInfoForAddress hands back that same
  * list for any address. Compatibility with a transceiver depends only on the IsPGT flag, which the
  * copy constructor carries over after the base copy.
@@ -20,7 +20,7 @@ namespace Ixmebex.DeviceManager.BeaconInterface
         /// Both chart lookups in GetChannelInfo use this band, so changing it changes every list
         /// the class returns.
         /// </summary>
-        private const Frequency_Band NormalBand = (Frequency_Band)1;
+        private const Frequency_Band NormalBand = Frequency_Band.FB_V;
 
         private bool m_IsPGT;
 
