@@ -172,12 +172,12 @@ namespace Ixmebex.Acoustics
                     }
                 }
 
-                int nCarrierFirstFrequency = CARRIER_FREQUENCY_MF_Khz;
+                int nCarrierFirstFrequency = CARRIER_FREQUENCY_MF_Hz;
                 // Only LMF starts from 13500; the S band shares LMF's middle index but still
                 // starts from 19000.
                 if (eFrequencyBand == Frequency_Band.FB_LMF)
                 {
-                    nCarrierFirstFrequency = CARRIER_FREQUENCY_LMF_Khz;
+                    nCarrierFirstFrequency = CARRIER_FREQUENCY_LMF_Hz;
                 }
 
                 if (nCarrierFrequencyIndex != -1)
@@ -192,7 +192,7 @@ namespace Ixmebex.Acoustics
 		/// The index depends only on the band: Undefined and B give 22, V gives 30, LMF and S give
 		/// 12, and any other band keeps 30.
 		/// </summary>
-		private static int GetMiddleBandCarrierIndex( int nAddressCode, Frequency_Band eFrequencyBand )
+		private static int GetMiddleBandCarrierIndex( int nFamily, Frequency_Band eFrequencyBand )
 		{
 			int nMiddleBandCarrierIndex = 30;	// Default is Ixmebex V BAND
 
@@ -226,8 +226,8 @@ namespace Ixmebex.Acoustics
 		/// <summary>
 		/// Both values are in Hz, because CalculateFrequency adds index × 250 Hz to them.
 		/// </summary>
-		private static readonly int CARRIER_FREQUENCY_LMF_Khz = 13500; // 13.5 kHz
-		private static readonly int CARRIER_FREQUENCY_MF_Khz = 19000;  // 19 kHz
+		private static readonly int CARRIER_FREQUENCY_LMF_Hz = 13500; // 13.5 kHz
+		private static readonly int CARRIER_FREQUENCY_MF_Hz = 19000;  // 19 kHz
 		#endregion
 		#endregion// Private members
 	}// WidebandChannel : Channel
