@@ -549,7 +549,7 @@ namespace Ixmebex.Scheduler
                     {
                         foreach (IDeviceList deviceList in args.DeviceList)
                         {
-                            bool nNavCount = deviceList.EnabledForTracking;
+                            bool bEnabledForTracking = deviceList.EnabledForTracking;
                             bool bMobile = deviceList.Mobile;
                             ReferenceFrameUID rfuid = deviceList.ReferenceFrameUID;
                         }

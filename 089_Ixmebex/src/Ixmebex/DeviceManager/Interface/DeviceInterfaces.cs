@@ -706,9 +706,9 @@ namespace Ixmebex.DeviceManager.Interface
     {
         List<IReceivePulse> GetReceivePulsesForEvent(int nEventID, int nCycleID);
 
-        bool AddTransmitPulse(int nEventID, int nThreadID, List<ITransmitPulse> NamelessParameter3);
+        bool AddTransmitPulse(int nEventID, int nThreadID, List<ITransmitPulse> transmitPulses);
 
-        bool AddReceivePulse(int nEventID, int nThreadID, List<IReceivePulse> NamelessParameter3);
+        bool AddReceivePulse(int nEventID, int nThreadID, List<IReceivePulse> receivePulses);
 
         PCInstrumentTime Execute(PCInstrumentTime ExecuteTime, int nDeviceID, int nEventID,
             int nExecutingThread, bool bIsTransmitter, ITimeConverter itp);
@@ -716,9 +716,9 @@ namespace Ixmebex.DeviceManager.Interface
         void UseInternalMultifix(bool bUseInternalMultifix, bool bEnableDiagnosticOverride);
 
         /// <summary>
-        /// dMaximumRange is uint, unlike the double sound speeds, so it cannot be negative.
+        /// nMaximumRange is uint, unlike the double sound speeds, so it cannot be negative.
         /// </summary>
-        void SetEnvironmentalData(double dAverageSoundSpeed, double dSurfaceSoundSpeed, uint dMaximumRange);
+        void SetEnvironmentalData(double dAverageSoundSpeed, double dSurfaceSoundSpeed, uint nMaximumRange);
 
         // Sends a DXL XP (with XM) command to the receiver.
         void PingBeacon(int nAddress, DeviceUID beaconUID, int nWaitTime);
