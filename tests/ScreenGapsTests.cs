@@ -115,7 +115,7 @@ namespace Tests
                 form.Show();
                 Application.DoEvents();
 
-                // As the main window answers a click on a tracked frame (MainUIForm.15): it asks
+                // As the main window answers a click on a tracked frame (MainUIForm.JobMenuAndTrackingButtons): it asks
                 // for confirmation under the tile; confirming closes the popup, whose originating
                 // tile names the frame to stop.
                 List<TrackingButton> clicked = new List<TrackingButton>();
