@@ -1,12 +1,7 @@
 /*
- * Builds a three-tab options dialog (General, Logging, Acoustic) and moves settings between its
- * controls and the stored settings. The constructor fills the WPF combo boxes inside their
- * ElementHosts from MainUICore value lists and attaches tooltips. OptionsForm_Load reads the
- * shared store options and the Settings object into the controls, then sets which numeric boxes
- * are enabled for the chosen housekeeping and log-rotation modes. The radio-button and log-age
- * handlers keep those enable states in step and switch on the OK button, which the designer
- * creates disabled. OK writes every control back to Settings and the store, saves to UAC,
- * transmits and closes; Cancel only restores the chart's mini position grid flag and closes.
+ * The options dialog's designer half: InitializeComponent creates and lays out the three tabs
+ * (General, Logging, Acoustic) and their controls. The constructor, Load, OK, Cancel and change
+ * handlers that read and write the settings are in OptionsForm.cs and its other pieces.
  */
 using System;
 using System.Collections.Generic;
