@@ -90,7 +90,7 @@ namespace Ixmebex.UI
 				ISchedulerConfig schedulerConfig = m_MainUICore.SchedulerCore.GetIFSchedulerConfig();
 				optionsForm.m_DisableFastTrackingCheckBox.Checked = !schedulerConfig.CanPingStack;
 
-				optionsForm.m_MaxPRHUpdateRateNumericBox.SetValue((double)m_nPitchRollHeadingUpdateRateHertz);
+				optionsForm.m_MaxPRHUpdateRateNumericBox.SetValue(m_nPitchRollHeadingUpdateRateHertz);
 				
 				optionsForm.ReferenceFrameForPitchRollHeadingBoxes = m_ReferenceFrameForPitchRollHeadingBoxes;
 

@@ -396,7 +396,7 @@ namespace Ixmebex.UI {
 
                 // The jiggle timer finishes layout 500 ms later in m_JiggleFormTimer_Tick, once
                 // the size box has rendered.
-                m_JiggleFormTimer.Interval = (int)500; // Very small delay before jiggle form, so that the size box is fully rendered.
+                m_JiggleFormTimer.Interval = 500; // Very small delay before jiggle form, so that the size box is fully rendered.
                 m_JiggleFormTimer.Start();
 
                 // No focus default.

@@ -892,7 +892,7 @@ namespace Ixmebex.UI
                     LogUserTransaction("Data Export dialog Opened");
 
                     LoggerUI.DataExportForm form = new LoggerUI.DataExportForm();
-                    form.Subscribe(m_MainUICore.LoggerCore.LoggerInterface, m_MainUICore.ReferenceFrameManager, m_MainUICore.DeviceProviderCore, this.TimeProvider, (IMainUIHost)this);
+                    form.Subscribe(m_MainUICore.LoggerCore.LoggerInterface, m_MainUICore.ReferenceFrameManager, m_MainUICore.DeviceProviderCore, this.TimeProvider, this);
                     form.ShowDialog();
 
                     LogUserTransaction("Data Export dialog Closed");

@@ -63,7 +63,7 @@ namespace Ixmebex.UI {
                                             m_MainUICore.SystemManagerCore,
                                             m_MainUICore.ReferenceFrameManager,
                                             TimeProvider,
-                                            (IUserTransactionLog) this );
+                                            this );
                 // When the viewer goes away, the close handler works out again whether the alarm
                 // indicator button must come back.
                 alarmsViewerForm.FormClose +=
@@ -228,8 +228,8 @@ namespace Ixmebex.UI {
                                      m_MainUICore.SystemManagerCore,
                                      m_MainUICore.SchedulerCore,
                                      m_UISubscriptionHub,
-                                     (IMainUIHost) this,
-                                     (IUserTransactionLog) this,
+                                     this,
+                                     this,
                                      m_MainUICore.TrackerCore);
             }
 
@@ -777,7 +777,7 @@ namespace Ixmebex.UI {
                 ISchedulerConfig schedConfig = m_MainUICore.SchedulerCore.GetIFSchedulerConfig();
 
                 AcousticTimeSyncWindow syncWindow = new AcousticTimeSyncWindow();
-                syncWindow.UserTransactionLog = (IUserTransactionLog) this;
+                syncWindow.UserTransactionLog = this;
                 // The dialog is seeded with the scheduler's current window length, offset and
                 // synchronised flag.
                 syncWindow.TimeSyncWindowSeconds = schedConfig.TimeSyncWindowSeconds;

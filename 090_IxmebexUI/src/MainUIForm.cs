@@ -551,7 +551,7 @@ namespace Ixmebex.UI
 
                 BaseUID.SaveUIDToXML(ref doc, ref textDisplayNode, "FrameOfReference", m_FrameOfReferenceCombo.Model.GetSelectedReferenceFrame());
                 XMLHelper.SaveAttribute(ref doc, ref textDisplayNode, "MaxPitchRollHeadingValueUpdateRate", m_nPitchRollHeadingUpdateRateHertz);
-                BaseUID.SaveUIDToXML(ref doc, ref textDisplayNode, "ReferenceFrameForPitchRollHeadingBoxes", (BaseUID)m_ReferenceFrameForPitchRollHeadingBoxes);
+                BaseUID.SaveUIDToXML(ref doc, ref textDisplayNode, "ReferenceFrameForPitchRollHeadingBoxes", m_ReferenceFrameForPitchRollHeadingBoxes);
 
                 // These start values are overwritten by the getter, which supplies false and 0.0
                 // when no chart exists.

@@ -45,8 +45,8 @@ namespace Ixmebex.UI
             // Splits the stored period, truncated to whole minutes, into hours and leftover
             // minutes; for example, 135 minutes gives 2 hours and 15 minutes. m_nLMPeriodOrig
             // stays as the baseline that LogAge_ValueChanged compares against.
-            int nHours = (int)(m_nLMPeriodOrig / 60);
-            int nMins = (int)(m_nLMPeriodOrig - (nHours * 60));
+            int nHours = m_nLMPeriodOrig / 60;
+            int nMins = m_nLMPeriodOrig - (nHours * 60);
 
             // A value outside a box's range is clamped and the box is flagged, so the clamped
             // value differs from the stored one and is written back on OK. A period below the
@@ -486,7 +486,7 @@ namespace Ixmebex.UI
                     ((TransceiverInterface.Range_Power)EnumSupport.GetEnumFromDescriptionAttribute(typeof(TransceiverInterface.Range_Power), m_TransceiverPowerCombo.SelectedItem.ToString()) != TransceiverInterface.Range_Power.Unknown))
                 {
                     s__ApplicationSerializer.SetSettingsData("DeviceManager", "OperatingRangePowerAndGain", "true");
-                    m_deviceProvider.GetAcousticConfigurationEngine().SetTransceiverPowerAndGainFromOperatingRange((double)m_environmentalManager.MaximumRange);
+                    m_deviceProvider.GetAcousticConfigurationEngine().SetTransceiverPowerAndGainFromOperatingRange(m_environmentalManager.MaximumRange);
                     // Gain -1 is the value the manual path sends for the Auto item, so range-based
                     // setup ends with the gain set the same way Auto would set it.
                     m_deviceProvider.GetAcousticConfigurationEngine().SetDefaultTransceiverGain(-1);

@@ -281,16 +281,15 @@ namespace Ixmebex.UI
             // its source, ends in SetApplyButtonState.
             foreach (NavTabPage navTabPage in m_OptionsTabControl.Controls)
             {
-                Control control = (Control)navTabPage;
                 // Unit-aware controls and ProteusCombo controls have separate change events, so
                 // each page needs both subscriptions for the OK button to track every kind of
                 // control.
                 Ixmebex.UIControls.Helpers.SubscribeToUnitAwareControlChanges(
-                    control.Controls,
+                    navTabPage.Controls,
                     new UnitAwareControlChangeDelegate(UnitAwareControlChangeEventHandler)
                     );
                 Ixmebex.UI.Helpers.UACHelper.SubscribeToProteusComboChanges(
-                    control.Controls,
+                    navTabPage.Controls,
                     new Ixmebex.UI.Interfaces.UACChangeDelegate2(ProteusComboChangeHandler)
                     );
             }
@@ -426,9 +425,8 @@ namespace Ixmebex.UI
 
             foreach (NavTabPage navTabPage in m_OptionsTabControl.Controls)
             {
-                Control control = (Control)navTabPage;
-                bool bRegularControlChanged = Ixmebex.UIControls.Helpers.HasAtLeastOneUnitAwareControlChanged(control.Controls);
-                bool bProteusControlChanged = Ixmebex.UI.Helpers.UACHelper.HasAtLeastOneProteusComboChanged(control.Controls);
+                bool bRegularControlChanged = Ixmebex.UIControls.Helpers.HasAtLeastOneUnitAwareControlChanged(navTabPage.Controls);
+                bool bProteusControlChanged = Ixmebex.UI.Helpers.UACHelper.HasAtLeastOneProteusComboChanged(navTabPage.Controls);
 
                 // The || combines the two control kinds within one page, and |= carries any
                 // earlier page's true across the remaining pages.
