@@ -432,7 +432,7 @@ namespace Ixmebex.UI {
 
                     // The fallback values 366 and 600 apply when the attribute is missing from an
                     // otherwise present settings element.
-                    m_NavTextManager.Chart_DualNavText_SplitContainerSplitterDistance = XMLHelper.LoadAttribute(settingsElement, "Chart_DualNavText_SplitContainerSplitterDistance", 366);
+                    m_NavTextManager.Chart_DualNavText_SplitContainerSplitterDistance = XMLHelper.LoadAttribute(settingsElement, "Chart_DualNavText_SplitContainerSplitterDistance", NavTextManager.SingleColumnDefaultWidth);
                     m_DualNavText_MiniViewer_SplitCont.SplitterDistance = XMLHelper.LoadAttribute(settingsElement, "DualNavText_MiniViewer_SplitContSplitterDistance", 600);
                     SettingFullScreenChanged();
 
