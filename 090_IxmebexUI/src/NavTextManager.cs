@@ -1476,7 +1476,6 @@ namespace Ixmebex.UI
                                 {
 
                                     // update the typography
-                                    double Floor_m_LastTimeSinceINSAidingSeconds = m_LastTimeSinceINSAidingSeconds;
                                     if (Double.IsNaN(m_LastTimeSinceINSAidingSeconds))
                                     {
                                         infoLine.DataText = String.Empty;
@@ -1487,7 +1486,7 @@ namespace Ixmebex.UI
                                     }
                                     else
                                     {
-                                        infoLine.DataText = String.Format("{0:F0}s", Floor_m_LastTimeSinceINSAidingSeconds);
+                                        infoLine.DataText = String.Format("{0:F0}s", m_LastTimeSinceINSAidingSeconds);
                                     }
 
                                     infoLine.AgeSeconds = dataAgeSeconds;
