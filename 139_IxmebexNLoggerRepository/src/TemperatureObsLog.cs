@@ -57,24 +57,24 @@ namespace Ixmebex.NLogger.Repository
       bool bReducedSet,
       ref List<ILoggerDataItem> RetrievedData)
     {
-      int num = 0;
+      int nCumulativeDataCount = 0;
       try
       {
         switch (this.RepositoryType)
         {
           case eRepositoryType.SQLServer:
-            num = this.ReadSQLServerData(sSQL, RetMethod, nBufferSize, bLastRepository, bReducedSet, ref RetrievedData);
+            nCumulativeDataCount = this.ReadSQLServerData(sSQL, RetMethod, nBufferSize, bLastRepository, bReducedSet, ref RetrievedData);
             break;
           case eRepositoryType.SQLite:
-            num = this.ReadSQLiteData(sSQL, RetMethod, nBufferSize, bLastRepository, bReducedSet, ref RetrievedData);
+            nCumulativeDataCount = this.ReadSQLiteData(sSQL, RetMethod, nBufferSize, bLastRepository, bReducedSet, ref RetrievedData);
             break;
         }
       }
       catch (Exception ex)
       {
-        WindowsEvent.Log(ex, "[LOG]:[TOL] Unexpected exception thrown when reading data.", (EventLogEntryCodes) 51613);
+        WindowsEvent.Log(ex, "[LOG]:[TOL] Unexpected exception thrown when reading data.", 51613);
       }
-      return num;
+      return nCumulativeDataCount;
     }
 
     /// <summary>
@@ -105,10 +105,10 @@ namespace Ixmebex.NLogger.Repository
     }
 
     /// <summary>
-    /// num2 is the number of items already in RetrievedData on entry, so they are not counted as
-    /// new. For example, with 3 items on entry and nBufferSize 5, a batch fires after 2 rows and
-    /// adds 5-3=2. The list is then replaced and num2 reset to 0. If 4 more rows follow, the final
-    /// tally adds 4, and the method returns 6.
+    /// nStartingDataCount is the number of items already in RetrievedData on entry, so they are
+    /// not counted as new. For example, with 3 items on entry and nBufferSize 5, a batch fires
+    /// after 2 rows and adds 5-3=2. The list is then replaced and nStartingDataCount reset to 0.
+    /// If 4 more rows follow, the final tally adds 4, and the method returns 6.
     /// </summary>
     private int ReadSQLServerData(
   string sSQL,
@@ -118,10 +118,10 @@ namespace Ixmebex.NLogger.Repository
   bool bReducedSet,
   ref List<ILoggerDataItem> RetrievedData)
     {
-      int num1 = 0;
-      int num2 = 0;
+      int nCumulativeDataCount = 0;
+      int nStartingDataCount = 0;
       if (RetrievedData != null)
-        num2 = RetrievedData.Count;
+        nStartingDataCount = RetrievedData.Count;
       try
       {
         // The connection is stored in the Connection field as well as the local. The using block
@@ -151,42 +151,42 @@ namespace Ixmebex.NLogger.Repository
                 RetrievedData = new List<ILoggerDataItem>();
               // The column map is built once per result set. The single dataItem is refilled on
               // every Read, so each row's values are taken from it before the loop advances.
-              Dictionary<string, string> dictionary = this.GetRetrievedDataColumnInfo();
+              Dictionary<string, string> dictRetrievedDataCols = this.GetRetrievedDataColumnInfo();
               DataItem dataItem = new DataItem();
               while (this.Reader.Read())
               {
                 CommonTime timeStamp;
-                this.ExtractRecordsDataItem(dataItem, bReducedSet, dictionary, out timeStamp, DataItemType.UnknownDataItemType);
+                this.ExtractRecordsDataItem(dataItem, bReducedSet, dictRetrievedDataCols, out timeStamp, DataItemType.UnknownDataItemType);
                 // A row whose temperature fields fail to convert is logged and skipped, and
                 // reading carries on with the next row.
                 try
                 {
-                  double recValue = this.ExtractRecordsDataValue("Temperature", (double)0.0, bReducedSet, dictionary);
-                  bool recValid = this.ExtractRecordsDataValue("TemperatureValid", (bool)false, bReducedSet, dictionary);
+                  double recValue = this.ExtractRecordsDataValue("Temperature", 0.0, bReducedSet, dictRetrievedDataCols);
+                  bool recValid = this.ExtractRecordsDataValue("TemperatureValid", false, bReducedSet, dictRetrievedDataCols);
                   // A row with no ObsUID still gets an observation, with a default-constructed
                   // TemperatureObsUID.
                   TemperatureObsUID tempObsUID = dataItem.ObsUID == null ? new TemperatureObsUID() : new TemperatureObsUID(dataItem.ObsUID.Value);
                   TemperatureObs temperatureObs = new TemperatureObs(tempObsUID, dataItem.SourceUID, dataItem.ParentUID, dataItem.AssocUID, dataItem.TimeStamp, recValue, recValid);
                   if (temperatureObs != null)
                   {
-                    ((DataItem) temperatureObs).FixNumber = dataItem.FixNumber;
-                    RetrievedData.Add((ILoggerDataItem) new LoggerDataItem((IDataItem) temperatureObs, timeStamp));
+                    temperatureObs.FixNumber = dataItem.FixNumber;
+                    RetrievedData.Add(new LoggerDataItem(temperatureObs, timeStamp));
                   }
                 }
                 catch (Exception ex)
                 {
-                  WindowsEvent.Log(ex, "[LOG]:[TOL] Unexpected exception thrown when extracting obs data.", (EventLogEntryCodes) 51612);
+                  WindowsEvent.Log(ex, "[LOG]:[TOL] Unexpected exception thrown when extracting obs data.", 51612);
                 }
                 // Checked after every row, including skipped ones. Because it tests equality, an
                 // nBufferSize of zero or less never triggers a batch.
                 if (this.RxDataHandler != null && RetMethod == eDataRetrievalMethod.Buffered && RetrievedData.Count == nBufferSize)
                 {
-                  this.RxDataHandler.Fire((object) this, (EventArgs) new ReceivedLoggerDataEventArgs(RetrievedData, recDataItemTypes, false));
-                  num1 += RetrievedData.Count - num2;
+                  this.RxDataHandler.Fire(this, new ReceivedLoggerDataEventArgs(RetrievedData, recDataItemTypes, false));
+                  nCumulativeDataCount += RetrievedData.Count - nStartingDataCount;
                   // A new list is created after firing, so the listener keeps the batch it
                   // received and later rows go into a fresh list.
                   RetrievedData = new List<ILoggerDataItem>();
-                  num2 = 0;
+                  nStartingDataCount = 0;
                 }
               }
             }
@@ -195,11 +195,11 @@ namespace Ixmebex.NLogger.Repository
             {
               // Only the last repository sends the completion flag with its leftover rows. For
               // earlier repositories the leftover stays in the ref list, and the next read
-              // continues filling it. That carried-over list is why num2 exists.
+              // continues filling it. That carried-over list is why nStartingDataCount exists.
               if (bLastRepository)
-                this.RxDataHandler.Fire((object) this, (EventArgs) new ReceivedLoggerDataEventArgs(RetrievedData, recDataItemTypes, true));
+                this.RxDataHandler.Fire(this, new ReceivedLoggerDataEventArgs(RetrievedData, recDataItemTypes, true));
               if (RetrievedData != null)
-                num1 += RetrievedData.Count - num2;
+                nCumulativeDataCount += RetrievedData.Count - nStartingDataCount;
             }
           }
           this.Connection.Close();
@@ -207,9 +207,9 @@ namespace Ixmebex.NLogger.Repository
       }
       catch (Exception ex)
       {
-        WindowsEvent.Log(ex, "[LOG]:[TOL] Unexpected exception thrown when reading data.", (EventLogEntryCodes) 51613);
+        WindowsEvent.Log(ex, "[LOG]:[TOL] Unexpected exception thrown when reading data.", 51613);
       }
-      return num1;
+      return nCumulativeDataCount;
     }
 
     /// <summary>
@@ -218,44 +218,44 @@ namespace Ixmebex.NLogger.Repository
     /// </summary>
     public override bool SQLiteBulkInsert(ApplicationDataTable bucket)
     {
-      bool flag = false;
+      bool bSuccess = false;
       try
       {
         // Shared with ExtractDoubleNoNulls for every row. It is then handed once to
         // CheckWhetherToRaiseCheckBoundsAlarm, so the alarm decision covers the whole bucket.
-        List<string> stringList = new List<string>();
+        List<string> FailedVarList = new List<string>();
         using (SQLiteCommand cmd = new SQLiteCommand(this.SQLiteCon))
         {
-          SQLiteParameter paramObj1 = this.CreateSQLiteParamWithValues(cmd, "@ObsUID", DbType.Int64);
-          SQLiteParameter paramObj2 = this.CreateSQLiteParamWithValues(cmd, "@SourceUID", DbType.Int64);
-          SQLiteParameter paramObj3 = this.CreateSQLiteParamWithValues(cmd, "@SourceUIDType", DbType.Int64);
-          SQLiteParameter paramObj4 = this.CreateSQLiteParamWithValues(cmd, "@ParentUID", DbType.Int64);
-          SQLiteParameter paramObj5 = this.CreateSQLiteParamWithValues(cmd, "@ParentUIDType", DbType.Int64);
-          SQLiteParameter paramObj6 = this.CreateSQLiteParamWithValues(cmd, "@AssocUID", DbType.Int64);
-          SQLiteParameter paramObj7 = this.CreateSQLiteParamWithValues(cmd, "@TimeStamp", DbType.DateTime2);
-          SQLiteParameter paramObj8 = this.CreateSQLiteParamWithValues(cmd, "@TimeStampNanoSeconds", DbType.Int64);
-          SQLiteParameter paramObj9 = this.CreateSQLiteParamWithValues(cmd, "@PtpTimeStampNanoSeconds", DbType.Int64);
-          SQLiteParameter paramObj10 = this.CreateSQLiteParamWithValues(cmd, "@FixNumber", DbType.UInt32);
-          SQLiteParameter paramObj11 = this.CreateSQLiteParamWithValues(cmd, "@Temperature", DbType.Double);
-          SQLiteParameter paramObj12 = this.CreateSQLiteParamWithValues(cmd, "@TemperatureValid", DbType.Boolean);
+          SQLiteParameter ParamObsUID = this.CreateSQLiteParamWithValues(cmd, "@ObsUID", DbType.Int64);
+          SQLiteParameter ParamSourceUID = this.CreateSQLiteParamWithValues(cmd, "@SourceUID", DbType.Int64);
+          SQLiteParameter ParamSourceUIDType = this.CreateSQLiteParamWithValues(cmd, "@SourceUIDType", DbType.Int64);
+          SQLiteParameter ParamParentUID = this.CreateSQLiteParamWithValues(cmd, "@ParentUID", DbType.Int64);
+          SQLiteParameter ParamParentUIDType = this.CreateSQLiteParamWithValues(cmd, "@ParentUIDType", DbType.Int64);
+          SQLiteParameter ParamAssocUID = this.CreateSQLiteParamWithValues(cmd, "@AssocUID", DbType.Int64);
+          SQLiteParameter ParamTimeStamp = this.CreateSQLiteParamWithValues(cmd, "@TimeStamp", DbType.DateTime2);
+          SQLiteParameter ParamTimeStampNanoSeconds = this.CreateSQLiteParamWithValues(cmd, "@TimeStampNanoSeconds", DbType.Int64);
+          SQLiteParameter ParamPtpTimeStampNanoSeconds = this.CreateSQLiteParamWithValues(cmd, "@PtpTimeStampNanoSeconds", DbType.Int64);
+          SQLiteParameter ParamFixNumber = this.CreateSQLiteParamWithValues(cmd, "@FixNumber", DbType.UInt32);
+          SQLiteParameter ParamTemperature = this.CreateSQLiteParamWithValues(cmd, "@Temperature", DbType.Double);
+          SQLiteParameter ParamTemperatureValid = this.CreateSQLiteParamWithValues(cmd, "@TemperatureValid", DbType.Boolean);
           // The placeholder names here must match the parameters created above, or the bind fails
           // at execution.
           cmd.CommandText = "INSERT INTO TemperatureObs (ObsUID, SourceUID, SourceUIDType, ParentUID, ParentUIDType, AssocUID, TimeStamp, TimeStampNanoSeconds, PtpTimeStampNanoSeconds, FixNumber, Temperature, TemperatureValid ) VALUES (@ObsUID, @SourceUID, @SourceUIDType, @ParentUID, @ParentUIDType, @AssocUID, @TimeStamp, @TimeStampNanoSeconds, @PtpTimeStampNanoSeconds, @FixNumber, @Temperature, @TemperatureValid);";
           // Binding to SQLiteTrans makes every row part of the caller's transaction, so the whole
           // bucket commits or rolls back together.
           cmd.Transaction = this.SQLiteTrans;
-          cmd.Parameters.Add(paramObj1);
-          cmd.Parameters.Add(paramObj2);
-          cmd.Parameters.Add(paramObj3);
-          cmd.Parameters.Add(paramObj4);
-          cmd.Parameters.Add(paramObj5);
-          cmd.Parameters.Add(paramObj6);
-          cmd.Parameters.Add(paramObj7);
-          cmd.Parameters.Add(paramObj8);
-          cmd.Parameters.Add(paramObj9);
-          cmd.Parameters.Add(paramObj10);
-          cmd.Parameters.Add(paramObj11);
-          cmd.Parameters.Add(paramObj12);
+          cmd.Parameters.Add(ParamObsUID);
+          cmd.Parameters.Add(ParamSourceUID);
+          cmd.Parameters.Add(ParamSourceUIDType);
+          cmd.Parameters.Add(ParamParentUID);
+          cmd.Parameters.Add(ParamParentUIDType);
+          cmd.Parameters.Add(ParamAssocUID);
+          cmd.Parameters.Add(ParamTimeStamp);
+          cmd.Parameters.Add(ParamTimeStampNanoSeconds);
+          cmd.Parameters.Add(ParamPtpTimeStampNanoSeconds);
+          cmd.Parameters.Add(ParamFixNumber);
+          cmd.Parameters.Add(ParamTemperature);
+          cmd.Parameters.Add(ParamTemperatureValid);
           // The foreach casts each DataBuffer element to TemperatureObs. Any other element type
           // throws InvalidCastException, which is rethrown after earlier rows were already
           // executed in the transaction.
@@ -264,30 +264,30 @@ namespace Ixmebex.NLogger.Repository
             // ObsUID and SourceUID use the no-null extractors. ParentUID and AssocUID use the
             // null-allowing ones. Only the source and parent store a UID type, because there is no
             // AssocUID type column.
-            paramObj1.Value = (object) this.ExtractUIDValueNoNulls(dataBuffer.ObsUID);
-            paramObj2.Value = (object) this.ExtractUIDValueNoNulls(dataBuffer.SourceUID);
-            paramObj3.Value = (object) this.ExtractUIDTypeNoNulls(dataBuffer.SourceUID);
-            paramObj4.Value = (object) this.ExtractUIDValueAllowingNulls(dataBuffer.ParentUID);
-            paramObj5.Value = (object) this.ExtractUIDTypeAllowingNulls(dataBuffer.ParentUID);
-            paramObj6.Value = (object) this.ExtractUIDValueAllowingNulls(dataBuffer.AssocUID);
-            paramObj8.Value = (object) dataBuffer.TimeStamp.Ticks;
-            paramObj10.Value = (object) dataBuffer.FixNumber;
-            paramObj11.Value = (object) this.ExtractDoubleNoNulls(dataBuffer.Temperature, "Temperature", stringList);
-            paramObj12.Value = (object) dataBuffer.Valid;
+            ParamObsUID.Value = this.ExtractUIDValueNoNulls(dataBuffer.ObsUID);
+            ParamSourceUID.Value = this.ExtractUIDValueNoNulls(dataBuffer.SourceUID);
+            ParamSourceUIDType.Value = this.ExtractUIDTypeNoNulls(dataBuffer.SourceUID);
+            ParamParentUID.Value = this.ExtractUIDValueAllowingNulls(dataBuffer.ParentUID);
+            ParamParentUIDType.Value = this.ExtractUIDTypeAllowingNulls(dataBuffer.ParentUID);
+            ParamAssocUID.Value = this.ExtractUIDValueAllowingNulls(dataBuffer.AssocUID);
+            ParamTimeStampNanoSeconds.Value = dataBuffer.TimeStamp.Ticks;
+            ParamFixNumber.Value = dataBuffer.FixNumber;
+            ParamTemperature.Value = this.ExtractDoubleNoNulls(dataBuffer.Temperature, "Temperature", FailedVarList);
+            ParamTemperatureValid.Value = dataBuffer.Valid;
             cmd.ExecuteNonQuery();
           }
-          flag = true;
+          bSuccess = true;
         }
         // Reached only when every row was inserted; after a failure the alarm check does not run.
-        this.CheckWhetherToRaiseCheckBoundsAlarm(bucket, stringList);
+        this.CheckWhetherToRaiseCheckBoundsAlarm(bucket, FailedVarList);
       }
       catch (Exception ex)
       {
-        flag = false;
+        bSuccess = false;
         Trace.WriteLine(ex.ToString());
         throw ex;
       }
-      return flag;
+      return bSuccess;
     }
 
     /// <summary>
@@ -302,10 +302,10 @@ namespace Ixmebex.NLogger.Repository
   bool bReducedSet,
   ref List<ILoggerDataItem> RetrievedData)
     {
-      int num1 = 0;
-      int num2 = 0;
+      int nCumulativeDataCount = 0;
+      int nStartingDataCount = 0;
       if (RetrievedData != null)
-        num2 = RetrievedData.Count;
+        nStartingDataCount = RetrievedData.Count;
       try
       {
         using (this.SQLiteCon = this.GetConnection(this.Repository, true))
@@ -322,38 +322,38 @@ namespace Ixmebex.NLogger.Repository
             {
               if (RetrievedData == null)
                 RetrievedData = new List<ILoggerDataItem>();
-              Dictionary<string, string> dictionary = this.GetRetrievedSQLiteDataColumnInfo();
+              Dictionary<string, string> dictRetrievedDataCols = this.GetRetrievedSQLiteDataColumnInfo();
               DataItem dataItem = new DataItem();
               while (this.SQLiteReader.Read())
               {
                 // ExtractSQLiteRecordsDataItem gives out the row's record time for its
                 // LoggerDataItem.
                 CommonTime timeStamp = CommonTime.MinValue;
-                this.ExtractSQLiteRecordsDataItem(dataItem, bReducedSet, dictionary, out timeStamp, DataItemType.UnknownDataItemType);
+                this.ExtractSQLiteRecordsDataItem(dataItem, bReducedSet, dictRetrievedDataCols, out timeStamp, DataItemType.UnknownDataItemType);
                 try
                 {
-                  double recValue = this.ExtractSQLiteRecordsDataValue("Temperature", (double)0.0, bReducedSet, dictionary);
-                  bool recValid = this.ExtractSQLiteRecordsDataValue("TemperatureValid", (bool)false, bReducedSet, dictionary);
+                  double recValue = this.ExtractSQLiteRecordsDataValue("Temperature", 0.0, bReducedSet, dictRetrievedDataCols);
+                  bool recValid = this.ExtractSQLiteRecordsDataValue("TemperatureValid", false, bReducedSet, dictRetrievedDataCols);
                   TemperatureObsUID tempObsUID = dataItem.ObsUID == null ? new TemperatureObsUID() : new TemperatureObsUID(dataItem.ObsUID.Value);
                   TemperatureObs temperatureObs = new TemperatureObs(tempObsUID, dataItem.SourceUID, dataItem.ParentUID, dataItem.AssocUID, dataItem.TimeStamp, recValue, recValid);
                   if (temperatureObs != null)
-                    ((DataItem) temperatureObs).FixNumber = dataItem.FixNumber;
+                    temperatureObs.FixNumber = dataItem.FixNumber;
                   // Any failure before this line, in extraction or construction, skips only this
                   // row.
-                  RetrievedData.Add((ILoggerDataItem) new LoggerDataItem((IDataItem) temperatureObs, timeStamp));
+                  RetrievedData.Add(new LoggerDataItem(temperatureObs, timeStamp));
                 }
                 catch (Exception ex)
                 {
-                  WindowsEvent.Log(ex, "[LOG]:[TOL] Unexpected exception thrown when extracting obs data.", (EventLogEntryCodes) 51612);
+                  WindowsEvent.Log(ex, "[LOG]:[TOL] Unexpected exception thrown when extracting obs data.", 51612);
                 }
                 // Same equality test as the server reader; full batches are fired and the list
                 // restarted.
                 if (this.RxDataHandler != null && RetMethod == eDataRetrievalMethod.Buffered && RetrievedData.Count == nBufferSize)
                 {
-                  this.RxDataHandler.Fire((object) this, (EventArgs) new ReceivedLoggerDataEventArgs(RetrievedData, recDataItemTypes, false));
-                  num1 += RetrievedData.Count - num2;
+                  this.RxDataHandler.Fire(this, new ReceivedLoggerDataEventArgs(RetrievedData, recDataItemTypes, false));
+                  nCumulativeDataCount += RetrievedData.Count - nStartingDataCount;
                   RetrievedData = new List<ILoggerDataItem>();
-                  num2 = 0;
+                  nStartingDataCount = 0;
                 }
               }
             }
@@ -363,18 +363,18 @@ namespace Ixmebex.NLogger.Repository
               // Completion is signalled only from the last repository, with whatever rows remain,
               // possibly none.
               if (bLastRepository)
-                this.RxDataHandler.Fire((object) this, (EventArgs) new ReceivedLoggerDataEventArgs(RetrievedData, recDataItemTypes, true));
+                this.RxDataHandler.Fire(this, new ReceivedLoggerDataEventArgs(RetrievedData, recDataItemTypes, true));
               if (RetrievedData != null)
-                num1 += RetrievedData.Count - num2;
+                nCumulativeDataCount += RetrievedData.Count - nStartingDataCount;
             }
           }
         }
       }
       catch (Exception ex)
       {
-        WindowsEvent.Log(ex, "[LOG]:[TOL] Unexpected exception thrown when reading data.", (EventLogEntryCodes) 51613);
+        WindowsEvent.Log(ex, "[LOG]:[TOL] Unexpected exception thrown when reading data.", 51613);
       }
-      return num1;
+      return nCumulativeDataCount;
     }
   }
 }
