@@ -1347,7 +1347,7 @@ namespace Ixmebex.NLogger.Repository
                 {
                     // FilterUID is always built as a DataObjectUID from the stored value alone,
                     // with no type code.
-                    retDataItem.FilterUID = (DataObjectUID)new DataObjectUID(ExtractRecordsDataValue("FilterUID", 0L, bReducedSet, ColumnNames));
+                    retDataItem.FilterUID = new DataObjectUID(ExtractRecordsDataValue("FilterUID", 0L, bReducedSet, ColumnNames));
                 }
             }
             catch (Exception ex)
@@ -2620,7 +2620,7 @@ namespace Ixmebex.NLogger.Repository
                 {
                     // FilterUID is built as a DataObjectUID from the stored value alone, in the
                     // same way as on the SQL Server side.
-                    retDataItem.FilterUID = (DataObjectUID)new DataObjectUID(ExtractSQLiteRecordsDataValue("FilterUID", 0L, bReducedSet, ColumnNames));
+                    retDataItem.FilterUID = new DataObjectUID(ExtractSQLiteRecordsDataValue("FilterUID", 0L, bReducedSet, ColumnNames));
                 }
             }
             catch (Exception ex)

@@ -555,7 +555,7 @@ namespace Ixmebex.NLogger.Repository
             }
             catch (System.Exception eMainException)
             {
-                WindowsEvent.Log(eMainException, "[LOG]:[RA] Unexpected exception thrown when detaching repository files.", (int)(int)eLogError.ERROR_UNEXPECTED_EXCEPTION_DETACH_REPOSITORY_FILES);
+                WindowsEvent.Log(eMainException, "[LOG]:[RA] Unexpected exception thrown when detaching repository files.", (int)eLogError.ERROR_UNEXPECTED_EXCEPTION_DETACH_REPOSITORY_FILES);
                 bSuccess = false;
             }
 
