@@ -209,13 +209,13 @@ namespace Ixmebex
         /// <returns>Default properties for the device.</returns>
         public override T GetDefaultProperties<T>()
         {
-            // Defaults come from the inner device and are cast to T; until SetDeviceType has
+            // Defaults come from the inner device; until SetDeviceType has
             // created the inner device there are none and the default of T is returned.
             if (m_SignalTower == null)
             {
                 return default(T);
             }
-            return (T)(m_SignalTower as SignalTower).GetDefaultProperties<T>();
+            return (m_SignalTower as SignalTower).GetDefaultProperties<T>();
         }
 
         /// <summary>

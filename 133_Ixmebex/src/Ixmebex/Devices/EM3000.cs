@@ -172,7 +172,7 @@ namespace Devices.Attitude.R2Sonic
 
                                 // The container is cast to IAttitude on every telegram, and
                                 // heading status follows its UseHeading.
-                                if (((IAttitude)(m_DeviceContainer as IAttitude)).UseHeading)
+                                if ((m_DeviceContainer as IAttitude).UseHeading)
                                 {
                                     SetDeviceCapabilityAndStatus(DeviceCapability.Heading, CapabilityStatus.Good);
                                 }

@@ -134,7 +134,7 @@ namespace Ixmebex.Devices
         {
             if (this.m_SystemStatus != null)
             {
-                ((this.m_SystemStatus as SystemStatus) as SystemStatus).SetProperties(deviceProperties);
+                (this.m_SystemStatus as SystemStatus).SetProperties(deviceProperties);
             }
         }
 
@@ -144,7 +144,7 @@ namespace Ixmebex.Devices
             {
                 return default(T);
             }
-            return ((this.m_SystemStatus as SystemStatus) as SystemStatus).GetDefaultProperties<T>();
+            return (this.m_SystemStatus as SystemStatus).GetDefaultProperties<T>();
         }
 
         #endregion  //Creation Functions

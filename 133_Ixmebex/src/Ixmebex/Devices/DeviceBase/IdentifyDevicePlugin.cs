@@ -52,7 +52,7 @@ namespace Ixmebex.Devices.DeviceBase
             {
                 if (InstanceUID != null)
                 {
-                    fusIstance = (IdentifyDeviceImpl) new IdentifyDeviceImpl(InstanceUID);
+                    fusIstance = new IdentifyDeviceImpl(InstanceUID);
                 }
             }
             catch (Exception ex)
