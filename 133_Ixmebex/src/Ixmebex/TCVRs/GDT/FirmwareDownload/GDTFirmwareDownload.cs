@@ -142,7 +142,7 @@ namespace Ixmebex.TCVRs.GDT.FirmwareDownload
             bool bOk = false;
             this.m_sFilename = sFilename;
             this.m_nBaud = nBaud;
-            ICommunicationDevice commsDevice = this.m_Transceiver.GetCommunicationsInterface((PortAllocation) 0);
+            ICommunicationDevice commsDevice = this.m_Transceiver.GetCommunicationsInterface(PortAllocation.Primary);
             // For the port type named here the requested rate becomes 9600 (0x2580), the same rate
             // reset_transceivers sets, so set_tcvr_baud asks the unit to stay at 9600.
             if ((commsDevice != null) && (commsDevice.GetPortType() == "Lodestar"))
@@ -252,7 +252,7 @@ namespace Ixmebex.TCVRs.GDT.FirmwareDownload
             bool success = false;
             if (this.m_Transceiver != null)
             {
-                ICommunicationDevice commsDevice = this.m_Transceiver.GetCommunicationsInterface((PortAllocation) 0);
+                ICommunicationDevice commsDevice = this.m_Transceiver.GetCommunicationsInterface(PortAllocation.Primary);
                 if (commsDevice != null)
                 {
                     if (commsDevice.GetPortType() == "Lodestar")
@@ -281,7 +281,7 @@ namespace Ixmebex.TCVRs.GDT.FirmwareDownload
             bool bOk = false;
             if (this.m_Transceiver != null)
             {
-                bOk = new SI_Command(this.m_Transceiver, this.m_nBaud, this.m_Transceiver.GetCommunicationsInterface((PortAllocation) 0)).Execute();
+                bOk = new SI_Command(this.m_Transceiver, this.m_nBaud, this.m_Transceiver.GetCommunicationsInterface(PortAllocation.Primary)).Execute();
             }
             return bOk;
         }
