@@ -83,21 +83,19 @@ namespace Ixmebex.Devices.Transceivers
             // Final list of message; one per event
             SortedList<InstrumentTime, string> lsReplies = new SortedList<InstrumentTime, string>();
 
-            DataFormatters cPacketFormatters = new DataFormatters();
             // Cuts the raw bytes at CR LF, giving one DataPacket per reply; an MDFT packet arrives
             // here with its binary payload already attached.
             List<DataPacket> allMessages = GetDataPacketFromBytes(receivedData.DataPkt.RawData, new byte[] { 0x0D, 0x0A });
             for (int iTel = 0; iTel < allMessages.Count; iTel++)
             {
-                DataPacket blark = allMessages[iTel];
-                byte[] array = blark.GetBytes();
-                if (blark is MDFTDataPacket)
+                DataPacket packet = allMessages[iTel];
+                if (packet is MDFTDataPacket)
                 {
-                    bDecodedOk = ProcessBinaryMessage((MDFTDataPacket)blark, lsReplies);
+                    bDecodedOk = ProcessBinaryMessage((MDFTDataPacket)packet, lsReplies);
                 }
                 else
                 {
-                    bDecodedOk = ProcessStringMessage(blark, lsReplies);
+                    bDecodedOk = ProcessStringMessage(packet, lsReplies);
                 }
             }
             UpdateRepliesTimestamp(lsReplies);
