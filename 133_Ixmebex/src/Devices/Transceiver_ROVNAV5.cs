@@ -233,8 +233,6 @@ namespace Devices
                 return true;
             }
 
-            StackTrace st = new StackTrace(true);
-
             bool bSuccess = false;
 
             // With no communications device the method fails before any event is set.

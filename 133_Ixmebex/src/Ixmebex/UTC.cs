@@ -734,7 +734,6 @@ namespace Ixmebex
       // Stored even without a secondary device, so SecondaryConnectedEvent applies it once that
       // port connects.
       m_triggerDetection = eDetection;
-      ICommunicationDevice passThroughDevice = GetPassThroughDevices() as ICommunicationDevice;
 
       if (m_ISecondaryCommunicationDevice != null)
       {
