@@ -150,7 +150,7 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
     private NonReEntrantTimer m_AidingRejectedTimer;
     private NonReEntrantTimer m_StartupTimer;
     /// <summary>
-    /// Seconds; the timers are created with matching literal millisecond intervals.
+    /// Timer intervals in seconds.
     /// </summary>
     private const int m_ZDAOUtputTimerInterval = 1;
     private const int m_PSonLvrTimerIntervalS = 60;
@@ -324,19 +324,19 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
         m_PSonLvrTimer = new NonReEntrantTimer();
         m_PSonLvrTimer.Elapsed += PSonLvrBcnTimerElapsed;
         m_PSonLvrTimer.AutoReset = false;
-        m_PSonLvrTimer.Interval = 1000 * 60;
+        m_PSonLvrTimer.Interval = 1000 * m_PSonLvrTimerIntervalS;
         m_PSonLvrTimer.Start();
 
         m_NoMUSBLTimer = new NonReEntrantTimer();
         m_NoMUSBLTimer.Elapsed += NoMUSBLTimerElapsed;
         m_NoMUSBLTimer.AutoReset = false;
-        m_NoMUSBLTimer.Interval = 1000 * 30;
+        m_NoMUSBLTimer.Interval = 1000 * m_NoMUSBLTimerIntervalS;
         m_NoMUSBLTimer.Start();
 
         m_AidingRejectedTimer = new NonReEntrantTimer();
         m_AidingRejectedTimer.Elapsed += AidingRejectedTimerElapsed;
         m_AidingRejectedTimer.AutoReset = false;
-        m_AidingRejectedTimer.Interval = 1000 * 35;
+        m_AidingRejectedTimer.Interval = 1000 * m_MUSBLRejectTimerIntervalS;
         m_AidingRejectedTimer.Start();
 
         // Created here but not started; StartINSSystemProc starts it and m_StartupTimer_Elapsed
@@ -1286,7 +1286,7 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
             // Every MUSBL telegram of the right length and time, accepted or not, restarts the 30
             // s no-aiding watchdog.
             m_NoMUSBLTimer.Stop();
-            m_NoMUSBLTimer.Interval = 1000 * 30;
+            m_NoMUSBLTimer.Interval = 1000 * m_NoMUSBLTimerIntervalS;
             m_NoMUSBLTimer.Start();
             // Recovering from no aiding cancels that alarm, restarts the 35 s rejected timer from
             // now, and cancels a rejected alarm that is still up.
@@ -1295,7 +1295,7 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
                 m_bNoAidingAlarmRaised = false;
                 PublishAlarm(DeviceAlarms.LodestarNoAidingData, DeviceAlarmState.Cancel);
                 m_AidingRejectedTimer.Stop();
-                m_AidingRejectedTimer.Interval = 1000 * 35;
+                m_AidingRejectedTimer.Interval = 1000 * m_MUSBLRejectTimerIntervalS;
                 m_AidingRejectedTimer.Start();
                 if (m_bAidingRejectedAlarmDesired)
                 {
@@ -1320,7 +1320,7 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
             if (nRejections == 0)
             {
                 m_AidingRejectedTimer.Stop();
-                m_AidingRejectedTimer.Interval = 1000 * 35;
+                m_AidingRejectedTimer.Interval = 1000 * m_MUSBLRejectTimerIntervalS;
                 m_AidingRejectedTimer.Start();
                 if (m_bAidingRejectedAlarmDesired)
                 {
@@ -2280,7 +2280,7 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
 
             if (bResetPSonLvrDueToOBS)
             {
-                m_PSonLvrTimer.Interval = 1000 * 60;
+                m_PSonLvrTimer.Interval = 1000 * m_PSonLvrTimerIntervalS;
                 m_PSonLvrTimer.Start();
             }
         }
@@ -2318,7 +2318,7 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
         Transmit(Encoding.Default.GetBytes(PSONLVR.GeneratePSONLVR(CurrentSettings, txTime)), InstrumentTime.MinValue, (int)LodestarMessages.PSON_LVR_IN);
 
 
-        m_PSonLvrTimer.Interval = 1000 * 60;
+        m_PSonLvrTimer.Interval = 1000 * m_PSonLvrTimerIntervalS;
         m_PSonLvrTimer.Start();
     }
 
