@@ -127,9 +127,9 @@ namespace XSensMTComms
 
         public static byte[] ConstructReqDIDMsg()
         {
-            // 0x00 equals REQ_DID, so this yields FA FF 00 00 01; the decoder tells the protocol
-            // variant from the payload length of the reply.
-            return ConstructMsg(0x00);
+            // This yields FA FF 00 00 01; the decoder tells the protocol variant from the payload
+            // length of the reply.
+            return ConstructMsg(REQ_DID);
         }
 
         public static byte[] ConstructReqProductCodeMsg()
@@ -154,9 +154,8 @@ namespace XSensMTComms
 
         public static byte[] ConstructReqFWRevMsg()
         {
-            // 0x12 equals REQ_FW_REVISION; the decoder prints the reply's three payload bytes as a
-            // dotted version.
-            return ConstructMsg(0x12);
+            // The decoder prints the reply's three payload bytes as a dotted version.
+            return ConstructMsg(REQ_FW_REVISION);
         }
 
         public static byte[] ConstructResetMsg()
