@@ -299,7 +299,7 @@ namespace Ixmebex
                                 // Readings above 1600 are treated as thousandths: 1498300 becomes
                                 // 1498.3 and is accepted, while 1605 becomes 1.605 and is then
                                 // rejected by the range check.
-                                if (d > 1600)
+                                if (d > _MAX_METERS_PER_SECOND)
                                 {
                                     // values above the valid range are scaled down by 1000
                                     svObs.Speed = d / 1000.0;
