@@ -66,7 +66,7 @@ namespace TypeIVCommandSet
             // sits ahead of the parameter list.
             FormatLocalAndCheckForWakeup(ref sCommand);
 
-            IExtendedDiagnostics staes = null;
+            IExtendedDiagnostics diagnosticsSettings = null;
 
             List<string> sParams = new List<string>();
 
@@ -76,11 +76,11 @@ namespace TypeIVCommandSet
             // InvalidCastException.
             if (IsLocalCommand)
             {
-                staes = (IExtendedDiagnostics)Transceiver.GetCurrentSettings();
+                diagnosticsSettings = (IExtendedDiagnostics)Transceiver.GetCurrentSettings();
             }
             else
             {
-               staes = Beacon.GetCurrentSettings();
+               diagnosticsSettings = Beacon.GetCurrentSettings();
             }
 
             // SNR is requested unconditionally and always comes first, so the list is never empty
@@ -88,59 +88,59 @@ namespace TypeIVCommandSet
             sParams.Add(string.Format("SNR"));
 
                        // With no settings object only SNR is requested.
-                       if (staes !=null)
+                       if (diagnosticsSettings !=null)
                         {
-                            if (staes.CorrelationScore)
+                            if (diagnosticsSettings.CorrelationScore)
                             {
                                 sParams.Add(string.Format("XC"));
                             }
-                            if (staes.ChannelPlotDetectionEstimate)
+                            if (diagnosticsSettings.ChannelPlotDetectionEstimate)
                             {
                                 sParams.Add(string.Format("CHAN"));
                             }
-                            if (staes.ChirpDetectionDiagnostics)
+                            if (diagnosticsSettings.ChirpDetectionDiagnostics)
                             {
                                 sParams.Add(string.Format("CRP"));
                             }
-                            if (staes.DetectionElement)
+                            if (diagnosticsSettings.DetectionElement)
                             {
                                 sParams.Add(string.Format("E"));
                             }
                             // DOP is also requested when extended Doppler is on in the transceiver
                             // settings, whichever device the command targets.
-                            if ((staes.DopplerEstimate) || Transceiver.GetCurrentSettings().ExtendedDoppler)
+                            if ((diagnosticsSettings.DopplerEstimate) || Transceiver.GetCurrentSettings().ExtendedDoppler)
                             {
                                 sParams.Add(string.Format("DOP"));
                             }
-                            if (staes.SignalRelativeToFullScale)
+                            if (diagnosticsSettings.SignalRelativeToFullScale)
                             {
                                 sParams.Add(string.Format("DBV"));
                             }
-                            if (staes.TelemetryErrors)
+                            if (diagnosticsSettings.TelemetryErrors)
                             {
                                 sParams.Add(string.Format("FEC"));
                             }
-                            if (staes.TelemetryReceived)
+                            if (diagnosticsSettings.TelemetryReceived)
                             {
                                 sParams.Add(string.Format("TEL"));
                             }
-                            if (staes.MultiChannelDiagnostics)
+                            if (diagnosticsSettings.MultiChannelDiagnostics)
                             {
                                 sParams.Add(string.Format("MCHAN"));
                             }
-                            if (staes.InterferenceLevel)
+                            if (diagnosticsSettings.InterferenceLevel)
                             {
                                 sParams.Add(string.Format("IFL"));
                             }
-                            if (staes.SignalInBandNoise)
+                            if (diagnosticsSettings.SignalInBandNoise)
                             {
                                 sParams.Add(string.Format("SINR"));
                             }
-                            if (staes.SignalLevel)
+                            if (diagnosticsSettings.SignalLevel)
                             {
                                 sParams.Add(string.Format("SL"));
                             }
-                if (staes.TrueTimeOfFlight)
+                if (diagnosticsSettings.TrueTimeOfFlight)
                 {
                     // TTF is only sent when ValidOptionForProtocolVersion accepts it for this
                     // transceiver.
