@@ -909,41 +909,41 @@ namespace Ixmebex.DeviceManager.TransceiverInterface
                                     {
                                         PhaseData[QuadratureType.Real, TransceiverElements.Element_A, i] = PhaseData_Real0[i];
                                     }
-                                    for (int j = 0; j <= 7; j++)
+                                    for (int i = 0; i <= 7; i++)
                                     {
-                                        PhaseData[QuadratureType.Real, TransceiverElements.Element_B, j] = PhaseData_Real1[j];
+                                        PhaseData[QuadratureType.Real, TransceiverElements.Element_B, i] = PhaseData_Real1[i];
                                     }
-                                    for (int k = 0; k <= 7; k++)
+                                    for (int i = 0; i <= 7; i++)
                                     {
-                                        PhaseData[QuadratureType.Real, TransceiverElements.Element_C, k] = PhaseData_Real2[k];
+                                        PhaseData[QuadratureType.Real, TransceiverElements.Element_C, i] = PhaseData_Real2[i];
                                     }
-                                    for (int l = 0; l <= 7; l++)
+                                    for (int i = 0; i <= 7; i++)
                                     {
-                                        PhaseData[QuadratureType.Real, TransceiverElements.Element_D, l] = PhaseData_Real3[l];
+                                        PhaseData[QuadratureType.Real, TransceiverElements.Element_D, i] = PhaseData_Real3[i];
                                     }
-                                    for (int m = 0; m <= 7; m++)
+                                    for (int i = 0; i <= 7; i++)
                                     {
-                                        PhaseData[QuadratureType.Real, TransceiverElements.Element_E, m] = PhaseData_Real4[m];
+                                        PhaseData[QuadratureType.Real, TransceiverElements.Element_E, i] = PhaseData_Real4[i];
                                     }
-                                    for (int n = 0; n <= 7; n++)
+                                    for (int i = 0; i <= 7; i++)
                                     {
-                                        PhaseData[QuadratureType.Imag, TransceiverElements.Element_A, n] = PhaseData_Imag0[n];
+                                        PhaseData[QuadratureType.Imag, TransceiverElements.Element_A, i] = PhaseData_Imag0[i];
                                     }
-                                    for (int num = 0; num <= 7; num++)
+                                    for (int i = 0; i <= 7; i++)
                                     {
-                                        PhaseData[QuadratureType.Imag, TransceiverElements.Element_B, num] = PhaseData_Imag1[num];
+                                        PhaseData[QuadratureType.Imag, TransceiverElements.Element_B, i] = PhaseData_Imag1[i];
                                     }
-                                    for (int num2 = 0; num2 <= 7; num2++)
+                                    for (int i = 0; i <= 7; i++)
                                     {
-                                        PhaseData[QuadratureType.Imag, TransceiverElements.Element_C, num2] = PhaseData_Imag2[num2];
+                                        PhaseData[QuadratureType.Imag, TransceiverElements.Element_C, i] = PhaseData_Imag2[i];
                                     }
-                                    for (int num3 = 0; num3 <= 7; num3++)
+                                    for (int i = 0; i <= 7; i++)
                                     {
-                                        PhaseData[QuadratureType.Imag, TransceiverElements.Element_D, num3] = PhaseData_Imag3[num3];
+                                        PhaseData[QuadratureType.Imag, TransceiverElements.Element_D, i] = PhaseData_Imag3[i];
                                     }
-                                    for (int num4 = 0; num4 <= 7; num4++)
+                                    for (int i = 0; i <= 7; i++)
                                     {
-                                        PhaseData[QuadratureType.Imag, TransceiverElements.Element_E, num4] = PhaseData_Imag4[num4];
+                                        PhaseData[QuadratureType.Imag, TransceiverElements.Element_E, i] = PhaseData_Imag4[i];
                                     }
                                     // A channel counts as wideband only when its type derives
                                     // directly from WidebandChannel; deeper derivation does not
