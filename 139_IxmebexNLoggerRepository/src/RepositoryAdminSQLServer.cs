@@ -24,7 +24,7 @@ using System.ServiceProcess;
 
 namespace Ixmebex.NLogger.Repository
 {
-    #region generic SQL Serverrmation utilities
+    #region generic SQL Server information utilities
     /// <summary>
     /// class implementing IRepositoryAdmin.  Provides utilities to:
     /// read/write/check repository files, detach/re-attach active/unloaded repositories,
@@ -3955,5 +3955,5 @@ namespace Ixmebex.NLogger.Repository
             Disabled = 4,
         }
     }
-    #endregion generic SQL Serverrmation utilities
+    #endregion generic SQL Server information utilities
 }
