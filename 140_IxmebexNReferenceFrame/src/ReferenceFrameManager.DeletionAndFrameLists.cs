@@ -52,15 +52,15 @@ namespace Ixmebex.NReferenceFrame
                 {
                     foreach (IReport iReport in lst)
                     {
-                        // forlia stays null when the report has no cached default and no suitable
-                        // frame exists; SetFrameOfReference is then called with null.
-                        ReferenceFrameUID forlia = null;
+                        // defaultFrameOfReference stays null when the report has no cached default
+                        // and no suitable frame exists; SetFrameOfReference is then called with null.
+                        ReferenceFrameUID defaultFrameOfReference = null;
                         // A cached default on the report wins, so once one beacon has picked a
                         // frame, later beacons reuse it without searching again.
                         if (iReport.BeaconDefaultSelectedFrameOfReference != null)
                         {
                             //get the report stored value
-                            forlia = iReport.BeaconDefaultSelectedFrameOfReference;
+                            defaultFrameOfReference = iReport.BeaconDefaultSelectedFrameOfReference;
                         }
                         else
                         {
@@ -84,15 +84,15 @@ namespace Ixmebex.NReferenceFrame
                                 // The chosen frame is stored on the report below only when it came
                                 // from this search, which includes a null result when neither kind
                                 // was found.
-                                forlia = nf;
+                                defaultFrameOfReference = nf;
 
                                 //store it on the report till next time...
-                                iReport.BeaconDefaultSelectedFrameOfReference = forlia;
+                                iReport.BeaconDefaultSelectedFrameOfReference = defaultFrameOfReference;
                             }
                         }
 
                         // set the default frame of reference
-                        iReport.SetFrameOfReference(uid, forlia);
+                        iReport.SetFrameOfReference(uid, defaultFrameOfReference);
 
                         // A freshly constructed BeaconDeviceUID is passed only as a probe to ask
                         // what a beacon may use; the real uid is used for the Set calls.
@@ -100,42 +100,42 @@ namespace Ixmebex.NReferenceFrame
                         List<ReportOrientation> availOrientations = iReport.GetAvailableOrientations(tmp);
 
                         //get the report stored value
-                        ReportOrientation forliao = iReport.BeaconDefaultOrientation;
+                        ReportOrientation defaultOrientation = iReport.BeaconDefaultOrientation;
 
                         // The cached orientation is kept if it is still offered. Otherwise the
                         // first available one replaces it both on the report and for this beacon.
                         // For example, a cached value X with [A, B] available becomes A. With an
                         // empty list the cached value is used unchanged.
-                        if (availOrientations.Count > 0 && !availOrientations.Contains(forliao))
+                        if (availOrientations.Count > 0 && !availOrientations.Contains(defaultOrientation))
                         {
                             iReport.BeaconDefaultOrientation = availOrientations[0];
-                            forliao = availOrientations[0];
+                            defaultOrientation = availOrientations[0];
                         }
 
                         // set the default Orientation
-                        iReport.SetOrientation(uid, forliao);
+                        iReport.SetOrientation(uid, defaultOrientation);
 
                         // Sources follow the same rule as orientations: the cached default is kept
                         // if offered, otherwise the first available source is cached and applied.
                         List<ReportSource> availSources = iReport.GetAvailableSources(tmp);
-                        ReportSource forlias = iReport.BeaconDefaultSource;
-                        if (availSources.Count > 0 && !availSources.Contains(forlias))
+                        ReportSource defaultSource = iReport.BeaconDefaultSource;
+                        if (availSources.Count > 0 && !availSources.Contains(defaultSource))
                         {
                             iReport.BeaconDefaultSource = availSources[0];
-                            forlias = availSources[0];
+                            defaultSource = availSources[0];
                         }
 
                         //set the default source
-                        iReport.SetSource(uid, forlias);
+                        iReport.SetSource(uid, defaultSource);
 
                         //set the default tracking status, as the frame of reference has the tracking status
-                        IReferenceFrame porkyRF = GetReferenceFrame(uid);
+                        IReferenceFrame beaconRF = GetReferenceFrame(uid);
                         // The tracking status mirrors the frame state: Active maps to Active and
                         // any other state maps to NotActive. It is skipped if the frame cannot be
                         // found.
-                        if (porkyRF != null)
+                        if (beaconRF != null)
                         {
-                            ReportTrackingStatus status = porkyRF.GetState() == State.Active ? ReportTrackingStatus.Tracked : ReportTrackingStatus.NotTracked;
+                            ReportTrackingStatus status = beaconRF.GetState() == State.Active ? ReportTrackingStatus.Tracked : ReportTrackingStatus.NotTracked;
                             iReport.SetReportTrackingStatus(uid, status);
                         }
 
@@ -233,21 +233,21 @@ namespace Ixmebex.NReferenceFrame
         private ReferenceFrameUID ReParentBeacon(bool bPleaseUpdateJobUIDTreeForMe, ReferenceFrameUID childUID, ReferenceFrameUID newParentUID, bool bDebug)
         {
             ReferenceFrameUID retUID = null;
-            IReferenceFrame oft = GetReferenceFrame(childUID);
+            IReferenceFrame childRF = GetReferenceFrame(childUID);
             // A null child or unknown frame skips the move, yet INS parameters are still
             // recomputed below.
-            if (childUID != null && oft != null)
+            if (childUID != null && childRF != null)
             {
                 if (newParentUID == null)
                 {
-                    ReParentBeaconToMobile(bPleaseUpdateJobUIDTreeForMe, oft);
+                    ReParentBeaconToMobile(bPleaseUpdateJobUIDTreeForMe, childRF);
                     retUID = null;
                 }
                 else if (newParentUID is ArrayReferenceFrameUID)
                 {
                     // Removing the beacon from reports right after the array move keeps reports
                     // from tracking it as a separate frame once it belongs to the array.
-                    retUID = ReParentBeaconToReference(bPleaseUpdateJobUIDTreeForMe, oft, newParentUID, bDebug);
+                    retUID = ReParentBeaconToReference(bPleaseUpdateJobUIDTreeForMe, childRF, newParentUID, bDebug);
                     //remove this new parent in reports as the array's id is out to each beacon in the site
                     DisableReferenceFrameInReports(childUID);
                 }
@@ -337,7 +337,7 @@ namespace Ixmebex.NReferenceFrame
             bool bAtLeastOneArrayNeedsToCheckIfThereAreOnlyWaypointsInLeft = false;
 
             // A set, so an array that loses several children in one call is tidied only once.
-            HashSet<ReferenceFrameUID> typhoonFix = new HashSet<ReferenceFrameUID>();
+            HashSet<ReferenceFrameUID> arraysLosingChildren = new HashSet<ReferenceFrameUID>();
 
             List<ReferenceFrameUID> uidsDeleted = new List<ReferenceFrameUID>();
 
@@ -379,7 +379,7 @@ namespace Ixmebex.NReferenceFrame
 
                                 if (parentUID is ArrayReferenceFrameUID)
                                 {
-                                    typhoonFix.Add(parentUID);
+                                    arraysLosingChildren.Add(parentUID);
                                 }
 
                                 ReferenceFrame arf = GetReferenceFrame(parentUID) as ReferenceFrame;
@@ -410,7 +410,7 @@ namespace Ixmebex.NReferenceFrame
             // which devices can supply pitch, roll, heading and depth.
             if (bAtLeastOneArrayNeedsToCheckIfThereAreOnlyWaypointsInLeft)
             {
-                foreach (ReferenceFrameUID rfuidArray in typhoonFix)
+                foreach (ReferenceFrameUID rfuidArray in arraysLosingChildren)
                 {
                     RemoveWaypointsIfTheyAreTheOnlyChildren(false, rfuidArray);
                     DeleteReferenceFrameAndAncestorsIfTheyHaveNoChildren(rfuidArray);
@@ -578,10 +578,10 @@ namespace Ixmebex.NReferenceFrame
 
             if (UID != null)
             {
-                IReferenceFrame ret5 = GetReferenceFrame(UID);
-                if (ret5 != null)
+                IReferenceFrame rf = GetReferenceFrame(UID);
+                if (rf != null)
                 {
-                    foreach (ReferenceFrameUID childUID in ret5.GetChildren())
+                    foreach (ReferenceFrameUID childUID in rf.GetChildren())
                     {
                         ret.AddRange(GetDeviceUIDs(childUID, ObsType, bRequireWorking, bRequireUncloaked));
                     }
@@ -598,7 +598,7 @@ namespace Ixmebex.NReferenceFrame
                         }
                         if (!bRequireWorking || workingIncludingBeacon)
                         {
-                            if (!bRequireUncloaked || !ret5.GetCombinedCloak())
+                            if (!bRequireUncloaked || !rf.GetCombinedCloak())
                             {
                                 if (ObsType == null)
                                 {
