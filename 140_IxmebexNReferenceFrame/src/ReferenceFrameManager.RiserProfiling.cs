@@ -420,7 +420,7 @@ namespace Ixmebex.NReferenceFrame
                         // Set values, and log if necessary
                         // Compared as BaseUIDs as
                         // ReferenceFrameUID not transported between CTs and MTs
-                        bool bOBPLFJ = false;
+                        bool bIsBOPOrLFJ = false;
 
                         // While BOP-to-LFJ monitoring is on, a reading from the BOP or LFJ beacon
                         // is stored on that beacon and announced with a fixed BOP or LFJ label.
@@ -436,14 +436,14 @@ namespace Ixmebex.NReferenceFrame
                             // beacon, both branches run.
                             if ((bop != null) && ((BaseUID)bop.GetUID() == (BaseUID)referenceFrameUID))
                             {
-                                bOBPLFJ = true;
+                                bIsBOPOrLFJ = true;
                                 bop.SetBeaconLastSensorReadingPitchRoll(dPitch, dRoll);
                                 string msg = "BOP : Pitch=" + dPitch.ToString("F3") + " Roll=" + dRoll.ToString("F3");
                                 m_Tracker.RaiseEvent(ReferenceFrameManagerEvents.ReferenceFrame, msg);
                             }
                             if ((lfj != null) && ((BaseUID)lfj.GetUID() == (BaseUID)referenceFrameUID))
                             {
-                                bOBPLFJ = true;
+                                bIsBOPOrLFJ = true;
                                 lfj.SetBeaconLastSensorReadingPitchRoll(dPitch, dRoll);
                                 string msg = "LFJ : Pitch=" + dPitch.ToString("F3") + " Roll=" + dRoll.ToString("F3");
                                 m_Tracker.RaiseEvent(ReferenceFrameManagerEvents.ReferenceFrame, msg);
@@ -452,7 +452,7 @@ namespace Ixmebex.NReferenceFrame
 
                         // Any other frame stores its reading here, so pitch/roll is stored exactly
                         // once on the normal path before the tilt helpers read it.
-                        if (!bOBPLFJ)
+                        if (!bIsBOPOrLFJ)
                         {
                             referenceFrame.SetBeaconLastSensorReadingPitchRoll(dPitch, dRoll);
                         }
@@ -467,7 +467,7 @@ namespace Ixmebex.NReferenceFrame
                         // Uses the same profiling gate as above, with BOP and LFJ readings left
                         // out since they were already announced with their own labels.
                         if (( (GetRiserProfilingMode() == RiserProfilingMode.Riser_Profiling_Interactive && referenceFrame.GetRiserProfilingNodeType() != RiserProfilingNodeType.Unknown) || 
-                        GetRiserProfilingMode() == RiserProfilingMode.Riser_Profiling_Automatic ) && !bOBPLFJ )
+                        GetRiserProfilingMode() == RiserProfilingMode.Riser_Profiling_Automatic ) && !bIsBOPOrLFJ )
                         {
                             referenceFrame.SetBeaconLastSensorReadingPitchRoll(dPitch, dRoll);
 
