@@ -2711,8 +2711,7 @@ namespace Ixmebex.NReferenceFrame
             {
                 foreach (DeviceUID deviceUID in deviceUIDs)
                 {
-                    ReferenceFrameUID ubUID = deviceUID;
-                    IReferenceFrame rf = m_ReferenceFrameManager.GetReferenceFrame(ubUID);
+                    IReferenceFrame rf = m_ReferenceFrameManager.GetReferenceFrame(deviceUID);
                     availableDevices.Add(new NameUIDPair(deviceUID, rf.GetName()));
                     // The flag records that the current selection is among the listed devices, so
                     // it must not be cleared below.
@@ -2794,8 +2793,7 @@ namespace Ixmebex.NReferenceFrame
             List<NameUIDPair> availablePitchRollDevices = new List<NameUIDPair>();
             foreach (DeviceUID deviceUID in pitchRollDeviceUIDs)
             {
-                ReferenceFrameUID ubUID = deviceUID;
-                IReferenceFrame rf = m_ReferenceFrameManager.GetReferenceFrame(ubUID);
+                IReferenceFrame rf = m_ReferenceFrameManager.GetReferenceFrame(deviceUID);
                 availablePitchRollDevices.Add(new NameUIDPair(deviceUID, rf.GetName()));
                 if (deviceUID == Data.SelectedPitchRollDeviceUID)
                 {
@@ -2828,8 +2826,7 @@ namespace Ixmebex.NReferenceFrame
             List<NameUIDPair> availableHeadingDevices = new List<NameUIDPair>();
             foreach (DeviceUID deviceUID in headingDeviceUIDs)
             {
-                ReferenceFrameUID ubUID = deviceUID;
-                IReferenceFrame rf = m_ReferenceFrameManager.GetReferenceFrame(ubUID);
+                IReferenceFrame rf = m_ReferenceFrameManager.GetReferenceFrame(deviceUID);
                 availableHeadingDevices.Add(new NameUIDPair(deviceUID, rf.GetName()));
                 if (deviceUID == Data.SelectedHeadingDeviceUID)
                 {
