@@ -58,12 +58,12 @@ namespace Ixmebex.RemoteControl
                 // gets its own Job reply element.
                 if (removeCommand.ChildNodes.Count > 0)
                 {
-                    foreach (XmlElement dpmec in System.Linq.Enumerable.OfType<XmlElement>(removeCommand.ChildNodes))
+                    foreach (XmlElement xmlDataElement in System.Linq.Enumerable.OfType<XmlElement>(removeCommand.ChildNodes))
                     {
 
-                        if (dpmec.Name == XmlLabels.Job)
+                        if (xmlDataElement.Name == XmlLabels.Job)
                         {
-                            ProcessJobCommand(dpmec, returnDoc, returnSynchStatus, returnErrors);
+                            ProcessJobCommand(xmlDataElement, returnDoc, returnSynchStatus, returnErrors);
                         }
 
                     }
@@ -97,11 +97,11 @@ namespace Ixmebex.RemoteControl
                 // under this Job.
                 if (sectionOfInterest != null && sectionOfInterest.ChildNodes.Count > 0)
                 {
-                    foreach (XmlElement dpmec in sectionOfInterest.ChildNodes)
+                    foreach (XmlElement xmlDataElement in sectionOfInterest.ChildNodes)
                     {
-                        if (dpmec.Name == XmlLabels.Objects)
+                        if (xmlDataElement.Name == XmlLabels.Objects)
                         {
-                            ProcessJobObjectsCommand(dpmec, returnDoc, job, returnErrors);
+                            ProcessJobObjectsCommand(xmlDataElement, returnDoc, job, returnErrors);
                         }
                     }
                 }
