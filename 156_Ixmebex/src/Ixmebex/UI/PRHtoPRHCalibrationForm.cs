@@ -740,49 +740,49 @@ namespace Ixmebex.UI
                             {
                                 if (ea is PRHtoPRHDataSampleEventArgs)
                                 {
-                                    PRHtoPRHDataSampleEventArgs iota = ea as PRHtoPRHDataSampleEventArgs;
-                                    InstrumentTime sampleTime = iota.TimeStamp;
+                                    PRHtoPRHDataSampleEventArgs sample = ea as PRHtoPRHDataSampleEventArgs;
+                                    InstrumentTime sampleTime = sample.TimeStamp;
                                     CommonTime cu = m_TimeProvider.ConvertToCommonTime(sampleTime);
                                     DateTime utcTimeStamp = cu.DateTime;
 
                                     // plot this observation and update numeric boxes based on its ownership type
-                                    if (iota.DeviceType == PRHDeviceType.Reference1)
+                                    if (sample.DeviceType == PRHDeviceType.Reference1)
                                     {
-                                        m_ReferencePitch1NumericBox.Value = iota.Pitch;
-                                        m_ReferenceRoll1NumericBox.Value = iota.Roll;
-                                        m_ReferencePitchRollHeadingObsCount.Text = iota.NumberObservationsMade.ToString();
-                                        AddXY(m_ReferencePitchChannel, utcTimeStamp, iota.Pitch);
-                                        AddXY(m_ReferenceRollChannel, utcTimeStamp, iota.Roll);
+                                        m_ReferencePitch1NumericBox.Value = sample.Pitch;
+                                        m_ReferenceRoll1NumericBox.Value = sample.Roll;
+                                        m_ReferencePitchRollHeadingObsCount.Text = sample.NumberObservationsMade.ToString();
+                                        AddXY(m_ReferencePitchChannel, utcTimeStamp, sample.Pitch);
+                                        AddXY(m_ReferenceRollChannel, utcTimeStamp, sample.Roll);
                                         // An invalid heading blanks the box with NaN and adds no
                                         // heading point. Pitch and roll are always passed on, and
                                         // AddXY drops them only if they are NaN.
-                                        if (iota.HeadingValid == true)
+                                        if (sample.HeadingValid == true)
                                         {
-                                            m_ReferenceHeading1NumericBox.Value = iota.Heading;
-                                            AddXY(m_ReferenceHeadingChannel, utcTimeStamp, iota.Heading);
+                                            m_ReferenceHeading1NumericBox.Value = sample.Heading;
+                                            AddXY(m_ReferenceHeadingChannel, utcTimeStamp, sample.Heading);
                                         }
                                         else
                                         {
                                             m_ReferenceHeading1NumericBox.Value = double.NaN;
                                         }
                                     }
-                                    else if (iota.DeviceType == PRHDeviceType.Reference2)
+                                    else if (sample.DeviceType == PRHDeviceType.Reference2)
                                     {
-                                        m_ReferenceHeading2NumericBox.Value = iota.Heading;
-                                        m_ReferenceHeadingObsCount.Text = iota.NumberObservationsMade.ToString();
-                                        AddXY(m_ReferenceHeadingChannel, utcTimeStamp, iota.Heading);
+                                        m_ReferenceHeading2NumericBox.Value = sample.Heading;
+                                        m_ReferenceHeadingObsCount.Text = sample.NumberObservationsMade.ToString();
+                                        AddXY(m_ReferenceHeadingChannel, utcTimeStamp, sample.Heading);
                                     }
-                                    else if (iota.DeviceType == PRHDeviceType.Calibrating)
+                                    else if (sample.DeviceType == PRHDeviceType.Calibrating)
                                     {
-                                        m_CalibratingPitchNumericBox.Value = iota.Pitch;
-                                        m_CalibratingRollNumericBox.Value = iota.Roll;
-                                        m_CalibratingPitchRollHeadingObsCount.Text = iota.NumberObservationsMade.ToString();
-                                        AddXY(m_CalibratingPitchChannel, utcTimeStamp, iota.Pitch);
-                                        AddXY(m_CalibratingRollChannel, utcTimeStamp, iota.Roll);
-                                        if (iota.HeadingValid == true)
+                                        m_CalibratingPitchNumericBox.Value = sample.Pitch;
+                                        m_CalibratingRollNumericBox.Value = sample.Roll;
+                                        m_CalibratingPitchRollHeadingObsCount.Text = sample.NumberObservationsMade.ToString();
+                                        AddXY(m_CalibratingPitchChannel, utcTimeStamp, sample.Pitch);
+                                        AddXY(m_CalibratingRollChannel, utcTimeStamp, sample.Roll);
+                                        if (sample.HeadingValid == true)
                                         {
-                                            AddXY(m_CalibratingHeadingChannel, utcTimeStamp, iota.Heading);
-                                            m_CalibratingHeadingNumericBox.Value = iota.Heading;
+                                            AddXY(m_CalibratingHeadingChannel, utcTimeStamp, sample.Heading);
+                                            m_CalibratingHeadingNumericBox.Value = sample.Heading;
                                         }
                                         else
                                         {
