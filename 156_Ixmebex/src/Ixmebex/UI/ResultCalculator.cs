@@ -613,10 +613,6 @@ namespace Ixmebex.UI
                 // each quaternion, hence reducing the scrambling of the
                 // operational angle.
                 // 
-                List<Quaternion> incepted_preMultipliersQuaternions = preMultipliersQuaternions;
-                // Both aliases point to the same lists built above. No filtering happens between
-                // building and averaging.
-                List<Quaternion> incepted_postMultipliersQuaternions = postMultipliersQuaternions;
 
                 {
 				    // Calculate the average quaternion angle and axis 
@@ -625,7 +621,7 @@ namespace Ixmebex.UI
                     // separately, instead of averaging quaternion components.
                     double dAngle = 0.0;
 
-                    foreach ( Quaternion q in incepted_preMultipliersQuaternions )
+                    foreach ( Quaternion q in preMultipliersQuaternions )
                     {
                         if ( ct.IsCancellationRequested )
                         {
@@ -649,12 +645,12 @@ namespace Ixmebex.UI
                     } // END   foreach ( Quaternion q in preMultipliersQuaternions )
 
                     // normalize
-                    dAngle /= incepted_preMultipliersQuaternions.Count;
+                    dAngle /= preMultipliersQuaternions.Count;
                     // Example: axes (0,0,1) and (0,0,1) with angles 2° and 4° average to the axis
                     // (0,0,1) and 3°. The list is never empty here.
-                    vec[0] /= incepted_preMultipliersQuaternions.Count;
-                    vec[1] /= incepted_preMultipliersQuaternions.Count;
-                    vec[2] /= incepted_preMultipliersQuaternions.Count;
+                    vec[0] /= preMultipliersQuaternions.Count;
+                    vec[1] /= preMultipliersQuaternions.Count;
+                    vec[2] /= preMultipliersQuaternions.Count;
 
                     // create the quaternion
                     avgPreMultiplierQuaternion = new Quaternion( vec, dAngle );
@@ -670,7 +666,7 @@ namespace Ixmebex.UI
                     // pre-multipliers.
                     double dAngle = 0.0;
 
-                    foreach ( Quaternion q in incepted_postMultipliersQuaternions )
+                    foreach ( Quaternion q in postMultipliersQuaternions )
                     {
                         if ( ct.IsCancellationRequested )
                         {
@@ -693,10 +689,10 @@ namespace Ixmebex.UI
                     } // END   foreach ( Quaternion q in postMultipliersQuaternions )
 
                     // normalize
-                    dAngle /= incepted_postMultipliersQuaternions.Count;
-                    vec[0] /= incepted_postMultipliersQuaternions.Count;
-                    vec[1] /= incepted_postMultipliersQuaternions.Count;
-                    vec[2] /= incepted_postMultipliersQuaternions.Count;
+                    dAngle /= postMultipliersQuaternions.Count;
+                    vec[0] /= postMultipliersQuaternions.Count;
+                    vec[1] /= postMultipliersQuaternions.Count;
+                    vec[2] /= postMultipliersQuaternions.Count;
 
                     // create the quaternion
                     avgPostMultiplierQuaternion = new Quaternion( vec, dAngle );
