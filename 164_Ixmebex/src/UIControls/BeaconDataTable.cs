@@ -1206,8 +1206,8 @@ namespace Ixmebex.UIControls
             // GetWaterCurrentAgeString.
             bool returnVal = false;
 
-            IBeacon tempClass = m_DeviceProvider.GetDevice(iDRF.GetUID() as DeviceUID) as IBeacon;
-            foreach (SensorData sd in tempClass.GetCurrentSettings().Sensors)
+            IBeacon beacon = m_DeviceProvider.GetDevice(iDRF.GetUID() as DeviceUID) as IBeacon;
+            foreach (SensorData sd in beacon.GetCurrentSettings().Sensors)
                 if (sd.Sensor == SensorType.CurrentMeter)
                 {
                     returnVal = true;
