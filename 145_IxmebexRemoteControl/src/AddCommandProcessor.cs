@@ -723,8 +723,8 @@ namespace Ixmebex.RemoteControl
                         {
                             // Starting signal type and band; each branch below overrides one or
                             // both according to the beacon kind.
-                            SignalType addBeaconSignalType = (SignalType)0;
-                            Frequency_Band addBeaconFrequencyBand = (Frequency_Band)1;
+                            SignalType addBeaconSignalType = SignalType.None;
+                            Frequency_Band addBeaconFrequencyBand = Frequency_Band.MF;
 
                             // 6G beacons: RT_6_6000 gets fixed values, and any other 6G type takes
                             // its band from a transceiver and its signal type from the address.
@@ -732,8 +732,8 @@ namespace Ixmebex.RemoteControl
                             {
                                 if (requiredDeviceSubType == typeof(RT_6_6000))
                                 {
-                                    addBeaconSignalType = (SignalType)32;
-                                    addBeaconFrequencyBand = (Frequency_Band)2;
+                                    addBeaconSignalType = SignalType.Wideband2;
+                                    addBeaconFrequencyBand = Frequency_Band.LMF;
                                 }
                                 else
                                 {
@@ -764,18 +764,18 @@ namespace Ixmebex.RemoteControl
                             else if (requiredDeviceSubType == typeof(SST))
                             {
                                 // SST keeps the starting band and changes only the signal type.
-                                addBeaconSignalType = (SignalType)(256);
+                                addBeaconSignalType = SignalType.SST;
                             }//OBC and LRT Beacon OEM integrator PoC
                             else if (requiredDeviceSubType == typeof(OBC) || requiredDeviceSubType == typeof(LRT))
                             {
                                 // OBC and LRT share one signal type and one band.
-                                addBeaconSignalType = (SignalType)(512);
-                                addBeaconFrequencyBand = (Frequency_Band)(4);
+                                addBeaconSignalType = SignalType.VLCT;
+                                addBeaconFrequencyBand = Frequency_Band.HF;
                             }//SST 6G
                             else if (requiredDeviceSubType == typeof(SST6))
                             {
                                 // SST6 keeps the starting band and changes only the signal type.
-                                addBeaconSignalType = (SignalType)(4096);
+                                addBeaconSignalType = SignalType.Nodal;
                             }
 
                             // Each family gets its own address label prefix: "URS" with the
