@@ -44,10 +44,10 @@ namespace Ixmebex.DAT
         private ILoggerRepository m_lr;
         private List<IRepositoryDetails> m_Repositories;
         /// <summary>
-        /// Holds a value cast from -1 until the Y observation combo selects Range, which sets
+        /// Holds UnknownDataItemType until the Y observation combo selects Range, which sets
         /// SimpleAcoustic. Every logger read passes whatever type is held here at that moment.
         /// </summary>
-        private DataItemType m_UIDDataType = (DataItemType) (-1);
+        private DataItemType m_UIDDataType = DataItemType.UnknownDataItemType;
         private ILogger m_iLogger;
         /// <summary>
         /// Created unsignalled. RxProcessLoggerData sets it on a batch with no data or on

@@ -743,7 +743,7 @@ namespace Ixmebex.DataExport
         private DataItemType GetDataItemType(IDataItem item)
         {
             // This value is returned when the item matches none of the tested types.
-            DataItemType rtnDataItemType = (DataItemType)(-1);
+            DataItemType rtnDataItemType = DataItemType.UnknownDataItemType;
 
             // The cast throws for a non-null item that is not a DataItem. A null item gives a null
             // cast and falls through to the default value.
