@@ -209,8 +209,8 @@ namespace Ixmebex.RemoteControl
                         string speedProfileTableName = XMLHelper.LoadStringAttribute(xmlDataElement, XmlLabels.FileName, out speedProfileTableNameSpecified);
                         string speedProfileData = XMLHelper.LoadStringAttribute(xmlDataElement, XmlLabels.SoundSpeedProfileData, out speedProfileDataSpecified);
 
-                        // An entry lacking either attribute gets the error at 194 and writes
-                        // nothing.
+                        // An entry lacking either attribute gets the missing-properties error in
+                        // the else branch below and writes nothing.
                         if (speedProfileTableNameSpecified && speedProfileDataSpecified)
                         {
                             // If the settings cannot be opened, nothing is written and no error is
@@ -244,20 +244,20 @@ namespace Ixmebex.RemoteControl
                                 }
 
                                 // The client's name is used verbatim as part of the path; the
-                                // check at 168 decides whether the resolved result is kept.
+                                // prefix check below decides whether the resolved result is kept.
                                 string profileFilePath = path + "\\" + speedProfileTableName + ".pro";
                                 // Normalises the folder and forces exactly one trailing separator.
                                 // Example: "C:\Data\Profiles\" becomes "C:\Data\Profiles\", and a
                                 // sibling such as "C:\Data\Profiles2\x.pro" then fails the prefix
-                                // test at 168.
+                                // test below.
                                 string baseFolderFullPath = Path.GetFullPath(path).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
                                 string profileFileFullPath = Path.GetFullPath(profileFilePath);
 
                                 // The file is written only if its resolved path stays inside the
                                 // profiles folder. Example: with the folder "C:\Data\Profiles" and
                                 // the name "..\other", the file resolves to "C:\Data\other.pro",
-                                // which does not start with "C:\Data\Profiles\", so the error at
-                                // 183 is returned instead.
+                                // which does not start with "C:\Data\Profiles\", so the error in
+                                // the else branch is returned instead.
                                 if (profileFileFullPath.StartsWith(baseFolderFullPath, StringComparison.OrdinalIgnoreCase))
                                 {
                                     // StreamWriter with a path overwrites any existing file of the
@@ -275,8 +275,8 @@ namespace Ixmebex.RemoteControl
                                     }
 
                                     // The reply reports the name with the ".pro" extension added
-                                    // and the folder as resolved at 152 or 157, not the normalised
-                                    // full path.
+                                    // and the folder as resolved above from the setting, not the
+                                    // normalised full path.
                                     XMLHelper.SaveAttribute(ref returnDoc, ref e, XmlLabels.FileName, speedProfileTableName + ".pro");
                                     XMLHelper.SaveAttribute(ref returnDoc, ref e, XmlLabels.Location, path);
                                 }
@@ -345,8 +345,8 @@ namespace Ixmebex.RemoteControl
                                     //Determine the type of object being added, no point in adding the object for statistics purposes if it is not permitted
                                     string sRequiredDeviceTypeName = string.Empty;
                                     // The DeviceType search stops at the first Properties child.
-                                    // If there is none, the flag stays false and the error at 249
-                                    // is raised with an empty type name.
+                                    // If there is none, the flag stays false and the not-permitted
+                                    // error below is raised with an empty type name.
                                     bool bDeviceTypeSpecified = false;
                                     bool bStatisticsFlag = false;
                                     // Only the first Properties child is consulted here, matching
@@ -470,8 +470,9 @@ namespace Ixmebex.RemoteControl
         //Returns -1 for invalid channel, useful for producing error messages
         private ChannelEnumerate GetChannelEnumerateFromString(string sChannelEnumerate)
         {
-            // A value of -1 is the "not found" sentinel that callers compare against at 605 and
-            // 629. It is also returned when the lookup throws.
+            // A value of -1 is the "not found" sentinel that callers compare against when they
+            // resolve the interrogate and reply channels. It is also returned when the lookup
+            // throws.
             ChannelEnumerate channelEnumerate = (ChannelEnumerate)(-1);
             try
             {
@@ -546,7 +547,7 @@ namespace Ixmebex.RemoteControl
                 if (ushort.TryParse(address, out usValue) == true)
                 {
                     // Characters at index 1 and 2, e.g. "03" in "10325". Because the whole string
-                    // already parsed at 376, this substring is also numeric.
+                    // already parsed above, this substring is also numeric.
                     if (ushort.Parse(address.Substring(1, 2)) <= 15)
                     {
                         // The last two decimal digits, e.g. 10325 % 100 = 25.
@@ -593,15 +594,15 @@ namespace Ixmebex.RemoteControl
             string sBeaconInterrogate = string.Empty;
             string sBeaconReply = string.Empty;
             Type requiredDeviceSubType = null;
-            // Initial operating range stored in the setup record; the comment at 474 notes it is
-            // replaced after the object exists.
+            // Initial operating range stored in the setup record; the comment where it is stored
+            // notes it is replaced after the object exists.
             double dOperatingRange = 7000;
             bool bAtLeastOneError = false;
 
             string sBeaconErrors = "";
 
-            // With no DeviceType the sub-type stays null, and the later branch at 699 reports the
-            // missing attribute.
+            // With no DeviceType the sub-type stays null, and the later "DeviceType not specified"
+            // branch reports the missing attribute.
             sDeviceType = XMLHelper.LoadStringAttribute(sectionOfInterest, XmlLabels.DeviceType, out bDeviceType);
             if (bDeviceType)
             {
@@ -623,7 +624,7 @@ namespace Ixmebex.RemoteControl
 
             try
             {
-                // Filled only on success and appended to the Object element at 752.
+                // Filled only on success and appended to the Object element after the add.
                 XmlElement properties = returnDoc.CreateElement(XmlLabels.Properties);
                 bool bIsAddressAvailable = false;
                 m_CreatedBeaconUID = null;
@@ -631,7 +632,7 @@ namespace Ixmebex.RemoteControl
 
                 if (bDeviceType)
                 {
-                    // TAT is read as a number; its "specified" flag decides at 638 whether -1 is
+                    // TAT is read as a number; its "specified" flag decides later whether -1 is
                     // passed instead.
                     dTAT = XMLHelper.LoadDoubleAttribute(sectionOfInterest, XmlLabels.TAT, out bTAT);
                     sBeaconAddress = XMLHelper.LoadStringAttribute(sectionOfInterest, XmlLabels.BeaconAddress, out bBeaconAddress);
@@ -641,10 +642,10 @@ namespace Ixmebex.RemoteControl
                     if (requiredDeviceSubType != typeof(SST) && requiredDeviceSubType != typeof(OBC) && requiredDeviceSubType != typeof(LRT))
                     {
                         // Non-SST6 addresses are left-padded to four characters, e.g. "25" becomes
-                        // "0025". The parsed number at 495 is still 25, but the padded text is
+                        // "0025". The parsed address number is still 25, but the padded text is
                         // used in the "IRS" label and the log. For SST6 the address flag becomes
                         // the nodal-format result, so a badly formed nodal address falls through
-                        // to the error at 692.
+                        // to the address error below.
                         if (requiredDeviceSubType != typeof(SST6))
                             sBeaconAddress = FormatToLength4WithLeadingZeros(sBeaconAddress);
                         else
@@ -652,7 +653,7 @@ namespace Ixmebex.RemoteControl
                     }
 
                     // Both channel strings are optional; their presence flags decide which
-                    // combination is accepted at 641.
+                    // combination is accepted below.
                     sBeaconInterrogate = XMLHelper.LoadStringAttribute(sectionOfInterest, XmlLabels.BeaconInterrogate, out bBeaconInterrogate);
                     sBeaconReply = XMLHelper.LoadStringAttribute(sectionOfInterest, XmlLabels.BeaconReply, out bBeaconReply);
 
@@ -664,7 +665,7 @@ namespace Ixmebex.RemoteControl
                     bool bChannelEnumerateInterrogateValid = false;
                     bool bChannelEnumerateReplyValid = false;
 
-                    // SST6 channels and TAT are derived from the address at 486 to 492, so their
+                    // SST6 channels and TAT are derived from the address below, so their
                     // flags are forced on regardless of the request.
                     if (requiredDeviceSubType == typeof(SST6))
                     {
@@ -700,7 +701,7 @@ namespace Ixmebex.RemoteControl
                     if (requiredDeviceSubType == typeof(SST6))
                     {
                         // int.Parse is reached only for SST6, whose address has already been
-                        // checked as five digits at 450.
+                        // checked as five digits by IsNodalAddressValid.
                         int nUIS = int.Parse(sBeaconAddress) % 10000;
                         int nGRS = nUIS % 100;
                         sBeaconInterrogate = String.Format("UIS {0:0000}", nUIS);
@@ -709,11 +710,11 @@ namespace Ixmebex.RemoteControl
                     }
 
                     // Any non-numeric text fails TryParse and, like an absent or invalid nodal
-                    // address, goes to the error at 692.
+                    // address, goes to the address error below.
                     if (bBeaconAddress && Int32.TryParse(sBeaconAddress, out nSpecifiedAddress))
                     {
                         // The availability result is kept outside this block because the failure
-                        // path at 757 uses it to decide whether to delete a created beacon.
+                        // path after the add uses it to decide whether to delete a created beacon.
                         bIsAddressAvailable = IsAddressAvailable(nSpecifiedAddress);
                         bool bAddressValid = DM_BeaconSetupInformation.IsAddressValid(requiredDeviceSubType, nSpecifiedAddress);
                         // A beacon proceeds when its address is both free and valid for the type.
@@ -751,7 +752,7 @@ namespace Ixmebex.RemoteControl
                                     }
 
                                     // With no matching transceiver the band stays at its starting
-                                    // value from 502.
+                                    // value, MF.
                                     if (tr != null)
                                         addBeaconFrequencyBand = tr.TransceiverBand;
 
@@ -784,7 +785,7 @@ namespace Ixmebex.RemoteControl
                             if (requiredDeviceSubType == typeof(SST6))
                             {
                                 // Example: "10325" gives "0325", so the label is "URS 0325",
-                                // matching the "UIS 0325" interrogate string from 490.
+                                // matching the "UIS 0325" interrogate string derived above.
                                 String sUISNum = String.Format("{0:0000}", (UInt16.Parse(sBeaconAddress) % 10000));
                                 ainfo = new DM_BeaconAddressInfo("URS " + sUISNum, addBeaconSignalType, addBeaconFrequencyBand, "", "", DM_BeaconStatus.Unused, CompattDataReplyType.HighDataRate);
                                 ainfo.FrequencyBand = addBeaconFrequencyBand;
@@ -837,7 +838,7 @@ namespace Ixmebex.RemoteControl
                                 else if (requiredDeviceSubType == typeof(SST6))
                                 {
                                     // SST6 always gets CatchAll, because its interrogate flag is
-                                    // forced on at 464.
+                                    // forced on above.
                                     beaconSetupInfo.OperatingScenario = DM_BeaconScenario.CatchAll;
                                 }
                                 else
@@ -859,13 +860,13 @@ namespace Ixmebex.RemoteControl
                             {
                                 // Converts the interrogate text through its enum description; an
                                 // unknown text leaves the interrogate flag invalid and leads to
-                                // the error at 654.
+                                // the interrogate channel error below.
                                 ChannelEnumerate ct = GetChannelEnumerateFromString(sBeaconInterrogate);
 
                                 if (ct != (ChannelEnumerate)(-1))
                                 {
                                     // RT_6_6000 resolves its interrogate channel in band HA, even
-                                    // though its beacon band was set at 509.
+                                    // though its beacon band was set above.
                                     Frequency_Band useBand = addBeaconFrequencyBand;
                                     if (requiredDeviceSubType == typeof(RT_6_6000))
                                     {
@@ -911,7 +912,7 @@ namespace Ixmebex.RemoteControl
                             // Accepted combinations: no channels at all; a valid interrogate
                             // channel with no reply; or valid interrogate and reply channels. A
                             // reply without an interrogate channel, or any invalid channel, goes
-                            // to the errors at 653.
+                            // to the channel errors below.
                             if ((bBeaconInterrogate == false && bBeaconReply == false) || (bBeaconInterrogate == true && bChannelEnumerateInterrogateValid == true && bBeaconReply == false) || (bBeaconInterrogate == true && bChannelEnumerateInterrogateValid == true && bBeaconReply == true && bChannelEnumerateReplyValid == true))
                             {
                                 // CreateBeacon creates and configures the beacon, filling the ref
@@ -956,7 +957,7 @@ namespace Ixmebex.RemoteControl
                         else
                         {
                             // Reached when the address is taken or invalid for a type not exempted
-                            // at 499; both conditions may be reported together.
+                            // as SST or OBC; both conditions may be reported together.
                             bSuccess = false;
                             if (!bIsAddressAvailable)
                             {
@@ -965,7 +966,7 @@ namespace Ixmebex.RemoteControl
                                 RemoteControl.LogUserTransaction("ADD " + sName + " " + XmlLabels.SyntaxError + description);
                             }
 
-                            // bAddressValid is declared inside the enclosing block at 498, so both
+                            // bAddressValid is declared inside the enclosing if block, so both
                             // checks here see the values computed for this beacon.
                             if (bAddressValid == false)
                             {
@@ -978,7 +979,7 @@ namespace Ixmebex.RemoteControl
                     else
                     {
                         // Covers a missing or non-numeric address, and for SST6 a nodal address
-                        // that failed IsNodalAddressValid; the message at 692 is chosen to match.
+                        // that failed IsNodalAddressValid; the message below is chosen to match.
                         bSuccess = false;
                         string description = (requiredDeviceSubType == typeof(SST6)) ? " Invalid Nodal Address Format (Format should be 1XXYY with XX range 00-15 and YY range 01-95)" : " Beacon Address not specified for Add command";
                         AddErrorToReturnDoc(returnDoc, returnErrors, XmlLabels.SyntaxError, description);
@@ -1037,7 +1038,7 @@ namespace Ixmebex.RemoteControl
 
                     XMLHelper.SaveAttribute(ref returnDoc, ref properties, XmlLabels.TransceiverPower, deviceProperties.TransceiverRangingPower.ToString());
                     // A stored gain of -1 is reported as "Auto", matching how an unparsable gain
-                    // is mapped at 861.
+                    // is mapped in CreateBeacon.
                     String transceiverGainStr = (deviceProperties.TransceiverGain == -1) ? "Auto" : deviceProperties.TransceiverGain.ToString();
                     XMLHelper.SaveAttribute(ref returnDoc, ref properties, XmlLabels.TransceiverGain, transceiverGainStr);
 
@@ -1064,7 +1065,7 @@ namespace Ixmebex.RemoteControl
                 else if (bIsAddressAvailable)
                 {
                     // Runs when the add failed and the address was free, so creation may have left
-                    // a beacon; the UID from 565 identifies it for recursive deletion.
+                    // a beacon; m_CreatedBeaconUID identifies it for recursive deletion.
                     DeleteHalfBakedBeacon(m_CreatedBeaconUID); // Beacon added to collection during command but couldn't be fully set - delete it and notify why!
                 }
             }
@@ -1225,7 +1226,7 @@ namespace Ixmebex.RemoteControl
 
             if (m_CreatedBeaconUID != null)
             {
-                // Fetches the device under the UID assigned at 565.
+                // Fetches the device under the UID assigned in ProcessPropertiesCommand.
                 IDevice tempDevice = m_DeviceManagerCore.GetDevice(m_CreatedBeaconUID as DeviceUID);
 
                 // Blocks for up to 60000 ms until the device's pending transaction finishes.
@@ -1270,7 +1271,7 @@ namespace Ixmebex.RemoteControl
             string sName;
             bool bTelemetryTrackingSpecified, bUpdateRateSpecified, bManualDepthEnabledSpecified, bCWPReturn;
 
-            // The initial value is replaced by the out parameter at 919 before it is read.
+            // The initial value is replaced by the PPD attribute's out parameter before it is read.
             bCWPReturn = true;
 
             // The name is read from the created reference frame, so the reply and logs use the
@@ -1317,7 +1318,7 @@ namespace Ixmebex.RemoteControl
             (device as IBeacon).SkipTelemetry = false;
 
             // Tracking is set on both desired and current settings, and only when the first
-            // transceiver exposes the interface checked at 950.
+            // transceiver exposes the interface checked below.
             bool bTelemetryTracking = XMLHelper.LoadBoolAttribute(sectionOfInterest, XmlLabels.TelemetryTracking, out bTelemetryTrackingSpecified);
             if (bTelemetryTrackingSpecified)
             {
@@ -1349,8 +1350,8 @@ namespace Ixmebex.RemoteControl
             bool bManualDepthEnabled = XMLHelper.LoadBoolAttribute(sectionOfInterest, XmlLabels.ManualDepthEnabled, out bManualDepthEnabledSpecified);
             if (bManualDepthEnabledSpecified)
             {
-                // Enabling without a depth value fails the whole add and leads to the deletion at
-                // 759.
+                // Enabling without a depth value fails the whole add and leads to the deletion of
+                // the half-built beacon.
                 if (bManualDepthEnabled && !bSensorDepthEnabled)
                 {
                     double dManualDepth = XMLHelper.LoadDoubleAttribute(sectionOfInterest, XmlLabels.ManualDepth, out bManualDepthSpecified);
