@@ -37,8 +37,8 @@ namespace SimpleCsvReader
         /// <summary>
         /// A line ending is either of these codes, optionally followed by the other one.
         /// </summary>
-        private const int CR = 10;
-        private const int LF = 13;
+        private const int LF = 10;
+        private const int CR = 13;
 
         private readonly TextReader reader;
 
@@ -104,15 +104,15 @@ namespace SimpleCsvReader
         /// </summary>
         private bool IsLineEnding()
         {
-            if (currentChar == CR)
-            {
-                ReadNextMatchingChar(LF);
-                return true;
-            }
-                        
             if (currentChar == LF)
             {
                 ReadNextMatchingChar(CR);
+                return true;
+            }
+                        
+            if (currentChar == CR)
+            {
+                ReadNextMatchingChar(LF);
                 return true;
             }
 
