@@ -463,7 +463,7 @@ namespace Ixmebex.WpfControls
                                                                                             // Each chart item is keyed by the beacon's handle
                                                                                             // and labelled with its address padded to four
                                                                                             // digits, so 12 becomes 0012.
-                                                                                            m_WpfMiniChart.AddMobileBeacon((long)discoveredBeacon.Handle, discoveredBeacon.Address.ToString("0000"), new Point(lateral, along));
+                                                                                            m_WpfMiniChart.AddMobileBeacon(discoveredBeacon.Handle, discoveredBeacon.Address.ToString("0000"), new Point(lateral, along));
                                                                                         }
 
                                                                                         m_WpfBeaconDiscoveryTable.AddBeacon(discoveredBeacon);

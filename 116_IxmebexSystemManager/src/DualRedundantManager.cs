@@ -585,7 +585,7 @@ namespace Ixmebex.SystemManager
             if (m_StartUpTimerOutTimer != null)
             {
                 m_StartUpTimerOutTimer.Elapsed += new ElapsedEventHandler(StartUpTimerElapsed);
-                (m_StartUpTimerOutTimer as NonReEntrantTimer).Start();
+                m_StartUpTimerOutTimer.Start();
             }
         }
 

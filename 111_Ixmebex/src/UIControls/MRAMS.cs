@@ -303,7 +303,7 @@ namespace Ixmebex.UIControls
             string key = formType.ToString();
             if (this.m_ChildForms.ContainsKey(key))
             {
-                childForm = (BaseForm)m_ChildForms[key];
+                childForm = m_ChildForms[key];
             }
             return childForm;
         }
