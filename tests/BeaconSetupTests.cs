@@ -49,7 +49,7 @@ namespace Ixmebex.Tests
             }
         }
 
-        // M4: a beacon written in the export's row format comes back with its settings.
+        // A beacon written in the export's row format comes back with its settings.
         [TestMethod]
         public void CsvExportRow_ImportsBackWithTheSameSettings()
         {

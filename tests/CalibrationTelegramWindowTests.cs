@@ -37,7 +37,7 @@ namespace Tests
     [TestClass]
     public class CalibrationTelegramWindowTests
     {
-        // M27: the correction is the VRU's attitude less the transceiver's, sent when the timed
+        // The correction is the VRU's attitude less the transceiver's, sent when the timed
         // run completes; collection stops and both devices are released.
         [TestMethod]
         public void TransceiverToShip_RunGivesVruMinusTransceiverCorrection()
@@ -70,7 +70,7 @@ namespace Tests
             tcvr.Verify(d => d.UnSubscribeTo_DeviceObservations(It.IsAny<BaseSuperDelegate>()));
         }
 
-        // M27: a VRU that falls silent for four seconds stops the run with the reason.
+        // A VRU that falls silent for four seconds stops the run with the reason.
         [TestMethod]
         public void TransceiverToShip_SilentVruStopsTheRun()
         {
@@ -87,7 +87,7 @@ namespace Tests
             Assert.ThrowsException<Exception>(() => new TransceiverToShipCalibrationTool(vru.Object, null));
         }
 
-        // M24: a run records both devices (dropping on-snap readings and readings closer than
+        // A run records both devices (dropping on-snap readings and readings closer than
         // 40 ms), and the result calculator finds the calibrating device's heading offset.
         [TestMethod]
         public void AttitudeToAttitude_RunAndCalculationFindTheHeadingOffset()
@@ -137,7 +137,7 @@ namespace Tests
             reference.Verify(d => d.UnSubscribeTo_DeviceObservations(It.IsAny<BaseSuperDelegate>()));
         }
 
-        // M24: a Stop between two monitor passes ends the run: the next pass sends no Progress
+        // A Stop between two monitor passes ends the run: the next pass sends no Progress
         // and a later reading is not recorded.
         [TestMethod]
         public void AttitudeToAttitude_StopEndsTheRunForLaterReadings()
@@ -166,7 +166,7 @@ namespace Tests
             tool.UnSubscribeDevices();
         }
 
-        // M24: with fewer than three samples nothing can be compared, so the calculation fails
+        // With fewer than three samples nothing can be compared, so the calculation fails
         // instead of offering NaN corrections.
         [TestMethod]
         public void ResultCalculator_TwoSamplesGiveNoResult()
@@ -182,7 +182,7 @@ namespace Tests
             Assert.IsTrue(double.IsNaN(h));
         }
 
-        // M24: the preview lists the attitude and heading devices only and shows each one's
+        // The preview lists the attitude and heading devices only and shows each one's
         // latest reading; UnSubscribe releases them.
         [TestMethod]
         public void AttitudePreview_ShowsEachAttitudeDevicesLatestReading()
@@ -219,7 +219,7 @@ namespace Tests
             }
         }
 
-        // M7: a new report takes its type's default line settings, is created, typed, given the
+        // A new report takes its type's default line settings, is created, typed, given the
         // data port and named; a target enabled on save with an index is then written out as the
         // report's sentence on that port (UDP on 127.0.0.1).
         [TestMethod]
@@ -277,7 +277,7 @@ namespace Tests
             }
         }
 
-        // M7: the report settings decode a UDP port string, start unmodified and record a change
+        // The report settings decode a UDP port string, start unmodified and record a change
         // only when a value really changes.
         [TestMethod]
         public void OutputTelegram_ReportSettingsRecordRealChangesOnly()

@@ -1,5 +1,5 @@
 /*
- * The calibration tool (P9): its V5 log importer splits a log at a three-minute gap, the BoxIn
+ * The calibration tool: its V5 log importer splits a log at a three-minute gap, the BoxIn
  * maths recover a beacon position and the sound-velocity scale from ranges computed from a known
  * beacon, and the main window refuses to solve when no security key is present.
  */

@@ -1,5 +1,5 @@
 /*
- * Casius data collection and export (job M13, issue 32): the system manager core is built as the
+ * Casius data collection and export: the system manager core is built as the
  * main window builds it, logging to SQLite, with a new job whose ship carries a GNSS and an
  * attitude sensor played on 127.0.0.1 and an iWAND transceiver, each added as the add-device
  * window adds it. With no security key the transceiver never ranges and no beacon can be added to

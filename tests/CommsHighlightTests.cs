@@ -1,5 +1,5 @@
 /*
- * The log highlighter (P5) through its own form: a log opened with its Open button from a fresh
+ * The log highlighter through its own form: a log opened with its Open button from a fresh
  * start, lines coloured by their first key and find-next walking the matches.
  */
 using System;

@@ -1,5 +1,5 @@
 /*
- * Tests of the comms viewer (M10) as far as it runs under Mono. Its window, tabs and FastCommsView
+ * Tests of the comms viewer as far as it runs under Mono. Its window, tabs and FastCommsView
  * hold WPF combos in ElementHosts, which Mono cannot load, so the feed is tested instead: each tab
  * subscribes to its device's comms through the UI subscription hub (042), which registers once on
  * the device however many tabs watch it, routes each batch by the UID it carries and lets go of

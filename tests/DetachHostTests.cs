@@ -1,5 +1,5 @@
 /*
- * Tests of the database-detach host (P4): the host program is started as its own process, as the
+ * Tests of the database-detach host: the host program is started as its own process, as the
  * data-analysis tool starts it, and reached as a client reaches it, through an IPC channel at
  * ipc://NewPortIxmebex.DAT.DATDetach/Ixmebex.DAT.DATDetach. No SQL Server is needed: an empty
  * detach list makes the host clear its temporary folder and end itself, and ENTER ends it.

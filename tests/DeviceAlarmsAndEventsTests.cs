@@ -1,9 +1,9 @@
 /*
- * Device alarms and events reach the core's alarm and event managers (issue 49): the system
+ * Device alarms and events reach the core's alarm and event managers: the system
  * manager core as the main window creates it, with a new job whose ship carries a GPS added as the
  * add-device window adds it, on 127.0.0.1 where nothing is sent at first. Silent for over 10 s,
  * the GPS raises its data-receiving alarm; a sentence with a bad checksum gives its checksum event
- * and leaves the alarm standing; GGA fixes clear it. An INS (issue 52), a Lodestar added the same
+ * and leaves the alarm standing; GGA fixes clear it. An INS, a Lodestar added the same
  * way on its own port, whose BIST telegram sets the IMU status bit raises its IMU status fault; a BIST with the bit
  * clear clears it.
  */

@@ -1,5 +1,5 @@
 /*
- * Test of the dual-redundancy roles as the manager and the state machine name them (B18, M53): the
+ * Test of the dual-redundancy roles as the manager and the state machine name them: the
  * manager starts the machine in Uninitialised, and reads the machine's master and slave states as
  * LocalMaster and RemoteMaster (Become master is offered only in RemoteMaster).
  */

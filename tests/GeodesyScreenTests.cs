@@ -1,5 +1,5 @@
 /*
- * The geodesy settings screen (173 GeodesyMainForm, job M15) on the base controls, under a
+ * The geodesy settings screen (173 GeodesyMainForm) on the base controls, under a
  * display (xvfb): it opens with its labels, boxes and buttons drawn; the zone and grid convergence
  * the geodesy manager works out for a fix reach its zone box and convergence unit box through the
  * screen's own handler; an edit of the unit box raises its change event into the screen, which
@@ -118,7 +118,7 @@ namespace Tests
                     Assert.IsTrue(CountPixels(bmp, form, closeButton, closeButton.ButtonNormalBorderColour) > 0, "the Close button is drawn");
                 }
 
-                // M15: a fix converted to UTM sets the manager's zone and convergence; the screen's
+                // A fix converted to UTM sets the manager's zone and convergence; the screen's
                 // handler shows them (the convergence unit box with its 5 decimals).
                 double dLatitude = 43.0 + 38.0 / 60.0 + 33.24 / 3600.0;
                 double dLongitude = -(79.0 + 23.0 / 60.0 + 13.7 / 3600.0);

@@ -1,7 +1,7 @@
 /*
- * The INS statistics window (141, M6) and the stateless frame-of-reference combo (069, M47) as the
+ * The INS statistics window (141) and the stateless frame-of-reference combo (069) as the
  * main window joins them: a real reference-frame manager, the real UI subscription hub, and for
- * M6 an INS made by the device manager's INS plug-in (a Lodestar driver) whose own navigation
+ * the window an INS made by the device manager's INS plug-in (a Lodestar driver) whose own navigation
  * telegram decoder publishes the position, velocity and attitude the window shows. They paint,
  * so they run under a display (xvfb).
  */
@@ -125,7 +125,7 @@ namespace Tests
             return packet;
         }
 
-        // M6: the INS tool opened on a program with a Lodestar shows its name, and the driver's
+        // The INS tool opened on a program with a Lodestar shows its name, and the driver's
         // decoded navigation telegram reaches the boxes through the hub; deleting the INS frame
         // clears them and the title.
         [TestMethod]
@@ -159,7 +159,7 @@ namespace Tests
             }
         }
 
-        // M6: the Lodestar's quality, bias and aiding telegrams reach the window through the hub
+        // The Lodestar's quality, bias and aiding telegrams reach the window through the hub
         // on the subscription keys it sorts them by, and the navigation state's attitude shows as
         // the INS attitude.
         [TestMethod]
@@ -279,7 +279,7 @@ namespace Tests
             }
         }
 
-        // M47: the stateless combo lists the world, vehicles and beacons (no transceivers) grouped
+        // The stateless combo lists the world, vehicles and beacons (no transceivers) grouped
         // by type, starts on the world frame, a pick selects a frame and raises Click, a new frame
         // keeps the pick, and once the picked frame is gone the world is chosen again.
         [TestMethod]

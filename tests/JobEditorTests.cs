@@ -1,5 +1,5 @@
 /*
- * The subscription proxies (B20) and the job editor (M2). The live graph tool's proxy (028), joined
+ * The subscription proxies and the job editor. The live graph tool's proxy (028), joined
  * to the frame, filter, job-file and device services as the main window joins it, hooks the device
  * a graph subscribes to and delivers its depth, honours the subscription switch and releases the
  * device on the last unsubscribe; the job editor's proxy (168) hands a tree change in a real

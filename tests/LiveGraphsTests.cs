@@ -1,7 +1,7 @@
 /*
- * Live graphs (M35: 149's LiveGraphTool over 032's graph panels and 159's subscription contract):
+ * Live graphs (149's LiveGraphTool over 032's graph panels and 159's subscription contract):
  * over the system manager core, the tool plots what a GPS on 127.0.0.1 sends for the entries
- * picked in its real job tree (issue 37). Subscribed to a mocked subscription proxy, it saves and
+ * picked in its real job tree. Subscribed to a mocked subscription proxy, it saves and
  * restores the chosen channels, and the graph's own rules for channel removal and the time slider
  * hold.
  */
@@ -109,7 +109,7 @@ namespace Tests
             return graph.GetGraphObservationsForYAxis(graph.YAxes[nAxis].Name)[0].PlottedPoints.Select(p => p.Y).ToArray();
         }
 
-        // Issue 37: over the back end the main window builds, the tool opened and subscribed as the
+        // Over the back end the main window builds, the tool opened and subscribed as the
         // main window does plots what a GPS played on 127.0.0.1 sends for the entries picked in its
         // job tree: GPS 1 > Position > Height (altitudes) and GPS 1 > Surface Vessel State > State
         // (HDOP).
@@ -126,7 +126,7 @@ namespace Tests
             {
                 try
                 {
-                    jobs.NewJob(sJob, "Issue 37", false);
+                    jobs.NewJob(sJob, "Live graphs", false);
                     ReferenceFrameUID ship = ui.ReferenceFrameManager.GetReferenceFramesByType(typeof(ShipReferenceFrameUID))[0];
                     ui.ReferenceFrameManager.Create(ship, typeof(PositionDeviceUID), new global::DeviceManager.Interface.CreateNewDeviceInformation(typeof(Ixmebex.Devices.GPGGA), gps.PortName, "", false));
 

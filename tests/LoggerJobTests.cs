@@ -1,5 +1,5 @@
 /*
- * The logger on SQLite in a job (issues 31, 32 and 40): the system manager core is built as the
+ * The logger on SQLite in a job: the system manager core is built as the
  * main window builds it, with the logger set to SQLite (Logger/RepositoryType 3 in
  * ApplicationSettings.xml), and a new job is made and loaded, so the logger creates its data, event
  * and calibration event logs. Reads, an events read and a CSV export of what the job logged all

@@ -1,10 +1,10 @@
 /*
  * The main program's dialogs that its menus open and that hold no WPF fields, each driven under
- * xvfb as MainUIForm's handler drives it (MainUIForm itself cannot load under Mono): Save As (M1)
+ * xvfb as MainUIForm's handler drives it (MainUIForm itself cannot load under Mono): Save As
  * offers the last job's name with "-Copy", lists the stored jobs newest first and hands back the
- * name and summary the job file manager saves under; the support export (M45) takes the incident
+ * name and summary the job file manager saves under; the support export takes the incident
  * time from the time provider and a file chosen through its Browse dialog, and the job file
- * manager writes the capture there; the resource load test (M55, Ctrl+Shift+L) adds memory,
+ * manager writes the capture there; the resource load test (Ctrl+Shift+L) adds memory,
  * threads and CPU load from its buttons, and Reset and Close stops every thread it started.
  */
 using System;

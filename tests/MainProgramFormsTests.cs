@@ -1,13 +1,13 @@
 /*
  * The main program's own non-WPF windows (090) and its nav chart (002), each opened under xvfb as
  * MainUIForm's handlers open them (MainUIForm itself holds WPF fields and cannot load under Mono):
- * the backdrop chooser (M43) over a real reference-frame manager lists the .dxf drawings of
+ * the backdrop chooser over a real reference-frame manager lists the .dxf drawings of
  * the backdrop folder, previews the current one, and Apply hands the chosen drawing and the edited
- * offset back to the manager; the exit dialog (M58) returns Yes for Shutdown and Cancel for
+ * offset back to the manager; the exit dialog returns Yes for Shutdown and Cancel for
  * Cancel; the nav chart's job XML, saved from one chart, loads into a new chart with the same
- * settings, toolbar mode and zoom slider; the main window's nav text read-out (NavTextManager,
- * P1) shows the vessel's Kalman fixes as grid in the world frame and as range and bearing in a
- * local frame. The two UI unlock dialogs (M54) hold a WPF combo in an ElementHost and are not
+ * settings, toolbar mode and zoom slider; the main window's nav text read-out (NavTextManager)
+ * shows the vessel's Kalman fixes as grid in the world frame and as range and bearing in a
+ * local frame. The two UI unlock dialogs hold a WPF combo in an ElementHost and are not
  * opened here.
  */
 using System;

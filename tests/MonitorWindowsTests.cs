@@ -1,6 +1,6 @@
 /*
- * The monitoring windows: MRAMS tilt monitor (111, M20), riser profiling (164, M22) and beacon
- * sensor monitoring (036, M21). The MRAMS and riser windows hold WPF controls in ElementHosts,
+ * The monitoring windows: MRAMS tilt monitor (111), riser profiling (164) and beacon
+ * sensor monitoring (036). The MRAMS and riser windows hold WPF controls in ElementHosts,
  * which Mono cannot load, so their tests run the logic they show through the program's own
  * objects: the reference frame manager turning BOP and LFJ pitch/roll observations into the
  * differential tilt and its warning and critical alarms (the figures and colours MRAMS draws), and
@@ -50,7 +50,7 @@ namespace Tests
             return (T)parent.Controls.Find(name, true).Single();
         }
 
-        // M20: the tilt between the BOP and LFJ beacons is worked out from their pitch/roll
+        // The tilt between the BOP and LFJ beacons is worked out from their pitch/roll
         // observations; above the warning limit the warning alarm is raised, above the critical
         // limit the critical one too, and the critical alarm clears only 0.1 degree below its
         // limit.
@@ -112,7 +112,7 @@ namespace Tests
             Assert.IsFalse(rfm.GetBOPToLFJWarningAlarmSet());
         }
 
-        // M22: each beacon's segment runs from the previous plane point along its tilted vertical;
+        // Each beacon's segment runs from the previous plane point along its tilted vertical;
         // a 10 degree pitch makes the profile lean by depth x tan(10) across the segment, and the
         // vertical beacon below carries that offset straight down.
         [TestMethod]
@@ -144,7 +144,7 @@ namespace Tests
             Assert.AreEqual(-200.0, lowerBeacon.Z, 1e-9);
         }
 
-        // M22: the riser settings list each collection mode and node role once, by its display
+        // The riser settings list each collection mode and node role once, by its display
         // text, although the enums give several values more than one name; a stored value shows
         // by the same text, so the combos select it.
         [TestMethod]
@@ -179,7 +179,7 @@ namespace Tests
             return devices;
         }
 
-        // M21: a new depth reading on a monitored beacon reaches its row of the live table through
+        // A new depth reading on a monitored beacon reaches its row of the live table through
         // the UI subscription hub.
         [TestMethod]
         public void BeaconSensorTable_NewDepthReadingUpdatesTheBeaconRow()
@@ -214,7 +214,7 @@ namespace Tests
             }
         }
 
-        // M21: Get asks the scheduler for a fast measurement and swaps Get for Cancel; the buttons
+        // Get asks the scheduler for a fast measurement and swaps Get for Cancel; the buttons
         // stay so while the request is pending or running in fast mode, and come back once the
         // scheduler reports neither (a single automatic measurement does not count).
         [TestMethod]

@@ -1,5 +1,5 @@
 /*
- * The main window's nav text read-out (NavTextManager, P1) marks aided values: a Kalman fix with
+ * The main window's nav text read-out (NavTextManager) marks aided values: a Kalman fix with
  * position aiding underlines its Eastings and Northings, velocity depth aiding its depth, the way
  * NavTextGroup draws a line's attribute; an unaided fix clears the mark.
  */

@@ -35,7 +35,7 @@ namespace Tests
             }
         }
 
-        // M22: a beacon lying level runs parallel to the horizontal planes of the profile, so its
+        // A beacon lying level runs parallel to the horizontal planes of the profile, so its
         // segment meets no plane.
         [TestMethod]
         public void PlaneIntersection_ParallelLineHasNone()

@@ -28,7 +28,7 @@ namespace Tests
         private const string ProfileText =
             "* test profile\nm m/s\n3\nDepth SoundSpeed Residue Salinity\nv1\n0 1500 0 35\n50 1490 0 35\n100 1495 0 35\n";
 
-        // M14: Browse in the profile list offers the .cc profiles the manager keeps, imports the
+        // Browse in the profile list offers the .cc profiles the manager keeps, imports the
         // chosen one into its folder and the profile then loads.
         [TestMethod]
         public void EnvironmentalForm_BrowsedProfileIsImportedAndLoaded()

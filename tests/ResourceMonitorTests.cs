@@ -1,5 +1,5 @@
 /*
- * The resource-monitor tray (P7) through its own classes: a counter profile tripping the monitor,
+ * The resource-monitor tray through its own classes: a counter profile tripping the monitor,
  * the CSV perf log written and rolled into an archive, the zip tool, and the restart countdown
  * relaunching through the restarter (TorbeNia).
  */

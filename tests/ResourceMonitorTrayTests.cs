@@ -1,5 +1,5 @@
 /*
- * The resource-monitor tray (P7) started as the system manager starts it: the built
+ * The resource-monitor tray started as the system manager starts it: the built
  * _SN_ResourceMonitor.exe with a product name and CreateNewPerflog reads its limit and control
  * files from the common application data folder, writes counter rows to its perf log, and ends
  * itself once the control file is gone.

@@ -28,10 +28,10 @@ namespace SchedulerTests
         private static readonly DeviceUID Tcvr = new TransceiverDeviceUID(501);
         private static readonly DeviceUID Beacon = new DeviceUID(1001);
 
-        // B11: built and wired as SystemManagerCore does; with no security key the scheduler
+        // Built and wired as SystemManagerCore does; with no security key the scheduler
         // loop never negotiates, so a manual command is only queued and never reaches the device.
         [TestMethod]
-        public void B11_SchedulerCore_ManualCommand_WithoutKey_NothingSent()
+        public void SchedulerCore_ManualCommand_WithoutKey_NothingSent()
         {
             Assert.IsFalse(Ixmebex.ProductSettings.IsDongleValid);
             Mock<IDevice> tcvr = new Mock<IDevice>();
@@ -63,10 +63,10 @@ namespace SchedulerTests
             return sys;
         }
 
-        // B11: a manual command is booked on the transceiver's timeline ahead of now and handed to
+        // A manual command is booked on the transceiver's timeline ahead of now and handed to
         // the system for that transceiver, once.
         [TestMethod]
-        public void B11_CommandScheduler_ManualCommand_GoesOutOnce()
+        public void CommandScheduler_ManualCommand_GoesOutOnce()
         {
             Mock<ISystemInterface> sys = System();
             List<CommandInterrogation> sent = new List<CommandInterrogation>();
@@ -86,7 +86,7 @@ namespace SchedulerTests
 
         // With no transceiver named the command goes to the first transceiver listed.
         [TestMethod]
-        public void B11_CommandScheduler_NoTransceiverNamed_UsesFirstListed()
+        public void CommandScheduler_NoTransceiverNamed_UsesFirstListed()
         {
             Mock<ISystemInterface> sys = System();
             cs_Run(sys, null);
@@ -101,11 +101,11 @@ namespace SchedulerTests
             cs.RunAcoustics();
         }
 
-        // M38: one pass of the simulator hands the tracker a USBL range from the simulated
+        // One pass of the simulator hands the tracker a USBL range from the simulated
         // transceiver to the mobile beacon and back, with the travel time of its slot
         // (100, 100, 1000) m at 1500 m/s: 2 x 1009.95 / 1500 = 1.3466 s.
         [TestMethod]
-        public void M38_Simulator_RangesReachTracker()
+        public void Simulator_RangesReachTracker()
         {
             Mock<IChannel> reply = new Mock<IChannel>();
             reply.Setup(c => c.ChannelType).Returns(typeof(IChannel));
@@ -135,7 +135,7 @@ namespace SchedulerTests
 
         // The simulator waits for the shortest update rate before its next batch.
         [TestMethod]
-        public void M38_Simulator_SecondPassWaitsForUpdateRate()
+        public void Simulator_SecondPassWaitsForUpdateRate()
         {
             Mock<ISystemInterface> sys = new Mock<ISystemInterface>();
             sys.Setup(s => s.GetMobileTransponders(true, true)).Returns(new List<DeviceUID>());
@@ -148,13 +148,13 @@ namespace SchedulerTests
             sys.Verify(s => s.OutputObservationsToTracker(It.IsAny<List<IDataItem>>(), It.IsAny<bool>()), Times.Never());
         }
 
-        // B11 ranging: a job with one transceiver and two mobile beacons on different wideband
+        // Ranging: a job with one transceiver and two mobile beacons on different wideband
         // channels. With every transceiver an HPT unit the HPT planner builds the cycle: the
         // transceiver transmits the first beacon's interrogation at once and listens on its reply
         // channel until the two-way time at maximum range (1500 m at 1500 m/s: 2000 ms); the second
         // beacon, whose interrogation would clash, waits for a later cycle.
         [TestMethod]
-        public void B11_RangingCycle_TransceiverAndTwoBeacons()
+        public void RangingCycle_TransceiverAndTwoBeacons()
         {
             IChannel ch1 = FrequencyChart.GetChannelFromEnum(ChannelEnumerate.WIDEBAND_LOW_BAND_139, Frequency_Band.MF);
             IChannel ch2 = FrequencyChart.GetChannelFromEnum(ChannelEnumerate.WIDEBAND_LOW_BAND_169, Frequency_Band.MF);
@@ -205,10 +205,10 @@ namespace SchedulerTests
             Assert.AreEqual(ChannelEnumerate.NAV100_I1, FrequencyChart.GetNavigationChannelFromIndex(128, false));
         }
 
-        // B11: a manual command booked ahead of a command already on the transceiver's timeline,
+        // A manual command booked ahead of a command already on the transceiver's timeline,
         // and clear of it in time, fits.
         [TestMethod]
-        public void B11_TransceiverTimeline_CommandBeforeBookedCommand_Fits()
+        public void TransceiverTimeline_CommandBeforeBookedCommand_Fits()
         {
             TransceiverTimeline line = new TransceiverTimeline(Tcvr, System().Object);
             PCInstrumentTime t = PCInstrumentTime.Now + TimeSpan.FromSeconds(2);

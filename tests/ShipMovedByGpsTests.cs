@@ -3,7 +3,7 @@
  * played on 127.0.0.1 (added as the add-device window adds it) that moves the ship north. Devices
  * added, changed and deleted under the tracked ship never hang the frame tree against the filters,
  * and the lock checker records no conflict with the filter lock. BWC and RMB guidance outputs
- * added to the ship (B19) send the bearing and range to a chart waypoint on 127.0.0.1, RMB with a
+ * added to the ship send the bearing and range to a chart waypoint on 127.0.0.1, RMB with a
  * valid status, and both follow the ship; each sentence they send ends in its NMEA checksum. A waypoint moved past another's depth threshold raises
  * the tracker's alarm in the core's alarm manager, and clears it past the hysteresis band; a
  * tracker event reaches the event subscribers. The job is made once: a job change closes the

@@ -1,9 +1,9 @@
 /*
- * Tests of the system manager core as the main window creates it (B1) and of the security key with
- * the key stand-in (B2): no key is attached, so the no-key alarm is raised and nothing is licensed.
+ * Tests of the system manager core as the main window creates it and of the security key with
+ * the key stand-in: no key is attached, so the no-key alarm is raised and nothing is licensed.
  * Scheduler settings saved with a job load back changed.
  * Over the same core, with an iWAND transceiver played on 127.0.0.1: the pinger locator's start
- * (M36) below its window, which holds WPF controls; and a transceiver's command sequence reaching
+ * below its window, which holds WPF controls; and a transceiver's command sequence reaching
  * the mini-view events that the main window's mini viewer and the property pages read.
  * A job's devices, added as the job tree adds them on UDP ports of 127.0.0.1, get their ports again
  * when the job is loaded after a close, and so do the devices of the next new job. A navigation
@@ -82,7 +82,7 @@ namespace Tests
 
             JobFileManager jobs = (JobFileManager)core.GetJobFileManager();
             string name = "SmcTest" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            jobs.NewJob(name, "B1", false);
+            jobs.NewJob(name, "System manager core", false);
             Assert.AreEqual(JobState.Loaded, jobs.JobState);
             Assert.AreEqual(name, core.GetJobDetails().Name);
             Assert.IsTrue(jobs.SaveJob(false));
@@ -96,7 +96,7 @@ namespace Tests
             Assert.AreEqual(JobState.UnLoaded, jobs.JobState);
             Assert.IsTrue(jobs.LoadJob(name, false));
             Assert.AreEqual(name, core.GetJobDetails().Name, "the system manager reads its job details back");
-            Assert.AreEqual("B1", core.GetJobDetails().Description);
+            Assert.AreEqual("System manager core", core.GetJobDetails().Description);
             jobs.CloseJobOnShutDown();
             jobs.DeleteJobSynchronous(name);
         }
@@ -297,7 +297,7 @@ namespace Tests
             jobs.DeleteJobSynchronous(name);
         }
 
-        // M36: the pinger locator as the main window opens it (a transceiver is listed), taken
+        // The pinger locator as the main window opens it (a transceiver is listed), taken
         // below its window: the tracker starts on the wideband scan channel, Start reads back the
         // channel the form shows and sets it in the high band, and tracking starts on the iWAND,
         // which without a key refuses the scan before any byte reaches it.

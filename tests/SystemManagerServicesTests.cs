@@ -1,7 +1,7 @@
 /*
- * Tests of the system manager and its services: start-up composition and the security key (B1,
- * B2), remote control (B17), the dual-redundancy role decision and its 127.0.0.1 link (B18), and
- * the job file manager's save, close and reload. The NMEA guidance output (B19) is tested on the
+ * Tests of the system manager and its services: start-up composition and the security key,
+ * remote control, the dual-redundancy role decision and its 127.0.0.1 link, and
+ * the job file manager's save, close and reload. The NMEA guidance output is tested on the
  * program's path in ShipMovedByGpsTests.
  */
 using System;
@@ -33,7 +33,7 @@ namespace Tests
     [TestClass]
     public class SystemManagerTests
     {
-        #region B17 remote control
+        #region Remote control
 
         [TestMethod]
         public void RemoteControl_GetJobAndSystemOverLoopback()
@@ -111,7 +111,7 @@ namespace Tests
 
         #endregion
 
-        #region B18 dual redundancy
+        #region Dual redundancy
 
         private static DualRedundantState Next(DualRedundantState local, SystemHealthCheckState localHealth, long localId,
             DualRedundantState remote, SystemHealthCheckState remoteHealth, long remoteId, JobState job = JobState.Loaded, bool enabled = true)

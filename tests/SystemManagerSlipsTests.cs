@@ -1,8 +1,8 @@
 /*
  * Tests of the system manager's job sync and remote control where a slip was mended: the standby
  * reads the job details and finds the logger element under the names the system manager core and
- * the logger write them (B18), and a reloaded job leaves the remote control one async status
- * output (B17); a peer that reconnects half-way through a message has its next message received
+ * the logger write them, and a reloaded job leaves the remote control one async status
+ * output; a peer that reconnects half-way through a message has its next message received
  * whole.
  */
 using System;

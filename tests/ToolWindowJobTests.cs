@@ -34,7 +34,7 @@ namespace Tests
     [TestClass]
     public class ToolWindowJobTests
     {
-        // M29: each reading batch becomes the current trace, with peaks kept and the last eight
+        // Each reading batch becomes the current trace, with peaks kept and the last eight
         // values averaged per frequency; a reset restarts peaks and averages.
         [TestMethod]
         public void NoisePlot_ToolPublishesCurrentPeakAndAverageTraces()
@@ -72,7 +72,7 @@ namespace Tests
             device.Verify(t => t.UnSubscribeTo_DeviceObservations(It.IsAny<BaseSuperDelegate>()));
         }
 
-        // M31: a timed run in two halves with a rotate pause; the corrections are the average of
+        // A timed run in two halves with a rotate pause; the corrections are the average of
         // the halves' means and Commit writes them to the transceiver and saves it.
         [TestMethod]
         public void FactoryCalibration_TwoHalvesAveragedAndCommitted()
@@ -115,7 +115,7 @@ namespace Tests
             }
         }
 
-        // M31: a run that hears nothing for three seconds stops with the reason for the operator.
+        // A run that hears nothing for three seconds stops with the reason for the operator.
         [TestMethod]
         public void FactoryCalibration_SilentTransceiverStopsTheRun()
         {
@@ -137,7 +137,7 @@ namespace Tests
             }
         }
 
-        // M31: a Stop followed at once by a Start leaves only the new run ticking, once a second,
+        // A Stop followed at once by a Start leaves only the new run ticking, once a second,
         // so a four-second run asks for the rotation after two ticks and not after one.
         [TestMethod]
         public void FactoryCalibration_RestartWithinASecondTicksOnceASecond()
@@ -166,7 +166,7 @@ namespace Tests
             }
         }
 
-        // M30: the admittance test of a transceiver driver (the device manager's proxy over an HPT
+        // The admittance test of a transceiver driver (the device manager's proxy over an HPT
         // driver) writes its results file and reports progress to completion, which unlocks the
         // form. With no security key the driver sends nothing and every exchange comes back
         // empty, so the file holds its headings and archive stamp and no measurement.
@@ -205,7 +205,7 @@ namespace Tests
             }
         }
 
-        // M33: a phase calibration run is refused without a key; calibration data per frequency
+        // A phase calibration run is refused without a key; calibration data per frequency
         // is averaged over accepted sets, a set spreading 30 or more is rejected, and a spread over
         // 8 (the form's red cells) raises the warning event.
         [TestMethod]
@@ -238,7 +238,7 @@ namespace Tests
             }
         }
 
-        // M36: a pinger fix moves the pinger on the chart, which reframes to keep both it and the
+        // A pinger fix moves the pinger on the chart, which reframes to keep both it and the
         // transceiver at the origin in view, north up and east to the right.
         [TestMethod]
         public void PingerChart_FixDrawnNorthEastOfTransceiver()
@@ -271,7 +271,7 @@ namespace Tests
             }
         }
 
-        // M36: the elevation gauge's arrow lies along the horizontal at 0 degrees and straight up
+        // The elevation gauge's arrow lies along the horizontal at 0 degrees and straight up
         // at 90; values past the dial are held to it.
         [TestMethod]
         public void ElevationGauge_ArrowFollowsElevation()

@@ -3,7 +3,7 @@
  * The manual command window holds the hosted WPF device combo (an ElementHost), which Mono cannot
  * load, so its test runs the INS path of its Send button on what it stands on: the device manager's
  * INS (a Lodestar on a UDP port on 127.0.0.1), reached as the window filters and reaches it. Its
- * transceiver path goes through the scheduler, which refuses without a key (SchedulerTests B11).
+ * transceiver path goes through the scheduler, which refuses without a key (see SchedulerTests).
  * Replies are not read: under Mono the public documents folder is empty, so the Lodestar makes no
  * raw-data logger and its receive path drops what arrives.
  * The compass calibration window is plain WinForms: it opens as the main window opens it, over an
@@ -34,7 +34,7 @@ namespace Tests
     [TestClass]
     public class ToolWindowJobs2Tests
     {
-        // M23: an INS listed by the window (manual command interface, a primary port, no beacon)
+        // An INS listed by the window (manual command interface, a primary port, no beacon)
         // gets the typed command as the Send button sends it: an escape byte, then the text framed
         // as message 0.
         [TestMethod]
@@ -87,7 +87,7 @@ namespace Tests
             }
         }
 
-        // M26: opened as the main window opens it (created, handed an Ethernet MTComms, shown),
+        // Opened as the main window opens it (created, handed an Ethernet MTComms, shown),
         // the window connects, finds the sensor in configuration mode, reads its report settings
         // and offers Start; closing tells the main window and returns the sensor to measurement.
         [TestMethod]

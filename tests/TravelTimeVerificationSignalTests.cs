@@ -37,7 +37,7 @@ namespace Tests
     [TestClass]
     public class ToolWindowsTests
     {
-        // M11: each range observation the hub passes on becomes a point on the travel-time trace
+        // Each range observation the hub passes on becomes a point on the travel-time trace
         // of its node path, one trace per path, named by the frames along it.
         [TestMethod]
         public void TravelTimePlot_RangeObservationsPlottedPerNodePath()
@@ -83,7 +83,7 @@ namespace Tests
             }
         }
 
-        // M25: the scatter chart as the verification tool drives it: fixes as dots (rejected ones
+        // The scatter chart as the verification tool drives it: fixes as dots (rejected ones
         // dimmed), the pinned mean fix with its 1DRMS and 2DRMS circles at their radii.
         [TestMethod]
         public void VerificationScatterChart_FixesMeanAndDrmsCircles()
@@ -132,7 +132,7 @@ namespace Tests
             }
         }
 
-        // M25: distances on the chart follow the display unit.
+        // Distances on the chart follow the display unit.
         [TestMethod]
         public void VerificationScatterChart_ScaleBarInDisplayUnits()
         {
@@ -151,7 +151,7 @@ namespace Tests
             }
         }
 
-        // M28: choosing a beacon subscribes to the transceiver's replies and asks the beacon for
+        // Choosing a beacon subscribes to the transceiver's replies and asks the beacon for
         // spatial correlation; each reply is passed on and its bearing turned into L, M, N.
         [TestMethod]
         public void SignalAnalysis_ReplyForwardedAndBearingComputed()
@@ -232,7 +232,7 @@ namespace Tests
             analysis.Transceiver.As<ITransceiver>().Verify(t => t.UseInternalMultifix(true, false));
         }
 
-        // M28: the hemisphere shows each sample where its L and M put it, good ones green and
+        // The hemisphere shows each sample where its L and M put it, good ones green and
         // poor ones red; erasing clears them.
         [TestMethod]
         public void SignalAnalysis_HemisphereShowsSamples()

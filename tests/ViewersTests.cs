@@ -1,11 +1,11 @@
 /*
  * Viewers and panels over the alarm and event models and the reference frames, each opened under
- * xvfb on the program's own objects: the alarms viewer (M8) over a real alarm manager shows a
- * raised alarm and acknowledges it when it is selected; the events viewer (M9) over a real event
+ * xvfb on the program's own objects: the alarms viewer over a real alarm manager shows a
+ * raised alarm and acknowledges it when it is selected; the events viewer over a real event
  * manager lists raised events live and finds one by keyword search through the logger (a
- * stand-in that filters as the repository's event log does); the device status panel (M49)
+ * stand-in that filters as the repository's event log does); the device status panel
  * lights its tiles from device statuses and opens the editor of the chosen device; the job tree
- * (M2) over a real reference-frame manager adds and deletes a depth alarm from its context menus
+ * over a real reference-frame manager adds and deletes a depth alarm from its context menus
  * and, without a key, offers no reference points. The system manager core (143) and the job
  * editor's proxy (168) are not built: their contracts are mocked onto the real managers, as their
  * own code wires them. Then the status tile's rules (DeviceDictionary) are checked on their own.

@@ -1,6 +1,6 @@
 /*
- * The non-WPF logic of the WPF programs, run under Mono. The usage-counter viewer (P11) reads the
- * install history that the installation logger (P3) appends to Installations.txt and the counter
+ * The non-WPF logic of the WPF programs, run under Mono. The usage-counter viewer reads the
+ * install history that the installation logger appends to Installations.txt and the counter
  * files that UsageCounterManager saves; each test writes its file with the project's own writer
  * and reads it back as the viewer does (SafeFile, the viewer's line and folder rules, its
  * SoftwareInstallAction and VersionComparer, taken from the UsageCounterViewer assembly by name
