@@ -67,7 +67,7 @@ namespace Ixmebex.Tests
             ResultInfo result = dict.UpdateFromDictionary(out info);
 
             Assert.IsTrue(result.Success, result.Summary);
-            Assert.AreEqual(2405, (int)info.Address);
+            Assert.AreEqual(2405, info.Address);
             Assert.AreEqual("Bcn, \"A\"", info.BeaconPrefixName);
             Assert.AreEqual(Frequency_Band.LMF, info.FreqBand);
             Assert.AreEqual(SignalType.Wideband2Plus, info.InterrogateSignalType);

@@ -13,7 +13,6 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using Ixmebex.Geodesy;
-using Ixmebex.Helpers;
 using Ixmebex.Observations;
 using Ixmebex.SSProfile;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
@@ -34,7 +33,7 @@ namespace Tests
             });
             try
             {
-                TrackerSoundSpeedProfile profile = new TrackerSoundSpeedProfile((IEventAndAlarm)null);
+                TrackerSoundSpeedProfile profile = new TrackerSoundSpeedProfile(null);
                 string sStatus;
 
                 Assert.IsTrue(profile.Load(sFile, out sStatus), sStatus);
@@ -58,7 +57,7 @@ namespace Tests
             try
             {
                 Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
-                TrackerSoundSpeedProfile profile = new TrackerSoundSpeedProfile((IEventAndAlarm)null);
+                TrackerSoundSpeedProfile profile = new TrackerSoundSpeedProfile(null);
                 string sStatus;
                 File.WriteAllLines(sFile, header.Concat(new[] { "0 1500.5 0 35", "50 1490.5 0 35" }));
                 Assert.IsTrue(profile.Load(sFile, out sStatus), sStatus);
@@ -79,7 +78,7 @@ namespace Tests
         [TestMethod]
         public void SoundSpeedProfile_WeightedMeanBelowDeepestSampleKeepsThatSample()
         {
-            TrackerSoundSpeedProfile profile = new TrackerSoundSpeedProfile((IEventAndAlarm)null);
+            TrackerSoundSpeedProfile profile = new TrackerSoundSpeedProfile(null);
             profile.AddSample(0, 1500, 0, 0);
             profile.AddSample(50, 1490, 0, 0);
             profile.AddSample(100, 1495, 0, 0);

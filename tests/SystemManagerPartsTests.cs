@@ -77,7 +77,7 @@ namespace Tests
 
                 // The operator acknowledges on the ALR device: alarm 001 comes back as ALR data.
                 var ack = new Mock<IALRData>();
-                ack.SetupGet(a => a.AlarmId).Returns((short)1);
+                ack.SetupGet(a => a.AlarmId).Returns(1);
                 Assert.IsNotNull(ackHandler, "the output subscribes to the device's acknowledgements");
                 ackHandler(device.Object, new List<EventArgs> { new ALRDataEventArgs(ack.Object) });
                 Assert.AreEqual("$SNALR,140307.25,001,A,A,Battery low on B1*1C\r\n", Take(sent));

@@ -67,7 +67,7 @@ namespace Tests
             Mock<Ixmebex.Scheduler.IScheduler> scheduler = new Mock<Ixmebex.Scheduler.IScheduler>();
             scheduler.Setup(c => c.GetIFSchedulerConfig()).Returns(schedulerConfig.Object);
             Mock<IDeviceProvider> devices = new Mock<IDeviceProvider>();
-            devices.Setup(d => d.GetDevice(rcdUid)).Returns((IDevice)rcd);
+            devices.Setup(d => d.GetDevice(rcdUid)).Returns(rcd);
             JobDetails details = new JobDetails { Name = "Harbour", Description = "remote job" };
             Mock<IJobFileManager> jobs = new Mock<IJobFileManager>();
             jobs.Setup(j => j.JobState).Returns(JobState.Loaded);
