@@ -31,7 +31,7 @@ using Moq;
 namespace Tests
 {
     [TestClass]
-    public class SystemManagerTests
+    public class SystemManagerServicesTests
     {
         #region Remote control
 

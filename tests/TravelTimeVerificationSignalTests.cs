@@ -35,7 +35,7 @@ namespace Tests
     using Moq;
 
     [TestClass]
-    public class ToolWindowsTests
+    public class TravelTimeVerificationSignalTests
     {
         // Each range observation the hub passes on becomes a point on the travel-time trace
         // of its node path, one trace per path, named by the frames along it.

@@ -32,7 +32,7 @@ namespace Tests
     using CreateNewDeviceInformation = global::DeviceManager.Interface.CreateNewDeviceInformation;
 
     [TestClass]
-    public class ToolWindowJobs2Tests
+    public class ManualCommandAndCompassWindowTests
     {
         // An INS listed by the window (manual command interface, a primary port, no beacon)
         // gets the typed command as the Send button sends it: an escape byte, then the text framed

@@ -32,7 +32,7 @@ namespace Tests
     using PingerTrackingTool;
 
     [TestClass]
-    public class ToolWindowJobTests
+    public class TransceiverToolWindowTests
     {
         // Each reading batch becomes the current trace, with peaks kept and the last eight
         // values averaged per frequency; a reset restarts peaks and averages.
