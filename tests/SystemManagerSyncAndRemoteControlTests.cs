@@ -1,5 +1,5 @@
 /*
- * Tests of the system manager's job sync and remote control where a slip was mended: the standby
+ * Tests of the system manager's job sync and remote control: the standby
  * reads the job details and finds the logger element under the names the system manager core and
  * the logger write them, and a reloaded job leaves the remote control one async status
  * output; a peer that reconnects half-way through a message has its next message received
@@ -33,7 +33,7 @@ using Moq;
 namespace Tests
 {
     [TestClass]
-    public class SystemManagerSlipsTests
+    public class SystemManagerSyncAndRemoteControlTests
     {
         private readonly List<string> m_PeerMessages = new List<string>();
 
@@ -95,7 +95,7 @@ namespace Tests
                 call("DualRedundantSystemAvailabilityEvent", new object[] { null, new List<EventArgs> { new DualRedundantSystemAvailabilityEventArgs(true, peer) } });
                 EventInfo dataReceived = remoteSystemsType.GetEvent("DataReceivedEvent");
                 dataReceived.AddEventHandler(remoteSystems, Delegate.CreateDelegate(dataReceived.EventHandlerType, this,
-                    typeof(SystemManagerSlipsTests).GetMethod("PeerMessageReceived", BindingFlags.NonPublic | BindingFlags.Instance)));
+                    typeof(SystemManagerSyncAndRemoteControlTests).GetMethod("PeerMessageReceived", BindingFlags.NonPublic | BindingFlags.Instance)));
 
                 call("OnNotifyDataReceived", new object[] { new IPEndPoint(IPAddress.Loopback, 50001), Encoding.ASCII.GetBytes("<MarksmanMessage>A") });
                 call("OnNotifyDataReceived", new object[] { new IPEndPoint(IPAddress.Loopback, 50002), Encoding.ASCII.GetBytes("<MarksmanMessage>B</MarksmanMessage>") });

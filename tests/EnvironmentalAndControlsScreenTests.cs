@@ -1,5 +1,5 @@
 /*
- * Small screen gaps of the environmental and controls parts, through the first commit's code: the
+ * Small screens of the environmental and controls parts, through the first commit's code: the
  * sound-speed reduction dialog (172) opens on a profile file read by 136's loader, median-filters
  * and segments it into a few layers that follow the cast, writes the mean into the header and
  * hands the reduced profile back on OK; the tracking-bar tile (069) raises its click, where the
@@ -28,7 +28,7 @@ using Microsoft.VisualStudio.TestTools.UnitTesting;
 namespace Tests
 {
     [TestClass]
-    public class ScreenGapsTests
+    public class EnvironmentalAndControlsScreenTests
     {
         /// <summary>True speed of the made cast: 0.1 s^-1 down to 100 m, then 0.05 s^-1 back up.</summary>
         private static double Speed(double depth)
