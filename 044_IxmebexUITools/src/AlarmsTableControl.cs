@@ -47,9 +47,7 @@ namespace Ixmebex.UITools
 
         /// <summary>
         /// Indices into imageListTableLarge, which the constructor fills in the order the image
-        /// provider returns them. AddAlarm uses the literals 0, 1, 2 and 7, which match
-        /// IMAGE_CRITICAL, IMAGE_HIGH, IMAGE_LOW and IMAGE_ACKNOWLEDGED_MASK, so changing one means
-        /// changing the other.
+        /// provider returns them.
         /// </summary>
         private const int IMAGE_CRITICAL = 0;
         private const int IMAGE_HIGH = 1;
@@ -238,16 +236,16 @@ namespace Ixmebex.UITools
                 // severity icon.
                 switch (RxAlarm.Severity)
                 {
-                    case eSeverity.Critical: { c1.Image2 = tbAlarms.ImageList.Images[0]; break; }
-                    case eSeverity.High: { c1.Image2 = tbAlarms.ImageList.Images[1]; break; }
-                    case eSeverity.Low: { c1.Image2 = tbAlarms.ImageList.Images[2]; break; }
+                    case eSeverity.Critical: { c1.Image2 = tbAlarms.ImageList.Images[IMAGE_CRITICAL]; break; }
+                    case eSeverity.High: { c1.Image2 = tbAlarms.ImageList.Images[IMAGE_HIGH]; break; }
+                    case eSeverity.Low: { c1.Image2 = tbAlarms.ImageList.Images[IMAGE_LOW]; break; }
                 }
 
                 // An acknowledged alarm gets the overlay mask on its severity icon. A purged alarm
                 // is drawn grey further down. Other states keep the default look.
                 switch (RxAlarm.State)
                 {
-                    case eState.Acknowledged: { c1.Image2Mask = tbAlarms.ImageList.Images[7]; break; }
+                    case eState.Acknowledged: { c1.Image2Mask = tbAlarms.ImageList.Images[IMAGE_ACKNOWLEDGED_MASK]; break; }
                     case eState.Purged:
                         {
                             c1.Enabled = true;
