@@ -194,7 +194,7 @@ public abstract class SingleFilterBase
     protected IFilters                        m_ParentFilter;
     /// <summary>
     /// Time every equation of a batch is referred to. ProcessObservations sets it before building
-    /// equations, because each equation's age constant under key 24 is m_LatestObsTime minus the
+    /// equations, because each equation's age constant under deltaT is m_LatestObsTime minus the
     /// observation's own time.
     /// </summary>
     protected PCInstrumentTime                m_LatestObsTime = PCInstrumentTime.MinValue;
@@ -991,7 +991,7 @@ public abstract class SingleFilterBase
         }
         m_nDepthObsCount++;
 
-        // Only the vertical offset of the transformation is used, stored under key 44.
+        // Only the vertical offset of the transformation is used, stored under dz.
         double fDx0f = 0, fDy0f = 0, fDz0f = 0;
         transform.GetXYZOffset(out fDx0f, out fDy0f, out fDz0f);
         var stateInfoLookup = new Dictionary<SymbolIndex, StateInfo>();
@@ -1003,7 +1003,7 @@ public abstract class SingleFilterBase
         stateInfoLookup.Add(SymbolIndex.vz2, new StateInfo(referenceFrameUID, StateTypes.HEIGHT, StateTimeDependency.VELOCITY));
         
         var constants = new ConstantsDictionary();
-        constants.Add(44, (Node)fDz0f);
+        constants.Add((int)SymbolIndex.dz, (Node)fDz0f);
 
         PCInstrumentTime depthObs_Timestamp = timeConverter.ConvertToPCInstrumentTime(depthObs.TimeStamp);
         if (!depthObs_Timestamp.IsValid)
@@ -1012,7 +1012,7 @@ public abstract class SingleFilterBase
         }
         // Age of the observation relative to the batch time. Example: batch at 12.5 s and depth at
         // 12.0 s give 0.5.
-        constants.Add(24, (Node)(m_LatestObsTime - depthObs_Timestamp).TotalSeconds);
+        constants.Add((int)SymbolIndex.deltaT, (Node)(m_LatestObsTime - depthObs_Timestamp).TotalSeconds);
 
         AssociationUID assoc = new AssociationUID();
         // Only the first scalar HEIGHT state of the frame is used, and the method returns after
@@ -1248,27 +1248,27 @@ public abstract class SingleFilterBase
         var constants = new ConstantsDictionary();
 
 
-        // The horizontal lever arm goes to keys 42 and 43 only when the frame's heading is
-        // estimated. Otherwise keys 42, 43 and 20 are set to zero.
+        // The horizontal lever arm goes to dx and dy only when the frame's heading is
+        // estimated. Otherwise dx, dy and h0 are set to zero.
         if (m_StateInfo.Contains(new StateInfo(referenceFrameUID, StateTypes.HEADING, StateTimeDependency.SCALAR)))
         {
-            constants.Add(42, (Node)fDx0f);
-            constants.Add(43, (Node)fDy0f);
+            constants.Add((int)SymbolIndex.dx, (Node)fDx0f);
+            constants.Add((int)SymbolIndex.dy, (Node)fDy0f);
         }
         else
         {
             //If heading not in the function, just make them a straight offset
-            constants.Add(42, (Node)0.0);
-            constants.Add(43, (Node)0.0);
-            constants.Add(20, (Node)0.0);
+            constants.Add((int)SymbolIndex.dx, (Node)0.0);
+            constants.Add((int)SymbolIndex.dy, (Node)0.0);
+            constants.Add((int)SymbolIndex.h0, (Node)0.0);
         }
 
         //Only for vehicles that are not surface vessels
         if (referenceFrameUID is VehicleReferenceFrameUID and not SurfaceVesselReferenceFrameUID)
         {
-            // The vertical lever arm (key 44) is supplied only for vehicles that are not surface
+            // The vertical lever arm (dz) is supplied only for vehicles that are not surface
             // vessels, matching the height equation below.
-            constants.Add(44, (Node)fDz0f);
+            constants.Add((int)SymbolIndex.dz, (Node)fDz0f);
         }
 
         PCInstrumentTime gridObs_Timestamp = timeConverter.ConvertToPCInstrumentTime(gridPositionObs.TimeStamp);
@@ -1276,7 +1276,7 @@ public abstract class SingleFilterBase
         {
             return;
         }
-        constants.Add(24, (Node)(m_LatestObsTime - gridObs_Timestamp).TotalSeconds);
+        constants.Add((int)SymbolIndex.deltaT, (Node)(m_LatestObsTime - gridObs_Timestamp).TotalSeconds);
 
         // One association UID is shared by the easting, northing and height equations of this
         // observation.
@@ -1573,27 +1573,27 @@ public abstract class SingleFilterBase
             if (trackerRangeObs.Range_s > trackerRangeObs.TotalTat_s)
             {
                 ConstantsDictionary constants = new ConstantsDictionary();
-                // Lever arms go in pairs of keys: node 0 transmit (28–30), node 1 receive (31–33),
-                // node 1 transmit (34–36) and node 2 receive (37–39). Sound velocities of nodes 1
-                // and 2 are stored under 40 and 41.
-                constants.Add(28, (Node)offsetX[0, 0]);
-                constants.Add(29, (Node)offsetY[0, 0]);
-                constants.Add(30, (Node)offsetZ[0, 0]);
-                constants.Add(31, (Node)offsetX[1, 1]);
-                constants.Add(32, (Node)offsetY[1, 1]);
-                constants.Add(33, (Node)offsetZ[1, 1]);
-                constants.Add(34, (Node)offsetX[1, 0]);
-                constants.Add(35, (Node)offsetY[1, 0]);
-                constants.Add(36, (Node)offsetZ[1, 0]);
-                constants.Add(37, (Node)offsetX[2, 1]);
-                constants.Add(38, (Node)offsetY[2, 1]);
-                constants.Add(39, (Node)offsetZ[2, 1]);
-                constants.Add(40, (Node)trackerRangeObs.Nodes[1].SV);
-                constants.Add(41, (Node)trackerRangeObs.Nodes[2].SV);
-                constants.Add(27, (Node)trackerRangeObs.TotalTat_s);
-                constants.Add(24, (Node)(m_LatestObsTime - obsTime).TotalSeconds);
-                constants.Add(25, (Node)outwardTime.TotalSeconds);
-                constants.Add(26, (Node)returnTime.TotalSeconds);
+                // Lever arms go in sets of keys: node 0 transmit (dx0t–dz0t), node 1 receive (dx1r–dz1r),
+                // node 1 transmit (dx1t–dz1t) and node 2 receive (dx2r–dz2r). Sound velocities of nodes 1
+                // and 2 are stored under sv1 and sv2.
+                constants.Add((int)SymbolIndex.dx0t, (Node)offsetX[0, 0]);
+                constants.Add((int)SymbolIndex.dy0t, (Node)offsetY[0, 0]);
+                constants.Add((int)SymbolIndex.dz0t, (Node)offsetZ[0, 0]);
+                constants.Add((int)SymbolIndex.dx1r, (Node)offsetX[1, 1]);
+                constants.Add((int)SymbolIndex.dy1r, (Node)offsetY[1, 1]);
+                constants.Add((int)SymbolIndex.dz1r, (Node)offsetZ[1, 1]);
+                constants.Add((int)SymbolIndex.dx1t, (Node)offsetX[1, 0]);
+                constants.Add((int)SymbolIndex.dy1t, (Node)offsetY[1, 0]);
+                constants.Add((int)SymbolIndex.dz1t, (Node)offsetZ[1, 0]);
+                constants.Add((int)SymbolIndex.dx2r, (Node)offsetX[2, 1]);
+                constants.Add((int)SymbolIndex.dy2r, (Node)offsetY[2, 1]);
+                constants.Add((int)SymbolIndex.dz2r, (Node)offsetZ[2, 1]);
+                constants.Add((int)SymbolIndex.sv1, (Node)trackerRangeObs.Nodes[1].SV);
+                constants.Add((int)SymbolIndex.sv2, (Node)trackerRangeObs.Nodes[2].SV);
+                constants.Add((int)SymbolIndex.tat, (Node)trackerRangeObs.TotalTat_s);
+                constants.Add((int)SymbolIndex.deltaT, (Node)(m_LatestObsTime - obsTime).TotalSeconds);
+                constants.Add((int)SymbolIndex.dt1, (Node)outwardTime.TotalSeconds);
+                constants.Add((int)SymbolIndex.dt2, (Node)returnTime.TotalSeconds);
                 //Headings not estimated by this filter are fixed
                 for (int node = 0; node < 3; node++)
                 {
@@ -1670,22 +1670,22 @@ public abstract class SingleFilterBase
             if ((bUSBLValid && headings[2] != null && headings[2].HeadingValid) || bBeaconVectorValid)
             {
                 ConstantsDictionary constants = new ConstantsDictionary();
-                constants.Add(28, (Node)offsetX[0, 0]);
-                constants.Add(29, (Node)offsetY[0, 0]);
-                constants.Add(30, (Node)offsetZ[0, 0]);
-                constants.Add(31, (Node)offsetX[1, 1]);
-                constants.Add(32, (Node)offsetY[1, 1]);
-                constants.Add(33, (Node)offsetZ[1, 1]);
-                constants.Add(34, (Node)offsetX[1, 0]);
-                constants.Add(35, (Node)offsetY[1, 0]);
-                constants.Add(36, (Node)offsetZ[1, 0]);
-                constants.Add(37, (Node)offsetX[2, 1]);
-                constants.Add(38, (Node)offsetY[2, 1]);
-                constants.Add(39, (Node)offsetZ[2, 1]);
-                constants.Add(27, (Node)trackerRangeObs.TotalTat_s);
-                constants.Add(24, (Node)(m_LatestObsTime - obsTime).TotalSeconds);
-                constants.Add(25, (Node)outwardTime.TotalSeconds);
-                constants.Add(26, (Node)returnTime.TotalSeconds);
+                constants.Add((int)SymbolIndex.dx0t, (Node)offsetX[0, 0]);
+                constants.Add((int)SymbolIndex.dy0t, (Node)offsetY[0, 0]);
+                constants.Add((int)SymbolIndex.dz0t, (Node)offsetZ[0, 0]);
+                constants.Add((int)SymbolIndex.dx1r, (Node)offsetX[1, 1]);
+                constants.Add((int)SymbolIndex.dy1r, (Node)offsetY[1, 1]);
+                constants.Add((int)SymbolIndex.dz1r, (Node)offsetZ[1, 1]);
+                constants.Add((int)SymbolIndex.dx1t, (Node)offsetX[1, 0]);
+                constants.Add((int)SymbolIndex.dy1t, (Node)offsetY[1, 0]);
+                constants.Add((int)SymbolIndex.dz1t, (Node)offsetZ[1, 0]);
+                constants.Add((int)SymbolIndex.dx2r, (Node)offsetX[2, 1]);
+                constants.Add((int)SymbolIndex.dy2r, (Node)offsetY[2, 1]);
+                constants.Add((int)SymbolIndex.dz2r, (Node)offsetZ[2, 1]);
+                constants.Add((int)SymbolIndex.tat, (Node)trackerRangeObs.TotalTat_s);
+                constants.Add((int)SymbolIndex.deltaT, (Node)(m_LatestObsTime - obsTime).TotalSeconds);
+                constants.Add((int)SymbolIndex.dt1, (Node)outwardTime.TotalSeconds);
+                constants.Add((int)SymbolIndex.dt2, (Node)returnTime.TotalSeconds);
                 // The beacon-vector equations use nodes 0 and 1 and the USBL equations nodes 1
                 // and 2, so every node's heading is fixed here.
                 for (int node = 0; node < 3; node++)
@@ -1856,7 +1856,7 @@ public abstract class SingleFilterBase
         stateInfoLookup.Add(SymbolIndex.dz1c, new StateInfo(nodeTopLevel, StateTypes.Z_OFFSET, StateTimeDependency.SCALAR, nodeUIDs[0]));
 
         // The whole of travel time minus turnaround is used. Example: Range_s 1.010 s and
-        // TotalTat_s 0.010 s give 1.0 s under key 26.
+        // TotalTat_s 0.010 s give 1.0 s under dt2.
         TimeSpan travelTime = new TimeSpan((long)((trackerRangeObs.Range_s - trackerRangeObs.TotalTat_s) / 1.0 * 1e7));
 
         if (rangeObs.TravelTimeValid && !trackerRangeObs.RejectRange)
@@ -1864,18 +1864,18 @@ public abstract class SingleFilterBase
             if (trackerRangeObs.Range_s > trackerRangeObs.TotalTat_s)
             {
                 ConstantsDictionary constants = new ConstantsDictionary();
-                // Node 0's transmit lever arm goes under keys 34–36 and node 1's receive lever arm
-                // under 37–39, with node 1's sound velocity under 41.
-                constants.Add(34, (Node)offsetX[0, 0]);
-                constants.Add(35, (Node)offsetY[0, 0]);
-                constants.Add(36, (Node)offsetZ[0, 0]);
-                constants.Add(37, (Node)offsetX[1, 1]);
-                constants.Add(38, (Node)offsetY[1, 1]);
-                constants.Add(39, (Node)offsetZ[1, 1]);
-                constants.Add(41, (Node)trackerRangeObs.Nodes[1].SV);
-                constants.Add(27, (Node)trackerRangeObs.TotalTat_s);
-                constants.Add(24, (Node)(m_LatestObsTime - obsTime).TotalSeconds);
-                constants.Add(26, (Node)travelTime.TotalSeconds);
+                // Node 0's transmit lever arm goes under dx1t–dz1t and node 1's receive lever arm
+                // under dx2r–dz2r, with node 1's sound velocity under sv2.
+                constants.Add((int)SymbolIndex.dx1t, (Node)offsetX[0, 0]);
+                constants.Add((int)SymbolIndex.dy1t, (Node)offsetY[0, 0]);
+                constants.Add((int)SymbolIndex.dz1t, (Node)offsetZ[0, 0]);
+                constants.Add((int)SymbolIndex.dx2r, (Node)offsetX[1, 1]);
+                constants.Add((int)SymbolIndex.dy2r, (Node)offsetY[1, 1]);
+                constants.Add((int)SymbolIndex.dz2r, (Node)offsetZ[1, 1]);
+                constants.Add((int)SymbolIndex.sv2, (Node)trackerRangeObs.Nodes[1].SV);
+                constants.Add((int)SymbolIndex.tat, (Node)trackerRangeObs.TotalTat_s);
+                constants.Add((int)SymbolIndex.deltaT, (Node)(m_LatestObsTime - obsTime).TotalSeconds);
+                constants.Add((int)SymbolIndex.dt2, (Node)travelTime.TotalSeconds);
                 //Headings not estimated by this filter are fixed
                 for (int node = 0; node < 2; node++)
                 {
@@ -1942,14 +1942,14 @@ public abstract class SingleFilterBase
                 };
             }
             ConstantsDictionary constants = new ConstantsDictionary();
-            constants.Add(34, (Node)offsetX[0, 0]);
-            constants.Add(35, (Node)offsetY[0, 0]);
-            constants.Add(36, (Node)offsetZ[0, 0]);
-            constants.Add(37, (Node)offsetX[1, 1]);
-            constants.Add(38, (Node)offsetY[1, 1]);
-            constants.Add(39, (Node)offsetZ[1, 1]);
-            constants.Add(24, (Node)(m_LatestObsTime - obsTime).TotalSeconds);
-            constants.Add(26, (Node)travelTime.TotalSeconds);
+            constants.Add((int)SymbolIndex.dx1t, (Node)offsetX[0, 0]);
+            constants.Add((int)SymbolIndex.dy1t, (Node)offsetY[0, 0]);
+            constants.Add((int)SymbolIndex.dz1t, (Node)offsetZ[0, 0]);
+            constants.Add((int)SymbolIndex.dx2r, (Node)offsetX[1, 1]);
+            constants.Add((int)SymbolIndex.dy2r, (Node)offsetY[1, 1]);
+            constants.Add((int)SymbolIndex.dz2r, (Node)offsetZ[1, 1]);
+            constants.Add((int)SymbolIndex.deltaT, (Node)(m_LatestObsTime - obsTime).TotalSeconds);
+            constants.Add((int)SymbolIndex.dt2, (Node)travelTime.TotalSeconds);
             for (int node = 0; node < 2; node++)
             {
                 if (!headingInFilter[node])
