@@ -1078,10 +1078,10 @@ namespace Ixmebex.UIControls
                 newLastDepth.Tag = curRFUID;
                 newLastDepth.UnitType = UnitType.UnitDepth;
                 newLastDepth.UnitValue = UnitValue.M;
-                // Kept in tmp because the Calibrate button's enable test below needs the raw
+                // Kept in lastDepth because the Calibrate button's enable test below needs the raw
                 // reading, which may be NaN.
-                double tmp = curDeviceRF.GetBeaconLastSensorReadingDepth();
-                newLastDepth.Value = tmp;
+                double lastDepth = curDeviceRF.GetBeaconLastSensorReadingDepth();
+                newLastDepth.Value = lastDepth;
 
                 NumericBox newLastTemp = new NumericBox();
                 newLastTemp.AllowNegative = true;
@@ -1279,7 +1279,7 @@ namespace Ixmebex.UIControls
                 // The button is enabled when at least one of the four latest readings is a number.
                 // For example, depth NaN, temperature 4.2 and the other two NaN still enables it;
                 // with all four NaN it starts disabled.
-                bool bButtonEnable = !Double.IsNaN(tmp) || !Double.IsNaN(lastTemperature) || !Double.IsNaN(lastTiltValue) || !Double.IsNaN(lastSoundSpeedValue);
+                bool bButtonEnable = !Double.IsNaN(lastDepth) || !Double.IsNaN(lastTemperature) || !Double.IsNaN(lastTiltValue) || !Double.IsNaN(lastSoundSpeedValue);
                 newCalibrateButton.Enabled = bButtonEnable;
 
                 // Every button shares one handler, and the sender's Tag tells the rows apart.
