@@ -1566,16 +1566,14 @@ namespace CASIUS6
                 // disposed before the chart.
                 foreach (LightningChartUltimate chart in m_legendAdjusted)
                 {
-                    LightningChartUltimate lcu = chart as LightningChartUltimate;
-                    if (lcu != null)
+                    if (chart != null)
                     {
-                        LightningChartUnsubscribe(lcu);
-                        if (lcu.ViewXY != null && lcu.ViewXY.LegendBoxes != null)
+                        LightningChartUnsubscribe(chart);
+                        if (chart.ViewXY != null && chart.ViewXY.LegendBoxes != null)
                         {
-                            DisposeAllAndClear(lcu.ViewXY.LegendBoxes);
+                            DisposeAllAndClear(chart.ViewXY.LegendBoxes);
                         }
-                        lcu.Dispose();
-                        lcu = null;
+                        chart.Dispose();
                     }
                 }
                 // Once cleared, the Get*Images methods return empty dictionaries until plots are

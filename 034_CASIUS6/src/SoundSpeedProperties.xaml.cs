@@ -54,7 +54,7 @@ namespace CASIUS6
             {
                 // The data context is set before InitializeComponent, so the settings object is
                 // already in place when the markup is loaded.
-                this.m_soundSpeedSettings = (Casius2XMLFileSoundSpeed)soundSpeedSettings;
+                this.m_soundSpeedSettings = soundSpeedSettings;
                 this.m_treeItem = treeItem;
                 this.DataContext = this.m_soundSpeedSettings;
 

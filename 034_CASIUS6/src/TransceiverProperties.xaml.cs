@@ -61,7 +61,7 @@ namespace CASIUS6
             {
                 // The data context is set before InitializeComponent, so the transceiver is
                 // already in place when the markup is loaded.
-                this.m_Transceiver = (Casius2XMLFileTransceiver)tcvr;
+                this.m_Transceiver = tcvr;
                 this.m_treeItem = treeItem;
                 this.DataContext = this.m_Transceiver;
 

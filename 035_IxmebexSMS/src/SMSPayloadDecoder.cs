@@ -359,7 +359,7 @@ namespace Ixmebex.SMS
             if ( signBit && bSignExtendRequired )
             {
                 // Sign extend the value
-                nValueFromByteArray = (int)SignExtend((uint)nValueFromByteArray);
+                nValueFromByteArray = SignExtend((uint)nValueFromByteArray);
             }
 
             // Return the integer

@@ -389,7 +389,7 @@ namespace Ixmebex.UIControls
             // or -1 when none does. The header label in row 0 has no Tag and is passed over. The
             // cost grows linearly with the number of rows.
             int retVal = -1;
-            for (int lp = 0; lp < ((int)m_Table.RowCount); lp++)
+            for (int lp = 0; lp < m_Table.RowCount; lp++)
             {
                 Control curControl = m_Table.GetControlFromPosition(BeaconColumn, lp);
                 // A Tag that is not a ReferenceFrameUID becomes null after the as cast. Both sides

@@ -122,11 +122,11 @@ namespace Ixmebex.UIControls
 				// is logged. Each call passes a caption prefix and a unit type, so the depth,
 				// temperature and sound-speed headers follow the current display units and replace
 				// the fixed unit text PopulateGrid gave them.
-				Label lbl = (Label)(m_Table.GetControlFromPosition(DepthColumn, 0) as Label);
+				Label lbl = m_Table.GetControlFromPosition(DepthColumn, 0) as Label;
 				DisplayUnits.UpdateUnitTextLabelFromCurrentUnits("Depth\r\n", lbl, UnitType.e_Length);
-				lbl = (Label)(m_Table.GetControlFromPosition(SoundSpeedColumn, 0) as Label);
+				lbl = m_Table.GetControlFromPosition(SoundSpeedColumn, 0) as Label;
 				DisplayUnits.UpdateUnitTextLabelFromCurrentUnits("S.S.\r\n", lbl, UnitType.e_SoundSpeed);
-				lbl = (Label)(m_Table.GetControlFromPosition(TemperatureColumn, 0) as Label);
+				lbl = m_Table.GetControlFromPosition(TemperatureColumn, 0) as Label;
 				DisplayUnits.UpdateUnitTextLabelFromCurrentUnits("Temp.\r\n", lbl, UnitType.e_Temperature);
 			}
 			catch (Exception ecp)
@@ -332,7 +332,7 @@ namespace Ixmebex.UIControls
 					Control ctl = m_Table.GetControlFromPosition(BeaconColumn, iRow);
 					// Matches the UID stored in the column 0 text box's Tag by PopulateGrid
 					// against the requested UID, using ==.
-					if ((ctl != null) && (ctl.Tag != null) && (((ReferenceFrameUID)(ctl.Tag as ReferenceFrameUID)) == beaconUID))
+					if ((ctl != null) && (ctl.Tag != null) && ((ctl.Tag as ReferenceFrameUID) == beaconUID))
 					{
 						found = iRow;
 						break;

@@ -51,7 +51,7 @@ namespace WpfControlGrid
                 // row lines
                 for (int xx = 0; xx <= m_VisualHost.RowCount; xx++)
                 {
-                    int YY = (int)(xx * m_VisualHost.RowHeight);
+                    int YY = xx * m_VisualHost.RowHeight;
                     Point ptLeft = new Point(0.0 + round_value, YY + halfPenOffset);
                     Point ptRight = new Point(boundaryBox.Right + round_value, YY + halfPenOffset);
 
@@ -64,7 +64,7 @@ namespace WpfControlGrid
                 for (int xx = 0; xx <= m_VisualHost.ColumnCount; xx++)
                 {
                     // The loop runs to ColumnCount inclusive, so 8 columns draw 9 lines.
-                    int XX = (int)(xx * m_VisualHost.ColumnWidth);
+                    int XX = xx * m_VisualHost.ColumnWidth;
                     Point ptTop = new Point(XX + halfPenOffset, 0.0 + round_value);
                     Point ptBot = new Point(XX + halfPenOffset, boundaryBox.Bottom + round_value);
                     // get the border lines to be solid

@@ -1588,7 +1588,7 @@ namespace CEFViewer
                                     if (repositories.Contains(sRepName))
                                     {
                                         // May need altering of attributes e.g. Server and Path
-                                        XmlElement repositoryDetailsElmt = repositoryDetails as XmlElement;
+                                        XmlElement repositoryDetailsElmt = repositoryDetails;
                                         XMLHelper.SaveAttribute(ref job, ref repositoryDetailsElmt, "Path", sJobFolder);
                                         // Only the main database group has its server changed,
                                         // because only those databases are restored to m_Server.

@@ -174,7 +174,7 @@ namespace Ixmebex.UITools
         private void m_RemoveTabButton_Click(object sender, EventArgs e)
         {
             // SelectedTab is null when no tab exists, and then the click does nothing.
-            NavTabPage tp = m_NavTabControl.SelectedTab as NavTabPage;
+            NavTabPage tp = m_NavTabControl.SelectedTab;
             if (tp != null)
             {
                 DeviceTabPageCtrl ctrl = tp.Controls[0] as DeviceTabPageCtrl;

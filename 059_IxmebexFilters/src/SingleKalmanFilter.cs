@@ -1552,7 +1552,7 @@ namespace Ixmebex.Filters
                             IReferenceFrame RF = m_IReferenceFrameManager.GetReferenceFrame(uid);
                             if (RF != null)
                             {
-                                IPositionXYZ variances = (IPositionXYZ)RF.GetVariance();
+                                IPositionXYZ variances = RF.GetVariance();
                                 if (StateTypes.X_OFFSET == state.Type)
                                 {
                                     if (!Double.IsNaN(variances.X))

@@ -914,10 +914,9 @@ namespace Ixmebex.UI
             {
                 if (device != null)
                 {
-                    // The as cast gives null if the device UID is not a DeviceUID; the ContainsKey
-                    // call below then throws ArgumentNullException, which the catch logs, and
-                    // nothing is subscribed.
-                    DeviceUID devUid = device.UID as DeviceUID; bool bSubscribe = false;
+                    // A null device UID makes the ContainsKey call below throw
+                    // ArgumentNullException, which the catch logs, and nothing is subscribed.
+                    DeviceUID devUid = device.UID; bool bSubscribe = false;
 
                     // bSubscribe is decided under the write lock, but the device itself is called
                     // only after the lock is released.
@@ -968,7 +967,7 @@ namespace Ixmebex.UI
             {
                 if (device != null)
                 {
-                    DeviceUID devUid = device.UID as DeviceUID; bool bUnSubscribe = false;
+                    DeviceUID devUid = device.UID; bool bUnSubscribe = false;
                     using (m_DeviceObservationsExtendedSubscriptionMapLock.EnterWrite(33000))
                     {
                         Dictionary<DeviceSubscriptionTypes, SuperDelegate> subMap = null;
@@ -1080,9 +1079,8 @@ namespace Ixmebex.UI
             {
                 if (tod != null)
                 {
-                    // Throws, and is logged, if tod does not implement IDevice; a UID that is not
-                    // a DeviceUID becomes null.
-                    DeviceUID devUid = (tod as IDevice).UID as DeviceUID;
+                    // Throws, and is logged, if tod does not implement IDevice.
+                    DeviceUID devUid = (tod as IDevice).UID;
 
                     if (SubscribeLocallyTo_DeviceEventXXX(devUid, m_TriggerInSubscriptionMap, m_TriggerInSubscriptionMapLock, del, rate))
                     {
@@ -1101,7 +1099,7 @@ namespace Ixmebex.UI
             {
                 if (tod != null)
                 {
-                    DeviceUID devUid = (tod as IDevice).UID as DeviceUID; 
+                    DeviceUID devUid = (tod as IDevice).UID; 
                    
                     // The device handler is detached only when the helper's result says so.
                     if (UnSubscribeLocallyTo_DeviceEventXXX(devUid, m_TriggerInSubscriptionMap, m_TriggerInSubscriptionMapLock, del))
@@ -1165,7 +1163,7 @@ namespace Ixmebex.UI
             {
                 if (tod != null)
                 {
-                    DeviceUID devUid = (tod as IDevice).UID as DeviceUID;
+                    DeviceUID devUid = (tod as IDevice).UID;
 
                     if (SubscribeLocallyTo_DeviceEventXXX(devUid, m_TimeStringSubscriptionMap, m_TimeStringSubscriptionMapLock, del, rate))
                     {
@@ -1184,7 +1182,7 @@ namespace Ixmebex.UI
             {
                 if (tod != null)
                 {
-                    DeviceUID devUid = (tod as IDevice).UID as DeviceUID;
+                    DeviceUID devUid = (tod as IDevice).UID;
 
                     if (UnSubscribeLocallyTo_DeviceEventXXX(devUid, m_TimeStringSubscriptionMap, m_TimeStringSubscriptionMapLock, del))
                     {
