@@ -111,17 +111,16 @@ namespace Ixmebex.Filters
 
             var usblListCount = m_iReferenceFrameManager.GetUncloakedDeviceUIDs(refFrameUID, typeof(IUSBLRangeObs)).Count;
             var lblListCount = m_iReferenceFrameManager.GetUncloakedDeviceUIDs(refFrameUID, typeof(ILBLRangeObs)).Count;
-            // Despite its name, headingListCount is the device list itself; the integer is taken
-            // below, after the frame's own UID is removed.
-            var headingListCount = m_iReferenceFrameManager.GetUncloakedDeviceUIDs(refFrameUID, typeof(IHeadingObs));
+            // The heading count is taken below, after the frame's own UID is removed.
+            var headingList = m_iReferenceFrameManager.GetUncloakedDeviceUIDs(refFrameUID, typeof(IHeadingObs));
 
             if (refFrameUID is DeviceUID)
             {
                 // When the frame is itself a device, it is dropped from its own heading list, so a
                 // heading device never counts as a heading source for itself.
-                headingListCount.Remove(refFrameUID as DeviceUID);
+                headingList.Remove(refFrameUID as DeviceUID);
             }
-            int headingCount = headingListCount.Count;
+            int headingCount = headingList.Count;
             var depthCount = m_iReferenceFrameManager.GetUncloakedDeviceUIDs(refFrameUID, typeof(IDepthObs)).Count;
 
             // Counts of referencing device below the frame
