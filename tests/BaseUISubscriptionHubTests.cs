@@ -1,5 +1,5 @@
 /*
- * UI subscription hub base (042): a subscriber to device-instance-added gets the device manager's
+ * UI subscription hub base (BaseUISubscriptionHub): a subscriber to device-instance-added gets the device manager's
  * event fanned out, with one upstream registration for many subscribers, and stops getting it once
  * unsubscribed; device observations are routed by their source device and the subscription-control
  * switch discards them. The test sender asks for synchronous delivery (IForceSynchronizeInvoke),

@@ -1,6 +1,6 @@
 /*
- * Beacon table logic under the WPF panel (016): the CSV beacon export row format read back through
- * 097's parser into the import's field rules, the battery and transducer names both ways, and the
+ * Beacon table logic under the WPF panel: the CSV beacon export row format read back through
+ * SimpleCsvReader's parser into the import's field rules, the battery and transducer names both ways, and the
  * user-defined group naming rules of UICategoryHelper.
  */
 using System;

@@ -1,6 +1,6 @@
 /*
- * The wizard/device-manager translators of the add-beacon wizard (054, assembly BeaconSetup) and of
- * the quick-track tool (162, assembly WpfQuickTrack), run under Mono: the setup record a wizard or
+ * The wizard/device-manager translators of the add-beacon wizard (assembly BeaconSetup) and of
+ * the quick-track tool (assembly WpfQuickTrack), run under Mono: the setup record a wizard or
  * quick-track click hands to CreateBeacons, the address prefixes by signal type, the LMF band
  * variants, the status and frequency band pairs and their defaults.
  */

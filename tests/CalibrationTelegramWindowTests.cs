@@ -1,6 +1,6 @@
 /*
- * The transceiver-to-ship calibration (006), attitude-to-attitude calibration (156) and output
- * telegram editor (017). Their windows hold hosted WPF combos (ElementHost), which Mono cannot
+ * The transceiver-to-ship calibration, attitude-to-attitude calibration and output
+ * telegram editor. Their windows hold hosted WPF combos (ElementHost), which Mono cannot
  * load, so the tests run what each window stands on: the calibration tools over devices the
  * device provider hands out, the result calculator the attitude window runs after a run, and the
  * report the editor creates, types, binds to a port and enables for a target. The attitude

@@ -1,5 +1,5 @@
 /*
- * The calibration export file (102): a .cas2 file written by Casius2XMLFile.Save (gzip XML) loads
+ * The calibration export file: a .cas2 file written by Casius2XMLFile.Save (gzip XML) loads
  * back through Casius2XMLFile.Load with every instrument, the sound speed and its profile, and a
  * data set with acoustic, GNSS and attitude records equal to what was written.
  */

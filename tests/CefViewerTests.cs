@@ -1,5 +1,5 @@
 /*
- * Tests of the CEF archive viewer (053): a CEF zip made here with SharpZipLib, its entries named
+ * Tests of the CEF archive viewer: a CEF zip made here with SharpZipLib, its entries named
  * with Windows paths as the suite's archiver writes them, is listed by the viewer, one entry is
  * extracted, and the job is exported (job file, its siblings and the log files, with the job XML
  * repointed at the extracted copies). They drive the form's own methods under a display (xvfb).

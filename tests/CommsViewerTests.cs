@@ -1,10 +1,10 @@
 /*
  * Tests of the comms viewer as far as it runs under Mono. Its window, tabs and FastCommsView
  * hold WPF combos in ElementHosts, which Mono cannot load, so the feed is tested instead: each tab
- * subscribes to its device's comms through the UI subscription hub (042), which registers once on
+ * subscribes to its device's comms through the UI subscription hub, which registers once on
  * the device however many tabs watch it, routes each batch by the UID it carries and lets go of
  * the device only when the last tab leaves. Also the enum-description lookups that the view's
- * source and highlight combos are filled and read back through (030 Conversion).
+ * source and highlight combos are filled and read back through (Conversion).
  */
 using System;
 using System.Collections.Generic;

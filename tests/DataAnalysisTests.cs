@@ -1,5 +1,5 @@
 /*
- * Data-analysis program (003, 167): AvailableData lists the jobs and archives of the folders the
+ * Data-analysis program: AvailableData lists the jobs and archives of the folders the
  * settings name and folds a job file's repository times into the job history; the travel-time
  * plot control hands observations to its plot controls through ChartPlot, publishes them and
  * filters the positions by solution; DBManager orders the database files by number. From the
@@ -473,7 +473,7 @@ namespace Tests
                     Ixmebex.ApplicationSettings.ApplicationSerializer.Open(false).SaveSettingsData("Paths", "JobFolder", setting);
                 }
                 string job = "DatJob" + Guid.NewGuid().ToString("N").Substring(0, 8);
-                m_Folders.Add(FolderHelper.GetPublicFolderPath() + @"\Ixmebex\Jobs\" + job); // 140's RPS logs stay in the default folder
+                m_Folders.Add(FolderHelper.GetPublicFolderPath() + @"\Ixmebex\Jobs\" + job); // the reference frames' RPS logs stay in the default folder
                 string jobs = FolderHelper.GetPublicFolderPath() + (setting ?? @"\Ixmebex\Jobs");
                 SystemManagerCore core = LoggerJobTests.StartOnSqlite(job, out byte[] saved, out string logFolder);
                 try

@@ -1,5 +1,5 @@
 /*
- * Device contracts (089): the address table hands out a beacon address, holds it while acquired
+ * Device contracts: the address table hands out a beacon address, holds it while acquired
  * and gives it back on release; the power and gain table picks the row nearest the operating range
  * for two ranges of a 6G omni Compatt; and device settings carry their modified flags through
  * Clone and a modem save and load. A transceiver clone keeps its transmit power levels, a beacon

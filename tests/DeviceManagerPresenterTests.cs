@@ -1,5 +1,5 @@
 /*
- * The device presenters (005) as the beacon screens drive them. The discovery presenter runs a
+ * The device presenters as the beacon screens drive them. The discovery presenter runs a
  * discovery on the chosen transceiver of a mocked device provider and shows the beacons heard in
  * a mocked view, refuses when no initialised transceiver is there, and refuses an import beyond
  * the beacon limit (with no security key the limit is that of an unlicensed product). The iWAND

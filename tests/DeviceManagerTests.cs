@@ -1,5 +1,5 @@
 /*
- * Device manager (147) as the system manager builds it: a GPS created with a UDP port on the
+ * Device manager as the system manager builds it: a GPS created with a UDP port on the
  * loopback is found through the device provider, saved to job XML and loaded back, port and all,
  * by a second manager. With no security key the beacon limit is already reached, no beacon model
  * is offered and the attitude choice is the one built-in sensor. Hubs answering at one address raise

@@ -1,5 +1,5 @@
 /*
- * Driver decoders (133) through the first commit's own paths: the Lodestar made by the device
+ * Driver decoders through the first commit's own paths: the Lodestar made by the device
  * manager's INS plug-in decodes a navigation-state telegram into the attitude it publishes, the
  * FS reply parser that beacon identification (GWD) calls reads the TDR transducer token, the
  * SG Brown binary heading decoder drops a telegram that lost a byte without losing the next one,

@@ -1,5 +1,5 @@
 /*
- * Device drivers (133) run the way the device manager (147) joins them: a plug-in container
+ * Device drivers run the way the device manager joins them: a plug-in container
  * creates the device, the device takes the manager's time provider, its driver type and then a
  * port from the communication factory (a UDP port on 127.0.0.1, as AssignDataChannel hands one
  * out). The test plays the instrument at the far end of that port with the bytes the driver

@@ -1,5 +1,5 @@
 /*
- * Dual redundancy on one PC: two Hagglers (096), pointed by the DualRedundancy section of
+ * Dual redundancy on one PC: two Hagglers, pointed by the DualRedundancy section of
  * the application settings at a multicast group on the loopback adapter, find each other on
  * 127.0.0.1 and, starting from the same value, haggle distinct values. The fixed group is never used.
  */

@@ -1,13 +1,13 @@
 /*
- * Small screens of the environmental and controls parts, through the first commit's code: the
- * sound-speed reduction dialog (172) opens on a profile file read by 136's loader, median-filters
+ * Small screens of the environmental and controls projects, through the first commit's code: the
+ * sound-speed reduction dialog opens on a profile file read by SoundSpeedProfile's loader, median-filters
  * and segments it into a few layers that follow the cast, writes the mean into the header and
- * hands the reduced profile back on OK; the tracking-bar tile (069) raises its click, where the
+ * hands the reduced profile back on OK; the tracking-bar tile raises its click, where the
  * main window starts or stops tracking, only for a left press released inside it, a tracked
- * frame's stop is confirmed through 090's confirmation popup as the main window shows it (the main
+ * frame's stop is confirmed through the main program's confirmation popup as the main window shows it (the main
  * window itself holds WPF fields and cannot load under Mono), and the tile paints a tracked
  * frame's border in the tracking colour; the beacon types a product may create are all
- * refused without a security key (BeaconResources in 054 keeps WPF images, so it cannot load under
+ * refused without a security key (BeaconResources in BeaconSetup keeps WPF images, so it cannot load under
  * Mono: the same licence flags are shown refusing through the device manager's beacon plugin).
  */
 using System;

@@ -1,5 +1,5 @@
 /*
- * The tracker's environmental manager (004) as 146's Tracker creates it, given the tracker (here a
+ * The tracker's environmental manager as Tracker creates it, given the tracker (here a
  * Moq ITracker): the sound speed for ranging from the set mean and surface speeds, from a profile
  * file saved into and listed and loaded from the profile folder of the application settings, and
  * from a sound velocity sensor's latest reading, with the rules choosing between them; the job XML
@@ -50,7 +50,7 @@ namespace Tests
 
         /// <summary>
         /// A new profile folder under the public folder, stored in the settings relative to it as
-        /// the profile readers (004, 083) take it.
+        /// the profile readers (EnvironmentalManager, TrackerSoundSpeedProfile) take it.
         /// </summary>
         internal static string NewProfileFolder()
         {

@@ -1,13 +1,13 @@
 /*
- * The environmental settings screen (129) over the real environmental manager (004), as the main
+ * The environmental settings screen over the real environmental manager, as the main
  * window opens it: choosing Sound Speed Profile, loading a profile file saved into the manager's
  * profile folder (through the file list and the reduction dialog) and pressing OK makes the
  * manager range with that profile; the demonstration profiles are refused; without a security key
  * the operating range is limited to 0 m, so a larger range is refused and nothing is committed.
- * The data-analysis tracker (003's DummyTracker): it builds the tracker's managers around itself
+ * The data-analysis tracker (DummyTracker): it builds the tracker's managers around itself
  * and answers the newest logged record of a type and source from the logger, or nothing when the
  * logger is absent or answers more than one record.
- * The tracker spy (065): its reference frame window lists the frames of a real frame manager, its
+ * The tracker spy: its reference frame window lists the frames of a real frame manager, its
  * filter state window shows the states the real filter manager tracks, and the launcher cannot be
  * closed while one of its windows is open.
  */

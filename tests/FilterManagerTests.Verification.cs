@@ -1,5 +1,5 @@
 /*
- * Below the position verification window (114): the window and its scatter plot hold
+ * Below the position verification window: the window and its scatter plot hold
  * ElementHosts, which Mono cannot load, so the leg recording and CSV export inside the window
  * cannot run. What it stands on runs here: its subscription to the filter manager's buffered
  * world-frame positions, fed by the cycles of FilterManagerTests (the tracker's cycle thread calls

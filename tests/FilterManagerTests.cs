@@ -1,5 +1,5 @@
 /*
- * Filter manager (012) over the filters (059), as the tracker drives it: a real frame manager
+ * Filter manager over the filters, as the tracker drives it: a real frame manager
  * holds a vessel (GPS, heading sensor, USBL transceiver 2 m to starboard, 5 m forward and 4 m
  * down) and a tracked beacon placed 120 m east, 80 m south and 300 m down of the vessel. Each
  * cycle feeds, through AddTrackerObservation and CycleComplete, the vessel's GPS fix and heading

@@ -1,5 +1,5 @@
 /*
- * The geodesy settings screen (173 GeodesyMainForm) on the base controls, under a
+ * The geodesy settings screen (GeodesyMainForm) on the base controls, under a
  * display (xvfb): it opens with its labels, boxes and buttons drawn; the zone and grid convergence
  * the geodesy manager works out for a fix reach its zone box and convergence unit box through the
  * screen's own handler; an edit of the unit box raises its change event into the screen, which

@@ -1,5 +1,5 @@
 /*
- * The graph and legend controls (068) on the plotting stand-in: a time plot with legend takes
+ * The graph and legend controls on the plotting stand-in: a time plot with legend takes
  * readings on a stacked Y axis, keeps them as channel points and draws them in the channel's
  * colour, and its legend rows follow the channels.
  */

@@ -1,5 +1,5 @@
 /*
- * The hardware monitor (126) on the stand-in sensor library: it opens the computer with only the
+ * The hardware monitor on the stand-in sensor library: it opens the computer with only the
  * processor group and starts its five-second poll; the processor is seen but, without native
  * access, carries no temperature sensors, so a poll writes no counter and leaves no failure
  * count; sensor names map to the per-processor instance names CPU0, CPU1, ...

@@ -1,5 +1,5 @@
 /*
- * The INS statistics window (141) and the stateless frame-of-reference combo (069) as the
+ * The INS statistics window and the stateless frame-of-reference combo as the
  * main window joins them: a real reference-frame manager, the real UI subscription hub, and for
  * the window an INS made by the device manager's INS plug-in (a Lodestar driver) whose own navigation
  * telegram decoder publishes the position, velocity and attitude the window shows. They paint,

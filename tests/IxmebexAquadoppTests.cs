@@ -1,5 +1,5 @@
 /*
- * The current-meter resolver (010): three beam readings of a known current give back its speed,
+ * The current-meter resolver: three beam readings of a known current give back its speed,
  * its direction relative to the meter and its compass heading; two bad beams refuse.
  */
 using Ixmebex.Aquadopp;

@@ -1,5 +1,5 @@
 /*
- * Data-analysis plot controls (079, 094): the depth plot, fed depth observations as the
+ * Data-analysis plot controls: the depth plot, fed depth observations as the
  * travel-time plot feeds it, makes one legend entry and channel per named source and draws the
  * buffered readings when PublishPoints runs; the frame-name rules, the filter labels and markers
  * and the exact-time value lookup behind the legends and exports. The controls are WinForms, so

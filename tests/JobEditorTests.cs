@@ -1,11 +1,11 @@
 /*
- * The subscription proxies and the job editor. The live graph tool's proxy (028), joined
+ * The subscription proxies and the job editor. The live graph tool's proxy, joined
  * to the frame, filter, job-file and device services as the main window joins it, hooks the device
  * a graph subscribes to and delivers its depth, honours the subscription switch and releases the
- * device on the last unsubscribe; the job editor's proxy (168) hands a tree change in a real
- * reference-frame manager through the UI subscription hub (066) to its client; the analysis graph
- * tool's proxy (047) replays a beacon's depths logged in a SQLite log through the logger's ObsStateExport to
- * its subscriber. The job editor form (168) opens under xvfb on a real job, shows its ship in a
+ * device on the last unsubscribe; the job editor's proxy hands a tree change in a real
+ * reference-frame manager through the UI subscription hub to its client; the analysis graph
+ * tool's proxy replays a beacon's depths logged in a SQLite log through the logger's ObsStateExport to
+ * its subscriber. The job editor form opens under xvfb on a real job, shows its ship in a
  * spatial editor tab, and adds and deletes a depth alarm from its job tree through its own proxy.
  */
 using System;

@@ -1,5 +1,5 @@
 /*
- * Live graphs (149's LiveGraphTool over 032's graph panels and 159's subscription contract):
+ * Live graphs (LiveGraphTool over the graph panels and the subscription contract):
  * over the system manager core, the tool plots what a GPS on 127.0.0.1 sends for the entries
  * picked in its real job tree. Subscribed to a mocked subscription proxy, it saves and
  * restores the chosen channels, and the graph's own rules for channel removal and the time slider

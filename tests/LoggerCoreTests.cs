@@ -4,10 +4,10 @@
  * Logger's read API; the job it saves restores the repository's active log in a read-only logger,
  * which reads the same data; and registering with the alarm and event managers hands them the
  * logger's own definitions, which the managers' readers resolve by ID. The Logger's ExportData
- * (165) writes the logged observations and event to a CSV file, started as the data export screen
- * (171 DataExportForm) starts it: that screen holds a WPF combo in an ElementHost, so it
- * cannot open under Mono and its export logic is driven here. The repository screen (171
- * LoggerMainForm) opens under a display on the logger: its create-next button has the
+ * writes the logged observations and event to a CSV file, started as the data export screen
+ * (DataExportForm) starts it: that screen holds a WPF combo in an ElementHost, so it
+ * cannot open under Mono and its export logic is driven here. The repository screen
+ * (LoggerMainForm) opens under a display on the logger: its create-next button has the
  * administrator make the next SQLite log, which the list shows, and use-next switches to it.
  */
 using System;

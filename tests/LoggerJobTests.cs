@@ -4,8 +4,8 @@
  * ApplicationSettings.xml), and a new job is made and loaded, so the logger creates its data, event
  * and calibration event logs. Reads, an events read and a CSV export of what the job logged all
  * complete with the logged values; a log closed by a switch to the next one is deleted with its
- * file; an information event reaches the event log, where the events viewer (031) lists it; and
- * the verification tool's read of its legs (114, over all logs) returns the legs it logged.
+ * file; an information event reaches the event log, where the events viewer lists it; and
+ * the verification tool's read of its legs (over all logs) returns the legs it logged.
  */
 using System;
 using System.Collections.Generic;
@@ -147,7 +147,7 @@ namespace Tests
         [TestMethod]
         public void DeletingALogClosedBySwitchingToTheNext_DeletesItsFile()
         {
-            // As the repository screen (171 LoggerMainForm) has the administrator do it.
+            // As the repository screen (LoggerMainForm) has the administrator do it.
             ILoggerAdmin admin = Logger.LoggerAdminInterface;
             IRepositoryDetails closing = Logger.LoggerRepositoryInterface.GetActiveRepository(eLogType.eDataLog);
             Assert.IsTrue(admin.CreateAndSwitchToNewRepository(), "the next log is made and used");
@@ -206,7 +206,7 @@ namespace Tests
         [TestMethod]
         public void TheVerificationToolsRead_ReturnsTheLegsItLogged()
         {
-            // Two legs logged as the verification tool (114) logs each while the job logs: a start
+            // Two legs logged as the verification tool logs each while the job logs: a start
             // and a stop calibration event, stamped with the leg's times.
             Tuple<CommonTime, CommonTime> logged = null;
             Assert.IsTrue(FormDriver.PumpUntil(() => (logged = LoggedRange()).Item2 > logged.Item1, 10000), "the job is logging");

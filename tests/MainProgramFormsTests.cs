@@ -1,5 +1,5 @@
 /*
- * The main program's own non-WPF windows (090) and its nav chart (002), each opened under xvfb as
+ * The main program's own non-WPF windows and its nav chart, each opened under xvfb as
  * MainUIForm's handlers open them (MainUIForm itself holds WPF fields and cannot load under Mono):
  * the backdrop chooser over a real reference-frame manager lists the .dxf drawings of
  * the backdrop folder, previews the current one, and Apply hands the chosen drawing and the edited

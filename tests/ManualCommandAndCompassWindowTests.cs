@@ -1,5 +1,5 @@
 /*
- * The manual command window (082) and the compass calibration window (127 over 128's MTComms).
+ * The manual command window and the compass calibration window (XSensUI over XSensMTComms' MTComms).
  * The manual command window holds the hosted WPF device combo (an ElementHost), which Mono cannot
  * load, so its test runs the INS path of its Send button on what it stands on: the device manager's
  * INS (a Lodestar on a UDP port on 127.0.0.1), reached as the window filters and reaches it. Its

@@ -1,6 +1,6 @@
 /*
- * The monitoring windows: MRAMS tilt monitor (111), riser profiling (164) and beacon
- * sensor monitoring (036). The MRAMS and riser windows hold WPF controls in ElementHosts,
+ * The monitoring windows: MRAMS tilt monitor, riser profiling and beacon
+ * sensor monitoring. The MRAMS and riser windows hold WPF controls in ElementHosts,
  * which Mono cannot load, so their tests run the logic they show through the program's own
  * objects: the reference frame manager turning BOP and LFJ pitch/roll observations into the
  * differential tilt and its warning and critical alarms (the figures and colours MRAMS draws), and

@@ -1,7 +1,7 @@
 /*
  * The main window's nav text and beacon calibration states: a beacon in an array
  * that is a fixed (calibrated) reference is never measured, so its nav text group shows no
- * stopwatch, while the same beacon calibrating shows one (NavTextManager, 090).
+ * stopwatch, while the same beacon calibrating shows one (NavTextManager).
  */
 using System.Drawing;
 using System.Linq;

@@ -1,5 +1,5 @@
 /*
- * The environmental converters (033) and the riser geometry (164): pressure in
+ * The environmental converters and the riser geometry: pressure in
  * pascals and readings already given as a depth (metres or feet of sea water) convert to the same
  * UNESCO check depth as the other units, and a line parallel to a plane has no intersection.
  */

@@ -1,6 +1,6 @@
 /*
- * The environmental settings screen (129): a profile imported with Browse while loading a sound
- * speed profile is offered among the files of the manager's own kind (004 lists and opens *.cc),
+ * The environmental settings screen: a profile imported with Browse while loading a sound
+ * speed profile is offered among the files of the manager's own kind (EnvironmentalManager lists and opens *.cc),
  * saved into the manager's profile folder and loaded from there.
  */
 using System;

@@ -1,5 +1,5 @@
 /*
- * Property pages (020) on a real reference-frame manager and device manager: the container,
+ * Property pages on a real reference-frame manager and device manager: the container,
  * subscribed as the main window does, applies the device settings its pages queued through the
  * device manager, which sets them on the device, and saves the job (of two sets queued for one
  * device the first counts); its masker disables its controls and gives them back their states. (Every page's constructor sets the WPF combo colours, so under Mono no page opens:

@@ -1,5 +1,5 @@
 /*
- * The remote instrument time sync tool (008 with 018) hands InstrumentTimeSync a map from each
+ * The remote instrument time sync tool hands InstrumentTimeSync a map from each
  * selected beacon to its Doppler check: the telemetry transceiver's clock is set first, then each
  * beacon's offset is applied and read back (or only read), with a failed step stopping the later
  * steps for that beacon only.

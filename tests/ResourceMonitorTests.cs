@@ -28,7 +28,7 @@ namespace Tests
 
         internal static string ProductFolder(string product = Product)
         {
-            // The folder the CSV file manager builds from 174's (internal) Utilities.
+            // The folder the CSV file manager builds from the resource monitor's (internal) Utilities.
             object publicFolder = typeof(Monitor).Assembly.GetType("Ixmebex.Utilities").GetMethod("GetPublicFolderPath").Invoke(null, null);
             return publicFolder + "\\Ixmebex\\" + product + "\\";
         }

@@ -1,5 +1,5 @@
 /*
- * Tests of the acoustic scheduler (091): the scheduler core as the system manager builds it, a
+ * Tests of the acoustic scheduler: the scheduler core as the system manager builds it, a
  * manual command through the command scheduler, the simulator's ranges, and the rules they rest on.
  */
 using System;

@@ -1,6 +1,6 @@
 /*
- * A PC serial port (075 StandardSerial over 021 Serialport) on the slave end of a pseudo-terminal
- * pair, opened through the communication factory's primary controller as the device manager (147)
+ * A PC serial port (StandardSerial over Serialport) on the slave end of a pseudo-terminal
+ * pair, opened through the communication factory's primary controller as the device manager
  * asks for it by name; the test plays the device on the master end. Mono 6.8 (Debian's) cannot
  * open a pseudo-terminal as a serial port on Linux 5.13 and later (its DTR ioctl gets ENOTTY,
  * mono/mono#21203, fixed in Mono 6.12), so there the test is inconclusive.

@@ -1,5 +1,5 @@
 /*
- * The group reply status viewer (048) as the main form opens it: Initialise subscribes to the
+ * The group reply status viewer as the main form opens it: Initialise subscribes to the
  * observation manager's measured ranges, and a measured range whose replier (the node before the
  * receiver) is a beacon on a nodal unique reply channel shows as a bar in that group's colour on
  * the member's row of the newest column; a range that was not measured shows nothing. Hovering a

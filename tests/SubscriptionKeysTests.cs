@@ -1,5 +1,5 @@
 /*
- * The subscription keys the main window (090) puts on the job's INS: at job load it subscribes its
+ * The subscription keys the main window puts on the job's INS: at job load it subscribes its
  * nav-text handler under INSRawOutput and INSCookedOutput, and when the INS frame goes it
  * unsubscribes under UpdateObservations and ParsedObservations. A Lodestar made by the device
  * manager's INS plug-in publishes its position (with the time since aiding) and its navigation

@@ -1,5 +1,5 @@
 /*
- * The tracker (146) with its observation manager (080) as the device manager drives them: a
+ * The tracker with its observation manager as the device manager drives them: a
  * device made ready through the device provider's DeviceInstanceReady is subscribed to by the
  * observation manager, and a lat/long fix the device fires becomes a tracker observation that
  * reaches a SubscribeTo_RawPositionObservations subscriber as the vessel's grid position, lever

@@ -1,5 +1,5 @@
 /*
- * The tracker (146) with its observation manager (080), as the system manager builds it: one
+ * The tracker with its observation manager, as the system manager builds it: one
  * Tracker over a shared NMath lock and a time provider builds the environmental, geodesy,
  * reference-frame, filter and observation managers and wires them to each other. A vessel with
  * a GPS receiver at its origin is made in the frame tree; once the job has loaded, a lat/long fix

@@ -1,6 +1,6 @@
 /*
- * The transceiver tool windows: noise plot (117), admittance test (027), factory calibration
- * (107), phase calibration (120) and pinger locator (013). The first four forms hold the hosted
+ * The transceiver tool windows: noise plot, admittance test, factory calibration,
+ * phase calibration and pinger locator. The first four forms hold the hosted
  * WPF transceiver combo (an ElementHost), which Mono cannot load, so their tests run the logic
  * each form stands on through the program's own objects: the noise tool the plot is drawn from,
  * the attitude calibration tool, and a transceiver (the device manager's proxy with its driver)

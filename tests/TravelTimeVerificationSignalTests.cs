@@ -1,10 +1,10 @@
 /*
- * Tool windows 050 (travel-time plots), 114 (position verification) and 134 (acoustic signal
- * analysis). The travel-time window is plain WinForms and runs under xvfb from its Subscribe on a
+ * Tool windows: travel-time plots, position verification and acoustic signal
+ * analysis. The travel-time window is plain WinForms and runs under xvfb from its Subscribe on a
  * subscription hub. The verification form and its scatter plot hold WPF (tables, histogram, gamma
  * effect) and the analysis form the hosted transceiver combo, none of which Mono can load: their
- * tests run the logic beneath them, the scatter chart 114 draws its fixes, mean and 1DRMS/2DRMS
- * circles on, and 134's analysis object with its hemisphere display.
+ * tests run the logic beneath them, the scatter chart the verification draws its fixes, mean and 1DRMS/2DRMS
+ * circles on, and the signal analysis's analysis object with its hemisphere display.
  */
 namespace Tests
 {

@@ -1,7 +1,7 @@
 /*
  * Tests of the WinForms controls library (Ixmebex.UIControls) through the first commit's code:
- * the nav text read-out (105) lays out a group of info lines on a shown form, follows data, age
- * and status-blob changes and paints them; the alarm light (069) opens, flashes, pulses and
+ * the nav text read-out lays out a group of info lines on a shown form, follows data, age
+ * and status-blob changes and paints them; the alarm light opens, flashes, pulses and
  * raises Click through its own mouse handlers. They paint, so they run under a display (xvfb).
  */
 using System;

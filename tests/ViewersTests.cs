@@ -6,8 +6,8 @@
  * stand-in that filters as the repository's event log does); the device status panel
  * lights its tiles from device statuses and opens the editor of the chosen device; the job tree
  * over a real reference-frame manager adds and deletes a depth alarm from its context menus
- * and, without a key, offers no reference points. The system manager core (143) and the job
- * editor's proxy (168) are not built: their contracts are mocked onto the real managers, as their
+ * and, without a key, offers no reference points. The system manager core and the job
+ * editor's proxy are not built: their contracts are mocked onto the real managers, as their
  * own code wires them. Then the status tile's rules (DeviceDictionary) are checked on their own.
  */
 using System;
@@ -131,7 +131,7 @@ namespace Tests
             return rfm;
         }
 
-        /// <summary>The system manager core as 143 hands out its managers.</summary>
+        /// <summary>The system manager core as SystemManagerCore hands out its managers.</summary>
         private static Mock<ISystemManagerCore> SystemManager(AlarmManager alarms, EventManager events)
         {
             var sm = new Mock<ISystemManagerCore>();

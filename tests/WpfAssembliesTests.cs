@@ -1,6 +1,6 @@
 /*
  * The non-WPF logic of the WPF assemblies, run under Mono: the address cells of the quick-track
- * address grid (093, assembly WpfFastAddressForQuickTrack). Each grid's cells are made as its
+ * address grid (assembly WpfFastAddressForQuickTrack). Each grid's cells are made as its
  * FastAddressGridElement makes them, row by row, and checked against the part's own band flags,
  * address records and the ranges its range restrictions test. Every image the WPF code loads by
  * pack URI is a resource of the assembly the URI names, read from the built assemblies' WPF

@@ -1,6 +1,6 @@
 /*
  * Stand-in for the generated interop class of the outside magnetic-field-mapper library, whose
- * native part is not here. It has only the entries 123's wrappers call and behaves as the library
+ * native part is not here. It has only the entries XSensUI's mapper wrappers call and behaves as the library
  * with no device: nothing is created (null handles), no device is found, loaded, processed or
  * written (false), every figure reads 0, loading a file fails (-1) and no exception is ever left
  * pending.

@@ -1,5 +1,5 @@
 /*
- * Stand-in for the outside tide-prediction library that 037's tests call. Its tidal constituent
+ * Stand-in for the outside tide-prediction library that UnitTestProject1's tests call. Its tidal constituent
  * data is not to be had here, so it predicts no tide: every height is NaN.
  */
 using System;

@@ -1,5 +1,5 @@
 /*
- * The set-up half of 024's command-ranging tests: a command-ranging scheduler over a mocked system
+ * The set-up half of the first commit's command-ranging tests: a command-ranging scheduler over a mocked system
  * in telemetry interrogation mode with one beacon (address 7, update rate 5 s) and
  * the real time provider. The beacon's scheduled telemetry commands are collected into the send
  * time and payload lists. With synchronisation on, ranging is synchronised to a 1 s window with no
