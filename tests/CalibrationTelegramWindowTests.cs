@@ -92,22 +92,12 @@ namespace Tests
         [TestMethod]
         public void AttitudeToAttitude_RunAndCalculationFindTheHeadingOffset()
         {
-            new TimeProvider();
-            PitchRollDeviceUID refUid = new PitchRollDeviceUID();
-            ScoutAHRSDeviceUID calUid = new ScoutAHRSDeviceUID();
-            Mock<IDevice> reference = MockDevice(refUid, out Func<BaseSuperDelegate> refFeed);
-            Mock<IDevice> calibrating = MockDevice(calUid, out Func<BaseSuperDelegate> calFeed);
-            Mock<IDeviceProvider> provider = new Mock<IDeviceProvider>();
-            provider.Setup(p => p.GetDevice(refUid)).Returns(reference.Object);
-            provider.Setup(p => p.GetDevice(calUid)).Returns(calibrating.Object);
-
-            PRHtoPRHCalibrationTool tool = new PRHtoPRHCalibrationTool();
-            ConcurrentQueue<PRHtoPRHCalibrationStateEventArgs> states = new ConcurrentQueue<PRHtoPRHCalibrationStateEventArgs>();
-            tool.SubscribeTo_CalibrationState((s, list) => { foreach (var e in list.OfType<PRHtoPRHCalibrationStateEventArgs>()) states.Enqueue(e); });
+            PRHtoPRHCalibrationTool tool = AttitudeTool(out Mock<IDevice> reference, out Func<BaseSuperDelegate> refFeed,
+                out Mock<IDevice> calibrating, out Func<BaseSuperDelegate> calFeed, out Action subscribe, out ConcurrentQueue<PRHtoPRHCalibrationStateEventArgs> states);
             tool.Start(30);
             Assert.AreEqual(0, states.Count, "no run without devices");
 
-            tool.SubscribeDevices(provider.Object, Frame(refUid, "MRU").Object, null, Frame(calUid, "AHRS").Object);
+            subscribe();
             tool.Start(30);
             long t0 = PCInstrumentTime.Now.Ticks;
             for (int i = 0; i < 30; i++)
@@ -142,19 +132,9 @@ namespace Tests
         [TestMethod]
         public void AttitudeToAttitude_StopEndsTheRunForLaterReadings()
         {
-            new TimeProvider();
-            PitchRollDeviceUID refUid = new PitchRollDeviceUID();
-            ScoutAHRSDeviceUID calUid = new ScoutAHRSDeviceUID();
-            Mock<IDevice> reference = MockDevice(refUid, out Func<BaseSuperDelegate> refFeed);
-            Mock<IDevice> calibrating = MockDevice(calUid, out Func<BaseSuperDelegate> calFeed);
-            Mock<IDeviceProvider> provider = new Mock<IDeviceProvider>();
-            provider.Setup(p => p.GetDevice(refUid)).Returns(reference.Object);
-            provider.Setup(p => p.GetDevice(calUid)).Returns(calibrating.Object);
-
-            PRHtoPRHCalibrationTool tool = new PRHtoPRHCalibrationTool();
-            ConcurrentQueue<PRHtoPRHCalibrationStateEventArgs> states = new ConcurrentQueue<PRHtoPRHCalibrationStateEventArgs>();
-            tool.SubscribeTo_CalibrationState((s, list) => { foreach (var e in list.OfType<PRHtoPRHCalibrationStateEventArgs>()) states.Enqueue(e); });
-            tool.SubscribeDevices(provider.Object, Frame(refUid, "MRU").Object, null, Frame(calUid, "AHRS").Object);
+            PRHtoPRHCalibrationTool tool = AttitudeTool(out Mock<IDevice> reference, out Func<BaseSuperDelegate> refFeed,
+                out _, out _, out Action subscribe, out ConcurrentQueue<PRHtoPRHCalibrationStateEventArgs> states);
+            subscribe();
             tool.Start(30);
             Thread.Sleep(300);
             tool.Stop();
@@ -299,6 +279,28 @@ namespace Tests
             props.TelegramName = "TEL1";
             Assert.IsTrue(props.TelegramNameModified);
             log.Verify(l => l.LogUserTransaction("Change Report", "TelegramName", "TEL1"));
+        }
+
+        // An attitude-to-attitude tool over a mock reference and calibrating device, with its
+        // states queued; subscribe() hands it the devices.
+        private static PRHtoPRHCalibrationTool AttitudeTool(out Mock<IDevice> reference, out Func<BaseSuperDelegate> refFeed,
+            out Mock<IDevice> calibrating, out Func<BaseSuperDelegate> calFeed, out Action subscribe, out ConcurrentQueue<PRHtoPRHCalibrationStateEventArgs> states)
+        {
+            new TimeProvider();
+            PitchRollDeviceUID refUid = new PitchRollDeviceUID();
+            ScoutAHRSDeviceUID calUid = new ScoutAHRSDeviceUID();
+            reference = MockDevice(refUid, out refFeed);
+            calibrating = MockDevice(calUid, out calFeed);
+            Mock<IDeviceProvider> provider = new Mock<IDeviceProvider>();
+            provider.Setup(p => p.GetDevice(refUid)).Returns(reference.Object);
+            provider.Setup(p => p.GetDevice(calUid)).Returns(calibrating.Object);
+
+            PRHtoPRHCalibrationTool tool = new PRHtoPRHCalibrationTool();
+            ConcurrentQueue<PRHtoPRHCalibrationStateEventArgs> queue = new ConcurrentQueue<PRHtoPRHCalibrationStateEventArgs>();
+            tool.SubscribeTo_CalibrationState((s, list) => { foreach (var e in list.OfType<PRHtoPRHCalibrationStateEventArgs>()) queue.Enqueue(e); });
+            subscribe = () => tool.SubscribeDevices(provider.Object, Frame(refUid, "MRU").Object, null, Frame(calUid, "AHRS").Object);
+            states = queue;
+            return tool;
         }
 
         private static Mock<IDevice> MockDevice(DeviceUID uid, out Func<BaseSuperDelegate> feed)
