@@ -93,6 +93,22 @@ namespace Tests
             return s;
         }
 
+        // Loads the circle log, which is one data set, and solves it with the given settings.
+        static BoxIn SolveCircle(Settings s)
+        {
+            V5Importer importer = new V5Importer();
+            Assert.IsTrue(importer.Load(WriteCircleLog(), new Transceivers(), new Beacons()));
+            Assert.AreEqual(1, importer.Count());
+            DataSet set = (DataSet)importer.GetData(0);
+            set.ExtractAcousticData(s);
+            set.ExtractPositionData(s);
+
+            BoxIn boxIn = new BoxIn();
+            Assert.IsTrue(boxIn.InitialiseMaths(new ArrayList { set }, s));
+            Assert.IsTrue(boxIn.DoBoxIn());
+            return boxIn;
+        }
+
         [TestMethod]
         public void V5Importer_SplitsLogAtThreeMinuteGap()
         {
@@ -125,23 +141,7 @@ namespace Tests
         [TestMethod]
         public void BoxIn_RecoversBeaconPositionAndSoundVelocityScale()
         {
-            V5Importer importer = new V5Importer();
-            Assert.IsTrue(importer.Load(WriteCircleLog(), new Transceivers(), new Beacons()));
-            Assert.AreEqual(1, importer.Count());
-
-            Settings settings = KnownSettings();
-            ArrayList data = new ArrayList();
-            for (int i = 0; i < importer.Count(); i++)
-            {
-                DataSet set = (DataSet)importer.GetData(i);
-                set.ExtractAcousticData(settings);
-                set.ExtractPositionData(settings);
-                data.Add(set);
-            }
-
-            BoxIn boxIn = new BoxIn();
-            Assert.IsTrue(boxIn.InitialiseMaths(data, settings));
-            Assert.IsTrue(boxIn.DoBoxIn());
+            BoxIn boxIn = SolveCircle(KnownSettings());
             Assert.IsTrue(boxIn.HaveBoxInResults());
 
             Assert.AreEqual(BeaconE, boxIn.ObsResult.BeaconEasting, 0.05);
@@ -157,17 +157,9 @@ namespace Tests
         [TestMethod]
         public void BoxIn_SoundVelocityErrorIsInMetresPerSecond()
         {
-            V5Importer importer = new V5Importer();
-            Assert.IsTrue(importer.Load(WriteCircleLog(), new Transceivers(), new Beacons()));
             Settings settings = KnownSettings();
             settings.SoundVelocityError = 0.01;
-            DataSet set = (DataSet)importer.GetData(0);
-            set.ExtractAcousticData(settings);
-            set.ExtractPositionData(settings);
-
-            BoxIn boxIn = new BoxIn();
-            Assert.IsTrue(boxIn.InitialiseMaths(new ArrayList { set }, settings));
-            Assert.IsTrue(boxIn.DoBoxIn());
+            BoxIn boxIn = SolveCircle(settings);
             Assert.AreEqual(0.01 * Math.Sqrt(boxIn.BoxInResidual), boxIn.ObsError.SoundVelocity, 0.0005 * Math.Sqrt(boxIn.BoxInResidual));
         }
 
