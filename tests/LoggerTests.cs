@@ -133,18 +133,8 @@ namespace Tests
         [TestMethod]
         public void Repository_SQLiteXPathRead_FromLowerBoundOnly_ReadsTheJobFile()
         {
-            IRepositoryDetails rep = CreateRepository("Job_1");
-            var itp = new TimeProvider();
             var t0 = new DateTime(2024, 5, 1, 12, 0, 0);
-            var writer = new WriteData(new Mock<ILogger>().Object, itp, eRepositoryType.SQLite);
-            Assert.IsTrue(writer.SetActiveLog(rep));
-            Assert.IsTrue(writer.WriteJob(Job(t0)));
-            Flush(writer);
-
-            rep.DTOpened = new CommonTime(t0.AddMinutes(-1));
-            rep.Online = true;
-            var reader = new ReadData(eRepositoryType.SQLite, itp);
-            Assert.IsTrue(reader.AddRepositoryLog(rep));
+            var reader = WriteAndOpen(w => w.WriteJob(Job(t0)), t0);
             var query = new GenericXPathQueriedXMLData(eRepositoryType.SQLite, "Job", "JobFile", new CommonTime(t0.AddSeconds(-1)), CommonTime.MinValue);
             query.AddXPathQuery("//Missing");
             List<List<object>> rows = null;
@@ -337,19 +327,26 @@ namespace Tests
 
         private List<ILoggerDataItem> WriteAndReadBack(List<ILoggerDataItem> items, DataItemType type, DateTime t0)
         {
+            var reader = WriteAndOpen(w => w.WriteDataSet(items), t0);
+            var around = new ReadDataLimits(new CommonTime(t0.AddMinutes(-1)), new CommonTime(t0.AddMinutes(1)));
+            return Read(h => reader.ReadDataSet(type, null, null, null, around, eDataRetrievalMethod.Full, 100, h));
+        }
+
+        // Writes one Job_1 repository with the given call and opens it for reading from a minute before t0.
+        private ReadData WriteAndOpen(Func<WriteData, bool> write, DateTime t0)
+        {
             IRepositoryDetails rep = CreateRepository("Job_1");
             var itp = new TimeProvider();
             var writer = new WriteData(new Mock<ILogger>().Object, itp, eRepositoryType.SQLite);
             Assert.IsTrue(writer.SetActiveLog(rep));
-            Assert.IsTrue(writer.WriteDataSet(items));
+            Assert.IsTrue(write(writer));
             Flush(writer);
 
             rep.DTOpened = new CommonTime(t0.AddMinutes(-1));
             rep.Online = true;
             var reader = new ReadData(eRepositoryType.SQLite, itp);
             Assert.IsTrue(reader.AddRepositoryLog(rep));
-            var around = new ReadDataLimits(new CommonTime(t0.AddMinutes(-1)), new CommonTime(t0.AddMinutes(1)));
-            return Read(h => reader.ReadDataSet(type, null, null, null, around, eDataRetrievalMethod.Full, 100, h));
+            return reader;
         }
 
         // A range observation with two or four relay nodes and an optional beacon vector.
