@@ -125,6 +125,13 @@ namespace Tests
             return packet;
         }
 
+        // Hands a telegram to one of the driver's private CheckAndDecode methods.
+        private static void Decode(Lodestar driver, string sMethod, byte[] packet)
+        {
+            typeof(Lodestar).GetMethod(sMethod, BindingFlags.NonPublic | BindingFlags.Instance)
+                            .Invoke(driver, new object[] { packet, new SortedList<InstrumentTime, string>() });
+        }
+
         // The INS tool opened on a program with a Lodestar shows its name, and the driver's
         // decoded navigation telegram reaches the boxes through the hub; deleting the INS frame
         // clears them and the title.
@@ -141,8 +148,7 @@ namespace Tests
                 Assert.AreEqual("Lodestar Statistics - " + program.Frames.GetReferenceFrame(ins.UID).GetName(), form.Text);
                 Assert.IsTrue(double.IsNaN(Read(form, "m_PositionLatLongBox", "DecimalLatitude")));
 
-                typeof(Lodestar).GetMethod("CheckAndDecodeNavigationState", BindingFlags.NonPublic | BindingFlags.Instance)
-                                .Invoke(driver, new object[] { NavigationState(), new SortedList<InstrumentTime, string>() });
+                Decode(driver, "CheckAndDecodeNavigationState", NavigationState());
 
                 Assert.IsTrue(WaitFor(() => !double.IsNaN(Read(form, "m_PositionLatLongBox", "DecimalLatitude"))));
                 Assert.AreEqual(45.0, Read(form, "m_PositionLatLongBox", "DecimalLatitude"), 1e-6);
@@ -181,8 +187,7 @@ namespace Tests
                 foreach (var decode in new[] { Tuple.Create("CheckAndDecodeNavigationState", NavigationState()), Tuple.Create("CheckAndDecodeNavigationQuality", quality),
                                                Tuple.Create("CheckAndDecodeDXMatrix", bias), Tuple.Create("CheckAndDecodeMUSBL", aiding) })
                 {
-                    typeof(Lodestar).GetMethod(decode.Item1, BindingFlags.NonPublic | BindingFlags.Instance)
-                                    .Invoke(driver, new object[] { decode.Item2, new SortedList<InstrumentTime, string>() });
+                    Decode(driver, decode.Item1, decode.Item2);
                 }
 
                 Assert.IsTrue(WaitFor(() => ((Label)Field(form, "m_Current")).Text.Contains("Bcn=1201")));
@@ -239,8 +244,7 @@ namespace Tests
                 form.UnSubscribe();
                 form.Subscribe(program.Hub, program.Devices.Object, program.Frames, program.Observations.Object, program.Filters.Object, program.Time);
 
-                typeof(Lodestar).GetMethod("CheckAndDecodeNavigationState", BindingFlags.NonPublic | BindingFlags.Instance)
-                                .Invoke(driver, new object[] { NavigationState(), new SortedList<InstrumentTime, string>() });
+                Decode(driver, "CheckAndDecodeNavigationState", NavigationState());
                 Assert.IsTrue(WaitFor(() => !double.IsNaN(Read(form, "m_PositionLatLongBox", "DecimalLatitude"))));
                 form.UnSubscribe();
             }
