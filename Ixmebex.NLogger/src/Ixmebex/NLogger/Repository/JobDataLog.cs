@@ -203,12 +203,16 @@ namespace Ixmebex.NLogger.Repository
                 if((DataLimits != null) && (DataLimits.To != DataLimits.From) && (DataLimits.To != CommonTime.MinValue) &&
                     (DataLimits.From != CommonTime.MinValue) && (DataLimits.To != CommonTime.MinValue) && (DataLimits.From != CommonTime.MaxValue))
                 {
+                    // T-SQL takes "Top 1 " before the columns, SQLite takes " LIMIT 1" after the ORDER BY.
+                    string sTop = RepositoryType == eRepositoryType.SQLite ? string.Empty : "Top 1 ";
+                    string sLimit = RepositoryType == eRepositoryType.SQLite ? " LIMIT 1" : string.Empty;
+
                     if(DataLimits.IncludePreviousRecord)
                     {
                         // The TOP 1 query keeps the ORDER BY carried at the end of sWherePre.
                         // Wrapping it in a derived table lets that ordering sit inside the later
                         // UNION ALL, where T-SQL accepts an inner ORDER BY only together with TOP.
-                        sSQLPreRecord = $"SELECT * FROM (SELECT Top 1 {sSelectColumns}{sFrom}{sWherePre}) as PreviousRecord ";
+                        sSQLPreRecord = $"SELECT * FROM (SELECT {sTop}{sSelectColumns}{sFrom}{sWherePre}{sLimit}) as PreviousRecord ";
                         bReturn = true;
                     }
 
@@ -216,7 +220,7 @@ namespace Ixmebex.NLogger.Repository
                     {
                         // Built like the previous record, but with sWherePost, whose ascending
                         // order makes TOP 1 the first row after the bound.
-                        sSQLPostRecord = $"SELECT * FROM (SELECT Top 1 {sSelectColumns}{sFrom}{sWherePost}) as PostRecord ";
+                        sSQLPostRecord = $"SELECT * FROM (SELECT {sTop}{sSelectColumns}{sFrom}{sWherePost}{sLimit}) as PostRecord ";
                         bReturn = true;
                     }
                 }
@@ -974,14 +978,9 @@ namespace Ixmebex.NLogger.Repository
 
                 string sSQLPreRecord = string.Empty;
                 string sSQLPostRecord = string.Empty;
-                // This uses the same helper as T-SQL for the range test, then rebuilds the
-                // previous and next queries in a LIMIT 1 derived-table form.
+                // This uses the same helper as T-SQL, which builds the previous and next queries
+                // in the LIMIT 1 derived-table form for SQLite.
                 bool bPrePostRecord = GetPreAndPostRecordTSQL(DataLimits, ref sSQLPreRecord, ref sSQLPostRecord, sSelect_Columns_SQL, sFrom, sWherePre, sWherePost);
-                if(bPrePostRecord)
-                {
-                    sSQLPreRecord = $"SELECT * FROM (SELECT {sSelect_Columns_SQL}{sFrom}{sWherePre} LIMIT 1) as PreviousRecord ";
-                    sSQLPostRecord = $"SELECT * FROM (SELECT {sSelect_Columns_SQL}{sFrom}{sWherePost} LIMIT 1) as PostRecord ";
-                }
 
                 if(!((DataLimits.IncludePreviousRecord || DataLimits.IncludePostRecord) && (bPrePostRecord)))
                 {
