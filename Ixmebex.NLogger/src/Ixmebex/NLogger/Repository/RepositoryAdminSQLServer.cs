@@ -1074,12 +1074,12 @@ namespace Ixmebex.NLogger.Repository
                         {
                             foreach (Microsoft.SqlServer.Management.Smo.FileGroup fg in db.FileGroups)
                             {
-                                foreach (Microsoft.SqlServer.Management.Smo.DatabaseFile df in fg.Files)
+                                foreach (Microsoft.SqlServer.Management.Smo.DataFile df in fg.Files)
                                 {
                                     if (df.Name == sDatabase + " Data File")
                                     {
-                                        dDataFileSpaceAvailable = fg.Files[df.Name].AvailableSpace * 1024;
-                                        dDataFileSize = fg.Files[df.Name].Size * 1024;
+                                        dDataFileSpaceAvailable = df.AvailableSpace * 1024;
+                                        dDataFileSize = df.Size * 1024;
                                     }
 
                                     if (dDataFileSpaceAvailable != -1)
@@ -1672,11 +1672,11 @@ namespace Ixmebex.NLogger.Repository
                                 string sDBName = sDatabase + " Data File";
                                 foreach (Microsoft.SqlServer.Management.Smo.FileGroup fg in db.FileGroups)
                                 {
-                                    foreach (Microsoft.SqlServer.Management.Smo.DatabaseFile df in fg.Files)
+                                    foreach (Microsoft.SqlServer.Management.Smo.DataFile df in fg.Files)
                                     {
                                         if (df.Name == sDBName)
                                         {
-                                            fg.Files[df.Name].Shrink(nSizeMB, Microsoft.SqlServer.Management.Smo.ShrinkMethod.TruncateOnly);
+                                            df.Shrink(nSizeMB, Microsoft.SqlServer.Management.Smo.ShrinkMethod.TruncateOnly);
                                             bSuccess = true;
                                         }
                                     }
