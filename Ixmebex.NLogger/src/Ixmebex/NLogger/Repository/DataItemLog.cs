@@ -2254,6 +2254,25 @@ namespace Ixmebex.NLogger.Repository
             return sqlparam;
         }
 
+        /// <summary>
+        /// Resets the node parameters of a Nodes insert before each observation. Slots one and two
+        /// start at -1 for ID, type and TAT, so an observation with fewer nodes writes -1 there.
+        /// The associations and the slot three and four values start as null, so no value carries
+        /// over from the previous observation.
+        /// </summary>
+        protected static void ResetNodeParameters(SQLiteCommand Cmd)
+        {
+            for (int j = 1; j <= 4; j++)
+            {
+                object oStart = (j <= 2) ? (object)(-1) : System.DBNull.Value;
+                Cmd.Parameters[$"@NodeID{j}"].Value = oStart;
+                Cmd.Parameters[$"@NodeID{j}Type"].Value = oStart;
+                Cmd.Parameters[$"@TAT{j}"].Value = oStart;
+                Cmd.Parameters[$"@TxAssocUID{j}"].Value = System.DBNull.Value;
+                Cmd.Parameters[$"@RxAssocUID{j}"].Value = System.DBNull.Value;
+            }
+        }
+
         public object ExtractUIDValueAllowingNulls(BaseUID uidValue)
         {
             // Returns the boxed Value, or DBNull.Value for a null UID, so the result can go

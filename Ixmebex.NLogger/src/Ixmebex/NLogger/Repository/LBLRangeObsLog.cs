@@ -800,31 +800,7 @@ namespace Ixmebex.NLogger.Repository
                                 RangeObsTimeOfTransmissionParam.Value = obs.TimeOfTransmission.Ticks;
 
                                 NodesObsUIDParam.Value = ExtractUIDValueNoNulls(obs.ObsUID);
-                                // Before the node loop, slots one and two start at -1 for ID, type
-                                // and TAT, so an observation with fewer repliers still gets those
-                                // columns filled.
-                                NodesNodeID1Param.Value = -1;
-                                NodesNodeID1TypeParam.Value = -1;
-                                NodesNodeTAT1Param.Value = -1;
-                                NodesNodeID2Param.Value = -1;
-                                NodesNodeID2TypeParam.Value = -1;
-                                NodesNodeTAT2Param.Value = -1;
-                                // The associations and the slot three and four values start as
-                                // null, so no value carries over from the previous observation.
-                                NodesNodeTxAssocUIDParam1.Value = DBNull.Value;
-                                NodesNodeRxAssocUIDParam1.Value = DBNull.Value;
-                                NodesNodeTxAssocUIDParam2.Value = DBNull.Value;
-                                NodesNodeRxAssocUIDParam2.Value = DBNull.Value;
-                                NodesNodeID3Param.Value = DBNull.Value;
-                                NodesNodeID3TypeParam.Value = DBNull.Value;
-                                NodesNodeTAT3Param.Value = DBNull.Value;
-                                NodesNodeTxAssocUIDParam3.Value = DBNull.Value;
-                                NodesNodeRxAssocUIDParam3.Value = DBNull.Value;
-                                NodesNodeID4Param.Value = DBNull.Value;
-                                NodesNodeID4TypeParam.Value = DBNull.Value;
-                                NodesNodeTAT4Param.Value = DBNull.Value;
-                                NodesNodeTxAssocUIDParam4.Value = DBNull.Value;
-                                NodesNodeRxAssocUIDParam4.Value = DBNull.Value;
+                                ResetNodeParameters(NodesSqliteCmd);
                                 // Null entries in obs.Nodes are skipped, and that slot's
                                 // parameters are not touched on this pass.
                                 for (int nodes = 0; nodes < obs.Nodes.Count; nodes++)

@@ -833,29 +833,7 @@ namespace Ixmebex.NLogger.Repository
                                 prmObsTimeOfTx.Value = obs.TimeOfTransmission.Ticks;
 
                                 prmNObsUID.Value = ExtractUIDValueNoNulls(obs.ObsUID);
-                                // Slots 1 and 2 start each observation at -1 for ID, type and TAT,
-                                // so a missing first or second node is written with -1 in those
-                                // columns.
-                                prmN1ID.Value = -1;
-                                prmN1IDType.Value = -1;
-                                prmN1TAT.Value = -1;
-                                prmN2ID.Value = -1;
-                                prmN2IDType.Value = -1;
-                                prmN2TAT.Value = -1;
-                                prmN3ID.Value = DBNull.Value;
-                                prmN3IDType.Value = DBNull.Value;
-                                prmN3TAT.Value = DBNull.Value;
-                                prmN4ID.Value = DBNull.Value;
-                                prmN4IDType.Value = DBNull.Value;
-                                prmN4TAT.Value = DBNull.Value;
-                                prmN1TxAssocID.Value = DBNull.Value;
-                                prmN1RxAssocID.Value = DBNull.Value;
-                                prmN2TxAssocID.Value = DBNull.Value;
-                                prmN2RxAssocID.Value = DBNull.Value;
-                                prmN3TxAssocID.Value = DBNull.Value;
-                                prmN3RxAssocID.Value = DBNull.Value;
-                                prmN4TxAssocID.Value = DBNull.Value;
-                                prmN4RxAssocID.Value = DBNull.Value;
+                                ResetNodeParameters(insertDante);
 
                                 // i is the zero-based node index and j its one-based slot number.
                                 // The loop handles at most four nodes, because a fifth would ask

@@ -1322,29 +1322,7 @@ namespace Ixmebex.NLogger.Repository
                                             //***********************************
 
                                             Nodes_ObsUID.Value = this.ExtractUIDValueNoNulls(usblRangeObsExternalAttitude.ObsUID);
-                                            // Nodes 1 and 2 are set to -1 for ID, type and
-                                            // turnaround time before the loop, so an observation
-                                            // with fewer nodes writes -1 in those slots.
-                                            Nodes_NodeID1.Value = -1;
-                                            Nodes_NodeID1Type.Value = -1;
-                                            Nodes_TAT1.Value = -1;
-                                            Nodes_NodeID2.Value = -1;
-                                            Nodes_NodeID2Type.Value = -1;
-                                            Nodes_TAT2.Value = -1;
-                                            Nodes_NodeID3.Value = DBNull.Value;
-                                            Nodes_NodeID3Type.Value = DBNull.Value;
-                                            Nodes_TAT3.Value = DBNull.Value;
-                                            Nodes_NodeID4.Value = DBNull.Value;
-                                            Nodes_NodeID4Type.Value = DBNull.Value;
-                                            Nodes_TAT4.Value = DBNull.Value;
-                                            Nodes_TxAssocUID1.Value = DBNull.Value;
-                                            Nodes_RxAssocUID1.Value = DBNull.Value;
-                                            Nodes_TxAssocUID2.Value = DBNull.Value;
-                                            Nodes_RxAssocUID2.Value = DBNull.Value;
-                                            Nodes_TxAssocUID3.Value = DBNull.Value;
-                                            Nodes_RxAssocUID3.Value = DBNull.Value;
-                                            Nodes_TxAssocUID4.Value = DBNull.Value;
-                                            Nodes_RxAssocUID4.Value = DBNull.Value;
+                                            ResetNodeParameters(NodesInsertSQLiteCmd);
 
                                             // nodeIndex is zero-based and drives the parameter
                                             // positions. nodeNumber is one-based and builds the

@@ -1343,31 +1343,7 @@ namespace Ixmebex.NLogger.Repository
                                         // columns are filled per slot below.
                                         nodesparam_obsuid.Value = ExtractUIDValueNoNulls(usblrangeobs.ObsUID);
 
-                                        // Node 1 and node 2 ID, type and TAT start at -1, and the
-                                        // node 3 and 4 values and association IDs start empty, for
-                                        // each observation. An observation with fewer nodes then
-                                        // stores these in those slots rather than a value from an
-                                        // earlier observation.
-                                        nodesparam_nodeid1.Value = -1;
-                                        nodesparam_nodeid1type.Value = -1;
-                                        nodesparam_nodetat1.Value = -1;
-                                        nodesparam_nodeid2.Value = -1;
-                                        nodesparam_nodeid2type.Value = -1;
-                                        nodesparam_nodetat2.Value = -1;
-                                        nodesparam_nodeid3.Value = DBNull.Value;
-                                        nodesparam_nodeid3type.Value = DBNull.Value;
-                                        nodesparam_nodetat3.Value = DBNull.Value;
-                                        nodesparam_nodeid4.Value = DBNull.Value;
-                                        nodesparam_nodeid4type.Value = DBNull.Value;
-                                        nodesparam_nodetat4.Value = DBNull.Value;
-                                        nodesparam_txassocuid1.Value = DBNull.Value;
-                                        nodesparam_rxassocuid1.Value = DBNull.Value;
-                                        nodesparam_txassocuid2.Value = DBNull.Value;
-                                        nodesparam_rxassocuid2.Value = DBNull.Value;
-                                        nodesparam_txassocuid3.Value = DBNull.Value;
-                                        nodesparam_rxassocuid3.Value = DBNull.Value;
-                                        nodesparam_txassocuid4.Value = DBNull.Value;
-                                        nodesparam_rxassocuid4.Value = DBNull.Value;
+                                        ResetNodeParameters(command_nodes);
 
                                         // The index layout covers four nodes. With five or more,
                                         // the fifth would start at index 22, one past the last
