@@ -199,23 +199,16 @@ namespace Ixmebex.NLogger.Repository
 					// SystemInformation.
 					eEventType Type = EventTypeFromString(Columns[nTypeIdx]);
 
-					StringBuilder strBldMsg = new StringBuilder();
 					// A message that itself held commas was split over several trailing columns,
-					// and the loop joins them back with commas. With exactly one trailing column
-					// it is used as is; with 8 columns the message index is past the end, the loop
-					// does not run and the message is empty.
-					if(nMsgIdx + 1 == Columns.Length)
-						strBldMsg.Append(Columns[nMsgIdx]);
-					else for(int i=nMsgIdx; i<Columns.Length; i++)
-					{
-						if(i > nMsgIdx) strBldMsg.Append(",");
-						strBldMsg.Append(Columns[i]);
-					}
+					// and the join puts them back with commas. With exactly one trailing column
+					// it is used as is; with 8 columns the message index is past the end and the
+					// message is empty.
+					string strMsg = string.Join(",", Columns.Skip(nMsgIdx));
 
 					// The line holds no instrument time, so InstrumentTime.MinValue is stored in
 					// the event and the parsed column 7 time becomes the item's second argument.
 					instDataItem = new LoggerDataItem(new Event(sourceUID, parentUID, refFrameUID, assocUID, 
-						                                             InstrumentTime.MinValue, Type, strBldMsg.ToString()), LodgementTime);
+						                                             InstrumentTime.MinValue, Type, strMsg), LodgementTime);
 				}
 			}
 			//NOTE: If we fail to parse the string, we will return a null.
@@ -278,14 +271,8 @@ namespace Ixmebex.NLogger.Repository
 
 					eEventType eType = NewEventTypeFromString(Columns[nTypeIdx]);
 
-					string strMsg = string.Empty;
 					// Rebuilds the message with the same rule as TryParse_RecordLogString.
-					if (nMsgIdx + 1 == Columns.Length)
-						strMsg = Columns[nMsgIdx];
-					else for (int i = nMsgIdx; i < Columns.Length; i++)
-						{
-							strMsg += (i > nMsgIdx ? "," : "") + Columns[i];
-						}
+					string strMsg = string.Join(",", Columns.Skip(nMsgIdx));
 
 					bool result = false;
 					// A record passes only if its type is in dataLimits.EventTypes and, when Like
