@@ -149,11 +149,32 @@ namespace Ixmebex.NLogger.Helper
             return sFromTo;
         }
 
+        /// <summary>
+        /// Exactly one limit is filled: SQL Server gets "TOP 1 " for before the column list,
+        /// SQLite gets "LIMIT 1 " for after ORDER BY, and the other becomes an empty string.
+        /// Any other repository type gets two empty strings.
+        /// </summary>
+        private void GetTopAndLimit(out string sTop, out string sLimit)
+        {
+            sTop = string.Empty;
+            sLimit = string.Empty;
+            if (RepositoryType == eRepositoryType.SQLServer)
+            {
+                sTop = "TOP 1 ";
+            }
+            else if (RepositoryType == eRepositoryType.SQLite)
+            {
+                sLimit = "LIMIT 1 ";
+            }
+        }
+
         private string GetSelectFrom(string sTable, string sXMLColumn, string sFrom)
         {
             string sLeg = "";
             try
             {
+                string sTop, sLimit;
+                GetTopAndLimit(out sTop, out sLimit);
                 // The first derived table keeps one of the records at or before the bound in
                 // descending time order, which is the closest one at or below it.
                 sLeg = string.Format(
@@ -173,8 +194,7 @@ namespace Ixmebex.NLogger.Helper
                                             "where ([TimeStamp] >= {2})" +
                                         ") as XMLFieldsWithin ",
                                         sXMLColumn, sTable, sFrom,
-                                        RepositoryType == eRepositoryType.SQLServer ? "TOP 1 " : string.Empty,
-                                        RepositoryType == eRepositoryType.SQLite ? "LIMIT 1 " : string.Empty
+                                        sTop, sLimit
                                    );
             }
             catch (Exception exc)
@@ -190,6 +210,8 @@ namespace Ixmebex.NLogger.Helper
             string sLeg = "";
             try
             {
+                string sTop, sLimit;
+                GetTopAndLimit(out sTop, out sLimit);
                 // The last derived table sorts ascending from the upper bound and keeps one, the
                 // closest record at or after it.
                 sLeg = string.Format(
@@ -209,8 +231,7 @@ namespace Ixmebex.NLogger.Helper
                                         "where [TimeStamp] >= {2} " +
                                         "order by [TimeStamp] ASC {4}) as LastXMLField",
                                         sXMLColumn, sTable, sTo,
-                                        RepositoryType == eRepositoryType.SQLServer ? "TOP 1 " : string.Empty,
-                                        RepositoryType == eRepositoryType.SQLite ? "LIMIT 1 " : string.Empty
+                                        sTop, sLimit
                                    );
             }
             catch (Exception exc)
@@ -232,19 +253,10 @@ namespace Ixmebex.NLogger.Helper
             string sLeg = "";
             try
             {
-                string sSQLServerTopN = string.Empty;
-                string sSQLightTopN = string.Empty;
-                // Exactly one limit is filled: SQL Server gets TOP 1 before the column list ({5}),
-                // SQLite gets LIMIT 1 after ORDER BY ({6}), and the other placeholder becomes an
-                // empty string.
-                if (RepositoryType == eRepositoryType.SQLServer)
-                {
-                    sSQLServerTopN = "TOP 1 ";
-                }
-                else if (RepositoryType == eRepositoryType.SQLite)
-                {
-                    sSQLightTopN = "LIMIT 1 ";
-                }
+                // SQL Server's TOP 1 goes before the column list ({5}), SQLite's LIMIT 1 after
+                // ORDER BY ({6}).
+                string sSQLServerTopN, sSQLightTopN;
+                GetTopAndLimit(out sSQLServerTopN, out sSQLightTopN);
                 sLeg = string.Format(
                                         "Select * " +
                                         "FROM " +
