@@ -53,12 +53,7 @@ namespace Ixmebex.NTracker
         private IDeviceProvider m_IDeviceProvider;
         private ILogger m_ILogger;
         /// <summary>
-        /// Used only by the public read handlers.
-        /// </summary>
-        private AutoResetEvent m_ReadDataEvent = new AutoResetEvent(false);
-        /// <summary>
-        /// Both public handlers use this one list; GetTopNSQLDatabaseRecords returns this instance
-        /// only when no logger is set.
+        /// GetTopNSQLDatabaseRecords returns this instance only when no logger is set.
         /// </summary>
         private List<ILoggerDataItem> m_ReadDataList = new List<ILoggerDataItem>();
         /// <summary>
@@ -144,48 +139,32 @@ namespace Ixmebex.NTracker
 
             if (LoggerInterface != null)
             {
-                // Each request gets its own list and event, so a callback for an earlier request
-                // cannot fill this list or signal this event.
-                List<ILoggerDataItem> readList = new List<ILoggerDataItem>();
-                AutoResetEvent readEvent = new AutoResetEvent(false);
-                bool finished = false;
                 // The window is five minutes either side of the time, limited to one item; for a
                 // time of 12:00 it spans 11:55 to 12:05, searching after the start first and then
                 // before.
                 ReadDataLimits readDataLimits = new ReadDataLimits(time - TimeSpan.FromMinutes(5), time + TimeSpan.FromMinutes(5), eDirection.AfterStartThenBefore, 1);
-                DataObjectUID RequestLimit1 = LoggerInterface.Read(dit, SrcUID, null, null, readDataLimits, eDataRetrievalMethod.FromStorage, 1,
-                    (s, e) => { lock (readList) { if (!finished) CollectReadData(e, readList, readEvent); } });
+                bool fSignalled;
+                List<ILoggerDataItem> readList = ReadFromLogger(dit, SrcUID, readDataLimits, 1, out fSignalled);
 
-                // WaitOne returns false after 30000 ms without a signal, and Rtn then stays null.
-                bool fSignalled = readEvent.WaitOne(30000);
-                lock (readList)
+                // The wait gives false after 30000 ms without a signal, and Rtn then stays null.
+                if (fSignalled && readList.Count == 1)
                 {
-                    finished = true;
-                    if (fSignalled && readList.Count == 1)
-                    {
-                        Rtn = readList[0];
-                    }
+                    Rtn = readList[0];
                 }
-
-                // A late callback sees finished and skips the closed event.
-                readEvent.Close();
             }
 
             return Rtn;
         }
 
         /// <summary>
-        /// Returns a list made for this request; when LoggerInterface is null, the shared field
-        /// list is returned as the handlers left it.
+        /// Returns a list made for this request; when LoggerInterface is null, the field list
+        /// m_ReadDataList is returned instead.
         /// </summary>
         public List<ILoggerDataItem> GetTopNSQLDatabaseRecords(DataItemType dit, PhysicalObjectUID SrcUID, int topN)
         {
             List<ILoggerDataItem> Rtn = m_ReadDataList;
             if (LoggerInterface != null)
             {
-                List<ILoggerDataItem> readList = new List<ILoggerDataItem>();
-                AutoResetEvent readEvent = new AutoResetEvent(false);
-                bool finished = false;
                 ReadDataLimits readDataLimits = new ReadDataLimits();
                 readDataLimits.DataTypeRetrieval = eDataTypeRetrieval.TopNRecords;
                 readDataLimits.Direction = eDirection.AfterStartThenBefore;
@@ -193,31 +172,42 @@ namespace Ixmebex.NTracker
                 // The request asks for the topN most recent items and allows up to 100 per
                 // callback batch, so the callback may be called several times before
                 // RetrievalComplete.
-                DataObjectUID limit = LoggerInterface.Read(dit, SrcUID, null, null, readDataLimits, eDataRetrievalMethod.FromStorage, 100,
-                    (s, e) => { lock (readList) { if (!finished) CollectReadData(e, readList, readEvent); } });
-
                 // The result of the wait is not checked, so after a timeout the caller gets
                 // whatever items had arrived by then.
-                bool fResult = readEvent.WaitOne(30000);
-                lock (readList)
-                {
-                    finished = true;
-                    Rtn = readList;
-                }
-                readEvent.Close();
+                bool fResult;
+                Rtn = ReadFromLogger(dit, SrcUID, readDataLimits, 100, out fResult);
             }
             return Rtn;
         }
 
         /// <summary>
-        /// Adds every item from each batch to the shared list and signals the waiting reader only
-        /// when a batch reports RetrievalComplete.
+        /// Each request gets its own list and event, so a callback for an earlier request cannot
+        /// fill this list or signal this event. Waits up to 30000 ms for a batch that reports
+        /// RetrievalComplete; once it returns, no late callback changes the list.
         /// </summary>
-        public void ReadTopNDataHandler(Object sender, IList<EventArgs> eaList)
+        private List<ILoggerDataItem> ReadFromLogger(DataItemType dit, PhysicalObjectUID SrcUID, ReadDataLimits readDataLimits, int batchSize, out bool signalled)
         {
-            CollectReadData(eaList, m_ReadDataList, m_ReadDataEvent);
+            List<ILoggerDataItem> readList = new List<ILoggerDataItem>();
+            AutoResetEvent readEvent = new AutoResetEvent(false);
+            bool finished = false;
+            LoggerInterface.Read(dit, SrcUID, null, null, readDataLimits, eDataRetrievalMethod.FromStorage, batchSize,
+                (s, e) => { lock (readList) { if (!finished) CollectReadData(e, readList, readEvent); } });
+
+            signalled = readEvent.WaitOne(30000);
+            lock (readList)
+            {
+                finished = true;
+            }
+
+            // A late callback sees finished and skips the closed event.
+            readEvent.Close();
+            return readList;
         }
 
+        /// <summary>
+        /// Adds every item from each batch to the given list and signals the waiting reader only
+        /// when a batch reports RetrievalComplete.
+        /// </summary>
         private static void CollectReadData(IList<EventArgs> eaList, List<ILoggerDataItem> list, AutoResetEvent evt)
         {
             foreach (EventArgs ea in eaList)
@@ -246,14 +236,6 @@ namespace Ixmebex.NTracker
                     WindowsEvent.Log(exc);
                 }
             }
-        }
-
-        /// <summary>
-        /// Does the same work as ReadTopNDataHandler.
-        /// </summary>
-        public void ReadDataHandler(Object sender, IList<EventArgs> eaList)
-        {
-            CollectReadData(eaList, m_ReadDataList, m_ReadDataEvent);
         }
 
 
