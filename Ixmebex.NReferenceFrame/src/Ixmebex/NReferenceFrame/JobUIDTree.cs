@@ -157,25 +157,19 @@ namespace Ixmebex.NReferenceFrame
 
                     // A beacon group or world frame is skipped; the rest of the batch is still
                     // examined, and reaching the last element still allows the rebuild.
-                    if (rfcea.UID is BeaconGroupReferenceFrameUID || rfcea.UID is WorldReferenceFrameUID)
+                    if (!(rfcea.UID is BeaconGroupReferenceFrameUID || rfcea.UID is WorldReferenceFrameUID))
                     {
-                        if (i == eaList.Count-1)
+                        mask = rfcea.ModifiedField;
+
+                        if ((mask & ReferenceFramePropertyField.Cloak) != 0)
                         {
-                            bForceRebuild = true;
+                            m_bBatchBuildTreeRequired = true;
                         }
-                        continue;
-                    }
 
-                    mask = rfcea.ModifiedField;
-
-                    if ((mask & ReferenceFramePropertyField.Cloak) != 0)
-                    {
-                        m_bBatchBuildTreeRequired = true;
-                    }
-
-                    if ((mask & ReferenceFramePropertyField.ChildReferenceFrameUIDs) != 0)
-                    {
-                        m_bBatchBuildTreeRequired = true;
+                        if ((mask & ReferenceFramePropertyField.ChildReferenceFrameUIDs) != 0)
+                        {
+                            m_bBatchBuildTreeRequired = true;
+                        }
                     }
 
                     if (i == eaList.Count-1)
