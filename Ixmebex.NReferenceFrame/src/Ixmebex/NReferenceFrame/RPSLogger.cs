@@ -200,10 +200,6 @@ namespace Ixmebex.NReferenceFrame
                 using (StreamWriter sw = new StreamWriter(fs))
                 {
                     sw.WriteLine(record);
-                    sw.Flush();
-                    fs.Flush();
-                    sw.Close();
-                    fs.Close();
                 }
 
                 // Rerunning housekeeping after each write is what rolls to a new weekly file and
