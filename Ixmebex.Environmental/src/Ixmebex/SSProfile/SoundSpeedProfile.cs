@@ -142,7 +142,6 @@ namespace Ixmebex.SSProfile
         }
 
         swSSP.Close();
-        fsSSP.Close();
         bResult = true;
         }
       }
