@@ -280,7 +280,7 @@ public partial class Lodestar : Device_Communicable, Ixmebex.INS.Interface.IINS,
                 string sFile = string.Format("INSLog{0}.bin", "");
                 if (!string.IsNullOrEmpty(DirectoryName))
                 {
-                    int nMaxNumberOfFiles = 4464;
+                    int nMaxNumberOfFiles;
                     if (!int.TryParse(m_AppSettings.GetSettingsData("DeviceManager", "INSDataLoggingNumberOfFiles"), out nMaxNumberOfFiles))
                     {
                         nMaxNumberOfFiles = 4464;
