@@ -422,16 +422,6 @@ namespace Ixmebex
                     types.Add(typeof(Compatt6Mega));
                 }
 
-                if (ProductSettings.SupportsNano6Beacons || bReturnAllPluginType)
-                {
-                    types.Add(typeof(NanoTransponderV2));
-                }
-
-                if (ProductSettings.SupportsAvtrak6NanoBeacons || bReturnAllPluginType)
-                {
-                    types.Add(typeof(AvTrak6Nano));
-                }
-
                 if (ProductSettings.SupportsLRTBeacons || bReturnAllPluginType)
                 {
                     types.Add(typeof(LRT));
@@ -458,7 +448,7 @@ namespace Ixmebex
 
             // Copies the list into a new array for the caller. With the flag false and no settings
             // enabled, the array is empty rather than null.
-            return types.Distinct().ToArray();
+            return types.ToArray();
         }
 
         #endregion
