@@ -166,7 +166,6 @@ namespace Ixmebex.TCVRs.GDT.FirmwareDownload
         {
             try
             {
-                this.m_bIsRunning = true;
                 if (this.m_Transceiver.AcquireExclusiveMode())
                 {
                     try
