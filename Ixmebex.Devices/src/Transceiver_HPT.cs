@@ -1220,8 +1220,6 @@ public class Transceiver_HPT : Transceiver_Base, IType4Device, IManualCommand
     /// </summary>
     private void FirmwareDownloadAsync(object o)
     {
-        bool bExclusiveHeld = false;
-
         try
         {
 
@@ -1229,36 +1227,38 @@ public class Transceiver_HPT : Transceiver_Base, IType4Device, IManualCommand
             // the Complete notice below still run.
             if (AcquireExclusiveMode())
             {
-                bExclusiveHeld = true;
-
-                if (m_iBootLoader != null && m_ICommunicationDevice != null)
+                try
                 {
-                    m_ICommunicationDevice.SetPortVoltage(Voltages.Off);
-                    Thread.Sleep(2000);
-                    m_ICommunicationDevice.SetPortVoltage(Voltages.HPT);
-                    Thread.Sleep(1000);
-
-                    // UDP port settings can be locked if the device is left on after a firmware download, 
-                    // so break it and also wait for the wake-up period required.
-                    if (m_ICommunicationDevice is UDPPort)
+                    if (m_iBootLoader != null && m_ICommunicationDevice != null)
                     {
-                        // On UDP links the break with -1 and the 2 s wait wake a unit whose port
-                        // settings may still be locked from an earlier download.
-                        m_ICommunicationDevice.SendBreak(-1);
-                        Thread.Sleep(2000); // Wake it up
-                    }
+                        m_ICommunicationDevice.SetPortVoltage(Voltages.Off);
+                        Thread.Sleep(2000);
+                        m_ICommunicationDevice.SetPortVoltage(Voltages.HPT);
+                        Thread.Sleep(1000);
 
-                    m_iBootLoader.DownloadApplication(0, (string)o, m_ICommunicationDevice);
+                        // UDP port settings can be locked if the device is left on after a firmware download, 
+                        // so break it and also wait for the wake-up period required.
+                        if (m_ICommunicationDevice is UDPPort)
+                        {
+                            // On UDP links the break with -1 and the 2 s wait wake a unit whose port
+                            // settings may still be locked from an earlier download.
+                            m_ICommunicationDevice.SendBreak(-1);
+                            Thread.Sleep(2000); // Wake it up
+                        }
 
-                    if (m_ICommunicationDevice is UDPPort)
-                    {
-                        // The closing break with argument 0 on UDP follows the download.
-                        m_ICommunicationDevice.SendBreak(0);
+                        m_iBootLoader.DownloadApplication(0, (string)o, m_ICommunicationDevice);
+
+                        if (m_ICommunicationDevice is UDPPort)
+                        {
+                            // The closing break with argument 0 on UDP follows the download.
+                            m_ICommunicationDevice.SendBreak(0);
+                        }
                     }
                 }
-
-                ReleaseExclusiveMode();
-                bExclusiveHeld = false;
+                finally
+                {
+                    ReleaseExclusiveMode();
+                }
             }
 
             // Dereference the boot loader
@@ -1288,11 +1288,6 @@ public class Transceiver_HPT : Transceiver_Base, IType4Device, IManualCommand
         }
         finally
         {
-            if (bExclusiveHeld)
-            {
-                ReleaseExclusiveMode();
-            }
-
             if (m_iBootLoader != null)
             {
                 m_iBootLoader.UnSubscribeForProgress(this.FirmwareStatusHandler);
