@@ -1029,7 +1029,8 @@ namespace TypeIVCommandSet
                     // The reported number is matched against each candidate's ChannelID modulo
                     // 100, for example CIS12 picks the candidate whose ID is 112; with no match
                     // InterrogateChannel keeps its previous value.
-                    int nCISChannel = s__ParseCISChannel.IsMatch(sReply) ? Convert.ToInt32(s__ParseCISChannel.Match(sReply).Groups["CISChannel"].Value) : -1;
+                    Match cisMatch = s__ParseCISChannel.Match(sReply);
+                    int nCISChannel = cisMatch.Success ? Convert.ToInt32(cisMatch.Groups["CISChannel"].Value) : -1;
                     List<IChannel> cisChannels = FrequencyChart.GetCommonInterrogateForAddress(address, properties.FrequencyBand);
                     for (int i = 0; i < cisChannels.Count; i++)
                     {
