@@ -1174,10 +1174,9 @@ namespace Ixmebex.UI
         #endregion // Overrides
 
         /// <summary>
-        /// Replaces the DC target, then in BitmapRenderTargetOnPaint mode builds a new offscreen
-        /// bitmap the size of the client area on top of it and makes that bitmap current;
-        /// otherwise the DC target becomes current. Resources are rebuilt for the new current
-        /// target. Any failure is swallowed, which can leave m_DCRenderTarget null.
+        /// Replaces the DC target, makes it current and rebuilds resources for it. Called only
+        /// from OnPaint in WindowsFormsGraphicsRenderTarget mode. Any failure is swallowed, which
+        /// can leave m_DCRenderTarget null.
         /// </summary>
         private void ReCreateDCRenderTarget()
         {
@@ -1199,19 +1198,10 @@ namespace Ixmebex.UI
                 };
                 m_DCRenderTarget = new DeviceContextRenderTarget( m_D2DFactory, windowProperties );
 
-                // Recreate the bitmap RT
+                // Make the new DC target current
                 if (m_DCRenderTarget != null)
                 {
-                    if (m_BitmapRenderTarget != null)
-                        m_BitmapRenderTarget.Dispose();
-                    m_BitmapRenderTarget = null;
-                    if (m_RenderMode == RenderModes.BitmapRenderTargetOnPaint)
-                    {
-                        m_BitmapRenderTarget = new SharpDX.Direct2D1.BitmapRenderTarget( m_DCRenderTarget, CompatibleRenderTargetOptions.GdiCompatible, new Size2F( ClientSize.Width, ClientSize.Height ) );
-                        m_CurrentRenderTarget = m_BitmapRenderTarget;
-                    }
-                    else
-                        m_CurrentRenderTarget = m_DCRenderTarget;
+                    m_CurrentRenderTarget = m_DCRenderTarget;
                     CreateResources( m_CurrentRenderTarget );
                 }
             }
