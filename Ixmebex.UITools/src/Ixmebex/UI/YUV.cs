@@ -54,11 +54,11 @@ namespace Ixmebex.UI
             }
         }
 
-        public YUV(double y, double u, double v)
+        public YUV(double y, double u, double v) : this()
         {
-            this.y = y > 1.0 ? 1.0 : y < 0.0 ? 0.0 : y;
-            this.u = u > 0.436 ? 0.436 : u < -0.436 ? -0.436 : u;
-            this.v = v > 0.615 ? 0.615 : v < -0.615 ? -0.615 : v;
+            Y = y;
+            U = u;
+            V = v;
         }
 
         public override bool Equals(object obj)
