@@ -269,26 +269,9 @@ namespace Ixmebex.UITools
                 // Get the Lxyz values
                 try
                 {
-                    // Jx and Jy times sound speed give the X and Y cosines. Example: Jx 0.0004, Jy
-                    // 0.0002 and sv 1500 give X 0.6 and Y 0.3, so the sum is 0.45 and Z =
-                    // -sqrt(0.55) ≈ -0.742, a unit vector with negative Z.
-                    double dX = usblObs.Jx * sv;
-                    double dY = usblObs.Jy * sv;
-                    double dSum = Math.Pow(dX, 2.0) + Math.Pow(dY, 2.0);
+                    double dX, dY, dZ;
+                    JxJyToLMN(usblObs.Jx, usblObs.Jy, sv, out dX, out dY, out dZ);
 
-                    double dZ = 1 - dSum;
-                    // When the sum exceeds one, Z is clamped to zero and X and Y are divided by
-                    // sqrt(sum) to restore unit length. Example: X 0.9 and Y 0.6 give a sum of
-                    // 1.17, so X ≈ 0.832 and Y ≈ 0.555.
-                    if (dZ < 0 )
-                    {
-                        dZ = 0.0;
-                        dX /= Math.Sqrt(dSum);
-                        dY /= Math.Sqrt(dSum);
-                    }
-                    else
-                        dZ = -1.0 * Math.Sqrt(dZ);
-                                        
                     oLMN.X = dX;
                     oLMN.Y = dY;
                     oLMN.Z = dZ;
@@ -367,21 +350,8 @@ namespace Ixmebex.UITools
                     // Get the Lxyz values
                     try
                     {
-                        double dX = usblObs.Jx * sv;
-                        double dY = usblObs.Jy * sv;
-                        double dSum = Math.Pow(dX, 2.0) + Math.Pow(dY, 2.0);
-                        double dZ = 1 - dSum;
-
-                        // A sum above one clamps Z to zero and divides X and Y by sqrt(sum),
-                        // as in CalculateLMN.
-                        if (dZ < 0.0)
-                        {
-                            dZ = 0.0;
-                            dX /= Math.Sqrt(dSum);
-                            dY /= Math.Sqrt(dSum);
-                        }
-                        else
-                            dZ = -1.0 * Math.Sqrt(dZ);
+                        double dX, dY, dZ;
+                        JxJyToLMN(usblObs.Jx, usblObs.Jy, sv, out dX, out dY, out dZ);
 
                         oLMN[iSampleNum] = new PositionXYZ();
                         oLMN[iSampleNum].X = dX;
@@ -403,6 +373,32 @@ namespace Ixmebex.UITools
             }
 
             return bSuccess;
+        }
+
+        /// <summary>
+        /// Jx and Jy times sound speed give the X and Y cosines. Example: Jx 0.0004, Jy 0.0002 and
+        /// sv 1500 give X 0.6 and Y 0.3, so the sum is 0.45 and Z = -sqrt(0.55) ≈ -0.742, a unit
+        /// vector with negative Z.
+        /// </summary>
+        private static void JxJyToLMN(double jx, double jy, double sv, out double dX, out double dY, out double dZ)
+        {
+            dX = jx * sv;
+            dY = jy * sv;
+            double dSum = Math.Pow(dX, 2.0) + Math.Pow(dY, 2.0);
+
+            dZ = 1 - dSum;
+            // When the sum exceeds one, Z is clamped to zero and X and Y are divided by
+            // sqrt(sum) to restore unit length. Example: X 0.9 and Y 0.6 give a sum of
+            // 1.17, so X ≈ 0.832 and Y ≈ 0.555.
+            if (dZ < 0 )
+            {
+                dZ = 0.0;
+                double dLength = Math.Sqrt(dSum);
+                dX /= dLength;
+                dY /= dLength;
+            }
+            else
+                dZ = -1.0 * Math.Sqrt(dZ);
         }
     }
 }
