@@ -551,8 +551,8 @@ namespace Ixmebex.RemoteControl
             m_TcvrDevice = m_DeviceManagerCore?.GetDeviceList()?.FirstOrDefault(x => x.UID is TransceiverDeviceUID);
             m_BeaconDevice = m_DeviceManagerCore?.GetDeviceList()?.FirstOrDefault(x => x.UID is BeaconDeviceUID);
             m_GpsDevice = m_DeviceManagerCore?.GetDeviceList()?.FirstOrDefault(x => x.UID is PositionDeviceUID);
-            m_HeadingDevice = m_DeviceManagerCore?.GetDeviceList()?.FirstOrDefault(x => x.UID is HeadingDeviceUID) ?? m_DeviceManagerCore?.GetDeviceList()?.FirstOrDefault(x => x.UID is PitchRollDeviceUID);
             m_AttitudeDevice = m_DeviceManagerCore?.GetDeviceList()?.FirstOrDefault(x => x.UID is PitchRollDeviceUID);
+            m_HeadingDevice = m_DeviceManagerCore?.GetDeviceList()?.FirstOrDefault(x => x.UID is HeadingDeviceUID) ?? m_AttitudeDevice;
 
             try
             {
