@@ -454,10 +454,7 @@ namespace Ixmebex.UIControls
                             }
                             else if (m_GpsUID != null)
                             {
-                                m_UISubscriptionHub.UnSubscribeTo_RawPositionObservations(GPSReferenceFramePositionHandler, m_GpsUID);
-                                m_GpsUID = null;
-                                m_LastGPSPosition = null;
-                                UpdateINSGPSDeltaField();
+                                ReleaseGpsSource();
                             }
                         }
                         else
@@ -500,11 +497,7 @@ namespace Ixmebex.UIControls
                                         m_GpsUID != null &&
                                         uid == m_GpsUID)
                                     {
-                                        // unsubscribe
-                                        m_UISubscriptionHub.UnSubscribeTo_RawPositionObservations(GPSReferenceFramePositionHandler, m_GpsUID);
-                                        m_LastGPSPosition = null;
-                                        m_GpsUID = null;
-                                        UpdateINSGPSDeltaField();
+                                        ReleaseGpsSource();
                                     }
                                 }
                             }
@@ -890,6 +883,17 @@ namespace Ixmebex.UIControls
             }
 
             return result;
+        }
+
+        /// <summary>
+        /// Stops following the GPS source, drops its last position and blanks the delta box.
+        /// </summary>
+        private void ReleaseGpsSource()
+        {
+            m_UISubscriptionHub.UnSubscribeTo_RawPositionObservations(GPSReferenceFramePositionHandler, m_GpsUID);
+            m_GpsUID = null;
+            m_LastGPSPosition = null;
+            UpdateINSGPSDeltaField();
         }
 
         /// <summary>
