@@ -168,15 +168,8 @@ namespace Ixmebex.DataExport
         {
             // The logger is not used until Export, so a null logger only fails there, inside its
             // try block.
-            m_DataItems = dataitems;
+            SetDataItems(dataitems);
             m_Logger = logger;
-            if (this.m_ExportThreads != null && dataitems != null)
-            {
-                // This is the number of reads ProcessRxData waits for. Export starts one read per
-                // entry, so for three item types the export completes after three
-                // RetrievalComplete notifications.
-                this.m_ExportThreads.ThreadsRunning = dataitems.Count;
-            }
         }
 
         //
@@ -195,17 +188,11 @@ namespace Ixmebex.DataExport
         {
             // Same as the two-argument constructor, plus the time bounds. The ExportData overload
             // that takes times overwrites them again.
-            m_DataItems = dataitems;
+            SetDataItems(dataitems);
             m_Logger = logger;
 
             m_From = FromTime;
             m_To = ToTime;
-            if (this.m_ExportThreads != null && dataitems != null)
-            {
-                // The expected read count comes from the list given here, or from a later
-                // non-null DataItems list.
-                this.m_ExportThreads.ThreadsRunning = dataitems.Count;
-            }
         }
 
         /// <summary>
@@ -461,11 +448,22 @@ namespace Ixmebex.DataExport
             }
             set
             {
-                m_DataItems = value;
-                if (this.m_ExportThreads != null && value != null)
-                {
-                    this.m_ExportThreads.ThreadsRunning = value.Count;
-                }
+                SetDataItems(value);
+            }
+        }
+
+        /// <summary>
+        /// Stores the list and, when it is not null, sets the expected read count from it. This is
+        /// the number of reads ProcessRxData waits for. Export starts one read per entry, so for
+        /// three item types the export completes after three RetrievalComplete notifications.
+        /// Not virtual, so the constructors do not call an override of DataItems.
+        /// </summary>
+        private void SetDataItems(List<DataItemType> dataitems)
+        {
+            m_DataItems = dataitems;
+            if (this.m_ExportThreads != null && dataitems != null)
+            {
+                this.m_ExportThreads.ThreadsRunning = dataitems.Count;
             }
         }
 
