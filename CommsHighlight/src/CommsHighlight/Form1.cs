@@ -119,7 +119,7 @@ namespace CommsHighlight
             // else the drive root; later opens start in the last file's folder.
             if (string.IsNullOrEmpty(m_InitialFolder))
             {
-                string strBaseFolder = GetPublicFolderPath();
+                string strBaseFolder = Ixmebex.Helpers.FolderHelper.GetPublicFolderPath();
                 strBaseFolder += "\\Ixmebex\\Marksman\\Jobs";
                 if (System.IO.Directory.Exists(strBaseFolder))
                 {
@@ -286,46 +286,6 @@ namespace CommsHighlight
 				m_RichTextBox.Show();
 			}
 		}
-
-        /// <summary>
-        /// Builds the shared documents path on the system drive from the OS version. Version 6.0
-        /// and later use Users\Public\Documents, 5.1 and later 5.x use Documents and Settings\All
-        /// Users\Documents, and any other version gives an empty string. The drive is the part of
-        /// SystemDirectory before its first backslash, e.g. C: from C:\Windows\system32.
-        /// </summary>
-        private string GetPublicFolderPath()
-        {
-            string all_users = "";
-            OperatingSystem os = System.Environment.OSVersion;
-            string path = System.Environment.SystemDirectory;
-            //系统盘
-            string sysDisk = path.Substring(0, Math.Max(0, path.IndexOf("\\")));
-
-            if (os.Version.Major > 6 || (os.Version.Major == 6 && os.Version.Minor >= 1))
-
-            {
-                all_users = sysDisk+"\\Users\\Public\\Documents";
-            }
-
-            else if (os.Version.Major == 6 && os.Version.Minor == 0)
-
-            {
-                all_users = sysDisk+"\\Users\\Public\\Documents";
-
-            }
-
-            else if (os.Version.Major == 5 && os.Version.Minor >= 1)
-
-            {
-                all_users = sysDisk+"\\Documents and Settings\\All Users\\Documents";
-            }
-            else
-            {
-                all_users = "";
-            }
-
-            return all_users;
-        }
 
 
 
