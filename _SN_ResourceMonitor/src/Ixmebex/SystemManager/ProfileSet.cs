@@ -59,7 +59,6 @@ namespace Ixmebex.SystemManager
                 {
                     XmlSerializer x = new XmlSerializer(pp.GetType());
                     x.Serialize(writer, pp);
-                    writer.Close();
                 }
             }
             catch (System.Exception theException)
@@ -80,8 +79,8 @@ namespace Ixmebex.SystemManager
                 if (File.Exists(path))
                 {
                     using (StreamReader reader = new StreamReader(path))
+                    using (XmlTextReader xmlReader = new XmlTextReader(reader))
                     {
-                        XmlTextReader xmlReader = new XmlTextReader(reader);
                         // A null resolver stops the reader from fetching external DTDs or entities
                         // that the file refers to.
                         xmlReader.XmlResolver = null;
@@ -99,8 +98,6 @@ namespace Ixmebex.SystemManager
                                 pp = null;
                             }
                         }
-                        xmlReader.Close();
-                        reader.Close();
                     }
                 }
             }
