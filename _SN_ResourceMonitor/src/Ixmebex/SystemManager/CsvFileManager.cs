@@ -86,9 +86,8 @@ namespace Ixmebex.SystemManager
             {
                 if (File.Exists(path))
                 {
-                    StreamReader reader = new StreamReader(path);
-                    XmlTextReader textReader = new XmlTextReader(reader);
-                    try
+                    using (StreamReader reader = new StreamReader(path))
+                    using (XmlTextReader textReader = new XmlTextReader(reader))
                     {
                         // With no resolver, external resources referenced by the XML are not fetched
                         // while reading.
@@ -106,11 +105,6 @@ namespace Ixmebex.SystemManager
                                 plm = new PerfLogManagement();
                             }
                         }
-                    }
-                    finally
-                    {
-                        textReader.Close();
-                        reader.Close();
                     }
                 }
             }
