@@ -2323,6 +2323,7 @@ namespace Ixmebex.WpfControls
                             {
                                 if (m_Canvas != null)
                                 {
+                                    LatLongDirection direction = (m_SelectedDataCellState.UIControlType == UIControlType.CurrentPositionDisplayFormat_North) ? LatLongDirection.NorthSouth : LatLongDirection.EastWest;
                                     // In metres mode the position cell is edited as a plain number
                                     // with the column's numeric settings, the same way as a
                                     // NumericBox cell.
@@ -2371,14 +2372,7 @@ namespace Ixmebex.WpfControls
                                     else if (DisplayUnits.CurrentWorldFramePositionDisplayFormat == WorldFramePositionDisplayFormat.DegreesMinutesSeconds)
                                     {
                                         UACDegreesMinutesSeconds uacDegreesMinutesSeconds = new UACDegreesMinutesSeconds();
-                                        if (m_SelectedDataCellState.UIControlType == UIControlType.CurrentPositionDisplayFormat_North)
-                                        {
-                                            uacDegreesMinutesSeconds.Direction = LatLongDirection.NorthSouth;
-                                        }
-                                        else
-                                        {
-                                            uacDegreesMinutesSeconds.Direction = LatLongDirection.EastWest;
-                                        }
+                                        uacDegreesMinutesSeconds.Direction = direction;
                                         uacDegreesMinutesSeconds.OnlyFireUACChangeEventOnValidateOrUndo = OnlyFireUACChangeEventOnValidateOrUndo;
                                         uacDegreesMinutesSeconds.FontSize = 18;
                                         uacDegreesMinutesSeconds.FontFamily = new FontFamily("Consolas");
@@ -2402,14 +2396,7 @@ namespace Ixmebex.WpfControls
                                     else if (DisplayUnits.CurrentWorldFramePositionDisplayFormat == WorldFramePositionDisplayFormat.DegreesMinutes)
                                     {
                                         UACDegreesMinutes uacDegreesMinutes = new UACDegreesMinutes();
-                                        if (m_SelectedDataCellState.UIControlType == UIControlType.CurrentPositionDisplayFormat_North)
-                                        {
-                                            uacDegreesMinutes.Direction = LatLongDirection.NorthSouth;
-                                        }
-                                        else
-                                        {
-                                            uacDegreesMinutes.Direction = LatLongDirection.EastWest;
-                                        }
+                                        uacDegreesMinutes.Direction = direction;
                                         uacDegreesMinutes.OnlyFireUACChangeEventOnValidateOrUndo = OnlyFireUACChangeEventOnValidateOrUndo;
                                         uacDegreesMinutes.FontSize = 18;
                                         uacDegreesMinutes.FontFamily = new FontFamily("Consolas");
@@ -2433,14 +2420,7 @@ namespace Ixmebex.WpfControls
                                     else if (DisplayUnits.CurrentWorldFramePositionDisplayFormat == WorldFramePositionDisplayFormat.DecimalDegrees)
                                     {
                                         UACDegrees uacDegrees = new UACDegrees();
-                                        if (m_SelectedDataCellState.UIControlType == UIControlType.CurrentPositionDisplayFormat_North)
-                                        {
-                                            uacDegrees.Direction = LatLongDirection.NorthSouth;
-                                        }
-                                        else
-                                        {
-                                            uacDegrees.Direction = LatLongDirection.EastWest;
-                                        }
+                                        uacDegrees.Direction = direction;
                                         uacDegrees.OnlyFireUACChangeEventOnValidateOrUndo = OnlyFireUACChangeEventOnValidateOrUndo;
                                         uacDegrees.FontSize = 18;
                                         uacDegrees.FontFamily = new FontFamily("Consolas");
