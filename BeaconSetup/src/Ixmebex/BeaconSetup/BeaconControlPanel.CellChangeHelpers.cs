@@ -289,11 +289,15 @@ namespace Ixmebex.BeaconSetup
 
                         // Fresh default properties carry only the new SmsTrackingEnabled value.
                         // The desired settings are switched to CommandMode.Set before the
-                        // property controller is asked to update this one beacon.
-                        BeaconProperties beaconProperties = b3.GetDefaultProperties<BeaconProperties>();
-                        beaconProperties.SmsTrackingEnabled = dcs.DataCellData.Checked;
-                        b3.GetDesiredSettings().CommandMode = CommandMode.Set;
-                        m_DeviceProvider.GetPropertyController().UpdateDeviceProperties(new List<BeaconProperties>() { beaconProperties });
+                        // property controller is asked to update this one beacon, and only if the
+                        // device is an IBeacon.
+                        if (b3 != null)
+                        {
+                            BeaconProperties beaconProperties = b3.GetDefaultProperties<BeaconProperties>();
+                            beaconProperties.SmsTrackingEnabled = dcs.DataCellData.Checked;
+                            b3.GetDesiredSettings().CommandMode = CommandMode.Set;
+                            m_DeviceProvider.GetPropertyController().UpdateDeviceProperties(new List<BeaconProperties>() { beaconProperties });
+                        }
                     }
                     break;
             }
