@@ -1,15 +1,19 @@
 /*
  * Beacon table logic under the WPF panel: the CSV beacon export row format read back through
- * SimpleCsvReader's parser into the import's field rules, the battery and transducer names both ways, and the
- * user-defined group naming rules of UICategoryHelper.
+ * SimpleCsvReader's parser into the import's field rules, the import's naming of beacons from their position
+ * rows, the battery and transducer names both ways, and the user-defined group naming rules of UICategoryHelper.
  */
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using Ixmebex.Acoustics;
 using Ixmebex.Acoustics.Interfaces;
 using Ixmebex.BeaconSetup;
 using Ixmebex.DeviceManager.BeaconInterface;
+using Ixmebex.DeviceManager.Interface;
+using Ixmebex.Geodesy;
 using Ixmebex.NReferenceFrame;
 using Ixmebex.UID;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
@@ -90,6 +94,38 @@ namespace Ixmebex.Tests
                 Assert.IsTrue(new Dictionary<string, string> { { "Beacon Address", address } }.UpdateFromDictionary(out info).Success, address);
             }
             Assert.IsFalse(new Dictionary<string, string> { { "Beacon Address", "2405" }, { "Frequency Band", "XYZ" } }.UpdateFromDictionary(out info).Success);
+        }
+
+        // Placing imported beacons, lat/long and UTM: a beacon whose address has no position row
+        // keeps its name, and the one with a row takes the row's location name.
+        [TestMethod]
+        public void CsvImportPlacement_BeaconWithoutPositionRowKeepsItsName()
+        {
+            foreach (string method in new[] { "UpdateGeographicLocationData", "UpdateProjectedLocationData" })
+            {
+                Mock<IDeviceProvider> provider = new Mock<IDeviceProvider>();
+                List<ReferenceFrameUID> uids = new List<ReferenceFrameUID>();
+                List<Mock<IDevice>> devices = new List<Mock<IDevice>>();
+                foreach (int address in new[] { 2405, 2406 })
+                {
+                    BeaconDeviceUID uid = new BeaconDeviceUID();
+                    Mock<IDevice> device = new Mock<IDevice>();
+                    device.Setup(d => d.GetPropertiesCopy()).Returns(new BeaconProperties { Address = new Beacon_Address(address, FrequencyChart.GetIndividualInterrogateChannelForAddress(address, Frequency_Band.MF)) });
+                    provider.Setup(p => p.GetDevice(uid)).Returns(device.Object);
+                    uids.Add(uid);
+                    devices.Add(device);
+                }
+                Dictionary<string, LocationImportData> rows = new Dictionary<string, LocationImportData>
+                {
+                    { "2406", new LocationImportData { EPSGCode = 4326, Location = "North" } }
+                };
+                CsvImport import = new CsvImport(provider.Object, new Mock<IReferenceFrameManager>().Object, new Mock<IGeodesyManager>().Object);
+
+                typeof(CsvImport).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(import, new object[] { rows, uids });
+
+                devices[0].Verify(d => d.SetName(It.IsAny<string>()), Times.Never(), method);
+                devices[1].Verify(d => d.SetName("North"), Times.Once(), method);
+            }
         }
 
         [TestMethod]

@@ -666,8 +666,8 @@ namespace Ixmebex.BeaconSetup
                         BeaconProperties props = device.GetPropertiesCopy() as BeaconProperties;
                         if (props != null)
                         {
-                            // Beacons with no position row are skipped here, but their device name
-                            // is still set after this block.
+                            // Beacons with no position row are skipped here and keep their device
+                            // name.
                             if (locationInfoDict.TryGetValue(props.Address.ToString(), out var locationData))
                             {
                                 IReferenceFrame referenceFrame = m_iReferenceFrameManager.GetReferenceFrame(uid);
@@ -727,8 +727,8 @@ namespace Ixmebex.BeaconSetup
                                         referenceFrame.Data.BeaconCalibrationState = locationData.CalibrationState;
                                     }
                                 }
+                                device.SetName(locationData.Location);
                             }
-                            device.SetName(locationData.Location);
 
                         }
                     }
@@ -799,8 +799,8 @@ namespace Ixmebex.BeaconSetup
 
                                     referenceFrame.Data.BeaconCalibrationState = locationData.CalibrationState;
                                 }
+                                device.SetName(locationData.Location);
                             }
-                            device.SetName(locationData.Location);
                         }
                     }
                 }
