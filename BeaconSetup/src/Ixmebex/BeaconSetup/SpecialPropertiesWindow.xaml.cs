@@ -506,18 +506,18 @@ namespace Ixmebex.BeaconSetup
                         bModified = true;
                     }
 
-                    // The SMS port and payload ID are written onto the object that
-                    // GetCurrentSettings returns, not into newBeaconProperties, and they do not
-                    // set bModified. The description is turned back into its enum value and then
-                    // into an int, so "All Ports" becomes 7.
+                    // The SMS port description is turned back into its enum value and then into
+                    // an int, so "All Ports" becomes 7.
                     if (m_SMSPortComboBox.UserModified)
                     {
-                        iBeacon.GetCurrentSettings().SMSPort = (int)(SMSPort)EnumSupport.GetEnumFromDescriptionAttribute(typeof(SMSPort), m_SMSPortComboBox.CurrentData.ToString());
+                        newBeaconProperties.SMSPort = (int)(SMSPort)EnumSupport.GetEnumFromDescriptionAttribute(typeof(SMSPort), m_SMSPortComboBox.CurrentData.ToString());
+                        bModified = true;
                     }
 
                     if (m_PayloadId.UserModified)
                     {
-                        iBeacon.GetCurrentSettings().SMSSpareDigits = (ushort)m_PayloadId.Value;
+                        newBeaconProperties.SMSSpareDigits = (ushort)m_PayloadId.Value;
+                        bModified = true;
                     }
 
                     // A list holding the single properties object is sent only when at least one
