@@ -1019,8 +1019,8 @@ namespace Ixmebex.BeaconSetup
         /// <summary>
         /// Treats each event as the grid's whole selection, so the stored list is replaced every
         /// time. Each cell becomes a BeaconAddressInfo with the Standard band and the cell's own
-        /// band type and state. A null selection sets the list to null, which the later checks
-        /// treat as nothing selected.
+        /// band type and state. A null selection empties the list, which the later checks treat
+        /// as nothing selected.
         /// </summary>
         private void AddressSelector_SelectionMadeEvent(object sender, List<AddressCell> selection)
         {
@@ -1046,7 +1046,7 @@ namespace Ixmebex.BeaconSetup
                 }
                 else
                 {
-                    BeaconSetupInformation.SelectedBeaconAddresses = null;
+                    BeaconSetupInformation.SelectedBeaconAddresses.Clear();
                 }
 
                 // Order matters: the radio buttons and the advice read the new selection first,
