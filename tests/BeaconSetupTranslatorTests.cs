@@ -85,6 +85,15 @@ namespace Tests
             var rt6 = Translator.TranslateBeaconAddressInfo(new BeaconAddressInfo("2501", "", "", BandType.WB2, Status.Selected, UiFrequencyBand.LMF), Scenario.SingleBeaconTracking);
             Assert.AreEqual(Frequency_Band.LMF, rt6.FrequencyBand);
 
+            // The LMF tabs come back from the device manager without the prefix they went out with.
+            foreach (BandType lmf in new[] { BandType.QuickSetWB2LMF, BandType.WB1LMF, BandType.WB2_PlusLMF, BandType.WB2LMF })
+            {
+                var dmLmf = Translator.TranslateBeaconAddressInfo(new BeaconAddressInfo("2501", "", "", lmf, Status.Selected, UiFrequencyBand.LMF), Scenario.SingleBeaconTracking);
+                var backLmf = Translator.TranslateBeaconAddressInfo(dmLmf, DM_BeaconScenario.SingleBeaconTracking);
+                Assert.AreEqual("2501", backLmf.Address, lmf.ToString());
+                Assert.AreEqual(lmf, backLmf.BandType, lmf.ToString());
+            }
+
             // HPR addresses keep their text, and their state is forced whatever the device manager says.
             var hpr = Translator.TranslateBeaconAddressInfo(new DM_BeaconAddressInfo("1911", SignalType.HPR, Frequency_Band.MF, "", "", DM_BeaconStatus.Used), DM_BeaconScenario.SingleBeaconTracking);
             Assert.AreEqual("1911", hpr.Address);
@@ -147,10 +156,17 @@ namespace Tests
             Assert.AreEqual(SignalType.VLCT, QT.Translator.TranslateBandType(BandType.VLCT, out fb));
             Assert.AreEqual(Frequency_Band.LF, fb);
 
-            // Prefixes: quickset "Qs", SST "SST Int ", AODC none; the HPR band forces its status.
+            // Prefixes: quickset "Qs", the LMF wideband tabs "IRS " both ways, SST "SST Int ", AODC
+            // none; the HPR band forces its status.
             var qs = QT.Translator.TranslateBeaconAddressInfo(new DM_BeaconAddressInfo("Qs12", SignalType.Wideband2Quickset, Frequency_Band.LMF), DM_BeaconScenario.SingleBeaconTracking);
             Assert.AreEqual("12", qs.Address);
             Assert.AreEqual(BandType.QuickSetWB2LMF, qs.BandType);
+            foreach (BandType lmf in new[] { BandType.WB1LMF, BandType.WB2_PlusLMF, BandType.WB2LMF })
+            {
+                var dmLmf = QT.Translator.TranslateBeaconAddressInfo(new BeaconAddressInfo("2501", "", "", lmf, Status.Selected), Scenario.SingleBeaconTracking, null);
+                Assert.AreEqual("IRS 2501", dmLmf.Address, lmf.ToString());
+                Assert.AreEqual("2501", QT.Translator.TranslateBeaconAddressInfo(dmLmf, DM_BeaconScenario.SingleBeaconTracking).Address, lmf.ToString());
+            }
             var hpr = QT.Translator.TranslateBeaconAddressInfo(new DM_BeaconAddressInfo("11", SignalType.HPR, Frequency_Band.MF, "", "", DM_BeaconStatus.Used), DM_BeaconScenario.SingleBeaconTracking);
             Assert.AreEqual(Status.UsedByPulsePositionMode, hpr.State);
             var aodc = QT.Translator.TranslateBeaconAddressInfo(new BeaconAddressInfo("0005", "", "", BandType.AODC, Status.Used), Scenario.SingleBeaconTracking, null);

@@ -190,9 +190,9 @@ namespace Ixmebex.BeaconSetup
                         UiFrequencyBand freqBand = TranslateFreqBandType(dmBAI.FrequencyBand);
 
                         // Each branch strips the prefix that the reverse method adds for the
-                        // matching signal type. Ls and Ns lose the two characters of "Qs", so
+                        // matching signal type. Ls, Ns and VNs lose the two characters of "Qs", so
                         // "Qs12" becomes "12".
-                        if ((band == BandType.QuickSetWB1) || (band == BandType.QuickSetWB2))
+                        if ((band == BandType.QuickSetWB1) || (band == BandType.QuickSetWB2) || (band == BandType.QuickSetWB2LMF))
                         {
                             address = dmBAI.Address.Remove(0, 2);
                         }
@@ -200,11 +200,14 @@ namespace Ixmebex.BeaconSetup
                             if ((band == BandType.WB1) ||
                                 (band == BandType.WB2) ||
                                 (band == BandType.WB2_Plus) ||
-                                (band == BandType.WB2LMF))
+                                (band == BandType.WB2LMF) ||
+                                (band == BandType.WB1LMF) ||
+                                (band == BandType.WB2_PlusLMF))
                             {
                                 // Four characters are removed, the length of "IRS ", so "IRS 7"
-                                // becomes "7". VLir is included because the reverse method maps it
-                                // to signal type Ir, which also gets "IRS ".
+                                // becomes "7". VLir, Vudr and VLisi are included because the
+                                // reverse method maps them to signal types Ir, Ix and Isi, which
+                                // also get "IRS ".
                                 address = dmBAI.Address.Remove(0, 4);
                             }
                             else
@@ -234,9 +237,9 @@ namespace Ixmebex.BeaconSetup
                                                 address = dmBAI.Address.Remove(0, 4);
                                             }
 
-                        // Undefined, Qx, VNs, Vudr and VLisi reach this point with the address
-                        // unchanged. If an address is shorter than the count removed above, Remove
-                        // throws and the catch returns null.
+                        // Undefined and Qx reach this point with the address unchanged. If an
+                        // address is shorter than the count removed above, Remove throws and the
+                        // catch returns null.
                         bai = new BeaconAddressInfo(address,
                                                     dmBAI.InterrogateChannel,
                                                     dmBAI.ReplyChannel,

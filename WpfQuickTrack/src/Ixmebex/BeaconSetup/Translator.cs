@@ -204,6 +204,8 @@ namespace Ixmebex.BeaconSetup
                         case BandType.WB2:
                         case BandType.WB2_Plus:
                         case BandType.WB2LMF:
+                        case BandType.WB1LMF:
+                        case BandType.WB2_PlusLMF:
                             address = dmBAI.Address.Remove(0, 4);
                             break;
                         // BSA addresses carry no prefix and are used whole.
