@@ -203,16 +203,16 @@ namespace Ixmebex.UIPropertyControls
                 bool hasHeading = activeAttitudeDev.HasHeading;
                 m_HeadingStdDevBox.Visible = hasHeading;
                 this.PropertyContainer.SetPitchRollHeadingVisibilityOnDataPage(true, hasHeading);
+
+                //Default to unused until told otherwise
+                m_UseHeadingCheckBox.Visible = activeAttitudeDev.UseHeadingFlag;
+                // Mirrors the device's UseHeading even while the box is hidden, so a later apply sees
+                // the device's value rather than the designer's checked default.
+                m_UseHeadingCheckBox.Checked = activeAttitudeDev.UseHeading;
+
+                //Default to unused until told otherwise
+                m_UseTimeStampCheckBox.Visible = activeAttitudeDev.MessageContainsUtcTime;
             }
-
-            //Default to unused until told otherwise
-            m_UseHeadingCheckBox.Visible = activeAttitudeDev.UseHeadingFlag;
-            // Mirrors the device's UseHeading even while the box is hidden, so a later apply sees
-            // the device's value rather than the designer's checked default.
-            m_UseHeadingCheckBox.Checked = activeAttitudeDev.UseHeading;
-
-            //Default to unused until told otherwise
-            m_UseTimeStampCheckBox.Visible = activeAttitudeDev.MessageContainsUtcTime;
         }
 
 
