@@ -4,6 +4,7 @@
  * colour, and its legend rows follow the channels.
  */
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
@@ -97,6 +98,21 @@ namespace Tests
             int salinityAxis = ctrl.CreateYAxis("Salinity", 0, 40);
             int salinity = ctrl.AddChannelToYAxis(salinityAxis, "Salinity psu", Color.Aqua, PlotMarkerStyle.Square, 3);
             Assert.AreSame(ctrl.TimePlot.YAxes[salinityAxis], ctrl.TimePlot.YAxes[ctrl.TimePlot.Channels[salinity].YAxisName]);
+        }
+
+        [TestMethod]
+        public void RestoredButtonStatesGiveResumeOnlyItsOwnEntry()
+        {
+            TimePlotCtrl plot = new TimePlotCtrl();
+            var states = plot.GetButtonStates();
+            states.Find(s => s.Name == "PrinterButton").Pushed = true;
+            plot.SetButtonStates(states);
+            ToolBarButton resume = (ToolBarButton)typeof(TimePlotCtrl).GetField("ResumeButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(plot);
+            Assert.IsFalse(resume.Pushed, "Resume keeps its own entry's state, not the last entry's");
+
+            plot.XAxes[0].Tracking.Enabled = false;
+            plot.SetButtonStates(new List<Ixmebex.UIControls.ButtonState> { new Ixmebex.UIControls.ButtonState("GridButton", true) });
+            Assert.IsFalse(plot.XAxes[0].Tracking.Enabled, "a Grid entry does not resume tracking");
         }
 
         [TestMethod]

@@ -815,11 +815,6 @@ namespace Ixmebex.UIControls
     {
       foreach (var inValue in value)
       {
-        // This runs for every entry whatever its name. Tracking is resumed on all axes, and
-        // ResumeButton ends up with the last entry's Pushed value.
-        ResumeButton.Pushed = inValue.Pushed;
-        m_Plot.ToolBarAdapter.DoButtonClickTrackingResumeAll();
-
         switch (inValue.Name)
         {
           case "GridButton":
@@ -838,8 +833,11 @@ namespace Ixmebex.UIControls
           CustomToolBarButtonClick?.Invoke(inValue.Name, inValue.Pushed);
           break;
 
-          // These names change nothing beyond the resume step above.
+          // The Resume entry takes its own Pushed value and resumes tracking on all axes; the
+          // names below change nothing.
           case "ResumeButton":
+            ResumeButton.Pushed = inValue.Pushed;
+            m_Plot.ToolBarAdapter.DoButtonClickTrackingResumeAll();
           break;
 
           case "PauseButton":
