@@ -73,11 +73,6 @@ namespace Ixmebex.UITools
 		public static WpfShaderEffectLibrary.Gamma GammaFilter = new Gamma();
 
 		/// <summary>
-		/// Leg row ID that ProcessGridPositionData files incoming logged positions under; set just
-		/// before each logger read in RetrieveBeaconPositionsForSelectedLeg.
-		/// </summary>
-		private long m_CurrentLegID;
-		/// <summary>
 		/// Snapshot of each leg row's ID and selection as last seen; UpdateUIWithSelectedData
 		/// compares the table against it to find legs whose selection changed. Access is guarded by
 		/// a lock on the set itself.
@@ -3946,10 +3941,10 @@ namespace Ixmebex.UITools
 					}
 					if (rfuids.Count > 0)
 					{
-						m_CurrentLegID = legRow.ID;
+						long legID = legRow.ID;
 						// The read is asynchronous with a 200 ms timeout argument; the wait image
 						// stays up until the completion callback stops it.
-						m_LoggerInterface.Read(dataItemTypes, rfuids, null, null, new ReadDataLimits(new CommonTime(from), new CommonTime(to), eDataTypeRetrieval.Estimates, 1, 1), method, nTimeOut, new BaseSuperDelegate(ProcessGridPositionData));
+						m_LoggerInterface.Read(dataItemTypes, rfuids, null, null, new ReadDataLimits(new CommonTime(from), new CommonTime(to), eDataTypeRetrieval.Estimates, 1, 1), method, nTimeOut, new BaseSuperDelegate((sender, eaList) => ProcessGridPositionData(sender, eaList, legID)));
 						StartAnimatedWaitImage();
 					}
 					else
@@ -3966,9 +3961,10 @@ namespace Ixmebex.UITools
 
 		/// <summary>
 		/// Each logged grid position is mapped back to a current row via GetCurrentBeaconID and
-		/// cached under m_CurrentLegID; when the logger reports completion the plots are refreshed.
+		/// cached under legID, the leg whose read asked for it; when the logger reports completion the
+		/// plots are refreshed.
 		/// </summary>
-		public void ProcessGridPositionData(Object sender, IList<System.EventArgs> eaList)
+		public void ProcessGridPositionData(Object sender, IList<System.EventArgs> eaList, long legID)
 		{
 			foreach (EventArgs e in eaList)
 			{
@@ -3989,7 +3985,7 @@ namespace Ixmebex.UITools
 									{
 										long currentID = GetCurrentBeaconID(uid.Value);
 										CommonTime ct = ldi.CommonTime;
-										AddPositionToDictionary(currentID, m_CurrentLegID, ct, gridPositionObs.X, gridPositionObs.Y, gridPositionObs.Z, true);
+										AddPositionToDictionary(currentID, legID, ct, gridPositionObs.X, gridPositionObs.Y, gridPositionObs.Z, true);
 									}
 								}
 							}
