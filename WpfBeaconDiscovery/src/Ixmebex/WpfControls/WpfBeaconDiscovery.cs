@@ -507,9 +507,9 @@ namespace Ixmebex.WpfControls
 
             // We call from a different thread so we have to run on the correct thread.
             var dispatcher = Dispatcher;
-            // BeginInvoke queues the message box on the UI thread and returns before it runs, so
-            // the caller is not held while the user reads the message.
-            dispatcher.BeginInvoke(new Action<string>((e) =>
+            // Invoke runs the message box on the UI thread and waits for it to close, so the
+            // user's answer is what this returns.
+            dispatcher.Invoke(new Action<string>((e) =>
                                     {
                                         WpfMessageBoxStyle eMessageBoxStyle = (bShowOKCancel) ? WpfMessageBoxStyle.OKCancel : WpfMessageBoxStyle.OKOnly;
                                         bReturn = WpfMessage.ShowDialog(sMsg, eMessageBoxStyle, Window.GetWindow(this), true);
