@@ -205,6 +205,14 @@ namespace SchedulerTests
             Assert.AreEqual(ChannelEnumerate.NAV100_I1, FrequencyChart.GetNavigationChannelFromIndex(128, false));
         }
 
+        // A channel is found by the name the chart shows for it: "OBC R1" is the first OBC reply
+        // channel.
+        [TestMethod]
+        public void ChannelFromName_FindsChannelOfThatName()
+        {
+            Assert.AreEqual(ChannelEnumerate.OBC_R1, FrequencyChart.GetChannelFromName("OBC R1").ChannelEnum);
+        }
+
         // A manual command booked ahead of a command already on the transceiver's timeline,
         // and clear of it in time, fits.
         [TestMethod]

@@ -1,6 +1,6 @@
 /*
- * Matches a channel by the Description text attached to its ChannelID value. The ID's string form
- * is looked up as a field on its own type, and that field's first Description must equal the
+ * Matches a channel by the Description text attached to its ChannelEnum value. The enum's string
+ * form is looked up as a field on its own type, and that field's first Description must equal the
  * stored name.
  */
 using System.ComponentModel;
@@ -21,7 +21,7 @@ namespace Ixmebex.Acoustics.Interfaces
                 // GetField succeeds only when the value's ToString text is the name of a public
                 // static field of its type, as with a named enum member. Otherwise fi is null and
                 // the channel does not match.
-                FieldInfo fi = channel.ChannelID.GetType().GetField(channel.ChannelID.ToString());
+                FieldInfo fi = channel.ChannelEnum.GetType().GetField(channel.ChannelEnum.ToString());
 
                 if (fi != null)
                 {
