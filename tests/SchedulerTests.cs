@@ -1,6 +1,7 @@
 /*
  * Tests of the acoustic scheduler: the scheduler core as the system manager builds it, a
- * manual command through the command scheduler, the simulator's ranges, and the rules they rest on.
+ * manual command through the command scheduler, the simulator's ranges, the riser scheduler's
+ * queue, and the rules they rest on.
  */
 using System;
 using System.Collections.Generic;
@@ -9,10 +10,13 @@ using System.Threading;
 using Ixmebex.Acoustics;
 using Ixmebex.Acoustics.Interfaces;
 using Ixmebex.AlarmModel;
+using Ixmebex.DeviceManager.BeaconInterface;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.DeviceManager.ManualCommand;
+using Ixmebex.DeviceManager.Sensors;
 using Ixmebex.EventModel;
 using Ixmebex.Helpers;
+using Ixmebex.NReferenceFrame;
 using Ixmebex.NTracker;
 using Ixmebex.Observations;
 using Ixmebex.Scheduler;
@@ -211,6 +215,42 @@ namespace SchedulerTests
         public void ChannelFromName_FindsChannelOfThatName()
         {
             Assert.AreEqual(ChannelEnumerate.OBC_R1, FrequencyChart.GetChannelFromName("OBC R1").ChannelEnum);
+        }
+
+        // Riser profiling: a queued beacon whose node type is no longer riser is dropped, and
+        // the next call goes on to the riser beacon queued before it.
+        [TestMethod]
+        public void RiserScheduler_BeaconNoLongerRiser_NextBeaconServed()
+        {
+            Mock<ISystemInterface> sys = new Mock<ISystemInterface>();
+            Mock<IReferenceFrameManager> rfm = new Mock<IReferenceFrameManager>();
+            sys.Setup(s => s.ReferenceFrameManager).Returns(rfm.Object);
+            DeviceUID[] uids = { new BeaconDeviceUID(2001), new BeaconDeviceUID(2002) };
+            List<Mock<IDeviceReferenceFrame>> frames = new List<Mock<IDeviceReferenceFrame>>();
+            foreach (DeviceUID uid in uids)
+            {
+                Mock<IDeviceReferenceFrame> frame = new Mock<IDeviceReferenceFrame>();
+                frame.Setup(f => f.GetUID()).Returns(uid);
+                frame.Setup(f => f.GetRiserProfilingNodeType()).Returns(RiserProfilingNodeType.Riser);
+                frames.Add(frame);
+                BeaconProperties props = new BeaconProperties();
+                props.Sensors = new List<SensorData>() { new SensorData(SensorType.Depth) };
+                Mock<IDevice> device = new Mock<IDevice>();
+                device.As<IBeacon>();
+                device.Setup(d => d.GetPropertiesCopy()).Returns(props);
+                sys.Setup(s => s.GetDevice(uid)).Returns(device.Object);
+            }
+            rfm.Setup(r => r.GetDepthOrderedRiserBeacons(false)).Returns(frames.Select(f => (IReferenceFrame)f.Object).ToList());
+            rfm.Setup(r => r.GetRiserProfilingMaxRetries()).Returns(3);
+            Type type = typeof(Simulator).Assembly.GetType("Ixmebex.Scheduler.RPSScheduler");
+            object rps = Activator.CreateInstance(type, sys.Object, new AcousticTimeline(sys.Object));
+            type.GetMethod("GetBeaconProfileTiming").Invoke(rps, null);
+            frames[1].Setup(f => f.GetRiserProfilingNodeType()).Returns(RiserProfilingNodeType.BOP);
+
+            type.GetMethod("ScheduleNextTask").Invoke(rps, null);
+            type.GetMethod("ScheduleNextTask").Invoke(rps, null);
+
+            sys.Verify(s => s.GetBeaconsTelemetryTransceiver(uids[0]), Times.Once());
         }
 
         // A manual command booked ahead of a command already on the transceiver's timeline,

@@ -526,10 +526,13 @@ namespace Ixmebex.Scheduler
             return true;
          }
          IDeviceReferenceFrame riserBeacon = rf as IDeviceReferenceFrame;
-         // Beacons whose riser node type is not Normal are not interrogated here; the call still
-         // reports success.
+         // Beacons whose riser node type is no longer Riser are not interrogated here: the entry
+         // is removed and the cursor stepped, and the call still reports success.
          if( riserBeacon != null && riserBeacon.GetRiserProfilingNodeType() != RiserProfilingNodeType.Riser )
          {
+            bool b = this.m_queue[(int)ltask].Remove( rf );
+            this.ifinalTries--;
+            this.ClearIfStateDone( );
             return true;
          }
          DeviceUID uid = rf.GetUID( ) as DeviceUID;
