@@ -105,17 +105,13 @@ namespace SchedulerTests
             cs.RunAcoustics();
         }
 
-        // One pass of the simulator hands the tracker a USBL range from the simulated
-        // transceiver to the mobile beacon and back, with the travel time of its slot
-        // (100, 100, 1000) m at 1500 m/s: 2 x 1009.95 / 1500 = 1.3466 s.
-        [TestMethod]
-        public void Simulator_RangesReachTracker()
+        private static Mock<ISystemInterface> SimSystem(List<List<IDataItem>> toTracker)
         {
             Mock<IChannel> reply = new Mock<IChannel>();
             reply.Setup(c => c.ChannelType).Returns(typeof(IChannel));
             reply.Setup(c => c.FrequencyHz).Returns(new List<int>() { 21000 });
             Mock<ISystemInterface> sys = new Mock<ISystemInterface>();
-            sys.Setup(s => s.GetMobileTransponders(true, true)).Returns(new List<DeviceUID>() { Beacon });
+            sys.Setup(s => s.GetMobileTransponders(true, true)).Returns(() => new List<DeviceUID>() { Beacon });
             sys.Setup(s => s.GetReferenceTransponders(true)).Returns(new List<DeviceUID>());
             sys.Setup(s => s.GetMobileAndRefTransponders(true)).Returns(new List<DeviceUID>() { Beacon });
             sys.Setup(s => s.GetSimTransceivers()).Returns(new List<DeviceUID>() { Tcvr });
@@ -123,18 +119,43 @@ namespace SchedulerTests
             sys.Setup(s => s.GetReplyChannel(Beacon)).Returns(reply.Object);
             sys.Setup(s => s.GetAverageSoundSpeed_m_sec()).Returns(1500.0);
             sys.Setup(s => s.GetTpdrsUpdateRate(Beacon)).Returns(TimeSpan.FromSeconds(1));
-            List<IDataItem> toTracker = null;
             sys.Setup(s => s.OutputObservationsToTracker(It.IsAny<List<IDataItem>>(), true))
-                .Callback((List<IDataItem> o, bool b) => toTracker = o);
+                .Callback((List<IDataItem> o, bool b) => toTracker.Add(o));
+            return sys;
+        }
 
-            new Simulator(sys.Object).Simulate();
+        // One pass of the simulator hands the tracker a USBL range from the simulated
+        // transceiver to the mobile beacon and back, with the travel time of its slot
+        // (100, 100, 1000) m at 1500 m/s: 2 x 1009.95 / 1500 = 1.3466 s.
+        [TestMethod]
+        public void Simulator_RangesReachTracker()
+        {
+            List<List<IDataItem>> toTracker = new List<List<IDataItem>>();
 
-            Assert.IsNotNull(toTracker);
-            IUSBLRangeObs obs = toTracker.Single() as IUSBLRangeObs;
+            new Simulator(SimSystem(toTracker).Object).Simulate();
+
+            IUSBLRangeObs obs = toTracker.Single().Single() as IUSBLRangeObs;
             Assert.AreEqual(Tcvr, obs.SourceUID);
             CollectionAssert.AreEqual(new[] { Tcvr, Beacon, Tcvr }, obs.Nodes.Select(n => n.NodeID).ToArray());
             Assert.AreEqual(1.3466, obs.Range.TravelTime.TotalSeconds, 0.01);
             Assert.IsTrue(obs.Range.Valid);
+        }
+
+        // The two-slot simulation with a single mobile transponder puts it in the first slot
+        // and hands the tracker its range; the empty second slot is left out.
+        [TestMethod]
+        public void SimulatorTBB_OneMobileTransponder_RangeReachesTracker()
+        {
+            List<List<IDataItem>> toTracker = new List<List<IDataItem>>();
+            Mock<ISystemInterface> sys = SimSystem(toTracker);
+            Mock<IReferenceFrameManager> rfm = new Mock<IReferenceFrameManager>();
+            rfm.Setup(r => r.GetReferenceFramesByType(typeof(PositionDeviceUID))).Returns(new List<ReferenceFrameUID>());
+            sys.Setup(s => s.ReferenceFrameManager).Returns(rfm.Object);
+
+            new Simulator(sys.Object).SimulateTBB();
+
+            IUSBLRangeObs obs = toTracker.Single().Single() as IUSBLRangeObs;
+            CollectionAssert.AreEqual(new[] { Beacon, Tcvr }, obs.Nodes.Select(n => n.NodeID).ToArray());
         }
 
         // The simulator waits for the shortest update rate before its next batch.

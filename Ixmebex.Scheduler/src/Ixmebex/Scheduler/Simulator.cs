@@ -139,12 +139,11 @@ namespace Ixmebex.Scheduler
                         // see if we need to add extra beacons
                         for (int i = 0; i < m_BeaconsUsed.Length; i++)
                         {
-                            if (m_BeaconsUsed[i] == null)
+                            if (m_BeaconsUsed[i] == null && MobileTransponders.Count > 0)
                             {
                                 // Fills empty slots from the head of the remaining list. With only
-                                // one mobile transponder the second slot indexes an empty list and
-                                // throws, so no batch is output and the catch logs the exception;
-                                // two or more mobile transponders are needed.
+                                // one mobile transponder the second slot stays empty and is left
+                                // out of the batch below.
                                 m_BeaconsUsed[i] = MobileTransponders[0];
                                 MobileTransponders.Remove(m_BeaconsUsed[i]);
                             }
@@ -159,6 +158,10 @@ namespace Ixmebex.Scheduler
                         for (int Beacon = 0; Beacon < m_BeaconsUsed.Length; Beacon++)
                         {
                             DeviceUID m_CurrentTransponder = m_BeaconsUsed[Beacon];
+                            if (m_CurrentTransponder == null)
+                            {
+                                continue;
+                            }
                             // Reply frequency from the transponder's reply channel, used only for
                             // the USBL vector fields below.
                             double dFrequencyHz = FrequencyChart.GetFrequencyForChannel(m_ISystem.GetReplyChannel(m_CurrentTransponder));
@@ -296,8 +299,8 @@ namespace Ixmebex.Scheduler
                             SimObservations.Add(GPSLatLongObs);
                         }
 
-                        // The whole batch reaches the tracker in one call: two range observations,
-                        // plus a GPS fix when a position frame exists.
+                        // The whole batch reaches the tracker in one call: a range observation per
+                        // filled slot, plus a GPS fix when a position frame exists.
                         m_ISystem.OutputObservationsToTracker(SimObservations, true);
                     }
                 }
@@ -310,8 +313,8 @@ namespace Ixmebex.Scheduler
             }
             catch (Exception e)
             {
-                // Any exception, including an index into an empty list, is logged with event ID
-                // 31002, and the method still returns a next time so a polling caller keeps going.
+                // Any exception is logged with event ID 31002, and the method still returns a
+                // next time so a polling caller keeps going.
                 WindowsEvent.Log(e, "", 31002);
             }
             return NextSimulationTime;
