@@ -9,12 +9,17 @@
  * cannot open under Mono and its export logic is driven here. The repository screen
  * (LoggerMainForm) opens under a display on the logger: its create-next button has the
  * administrator make the next SQLite log, which the list shows, and use-next switches to it.
+ * A UDP listener hands the data items of a datagram to the logger and creates no other type from one.
  */
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
@@ -26,6 +31,7 @@ using Ixmebex.LoggerUI;
 using Ixmebex.NLogger;
 using Ixmebex.NLogger.Admin;
 using Ixmebex.NLogger.DataExport;
+using Ixmebex.NLogger.Listener;
 using Ixmebex.NLogger.Repository;
 using Ixmebex.Observations;
 using Ixmebex.Time;
@@ -337,6 +343,61 @@ namespace Tests
                 form.Close();
             }
             core.Close();
+        }
+
+        [Serializable]
+        private class Probe
+        {
+            public static bool Created;
+
+            [OnDeserialized]
+            private void OnDeserialized(StreamingContext context)
+            {
+                Created = true;
+            }
+        }
+
+        private static byte[] Serialize(object graph)
+        {
+            using (var stream = new MemoryStream())
+            {
+                new BinaryFormatter().Serialize(stream, graph);
+                return stream.ToArray();
+            }
+        }
+
+        [TestMethod]
+        public void UDPListener_LogsDataItemDatagrams_CreatesNoOtherType()
+        {
+            var logged = new List<ILoggerDataItem>();
+            var received = new ManualResetEventSlim(false);
+            var logger = new Mock<ILogger>();
+            logger.Setup(l => l.Log(It.IsAny<IEnumerable<ILoggerDataItem>>()))
+                .Callback<IEnumerable<ILoggerDataItem>>(d => { logged.AddRange(d); received.Set(); });
+            var listeners = new LoggerUDPListeners(logger.Object);
+            IPAddress address = IPAddress.Loopback;
+            int port = 0;
+            Assert.IsTrue(listeners.CreateUDPListener(ref address, ref port));
+            try
+            {
+                var depth = new DepthObs(new DepthObsUID(), new DeviceUID(), null, null, new InstrumentTime(s_T0.Ticks, 1), 12.5, true);
+                Probe.Created = false;
+                using (var client = new UdpClient())
+                {
+                    byte[] probe = Serialize(new List<object> { new Probe() });
+                    client.Send(probe, probe.Length, new IPEndPoint(IPAddress.Loopback, port));
+                    byte[] items = Serialize(new List<ILoggerDataItem> { new LoggerDataItem(depth, new CommonTime(s_T0)) });
+                    client.Send(items, items.Length, new IPEndPoint(IPAddress.Loopback, port));
+                }
+
+                Assert.IsTrue(received.Wait(10000), "the data item datagram is logged");
+                Assert.AreEqual(12.5, ((DepthObs)logged.Single().DataItem).Depth);
+                Assert.IsFalse(Probe.Created, "a type outside the data items is not created");
+            }
+            finally
+            {
+                listeners.DestroyAllUDPListeners();
+            }
         }
     }
 }

@@ -4,6 +4,7 @@ using System.Threading;
 using System.Net;
 using System.Net.Sockets;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using ilogger = Ixmebex.NLogger.ILogger;
 using Observations = Ixmebex.Observations;
@@ -359,6 +360,9 @@ namespace Ixmebex.NLogger.Listener
 
                     MemoryStream memStreamInput = new MemoryStream(receiveBuffer);
                     BinaryFormatter formatter = new BinaryFormatter();
+                    // Any host can reach the port, so only the types a list of logger data items
+                    // holds may be created; another type ends in the catch below.
+                    formatter.Binder = new LoggerDataItemsBinder();
 
                     List<ILoggerDataItem> observationItems = null;
                     try
@@ -462,6 +466,66 @@ namespace Ixmebex.NLogger.Listener
                 result = false;
             }
             return result;
+        }
+
+        /// <summary>
+        /// Restricts the types BinaryFormatter may create from a datagram to those a list of
+        /// logger data items holds, as accepted by IsAllowed.
+        /// </summary>
+        private sealed class LoggerDataItemsBinder : SerializationBinder
+        {
+            /// <summary>
+            /// Unknown and disallowed types both end in a SerializationException, which the
+            /// receive loop logs before it waits for the next datagram.
+            /// </summary>
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Type.GetType(typeName + ", " + assemblyName, false);
+                if (type == null || !IsAllowed(type))
+                {
+                    throw new SerializationException("Type not allowed: " + typeName);
+                }
+                return type;
+            }
+
+            /// <summary>
+            /// Array element types and every generic argument must pass as well as the type itself.
+            /// The data items and everything they hold come from the Ixmebex assemblies; from the
+            /// framework they use primitives, enums, strings, decimal, DateTime, TimeSpan, the
+            /// generic collections with their comparers, and Type values, which BinaryFormatter
+            /// writes as a UnitySerializationHolder.
+            /// </summary>
+            private static bool IsAllowed(Type type)
+            {
+                if (type.IsArray)
+                {
+                    return IsAllowed(type.GetElementType());
+                }
+                if (type.IsGenericType)
+                {
+                    foreach (Type argument in type.GetGenericArguments())
+                    {
+                        if (!IsAllowed(argument))
+                        {
+                            return false;
+                        }
+                    }
+                    type = type.GetGenericTypeDefinition();
+                }
+                if (type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(decimal) || type == typeof(DateTime) || type == typeof(TimeSpan)
+                    || type == typeof(Type) || type.FullName == "System.UnitySerializationHolder")
+                {
+                    return true;
+                }
+                // HashSet<T> lives in System.Core on .NET Framework, the other collections in the
+                // core library assembly.
+                if (type.Namespace == "System.Collections.Generic"
+                    && (type.Assembly == typeof(object).Assembly || type.Assembly == typeof(HashSet<>).Assembly))
+                {
+                    return true;
+                }
+                return type.Assembly.GetName().Name.StartsWith("Ixmebex.", StringComparison.Ordinal);
+            }
         }
     }
     #endregion //private class UDPListener
