@@ -342,8 +342,9 @@ namespace Ixmebex.Aquadopp
             bool bBeam1Bad = false, bBeam2Bad = false, bBeam3Bad = false;
             Status status = Status.Good;
             // The status from CheckBeamStatus carries the per-beam SD and SNR bits into every
-            // later return.
-            int badCount = CheckBeamStatus(waterCurrents, out bBeam1Bad, out bBeam2Bad, out bBeam3Bad, out status);
+            // later return. Its bools come in array order, and Current[1] is V3 and Current[2] is
+            // V2, so the second and third go to bBeam3Bad and bBeam2Bad to follow the V numbering.
+            int badCount = CheckBeamStatus(waterCurrents, out bBeam1Bad, out bBeam3Bad, out bBeam2Bad, out status);
 
 
 
@@ -377,9 +378,9 @@ namespace Ixmebex.Aquadopp
             // use negation of every velocity since they have opposite sign to normal.. 
             // normally reported velocity is negated (they are reported by the device opposite to actual)
             double V1 = -waterCurrents.Current[0].Velocity;
-            // V2 comes from Current[2] and V3 from Current[1]; the CalcW and CalcB formulas use
-            // this V numbering, while the bad-beam bools and GetFigureOfMerit calls use array
-            // order.
+            // V2 comes from Current[2] and V3 from Current[1]; the CalcW and CalcB formulas, the
+            // bad-beam bools and the GetFigureOfMerit pairs use this V numbering, while the Status
+            // SD and SNR bits use array order.
             double V2 = -waterCurrents.Current[2].Velocity;
             double V3 = -waterCurrents.Current[1].Velocity;
 
@@ -399,7 +400,7 @@ namespace Ixmebex.Aquadopp
                 waterCurrentHeading12 = CalculateWaterCurrentHeading(aquadoppDeviceHeading, B12);
 
                 // to be used as weighted average weighting
-                fom12 = GetFigureOfMerit(waterCurrents.Current[0], waterCurrents.Current[1]);
+                fom12 = GetFigureOfMerit(waterCurrents.Current[0], waterCurrents.Current[2]);
             }
 
             if (!(bBeam1Bad || bBeam3Bad))
@@ -409,7 +410,7 @@ namespace Ixmebex.Aquadopp
                 waterCurrentHeading13 = CalculateWaterCurrentHeading(aquadoppDeviceHeading, B13);
 
                 // to be used as weighted average weighting
-                fom13 = GetFigureOfMerit(waterCurrents.Current[0], waterCurrents.Current[2]);
+                fom13 = GetFigureOfMerit(waterCurrents.Current[0], waterCurrents.Current[1]);
             }
 
             if (!(bBeam2Bad || bBeam3Bad))
