@@ -60,10 +60,22 @@ namespace Tests
             Assert.IsTrue(double.IsNaN(SoundVelocityComputations.ComputeSoundSpeed(SoundSpeedComputationFormula.ChenAndMillero, 35, 11000, 2, 30)));
         }
 
+        [TestMethod]
+        public void DelGrossoMaxDepthIsTheDepthOf1000KgPerCm2()
+        {
+            Converters.Latitude = 30.0;
+
+            SoundVelocityComputations.GetSvCalculationBoundaryValues(SoundSpeedComputationFormula.DelGrosso,
+                out _, out _, out _, out double maxDepth, out _, out _);
+
+            Assert.AreEqual(Converters.ConvertPressureToDepth(980.665, Converters.PressureUnit.Bar, false), maxDepth, 0.001);
+        }
+
         [DataTestMethod]
         [DataRow(10000.0, Converters.PressureUnit.DBar, false)]
         [DataRow(1000.0, Converters.PressureUnit.Bar, false)]
         [DataRow(100100.0, Converters.PressureUnit.kPa, true)]
+        [DataRow(10197162.13, Converters.PressureUnit.KgPerM2, false)]
         public void ConvertPressureToDepth_MatchesUnescoCheckValue(double pressure, Converters.PressureUnit unit, bool deductAtmosphere)
         {
             Converters.Latitude = 30.0;

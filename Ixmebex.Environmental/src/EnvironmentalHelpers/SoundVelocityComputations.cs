@@ -101,10 +101,9 @@ namespace EnvironmentalHelpers
                     dMinTemp = SoundVelocityComputations.MINTEMPERATURE_DEL_GROSSO;
                     dMaxTemp = SoundVelocityComputations.MAXTEMPERATURE_DEL_GROSSO;
                     // These limits are kg/cm² values, the unit DelGrossoComputation checks after
-                    // scaling by BAR_TO_KGPERCM2. The KgPerM2 branch multiplies them by 9.80665 to
-                    // reach decibars.
-                    dMinDepth = Ixmebex.Environmental.Converters.ConvertPressureToDepth(SoundVelocityComputations.MINPRESSURE_DEL_GROSSO, Ixmebex.Environmental.Converters.PressureUnit.KgPerM2, false);
-                    dMaxDepth = Ixmebex.Environmental.Converters.ConvertPressureToDepth(SoundVelocityComputations.MAXPRESSURE_DEL_GROSSO, Ixmebex.Environmental.Converters.PressureUnit.KgPerM2, false);
+                    // scaling by BAR_TO_KGPERCM2, so dividing by it gives them back in bar.
+                    dMinDepth = Ixmebex.Environmental.Converters.ConvertPressureToDepth(SoundVelocityComputations.MINPRESSURE_DEL_GROSSO / SoundVelocityComputations.BAR_TO_KGPERCM2, Ixmebex.Environmental.Converters.PressureUnit.Bar, false);
+                    dMaxDepth = Ixmebex.Environmental.Converters.ConvertPressureToDepth(SoundVelocityComputations.MAXPRESSURE_DEL_GROSSO / SoundVelocityComputations.BAR_TO_KGPERCM2, Ixmebex.Environmental.Converters.PressureUnit.Bar, false);
                     dMinSalinity = SoundVelocityComputations.MINSALINITY_DEL_GROSSO;
                     dMaxSalinity = SoundVelocityComputations.MAXSALINITY_DEL_GROSSO;
                     break;

@@ -224,8 +224,8 @@ namespace Ixmebex.Environmental
         // decibars = psi * 0.689476
         private const double m_psiPerDecibar = 0.689476;
 
-        // decibars = Kg value * 9.80665
-        private const double m_kgPerM2PerDecibar = 9.80665;
+        // decibars = Kg/m² value * 0.000980665
+        private const double m_kgPerM2PerDecibar = 0.000980665;
 
         // decibars = Pa * 0.0001
         private const double m_PaPerDecibar = 0.0001;
