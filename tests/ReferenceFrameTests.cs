@@ -5,7 +5,8 @@
  * reparented and deleted with the matching events; the transformation between two frames gives
  * the offset and heading that were set; the job UID tree holds the new frame; the tree saved to
  * job XML loads back equal (the depth threshold's alarm is tested from the system manager core,
- * in SystemManagerCoreTests).
+ * in SystemManagerCoreTests). The parent offset update built from an offset alone leaves the
+ * orientation and variances it was not given NaN.
  */
 using System;
 using System.Collections.Generic;
@@ -179,6 +180,18 @@ namespace Tests
 
             rf.Update(e);
             Assert.IsFalse(rf.GetIsAutoCreatedNodalBeacon());
+        }
+
+        // The offset update a frame logs, built from its offset alone, leaves the orientation and
+        // variances it was not given NaN, so its text leaves them out.
+        [TestMethod]
+        public void ParentOffsetUpdateWithoutOrientationOrVarianceLeavesThemNaN()
+        {
+            var update = new Ixmebex.Data.Tracker.RFMParentOffsetUpdate(new ShipReferenceFrameUID(), null, new InstrumentTime(DateTime.UtcNow.Ticks, 1),
+                new Ixmebex.Generic.DataTypes.Primitives.PositionXYZ(1, 2, 3), null, null);
+            Assert.IsTrue(double.IsNaN(update.Pitch) && double.IsNaN(update.Heading) && double.IsNaN(update.VarianceZ));
+            string text = update.ToString(new CommonTime(DateTime.UtcNow));
+            Assert.IsFalse(text.Contains("Orientation") || text.Contains("Variance"), text);
         }
     }
 }

@@ -235,10 +235,18 @@ namespace Ixmebex.Data.Tracker
             PositionXYZ xyz, PitchRollHeading prh, PositionXYZ VarianceXYZ)
             : base(new ObservationUID(), SrcUID, ParentUID, null, timestamp)
         {
-            // Each group is copied only when its argument is non-null; otherwise its fields keep
-            // the type defaults 0.0 and false, not NaN as in the other constructors. For example,
-            // with prh null, Pitch, Roll and Heading are 0.0, so the readable text still adds an
-            // orientation part showing zeros marked invalid.
+            // Each group is copied only when its argument is non-null; otherwise its values stay
+            // NaN, as in the other constructors, and its flags false. For example, with prh null,
+            // Pitch, Roll and Heading are NaN, so the readable text leaves out the orientation part.
+            VarianceX = double.NaN;
+            VarianceY = double.NaN;
+            VarianceZ = double.NaN;
+            X = double.NaN;
+            Y = double.NaN;
+            Z = double.NaN;
+            Pitch = double.NaN;
+            Roll = double.NaN;
+            Heading = double.NaN;
             if (VarianceXYZ != null )
             {
                 // Only the X, Y and Z values are taken from VarianceXYZ; its validity flags are
