@@ -2207,6 +2207,7 @@ namespace Ixmebex.WpfControls
                             {
                                 if (m_Canvas != null)
                                 {
+                                    LatLongDirection direction = (m_SelectedDataCellState.UIControlType == UIControlType.DegreesMinutesSecondsNorth) ? LatLongDirection.NorthSouth : LatLongDirection.EastWest;
                                     // The editor type follows the current position display format:
                                     // metres and degrees-minutes-seconds both use the
                                     // degrees-minutes-seconds control, and the other formats have
@@ -2214,14 +2215,7 @@ namespace Ixmebex.WpfControls
                                     if ((DisplayUnits.CurrentWorldFramePositionDisplayFormat == WorldFramePositionDisplayFormat.Metres) || (DisplayUnits.CurrentWorldFramePositionDisplayFormat == WorldFramePositionDisplayFormat.DegreesMinutesSeconds))
                                     {
                                         UACDegreesMinutesSeconds uacDegreesMinutesSeconds = new UACDegreesMinutesSeconds();
-                                        if (m_SelectedDataCellState.UIControlType == UIControlType.DegreesMinutesSecondsNorth)
-                                        {
-                                            uacDegreesMinutesSeconds.Direction = LatLongDirection.NorthSouth;
-                                        }
-                                        else
-                                        {
-                                            uacDegreesMinutesSeconds.Direction = LatLongDirection.EastWest;
-                                        }
+                                        uacDegreesMinutesSeconds.Direction = direction;
                                         uacDegreesMinutesSeconds.OnlyFireUACChangeEventOnValidateOrUndo = OnlyFireUACChangeEventOnValidateOrUndo;
                                         uacDegreesMinutesSeconds.FontSize = 18;
                                         uacDegreesMinutesSeconds.FontFamily = new FontFamily("Consolas");
@@ -2254,14 +2248,7 @@ namespace Ixmebex.WpfControls
                                     else if (DisplayUnits.CurrentWorldFramePositionDisplayFormat == WorldFramePositionDisplayFormat.DegreesMinutes)
                                     {
                                         UACDegreesMinutes uacDegreesMinutes = new UACDegreesMinutes();
-                                        if (m_SelectedDataCellState.UIControlType == UIControlType.DegreesMinutesSecondsNorth)
-                                        {
-                                            uacDegreesMinutes.Direction = LatLongDirection.NorthSouth;
-                                        }
-                                        else
-                                        {
-                                            uacDegreesMinutes.Direction = LatLongDirection.EastWest;
-                                        }
+                                        uacDegreesMinutes.Direction = direction;
                                         uacDegreesMinutes.OnlyFireUACChangeEventOnValidateOrUndo = OnlyFireUACChangeEventOnValidateOrUndo;
                                         uacDegreesMinutes.FontSize = 18;
                                         uacDegreesMinutes.FontFamily = new FontFamily("Consolas");
@@ -2285,14 +2272,7 @@ namespace Ixmebex.WpfControls
                                     else if (DisplayUnits.CurrentWorldFramePositionDisplayFormat == WorldFramePositionDisplayFormat.DecimalDegrees)
                                     {
                                         UACDegrees uacDegrees = new UACDegrees();
-                                        if (m_SelectedDataCellState.UIControlType == UIControlType.DegreesMinutesSecondsNorth)
-                                        {
-                                            uacDegrees.Direction = LatLongDirection.NorthSouth;
-                                        }
-                                        else
-                                        {
-                                            uacDegrees.Direction = LatLongDirection.EastWest;
-                                        }
+                                        uacDegrees.Direction = direction;
                                         uacDegrees.OnlyFireUACChangeEventOnValidateOrUndo = OnlyFireUACChangeEventOnValidateOrUndo;
                                         uacDegrees.FontSize = 18;
                                         uacDegrees.FontFamily = new FontFamily("Consolas");
