@@ -311,14 +311,11 @@ namespace Ixmebex.UITools
                 // that it is reapplied to the new beacon.
                 m_AnalysisTool.SetBeaconMultifixMode(false);
                 // PopulateControls reads this BeaconUID to decide which node in a reply to
-                // display. With a transceiver set, SubscribeToObservations stores it and turns the
-                // mode back on, and also resumes observations dropped by a cleared selection.
+                // display.
+                m_AnalysisTool.BeaconUID = transponderRF.GetUID();
+                m_AnalysisTool.SetBeaconMultifixMode(true);
+                // Resumes observations dropped by a cleared selection, once a transceiver is set.
                 if (m_AnalysisTool.Transceiver != null) m_AnalysisTool.SubscribeToObservations(transponderRF.GetUID());
-                else
-                {
-                    m_AnalysisTool.BeaconUID = transponderRF.GetUID();
-                    m_AnalysisTool.SetBeaconMultifixMode(true);
-                }
             }
 
             // As in the transceiver handler, every display is reset and the colour scheme
