@@ -53,10 +53,6 @@ namespace Ixmebex.NTracker
         private IDeviceProvider m_IDeviceProvider;
         private ILogger m_ILogger;
         /// <summary>
-        /// GetTopNSQLDatabaseRecords returns this instance only when no logger is set.
-        /// </summary>
-        private List<ILoggerDataItem> m_ReadDataList = new List<ILoggerDataItem>();
-        /// <summary>
         /// Built from the hash of the type name string, widened to long; the same value identifies
         /// this component in every alarm and event registration and raise.
         /// </summary>
@@ -157,12 +153,11 @@ namespace Ixmebex.NTracker
         }
 
         /// <summary>
-        /// Returns a list made for this request; when LoggerInterface is null, the field list
-        /// m_ReadDataList is returned instead.
+        /// Returns a list made for this request; when LoggerInterface is null, the list is empty.
         /// </summary>
         public List<ILoggerDataItem> GetTopNSQLDatabaseRecords(DataItemType dit, PhysicalObjectUID SrcUID, int topN)
         {
-            List<ILoggerDataItem> Rtn = m_ReadDataList;
+            List<ILoggerDataItem> Rtn = new List<ILoggerDataItem>();
             if (LoggerInterface != null)
             {
                 ReadDataLimits readDataLimits = new ReadDataLimits();
