@@ -206,9 +206,16 @@ namespace Tests
             Assert.AreEqual(0.6 / Math.Sqrt(1.17), steep.Y, 1e-9);
             Assert.AreEqual(0.0, steep.Z);
 
-            // The multifix bearings are scaled back the same way; one per phase sample.
-            Assert.IsTrue(analysis.Business.CalculateMultifixLMN(Usbl(0.0006, 0.0004, 4, 2), out PositionXYZ[] multifix));
+            // One multifix bearing per phase sample, each from that sample's Kx and Ky over the
+            // frequency (as Jx is the mean Kx over it), scaled back the same way.
+            USBLRangeObs samples = Usbl(0.0006, 0.0004, 4, 2);
+            samples.FrequencyHz = 15000.0;
+            samples.KxMultiFixData = new[] { 1.0, 2.0, 3.0, 9.0 };
+            samples.KyMultiFixData = new[] { 0.0, 0.0, 0.0, 6.0 };
+            Assert.IsTrue(analysis.Business.CalculateMultifixLMN(samples, out PositionXYZ[] multifix));
             Assert.AreEqual(4, multifix.Length);
+            Assert.AreEqual(0.1, multifix[0].X, 1e-9);
+            Assert.AreEqual(-Math.Sqrt(0.99), multifix[0].Z, 1e-9);
             Assert.AreEqual(0.9 / Math.Sqrt(1.17), multifix[3].X, 1e-9);
             Assert.AreEqual(0.0, multifix[3].Z);
             Assert.IsFalse(analysis.Business.CalculateMultifixLMN(Usbl(0.0006, 0.0004, 4, 0), out multifix));

@@ -5,8 +5,8 @@
  * SubscribeToObservations, because that method registers RangeReplyReceived with the transceiver
  * and then updates the beacon's settings. The beacon UID it stores is shared state that gates
  * forwarding. Both LMN methods predict the last node's grid position at the observation time and
- * look up the sound speed at that depth. They then scale Jx and Jy by it and derive Z so the
- * vector has unit length.
+ * look up the sound speed at that depth. They then scale Jx and Jy (for multifix, each sample's
+ * Kx and Ky over the frequency) by it and derive Z so the vector has unit length.
  */
 using System;
 using System.Collections.Generic;
@@ -343,15 +343,15 @@ namespace Ixmebex.UITools
                 oLMN = new PositionXYZ[usblObs.PhaseDataSamplesNum];
 
                 // The array holds PhaseDataSamplesNum entries; with zero samples it stays empty
-                // and the method returns false. Every entry is computed from the observation's
-                // single Jx and Jy, so all entries carry the same values.
+                // and the method returns false. Each entry is computed from that sample's Kx and
+                // Ky over the frequency, as the mean Jx and Jy are from the mean Kx and Ky.
                 for (int iSampleNum = 0; iSampleNum < usblObs.PhaseDataSamplesNum; iSampleNum++)
                 {
                     // Get the Lxyz values
                     try
                     {
                         double dX, dY, dZ;
-                        JxJyToLMN(usblObs.Jx, usblObs.Jy, sv, out dX, out dY, out dZ);
+                        JxJyToLMN(usblObs.KxMultiFixData[iSampleNum] / usblObs.FrequencyHz, usblObs.KyMultiFixData[iSampleNum] / usblObs.FrequencyHz, sv, out dX, out dY, out dZ);
 
                         oLMN[iSampleNum] = new PositionXYZ();
                         oLMN[iSampleNum].X = dX;
