@@ -460,7 +460,8 @@ namespace Ixmebex
         /// <summary>
         /// Scans every sample of every stored slice for the smallest and largest value and makes
         /// them the lower and upper limits without applying m_dMinDelta, then copies them to the
-        /// slider handles and labels.
+        /// slider handles and labels. With no slice stored, as right after Initialize or Clear, the
+        /// limits stay as they are.
         /// </summary>
         private void CalculateAutoMinMaxPoints()
         {
@@ -474,6 +475,11 @@ namespace Ixmebex
 
             lock (m_WaterfallLockObject)
             {
+                if (m_WaterFallSliceData.Count == 0)
+                {
+                    return;
+                }
+
                 for (int j = 0; j < m_WaterFallSliceData.Count; j++)
                 {
                     double[] sliceData = m_WaterFallSliceData[j];
