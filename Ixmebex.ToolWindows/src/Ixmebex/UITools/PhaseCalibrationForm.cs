@@ -21,6 +21,7 @@ using Ixmebex.DeviceManager.TransceiverInterface;
 using Ixmebex.UI;
 using Ixmebex.UI.Helpers;
 using System.Threading;
+using System.Threading.Tasks;
 using Ixmebex.UIControls.Properties;
 using Ixmebex.DeviceManager.BeaconInterface;
 using System.Diagnostics;
@@ -818,22 +819,29 @@ namespace Ixmebex.UITools
         }
 
         /// <summary>
-        /// Runs on the UI thread. It clears earlier rows, starts the worker, blocks for up to 30
-        /// seconds, then either colours the spread cells or shows a failure dialog. On timeout
-        /// neither happens and the event is not reset, but the transaction is still logged.
+        /// Runs on the UI thread. It clears earlier rows, starts the worker and waits for up to 30
+        /// seconds without holding the UI thread, so the progress repaints and a Close click can
+        /// set the stop flag; Start and the combo stay disabled until the wait ends. It then either
+        /// colours the spread cells or shows a failure dialog. On timeout neither happens and the
+        /// event is not reset, but the transaction is still logged.
         /// </summary>
-        private void sbStart_Click(object sender, EventArgs e)
+        private async void sbStart_Click(object sender, EventArgs e)
         {
             m_ProgressIndicator.Enabled = true;
             m_CloseButton.Enabled = true;
+            sbStart.Enabled = false;
+            m_TransceiversCombo.Enabled = false;
             m_PhaseCalTableModel.Rows.Clear();
             m_ProgressIndicator.Percent = 0.0;
             // Starts PhaseCalibrate on another thread. The wait below is what keeps this handler
             // from going on before the worker has filled the table model.
             SimpleThread.Start(PhaseCalibrate, true, true);
-            // The timeout is 30000 ms. The false argument means the call does not exit a
-            // synchronization context before it waits.
-            if (m_PhaseCalRetrievalCompleteEvent.WaitOne(30000,false))
+            // The timeout is 30000 ms. The wait runs on a pool thread and the rest of this handler
+            // comes back to the UI thread, which meanwhile repaints and handles the Close click.
+            bool bCompleted = await Task.Run(() => m_PhaseCalRetrievalCompleteEvent.WaitOne(30000, false));
+            sbStart.Enabled = true;
+            m_TransceiversCombo.Enabled = true;
+            if (bCompleted)
             {
                 // Resetting here stops the next Start click from returning at once on a stale
                 // signal.
