@@ -140,11 +140,10 @@ using Ixmebex;
                         // Set depth to be on
                 }
 
-                // This reads the reply type in effect before the call, since the new type is
-                // written only after success. For example, going from Standard to PulsePosition
-                // adds no summary-telemetry command, while a call made when PulsePosition is
-                // already set does add one.
-                if (GetCurrentSettings().DataReplyType != CompattDataReplyType.DisablePPReplies)
+                // This reads the requested reply type, not the one still in effect: any
+                // pulse-position mode adds the summary-telemetry command, and switching back to
+                // DisablePPReplies does not.
+                if (ePulsePositionReplyType != CompattDataReplyType.DisablePPReplies)
                 {
                     if (TelemetryTransceiver.CanDoPulsePositionCommands())
                     {
