@@ -119,6 +119,29 @@ namespace Tests
         }
 
         [TestMethod]
+        public void SsbTelegramWithInvalidStatusPublishesNoPosition()
+        {
+            using (Instrument ssb = new Instrument())
+            {
+                Device ssbDevice = Create(new _GPS(), typeof(Ixmebex.DeviceManager.GPSInterface.SSB), ssb);
+                Received ssbSeen = Subscribe(ssbDevice);
+                try
+                {
+                    // Status V marks the first position not valid; the second, status A, is good.
+                    ssb.Send("$PSIMSSB,123455.000,B01,V,,C,N,M,0.9,0.1,100.0,5.0,N,,*00\r\n" +
+                             "$PSIMSSB,123456.000,B01,A,,C,N,M,0.5,0.2,120.5,2.0,N,,*00\r\n");
+
+                    ILatLongObs fix = ssbSeen.WaitFor<ILatLongObs>(1).Single();
+                    Assert.AreEqual(0.5 * 180.0 / Math.PI, fix.Latitude, 1e-9);
+                }
+                finally
+                {
+                    Remove(ssbDevice, ssb);
+                }
+            }
+        }
+
+        [TestMethod]
         public void HeadingAndAttitudeDecodersPublishTheirValues()
         {
             using (Instrument gyro = new Instrument())

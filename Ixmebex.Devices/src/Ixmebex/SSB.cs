@@ -40,8 +40,9 @@ namespace Ixmebex
                 /// <summary>
                 /// Each time field is optional, but the commas around every field are required.
                 /// XCoordinate, YCoordinate, Depth and ExpectedAccuracy must each contain a decimal
-                /// point. The status, coordinate system, orientation, filter and additional-info
-                /// fields only have to match their letter sets and don't change the decoded values.
+                /// point. The coordinate system, orientation, filter and additional-info fields
+                /// only have to match their letter sets and don't change the decoded values; a
+                /// status V (position not valid) is decoded to nothing.
                 /// </summary>
                 static Regex m_SSBParser = new Regex(@"\$PSIMSSB,(?<Hour>\d{2})?(?<Minute>\d{2})?(?<Second>\d{2})?\.?(?<Milliseconds>\d{3})?,(?<TpCode>B\d{2}),(?<Status>[A|V]),(?<ErrorCode>\w{3})?,(?<CoordinateSystem>[C|P|U|R]),(?<Orientation>[H|N|E]),(?<SWFilter>[M|F|P]),(?<XCoordinate>[+|-]?\d*\.\d*),(?<YCoordinate>[+|-]?\d*\.\d*),(?<Depth>[+|-]?\d*\.\d*),(?<ExpectedAccuracy>\d*\.\d*),(?<AdditionalInfo>[N|C|I|D|T]),(?<FirstAdditionalValue>[+|-]?\d*\.\d*)?,(?<SecondAdditionalValue>[+|-]?\d*\.\d*)?\*(?<Checksum>[a-fA-F0-9]*)", RegexOptions.IgnoreCase | RegexOptions.Multiline | RegexOptions.Compiled | RegexOptions.IgnorePatternWhitespace | RegexOptions.CultureInvariant);
                
@@ -134,8 +135,9 @@ namespace Ixmebex
                         string strData = Encoding.Default.GetString(bTelegrams);
 
                         Match m = m_SSBParser.Match(strData);
-                        // A failed Match has Length zero, so this is the success test.
-                        if (m.Length > 0)
+                        // A failed Match has Length zero; a match also needs status A, as status V
+                        // marks the position not valid.
+                        if (m.Length > 0 && m.Groups["Status"].Value.ToUpperInvariant() == "A")
                         {
                             // Coordinates are read as radians and turned into degrees: an X of 0.5
                             // gives 0.5 × 180 / π ≈ 28.6479.
