@@ -90,6 +90,33 @@ namespace Tests
             Assert.AreEqual(101.2, decoded[1], 1e-9);
         }
 
+        // A $PSXN,10 line turns heading off; a $PSXN,23 line after it turns it back on, so its
+        // heading is published as valid.
+        [TestMethod]
+        public void PSXN_HeadingLineAfterRollPitchLineGivesAValidHeading()
+        {
+            Devices.Attitude._Attitude plugin = new Devices.Attitude._Attitude();
+            DeviceUID uid = plugin.CreateInstance();
+            Device device = (Device)plugin.GetInterface(uid);
+            device.TimeProvider = new TimeProvider();
+            Assert.IsTrue(device.SetDeviceType(typeof(Devices.Attitude.Phins.Octans.PSXN)));
+            object driver = device.GetType().GetField("m_Attitude", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(device);
+            DriverTests.Received received = new DriverTests.Received();
+            device.SubscribeTo_DeviceObservations(received.Handler, 0);
+
+            MethodInfo decode = typeof(Devices.Attitude.Phins.Octans.PSXN).GetMethod("DecodeReceiveStream", BindingFlags.NonPublic | BindingFlags.Instance);
+            long t = 0;
+            foreach (string line in new[] { "$PSXN,10,0,0.01,0.02,0.5,1500000000,,\r\n", "$PSXN,23,1.5,2.5,123.4,0.5\r\n" })
+            {
+                List<DataByte> bytes = System.Text.Encoding.ASCII.GetBytes(line).Select(b => new DataByte(b, new InstrumentTime(++t, 0))).ToList();
+                decode.Invoke(driver, new object[] { new ReceivedDataEventArgs(new DataPacket(bytes)), false, PortAllocation.Primary });
+            }
+
+            IPitchRollHeadingObs attitude = received.WaitFor<IPitchRollHeadingObs>(1).Single();
+            Assert.AreEqual(123.4, attitude.Heading, 1e-9);
+            Assert.IsTrue(attitude.HeadingValid);
+        }
+
         // A TDR field naming DIR_TI gives a TiDirectional transducer; plain DIR stays Directional.
         [TestMethod]
         public void FS_TdrTokenTellsTiDirectionalFromDirectional()

@@ -107,8 +107,13 @@ namespace Devices.Attitude.Phins.Octans
                 if (m_PSXN23Parser.IsMatch(unitTelegram))
                 {
                     // Re-adding the heading observable on every 23 line undoes the removal made by
-                    // an earlier $PSXN,10 line.
+                    // an earlier $PSXN,10 line, and the first 23 line after one turns UseHeading
+                    // back on; later 23 lines leave the user's choice alone.
                     AddDeviceObservables(typeof(IPitchRollHeadingObs));
+                    if (!UseHeadingFlag)
+                    {
+                        UseHeading = true;
+                    }
                     UseHeadingFlag = true;
 
                     double dPitch = 0.0;
@@ -122,8 +127,7 @@ namespace Devices.Attitude.Phins.Octans
                     double dHeading = 0.0;
                     double.TryParse(m_PSXN23Parser.Match(unitTelegram).Groups["HeadingInDeg"].Value, NumberStyles.Float, CultureInfo.InvariantCulture, out dHeading);
                     dataItem.Heading = dHeading;
-                    // HeadingValid follows UseHeading, which the $PSXN,10 branch sets to false;
-                    // this branch sets only UseHeadingFlag.
+                    // HeadingValid follows UseHeading, which the $PSXN,10 branch sets to false.
                     dataItem.HeadingValid = UseHeading;
                     dataItem.HeadingType = HeadingType.Measured;
                     dataItem.HeadingSD = HeadingSD;
