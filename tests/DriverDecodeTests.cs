@@ -234,6 +234,25 @@ namespace Tests
             Assert.AreEqual(50, info.ReceivePulses[0].Gain);
         }
 
+        // A TW command that takes its wait from a 2000 m operating range sends 4 s, and once the
+        // GDT accepts it, current and desired settings hold those 4 s, not six.
+        [TestMethod]
+        public void GDT_TWWaitFromOperatingRangeIsTheWaitStored()
+        {
+            Transceiver_GDT gdt = new Transceiver_GDT(null, new TransceiverDeviceUID(), null, new Ixmebex.Generic.DataTypes.Primitives.SuperDelegate("Delegate1"),
+                                                      new Ixmebex.Generic.DataTypes.Primitives.SuperDelegate("Delegate2"), new Ixmebex.Generic.DataTypes.Primitives.SuperDelegate("Delegate3"), new TimeProvider());
+            gdt.GetDesiredSettings().OperatingRange = 2000;
+            Type tw = typeof(Transceiver_GDT).Assembly.GetType("TW_Command");
+            object command = Activator.CreateInstance(tw, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] { gdt }, null);
+
+            string sent = (string)tw.GetMethod("CreateCommand", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(command, null);
+            Assert.IsTrue((bool)tw.GetMethod("DecodeReply", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(string) }, null).Invoke(command, new object[] { "{CC;A0TW}" }));
+
+            StringAssert.Contains(sent, "TW4>");
+            Assert.AreEqual(Telemetry_Wait.FourSeconds, gdt.GetCurrentSettings().TelemetryWait);
+            Assert.AreEqual(Telemetry_Wait.FourSeconds, gdt.GetDesiredSettings().TelemetryWait);
+        }
+
         // A GDT transmit reply listing two pulses gives each pulse its own power level.
         [TestMethod]
         public void GDT_ITReplyGivesEachPulseItsOwnPower()

@@ -1,7 +1,7 @@
 /*
  * Sets the unit's telemetry reply wait in whole seconds. By default the wait comes from the
  * desired operating range; it can be forced to the value of a Telemetry_Wait. On any reply other
- * than "NO REPLY", the Telemetry_Wait is stored in both current and desired settings.
+ * than "NO REPLY", the wait that was sent is stored in both current and desired settings.
  */
 using System;
 using Ixmebex.DeviceManager.TransceiverInterface;
@@ -41,6 +41,7 @@ internal class TW_Command : GDT_Command, IDisposable
 			// The enum's underlying integer is used directly as the number of seconds.
 			nWaitSeconds = (int)m_eTelemetryWait;
 		}
+		m_eTelemetryWait = (Telemetry_Wait)nWaitSeconds;
 		return m_DataFormatter.ByteStuff(string.Format("<CC;A{0}TW{1}>", GetTransceiver().Address, nWaitSeconds), true);
 	}
 
@@ -53,8 +54,7 @@ internal class TW_Command : GDT_Command, IDisposable
 		}
 		else
 		{
-			// The value stored is always m_eTelemetryWait (SixSeconds unless given), even when the
-			// seconds sent came from the operating range.
+			// The value stored is the wait that was sent, forced or taken from the operating range.
 			GetTransceiver().GetCurrentSettings().TelemetryWait = m_eTelemetryWait;
 			GetTransceiver().GetDesiredSettings().TelemetryWait = m_eTelemetryWait;
 			bResult = true;
