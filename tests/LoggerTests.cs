@@ -7,8 +7,9 @@
  * A depth read back from SQLite keeps its time stamp and parent frame. A job file in a data set
  * raises no job logging alarm, and an XPath read from only a lower bound reads a logged job file.
  * Range and USBL range observations with a beacon vector, after one with four nodes, read back
- * with their own nodes and beacon values; USBL vectors keep their validity flags; an event log
- * line whose message holds a comma parses back to the same message.
+ * with their own nodes and beacon values; USBL vectors keep their validity flags; acceleration,
+ * battery, DX matrix, displacement and estimate metrics read back by time with their times; an
+ * event log line whose message holds a comma parses back to the same message.
  */
 using System;
 using System.Collections.Generic;
@@ -411,6 +412,33 @@ namespace Tests
             var obs = new USBLVectorObs(new USBLVectorObsUID(), new DeviceUID(), null, null, new InstrumentTime(t0.Ticks, 1), 0.1, 0.2, 0.9, true, false, true, 25000.0, 1.0, 10, 0.5);
             var read = (USBLVectorObs)WriteAndReadBack(new List<ILoggerDataItem> { new LoggerDataItem(obs, new CommonTime(t0)) }, DataItemType.USBLVectorObs, t0).Single().DataItem;
             CollectionAssert.AreEqual(new[] { true, false, true }, read.JxJyJz.ValidArray);
+        }
+
+        // Each type is read back by a time range from its own SQLite table, with its instrument
+        // time to the tick and its record time.
+        [TestMethod]
+        public void Repository_SQLiteObservationTypes_ReadBackByTimeWithTheirTimes()
+        {
+            var t0 = new DateTime(2024, 5, 1, 12, 0, 0);
+            var source = new DeviceUID();
+            var it = new InstrumentTime(t0.AddMilliseconds(1500).Ticks, 1);
+            var items = new Dictionary<DataItemType, IDataItem>
+            {
+                { DataItemType.AccelerationObs, new AccelerationObs(new AccelerationObsUID(), source, null, null, it, 1, 2, 3, true, true, true) },
+                { DataItemType.BatteryObs, new BatteryObs(new BatteryObsUID(), source, null, null, it) { Voltage = 12.5 } },
+                { DataItemType.DXMatrixObs, new DXMatrixObs(new DXMatrixObsUID(), source, null, null, it) { BiasGyroX = 0.5 } },
+                { DataItemType.DisplacementObs, new DisplacementObs(new DisplacementObsUID(), source, null, null, it, 1, true, 2, true, 3, true) },
+                { DataItemType.EstimateTrackerMetrics, new Ixmebex.Data.Tracker.EstimateTrackerMetrics(source, null, null, it, DataItemType.DepthObs, new DataObjectUID(), new DataObjectUID(), 1, 2, 3, 4) },
+            };
+            ReadData reader = WriteAndOpen(w => w.WriteDataSet(items.Values.Select(i => (ILoggerDataItem)new LoggerDataItem(i, new CommonTime(t0.AddSeconds(2)))).ToList()), t0);
+            var limits = new ReadDataLimits(new CommonTime(t0.AddSeconds(1)), new CommonTime(t0.AddSeconds(3)));
+            foreach (DataItemType type in items.Keys)
+            {
+                ILoggerDataItem read = Read(h => reader.ReadDataSet(type, null, null, null, limits, eDataRetrievalMethod.Full, 100, h)).Single();
+                Assert.AreEqual(items[type].ObsUID.Value, read.DataItem.ObsUID.Value, type.ToString());
+                Assert.AreEqual(it.Ticks, read.DataItem.TimeStamp.Ticks, type.ToString());
+                Assert.AreEqual(t0.AddSeconds(2), read.CommonTime.DateTime, type.ToString());
+            }
         }
 
         [TestMethod]

@@ -474,7 +474,7 @@ namespace Ixmebex.NLogger.Repository
             {
                 // Assigns the base class's SQLiteCon member, which the using block disposes once
                 // the read is done.
-                using (SQLiteCon = GetConnection(Repository))
+                using (SQLiteCon = GetConnection(Repository, true))
                 {
                     // The command is created from the connection before the null check, so that
                     // check only guards the command.
