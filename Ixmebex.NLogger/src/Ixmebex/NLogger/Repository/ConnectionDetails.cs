@@ -28,12 +28,12 @@ namespace Ixmebex.NLogger.Repository
 		private eRepositoryType m_RepositoryType = eRepositoryType.SQLServer;
 		
 		/// <summary>
-		/// Constructor for MSSQL log repository.
+		/// Constructor for a log repository of the given type, with no connection yet.
 		/// </summary>
 		/// <param name="eRepType"></param>
 		public ConnectionDetails(eRepositoryType eRepType = eRepositoryType.SQLServer)
 		{
-			RepositoryType = eRepositoryType.SQLServer;
+			RepositoryType = eRepType;
 		}
 		/// <summary>
 		/// Constructor for MSSQL log repository.
@@ -52,7 +52,7 @@ namespace Ixmebex.NLogger.Repository
 		/// <param name="con"></param>
 		public ConnectionDetails(SQLiteConnection con)
 		{
-			// This is the only constructor that sets etSQLite; SvrCon stays null here.
+			// SvrCon stays null here.
 			RepositoryType = eRepositoryType.SQLite;
 			SQLiteCon = con;
 		}
