@@ -30,7 +30,7 @@ namespace Devices
             + @"(?<JitterSupression>J?)" //supression
             + @"(?<LowTransmitPower>P?)" //power
             + @"(?<BatteryOverride>O?)" //battery override
-            + @"(?<BatteryLow>B?)" //battery low
+            + @"(?<BatteryLow>B?)" //battery low / tilt flag
             + @"(?<Enabled>E?|D?)V(?<FirwareVersion>[0-9]*.?[0-9]+)\s*" //enabled and version follow
             + @"E:(?<PartA_Error>\s*\d*)", //display some part A Errors
             RegexOptions.IgnoreCase | RegexOptions.Compiled | RegexOptions.Singleline | RegexOptions.IgnorePatternWhitespace | RegexOptions.CultureInvariant);
@@ -131,7 +131,7 @@ namespace Devices
                     properties.BatteryLow = Compatt_Command.IsOptionFittedOrEnabled(ResponseMatch.Groups["BatteryLow"].ToString());
                     properties.EightChannelReceiver = Compatt_Command.IsOptionFittedOrEnabled(ResponseMatch.Groups["SimultaneousReceiver"].ToString());
                     properties.JitterSupression = Compatt_Command.IsOptionFittedOrEnabled(ResponseMatch.Groups["JitterSupression"].ToString());
-                    properties.TiltFlag = Compatt_Command.IsOptionFittedOrEnabled(ResponseMatch.Groups["JitterSupression"].ToString());
+                    properties.TiltFlag = Compatt_Command.IsOptionFittedOrEnabled(ResponseMatch.Groups["BatteryLow"].ToString());
                     properties.LowPowerTransmit = Compatt_Command.IsOptionFittedOrEnabled(ResponseMatch.Groups["LowTransmitPower"].ToString());
                     properties.BatteryTiltFlagOverride = Compatt_Command.IsOptionFittedOrEnabled(ResponseMatch.Groups["BatteryOverride"].ToString());
                     properties.CIFReceiverEnabled = Receiver_Mode.Tone;

@@ -29,7 +29,7 @@ namespace Ixmebex.DeviceManager.BeaconInterface
             + @"(?<JitterSupression>J?)" //supression 
             + @"(?<LowTransmitPower>P?)" //power
             + @"(?<BatteryOverride>O?)" //battery override
-            + @"(?<BatteryLow>B?)" //battery low
+            + @"(?<BatteryLow>B?)" //battery low / tilt flag
             + @"(?<Enabled>E?|D?)V(?<FirwareVersion>[0-9]*.?[0-9]+)\s*" //enabled and version follow
             + @"E:(?<PartA_Error>\s*\d*)" //display some part A Errors
             + @"\s*C:\s*" //AckAddress 
@@ -110,7 +110,7 @@ namespace Ixmebex.DeviceManager.BeaconInterface
                         properties.BatteryType = Compatt_Command.GetBatteryType(ResponseMatch.Groups["BatteryType"].Value);
                         properties.EightChannelReceiver = Compatt_Command.IsOptionFittedOrEnabled(ResponseMatch.Groups["SimultaneousReceiver"].Value);
                         properties.JitterSupression = Compatt_Command.IsOptionFittedOrEnabled(ResponseMatch.Groups["JitterSupression"].Value);
-                        properties.TiltFlag = Compatt_Command.IsOptionFittedOrEnabled(ResponseMatch.Groups["JitterSupression"].Value);
+                        properties.TiltFlag = Compatt_Command.IsOptionFittedOrEnabled(ResponseMatch.Groups["BatteryLow"].Value);
                         properties.BatteryTiltFlagOverride = Compatt_Command.IsOptionFittedOrEnabled(ResponseMatch.Groups["BatteryOverride"].Value);
 
                         // The tilt alarm is set only when the tilt flag is present and the
