@@ -127,15 +127,17 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
         }
         /// <summary>
         /// Unlike the threaded path, each sensor gets its own single-command ExecuteCommands call,
-        /// and a command's CommandResultList is appended only when that call succeeds. measurements
-        /// stays null when the transceiver is missing or not initialised. The warm-up parameters
-        /// are not read here. An exception is logged and swallowed: the method returns
-        /// bCommandsPassed as it stood, and measurements keeps the items already gathered.
+        /// and a command's CommandResultList is appended only when that call succeeds. Each sensor
+        /// publishes its own outcome, and true is returned only when every requested sensor passed.
+        /// measurements stays null when the transceiver is missing or not initialised. The warm-up
+        /// parameters are not read here. An exception is logged and swallowed, and measurements
+        /// keeps the items already gathered.
         /// </summary>
         public override bool GetSensorMeasurementSynchronously(List<SensorType> SensorMeasurements, PCInstrumentTime requiredTxTime, bool bProvideClientFeedback, out List<IDataItem> measurements, bool bWaitForWarmup = true, int? nMaxWarmupWaitSeconds = null)
         {
             measurements = null;
             bool bCommandsPassed = false;
+            bool bAllPassed = true;
             if(m_iTelemetryTransceiver!=null && m_iTelemetryTransceiver.IsInitialised)
             {
                 measurements = new List<IDataItem>();
@@ -143,6 +145,7 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
                 { 
                     foreach (SensorType st in SensorMeasurements)
                     {
+                        bCommandsPassed = false;
                         if (st == SensorType.RangeAngle)
                         {
                             RAS_Command cmdRAS = new RAS_Command(m_iTelemetryTransceiver, this, requiredTxTime, 1, TimeProvider);
@@ -185,6 +188,7 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
                         else
                         {
                             PublishCommandSequenceEvent(CommandSequenceState.Finished_WithError_NoRetryRequired, "Failed sensor measurement", false, true);
+                            bAllPassed = false;
                         }
                     }
                 }
@@ -193,7 +197,7 @@ using Ixmebex.DeviceManager.Commands.xCompatt;
                     WindowsEvent.Log(e.ToString());
                 }
             }
-            return bCommandsPassed;
+            return bCommandsPassed && bAllPassed;
         }
 
         #region Threaded Methods
