@@ -337,6 +337,7 @@ namespace Devices
                 {
                     bSuccess = AdmittanceTestCalibrate13Element(out bSuccess, sw);
                 }
+                if (!bSuccess) return false;
 
                 // From here on, every progress event carries this message, including those fired
                 // inside the factory routines.
@@ -386,9 +387,9 @@ namespace Devices
                 {
                     bSuccess = AdmittanceFactoryCalibrate10Element(out bSuccess, sw);
                 }
+                if (!bSuccess) return false;
 
-                // Reported only after every step of the chosen routines has returned, including
-                // any whose result was not checked.
+                // Reported only after every step of the chosen routines has succeeded.
                 m_sCurrentAction = "Admittance test measurement is complete...";
                 m_AdmittanceEventsDelegate.Fire(this, new AdmittanceTestStateEventArgs(100, m_sCurrentAction));
             }
