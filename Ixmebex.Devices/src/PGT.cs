@@ -366,12 +366,12 @@ using Ixmebex;
         }
 
         /// <summary>
-        /// Sends the same command up to three times, and restarts the 30-second timer for each
-        /// attempt. Success needs every attempt to succeed and the third to finish within 30
-        /// seconds. Example: three attempts of 5 s each report counts 1, 2 and 3 and return true. A
-        /// failure on attempt 2 stops the loop and returns false. A third attempt taking 31 s
-        /// reports the restart text and "count 1", then the loop ends with false. A null command
-        /// returns false without publishing anything.
+        /// Sends the same command three times, and restarts the 30-second timer for each attempt;
+        /// a slow attempt restarts the count. Success needs every attempt to succeed and the third
+        /// to finish within 30 seconds. Example: three attempts of 5 s each report counts 1, 2 and
+        /// 3 and return true. A failure on attempt 2 stops the loop and returns false. An attempt
+        /// taking 31 s reports the restart text and "count 1", and the sequence carries on from
+        /// there with counts 2 and 3. A null command returns false without publishing anything.
         /// </summary>
         private bool ExecuteReleaseCommand(Command releaseCommand)
         {
@@ -394,8 +394,9 @@ using Ixmebex;
                         {
                             PublishCommandSequenceEvent(CommandSequenceState.Executing,
                                "Restarting sequence, elapsed time greater than 30 secs");
-                            // The loop counter is not changed here, so the remaining attempts
-                            // still run with their original numbers.
+                            // The slow attempt becomes count 1 of the restarted sequence, so two
+                            // more attempts follow it.
+                            iSendAttempt = 1;
                             PublishCommandSequenceEvent(CommandSequenceState.Executing,
                                 "PGT release count 1");
                         }
