@@ -1,9 +1,15 @@
 /*
  * Tests of the environmental helpers against published check values (Mackenzie 1981, UNESCO 1983
  * sound speed and depth), the formula limits, the depth-to-pressure solver as the inverse of the
- * depth formula, and the atlas depth levels (the atlas lookups need SoSdata*.dat grids, not in the tree).
+ * depth formula, the atlas depth levels (the atlas lookups need SoSdata*.dat grids, not in the tree), and
+ * the grid converter on small text grids under a comma-decimal culture.
  */
+using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Threading;
 using EnvironmentalHelpers;
 using Ixmebex.Environmental;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
@@ -104,6 +110,35 @@ namespace Tests
             for (double d = 2100; d <= 5500; d += 100) expected.Add(d);
 
             CollectionAssert.AreEqual(expected, WoA.WoA.getSspDepths());
+        }
+
+        [TestMethod]
+        public void MakeBinaryDataFilesD4_UnderCommaCultureReadsDotDecimals()
+        {
+            string sPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\Ixmebex\\SoundSpeed\\";
+            if (File.Exists(sPath + "SoSdata01v2d4.dat"))
+                Assert.Inconclusive("Atlas grids are installed; they are not overwritten.");
+            Directory.CreateDirectory(sPath);
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                for (int i = 1; i <= 16; i++)
+                    File.WriteAllLines(sPath + "SoSdata" + i.ToString("00") + "v2d4.txt", Enumerable.Repeat("1500.5\t1501.25", 360));
+                WoA.WoA.makeBinaryDataFilesD4();
+
+                Assert.AreEqual(1500.5, WoA.WoA.loadSSP(0, 0, 1, "SoSdata01v2d4.dat", 1)[0]);
+                Assert.AreEqual(1501.25, WoA.WoA.loadSSP(359, 1, 1, "SoSdata16v2d4.dat", 2)[0]);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+                for (int i = 1; i <= 16; i++)
+                {
+                    File.Delete(sPath + "SoSdata" + i.ToString("00") + "v2d4.txt");
+                    File.Delete(sPath + "SoSdata" + i.ToString("00") + "v2d4.dat");
+                }
+            }
         }
     }
 }

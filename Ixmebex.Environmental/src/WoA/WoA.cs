@@ -195,7 +195,7 @@ namespace WoA
 
         /// <summary>
         /// Parses one tab-separated line; empty entries from repeated tabs are dropped. float.Parse
-        /// uses the current culture, so the text must use that culture's decimal separator.
+        /// uses the invariant culture, so the text's dot decimals read alike under every culture.
         /// </summary>
         private static float[] readFloats(StreamReader fptr)
         {
@@ -204,7 +204,7 @@ namespace WoA
             float[] vec = new float[vals.Length];
             for (int i = 0; i < vals.Length; i++)
             {
-                vec[i] = float.Parse(vals[i]);
+                vec[i] = float.Parse(vals[i], System.Globalization.CultureInfo.InvariantCulture);
             }
 
             return vec;
