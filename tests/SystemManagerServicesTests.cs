@@ -6,6 +6,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -16,6 +17,7 @@ using System.Xml;
 using Ixmebex;
 using Ixmebex.AlarmModel;
 using Ixmebex.Communication;
+using Ixmebex.Environmental;
 using Ixmebex.DeviceManager.Interface;
 using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Helpers;
@@ -60,6 +62,8 @@ namespace Tests
             frames.Setup(f => f.GetAllReferenceFrames()).Returns(new List<ReferenceFrameUID> { rcdUid });
             Mock<ITracker> tracker = new Mock<ITracker> { DefaultValue = DefaultValue.Mock };
             tracker.Setup(t => t.ReferenceFrameManagerInterface).Returns(frames.Object);
+            EnvironmentalManager environment = new EnvironmentalManager(tracker.Object);
+            tracker.Setup(t => t.EnvironmentalManagerInterface).Returns(environment);
             Mock<ITrackerCore> trackerCore = new Mock<ITrackerCore>();
             trackerCore.Setup(t => t.TrackerInterface).Returns(tracker.Object);
             Mock<Ixmebex.Scheduler.ISchedulerConfig> schedulerConfig = new Mock<Ixmebex.Scheduler.ISchedulerConfig>();
@@ -97,9 +101,23 @@ namespace Tests
                 Assert.AreEqual("2.5", job.GetAttribute("TimeSyncWindowSeconds"));
                 Assert.IsNotNull(reply.SelectSingleNode("/RemoteControl/SynchStatus/System"));
                 Assert.AreEqual(0, reply.SelectSingleNode("/RemoteControl/Errors").ChildNodes.Count);
+
+                // The protocol's numbers have dot decimals, also on a comma-decimal machine.
+                CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("de-DE");
+                request = Ixmebex.Communication.RCDataFrameProcessor.CreateFrame("<RemoteControl ProtocolVersion=\"1.6\"><Set>" +
+                    "<Job TimeSyncWindowSeconds=\"3.5\" TimeSyncOffsetSeconds=\"0.5\" IsTimeSynchronized=\"true\">" +
+                    "<Environmental SurfaceSoundSpeed=\"1500.5\" MeanSoundSpeed=\"1490.25\" /></Job></Set></RemoteControl>");
+                host.Send(request, request.Length, new IPEndPoint(IPAddress.Loopback, nDevicePort));
+                host.Receive(ref from);
+                Assert.AreEqual(1500.5, environment.SurfaceSoundSpeed);
+                Assert.AreEqual(1490.25, environment.MeanSoundSpeed);
+                Assert.AreEqual(SoundSpeedMethod.eManuallyEntered, environment.SoundSpeedMethod, "the set speeds are the ones used");
+                schedulerConfig.VerifySet(c => c.TimeSyncWindowSeconds = 3.5);
+                schedulerConfig.VerifySet(c => c.TimeSyncWindowOffsetSeconds = 0.5);
             }
             finally
             {
+                CultureInfo.DefaultThreadCurrentCulture = null;
                 remote.UnSubscribe();
                 rcd.ShutDown();
                 rcd.SetCommsInterface(null, PortAllocation.Primary);

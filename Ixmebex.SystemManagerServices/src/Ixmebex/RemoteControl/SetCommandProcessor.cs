@@ -1096,11 +1096,11 @@ namespace Ixmebex.RemoteControl
                 double tcvrTimeSyncWindowSeconds;
                 double tcvrTimeSyncOffsetSeconds;
                 // Time sync is applied only when the window, offset and synchronised attributes
-                // are all present and both numbers parse with the current culture. Otherwise all
+                // are all present and both numbers parse with the invariant culture. Otherwise all
                 // three are ignored without an error; for example, a window of "abc" leaves the
                 // scheduler unchanged.
                 if (bTcvrTimeSyncWindowSeconds && bTcvrTimeSyncOffsetSeconds && bIsTimeSynchronized &&
-                    double.TryParse(sTcvrTimeSyncWindowSeconds, out tcvrTimeSyncWindowSeconds) && double.TryParse(sTcvrTimeSyncOffsetSeconds, out tcvrTimeSyncOffsetSeconds))
+                    double.TryParse(sTcvrTimeSyncWindowSeconds, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out tcvrTimeSyncWindowSeconds) && double.TryParse(sTcvrTimeSyncOffsetSeconds, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out tcvrTimeSyncOffsetSeconds))
                 {
                     m_SchedulerConfig.IsTimeSynchronised = bSynched;
                     m_SchedulerConfig.TimeSyncWindowSeconds = tcvrTimeSyncWindowSeconds;
@@ -1586,7 +1586,7 @@ namespace Ixmebex.RemoteControl
         }
         /// <summary>
         /// Stores the surface sound speed and switches the method to UseSurfaceSpeed. The number is
-        /// parsed with the current culture and any parsed value is accepted; empty or unparsable
+        /// parsed with the invariant culture and any parsed value is accepted; empty or unparsable
         /// text gets a syntax error.
         /// </summary>
         private void ProcessSurfaceSoundSpeed(XmlElement sectionOfInterest, XmlDocument returnDoc, XmlElement environment, XmlElement returnErrors)
@@ -1594,7 +1594,7 @@ namespace Ixmebex.RemoteControl
             if (false == String.IsNullOrEmpty(sectionOfInterest.Attributes[XmlLabels.SurfaceSoundSpeed].Value))
             {
                 double surfaceSpeed = 0.0;
-                if (double.TryParse(sectionOfInterest.Attributes[XmlLabels.SurfaceSoundSpeed].Value, out surfaceSpeed))
+                if (double.TryParse(sectionOfInterest.Attributes[XmlLabels.SurfaceSoundSpeed].Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out surfaceSpeed))
                 {
                     m_EnvironmentalManger.SurfaceSoundSpeed = surfaceSpeed;
                     m_EnvironmentalManger.SoundSpeedMethod = SoundSpeedMethod.UseSurfaceSpeed;
@@ -1621,7 +1621,7 @@ namespace Ixmebex.RemoteControl
             if (false == String.IsNullOrEmpty(sectionOfInterest.Attributes[XmlLabels.MeanSoundSpeed].Value))
             {
                 double meanSpeed = 0.0;
-                if (double.TryParse(sectionOfInterest.Attributes[XmlLabels.MeanSoundSpeed].Value, out meanSpeed))
+                if (double.TryParse(sectionOfInterest.Attributes[XmlLabels.MeanSoundSpeed].Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out meanSpeed))
                 {
                     m_EnvironmentalManger.MeanSoundSpeed = meanSpeed;
                     m_EnvironmentalManger.SoundSpeedMethod = SoundSpeedMethod.UseSurfaceSpeed;
@@ -2528,15 +2528,15 @@ namespace Ixmebex.RemoteControl
 
                             // An empty value is not parsed and stays 0, so heading "1.5", roll ""
                             // and pitch "0.2" apply pitch 0.2, roll 0 and heading 1.5.
-                            if (!string.IsNullOrEmpty(pitchValue) && !double.TryParse(pitchValue, out pitchDouble))
+                            if (!string.IsNullOrEmpty(pitchValue) && !double.TryParse(pitchValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out pitchDouble))
                             {
                                 conversionSuccessful = true;
                             }
-                            if (!string.IsNullOrEmpty(rollValue) && !double.TryParse(rollValue, out rollDouble))
+                            if (!string.IsNullOrEmpty(rollValue) && !double.TryParse(rollValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out rollDouble))
                             {
                                 conversionSuccessful = true;
                             }
-                            if (!string.IsNullOrEmpty(headingValue) && !double.TryParse(headingValue, out headingDouble))
+                            if (!string.IsNullOrEmpty(headingValue) && !double.TryParse(headingValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out headingDouble))
                             {
                                 conversionSuccessful = true;
                             }
