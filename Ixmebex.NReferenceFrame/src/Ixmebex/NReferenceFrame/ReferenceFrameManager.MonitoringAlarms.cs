@@ -570,7 +570,7 @@ namespace Ixmebex.NReferenceFrame
                     alParams.Add(sAlarm);
                     alParams.Add(sBState);
 
-                    RaiseAlarm(iBOP.GetUID(), eTrackerAlarms.differentialTiltCriticalAlarm, eSeverity.INFO, alParams);
+                    RaiseAlarm(iBOP.GetUID(), eTrackerAlarms.differentialTiltCriticalAlarm, eSeverity.Critical, alParams);
                     RFMData.BOPToLFJCriticalAlarmSet = true;
 
                     ReferenceFrameManagerChangedEventArgs eSingle = new ReferenceFrameManagerChangedEventArgs(ReferenceFrameManagerPropertyField.RemoteNodes);
