@@ -8,15 +8,18 @@
  * in SystemManagerCoreTests). The parent offset update built from an offset alone leaves the
  * orientation and variances it was not given NaN. Through the manager a tracker builds (with the
  * alarm manager, and beacons from a mocked device provider, since beacons need a key): the BOP-to-LFJ
- * critical tilt alarm is raised at critical severity.
+ * critical tilt alarm is raised at critical severity, and a beacon of an earlier disable-and-delete
+ * request is still deleted when its device goes after a second request.
  */
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Ixmebex;
 using Ixmebex.AlarmModel;
+using Ixmebex.Communication;
 using Ixmebex.DeviceManager.BeaconInterface;
 using Ixmebex.DeviceManager.Interface;
+using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Helpers;
 using Ixmebex.NReferenceFrame;
 using Ixmebex.NTracker;
@@ -236,6 +239,35 @@ namespace Tests
             Assert.IsTrue(rfm.GetBOPToLFJCriticalAlarmSet());
             IAlarm critical = alarms.GetAlarms().Single(a => a.AlarmTypeID == (int)eTrackerAlarms.differentialTiltCriticalAlarm);
             Assert.AreEqual(eSeverity.Critical, critical.Severity);
+        }
+
+        // Beacon A is asked to disable and delete, then beacon B before A's device has gone.
+        [TestMethod]
+        public void BeaconOfAnEarlierDisableAndDeleteIsDeletedWhenItsDeviceGoes()
+        {
+            Mock<IDeviceProvider> devices = new Mock<IDeviceProvider> { DefaultValue = DefaultValue.Mock };
+            ReferenceFrameManager rfm = TrackerJob(new Tracker(new LevelledReaderWriterLockSlim(1.0, "NMath"), new TimeProvider()), devices);
+            Dictionary<DeviceUID, BaseSuperDelegate> handlers = new Dictionary<DeviceUID, BaseSuperDelegate>();
+            Dictionary<DeviceUID, Mock<IDevice>> beacons = new Dictionary<DeviceUID, Mock<IDevice>>();
+            DeviceUID a = (DeviceUID)rfm.Create(World(rfm), typeof(BeaconDeviceUID)), b = (DeviceUID)rfm.Create(World(rfm), typeof(BeaconDeviceUID));
+            foreach (DeviceUID uid in new[] { a, b })
+            {
+                Mock<IDevice> beacon = new Mock<IDevice> { DefaultValue = DefaultValue.Mock };
+                beacon.Setup(d => d.UID).Returns(uid);
+                beacon.As<IBeacon>().Setup(x => x.GetCurrentSettings()).Returns(new BeaconProperties());
+                beacon.As<IBeacon>().Setup(x => x.GetDesiredSettings()).Returns(new BeaconProperties());
+                beacon.Setup(d => d.SubscribeTo_DeviceEvents(It.IsAny<BaseSuperDelegate>(), It.IsAny<long>())).Callback((BaseSuperDelegate del, long rate) => handlers[uid] = del).Returns(true);
+                devices.Setup(d => d.GetDevice(uid)).Returns(beacon.Object);
+                beacons[uid] = beacon;
+            }
+
+            rfm.DisableAndDeleteBeacons(new List<ReferenceFrameUID> { a });
+            rfm.DisableAndDeleteBeacons(new List<ReferenceFrameUID> { b });
+            handlers[a](beacons[a].Object, new List<EventArgs> { new DeviceEventEventArgs(a, DeviceEvents.COMMAND_SEQUENCE_STARTED, new List<string>(), (int)CommandSequenceState.Deleted) });
+
+            Assert.IsNull(rfm.GetReferenceFrame(a));
+            Assert.IsNotNull(rfm.GetReferenceFrame(b));
+            beacons[a].Verify(d => d.UnSubscribeTo_DeviceEvents(It.IsAny<BaseSuperDelegate>()), Times.Once());
         }
     }
 }

@@ -84,9 +84,8 @@ namespace Ixmebex.NReferenceFrame
         {
             try
             {
-                // The pending set restarts empty on each call, so only beacons named in the latest
-                // call are deleted when their disable completes.
-                m_DevicesToDelete.Clear();
+                // The pending set keeps the beacons of earlier calls, so each is still deleted when
+                // its disable completes.
                 foreach (ReferenceFrameUID item in uids)
                 {
                     // UIDs that are not beacon UIDs, or whose frame or device cannot be found, are
