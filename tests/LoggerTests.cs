@@ -9,7 +9,8 @@
  * Range and USBL range observations with a beacon vector, after one with four nodes, read back
  * with their own nodes and beacon values; USBL vectors keep their validity flags; acceleration,
  * battery, DX matrix, displacement and estimate metrics read back by time with their times; an
- * event log line whose message holds a comma parses back to the same message.
+ * event log line whose message holds a comma parses back to the same message. A calibration read
+ * completes when a log has no CSV file or is not selected.
  */
 using System;
 using System.Collections.Generic;
@@ -17,6 +18,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using Ixmebex.AlarmModel;
+using Ixmebex.Data.Calibration;
 using Ixmebex.EventModel;
 using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Helpers;
@@ -439,6 +441,34 @@ namespace Tests
                 Assert.AreEqual(it.Ticks, read.DataItem.TimeStamp.Ticks, type.ToString());
                 Assert.AreEqual(t0.AddSeconds(2), read.CommonTime.DateTime, type.ToString());
             }
+        }
+
+        // A calibration read over a log with a leg start, a newer log with no CSV yet and one never
+        // opened completes with the start.
+        [TestMethod]
+        public void ReadCalibrationEvents_LogWithoutCsvOrNotSelected_CompletesWithTheLoggedEvents()
+        {
+            var t0 = new DateTime(2024, 5, 1, 12, 0, 0);
+            var itp = new TimeProvider();
+            var writer = new WriteData(new Mock<ILogger>().Object, itp, eRepositoryType.SQLite);
+            Assert.IsTrue(writer.SetActiveLog(CreateRepository("Job_1")));
+            var reader = new ReadData(eRepositoryType.SQLite, itp);
+            foreach (string name in new[] { "Job_CalibrationEvents_1", "Job_CalibrationEvents_2", "Job_CalibrationEvents_3" })
+            {
+                IRepositoryDetails rep = new RepositoryDetails("Job", name, m_Folder, eLogType.eCalEventLog, eRepositoryType.SQLite);
+                if (name != "Job_CalibrationEvents_3")
+                    rep.DTOpened = new CommonTime(t0.AddMinutes(-1));
+                Assert.IsTrue(reader.AddRepositoryLog(rep));
+                if (name == "Job_CalibrationEvents_1")
+                    Assert.IsTrue(writer.SetActiveLog(rep));
+            }
+            var start = new CalibrationEvent(new DeviceUID(), null, null, itp.ConvertToPCInstrumentTime(new CommonTime(t0)), eCalibrationType.CASIUSTimeBracketStart);
+            Assert.IsTrue(writer.WriteDataSet(new List<ILoggerDataItem> { new LoggerDataItem(start, new CommonTime(t0)) }));
+            Flush(writer);
+
+            var limits = new ReadDataLimits(new CommonTime(t0.AddMinutes(-1)), new CommonTime(t0.AddMinutes(1)), eDirection.Ascending, eLogType.eCalEventLog, 0);
+            ILoggerDataItem read = Read(h => reader.ReadDataSet(DataItemType.CalibrationEvent, null, null, null, limits, eDataRetrievalMethod.Full, 0, h)).Single();
+            Assert.AreEqual(eCalibrationType.CASIUSTimeBracketStart, ((CalibrationEvent)read.DataItem).CalibrationType);
         }
 
         [TestMethod]

@@ -2345,11 +2345,6 @@ namespace Ixmebex.NLogger.Repository
                                             WindowsEvent.Log(e, "[LOG]:[RD] Unexpected exception thrown opening calibration event csv log file '" + strCSVFilename + "'.", 51253);
                                         }
 
-                                        nCount++;
-
-                                        if (nCount == m_CalibrationRepositories.Count)
-                                            bLastRepo = true;
-
                                         // Read from this .csv file.
                                         try
                                         {
@@ -2410,6 +2405,12 @@ namespace Ixmebex.NLogger.Repository
                                         lstdataitems.AddRange(filedata);
                                     }
                                 }
+
+                                // The repository is counted whether or not its file existed.
+                                nCount++;
+
+                                if (nCount == reposToQuery.Count)
+                                    bLastRepo = true;
 
                                 // Update the time we last read from this repository.
                                 calrepo.DTLastRead = m_TimeProvider.GetApproximateCommonTime();
