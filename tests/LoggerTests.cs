@@ -10,7 +10,8 @@
  * with their own nodes and beacon values; USBL vectors keep their validity flags; acceleration,
  * battery, DX matrix, displacement and estimate metrics read back by time with their times; an
  * event log line whose message holds a comma parses back to the same message. A calibration read
- * completes when a log has no CSV file or is not selected.
+ * completes when a log has no CSV file or is not selected, and an archive of a data log reads back
+ * its data.
  */
 using System;
 using System.Collections.Generic;
@@ -469,6 +470,27 @@ namespace Tests
             var limits = new ReadDataLimits(new CommonTime(t0.AddMinutes(-1)), new CommonTime(t0.AddMinutes(1)), eDirection.Ascending, eLogType.eCalEventLog, 0);
             ILoggerDataItem read = Read(h => reader.ReadDataSet(DataItemType.CalibrationEvent, null, null, null, limits, eDataRetrievalMethod.Full, 0, h)).Single();
             Assert.AreEqual(eCalibrationType.CASIUSTimeBracketStart, ((CalibrationEvent)read.DataItem).CalibrationType);
+        }
+
+        // An archive of a data log is a copy that reads back the logged depths.
+        [TestMethod]
+        public void ArchiveRepository_SQLite_CopiesTheLoggedData()
+        {
+            var itp = new TimeProvider();
+            var t0 = new DateTime(2024, 5, 1, 12, 0, 0);
+            WriteDepths(CreateRepository("Job_1"), itp, t0, 3);
+            var admin = new RepositoryAdmin(eRepositoryType.SQLite);
+            Assert.IsTrue(admin.ArchiveRepository(new RepositoryDetails("Job", "Job_1", m_Folder, eLogType.eDataLog, eRepositoryType.SQLite), Path.Combine(m_Folder, "Job_1_Archive.db3")), "archived");
+
+            IRepositoryDetails archive = new RepositoryDetails("Job", "Job_1_Archive", m_Folder, eLogType.eDataLog, eRepositoryType.SQLite);
+            Assert.IsTrue(admin.GetRepositoryVersion(ref archive), "the archive holds the schema version");
+
+            archive.DTOpened = new CommonTime(t0.AddMinutes(-1));
+            archive.Online = true;
+            var reader = new ReadData(eRepositoryType.SQLite, itp);
+            Assert.IsTrue(reader.AddRepositoryLog(archive));
+            var around = new ReadDataLimits(new CommonTime(t0.AddMinutes(-1)), new CommonTime(t0.AddMinutes(1)));
+            Assert.AreEqual(3, Read(h => reader.ReadDataSet(DataItemType.DepthObs, null, null, null, around, eDataRetrievalMethod.Full, 100, h)).Count);
         }
 
         [TestMethod]

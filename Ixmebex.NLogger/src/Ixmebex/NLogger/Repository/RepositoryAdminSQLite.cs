@@ -479,11 +479,11 @@ namespace Ixmebex.NLogger.Repository
                     newCon.Open();
 
                     // The arguments follow System.Data.SQLite's BackupDatabase: destination
-                    // connection, destination schema name, source schema name, -1 pages to copy
-                    // the whole database in one step, no progress callback, and -1 for the retry
-                    // interval. The source is always main, so sDatabase only gates the call and
-                    // does not pick the schema copied.
-                    Con.BackupDatabase(newCon, "backup", "main", -1, null, -1);
+                    // connection, destination schema name (main, the new file's own database),
+                    // source schema name, -1 pages to copy the whole database in one step, no
+                    // progress callback, and -1 for the retry interval. The source is always main,
+                    // so sDatabase only gates the call and does not pick the schema copied.
+                    Con.BackupDatabase(newCon, "main", "main", -1, null, -1);
                     newCon.Close();
 
                     bBackedUp = true;
