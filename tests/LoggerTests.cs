@@ -8,8 +8,8 @@
  * raises no job logging alarm, and an XPath read from only a lower bound reads a logged job file.
  * Range and USBL range observations with a beacon vector, after one with four nodes, read back
  * with their own nodes and beacon values; USBL vectors keep their validity flags; acceleration,
- * battery, DX matrix, displacement and estimate metrics read back by time with their times; an
- * event log line whose message holds a comma parses back to the same message. A calibration read
+ * battery, DX matrix, displacement, estimate and observation metrics read back by time with their
+ * times; an event log line whose message holds a comma parses back to the same message. A calibration read
  * completes when a log has no CSV file or is not selected, and an archive of a data log reads back
  * its data.
  */
@@ -432,6 +432,7 @@ namespace Tests
                 { DataItemType.DXMatrixObs, new DXMatrixObs(new DXMatrixObsUID(), source, null, null, it) { BiasGyroX = 0.5 } },
                 { DataItemType.DisplacementObs, new DisplacementObs(new DisplacementObsUID(), source, null, null, it, 1, true, 2, true, 3, true) },
                 { DataItemType.EstimateTrackerMetrics, new Ixmebex.Data.Tracker.EstimateTrackerMetrics(source, null, null, it, DataItemType.DepthObs, new DataObjectUID(), new DataObjectUID(), 1, 2, 3, 4) },
+                { DataItemType.ObsTrackerMetrics, new Ixmebex.Data.Tracker.ObsTrackerMetrics(source, null, null, it, DataItemType.DepthObs, new DataObjectUID(), new DataObjectUID(), 1, 2, 3) },
             };
             ReadData reader = WriteAndOpen(w => w.WriteDataSet(items.Values.Select(i => (ILoggerDataItem)new LoggerDataItem(i, new CommonTime(t0.AddSeconds(2)))).ToList()), t0);
             var limits = new ReadDataLimits(new CommonTime(t0.AddSeconds(1)), new CommonTime(t0.AddSeconds(3)));

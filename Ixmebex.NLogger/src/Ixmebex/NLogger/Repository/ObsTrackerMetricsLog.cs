@@ -368,8 +368,8 @@ namespace Ixmebex.NLogger.Repository
                         paramTimeStampNano.Value = data.TimeStamp.Ticks;
                         paramFixNumber.Value = data.FixNumber;
                         paramObservationType.Value = data.ObservationType;
-                        paramObservationUID.Value = data.ObservationUID;
-                        paramFilterUID.Value = data.FilterUID;
+                        paramObservationUID.Value = ExtractUIDValueAllowingNulls(data.ObservationUID);
+                        paramFilterUID.Value = ExtractUIDValueAllowingNulls(data.FilterUID);
                         // Each metric goes through ExtractDoubleNoNulls, which also receives the
                         // column name and the bypass list used for the alarm check.
                         paramMeasurementError.Value = ExtractDoubleNoNulls(data.MeasurementError, "MeasurementError", LocalBypassTableList);
