@@ -5,7 +5,8 @@
  * cancelled read before the next repository; lifespan housekeeping has the logger administrator
  * remove an old, offline repository and keeps the active one.
  * A depth read back from SQLite keeps its time stamp and parent frame. A job file in a data set
- * raises no job logging alarm, and an XPath read from only a lower bound reads a logged job file.
+ * raises no job logging alarm, an XPath read from only a lower bound reads a logged job file, and a
+ * logged job file reads back by time with its times.
  * Range and USBL range observations with a beacon vector, after one with four nodes, read back
  * with their own nodes and beacon values; USBL vectors keep their validity flags; acceleration,
  * battery, DX matrix, displacement, estimate and observation metrics read back by time with their
@@ -151,6 +152,18 @@ namespace Tests
             Assert.IsTrue(done.Wait(30000), "read completed");
             // Only a job file that was read can fail the XPath; with no rows the result stays true.
             Assert.AreEqual(false, rows.Single().Single());
+        }
+
+        [TestMethod]
+        public void Repository_SQLiteJob_ReadsBackByTimeWithItsTimes()
+        {
+            var t0 = new DateTime(2024, 5, 1, 12, 0, 0);
+            ReadData reader = WriteAndOpen(w => w.WriteJob(Job(t0)), t0);
+            var around = new ReadDataLimits(new CommonTime(t0.AddSeconds(-1)), new CommonTime(t0.AddSeconds(1)));
+            ILoggerDataItem read = Read(h => reader.ReadDataSet(DataItemType.JobData, null, null, null, around, eDataRetrievalMethod.Full, 100, h)).Single();
+            Assert.AreEqual("<Job><Vessel /></Job>", ((Ixmebex.Data.JobData)read.DataItem).JobXML);
+            Assert.AreEqual(t0.Ticks, read.DataItem.TimeStamp.Ticks);
+            Assert.AreEqual(t0, read.CommonTime.DateTime);
         }
 
         [TestMethod]

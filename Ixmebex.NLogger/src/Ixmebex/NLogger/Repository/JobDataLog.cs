@@ -804,11 +804,13 @@ namespace Ixmebex.NLogger.Repository
                                     InstrumentTime InstTime = InstrumentTime.MinValue;
                                     CommonTime CmnTime = CommonTime.MinValue;
 
-                                    // This path has no schema version test: it always reads the
-                                    // tick and originator columns, defaulting each to 0.
-                                    Int64 nInstTimeStampTicks = ExtractSQLiteRecordsDataValue("InstrumentTimeStampTicks", 0L, bReducedSet, returnedData);
+                                    // This path has no schema version test: the SQLite Job table
+                                    // keeps the instrument ticks in TimeStampNanoSeconds and the
+                                    // record time in TimeStamp, and has no originator column, so
+                                    // that defaults to 0.
+                                    Int64 nInstTimeStampTicks = ExtractSQLiteRecordsDataValue("TimeStampNanoSeconds", 0L, bReducedSet, returnedData);
                                     Int64 nTimeSource = ExtractSQLiteRecordsDataValue("TimeOriginatorUID", 0L, bReducedSet, returnedData);
-                                    Int64 nCommonTimeStampTicks = ExtractSQLiteRecordsDataValue("CommonTimeStampTicks", 0L, bReducedSet, returnedData);
+                                    Int64 nCommonTimeStampTicks = ExtractSQLiteRecordsDataValue("TimeStamp", DateTime.MinValue, bReducedSet, returnedData).Ticks;
                                     string xmldata = ExtractSQLiteRecordsDataValue("JobFile", string.Empty, bReducedSet, returnedData);
 
                                     try
