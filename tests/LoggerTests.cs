@@ -5,8 +5,8 @@
  * cancelled read before the next repository; lifespan housekeeping has the logger administrator
  * remove an old, offline repository and keeps the active one.
  * A depth read back from SQLite keeps its time stamp and parent frame. A job file in a data set
- * raises no job logging alarm, an XPath read from only a lower bound reads a logged job file, and a
- * logged job file reads back by time with its times.
+ * raises no job logging alarm, an XPath read from only a lower bound reads a logged job file, and
+ * job files logged in a data set and alone read back by time with their times.
  * Range and USBL range observations with a beacon vector, after one with four nodes, read back
  * with their own nodes and beacon values; USBL vectors keep their validity flags; acceleration,
  * battery, DX matrix, displacement, estimate and observation metrics read back by time with their
@@ -158,12 +158,16 @@ namespace Tests
         public void Repository_SQLiteJob_ReadsBackByTimeWithItsTimes()
         {
             var t0 = new DateTime(2024, 5, 1, 12, 0, 0);
-            ReadData reader = WriteAndOpen(w => w.WriteJob(Job(t0)), t0);
+            ReadData reader = WriteAndOpen(w => w.WriteDataSet(new List<ILoggerDataItem> { Job(t0) }) && w.WriteJob(Job(t0)), t0);
             var around = new ReadDataLimits(new CommonTime(t0.AddSeconds(-1)), new CommonTime(t0.AddSeconds(1)));
-            ILoggerDataItem read = Read(h => reader.ReadDataSet(DataItemType.JobData, null, null, null, around, eDataRetrievalMethod.Full, 100, h)).Single();
-            Assert.AreEqual("<Job><Vessel /></Job>", ((Ixmebex.Data.JobData)read.DataItem).JobXML);
-            Assert.AreEqual(t0.Ticks, read.DataItem.TimeStamp.Ticks);
-            Assert.AreEqual(t0, read.CommonTime.DateTime);
+            List<ILoggerDataItem> read = Read(h => reader.ReadDataSet(DataItemType.JobData, null, null, null, around, eDataRetrievalMethod.Full, 100, h));
+            Assert.AreEqual(2, read.Count, "the job in a data set and the job written alone");
+            foreach (ILoggerDataItem job in read)
+            {
+                Assert.AreEqual("<Job><Vessel /></Job>", ((Ixmebex.Data.JobData)job.DataItem).JobXML);
+                Assert.AreEqual(t0.Ticks, job.DataItem.TimeStamp.Ticks);
+                Assert.AreEqual(t0, job.CommonTime.DateTime);
+            }
         }
 
         [TestMethod]

@@ -727,7 +727,8 @@ namespace Ixmebex.NLogger.Repository
 												dataItemLog.AlarmEventMgrs = this.m_AlarmEventMgrs;
 												// As on SQL Server, a row's TimeStamp is the record time it was logged against;
 												// a GPS fix's LatLongObs row too. Only the rows this insert adds, after each
-												// table's last rowid, are searched for an item's ObsUID.
+												// table's last rowid, are searched for an item's ObsUID. The Job table has no
+												// ObsUID, so a job row keeps the time its trigger gives it.
 												string sTimeSql = string.Format("UPDATE [{0}] SET [TimeStamp] = @TimeStamp WHERE rowid > @LastRow AND [ObsUID] = @ObsUID;", bucket.TableName);
 												if (table == ApplicationTables.GPSLatLongObs)
 												{
@@ -746,7 +747,7 @@ namespace Ixmebex.NLogger.Repository
 													CommonTime recordTime;
 													foreach (IDataItem item in bucket.DataBuffer)
 													{
-														if (item.ObsUID != null && m_SQLiteRecordTimes.TryGetValue(item, out recordTime))
+														if (item.ObsUID != null && table != ApplicationTables.Job && m_SQLiteRecordTimes.TryGetValue(item, out recordTime))
 														{
 															prmTime.Value = new DateTime(recordTime.Ticks);
 															prmObsUID.Value = item.ObsUID.Value;
