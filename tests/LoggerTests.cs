@@ -9,8 +9,9 @@
  * job files logged in a data set and alone read back by time with their times.
  * Range and USBL range observations with a beacon vector, after one with four nodes, read back
  * with their own nodes and beacon values; USBL vectors keep their validity flags; acceleration,
- * battery, DX matrix, displacement, estimate and observation metrics read back by time with their
- * times; an event log line whose message holds a comma parses back to the same message. A calibration read
+ * battery, DX matrix, displacement, estimate and observation metrics, heading, MUSBL, navigation
+ * quality, pressure, name maps, PRH corrections and events read back by time with their times; an
+ * event log line whose message holds a comma parses back to the same message. A calibration read
  * completes when a log has no CSV file or is not selected, and an archive of a data log reads back
  * its data.
  */
@@ -450,6 +451,13 @@ namespace Tests
                 { DataItemType.DisplacementObs, new DisplacementObs(new DisplacementObsUID(), source, null, null, it, 1, true, 2, true, 3, true) },
                 { DataItemType.EstimateTrackerMetrics, new Ixmebex.Data.Tracker.EstimateTrackerMetrics(source, null, null, it, DataItemType.DepthObs, new DataObjectUID(), new DataObjectUID(), 1, 2, 3, 4) },
                 { DataItemType.ObsTrackerMetrics, new Ixmebex.Data.Tracker.ObsTrackerMetrics(source, null, null, it, DataItemType.DepthObs, new DataObjectUID(), new DataObjectUID(), 1, 2, 3) },
+                { DataItemType.HeadingObs, new HeadingObs(new HeadingObsUID(), source, null, null, it, 90, true) },
+                { DataItemType.MUSBLObs, new MUSBLObs(new MUSBLObsUID(), source, null, null, it) },
+                { DataItemType.NavigationQualityObs, new NavigationQualityObs(new NavQualityObsUID(), source, null, null, it) },
+                { DataItemType.PressureObs, new PressureObs(new PressureObsUID(), source, null, null, it, 100, true) },
+                { DataItemType.NameUIDMap, new Ixmebex.Data.NameUIDMap(new DataObjectUID(), it, "Beacon 7") },
+                { DataItemType.PRHCorrectionData, new Ixmebex.Data.PRHCorrectionData(source, null, null, it, 1, 2, 3) },
+                { DataItemType.Event, new Event(source, null, null, eEventType.warning, "Depth limit", false) { TimeStamp = it } },
             };
             ReadData reader = WriteAndOpen(w => w.WriteDataSet(items.Values.Select(i => (ILoggerDataItem)new LoggerDataItem(i, new CommonTime(t0.AddSeconds(2)))).ToList()), t0);
             var limits = new ReadDataLimits(new CommonTime(t0.AddSeconds(1)), new CommonTime(t0.AddSeconds(3)));
