@@ -458,6 +458,13 @@ namespace Tests
                 { DataItemType.NameUIDMap, new Ixmebex.Data.NameUIDMap(new DataObjectUID(), it, "Beacon 7") },
                 { DataItemType.PRHCorrectionData, new Ixmebex.Data.PRHCorrectionData(source, null, null, it, 1, 2, 3) },
                 { DataItemType.Event, new Event(source, null, null, eEventType.warning, "Depth limit", false) { TimeStamp = it } },
+                { DataItemType.SalinityObs, new SalinityObs(new SalinityObsUID(), source, null, null, it, 35.1, true) },
+                { DataItemType.SoundSpeedObs, new SoundSpeedObs(new SoundSpeedObsUID(), source, null, null, it, 1500, true, 10, true, 2, true, 8, true, 35, true) },
+                { DataItemType.SpeedObs, new SpeedObs(new SpeedObsUID(), source, null, null, it, 2.5, true) },
+                { DataItemType.TemperatureObs, new TemperatureObs(new TemperatureObsUID(), source, null, null, it, 8.5, true) },
+                { DataItemType.USBLVectorObs, new USBLVectorObs(new USBLVectorObsUID(), source, null, null, it, 0.1, 0.2, 0.9, true, true, true, 25000.0, 1.0, 10, 0.5) },
+                { DataItemType.VelocityObs, new VelocityObs(new VelocityObsUID(), source, null, null, it, 1, true, 2, true, 3, true) },
+                { DataItemType.WaterCurrentObs, new WaterCurrentObs(new WaterCurrentObsUID(), source, null, null, it) },
             };
             ReadData reader = WriteAndOpen(w => w.WriteDataSet(items.Values.Select(i => (ILoggerDataItem)new LoggerDataItem(i, new CommonTime(t0.AddSeconds(2)))).ToList()), t0);
             var limits = new ReadDataLimits(new CommonTime(t0.AddSeconds(1)), new CommonTime(t0.AddSeconds(3)));

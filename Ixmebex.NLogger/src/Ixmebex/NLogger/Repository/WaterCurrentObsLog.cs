@@ -347,16 +347,27 @@ namespace Ixmebex.NLogger.Repository
                         pAge.Value = oSample.WaterCurrentSensorDataCollection.Age;
                         pNumberOfSamples.Value = oSample.WaterCurrentSensorDataCollection.NumberOfSamples;
                         // Indexes 0 to 2 correspond to beams 1 to 3 as the readers build them, so
-                        // Current must hold at least three entries.
-                        pAmplitude1.Value = oSample.WaterCurrentSensorDataCollection.Current[0].Amplitude;
-                        pVelocity1.Value = ExtractDoubleNoNulls(oSample.WaterCurrentSensorDataCollection.Current[0].Velocity, "Velocity1", SQLStatements);
-                        pStdDev1.Value = ExtractDoubleNoNulls(oSample.WaterCurrentSensorDataCollection.Current[0].StdDev, "StdDev1", SQLStatements);
-                        pAmplitude2.Value = oSample.WaterCurrentSensorDataCollection.Current[1].Amplitude;
-                        pVelocity2.Value = ExtractDoubleNoNulls(oSample.WaterCurrentSensorDataCollection.Current[1].Velocity, "Velocity2", SQLStatements);
-                        pStdDev2.Value = ExtractDoubleNoNulls(oSample.WaterCurrentSensorDataCollection.Current[1].StdDev, "StdDev2", SQLStatements);
-                        pAmplitude3.Value = oSample.WaterCurrentSensorDataCollection.Current[2].Amplitude;
-                        pVelocity3.Value = ExtractDoubleNoNulls(oSample.WaterCurrentSensorDataCollection.Current[2].Velocity, "Velocity3", SQLStatements);
-                        pStdDev3.Value = ExtractDoubleNoNulls(oSample.WaterCurrentSensorDataCollection.Current[2].StdDev, "StdDev3", SQLStatements);
+                        // a non-null Current must hold at least three entries. A sample without
+                        // readings (a status or no-data reply) has a null Current: its nine beam
+                        // columns are written empty, as on SQL Server.
+                        if (oSample.WaterCurrentSensorDataCollection.Current != null)
+                        {
+                            pAmplitude1.Value = oSample.WaterCurrentSensorDataCollection.Current[0].Amplitude;
+                            pVelocity1.Value = ExtractDoubleNoNulls(oSample.WaterCurrentSensorDataCollection.Current[0].Velocity, "Velocity1", SQLStatements);
+                            pStdDev1.Value = ExtractDoubleNoNulls(oSample.WaterCurrentSensorDataCollection.Current[0].StdDev, "StdDev1", SQLStatements);
+                            pAmplitude2.Value = oSample.WaterCurrentSensorDataCollection.Current[1].Amplitude;
+                            pVelocity2.Value = ExtractDoubleNoNulls(oSample.WaterCurrentSensorDataCollection.Current[1].Velocity, "Velocity2", SQLStatements);
+                            pStdDev2.Value = ExtractDoubleNoNulls(oSample.WaterCurrentSensorDataCollection.Current[1].StdDev, "StdDev2", SQLStatements);
+                            pAmplitude3.Value = oSample.WaterCurrentSensorDataCollection.Current[2].Amplitude;
+                            pVelocity3.Value = ExtractDoubleNoNulls(oSample.WaterCurrentSensorDataCollection.Current[2].Velocity, "Velocity3", SQLStatements);
+                            pStdDev3.Value = ExtractDoubleNoNulls(oSample.WaterCurrentSensorDataCollection.Current[2].StdDev, "StdDev3", SQLStatements);
+                        }
+                        else
+                        {
+                            pAmplitude1.Value = pVelocity1.Value = pStdDev1.Value = DBNull.Value;
+                            pAmplitude2.Value = pVelocity2.Value = pStdDev2.Value = DBNull.Value;
+                            pAmplitude3.Value = pVelocity3.Value = pStdDev3.Value = DBNull.Value;
+                        }
 
                         // Executed once per sample. If a later row fails, the rows already
                         // executed remain in the open transaction for its owner to commit or roll
