@@ -527,6 +527,16 @@ namespace Tests
         }
 
         [TestMethod]
+        public void Repository_SQLiteWaterCurrentObs_KeepsAvailabilityAgeAndSampleCount()
+        {
+            var t0 = new DateTime(2024, 5, 1, 12, 0, 0);
+            var obs = new WaterCurrentObs(new WaterCurrentObsUID(), new DeviceUID(), null, null, new InstrumentTime(t0.Ticks, 1));
+            obs.WaterCurrentSensorDataCollection = new WaterCurrentSensorDataCollection(new[] { new WaterCurrentSensorData(1, 0.1, 0.01), new WaterCurrentSensorData(2, 0.2, 0.02), new WaterCurrentSensorData(3, 0.3, 0.03) }, false) { Available = true, Age = 5, NumberOfSamples = 7 };
+            var read = ((WaterCurrentObs)WriteAndReadBack(new List<ILoggerDataItem> { new LoggerDataItem(obs, new CommonTime(t0)) }, DataItemType.WaterCurrentObs, t0).Single().DataItem).WaterCurrentSensorDataCollection;
+            Assert.AreEqual("True 5 7 3", string.Join(" ", read.Available, read.Age, read.NumberOfSamples, read.Current[2].Amplitude));
+        }
+
+        [TestMethod]
         public void EventsLog_LogLineWithCommaInMessage_ParsesBackTheMessage()
         {
             var evt = new Event(new DeviceUID(), null, null, eEventType.warning, "Pump stopped, restarting", false);

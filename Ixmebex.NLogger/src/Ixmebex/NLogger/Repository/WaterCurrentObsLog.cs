@@ -446,9 +446,11 @@ namespace Ixmebex.NLogger.Repository
                                 try
                                 {
                                     bool bValid = ExtractSQLiteRecordsDataValue("Valid", false, bReducedSet, ColumnInfo);
-                                    bool bAvailble = ExtractSQLiteRecordsDataValue("Available", false, bReducedSet, ColumnInfo);
-                                    int nAge = ExtractSQLiteRecordsDataValue("Age", 0, bReducedSet, ColumnInfo);
-                                    byte nNumberOfSamples = ExtractSQLiteRecordsDataValue("NumberOfSamples", (byte)0, bReducedSet, ColumnInfo);
+                                    // Available, Age and NumberOfSamples are REAL columns, so they
+                                    // are read as doubles and converted.
+                                    bool bAvailble = ExtractSQLiteRecordsDataValue("Available", 0.0, bReducedSet, ColumnInfo) != 0;
+                                    int nAge = (int)ExtractSQLiteRecordsDataValue("Age", 0.0, bReducedSet, ColumnInfo);
+                                    byte nNumberOfSamples = (byte)ExtractSQLiteRecordsDataValue("NumberOfSamples", 0.0, bReducedSet, ColumnInfo);
                                     byte nAmplitude1 = ExtractSQLiteRecordsDataValue("Amplitude1", (byte)0, bReducedSet, ColumnInfo);
                                     byte nAmplitude2 = ExtractSQLiteRecordsDataValue("Amplitude2", (byte)0, bReducedSet, ColumnInfo);
                                     byte nAmplitude3 = ExtractSQLiteRecordsDataValue("Amplitude3", (byte)0, bReducedSet, ColumnInfo);
