@@ -11,7 +11,10 @@
  * with their own nodes and beacon values; USBL vectors keep their validity flags; acceleration,
  * battery, DX matrix, displacement, estimate and observation metrics, heading, MUSBL, navigation
  * quality, pressure, name maps, PRH corrections and events read back by time with their times; an
- * event log line whose message holds a comma parses back to the same message. A calibration read
+ * event log line whose message holds a comma parses back to the same message. Salinity, sound
+ * speed, speed, temperature, USBL vector, velocity and water current observations (one without
+ * beam readings) read back by time too; water current samples keep their availability, age and
+ * sample count; a parent offset update reads back and is counted by time. A calibration read
  * completes when a log has no CSV file or is not selected, and an archive of a data log reads back
  * its data.
  */
@@ -534,6 +537,24 @@ namespace Tests
             obs.WaterCurrentSensorDataCollection = new WaterCurrentSensorDataCollection(new[] { new WaterCurrentSensorData(1, 0.1, 0.01), new WaterCurrentSensorData(2, 0.2, 0.02), new WaterCurrentSensorData(3, 0.3, 0.03) }, false) { Available = true, Age = 5, NumberOfSamples = 7 };
             var read = ((WaterCurrentObs)WriteAndReadBack(new List<ILoggerDataItem> { new LoggerDataItem(obs, new CommonTime(t0)) }, DataItemType.WaterCurrentObs, t0).Single().DataItem).WaterCurrentSensorDataCollection;
             Assert.AreEqual("True 5 7 3", string.Join(" ", read.Available, read.Age, read.NumberOfSamples, read.Current[2].Amplitude));
+        }
+
+        // A parent offset update reads back by time with its time and offsets, and is counted by time.
+        [TestMethod]
+        public void Repository_SQLiteParentOffsetUpdate_ReadsBackAndCountsByTime()
+        {
+            var t0 = new DateTime(2024, 5, 1, 12, 0, 0);
+            var update = new Ixmebex.Data.Tracker.RFMParentOffsetUpdate(new DeviceUID(), new ReferenceFrameUID(), new InstrumentTime(t0.Ticks, 1), 1, 2, 3, true, true, true);
+            ReadData reader = WriteAndOpen(w => w.WriteDataSet(new List<ILoggerDataItem> { new LoggerDataItem(update, new CommonTime(t0)) }), t0);
+            var around = new ReadDataLimits(new CommonTime(t0.AddMinutes(-1)), new CommonTime(t0.AddMinutes(1)));
+            var read = (Ixmebex.Data.Tracker.RFMParentOffsetUpdate)Read(h => reader.ReadDataSet(DataItemType.RFMParentOffsetUpdate, null, null, null, around, eDataRetrievalMethod.Full, 100, h)).Single().DataItem;
+            Assert.AreEqual(t0.Ticks, read.TimeStamp.Ticks);
+            Assert.AreEqual(3.0, read.Z);
+            int count = -1;
+            var counted = new ManualResetEventSlim(false);
+            reader.ReadDataCount(DataItemType.RFMParentOffsetUpdate, null, null, null, around, (sender, args) => { count = args.OfType<ReceivedLoggerDataEventArgs>().First().Count; counted.Set(); });
+            Assert.IsTrue(counted.Wait(30000), "count completed");
+            Assert.AreEqual(1, count);
         }
 
         [TestMethod]

@@ -752,8 +752,8 @@ namespace Ixmebex.NLogger.Repository
             {
                 List<string> whereClauses = new List<string>();
 
-                //Built the Select and From portions
-                string strSelect = "SELECT COUNT(RecordUID) ";
+                //Built the Select and From portions (the SQLite table has no RecordUID column)
+                string strSelect = "SELECT COUNT(*) ";
 
                 string strFrom = "FROM RFMParentOffsetUpdate ";
 
