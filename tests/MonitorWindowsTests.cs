@@ -3,10 +3,11 @@
  * sensor monitoring. The MRAMS and riser windows hold WPF controls in ElementHosts,
  * which Mono cannot load, so their tests run the logic they show through the program's own
  * objects: the reference frame manager turning BOP and LFJ pitch/roll observations into the
- * differential tilt and its warning and critical alarms (the figures and colours MRAMS draws), and
- * the riser geometry classes the profile is built from. The beacon sensor monitoring window and
- * its live table are WinForms: the table is fed through the UI subscription hub from a mocked
- * reference frame manager, and the window's manual Get follows a mocked scheduler's status.
+ * differential tilt and its warning and critical alarms, the critical one at critical severity
+ * (the figures and colours MRAMS draws), and the riser geometry classes the profile is built from.
+ * The beacon sensor monitoring window and its live table are WinForms: the table is fed through
+ * the UI subscription hub from a mocked reference frame manager, and the window's manual Get
+ * follows a mocked scheduler's status.
  */
 namespace Tests
 {
@@ -98,7 +99,7 @@ namespace Tests
 
             pitch(lfj, 2.5);
             Assert.IsTrue(rfm.GetBOPToLFJCriticalAlarmSet());
-            tracker.Verify(t => t.RaiseAlarm(bop, eTrackerAlarms.differentialTiltCriticalAlarm, It.IsAny<eSeverity>(), It.IsAny<List<string>>()), Times.Once());
+            tracker.Verify(t => t.RaiseAlarm(bop, eTrackerAlarms.differentialTiltCriticalAlarm, eSeverity.Critical, It.IsAny<List<string>>()), Times.Once());
 
             pitch(lfj, 1.95);
             Assert.IsTrue(rfm.GetBOPToLFJCriticalAlarmSet());

@@ -6,16 +6,14 @@
  * the offset and heading that were set; the job UID tree holds the new frame; the tree saved to
  * job XML loads back equal (the depth threshold's alarm is tested from the system manager core,
  * in SystemManagerCoreTests). The parent offset update built from an offset alone leaves the
- * orientation and variances it was not given NaN. Through the manager a tracker builds (with the
- * alarm manager, and beacons from a mocked device provider, since beacons need a key): the BOP-to-LFJ
- * critical tilt alarm is raised at critical severity, and a beacon of an earlier disable-and-delete
- * request is still deleted when its device goes after a second request.
+ * orientation and variances it was not given NaN. Through the manager a tracker builds (with
+ * beacons from a mocked device provider, since beacons need a key): a beacon of an earlier
+ * disable-and-delete request is still deleted when its device goes after a second request.
  */
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Ixmebex;
-using Ixmebex.AlarmModel;
 using Ixmebex.Communication;
 using Ixmebex.DeviceManager.BeaconInterface;
 using Ixmebex.DeviceManager.Interface;
@@ -23,7 +21,6 @@ using Ixmebex.Generic.DataTypes.Primitives;
 using Ixmebex.Helpers;
 using Ixmebex.NReferenceFrame;
 using Ixmebex.NTracker;
-using Ixmebex.Observations;
 using Ixmebex.Time;
 using Ixmebex.UID;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
@@ -211,34 +208,6 @@ namespace Tests
             Assert.IsTrue(double.IsNaN(update.Pitch) && double.IsNaN(update.Heading) && double.IsNaN(update.VarianceZ));
             string text = update.ToString(new CommonTime(DateTime.UtcNow));
             Assert.IsFalse(text.Contains("Orientation") || text.Contains("Variance"), text);
-        }
-
-        // What the MRAMS dialog sets, then a tilt of 2.5 degrees against a 2 degree critical limit.
-        [TestMethod]
-        public void DifferentialTiltAboveCriticalLimitRaisesCriticalSeverityAlarm()
-        {
-            Tracker tracker = new Tracker(new LevelledReaderWriterLockSlim(1.0, "NMath"), new TimeProvider());
-            AlarmManager alarms = new AlarmManager(new TimeProvider());
-            tracker.AlarmMgrClientInterface = alarms;
-            Assert.IsTrue(tracker.RegisterWithAlarmMgr());
-            ReferenceFrameManager rfm = TrackerJob(tracker, new Mock<IDeviceProvider> { DefaultValue = DefaultValue.Mock });
-            BeaconDeviceUID bop = (BeaconDeviceUID)rfm.Create(World(rfm), typeof(BeaconDeviceUID));
-            BeaconDeviceUID lfj = (BeaconDeviceUID)rfm.Create(World(rfm), typeof(BeaconDeviceUID));
-            rfm.SetBOPBeacon(bop);
-            rfm.SetLFJBeacon(lfj);
-            rfm.SetBOPToLFJWarningThresholdAngle(1.0);
-            rfm.SetBOPToLFJWarningThresholdEnabled(true);
-            rfm.SetBOPToLFJCriticalThresholdAngle(2.0);
-            rfm.SetBOPToLFJCriticalThresholdEnabled(true);
-            rfm.SetBOPToLFJMonitoringEnabled(true);
-            foreach (var (uid, pitch) in new[] { (bop, 0.0), (lfj, 2.5) })
-            {
-                rfm.ProcessMonitoringObservations(new List<IDataItem> { new PitchRollObs(new PitchRollObsUID(), uid, uid, null, PCInstrumentTime.MinValue, pitch, true, 0.0, true) });
-            }
-
-            Assert.IsTrue(rfm.GetBOPToLFJCriticalAlarmSet());
-            IAlarm critical = alarms.GetAlarms().Single(a => a.AlarmTypeID == (int)eTrackerAlarms.differentialTiltCriticalAlarm);
-            Assert.AreEqual(eSeverity.Critical, critical.Severity);
         }
 
         // Beacon A is asked to disable and delete, then beacon B before A's device has gone.
