@@ -5,7 +5,8 @@
  * is offered and the attitude choice is the one built-in sensor. Hubs answering at one address raise
  * the ambiguous-network alarm and clear it when apart. The acoustic engine counts a quick-set
  * channel's generic wideband signal as a common interrogate and gives a directional transducer
- * the directional depth offset.
+ * the directional depth offset, and its beacon configuration turns down an address that is not a
+ * number.
  */
 using System;
 using System.Collections.Concurrent;
@@ -146,6 +147,29 @@ namespace Tests
             Assert.AreEqual(BeaconDepthSensorOffsets.XPTStandardDirectionalDepthSensorOffset_METERS, engine.GetStandardSensorOffsetForDiscoveredBeacon(beacon));
             beacon.TransducerType = TransducerType.Omni;
             Assert.AreEqual(BeaconDepthSensorOffsets.XPTStandardOmniDepthSensorOffset_METERS, engine.GetStandardSensorOffsetForDiscoveredBeacon(beacon));
+        }
+
+        // The beacon configuration the engine gives for a Compatt 6 turns down an address that is
+        // not a number, or is empty, with its error text, as it does a number outside the list.
+        [TestMethod]
+        public void AcousticConfigurationEngine_ValidBeaconConfiguration_NonNumericAddressIsInvalid()
+        {
+            DeviceManagerCore manager = new DeviceManagerCore(null, null);
+            try
+            {
+                ValidBeaconConfiguration configuration = manager.GetAcousticConfigurationEngine().GetValidBeaconConfiguration(typeof(Compatt6), 101, "");
+                string sError;
+                Assert.IsFalse(configuration.IsAddressValid("1", "", out sError));
+                StringAssert.Contains(sError, "Address 1 is in use or invalid");
+                Assert.IsFalse(configuration.IsAddressValid("10A", "", out sError));
+                StringAssert.Contains(sError, "Address 10A is in use or invalid");
+                Assert.IsFalse(configuration.IsAddressValid("", "", out sError));
+                StringAssert.Contains(sError, "is in use or invalid");
+            }
+            finally
+            {
+                manager.Shutdown();
+            }
         }
 
         // The pinger tracker turns a transceiver's USBL vector into an elevation and offsets: a

@@ -70,7 +70,7 @@ namespace Ixmebex.DeviceManager.Interface
             get
             {
                 // The address is stored as text and is never parsed in this class; numeric checks
-                // happen in the validators, which call int.Parse on it.
+                // happen in the validators, which parse it.
                 return m_sAddress;
             }
             set
@@ -609,9 +609,8 @@ namespace Ixmebex.DeviceManager.Interface
         /// <returns></returns>
         public bool IsAddressValid(string sAddress, string sInterrogate, out string sError)
         {
-            // sAddress must be numeric text: int.Parse runs once for each entry compared and
-            // throws FormatException otherwise. The address is valid only if some entry of the
-            // address list has exactly that Value.
+            // sAddress is parsed once as a decimal number; text that is not a number is invalid.
+            // The address is valid only if some entry of the address list has exactly that Value.
             sError = string.Empty;
             var isValid = true;
 
@@ -619,7 +618,8 @@ namespace Ixmebex.DeviceManager.Interface
             {
                 return isValid;
             }
-            if (!m_validAddressRange.Exists((BeaconInterface.Beacon_Address a) => a.Value == int.Parse(sAddress)))
+            int nAddress;
+            if (!int.TryParse(sAddress, out nAddress) || !m_validAddressRange.Exists((BeaconInterface.Beacon_Address a) => a.Value == nAddress))
             {
                 // The message quotes the first and last list entries as the bounds. For example,
                 // if those entries are 101 and 1501, address 99 gives "Address 99 is in use or
