@@ -117,6 +117,33 @@ namespace Tests
             Assert.IsTrue(attitude.HeadingValid);
         }
 
+        // The standard Octans output's $HEHDT heading is a true heading, and the attitude built
+        // from it with the $PHTRO pitch and roll says so.
+        [TestMethod]
+        public void OctansStd1_HehdtHeadingIsPublishedAsTrue()
+        {
+            Devices.Attitude._Attitude plugin = new Devices.Attitude._Attitude();
+            DeviceUID uid = plugin.CreateInstance();
+            Device device = (Device)plugin.GetInterface(uid);
+            device.TimeProvider = new TimeProvider();
+            Assert.IsTrue(device.SetDeviceType(typeof(Devices.Attitude.Phins.Octans.OCTANS_STD1)));
+            object driver = device.GetType().GetField("m_Attitude", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(device);
+            DriverTests.Received received = new DriverTests.Received();
+            device.SubscribeTo_DeviceObservations(received.Handler, 0);
+
+            MethodInfo decode = typeof(Devices.Attitude.Phins.Octans.OCTANS_STD1).GetMethod("DecodeReceiveStream", BindingFlags.NonPublic | BindingFlags.Instance);
+            long t = 0;
+            foreach (string line in new[] { "$PHTRO,1.50,M,2.50,T*00\r\n", "$HEHDT,123.4,T*00\r\n" })
+            {
+                List<DataByte> bytes = System.Text.Encoding.ASCII.GetBytes(line).Select(b => new DataByte(b, new InstrumentTime(++t, 0))).ToList();
+                decode.Invoke(driver, new object[] { new ReceivedDataEventArgs(new DataPacket(bytes)), false, PortAllocation.Primary });
+            }
+
+            IPitchRollHeadingObs attitude = received.WaitFor<IPitchRollHeadingObs>(1).Single();
+            Assert.AreEqual(123.4, attitude.Heading, 1e-9);
+            Assert.AreEqual(HeadingType.True, attitude.HeadingType);
+        }
+
         // A TDR field naming DIR_TI gives a TiDirectional transducer; plain DIR stays Directional.
         [TestMethod]
         public void FS_TdrTokenTellsTiDirectionalFromDirectional()

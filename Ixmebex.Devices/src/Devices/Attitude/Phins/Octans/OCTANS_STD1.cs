@@ -162,7 +162,7 @@ namespace Devices.Attitude.Phins.Octans
           pitchRollHeadingObs.Pitch = m_dPitch;
           pitchRollHeadingObs.Roll = m_dRoll;
           pitchRollHeadingObs.Heading = m_dHeading;
-          pitchRollHeadingObs.HeadingType = HeadingType.Magnetic;
+          pitchRollHeadingObs.HeadingType = HeadingType.True;
           // HeadingSD comes from the device setting, as HEHDT carries no accuracy field.
           pitchRollHeadingObs.HeadingSD = HeadingSD;
           pitchRollHeadingObs.AttitudeSD = AttitudeSD;
