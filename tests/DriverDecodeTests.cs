@@ -249,6 +249,21 @@ namespace Tests
             }
         }
 
+        // An MS reply carrying both a modem delay and an inter-character time keeps each in its
+        // own setting of the wand's current and desired modem settings.
+        [TestMethod]
+        public void TypeIV_MSReplyKeepsInterCharacterTimeApartFromModemDelay()
+        {
+            iWAND wand = new iWAND(null, new TransceiverDeviceUID(), null, new Ixmebex.Generic.DataTypes.Primitives.SuperDelegate("Delegate1"),
+                                   new Ixmebex.Generic.DataTypes.Primitives.SuperDelegate("Delegate2"), new Ixmebex.Generic.DataTypes.Primitives.SuperDelegate("Delegate3"), new TimeProvider());
+            Assert.IsTrue(new TypeIVCommandSet.MS_Command(wand, null, true, CommandMode.Get).DecodeReply(">MS:OK,MD40,ICT7", PCInstrumentTime.Now));
+            foreach (IModemProperties modem in new IModemProperties[] { wand.GetCurrentSettings(), wand.GetDesiredSettings() })
+            {
+                Assert.AreEqual(40, modem.ModemDelay);
+                Assert.AreEqual(7, modem.InterCharacterTime);
+            }
+        }
+
         // A GDT receive-window reply with sensitivity code 3 gives its pulse the gain that code 3
         // is sent for, 50 dB, as the transceiver's receiver parser reads it.
         [TestMethod]

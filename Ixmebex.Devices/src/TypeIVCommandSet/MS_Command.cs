@@ -325,7 +325,7 @@ namespace TypeIVCommandSet
 
             if (int.TryParse(GetParam(sReply, ',', "ICT"), out nReply))
             {
-                iProps.ModemDelay = nReply;
+                iProps.InterCharacterTime = nReply;
             }
 
             // Always true. Parse failures are not reported to the caller.
