@@ -298,6 +298,16 @@ namespace Tests
             }
         }
 
+        // Asked for its default settings before its driver type is set, the Scout gives none, as
+        // the other plug-in devices do, instead of throwing.
+        [TestMethod]
+        public void ScoutAhrsWithoutDriverTypeGivesNoDefaultSettings()
+        {
+            _Scout plugin = new _Scout();
+            Device scout = (Device)plugin.GetInterface(plugin.CreateInstance());
+            Assert.IsNull(scout.GetDefaultProperties<DeviceProperties>());
+        }
+
         [TestMethod]
         public void TransceiverWithoutSecurityKeySendsNothing()
         {

@@ -153,6 +153,10 @@ namespace Ixmebex.SCOUT
 
         public override T GetDefaultProperties<T>()
         {
+            if (m_Scout == null)
+            {
+                return default(T);
+            }
            return m_Scout.GetDefaultProperties<T>();
         }
 
