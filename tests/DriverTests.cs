@@ -250,6 +250,38 @@ namespace Tests
             }
         }
 
+        // A beacon reported north up goes out with the north data form (1) and one reported bow up
+        // with the lubber-line form (0), in the data-form byte that follows the five header bytes
+        // and the index, diagnostics, identifier, type and dynamics bytes.
+        [TestMethod]
+        public void Hpr418dBeaconTelegramCarriesTheDataFormOfItsOrientation()
+        {
+            using (Instrument receiver = new Instrument())
+            {
+                Device device = Create(new _Reports(), typeof(Ixmebex.Reports.REPORT_HPR418D), receiver);
+                IReport report = (IReport)device;
+                try
+                {
+                    BeaconDeviceUID beacon = new BeaconDeviceUID();
+                    report.AddReferences(new ReferenceFrameUID[] { beacon });
+                    report.SetIndex(beacon, 101);
+                    foreach (ReportOrientation orientation in new[] { ReportOrientation.NorthUp, ReportOrientation.BowUp })
+                    {
+                        report.SetOrientation(beacon, orientation);
+                        GridPositionObs grid = new GridPositionObs { TimeStamp = PCInstrumentTime.Now, X = 3.0, Y = 4.0, Z = -12.0, HorizontalPositionSD = 0.5 };
+                        report.NewUpdateHandler(new ReportPosition(device.UID, beacon, new ShipReferenceFrameUID(), orientation, grid, null, null, null, false, null,
+                                                                   false, double.NaN, double.NaN, double.NaN, double.NaN, "Beacon", new List<ReferenceFrameUID>(), false, false, true,
+                                                                   TimeSpan.FromSeconds(10), 0.0, double.NaN, double.NaN, double.NaN, false));
+                        Assert.AreEqual(orientation == ReportOrientation.NorthUp ? 1 : 0, receiver.Receive()[11], orientation.ToString());
+                    }
+                }
+                finally
+                {
+                    Remove(device, receiver);
+                }
+            }
+        }
+
         // A truncated PSONSS line (velocity only a sign) does not cost the good line that arrives
         // with it.
         [TestMethod]

@@ -547,7 +547,7 @@ namespace Ixmebex.Reports
 			}
 
 			// Position Data Form
-			if (oPosition.Orientation == Ixmebex.DeviceManager.ReportsInterface.ReportOrientation.BowUp)
+			if (oPosition.Orientation == Ixmebex.DeviceManager.ReportsInterface.ReportOrientation.NorthUp)
 				pPosn += format_byte(POS_DATA_FORM_NORTH, pPosn);
 			else
 				pPosn += format_byte(POS_DATA_FORM_LUBBER, pPosn);
@@ -669,7 +669,7 @@ namespace Ixmebex.Reports
 			}
 
 			// Position Data Form
-			if (oPosition.Orientation == Ixmebex.DeviceManager.ReportsInterface.ReportOrientation.BowUp)
+			if (oPosition.Orientation == Ixmebex.DeviceManager.ReportsInterface.ReportOrientation.NorthUp)
 				format_byte(POS_DATA_FORM_NORTH, ref pTgrm, ref offset);
 			else
 				format_byte(POS_DATA_FORM_LUBBER, ref pTgrm, ref offset);
