@@ -93,6 +93,13 @@ namespace Ixmebex.Casius
         private ManualResetEvent m_CasiusDataRetrievalCompleteEvent = new ManualResetEvent(false);
 
         /// <summary>
+        /// Counts the legs whose reads have been issued, shared like the completion flags. A leg's
+        /// callbacks are passed on only while it is still the latest leg, so reads that finish
+        /// after their leg timed out neither set the next leg's flags nor add to its records.
+        /// </summary>
+        private static int m_nLegRead = 0;
+
+        /// <summary>
         /// Beacon UID that the grid-position callback matches against, set per leg before the
         /// reads.
         /// </summary>
@@ -451,6 +458,8 @@ namespace Ixmebex.Casius
                 m_DSData = new CasiusDataSetInfo("Raw", vesselName, "units:Metres", "Casius Data " + collectionIndex.ToString(), dataStartTime, dataEndTime, "");
 
 
+                int nLegRead = ++m_nLegRead;
+
                 // empty the transponder position data lists
                 m_AcousticRecords.Clear();
                 m_PositionRecords.Clear();
@@ -484,21 +493,21 @@ namespace Ixmebex.Casius
                 m_Logger.Read(casiusAcousticavailDataTypes, casiusAcousticsysElementsUIDs,
                     null, null,
                     new ReadDataLimits(item.From, item.To), retrievalMethod, configNumber,
-                        new BaseSuperDelegate(ProcessCasiusAcousticRxData));
+                        new BaseSuperDelegate((sender, eaList) => { if (nLegRead == m_nLegRead) ProcessCasiusAcousticRxData(sender, eaList); }));
 
                 // Satellite positions from the GPS device, projected into grid coordinates after
                 // the wait.
                 m_Logger.Read(DataItemType.CasiusPositionData, (PhysicalObjectUID)gpsUID,
                     null, null,
                     new ReadDataLimits(item.From, item.To), retrievalMethod, configNumber,
-                        new BaseSuperDelegate(ProcessCasiusPositionRxData));
+                        new BaseSuperDelegate((sender, eaList) => { if (nLegRead == m_nLegRead) ProcessCasiusPositionRxData(sender, eaList); }));
 
                 // Only grid positions with the Final filter are requested, and the callback checks
                 // the filter again.
                 m_Logger.Read(DataItemType.GridPositionObs, (PhysicalObjectUID)beaconUID,
                     null, null,
                     new ReadDataLimits(item.From, item.To, eDataTypeRetrieval.Estimates, (long)Observations.eFilterPosition.Final), retrievalMethod, configNumber,
-                        new BaseSuperDelegate(ProcessGridPositionData));
+                        new BaseSuperDelegate((sender, eaList) => { if (nLegRead == m_nLegRead) ProcessGridPositionData(sender, eaList); }));
 
                 // Waits up to 300000 ms (five minutes) for all three completion flags; only the
                 // callback that completes last sets the event.
