@@ -280,8 +280,8 @@ namespace Ixmebex.Casius
 
                         WorldReferenceFrameUID worldrfUID = WorldReferenceFrameUID.WorldUID;
 
-                        // note Depth is positive down in the current position data
-                        // but Z is positive up in the beacon reference frame 
+                        // note Depth is positive down in the file but Z is positive up
+                        // in the beacon reference frame and in the logged grid positions
                         if (beaconparentRFUID == worldrfUID)
                         {
                             if (m_ReferenceFrameMgr != null)
@@ -300,7 +300,7 @@ namespace Ixmebex.Casius
                             GetAveragePosition(beaconUID, out dfBeaconEasting, out dfBeaconNorthing, out dfBeaconDepth);
                         }
                         // Ensure the deployment depth value is positive down (for consistency with the position data).
-                        dBeaconHeight = dfBeaconDepth;
+                        dBeaconHeight = -dfBeaconDepth;
 
                         double dfBeaconLatitude, dfBeaconLongitude;
                         dfBeaconLatitude = 0;
