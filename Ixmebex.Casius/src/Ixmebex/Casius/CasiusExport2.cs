@@ -650,9 +650,16 @@ namespace Ixmebex.Casius
         /// There is one AutoResetEvent per DataSet value, indexed by the enum's integer value, so
         /// the enum order must match this array of six. A logger callback sets the event when
         /// retrieval completes, and WaitOne resets it. An event set after its wait timed out stays
-        /// set, so the next wait on that index returns at once.
+        /// set until the next window resets them all.
         /// </summary>
         static AutoResetEvent[] m_DataRetrievalCompleteEvents = { new AutoResetEvent(false), new AutoResetEvent(false), new AutoResetEvent(false), new AutoResetEvent(false), new AutoResetEvent(false), new AutoResetEvent(false) };
+
+        /// <summary>
+        /// Counts the windows whose reads have been issued. A window's callbacks are passed on only
+        /// while it is still the latest window, so reads that finish after their window timed out
+        /// neither add to the next window's lists nor signal its waits.
+        /// </summary>
+        static int m_nWindowRead = 0;
 
         /// <summary>
         /// For each window marked Use, reads six kinds of logged data one after another. It waits
@@ -674,6 +681,12 @@ namespace Ixmebex.Casius
                         Ixmebex.Helpers.CommonTime startTime = pair.From;
                         Ixmebex.Helpers.CommonTime finishTime = pair.To;
 
+                        int nWindowRead = ++m_nWindowRead;
+                        foreach (AutoResetEvent retrievalCompleteEvent in m_DataRetrievalCompleteEvents)
+                        {
+                            retrievalCompleteEvent.Reset();
+                        }
+
                         // Fetch Logger data
                         m_HeadingRecords.Clear();
                         m_PitchRollRecords.Clear();
@@ -684,24 +697,24 @@ namespace Ixmebex.Casius
                         eDataRetrievalMethod eMethod = eDataRetrievalMethod.Cooked;
                         // Every read here uses cooked data and a limit of 200 items.
                         int maxItems = 200;
-                        m_Logger.Read(Ixmebex.NLogger.Repository.DataItemType.PitchRollHeading, null, null, null, new Ixmebex.NLogger.Repository.ReadDataLimits(pair.From, pair.To, 0), eMethod, maxItems, ProcessPitchRollHeadingData);
+                        m_Logger.Read(Ixmebex.NLogger.Repository.DataItemType.PitchRollHeading, null, null, null, new Ixmebex.NLogger.Repository.ReadDataLimits(pair.From, pair.To, 0), eMethod, maxItems, (sender, eaList) => { if (nWindowRead == m_nWindowRead) ProcessPitchRollHeadingData(sender, eaList); });
                         bool bResult1 = m_DataRetrievalCompleteEvents[(int)DataSet.ePitchRollHeadingObs].WaitOne(20000);
 
-                        m_Logger.Read(Ixmebex.NLogger.Repository.DataItemType.PitchRoll, null, null, null, new Ixmebex.NLogger.Repository.ReadDataLimits(pair.From, pair.To, 0), eMethod, maxItems, ProcessPitchRollData);
+                        m_Logger.Read(Ixmebex.NLogger.Repository.DataItemType.PitchRoll, null, null, null, new Ixmebex.NLogger.Repository.ReadDataLimits(pair.From, pair.To, 0), eMethod, maxItems, (sender, eaList) => { if (nWindowRead == m_nWindowRead) ProcessPitchRollData(sender, eaList); });
                         bool bResult2 = m_DataRetrievalCompleteEvents[(int)DataSet.ePitchRollObs].WaitOne(20000);
 
-                        m_Logger.Read(Ixmebex.NLogger.Repository.DataItemType.Heading, null, null, null, new Ixmebex.NLogger.Repository.ReadDataLimits(pair.From, pair.To, 0), eMethod, maxItems, ProcessHeadingData);
+                        m_Logger.Read(Ixmebex.NLogger.Repository.DataItemType.Heading, null, null, null, new Ixmebex.NLogger.Repository.ReadDataLimits(pair.From, pair.To, 0), eMethod, maxItems, (sender, eaList) => { if (nWindowRead == m_nWindowRead) ProcessHeadingData(sender, eaList); });
                         bool bResult3 = m_DataRetrievalCompleteEvents[(int)DataSet.eHeadingObs].WaitOne(20000);
 
-                        m_Logger.Read(Ixmebex.NLogger.Repository.DataItemType.GPSPosition, null, null, null, new Ixmebex.NLogger.Repository.ReadDataLimits(pair.From, pair.To, 0), eMethod, maxItems, ProcessGPSPositionData);
+                        m_Logger.Read(Ixmebex.NLogger.Repository.DataItemType.GPSPosition, null, null, null, new Ixmebex.NLogger.Repository.ReadDataLimits(pair.From, pair.To, 0), eMethod, maxItems, (sender, eaList) => { if (nWindowRead == m_nWindowRead) ProcessGPSPositionData(sender, eaList); });
                         bool bResult4 = m_DataRetrievalCompleteEvents[(int)DataSet.eGPSObs].WaitOne(20000);
 
-                        m_Logger.Read(Ixmebex.NLogger.Repository.DataItemType.USBLRangeObs, null, null, null, new ReadDataLimits(pair.From, pair.To, 0), eMethod, maxItems, ProcessUSBLRangeObsData);
+                        m_Logger.Read(Ixmebex.NLogger.Repository.DataItemType.USBLRangeObs, null, null, null, new ReadDataLimits(pair.From, pair.To, 0), eMethod, maxItems, (sender, eaList) => { if (nWindowRead == m_nWindowRead) ProcessUSBLRangeObsData(sender, eaList); });
                         bool bResult5 = m_DataRetrievalCompleteEvents[(int)DataSet.eUSBLRangeObs].WaitOne(20000);
 
                         // Grid positions are read only for filter UID 4, matching the filter
                         // GetAveragePosition keeps.
-                        m_Logger.Read(Ixmebex.NLogger.Repository.DataItemType.GridPositionObs, null, null, null, new ReadDataLimits(pair.From, pair.To, Ixmebex.NLogger.Repository.eDataTypeRetrieval.ByFilterUID, 4L, 0), eMethod, maxItems, ProcessGridPositionData);
+                        m_Logger.Read(Ixmebex.NLogger.Repository.DataItemType.GridPositionObs, null, null, null, new ReadDataLimits(pair.From, pair.To, Ixmebex.NLogger.Repository.eDataTypeRetrieval.ByFilterUID, 4L, 0), eMethod, maxItems, (sender, eaList) => { if (nWindowRead == m_nWindowRead) ProcessGridPositionData(sender, eaList); });
                         bool bResult6 = m_DataRetrievalCompleteEvents[(int)DataSet.eGridPositionObs].WaitOne(20000);
                         // Attitude counts as complete when the combined pitch-roll-heading read
                         // finished, or when both the separate pitch-roll and heading reads did.
