@@ -489,7 +489,7 @@ namespace Ixmebex.BeaconSetup
                     }
                     else if (BeaconSetupInformation.BeaconType == typeof(RT_6_6000))
                     {
-                        BeaconSetupInformation.SelectedBeaconAddresses[0].FrequencyBand = UiFrequencyBand.LMF;
+                        BeaconSetupInformation.SelectedBeaconAddresses[i].FrequencyBand = UiFrequencyBand.LMF;
                     }
 
                     if (channels != null)
