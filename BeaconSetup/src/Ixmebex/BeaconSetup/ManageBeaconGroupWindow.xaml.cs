@@ -188,8 +188,15 @@ namespace Ixmebex.BeaconSetup
                         // with UndoChanges, even while the timer runs; in that case only the red
                         // message and the log entry are skipped. Example: two clashing renames
                         // within five seconds give one message and one log line, but both renames
-                        // are undone.
-                        if (UICategoryHelper.NameAlreadyExists(m_ReferenceFrameManager, newname, out msg))
+                        // are undone. A name another row already holds as an edit not yet
+                        // applied counts as taken too.
+                        bool bTaken = UICategoryHelper.NameAlreadyExists(m_ReferenceFrameManager, newname, out msg);
+                        if (!bTaken && m_GroupsTable.GetModifiedCells().Exists(c => c != dcs && c.GetColumnIdentifier() == ColumnIdentifiers.UserDefinedMobileGroups && string.Compare(c.GetData() as string, newname, true) == 0))
+                        {
+                            bTaken = true;
+                            msg = "That user defined category name already exists.";
+                        }
+                        if (bTaken)
                         {
                             //Only update warning if the old timer has expired
                             if (!m_WarningTimeoutTimer.IsEnabled)
