@@ -2608,6 +2608,7 @@ namespace Ixmebex.UITools
 				// Live fixes were removed just above, so the report covers saved legs only.
 				m_pdf = new PdfDocument(PdfDocumentFormat.A4);
 				m_pdf.SetScaleFactor(m_dScale);
+				m_pages.Clear();
 				m_dCurrentY = 0;
 				// ThrowPage(297) always starts a page, since any Y of 0 or more plus 297 exceeds
 				// 277.
