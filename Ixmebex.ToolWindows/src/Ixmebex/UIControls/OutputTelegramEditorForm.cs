@@ -1502,7 +1502,7 @@ namespace Ixmebex.UIControls
                 // index.
                 if (indexes.Count > 0)
                 {
-                    otc.IndexComboBox.SelectedIndex = GetNextAvailableIndex(iReport, trackableItemUID);
+                    otc.IndexComboBox.SelectedItem = GetNextAvailableIndex(iReport, trackableItemUID);
                     otc.IndexComboBox.UserModified = true; // Ensure changes to ComboBox selection are recognised as a modification by the form save function
                 }
 
