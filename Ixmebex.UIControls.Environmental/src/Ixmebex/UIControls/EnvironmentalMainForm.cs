@@ -920,7 +920,7 @@ namespace Ixmebex.UIControls
 														m_EnvironmentalManagerInterface.AutoLatitude		= m_PressureToDepthLatitudeDecimalDegrees.Value;
 												}
 
-												double lat = double.NaN;
+												double lat = m_EnvironmentalManagerInterface.AutoLatitude;
 												double lon = double.NaN;
 												if(!double.IsNaN(m_AutoLongitude))
 												{
