@@ -110,7 +110,7 @@ namespace Ixmebex.WpfControls
                     new DataCellData(db.TurnAroundTime, colorTAT, sToolTip),
                     new DataCellData(db.Type == null ? "" : db.Type, sToolTip),
                     new DataCellData(db.UniqueID, sToolTip),
-                    new DataCellData(db.LastUpdateTime.ToString("yyyy/MM/dd hh:mm:ss"), sToolTip),
+                    new DataCellData(db.LastUpdateTime.ToString("yyyy/MM/dd HH:mm:ss"), sToolTip),
                     new DataCellData(db.FrequencyBand, sToolTip),
                     new DataCellData(db.ImportType, sToolTip) });
 
