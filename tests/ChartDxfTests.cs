@@ -241,6 +241,10 @@ namespace Tests
                 GraphingChannel dot = new GraphingChannel();
                 dot.Name = "dot";
                 dot.Add(new PointF(5, 50));
+                view.AddChannel(dot);
+                view.ZoomToFit();
+                Assert.IsTrue(view.XMin < 5 && view.XMin + view.XSpan > 5 && view.YMin < 50 && view.YMin + view.YSpan > 50, "a lone point is fitted with a window around it");
+
                 GraphingChannel ch = new GraphingChannel();
                 ch.Name = "profile";
                 ch.Colour = Color.FromArgb(0, 255, 255);
@@ -249,7 +253,6 @@ namespace Tests
                 {
                     ch.Add(new PointF(i, i * i));
                 }
-                view.AddChannel(dot);
                 view.AddChannel(ch);
                 view.ZoomToFit();
                 using (Bitmap bmp = new Bitmap(view.Width, view.Height))

@@ -152,17 +152,17 @@ namespace Ixmebex.UIControls
                 return;
 
             // Pads each side by 1/50 of the range: X data from 0 to 100 gives padX = 2, so XMin
-            // becomes -2 and XSpan 104.
-            float padX = Math.Abs((maxX - minX) / 50);
-            float padY = Math.Abs((maxY - minY) / 50);
+            // becomes -2 and XSpan 104. A range of zero, where every point shares one X or one Y
+            // value, is taken as 1, so a single value 5 gives 4.98 to 5.02.
+            float padX = Math.Abs((maxX > minX ? maxX - minX : 1) / 50);
+            float padY = Math.Abs((maxY > minY ? maxY - minY : 1) / 50);
             minX -= padX;
             maxX += padX;
             minY -= padY;
             maxY += padY;
 
             // Each of these setters also writes its value into m_ZoomRect. XSpan and YSpan throw
-            // for a span that is not positive, so data whose points all share one X or one Y value
-            // makes this method throw.
+            // for a span that is not positive.
             XMin = minX;
             XSpan = maxX - minX;
             YMin = minY;
