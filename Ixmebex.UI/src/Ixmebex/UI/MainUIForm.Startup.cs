@@ -554,11 +554,11 @@ namespace Ixmebex.UI {
                 // first tripped a flag to tell us we need to do so.  
                 //
                 case WM_DRAWCLIPBOARD: {
-                        // A clipboard change is forwarded to the next viewer only when
-                        // GetImageFromClipboard succeeds, and printing or preview runs only if a
-                        // screen dump was requested.
+                        // Every clipboard change is forwarded to the next viewer. Printing or
+                        // preview runs only when GetImageFromClipboard succeeds and a screen dump
+                        // was requested.
+                        NativePrintSupport.SendMessage(nextClipboardViewer, m.Msg, m.WParam, m.LParam);
                         if (GetImageFromClipboard()) {
-                            NativePrintSupport.SendMessage(nextClipboardViewer, m.Msg, m.WParam, m.LParam);
                             if (m_bRequestedScreenDump) {
 
                                 Cursor = Cursors.WaitCursor;
