@@ -390,17 +390,17 @@ namespace Ixmebex.WpfControls
 
 
                 // Get the list of deployment machine commands
-                List<Counter>   NodeState = UsageCounters.GetCounters( Category.NodeState, bFilter, sFilterText, bFilterEventID, nEventID );
+                List<Counter>   NodeState = UsageCounters.GetCounters( Category.DeploymentMachineRetractPoleUsage, bFilter, sFilterText, bFilterEventID, nEventID );
 
                 // Create a top level node about deployment machines going up, with all the details
                 UsageCounterTreeViewItem    CategoryNode_DeploymentUp = new UsageCounterTreeViewItem();
-                CategoryNode_DeploymentUp.CreateCategoryNode( Category.NodeState, "Deployment Machine Up Command", NodeState, NodeState.Sum(s => s.Count) );
+                CategoryNode_DeploymentUp.CreateCategoryNode( Category.DeploymentMachineRetractPoleUsage, "Deployment Machine Up Command", NodeState, NodeState.Sum(s => s.Count) );
                 m_TreeView.Items.Add( CategoryNode_DeploymentUp );
 
                 // Create a top level node about deployment machines going down, with all the details
-                List<Counter> DeploymentDown = UsageCounters.GetCounters( Category.NodeState, bFilter, sFilterText, bFilterEventID, nEventID );
+                List<Counter> DeploymentDown = UsageCounters.GetCounters( Category.DeploymentMachineDeployPoleUsage, bFilter, sFilterText, bFilterEventID, nEventID );
                 UsageCounterTreeViewItem    CategoryNode_DeploymentDown = new UsageCounterTreeViewItem();
-                CategoryNode_DeploymentDown.CreateCategoryNode( Category.NodeState, "Deployment Machine Down Command", DeploymentDown, DeploymentDown.Sum(s => s.Count) );
+                CategoryNode_DeploymentDown.CreateCategoryNode( Category.DeploymentMachineDeployPoleUsage, "Deployment Machine Down Command", DeploymentDown, DeploymentDown.Sum(s => s.Count) );
                 m_TreeView.Items.Add( CategoryNode_DeploymentDown );
 
                 List<Counter> ValveOpen = UsageCounters.GetCounters( Category.ValveOpen, bFilter, sFilterText, bFilterEventID, nEventID );
@@ -421,15 +421,15 @@ namespace Ixmebex.WpfControls
                 m_TreeView.Items.Add( CategoryNode_AllOutputOff );
 
 
-                List<Counter> FailedNodeStateCommands = UsageCounters.GetCounters( Category.FailedNodeStateCommands, bFilter, sFilterText, bFilterEventID, nEventID );
+                List<Counter> FailedNodeStateCommands = UsageCounters.GetCounters( Category.DeploymentMachineRetractPoleFailure, bFilter, sFilterText, bFilterEventID, nEventID );
                 UsageCounterTreeViewItem    CategoryNode_FailedNodeStateCommands = new UsageCounterTreeViewItem();
-                CategoryNode_FailedNodeStateCommands.CreateCategoryNode( Category.FailedNodeStateCommands, "Deployment Machine Up Command Failed", FailedNodeStateCommands, FailedNodeStateCommands.Sum(s => s.Count) );
+                CategoryNode_FailedNodeStateCommands.CreateCategoryNode( Category.DeploymentMachineRetractPoleFailure, "Deployment Machine Up Command Failed", FailedNodeStateCommands, FailedNodeStateCommands.Sum(s => s.Count) );
                 m_TreeView.Items.Add( CategoryNode_FailedNodeStateCommands );
 
                 // Create a top level node about failed deployment machine down commands, with all the details
-                List<Counter> FailedDeploymentDown = UsageCounters.GetCounters( Category.FailedNodeStateCommands, bFilter, sFilterText, bFilterEventID, nEventID );
+                List<Counter> FailedDeploymentDown = UsageCounters.GetCounters( Category.DeploymentMachineDeployPoleFailure, bFilter, sFilterText, bFilterEventID, nEventID );
                 UsageCounterTreeViewItem    CategoryNode_FailedDeploymentDown = new UsageCounterTreeViewItem();
-                CategoryNode_FailedDeploymentDown.CreateCategoryNode( Category.FailedNodeStateCommands, "Deployment Machine Down Command Failed", FailedDeploymentDown, FailedDeploymentDown.Sum(s => s.Count) );
+                CategoryNode_FailedDeploymentDown.CreateCategoryNode( Category.DeploymentMachineDeployPoleFailure, "Deployment Machine Down Command Failed", FailedDeploymentDown, FailedDeploymentDown.Sum(s => s.Count) );
                 m_TreeView.Items.Add( CategoryNode_FailedDeploymentDown );
 
                 // The failed deployment-machine command categories are built the same way, each
