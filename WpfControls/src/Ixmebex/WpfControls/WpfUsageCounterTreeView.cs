@@ -403,21 +403,21 @@ namespace Ixmebex.WpfControls
                 CategoryNode_DeploymentDown.CreateCategoryNode( Category.DeploymentMachineDeployPoleUsage, "Deployment Machine Down Command", DeploymentDown, DeploymentDown.Sum(s => s.Count) );
                 m_TreeView.Items.Add( CategoryNode_DeploymentDown );
 
-                List<Counter> ValveOpen = UsageCounters.GetCounters( Category.ValveOpen, bFilter, sFilterText, bFilterEventID, nEventID );
+                List<Counter> ValveOpen = UsageCounters.GetCounters( Category.DeploymentMachineOpenValveUsage, bFilter, sFilterText, bFilterEventID, nEventID );
                 UsageCounterTreeViewItem    CategoryNode_ValveOpen = new UsageCounterTreeViewItem();
                 // The valve-open category is built like the other count-only categories: a full
                 // list, a summed total and no leaves.
-                CategoryNode_ValveOpen.CreateCategoryNode( Category.ValveOpen, "Deployment Machine Open Valve Command", ValveOpen, ValveOpen.Sum(s => s.Count) );
+                CategoryNode_ValveOpen.CreateCategoryNode( Category.DeploymentMachineOpenValveUsage, "Deployment Machine Open Valve Command", ValveOpen, ValveOpen.Sum(s => s.Count) );
                 m_TreeView.Items.Add( CategoryNode_ValveOpen );
 
-                List<Counter> ValveClosed = UsageCounters.GetCounters( Category.ValveClosed, bFilter, sFilterText, bFilterEventID, nEventID );
+                List<Counter> ValveClosed = UsageCounters.GetCounters( Category.DeploymentMachineCloseValveUsage, bFilter, sFilterText, bFilterEventID, nEventID );
                 UsageCounterTreeViewItem    CategoryNode_ValveClosed = new UsageCounterTreeViewItem();
-                CategoryNode_ValveClosed.CreateCategoryNode( Category.ValveClosed, "Deployment Machine Close Valve Command", ValveClosed, ValveClosed.Sum(s => s.Count) );
+                CategoryNode_ValveClosed.CreateCategoryNode( Category.DeploymentMachineCloseValveUsage, "Deployment Machine Close Valve Command", ValveClosed, ValveClosed.Sum(s => s.Count) );
                 m_TreeView.Items.Add( CategoryNode_ValveClosed );
 
-                List<Counter> AllOutputOff = UsageCounters.GetCounters( Category.AllOutputOff, bFilter, sFilterText, bFilterEventID, nEventID );
+                List<Counter> AllOutputOff = UsageCounters.GetCounters( Category.DeploymentMachineStopUsage, bFilter, sFilterText, bFilterEventID, nEventID );
                 UsageCounterTreeViewItem    CategoryNode_AllOutputOff = new UsageCounterTreeViewItem();
-                CategoryNode_AllOutputOff.CreateCategoryNode( Category.AllOutputOff, "Deployment Machine Turn All Output Off", AllOutputOff, AllOutputOff.Sum(s => s.Count) );
+                CategoryNode_AllOutputOff.CreateCategoryNode( Category.DeploymentMachineStopUsage, "Deployment Machine Turn All Output Off", AllOutputOff, AllOutputOff.Sum(s => s.Count) );
                 m_TreeView.Items.Add( CategoryNode_AllOutputOff );
 
 
@@ -434,19 +434,19 @@ namespace Ixmebex.WpfControls
 
                 // The failed deployment-machine command categories are built the same way, each
                 // from its own query with the shared filter arguments.
-                List<Counter> FailedValveOpen = UsageCounters.GetCounters( Category.FailedValveOpen, bFilter, sFilterText, bFilterEventID, nEventID );
+                List<Counter> FailedValveOpen = UsageCounters.GetCounters( Category.DeploymentMachineOpenValveFailure, bFilter, sFilterText, bFilterEventID, nEventID );
                 UsageCounterTreeViewItem    CategoryNode_FailedValveOpen = new UsageCounterTreeViewItem();
-                CategoryNode_FailedValveOpen.CreateCategoryNode( Category.FailedValveOpen, "Deployment Machine Open Valve Command Failed", FailedValveOpen, FailedValveOpen.Sum(s => s.Count) );
+                CategoryNode_FailedValveOpen.CreateCategoryNode( Category.DeploymentMachineOpenValveFailure, "Deployment Machine Open Valve Command Failed", FailedValveOpen, FailedValveOpen.Sum(s => s.Count) );
                 m_TreeView.Items.Add( CategoryNode_FailedValveOpen );
 
-                List<Counter> FailedValveClosed = UsageCounters.GetCounters( Category.FailedValveClosed, bFilter, sFilterText, bFilterEventID, nEventID );
+                List<Counter> FailedValveClosed = UsageCounters.GetCounters( Category.DeploymentMachineCloseValveFailure, bFilter, sFilterText, bFilterEventID, nEventID );
                 UsageCounterTreeViewItem    CategoryNode_FailedValveClosed = new UsageCounterTreeViewItem();
-                CategoryNode_FailedValveClosed.CreateCategoryNode( Category.FailedValveClosed, "Deployment Machine Close Valve Command Failed", FailedValveClosed, FailedValveClosed.Sum(s => s.Count) );
+                CategoryNode_FailedValveClosed.CreateCategoryNode( Category.DeploymentMachineCloseValveFailure, "Deployment Machine Close Valve Command Failed", FailedValveClosed, FailedValveClosed.Sum(s => s.Count) );
                 m_TreeView.Items.Add( CategoryNode_FailedValveClosed );
 
-                List<Counter> FailedAllOutputOff = UsageCounters.GetCounters( Category.FailedAllOutputOff, bFilter, sFilterText, bFilterEventID, nEventID );
+                List<Counter> FailedAllOutputOff = UsageCounters.GetCounters( Category.DeploymentMachineStopFailure, bFilter, sFilterText, bFilterEventID, nEventID );
                 UsageCounterTreeViewItem    CategoryNode_FailedAllOutputOff = new UsageCounterTreeViewItem();
-                CategoryNode_FailedAllOutputOff.CreateCategoryNode( Category.FailedAllOutputOff, "Deployment Machine Turn All Output Off Failed", FailedAllOutputOff, FailedAllOutputOff.Sum(s => s.Count) );
+                CategoryNode_FailedAllOutputOff.CreateCategoryNode( Category.DeploymentMachineStopFailure, "Deployment Machine Turn All Output Off Failed", FailedAllOutputOff, FailedAllOutputOff.Sum(s => s.Count) );
                 m_TreeView.Items.Add( CategoryNode_FailedAllOutputOff );
 
 
