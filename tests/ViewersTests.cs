@@ -255,6 +255,8 @@ namespace Tests
             provider.Setup(p => p.GetDevice(gpsUID)).Returns(gps.Object);
             provider.Setup(p => p.SubscribeTo_OperationalStatusChanged(It.IsAny<BaseSuperDelegate>(), It.IsAny<long>()))
                 .Callback<BaseSuperDelegate, long>((h, r) => statusHandler = h).Returns(true);
+            provider.Setup(p => p.UnSubscribeTo_OperationalStatusChanged(It.IsAny<BaseSuperDelegate>()))
+                .Callback<BaseSuperDelegate>(h => statusHandler = null);
 
             var frame = new Mock<IReferenceFrame>();
             frame.Setup(f => f.GetName()).Returns("GNSS 1");
@@ -290,8 +292,15 @@ namespace Tests
                 Invoke(panel.GPS, "NavDeviceStatusPanelElement_DoubleClick", panel.GPS, EventArgs.Empty);
                 host.Verify(h => h.InvokeJobEditor(gpsUID), Times.Once());
 
+                var other = new Mock<IDeviceProvider>();
+                other.Setup(p => p.GetNavControllerDeviceUIDs()).Returns(new List<NavControllerDeviceUID>());
+                other.Setup(p => p.GetDeviceList()).Returns(new List<IDevice>());
+                panel.Subscribe(other.Object, new Mock<IReferenceFrameManager>().Object, host.Object);
+                Assert.IsNull(statusHandler, "subscribing again lets go of the first provider");
+                gps.Verify(d => d.UnSubscribeTo_OperationalStatusChanged(It.IsAny<BaseSuperDelegate>()), "and of its devices");
+
                 panel.UnSubscribe();
-                provider.Verify(p => p.UnSubscribeTo_OperationalStatusChanged(It.IsAny<BaseSuperDelegate>()));
+                other.Verify(p => p.UnSubscribeTo_OperationalStatusChanged(It.IsAny<BaseSuperDelegate>()));
                 form.Close();
             }
         }

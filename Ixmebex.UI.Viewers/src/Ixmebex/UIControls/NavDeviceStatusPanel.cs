@@ -1105,15 +1105,16 @@ namespace Ixmebex.UIControls
         /// <param name="iMainUIHost">IMainUIHost</param>
         public void Subscribe(IDeviceProvider iDP, IReferenceFrameManager iRFM, IMainUIHost iMainUIHost) 
         {           
+            // Cashe off UI Stuff            
+            // UnSubscribe runs before the new providers are stored, so its handler removal and
+            // Clear act on the providers of the previous Subscribe.
+            UnSubscribe();
+
             // Cache these off
             m_DeviceProvider = iDP;
-            // The providers are stored before UnSubscribe runs, so its handler removal and Clear
-            // act on the providers just passed in.
             m_ReferenceFrameManager = iRFM;
             m_iMainUI = iMainUIHost;
 
-            // Cashe off UI Stuff            
-            UnSubscribe();
             // Requires the providers just stored; with a null device provider or reference-frame
             // manager, the rebuild throws.
             PopulateFromScratch();
