@@ -95,24 +95,7 @@ namespace Tests
         [TestMethod]
         public void PSXN_HeadingLineAfterRollPitchLineGivesAValidHeading()
         {
-            Devices.Attitude._Attitude plugin = new Devices.Attitude._Attitude();
-            DeviceUID uid = plugin.CreateInstance();
-            Device device = (Device)plugin.GetInterface(uid);
-            device.TimeProvider = new TimeProvider();
-            Assert.IsTrue(device.SetDeviceType(typeof(Devices.Attitude.Phins.Octans.PSXN)));
-            object driver = device.GetType().GetField("m_Attitude", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(device);
-            DriverTests.Received received = new DriverTests.Received();
-            device.SubscribeTo_DeviceObservations(received.Handler, 0);
-
-            MethodInfo decode = typeof(Devices.Attitude.Phins.Octans.PSXN).GetMethod("DecodeReceiveStream", BindingFlags.NonPublic | BindingFlags.Instance);
-            long t = 0;
-            foreach (string line in new[] { "$PSXN,10,0,0.01,0.02,0.5,1500000000,,\r\n", "$PSXN,23,1.5,2.5,123.4,0.5\r\n" })
-            {
-                List<DataByte> bytes = System.Text.Encoding.ASCII.GetBytes(line).Select(b => new DataByte(b, new InstrumentTime(++t, 0))).ToList();
-                decode.Invoke(driver, new object[] { new ReceivedDataEventArgs(new DataPacket(bytes)), false, PortAllocation.Primary });
-            }
-
-            IPitchRollHeadingObs attitude = received.WaitFor<IPitchRollHeadingObs>(1).Single();
+            IPitchRollHeadingObs attitude = DecodeAttitudeLines(typeof(Devices.Attitude.Phins.Octans.PSXN), "$PSXN,10,0,0.01,0.02,0.5,1500000000,,\r\n", "$PSXN,23,1.5,2.5,123.4,0.5\r\n");
             Assert.AreEqual(123.4, attitude.Heading, 1e-9);
             Assert.IsTrue(attitude.HeadingValid);
         }
@@ -122,26 +105,32 @@ namespace Tests
         [TestMethod]
         public void OctansStd1_HehdtHeadingIsPublishedAsTrue()
         {
+            IPitchRollHeadingObs attitude = DecodeAttitudeLines(typeof(Devices.Attitude.Phins.Octans.OCTANS_STD1), "$PHTRO,1.50,M,2.50,T*00\r\n", "$HEHDT,123.4,T*00\r\n");
+            Assert.AreEqual(123.4, attitude.Heading, 1e-9);
+            Assert.AreEqual(HeadingType.True, attitude.HeadingType);
+        }
+
+        // Feeds the lines through the decoder of an attitude device of the given type, as its
+        // port would, and returns the one attitude it publishes.
+        static IPitchRollHeadingObs DecodeAttitudeLines(Type driverType, params string[] lines)
+        {
             Devices.Attitude._Attitude plugin = new Devices.Attitude._Attitude();
             DeviceUID uid = plugin.CreateInstance();
             Device device = (Device)plugin.GetInterface(uid);
             device.TimeProvider = new TimeProvider();
-            Assert.IsTrue(device.SetDeviceType(typeof(Devices.Attitude.Phins.Octans.OCTANS_STD1)));
+            Assert.IsTrue(device.SetDeviceType(driverType));
             object driver = device.GetType().GetField("m_Attitude", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(device);
             DriverTests.Received received = new DriverTests.Received();
             device.SubscribeTo_DeviceObservations(received.Handler, 0);
 
-            MethodInfo decode = typeof(Devices.Attitude.Phins.Octans.OCTANS_STD1).GetMethod("DecodeReceiveStream", BindingFlags.NonPublic | BindingFlags.Instance);
+            MethodInfo decode = driverType.GetMethod("DecodeReceiveStream", BindingFlags.NonPublic | BindingFlags.Instance);
             long t = 0;
-            foreach (string line in new[] { "$PHTRO,1.50,M,2.50,T*00\r\n", "$HEHDT,123.4,T*00\r\n" })
+            foreach (string line in lines)
             {
                 List<DataByte> bytes = System.Text.Encoding.ASCII.GetBytes(line).Select(b => new DataByte(b, new InstrumentTime(++t, 0))).ToList();
                 decode.Invoke(driver, new object[] { new ReceivedDataEventArgs(new DataPacket(bytes)), false, PortAllocation.Primary });
             }
-
-            IPitchRollHeadingObs attitude = received.WaitFor<IPitchRollHeadingObs>(1).Single();
-            Assert.AreEqual(123.4, attitude.Heading, 1e-9);
-            Assert.AreEqual(HeadingType.True, attitude.HeadingType);
+            return received.WaitFor<IPitchRollHeadingObs>(1).Single();
         }
 
         // A TDR field naming DIR_TI gives a TiDirectional transducer; plain DIR stays Directional.
