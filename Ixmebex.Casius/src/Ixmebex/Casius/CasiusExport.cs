@@ -459,6 +459,8 @@ namespace Ixmebex.Casius
 
 
                 int nLegRead = ++m_nLegRead;
+                // Passes a callback on only while this leg is still the latest one.
+                BaseSuperDelegate ForThisLeg(BaseSuperDelegate callback) => (sender, eaList) => { if (nLegRead == m_nLegRead) callback(sender, eaList); };
 
                 // empty the transponder position data lists
                 m_AcousticRecords.Clear();
@@ -493,21 +495,21 @@ namespace Ixmebex.Casius
                 m_Logger.Read(casiusAcousticavailDataTypes, casiusAcousticsysElementsUIDs,
                     null, null,
                     new ReadDataLimits(item.From, item.To), retrievalMethod, configNumber,
-                        new BaseSuperDelegate((sender, eaList) => { if (nLegRead == m_nLegRead) ProcessCasiusAcousticRxData(sender, eaList); }));
+                        ForThisLeg(ProcessCasiusAcousticRxData));
 
                 // Satellite positions from the GPS device, projected into grid coordinates after
                 // the wait.
                 m_Logger.Read(DataItemType.CasiusPositionData, (PhysicalObjectUID)gpsUID,
                     null, null,
                     new ReadDataLimits(item.From, item.To), retrievalMethod, configNumber,
-                        new BaseSuperDelegate((sender, eaList) => { if (nLegRead == m_nLegRead) ProcessCasiusPositionRxData(sender, eaList); }));
+                        ForThisLeg(ProcessCasiusPositionRxData));
 
                 // Only grid positions with the Final filter are requested, and the callback checks
                 // the filter again.
                 m_Logger.Read(DataItemType.GridPositionObs, (PhysicalObjectUID)beaconUID,
                     null, null,
                     new ReadDataLimits(item.From, item.To, eDataTypeRetrieval.Estimates, (long)Observations.eFilterPosition.Final), retrievalMethod, configNumber,
-                        new BaseSuperDelegate((sender, eaList) => { if (nLegRead == m_nLegRead) ProcessGridPositionData(sender, eaList); }));
+                        ForThisLeg(ProcessGridPositionData));
 
                 // Waits up to 300000 ms (five minutes) for all three completion flags; only the
                 // callback that completes last sets the event.

@@ -682,6 +682,8 @@ namespace Ixmebex.Casius
                         Ixmebex.Helpers.CommonTime finishTime = pair.To;
 
                         int nWindowRead = ++m_nWindowRead;
+                        // Passes a callback on only while this window is still the latest one.
+                        Ixmebex.Generic.DataTypes.Primitives.BaseSuperDelegate ForThisWindow(Ixmebex.Generic.DataTypes.Primitives.BaseSuperDelegate callback) => (sender, eaList) => { if (nWindowRead == m_nWindowRead) callback(sender, eaList); };
                         foreach (AutoResetEvent retrievalCompleteEvent in m_DataRetrievalCompleteEvents)
                         {
                             retrievalCompleteEvent.Reset();
@@ -697,24 +699,24 @@ namespace Ixmebex.Casius
                         eDataRetrievalMethod eMethod = eDataRetrievalMethod.Cooked;
                         // Every read here uses cooked data and a limit of 200 items.
                         int maxItems = 200;
-                        m_Logger.Read(Ixmebex.NLogger.Repository.DataItemType.PitchRollHeading, null, null, null, new Ixmebex.NLogger.Repository.ReadDataLimits(pair.From, pair.To, 0), eMethod, maxItems, (sender, eaList) => { if (nWindowRead == m_nWindowRead) ProcessPitchRollHeadingData(sender, eaList); });
+                        m_Logger.Read(Ixmebex.NLogger.Repository.DataItemType.PitchRollHeading, null, null, null, new Ixmebex.NLogger.Repository.ReadDataLimits(pair.From, pair.To, 0), eMethod, maxItems, ForThisWindow(ProcessPitchRollHeadingData));
                         bool bResult1 = m_DataRetrievalCompleteEvents[(int)DataSet.ePitchRollHeadingObs].WaitOne(20000);
 
-                        m_Logger.Read(Ixmebex.NLogger.Repository.DataItemType.PitchRoll, null, null, null, new Ixmebex.NLogger.Repository.ReadDataLimits(pair.From, pair.To, 0), eMethod, maxItems, (sender, eaList) => { if (nWindowRead == m_nWindowRead) ProcessPitchRollData(sender, eaList); });
+                        m_Logger.Read(Ixmebex.NLogger.Repository.DataItemType.PitchRoll, null, null, null, new Ixmebex.NLogger.Repository.ReadDataLimits(pair.From, pair.To, 0), eMethod, maxItems, ForThisWindow(ProcessPitchRollData));
                         bool bResult2 = m_DataRetrievalCompleteEvents[(int)DataSet.ePitchRollObs].WaitOne(20000);
 
-                        m_Logger.Read(Ixmebex.NLogger.Repository.DataItemType.Heading, null, null, null, new Ixmebex.NLogger.Repository.ReadDataLimits(pair.From, pair.To, 0), eMethod, maxItems, (sender, eaList) => { if (nWindowRead == m_nWindowRead) ProcessHeadingData(sender, eaList); });
+                        m_Logger.Read(Ixmebex.NLogger.Repository.DataItemType.Heading, null, null, null, new Ixmebex.NLogger.Repository.ReadDataLimits(pair.From, pair.To, 0), eMethod, maxItems, ForThisWindow(ProcessHeadingData));
                         bool bResult3 = m_DataRetrievalCompleteEvents[(int)DataSet.eHeadingObs].WaitOne(20000);
 
-                        m_Logger.Read(Ixmebex.NLogger.Repository.DataItemType.GPSPosition, null, null, null, new Ixmebex.NLogger.Repository.ReadDataLimits(pair.From, pair.To, 0), eMethod, maxItems, (sender, eaList) => { if (nWindowRead == m_nWindowRead) ProcessGPSPositionData(sender, eaList); });
+                        m_Logger.Read(Ixmebex.NLogger.Repository.DataItemType.GPSPosition, null, null, null, new Ixmebex.NLogger.Repository.ReadDataLimits(pair.From, pair.To, 0), eMethod, maxItems, ForThisWindow(ProcessGPSPositionData));
                         bool bResult4 = m_DataRetrievalCompleteEvents[(int)DataSet.eGPSObs].WaitOne(20000);
 
-                        m_Logger.Read(Ixmebex.NLogger.Repository.DataItemType.USBLRangeObs, null, null, null, new ReadDataLimits(pair.From, pair.To, 0), eMethod, maxItems, (sender, eaList) => { if (nWindowRead == m_nWindowRead) ProcessUSBLRangeObsData(sender, eaList); });
+                        m_Logger.Read(Ixmebex.NLogger.Repository.DataItemType.USBLRangeObs, null, null, null, new ReadDataLimits(pair.From, pair.To, 0), eMethod, maxItems, ForThisWindow(ProcessUSBLRangeObsData));
                         bool bResult5 = m_DataRetrievalCompleteEvents[(int)DataSet.eUSBLRangeObs].WaitOne(20000);
 
                         // Grid positions are read only for filter UID 4, matching the filter
                         // GetAveragePosition keeps.
-                        m_Logger.Read(Ixmebex.NLogger.Repository.DataItemType.GridPositionObs, null, null, null, new ReadDataLimits(pair.From, pair.To, Ixmebex.NLogger.Repository.eDataTypeRetrieval.ByFilterUID, 4L, 0), eMethod, maxItems, (sender, eaList) => { if (nWindowRead == m_nWindowRead) ProcessGridPositionData(sender, eaList); });
+                        m_Logger.Read(Ixmebex.NLogger.Repository.DataItemType.GridPositionObs, null, null, null, new ReadDataLimits(pair.From, pair.To, Ixmebex.NLogger.Repository.eDataTypeRetrieval.ByFilterUID, 4L, 0), eMethod, maxItems, ForThisWindow(ProcessGridPositionData));
                         bool bResult6 = m_DataRetrievalCompleteEvents[(int)DataSet.eGridPositionObs].WaitOne(20000);
                         // Attitude counts as complete when the combined pitch-roll-heading read
                         // finished, or when both the separate pitch-roll and heading reads did.
